@@ -536,7 +536,7 @@ namespace DalsaTix.Core.Services
                                         category.Id = categoryId;
                                         if (!reader.CheckCategoryIdExists(category))
                                         {
-                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExists, null);
+                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExist, null);
                                         }
 
                                         targetClassificationGroupCollection.Add(classificationGroup);
@@ -547,7 +547,7 @@ namespace DalsaTix.Core.Services
                                     var item = new SpaPackageItemImportError<ClassificationGroupIdentity>();
                                     item.Identity = classificationGroup.Identity;
 
-                                    if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExists)
+                                    if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExist)
                                     {
                                         item.Error = new ImportErrorsInfo();
                                         item.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.FailedReadingCategory), new object[] { }));
@@ -584,7 +584,7 @@ namespace DalsaTix.Core.Services
                                         category.Id = categoryId;
                                         if (!reader.CheckCategoryIdExists(category))
                                         {
-                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExists, null);
+                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExist, null);
                                         }
 
                                         targetDocumentGroupCollection.Add(documentGroup);
@@ -594,7 +594,7 @@ namespace DalsaTix.Core.Services
                                         var item = new SpaPackageItemImportError<DocumentGroupIdentity>();
                                         item.Identity = documentGroup.Identity;
 
-                                        if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExists)
+                                        if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExist)
                                         {
                                             item.Error = new ImportErrorsInfo();
                                             item.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.FailedReadingCategory), new object[] { }));
@@ -630,7 +630,7 @@ namespace DalsaTix.Core.Services
 
                                         if (!reader.CheckCategoryIdExists(category))
                                         {
-                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExists, null);
+                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExist, null);
                                         }
 
                                         targetFolderTypeCollection.Add(folderType);
@@ -640,7 +640,7 @@ namespace DalsaTix.Core.Services
                                         var item = new SpaPackageItemImportError<FolderTypeIdentity>();
                                         item.Identity = folderType.Identity;
 
-                                        if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExists)
+                                        if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExist)
                                         {
                                             item.Error = new ImportErrorsInfo();
                                             item.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.FailedReadingCategory), new object[] { }));
@@ -690,7 +690,7 @@ namespace DalsaTix.Core.Services
                                         category.Id = categoryId;
                                         if (!reader.CheckCategoryIdExists(category))
                                         {
-                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExists, null);
+                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExist, null);
                                         }
 
                                         targetFieldFormatterCollection.Add(fieldFormatter);
@@ -702,7 +702,7 @@ namespace DalsaTix.Core.Services
                                         // error entry.
                                         item.Identity = new FormatterIdentity() { Id = fieldFormatter.Identity.Id, Name = fieldFormatter.Identity.Name };
 
-                                        if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExists)
+                                        if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExist)
                                         {
                                             item.Error = new ImportErrorsInfo();
                                             item.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.FailedReadingCategory), new object[] { }));
@@ -740,7 +740,7 @@ namespace DalsaTix.Core.Services
 
                                         if (!reader.CheckCategoryIdExists(category))
                                         {
-                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExists, null);
+                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExist, null);
                                         }
                                         targetGlobalFieldValidatorCollection.Add(globalfieldvalidator);
                                     }
@@ -749,7 +749,7 @@ namespace DalsaTix.Core.Services
                                         var item = new SpaPackageItemImportError<ValidatorIdentity>();
                                         item.Identity = new ValidatorIdentity() { Id = ((Validator)globalfieldvalidator).Identity.Id, Name = ((Validator)globalfieldvalidator).Identity.Name };
 
-                                        if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExists)
+                                        if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExist)
                                         {
                                             item.Error = new ImportErrorsInfo();
                                             item.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.FailedReadingCategory), new object[] { }));
@@ -1045,7 +1045,7 @@ namespace DalsaTix.Core.Services
                                 // OverwriteNonVersionedItems is.
                                 if (assetReader.DoesAssetExists(asset.Identity))
                                 {
-                                    throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.AssetAlreadyExists, null, asset.Identity.Name);
+                                    throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.AssetAlreadyExist, null, asset.Identity.Name);
                                 }
 
                                 string categoryId = asset.Category.Id;
@@ -1055,7 +1055,7 @@ namespace DalsaTix.Core.Services
                                     category.Id = categoryId;
                                     if (!categoryReader.CheckCategoryIdExists(category))
                                     {
-                                        throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExists, null);
+                                        throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExist, null);
                                     }
 
                                     miscellaneousFiles.Add(asset);
@@ -1063,13 +1063,13 @@ namespace DalsaTix.Core.Services
                             }
                             catch (UserException ex)
                             {
-                                if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.AssetAlreadyExists)
+                                if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.AssetAlreadyExist)
                                 {
                                     item.Error = new ImportErrorsInfo();
-                                    item.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.AssetAlreadyExists), item.Identity.Name));
+                                    item.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.AssetAlreadyExist), item.Identity.Name));
                                     spaPackageImportResult.Assets.Add(item);
                                 }
-                                else if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExists)
+                                else if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExist)
                                 {
                                     item.Error = new ImportErrorsInfo();
                                     item.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.FailedReadingCategory), new object[] { }));
@@ -1204,7 +1204,7 @@ namespace DalsaTix.Core.Services
                                         category.Id = categoryId;
                                         if (!categoryReader.CheckCategoryIdExists(category))
                                         {
-                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExists, null);
+                                            throw ExceptionHandler.CreateUserException((ErrorCode)ServerServiceErrorCode.CategoryDoesNotExist, null);
                                         }
 
                                         importableAssets.Add(asset);
@@ -1231,7 +1231,7 @@ namespace DalsaTix.Core.Services
                                     spaPackageItemImportError.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.AssetAlreadyExistsAsConnector), spaPackageItemImportError.Identity.Name));
                                     spaPackageImportResult.Assets.Add(spaPackageItemImportError);
                                 }
-                                else if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExists)
+                                else if ((int)ex.ErrorCode == (int)ServerServiceErrorCode.CategoryDoesNotExist)
                                 {
                                     spaPackageItemImportError.Error = new ImportErrorsInfo();
                                     spaPackageItemImportError.Error.Errors.Add(String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString((ErrorCode)ServerServiceErrorCode.FailedReadingCategory), new object[] { }));

@@ -429,7 +429,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // reported as ACTIVITYNOTFOUND.
                 if (tmgrAccessor.ExecuteNonQuery(tmgrCommand) == 0)
                 {
-                    throw ExceptionHandler.CreateSystemException(ErrorCode.ACTIVITYNOTFOUND, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.ActivityNotFound, null);
                 }
             }
             catch (System.Data.Common.DbException dbex)
@@ -474,7 +474,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // UpdateLiveActivityStatus.
                 if (tmgrAccessor.ExecuteNonQuery(tmgrCommand) == 0)
                 {
-                    throw ExceptionHandler.CreateSystemException(ErrorCode.ACTIVITYNOTFOUND, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.ActivityNotFound, null);
                 }
             }
             catch (System.Data.Common.DbException dbex)

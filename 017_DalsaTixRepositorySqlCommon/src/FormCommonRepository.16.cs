@@ -83,7 +83,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -134,7 +134,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -173,7 +173,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -213,7 +213,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -373,7 +373,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
 
             return retsult;
@@ -414,7 +414,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
         }
 
@@ -448,7 +448,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
         }
 
@@ -547,7 +547,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             // 0 is returned when no row matches or MAX(VERSION) is NULL. Callers cannot tell these
             // cases apart from the return value.
@@ -618,7 +618,7 @@ namespace DalsaTix.Repository.SqlCommon
                }
             catch (DbException dbEx)
               {
-		         throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+		         throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
 	        }
                 foreach (var formSummary in formSummaryCollection)
                 {

@@ -447,7 +447,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // Without suppressErrors, a missing node is a user error (InvalidNodeId)
                         // and not a system error. It is not a DbException, so it passes the catch
                         // below unchanged.
-                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidNodeId, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidNodeID, null);
                     }
                 }
             }

@@ -169,7 +169,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -251,7 +251,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -301,7 +301,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -474,7 +474,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
 
             return tenantWorkerTasks;
@@ -497,7 +497,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -576,7 +576,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
 
             return ret;
@@ -695,7 +695,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -765,7 +765,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -799,7 +799,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -876,7 +876,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
 
             return statuses;

@@ -491,7 +491,7 @@ namespace DalsaTix.Core.Authentication
                     // The expected "not found" fault is built here only to get its code name. A
                     // fault with that code is swallowed and an empty summary returned; any other
                     // fault is rethrown unchanged.
-                    System.ServiceModel.FaultException v4faultException = (System.ServiceModel.FaultException)ExceptionHandler.ProcessExceptionAsFault(ExceptionHandler.CreateUserException(ErrorCode.USER_NOT_FOUND), true);
+                    System.ServiceModel.FaultException v4faultException = (System.ServiceModel.FaultException)ExceptionHandler.ProcessExceptionAsFault(ExceptionHandler.CreateUserException(ErrorCode.UserNotFound), true);
 
                     if (v4faultException.Code.Name != faultException.Code.Name)
                     {

@@ -553,7 +553,7 @@ namespace DalsaTix.Core.ImportExport
                             continue;
                         }
 
-                        if (ex.ErrorCode == ErrorCode.InvalidArguments)
+                        if (ex.ErrorCode == ErrorCode.InvalidArgument)
                         {
                             continue;
                         }

@@ -1191,7 +1191,7 @@ namespace DalsaTix.Core.SpaPackage
 
                         // Only a missing folder type is recorded. Other UserExceptions are
                         // swallowed as well, and that folder is left out.
-                        if (errex.ErrorCode == ErrorCodes.FOLDER_TYPE_DOES_NOT_EXIST)
+                        if (errex.ErrorCode == ErrorCodes.FolderTypeDoesNotExist)
                         {
                             failureErrorMessageIds = failureErrorMessageIds + " " + identity.Name + " , ";
                         }
@@ -1257,7 +1257,7 @@ namespace DalsaTix.Core.SpaPackage
 
                         // Only a missing classification group is recorded. Other UserExceptions
                         // are swallowed, and that group is left out.
-                        if (errex.ErrorCode == ErrorCodes.CLASSIFICATION_GROUP_DOES_NOT_EXIST)
+                        if (errex.ErrorCode == ErrorCodes.ClassificationGroupDoesNotExist)
                         {
                             failureErrorMessageIds = failureErrorMessageIds + " " + identity.Name + " , ";
                         }

@@ -377,7 +377,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 {
                     if (settings.SuspendOnError)
                     {
-                        throw ExceptionHandler.CreateUserException(SystemErrorCodes.DocumentAlreadyExists, null, captureDocumentId);
+                        throw ExceptionHandler.CreateUserException(SystemErrorCodes.DocumentAlreadyExist, null, captureDocumentId);
                     }
                     else
                     {
