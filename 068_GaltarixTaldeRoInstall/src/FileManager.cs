@@ -170,7 +170,7 @@ namespace Galtarix.TaldeRo.Install
             }
 
             // Clear the cache after Install/Upgrade/Repair/Patch
-            if (this.installData.InstallAction == AgilityConstants.InstallAction.INSTALL || this.installData.InstallAction == AgilityConstants.InstallAction.MODIFY || this.installData.InstallAction == AgilityConstants.InstallAction.UPGRADE || this.installData.InstallAction == AgilityConstants.InstallAction.PATCH)
+            if (this.installData.InstallAction == AgilityConstants.InstallAction.Install || this.installData.InstallAction == AgilityConstants.InstallAction.MODIFY || this.installData.InstallAction == AgilityConstants.InstallAction.Upgrade || this.installData.InstallAction == AgilityConstants.InstallAction.PATCH)
             {
                 // Any failure below stops the remaining cache deletions without a log entry. The
                 // install still counts as successful.
@@ -1117,7 +1117,7 @@ namespace Galtarix.TaldeRo.Install
         private void RemoveBackUpJunkFiles()
         {
             // Patch backups are cleared only for INSTALL and UPGRADE actions.
-            if (this.installData.InstallAction == AgilityConstants.InstallAction.INSTALL || this.installData.InstallAction == AgilityConstants.InstallAction.UPGRADE)
+            if (this.installData.InstallAction == AgilityConstants.InstallAction.Install || this.installData.InstallAction == AgilityConstants.InstallAction.Upgrade)
             {
                 Logger.LogMessage("Started RemoveBackUpUnwantedFiles. :: ", LogCategory.Information);
                 // The backup subfolder is named after the value read from the registry. If that
@@ -1256,7 +1256,7 @@ namespace Galtarix.TaldeRo.Install
             CopySpecifiedFileTypes(sourceDirectory + "\\DalsaTix.Web\\bin\\", this.installDir + "\\DalsaTix.Web\\bin\\", "*.dll");
 
             // An RTTS upgrade removes the tenant and worker folders and their patch backups.
-            if (this.installData.InstallAction == AgilityConstants.InstallAction.UPGRADE)
+            if (this.installData.InstallAction == AgilityConstants.InstallAction.Upgrade)
             {
                 if (Directory.Exists(this.installData.InstallDirectory + "\\" + Constants.TenantManagementWebFolder))
                 {

@@ -174,7 +174,6 @@ namespace Galtarix.TaldeRo.Install
             switch (installData.InstallType)
             {
                 case AgilityConstants.InstallType.WebServer:
-                case AgilityConstants.InstallType.Webserver:
                     return Constants.StreamingServiceWebServerInstall;
                 case AgilityConstants.InstallType.ApplicationServer:
                 case AgilityConstants.InstallType.OPMTApplicationServer:

@@ -233,7 +233,7 @@ namespace Galtarix.TaldeRo.Install
 
                 // Only web-server and full installs get the host-prefix cookie setting during
                 // upgrade.
-                if (installData.InstallType == AgilityConstants.InstallType.Webserver || installData.InstallType == AgilityConstants.InstallType.Fullinstall)
+                if (installData.InstallType == AgilityConstants.InstallType.WebServer || installData.InstallType == AgilityConstants.InstallType.Fullinstall)
                 {
                     this.installHelper.UpdateUseHostPrefixForCookiesConfigValue(true);
                 }
@@ -252,7 +252,7 @@ namespace Galtarix.TaldeRo.Install
 
                 // Web-server installs have no databases or core worker services. They only
                 // re-point the streaming config under the web bin folder.
-                if (installData.InstallType != AgilityConstants.InstallType.Webserver)
+                if (installData.InstallType != AgilityConstants.InstallType.WebServer)
                 {
                     this.installHelper.UpdateUpgradeExeConfigSettings(installLog, 60);
                     // The upgrade executable's config is updated first, because the database
@@ -405,7 +405,7 @@ namespace Galtarix.TaldeRo.Install
                         this.installHelper.RegisterPatchWithWindows(installLog);
                         break;
 
-                    case AgilityConstants.InstallType.Webserver:
+                    case AgilityConstants.InstallType.WebServer:
                         this.configHelper.SaveConfigstoDiskfromMemory(installLog, currentProductVersion, installData.InstallAction, installData.SslEnabled, installData.AuthenticationMode);
                         this.installHelper.UpdateServicesName();
                         this.installHelper.RestartStreamingService(installLog);
@@ -542,7 +542,7 @@ namespace Galtarix.TaldeRo.Install
 
             // Web-server installs never include the transformation designer, so its uninstall is
             // skipped for them.
-            if (installData.InstallType != AgilityConstants.InstallType.Webserver)
+            if (installData.InstallType != AgilityConstants.InstallType.WebServer)
             {
                 this.installHelper.UninstallADRDesigner(installLog, isSilentMode);
             }
@@ -612,14 +612,14 @@ namespace Galtarix.TaldeRo.Install
                 this.installHelper.UpdateAuthenticationSettings(installLog, 30);
                 this.installHelper.UpdateSSLSettings(installLog, 30);
 
-                if (installData.InstallType != AgilityConstants.InstallType.Webserver)
+                if (installData.InstallType != AgilityConstants.InstallType.WebServer)
                 {
                     this.installHelper.RegisterScritptingEngineDllToGac(installLog, 32);
                     this.installHelper.UpdateRegAscScConfig(installData);
                     this.installHelper.InstallServices(installLog, 55);
                 }
 
-                if (installData.InstallType == AgilityConstants.InstallType.Webserver)
+                if (installData.InstallType == AgilityConstants.InstallType.WebServer)
                 {
                     this.installHelper.UpdateCoreServiceLocation(installLog, 35);
                     this.installHelper.UpdateStreamingConfigFileForWebserver(installLog, 36);
@@ -729,7 +729,7 @@ namespace Galtarix.TaldeRo.Install
                 // Provides the shipped SQL scripts and the Forms, Licensing and FrontOffice
                 // entities that the silent XML does not supply.
                 ConfigurationEntity silentinstallDefaultData = silentinstallconfigManager.CreateInstallDataDefaultValues(null);
-                if (installData.ServicesInstallOptions.LicenseService && InstallCommon.IsCertHashNullOrEmpty(installData.LicenseServer.EnableSSL, installData.LicenseServer.Certificate) && installData.InstallType != AgilityConstants.InstallType.Webserver)
+                if (installData.ServicesInstallOptions.LicenseService && InstallCommon.IsCertHashNullOrEmpty(installData.LicenseServer.EnableSSL, installData.LicenseServer.Certificate) && installData.InstallType != AgilityConstants.InstallType.WebServer)
                 {
                     this.installHelper.LoggingSilentModeErrors(InstallCommon.RaiseError("CERT_HASH_EMPTY", string.Empty), ResourceHelper.GetText(Constants.ResourceFileName, "SILENT_INSTALL_LOG"), installData, fileName);
                 }
@@ -742,7 +742,7 @@ namespace Galtarix.TaldeRo.Install
                     installData.DatabaseInformation.InstallDatabases = true;
                 }
 
-                if (installData != null && installData.DatabaseInformation != null && installData.InstallType != AgilityConstants.InstallType.Webserver)
+                if (installData != null && installData.DatabaseInformation != null && installData.InstallType != AgilityConstants.InstallType.WebServer)
                 {
                     // All whitespace is stripped from server names, so "MYHOST\ SQL" becomes
                     // "MYHOST\SQL" before the database checks run.
@@ -769,7 +769,7 @@ namespace Galtarix.TaldeRo.Install
                     this.installHelper.LoggingSilentModeErrors(InstallCommon.RaiseError("DATA_WARNING", string.Empty), ResourceHelper.GetText(Constants.ResourceFileName, "SILENT_INSTALL_LOG"), installData, fileName);
                 }
 
-                if (installData.UpdateDatabases && installData.InstallType != AgilityConstants.InstallType.Webserver)
+                if (installData.UpdateDatabases && installData.InstallType != AgilityConstants.InstallType.WebServer)
                 {
                     silentinstallPrereq.InstallDatabaseType = AgilityConstants.InstallDatabaseType.NewUpgradeDatabase;
                     bool isAzureADAuth = AgilityCommon.UseAzureADAuthentication(installData.DatabaseInformation.Main, installData.InstallAction);
@@ -868,7 +868,7 @@ namespace Galtarix.TaldeRo.Install
 
                     // A silent web-server install runs the client install sequence rather than
                     // Install.
-                    if (installData.InstallType == AgilityConstants.InstallType.Webserver)
+                    if (installData.InstallType == AgilityConstants.InstallType.WebServer)
                     {
                         //Change Webserver install to client install during silent/unattended install.
                         installer.ClientInstall(installData, installLog);
@@ -1588,7 +1588,7 @@ namespace Galtarix.TaldeRo.Install
             installData.LicenseServer.Certificate = certificate;
             installData.IdentityInformation.Password = password;
             installData.ImportWorkspacePackage = importWorkspacePackage;
-            if (installData.ServicesInstallOptions.LicenseService && InstallCommon.IsCertHashNullOrEmpty(installData.LicenseServer.EnableSSL, installData.LicenseServer.Certificate) && installData.InstallType != AgilityConstants.InstallType.Webserver)
+            if (installData.ServicesInstallOptions.LicenseService && InstallCommon.IsCertHashNullOrEmpty(installData.LicenseServer.EnableSSL, installData.LicenseServer.Certificate) && installData.InstallType != AgilityConstants.InstallType.WebServer)
             {
                 this.installHelper.LoggingSilentModeErrors(InstallCommon.RaiseError("CERT_HASH_EMPTY", string.Empty), ResourceHelper.GetText(Constants.ResourceFileName, "SILENT_INSTALL_LOG"), installData, fileName);
             }
@@ -1600,7 +1600,7 @@ namespace Galtarix.TaldeRo.Install
             // Version checks apply only when an installed version is known, databases are being
             // updated and the install type is not web-server.
             if (!string.IsNullOrEmpty(installData.InstalledProductVersion) && installData.UpdateDatabases 
-                && installData.InstallType != AgilityConstants.InstallType.Webserver)
+                && installData.InstallType != AgilityConstants.InstallType.WebServer)
             {
                 var installedVersion = InstallCommon.GetInstalledProductVersionInfo(installData.InstalledProductVersion);
                 if (installedVersion.Major == ProductInfo.MajorVersion

@@ -994,7 +994,7 @@ namespace Galtarix.TaldeRo.Install
                         // the database step.
                         if (installProdVersion.Major == ProductInfo.MajorVersion && installProdVersion.Minor == ProductInfo.MinorVersion && installProdVersion.Build == ProductInfo.ServicePackVersion && installProdVersion.Revision == ProductInfo.HotFixVersion)
                         {
-                            if (installData.InstallAction == AgilityConstants.InstallAction.UpgradeDbOnly)
+                            if (installData.InstallAction == AgilityConstants.InstallAction.UpgradeDBOnly)
                             {
                                 this.installHelper.LoggingSilentModeErrors(
                                 InstallCommon.RaiseError("DB_ALREADY_UPGRADED", string.Empty),

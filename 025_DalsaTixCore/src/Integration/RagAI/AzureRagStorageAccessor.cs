@@ -321,7 +321,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 Headers = headers,
                 JsonBody = ragDocSourceFileJson,
                 UseTimeoutAndRetryFromRAGSettings = true,
-                RagOperationType = AIRagOperationType.AnalyzeDocument,
+                RagOperationType = AIRagOperationType.Analyze,
                 Timeout = ApplicationSettings.AzureAISearchIndexTimeout,
                 WaitForSuccess = false,
                 ThrowNotFoundError = true,

@@ -445,7 +445,7 @@ namespace DalsaTix.Core.Integration.RagAI
                     {
                         throw ExceptionHandler.CreateUserException(AgilityResultsErrorCodes.RagMalformedFilter, ex, requestInput.IndexName);
                     }
-                    else if (requestInput.RagOperationType == AIRagOperationType.CreateEmbeddings && errorMessage.Contains("Invalid value for 'dimensions' = "))
+                    else if (requestInput.RagOperationType == AIRagOperationType.CreateEmbedding && errorMessage.Contains("Invalid value for 'dimensions' = "))
                     {
                         string[] elements = errorMessage.Split(new[] { "." }, StringSplitOptions.RemoveEmptyEntries);
                         if (elements.Length > 1)
@@ -474,7 +474,7 @@ namespace DalsaTix.Core.Integration.RagAI
                     {
                         throw ExceptionHandler.CreateUserException(AgilityResultsErrorCodes.RagSaveDocumentAuthFailure);
                     }
-                    else if (requestInput.RagOperationType == AIRagOperationType.CreateEmbeddings)
+                    else if (requestInput.RagOperationType == AIRagOperationType.CreateEmbedding)
                     {
                         throw ExceptionHandler.CreateUserException(AgilityResultsErrorCodes.RagSettingsAuthFailure);
                     }
@@ -819,7 +819,7 @@ namespace DalsaTix.Core.Integration.RagAI
             Logger.LogMessage($"ProcessAIProxyResponse responseText{responseText}");
             if (JsonConverter.IsJsonFormat(responseText))
             {
-                if (ragOperationType == AIRagOperationType.CreateEmbeddings)
+                if (ragOperationType == AIRagOperationType.CreateEmbedding)
                 {
                     var embeddingOutput = JsonConvert.DeserializeObject<CreateEmbeddingsOutput>(responseText);
                     if (embeddingOutput != null)

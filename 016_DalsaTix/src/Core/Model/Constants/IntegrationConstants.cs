@@ -504,17 +504,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AzureDocumentIntelligenceGetResult,
         [EnumMember]
-        CreateEmbeddings,
-        [EnumMember]
         DeleteDocumentByFilter,
         [EnumMember]
         ExecutePrompt,
         [EnumMember]
         GetAnalyzeResult,
-        [EnumMember]
-        GetEmbedding,
-        [EnumMember]
-        AnalyzeDocument,
         [EnumMember]
         DeleteChunkFromIndex,
         [EnumMember]
