@@ -17,5 +17,7 @@ namespace DalsaTix.Common
         Redis,
         [EnumMember]
         NCache,
+        // Other names of the members above, which callers use.
+        Memory = InMemory
     }
 }

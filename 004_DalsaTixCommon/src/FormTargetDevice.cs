@@ -42,5 +42,11 @@ namespace DalsaTix.Common
         iOS,
         Scanner,
         Windows,
+        // Other names of the members above, which callers use.
+        FullScreen = Desktop,
+        Mobile = Phone,
+        MobileDevice = Phone,
+        MobilePhone = Phone,
+        desktop = Desktop
     }
 }

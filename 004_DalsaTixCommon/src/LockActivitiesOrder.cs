@@ -63,6 +63,12 @@ namespace DalsaTix.Common
         ByPriorityEmbProcDes,
         ByPriorityThenDueDate,
         ByPriorityThenDueDateEmbProcDes,
+        // Other names of the members above, which callers use.
+        ActivityDueDateThenPriority = ActivityDueDatePriority,
+        ActivityPriorityThenDueDate = ActivityPriorityDueDate,
+        HighestPriorityDueDate = ActivityPriorityDueDate,
+        JobDueDateThenPriority = JobDueDatePriority,
+        JobPriorityThenDueDate = JobPriorityDueDate
     }
 
 }

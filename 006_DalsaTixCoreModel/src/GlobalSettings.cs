@@ -548,7 +548,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.MainDBConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ConnectionString);
                     }
             }
         }
@@ -568,7 +568,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ArchiveDBConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ArchiveConnectionString);
                 }
             }
         }
@@ -588,7 +588,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.AuditDBConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.AuditConnectionString);
                 }
             }
         }
@@ -608,7 +608,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingStagingDBConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingStagingConnectionString);
                 }
             }
         }
@@ -628,7 +628,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingMainDBConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingMainConnectionString);
                 }
             }
         }

@@ -833,7 +833,7 @@ namespace DalsaTix.Core.Services
 						BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						warnings = businessCalendarWriter.UpdateBusinessCalendarDataFromXml(calendarYear, xml);
 					},
-					RetryType.Database,
+					RetryType.ExecuteSQLAction,
 					ApplicationSettings.DatabaseRetryCount
 				);
 			}
@@ -866,7 +866,7 @@ namespace DalsaTix.Core.Services
 						BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						warnings = businessCalendarWriter.ImportBusinessCalendarDataFromXml(xml);
 					},
-					RetryType.Database,
+					RetryType.ExecuteSQLAction,
 					ApplicationSettings.DatabaseRetryCount
 				);
 			}
@@ -922,7 +922,7 @@ namespace DalsaTix.Core.Services
 						BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						modifiedDate = businessCalendarWriter.UpdateBusinessCalendarDataFromXmlForResource(callerIdentity, resourceIdentity, calendarYear, overwrite, lastModifiedDate, xmlString);
 					},
-					RetryType.Database,
+					RetryType.ExecuteSQLAction,
 					ApplicationSettings.DatabaseRetryCount
 				);
 
@@ -994,7 +994,7 @@ namespace DalsaTix.Core.Services
                         BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						businessCalendarWriter.UpdateSharedProperties();
 					},
-					RetryType.Database,
+					RetryType.ExecuteSQLAction,
 					ApplicationSettings.DatabaseRetryCount
 				);
 			}
@@ -1024,7 +1024,7 @@ namespace DalsaTix.Core.Services
                         BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						businessCalendarWriter.UpdateSharedPropertiesFromXml(xml);
 					},
-					RetryType.Database,
+					RetryType.ExecuteSQLAction,
 					ApplicationSettings.DatabaseRetryCount
 				);
 			}

@@ -173,7 +173,7 @@ namespace DalsaTix.Core.Services
                     var jobWriter = new JobWriter();
                     jobscore = jobWriter.EvaluateScore(resource, job);
 
-                }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+                }, RetryType.DatabaseRetryOperation, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
             {
@@ -400,7 +400,7 @@ namespace DalsaTix.Core.Services
                         var jobWriter = new JobWriter();
                         jobWriter.AssociateJobWithNewMapVersion(jobIdentity, null);
 
-                    }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+                    }, RetryType.DatabaseRetryOperation, ApplicationSettings.DatabaseRetryCount);
                 }
                 else
                 {

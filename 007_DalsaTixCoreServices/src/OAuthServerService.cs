@@ -107,7 +107,7 @@ namespace DalsaTix.Core.Services
                     }
                     catch (UserException uex)
                     {
-                        if (uex.ErrorCode == ErrorCode.OAuthServerDisabled)
+                        if (uex.ErrorCode == ErrorCode.OAUTH_SERVER_DISABLED)
                         {
                             ExceptionHandler.ProcessException(true, uex);
                         }
@@ -550,7 +550,7 @@ namespace DalsaTix.Core.Services
             }
             catch (UserException uex)
             {
-                if (uex.ErrorCode == ErrorCode.OAuthServerDisabled)
+                if (uex.ErrorCode == ErrorCode.OAUTH_SERVER_DISABLED)
                 {
                     tokenException = uex;
                     info.IsServerEnabled = oAuthServer.AccessTokenInfo.IsServerEnabled;
@@ -583,7 +583,7 @@ namespace DalsaTix.Core.Services
             }
             catch (UserException uex)
             {
-                if (uex.ErrorCode == ErrorCode.OAuthServerDisabled)
+                if (uex.ErrorCode == ErrorCode.OAUTH_SERVER_DISABLED)
                 {
                     tokenException = uex;
                 }

@@ -972,7 +972,7 @@ namespace DalsaTix.Core.Services
                     auditEntry = AuditEntryType.QuickAppGenAISaved;
                     break;
                 default:
-                    auditEntry = AuditEntryType.QuickAppSaved;
+                    auditEntry = AuditEntryType.QuickAppWasSaved;
                     break;
             }
 
@@ -993,7 +993,7 @@ namespace DalsaTix.Core.Services
                     auditEntry = AuditEntryType.QuickAppGenAIPublished;
                     break;
                 default:
-                    auditEntry = AuditEntryType.QuickAppPublished;
+                    auditEntry = AuditEntryType.QuickAppWasPublished;
                     break;
             }
 
@@ -1014,7 +1014,7 @@ namespace DalsaTix.Core.Services
                     auditEntry = AuditEntryType.QuickAppGenAIDeleted;
                     break;
                 default:
-                    auditEntry = AuditEntryType.QuickAppDeleted;
+                    auditEntry = AuditEntryType.QuickAppWasDeleted;
                     break;
             }
 

@@ -99,7 +99,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(delegate
                 {
                     new ServerWriter().UpdateLastMonitorRuntime(dateTime);
-                }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+                }, RetryType.DeadLock, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception e)
             {

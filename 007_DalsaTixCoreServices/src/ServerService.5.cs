@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Services
                         {
                             logging.LastModifiedResourceId = resourceIdentity.Id;
                             serverWriter.UpdateLoggingConfig(logging);
-                        }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+                        }, RetryType.Common, ApplicationSettings.DatabaseRetryCount);
 
                         if (!isFirstUpdate)
                         {

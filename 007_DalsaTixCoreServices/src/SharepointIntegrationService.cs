@@ -449,7 +449,7 @@ namespace DalsaTix.Core.Services
                     RetryHandler.ExecuteAction(() =>
                     {
                         entity = client.GetSharePointEntity(sessionId, jobId);
-                    }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
+                    }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
                 }
 
                 if (entity != null)
@@ -466,7 +466,7 @@ namespace DalsaTix.Core.Services
                         RetryHandler.ExecuteAction(() =>
                         {
                             result = jobServiceClientProxy.GetJobVariableValue(sessionId, jobIdentity, varidentity);
-                        }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
+                        }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
                     }
 
                     var jobVariableResult = Convert.ToString(result.Variable.Value, CultureInfo.InvariantCulture);
@@ -784,7 +784,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(() =>
                 {
                     site = integrationServiceClientProxy.GetIntegrationSite(sessionId, site.Identity, false);
-                }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
+                }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
             }
 
             if (!string.IsNullOrEmpty(site.Identity.Location))
@@ -842,7 +842,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(() =>
                 {
                     sourceStream = captureDocumentServiceClientProxy.GetDocumentFile(sessionId, null, sourceDocument.DocumentId, docFileOptions);
-                }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
+                }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
             }
 
             // Convert sourceStream to byte[];
@@ -1084,7 +1084,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(() =>
                 {
                     dbSessionUser = userServiceClientProxy.ValidateSession(sessionId, false, AclType.Undefined, PermissionType.None, LogOnProtocol.Intranet, false);
-                }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
+                }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
             }
 
             return dbSessionUser;

@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Services
                     TagWriter tagWriter = new TagWriter();
                     RollbackLog rollbackLog = null;
                     tagIdentity = tagWriter.SaveTag(tag, resourceIdentity, false, ref rollbackLog);
-                }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+                }, RetryType.DatabaseCommand, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
             {

@@ -166,7 +166,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					ReferenceId = referenceIdentity.Id,
 					ReferenceName = referenceIdentity.Name,
-					ReferenceType = IntegrationReferenceType.OAuthServer,
+					ReferenceType = IntegrationReferenceType.OauthServer,
 				});
 
 				IntegrationWriter writer = new IntegrationWriter();

@@ -480,14 +480,14 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 if (variable.VariableType == VariableType.DocumentVariable)
                 {
-                    captureVariableType = CaptureVariableType.Document;
+                    captureVariableType = CaptureVariableType.IsCaptureDocument;
                     varType = (short)VariableType.DocumentVariable;
                     CaptureVariableProcessor.ProcessPotentialField(VariableType.DocumentVariable, ref varId, ref fieldId, ref attributeId);
                     variable.MappedFieldId = fieldId;
                 }
                 else if (variable.VariableType == VariableType.FolderVariable)
                 {
-                    captureVariableType = CaptureVariableType.Folder;
+                    captureVariableType = CaptureVariableType.IsCaptureFolder;
                     varType = (short)VariableType.FolderVariable;
                     CaptureVariableProcessor.ProcessPotentialField(VariableType.FolderVariable, ref varId, ref fieldId, ref attributeId);
                     variable.MappedFieldId = fieldId;

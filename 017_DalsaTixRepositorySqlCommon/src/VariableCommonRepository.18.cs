@@ -664,7 +664,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (summaryOwner.VariableType == VariableType.Document)
                     {
-                        captureVariableType = CaptureVariableType.Document;
+                        captureVariableType = CaptureVariableType.CaptureDocument;
                     }
 
                     if (summaryOwner.VariableType == VariableType.PendingCapture)

@@ -1000,7 +1000,9 @@ namespace Galtarix.TaldeRo.Install.Common
             TMS,
             TenantManagementDbOnlyWithoutMaster,
             Complete,
-            MultiTenancyComplete
+            MultiTenancyComplete,
+            // Other names of the members above, which callers use.
+            Webserver = WebServer
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible", Justification = "bypassing")]
@@ -1051,6 +1053,10 @@ namespace Galtarix.TaldeRo.Install.Common
 
             [Description("Active Directory ManagedIdentity - User Assigned")]
             UserAssignedManagedIdentity,
+            // Other names of the members above, which callers use.
+            ManagedIdentity = SystemAssignedManagedIdentity,
+            ManagedUserIdentity = UserAssignedManagedIdentity,
+            Password = AzureActiveDirectoryPassword
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "ok")]
@@ -1156,7 +1162,12 @@ namespace Galtarix.TaldeRo.Install.Common
             TaldeRoUnInstall,
             PartialUninstall,
             HotFixInstall,
-            TenantSecureInstall
+            TenantSecureInstall,
+            // Other names of the members above, which callers use.
+            UPGRADE = Upgrade,
+            INSTALL = Install,
+            PatchUnInstall = PatchUninstall,
+            UpgradeDbOnly = UpgradeDBOnly
         }
 
         /// <summary>
@@ -1263,6 +1274,9 @@ namespace Galtarix.TaldeRo.Install.Common
             Normal,
             Silent,
             Create,
+            // Other names of the members above, which callers use.
+            SilentInstall = Silent,
+            SILENT = Silent
         }
 
         public enum InstallOption
@@ -1281,7 +1295,9 @@ namespace Galtarix.TaldeRo.Install.Common
             Dev,
             AdditionalServers,
             First,
-            MonolithicToMultiTenancy
+            MonolithicToMultiTenancy,
+            // Other names of the members above, which callers use.
+            AddDeployment = Additional
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi")]

@@ -38,11 +38,11 @@ namespace DalsaTix.Core.Model.Activities
 
         private void Initialize()
         {
-            // Unless set otherwise, a request covers up to 50 activities in ActivityPriorityDueDate
+            // Unless set otherwise, a request covers up to 50 activities in HighestPriorityDueDate
             // order.
             MaxNumberOfActivities = 50;
             ActivityType = 0;
-            Order = LockActivitiesOrder.ActivityPriorityDueDate;
+            Order = LockActivitiesOrder.HighestPriorityDueDate;
             PoolId = -2;
             PoolName = string.Empty;
             MaxTenantActiveAutoActivities = 0;

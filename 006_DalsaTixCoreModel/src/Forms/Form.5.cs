@@ -87,7 +87,7 @@ namespace DalsaTix.Core.Model.Forms
             // variants.
             if (MobileForm != null)
             {
-                MobileForm.EnsureFieldIdsAndStringMappings(FormTargetDevice.Phone);
+                MobileForm.EnsureFieldIdsAndStringMappings(FormTargetDevice.Mobile);
                 LocalisedStringCollection.AddRange(MobileForm.LocalisedStringCollection);
             }
 

@@ -34,5 +34,9 @@ namespace DalsaTix.Core.Model.Variables
         FolderIdentity,
         FolderType,
         InstanceId,
+        // Other names of the members above, which callers use.
+        CaptureDocument = Document,
+        IsCaptureDocument = Document,
+        IsCaptureFolder = Folder
     }
 }

@@ -619,9 +619,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             switch (selectOrder)
             {
                 case LockActivitiesOrder.JobPriority:
-                case LockActivitiesOrder.JobPriorityDueDate:
+                case LockActivitiesOrder.JobPriorityThenDueDate:
                 case LockActivitiesOrder.JobDueDate:
-                case LockActivitiesOrder.JobDueDatePriority:
+                case LockActivitiesOrder.JobDueDateThenPriority:
                     usePriorityDueSetting = true;
                     break;
             }
@@ -659,13 +659,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 case LockActivitiesOrder.JobDueDate:
                     orderByClause = orderByClause + GetDueDateColumnName(pddType, tableAlias);
                     break;
-                case LockActivitiesOrder.ActivityPriorityDueDate:
-                case LockActivitiesOrder.JobPriorityDueDate:
+                case LockActivitiesOrder.ActivityPriorityThenDueDate:
+                case LockActivitiesOrder.JobPriorityThenDueDate:
                     orderByClause = orderByClause + GetPriorityColumnName(pddType, tableAlias) + ","
                             + GetDueDateColumnName(pddType, tableAlias);
                     break;
-                case LockActivitiesOrder.ActivityDueDatePriority:
-                case LockActivitiesOrder.JobDueDatePriority:
+                case LockActivitiesOrder.ActivityDueDateThenPriority:
+                case LockActivitiesOrder.JobDueDateThenPriority:
                     orderByClause = orderByClause + GetDueDateColumnName(pddType, tableAlias) + ","
                             + GetPriorityColumnName(pddType, tableAlias);
                     break;

@@ -195,12 +195,12 @@ namespace DalsaTix.Core.Forms
             mfpWorkQueueForm.Status = buildFormData.BuildAndRelease ? FormStatus.Release : FormStatus.Draft;
             mfpWorkQueueForm.FormGenerationSettings = new FormGenerationSettings();
 
-            mfpWorkQueueForm.PrimaryForm = FormTargetDevice.Phone;
+            mfpWorkQueueForm.PrimaryForm = FormTargetDevice.Mobile;
 
 
             // Create a default tablet form.
-            mfpWorkQueueForm.TabletForm = (MFPWorkQueueForm)CreateDefaultForm(newFormIdentity, FormType.WorkQueueForm, FormTargetDevice.Phone);
-            mfpWorkQueueForm.TabletForm.PrimaryForm = FormTargetDevice.Phone;
+            mfpWorkQueueForm.TabletForm = (MFPWorkQueueForm)CreateDefaultForm(newFormIdentity, FormType.WorkQueueForm, FormTargetDevice.Mobile);
+            mfpWorkQueueForm.TabletForm.PrimaryForm = FormTargetDevice.Mobile;
 
             // Add a structure to store the 'status' of the current scan.
             mfpWorkQueueForm.TabletForm.FormVariables.AddOrUpdateFormVariable(CreateFormVariable("ScanStatus", 5, string.Empty));

@@ -735,7 +735,7 @@ namespace DalsaTix.Core.Jobs
                 {
                     ServerWriter serverWriter = new ServerWriter();
                     serverWriter.AddWorkerTask(createJobsWorkerTask, false, false);
-                }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+                }, RetryType.DatabaseRetry, ApplicationSettings.DatabaseRetryCount);
             }
         }
 

@@ -97,7 +97,7 @@ namespace DalsaTix.Core.Server
             {
                 AuditTypes = new AuditTypeCollection()
                 {
-                        new AuditType() { AuditEntryType = DalsaTix.Common.Audit.AuditEntryType.LogOn }
+                        new AuditType() { AuditEntryType = DalsaTix.Common.Audit.AuditEntryType.LogonSuccess }
                 },
                 FromDateTime = fromDate,
                 ToDateTime = toDate

@@ -611,7 +611,7 @@ namespace DalsaTix.Core.Server
                         throw;
                     }
                 },
-                RetryType.Database,
+                RetryType.DatabaseTimeoutRetry,
                 ApplicationSettings.DatabaseRetryCount,
                 TimeSpan.FromSeconds(0.5),
                 TimeSpan.FromSeconds(0.5));

@@ -55,13 +55,13 @@ namespace Galtarix.TaldeRo.Install.Managers
             // a log entry.
             try
             {
-                Logger.LogMessage("Generating Telemetry API Key", LogCategory.Information);
+                Logger.LogMessage("Generating Telemetry API Key", LogCategory.Info);
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = channelFactory.CreateChannel();
                     serverService.GenerateNewTelemetryAPIKey(sessionId, serialNumber, productCode, false);
                 }
-                Logger.LogMessage("Telemetry API Key generated successfully", LogCategory.Information);
+                Logger.LogMessage("Telemetry API Key generated successfully", LogCategory.Info);
             }
             catch (Exception ex)
             {

@@ -13,5 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         AIRag = 1,
         [EnumMember]
         None = 3,
+        // Other names of the members above, which callers use.
+        BuiltInRag = AIRag,
+        RAG = AIRag,
+        AIResult = AIRag
     }
 }
