@@ -17,6 +17,7 @@ namespace DalsaTix.Common
         Redis,
         [EnumMember]
         NCache,
-        Memory,
+        // Other names of the members above, which callers use.
+        Memory = InMemory
     }
 }

@@ -23,15 +23,11 @@ namespace DalsaTix.Common
         Browser,
         Default,
         DotNet,
-        FullScreen,
         Generic,
         HTML5,
         LargeScreen,
         MFP,
         MFPTabletApp,
-        Mobile,
-        MobileDevice,
-        MobilePhone,
         None,
         NotSpecified,
         Portrait,
@@ -43,9 +39,14 @@ namespace DalsaTix.Common
         Touch,
         Unknown,
         Web,
-        desktop,
         iOS,
         Scanner,
         Windows,
+        // Other names of the members above, which callers use.
+        FullScreen = Desktop,
+        Mobile = Phone,
+        MobileDevice = Phone,
+        MobilePhone = Phone,
+        desktop = Desktop
     }
 }

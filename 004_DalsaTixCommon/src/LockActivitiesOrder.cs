@@ -55,8 +55,6 @@ namespace DalsaTix.Common
         /// </summary>
         [EnumMember]
         JobDueDatePriority,
-        ActivityDueDateThenPriority,
-        ActivityPriorityThenDueDate,
         ByDueDate,
         ByDueDateEmbProcDes,
         ByDueDateThenPriority,
@@ -65,9 +63,12 @@ namespace DalsaTix.Common
         ByPriorityEmbProcDes,
         ByPriorityThenDueDate,
         ByPriorityThenDueDateEmbProcDes,
-        HighestPriorityDueDate,
-        JobDueDateThenPriority,
-        JobPriorityThenDueDate,
+        // Other names of the members above, which callers use.
+        ActivityDueDateThenPriority = ActivityDueDatePriority,
+        ActivityPriorityThenDueDate = ActivityPriorityDueDate,
+        HighestPriorityDueDate = ActivityPriorityDueDate,
+        JobDueDateThenPriority = JobDueDatePriority,
+        JobPriorityThenDueDate = JobPriorityDueDate
     }
 
 }

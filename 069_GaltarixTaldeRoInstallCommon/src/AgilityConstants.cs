@@ -971,7 +971,6 @@ namespace Galtarix.TaldeRo.Install.Common
             [LocalizedDescription("UPGRADEDATABASESONLY", typeof(Strings))]
             UpgradeDatabasesOnly,
             ClientToolsOnly,
-            Webserver,
             RttsOnly,
             Client,
             NEWINSTALL,
@@ -1001,7 +1000,9 @@ namespace Galtarix.TaldeRo.Install.Common
             TMS,
             TenantManagementDbOnlyWithoutMaster,
             Complete,
-            MultiTenancyComplete
+            MultiTenancyComplete,
+            // Other names of the members above, which callers use.
+            Webserver = WebServer
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible", Justification = "bypassing")]
@@ -1052,9 +1053,10 @@ namespace Galtarix.TaldeRo.Install.Common
 
             [Description("Active Directory ManagedIdentity - User Assigned")]
             UserAssignedManagedIdentity,
-            ManagedIdentity,
-            ManagedUserIdentity,
-            Password
+            // Other names of the members above, which callers use.
+            ManagedIdentity = SystemAssignedManagedIdentity,
+            ManagedUserIdentity = UserAssignedManagedIdentity,
+            Password = AzureActiveDirectoryPassword
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "ok")]
@@ -1113,9 +1115,7 @@ namespace Galtarix.TaldeRo.Install.Common
             MODIFYRTTSCAD,
             Modify,
             PATCH,
-            UPGRADE,
             UpgradeTaldeRo,
-            INSTALL,
             InstallTaldeRo,
             MODIFY,
             REPAIROPMT,
@@ -1144,7 +1144,6 @@ namespace Galtarix.TaldeRo.Install.Common
             MultiTenantManagementUninstall,
             MultiTenantRemoveTA,
             PATCHRTTSCAD,
-            PatchUnInstall,
             RemoveHotfix,
             RemoveTA,
             SilentDatabaseUpgrade,
@@ -1153,7 +1152,6 @@ namespace Galtarix.TaldeRo.Install.Common
             UNINSTALLOPMT,
             UpdateCoreAndTMDB,
             UpdateCoreDB,
-            UpgradeDbOnly,
             UpgradeDbOnlyFailure,
             UpgradeOneVM2106Patch4,
             UpgradePatch,
@@ -1164,7 +1162,12 @@ namespace Galtarix.TaldeRo.Install.Common
             TaldeRoUnInstall,
             PartialUninstall,
             HotFixInstall,
-            TenantSecureInstall
+            TenantSecureInstall,
+            // Other names of the members above, which callers use.
+            UPGRADE = Upgrade,
+            INSTALL = Install,
+            PatchUnInstall = PatchUninstall,
+            UpgradeDbOnly = UpgradeDBOnly
         }
 
         /// <summary>
@@ -1270,9 +1273,10 @@ namespace Galtarix.TaldeRo.Install.Common
             /// </summary>
             Normal,
             Silent,
-            SilentInstall,
             Create,
-            SILENT
+            // Other names of the members above, which callers use.
+            SilentInstall = Silent,
+            SILENT = Silent
         }
 
         public enum InstallOption
@@ -1291,8 +1295,9 @@ namespace Galtarix.TaldeRo.Install.Common
             Dev,
             AdditionalServers,
             First,
-            AddDeployment,
-            MonolithicToMultiTenancy
+            MonolithicToMultiTenancy,
+            // Other names of the members above, which callers use.
+            AddDeployment = Additional
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi")]

@@ -1190,13 +1190,14 @@ namespace DalsaTix.Common.Configuration
         /// Gets or sets the interval between getting the AI Prompt results using polling.
         /// </summary>
         AiProxyGetPromptResultPollIntervalInMilliseconds,
-        ArchiveConnectionString,
-        AuditConnectionString,
         AzureCacheDomainName,
         AzureCacheLocalCacheObjectCount,
         AzureCacheLocalCacheTimeoutSec,
-        ConnectionString,
-        ReportingMainConnectionString,
-        ReportingStagingConnectionString,
+        // Other names of the members above, which callers use.
+        ArchiveConnectionString = ArchiveDBConnectionString,
+        AuditConnectionString = AuditDBConnectionString,
+        ConnectionString = MainDBConnectionString,
+        ReportingMainConnectionString = ReportingMainDBConnectionString,
+        ReportingStagingConnectionString = ReportingStagingDBConnectionString
     }
 }

@@ -321,7 +321,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 Headers = headers,
                 JsonBody = ragDocSourceFileJson,
                 UseTimeoutAndRetryFromRAGSettings = true,
-                RagOperationType = AIRagOperationType.AnalyzeDocument,
+                RagOperationType = AIRagOperationType.Analyze,
                 Timeout = ApplicationSettings.AzureAISearchIndexTimeout,
                 WaitForSuccess = false,
                 ThrowNotFoundError = true,
@@ -377,7 +377,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 {
                     if (settings.SuspendOnError)
                     {
-                        throw ExceptionHandler.CreateUserException(SystemErrorCodes.DocumentAlreadyExists, null, captureDocumentId);
+                        throw ExceptionHandler.CreateUserException(SystemErrorCodes.DocumentAlreadyExist, null, captureDocumentId);
                     }
                     else
                     {

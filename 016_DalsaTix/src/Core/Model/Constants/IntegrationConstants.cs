@@ -504,17 +504,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AzureDocumentIntelligenceGetResult,
         [EnumMember]
-        CreateEmbeddings,
-        [EnumMember]
         DeleteDocumentByFilter,
         [EnumMember]
         ExecutePrompt,
         [EnumMember]
         GetAnalyzeResult,
-        [EnumMember]
-        GetEmbedding,
-        [EnumMember]
-        AnalyzeDocument,
         [EnumMember]
         DeleteChunkFromIndex,
         [EnumMember]
@@ -533,5 +527,9 @@ namespace DalsaTix.Core.Model.Enumerations
         UpdateDocument,
         [EnumMember]
         UpsertChunkInIndex,
+        // Other names of the members above, which callers use.
+        CreateEmbeddings = CreateEmbedding,
+        GetEmbedding = CreateEmbedding,
+        AnalyzeDocument = Analyze
     }
 }

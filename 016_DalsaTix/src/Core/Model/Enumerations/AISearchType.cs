@@ -12,11 +12,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AIRag = 1,
         [EnumMember]
-        BuiltInRag = 2,
-        [EnumMember]
         None = 3,
-        RAG = BuiltInRag,
-        // Members the repositories (017, 037, 054) name.
-        AIResult = 4,
+        // Other names of the members above, which callers use.
+        BuiltInRag = AIRag,
+        RAG = AIRag,
+        AIResult = AIRag
     }
 }

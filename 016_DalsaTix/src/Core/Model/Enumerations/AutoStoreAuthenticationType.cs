@@ -15,10 +15,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Windows = 0x1,
         Certificate = 0x2,
         TestMode = 0x3,
-        AnonymousAuthentication = 4,
         WindowsAuthentication = 5,
         CertificateAuthentication = 6,
         TakeTest = 7,
+        // Other names of the members above, which callers use.
+        AnonymousAuthentication = None
    
     }
 }

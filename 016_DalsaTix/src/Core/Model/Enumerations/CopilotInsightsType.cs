@@ -15,10 +15,10 @@ namespace DalsaTix.Core.Model.Enumerations
         GenerativeAI = 1,
         [EnumMember]
         AIRag = 2,
-        // Members the repositories (017, 037, 054) name.
-        AIResult = 3,
-        DashboardInsights = 4,
         [EnumMember]
         Chat = 5,
+        // Other names of the members above, which callers use.
+        AIResult = AIRag,
+        DashboardInsights = Dashboard
     }
 }

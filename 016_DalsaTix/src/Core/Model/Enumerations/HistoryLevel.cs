@@ -13,9 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Full,
         [EnumMember]
         Manual,
-        [EnumMember]
-        All,
-        [EnumMember]
-        ManualActivitiesOnly,
+        // Other names of the members above, which callers use.
+        All = Full,
+        ManualActivitiesOnly = Manual
     }
 }

@@ -52,11 +52,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Kapow = 22,
         [EnumMember]
         WebServiceReference = 23,
-        // Members the repositories (017, 037, 054) name.
-        CustomServices = 24,
-        FormTemplates = 25,
-        Forms = 26,
-        Processes = 27,
+        // A member the repositories name.
         Resource = 28,
+        // Other names of the members above, which callers use.
+        CustomServices = CustomService,
+        FormTemplates = FormTemplate,
+        Forms = Form,
+        Processes = BusinessProcess
     }
 }
