@@ -263,7 +263,7 @@ namespace DalsaTix.Core.Services
                 using (CoreServiceChannelFactory<IUserService> channel = CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
                     IUserService service = channel.CreateChannel();
-                    service.ValidateSession(GlobalSettings.SystemSessionId, false, AclType.Invalid, PermissionType.Invalid, LogOnProtocol.WinService, false);
+                    service.ValidateSession(GlobalSettings.SystemSessionId, false, AclType.None, PermissionType.Invalid, LogOnProtocol.WinService, false);
                 }
                 InfReader infReader = new InfReader(fileName);
                 return infReader.ReadScript(scriptName);
@@ -676,7 +676,7 @@ namespace DalsaTix.Core.Services
         {
             RuntimeFieldDataCollection batchFields = new RuntimeFieldDataCollection();
 
-            SessionValidator.Validate(ref sessionId, false, AclType.Invalid, PermissionType.Invalid);
+            SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Invalid);
             VariableCollection variableCollection;
             JobIdentity ji = null;
 

@@ -584,7 +584,7 @@ namespace DalsaTix.Core.Services
             {
                 // The session is validated without an ACL or permission requirement before the job
                 // is created.
-                var resourceIdentity = SessionValidator.Validate2(new SessionSummary(sessionId), AclType.ACL_NONE, PermissionType.NONE);
+                var resourceIdentity = SessionValidator.Validate2(new SessionSummary(sessionId), AclType.None, PermissionType.NONE);
 
                 ProcessReader processReader = new ProcessReader();
 

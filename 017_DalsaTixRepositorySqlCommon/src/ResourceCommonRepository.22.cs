@@ -31,29 +31,28 @@ namespace DalsaTix.Repository.SqlCommon
         private void BuildCaptureACLTypes(DatabaseAccessor databaseAccessor, DatabaseCommand databaseCommand)
         {
             // Binds each capture permission to its AclType code as Int16, so every code used here
-            // must fit in Int16. Parameter names do not always match the enum names
-            // (@DeleteDocuments takes AuthorDeleteJob, @OverrideProblems takes
-            // AcknowledgeJobProblems), so this list alone defines the pairing.
-            databaseAccessor.AddInParameter(databaseCommand, "@DeleteDocuments", DbType.Int16, AclType.AuthorDeleteJob);
+            // must fit in Int16. Each parameter takes the AclType that the stored ACLs carry
+            // (the ones ResourceReader lists as capture ACLs).
+            databaseAccessor.AddInParameter(databaseCommand, "@DeleteDocuments", DbType.Int16, AclType.DeleteDocuments);
             databaseAccessor.AddInParameter(databaseCommand, "@MaintainDocumentAnnotation", DbType.Int16, AclType.MaintainDocumentAnnotation);
-            databaseAccessor.AddInParameter(databaseCommand, "@RejectDocumentsPages", DbType.Int16, AclType.RejectDocument);
-            databaseAccessor.AddInParameter(databaseCommand, "@OverrideProblems", DbType.Int16, AclType.AcknowledgeJobProblems);
+            databaseAccessor.AddInParameter(databaseCommand, "@RejectDocumentsPages", DbType.Int16, AclType.RejectDocumentsPages);
+            databaseAccessor.AddInParameter(databaseCommand, "@OverrideProblems", DbType.Int16, AclType.OverrideProblems);
             databaseAccessor.AddInParameter(databaseCommand, "@OnlineLearning", DbType.Int16, AclType.OnlineLearning);
-            databaseAccessor.AddInParameter(databaseCommand, "@ChangeDocumentClass", DbType.Int16, AclType.ModifyDocumentType);
-            databaseAccessor.AddInParameter(databaseCommand, "@OtherBatchEditingOperations", DbType.Int16, AclType.OtherEditOperations);
-            databaseAccessor.AddInParameter(databaseCommand, "@AllowAddFolderCmd", DbType.Int16, AclType.AddFolder);
-            databaseAccessor.AddInParameter(databaseCommand, "@DeletePages", DbType.Int16, AclType.DeletePage);
-            databaseAccessor.AddInParameter(databaseCommand, "@DeleteFolders", DbType.Int16, AclType.AuthorDeleteFolder);
-            databaseAccessor.AddInParameter(databaseCommand, "@AllowSplitOnBackPage", DbType.Int16, AclType.SplitOnBackPage);
+            databaseAccessor.AddInParameter(databaseCommand, "@ChangeDocumentClass", DbType.Int16, AclType.ChangeDocumentClass);
+            databaseAccessor.AddInParameter(databaseCommand, "@OtherBatchEditingOperations", DbType.Int16, AclType.OtherBatchEditingOperations);
+            databaseAccessor.AddInParameter(databaseCommand, "@AllowAddFolderCmd", DbType.Int16, AclType.AllowAddFolderCmd);
+            databaseAccessor.AddInParameter(databaseCommand, "@DeletePages", DbType.Int16, AclType.DeletePages);
+            databaseAccessor.AddInParameter(databaseCommand, "@DeleteFolders", DbType.Int16, AclType.DeleteFolders);
+            databaseAccessor.AddInParameter(databaseCommand, "@AllowSplitOnBackPage", DbType.Int16, AclType.AllowSplitOnBackPage);
             databaseAccessor.AddInParameter(databaseCommand, "@SplitDocument", DbType.Int16, AclType.SplitDocument);
-            databaseAccessor.AddInParameter(databaseCommand, "@RejectPages", DbType.Int16, AclType.RejectPage);
+            databaseAccessor.AddInParameter(databaseCommand, "@RejectPages", DbType.Int16, AclType.RejectPages);
             databaseAccessor.AddInParameter(databaseCommand, "@RotatePages", DbType.Int16, AclType.RotatePages);
-            databaseAccessor.AddInParameter(databaseCommand, "@CreateDocumentsAndPages", DbType.Int16, AclType.CreateDocPage);
-            databaseAccessor.AddInParameter(databaseCommand, "@ModifyDocument", DbType.Int16, AclType.ModifyDocument);
+            databaseAccessor.AddInParameter(databaseCommand, "@CreateDocumentsAndPages", DbType.Int16, AclType.CreateDocumentsAndPages);
+            databaseAccessor.AddInParameter(databaseCommand, "@ModifyDocument", DbType.Int16, AclType.ModifyReadDocuments);
             databaseAccessor.AddInParameter(databaseCommand, "@ConfirmFields", DbType.Int16, AclType.ConfirmFields);
-            databaseAccessor.AddInParameter(databaseCommand, "@MergeDocument", DbType.Int16, AclType.MergeDocument);
-            databaseAccessor.AddInParameter(databaseCommand, "@MaskImageAndRedact", DbType.Int16, AclType.MaskImageAndRedact);
-            databaseAccessor.AddInParameter(databaseCommand, "@WebCaptureMaskImageAndRedact", DbType.Int16, AclType.WebCaptureMaskImageAndRedact);
+            databaseAccessor.AddInParameter(databaseCommand, "@MergeDocument", DbType.Int16, AclType.MergeDocuments);
+            databaseAccessor.AddInParameter(databaseCommand, "@MaskImageAndRedact", DbType.Int16, AclType.MaskAndRedactImages);
+            databaseAccessor.AddInParameter(databaseCommand, "@WebCaptureMaskImageAndRedact", DbType.Int16, AclType.WebCaptureMaskAndRedact);
         }
 
         /// <summary>

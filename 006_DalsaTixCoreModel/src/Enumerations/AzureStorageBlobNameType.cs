@@ -16,6 +16,5 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         FileName, // 1
-        DocumentId,
     }
 }

@@ -25,7 +25,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         AwsS3Bucket,
-        [EnumMember]
-        AzureBlobStorage,
     }
 }

@@ -376,7 +376,7 @@ namespace DalsaTix.Core.CaptureSolutions
                 PasswordChanged = true,
                 StorageAccessKey = EncryptDecryptPassword(settings.StorageAccountAccessKey, solutionId, false),
                 StorageAccount = settings.StorageAccountName,
-                StorageType = CloudFileStorageType.AzureBlobStorage,
+                StorageType = CloudFileStorageType.MicrosoftAzureBlobStorage,
                 UserName = settings.StorageAccountName,
                 WatchedFolder = settings.BlobContainerUrl,
                 NormalizeImages = true
