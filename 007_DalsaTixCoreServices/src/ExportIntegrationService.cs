@@ -689,7 +689,7 @@ namespace DalsaTix.Core.Services
             {
                 using (CoreServiceChannelFactory<IJobService> channel = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    variableCollection = channel.CreateChannel().GetJobVariables(sessionId, ji, DataFormat.JSON, true);
+                    variableCollection = channel.CreateChannel().GetJobVariables(sessionId, ji, DataFormat.Json, true);
                 }
 
                 RuntimeFieldData batchField = null;

@@ -560,7 +560,7 @@ namespace DalsaTix.Core.Services
             CreateJobInput createJobInput = new CreateJobInput(createJobAndProgressInput.ProcessIdentity,
                 createJobAndProgressInput.ProcessInitialization, DataFormat.Normal, resourceIdentity);
             createJobInput.CaseReference = createJobAndProgressInput.CaseIdentity.CaseReference;
-            createJobInput.CreateJobType = CreateJobType.KtaCreateJob;
+            createJobInput.CreateJobType = CreateJobType.CreateNewJob;
 
             Job job = InternalValidateAndCreateJob(createJobInput, true, false, false, out forwardAsync, dataFormat, false);
 

@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (input.CreateJobType == CreateJobType.StartNewCase && processSummary.ProcessType == ProcessType.BusinessProcess)
+            if (input.CreateJobType == CreateJobType.CreateNewCase && processSummary.ProcessType == ProcessType.BusinessProcess)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.CanOnlyCreateCaseForCaseRouting, null);
             }

@@ -665,7 +665,7 @@ namespace DalsaTix.Core.Services
                 {
                     if (processReader.CanSkinBeImported(customSkin))
                     {
-                        processWriter.AddSkin(customSkin, DataFormat.XML);
+                        processWriter.AddSkin(customSkin, DataFormat.Xml);
                     }
                     else
                     {

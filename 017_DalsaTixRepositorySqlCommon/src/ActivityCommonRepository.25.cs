@@ -1015,7 +1015,6 @@ namespace DalsaTix.Repository.SqlCommon
                 case ActivityType.DocumentConversionActivity:
                     return typeof(DocumentConversionCaptureActivitySettings);
                 case ActivityType.CompositeCaptureActivity:
-                case ActivityType.CompositeCapture:
                     return typeof(CompositeCaptureActivitySettings);
                 case ActivityType.PDFGenerationActivity:
                     return typeof(PdfActivitySettings);

@@ -449,13 +449,13 @@ namespace DalsaTix.Web
             // by email, the user name must be unused, and otherwise the email must be. This
             // prevents a new account from colliding with an existing one on the field the user
             // typed.
-            ClaimMatchType userMatchType = provider.Settings.UserClaimMappings.MatchExistingUserTo == ClaimMatchType.EmailAddress ? ClaimMatchType.UserName : ClaimMatchType.EmailAddress;
+            ClaimMatchType userMatchType = provider.Settings.UserClaimMappings.MatchExistingUserTo == ClaimMatchType.Email ? ClaimMatchType.Username : ClaimMatchType.Email;
 
             if (!FederatedAuthentication.DoesResourceExist(userMatchType, allLogOnSettings))
             {
                 // A malformed email is rejected only when email is the field being checked.
                 // Nothing is provisioned in that case, and the form stays visible.
-                if (userMatchType == ClaimMatchType.EmailAddress && !this.CheckEmailFormatStrict(allLogOnSettings.EmailAddress))
+                if (userMatchType == ClaimMatchType.Email && !this.CheckEmailFormatStrict(allLogOnSettings.EmailAddress))
                 {
                     this.txtEmailAddress.CssClass = "box required";
                     UserException newUserEx = ExceptionHandler.CreateUserException(ErrorCode.UserEmailMalformedCheckClaims, null);
@@ -471,7 +471,7 @@ namespace DalsaTix.Web
             }
             else
             {
-                if (userMatchType == ClaimMatchType.EmailAddress)
+                if (userMatchType == ClaimMatchType.Email)
                 {
                     this.txtEmailAddress.CssClass = "box required";
                     UserException newUserEx = ExceptionHandler.CreateUserException(ErrorCode.InvalidEmailUsedCheckClaims, null);

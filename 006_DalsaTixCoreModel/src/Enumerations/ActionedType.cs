@@ -15,7 +15,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         Yes,
         // Members the repositories (017, 037, 054) name.
-        Actioned,
-        True,
     }
 }

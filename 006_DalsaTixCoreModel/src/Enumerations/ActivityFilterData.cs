@@ -75,16 +75,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ActivitySla,
         [EnumMember]
-        ActivitySlaStatus,
-        [EnumMember]
-        DueDate,
-        [EnumMember]
-        GroupBy,
-        [EnumMember]
-        JobSlaStatus,
-        [EnumMember]
-        ProcessName,
-        [EnumMember]
         Resource,
     }
 }

@@ -317,8 +317,6 @@ namespace DalsaTix.Core.Model.Enumerations
         CargoHandling = 170,
         Catering = 171,
         Cleaning = 172,
-        CompositeCapture = 173,
-        CreateSubJob = 174,
         CrewTransport = 175,
         Custom = 176,
         Dat = 177,
@@ -329,7 +327,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Delay = 182,
         EndProcess = 183,
         Equipment = 184,
-        Event = 185,
         Fueling = 186,
         InboundArrival = 187,
         InboundLoad = 188,
@@ -339,7 +336,6 @@ namespace DalsaTix.Core.Model.Enumerations
         MailHandling = 192,
         Maintenance = 193,
         Meeting = 194,
-        NewJob = 195,
         Normal = 196,
         OpenPropertiesAutomatic = 197,
         OpenPropertiesManual = 198,
@@ -367,37 +363,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CallMap = 32771,
         [EnumMember]
-        CreateNewJob = 32772,
-        [EnumMember]
         CustomService = 32773,
         [EnumMember]
         DA = 32774,
-        [EnumMember]
-        DataAccess = 32775,
-        [EnumMember]
-        DotNet = 32776,
         [EnumMember]
         DotNetScript = 32777,
         [EnumMember]
         Gateway = 32778,
         [EnumMember]
-        JobOwner = 32779,
-        [EnumMember]
-        JobVariableInfo = 32780,
-        [EnumMember]
         Key = 32781,
         [EnumMember]
         MapSubJob = 32782,
         [EnumMember]
-        ResourceInfo = 32783,
-        [EnumMember]
-        Script = 32784,
-        [EnumMember]
         SubMap = 32785,
         [EnumMember]
         View = 32786,
-        [EnumMember]
-        WebService = 32787,
         [EnumMember]
         ValidationTask = 32788,
         [EnumMember]

@@ -40,20 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Max,
         // Members the repositories (017, 037, 054) name.
-        Avg,
-        Maximum,
-        Minimum,
         None,
         Undefined,
-        [EnumMember]
-        AggregateFunctionAverage,
-        [EnumMember]
-        AggregateFunctionCount,
-        [EnumMember]
-        AggregateFunctionMaximum,
-        [EnumMember]
-        AggregateFunctionMinimum,
-        [EnumMember]
-        AggregateFunctionTotal,
     }
 }

@@ -39,15 +39,7 @@ namespace DalsaTix.Core.Model.Enumerations
         MaxAggregate,
         // Members the repositories (017, 037, 054) name.
         Activity,
-        Average,
-        Avg,
         CommonApplicationServerNotUsed,
-        Count,
-        Max,
-        Maximum,
-        Min,
-        Minimum,
-        Sum,
         SummaryOfSummaries,
         Worklist,
         [EnumMember]

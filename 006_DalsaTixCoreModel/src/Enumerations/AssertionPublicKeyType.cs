@@ -18,11 +18,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The JSON web key (JWK)
         /// </summary>
         [EnumMember] JSONWebKey,
-        Certificate,
-        JSONWebKeySet,
-        [EnumMember]
-        UseCertificate,
-        [EnumMember]
-        UseJSONWebKeySet,
     }
 }

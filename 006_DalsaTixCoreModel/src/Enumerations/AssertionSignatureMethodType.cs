@@ -18,8 +18,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The public key (asymmetric) signature method
         /// </summary>
         [EnumMember] PublicKey,
-        HS256,
-        [EnumMember]
-        UseSharedSecret,
     }
 }

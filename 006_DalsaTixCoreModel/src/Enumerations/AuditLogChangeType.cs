@@ -26,9 +26,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DeleteInstance,
         // Members the repositories (017, 037, 054) name.
-        EntityInstanceDeleted,
-        Modified,
-        RecordUpdated,
-        Add,
     }
 }

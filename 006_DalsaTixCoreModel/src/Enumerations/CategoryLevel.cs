@@ -24,11 +24,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All,
         ParentAndChildren,
-        [EnumMember]
-        AllCategories,
-        [EnumMember]
-        ImmediateSubCategories,
-        [EnumMember]
-        RootCategories,
     }
 }

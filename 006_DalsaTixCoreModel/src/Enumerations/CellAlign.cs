@@ -31,8 +31,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Auto,
         [EnumMember]
-        Centre,
-        [EnumMember]
         RightOrBottom,
     }
 }

@@ -28,11 +28,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Seconds,
-        [EnumMember]
-        Day,
-        [EnumMember]
-        Hour,
-        [EnumMember]
-        Minute,
     }
 }

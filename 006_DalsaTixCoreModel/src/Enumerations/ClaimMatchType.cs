@@ -20,8 +20,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Email,
-        EmailAddress,
-        UserName,
         [EnumMember]
         UserID,
     }

@@ -35,7 +35,6 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         BranchCondition,
         NodeInfoCondition,
-        PreCondition,
         Sampling,
         TransitionCondition,
         Validation,

@@ -33,14 +33,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Classification,
         [EnumMember]
-        DocumentSeparationClassification,
-        [EnumMember]
-        Extraction,
-        [EnumMember]
-        ImageProcessing,
-        [EnumMember]
         Scanning,
-        [EnumMember]
-        SeparationClassification,
     }
 }

@@ -27,16 +27,8 @@ namespace DalsaTix.Core.Model.Enumerations
         CreateJobInCase,
         [EnumMember]
         PartOfCaseWithReference,
-        CreateCase,
-        KtaCreateJob,
-        NewCase,
-        StartNewCase,
-        [EnumMember]
-        CreateJob,
         [EnumMember]
         FindExistingCaseOrCreateNewJob,
-        [EnumMember]
-        NewJob,
         [EnumMember]
         NewStagingJobForExistingCase,
     }

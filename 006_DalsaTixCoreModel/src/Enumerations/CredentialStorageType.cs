@@ -23,9 +23,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         External,
         [EnumMember]
-        SecureStorage,
-        SecureExternalStorage,
-        [EnumMember]
         ApplicationSpecific,
     }
 }

@@ -26,7 +26,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("StoredProcedure")]
         [System.Runtime.Serialization.EnumMember]
         StoredProcedure,
-        DASViews,
         Query,
     }
 }

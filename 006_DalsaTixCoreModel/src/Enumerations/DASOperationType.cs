@@ -40,17 +40,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("RunStoredProc")]
         [System.Runtime.Serialization.EnumMember]
         RunStoredProc,
-        Query,
-        SqlDelete,
-        SqlInsert,
-        SqlSelect,
-        SqlUpdate,
-        StoredProcedure,
-        StoredProcedureOrFunction,
-        DeleteQuery,
-        InSertQuery,
-        SelectQuery,
-        StoreProcedure,
-        UpdateQuery,
     }
 }

@@ -34,12 +34,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         InputOutput,
         // Members the repositories (017, 037, 054) name.
-        In,
-        InOut,
-        Out,
-        inOutParam,
-        inParam,
-        outParam,
         Default,
     }
 }

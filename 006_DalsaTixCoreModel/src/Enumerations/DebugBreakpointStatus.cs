@@ -24,8 +24,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         All,
         // Members the repositories (017, 037, 054) name.
-        Both,
-        Active,
         BreakpointPending,
     }
 }

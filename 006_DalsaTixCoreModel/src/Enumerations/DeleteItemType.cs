@@ -94,22 +94,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Denotes a quick application
         /// </summary>
         QuickApp,
-        BusinessProcesses,
-        BusinessRules,
-        ClassificationGroups,
-        DataModels,
         DeleteDocumentsByBatch,
-        DeleteEmptyFolder,
-        DeleteJob,
         DocumentTypes,
-        ExternalUsers,
-        ExtractionGroups,
-        FolderTypes,
-        Forms,
-        InternalUsers,
-        Jobs,
-        Packages,
-        QuickApps,
-        TestSuites,
     }
 }

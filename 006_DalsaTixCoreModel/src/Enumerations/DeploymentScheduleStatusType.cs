@@ -23,9 +23,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Failed,
-        [System.Runtime.Serialization.EnumMember]
-        Success,
-        [System.Runtime.Serialization.EnumMember]
-        Failure,
     }
 }

@@ -23,8 +23,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         FixedSize,
-        ByFixedSize,
-        ByPage,
-        BySection,
     }
 }

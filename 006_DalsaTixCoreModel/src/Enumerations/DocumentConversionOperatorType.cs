@@ -12,8 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         LessThan,
         EQUALS,
-        Greater,
-        LT,
-        Less,
     }
 }

@@ -25,13 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ThisYear,
         // Members the repositories (017, 037, 054) name.
-        DueThisMonth = 7,
-        DueThisWeek = 8,
-        DueThisYear = 9,
-        DueToday = 10,
         InvalidDueDateFilter = 11,
-        AfterDueDate = 12,
-        BetweenDueDate = 13,
         Future = 14,
         Last7Days = 15,
         MonthToDate = 16,

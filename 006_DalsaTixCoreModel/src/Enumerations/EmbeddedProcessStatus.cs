@@ -20,8 +20,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Cancel = EmbeddedProcessPendingCompletion,
         Exit = EmbeddedProcessRemoved,
         [EnumMember]
-        Active = 4,
-        [EnumMember]
         Cancelled = 5,
         [EnumMember]
         Complete = 6,

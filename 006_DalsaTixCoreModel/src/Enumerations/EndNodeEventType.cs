@@ -30,7 +30,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Multiple,
         [EnumMember]
         CompleteJob,
-        [EnumMember]
-        TerminateJob,
     }
 }

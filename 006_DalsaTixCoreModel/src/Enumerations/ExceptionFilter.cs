@@ -19,8 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("Both")]
         Both = 2,
-        [EnumMember]
-        Server = 3,
         
     }
 }

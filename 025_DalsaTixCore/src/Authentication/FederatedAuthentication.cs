@@ -341,7 +341,7 @@ namespace DalsaTix.Core.Authentication
                         // it through the RESOURCEID input variable only if the service filled it
                         // in on this object.
                         ProcessInitialization init = getResIdInitVar(provider.Settings.UserClaimRules.OnResourceAddedProcess, workerResource.Identity.Id);
-                        jobService.CreateJob(GlobalSettings.SystemSessionId, provider.Settings.UserClaimRules.OnResourceAddedProcess, init, DataFormat.XML, JobEvaluationType.UseSystemSetting);
+                        jobService.CreateJob(GlobalSettings.SystemSessionId, provider.Settings.UserClaimRules.OnResourceAddedProcess, init, DataFormat.Xml, JobEvaluationType.UseSystemSetting);
                     }
                     catch (Exception ex)
                     {
@@ -473,7 +473,7 @@ namespace DalsaTix.Core.Authentication
             {
                 resource.UserId = logOnSettings.UserName;
             }
-            else if (matchType == ClaimMatchType.EmailAddress)
+            else if (matchType == ClaimMatchType.Email)
             {
                 resource.EmailAddress = logOnSettings.EmailAddress;
             }
@@ -723,7 +723,7 @@ namespace DalsaTix.Core.Authentication
                 }
             }
 
-            if (provider.Settings.UserClaimMappings.MatchExistingUserTo == ClaimMatchType.EmailAddress)
+            if (provider.Settings.UserClaimMappings.MatchExistingUserTo == ClaimMatchType.Email)
             {
                 if (logOnSettings.EmailAddress.Length > 320)
                 {

@@ -348,7 +348,7 @@ namespace DalsaTix.Core.CaptureSolutions
                 ImportSourceType = (short)importSourceType,
                 LastModifiedResource = resource
             };
-            importSource.DestinationMapping.CreateJobType = (short)CreateJobType.NewJob;
+            importSource.DestinationMapping.CreateJobType = (short)CreateJobType.CreateNewJob;
             importSource.DestinationMapping.CreateJobProcess = process;
             return importSource;
         }

@@ -487,22 +487,15 @@ namespace DalsaTix.Core.Dashboard
                 switch (aggregateFunction)
                 {
                     case AggregateFunction.Sum:
-                    case AggregateFunction.AggregateFunctionTotal:
                         data.AggregateValue = numbers.Sum();
                         break;
                     case AggregateFunction.Average:
-                    case AggregateFunction.Avg:
-                    case AggregateFunction.AggregateFunctionAverage:
                         data.AggregateValue = numbers.Count > 0 ? numbers.Average() : 0;
                         break;
                     case AggregateFunction.Min:
-                    case AggregateFunction.Minimum:
-                    case AggregateFunction.AggregateFunctionMinimum:
                         data.AggregateValue = numbers.Count > 0 ? numbers.Min() : 0;
                         break;
                     case AggregateFunction.Max:
-                    case AggregateFunction.Maximum:
-                    case AggregateFunction.AggregateFunctionMaximum:
                         data.AggregateValue = numbers.Count > 0 ? numbers.Max() : 0;
                         break;
                     default:
@@ -1342,18 +1335,18 @@ namespace DalsaTix.Core.Dashboard
                             summaryFilter.StatusFilter = ActivityStatusFilters.Normal;
                             summaryFilter.UseResourceId = true;
                             break;
-                        case ActivityFilterData.JobSlaStatus:
+                        case ActivityFilterData.JobSla:
                             summaryFilter.ActivitySlaStatus = DashboardUtility.GetSla(filter.Value);
                             summaryFilter.UseActivitySlaStatus = true;
                             break;
-                        case ActivityFilterData.GroupBy:
+                        case ActivityFilterData.Grouping:
                             summaryFilter.Grouping = DashboardUtility.GetGrouping(filter.Value);
                             // GroupBy points the resource at the calling resource, replacing any
                             // Resource filter applied earlier in the list.
                             summaryFilter.Resource = resourceIdentity;
                             summaryFilter.UseResourceId = true;
                             break;
-                        case ActivityFilterData.DueDate:
+                        case ActivityFilterData.DueDateRange:
                             // Unlike the job filter, the activity dates are non-nullable and start
                             // from the filter's current values.
                             DateTime fromDate = summaryFilter.StartDueDate;
@@ -1371,7 +1364,7 @@ namespace DalsaTix.Core.Dashboard
                             summaryFilter.UseStartDueDate = true;
                             summaryFilter.UseEndDueDate = true;
                             break;
-                        case ActivityFilterData.ActivitySlaStatus:
+                        case ActivityFilterData.ActivitySla:
                             summaryFilter.JobSlaStatus = DashboardUtility.GetSla(filter.Value);
                             summaryFilter.UseJobSlaStatus = true;
                             break;
@@ -1390,7 +1383,7 @@ namespace DalsaTix.Core.Dashboard
                             // of ProcessName and ProcessVersion filters does not matter here.
                             summaryFilter.ProcessVersion = Convert.ToDouble(filter.Value, CultureInfo.InvariantCulture);
                             break;
-                        case ActivityFilterData.ProcessName:
+                        case ActivityFilterData.Process:
                             // A process identity supplies its id; a string value is used directly
                             // as the id.
                             try
