@@ -155,7 +155,7 @@ namespace DalsaTix.Core.Services
             {
 
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
-                InternalPerformAction(resourceIdentity, suspendJobInfo.JobIdentity, AccessType.Suspend, suspendJobInfo.JobNote, suspendJobInfo.SuspendReason);
+                InternalPerformAction(resourceIdentity, suspendJobInfo.JobIdentity, AccessType.SuspendAccess, suspendJobInfo.JobNote, suspendJobInfo.SuspendReason);
 
             }
             catch (Exception ex)

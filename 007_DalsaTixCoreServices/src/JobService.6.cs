@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Services
                 new ActivityReader().GetActiveActivitiesOfTypeDetailsForJob(jobIdentity, RuntimeActivityType.CASE);
                 
                 ResourceAccess resourceAccess = new ResourceAccess();
-                resourceAccess.AccessType = AccessType.HOLD;
+                resourceAccess.AccessType = AccessType.HoldAccess;
                 resourceAccess.ResourceIdentity = resource;
 
                 ServerIdentity serverIdentity = new ServerIdentity();
@@ -232,7 +232,7 @@ namespace DalsaTix.Core.Services
             {
                 ResourceAccess resourceAccess = new ResourceAccess();
                 resourceAccess.ResourceIdentity = SessionValidator.Validate(ref sessionId);
-                resourceAccess.AccessType = AccessType.SUSPEND;
+                resourceAccess.AccessType = AccessType.SuspendAccess;
                 new ActivityReader().GetActiveActivitiesOfTypeDetailsForJob(jobIdentity, RuntimeActivityType.CASE);
 
                 ServerIdentity serverIdentity = new ServerIdentity();

@@ -179,7 +179,7 @@ namespace DalsaTix.Web
             AuthProviderCallbackProtocol protocol = (AuthProviderCallbackProtocol)Enum.Parse(typeof(AuthProviderCallbackProtocol), callbackProtocol);
             try
             {
-                if (provider.EndpointType == AuthProviderEndpointType.Saml2POST)
+                if (provider.EndpointType == AuthProviderEndpointType.Saml)
                 {
                     clientSession = FederatedAuthentication.LogOnUser(protocol, provider, logOnSettings, loggedOnUserSettings);
                 }
@@ -604,7 +604,7 @@ namespace DalsaTix.Web
 
             // The SAML response is read from the form only on the first request. Postbacks rebuild
             // the claims from ViewState instead, because the form field is no longer present.
-            if (provider.EndpointType == AuthProviderEndpointType.Saml2POST && !this.IsPostBack)
+            if (provider.EndpointType == AuthProviderEndpointType.Saml && !this.IsPostBack)
             {
                 // saml response parameter is not available for autosubmit
                 samlResponse = this.Request.Form["SAMLResponse"];
@@ -649,7 +649,7 @@ namespace DalsaTix.Web
 
                 // The log-off details are rebuilt from ViewState, because the SAML response that
                 // first supplied them is not posted again.
-                if (provider.Settings.LogOffProvider && provider.EndpointType == AuthProviderEndpointType.Saml2POST)
+                if (provider.Settings.LogOffProvider && provider.EndpointType == AuthProviderEndpointType.Saml)
                 {
                     // logout from the identity provider is done after login or create as the nameid is needed to logoff, so its in the viewstate at this point
                     loggedOnUserSettings = new LoggedOnUserSettings();
@@ -675,7 +675,7 @@ namespace DalsaTix.Web
 
                 // The same condition is used when reading these values back on postback, so the
                 // keys are always written and read in pairs.
-                if (provider.Settings.LogOffProvider && provider.EndpointType == AuthProviderEndpointType.Saml2POST)
+                if (provider.Settings.LogOffProvider && provider.EndpointType == AuthProviderEndpointType.Saml)
                 {
                     this.ViewState[this.nameId] = loggedOnUserSettings.ProviderLogOffDetails.NameId;
                     this.ViewState[this.sessionIndex] = loggedOnUserSettings.ProviderLogOffDetails.SessionIndex;

@@ -76,8 +76,6 @@ namespace DalsaTix.Core.Model.Enumerations
         ManualMFPEnterUntilValid = 131072,
         ManualMFPValidateUntilExit = 262144,
         ManualMFPWatchAndWait = 524288,
-        MobileScreenFriendly = 1048576,
-        PartialCompletion = 2097152,
         PhoneReady = 4194304,
         TabletReady = 8388608,
         WatchReady = 16777216,

@@ -20,10 +20,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Saml,
         OAuth2POST,
-        Saml2POST,
-        [EnumMember]
-        SAMLResponse,
-        [EnumMember]
-        WSFederation,
     }
 }

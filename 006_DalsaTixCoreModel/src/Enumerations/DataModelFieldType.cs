@@ -43,7 +43,6 @@ namespace DalsaTix.Core.Model.Enumerations
         ObjectArray,
         List,
         Array,
-        DateTime,
         ListString,
         LongString,
         String,

@@ -40,10 +40,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         ClassificationGroups,
-        AssociatedClassificationGroups,
         AssociatedFormProcessRules,
-        AssociatedForms,
-        AssociatedProcesses,
-        AssociatedRules,
     }
 }

@@ -20,13 +20,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value 4. New members should go after this one so existing numbers stay the same.
         /// </summary>
         TungstenAI,
-        ChatGPTOpenAI,
         AgilityAIAgent = 6,
         AgilityAzureOpenAI = 7,
         AgilityChatGPTOpenAI = 8,
         CustomExternalAI = 9,
         // Members the repositories (017, 037, 054) name.
-        ChatGPTOpenai = 10,
         AIEngine = 11,
         AIProxyChatService = 12,
         Agent = 13,

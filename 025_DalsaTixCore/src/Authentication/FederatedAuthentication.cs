@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Authentication
             string scheme = HttpContext.Current.Request.Url.Scheme;
             string realm = !string.IsNullOrEmpty(authenticationProvider.Settings.RelyingParty) ? authenticationProvider.Settings.RelyingParty : string.Format(CultureInfo.InvariantCulture, "{0}://{1}{2}/", scheme, host, HttpContext.Current.Request.ApplicationPath);
 
-            if (authenticationProvider.EndpointType == AuthProviderEndpointType.WSFederation)
+            if (authenticationProvider.EndpointType == AuthProviderEndpointType.WSFed)
             {
                 string replyToContent = realm;
 
@@ -187,7 +187,7 @@ namespace DalsaTix.Core.Authentication
             UserClaimCollection collection = new UserClaimCollection();
 
             // first check the identity then check the claims principal
-            if (endpointType == AuthProviderEndpointType.SAMLResponse && samlResponse != null)
+            if (endpointType == AuthProviderEndpointType.Saml && samlResponse != null)
             {
                 // fetch all claims in categories having the same claim type
                 collection = samlResponse.RetrieveAllClaims();

@@ -58,8 +58,6 @@ namespace DalsaTix.Core.Jobs
                         changedActivities = this.ActivateJob(jobIdentity);
                         break;
 
-                    case AccessType.Suspend:
-                    case AccessType.SUSPEND:
                     case AccessType.SuspendAccess:
                     case AccessType.JobOperator:
                         changedActivities = this.SuspendJob(new JobFilter { Id = jobIdentity.Id, SubJobId = jobIdentity.SubJobId }, resourceAccess.ResourceIdentity);
@@ -70,7 +68,7 @@ namespace DalsaTix.Core.Jobs
 
                         break;
 
-                    case AccessType.HOLD:
+                    case AccessType.HoldAccess:
                         changedActivities = this.HoldJob(jobIdentity.Id, activationDate, jobNote == null ? null : jobNote.JobNoteText);
                         break;
 
