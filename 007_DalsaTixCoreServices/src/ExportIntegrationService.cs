@@ -584,11 +584,11 @@ namespace DalsaTix.Core.Services
             using (CoreServiceChannelFactory<ICaptureConfigurationService> channel = CoreServicesCommunicator.CreateCoreCaptureConfigurationServiceChannelFactory())
             {
                 ICaptureConfigurationService service = channel.CreateChannel();
-                DocumentTypeCaptureFieldsOutput documentTypeFields = service.GetDocumentTypeCaptureFields(sessionId, document.DocumentType.Identity, false, CaptureFieldType.TableField);
+                DocumentTypeCaptureFieldsOutput documentTypeFields = service.GetDocumentTypeCaptureFields(sessionId, document.DocumentType.Identity, false, CaptureFieldType.Table);
                 List<string> fieldNameCollection = new List<string>();
                 foreach (CaptureField captureField in documentTypeFields.CaptureFields)
                 {
-                    if (!(captureField.FieldType == CaptureFieldType.TableField))
+                    if (!(captureField.FieldType == CaptureFieldType.Table))
                     {
                         fieldNameCollection.Add(captureField.Name);
                     }
@@ -598,7 +598,7 @@ namespace DalsaTix.Core.Services
                 foreach (CaptureField captureField in documentTypeFields.CaptureFields)
                 {
                     RuntimeFieldData docField = null;
-                    if (captureField.FieldType == CaptureFieldType.TableField)
+                    if (captureField.FieldType == CaptureFieldType.Table)
                     {
                         TableField tableField = (TableField)captureField;
 

@@ -45,7 +45,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Number = 5,
         // Members the repositories (017, 037, 054) name.
         Key = 6,
-        TableField = 7,
         [EnumMember]
         AutoComplete = 8,
         [EnumMember]

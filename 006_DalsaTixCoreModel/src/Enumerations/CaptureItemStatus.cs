@@ -22,8 +22,6 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Development,
         Modeling,
-        ReleasedForClassification,
-        STATUS_RELEASED,
         Active,
         CheckedIn,
         Editing,
