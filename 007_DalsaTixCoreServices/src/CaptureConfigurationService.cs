@@ -2872,25 +2872,25 @@ namespace DalsaTix.Core.Services
                         break;
                     }
 
-                case DocumentGroupAssociationsFilter.Forms:
+                case DocumentGroupAssociationsFilter.AssociatedForms:
                     {
                         retVal.AssociatedForms = this.GetDocumentGroupFormAssociations(documentGroup);
                         break;
                     }
 
-                case DocumentGroupAssociationsFilter.Processes:
+                case DocumentGroupAssociationsFilter.AssociatedProcesses:
                     {
                         retVal.AssociatedProcesses = this.GetDocumentGroupProcessAssociations(documentGroup);
                         break;
                     }
 
-                case DocumentGroupAssociationsFilter.BusinessRules:
+                case DocumentGroupAssociationsFilter.AssociatedRules:
                     {
                         retVal.AssociatedRules = this.GetDocumentGroupBusinessRuleAssociations(documentGroup);
                         break;
                     }
 
-                case DocumentGroupAssociationsFilter.ClassificationGroups:
+                case DocumentGroupAssociationsFilter.AssociatedClassificationGroups:
                     {
                         retVal.AssociatedClassificationGroups = this.GetAssociatedClassificationGroups(sessionId, documentGroup.Identity);
                         break;

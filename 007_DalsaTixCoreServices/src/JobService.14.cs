@@ -219,7 +219,7 @@ namespace DalsaTix.Core.Services
                 CheckAndRaiseExceptionIfCaseReferenceExists(caseIdentity);
                 CreateJobInput createJobInput = new CreateJobInput(caseProcessIdentity, processInitialization, dataFormat, resourceIdentity);
                 createJobInput.CaseReference = caseReference;
-                createJobInput.CreateJobType = CreateJobType.CreateNewCase;
+                createJobInput.CreateJobType = CreateJobType.NewCase;
                 jobIdentity = this.InternalCreateJob(createJobInput, false);
             }
             catch (Exception e)

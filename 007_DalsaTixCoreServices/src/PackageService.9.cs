@@ -880,7 +880,7 @@ namespace DalsaTix.Core.Services
                                 spaPackageImportResult.PdfGenerationProfiles.Add(pdfProfile);
                             }
 
-                            if (captureImportResult.ObjectType == CaptureObjectType.DocumentConversionProfile)
+                            if (captureImportResult.ObjectType == CaptureObjectType.DocConversionProfile)
                             {
                                 var docConversionProfile = new SpaPackageItemImportError<DocumentConversionProfileIdentity>();
                                 docConversionProfile.Identity = new DocumentConversionProfileIdentity() { Id = captureImportResult.Id, Name = captureImportResult.Name };
@@ -899,7 +899,7 @@ namespace DalsaTix.Core.Services
                                 spaPackageImportResult.DocumentConversionProfiles.Add(docConversionProfile);
                             }
 
-                            if (captureImportResult.ObjectType == CaptureObjectType.ScanVrsProfile)
+                            if (captureImportResult.ObjectType == CaptureObjectType.ScanProfile)
                             {
                                 var scanProfile = new SpaPackageItemImportError<ScanVrsProfileIdentity>();
                                 scanProfile.Identity = new ScanVrsProfileIdentity() { Id = captureImportResult.Id, Name = captureImportResult.Name };

@@ -390,7 +390,7 @@ namespace DalsaTix.Core.Services
 
             if (process.Data.AssociatedCase != null && !string.IsNullOrEmpty(process.Data.AssociatedCase.CaseId))
             {
-                VariableCollection caseVariables = GetProcessVariables(sessionId, process.Data.AssociatedCase.ConvertToProcessIdentity(), DataFormat.Xml);
+                VariableCollection caseVariables = GetProcessVariables(sessionId, process.Data.AssociatedCase.ConvertToProcessIdentity(), DataFormat.XML);
 
                 foreach (Variable variable in caseVariables)
                 {
@@ -559,7 +559,7 @@ namespace DalsaTix.Core.Services
                 ProcessReader processReader = new ProcessReader();
                 VariableReader variableReader = new VariableReader();
 
-                DataFormat dataformat = DataFormat.Xml;
+                DataFormat dataformat = DataFormat.XML;
 
                 // Variables are read in the format of the calling endpoint: JSON for JSON
                 // endpoints, XML otherwise.

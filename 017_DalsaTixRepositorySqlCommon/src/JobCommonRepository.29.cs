@@ -43,7 +43,7 @@ namespace DalsaTix.Repository.SqlCommon
                         useStatus = false;
                         if (jobCriteriaStatus == JobCriteriaStatus.All)
                         {
-                            databaseConnectionType = DatabaseConnectionType.LiveAndArchive;
+                            databaseConnectionType = DatabaseConnectionType.Both;
                         }
 
                         break;
@@ -54,7 +54,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         actualJobStatus = JobStatus.Completed;
                         useStatus = false;
-                        databaseConnectionType = DatabaseConnectionType.LiveAndArchive;
+                        databaseConnectionType = DatabaseConnectionType.Both;
                         break;
                     }
                 case JobCriteriaStatus.Queued:
@@ -67,13 +67,13 @@ namespace DalsaTix.Repository.SqlCommon
                 case JobCriteriaStatus.Completed:
                     {
                         actualJobStatus = JobStatus.Completed;
-                        databaseConnectionType = DatabaseConnectionType.LiveAndArchive;
+                        databaseConnectionType = DatabaseConnectionType.Both;
                         break;
                     }
                 case JobCriteriaStatus.Cancelled:
                     {
                         actualJobStatus = JobStatus.Cancelled;
-                        databaseConnectionType = DatabaseConnectionType.LiveAndArchive;
+                        databaseConnectionType = DatabaseConnectionType.Both;
                         break;
                     }
                 case JobCriteriaStatus.Running:

@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             processInitialization.InputVariables = new JobVariableCollection(variableCollection);
             // Convert values of JSON docs to JSON string if requested.
-            if (dataFormat == DataFormat.Json)
+            if (dataFormat == DataFormat.JSON)
             {
                 foreach (JobVariable jobVar in processInitialization.InputVariables)
                 {
@@ -305,7 +305,7 @@ namespace DalsaTix.Repository.SqlCommon
             ProcessInitializationOptions initializationOptions = new ProcessInitializationOptions();
             initializationOptions.EvaluateXmlVariables = true;
             initializationOptions.EvaluateXmlExpressions = true;
-            DataFormat dataFormat = DataFormat.Xml;
+            DataFormat dataFormat = DataFormat.XML;
 
             ProcessInitialization processInitialization = InternalGetProcessInitialization(processIdentity, initializationOptions, dataFormat);
             if (processInitialization != null && processInitialization.InputVariables != null && processInitialization.InputVariables.Count > 0 && mappingCollection != null)
@@ -441,7 +441,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(query);
 
                 databaseAccessor.AddInParameter(databaseCommand, "@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
-                databaseAccessor.AddInParameter(databaseCommand, "@ActivityType", DbType.Int16, ActivityType.CreateSubJobActivity);
+                databaseAccessor.AddInParameter(databaseCommand, "@ActivityType", DbType.Int16, ActivityType.CreateSubJob);
 
                 canDelete = Convert.ToInt32(databaseAccessor.ExecuteScalar(databaseCommand), CultureInfo.InvariantCulture) != 0;
             }

@@ -130,7 +130,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // whatever dataFormat was passed.
                 AddSPPAuditLogEntityInstance(
                     entityInstance,
-                    AuditLogChangeType.ModifyInstance,
+                    AuditLogChangeType.RecordUpdated,
                     DataFormat.Json);
 
                 return entityInstance;

@@ -20,5 +20,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Saml,
         OAuth2POST,
+        // Other names of the members above, which callers use.
+        Saml2POST = Saml,
+        SAMLResponse = Saml,
+        WSFederation = WSFed
     }
 }

@@ -103,5 +103,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Freeform = 35,
         [EnumMember]
         Password = 36,
+        // Other names of the members above, which callers use.
+        TableField = Table
     }
 }

@@ -24,5 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All,
         ParentAndChildren,
+        // Other names of the members above, which callers use.
+        AllCategories = All,
+        ImmediateSubCategories = Child,
+        RootCategories = Root
     }
 }

@@ -32,5 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Auto,
         [EnumMember]
         RightOrBottom,
+        // Other names of the members above, which callers use.
+        Centre = Center
     }
 }

@@ -28,5 +28,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Seconds,
+        // Other names of the members above, which callers use.
+        Day = Days,
+        Hour = Hours,
+        Minute = Minutes
     }
 }

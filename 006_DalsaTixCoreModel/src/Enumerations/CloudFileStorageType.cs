@@ -25,5 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         AwsS3Bucket,
+        // Other names of the members above, which callers use.
+        AzureBlobStorage = MicrosoftAzureBlobStorage
     }
 }

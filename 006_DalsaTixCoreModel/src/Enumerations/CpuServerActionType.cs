@@ -34,5 +34,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Classification,
         [EnumMember]
         Scanning,
+        // Other names of the members above, which callers use.
+        DocumentSeparationClassification = SeparationClassificationCapture,
+        Extraction = ExtractionCapture,
+        ImageProcessing = ImageProcessingCapture,
+        SeparationClassification = SeparationClassificationCapture
     }
 }

@@ -27,5 +27,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         StoredProcedure,
         Query,
+        // Other names of the members above, which callers use.
+        DASViews = View
     }
 }

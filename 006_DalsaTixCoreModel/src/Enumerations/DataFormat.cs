@@ -64,5 +64,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Invalid,
         Object,
         Application,
+        // Other names of the members above, which callers use.
+        JSON = Json,
+        XML = Xml
     }
 }

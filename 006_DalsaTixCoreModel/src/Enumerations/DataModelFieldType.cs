@@ -49,5 +49,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Table,
         UnknownType,
         Xml,
+        // Other names of the members above, which callers use.
+        DateTime = Date
     }
 }

@@ -31,6 +31,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         SQLMI,
         [System.Runtime.Serialization.EnumMember]
-        PaaS
+        PaaS,
+        // Other names of the members above, which callers use.
+        Sql = SQLServer
     }
 }

@@ -23,5 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         FixedSize,
+        // Other names of the members above, which callers use.
+        ByFixedSize = FixedSize,
+        ByPage = Page,
+        BySection = Section
     }
 }

@@ -12,5 +12,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         LessThan,
         EQUALS,
+        // Other names of the members above, which callers use.
+        Greater = GreaterThan,
+        LT = LessThan,
+        Less = LessThan
     }
 }

@@ -25,5 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Complete = 6,
         [EnumMember]
         Standard = 7,
+        // Other names of the members above, which callers use.
+        Active = EmbeddedProcessActive
     }
 }

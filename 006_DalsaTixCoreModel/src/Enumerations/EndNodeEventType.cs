@@ -30,5 +30,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Multiple,
         [EnumMember]
         CompleteJob,
+        // Other names of the members above, which callers use.
+        TerminateJob = Terminate
     }
 }

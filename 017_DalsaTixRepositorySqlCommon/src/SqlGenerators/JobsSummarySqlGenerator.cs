@@ -142,7 +142,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             // COUNT works on any column, so the plain column is used. SUM, AVG, MIN and MAX need a
             // typed column. A metadata field that is not a number is rejected with a user error.
-            if (jobAggregateType == AggregateType.CountAggregate)
+            if (jobAggregateType == AggregateType.Count)
             {
                 // At the BeforeOrderBy position, counting while grouped by case reference counts
                 // JOB_ID rather than CASE_REFERENCE.
@@ -430,7 +430,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // runs over job ids. All other uses read CASE_REFERENCE.
                 case JobStandardField.CaseReference:
                     // ATTENTION - If Aggregate type is count, then we want to use the Case reference JOB ID instead else we want to use the CASE_REFERENCE column
-                    if (jobAggregateType == AggregateType.CountAggregate
+                    if (jobAggregateType == AggregateType.Count
                         && positionInSql == GroupByFieldPositionInSql.BeforeOrderBy
                         && JobGroupByStandardField == JobStandardField.CaseReference)
                     {
@@ -688,23 +688,23 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (aggregateType)
             {
-                case AggregateType.CountAggregate:
+                case AggregateType.Count:
                     operation = "COUNT";
                     break;
 
-                case AggregateType.SumAggregate:
+                case AggregateType.Sum:
                     operation = "SUM";
                     break;
 
-                case AggregateType.AverageAggregate:
+                case AggregateType.Average:
                     operation = "AVG";
                     break;
 
-                case AggregateType.MinAggregate:
+                case AggregateType.Minimum:
                     operation = "MIN";
                     break;
 
-                case AggregateType.MaxAggregate:
+                case AggregateType.Maximum:
                     operation = "MAX";
                     break;
             }

@@ -748,7 +748,7 @@ namespace DalsaTix.Core.Activities
                             }
                         }
                     }
-                    else if (newJobInfo.CreateJobType == CreateJobType.CreateNewCase)
+                    else if (newJobInfo.CreateJobType == CreateJobType.CreateCase)
                     {
                         using (CoreServiceChannelFactory<IJobService> createJobClientProxy = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                         {
@@ -756,7 +756,7 @@ namespace DalsaTix.Core.Activities
                             jobCreated = createJobClientProxy.CreateChannel().CreateNewCase(GlobalSettings.SystemSessionId, newJobInfo.CreateJobProcess, caseId, initData, dataFormat);
                         }
                     }
-                    else if (newJobInfo.CreateJobType == CreateJobType.CreateNewJob)
+                    else if (newJobInfo.CreateJobType == CreateJobType.CreateJob)
                     {
                         using (CoreServiceChannelFactory<IJobService> createJobClientProxy = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                         {
@@ -2084,7 +2084,7 @@ namespace DalsaTix.Core.Activities
             // message.
             switch (activityType)
             {
-                case ActivityType.DataAccessActivity:
+                case ActivityType.DataAccess:
                     // A missing program id replaces both ProgramId and MethodNo with "Unknown" on
                     // the error info object passed in.
                     if (string.IsNullOrEmpty(automaticActivityErrorInfo.ProgramId))
@@ -2096,7 +2096,7 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount, automaticActivityErrorInfo.ProgramId, automaticActivityErrorInfo.MethodNo };
                     auditEntryType = AuditEntryType.DataAccessActivityFailed;
                     break;
-                case ActivityType.DotNetActivity:
+                case ActivityType.DotNet:
                     if (string.IsNullOrEmpty(automaticActivityErrorInfo.ProgramId))
                     {
                         automaticActivityErrorInfo.ProgramId = "Unknown";
@@ -2106,11 +2106,11 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount, automaticActivityErrorInfo.MethodNo, automaticActivityErrorInfo.ProgramId };
                     auditEntryType = AuditEntryType.DotNetActivityFailed;
                     break;
-                case ActivityType.CreateNewJobActivity:
+                case ActivityType.CreateNewJob:
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.JobMarkedAsFailedDueToCreateNewJobActivityFailure;
                     break;
-                case ActivityType.WebServiceActivity:
+                case ActivityType.WebService:
                     if (string.IsNullOrEmpty(automaticActivityErrorInfo.ProgramId))
                     {
                         automaticActivityErrorInfo.ProgramId = "Unknown";
@@ -2120,7 +2120,7 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount, automaticActivityErrorInfo.ProgramId, automaticActivityErrorInfo.MethodNo };
                     auditEntryType = AuditEntryType.WebServiceActivityFailed;
                     break;
-                case ActivityType.ResourceInfoActivity:
+                case ActivityType.ResourceInfo:
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.ResourceInfoActivityFailed;
                     break;
@@ -2132,7 +2132,7 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.CallMapActivityFailed;
                     break;
-                case ActivityType.JobVariableInfoActivity:
+                case ActivityType.JobVariableInfo:
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.JobVariableInfoActivityFailed;
                     break;
@@ -2140,10 +2140,10 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.SubMapActivityFailed;
                     break;
-                case ActivityType.ScriptActivity:
+                case ActivityType.Script:
                 case ActivityType.DotNetScript:
                 case ActivityType.XmlActivity:
-                case ActivityType.JobOwnerActivity:
+                case ActivityType.JobOwner:
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.JobMarkedAsFailedDueToActivityFailure;
                     break;

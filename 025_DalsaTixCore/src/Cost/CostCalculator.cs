@@ -22,15 +22,15 @@ namespace DalsaTix.Core.Cost
             // Any other unit leaves the per-second rate at zero, so the result is zero.
             switch (rateUnit)
             {
-                case ChangeRateUnitType.Minutes:
+                case ChangeRateUnitType.Minute:
                     unitChargeRateInSecond = unitChargeRate / 60;
                     break;
 
-                case ChangeRateUnitType.Hours:
+                case ChangeRateUnitType.Hour:
                     unitChargeRateInSecond = unitChargeRate / 3600;
                     break;
 
-                case ChangeRateUnitType.Days:
+                case ChangeRateUnitType.Day:
                     unitChargeRateInSecond = unitChargeRate / 86400;
                     break;
             }

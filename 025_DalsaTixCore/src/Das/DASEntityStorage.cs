@@ -344,19 +344,19 @@ namespace DalsaTix.Core.Das
 
       switch (queryType)
       {
-        case SPPEnums.DASOperationType.Insert:
-        case SPPEnums.DASOperationType.Update:
+        case SPPEnums.DASOperationType.InSertQuery:
+        case SPPEnums.DASOperationType.UpdateQuery:
           this.ExecuteInsertUpdateSQLQuery(entityInstance, item, xmlString);
           break;
-        case SPPEnums.DASOperationType.Delete:
+        case SPPEnums.DASOperationType.DeleteQuery:
           this.ExecuteDeleteSQLQuery(entityInstance, item, xmlString);
           break;
-        case SPPEnums.DASOperationType.Select:
+        case SPPEnums.DASOperationType.SelectQuery:
           // Select is the only operation that writes results back, and only outside a delete
           // context.
           this.ExecuteSelectSQLQuery(entityInstance, item, xmlString, xmlDocument, !isDeleteEntity);
           break;
-        case SPPEnums.DASOperationType.RunStoredProc:
+        case SPPEnums.DASOperationType.StoreProcedure:
           this.ExecuteSQLStoredProcedure(entityInstance, item, xmlString);
           break;
         default:

@@ -292,7 +292,7 @@ namespace DalsaTix.Core.DataModel
 
                 case JTokenType.Date:
                 case JTokenType.TimeSpan:
-                    return DataModelFieldType.Date;
+                    return DataModelFieldType.DateTime;
 
                 case JTokenType.Float:
                 case JTokenType.Integer:

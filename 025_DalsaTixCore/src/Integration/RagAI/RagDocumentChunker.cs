@@ -71,13 +71,13 @@ namespace DalsaTix.Core.Integration.RagAI
             // A ChunkingType that matches no case falls through and returns the empty list.
             switch (chunkingConfiguration.ChunkingType)
             {
-                case Core.Model.Enumerations.DocumentChunkingType.Section:
+                case Core.Model.Enumerations.DocumentChunkingType.BySection:
                     chunkList = CreateSectionChunks(documentObjectModelData, overlapPercentage, ragSourceDocumentData.DocumentMimeType);
                     break;
-                case Core.Model.Enumerations.DocumentChunkingType.Page:
+                case Core.Model.Enumerations.DocumentChunkingType.ByPage:
                     chunkList = CreatePageChunks(documentObjectModelData, overlapPercentage);
                     break;
-                case Core.Model.Enumerations.DocumentChunkingType.FixedSize:
+                case Core.Model.Enumerations.DocumentChunkingType.ByFixedSize:
                     chunkList = CreateFixedSizeChunks(documentObjectModelData, chunkingConfiguration.MaximumChunkSize, overlapPercentage, ragSourceDocumentData.DocumentMimeType);
                     break;
             }
