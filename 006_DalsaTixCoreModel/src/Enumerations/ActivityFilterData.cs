@@ -75,16 +75,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ActivitySla,
         [EnumMember]
-        ActivitySlaStatus,
-        [EnumMember]
-        DueDate,
-        [EnumMember]
-        GroupBy,
-        [EnumMember]
-        JobSlaStatus,
-        [EnumMember]
-        ProcessName,
-        [EnumMember]
         Resource,
+        // Other names of the members above, which callers use.
+        ActivitySlaStatus = ActivitySla,
+        DueDate = DueDateRange,
+        GroupBy = Grouping,
+        JobSlaStatus = JobSla,
+        ProcessName = Process
     }
 }

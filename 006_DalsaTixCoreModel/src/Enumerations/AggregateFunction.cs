@@ -40,20 +40,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Max,
         // Members the repositories (017, 037, 054) name.
-        Avg,
-        Maximum,
-        Minimum,
         None,
         Undefined,
-        [EnumMember]
-        AggregateFunctionAverage,
-        [EnumMember]
-        AggregateFunctionCount,
-        [EnumMember]
-        AggregateFunctionMaximum,
-        [EnumMember]
-        AggregateFunctionMinimum,
-        [EnumMember]
-        AggregateFunctionTotal,
+        // Other names of the members above, which callers use.
+        Avg = Average,
+        Maximum = Max,
+        Minimum = Min,
+        AggregateFunctionAverage = Average,
+        AggregateFunctionCount = Count,
+        AggregateFunctionMaximum = Max,
+        AggregateFunctionMinimum = Min,
+        AggregateFunctionTotal = Sum
     }
 }

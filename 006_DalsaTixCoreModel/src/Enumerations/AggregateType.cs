@@ -39,15 +39,7 @@ namespace DalsaTix.Core.Model.Enumerations
         MaxAggregate,
         // Members the repositories (017, 037, 054) name.
         Activity,
-        Average,
-        Avg,
         CommonApplicationServerNotUsed,
-        Count,
-        Max,
-        Maximum,
-        Min,
-        Minimum,
-        Sum,
         SummaryOfSummaries,
         Worklist,
         [EnumMember]
@@ -63,5 +55,14 @@ namespace DalsaTix.Core.Model.Enumerations
         // Member 007's JobService names: no aggregate.
         [EnumMember]
         None,
+        // Other names of the members above, which callers use.
+        Average = AverageAggregate,
+        Avg = AverageAggregate,
+        Count = CountAggregate,
+        Max = MaxAggregate,
+        Maximum = MaxAggregate,
+        Min = MinAggregate,
+        Minimum = MinAggregate,
+        Sum = SumAggregate
     }
 }

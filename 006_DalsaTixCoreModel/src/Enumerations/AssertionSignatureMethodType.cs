@@ -18,8 +18,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The public key (asymmetric) signature method
         /// </summary>
         [EnumMember] PublicKey,
-        HS256,
-        [EnumMember]
-        UseSharedSecret,
+        // Other names of the members above, which callers use.
+        HS256 = SharedSecret,
+        UseSharedSecret = SharedSecret
     }
 }

@@ -20,10 +20,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Saml,
         OAuth2POST,
-        Saml2POST,
-        [EnumMember]
-        SAMLResponse,
-        [EnumMember]
-        WSFederation,
+        // Other names of the members above, which callers use.
+        Saml2POST = Saml,
+        SAMLResponse = Saml,
+        WSFederation = WSFed
     }
 }

@@ -16,6 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         FileName, // 1
-        DocumentId,
+        // Other names of the members above, which callers use.
+        DocumentId = DocumentID
     }
 }

@@ -22,8 +22,6 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Development,
         Modeling,
-        ReleasedForClassification,
-        STATUS_RELEASED,
         Active,
         CheckedIn,
         Editing,
@@ -42,5 +40,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Process,
         [EnumMember]
         Draft,
+        // Other names of the members above, which callers use.
+        ReleasedForClassification = Released,
+        STATUS_RELEASED = Released
     }
 }

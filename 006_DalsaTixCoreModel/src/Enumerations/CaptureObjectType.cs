@@ -79,21 +79,17 @@ namespace DalsaTix.Core.Model.Enumerations
         ClassificationGroup = ClassificationGroupProject,
         DocumentGroup = DocumentGroupProject,
         FolderType = Folder,
-        DocConversionProfile = 9,
-        ScanProfile = 10,
         [EnumMember]
         All = 11,
         [EnumMember]
-        BarcodeRecognition = 12,
-        [EnumMember]
-        ConvertDocument = 13,
-        [EnumMember]
         ExtractionGroup = 14,
-        [EnumMember]
-        PDFGeneration = 15,
-        [EnumMember]
-        Scan = 16,
-        [EnumMember]
-        Separation = 17,
+        // Other names of the members above, which callers use.
+        DocConversionProfile = DocumentConversionProfile,
+        ScanProfile = ScanVrsProfile,
+        BarcodeRecognition = BarcodePatchcodeProfile,
+        ConvertDocument = DocumentConversionProfile,
+        PDFGeneration = PdfGenerationProfile,
+        Scan = ScanVrsProfile,
+        Separation = SeparationProfile
     }
 }

@@ -24,11 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All,
         ParentAndChildren,
-        [EnumMember]
-        AllCategories,
-        [EnumMember]
-        ImmediateSubCategories,
-        [EnumMember]
-        RootCategories,
+        // Other names of the members above, which callers use.
+        AllCategories = All,
+        ImmediateSubCategories = Child,
+        RootCategories = Root
     }
 }

@@ -31,8 +31,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Auto,
         [EnumMember]
-        Centre,
-        [EnumMember]
         RightOrBottom,
+        // Other names of the members above, which callers use.
+        Centre = Center
     }
 }

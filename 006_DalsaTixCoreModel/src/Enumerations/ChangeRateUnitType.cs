@@ -28,11 +28,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Seconds,
-        [EnumMember]
-        Day,
-        [EnumMember]
-        Hour,
-        [EnumMember]
-        Minute,
+        // Other names of the members above, which callers use.
+        Day = Days,
+        Hour = Hours,
+        Minute = Minutes
     }
 }

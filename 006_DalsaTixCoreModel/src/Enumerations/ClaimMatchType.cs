@@ -20,9 +20,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Email,
-        EmailAddress,
-        UserName,
         [EnumMember]
         UserID,
+        // Other names of the members above, which callers use.
+        EmailAddress = Email,
+        UserName = Username
     }
 }

@@ -25,7 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         AwsS3Bucket,
-        [EnumMember]
-        AzureBlobStorage,
+        // Other names of the members above, which callers use.
+        AzureBlobStorage = MicrosoftAzureBlobStorage
     }
 }

@@ -35,9 +35,10 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         BranchCondition,
         NodeInfoCondition,
-        PreCondition,
         Sampling,
         TransitionCondition,
         Validation,
+        // Other names of the members above, which callers use.
+        PreCondition = Precondition
     }
 }

@@ -33,14 +33,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Classification,
         [EnumMember]
-        DocumentSeparationClassification,
-        [EnumMember]
-        Extraction,
-        [EnumMember]
-        ImageProcessing,
-        [EnumMember]
         Scanning,
-        [EnumMember]
-        SeparationClassification,
+        // Other names of the members above, which callers use.
+        DocumentSeparationClassification = SeparationClassificationCapture,
+        Extraction = ExtractionCapture,
+        ImageProcessing = ImageProcessingCapture,
+        SeparationClassification = SeparationClassificationCapture
     }
 }

@@ -27,17 +27,16 @@ namespace DalsaTix.Core.Model.Enumerations
         CreateJobInCase,
         [EnumMember]
         PartOfCaseWithReference,
-        CreateCase,
-        KtaCreateJob,
-        NewCase,
-        StartNewCase,
-        [EnumMember]
-        CreateJob,
         [EnumMember]
         FindExistingCaseOrCreateNewJob,
         [EnumMember]
-        NewJob,
-        [EnumMember]
         NewStagingJobForExistingCase,
+        // Other names of the members above, which callers use.
+        CreateCase = CreateNewCase,
+        KtaCreateJob = CreateNewJob,
+        NewCase = CreateNewCase,
+        StartNewCase = CreateNewCase,
+        CreateJob = CreateNewJob,
+        NewJob = CreateNewJob
     }
 }

@@ -23,9 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         External,
         [EnumMember]
-        SecureStorage,
-        SecureExternalStorage,
-        [EnumMember]
         ApplicationSpecific,
+        // Other names of the members above, which callers use.
+        SecureStorage = External,
+        SecureExternalStorage = External
     }
 }

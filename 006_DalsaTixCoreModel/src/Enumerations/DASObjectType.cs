@@ -26,7 +26,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("StoredProcedure")]
         [System.Runtime.Serialization.EnumMember]
         StoredProcedure,
-        DASViews,
         Query,
+        // Other names of the members above, which callers use.
+        DASViews = View
     }
 }

@@ -34,12 +34,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         InputOutput,
         // Members the repositories (017, 037, 054) name.
-        In,
-        InOut,
-        Out,
-        inOutParam,
-        inParam,
-        outParam,
         Default,
+        // Other names of the members above, which callers use.
+        In = Input,
+        InOut = InputOutput,
+        Out = Output,
+        inOutParam = InputOutput,
+        inParam = Input,
+        outParam = Output
     }
 }

@@ -23,7 +23,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Full,
         Identity,
         Internal,
-        JSON,
         JsonExpression,
         NonXml,
         None,
@@ -35,7 +34,6 @@ namespace DalsaTix.Core.Model.Enumerations
         String,
         Text,
         Undefined,
-        XML,
         XMLAndVariableProperties,
         Binary,
         CDONT,
@@ -66,5 +64,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Invalid,
         Object,
         Application,
+        // Other names of the members above, which callers use.
+        JSON = Json,
+        XML = Xml
     }
 }

@@ -43,12 +43,13 @@ namespace DalsaTix.Core.Model.Enumerations
         ObjectArray,
         List,
         Array,
-        DateTime,
         ListString,
         LongString,
         String,
         Table,
         UnknownType,
         Xml,
+        // Other names of the members above, which callers use.
+        DateTime = Date
     }
 }

@@ -24,8 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         All,
         // Members the repositories (017, 037, 054) name.
-        Both,
-        Active,
         BreakpointPending,
+        // Other names of the members above, which callers use.
+        Both = All,
+        Active = Enabled
     }
 }

@@ -94,22 +94,23 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Denotes a quick application
         /// </summary>
         QuickApp,
-        BusinessProcesses,
-        BusinessRules,
-        ClassificationGroups,
-        DataModels,
         DeleteDocumentsByBatch,
-        DeleteEmptyFolder,
-        DeleteJob,
         DocumentTypes,
-        ExternalUsers,
-        ExtractionGroups,
-        FolderTypes,
-        Forms,
-        InternalUsers,
-        Jobs,
-        Packages,
-        QuickApps,
-        TestSuites,
+        // Other names of the members above, which callers use.
+        BusinessProcesses = BusinessProcess,
+        BusinessRules = BusinessRule,
+        ClassificationGroups = ClassificationGroup,
+        DataModels = DataModel,
+        DeleteEmptyFolder = EmptyFolders,
+        DeleteJob = Job,
+        ExternalUsers = ExternalUser,
+        ExtractionGroups = ExtractionGroup,
+        FolderTypes = FolderType,
+        Forms = Form,
+        InternalUsers = InternalUser,
+        Jobs = Job,
+        Packages = Package,
+        QuickApps = QuickApp,
+        TestSuites = TestSuite
     }
 }

@@ -23,9 +23,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Failed,
-        [System.Runtime.Serialization.EnumMember]
-        Success,
-        [System.Runtime.Serialization.EnumMember]
-        Failure,
+        // Other names of the members above, which callers use.
+        Success = Completed,
+        Failure = Failed
     }
 }

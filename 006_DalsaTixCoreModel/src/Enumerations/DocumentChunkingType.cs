@@ -23,8 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         FixedSize,
-        ByFixedSize,
-        ByPage,
-        BySection,
+        // Other names of the members above, which callers use.
+        ByFixedSize = FixedSize,
+        ByPage = Page,
+        BySection = Section
     }
 }

@@ -40,10 +40,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         ClassificationGroups,
-        AssociatedClassificationGroups,
         AssociatedFormProcessRules,
-        AssociatedForms,
-        AssociatedProcesses,
-        AssociatedRules,
+        // Other names of the members above, which callers use.
+        AssociatedClassificationGroups = ClassificationGroups,
+        AssociatedForms = Forms,
+        AssociatedProcesses = Processes,
+        AssociatedRules = BusinessRules
     }
 }

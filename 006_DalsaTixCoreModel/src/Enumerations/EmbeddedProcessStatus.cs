@@ -20,12 +20,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Cancel = EmbeddedProcessPendingCompletion,
         Exit = EmbeddedProcessRemoved,
         [EnumMember]
-        Active = 4,
-        [EnumMember]
         Cancelled = 5,
         [EnumMember]
         Complete = 6,
         [EnumMember]
         Standard = 7,
+        // Other names of the members above, which callers use.
+        Active = EmbeddedProcessActive
     }
 }

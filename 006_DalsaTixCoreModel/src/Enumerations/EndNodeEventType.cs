@@ -30,7 +30,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Multiple,
         [EnumMember]
         CompleteJob,
-        [EnumMember]
-        TerminateJob,
+        // Other names of the members above, which callers use.
+        TerminateJob = Terminate
     }
 }
