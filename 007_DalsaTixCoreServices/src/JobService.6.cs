@@ -505,7 +505,7 @@ namespace DalsaTix.Core.Services
                             // suspended job.
                             JobWriter jobWriter = new JobWriter();
                             jobWriter.ChangeStatusFromTo(jobIdentity.Id, JobStatus.SYSTEM_SUSPENDED_HISTORICAL, JobStatus.SYSTEM_SUSPENDED);
-                            jobWriter.ChangeStatusOfActivitiesInJobFromTo(jobIdentity, LiveActivityStatus.SYSTEM_SUSPENDED_HISTORICAL, LiveActivityStatus.ACTIVE);
+                            jobWriter.ChangeStatusOfActivitiesInJobFromTo(jobIdentity, LiveActivityStatus.SYSTEM_SUSPENDED_HISTORICAL, LiveActivityStatus.Active);
                         }
 
                         JobEvaluationResults jobEvaluationResults = null;

@@ -201,7 +201,7 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseAccessor.AddInParameter(command, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(liveActivity.Identity.JobId));
                     databaseAccessor.AddInParameter(command, "@SubNodeId", DbType.Int16, Convert.ToInt16(liveActivity.SubNodeId, System.Globalization.CultureInfo.InvariantCulture));
                     databaseAccessor.AddInParameter(command, "@ActiveStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Active, System.Globalization.CultureInfo.InvariantCulture));
-                    databaseAccessor.AddInParameter(command, "@ActivePendingCompletionStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivePendingCompletion, System.Globalization.CultureInfo.InvariantCulture));
+                    databaseAccessor.AddInParameter(command, "@ActivePendingCompletionStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivityPendingCompletion, System.Globalization.CultureInfo.InvariantCulture));
                     databaseAccessor.AddInParameter(command, "@SavedStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Saved, System.Globalization.CultureInfo.InvariantCulture));
                     // The lookup always embeds securitySubString, so here the skill parameters
                     // depend on bindSkillParameters alone.

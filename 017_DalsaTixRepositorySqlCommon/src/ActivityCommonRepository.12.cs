@@ -178,7 +178,7 @@ namespace DalsaTix.Repository.SqlCommon
 					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Allocated &&
 					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Started &&
 					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Suspended &&
-					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Complete &&
+					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Completed &&
 					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Cancelled && status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.All)
 				{
 					throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateSystemException(

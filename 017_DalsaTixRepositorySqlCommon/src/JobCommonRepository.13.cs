@@ -77,7 +77,7 @@ namespace DalsaTix.Repository.SqlCommon
 					// as is.
 					if (jobVariableHistoryCollection == null || jobVariableHistoryCollection.Count == 0)
 					{
-						if (processIdForJob.JobStatus == JobStatus.Complete || processIdForJob.JobStatus == JobStatus.Cancelled)
+						if (processIdForJob.JobStatus == JobStatus.Completed || processIdForJob.JobStatus == JobStatus.Cancelled)
 						{
 							databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
 							sqlForJobVariableHistory = this.ConstructSqlForJobVariableHistory(jobVariableHistoryFilter, databaseAccessor, jobNodeIdentity, true);

@@ -472,7 +472,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                 databaseAccessor.AddInParameter(databaseCommand, "@Terminated", DbType.Int16, JobStatus.Terminated);
                 databaseAccessor.AddInParameter(databaseCommand, "@Terminating", DbType.Int16, JobStatus.Terminating);
                 databaseAccessor.AddInParameter(databaseCommand, "@Archiving", DbType.Int16, JobStatus.Archiving);
-                databaseAccessor.AddInParameter(databaseCommand, "@DeArchiving", DbType.Int16, JobStatus.Dearchiving);
+                databaseAccessor.AddInParameter(databaseCommand, "@DeArchiving", DbType.Int16, JobStatus.DeArchiving);
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
                     // Only the existence of a row is used. The selected columns are never read.

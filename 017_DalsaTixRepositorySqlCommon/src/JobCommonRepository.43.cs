@@ -433,7 +433,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(dbCommand, "@SlaStatus5Date", DbType.DateTime, job.SlaStatus5Date);
                 databaseAccessor.AddInParameter(dbCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(job.Id));
                 databaseAccessor.AddInParameter(dbCommand, "@Archiving", DbType.Int16, (short)JobStatus.Archiving);
-                databaseAccessor.AddInParameter(dbCommand, "@DeArchiving", DbType.Int16, (short)JobStatus.Dearchiving);
+                databaseAccessor.AddInParameter(dbCommand, "@DeArchiving", DbType.Int16, (short)JobStatus.DeArchiving);
                 // Passing DBNull clears any hold reason left over from an earlier hold, because
                 // the job is being moved back to Processing.
                 databaseAccessor.AddInParameter(dbCommand, "@HoldReason", DbType.String, DBNull.Value);

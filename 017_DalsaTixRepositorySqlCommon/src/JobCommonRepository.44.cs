@@ -718,8 +718,8 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_OLD_JOBSTATUS, DbType.Int16, (short)oldJobStatus);
                     databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_CASE_COMPLETION, DbType.Int16, (short)JobStatus.AwaitingCaseCompletion);
                     databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_COMPLETION, DbType.Int16, (short)JobStatus.AwaitingCompletion);
-                    databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_COMPLETION_TERMINATED, DbType.Int16, (short)JobStatus.AwaitingCompletionWhileTerminated);
-                    databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_CASE_COMPLETION_TERMINATED, DbType.Int16, (short)JobStatus.AwaitingCaseCompletionWhileTerminated);
+                    databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_COMPLETION_TERMINATED, DbType.Int16, (short)JobStatus.AwaitingCompletionTerminated);
+                    databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_CASE_COMPLETION_TERMINATED, DbType.Int16, (short)JobStatus.AwaitingCaseCompletionTerminated);
                 }
 
                 // When reportError is false, a status change that matched no row is ignored

@@ -13,10 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InProgress,
         [EnumMember]
-        Complete,
-        // Members the repositories (017, 037, 054) name.
-        Processing,
-        [EnumMember]
-        Completed,
+        Complete
     }
 }

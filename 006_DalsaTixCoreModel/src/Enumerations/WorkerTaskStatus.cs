@@ -38,11 +38,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember, System.ComponentModel.Description("Completed")]
         Completed = 4,
         // Members the repositories (017, 037, 054) name.
-        Complete = 5,
         Due = 6,
-        Error = 7,
         Executing = 8,
-        Finished = 9,
         New = 10,
         None = 11,
         NotStarted = 12,
@@ -50,7 +47,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Queued = 14,
         Running = 15,
         Suspended = 16,
-        TakenForProcessing = 17,
         Waiting = 18,
         ReadyToRun = 19,
         [EnumMember]

@@ -228,7 +228,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql = string.Format(CultureInfo.InvariantCulture, sql, finishTime, suspend);
                     break;
 
-                case JobStatus.AwaitingCasecompletionTerminated:
+                case JobStatus.AwaitingCaseCompletionTerminated:
 
                         // FINISH_TIME is always set here, whatever ignoreFinishTime says. A row
                         // already in the terminating status is left untouched.
@@ -308,7 +308,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql = string.Format(CultureInfo.InvariantCulture, sql, suspend);
                     break;
 
-                case JobStatus.AwaitingCasecompletion:
+                case JobStatus.AwaitingCaseCompletion:
                 case JobStatus.AwaitingCasecompletionSuspended:
                     // FINISH_TIME is always set here, whatever ignoreFinishTime says. Completed
                     // and terminated jobs are excluded.
@@ -2157,7 +2157,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql = " AND JOB_STATUS IN (" + ((short)JobStatus.Active).ToString() + ", " + ((short)JobStatus.Ready).ToString()
                         + ", " + ((short)JobStatus.Suspended).ToString() + ", " + ((short)JobStatus.NotReady).ToString()
                         + ", " + ((short)JobStatus.PendingCompletion).ToString() + ", " + ((short)JobStatus.EvaluationFailed).ToString()
-                        + ", " + ((short)JobStatus.AwaitingCasecompletion).ToString() + ", "
+                        + ", " + ((short)JobStatus.AwaitingCaseCompletion).ToString() + ", "
                         + ((short)JobStatus.AwaitingCompletion).ToString() + ", " + ((short)JobStatus.Pause).ToString() + " )";
                 }
                 else if (jobStatusFilter == JobCriteriaStatus.IsOver)
@@ -2166,7 +2166,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         + ", " + ((short)JobStatus.Suspended).ToString() + ", " + ((short)JobStatus.NotReady).ToString()
                         + ", " + ((short)JobStatus.AwaitingCompletion).ToString() + ", "
                         + ((short)JobStatus.Pause).ToString()
-                        + ", " + ((short)JobStatus.AwaitingCasecompletion).ToString() + "," + ((short)JobStatus.PendingCompletion).ToString()
+                        + ", " + ((short)JobStatus.AwaitingCaseCompletion).ToString() + "," + ((short)JobStatus.PendingCompletion).ToString()
                         + "," + ((short)JobStatus.AwaitingCasecompletionSuspended).ToString()
                         + "," + ((short)JobStatus.EvaluationFailed).ToString()
                         + "," + ((short)JobStatus.Archiving).ToString()

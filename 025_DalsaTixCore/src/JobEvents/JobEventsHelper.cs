@@ -108,7 +108,7 @@ namespace DalsaTix.Core.JobEvents
             
             LiveActivityCollection awaiitngEventsActivities = null;
 
-            if (jobSummary.JobStatus != JobStatus.Complete &&
+            if (jobSummary.JobStatus != JobStatus.Completed &&
                 jobSummary.JobStatus != JobStatus.Failed)
             {
                 awaiitngEventsActivities = this.GetAwaitingEventActivities(jobSummary, evaluation);
