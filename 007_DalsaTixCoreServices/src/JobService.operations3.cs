@@ -282,17 +282,11 @@ namespace DalsaTix.Core.Services
             switch (operatorType)
             {
                 case OperatorType.GreaterThan: return comparison > 0;
-                case OperatorType.GreaterThanEqualTo:
-                case OperatorType.GreaterThanOrEqualTo:
-                case OperatorType.GreaterThanOrEquals: return comparison >= 0;
+                case OperatorType.GreaterThanEqualTo: return comparison >= 0;
                 case OperatorType.LessThan: return comparison < 0;
-                case OperatorType.LessThanEqualTo:
-                case OperatorType.LessThanOrEqualTo:
-                case OperatorType.LessThanOrEquals: return comparison <= 0;
-                case OperatorType.NotEqualTo:
-                case OperatorType.NotEquals: return comparison != 0;
-                case OperatorType.IN:
-                case OperatorType.In: return right.Split(',').Any(item => string.Equals(item.Trim(), left, StringComparison.OrdinalIgnoreCase));
+                case OperatorType.LessThanEqualTo: return comparison <= 0;
+                case OperatorType.NotEqualTo: return comparison != 0;
+                case OperatorType.IN: return right.Split(',').Any(item => string.Equals(item.Trim(), left, StringComparison.OrdinalIgnoreCase));
                 case OperatorType.Like:
                 case OperatorType.NotLike:
                     bool like = Regex.IsMatch(left, "^" + Regex.Escape(right).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.IgnoreCase);

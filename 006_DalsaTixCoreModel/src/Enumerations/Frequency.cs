@@ -21,23 +21,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Annually,
         // Members the repositories (017, 037, 054) name.
-        DAILY = 6,
-        Day = 7,
-        EveryDay = 8,
-        EveryHour = 9,
-        EveryMonth = 10,
-        EveryQuarter = 11,
-        EveryWeek = 12,
-        EveryYear = 13,
-        HOURLY = 14,
-        Hour = 15,
-        MONTHLY = 16,
-        Month = 17,
-        QUARTERLY = 18,
-        Quarter = 19,
-        WEEKLY = 20,
-        Week = 21,
-        YEARLY = 22,
-        Year = 23,
     }
 }

@@ -20,15 +20,11 @@ namespace DalsaTix.Core.Model.Enumerations
         NotUsed,
         // Members the repositories (017, 037, 054) name.
         Additional = 5,
-        COUNT = 6,
         ContentLastModified = 7,
-        NONE = 8,
-        SUM = 9,
         StringFilter = 10,
         UDF_SQL_Query = 11,
         Value = 12,  //To Make Some Evaluation in Dynamic Query Project
         Avg = 13,
-        none = 14,
         // Target criteria on a range; the criteria before it are static and dynamic filters.
         Range = 15,
     }

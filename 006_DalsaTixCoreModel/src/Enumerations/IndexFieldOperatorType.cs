@@ -29,11 +29,5 @@ namespace DalsaTix.Core.Model.Enumerations
         AntiSearch = 8,
         [EnumMember]
         Contains = 9,
-        [EnumMember]
-        Equal = 10,
-        [EnumMember]
-        EqualTo = 11,
-        [EnumMember]
-        NotEqual = 12,
     }
 }

@@ -28,26 +28,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NotLike,
         // Members the repositories (017, 037, 054) name.
-        EqualTo,
-        GreaterThanOrEqualTo,
-        GreaterThanOrEquals,
-        In,
-        LessThanOrEqualTo,
-        LessThanOrEquals,
-        NotEquals,
-        ValueQuery,
+        ValueQuery = 16,
 
         /// <summary>
         /// Is (name of the legacy form upgrade).
         /// </summary>
         [EnumMember]
-        Is = EqualTo,
+        Is = Equals,
 
         /// <summary>
         /// GreaterOrEqualThan (name of the legacy form upgrade).
         /// </summary>
         [EnumMember]
-        GreaterOrEqualThan = GreaterThanOrEqualTo,
+        GreaterOrEqualThan = GreaterThanEqualTo,
 
         /// <summary>
         /// LowerThan (name of the legacy form upgrade).
@@ -59,7 +52,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// LowerOrEqualThan (name of the legacy form upgrade).
         /// </summary>
         [EnumMember]
-        LowerOrEqualThan = LessThanOrEqualTo,
+        LowerOrEqualThan = LessThanEqualTo,
 
         /// <summary>
         /// DifferentThan (name of the legacy form upgrade).

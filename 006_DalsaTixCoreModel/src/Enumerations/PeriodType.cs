@@ -32,12 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Seconds,
         // Members the repositories (017, 037, 054) name.
-        DAY,
-        HOUR,
-        MINUTE,
         [EnumMember]
-        Hourly,
-        [EnumMember]
-        Time,
+        Time = 8,
     }
 }

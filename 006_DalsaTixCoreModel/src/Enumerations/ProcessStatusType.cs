@@ -71,7 +71,6 @@ namespace DalsaTix.Core.Model.Enumerations
         InProgress = 26,
         Latest = 27,
         Live = 28,
-        NEW = 29,
         Ongoing = 30,
         Pending = 31,
         Prod = 32,
@@ -80,7 +79,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Published = 35,
         Ready = 36,
         Realtime = 37,
-        Release = 38,
         Saved_Or_Released = 39,
         Unknown = 40,
         Unreleased = 41,
@@ -102,7 +100,6 @@ namespace DalsaTix.Core.Model.Enumerations
         CheckedOut = 53,
         [EnumMember]
         Draft = 54,
-        NONE = None,
         [EnumMember]
         Staged = 55,
         [EnumMember]

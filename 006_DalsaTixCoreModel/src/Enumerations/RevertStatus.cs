@@ -20,6 +20,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Released = 1,
-        Release = 2,
     }
 }

@@ -183,8 +183,8 @@ namespace DalsaTix.Core.Integration.RagAI
                     // operators also reject blank text.
                     if (!isAddDoc
                         && !hasEnrichmentSettings
-                        && ragFilter.IndexFieldOperator != IndexFieldOperatorType.Equal
-                        && ragFilter.IndexFieldOperator != IndexFieldOperatorType.NotEqual
+                        && ragFilter.IndexFieldOperator != IndexFieldOperatorType.Equals
+                        && ragFilter.IndexFieldOperator != IndexFieldOperatorType.NotEquals
                         && (
                         (ragFilter.IndexFieldOperator == IndexFieldOperatorType.Any
                         || ragFilter.IndexFieldOperator == IndexFieldOperatorType.AntiSearch) ?
@@ -389,10 +389,10 @@ namespace DalsaTix.Core.Integration.RagAI
             string filterOperationSymbol = " eq ";
             switch (ragFilter.IndexFieldOperator)
             {
-                case IndexFieldOperatorType.Equal:
+                case IndexFieldOperatorType.Equals:
                     filterOperationSymbol = " eq ";
                     break;
-                case IndexFieldOperatorType.NotEqual:
+                case IndexFieldOperatorType.NotEquals:
                     filterOperationSymbol = " ne ";
                     break;
                 case IndexFieldOperatorType.GreaterThan:

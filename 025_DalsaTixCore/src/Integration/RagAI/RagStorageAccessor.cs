@@ -112,7 +112,7 @@ namespace DalsaTix.Core.Integration.RagAI
 			RagFilter filter = new RagFilter();
 			filter.IndexFieldId = deleteDocSettings.IndexFieldId;
 			filter.IndexFieldValue = deleteDocSettings.IndexFieldValue;
-			filter.IndexFieldOperator = IndexFieldOperatorType.EqualTo;
+			filter.IndexFieldOperator = IndexFieldOperatorType.Equals;
 
 			// Field ids are matched case-insensitively. Collection fields get Contains because a
 			// single value is tested for membership rather than equality.
