@@ -128,8 +128,8 @@ namespace DalsaTix.Repository.SqlCommon
 				databaseAccessor.AddInParameter(dbcmd, "@NodeId", DbType.Int16, originJobNodeIdentity.NodeId);
 				databaseAccessor.AddInParameter(dbcmd, "@NodeIdAfterDecision", DbType.Int16, destinationJobNodeIdentity.NodeId);
 				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryPerformed", DbType.Int16, JobHistoryStatus.Performed);
-				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.Complete);
-				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ReadyForEvaluation);
+				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.JobComplete);
+				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ActivityReadyForEvaluation);
 				using (DatabaseReader reader = databaseAccessor.ExecuteReader(dbcmd))
 				{
 					if (reader.Read())
@@ -171,8 +171,8 @@ namespace DalsaTix.Repository.SqlCommon
 				databaseAccessor.AddInParameter(dbcmd, "@EmbeddedProcessCount", DbType.Int16, jobNodeIdentity.EmbeddedProcessCount);
 				databaseAccessor.AddInParameter(dbcmd, "@NodeId", DbType.Int16, jobNodeIdentity.NodeId);
 				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryPerformed", DbType.Int16, JobHistoryStatus.Performed);
-				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.Complete);
-				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ReadyForEvaluation);
+				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.JobComplete);
+				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ActivityReadyForEvaluation);
 				using (DatabaseReader reader = databaseAccessor.ExecuteReader(dbcmd))
 				{
 					if (reader.Read())

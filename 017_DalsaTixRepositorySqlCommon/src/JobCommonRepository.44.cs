@@ -199,7 +199,7 @@ namespace DalsaTix.Repository.SqlCommon
                 jobHistory.ProcessId = job.ProcessId;
                 jobHistory.ProcessName = job.ProcessName;
                 jobHistory.Version = job.ProcessVersion;
-                jobHistory.Status = (JobHistoryStatus.Terminated);
+                jobHistory.Status = (JobHistoryStatus.JobTerminated);
                 jobHistory.Resource.Id = "7DF43CCDF24611D2804B00104B71BD10";
                 jobHistory.NodeName = "Job Terminated";
                 jobHistory.EmbeddedProcessCount = 0;

@@ -218,7 +218,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(getQuickAppsSqlText);
                 dbAccessor.AddInParameter(dbCommand, "@quickWorkflowType", System.Data.DbType.Int16, (short)QuickAppType.Workflow);
-                dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRPA);
+                dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRpa);
 
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
                 {
@@ -534,7 +534,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(getQuickAppsSqlText);
                 dbAccessor.AddInParameter(dbCommand, "@quickWorkflowType", System.Data.DbType.Int16, (short)QuickAppType.Workflow);
-                dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRPA);
+                dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRpa);
 
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
                 {

@@ -50,18 +50,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NewBusinessRule,
         // Members the repositories (017, 037, 054) name.
-        AWFSatisfied,
-        AutomaticExceptionHandled,
-        Complete,
-        DoJobProcedure,
+        AutomaticExceptionHandled = 17,
+        DoJobProcedure = 19,
         ExistingWorkItem,
-        JobCompleted,
-        ManualExceptionHandled,
+        ManualExceptionHandled = 22,
         Paused,
-        ReadyForEval,
-        ReadyForEvaluation,
-        Terminated,
-        TransitionToUser,
+        TransitionToUser = 27,
         [EnumMember]
         ActivityNormalCompletion,
         [EnumMember]

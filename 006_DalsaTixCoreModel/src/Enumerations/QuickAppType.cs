@@ -47,7 +47,6 @@ namespace DalsaTix.Core.Model.Enumerations
         QuickApp = 7,
         QuickCaptureApp = 8,
         QuickProcess = 9,
-        QuickRPA = 10,
         AIAgent = 11,
         CaptureSolution = 12,
         CreateNewJob = 13,

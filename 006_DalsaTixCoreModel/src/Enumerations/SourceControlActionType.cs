@@ -25,8 +25,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         GetLatest,
-        CheckIn,
-        CheckOut,
-        GetLatestItem,
     }
 }
