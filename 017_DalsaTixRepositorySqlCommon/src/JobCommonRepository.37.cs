@@ -291,7 +291,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                 // The id string is converted to bytes to match the binary JOB_ID and ROOT_JOB_ID
                 // columns.
                 databaseAccessor.AddInParameter(databaseCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
-                databaseAccessor.AddInParameter(databaseCommand, "@SubJobType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.JobType.Subjob);
+                databaseAccessor.AddInParameter(databaseCommand, "@SubJobType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.JobType.SubJob);
                 databaseAccessor.AddInParameter(databaseCommand, "@BusinessRuleType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.JobType.BusinessRuleJob);
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
                 {

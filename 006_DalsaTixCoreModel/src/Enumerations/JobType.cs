@@ -54,7 +54,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Special = 28,
         Stage = 29,
         Standard = 30,
-        Subjob = 31,
         Subprocess = 32,
         TestCase = 33,
         XPath = 34,

@@ -34,7 +34,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Delegated = 5,
         Disabled = 6,
         Enabled = 7,
-        InActive = 8,
         Loan = 9,
         Queued = 10,
     }

@@ -210,7 +210,6 @@ namespace DalsaTix.Core.Model.Enumerations
         None = 32782,
         Report = 32783,
         TimeZoneDate = 32784,
-        XML = 32785,
         XmlDocument = 32786,
         XmlSchemaDocument = 32787,
         Authentication = 32767,

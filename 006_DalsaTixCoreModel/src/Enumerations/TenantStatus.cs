@@ -77,7 +77,6 @@ namespace DalsaTix.Core.Model.Enumerations
         CreationConfirmed = 29,
         Disabled = 30,
         Enabled = 31,
-        Inactive = 32,
         Initializing = 33,
         Live = 34,
         Locked = 35,

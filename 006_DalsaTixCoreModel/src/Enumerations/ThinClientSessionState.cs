@@ -14,7 +14,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Canceled = 1,
         [EnumMember]
         TimedOut = 2,
-        [EnumMember]
-        Complete = 3,
     }
 }

@@ -333,14 +333,12 @@ namespace DalsaTix.Core.Model.Enumerations
         VarDateTime = 28776,
         VariableDefinition = 28777,
         XMLDocumentVariable = 28778,
-        XMLExpression = 28779,
         XmlDocument = 28780,
         XmlExpressionVariable = 28781,
         XmlMemory = 28782,
         XmlVariable = 28783,
         XmlVariablePathElement = 28784,
         XmlVariables = 28785,
-        ARRAY = 28786,
         [EnumMember]
         ASDateTime = 28787,
         [EnumMember]
@@ -385,7 +383,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DATETIME = 28808,
         [EnumMember]
         DCMDocument = 28809,
-        DataBackBone = 28810,
         [EnumMember]
         DataBackboneVariable = 28811,
         [EnumMember]
@@ -442,7 +439,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Event = 28837,
         [EnumMember]
         ExtractionSystem = 28838,
-        FLOAT = 28839,
         [EnumMember]
         FileList = 28840,
         [EnumMember]
@@ -566,7 +562,6 @@ namespace DalsaTix.Core.Model.Enumerations
         RuntimeData = 28900,
         [EnumMember]
         RuntimeDataObject = 28901,
-        STRING = 28902,
         [EnumMember]
         ShortNumber = 28903,
         [EnumMember]
@@ -621,7 +616,6 @@ namespace DalsaTix.Core.Model.Enumerations
         WholeNumber = 28928,
         [EnumMember]
         WideString = 28929,
-        XML = 28930,
         [EnumMember]
         XMLIndex = 28931,
         [EnumMember]

@@ -75,8 +75,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("Removed")]
         Removed,
         // Members the repositories (017, 037, 054) name.
-        InActive,
-        Running,
+        Running = 4,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]

@@ -457,7 +457,7 @@ namespace DalsaTix.Core.Synchronous
                 case Enums.VariableType.String:
                 case Enums.VariableType.ComplexVariable:
                 case Enums.VariableType.JsonString:
-                case Enums.VariableType.XML:
+                case Enums.VariableType.Xml:
                 case Enums.VariableType.XMLIndex:
                 case Enums.VariableType.JsonObject:
                 case Enums.VariableType.JsonReference:
