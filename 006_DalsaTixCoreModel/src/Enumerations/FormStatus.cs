@@ -25,7 +25,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Draft = 7,
         Editing = 8,
         New = 9,
-        Release = 10,
         UnReleased = 11,
         UnderConstruction = 12,
 

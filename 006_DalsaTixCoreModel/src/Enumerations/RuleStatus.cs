@@ -24,10 +24,5 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkInProgress = 1,
         // Members the repositories (017, 037, 054) name.
         CheckedIn = 2,
-        Current = 3,
-        Draft = 4,
-        Live = 5,
-        RELEASE = 6,
-        WIP = 7,
     }
 }

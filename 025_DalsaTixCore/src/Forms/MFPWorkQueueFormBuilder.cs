@@ -192,7 +192,7 @@ namespace DalsaTix.Core.Forms
             mfpWorkQueueForm.LastModifiedByUser = currentUserId.Id;
             // This reads the field buildFormData and not the parameter. Both are the same object
             // when called from GenerateForm.
-            mfpWorkQueueForm.Status = buildFormData.BuildAndRelease ? FormStatus.Release : FormStatus.Draft;
+            mfpWorkQueueForm.Status = buildFormData.BuildAndRelease ? FormStatus.Released : FormStatus.Draft;
             mfpWorkQueueForm.FormGenerationSettings = new FormGenerationSettings();
 
             mfpWorkQueueForm.PrimaryForm = FormTargetDevice.Mobile;
