@@ -194,9 +194,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("AIProvider")]
         AIProvider,
         Connector,
-        CustomService,
-        CustomServiceGroup,
-        DataModelExtension,
+        DataModelExtension = 60,
         DeviceSetting,
         DocConversionProfile,
         DocumentGroup,
@@ -211,23 +209,13 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown,
         Variable,
         [EnumMember]
-        Alerts,
-        [EnumMember]
-        CaptureControlLayouts,
-        [EnumMember]
-        DocumentTypeVariant,
+        DocumentTypeVariant = 76,
         [EnumMember]
         EntityDefinition,
         [EnumMember]
-        Folders,
+        ProcessDefinition = 79,
         [EnumMember]
-        ProcessDefinition,
-        [EnumMember]
-        RegularExpressions,
-        [EnumMember]
-        Targets,
-        [EnumMember]
-        WebServiceReference,
+        WebServiceReference = 82,
         [EnumMember]
         WorkQueue,
         [EnumMember]

@@ -506,7 +506,7 @@ namespace DalsaTix.Core.SpaPackage
                 {
                     // Skips folders that CanImportItem filters out for this package and its child
                     // packages.
-                    if (CanImportItem(category.Identity.Id, SpaPackageArtifactType.Folders, spaPackageImportExportData, childPackagesToImport, importOptions))
+                    if (CanImportItem(category.Identity.Id, SpaPackageArtifactType.Folder, spaPackageImportExportData, childPackagesToImport, importOptions))
                     {
                         try
                         {
