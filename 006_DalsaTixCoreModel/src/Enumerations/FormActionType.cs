@@ -147,58 +147,30 @@ namespace DalsaTix.Core.Model.Enumerations
 		[EnumMember]
 		GenerativeAI,
         [EnumMember] AfterSubmit = 65,
-        [EnumMember] AlternateExtractionSearch = 66,
         [EnumMember] BeforeEachSubmit = 67,
         [EnumMember] BeforeSubmit = 68,
         [EnumMember] BufferFormAction = 69,
         [EnumMember] ClientBatchRedirect = 70,
-        [EnumMember] Composite = 71,
         [EnumMember] CrossSearch = 72,
         [EnumMember] DataAccess = 73,
         [EnumMember] DisplayLogic = 74,
-        [EnumMember] EntityCreateInstance = 75,
-        [EnumMember] EntityFind = 76,
-        [EnumMember] EntityGetAttributes = 77,
-        [EnumMember] EntitySetAttributes = 78,
         [EnumMember] ExecuteStoredProcedure = 79,
         [EnumMember] ExtendedProperty = 80,
         [EnumMember] FilterItems = 81,
         [EnumMember] FormLoad = 82,
         [EnumMember] GetPostBatchEditUpdatesAction = 83,
-        [EnumMember] HideActionMenu = 84,
         [EnumMember] MessageBox = 85,
-        [EnumMember] MfpPrint = 86,
-        [EnumMember] MfpScan = 87,
-        [EnumMember] MfpScanSettings = 88,
         [EnumMember] NavigationMenuClick = 89,
         [EnumMember] NetCode = 90,
-        [EnumMember] RESTful = 91,
-        [EnumMember] RefreshCaptureForm = 92,
-        [EnumMember] ResetFormVariable = 93,
         [EnumMember] SetWebScanMode = 94,
-        [EnumMember] ShowActionMenu = 95,
-        [EnumMember] ShowNavigation = 96,
         [EnumMember] ValidateForm = 97,
         // Members the repositories (017, 037, 054) name.
         CallCustomCode = 98,
         CallWCFService = 99,
-        ExecuteGenerativeAIAction = 100,
-        ExecuteKapowAction = 101,
-        ExecuteWebService = 102,
         GoToForm = 103,
-        RestfulServiceAction = 104,
-        RunBusinessRule = 105,
         Rest = 106,
         [EnumMember]
-        CallBusinessRule = 107,
-        [EnumMember]
-        CallCustomService = 108,
-        [EnumMember]
-        ClearAction = 109,
-        [EnumMember]
         Code = 110,
-        [EnumMember]
-        CompositeFormAction = 111,
         [EnumMember]
         CopyEntity = 112,
         [EnumMember]
@@ -206,19 +178,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DeleteEntity = 114,
         [EnumMember]
-        DisplayAction = 115,
-        [EnumMember]
         DisplayFieldValidator = 116,
         [EnumMember]
-        DotNetAction = 117,
-        [EnumMember]
-        EvaluateBusinessRule = 118,
-        [EnumMember]
-        ExecuteCustomService = 119,
-        [EnumMember]
         External = 120,
-        [EnumMember]
-        FileUploadAction = 121,
         [EnumMember]
         FormConfirmed = 122,
         Fuzzysearch = FuzzySearch,
@@ -231,19 +193,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Internal = 126,
         [EnumMember]
-        InvokeRestfulService = 127,
-        [EnumMember]
-        InvokeWebService = 128,
-        [EnumMember]
         Load = 129,
         [EnumMember]
         LoadEntity = 130,
         [EnumMember]
         LookupAction = 131,
-        [EnumMember]
-        MFPScanAction = 132,
-        [EnumMember]
-        MFPScanSettingsAction = 133,
         [EnumMember]
         Method = 134,
         [EnumMember]
@@ -259,13 +213,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         OpenScanSettings = 140,
         [EnumMember]
-        RedirectAction = 141,
-        [EnumMember]
         RuleAction = 142,
         [EnumMember]
         RunPreviewLibrary = 143,
-        [EnumMember]
-        SamePageAction = 144,
         [EnumMember]
         SaveEntity = 145,
         [EnumMember]

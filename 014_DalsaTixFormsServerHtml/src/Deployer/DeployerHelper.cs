@@ -680,7 +680,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
                 // Enabled composite actions are replaced by their member actions, and disabled
                 // composite actions are dropped. Non-composite actions are kept even when they are
                 // disabled.
-                if (action.Identity.ActionType == FormActionType.Composite)
+                if (action.Identity.ActionType == FormActionType.CompositeAction)
                 {
                     if (!action.Disabled)
                     {
@@ -845,7 +845,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
             var formAction = form.Actions.FirstOrDefault(x => x.Identity.Id == compositeAction.Identity.Id);
             foreach (FormActionSummary action in ((CompositeAction)formAction).Actions)
             {
-                if (action.Identity.ActionType == FormActionType.Composite)
+                if (action.Identity.ActionType == FormActionType.CompositeAction)
                 {
                     if (!action.Disabled)
                     {

@@ -1244,7 +1244,7 @@ namespace DalsaTix.Core.Forms
             cancelActionSummary.Identity = formActions["redirCancel"].Identity;
             foreach (FormEvent formEvent in cancelButton.FormControlEvents)
             {
-                if (formEvent.EventType == FormEventType.Click && formEvent.GetFormAction(cancelActionSummary.Identity.Name, cancelActionSummary.Identity.ActionType) == null)
+                if (formEvent.EventType == FormEventType.Clicked && formEvent.GetFormAction(cancelActionSummary.Identity.Name, cancelActionSummary.Identity.ActionType) == null)
                 {
                     formEvent.Actions.Add(cancelActionSummary);
                 }
@@ -1269,7 +1269,7 @@ namespace DalsaTix.Core.Forms
         {
             foreach (FormEvent formEvent in createNewJobButton.FormControlEvents)
             {
-                if (formEvent.EventType == FormEventType.Click)
+                if (formEvent.EventType == FormEventType.Clicked)
                 {
                     if (captureVariables.Count > 0)
                     {
@@ -1340,7 +1340,7 @@ namespace DalsaTix.Core.Forms
 
             foreach (FormEvent formEvent in createNewJobButton.FormControlEvents)
             {
-                if (formEvent.EventType == FormEventType.Click)
+                if (formEvent.EventType == FormEventType.Clicked)
                 {
                     // If createnewjob is not attached to this click event, submitActionSummary is
                     // null. IndexOf then returns -1, and Insert(-1, ...) throws

@@ -275,7 +275,7 @@ namespace DalsaTix.Core.Forms
 			// Manual: the logon button runs the logon, stores the session, then redirects.
 			FormActionSummaryCollection clickActions = new FormActionSummaryCollection();
 			clickActions.Add(logOnSummary);
-			if (this.buildFormData.UsePassword && form.GetFormAction("SamePageSetSessionVariable", FormActionType.SamePageAction) == null)
+			if (this.buildFormData.UsePassword && form.GetFormAction("SamePageSetSessionVariable", FormActionType.SamePage) == null)
 			{
 				FormAction beginCookieAction, endCookieAction, samePageAction;
 				AddActionsForLogonWithPassword(form, out beginCookieAction, out endCookieAction, out samePageAction);
@@ -300,7 +300,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent formEvent in logOnButton.FormControlEvents)
 			{
-				if (formEvent.EventType == FormEventType.Click)
+				if (formEvent.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary clickAction in clickActions)
 					{
@@ -935,7 +935,7 @@ namespace DalsaTix.Core.Forms
 			action.Method.Parameters.Add(item2);
 			action.Identity.Id = BinaryConverter.GenerateGuid();
 			action.Identity.Name = "SamePageSetSessionVariable";
-			action.Identity.ActionType = Model.Enumerations.FormActionType.SamePageAction;    
+			action.Identity.ActionType = Model.Enumerations.FormActionType.SamePage;    
 			// Do not write SessionId to _DeployedForm
 			action.ExcludeFromVariablesDeployedForm = true;
 			return action;

@@ -499,7 +499,7 @@ namespace DalsaTix.Core.Forms
             clearWorkQueueTable.Languages.Add(defaultLanguage);
             clearWorkQueueTable.Identity.Id = BinaryConverter.GenerateGuid();
             clearWorkQueueTable.Identity.Name = "clearWorkQueueTable";
-            clearWorkQueueTable.Identity.ActionType = FormActionType.ClearAction;
+            clearWorkQueueTable.Identity.ActionType = FormActionType.Clear;
             clearWorkQueueTable.Method = new Method();
             clearWorkQueueTable.Method.DupMethodNoSpecified = false;
             //added control in clear action
@@ -510,7 +510,7 @@ namespace DalsaTix.Core.Forms
             controlClear.ControlType = ParameterSource.Control;
             clearWorkQueueTable.Controls.Add(controlClear);
 
-            if (workQueueForm.GetFormAction("clearWorkQueueTable", FormActionType.ClearAction) == null)
+            if (workQueueForm.GetFormAction("clearWorkQueueTable", FormActionType.Clear) == null)
             {
                 workQueueForm.Actions.Add(clearWorkQueueTable);
             }
@@ -959,7 +959,7 @@ namespace DalsaTix.Core.Forms
             {
                 foreach (FormEvent formEvent in butConfigure.FormControlEvents)
                 {
-                    if (formEvent.EventType == FormEventType.Click)
+                    if (formEvent.EventType == FormEventType.Clicked)
                     {
                         // Existing clear and getWorkQueue entries on the Click event are removed
                         // and re-added, so they point at the current identities and clear runs

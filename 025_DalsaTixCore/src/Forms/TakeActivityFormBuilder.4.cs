@@ -211,7 +211,7 @@ namespace DalsaTix.Core.Forms
                 // add a second copy.
                 foreach (FormEvent buttonEvent in buttonCancel.FormControlEvents)
                 {
-                    if (buttonEvent.EventType == FormEventType.Click && buttonEvent.GetFormAction(cancelActivityFormAction.Identity.Name, cancelActivityFormAction.Identity.ActionType) == null)
+                    if (buttonEvent.EventType == FormEventType.Clicked && buttonEvent.GetFormAction(cancelActivityFormAction.Identity.Name, cancelActivityFormAction.Identity.ActionType) == null)
                     {
                         buttonEvent.Actions.Add(cancelActivityFormActionSummary);
                     }
@@ -223,7 +223,7 @@ namespace DalsaTix.Core.Forms
                 var cancelActivityRedirectAction = new FormActionSummary { Identity = redirCancelActionIdentity };
                 foreach (FormEvent buttonEvent in buttonCancel.FormControlEvents)
                 {
-                    if (buttonEvent.EventType == FormEventType.Click && buttonEvent.GetFormAction(redirCancelAction.Identity.Name, redirCancelAction.Identity.ActionType) == null)
+                    if (buttonEvent.EventType == FormEventType.Clicked && buttonEvent.GetFormAction(redirCancelAction.Identity.Name, redirCancelAction.Identity.ActionType) == null)
                     {
                         buttonEvent.Actions.Add(cancelActivityRedirectAction);
                     }

@@ -110,7 +110,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                 {
                     // ShowActionMenu actions get no event deployer. On touch-enabled forms the
                     // menus are built from MobileFormProperties.ActionMenus below.
-                    if (action.Identity.ActionType != FormActionType.ShowActionMenu)
+                    if (action.Identity.ActionType != FormActionType.ShowActionMenuAction)
                     {
                         this.Events.Add(FormEventDeployerFactory.CreateFormEventDeployer(action.Identity.ActionType, action, null, Form, formTargetDevice, null, SessionVariables));
                     }
