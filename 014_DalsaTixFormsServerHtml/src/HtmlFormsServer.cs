@@ -2492,7 +2492,7 @@ namespace DalsaTix.FormsServer.Html
                                     collection.AddRange(this.GetChildEntityLocalisationStrings(entityControl.EntityDefinitionID.ID));
                                 }
                             }
-                            else if (control.ControlType == FormControlType.TabControl)
+                            else if (control.ControlType == FormControlType.Tab)
                             {
                                 TabControl tabBasic = control as TabControl;
                                 if (tabBasic != null)

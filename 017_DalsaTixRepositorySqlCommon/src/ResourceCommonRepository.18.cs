@@ -86,7 +86,7 @@ namespace DalsaTix.Repository.SqlCommon {
         private string DetermineWhereClauseUsingFilter(ResFilterType filterType) {
 
             string strWhereClause = string.Empty;
-            if (filterType == ResFilterType.Humans) {
+            if (filterType == ResFilterType.Human) {
                 strWhereClause = " (RESOURCE_TYPE = " + ((int)ResourceType.HumanResource).ToString(CultureInfo.InvariantCulture) +
                                                   " OR RESOURCE_TYPE = " + ((int)ResourceType.HumanResourceRemoteUser).ToString(CultureInfo.InvariantCulture) +
                                                   ") ";

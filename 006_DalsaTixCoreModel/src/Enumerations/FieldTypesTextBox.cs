@@ -43,7 +43,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Number = 13,
         [EnumMember] Percentage = 14,
         [EnumMember] TextBox = 15,
-        [EnumMember] URL = 16,
         [EnumMember]
         Alphanumeric = 17,
         [EnumMember]

@@ -228,7 +228,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] CaptureReindexDocumentForm = 63,
         [EnumMember] CaptureReindexFolderContent = 64,
         [EnumMember] CaptureScanActivity = 65,
-        [EnumMember] CaptureScanCnjForm = 66,
         [EnumMember] CaptureScanCreateNewActivity = 67,
         [EnumMember] CaptureSeparationActivity = 68,
         [EnumMember] CaptureValidationActivity = 69,
@@ -295,7 +294,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] MultiViewActivityScanTypeForm = 130,
         [EnumMember] MultiViewActivityValidateTypeForm = 131,
         [EnumMember] MultiViewActivityVerifyTypeForm = 132,
-        [EnumMember] MultiViewForm = 133,
         [EnumMember] Navigation = 134,
         [EnumMember] Other = 135,
         [EnumMember] Preview = 136,
@@ -479,7 +477,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentViewerScanControl = 1073741884,
         [EnumMember]
         DordalixScanCreateNewJob = 1073741885,
-        DordalixScanCreateNewJobForm = 1073741886,
         [EnumMember]
         EntityForm = 1073741887,
         [EnumMember]

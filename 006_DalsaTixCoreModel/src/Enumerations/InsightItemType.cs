@@ -16,9 +16,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Chart")]
         [EnumMember]
         Chart,
-        [EnumMember]
-        Charts,
-        [EnumMember]
-        Views,
     }
 }

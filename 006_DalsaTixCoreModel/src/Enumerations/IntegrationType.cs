@@ -60,7 +60,6 @@ namespace DalsaTix.Core.Model.Enumerations
         MCPServer = 37,
         // Members the repositories (017, 037, 054) name.
         CrmListener = 38,
-        CustomServiceGroup = 39,
         GITIntegration = 40,
         GenericListener = 41,
         ImportConnection = 42,

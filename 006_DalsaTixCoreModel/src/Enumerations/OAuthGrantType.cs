@@ -15,9 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ResourceOwnerPassword,
         [EnumMember]
-        ClientCredential,
-        [EnumMember]
-        Password,
+        Password = 4,
         [EnumMember]
         ResourceOwnerPasswordCredentials,
         [EnumMember]

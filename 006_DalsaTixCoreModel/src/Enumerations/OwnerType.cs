@@ -34,8 +34,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ErrorCodes,
         // Members the repositories (017, 037, 054) name.
-        Worktype,
-        WORKQUEUEDEFINITIONS,
+        WORKQUEUEDEFINITIONS = 13,
         [EnumMember]
         ADSAdmin,
         [EnumMember]
@@ -53,9 +52,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EntityDefinition,
         [EnumMember]
-        Forms,
-        [EnumMember]
-        MailConnection,
+        MailConnection = 23,
         [EnumMember]
         MessageService,
         [EnumMember]

@@ -40,7 +40,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Custom = 16,
         [EnumMember] ExpressionBuilder = 17,
         [EnumMember] Global = 18,
-        [EnumMember] INLINE = 19,
         [EnumMember] Literal = 20,
         [EnumMember] Manual = 21,
         [EnumMember] Mapped = 22,

@@ -30,7 +30,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentSet,
         [EnumMember]
         Node,
-        DataModels,
-        VariableBusinessData,
+        VariableBusinessData = 12,
     }
 }

@@ -50,7 +50,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Boolean = 24,
         Decimal = 25,
         Dropdownlist = 26,
-        EntityListItems = 27,
         ExternalMetadata = 28,
         Link = 29,
         MultilineText = 30,

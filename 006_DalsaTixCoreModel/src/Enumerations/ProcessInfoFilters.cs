@@ -31,6 +31,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Attachments = 0b10,
         // Members the repositories (017, 037, 054) name.
-        Attachment = 4,
     }
 }

@@ -35,7 +35,6 @@ namespace DalsaTix.Core.Model.Enumerations
 		[EnumMember]
 		HumanWorker = 3,
 		// Members the repositories (017, 037, 054) name.
-		Humans = 4,
 		Machines = 5,
 		Roles = 6,
 		eResFilterCasUnavailable = 7,

@@ -170,7 +170,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Message = 51,
         NodeConnector = 52,
         Notification = 53,
-        PreCondition = 54,
         PreConditionRule = 55,
         ProcessScoreRules = 56,
         ProcessSkinRule = 57,
@@ -207,8 +206,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Calculation = 83,
         [EnumMember]
         Case = 84,
-        [EnumMember]
-        CmisAction = 85,
         [EnumMember]
         CommonCodeAndDestination = 86,
         [EnumMember]

@@ -276,8 +276,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Database = 58,
         [EnumMember]
-        DocumentConversionProfiles = 59,
-        [EnumMember]
         EmailSettings = 60,
         [EnumMember]
         FormsSettings = 61,
@@ -292,8 +290,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Miscellaneous = 66,
         MultiFactorAuthentication = MultifactorAuthentication,
-        [EnumMember]
-        NodeColor = 67,
         PasswordLogon = PasswordLogOn,
         [EnumMember]
         PasswordLogonSettings = 68,
@@ -302,13 +298,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PdfConversionProfile = 70,
         [EnumMember]
-        PdfGenerationProfiles = 71,
-        [EnumMember]
         ProcessAutoArrange = 72,
         [EnumMember]
         QueryDefaultSettings = 73,
-        [EnumMember]
-        QueryDefaults = 74,
         [EnumMember]
         QuickAppSettings = 75,
         [EnumMember]
@@ -323,16 +315,10 @@ namespace DalsaTix.Core.Model.Enumerations
         ScanLogin = 80,
         ScanVRSProfile = ScanVrsProfile,
         [EnumMember]
-        SeparationProfiles = 81,
-        [EnumMember]
         SplitProfile = 82,
-        [EnumMember]
-        ThreadPool = 83,
         [EnumMember]
         TiffConversionProfile = 84,
         WhiteList = Whitelist,
-        [EnumMember]
-        WhiteLists = 85,
         [EnumMember]
         WhitelistSettings = 86,
     }

@@ -168,8 +168,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EnvironmentVariable = 35,
         [EnumMember]
-        FormVariables = 36,
-        [EnumMember]
         ImportMessageOutput = 37,
         [EnumMember]
         Process = 38,

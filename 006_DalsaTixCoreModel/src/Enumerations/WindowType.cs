@@ -33,10 +33,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Popup = 8,
         [EnumMember] Self = 9,
         [EnumMember] embedded = 10,
-        [EnumMember] newwindow = 11,
         [EnumMember] popup = 12,
         [EnumMember]
         ModalDialog100Percent = 13,
-        popupWindow = PopupWindow,
     }
 }

@@ -327,9 +327,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Wmp,
         Xls,
         Xlsx,
-        gif,
-        jpeg,
-        png
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -595,7 +592,6 @@ namespace DalsaTix.Core.Model.Enumerations
         BranchEvalXOR = 128,
         Logging = 256,
         MULTIPLE_STATE_NODE = 512,
-        NONE = 1024,
         NodeVisitLog = 2048,
         SCORING_EVALUATION_AVAILABLE = 4096,
         SCORING_EVALUATION_COMPLETED = 8192,
@@ -991,8 +987,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SearchRagKnowledgeBase = 162,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Exports = 163,
-        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CalculationNode = 164,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Default = 165,
@@ -1048,7 +1042,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentCaptureActivity = 196,
         DocumentReview = 197,
         Dummy = 198,
-        EMBEDDED_PROCESS = 199,
         Email = 200,
         Embedded = 201,
         EmbeddedProcessNode = 202,
@@ -1071,8 +1064,6 @@ namespace DalsaTix.Core.Model.Enumerations
         IntermediateMessage = 219,
         Invalid = 220,
         JobOwner = 221,
-        LIBRARY_ITEM = 222,
-        LibraryItem = 223,
         LinkSendState = 224,
         LinkSendStateEnd = 225,
         LinkWaitState = 226,

@@ -1356,7 +1356,7 @@ namespace DalsaTix.Core.Forms
           for (int counter = 0; counter < formControlNames.Count; counter++)
           {
             condition = new Condition();
-            condition.ControlType = SourceControlType.FormVariables;
+            condition.ControlType = SourceControlType.FormVariable;
             condition.Source = ValueSource.Inline;
             condition.Operator = "EQUALS";
             condition.Value = "True";

@@ -480,7 +480,7 @@ namespace DalsaTix.Core.Forms
             // row. They rely on the hidden columns titled JobId, Epc and NodeId and on
             // AssociatedFile for the page.
             takeActivityEvent.Redirect.Page = "tableWorkQueue.AssociatedFile?SESSION_ID=SESSION_ID&JOB_ID=tableWorkQueue.JobId&EPC=tableWorkQueue.Epc&NODE_ID=tableWorkQueue.NodeId";
-            takeActivityEvent.Redirect.Target = WindowType.popupWindow.ToString();
+            takeActivityEvent.Redirect.Target = WindowType.PopupWindow.ToString();
             takeActivityEvent.Redirect.RedirectType = "Dynamic";
             takeActivityEvent.Redirect.PopupWidth = 800;
             takeActivityEvent.Redirect.PopupHeight = 500;

@@ -385,7 +385,7 @@ namespace DalsaTix.Core.OAuthServer
             }
 
             // Only these three grant types add variables; any other leaves both collections empty.
-            if (oAuthServer.Settings.GrantType == OAuthGrantType.ClientCredential)
+            if (oAuthServer.Settings.GrantType == OAuthGrantType.ClientCredentials)
             {
                 addCRVars(initVars);
                 addParaVars(initVars);

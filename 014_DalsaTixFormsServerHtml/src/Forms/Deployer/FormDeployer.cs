@@ -1237,7 +1237,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                         {
                             foreach (FormControl control in cell.CellControls)
                             {
-                                if (control.ControlType == FormControlType.TabControl)
+                                if (control.ControlType == FormControlType.Tab)
                                 {
                                     TabControl tabControl = control as TabControl;
                                     if (tabControl != null)
@@ -2062,7 +2062,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                         {
                             foreach (FormControl control in cell.CellControls)
                             {
-                                if (control.ControlType == FormControlType.TabControl)
+                                if (control.ControlType == FormControlType.Tab)
                                 {
 
                                     TabControl tabControl = control as TabControl;
