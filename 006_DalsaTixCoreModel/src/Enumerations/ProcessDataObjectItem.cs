@@ -21,8 +21,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Last")]
         Last,
         [EnumMember]
-        AllItems,
-        [EnumMember]
         SummariesOnly,
     }
 }
