@@ -21,6 +21,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Last")]
         Last,
         [EnumMember]
-        SummariesOnly,
+        SummariesOnly = 5,
     }
 }

@@ -457,7 +457,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DeprecateAllComponents = 77,
         DeprecateAllInstances = 78,
         IndexDocument = 79,
-        JobEvaluationTask = 80,
         KeysForSnapshotCollectionsUpdate = 81,
         MarkDeletedAssetsForFullTextSearch = 82,
         MarkUnchangedAssetsForReindexingFullTextSearch = 83,
@@ -465,7 +464,6 @@ namespace DalsaTix.Core.Model.Enumerations
         PopulateSpecializationInstanceTables = 85,
         ProcessContentViewQueries = 86,
         ProcessDeployedInstances = 87,
-        ProcessStateActions = 88,
         ProcessUndeployedComponents = 89,
         ProcessUndeployedInstances = 90,
         ReadWorkFile = 91,
@@ -477,8 +475,6 @@ namespace DalsaTix.Core.Model.Enumerations
         RemoveStaleDesignJobs = 97,
         RepeatingBackup = 98,
         ServerRegistryChannelScheduledRebuild = 99,
-        SystemProcessJobEvaluation = 100,
-        TMSTenantLogRetentionPolicy = 101,
         TenancyActivation = 102,
         TransformExecutedTasks = 103,
         UpdateAlanextAssetSync = 104,
@@ -486,33 +482,13 @@ namespace DalsaTix.Core.Model.Enumerations
         UpdateIndexStatistics = 106,
         UpdateStatistics = 107,
         [EnumMember]
-        AIGenerateItem = 108,
-        [EnumMember]
-        AddTenantUpgradeWorkerTask = 109,
-        [EnumMember]
         CaptureBatchExpiration = 110,
         [EnumMember]
         CaptureLearnCsvDownloadTask = 111,
         [EnumMember]
         CaptureLearnDocParameterizedTagsTask = 112,
         [EnumMember]
-        CreateJobs = 113,
-        [EnumMember]
         ExecuteComEvent = 114,
-        [EnumMember]
-        JobArchiving = 115,
-        [EnumMember]
-        JobDeArchiving = 116,
-        [EnumMember]
-        JobEvaluate = 117,
-        [EnumMember]
-        JobEvaluation = 118,
-        [EnumMember]
-        JobTermination = 119,
-        [EnumMember]
-        ProcessActivity = 120,
-        [EnumMember]
-        RaiseException = 121,
         [EnumMember]
         RecalculateLicenseStatistics = 122,
         [EnumMember]
@@ -520,11 +496,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UpdateAPJobStateOnCaseCompletion = 124,
         [EnumMember]
-        UpgradeJob = 125,
-        [EnumMember]
         WebProcessing = 126,
-        [EnumMember]
-        CreateCustomException = 127,
         [EnumMember]
         OcrInput = 128,
         // Member 007's ServerService names.

@@ -110,7 +110,7 @@ namespace DalsaTix.Core.Exception
                     }
                 }
 
-                WorkerTask workerTask = new WorkerTask(WorkerTaskType.RaiseException, cloneCustomExceptionSummary);
+                WorkerTask workerTask = new WorkerTask(WorkerTaskType.CreateExceptionTask, cloneCustomExceptionSummary);
 
                 // Queuing the worker task is retried for database failures up to the configured
                 // count.

@@ -552,7 +552,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             string processId = BinaryConverter.GenerateGuid();
             WorkerTask workerTask = new WorkerTask();
             workerTask.Identity.Id = processId;
-            workerTask.TaskType = WorkerTaskType.AIGenerateItem;
+            workerTask.TaskType = WorkerTaskType.GenerativeAIItemTask;
             workerTask.Status = WorkerTaskStatus.Pending;
             workerTask.Active = true;
             // Due now, so the task is eligible for pickup straight away.
