@@ -74,35 +74,18 @@ namespace DalsaTix.Core.Model.Enumerations
         JobDueDateField = 23,
         // Members the repositories (017, 037, 054) name.
         ActiveUserName = 24,
-        CaseReference = 25,
-        CreationDate = 26,
         CustomerData = 27,
         DeploymentPackageName = 28,
-        DueDate = 29,
-        FinishDate = 30,
-        FinishTime = 31,
         HumanWorker = 32,
-        ID = 33,
-        Id = 34,
-        JobOwner = 35,
         Metadata = 36,
         MileStone = 37,
-        None = 38,
-        OwnerName = 39,
         OwnerResource = 40,
         OwnerUserName = 41,
-        Priority = 42,
         Process = 43,
         ProcessCompletionPercentage = 44,
-        ProcessName = 45,
         ProcessState = 46,
         Resource = 47,
         ResourceName = 48,
-        SLAState = 49,
-        StartTime = 50,
-        State = 51,
-        Status = 52,
-        Version = 53,
         WorkQueue = 54,
         WorkQueueField = 55,
         WorkQueueMetaData = 56,
@@ -110,23 +93,11 @@ namespace DalsaTix.Core.Model.Enumerations
         ActivityScoreField = 58,
         CreatorResourceId = 59,
         CurrentNodeName = 60,
-        JobId = 61,
-        JobStatus = 62,
         MetadataValues = 63,
         OwnerResourceId = 64,
-        ProcessId = 65,
-        ProcessVersion = 66,
         SlaColor = 67,
         Type = 68,
         WorkTypeName = 69,
-        [EnumMember]
-        CreatedBy = 70,
-        [EnumMember]
-        CreationDateTime = 71,
-        [EnumMember]
-        Creator = 72,
-        [EnumMember]
-        FinishDateTime = 73,
         [EnumMember]
         HasFailed = 74,
         [EnumMember]
@@ -159,7 +130,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ScheduledWeek = 88,
         [EnumMember]
         ScheduledYear = 89,
-        [EnumMember]
-        SlaStatus = 90,
     }
 }

@@ -672,7 +672,7 @@ namespace DalsaTix.Core.Dashboard
             summaryFilter.ReturnScore = true;
             // All statuses are requested here regardless of any status static filter, which is
             // overwritten at this point.
-            summaryFilter.JobStatusFilter = JobCriteriaStatus.All;
+            summaryFilter.JobStatusFilter = JobCriteriaStatus.JobCriteriaAllLiveAndFinished;
 
             if (dashboardViewEntity.DataType == DataType.AdvancedJobs)
             {
@@ -772,39 +772,39 @@ namespace DalsaTix.Core.Dashboard
                     // so rows stay aligned with the header.
                     switch ((JobStandardField)headerEnum.StandardField)
                     {
-                        case JobStandardField.CaseReference:
+                        case JobStandardField.CaseRefField:
                             tableCollection.Column = jobDetail.CaseRef;
                             break;
-                        case JobStandardField.Status:
+                        case JobStandardField.JobStatusField:
                             tableCollection.Column = jobDetail.JobStatus.ToString("G");
                             break;
-                        case JobStandardField.CreationDateTime:
+                        case JobStandardField.JobCreationTimeField:
                             tableCollection.Column = jobDetail.CreationTime;
                             break;
-                        case JobStandardField.Creator:
+                        case JobStandardField.JobCreatorField:
                             // Creator must be non-null for every job when this column is shown,
                             // since Name is read without a check.
                             tableCollection.Column = jobDetail.Creator.Name;
                             break;
-                        case JobStandardField.FinishDateTime:
+                        case JobStandardField.JobFinishTimeField:
                             tableCollection.Column = jobDetail.FinishTime;
                             break;
-                        case JobStandardField.Id:
+                        case JobStandardField.JobIDField:
                             tableCollection.Column = jobDetail.Id;
                             break;
-                        case JobStandardField.ProcessName:
+                        case JobStandardField.JobProcessNameField:
                             tableCollection.Column = jobDetail.ProcessName;
                             break;
-                        case JobStandardField.Priority:
+                        case JobStandardField.JobPriorityField:
                             tableCollection.Column = jobDetail.Priority;
                             break;
-                        case JobStandardField.ProcessVersion:
+                        case JobStandardField.JobProcessVersionField:
                             tableCollection.Column = jobDetail.ParentProcessVersion;
                             break;
-                        case JobStandardField.State:
+                        case JobStandardField.StateField:
                             tableCollection.Column = jobDetail.JobState;
                             break;
-                        case JobStandardField.SlaStatus:
+                        case JobStandardField.SlaField:
                             // The SLA level is turned into a display name by the shared utility,
                             // so the cell holds text, not the level.
                             tableCollection.Column = DashboardUtility.GetSlaStatusName(jobDetail.SlaStatus.Level);
@@ -1196,7 +1196,7 @@ namespace DalsaTix.Core.Dashboard
                                 summaryFilter.FinishTimeTo = toFinishDate;
                                 // A finish date filter forces the completed status filter,
                                 // replacing any status filter applied earlier.
-                                summaryFilter.JobStatusFilter = JobCriteriaStatus.Completed;
+                                summaryFilter.JobStatusFilter = JobCriteriaStatus.JobCriteriaCompleted;
                                 break;
                             case JobFilterData.ProcessName:
                                 try
