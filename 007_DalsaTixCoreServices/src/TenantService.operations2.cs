@@ -38,7 +38,7 @@ namespace DalsaTix.Core.Services
                 {
                     profile.CoreWorkerServiceProfile = reader.GetCoreWorkerServiceProfile(identity);
                 }
-                else if (serviceType == ServiceType.TransServer || serviceType == ServiceType.TransformationServer)
+                else if (serviceType == ServiceType.TransformationService)
                 {
                     profile.TransServerServiceProfile = reader.GetTransServerServiceProfile(identity);
                 }

@@ -528,7 +528,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // Added: the new members get live-activity rows first, and only then are
                         // the rows held by the floating role itself deleted, so the work stays
                         // assigned to someone throughout.
-                        case RoleMemberAction.Added:
+                        case RoleMemberAction.AddRoleMember:
                             InternalAddLiveActivityDataForRoleMembers(roleIdentity, liveActivities, resources);
                             DeleteLiveActivityForFloatingResource(liveActivities, roleIdentity.Id);
                             break;
@@ -536,14 +536,14 @@ namespace DalsaTix.Repository.SqlCommon
                         // Removed: the rows of the removed members go first, then the role's
                         // remaining resources are looked up again and given rows for the same
                         // activities.
-                        case RoleMemberAction.Removed:
+                        case RoleMemberAction.DeleteRoleMember:
                             InternalDeleteRoleOrRoleMember(roleIdentity.Id, resources, liveActivities);
                             GetResourcesAndAddLiveActivityDataForRoleMembers(roleIdentity, liveActivities);
                             break;
 
                         // Updated: a null resource list deletes the rows for the whole role, and
                         // the rows are then rebuilt for the resources passed in.
-                        case RoleMemberAction.Updated:
+                        case RoleMemberAction.ReplaceRoleMembers:
                             InternalDeleteRoleOrRoleMember(roleIdentity.Id, null, liveActivities);
                             InternalAddLiveActivityDataForRoleMembers(roleIdentity, liveActivities, resources);
                             break;

@@ -8,12 +8,8 @@ namespace DalsaTix.Core.Model.Enumerations
         InProgress = 0,
         Success,
         Failed,
-        Generated = 3,
         NotGenerated = 4,
         ReadyToProcess = 5,
-        Complete = 6,
-        Completed = 7,
-        Error = 8,
         ErrorSkip = 9,
     }
 }

@@ -33,14 +33,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ReplaceRoleMembers = 2,
         // Members the repositories (017, 037, 054) name.
-        Added = 3,
-        Removed = 4,
-        Updated = 5,
-        [EnumMember]
-        ADD = 6,
-        [EnumMember]
-        DELETE = 7,
-        [EnumMember]
-        DELETE_ADD = 8,
     }
 }

@@ -26,13 +26,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Unlocked,
         // Members the repositories (017, 037, 054) name.
-        JustLockedItems,
-        JustUnlockedItems,
-        LockedByAnyResource,
-        LockedOnly,
-        LockedSearch,
-        NotLocked,
-        UnLockedOnly,
-        UnlockedSearch,
+        LockedByAnyResource = 5,
     }
 }

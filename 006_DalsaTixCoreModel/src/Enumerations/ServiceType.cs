@@ -39,22 +39,17 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         ALL,
         Basic,
-        Core,
-        Export,
-        Integration,
+        Integration = 8,
         Interactive,
         Internal,
-        TransServer,
         [EnumMember]
-        None,
+        None = 12,
         [EnumMember]
         RuntimeService,
         [EnumMember]
         TransactionServer,
         [EnumMember]
-        TransformationServer,
-        [EnumMember]
-        UpgradeService,
+        UpgradeService = 16,
 
     }
 }

@@ -21,13 +21,9 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentVolumeLog = 8,
         All = WorkerTaskLog | AutoActivityLog | UserLog | DocumentVolumeLog,
         // Members the repositories (017, 037, 054) name.
-        AutoActivity = 16,
         None = 32,
         TenantActivityLog = 64,
-        TenantUserLog = 128,
-        WorkerSystemTaskLog = 256,
         Activity = 512,
-        DocumentVolumeUsed = 1024,
         LoggedOnUserCount = 2048,
         SystemMonitor = 4096,
     }

@@ -27,14 +27,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Quarter = 6,
         [EnumMember]
         Year = 7,
-        [EnumMember]
-        Undefined = 8,
         // Members the repositories (017, 037, 054) name.
-        DayInMonth = 9,
-        DayInWeek = 10,
-        DayInYear = 11,
-        Week = 12,
-        [EnumMember]
-        ANone = 13,
     }
 }

@@ -32,12 +32,8 @@ namespace DalsaTix.Core.Model.Enumerations
         UsingSpecificPriority = 3,
         // Members the repositories (017, 037, 054) name.
         MANUAL = 4,
-        No = 5,
         SetPriority = 6,
         SortPriority = 7,
-        DoNotUsePriority = 8,
-        SpecificPriority = 9,
-        UsePriority = 10,
         RemovePriority = 11,
         [EnumMember]
         Equal = 12,

@@ -19,7 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Active,
-        Enabled,
-        ReadyToRun,
+        ReadyToRun = 3,
     }
 }

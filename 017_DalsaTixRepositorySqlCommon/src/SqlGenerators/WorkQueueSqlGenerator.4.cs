@@ -236,7 +236,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // For Job Table (only required if we are using a specifiec job search or filtered columns).
                 if (activityFilter != null
                     && (activityFilter.ReturnJobRag || activityFilter.ReturnScore
-                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.No
+                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.NotUsingPriority
                     && activityFilter.PriorityType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField
                     || activityFilter.DueDateType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField))
                 {
@@ -515,7 +515,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // For Job Table (only required if we are using a specific job search or filtered columns).
                 if (activityFilter != null
                     && (activityFilter.ReturnJobRag || activityFilter.ReturnScore
-                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.No
+                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.NotUsingPriority
                     && activityFilter.PriorityType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField
                     || activityFilter.DueDateType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField))
                 {
@@ -735,7 +735,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // For Job Table (only required if we are using a specific job search or filtered columns).
                 if (activityFilter != null
                     && (activityFilter.ReturnJobRag || activityFilter.ReturnScore
-                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.No
+                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.NotUsingPriority
                     && activityFilter.PriorityType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField
                     || activityFilter.DueDateType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField))
                 {

@@ -357,7 +357,7 @@ namespace DalsaTix.Core.ProcessTest
                 {
                     output.ScriptStepIdentity = testInputs.ScriptStepIdentity;
 
-                    output.TestResult = new TestResult { Status = ProcessTestResultStatus.Success };
+                    output.TestResult = new TestResult { Status = ProcessTestResultStatus.Passed };
                 }
                 else
                 {
@@ -431,7 +431,7 @@ namespace DalsaTix.Core.ProcessTest
 
                     output.ScriptStepIdentity = testInputs.ScriptStepIdentity;
 
-                    output.TestResult = new TestResult { Status = ProcessTestResultStatus.Success };
+                    output.TestResult = new TestResult { Status = ProcessTestResultStatus.Passed };
                 }
                 else
                 {
@@ -496,7 +496,7 @@ namespace DalsaTix.Core.ProcessTest
                 {
                     output.ScriptStepIdentity = testInputs.ScriptStepIdentity;
 
-                    output.TestResult = new TestResult { Status = ProcessTestResultStatus.Success };
+                    output.TestResult = new TestResult { Status = ProcessTestResultStatus.Passed };
                 }
                 else if (!string.IsNullOrEmpty(stateScriptAssertion.StateIdentity.Name))
                 {
@@ -546,7 +546,7 @@ namespace DalsaTix.Core.ProcessTest
                 {
                     output.ScriptStepIdentity = testInputs.ScriptStepIdentity;
 
-                    output.TestResult = new TestResult { Status = ProcessTestResultStatus.Success };
+                    output.TestResult = new TestResult { Status = ProcessTestResultStatus.Passed };
                 }
                 else if (createdJob.JobType == JobType.Case)
                 {
@@ -560,7 +560,7 @@ namespace DalsaTix.Core.ProcessTest
                     {
                         output.ScriptStepIdentity = testInputs.ScriptStepIdentity;
 
-                        output.TestResult = new TestResult { Status = ProcessTestResultStatus.Success };
+                        output.TestResult = new TestResult { Status = ProcessTestResultStatus.Passed };
                     }
                     else
                     {
