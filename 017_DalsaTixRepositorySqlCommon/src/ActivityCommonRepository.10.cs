@@ -85,7 +85,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // @SkillProcessId and @SkillResourceId. Every command that embeds
                 // securitySubString must bind both of them when this is true.
                 bool bindSkillParameters = false;
-                if (GlobalSettings.ServerSettings.ResourceSkillUsage == SkillUsage.ByProcess)
+                if (GlobalSettings.ServerSettings.ResourceSkillUsage == SkillUsage.ProcessLevel)
                 {
                     // If the resource has no RES_PROCESS_SKILL_LEVEL row for the process, the
                     // subquery yields NULL, the comparison is not true and the row never matches.

@@ -49,7 +49,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // only STATUS, and Removed deletes. Any other status runs no SQL.
                 switch (embeddedProcess.ChangeControlStatus)
                 {
-                    case JobVariableChangeControl.Added:
+                    case JobVariableChangeControl.New:
                         commandText = @"Insert into EMBEDDED_PROCESS 
 						(EMBEDDED_PROCESS_COUNT, 
 						PARENT_IDENTIFIER,NODE_ID, 
@@ -106,7 +106,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         break;
 
-                    case JobVariableChangeControl.Changed:
+                    case JobVariableChangeControl.Modified:
                         // A row is identified by the job id together with the embedded process
                         // count; parentId is stored only on insert.
                         commandText = @"UPDATE EMBEDDED_PROCESS SET STATUS = @status 

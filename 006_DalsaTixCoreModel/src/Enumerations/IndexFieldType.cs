@@ -23,11 +23,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Date = 5,
         [EnumMember]
         StringCollection = 6,
-        [EnumMember]
-        Boolean = 7,
-        [EnumMember]
-        Collection = 8,
-        [EnumMember]
-        DateTime = 9,
     }
 }

@@ -25,8 +25,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "InCase", Justification = "This is Valid")]
         CreateJobInCase,
-        ChangeJobState = 7,
-        CreateCase = 8,
-        CreateJob = 9,
     }
 }

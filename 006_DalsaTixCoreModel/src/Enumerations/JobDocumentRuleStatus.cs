@@ -14,9 +14,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Passed,
         [EnumMember]
         Failed,
-        [EnumMember]
-        NotProcessed = 1,
-        [EnumMember]
-        ValidationPassed = 2,
     }
 }

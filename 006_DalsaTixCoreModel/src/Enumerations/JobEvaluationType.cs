@@ -23,14 +23,11 @@ namespace DalsaTix.Core.Model.Enumerations
         JobQueue = 6,
         Normal = 7,
         Server = 8,
-        Synchronous = 9,
         UsePollingEvaluationForLocalStepsAndEventEvaluationForLongRunningSteps = 10,
         [EnumMember]
         BackupWorkerProcess = 11,
         [EnumMember]
         Immediate = 12,
-        [EnumMember]
-        None = 13,
         [EnumMember]
         UseSystemSetting = 14,
         [EnumMember]

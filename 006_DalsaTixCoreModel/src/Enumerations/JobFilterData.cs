@@ -44,16 +44,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CaseRef = 12,
         [EnumMember]
-        CaseReference = 13,
-        [EnumMember]
-        DueDate = 14,
-        [EnumMember]
-        FinishDateTime = 15,
-        [EnumMember]
-        ProcessName = 16,
-        [EnumMember]
-        ProcessVersion = 17,
-        [EnumMember]
         StartDateTime = 18,
     }
 }

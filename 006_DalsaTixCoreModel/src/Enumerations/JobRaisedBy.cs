@@ -28,9 +28,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Monitor,
         [EnumMember]
         Process,
-        [EnumMember]
-        ProcessLevelException,
-        [EnumMember]
-        ServerLevelException,
     }
 }

@@ -17,11 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Removed,
         // Members the repositories (017, 037, 054) name.
-        Added,
-        Changed,
-        Update,
         [EnumMember]
-        Allow,
+        Allow = 7,
         [EnumMember]
         AutomaticallySet,
         [EnumMember]
@@ -29,14 +26,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Ignore,
         [EnumMember]
-        Insert,
-        [EnumMember]
-        JobVariableReadOnly,
+        JobVariableReadOnly = 12,
         [EnumMember]
         UpdateOnly,
         [EnumMember]
-        Updated,
-        [EnumMember]
-        Variable,
+        Variable = 15,
     }
 }

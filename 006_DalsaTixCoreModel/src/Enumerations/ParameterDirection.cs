@@ -12,9 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Input,
         [EnumMember]
         Return,
-        [EnumMember] IN = 2,
         [EnumMember] OUT = 3,
         [EnumMember] Out = 4,
-        [EnumMember] ReturnValue = 5,
     }
 }

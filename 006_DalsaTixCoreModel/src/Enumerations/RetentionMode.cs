@@ -25,7 +25,5 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		[EnumMember]
 		BasedOnFinishTime = 2,
-		[EnumMember]
-		LastAccessed = 3,
 	}
 }

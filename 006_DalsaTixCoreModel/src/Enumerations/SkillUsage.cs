@@ -29,14 +29,10 @@ namespace DalsaTix.Core.Model.Enumerations
         AnyResource,
         Basic,
         ByCompetency,
-        ByProcess,
-        Enhanced,
-        PROCESS,
-        Process,
-        ProcessWorkload,
+        Enhanced = 7,
+        ProcessWorkload = 10,
         Runtime,
         SpecificResource,
-        UNUSED,
-        WorkType,
+        WorkType = 14,
     }
 }

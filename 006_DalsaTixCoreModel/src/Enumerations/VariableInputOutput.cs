@@ -26,12 +26,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InputOutput,
         // Members the repositories (017, 037, 054) name.
-        In,
-        InputOnly,
-        InputVariables,
+        InputVariables = 5,
         None,
-        Out,
-        OutputOnly,
-        Undefined,
+        Undefined = 9,
     }
 }

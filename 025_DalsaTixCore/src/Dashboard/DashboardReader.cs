@@ -1173,7 +1173,7 @@ namespace DalsaTix.Core.Dashboard
                                 // search.
                                 summaryFilter.IsWorkerResource = true;
                                 break;
-                            case JobFilterData.FinishDateTime:
+                            case JobFilterData.FinishTimeRange:
                                 DateTime fromFinishDate = default(DateTime);
                                 DateTime toFinishDate = default(DateTime);
 
@@ -1198,7 +1198,7 @@ namespace DalsaTix.Core.Dashboard
                                 // replacing any status filter applied earlier.
                                 summaryFilter.JobStatusFilter = JobCriteriaStatus.JobCriteriaCompleted;
                                 break;
-                            case JobFilterData.ProcessName:
+                            case JobFilterData.Process:
                                 try
                                 {
                                     // A process identity from the filter is modified in place, so
@@ -1216,7 +1216,7 @@ namespace DalsaTix.Core.Dashboard
                                 }
 
                                 break;
-                            case JobFilterData.ProcessVersion:
+                            case JobFilterData.Version:
                                 // The version is written to the current Process, so a ProcessName
                                 // filter listed after it replaces the process and resets the
                                 // version to 0.
@@ -1228,7 +1228,7 @@ namespace DalsaTix.Core.Dashboard
                                 // the value.
                                 summaryFilter.UseJobPriority = true;
                                 break;
-                            case JobFilterData.DueDate:
+                            case JobFilterData.DueDateRange:
                                 DateTime fromDueDate = default(DateTime);
                                 DateTime toDueDate = default(DateTime);
 
@@ -1277,7 +1277,7 @@ namespace DalsaTix.Core.Dashboard
                             case JobFilterData.State:
                                 summaryFilter.JobState = (string)filter.Value;
                                 break;
-                            case JobFilterData.CaseReference:
+                            case JobFilterData.CaseRef:
                                 // Case must already exist on the filter, since only its reference
                                 // is set.
                                 summaryFilter.Case.CaseReference = (string)filter.Value;

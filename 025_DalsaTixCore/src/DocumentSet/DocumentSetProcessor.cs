@@ -845,7 +845,7 @@ namespace DalsaTix.Core.DocumentSet
                 JobDocumentRule jobDocumentRule = new JobDocumentRule
                 {
                     RuleName = this.GetRuleName(calNode.MethodTag),
-                    Status = JobDocumentRuleStatus.NotProcessed,
+                    Status = JobDocumentRuleStatus.NotRun,
                     Comment = ruleMetaData.Comment
                 };
 
@@ -898,7 +898,7 @@ namespace DalsaTix.Core.DocumentSet
                 // names with display names.
                 JobDocumentRule jobDocumentRule = jobDocumentSetStatus.Rules.FirstOrDefault(x => x.RuleName == ruleName);
 
-                jobDocumentRule.Status = result ? JobDocumentRuleStatus.ValidationPassed : JobDocumentRuleStatus.Failed;
+                jobDocumentRule.Status = result ? JobDocumentRuleStatus.Passed : JobDocumentRuleStatus.Failed;
 
                 // A rule marked ContinueIfFalse that fails is still shown as Failed, but it is
                 // recorded as true here. That way it does not make the whole set invalid.

@@ -102,11 +102,11 @@ namespace DalsaTix.Core.Exception
                 {
                     if (customExceptionSummary.ServerLevel)
                     {
-                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ServerLevelException;
+                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ServerException;
                     }
                     else
                     {
-                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ProcessLevelException;
+                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ProcessException;
                     }
                 }
 

@@ -2635,7 +2635,7 @@ namespace DalsaTix.Core.Jobs
                 }
 
                 JobVariableCollection updatedJobVariablesCollection = new JobVariableCollection();
-                updatedJobVariablesCollection = job.JobVariables.RetrieveVariablesOfChangeStatusType(JobVariableChangeControl.Updated, false);
+                updatedJobVariablesCollection = job.JobVariables.RetrieveVariablesOfChangeStatusType(JobVariableChangeControl.Modified, false);
                 if (updatedJobVariablesCollection != null)
                 {
                     if (evalutionResults.UpdatedJobVariables == null)

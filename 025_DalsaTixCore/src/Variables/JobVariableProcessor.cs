@@ -850,9 +850,9 @@ namespace DalsaTix.Core.Variables
                             }
                             // An Insert status is kept, so a variable that is not yet saved is
                             // still inserted.
-                            if (foundVariable.ChangeStatus != JobVariableChangeControl.Insert)
+                            if (foundVariable.ChangeStatus != JobVariableChangeControl.New)
                             {
-                                foundVariable.ChangeStatus = JobVariableChangeControl.Update;
+                                foundVariable.ChangeStatus = JobVariableChangeControl.Modified;
                             }
                         }
                     }
@@ -1368,7 +1368,7 @@ namespace DalsaTix.Core.Variables
             }
             else
             {
-                newJobVariables.ChangeControl = JobVariableChangeControl.Insert;
+                newJobVariables.ChangeControl = JobVariableChangeControl.New;
             }
 
             // When this method is called via createJob we do not want to initialize checklist variables,
@@ -1554,7 +1554,7 @@ namespace DalsaTix.Core.Variables
                 // AddJobVariables.
                 JobVariableCollection newJobVariables = new JobVariableCollection(initVarList);
                 newJobVariables.InitChildMapVars = true;
-                newJobVariables.ChangeControl = JobVariableChangeControl.Insert;
+                newJobVariables.ChangeControl = JobVariableChangeControl.New;
                 AddJobVariables(job, newJobVariables, false, job.ResourceIdentity);
             }
 

@@ -37,7 +37,7 @@ namespace DalsaTix.Core.Integration.RagAI
             switch (fieldType)
             {
                 case IndexFieldType.Bool:
-                case IndexFieldType.Boolean:
+                case IndexFieldType.Bool:
                     return "Edm.Boolean";
                 case IndexFieldType.Int32:
                     return "Edm.Int32";
@@ -46,10 +46,10 @@ namespace DalsaTix.Core.Integration.RagAI
                 case IndexFieldType.Double:
                     return "Edm.Double";
                 case IndexFieldType.Date:
-                case IndexFieldType.DateTime:
+                case IndexFieldType.Date:
                     return "Edm.DateTimeOffset";
                 case IndexFieldType.StringCollection:
-                case IndexFieldType.Collection:
+                case IndexFieldType.StringCollection:
                     return "Collection(Edm.String)";
                 default:
                     return "Edm.String";
