@@ -234,7 +234,7 @@ namespace DalsaTix.Core.ProcessTest
                                                                                 {
                                                                                     Status =
                                                                                         ProcessTestResultStatus
-                                                                                        .Success
+                                                                                        .Passed
                                                                                 }
                                                                     };
             }
