@@ -37,7 +37,6 @@ namespace DalsaTix.Core.Integration.RagAI
             switch (fieldType)
             {
                 case IndexFieldType.Bool:
-                case IndexFieldType.Bool:
                     return "Edm.Boolean";
                 case IndexFieldType.Int32:
                     return "Edm.Int32";
@@ -46,9 +45,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 case IndexFieldType.Double:
                     return "Edm.Double";
                 case IndexFieldType.Date:
-                case IndexFieldType.Date:
                     return "Edm.DateTimeOffset";
-                case IndexFieldType.StringCollection:
                 case IndexFieldType.StringCollection:
                     return "Collection(Edm.String)";
                 default:
