@@ -19,7 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Quarterly,
         [EnumMember]
-        Annually,
-        // Members the repositories (017, 037, 054) name.
+        Annually
     }
 }

@@ -24,6 +24,6 @@ namespace DalsaTix.Core.Model.Enumerations
         CreateNewCase,
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "InCase", Justification = "This is Valid")]
-        CreateJobInCase,
+        CreateJobInCase
     }
 }

@@ -13,6 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Passed,
         [EnumMember]
-        Failed,
+        Failed
     }
 }

@@ -30,6 +30,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Attachments = 0b10,
-        // Members the repositories (017, 037, 054) name.
     }
 }

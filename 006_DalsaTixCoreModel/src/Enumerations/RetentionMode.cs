@@ -24,6 +24,6 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// The retention time-stamp refreshed only when the process is finalized (i.e. by calling ProcessFinished()).
 		/// </summary>
 		[EnumMember]
-		BasedOnFinishTime = 2,
+		BasedOnFinishTime = 2
 	}
 }

@@ -19,6 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         ///  Indicates revert status as released.
         /// </summary>
         [EnumMember]
-        Released = 1,
+        Released = 1
     }
 }

@@ -31,7 +31,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [Description("Replace Role Members")]
         [EnumMember]
-        ReplaceRoleMembers = 2,
-        // Members the repositories (017, 037, 054) name.
+        ReplaceRoleMembers = 2
     }
 }

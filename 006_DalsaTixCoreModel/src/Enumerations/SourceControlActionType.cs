@@ -24,6 +24,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing get latest version
         /// </summary>
         [EnumMember]
-        GetLatest,
+        GetLatest
     }
 }

@@ -13,6 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Canceled = 1,
         [EnumMember]
-        TimedOut = 2,
+        TimedOut = 2
     }
 }

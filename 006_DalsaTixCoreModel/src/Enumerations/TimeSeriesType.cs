@@ -26,7 +26,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Quarter = 6,
         [EnumMember]
-        Year = 7,
-        // Members the repositories (017, 037, 054) name.
+        Year = 7
     }
 }
