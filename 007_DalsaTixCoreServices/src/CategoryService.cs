@@ -411,7 +411,7 @@ namespace DalsaTix.Core.Services
 
 			foreach (JobScheduleIdentity jobScheduleIdentity in _jobSchedules)
 			{
-				if (jobScheduleIdentity.ScheduleType == ScheduleType.Job)
+				if (jobScheduleIdentity.ScheduleType == ScheduleType.JobSchedule)
 				{
 					categoryAssociations.JobSchedules.Add(jobScheduleIdentity);
 				}

@@ -15,10 +15,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RuleOrder,
         [EnumMember]
-        FirstFound = 1,
-        [EnumMember]
-        Ordered = 2,
-        [EnumMember]
         Unique = 3,
     }
 }

@@ -12,7 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ActivationDate,
         [EnumMember]
         ActivationPeriod,
-        PERIOD,
-        SPECIFIC,
     }
 }

@@ -11,7 +11,5 @@ namespace DalsaTix.Core.Model.Enumerations
         DeleteEmails,
         [EnumMember]
         MoveEmails,
-        [EnumMember]
-        Delete,
     }
 }

@@ -15,7 +15,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Running,
         [EnumMember]
         NotRunning,
-        Healthy,
-        Unhealthy,
     }
 }

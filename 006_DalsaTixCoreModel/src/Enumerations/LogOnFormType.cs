@@ -21,10 +21,6 @@ namespace DalsaTix.Core.Model.Enumerations
         FederatedSecurity=3,
         Default = NotSet,
         [EnumMember]
-        Federated = 4,
-        [EnumMember]
-        Manual = 5,
-        [EnumMember]
         SystemAccount = 6,
         [EnumMember]
         Unknown = 7,

@@ -19,8 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ModifiedInRight,
         [EnumMember]
-        Equal,
-        [EnumMember]
-        MissingInRight,
+        MissingInRight = 6,
     }
 }

@@ -28,7 +28,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Disabled = 2,
-        [EnumMember]
-        No = 3,
     }
 }

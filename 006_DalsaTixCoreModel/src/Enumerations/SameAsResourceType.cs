@@ -37,14 +37,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Owner,
-        PreviousUser = PreviousResource,
         // Members the repositories (017, 037, 054) name.
-        Specific = 5,
-        SpecificActivity = 6,
-        [EnumMember]
-        JobOwner = 7,
-        [EnumMember]
-        PreviousActivityResource = 8,
         [EnumMember]
         PreviousActivityResourceSupervisor = 9,
     }

@@ -20,12 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DeploymentSchedule,
         BusinessProcess,
-        Job,
         [EnumMember]
-        DeploySpaPackage,
-        [EnumMember]
-        Deployment,
-        [EnumMember]
-        OnEvent,
+        OnEvent = 6,
     }
 }

@@ -14,7 +14,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ///  Site vertical navigation
         /// </summary>
         SiteVertical = 1,
-        Horizontal = 2,
-        Vertical = 3,
     }
 }

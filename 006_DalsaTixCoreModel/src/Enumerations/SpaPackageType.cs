@@ -15,15 +15,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All = 2,
         // Members the repositories (017, 037, 054) name.
-        Normal = 3,
         NotSet = 4,
         Application = 5,
         CaptureProjectSetupPackage = 6,
         MergePackage = 7,
         Migration = 8,
         Preconfigured = 9,
-        Regular = 10,
-        RegularSpaPackage = 11,
         Snapshot = 12,
         [EnumMember]
         BPMContent = 13,
@@ -37,8 +34,6 @@ namespace DalsaTix.Core.Model.Enumerations
         SolutionProject = 17,
         [EnumMember]
         Spa3x = 18,
-        [EnumMember]
-        Standard = 19,
         Process = 20,
     }
 }

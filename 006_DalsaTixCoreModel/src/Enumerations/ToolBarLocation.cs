@@ -19,7 +19,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Bottom,
-        [EnumMember] Footer = 2,
-        [EnumMember] Header = 3,
     }
 }

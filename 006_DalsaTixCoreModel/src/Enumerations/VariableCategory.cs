@@ -42,8 +42,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Found,
         [EnumMember]
-        NotFound,
-        [EnumMember]
-        System,
+        System = 13,
     }
 }

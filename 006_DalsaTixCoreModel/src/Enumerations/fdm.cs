@@ -247,8 +247,6 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotRunning,
-        Healthy,
-        UnHealthy,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]

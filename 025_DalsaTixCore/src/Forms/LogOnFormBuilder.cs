@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Forms
 					}
 					else
 					{
-						this.buildFormData.LogOnFormType = Model.Enumerations.LogOnFormType.Manual;
+						this.buildFormData.LogOnFormType = Model.Enumerations.LogOnFormType.ManualLogOn;
 					}
 				}
 				newForm.FormGenerationSettings.LogOnFormType = buildFormData.LogOnFormType;
@@ -180,7 +180,7 @@ namespace DalsaTix.Core.Forms
 			{
 				if (newForm.FormGenerationSettings.UseManualLogon)
 				{
-					newForm.FormGenerationSettings.LogOnFormType = Model.Enumerations.LogOnFormType.Manual;
+					newForm.FormGenerationSettings.LogOnFormType = Model.Enumerations.LogOnFormType.ManualLogOn;
 				}
 				else
 				{
@@ -242,7 +242,7 @@ namespace DalsaTix.Core.Forms
 			AddOrUpdateFormAction(form, redirectAction);
 			FormActionSummary redirectSummary = new FormActionSummary { Identity = redirectAction.Identity };
 
-			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Federated)
+			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.FederatedSecurity)
 			{
 				JavaScriptAction scriptAction = CreateJavaScriptActionForLogOnForm();
 				BeginConditionAction beginCondition = CreateBeginConditionForProviderLogOnSucceeded();
@@ -486,7 +486,7 @@ namespace DalsaTix.Core.Forms
 			{
 				isUsingLogOnWindowsCredentialsOption = buildFormData.UseSystemAccount;
 			}
-			else if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Manual)
+			else if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.ManualLogOn)
 			{
 				isUsingLogOnWindowsCredentialsOption = true;
 			}
@@ -628,7 +628,7 @@ namespace DalsaTix.Core.Forms
 			// SessionId and SessionIdStoredAsCookie are the targets of the manual logon return
 			// parameters, and the cookie condition tests SessionIdStoredAsCookie. Both are needed
 			// only for Manual forms.
-			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Manual)
+			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.ManualLogOn)
 			{
 				if (!form.FormVariables.Exists(x => x.Identity.Name == "SessionId"))
 				{
@@ -654,7 +654,7 @@ namespace DalsaTix.Core.Forms
 
 			// The three federated variables are read by name by the logon script and the
 			// ProviderLogOnSucceeded condition, so their names must match those scripts.
-			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Federated)
+			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.FederatedSecurity)
 			{
 				AddUseFederatedSecurityVariable(form);
 				AddFederatedSecurityMessageVariable(form);
@@ -971,7 +971,7 @@ namespace DalsaTix.Core.Forms
 					dotNetFunction.Method.ClassName = "TaldeRo.Sdk.UserService";
 					dotNetFunction.Method.Name = "LogOnWithWindowsAuthentication2";
 					break;
-				case Model.Enumerations.LogOnFormType.Manual: // The logon form is setup manually
+				case Model.Enumerations.LogOnFormType.ManualLogOn: // The logon form is setup manually
 					if (this.buildFormData.UsePassword) // Using user credentials
 					{
 						dotNetFunction.Method.ClassName = "TaldeRo.Sdk.ClientService";
@@ -1012,12 +1012,12 @@ namespace DalsaTix.Core.Forms
 				parameters.Add(unconditionalLogOn);
 				parameters.Add(CreateReturnParameter());
 			}
-			else if (this.buildFormData.LogOnFormType == LogOnFormType.Manual && this.buildFormData.UsePassword == false)
+			else if (this.buildFormData.LogOnFormType == LogOnFormType.ManualLogOn && this.buildFormData.UsePassword == false)
 			{
 				parameters.Add(CreateUserIdParameter(false));
 				parameters.Add(CreateReturnParameterForManualLogonNoPassword());
 			}
-			else if (this.buildFormData.LogOnFormType == LogOnFormType.Manual && this.buildFormData.UsePassword)
+			else if (this.buildFormData.LogOnFormType == LogOnFormType.ManualLogOn && this.buildFormData.UsePassword)
 			{
 				parameters.Add(CreateUserIdParameter(true));
 				// Has no source or field, so it is left unbound.

@@ -1558,7 +1558,7 @@ namespace DalsaTix.Core.Jobs
 
                 switch (resource.SameAsType)
                 {
-                    case SameAsResourceType.PreviousActivityResource:
+                    case SameAsResourceType.PreviousResource:
 
                         ResourceIdentity resourceWhoPerformedLastManualActivity = jobWriter.GetResourceWhoPerformedLastManualActivity(job.JobIdentity);
                         // A last manual activity done by the fixed system resource counts as no
@@ -1625,7 +1625,7 @@ namespace DalsaTix.Core.Jobs
                         }
 
                         break;
-                    case SameAsResourceType.JobOwner:
+                    case SameAsResourceType.Owner:
 
                         job.JobOwner = jobWriter.GetJobOwner(job.JobIdentity);
                         usableResources.AddResource(job.JobOwner.Id);

@@ -787,7 +787,7 @@ namespace DalsaTix.Core.Tenants
                 // PreviousTenantData hold the same object reference.
                 TenantAction tenantAction = new TenantAction();
                 tenantAction.TenantIdentity.Id = tenant.Identity.Id;
-                tenantAction.ActionType = TenantActionType.UpgradeTenant;
+                tenantAction.ActionType = TenantActionType.Upgrade;
                 tenantAction.NewTenantData = tenant;
                 tenantAction.PreviousTenantData = tenant;
                 tenantAction.Status = TenantActionStatus.Pending;

@@ -2383,7 +2383,7 @@ namespace DalsaTix.Core.Variables
             {
                 // A not-found result is taken from the job's memory, then from a sub-job XML
                 // expression. If both fail, it throws UnableToLocateVariableInDB.
-                if (variableSearchResult.VariableCategory == VariableCategory.NotFound)
+                if (variableSearchResult.VariableCategory == VariableCategory.VariableNotFound)
                 {
                     if (job.JobVariables != null && variableSearchResult.Variable.Identity != null)
                     {
@@ -2396,12 +2396,12 @@ namespace DalsaTix.Core.Variables
                         }
                     }
 
-                    if (variableSearchResult.VariableCategory == VariableCategory.NotFound)
+                    if (variableSearchResult.VariableCategory == VariableCategory.VariableNotFound)
                     {
                         RetrieveXMLExpressionForSubJob(job, variableFilter, variableSearchResult);
                     }
 
-                    if (variableSearchResult.VariableCategory == VariableCategory.NotFound)
+                    if (variableSearchResult.VariableCategory == VariableCategory.VariableNotFound)
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.UnableToLocateVariableInDB);
                     }
