@@ -604,7 +604,7 @@ namespace DalsaTix.Core.Services
                                             }
                                         }
 
-                                        if (summaryItem.Status == SourceControlItemStatus.CheckOut)
+                                        if (summaryItem.Status == SourceControlItemStatus.CheckedOut)
                                         {
                                             // A group checked out by a different resource is an
                                             // error in both modes.
@@ -809,7 +809,7 @@ namespace DalsaTix.Core.Services
 
                     // Only groups checked out by this resource in this working folder are checked
                     // in, each carrying the parent item's comment.
-                    foreach (SourceControlItemSummary summaryItem in sourceControlItemSummaryForCheckIn.Where(summaryItem => summaryItem.Status == SourceControlItemStatus.CheckOut && summaryItem.CheckedOutBy.Id == resourceIdentity.Id && summaryItem.WorkingFolder == gitSettings.UserSettings.GitWorkingFolder))
+                    foreach (SourceControlItemSummary summaryItem in sourceControlItemSummaryForCheckIn.Where(summaryItem => summaryItem.Status == SourceControlItemStatus.CheckedOut && summaryItem.CheckedOutBy.Id == resourceIdentity.Id && summaryItem.WorkingFolder == gitSettings.UserSettings.GitWorkingFolder))
                     {
                         if (summaryItem.SourceControlItemIdentity.Id != item.Identity.Id)
                         {

@@ -17,9 +17,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Percentage,
         [EnumMember]
         BusinessRule,
-        BusinessRuleFormatter = 4,
-        [EnumMember]
-        BizRuleFormatter = 5,
         [EnumMember]
         Custom = 6,
         [EnumMember]

@@ -21,15 +21,5 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         DateRange = 4,
         NumberRange = 5,
-        RegEx = 6,
-        StandardDate = 7,
-        [EnumMember]
-        BusinessRuleValidator = 8,
-        [EnumMember]
-        DateValidator = 9,
-        [EnumMember]
-        Pattern = 10,
-        [EnumMember]
-        Regular = 11,
     }
 }

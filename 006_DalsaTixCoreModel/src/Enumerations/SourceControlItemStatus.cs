@@ -25,8 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         CheckedOut,
-        CheckOut,
-        CheckedIn,
+        CheckedIn = 4,
         ForCheckOut,
         Local,
     }

@@ -40,10 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         EventAssertion = 12,
         ManualStep = 13,
         VariableAssertion = 14,
-        Change_Value = 15,
         Create_Node = 16,
         Execute_Process = 17,
-        Set_Event = 18,
-        Set_State = 19,
     }
 }

@@ -17,8 +17,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Event,
         // Members the repositories (017, 037, 054) name.
-        Activity,
-        Variable,
 
     }
 }

@@ -55,8 +55,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Capture = 9,
         [EnumMember]
-        Validation = 10,
-        [EnumMember]
         Indexing = 11,
         [EnumMember]
         LearningQuestionnaire = 12,

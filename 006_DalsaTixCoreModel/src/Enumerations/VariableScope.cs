@@ -23,14 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Case,
         // Members the repositories (017, 037, 054) name.
-        Global,
-        Job,
-        Public,
-        ServerVariable,
-        User,
+        Public = 5,
+        User = 7,
         View,
-        CaseManagement,
-        ProcessInstance,
-        Project,
+        Project = 11,
     }
 }

@@ -26,10 +26,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         XMLString,
 
-        /// <summary>
-        /// The original XML (the executor's name).
-        /// </summary>
-        XML = XMLString,
 
         /// <summary>
         /// The current node (the activity's name).

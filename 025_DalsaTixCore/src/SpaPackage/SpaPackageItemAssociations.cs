@@ -1599,7 +1599,7 @@ namespace DalsaTix.Core.SpaPackage
                 {
                     // Only Pattern validators carry regular expressions. Each one is cast to
                     // RegularExpressionValidator and contributes the formats of its expressions.
-                    var regularExpressionValidators = folderType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.Pattern);
+                    var regularExpressionValidators = folderType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.RegularExpression);
 
                     this.PopulateRegularExpresions(regularExpressionIdentityCollection, regularExpressionValidators);
                 }
@@ -1611,7 +1611,7 @@ namespace DalsaTix.Core.SpaPackage
                 {
                     foreach (DocumentType documentType in documentGroup.DocumentTypes)
                     {
-                        var regularExpressionValidators = documentType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.Pattern);
+                        var regularExpressionValidators = documentType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.RegularExpression);
 
                         this.PopulateRegularExpresions(regularExpressionIdentityCollection, regularExpressionValidators);
                     }

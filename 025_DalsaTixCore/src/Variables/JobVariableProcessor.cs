@@ -1920,7 +1920,7 @@ namespace DalsaTix.Core.Variables
                             process.Identity.Id = GlobalSettings.ServerId;
                             process.Identity.Version = 0;
                             process.Identity.Name = string.Empty;
-                            process.Scope = VariableScope.Global;
+                            process.Scope = VariableScope.Server;
                             if (processVariables == null)
                             {
                                 VariableReader reader = new VariableReader();
@@ -1985,7 +1985,7 @@ namespace DalsaTix.Core.Variables
                             process.Identity.Id = GlobalSettings.ServerId;
                             process.Identity.Version = 0;
                             process.Identity.Name = string.Empty;
-                            process.Scope = VariableScope.Global;
+                            process.Scope = VariableScope.Server;
                             if (processVariables == null)
                             {
                                 VariableReader reader = new VariableReader();
@@ -2162,7 +2162,7 @@ namespace DalsaTix.Core.Variables
 
             VariableCollection allVariables = GetAllVariables(mapXml);
             processViewer.VariablesUsedInJob = new VariableCollection();
-            PopulateVariablesUsedInJob(allVariables, new VariableCollection(), VariableScope.Global,
+            PopulateVariablesUsedInJob(allVariables, new VariableCollection(), VariableScope.Server,
                                        GlobalSettings.ServerId, ref processViewer);
 
             // Case-scope variables are read only when the job is not the case itself.
@@ -2197,7 +2197,7 @@ namespace DalsaTix.Core.Variables
             {
                 processViewer.VariablesUsedInJob.AddUniqueRangeWithScope(variables);
             }
-            PopulateVariablesUsedInJob(allVariables, variables, VariableScope.Job, jobId, ref processViewer);
+            PopulateVariablesUsedInJob(allVariables, variables, VariableScope.Process, jobId, ref processViewer);
 
             if (processViewer.VariablesUsedInJob != null)
             {
