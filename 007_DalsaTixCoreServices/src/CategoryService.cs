@@ -430,11 +430,11 @@ namespace DalsaTix.Core.Services
 
 			foreach (QuickAppIdentity quickAppIdentity in _quickAppItems)
 			{
-				if (quickAppIdentity.AppType == QuickAppType.RPA)
+				if (quickAppIdentity.AppType == QuickAppType.QuickRpa)
 				{
 					categoryAssociations.QuickRPAs.Add(quickAppIdentity);
 				}
-				else if (quickAppIdentity.AppType == QuickAppType.Workflow)
+				else if (quickAppIdentity.AppType == QuickAppType.QuickWorkflow)
 				{
 					categoryAssociations.QuickWorkflows.Add(quickAppIdentity);
 				}

@@ -176,7 +176,7 @@ namespace DalsaTix.Repository.SqlCommon
                         throw ExceptionHandler.CreateUserException(ErrorCode.DuplicatePrimaryKey, dbException);
                     }
 
-                    if (quickApp.AppType == QuickAppType.QuickCaptureApp)
+                    if (quickApp.AppType == QuickAppType.QuickCapture)
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateCaptureProcessPrimaryKey, dbException);
                     }
@@ -1883,7 +1883,7 @@ namespace DalsaTix.Repository.SqlCommon
                     quickAppType = searchItemFilter.ItemType;
                 }
 
-                if (quickAppType == QuickAppType.Unknown || quickAppType == QuickAppType.ClassicQuickApp || quickAppType == QuickAppType.QuickCaptureApp || quickAppType == QuickAppType.BPMMaxApp)
+                if (quickAppType == QuickAppType.Unknown || quickAppType == QuickAppType.ClassicQuickApp || quickAppType == QuickAppType.QuickCapture || quickAppType == QuickAppType.BPMMaxApp)
                 {
                     SearchQuickApps(searchItemFilter, searchItemResults, quickAppType);
                 }

@@ -15,9 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         HTML,
         [EnumMember]
-        Header,
-        [EnumMember]
-        Plain,
+        Plain = 4,
         [EnumMember]
         noBorderWithColor,
     }

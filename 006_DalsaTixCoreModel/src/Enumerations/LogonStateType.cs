@@ -31,13 +31,10 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Active,
         ForgotPasswordState,
-        LoggedOnState,
         [EnumMember]
-        Valid,
+        Valid = 11,
         [EnumMember]
-        LogonOk,
-        [EnumMember]
-        ResetPassword,
+        ResetPassword = 13,
         [EnumMember]
         LogOff,
     }

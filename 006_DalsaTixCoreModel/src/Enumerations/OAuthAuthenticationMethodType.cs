@@ -20,15 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Custom,
         [EnumMember]
-        BasicAuthenticationHeader,
-        [EnumMember]
-        ClientCredentialsInPostBody,
-        [EnumMember]
-        JwtAssertionWithCertificate,
-        [EnumMember]
-        JwtAssertionWithClientSecret,
-        [EnumMember]
-        Process,
+        Process = 9,
         [EnumMember]
         Default,
     }

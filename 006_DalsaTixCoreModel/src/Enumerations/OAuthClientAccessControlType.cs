@@ -12,7 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Resource,
         [EnumMember]
         CustomProcess,
-        [EnumMember]
-        AccessControlResource,
     }
 }

@@ -12,6 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ClientSecret,
         [EnumMember]
         ClientAssertion,
-        AssertionJwtBearer,
     }
 }

@@ -15,11 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ResourceOwnerPassword,
         [EnumMember]
-        Password = 4,
-        [EnumMember]
-        ResourceOwnerPasswordCredentials,
-        [EnumMember]
-        ResourceOwnerPasswordCredentialsForClientAuthentication,
+        ResourceOwnerPasswordCredentialsForClientAuthentication = 6,
         [EnumMember]
         Basic,
     }

@@ -45,17 +45,13 @@ namespace DalsaTix.Core.Model.Enumerations
         CaptureSolutionApp = 5,
         ClassicQuickApp = 6,
         QuickApp = 7,
-        QuickCaptureApp = 8,
         QuickProcess = 9,
-        AIAgent = 11,
         CaptureSolution = 12,
         CreateNewJob = 13,
         GenerativeAI = 14,
         IntelligentAutomation = 15,
-        RPA = 16,
         SideDeck = 17,
         Unknown = 18,
-        Workflow = 19,
         [EnumMember]
         CaptureBasedWorkflow = 20,
     }

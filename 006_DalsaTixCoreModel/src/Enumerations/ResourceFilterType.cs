@@ -29,11 +29,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ExcludeResource = 2,
         // Members the repositories (017, 037, 054) name.
-        AnyResource = 3,
         Anyone = 4,
-        AssociatedResource = 5,
         NoFilter = 6,
-        NotAssociatedResource = 7,
         AnyUsers = 8,
         HumanUsers = 9,
         SystemUsers = 10,

@@ -28,8 +28,7 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Dotnetexpress,
         EcmaScript,
-        VBDotNet,
         // The engine's own VBScript dialect (the core's scripting wrapper, 025).
-        Boo,
+        Boo = 6,
     }
 }

@@ -19,7 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Form,
-        [EnumMember] RedirectToForm = 2,
         [EnumMember] Yes = 3,
         [EnumMember]
         Specific = 4,

@@ -911,7 +911,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
 
             // On a load error, the form redirects to "<name>.form", in lower case, when a target
             // form is set. Otherwise redirectToOrigin is true.
-            if (Form.RedirectOnLoadErrorForm != null && Form.RedirectOnLoadErrorForm.RedirectOptions == UseRedirectOnLoadErrorForm.RedirectToForm)
+            if (Form.RedirectOnLoadErrorForm != null && Form.RedirectOnLoadErrorForm.RedirectOptions == UseRedirectOnLoadErrorForm.Form)
             {
                 formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@RedirectToForm@", "'" + Form.RedirectOnLoadErrorForm.FormIdentity.Name.ToLowerInvariant() + ".form'");
                 formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@RedirectToOrigin@", "false");
