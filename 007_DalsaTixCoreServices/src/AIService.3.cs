@@ -446,7 +446,7 @@ namespace DalsaTix.Core.Services
 
                 translatedStrings = new AIWriter().GetTranslatedStrings(workerTaskIdentity);
 
-                if (translatedStrings.Status == GeneratedItemStatus.Success)
+                if (translatedStrings.Status == GeneratedItemStatus.Generated)
                 {
                     AuditExecutor.AddGenerateItemUsingAIAuditLog(resource, Strings.GetString(StringName.AIGenerateTranslatedStrings));
                 }

@@ -77,16 +77,16 @@ namespace DalsaTix.Core.Services
             {
                 switch ((IntegrationActionType)mappedEvent.Action.ActionType)
                 {
-                    case IntegrationActionType.CreateNewJob:
+                    case IntegrationActionType.CreateJob:
                         PerformCreateNewJob(sessionId, mappedEvent);
                         break;
-                    case IntegrationActionType.CreateNewCase:
+                    case IntegrationActionType.CreateCase:
                         PerformCreateNewCase(sessionId, mappedEvent);
                         break;
                     case IntegrationActionType.CreateJobInCase:
                         PerformCreateJobInCase(sessionId, mappedEvent);
                         break;
-                    case IntegrationActionType.ChangeState:
+                    case IntegrationActionType.ChangeJobState:
                         PerformChangeState(sessionId, mappedEvent);
                         break;
                     case IntegrationActionType.RaiseEvent:

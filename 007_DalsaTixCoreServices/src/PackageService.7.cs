@@ -31,7 +31,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Alert
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Alerts
                     });
                 }
             }
@@ -52,7 +52,7 @@ namespace DalsaTix.Core.Services
                     {
                         packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                         {
-                            Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Asset
+                            Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Assets
                         });
                     }
                 }
@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.BusinessRule
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.BusinessRules
                     });
                 }
             }
@@ -126,7 +126,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = identity.Id, Name = identity.Name,
-                        ItemType = (int) SpaPackageItemType.ClassificationGroup
+                        ItemType = (int) SpaPackageItemType.ClassificationGroups
                     });
                 }
             }
@@ -138,7 +138,7 @@ namespace DalsaTix.Core.Services
                 foreach (var identity in tempSpaPackagedata.CustomServiceGroupIdentities)
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.CustomServiceGroup
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.CustomServiceGroups
                     });
             }
 
@@ -148,7 +148,7 @@ namespace DalsaTix.Core.Services
                 foreach (var identity in tempSpaPackagedata.CustomServiceIdentities)
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.CustomService
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.CustomServices
                     });
             }
 
@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.DataModel
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.DataModels
                     });
                 }
             }
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = reference.ReferenceId, Name = reference.ReferenceName,
-                        ItemType = (int) SpaPackageItemType.DotnetReference
+                        ItemType = (int) SpaPackageItemType.DotNetReferences
                     });
                 }
             }
@@ -250,7 +250,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Event
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Events
                     });
                 }
             }
@@ -262,7 +262,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.ExtractionGroup
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.ExtractionGroups
                     });
                 }
             }
@@ -286,7 +286,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Folder
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Folders
                     });
                 }
             }
@@ -310,7 +310,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Form
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Forms
                     });
                 }
             }
@@ -322,7 +322,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplate
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplates
                     });
                 }
             }
@@ -334,7 +334,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplate
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplates
                     });
                 }
             }
@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = identity.Id, Name = identity.Name,
-                        ItemType = (int) SpaPackageItemType.ImportConnection
+                        ItemType = (int) SpaPackageItemType.ImportConnections
                     });
                 }
             }
@@ -360,7 +360,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = identity.Identity.Id, Name = identity.Identity.Name,
-                        ItemType = (int) SpaPackageItemType.ImportSource
+                        ItemType = (int) SpaPackageItemType.ImportSources
                     });
                 }
             }
@@ -373,7 +373,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = Convert.ToString(identity.ScheduleId, System.Globalization.CultureInfo.InvariantCulture),
-                        Name = identity.Name, ItemType = (int) SpaPackageItemType.JobSchedule
+                        Name = identity.Name, ItemType = (int) SpaPackageItemType.JobSchedules
                     });
                 }
             }
@@ -385,7 +385,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Lookup
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Lookups
                     });
                 }
             }
@@ -397,7 +397,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Navigation
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Navigations
                     });
                 }
             }
@@ -409,7 +409,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Package
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Packages
                     });
                 }
             }
@@ -433,7 +433,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Persona
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Personas
                     });
                 }
             }
@@ -445,7 +445,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Process
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Processes
                     });
                 }
             }
@@ -481,7 +481,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Resource
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Resources
                     });
                 }
             }
@@ -531,7 +531,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Site
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Sites
                     });
                 }
             }
@@ -543,7 +543,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Skin
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Skins
                     });
                 }
             }
@@ -555,7 +555,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Target
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Targets
                     });
                 }
             }
@@ -567,7 +567,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Theme
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Themes
                     });
                 }
             }
@@ -579,7 +579,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.WorkAllocationRule
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.WorkAllocationRules
                     });
                 }
             }

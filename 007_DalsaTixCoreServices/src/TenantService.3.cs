@@ -119,7 +119,7 @@ namespace DalsaTix.Core.Services
                             try
                             {
                                 importIntegrationService.TestMessageConnector(sessionId, messageConnector, importConnectorConnectionMode, shouldNotLogConnectivityIssues: false);
-                                messageConnector.Status = ImportMessageConnectorStatus.Running;
+                                messageConnector.Status = ImportMessageConnectorStatus.Healthy;
                             }
                             catch (Exception e)
                             {
@@ -133,8 +133,8 @@ namespace DalsaTix.Core.Services
 
                                         if (errorMessage == e.Message || ErrorStrings.GetErrorString(ErrorCode.MessageConnectorPool_MSMQPathnameInvalid) == e.Message || ErrorStrings.GetErrorString(ErrorCode.MessageConnector_MSMQConnectionNotAvailable) == e.Message)
                                         {
-                                            messageConnectorPool.Status = MessageConnectorPoolStatus.NotRunning;
-                                            messageConnector.Status = ImportMessageConnectorStatus.NotRunning;
+                                            messageConnectorPool.Status = MessageConnectorPoolStatus.UnHealthy;
+                                            messageConnector.Status = ImportMessageConnectorStatus.Unhealthy;
                                         }
                                         else
                                             throw ExceptionHandler.SafeProcessExceptionAsFault(e);
@@ -152,9 +152,9 @@ namespace DalsaTix.Core.Services
                         }
 
                         if (isPoolConnectionError)
-                            messageConnectorPool.Status = MessageConnectorPoolStatus.NotRunning;
+                            messageConnectorPool.Status = MessageConnectorPoolStatus.UnHealthy;
                         else
-                            messageConnectorPool.Status = MessageConnectorPoolStatus.Running;
+                            messageConnectorPool.Status = MessageConnectorPoolStatus.Healthy;
                     }
                 }
 

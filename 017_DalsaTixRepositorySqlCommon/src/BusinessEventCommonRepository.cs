@@ -125,7 +125,7 @@ namespace DalsaTix.Repository.SqlCommon
 					// in order to avoid double impact of filters, FUNCTION_TYPE of Addtitional Filter is set as NONE
 						foreach (AlertDefinitionCriteria nextCriteria in alertDefinition.AdditionalFilterCriteria)
 						{
-							nextCriteria.Function = (short)FunctionType.NotUsed;
+							nextCriteria.Function = (short)FunctionType.NONE;
 						}
 					}
 				}
@@ -179,7 +179,7 @@ namespace DalsaTix.Repository.SqlCommon
 				originalCriteria.Function = alertDefinition.Function;
 				originalCriteria.Operator = alertDefinition.AlertCondition;
 				originalCriteria.Value = alertDefinition.AlertValue;
-				if (originalCriteria.Function == (short)FunctionType.Count)
+				if (originalCriteria.Function == (short)FunctionType.COUNT)
 				{
 					originalCriteria.DataId = null;
 				}
@@ -231,7 +231,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					foreach (TargetDefinitionCriteria nextCriteria in targetDefinition.Criteria)
 					{
-						nextCriteria.Function = FunctionType.NotUsed;
+						nextCriteria.Function = FunctionType.NONE;
 					}
 				}
 				
@@ -270,7 +270,7 @@ namespace DalsaTix.Repository.SqlCommon
 				originalCriteria.Function = (FunctionType)targetDefinition.Function;
 				originalCriteria.Operator = targetDefinition.TargetCondition;
 				originalCriteria.Value = targetDefinition.TargetValue;
-				if (originalCriteria.Function == FunctionType.Count)
+				if (originalCriteria.Function == FunctionType.COUNT)
 				{
 					originalCriteria.DataId = null;
 				}
@@ -480,23 +480,23 @@ namespace DalsaTix.Repository.SqlCommon
 			DateTime startDate = DateTime.Now;
 			switch (frequency)
 			{
-				case Frequency.Hourly:
+				case Frequency.HOURLY:
 					startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, 0, 0, 0);
 					break;
-				case Frequency.Daily:
+				case Frequency.DAILY:
 					startDate = DateTime.Today;
 					break;
-				case Frequency.Weekly:
+				case Frequency.WEEKLY:
 					CultureInfo currCulture = CultureInfo.CurrentCulture;
 					startDate = GetFirstDateOfWeek(DateTime.Now, currCulture);
 					break;
-				case Frequency.Monthly:
+				case Frequency.MONTHLY:
 					startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
 					break;
-				case Frequency.Quarterly:
+				case Frequency.QUARTERLY:
 					startDate = FirstDayOfQuarter(DateTime.Now);
 					break;
-				case Frequency.Annually:
+				case Frequency.YEARLY:
 					startDate = new DateTime(DateTime.Now.Year, 1, 1);
 					break;
 			}

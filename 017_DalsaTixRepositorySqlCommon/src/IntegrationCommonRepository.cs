@@ -1541,7 +1541,7 @@ namespace DalsaTix.Repository.SqlCommon
                     this.GetIntegrationAssociationsForImportSources(siteName, integrationAssociations);
                 }
 
-                if (integrationType == IntegrationType.CustomServiceGroups)
+                if (integrationType == IntegrationType.CustomServiceGroup)
                 {
                     this.GetIntegrationAssociationsForCustomServiceGroups(siteName, integrationAssociations);
                 }

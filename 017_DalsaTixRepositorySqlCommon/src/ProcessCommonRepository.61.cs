@@ -470,7 +470,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (veriable != null)
                     {
-                        variable.VariableScope = VariableScope.Process;
+                        variable.VariableScope = VariableScope.Job;
                         variable.VariableType = veriable.VariableType;
                     }
                 }

@@ -194,23 +194,23 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (protectedItemFilter != null)
                 {
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.Process)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.Processes)
                     {
                         GetProtectedProcesses(protectedItemFilter, protectedItems);
                     }
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.BusinessRule)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.BusinessRules)
                     {
                         GetProtectedBusinessRules(protectedItemFilter, protectedItems);
                     }
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.Form)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.Forms)
                     {
                         GetProtectedForms(protectedItemFilter, protectedItems);
                     }
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.FormTemplate)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.FormTemplates)
                     {
                         GetProtectedFormTemplates(protectedItemFilter, protectedItems);
                     }
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.CustomService)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.CustomServices)
                     {
                         GetProtectedCustomServices(protectedItemFilter, protectedItems);
                     }

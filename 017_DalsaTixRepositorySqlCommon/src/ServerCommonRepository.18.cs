@@ -243,11 +243,11 @@ namespace DalsaTix.Repository.SqlCommon
                             // rule: 2.5 gives Draft, 3.0 gives Current.
                             if (Math.Floor(version) != version)
                             {
-                                businessRule.CurrentRuleView = RuleStatus.WorkInProgress;
+                                businessRule.CurrentRuleView = RuleStatus.Draft;
                             }
                             else
                             {
-                                businessRule.CurrentRuleView = RuleStatus.Released;
+                                businessRule.CurrentRuleView = RuleStatus.Current;
                             }
                         }
 

@@ -332,7 +332,7 @@ namespace DalsaTix.Repository.SqlCommon
 						AddLoalisationStringsForAllCategories();
 						return GetLocalisedStrings(ownerIdentity);
 					}
-					else if (ownerIdentity.OwnerType == OwnerType.WorkType)
+					else if (ownerIdentity.OwnerType == OwnerType.Worktype)
 					{
 						GenerateLocalisationStringsForWorkType(ownerIdentity);
 						return GetLocalisedStrings(ownerIdentity);

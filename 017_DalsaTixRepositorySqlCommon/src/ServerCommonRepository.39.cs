@@ -472,24 +472,24 @@ namespace DalsaTix.Repository.SqlCommon
 
             switch (frequency)
             {
-                case Frequency.Daily:
+                case Frequency.Day:
                     mStartDate = DateTime.Today;
                     break;
 
-                case Frequency.Weekly:
+                case Frequency.Week:
                     System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.CurrentCulture;
                     mStartDate = GetFirstDateOfWeek(DateTime.Now, ci);
                     break;
 
-                case Frequency.Monthly:
+                case Frequency.Month:
                     mStartDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
                     break;
 
-                case Frequency.Quarterly:
+                case Frequency.Quarter:
                     mStartDate = FirstDayOfQuarter(DateTime.Now);
                     break;
 
-                case Frequency.Annually:
+                case Frequency.Year:
                     mStartDate = new DateTime(DateTime.Now.Year, 1, 1);
                     break;
             }

@@ -673,11 +673,11 @@ namespace DalsaTix.Repository.SqlCommon
                     sbSQLStatement.Append(" AND BUSINESS_PROCESS.LOCKED_BY = @LockedById ");
                     isLockedBy = true;
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Locked)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.LockedOnly)
                 {
                     sbSQLStatement.Append(" AND BUSINESS_PROCESS.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Unlocked)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.UnLockedOnly)
                 {
                     sbSQLStatement.Append(" AND BUSINESS_PROCESS.LOCKED_BY IS NULL ");
                 }

@@ -84,11 +84,11 @@ namespace DalsaTix.Repository.SqlCommon
                     formVariantsSQL.Append(" AND V.LOCKED_BY = @LockedById ");
                     hasLockedById = true;
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Locked)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.LockedSearch)
                 {
                     formVariantsSQL.Append(" AND V.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Unlocked)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.UnlockedSearch)
                 {
                     formVariantsSQL.Append(" AND V.LOCKED_BY IS NULL ");
                 }
@@ -185,11 +185,11 @@ namespace DalsaTix.Repository.SqlCommon
                     formTemplatesSQL.Append(" AND V.LOCKED_BY = @LockedById ");
                     hasLockedById = true;
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Locked)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.LockedSearch)
                 {
                     formTemplatesSQL.Append(" AND V.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Unlocked)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.UnlockedSearch)
                 {
                     formTemplatesSQL.Append(" AND V.LOCKED_BY IS NULL ");
                 }

@@ -173,11 +173,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // RELEASE moves to the next major version and WIP to the next minor one. Any other
                 // status keeps the current version.
-                if (businessRule.CurrentRuleView == RuleStatus.Released)
+                if (businessRule.CurrentRuleView == RuleStatus.RELEASE)
                 {
                     businessRule = IncrementVersion(businessRule, true);
                 }
-                else if (businessRule.CurrentRuleView == RuleStatus.WorkInProgress)
+                else if (businessRule.CurrentRuleView == RuleStatus.WIP)
                 {
                     businessRule = IncrementVersion(businessRule, false);
                 }

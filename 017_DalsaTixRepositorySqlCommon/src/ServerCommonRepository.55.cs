@@ -82,7 +82,7 @@ namespace DalsaTix.Repository.SqlCommon
                         case FieldValidatorType.Standard:
                             currentGlobalFieldValidator.Validator = (StandardValidator)XmlConverter.ConvertFromXml(validatorDefinition, typeof(StandardValidator));
                             break;
-                        case FieldValidatorType.RegularExpression:
+                        case FieldValidatorType.RegEx:
                             currentGlobalFieldValidator.Validator = (RegularExpressionValidator)XmlConverter.ConvertFromXml(validatorDefinition, typeof(RegularExpressionValidator));
                             break;
                     }

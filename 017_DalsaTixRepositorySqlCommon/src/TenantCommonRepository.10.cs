@@ -416,13 +416,13 @@ namespace DalsaTix.Repository.SqlCommon
                     Logger.LogMessage("ClearDown Tenant Activity History Completed. ");
                 }
 
-                if (tenantHistoryLogType.HasFlag(TenantHistoryLogType.UserLog))
+                if (tenantHistoryLogType.HasFlag(TenantHistoryLogType.TenantUserLog))
                 {
                     Logger.LogMessage("ClearDown Tenant User Log History Started. ");
                     sqlStatement = "TRUNCATE TABLE LOGGEDON_USER_COUNT";
                     databaseCommand = databaseAccessor.GetSqlStringCommand(sqlStatement);
                     databaseAccessor.ExecuteNonQuery(databaseCommand);
-                    tenantHistoryLogType = tenantHistoryLogType & ~TenantHistoryLogType.UserLog;
+                    tenantHistoryLogType = tenantHistoryLogType & ~TenantHistoryLogType.TenantUserLog;
                     Logger.LogMessage("ClearDown Tenant User Log History Completed. ");
                 }
 

@@ -424,7 +424,7 @@ namespace DalsaTix.Repository.SqlCommon
                         command,
                         "@TaskStatus",
                         DbType.Int16,
-                        WorkerTaskStatus.Failed);
+                        WorkerTaskStatus.Error);
                 }
                 else
                 {
@@ -737,7 +737,7 @@ namespace DalsaTix.Repository.SqlCommon
                         command,
                         "@ActiveStatus",
                         DbType.Int16,
-                        WorkerTaskStatus.Failed);
+                        WorkerTaskStatus.Error);
 
                     dbAccessor.AddInParameter(
                         command,

@@ -16,7 +16,7 @@ namespace DalsaTix.Core
                 ServiceType servicetype = ServiceType.None;
                 if (!string.IsNullOrWhiteSpace(ApplicationSettings.TransformationServerActivityOrder))
                 {
-                    servicetype = ServiceType.TransformationService;
+                    servicetype = ServiceType.TransformationServer;
                 }
                 else if (ApplicationSettings.ExportMode)
                 {

@@ -73,5 +73,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Bool = Boolean,
+        // Other names of the members above, which callers use.
+        URL = Url
     }
 }

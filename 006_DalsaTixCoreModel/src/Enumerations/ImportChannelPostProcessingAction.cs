@@ -11,5 +11,7 @@ namespace DalsaTix.Core.Model.Enumerations
         DeleteEmails,
         [EnumMember]
         MoveEmails,
+        // Other names of the members above, which callers use.
+        Delete = DeleteEmails
     }
 }

@@ -15,5 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Running,
         [EnumMember]
         NotRunning,
+        // Other names of the members above, which callers use.
+        Healthy = Running,
+        Unhealthy = NotRunning
     }
 }

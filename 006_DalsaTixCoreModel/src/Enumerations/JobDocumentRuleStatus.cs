@@ -13,6 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Passed,
         [EnumMember]
-        Failed
+        Failed,
+        // Other names of the members above, which callers use.
+        NotProcessed = NotRun,
+        ValidationPassed = Passed
     }
 }

@@ -82,5 +82,12 @@ namespace DalsaTix.Core.Model.Enumerations
         ActivityPartiallyCompleted,
         [EnumMember]
         ActivityPartiallyCompleteError,
+        // Other names of the members above, which callers use.
+        AWFSatisfied = AdvancedWorkflowRulesSatisfied,
+        Complete = JobComplete,
+        JobCompleted = JobComplete,
+        ReadyForEval = ActivityReadyForEvaluation,
+        ReadyForEvaluation = ActivityReadyForEvaluation,
+        Terminated = JobTerminated
     }
 }

@@ -28,5 +28,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Monitor,
         [EnumMember]
         Process,
+        // Other names of the members above, which callers use.
+        ProcessLevelException = ProcessException,
+        ServerLevelException = ServerException
     }
 }

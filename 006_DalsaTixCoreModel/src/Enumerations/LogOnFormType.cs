@@ -24,5 +24,8 @@ namespace DalsaTix.Core.Model.Enumerations
         SystemAccount = 6,
         [EnumMember]
         Unknown = 7,
+        // Other names of the members above, which callers use.
+        Federated = FederatedSecurity,
+        Manual = ManualLogOn
     }
 }

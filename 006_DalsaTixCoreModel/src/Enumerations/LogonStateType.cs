@@ -37,5 +37,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ResetPassword = 13,
         [EnumMember]
         LogOff,
+        // Other names of the members above, which callers use.
+        LoggedOnState = LoggedOn,
+        LogonOk = LoggedOn
     }
 }

@@ -18,5 +18,9 @@ namespace DalsaTix.Core.Model.Enumerations
         ResourceOwnerPasswordCredentialsForClientAuthentication = 6,
         [EnumMember]
         Basic,
+        // Other names of the members above, which callers use.
+        ClientCredential = ClientCredentials,
+        Password = ResourceOwnerPassword,
+        ResourceOwnerPasswordCredentials = ResourceOwnerPassword
     }
 }

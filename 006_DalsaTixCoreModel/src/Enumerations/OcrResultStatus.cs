@@ -13,6 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InProgress,
         [EnumMember]
-        Complete
+        Complete,
+        // Other names of the members above, which callers use.
+        Processing = InProgress,
+        Completed = Complete
     }
 }

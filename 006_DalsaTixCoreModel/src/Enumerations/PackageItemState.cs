@@ -20,5 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ModifiedInRight,
         [EnumMember]
         MissingInRight = 6,
+        // Other names of the members above, which callers use.
+        Equal = Same
     }
 }

@@ -73,5 +73,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Unknown = 35,
+        // Other names of the members above, which callers use.
+        INLINE = Inline
     }
 }

@@ -30,5 +30,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Attachments = 0b10,
+        // Other names of the members above, which callers use.
+        Attachment = Attachments
     }
 }

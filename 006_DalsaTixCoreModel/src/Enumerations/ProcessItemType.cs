@@ -48,5 +48,7 @@ namespace DalsaTix.Core.Model.Enumerations
         DataModel = 5,
         // Members the repositories (017, 037, 054) name.
         MapVariable = 7,
+        // Other names of the members above, which callers use.
+        Event = ProcessEvent
     }
 }

@@ -28,5 +28,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Disabled = 2,
+        // Other names of the members above, which callers use.
+        No = Disabled
     }
 }

@@ -41,5 +41,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		eResFilterManual = 8,
 		eResFilterSkill = 9,
 		eResFilterSupervised = 10,
+		// Other names of the members above, which callers use.
+		Humans = Human
 	}
 }

@@ -24,6 +24,8 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// The retention time-stamp refreshed only when the process is finalized (i.e. by calling ProcessFinished()).
 		/// </summary>
 		[EnumMember]
-		BasedOnFinishTime = 2
+		BasedOnFinishTime = 2,
+		// Other names of the members above, which callers use.
+		LastAccessed = BasedOnAccessTime
 	}
 }

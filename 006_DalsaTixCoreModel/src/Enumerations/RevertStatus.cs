@@ -19,6 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ///  Indicates revert status as released.
         /// </summary>
         [EnumMember]
-        Released = 1
+        Released = 1,
+        // Other names of the members above, which callers use.
+        Release = Released
     }
 }

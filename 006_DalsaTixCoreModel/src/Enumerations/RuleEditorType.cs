@@ -279,5 +279,8 @@ namespace DalsaTix.Core.Model.Enumerations
         TaskRule = 120,
         [EnumMember]
         Format = 121,
+        // Other names of the members above, which callers use.
+        PreCondition = Precondition,
+        CmisAction = Cmis
     }
 }

@@ -34,5 +34,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Runtime,
         SpecificResource,
         WorkType = 14,
+        // Other names of the members above, which callers use.
+        ByProcess = ProcessLevel,
+        PROCESS = ProcessLevel,
+        Process = ProcessLevel,
+        UNUSED = NotUsed
     }
 }

@@ -24,6 +24,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing get latest version
         /// </summary>
         [EnumMember]
-        GetLatest
+        GetLatest,
+        // Other names of the members above, which callers use.
+        CheckIn = Checkin,
+        CheckOut = Checkout,
+        GetLatestItem = GetLatest
     }
 }

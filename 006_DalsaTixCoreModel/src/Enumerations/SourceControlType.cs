@@ -187,5 +187,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SolutionVariable = 41,
+        // Other names of the members above, which callers use.
+        FormVariables = FormVariable
     }
 }

@@ -16,5 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Delete = 2,
         [EnumMember]
         Upgrade = 3,
+        // Other names of the members above, which callers use.
+        UpgradeTenant = Upgrade
     }
 }

@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Canceled = 1,
         [EnumMember]
-        TimedOut = 2
+        TimedOut = 2,
+        // Other names of the members above, which callers use.
+        Complete = Completed
     }
 }

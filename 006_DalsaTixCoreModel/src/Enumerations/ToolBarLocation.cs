@@ -19,5 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Bottom,
+        // Other names of the members above, which callers use.
+        Footer = Bottom,
+        Header = Top
     }
 }

@@ -22,5 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Yes = 3,
         [EnumMember]
         Specific = 4,
+        // Other names of the members above, which callers use.
+        RedirectToForm = Form
     }
 }

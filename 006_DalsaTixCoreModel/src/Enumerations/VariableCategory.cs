@@ -43,5 +43,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Found,
         [EnumMember]
         System = 13,
+        // Other names of the members above, which callers use.
+        NotFound = VariableNotFound
     }
 }

@@ -36,5 +36,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] popup = 12,
         [EnumMember]
         ModalDialog100Percent = 13,
+        // Other names of the members above, which callers use.
+        newwindow = NewWindow,
+        popupWindow = PopupWindow
     }
 }

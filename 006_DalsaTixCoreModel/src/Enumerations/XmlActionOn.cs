@@ -40,6 +40,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The source value as XML (the activity's name).
         /// </summary>
-        SourceValueAsXml = XMLString
+        SourceValueAsXml = XMLString,
+        // Other names of the members above, which callers use.
+        XML = XMLString
     }
 }

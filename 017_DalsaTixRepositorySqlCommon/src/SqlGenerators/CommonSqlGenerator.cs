@@ -377,13 +377,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     valueSql = "DATEPART(HOUR," + databaseColumn + ")";
 
                     break;
-                case TimeSeriesType.DayOfMonth:
+                case TimeSeriesType.DayInMonth:
                     valueSql = "DATEPART(DAY," + databaseColumn + ")";
                     break;
-                case TimeSeriesType.DayOfYear:
+                case TimeSeriesType.DayInYear:
                     valueSql = "DATEPART(DAYOFYEAR," + databaseColumn + ")";
                     break;
-                case TimeSeriesType.DayOfWeek:
+                case TimeSeriesType.DayInWeek:
                     //if we are using the date time field as a value, we should use the day name
                     if (positionInSql == GroupByFieldPositionInSql.Value)
                     {
@@ -403,7 +403,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         valueSql = "(DATEPART(WEEKDAY," + databaseColumn + ") + @@DATEFIRST - 1) % 7 + 1";
                     }
                     break;
-                case TimeSeriesType.WeekOfYear:
+                case TimeSeriesType.Week:
                     valueSql = "DATEPART(WEEK," + databaseColumn + ")";
                     break;
                 case TimeSeriesType.Month:
@@ -464,10 +464,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     valueSql = "DATEDIFF(HOUR," + databaseColumn + ", @DateTime)";
 
                     break;
-                case TimeSeriesType.DayOfMonth:
+                case TimeSeriesType.DayInMonth:
                     valueSql = "DATEDIFF(DAY," + databaseColumn + ", @DateTime)";
                     break;                
-                case TimeSeriesType.WeekOfYear:
+                case TimeSeriesType.Week:
                     valueSql = "DATEDIFF(WEEK," + databaseColumn + ", @DateTime)";
                     break;
                 case TimeSeriesType.Month:                    

@@ -26,13 +26,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 			string whereClause = string.Empty;
 			switch (filter.ResourceFilter)
 			{
-				case ResourceFilterType.IncludeResource:
+				case ResourceFilterType.AssociatedResource:
 					whereClause = string.Format(CultureInfo.InvariantCulture, " AND {0}.RESOURCE_ID={1} ", tableName, filter.ResourceId);
 					break;
-				case ResourceFilterType.ExcludeResource:
+				case ResourceFilterType.NotAssociatedResource:
 					whereClause = string.Format(CultureInfo.InvariantCulture, " AND {0}.RESOURCE_ID<>{1} ", tableName, filter.ResourceId);
 					break;
-				case ResourceFilterType.AllResource:
+				case ResourceFilterType.AnyResource:
 					break;
 			}
 			if (filter.UseNoteType)
@@ -59,13 +59,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
 				switch (jobNoteFilter.ResourceFilter)
 				{
-					case ResourceFilterType.AllResource:
+					case ResourceFilterType.AnyResource:
 						criteria = string.Empty;
 						break;
-					case ResourceFilterType.IncludeResource:
+					case ResourceFilterType.AssociatedResource:
 						criteria = " AND JOB_NOTE.RESOURCE_ID = @ResourceID ";
 						break;
-					case ResourceFilterType.ExcludeResource:
+					case ResourceFilterType.NotAssociatedResource:
 						criteria = " AND JOB_NOTE.RESOURCE_ID <> @ResourceID ";
 						break;
 				}
@@ -83,13 +83,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
 				switch (jobNoteFilter.ResourceFilter)
 				{
-					case ResourceFilterType.AllResource:
+					case ResourceFilterType.AnyResource:
 						criteria = string.Empty;
 						break;
-					case ResourceFilterType.IncludeResource:
+					case ResourceFilterType.AssociatedResource:
 						criteria = " AND FINISHED_JOB_NOTE.RESOURCE_ID = @ResourceID ";
 						break;
-					case ResourceFilterType.ExcludeResource:
+					case ResourceFilterType.NotAssociatedResource:
 						criteria = " AND FINISHED_JOB_NOTE.RESOURCE_ID <> @ResourceID ";
 						break;
 				}

@@ -346,12 +346,12 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (jobStandardField)
             {
-                case JobStandardField.JobStatusField:
+                case JobStandardField.Status:
                     column = GetIncludedFieldsForJobStatus(positionInSql);
                     break;
                 
-                case JobStandardField.StartDate:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.StartDate, useLiveDB), GetColumnName(JobStandardField.StartDate, useLiveDB), positionInSql);
+                case JobStandardField.StartTime:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.StartTime, useLiveDB), GetColumnName(JobStandardField.StartTime, useLiveDB), positionInSql);
                     column = commonSqlGenerator.GetTimeSeriesSqlForDateTimeFields(column, positionInSql, jobTimeSeriesType);
                     break;
 
@@ -359,8 +359,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = GetIncludedFields(GetColumnName(JobStandardField.HumanWorker, useLiveDB), GetColumnName(JobStandardField.HumanWorker, useLiveDB, true), positionInSql);
                     break;
 
-                case JobStandardField.JobFinishTimeField:
-                    String finishTimeField = GetColumnName(JobStandardField.JobFinishTimeField, useLiveDB);
+                case JobStandardField.FinishTime:
+                    String finishTimeField = GetColumnName(JobStandardField.FinishTime, useLiveDB);
                     column = GetIncludedFields(finishTimeField, finishTimeField, positionInSql);
                     column = commonSqlGenerator.GetTimeSeriesSqlForDateTimeFields(column, positionInSql, jobTimeSeriesType);
                     break;
@@ -371,8 +371,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = commonSqlGenerator.GetTimeSeriesSqlForDateTimeFields(column, positionInSql, jobTimeSeriesType);
                     break;
 
-                case JobStandardField.JobIDField:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.JobIDField, useLiveDB),
+                case JobStandardField.ID:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.ID, useLiveDB),
                                                 string.Empty,
                                                 positionInSql);
                     break;
@@ -383,15 +383,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                                positionInSql);
                     break;
 
-                case JobStandardField.JobProcessVersionField:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.JobProcessVersionField, useLiveDB),
-                                               GetColumnName(JobStandardField.JobProcessVersionField, useLiveDB),
+                case JobStandardField.Version:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.Version, useLiveDB),
+                                               GetColumnName(JobStandardField.Version, useLiveDB),
                                                positionInSql);
                     break;
 
-                case JobStandardField.JobPriorityField:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.JobPriorityField, useLiveDB),
-                                               GetColumnName(JobStandardField.JobPriorityField, useLiveDB),
+                case JobStandardField.Priority:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.Priority, useLiveDB),
+                                               GetColumnName(JobStandardField.Priority, useLiveDB),
                                                positionInSql);
                     break;
 
@@ -401,9 +401,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                                positionInSql);
                     break;
 
-                case JobStandardField.SlaField:
+                case JobStandardField.SLAState:
                     {
-                        string slaField = GetTableName(JobStandardField.SlaField, useLiveDB);
+                        string slaField = GetTableName(JobStandardField.SLAState, useLiveDB);
                         // Both variants are built up front. The select list takes the sorting
                         // form, GROUP BY takes the plain form, and the combined positions take
                         // both through GetIncludedFields.
@@ -428,23 +428,23 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // The JOB_ID substitution applies only when all three conditions hold. In that
                 // case the aggregate column is built at BeforeOrderBy from line 132, so the count
                 // runs over job ids. All other uses read CASE_REFERENCE.
-                case JobStandardField.CaseRefField:
+                case JobStandardField.CaseReference:
                     // ATTENTION - If Aggregate type is count, then we want to use the Case reference JOB ID instead else we want to use the CASE_REFERENCE column
                     if (jobAggregateType == AggregateType.Count
                         && positionInSql == GroupByFieldPositionInSql.BeforeOrderBy
-                        && JobGroupByStandardField == JobStandardField.CaseRefField)
+                        && JobGroupByStandardField == JobStandardField.CaseReference)
                     {
-                        column = GetIncludedFields(GetColumnName(JobStandardField.JobIDField, useLiveDB), GetColumnName(JobStandardField.JobIDField, useLiveDB), positionInSql);
+                        column = GetIncludedFields(GetColumnName(JobStandardField.ID, useLiveDB), GetColumnName(JobStandardField.ID, useLiveDB), positionInSql);
                     }
                     else
                     {
-                        column = GetIncludedFields(GetColumnName(JobStandardField.CaseRefField, useLiveDB), GetColumnName(JobStandardField.CaseRefField, useLiveDB), positionInSql);
+                        column = GetIncludedFields(GetColumnName(JobStandardField.CaseReference, useLiveDB), GetColumnName(JobStandardField.CaseReference, useLiveDB), positionInSql);
                     }
 
                     break;
 
-                case JobStandardField.JobOwnerField:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.JobOwnerField, useLiveDB), GetColumnName(JobStandardField.JobOwnerField, useLiveDB, true), positionInSql);
+                case JobStandardField.OwnerName:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.OwnerName, useLiveDB), GetColumnName(JobStandardField.OwnerName, useLiveDB, true), positionInSql);
                     break;
 
                 case JobStandardField.JobType:
@@ -490,7 +490,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         {
             StringBuilder sqlString = new StringBuilder();
             string column = string.Empty;
-            string columnField = GetColumnName(JobStandardField.JobStatusField, useLiveDB);
+            string columnField = GetColumnName(JobStandardField.Status, useLiveDB);
 
             sqlString.Append("CASE ");
 
@@ -739,15 +739,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (columnField)
             {
-                case JobStandardField.JobStatusField:
+                case JobStandardField.Status:
                     column = ".JOB_STATUS";
                     break;
 
-                case JobStandardField.StartDate:
+                case JobStandardField.StartTime:
                     column = ".START_TIME";
                     break;
 
-                case JobStandardField.JobFinishTimeField:
+                case JobStandardField.FinishTime:
                     column = ".FINISH_TIME";
                     break;
 
@@ -755,7 +755,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = ".EXPECTED_FINISH_TIME";
                     break;
 
-                case JobStandardField.JobIDField:
+                case JobStandardField.ID:
                     column = ".JOB_ID";
                     break;
 
@@ -763,11 +763,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = getIdColumn ? ".PROCESS_ID" : ".PROCESS_NAME";
                     break;
 
-                case JobStandardField.JobProcessVersionField:
+                case JobStandardField.Version:
                     column = ".VERSION";
                     break;
 
-                case JobStandardField.JobPriorityField:
+                case JobStandardField.Priority:
                     column = ".PRIORITY";
                     break;
 
@@ -787,11 +787,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = GetJobCreatorField(isLive, getIdColumn);
                     break;
 
-                case JobStandardField.JobOwnerField:
+                case JobStandardField.OwnerName:
                     column = GetJobOwnerField(isLive, getIdColumn);
                     break;
 
-                case JobStandardField.CaseRefField:
+                case JobStandardField.CaseReference:
                     column = getIdColumn ? ".JOB_ID" : ".CASE_REFERENCE";
                     break;
 
@@ -881,15 +881,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (columnField)
             {
-                case JobStandardField.JobStatusField:
-                case JobStandardField.StartDate:
-                case JobStandardField.JobFinishTimeField:
-                case JobStandardField.JobIDField:
+                case JobStandardField.Status:
+                case JobStandardField.StartTime:
+                case JobStandardField.FinishTime:
+                case JobStandardField.ID:
                 case JobStandardField.Process:
-                case JobStandardField.JobProcessVersionField:
-                case JobStandardField.JobPriorityField:
+                case JobStandardField.Version:
+                case JobStandardField.Priority:
                 case JobStandardField.MileStone:
-                case JobStandardField.SlaField:
+                case JobStandardField.SLAState:
                 case JobStandardField.JobType:
                 case JobStandardField.Score:
                 case JobStandardField.ExpectedFinishTime:                    
@@ -902,11 +902,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     table = isLive ? " AW_RESOURCE" : string.Empty;
                     break;
 
-                case JobStandardField.JobOwnerField:
+                case JobStandardField.OwnerName:
                     table = isLive ? " OWNER" : " FINISHED_JOB";
                     break;
 
-                case JobStandardField.CaseRefField:
+                case JobStandardField.CaseReference:
                     table = isLive ? " CASE_INSTANCE" : " FINISHED_CASE_INSTANCE";
                     break;
 

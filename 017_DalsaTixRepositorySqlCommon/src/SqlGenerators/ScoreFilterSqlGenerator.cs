@@ -116,19 +116,19 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 case OperatorType.GreaterThan:
                     strOperator = ">";
                     break;
-                case OperatorType.GreaterThanEqualTo:
+                case OperatorType.GreaterThanOrEquals:
                     strOperator = ">=";
                     break;
-                case OperatorType.IN:
+                case OperatorType.In:
                     strOperator = "IN";
                     break;
                 case OperatorType.LessThan:
                     strOperator = "<";
                     break;
-                case OperatorType.LessThanEqualTo:
+                case OperatorType.LessThanOrEquals:
                     strOperator = "<=";
                     break;
-                case OperatorType.NotEqualTo:
+                case OperatorType.NotEquals:
                     strOperator = "<>";
                     break;
                 default:

@@ -188,7 +188,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             if (activityFilter != null)
             {
-                if (activityFilter.ReturnResourceProcessSkill && this.resourceSkill == SkillUsage.ProcessLevel)
+                if (activityFilter.ReturnResourceProcessSkill && this.resourceSkill == SkillUsage.PROCESS)
                 {
                     if (activityFilter.UseResourceId)
                     {
@@ -257,7 +257,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         {
             string resourceSkillTable = string.Empty;
 
-            if (this.resourceSkill == SkillUsage.ProcessLevel)
+            if (this.resourceSkill == SkillUsage.PROCESS)
             {
                 resourceSkillTable = " RES_PROCESS_SKILL_LEVEL WITH (NOLOCK) , ";
             }
@@ -340,13 +340,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         {
             string requiredSkillsColumn;
 
-            if (resourceSkill == SkillUsage.ProcessLevel)
+            if (resourceSkill == SkillUsage.PROCESS)
             {
                 requiredSkillsColumn =
                     @" (LIVE_ACTIVITY.SKILL >= RES_PROCESS_SKILL_LEVEL.SKILL_LEVEL  
 				AND RES_PROCESS_SKILL_LEVEL.PROCESS_ID = LIVE_ACTIVITY.DATA_PROCESS_ID ) AND ";
             }
-            else if (resourceSkill == SkillUsage.NotUsed)
+            else if (resourceSkill == SkillUsage.UNUSED)
             {
                 requiredSkillsColumn = string.Empty;
             }

@@ -237,7 +237,7 @@ namespace DalsaTix.Core.Capture
                     return ReportingActivityType.PendingBatch;
                 case ThinClientActivityType.Capture:
                     return ReportingActivityType.Capture;
-                case ThinClientActivityType.ValidationActivity:
+                case ThinClientActivityType.Validation:
                     return ReportingActivityType.Validation;
                 case ThinClientActivityType.Indexing:
                     return ReportingActivityType.Indexing;

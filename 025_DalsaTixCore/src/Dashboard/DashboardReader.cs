@@ -672,7 +672,7 @@ namespace DalsaTix.Core.Dashboard
             summaryFilter.ReturnScore = true;
             // All statuses are requested here regardless of any status static filter, which is
             // overwritten at this point.
-            summaryFilter.JobStatusFilter = JobCriteriaStatus.JobCriteriaAllLiveAndFinished;
+            summaryFilter.JobStatusFilter = JobCriteriaStatus.All;
 
             if (dashboardViewEntity.DataType == DataType.AdvancedJobs)
             {
@@ -772,39 +772,39 @@ namespace DalsaTix.Core.Dashboard
                     // so rows stay aligned with the header.
                     switch ((JobStandardField)headerEnum.StandardField)
                     {
-                        case JobStandardField.CaseRefField:
+                        case JobStandardField.CaseReference:
                             tableCollection.Column = jobDetail.CaseRef;
                             break;
-                        case JobStandardField.JobStatusField:
+                        case JobStandardField.Status:
                             tableCollection.Column = jobDetail.JobStatus.ToString("G");
                             break;
-                        case JobStandardField.JobCreationTimeField:
+                        case JobStandardField.CreationDateTime:
                             tableCollection.Column = jobDetail.CreationTime;
                             break;
-                        case JobStandardField.JobCreatorField:
+                        case JobStandardField.Creator:
                             // Creator must be non-null for every job when this column is shown,
                             // since Name is read without a check.
                             tableCollection.Column = jobDetail.Creator.Name;
                             break;
-                        case JobStandardField.JobFinishTimeField:
+                        case JobStandardField.FinishDateTime:
                             tableCollection.Column = jobDetail.FinishTime;
                             break;
-                        case JobStandardField.JobIDField:
+                        case JobStandardField.Id:
                             tableCollection.Column = jobDetail.Id;
                             break;
-                        case JobStandardField.JobProcessNameField:
+                        case JobStandardField.ProcessName:
                             tableCollection.Column = jobDetail.ProcessName;
                             break;
-                        case JobStandardField.JobPriorityField:
+                        case JobStandardField.Priority:
                             tableCollection.Column = jobDetail.Priority;
                             break;
-                        case JobStandardField.JobProcessVersionField:
+                        case JobStandardField.ProcessVersion:
                             tableCollection.Column = jobDetail.ParentProcessVersion;
                             break;
-                        case JobStandardField.StateField:
+                        case JobStandardField.State:
                             tableCollection.Column = jobDetail.JobState;
                             break;
-                        case JobStandardField.SlaField:
+                        case JobStandardField.SlaStatus:
                             // The SLA level is turned into a display name by the shared utility,
                             // so the cell holds text, not the level.
                             tableCollection.Column = DashboardUtility.GetSlaStatusName(jobDetail.SlaStatus.Level);
@@ -1173,7 +1173,7 @@ namespace DalsaTix.Core.Dashboard
                                 // search.
                                 summaryFilter.IsWorkerResource = true;
                                 break;
-                            case JobFilterData.FinishTimeRange:
+                            case JobFilterData.FinishDateTime:
                                 DateTime fromFinishDate = default(DateTime);
                                 DateTime toFinishDate = default(DateTime);
 
@@ -1196,9 +1196,9 @@ namespace DalsaTix.Core.Dashboard
                                 summaryFilter.FinishTimeTo = toFinishDate;
                                 // A finish date filter forces the completed status filter,
                                 // replacing any status filter applied earlier.
-                                summaryFilter.JobStatusFilter = JobCriteriaStatus.JobCriteriaCompleted;
+                                summaryFilter.JobStatusFilter = JobCriteriaStatus.Completed;
                                 break;
-                            case JobFilterData.Process:
+                            case JobFilterData.ProcessName:
                                 try
                                 {
                                     // A process identity from the filter is modified in place, so
@@ -1216,7 +1216,7 @@ namespace DalsaTix.Core.Dashboard
                                 }
 
                                 break;
-                            case JobFilterData.Version:
+                            case JobFilterData.ProcessVersion:
                                 // The version is written to the current Process, so a ProcessName
                                 // filter listed after it replaces the process and resets the
                                 // version to 0.
@@ -1228,7 +1228,7 @@ namespace DalsaTix.Core.Dashboard
                                 // the value.
                                 summaryFilter.UseJobPriority = true;
                                 break;
-                            case JobFilterData.DueDateRange:
+                            case JobFilterData.DueDate:
                                 DateTime fromDueDate = default(DateTime);
                                 DateTime toDueDate = default(DateTime);
 
@@ -1277,7 +1277,7 @@ namespace DalsaTix.Core.Dashboard
                             case JobFilterData.State:
                                 summaryFilter.JobState = (string)filter.Value;
                                 break;
-                            case JobFilterData.CaseRef:
+                            case JobFilterData.CaseReference:
                                 // Case must already exist on the filter, since only its reference
                                 // is set.
                                 summaryFilter.Case.CaseReference = (string)filter.Value;

@@ -634,7 +634,7 @@ namespace DalsaTix.Core.DocumentSet
                 {
                     case "COMMENT":
                         variable.Identity.DisplayName = Strings.GetString(StringName.COMMENT);
-                        variable.VariableType = VariableType.String;
+                        variable.VariableType = VariableType.STRING;
                         break;
 
                     case "COUNT":
@@ -845,7 +845,7 @@ namespace DalsaTix.Core.DocumentSet
                 JobDocumentRule jobDocumentRule = new JobDocumentRule
                 {
                     RuleName = this.GetRuleName(calNode.MethodTag),
-                    Status = JobDocumentRuleStatus.NotRun,
+                    Status = JobDocumentRuleStatus.NotProcessed,
                     Comment = ruleMetaData.Comment
                 };
 
@@ -898,7 +898,7 @@ namespace DalsaTix.Core.DocumentSet
                 // names with display names.
                 JobDocumentRule jobDocumentRule = jobDocumentSetStatus.Rules.FirstOrDefault(x => x.RuleName == ruleName);
 
-                jobDocumentRule.Status = result ? JobDocumentRuleStatus.Passed : JobDocumentRuleStatus.Failed;
+                jobDocumentRule.Status = result ? JobDocumentRuleStatus.ValidationPassed : JobDocumentRuleStatus.Failed;
 
                 // A rule marked ContinueIfFalse that fails is still shown as Failed, but it is
                 // recorded as true here. That way it does not make the whole set invalid.
@@ -1104,7 +1104,7 @@ namespace DalsaTix.Core.DocumentSet
                         switch (docTypeField.FieldType)
                         {
                             case DocumentSetFieldType.String:
-                                docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.String);
+                                docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.STRING);
                                 break;
 
                             case DocumentSetFieldType.Boolean:
@@ -1124,7 +1124,7 @@ namespace DalsaTix.Core.DocumentSet
                             case DocumentSetFieldType.Number:
                                 try
                                 {
-                                    docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.Float);
+                                    docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.FLOAT);
                                 }
                                 catch (System.Exception)
                                 {
@@ -1294,7 +1294,7 @@ namespace DalsaTix.Core.DocumentSet
                         // type taken from the first document. The type is expected to hold at
                         // least one document.
                         variable.Value = this.PopulateArrayValuesBasedOnVariableType(jobDocumentType.Documents, fieldName);
-                        variable.VariableType = VariableType.Array;
+                        variable.VariableType = VariableType.ARRAY;
                         variable.Found = true;
                         break;
                     }
@@ -1314,7 +1314,7 @@ namespace DalsaTix.Core.DocumentSet
                 {
                     variable.Value = null;
                     variable.Found = true;
-                    variable.VariableType = VariableType.Array;
+                    variable.VariableType = VariableType.ARRAY;
                 }
             }
         }
@@ -1337,7 +1337,7 @@ namespace DalsaTix.Core.DocumentSet
                 switch (fieldName)
                 {
                     case "COMMENT":
-                        variable.VariableType = VariableType.String;
+                        variable.VariableType = VariableType.STRING;
                         variable.Value = jobDocumentSet.Comment;
                         variable.Identity.DisplayName = Strings.GetString(StringName.COMMENT);
                         break;

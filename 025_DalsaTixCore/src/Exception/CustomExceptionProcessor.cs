@@ -102,15 +102,15 @@ namespace DalsaTix.Core.Exception
                 {
                     if (customExceptionSummary.ServerLevel)
                     {
-                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ServerException;
+                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ServerLevelException;
                     }
                     else
                     {
-                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ProcessException;
+                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ProcessLevelException;
                     }
                 }
 
-                WorkerTask workerTask = new WorkerTask(WorkerTaskType.CreateExceptionTask, cloneCustomExceptionSummary);
+                WorkerTask workerTask = new WorkerTask(WorkerTaskType.RaiseException, cloneCustomExceptionSummary);
 
                 // Queuing the worker task is retried for database failures up to the configured
                 // count.

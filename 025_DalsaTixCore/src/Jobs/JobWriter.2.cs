@@ -585,7 +585,7 @@ namespace DalsaTix.Core.Jobs
                 repository.ReplaceRoleMembers(jobIdentity, roleIdentity, resources);
 
                 // Update any live activities which are assigned to this floating role
-                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resources, RoleMemberAction.ReplaceRoleMembers);
+                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resources, RoleMemberAction.DELETE_ADD);
                 transaction.Complete();
             }
 		}
@@ -617,7 +617,7 @@ namespace DalsaTix.Core.Jobs
                 // one.
                 resourceIdentityCollection.Add(resourceIdentity);
 
-                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resourceIdentityCollection, RoleMemberAction.DeleteRoleMember);
+                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resourceIdentityCollection, RoleMemberAction.DELETE);
                 transaction.Complete();
             }
 		}
@@ -708,7 +708,7 @@ namespace DalsaTix.Core.Jobs
 
                 resourceIdentityCollection.Add(resourceIdentity);
 
-                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resourceIdentityCollection, RoleMemberAction.AddRoleMember);
+                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resourceIdentityCollection, RoleMemberAction.ADD);
                 transaction.Complete();
             }
 		}

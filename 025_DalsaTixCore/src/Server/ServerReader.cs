@@ -201,7 +201,7 @@ namespace DalsaTix.Core.Server
                         PopulateThreadPoolsSection(fullServerSettings, ref partialServerSettings);
                         break;
                     }
-                case ServerSettingsSection.Whitelist:
+                case ServerSettingsSection.WhiteLists:
                     {
                         PopulateWhitelistSettingsSection(fullServerSettings, ref partialServerSettings);
                         break;

@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Server
                     PopulateForUpdateDatabaseSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
                 }
-                case ServerSettingsSection.NodeColors:
+                case ServerSettingsSection.NodeColor:
                 {
                     PopulateForUpdateNodecolorSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Server
                     PopulateForUpdateActivityFormsSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
                 }
-                case ServerSettingsSection.ThreadPools:
+                case ServerSettingsSection.ThreadPool:
                 {
                     PopulateForUpdateThreadPoolSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
@@ -302,7 +302,7 @@ namespace DalsaTix.Core.Server
                     PopulateForUpdateIntegrationVaultSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
                 }
-                case ServerSettingsSection.QueryDefault:
+                case ServerSettingsSection.QueryDefaults:
                 {
                     PopulateQueryDefaultSettingsSection(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;

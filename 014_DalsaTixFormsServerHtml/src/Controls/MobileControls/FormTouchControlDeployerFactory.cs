@@ -76,7 +76,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
-                        case FormControlType.FileUpload:
+                        case FormControlType.FileUploadControl:
                             {
                                 d = new FileUploadControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
                                 break;
@@ -127,7 +127,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
-                        case FormControlType.Tab:
+                        case FormControlType.TabControl:
                             {
                                 d = new TabControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
                                 break;

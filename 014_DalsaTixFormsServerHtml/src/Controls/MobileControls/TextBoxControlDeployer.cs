@@ -428,11 +428,11 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                 || control.FieldType == FieldTypesTextBox.Number
                 || control.FieldType == FieldTypesTextBox.Password
                 || control.FieldType == FieldTypesTextBox.Email
-                || control.FieldType == FieldTypesTextBox.Url)
+                || control.FieldType == FieldTypesTextBox.URL)
             {
                 // Multi-line only applies to plain text and Number. Password, Email and URL always
                 // get their dedicated single-line controls, even when Multiline is set.
-                if (control.Multiline && control.FieldType != FieldTypesTextBox.Password && control.FieldType != FieldTypesTextBox.Email && control.FieldType != FieldTypesTextBox.Url)
+                if (control.Multiline && control.FieldType != FieldTypesTextBox.Password && control.FieldType != FieldTypesTextBox.Email && control.FieldType != FieldTypesTextBox.URL)
                 {
                     formOutput.ClientSideCode.LoadFromTemplate(this.TextAreaJS);
                 }
@@ -444,7 +444,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                 {
                     formOutput.ClientSideCode.LoadFromTemplate(this.PasswordJS);
                 }
-                else if (control.FieldType == FieldTypesTextBox.Url)
+                else if (control.FieldType == FieldTypesTextBox.URL)
                 {
                     formOutput.ClientSideCode.LoadFromTemplate(this.UrlJS);
                 }

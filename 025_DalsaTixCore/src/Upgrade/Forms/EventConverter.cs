@@ -443,7 +443,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                         break;
 
-                    case FormActionType.ResetFormVariables:
+                    case FormActionType.ResetFormVariable:
                         (action as ResetFormVariableAction).Controls = ConvertToResetFormVariableAction(singlesppFormEvnet).Controls;
 
                         break;
@@ -855,7 +855,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     return FormActionType.UpdateTableRow;
 
                 case "Reset Form Variables":
-                    return FormActionType.ResetFormVariables;
+                    return FormActionType.ResetFormVariable;
 
                 case "Calculation Rule":
                     return FormActionType.CalculationRule;

@@ -256,7 +256,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
                     result = new MFPTipsButtonPressedEventDeployer(controlName, controlId, formEvent, touchEnabled);
                     break;
 
-                case FormEventType.MFPScanComplete:
+                case FormEventType.MFPScanCompleted:
                     result = new MFPScanCompletedEventDeployer(controlName, controlId, formEvent, touchEnabled);
                     break;
 
@@ -414,7 +414,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
                     result = new DocumentSelectedEventDeployer(controlName, controlId, formEvent);
                     break;
 
-                case FormEventType.Clicked:
+                case FormEventType.Click:
                     result = new ClickEventDeployer(controlName, controlId, formEvent, controlType);
                     break;
 
