@@ -17,12 +17,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Percentage,
         [EnumMember]
         BusinessRule,
-        BusinessRuleFormatter = 4,
-        [EnumMember]
-        BizRuleFormatter = 5,
         [EnumMember]
         Custom = 6,
         [EnumMember]
         None = 7,
+        // Other names of the members above, which callers use.
+        BusinessRuleFormatter = BusinessRule,
+        BizRuleFormatter = BusinessRule
     }
 }

@@ -43,7 +43,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Number = 13,
         [EnumMember] Percentage = 14,
         [EnumMember] TextBox = 15,
-        [EnumMember] URL = 16,
         [EnumMember]
         Alphanumeric = 17,
         [EnumMember]
@@ -74,5 +73,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Bool = Boolean,
+        // Other names of the members above, which callers use.
+        URL = Url
     }
 }

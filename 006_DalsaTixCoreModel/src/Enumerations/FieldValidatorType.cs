@@ -21,15 +21,12 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         DateRange = 4,
         NumberRange = 5,
-        RegEx = 6,
-        StandardDate = 7,
-        [EnumMember]
-        BusinessRuleValidator = 8,
-        [EnumMember]
-        DateValidator = 9,
-        [EnumMember]
-        Pattern = 10,
-        [EnumMember]
-        Regular = 11,
+        // Other names of the members above, which callers use.
+        RegEx = RegularExpression,
+        StandardDate = Date,
+        BusinessRuleValidator = BusinessRule,
+        DateValidator = Date,
+        Pattern = RegularExpression,
+        Regular = RegularExpression
     }
 }

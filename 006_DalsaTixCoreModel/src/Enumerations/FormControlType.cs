@@ -570,7 +570,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] EntityDropDownList = 143,
         [EnumMember] EntityInstanceControl = 144,
         [EnumMember] FieldEdit = 145,
-        [EnumMember] FileUploadControl = 146,
         [EnumMember] FormInputSourceControl = 147,
         [EnumMember] Gantt = 148,
         [EnumMember] GaugeChart = 149,
@@ -614,7 +613,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] SwipeButton = 187,
         [EnumMember] SyncCaptureTable = 188,
         [EnumMember] SystemButton = 189,
-        [EnumMember] TabControl = 190,
         [EnumMember] TableCapture = 191,
         [EnumMember] TableCaptureControl = 192,
         [EnumMember] TableControl = 193,
@@ -909,5 +907,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         WorkspaceSummaryControl = 294,
+        // Other names of the members above, which callers use.
+        FileUploadControl = FileUpload,
+        TabControl = Tab
     }
 }

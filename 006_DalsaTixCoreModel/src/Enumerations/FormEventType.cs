@@ -675,7 +675,6 @@ namespace DalsaTix.Core.Model.Enumerations
         CaptureBarcode = 137,
         CaptureImage = 138,
         ChangeDocumentType = 139,
-        Click = 140,
         CloseActivity = 141,
         CloseForm = 142,
         ComboBoxDropDown = 143,
@@ -707,7 +706,6 @@ namespace DalsaTix.Core.Model.Enumerations
         LoadEvent = 169,
         LoadScannedDocument = 170,
         LostFocus = 171,
-        MFPScanCompleted = 172,
         MFPScanScanCompleted = 173,
         MFPScanScanFailed = 174,
         MP_IndexTouchComplete = 175,
@@ -781,7 +779,7 @@ namespace DalsaTix.Core.Model.Enumerations
         MergingPageListItemClick = 242,
         OnCancelUpload = 243,
         OnChartDoubleClicked = 244,
-        OnClickEvent = Click,
+        OnClickEvent = Clicked,
         OnClientDocumentLoaded = 245,
         OnEmbeddedDocumentLoaded = 246,
         OnEmbeddedResourceLoaded = 247,
@@ -911,7 +909,6 @@ namespace DalsaTix.Core.Model.Enumerations
         MFP_OnCancel = 370,
         MFP_OnComplete = 371,
         MFP_ScanSuccess = 372,
-        OnChanged = 373,
         OnFocusLoss = 374,
         OnRuntimeEvent = 375,
         PasteRow = 376,
@@ -940,5 +937,9 @@ namespace DalsaTix.Core.Model.Enumerations
         VerificationCapture_OnRejectPages = 399,
         VerificationCapture_OnUnrejectDocuments = 400,
         VerificationCapture_OnUnrejectPages = 401,
+        // Other names of the members above, which callers use.
+        Click = Clicked,
+        MFPScanCompleted = MFPScanComplete,
+        OnChanged = OnChange
     }
 }

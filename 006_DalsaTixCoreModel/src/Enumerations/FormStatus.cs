@@ -25,7 +25,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Draft = 7,
         Editing = 8,
         New = 9,
-        Release = 10,
         UnReleased = 11,
         UnderConstruction = 12,
 
@@ -34,5 +33,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Enabled = 13,
+        // Other names of the members above, which callers use.
+        Release = Released
     }
 }

@@ -15,10 +15,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RuleOrder,
         [EnumMember]
-        FirstFound = 1,
-        [EnumMember]
-        Ordered = 2,
-        [EnumMember]
         Unique = 3,
+        // Other names of the members above, which callers use.
+        FirstFound = First,
+        Ordered = RuleOrder
     }
 }

@@ -12,7 +12,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ActivationDate,
         [EnumMember]
         ActivationPeriod,
-        PERIOD,
-        SPECIFIC,
+        // Other names of the members above, which callers use.
+        PERIOD = ActivationPeriod,
+        SPECIFIC = ActivationDate
     }
 }

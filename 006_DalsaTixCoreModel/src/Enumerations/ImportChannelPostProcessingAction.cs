@@ -11,7 +11,7 @@ namespace DalsaTix.Core.Model.Enumerations
         DeleteEmails,
         [EnumMember]
         MoveEmails,
-        [EnumMember]
-        Delete,
+        // Other names of the members above, which callers use.
+        Delete = DeleteEmails
     }
 }

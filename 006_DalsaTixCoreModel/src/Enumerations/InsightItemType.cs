@@ -16,9 +16,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Chart")]
         [EnumMember]
         Chart,
-        [EnumMember]
-        Charts,
-        [EnumMember]
-        Views,
+        // Other names of the members above, which callers use.
+        Charts = Chart,
+        Views = View
     }
 }

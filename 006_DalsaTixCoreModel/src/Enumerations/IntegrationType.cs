@@ -60,7 +60,6 @@ namespace DalsaTix.Core.Model.Enumerations
         MCPServer = 37,
         // Members the repositories (017, 037, 054) name.
         CrmListener = 38,
-        CustomServiceGroup = 39,
         GITIntegration = 40,
         GenericListener = 41,
         ImportConnection = 42,
@@ -79,6 +78,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Import = 52,
         [EnumMember]
         SixSigmaTrigger = 53,
+        // Other names of the members above, which callers use.
+        CustomServiceGroup = CustomServiceGroups
 
     }
 }

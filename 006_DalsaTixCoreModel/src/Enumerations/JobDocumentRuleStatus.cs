@@ -14,9 +14,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Passed,
         [EnumMember]
         Failed,
-        [EnumMember]
-        NotProcessed = 1,
-        [EnumMember]
-        ValidationPassed = 2,
+        // Other names of the members above, which callers use.
+        NotProcessed = NotRun,
+        ValidationPassed = Passed
     }
 }

@@ -28,9 +28,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Monitor,
         [EnumMember]
         Process,
-        [EnumMember]
-        ProcessLevelException,
-        [EnumMember]
-        ServerLevelException,
+        // Other names of the members above, which callers use.
+        ProcessLevelException = ProcessException,
+        ServerLevelException = ServerException
     }
 }

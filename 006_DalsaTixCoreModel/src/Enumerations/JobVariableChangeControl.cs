@@ -17,11 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Removed,
         // Members the repositories (017, 037, 054) name.
-        Added,
-        Changed,
-        Update,
         [EnumMember]
-        Allow,
+        Allow = 7,
         [EnumMember]
         AutomaticallySet,
         [EnumMember]
@@ -29,14 +26,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Ignore,
         [EnumMember]
-        Insert,
-        [EnumMember]
-        JobVariableReadOnly,
+        JobVariableReadOnly = 12,
         [EnumMember]
         UpdateOnly,
         [EnumMember]
-        Updated,
-        [EnumMember]
-        Variable,
+        Variable = 15,
+        // Other names of the members above, which callers use.
+        Added = New,
+        Changed = Modified,
+        Update = Modified,
+        Insert = New,
+        Updated = Modified
     }
 }

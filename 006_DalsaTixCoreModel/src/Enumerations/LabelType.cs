@@ -15,10 +15,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         HTML,
         [EnumMember]
-        Header,
-        [EnumMember]
-        Plain,
+        Plain = 4,
         [EnumMember]
         noBorderWithColor,
+        // Other names of the members above, which callers use.
+        Header = Heading
     }
 }

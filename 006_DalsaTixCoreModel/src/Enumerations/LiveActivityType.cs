@@ -269,9 +269,7 @@ namespace DalsaTix.Core.Model.Enumerations
         AtoDeparture = 33554432,
         AtoLoad = 67108864,
         AtoMove = 134217728,
-        AutoBAM = 268435456,
         AutoDesignASP = 536870912,
-        AutoXML = 1073741824,
         Automatic = 1073741825,
         AutomaticActivity = 1073741826,
         AutomaticPoolBased = 1073741827,
@@ -349,5 +347,8 @@ namespace DalsaTix.Core.Model.Enumerations
         DecisionActivity = Decision,
         [EnumMember]
         LoopActivity = 1073741890,
+        // Other names of the members above, which callers use.
+        AutoBAM = AutoBam,
+        AutoXML = AutoXml
     }
 }

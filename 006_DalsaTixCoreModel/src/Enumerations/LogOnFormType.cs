@@ -21,12 +21,11 @@ namespace DalsaTix.Core.Model.Enumerations
         FederatedSecurity=3,
         Default = NotSet,
         [EnumMember]
-        Federated = 4,
-        [EnumMember]
-        Manual = 5,
-        [EnumMember]
         SystemAccount = 6,
         [EnumMember]
         Unknown = 7,
+        // Other names of the members above, which callers use.
+        Federated = FederatedSecurity,
+        Manual = ManualLogOn
     }
 }

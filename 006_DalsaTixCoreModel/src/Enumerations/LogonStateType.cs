@@ -31,14 +31,14 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Active,
         ForgotPasswordState,
-        LoggedOnState,
         [EnumMember]
-        Valid,
+        Valid = 11,
         [EnumMember]
-        LogonOk,
-        [EnumMember]
-        ResetPassword,
+        ResetPassword = 13,
         [EnumMember]
         LogOff,
+        // Other names of the members above, which callers use.
+        LoggedOnState = LoggedOn,
+        LogonOk = LoggedOn
     }
 }

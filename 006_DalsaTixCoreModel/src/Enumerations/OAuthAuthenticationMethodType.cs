@@ -20,16 +20,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Custom,
         [EnumMember]
-        BasicAuthenticationHeader,
-        [EnumMember]
-        ClientCredentialsInPostBody,
-        [EnumMember]
-        JwtAssertionWithCertificate,
-        [EnumMember]
-        JwtAssertionWithClientSecret,
-        [EnumMember]
-        Process,
+        Process = 9,
         [EnumMember]
         Default,
+        // Other names of the members above, which callers use.
+        BasicAuthenticationHeader = SecretUsingBasicAuthentication,
+        ClientCredentialsInPostBody = SecretInPostBody,
+        JwtAssertionWithCertificate = PrivateKeyJWT,
+        JwtAssertionWithClientSecret = SharedSecretKeyJWT
     }
 }

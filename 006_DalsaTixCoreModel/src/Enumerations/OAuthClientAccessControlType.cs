@@ -12,7 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Resource,
         [EnumMember]
         CustomProcess,
-        [EnumMember]
-        AccessControlResource,
+        // Other names of the members above, which callers use.
+        AccessControlResource = Resource
     }
 }

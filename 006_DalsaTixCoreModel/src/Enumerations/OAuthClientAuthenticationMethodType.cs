@@ -12,6 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ClientSecret,
         [EnumMember]
         ClientAssertion,
-        AssertionJwtBearer,
+        // Other names of the members above, which callers use.
+        AssertionJwtBearer = ClientAssertion
     }
 }

@@ -15,14 +15,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ResourceOwnerPassword,
         [EnumMember]
-        ClientCredential,
-        [EnumMember]
-        Password,
-        [EnumMember]
-        ResourceOwnerPasswordCredentials,
-        [EnumMember]
-        ResourceOwnerPasswordCredentialsForClientAuthentication,
+        ResourceOwnerPasswordCredentialsForClientAuthentication = 6,
         [EnumMember]
         Basic,
+        // Other names of the members above, which callers use.
+        ClientCredential = ClientCredentials,
+        Password = ResourceOwnerPassword,
+        ResourceOwnerPasswordCredentials = ResourceOwnerPassword
     }
 }

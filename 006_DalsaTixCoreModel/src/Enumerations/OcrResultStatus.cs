@@ -14,9 +14,8 @@ namespace DalsaTix.Core.Model.Enumerations
         InProgress,
         [EnumMember]
         Complete,
-        // Members the repositories (017, 037, 054) name.
-        Processing,
-        [EnumMember]
-        Completed,
+        // Other names of the members above, which callers use.
+        Processing = InProgress,
+        Completed = Complete
     }
 }

@@ -19,8 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ModifiedInRight,
         [EnumMember]
-        Equal,
-        [EnumMember]
-        MissingInRight,
+        MissingInRight = 6,
+        // Other names of the members above, which callers use.
+        Equal = Same
     }
 }

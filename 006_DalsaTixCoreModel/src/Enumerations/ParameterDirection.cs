@@ -12,9 +12,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Input,
         [EnumMember]
         Return,
-        [EnumMember] IN = 2,
         [EnumMember] OUT = 3,
         [EnumMember] Out = 4,
-        [EnumMember] ReturnValue = 5,
+        // Other names of the members above, which callers use.
+        IN = Input,
+        ReturnValue = Return
     }
 }

@@ -32,12 +32,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Seconds,
         // Members the repositories (017, 037, 054) name.
-        DAY,
-        HOUR,
-        MINUTE,
         [EnumMember]
-        Hourly,
-        [EnumMember]
-        Time,
+        Time = 8,
+        // Other names of the members above, which callers use.
+        DAY = Days,
+        HOUR = Hours,
+        MINUTE = Minutes,
+        Hourly = Hours
     }
 }

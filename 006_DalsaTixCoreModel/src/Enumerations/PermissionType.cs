@@ -51,7 +51,6 @@ namespace DalsaTix.Core.Model.Enumerations
         OnlineLearning = 17,
         Owner = 18,
         Promote = 19,
-        Readonly = 20,
         Revoke = 21,
         SubscriberAccess = 22,
         SuperUser = 23,
@@ -90,8 +89,6 @@ namespace DalsaTix.Core.Model.Enumerations
         NONE = 56,
         NonAccess = 57,
         READ = 58,
-        READ_ONLY = 59,
-        READ_WRITE = 60,
         ReadAccessEntry = 61,
         Save = 62,
         See = 63,
@@ -119,6 +116,10 @@ namespace DalsaTix.Core.Model.Enumerations
         TakePermission = 78,
         [EnumMember]
         ViewAndModify = 79,
+        // Other names of the members above, which callers use.
+        Readonly = ReadOnly,
+        READ_ONLY = ReadOnly,
+        READ_WRITE = ReadWrite
     }
 
    

@@ -30,7 +30,8 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentSet,
         [EnumMember]
         Node,
-        DataModels,
-        VariableBusinessData,
+        VariableBusinessData = 12,
+        // Other names of the members above, which callers use.
+        DataModels = DataModel
     }
 }

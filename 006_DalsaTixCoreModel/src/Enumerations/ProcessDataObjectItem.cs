@@ -21,8 +21,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Last")]
         Last,
         [EnumMember]
-        AllItems,
-        [EnumMember]
-        SummariesOnly,
+        SummariesOnly = 5,
+        // Other names of the members above, which callers use.
+        AllItems = All
     }
 }

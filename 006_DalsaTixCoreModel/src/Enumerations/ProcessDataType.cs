@@ -50,7 +50,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Boolean = 24,
         Decimal = 25,
         Dropdownlist = 26,
-        EntityListItems = 27,
         ExternalMetadata = 28,
         Link = 29,
         MultilineText = 30,
@@ -103,5 +102,7 @@ namespace DalsaTix.Core.Model.Enumerations
         EntityXML = 255,
         [EnumMember]
         Collection = 256,
+        // Other names of the members above, which callers use.
+        EntityListItems = EntityList
     }
 }

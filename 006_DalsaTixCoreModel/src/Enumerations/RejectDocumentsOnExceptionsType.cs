@@ -28,7 +28,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Disabled = 2,
-        [EnumMember]
-        No = 3,
+        // Other names of the members above, which callers use.
+        No = Disabled
     }
 }

@@ -35,12 +35,13 @@ namespace DalsaTix.Core.Model.Enumerations
 		[EnumMember]
 		HumanWorker = 3,
 		// Members the repositories (017, 037, 054) name.
-		Humans = 4,
 		Machines = 5,
 		Roles = 6,
 		eResFilterCasUnavailable = 7,
 		eResFilterManual = 8,
 		eResFilterSkill = 9,
 		eResFilterSupervised = 10,
+		// Other names of the members above, which callers use.
+		Humans = Human
 	}
 }

@@ -34,8 +34,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Delegated = 5,
         Disabled = 6,
         Enabled = 7,
-        InActive = 8,
         Loan = 9,
         Queued = 10,
+        // Other names of the members above, which callers use.
+        InActive = Inactive
     }
 }

@@ -25,7 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </summary>
 		[EnumMember]
 		BasedOnFinishTime = 2,
-		[EnumMember]
-		LastAccessed = 3,
+		// Other names of the members above, which callers use.
+		LastAccessed = BasedOnAccessTime
 	}
 }

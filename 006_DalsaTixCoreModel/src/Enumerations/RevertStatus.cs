@@ -20,6 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Released = 1,
-        Release = 2,
+        // Other names of the members above, which callers use.
+        Release = Released
     }
 }

@@ -32,15 +32,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Replace Role Members")]
         [EnumMember]
         ReplaceRoleMembers = 2,
-        // Members the repositories (017, 037, 054) name.
-        Added = 3,
-        Removed = 4,
-        Updated = 5,
-        [EnumMember]
-        ADD = 6,
-        [EnumMember]
-        DELETE = 7,
-        [EnumMember]
-        DELETE_ADD = 8,
+        // Other names of the members above, which callers use.
+        Added = AddRoleMember,
+        Removed = DeleteRoleMember,
+        Updated = ReplaceRoleMembers,
+        ADD = AddRoleMember,
+        DELETE = DeleteRoleMember,
+        DELETE_ADD = ReplaceRoleMembers
     }
 }

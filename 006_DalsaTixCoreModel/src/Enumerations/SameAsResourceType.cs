@@ -37,15 +37,14 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Owner,
-        PreviousUser = PreviousResource,
         // Members the repositories (017, 037, 054) name.
-        Specific = 5,
-        SpecificActivity = 6,
-        [EnumMember]
-        JobOwner = 7,
-        [EnumMember]
-        PreviousActivityResource = 8,
         [EnumMember]
         PreviousActivityResourceSupervisor = 9,
+        // Other names of the members above, which callers use.
+        PreviousUser = PreviousResource,
+        Specific = SpecificTask,
+        SpecificActivity = SpecificTask,
+        JobOwner = Owner,
+        PreviousActivityResource = PreviousResource
     }
 }

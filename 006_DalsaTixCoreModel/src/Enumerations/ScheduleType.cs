@@ -20,12 +20,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DeploymentSchedule,
         BusinessProcess,
-        Job,
         [EnumMember]
-        DeploySpaPackage,
-        [EnumMember]
-        Deployment,
-        [EnumMember]
-        OnEvent,
+        OnEvent = 6,
+        // Other names of the members above, which callers use.
+        Job = JobSchedule,
+        DeploySpaPackage = DeploymentSchedule,
+        Deployment = DeploymentSchedule
     }
 }

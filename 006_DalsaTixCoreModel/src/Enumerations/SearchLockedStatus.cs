@@ -26,13 +26,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Unlocked,
         // Members the repositories (017, 037, 054) name.
-        JustLockedItems,
-        JustUnlockedItems,
-        LockedByAnyResource,
-        LockedOnly,
-        LockedSearch,
-        NotLocked,
-        UnLockedOnly,
-        UnlockedSearch,
+        LockedByAnyResource = 5,
+        // Other names of the members above, which callers use.
+        JustLockedItems = Locked,
+        JustUnlockedItems = Unlocked,
+        LockedOnly = Locked,
+        LockedSearch = Locked,
+        NotLocked = Unlocked,
+        UnLockedOnly = Unlocked,
+        UnlockedSearch = Unlocked
     }
 }

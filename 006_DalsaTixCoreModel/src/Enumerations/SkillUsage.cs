@@ -29,14 +29,15 @@ namespace DalsaTix.Core.Model.Enumerations
         AnyResource,
         Basic,
         ByCompetency,
-        ByProcess,
-        Enhanced,
-        PROCESS,
-        Process,
-        ProcessWorkload,
+        Enhanced = 7,
+        ProcessWorkload = 10,
         Runtime,
         SpecificResource,
-        UNUSED,
-        WorkType,
+        WorkType = 14,
+        // Other names of the members above, which callers use.
+        ByProcess = ProcessLevel,
+        PROCESS = ProcessLevel,
+        Process = ProcessLevel,
+        UNUSED = NotUsed
     }
 }

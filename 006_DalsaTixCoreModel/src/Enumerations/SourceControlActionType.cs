@@ -25,8 +25,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         GetLatest,
-        CheckIn,
-        CheckOut,
-        GetLatestItem,
+        // Other names of the members above, which callers use.
+        CheckIn = Checkin,
+        CheckOut = Checkout,
+        GetLatestItem = GetLatest
     }
 }

@@ -25,9 +25,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         CheckedOut,
-        CheckOut,
-        CheckedIn,
+        CheckedIn = 4,
         ForCheckOut,
         Local,
+        // Other names of the members above, which callers use.
+        CheckOut = CheckedOut
     }
 }

@@ -168,8 +168,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EnvironmentVariable = 35,
         [EnumMember]
-        FormVariables = 36,
-        [EnumMember]
         ImportMessageOutput = 37,
         [EnumMember]
         Process = 38,
@@ -189,5 +187,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SolutionVariable = 41,
+        // Other names of the members above, which callers use.
+        FormVariables = FormVariable
     }
 }

@@ -16,7 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Delete = 2,
         [EnumMember]
         Upgrade = 3,
-        [EnumMember]
-        UpgradeTenant = 4,
+        // Other names of the members above, which callers use.
+        UpgradeTenant = Upgrade
     }
 }

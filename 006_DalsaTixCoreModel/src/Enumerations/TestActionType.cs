@@ -40,10 +40,11 @@ namespace DalsaTix.Core.Model.Enumerations
         EventAssertion = 12,
         ManualStep = 13,
         VariableAssertion = 14,
-        Change_Value = 15,
         Create_Node = 16,
         Execute_Process = 17,
-        Set_Event = 18,
-        Set_State = 19,
+        // Other names of the members above, which callers use.
+        Change_Value = UpdateVariable,
+        Set_Event = RaiseEvent,
+        Set_State = ChangeState
     }
 }

@@ -55,8 +55,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Capture = 9,
         [EnumMember]
-        Validation = 10,
-        [EnumMember]
         Indexing = 11,
         [EnumMember]
         LearningQuestionnaire = 12,
@@ -64,5 +62,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Classification = 13,
         [EnumMember]
         QuestionnaireIndexing = 14,
+        // Other names of the members above, which callers use.
+        Validation = ValidationActivity
     }
 }

@@ -14,7 +14,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Canceled = 1,
         [EnumMember]
         TimedOut = 2,
-        [EnumMember]
-        Complete = 3,
+        // Other names of the members above, which callers use.
+        Complete = Completed
     }
 }

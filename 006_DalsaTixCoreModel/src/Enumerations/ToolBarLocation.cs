@@ -19,7 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Bottom,
-        [EnumMember] Footer = 2,
-        [EnumMember] Header = 3,
+        // Other names of the members above, which callers use.
+        Footer = Bottom,
+        Header = Top
     }
 }

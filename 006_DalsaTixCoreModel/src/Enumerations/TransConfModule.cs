@@ -28,8 +28,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Config,
         ConfigurationServer,
         NULL,
-        ProjectBuilder,
-        RestApi,
+        RestApi = 9,
         Unknown,
         ViewEditor,
         External,
@@ -39,5 +38,7 @@ namespace DalsaTix.Core.Model.Enumerations
         TcScript,
         [EnumMember]
         Undefined,
+        // Other names of the members above, which callers use.
+        ProjectBuilder = CaptureProjectBuilder
     }
 }

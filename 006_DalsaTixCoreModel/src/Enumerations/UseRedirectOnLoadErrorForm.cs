@@ -19,9 +19,10 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Form,
-        [EnumMember] RedirectToForm = 2,
         [EnumMember] Yes = 3,
         [EnumMember]
         Specific = 4,
+        // Other names of the members above, which callers use.
+        RedirectToForm = Form
     }
 }

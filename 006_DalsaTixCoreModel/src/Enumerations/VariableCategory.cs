@@ -42,8 +42,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Found,
         [EnumMember]
-        NotFound,
-        [EnumMember]
-        System,
+        System = 13,
+        // Other names of the members above, which callers use.
+        NotFound = VariableNotFound
     }
 }

@@ -26,12 +26,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InputOutput,
         // Members the repositories (017, 037, 054) name.
-        In,
-        InputOnly,
-        InputVariables,
+        InputVariables = 5,
         None,
-        Out,
-        OutputOnly,
-        Undefined,
+        Undefined = 9,
+        // Other names of the members above, which callers use.
+        In = Input,
+        InputOnly = Input,
+        Out = Output,
+        OutputOnly = Output
     }
 }

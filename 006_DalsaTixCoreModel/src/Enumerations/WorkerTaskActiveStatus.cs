@@ -19,7 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Active,
-        Enabled,
-        ReadyToRun,
+        ReadyToRun = 3,
+        // Other names of the members above, which callers use.
+        Enabled = Active
     }
 }

@@ -26,10 +26,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         XMLString,
 
-        /// <summary>
-        /// The original XML (the executor's name).
-        /// </summary>
-        XML = XMLString,
 
         /// <summary>
         /// The current node (the activity's name).
@@ -44,6 +40,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The source value as XML (the activity's name).
         /// </summary>
-        SourceValueAsXml = XMLString
+        SourceValueAsXml = XMLString,
+        // Other names of the members above, which callers use.
+        XML = XMLString
     }
 }

@@ -75,8 +75,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("Removed")]
         Removed,
         // Members the repositories (017, 037, 054) name.
-        InActive,
-        Running,
+        Running = 4,
+        // Other names of the members above, which callers use.
+        InActive = Inactive
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -248,8 +249,9 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotRunning,
-        Healthy,
-        UnHealthy,
+        // Other names of the members above, which callers use.
+        Healthy = Running,
+        UnHealthy = NotRunning
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -328,9 +330,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Wmp,
         Xls,
         Xlsx,
-        gif,
-        jpeg,
-        png
+        // Other names of the members above, which callers use.
+        gif = Gif,
+        jpeg = Jpeg,
+        png = Png
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -596,7 +599,6 @@ namespace DalsaTix.Core.Model.Enumerations
         BranchEvalXOR = 128,
         Logging = 256,
         MULTIPLE_STATE_NODE = 512,
-        NONE = 1024,
         NodeVisitLog = 2048,
         SCORING_EVALUATION_AVAILABLE = 4096,
         SCORING_EVALUATION_COMPLETED = 8192,
@@ -604,6 +606,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ShouldEvaluateScoreWhenCompleted = 32768,
         evaulateScoreWhenAvailable = 65536,
         evaulateScoreWhenCompleted = 131072,
+        // Other names of the members above, which callers use.
+        NONE = None
     }
 
     /// <summary>
@@ -992,8 +996,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SearchRagKnowledgeBase = 162,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Exports = 163,
-        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CalculationNode = 164,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Default = 165,
@@ -1049,7 +1051,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentCaptureActivity = 196,
         DocumentReview = 197,
         Dummy = 198,
-        EMBEDDED_PROCESS = 199,
         Email = 200,
         Embedded = 201,
         EmbeddedProcessNode = 202,
@@ -1072,8 +1073,6 @@ namespace DalsaTix.Core.Model.Enumerations
         IntermediateMessage = 219,
         Invalid = 220,
         JobOwner = 221,
-        LIBRARY_ITEM = 222,
-        LibraryItem = 223,
         LinkSendState = 224,
         LinkSendStateEnd = 225,
         LinkWaitState = 226,
@@ -1327,5 +1326,10 @@ namespace DalsaTix.Core.Model.Enumerations
         WaitForAny = 459,
         [EnumMember]
         WaitForUpdate = 460,
+        // Other names of the members above, which callers use.
+        Exports = Export,
+        EMBEDDED_PROCESS = EmbeddedProcess,
+        LIBRARY_ITEM = Library,
+        LibraryItem = Library
     }
 }

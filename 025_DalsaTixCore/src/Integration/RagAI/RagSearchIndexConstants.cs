@@ -37,7 +37,6 @@ namespace DalsaTix.Core.Integration.RagAI
             switch (fieldType)
             {
                 case IndexFieldType.Bool:
-                case IndexFieldType.Boolean:
                     return "Edm.Boolean";
                 case IndexFieldType.Int32:
                     return "Edm.Int32";
@@ -46,10 +45,8 @@ namespace DalsaTix.Core.Integration.RagAI
                 case IndexFieldType.Double:
                     return "Edm.Double";
                 case IndexFieldType.Date:
-                case IndexFieldType.DateTime:
                     return "Edm.DateTimeOffset";
                 case IndexFieldType.StringCollection:
-                case IndexFieldType.Collection:
                     return "Collection(Edm.String)";
                 default:
                     return "Edm.String";
