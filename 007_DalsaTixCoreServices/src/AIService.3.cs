@@ -446,7 +446,7 @@ namespace DalsaTix.Core.Services
 
                 translatedStrings = new AIWriter().GetTranslatedStrings(workerTaskIdentity);
 
-                if (translatedStrings.Status == GeneratedItemStatus.Generated)
+                if (translatedStrings.Status == GeneratedItemStatus.Success)
                 {
                     AuditExecutor.AddGenerateItemUsingAIAuditLog(resource, Strings.GetString(StringName.AIGenerateTranslatedStrings));
                 }

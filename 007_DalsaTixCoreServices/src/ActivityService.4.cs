@@ -718,7 +718,7 @@ namespace DalsaTix.Core.Services
                 // history is recorded on this branch.
                 if (jobStatus == (short)JobStatus.Running)
                 {
-                    if (liveActivity.PreviousActivityStatus == LiveActivityStatus.Hold || liveActivity.PreviousActivityStatus == LiveActivityStatus.Error)
+                    if (liveActivity.PreviousActivityStatus == LiveActivityStatus.OnHold || liveActivity.PreviousActivityStatus == LiveActivityStatus.Error)
                     {
                         liveActivity.PreviousActivityStatus = liveActivity.PreviousActivityStatus;
                     }

@@ -393,7 +393,7 @@ namespace DalsaTix.Core.Services
             }
 
             jobActivityFilter.PriorityType = (PriorityDueDateType)workAllocationRuleData.PriorityType;
-            jobActivityFilter.UsePrioritySetting = UsePrioritySetting.UsePriority;
+            jobActivityFilter.UsePrioritySetting = UsePrioritySetting.UsingPriority;
             break;
 
             case WorkAllocationRuleType.ByProcessId:
@@ -534,7 +534,7 @@ namespace DalsaTix.Core.Services
          // get all the relevant activities into a list
          JobActivityFilter jobActivityFilter = new JobActivityFilter();
          jobActivityFilter.UseCombinedWorkQueue = true;
-         jobActivityFilter.UsePrioritySetting = UsePrioritySetting.DoNotUsePriority;
+         jobActivityFilter.UsePrioritySetting = UsePrioritySetting.NotUsingPriority;
          jobActivityFilter.SimulationId = string.Empty;
          jobActivityFilter.GetAdditionalData = false;
          // No cap, so the whole runtime queue for the user is read and tried in order.

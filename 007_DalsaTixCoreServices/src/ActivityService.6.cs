@@ -373,7 +373,7 @@ namespace DalsaTix.Core.Services
                             jobActivityFilter.Priority = priorityValue;
                             // Setting a value alone is not enough; the priority setting must also
                             // be switched to a specific priority for the value to be used.
-                            jobActivityFilter.UsePrioritySetting = UsePrioritySetting.SpecificPriority;
+                            jobActivityFilter.UsePrioritySetting = UsePrioritySetting.UsingSpecificPriority;
                         }
                         break;
                     case ActivityStandardField.ActivitySla:

@@ -3202,7 +3202,7 @@ namespace DalsaTix.Core.Services
         private FormatterAssociationCollection GetAssociatedFormatters(FolderType folderType)
         {
             FormatterAssociationCollection formatterAssociations = new FormatterAssociationCollection();
-            var dateFieldValidators = folderType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.StandardDate);
+            var dateFieldValidators = folderType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.Date);
             foreach (var fieldIdentity in dateFieldValidators)
             {
                 FormatterAssociation formatterAssociation = new FormatterAssociation();
@@ -3214,7 +3214,7 @@ namespace DalsaTix.Core.Services
             this.GetFolderTypeFieldFormatters(folderType, ref formatterAssociations);
             foreach (FolderType item in folderType.ChildFolderTypes)
             {
-                dateFieldValidators = item.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.StandardDate);
+                dateFieldValidators = item.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.Date);
                 foreach (var fieldIdentity in dateFieldValidators)
                 {
                     FormatterAssociation formatterAssociation = new FormatterAssociation();

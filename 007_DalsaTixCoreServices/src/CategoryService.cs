@@ -411,7 +411,7 @@ namespace DalsaTix.Core.Services
 
 			foreach (JobScheduleIdentity jobScheduleIdentity in _jobSchedules)
 			{
-				if (jobScheduleIdentity.ScheduleType == ScheduleType.Job)
+				if (jobScheduleIdentity.ScheduleType == ScheduleType.JobSchedule)
 				{
 					categoryAssociations.JobSchedules.Add(jobScheduleIdentity);
 				}
@@ -430,11 +430,11 @@ namespace DalsaTix.Core.Services
 
 			foreach (QuickAppIdentity quickAppIdentity in _quickAppItems)
 			{
-				if (quickAppIdentity.AppType == QuickAppType.RPA)
+				if (quickAppIdentity.AppType == QuickAppType.QuickRpa)
 				{
 					categoryAssociations.QuickRPAs.Add(quickAppIdentity);
 				}
-				else if (quickAppIdentity.AppType == QuickAppType.Workflow)
+				else if (quickAppIdentity.AppType == QuickAppType.QuickWorkflow)
 				{
 					categoryAssociations.QuickWorkflows.Add(quickAppIdentity);
 				}

@@ -77,16 +77,16 @@ namespace DalsaTix.Core.Services
             {
                 switch ((IntegrationActionType)mappedEvent.Action.ActionType)
                 {
-                    case IntegrationActionType.CreateJob:
+                    case IntegrationActionType.CreateNewJob:
                         PerformCreateNewJob(sessionId, mappedEvent);
                         break;
-                    case IntegrationActionType.CreateCase:
+                    case IntegrationActionType.CreateNewCase:
                         PerformCreateNewCase(sessionId, mappedEvent);
                         break;
                     case IntegrationActionType.CreateJobInCase:
                         PerformCreateJobInCase(sessionId, mappedEvent);
                         break;
-                    case IntegrationActionType.ChangeJobState:
+                    case IntegrationActionType.ChangeState:
                         PerformChangeState(sessionId, mappedEvent);
                         break;
                     case IntegrationActionType.RaiseEvent:

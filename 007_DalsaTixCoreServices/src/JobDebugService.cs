@@ -263,7 +263,7 @@ namespace DalsaTix.Core.Services
                 {
                     // Global variables are owned by the server id rather than the job, so OwnerId
                     // has to be reset for each variable.
-                    if (var.VariableScope == VariableScope.Global)
+                    if (var.VariableScope == VariableScope.Server)
                     {
                         vf.VariableIdentity.OwnerId = GlobalSettings.ServerId;
                     }
@@ -307,7 +307,7 @@ namespace DalsaTix.Core.Services
                     variableFilter.VariableIdentity = new VariableIdentity();
                     // As in GetVariablesValues, a global variable is looked up by server id and
                     // any other scope by job id.
-                    if (updatedVariable.VariableScope == VariableScope.Global)
+                    if (updatedVariable.VariableScope == VariableScope.Server)
                     {
                         variableFilter.VariableIdentity.OwnerId = GlobalSettings.ServerId;
                     }

@@ -86,7 +86,7 @@ namespace DalsaTix.Core.Services
             // synchronous process when createNewJobAndProgress is true.
             if (createNewJobAndProgress)
             {
-                input.EvaluationType = JobEvaluationType.Synchronous;
+                input.EvaluationType = JobEvaluationType.EvaluateSynchronously;
             }
 
             bool isRetiredOrInvalidStatus = false;
@@ -173,7 +173,7 @@ namespace DalsaTix.Core.Services
                 // Outside test or debug mode, a synchronous process cannot be created with
                 // synchronous evaluation.
                 if (processData.Synchronous &&
-                    (input.EvaluationType == JobEvaluationType.Synchronous))
+                    (input.EvaluationType == JobEvaluationType.EvaluateSynchronously))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CreateJobSyncPdvsArentSupported, null);
                 }

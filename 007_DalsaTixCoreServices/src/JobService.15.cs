@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Services
             // which add entries.
             if (jobFilterOverride.UseJobStatus)
             {
-                this.UpdateJobFilter(new JobFieldValue(JobStandardField.JobStatus, (short)jobFilterOverride.JobStatus), queryFilter);
+                this.UpdateJobFilter(new JobFieldValue(JobStandardField.JobStatusField, (short)jobFilterOverride.JobStatus), queryFilter);
             }
 
             if (!string.IsNullOrEmpty(jobFilterOverride.Creator.Id))
@@ -67,12 +67,12 @@ namespace DalsaTix.Core.Services
 
             if (!string.IsNullOrEmpty(jobFilterOverride.Job.Id))
             {
-                this.UpdateJobFilter(new JobFieldValue(JobStandardField.JobId, jobFilterOverride.Job.Id), queryFilter);
+                this.UpdateJobFilter(new JobFieldValue(JobStandardField.JobIDField, jobFilterOverride.Job.Id), queryFilter);
             }
 
             if (!string.IsNullOrEmpty(jobFilterOverride.Process.Name))
             {
-                this.UpdateJobFilter(new JobFieldValue(JobStandardField.ProcessName, jobFilterOverride.Process.Name), queryFilter);
+                this.UpdateJobFilter(new JobFieldValue(JobStandardField.JobProcessNameField, jobFilterOverride.Process.Name), queryFilter);
             }
 
             if (!string.IsNullOrEmpty(jobFilterOverride.Process.Id))
@@ -81,18 +81,18 @@ namespace DalsaTix.Core.Services
                 // takes effect when the filter's Process already has a non-empty Id. Like the
                 // ProcessName case above, this case assigns a new ProcessIdentity, so only the
                 // later of the two is left in the filter.
-                this.UpdateJobFilter(new JobFieldValue(JobStandardField.ProcessId, jobFilterOverride.Process.Id), queryFilter);
+                this.UpdateJobFilter(new JobFieldValue(JobStandardField.JobProcessIdField, jobFilterOverride.Process.Id), queryFilter);
             }
 
             // A version of -1 means "not set". Any other value, including 0, is passed on.
             if (jobFilterOverride.Process.Version != -1)
             {
-                this.UpdateJobFilter(new JobFieldValue(JobStandardField.ProcessVersion, jobFilterOverride.Process.Version), queryFilter);
+                this.UpdateJobFilter(new JobFieldValue(JobStandardField.JobProcessVersionField, jobFilterOverride.Process.Version), queryFilter);
             }
 
             if (jobFilterOverride.UseJobPriority)
             {
-                this.UpdateJobFilter(new JobFieldValue(JobStandardField.Priority, jobFilterOverride.JobPriority), queryFilter);
+                this.UpdateJobFilter(new JobFieldValue(JobStandardField.JobPriorityField, jobFilterOverride.JobPriority), queryFilter);
             }
 
             if (!string.IsNullOrEmpty(jobFilterOverride.JobState))
@@ -107,7 +107,7 @@ namespace DalsaTix.Core.Services
 
             if (!string.IsNullOrEmpty(jobFilterOverride.Case.CaseReference))
             {
-                this.UpdateJobFilter(new JobFieldValue(JobStandardField.CaseReference, jobFilterOverride.Case.CaseReference), queryFilter);
+                this.UpdateJobFilter(new JobFieldValue(JobStandardField.CaseRefField, jobFilterOverride.Case.CaseReference), queryFilter);
             }
 
             if (!string.IsNullOrEmpty(jobFilterOverride.JobOwner.Id))
@@ -160,7 +160,7 @@ namespace DalsaTix.Core.Services
                     // Enum-backed fields (status, SLA colour, type) throw when the value is not
                     // defined in the enum. Numeric fields (version, priority, score) skip a value
                     // that does not parse, without an error.
-                    case JobStandardField.JobStatus:
+                    case JobStandardField.JobStatusField:
                         JobStatus jobStatus;
 
                         if (Enums.IsDefinedTryParse(val, out jobStatus))
@@ -184,14 +184,14 @@ namespace DalsaTix.Core.Services
                         jobFilter.Creator.Id = val;
                         jobFilter.IsWorkerResource = true;
                         break;
-                    case JobStandardField.JobId:
+                    case JobStandardField.JobIDField:
                         jobFilter.Id = val;
                         break;
-                    case JobStandardField.ProcessName:
+                    case JobStandardField.JobProcessNameField:
                         jobFilter.Process = new ProcessIdentity();
                         jobFilter.Process.Name = val;
                         break;
-                    case JobStandardField.ProcessVersion:
+                    case JobStandardField.JobProcessVersionField:
                         double procversion;
                         // The version is ignored unless a Process with a non-empty Id is already
                         // set on the filter.
@@ -201,7 +201,7 @@ namespace DalsaTix.Core.Services
                         }
 
                         break;
-                    case JobStandardField.Priority:
+                    case JobStandardField.JobPriorityField:
                         int jobpriority;
                         if (int.TryParse(val, out jobpriority))
                         {
@@ -227,7 +227,7 @@ namespace DalsaTix.Core.Services
                         }
 
                         break;
-                    case JobStandardField.CaseReference:
+                    case JobStandardField.CaseRefField:
                         jobFilter.Case = new CaseIdentity();
                         jobFilter.Case.CaseReference = val;
                         break;
@@ -312,7 +312,7 @@ namespace DalsaTix.Core.Services
 
                         break;
 
-                    case JobStandardField.ProcessId:
+                    case JobStandardField.JobProcessIdField:
                         jobFilter.Process = new ProcessIdentity();
                         jobFilter.Process.Id = val.ToString();
 
@@ -469,7 +469,7 @@ namespace DalsaTix.Core.Services
         /// <param name="jobFilter">The job filter.</param>
         private void ValidateQueryGroupByField(JobField groupByField, JobFilter jobFilter)
         {
-            if (groupByField.FieldType == JobStandardField.JobId)
+            if (groupByField.FieldType == JobStandardField.JobIDField)
             {
                 // Grouping by job id is rejected.
                 throw ExceptionHandler.CreateUserException(ErrorCode.FilterByIDAndDontAllowAggregOnId);

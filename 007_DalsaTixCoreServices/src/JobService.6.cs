@@ -65,18 +65,18 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity resource = SessionValidator.Validate(ref sessionId);
 
                 // Only a specific date or a relative period is accepted.
-                if (onHoldOptions.HoldType != HoldType.SPECIFIC && onHoldOptions.HoldType != HoldType.PERIOD)
+                if (onHoldOptions.HoldType != HoldType.ActivationDate && onHoldOptions.HoldType != HoldType.ActivationPeriod)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.Job_InvalidOnHoldType, null);
                 }
 
                 // A relative hold needs at least one non-zero part.
-                if (onHoldOptions.HoldType == HoldType.PERIOD && onHoldOptions.ActivationPeriodWeeks == 0 && onHoldOptions.ActivationPeriodDays == 0 && onHoldOptions.ActivationPeriodHours == 0)
+                if (onHoldOptions.HoldType == HoldType.ActivationPeriod && onHoldOptions.ActivationPeriodWeeks == 0 && onHoldOptions.ActivationPeriodDays == 0 && onHoldOptions.ActivationPeriodHours == 0)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.Job_InvalidOnHoldPeriod, null);
                 }
 
-                if (onHoldOptions.HoldType == HoldType.SPECIFIC)
+                if (onHoldOptions.HoldType == HoldType.ActivationDate)
                 {
                     // TimeSpan components share one sign, so this measures how far the requested
                     // date lies past one hour from now. A date 30 minutes ahead gives Days 0,
@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Services
 
                 DateTime tempActivationDate;
 
-                if (onHoldOptions.HoldType == HoldType.PERIOD)
+                if (onHoldOptions.HoldType == HoldType.ActivationPeriod)
                 {
                     // The hold period is reduced to whole hours. For example, 1 week, 2 days and 3
                     // hours gives 168 + 48 + 3 = 219.
@@ -180,7 +180,7 @@ namespace DalsaTix.Core.Services
 
                 // ActivationDate is only set for a specific-date hold. A period hold relies on the
                 // period fields alone.
-                if (onHoldOptions.HoldType == HoldType.SPECIFIC)
+                if (onHoldOptions.HoldType == HoldType.ActivationDate)
                 {
                     // The date part and the hour and minute are combined, and seconds are forced
                     // to zero. For example, Hours 14 and Minutes 30 give 14:30:00 on that day.
@@ -505,7 +505,7 @@ namespace DalsaTix.Core.Services
                             // suspended job.
                             JobWriter jobWriter = new JobWriter();
                             jobWriter.ChangeStatusFromTo(jobIdentity.Id, JobStatus.SYSTEM_SUSPENDED_HISTORICAL, JobStatus.SYSTEM_SUSPENDED);
-                            jobWriter.ChangeStatusOfActivitiesInJobFromTo(jobIdentity, LiveActivityStatus.SYSTEM_SUSPENDED_HISTORICAL, LiveActivityStatus.ACTIVE);
+                            jobWriter.ChangeStatusOfActivitiesInJobFromTo(jobIdentity, LiveActivityStatus.SYSTEM_SUSPENDED_HISTORICAL, LiveActivityStatus.Active);
                         }
 
                         JobEvaluationResults jobEvaluationResults = null;

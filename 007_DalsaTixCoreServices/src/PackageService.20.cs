@@ -316,11 +316,11 @@ namespace DalsaTix.Core.Services
                 // The app type is both the entry name and the kind: RPA maps to "QuickRpa",
                 // AIAgent to "QuickAIAgent" and any other value to "QuickApp".
                 var appType = "QuickApp";
-                if (mergedRsosulesApplied.QuickAppType == QuickAppType.RPA)
+                if (mergedRsosulesApplied.QuickAppType == QuickAppType.QuickRpa)
                 {
                     appType = "QuickRpa";
                 }
-                else if (mergedRsosulesApplied.QuickAppType == QuickAppType.AIAgent)
+                else if (mergedRsosulesApplied.QuickAppType == QuickAppType.QuickAIAgent)
                 {
                     appType = "QuickAIAgent";
                 }

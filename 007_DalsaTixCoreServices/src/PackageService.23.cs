@@ -126,72 +126,72 @@ namespace DalsaTix.Core.Services
             // within a type in the order of the source list.
             foreach (var process in spaPackage.Data.Processes)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.PROCESS, process.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Process, process.Id);
             }
             foreach (var skin in spaPackage.Data.Skins)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.SKIN, skin.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Skin, skin.Id);
             }
             foreach (var customFunction in spaPackage.Data.CustomServiceIdentities)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.CUSTOM_FUNCTION, customFunction.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.CustomService, customFunction.Id);
             }
             foreach (var businessRule in spaPackage.Data.BusinessRules)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.BUSINESS_RULE, businessRule.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.BusinessRule, businessRule.Id);
             }
             foreach (var form in spaPackage.Data.Forms)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.FORM, form.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Form, form.Id);
             }
             foreach (var formTemplate in spaPackage.Data.FormTemplates)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.FORMTEMPLATE, formTemplate.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.FormTemplate, formTemplate.Id);
             }
             foreach (var navigation in spaPackage.Data.Navigations)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.NAVIGATION, navigation.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Navigation, navigation.Id);
             }
             foreach (var themes in spaPackage.Data.Themes)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.THEME, themes.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Theme, themes.Id);
             }
             foreach (var site in spaPackage.Data.Sites)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.SITE, site.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Site, site.Id);
             }
             foreach (var globalVariable in spaPackage.Data.GlobalVariables)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.GLOBAL_PROCESS_VARIABLE, globalVariable.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.GlobalVariables, globalVariable.Id);
             }
             // Currency codes are keyed by their Code, so the association Id is the code itself.
             foreach (var currency in spaPackage.Data.CurrencyCodes)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.CURRENCY_CODE, currency.Code);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.CurrencyCode, currency.Code);
             }
             foreach (var asset in spaPackage.Data.Assets)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.ASSET, asset.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Asset, asset.Id);
             }
             foreach (var workAllocationRule in spaPackage.Data.WorkAllocationRules)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.WORK_ALLOCATION_RULE, workAllocationRule.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.WorkAllocationRule, workAllocationRule.Id);
             }
             foreach (var persona in spaPackage.Data.Personas)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.PERSONA, persona.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Persona, persona.Id);
             }
             foreach (var resource in spaPackage.Data.Resources)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.RESOURCE, resource.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Resource, resource.Id);
             }
             foreach (var extractionGroup in spaPackage.Data.ExtractionGroups)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.EXTRACTION_GROUP, extractionGroup.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.ExtractionGroup, extractionGroup.Id);
             }
             foreach (var classificationGroup in spaPackage.Data.ClassificationGroups)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.CLASSIFICATION_GROUP, classificationGroup.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.ClassificationGroup, classificationGroup.Id);
             }
             // Folder entries are recorded under the CLASSIFICATION_MODEL type.
             foreach (var folderMetadataModel in spaPackage.Data.Folders)
@@ -200,119 +200,119 @@ namespace DalsaTix.Core.Services
             }
             foreach (var formatter in spaPackage.Data.Formatters)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.FORMATTER, formatter.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.FieldFormatter, formatter.Id);
             }
             foreach (var validator in spaPackage.Data.FieldValidators)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.VALIDATOR, validator.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.GlobalFieldValidator, validator.Id);
             }
             foreach (var scanVrsProfile in spaPackage.Data.PdfGenerationProfiles)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.PDF_GENERATION_PROFILE, scanVrsProfile.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.PdfProfile, scanVrsProfile.Id);
             }
             foreach (var scanVrsProfile in spaPackage.Data.ScanVrsProfiles)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.SCAN_VRS_PROFILE, scanVrsProfile.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.ScanVrsProfile, scanVrsProfile.Id);
             }
             // DocumentConversionProfiles are recorded under DOCUMENT_CONVERSION_PROFILE.
             foreach (var separationProfile in spaPackage.Data.DocumentConversionProfiles)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.DOCUMENT_CONVERSION_PROFILE, separationProfile.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.DocumentConversionProfile, separationProfile.Id);
             }
             foreach (var barcodeProfile in spaPackage.Data.BarcodePatchcodeProfiles)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.BARCODE_PROFILE, barcodeProfile.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.BarcodePatchcodeProfile, barcodeProfile.Id);
             }
             foreach (var captureControlLayout in spaPackage.Data.CaptureControlLayouts)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.CAPTURE_CONTROL_LAYOUT, captureControlLayout.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.CaptureControlLayout, captureControlLayout.Id);
             }
             foreach (var captureControlConnection in spaPackage.Data.ImportConnections)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.IMPORT_CONNECTION, captureControlConnection.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.ImportConnection, captureControlConnection.Id);
             }
             // Import sources carry their Id on an Identity object; a null Identity throws here.
             foreach (var captureControlConnection in spaPackage.Data.ImportSources)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.IMPORT_SOURCE, captureControlConnection.Identity.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.ImportSource, captureControlConnection.Identity.Id);
             }
             // Alerts, events and targets are each recorded under their own BOUNDARY_ type, one
             // association per definition.
             foreach (var alertDefinition in spaPackage.Data.Alerts)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.BOUNDARY_ALERT, alertDefinition.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Alert, alertDefinition.Id);
             }
             foreach (var eventDefinition in spaPackage.Data.Events)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.BOUNDARY_EVENT, eventDefinition.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Event, eventDefinition.Id);
             }
             foreach (var targetDefinition in spaPackage.Data.Targets)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.BOUNDARY_TARGET, targetDefinition.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Target, targetDefinition.Id);
             }
             foreach (var checklistItem in spaPackage.Data.ChecklistItems)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.CHECKLIST_ITEM, checklistItem.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.ChecklistItem, checklistItem.Id);
             }
             foreach (var checklist in spaPackage.Data.Checklists)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.CHECKLIST_TEMPLATE, checklist.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.ChecklistTemplate, checklist.Id);
             }
             // Entities expose their key as ID, which is used as the association Id unchanged.
             foreach (var entity in spaPackage.Data.Entities)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.CASE_ENTITY, entity.ID);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Entity, entity.ID);
             }
             foreach (var lookup in spaPackage.Data.Lookups)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.LOOKUP_DATA, lookup.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Lookup, lookup.Id);
             }
             foreach (var regularExpression in spaPackage.Data.RegularExpressions)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.REGULAR_EXPRESSION, regularExpression.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.RegularExpression, regularExpression.Id);
             }
             foreach (var workType in spaPackage.Data.WorkTypes)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.WORK_TYPE, workType.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.WorkType, workType.Id);
             }
             foreach (var dataModel in spaPackage.Data.DataModels)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.DATA_MODEL, dataModel.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.DataModel, dataModel.Id);
             }
             foreach (var serverVariable in spaPackage.Data.ServerVariables)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.SERVER_VARIABLE, serverVariable.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.ServerVariables, serverVariable.Id);
             }
             foreach (var packageIdentity in spaPackage.Data.Packages)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.PACKAGE, packageIdentity.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Package, packageIdentity.Id);
             }
             // Queries also carry their Id on an Identity object; a null Identity throws here.
             foreach (var query in spaPackage.Data.Queries)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.QUERY, query.Identity.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Query, query.Identity.Id);
             }
             foreach (var category in spaPackage.Data.Categories)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.DOCUMENT_TYPE_CATEGORY, category.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.Category, category.Id);
             }
             // ScheduleId is converted to its string form because association Ids are strings.
             foreach (var jobSchedule in spaPackage.Data.JobSchedules)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.JOB_SCHEDULE, jobSchedule.ScheduleId.ToString());
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.JobSchedule, jobSchedule.ScheduleId.ToString());
             }
             foreach (var dotNetReference in spaPackage.Data.DotNetReferences)
             {
                 // DotNetReferences use ReferenceId as the association Id.
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.DOT_NET_REFERENCE, dotNetReference.ReferenceId);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.DotnetReference, dotNetReference.ReferenceId);
             }
             foreach (var customServiceGroup in spaPackage.Data.CustomServiceGroupIdentities)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.CUSTOM_FUNCTION_GROUP, customServiceGroup.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.CustomServiceGroup, customServiceGroup.Id);
             }
             foreach (var ai in spaPackage.Data.AIAgentProviders)
             {
-                AddPackageItemAssociation(ref spaPackage, PackageItemType.AI_PROVIDER, ai.Id);
+                AddPackageItemAssociation(ref spaPackage, PackageItemType.AIProvider, ai.Id);
             }
         }
 

@@ -356,7 +356,7 @@ namespace DalsaTix.Core.Services
         // itself.
         if (!associationsRead.Contains(query.Identity.Id))
         {
-          if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+          if (itemAssociations.SpaPackageType == SpaPackageType.Default)
           {
             // The work type comes from the job filter when it has one; the work queue filter is
             // used only as a fallback.
@@ -383,7 +383,7 @@ namespace DalsaTix.Core.Services
           }
 
           spaPackageData.Queries.AddUnique(query.QueryInfo);
-          if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+          if (itemAssociations.SpaPackageType == SpaPackageType.Default)
           {
             AddAssociatedCategories(spaPackageData, query.Category);
           }
@@ -438,7 +438,7 @@ namespace DalsaTix.Core.Services
         if (!associationsRead.Contains(workAllocationRuleEntity.Id))
         {
           spaPackageData.WorkAllocationRules.AddUnique(workAllocationRuleEntity.Identity);
-          if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+          if (itemAssociations.SpaPackageType == SpaPackageType.Default)
           {
             foreach (WorkAllocationRuleData ruleData in workAllocationRuleEntity.RuleData)
             {
@@ -487,13 +487,13 @@ namespace DalsaTix.Core.Services
 
         // This runs even for rules already in associationsRead, so their categories are still
         // added. A rule whose CategoryID is null would make the parent lookup fail.
-        if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+        if (itemAssociations.SpaPackageType == SpaPackageType.Default)
         {
           AddAssociatedCategories(spaPackageData, new CategoryIdentity { Id = workAllocationRuleEntity.CategoryID });
         }
       }
 
-      if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+      if (itemAssociations.SpaPackageType == SpaPackageType.Default)
       {
         if (workAllocationRuleProcessIds.Count > 0)
         {
@@ -553,7 +553,7 @@ namespace DalsaTix.Core.Services
         {
           associationsRead.AddUniqueString(lookup.Identity.Id);
           spaPackageData.Lookups.AddUniqueLookup(lookup.Identity);
-          if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+          if (itemAssociations.SpaPackageType == SpaPackageType.Default)
           {
             AddAssociatedCategories(spaPackageData, lookup.CategoryIdentity);
           }
@@ -572,7 +572,7 @@ namespace DalsaTix.Core.Services
         {
           associationsRead.AddUniqueString(asset.Identity.Id);
           spaPackageData.Assets.AddUniqueAssetIdentity(asset.Identity);
-          if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+          if (itemAssociations.SpaPackageType == SpaPackageType.Default)
           {
             AddAssociatedCategories(spaPackageData, asset.Category);
           }
@@ -602,7 +602,7 @@ namespace DalsaTix.Core.Services
         {
           associationsRead.AddUniqueString(navigationMenu.Identity.Id);
           spaPackageData.Navigations.AddUniqueNavigationMenu(navigationMenu.Identity);
-          if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+          if (itemAssociations.SpaPackageType == SpaPackageType.Default)
           {
             AddAssociatedCategories(spaPackageData, navigationMenu.Category);
             foreach (treenode treenode in navigationMenu.NavigationData.treenode)
@@ -614,7 +614,7 @@ namespace DalsaTix.Core.Services
         }
       }
 
-      if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+      if (itemAssociations.SpaPackageType == SpaPackageType.Default)
       {
         if (formSpaPackageItem.ItemIds.Count > 0)
         {
@@ -695,7 +695,7 @@ namespace DalsaTix.Core.Services
         {
           associationsRead.AddUniqueString(asset.Identity.Id);
           spaPackageData.Assets.AddUniqueAssetIdentity(asset.Identity);
-          if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+          if (itemAssociations.SpaPackageType == SpaPackageType.Default)
           {
             AddAssociatedCategories(spaPackageData, asset.Category);
           }
@@ -722,7 +722,7 @@ namespace DalsaTix.Core.Services
           }
 
           spaPackageData.Personas.AddUnique(persona.Identity);
-          if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+          if (itemAssociations.SpaPackageType == SpaPackageType.Default)
           {
             AddAssociatedCategories(spaPackageData, persona.Category);
           }
@@ -731,7 +731,7 @@ namespace DalsaTix.Core.Services
         }
       }
 
-      if (itemAssociations.SpaPackageType == SpaPackageType.RegularSpaPackage)
+      if (itemAssociations.SpaPackageType == SpaPackageType.Default)
       {
         // This runs even when no persona had a landing form, so it is called with an empty id
         // list.

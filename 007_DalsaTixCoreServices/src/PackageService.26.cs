@@ -256,7 +256,7 @@ namespace DalsaTix.Core.Services
                     AddAssociatedCategories(spaPackageData, fieldFormatter.Category);
                 }
 
-                if (fieldFormatter.FormatterType == FieldFormatterType.BusinessRuleFormatter)
+                if (fieldFormatter.FormatterType == FieldFormatterType.BusinessRule)
                 {
                     // The cast relies on FormatterType matching the runtime type of Formatter. A
                     // mismatch throws InvalidCastException.

@@ -31,7 +31,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Alerts
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Alert
                     });
                 }
             }
@@ -52,7 +52,7 @@ namespace DalsaTix.Core.Services
                     {
                         packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                         {
-                            Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Assets
+                            Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Asset
                         });
                     }
                 }
@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.BusinessRules
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.BusinessRule
                     });
                 }
             }
@@ -126,7 +126,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = identity.Id, Name = identity.Name,
-                        ItemType = (int) SpaPackageItemType.ClassificationGroups
+                        ItemType = (int) SpaPackageItemType.ClassificationGroup
                     });
                 }
             }
@@ -138,7 +138,7 @@ namespace DalsaTix.Core.Services
                 foreach (var identity in tempSpaPackagedata.CustomServiceGroupIdentities)
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.CustomServiceGroups
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.CustomServiceGroup
                     });
             }
 
@@ -148,7 +148,7 @@ namespace DalsaTix.Core.Services
                 foreach (var identity in tempSpaPackagedata.CustomServiceIdentities)
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.CustomServices
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.CustomService
                     });
             }
 
@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.DataModels
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.DataModel
                     });
                 }
             }
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = reference.ReferenceId, Name = reference.ReferenceName,
-                        ItemType = (int) SpaPackageItemType.DotNetReferences
+                        ItemType = (int) SpaPackageItemType.DotnetReference
                     });
                 }
             }
@@ -250,7 +250,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Events
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Event
                     });
                 }
             }
@@ -262,7 +262,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.ExtractionGroups
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.ExtractionGroup
                     });
                 }
             }
@@ -286,7 +286,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Folders
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Folder
                     });
                 }
             }
@@ -310,7 +310,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Forms
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Form
                     });
                 }
             }
@@ -322,7 +322,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplates
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplate
                     });
                 }
             }
@@ -334,7 +334,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplates
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplate
                     });
                 }
             }
@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = identity.Id, Name = identity.Name,
-                        ItemType = (int) SpaPackageItemType.ImportConnections
+                        ItemType = (int) SpaPackageItemType.ImportConnection
                     });
                 }
             }
@@ -360,7 +360,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = identity.Identity.Id, Name = identity.Identity.Name,
-                        ItemType = (int) SpaPackageItemType.ImportSources
+                        ItemType = (int) SpaPackageItemType.ImportSource
                     });
                 }
             }
@@ -373,7 +373,7 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = Convert.ToString(identity.ScheduleId, System.Globalization.CultureInfo.InvariantCulture),
-                        Name = identity.Name, ItemType = (int) SpaPackageItemType.JobSchedules
+                        Name = identity.Name, ItemType = (int) SpaPackageItemType.JobSchedule
                     });
                 }
             }
@@ -385,7 +385,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Lookups
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Lookup
                     });
                 }
             }
@@ -397,7 +397,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Navigations
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Navigation
                     });
                 }
             }
@@ -409,7 +409,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Packages
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Package
                     });
                 }
             }
@@ -433,7 +433,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Personas
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Persona
                     });
                 }
             }
@@ -445,7 +445,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Processes
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Process
                     });
                 }
             }
@@ -481,7 +481,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Resources
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Resource
                     });
                 }
             }
@@ -531,7 +531,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Sites
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Site
                     });
                 }
             }
@@ -543,7 +543,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Skins
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Skin
                     });
                 }
             }
@@ -555,7 +555,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Targets
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Target
                     });
                 }
             }
@@ -567,7 +567,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Themes
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Theme
                     });
                 }
             }
@@ -579,7 +579,7 @@ namespace DalsaTix.Core.Services
                 {
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.WorkAllocationRules
+                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.WorkAllocationRule
                     });
                 }
             }

@@ -155,7 +155,7 @@ namespace DalsaTix.Core.Services
                     // Dependencies are gathered only for regular packages with process
                     // associations shown. Otherwise each process is just marked as read and, for
                     // Process items, listed.
-                    if (itemAssociations.ShowProcessAssociations && itemAssociations.SpaPackageType == SpaPackageType.Regular)
+                    if (itemAssociations.ShowProcessAssociations && itemAssociations.SpaPackageType == SpaPackageType.Default)
                     {
                         VariableCollection localWorkTypeVariables = new VariableCollection();
                         XmlExpressionVariableCollection serverVariables = new XmlExpressionVariableCollection();
@@ -634,7 +634,7 @@ namespace DalsaTix.Core.Services
 
             // All nested walks run after the loop and only for regular packages. The shared
             // associationsRead makes each nested call skip ids that are already handled.
-            if (itemAssociations.SpaPackageType == SpaPackageType.Regular)
+            if (itemAssociations.SpaPackageType == SpaPackageType.Default)
             {
                 if (skinIdentities != null && skinIdentities.Count > 0)
                 {

@@ -105,7 +105,7 @@ namespace DalsaTix.Core.Services {
                             if (currentItem.LastModified != foundItemInRightPackage.LastModifiedDateTime)
                                 comparisonItem.ItemState = PackageItemState.ModifiedInRight;
                             else
-                                comparisonItem.ItemState = PackageItemState.Equal;
+                                comparisonItem.ItemState = PackageItemState.Same;
                         }
                     }
                     comparisonSummary.GlobalVariablesCollection.Add(comparisonItem);
@@ -135,7 +135,7 @@ namespace DalsaTix.Core.Services {
                             if (currentItem.LastModified != foundItemInRightPackage.LastModifiedDateTime)
                                 comparisonItem.ItemState = PackageItemState.ModifiedInRight;
                             else
-                                comparisonItem.ItemState = PackageItemState.Equal;
+                                comparisonItem.ItemState = PackageItemState.Same;
                         }
                     }
                     // An identity-only entry is skipped when an entry with the same id is already
@@ -202,7 +202,7 @@ namespace DalsaTix.Core.Services {
 
                                 comparisonItem.ItemState = PackageItemState.ModifiedInRight;
                             else
-                                comparisonItem.ItemState = PackageItemState.Equal;
+                                comparisonItem.ItemState = PackageItemState.Same;
                         }
                     }
                     comparisonSummary.Forms.Add(comparisonItem);
@@ -255,7 +255,7 @@ namespace DalsaTix.Core.Services {
                             if (currentItem.Identity.Version != foundItemInRightPackage.Identity.Version || currentItem.LastModified != foundItemInRightPackage.LastModifiedDate)
                                 comparisonItem.ItemState = PackageItemState.ModifiedInRight;
                             else
-                                comparisonItem.ItemState = PackageItemState.Equal;
+                                comparisonItem.ItemState = PackageItemState.Same;
                         }
                     }
                     comparisonSummary.FormTemplates.Add(comparisonItem);
@@ -319,7 +319,7 @@ namespace DalsaTix.Core.Services {
                             if (currentItem.LastModified != foundItemInRightPackage.LastModifiedDate)
                                 comparisonItem.ItemState = PackageItemState.ModifiedInRight;
                             else
-                                comparisonItem.ItemState = PackageItemState.Equal;
+                                comparisonItem.ItemState = PackageItemState.Same;
                         }
                     }
                     comparisonSummary.Formatters.Add(comparisonItem);
@@ -372,7 +372,7 @@ namespace DalsaTix.Core.Services {
                             if (currentItem.LastModified != foundItemInRightPackage.LastModifiedDate)
                                 comparisonItem.ItemState = PackageItemState.ModifiedInRight;
                             else
-                                comparisonItem.ItemState = PackageItemState.Equal;
+                                comparisonItem.ItemState = PackageItemState.Same;
                         }
                     }
                     comparisonSummary.Events.Add(comparisonItem);

@@ -166,7 +166,7 @@ namespace DalsaTix.Core.Services
                             // After the first non-empty value is set, later errors of this custom
                             // service do not change the description.
                             errorDescription = !string.IsNullOrEmpty(errorDescription) ? errorDescription : error;
-                            ImportItemResult importItemResult = CreateImportResult(customServiceItem.Identity.Id, customServiceItem.Identity.Name, customServiceItem.Identity.Version, SpaPackageArtifactType.CustomService, errorDescription);
+                            ImportItemResult importItemResult = CreateImportResult(customServiceItem.Identity.Id, customServiceItem.Identity.Name, customServiceItem.Identity.Version, SpaPackageArtifactType.CustomServices, errorDescription);
                             importItemResult.ResultType = ImportResultType.Error;
                             importResults.Add(importItemResult);
                         });
@@ -175,7 +175,7 @@ namespace DalsaTix.Core.Services
                     {
                         customServiceItem.Warning.Warnings.ForEach(warning =>
                         {
-                            ImportItemResult importItemResult = CreateImportResult(customServiceItem.Identity.Id, customServiceItem.Identity.Name, customServiceItem.Identity.Version, SpaPackageArtifactType.CustomService, warning);
+                            ImportItemResult importItemResult = CreateImportResult(customServiceItem.Identity.Id, customServiceItem.Identity.Name, customServiceItem.Identity.Version, SpaPackageArtifactType.CustomServices, warning);
                             importItemResult.ResultType = ImportResultType.Warning;
                             importResults.Add(importItemResult);
                         });
@@ -193,7 +193,7 @@ namespace DalsaTix.Core.Services
                             // The description is shared across all error entries of this group,
                             // following the same rule as the other sections.
                             errorDescription = !string.IsNullOrEmpty(errorDescription) ? errorDescription : error;
-                            ImportItemResult importItemResult = CreateImportResult(customServiceGroupItem.Identity.Id, customServiceGroupItem.Identity.Name, 0, SpaPackageArtifactType.CustomServiceGroup, errorDescription);
+                            ImportItemResult importItemResult = CreateImportResult(customServiceGroupItem.Identity.Id, customServiceGroupItem.Identity.Name, 0, SpaPackageArtifactType.CustomServiceGroups, errorDescription);
                             importItemResult.ResultType = ImportResultType.Error;
                             importResults.Add(importItemResult);
                         });
@@ -202,7 +202,7 @@ namespace DalsaTix.Core.Services
                     {
                         customServiceGroupItem.Warning.Warnings.ForEach(warning =>
                         {
-                            ImportItemResult importItemResult = CreateImportResult(customServiceGroupItem.Identity.Id, customServiceGroupItem.Identity.Name, 0, SpaPackageArtifactType.CustomServiceGroup, warning);
+                            ImportItemResult importItemResult = CreateImportResult(customServiceGroupItem.Identity.Id, customServiceGroupItem.Identity.Name, 0, SpaPackageArtifactType.CustomServiceGroups, warning);
                             importItemResult.ResultType = ImportResultType.Warning;
                             importResults.Add(importItemResult);
                         });

@@ -222,7 +222,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            foreach (var artefactCompareResult in compareProcessOutput.Artefacts.FindAll(artefactCompareResult => artefactCompareResult.Grouping == ProcessCompareResultGrouping.DataModels))
+            foreach (var artefactCompareResult in compareProcessOutput.Artefacts.FindAll(artefactCompareResult => artefactCompareResult.Grouping == ProcessCompareResultGrouping.DataModel))
             {
                 foreach (var childArtefactCompareResult in artefactCompareResult.ChildArtefacts)
                 {

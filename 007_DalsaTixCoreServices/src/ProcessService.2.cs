@@ -249,19 +249,19 @@ namespace DalsaTix.Core.Services
                     var latestVersion = GetLatestProcessVersion(sessionId, processIdentity, ProcessStatusType.Both, false).LatestVersion;
 
                     SaveProcessOptions saveOptions = new SaveProcessOptions();
-                    saveOptions.Release = (revertProcessOptions.ProcessStatus == RevertStatus.Release);
+                    saveOptions.Release = (revertProcessOptions.ProcessStatus == RevertStatus.Released);
 
                     if (revertProcessOptions.IgnoreDuplicateProcessName)
                     {
                         process.Data.IgnoreDuplicateNameCheck = true;
                     }
 
-                    if (revertProcessOptions.ProcessStatus == RevertStatus.Release)
+                    if (revertProcessOptions.ProcessStatus == RevertStatus.Released)
                     {
                         // A release revert marks the copy as both open and released and gives it
                         // the latest version number unchanged, so the "99" limit below does not
                         // apply.
-                        process.Data.Status = ProcessStatusType.Open | ProcessStatusType.Release;
+                        process.Data.Status = ProcessStatusType.Open | ProcessStatusType.Released;
                         process.Data.Identity.Version = (double)latestVersion;
                     }
                     else

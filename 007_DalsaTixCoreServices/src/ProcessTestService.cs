@@ -1215,7 +1215,7 @@ namespace DalsaTix.Core.Services
                     testProcessor.ExecuteNode(testInputs, createdJob, testScriptActionResult, ref jobEvaluationResults, dataFormat);
                 }
 
-                if (testInputs.ScriptAction.ActionType == TestActionType.Set_Event)
+                if (testInputs.ScriptAction.ActionType == TestActionType.RaiseEvent)
                 {
                     EventScriptAction eventScriptAction = testInputs.ScriptAction as EventScriptAction;
                     // The event is raised with the case id of the associated case job and labelled
@@ -1229,7 +1229,7 @@ namespace DalsaTix.Core.Services
                         TestResult = new TestResult { Status = ProcessTestResultStatus.Passed }
                     };
                 }
-                else if (testInputs.ScriptAction.ActionType == TestActionType.Set_State)
+                else if (testInputs.ScriptAction.ActionType == TestActionType.ChangeState)
                 {
                     StateScriptAction stateScriptAction = testInputs.ScriptAction as StateScriptAction;
                     jobService.ChangeJobState(session.SessionId, jobIdentity, stateScriptAction.StateIdentity.Name, true, stateScriptAction.ScriptNodeIdentity.EmbeddedProcessCount);
@@ -1240,7 +1240,7 @@ namespace DalsaTix.Core.Services
                         TestResult = new TestResult { Status = ProcessTestResultStatus.Passed }
                     };
                 }
-                else if (testInputs.ScriptAction.ActionType == TestActionType.Change_Value)
+                else if (testInputs.ScriptAction.ActionType == TestActionType.UpdateVariable)
                 {
                     VariableValueAction stateScriptAction = testInputs.ScriptAction as VariableValueAction;
 
@@ -1301,10 +1301,10 @@ namespace DalsaTix.Core.Services
                 case VariableScope.Server:
                     dataOwnerId = GlobalSettings.ServerId;
                     break;
-                case VariableScope.CaseManagement:
+                case VariableScope.Case:
                     dataOwnerId = createdJob.AssociatedCaseJob.CaseId;
                     break;
-                case VariableScope.ProcessInstance:
+                case VariableScope.Process:
                     if (!testInputs.OwnerIdDictionary.ContainsKey(assertion.ScriptAssertionIdentity.EmbeddedProcessCount))
                     {
                         dataOwnerId = new JobReader().GetDataOwnerIdUsingEmbeddedProcessCount(createdJob, assertion.ScriptAssertionIdentity.EmbeddedProcessCount);
@@ -1333,7 +1333,7 @@ namespace DalsaTix.Core.Services
                 string dataOwnerId = GetDataOwnerId(testInputs, createdJob, assertion);
                 switch (assertion.AssertionType)
                 {
-                    case TestAssertionType.Variable:
+                    case TestAssertionType.VariableValue:
                         testScriptActionResult.TestScriptActionOutput = testProcessor.ExecuteVariableValueAssertion(testInputs, createdJob, dataOwnerId, assertion as VariableScriptAssertion);
                         break;
                     case TestAssertionType.State:
@@ -1342,7 +1342,7 @@ namespace DalsaTix.Core.Services
                     case TestAssertionType.Event:
                         testScriptActionResult.TestScriptActionOutput = testProcessor.ExecuteEventAssertion(testInputs, createdJob, dataOwnerId, assertion as EventScriptAssertion);
                         break;
-                    case TestAssertionType.Activity:
+                    case TestAssertionType.ActivityScriptAssertion:
                         LiveActivity testActivity = null;
                         // Pending activities from the latest evaluation are tried first. The job's
                         // stored pending activities are read only when none match, and the match

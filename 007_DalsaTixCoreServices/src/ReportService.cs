@@ -1787,7 +1787,7 @@ namespace DalsaTix.Core.Services
                 // check for function
                 foreach (DisplayField displayFieldData in report.DisplayFields)
                 {
-                    if (displayFieldData.Function != (int)FunctionType.none)
+                    if (displayFieldData.Function != (int)FunctionType.NotUsed)
                     {
                         switch (displayFieldData.Function)
                         {
@@ -1894,7 +1894,7 @@ namespace DalsaTix.Core.Services
                 {
                     FunctionData functiondata = new FunctionData();
 
-                    if (displayFieldData.Function != (int)FunctionType.none)
+                    if (displayFieldData.Function != (int)FunctionType.NotUsed)
                     {
                         functiondata = this.RetrieveAggregateValue(displayFieldData, ref reportData, fieldIndex, haveGroupings);
                         functionData.Add(functiondata);

@@ -127,7 +127,7 @@ namespace DalsaTix.Core.Services
                         //// Find the field with the field.Field.Name here
                         if (field.Field.Name == entityListIdentity.Name)
                         {
-                            if (field.Field.Type != ProcessDataType.EntityListItems)
+                            if (field.Field.Type != ProcessDataType.EntityList)
                             {
                                 throw ExceptionHandler.CreateUserException(ErrorCode.EntityCollectionInvalid, null, entityListIdentity.Name, "site", field.Field.Name);
                             }

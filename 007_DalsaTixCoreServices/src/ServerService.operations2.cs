@@ -607,7 +607,7 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
                 JobSchedule jobSchedule = new JobSchedule();
                 jobSchedule.PopulateJobScheduleFromNewSchedule(newSchedule);
-                if (jobSchedule.Identity.ScheduleType == ScheduleType.Deployment)
+                if (jobSchedule.Identity.ScheduleType == ScheduleType.DeploymentSchedule)
                 {
                     ValidateScheduleSettings(jobSchedule);
                 }
@@ -633,7 +633,7 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
                 JobSchedule jobSchedule = new JobSchedule();
                 jobSchedule.PopulateJobScheduleFromUpdatedSchedule(updatedSchedule);
-                if (jobSchedule.Identity.ScheduleType == ScheduleType.Deployment)
+                if (jobSchedule.Identity.ScheduleType == ScheduleType.DeploymentSchedule)
                 {
                     ValidateScheduleSettings(jobSchedule);
                 }

@@ -344,7 +344,7 @@ namespace DalsaTix.Core.Services
                 /*
                  * This is used to get the Associated Items for get latest action on click of Associated Items
                  */
-                if (options.ActionType == SourceControlActionType.GetLatestItem)
+                if (options.ActionType == SourceControlActionType.GetLatest)
                 {
                     // An associated get-latest replaces the caller's items with everything the
                     // communicator lists for the working folder. getItemXml is turned off, so the
@@ -394,7 +394,7 @@ namespace DalsaTix.Core.Services
                     // Only checkouts are retried, and only once. Collection is turned off for the
                     // retry, so a second GITCheckoutAssociatedItems failure is added to the
                     // errors. The list the retry returns is not used further.
-                    if (options.ActionType == SourceControlActionType.CheckOut)
+                    if (options.ActionType == SourceControlActionType.Checkout)
                     {
                         this.internalPerformAction(sessionId, failedItemCollection, options, gitSettings, resIdentity, refresh, getItemXml, sourceControlImportExport, false);
                     }
@@ -450,19 +450,19 @@ namespace DalsaTix.Core.Services
                 {
                     switch (options.ActionType)
                     {
-                        case SourceControlActionType.CheckIn:
+                        case SourceControlActionType.Checkin:
                             {
                                 this.internalCheckinItem(sessionId, gitSettings, resourceIdentity, item, options.CheckinOptions, true, refresh);
                                 break;
                             }
 
-                        case SourceControlActionType.CheckOut:
+                        case SourceControlActionType.Checkout:
                             {
                                 this.InternalCheckoutItem(sessionId, gitSettings, resourceIdentity, item, true, refresh, options.CheckoutAssociatedItems);
                                 break;
                             }
 
-                        case SourceControlActionType.GetLatestItem:
+                        case SourceControlActionType.GetLatest:
                             {
                                 this.internalGetLatestItem(gitSettings, resourceIdentity, item, true, getItemXml, refresh);
                                 break;
@@ -516,7 +516,7 @@ namespace DalsaTix.Core.Services
             }
             else
             {
-                this.fileManagerValidateAndGetItemXml(item, gitSettings, resourceIdentity, SourceControlActionType.CheckOut , refresh);
+                this.fileManagerValidateAndGetItemXml(item, gitSettings, resourceIdentity, SourceControlActionType.Checkout , refresh);
             }
 
             bool resourceMismatch = false;
@@ -604,7 +604,7 @@ namespace DalsaTix.Core.Services
                                             }
                                         }
 
-                                        if (summaryItem.Status == SourceControlItemStatus.CheckOut)
+                                        if (summaryItem.Status == SourceControlItemStatus.CheckedOut)
                                         {
                                             // A group checked out by a different resource is an
                                             // error in both modes.
@@ -745,7 +745,7 @@ namespace DalsaTix.Core.Services
         {
             if (isFileManager)
             {
-                this.fileManagerValidateAndGetItemXml(item, gitSettings, resourceIdentity, SourceControlActionType.CheckIn , refresh);
+                this.fileManagerValidateAndGetItemXml(item, gitSettings, resourceIdentity, SourceControlActionType.Checkin , refresh);
             }
 
             if (item.Type == SourceControlItemType.Package)
@@ -809,7 +809,7 @@ namespace DalsaTix.Core.Services
 
                     // Only groups checked out by this resource in this working folder are checked
                     // in, each carrying the parent item's comment.
-                    foreach (SourceControlItemSummary summaryItem in sourceControlItemSummaryForCheckIn.Where(summaryItem => summaryItem.Status == SourceControlItemStatus.CheckOut && summaryItem.CheckedOutBy.Id == resourceIdentity.Id && summaryItem.WorkingFolder == gitSettings.UserSettings.GitWorkingFolder))
+                    foreach (SourceControlItemSummary summaryItem in sourceControlItemSummaryForCheckIn.Where(summaryItem => summaryItem.Status == SourceControlItemStatus.CheckedOut && summaryItem.CheckedOutBy.Id == resourceIdentity.Id && summaryItem.WorkingFolder == gitSettings.UserSettings.GitWorkingFolder))
                     {
                         if (summaryItem.SourceControlItemIdentity.Id != item.Identity.Id)
                         {
@@ -840,7 +840,7 @@ namespace DalsaTix.Core.Services
             }
             else if (isFileManager & getItemXml)
             {
-                this.fileManagerValidateAndGetItemXml(item, gitSettings, resourceIdentity, SourceControlActionType.GetLatestItem, refresh);
+                this.fileManagerValidateAndGetItemXml(item, gitSettings, resourceIdentity, SourceControlActionType.GetLatest, refresh);
             }
 
             SourceControlWriter sourceControlWriter = new SourceControlWriter();
@@ -856,7 +856,7 @@ namespace DalsaTix.Core.Services
             // XML fetch. Checkout passes the checks and fetches the XML with the checkout
             // validated. Get-latest skips the checks and only fetches the XML.
             SourceControlReader sourceControlReader = new SourceControlReader();
-            if (sourceControlActionType == SourceControlActionType.CheckIn)
+            if (sourceControlActionType == SourceControlActionType.Checkin)
             {
                 if (!sourceControlReader.ValidateIfItemIsInSourceControl(item.Identity, gitSettings.UserSettings.GitWorkingFolder))
                 {
@@ -864,13 +864,13 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (sourceControlActionType != SourceControlActionType.GetLatestItem)
+            if (sourceControlActionType != SourceControlActionType.GetLatest)
             {
                 sourceControlReader.ValidateFileManagerItem(item.Identity, resourceIdentity, sourceControlActionType, gitSettings.UserSettings.GitWorkingFolder);
             }
 
-            bool validateCheckout = sourceControlActionType == SourceControlActionType.CheckOut;
-            if(sourceControlActionType != SourceControlActionType.CheckIn)
+            bool validateCheckout = sourceControlActionType == SourceControlActionType.Checkout;
+            if(sourceControlActionType != SourceControlActionType.Checkin)
             {
                 var sourceControlCommunicator = SourceControlCommunicatorFactory.CreateCommunicator();
                 sourceControlCommunicator.GetItemXml(item, gitSettings, validateCheckout, false, refresh);

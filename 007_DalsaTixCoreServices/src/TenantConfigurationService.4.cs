@@ -397,7 +397,7 @@ namespace DalsaTix.Core.Services
                 {
                     Logger.LogMessage("Start of Finally block in ExecuteAddTenant", LogCategory.Trace);
                     TenantConfigurationWriter tenantConfigWriter = new TenantConfigurationWriter();
-                    UpdateTenantEnvironmentStatusInMasterDatabase(newTenantdata, TenantStatus.Inactive, masterTenantsSessionId);
+                    UpdateTenantEnvironmentStatusInMasterDatabase(newTenantdata, TenantStatus.InActive, masterTenantsSessionId);
                     tenantConfigWriter.DeleteTenantWorker(tenantIdentity);
                     if (tenantAction != null)
                     {

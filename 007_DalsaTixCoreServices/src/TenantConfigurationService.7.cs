@@ -741,7 +741,7 @@ namespace DalsaTix.Core.Services
         {
             var tenantHistoryLogFlags = TenantHistoryLogType.SystemMonitor
                 | TenantHistoryLogType.Activity
-                | TenantHistoryLogType.DocumentVolumeUsed
+                | TenantHistoryLogType.DocumentVolumeLog
                 | TenantHistoryLogType.LoggedOnUserCount;
 
             // All four history log types start flagged, and each one is cleared once its retention
@@ -762,7 +762,7 @@ namespace DalsaTix.Core.Services
             // check, so both must be non-null when this method is called.
             if (tenantHistorySettings.DocumentVolumeUsedSettings.RetentionPeriodInSeconds > 0)
             {
-                tenantHistoryLogFlags &= ~TenantHistoryLogType.DocumentVolumeUsed;
+                tenantHistoryLogFlags &= ~TenantHistoryLogType.DocumentVolumeLog;
             }
 
             if (tenantHistorySettings.LoggedOnUserCountSettings.RetentionPeriodInSeconds > 0)

@@ -119,7 +119,7 @@ namespace DalsaTix.Core.Services
                             try
                             {
                                 importIntegrationService.TestMessageConnector(sessionId, messageConnector, importConnectorConnectionMode, shouldNotLogConnectivityIssues: false);
-                                messageConnector.Status = ImportMessageConnectorStatus.Healthy;
+                                messageConnector.Status = ImportMessageConnectorStatus.Running;
                             }
                             catch (Exception e)
                             {
@@ -133,8 +133,8 @@ namespace DalsaTix.Core.Services
 
                                         if (errorMessage == e.Message || ErrorStrings.GetErrorString(ErrorCode.MessageConnectorPool_MSMQPathnameInvalid) == e.Message || ErrorStrings.GetErrorString(ErrorCode.MessageConnector_MSMQConnectionNotAvailable) == e.Message)
                                         {
-                                            messageConnectorPool.Status = MessageConnectorPoolStatus.UnHealthy;
-                                            messageConnector.Status = ImportMessageConnectorStatus.Unhealthy;
+                                            messageConnectorPool.Status = MessageConnectorPoolStatus.NotRunning;
+                                            messageConnector.Status = ImportMessageConnectorStatus.NotRunning;
                                         }
                                         else
                                             throw ExceptionHandler.SafeProcessExceptionAsFault(e);
@@ -152,9 +152,9 @@ namespace DalsaTix.Core.Services
                         }
 
                         if (isPoolConnectionError)
-                            messageConnectorPool.Status = MessageConnectorPoolStatus.UnHealthy;
+                            messageConnectorPool.Status = MessageConnectorPoolStatus.NotRunning;
                         else
-                            messageConnectorPool.Status = MessageConnectorPoolStatus.Healthy;
+                            messageConnectorPool.Status = MessageConnectorPoolStatus.Running;
                     }
                 }
 

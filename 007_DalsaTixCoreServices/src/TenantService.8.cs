@@ -208,7 +208,7 @@ namespace DalsaTix.Core.Services
                             TenantWriter tenantWriter = new TenantWriter();
                             // Enables the key load task for the whole tenant, not just this
                             // environment.
-                            tenantWriter.UpdateWorkerTaskActiveStatus(tenant, WorkerTaskType.ThinClientKeyloadTask, WorkerTaskActiveStatus.Enabled);
+                            tenantWriter.UpdateWorkerTaskActiveStatus(tenant, WorkerTaskType.ThinClientKeyloadTask, WorkerTaskActiveStatus.Active);
                         }
 
                         sqlString += result.Result;

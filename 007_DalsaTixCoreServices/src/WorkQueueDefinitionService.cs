@@ -41,7 +41,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinition", workQueueDefinition);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.READ_WRITE);
+                SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.ReadWrite);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionWriter workQueueDefinitionWriter = new Core.WorkQueueDefinitions.WorkQueueDefinitionWriter();
                 RollbackLog rollbackLog = null;
@@ -64,7 +64,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinitionIdentity", workQueueDefinitionIdentity);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.READ_WRITE);
+                SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.ReadWrite);
 
                 Model.Server.LocalisationIdentity identity = new Model.Server.LocalisationIdentity();
                 identity.Id = workQueueDefinitionIdentity.Id;
@@ -103,7 +103,7 @@ namespace DalsaTix.Core.Services
                     id.Language = "base";
                     id.OwnerType = OwnerType.WORKQUEUEDEFINITIONS;
                     ServerWriter serverWriter = new ServerWriter();
-                    var resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.ADMIN, PermissionType.READ_WRITE);
+                    var resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.ADMIN, PermissionType.ReadWrite);
                     serverWriter.SaveLocalisationStrings(resourceIdentity, id, localStringsCollection, false);
                     return workQueueDefinition.Identity;
                 }
@@ -129,7 +129,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinitionIdentity", workQueueDefinitionIdentity);
 
-                if (!Enums.IsPermissionAtLeastReadWrite(SessionValidator.GetArtifactAccess((SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.READ_WRITE)), AccessType.Resource, workQueueDefinitionIdentity.Id)))
+                if (!Enums.IsPermissionAtLeastReadWrite(SessionValidator.GetArtifactAccess((SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.ReadWrite)), AccessType.Resource, workQueueDefinitionIdentity.Id)))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.accessDenied, null);
                 }
@@ -157,7 +157,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinitionFilter", workQueueDefinitionFilter);
 
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.ANY, PermissionType.READ_ONLY);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.ANY, PermissionType.ReadOnly);
 
                 workQueueDefinitionFilter.ResourceIdentity = sessionData.ResourceIdentity;
 
@@ -191,7 +191,7 @@ namespace DalsaTix.Core.Services
             WorkQueueDefinitionFieldCollection workQueueDefinitionFieldCollection = new WorkQueueDefinitionFieldCollection();
             try
             {
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.ANY, PermissionType.READ_ONLY);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinitionFieldCollection = workQueueDefinitionReader.GetFieldDetailsForDefinition(workQueueDefinitionIdentity);
@@ -223,7 +223,7 @@ namespace DalsaTix.Core.Services
             WorkQueueDefinitionFieldCollection workQueueDefinitionFieldCollection = new WorkQueueDefinitionFieldCollection();
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinitionFieldCollection = workQueueDefinitionReader.GetFieldDetailsForDefinitionName(workQueueDefinitionIdentity);
@@ -253,7 +253,7 @@ namespace DalsaTix.Core.Services
 
                 ArgumentValidator.ValidateForNotNull("workTypeOptions", workTypeOptions);
 
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.ANY, PermissionType.READ_ONLY);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.ANY, PermissionType.ReadOnly);
 
                 PermissionType permission = SessionValidator.GetArtifactAccess(sessionData.ResourceIdentity, AccessType.Resource, workQueueDefinitionIdentity.Id);
                 if (workTypeOptions.ApplyMaintenanceAccess && !Enums.IsPermissionAtLeastReadOnly(permission))
@@ -291,7 +291,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("workQueueDefinitionId", workQueueDefinitionId);
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 WorkQueueMetadataXML = workQueueDefinitionReader.GetWorkQueueMetadata(workQueueDefinitionId);
@@ -311,7 +311,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("workQueueDefinitionName", workQueueDefinitionName);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 WorkQueueMetadataXML = workQueueDefinitionReader.GetWorkQueueMetadataForName(workQueueDefinitionName);
@@ -337,7 +337,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinitionIdentity", workQueueDefinitionIdentity);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinitionIdentityResult = workQueueDefinitionReader.GetWorkQueueDefinitionNameForId(workQueueDefinitionIdentity);
@@ -364,7 +364,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("JobIdentity", jobIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("JobIdentityId", jobIdentity.Id);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 areaDefinition = workQueueDefinitionReader.GetDefinitionIdAndUpdateIdForJob(jobIdentity);
@@ -385,7 +385,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("JobIdentity", jobIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("JobIdentityId", jobIdentity.Id);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinition = workQueueDefinitionReader.GetDefinitionIdForJob(jobIdentity);
@@ -409,7 +409,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("WorkQueueDefinitionIdentity", workQueueName);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinitionReader.GetWorkQueueDefinitionId(workQueueName);
@@ -474,7 +474,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinitionIdentity", workQueueDefinitionIdentity);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinitionFieldCollection = workQueueDefinitionReader.GetFieldNamesForDefinition(workQueueDefinitionIdentity); ;
@@ -498,7 +498,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinitionIdentity", workQueueDefinitionIdentity);
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 return workQueueDefinitionReader.GetLastUpdateDateTimeForDefinition(workQueueDefinitionIdentity);
             }
@@ -553,7 +553,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("workQueueDefinition", workQueueDefinition);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("workQueueDefinition", workQueueDefinition.Id);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinitionFieldCollection = workQueueDefinitionReader.GetScopeForFieldInDefinition(workQueueDefinition);
@@ -582,7 +582,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader reader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinitionIdentityCollection = reader.GetWorkQueueDefinitionsForResource(categoryIdentity, resourceIdentity);
@@ -611,7 +611,7 @@ namespace DalsaTix.Core.Services
 
                 ArgumentValidator.ValidateForNotNull("updateOptions", updateOptions);
 
-                PermissionType rights = SessionValidator.GetArtifactAccess((SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.READ_WRITE)), AccessType.Resource, workQueueDefinition.Id);
+                PermissionType rights = SessionValidator.GetArtifactAccess((SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.ReadWrite)), AccessType.Resource, workQueueDefinition.Id);
 
                 if (!Enums.IsPermissionAtLeastReadWrite(rights))
                 {
@@ -659,7 +659,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("VariableCollection", variableCollection);
                 ArgumentValidator.ValidateForNotNull("UpdateJobIdentity", updateJobIdentity);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.READ_WRITE);
+                SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.ReadWrite);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionWriter writer = new Core.WorkQueueDefinitions.WorkQueueDefinitionWriter();
                 writer.AddWorkQueueDefinitionVariablesToJob(jobIdentity, workQueueDefinitionIdentity, variableCollection, updateJobIdentity, deleteDataFirst);
@@ -688,7 +688,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("JobId", jobIdentity.Id);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("VariableId", variable.Identity.Id);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionWriter writer = new Core.WorkQueueDefinitions.WorkQueueDefinitionWriter();
                 writer.UpdateWorkQueueDefinitionVariableForJob(jobIdentity, workQueueDefinitionIdentity, variable);
@@ -721,7 +721,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("UpdateId", updateJobIdentity.Id);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("JobId", jobIdentity.Id);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionWriter writer = new Core.WorkQueueDefinitions.WorkQueueDefinitionWriter();
                 writer.UpdateWorkQueueDefinitionVariablesForJob(singleOwnerId, updateJobIdentity, workQueueDefinitionIdentity, jobIdentity, variableCollection);
@@ -744,7 +744,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinition", workQueueDefinition);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionWriter workQueueDefinitionWriter = new Core.WorkQueueDefinitions.WorkQueueDefinitionWriter();
                 workQueueDefinitionWriter.TransferWorkQueueDefinition(workQueueDefinition);
@@ -767,7 +767,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("workQueueDefinitionIdentity", workQueueDefinitionIdentity);
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
                 workQueueDefinitionCollection = workQueueDefinitionReader.GetWorkQueueDefinitionCollection(resourceIdentity);
@@ -792,7 +792,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.READ_ONLY);
+                SessionValidator.Validate(ref sessionId, false, AclType.ANY, PermissionType.ReadOnly);
 
                 Core.Resource.ResourceReader resourceReader = new Core.Resource.ResourceReader();
                 workPatternsCollection = resourceReader.GetWorkPatternsForResource(resourceIdentity.Id);

@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Worker
                     WorkerTaskType.TerminateJobTask,
                     WorkerTaskType.CreateJobsSystemTask,
                     WorkerTaskType.ProcessStateActionsSystemTask,
-                    WorkerTaskType.CreateCustomException,
+                    WorkerTaskType.CreateExceptionTask,
                     WorkerTaskType.EvaluateJobTask,
                     WorkerTaskType.ActivateSuspendedJobsTask,
                     WorkerTaskType.ProcessCaptureTimeoutsSystemTask,

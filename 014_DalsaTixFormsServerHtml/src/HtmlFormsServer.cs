@@ -1516,7 +1516,7 @@ namespace DalsaTix.FormsServer.Html
 
             // Only ShowNavigation actions are considered. An identity is added once per matching
             // id and name pair, so each menu is checked once.
-            IEnumerable<FormAction> action = form.Actions.Where(x => x.Identity.ActionType == FormActionType.ShowNavigation);
+            IEnumerable<FormAction> action = form.Actions.Where(x => x.Identity.ActionType == FormActionType.ShowNavigationAction);
             foreach (FormAction item in action)
             {
                 ShowNavigationAction nav = item as ShowNavigationAction;
@@ -2492,7 +2492,7 @@ namespace DalsaTix.FormsServer.Html
                                     collection.AddRange(this.GetChildEntityLocalisationStrings(entityControl.EntityDefinitionID.ID));
                                 }
                             }
-                            else if (control.ControlType == FormControlType.TabControl)
+                            else if (control.ControlType == FormControlType.Tab)
                             {
                                 TabControl tabBasic = control as TabControl;
                                 if (tabBasic != null)

@@ -85,7 +85,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // @SkillProcessId and @SkillResourceId. Every command that embeds
                 // securitySubString must bind both of them when this is true.
                 bool bindSkillParameters = false;
-                if (GlobalSettings.ServerSettings.ResourceSkillUsage == SkillUsage.ByProcess)
+                if (GlobalSettings.ServerSettings.ResourceSkillUsage == SkillUsage.ProcessLevel)
                 {
                     // If the resource has no RES_PROCESS_SKILL_LEVEL row for the process, the
                     // subquery yields NULL, the comparison is not true and the row never matches.
@@ -201,7 +201,7 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseAccessor.AddInParameter(command, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(liveActivity.Identity.JobId));
                     databaseAccessor.AddInParameter(command, "@SubNodeId", DbType.Int16, Convert.ToInt16(liveActivity.SubNodeId, System.Globalization.CultureInfo.InvariantCulture));
                     databaseAccessor.AddInParameter(command, "@ActiveStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Active, System.Globalization.CultureInfo.InvariantCulture));
-                    databaseAccessor.AddInParameter(command, "@ActivePendingCompletionStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivePendingCompletion, System.Globalization.CultureInfo.InvariantCulture));
+                    databaseAccessor.AddInParameter(command, "@ActivePendingCompletionStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivityPendingCompletion, System.Globalization.CultureInfo.InvariantCulture));
                     databaseAccessor.AddInParameter(command, "@SavedStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Saved, System.Globalization.CultureInfo.InvariantCulture));
                     // The lookup always embeds securitySubString, so here the skill parameters
                     // depend on bindSkillParameters alone.

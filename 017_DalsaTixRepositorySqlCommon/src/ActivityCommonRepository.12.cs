@@ -178,7 +178,7 @@ namespace DalsaTix.Repository.SqlCommon
 					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Allocated &&
 					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Started &&
 					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Suspended &&
-					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Complete &&
+					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Completed &&
 					status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.Cancelled && status != DalsaTix.Core.Model.Enumerations.LiveActivityStatus.All)
 				{
 					throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateSystemException(
@@ -533,7 +533,7 @@ namespace DalsaTix.Repository.SqlCommon
 				dbAccessor.AddInParameter(dbCommand, "@EmbeddedStraightThrough", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.EmbeddedStraightThrough);
 				dbAccessor.AddInParameter(dbCommand, "@AutoDotNet", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoDotNet);
 				dbAccessor.AddInParameter(dbCommand, "@AutoWebService", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoWebService);
-				dbAccessor.AddInParameter(dbCommand, "@AutoXML", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoXML);
+				dbAccessor.AddInParameter(dbCommand, "@AutoXML", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoXml);
 				dbAccessor.AddInParameter(dbCommand, "@AutoCSharp", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoCSharp);
 				dbAccessor.AddInParameter(dbCommand, "@AutoVBNet", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoVBNet);
 				dbAccessor.AddInParameter(dbCommand, "@AutoDataAccess", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoDataAccess);
@@ -542,7 +542,7 @@ namespace DalsaTix.Repository.SqlCommon
 				dbAccessor.AddInParameter(dbCommand, "@AutoSleep", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoSleep);
 				dbAccessor.AddInParameter(dbCommand, "@AutoJobOwner", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoJobOwner);
 				dbAccessor.AddInParameter(dbCommand, "@AutoGetJobVariableNode", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoGetJobVariableNode);
-				dbAccessor.AddInParameter(dbCommand, "@AutoBAM", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoBAM);
+				dbAccessor.AddInParameter(dbCommand, "@AutoBAM", System.Data.DbType.Int32, (int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoBam);
 				dbAccessor.AddInParameter(dbCommand, "@AutoResInfo", System.Data.DbType.Int32,(int)DalsaTix.Core.Model.Enumerations.LiveActivityType.AutoResInfo);
 
 				using (DalsaTix.Common.Database.DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))

@@ -63,7 +63,7 @@ namespace DalsaTix.Repository.SqlCommon
 				database.AddInParameter(command, "@EMBEDDEDPROCESSCOUNT", DbType.Int16, jobActivityIdentity.EmbeddedProcessCount);
 				database.AddInParameter(command, "@NODEID", DbType.Int16, jobActivityIdentity.NodeId);
 				database.AddInParameter(command, "@ACTIVE", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Active, CultureInfo.InvariantCulture));
-				database.AddInParameter(command, "@ACTIVEPENDINGCOMPLETION", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivePendingCompletion, CultureInfo.InvariantCulture));
+				database.AddInParameter(command, "@ACTIVEPENDINGCOMPLETION", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivityPendingCompletion, CultureInfo.InvariantCulture));
 				database.AddInParameter(command, "@SAVED", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Saved, CultureInfo.InvariantCulture));
 				database.AddInParameter(command, "@SUBNODEID", DbType.Int16, jobActivityIdentity.SubNodeId);
 				using (DatabaseReader reader = database.ExecuteReader(command))
@@ -288,7 +288,7 @@ namespace DalsaTix.Repository.SqlCommon
 				database.AddInParameter(command, "@NODEID", DbType.Int16, Convert.ToInt16(jobActivityIdentity.NodeId, CultureInfo.InvariantCulture));
 				database.AddInParameter(command, "@ActiveActivity", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Active, CultureInfo.InvariantCulture));
 				database.AddInParameter(command, "@SavedActivity", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Saved, CultureInfo.InvariantCulture));
-				database.AddInParameter(command, "@ActiveActivityPendingCompletion", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivePendingCompletion, CultureInfo.InvariantCulture));
+				database.AddInParameter(command, "@ActiveActivityPendingCompletion", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivityPendingCompletion, CultureInfo.InvariantCulture));
 				database.AddInParameter(command, "@LockedActivity", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Locked, CultureInfo.InvariantCulture));
 				using (DatabaseReader reader = database.ExecuteReader(command))
 				{

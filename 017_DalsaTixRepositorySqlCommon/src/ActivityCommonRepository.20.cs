@@ -75,8 +75,8 @@ namespace DalsaTix.Repository.SqlCommon
                 // outside the short range, before any query runs.
                 databaseAccessor.AddInParameter(sqlStringCommand, "@EPC", DbType.Int16, Convert.ToInt16(jobActivityIdentity.EmbeddedProcessCount, CultureInfo.InvariantCulture));
                 databaseAccessor.AddInParameter(sqlStringCommand, "@NodeId", DbType.Int16, Convert.ToInt16(jobActivityIdentity.NodeId, CultureInfo.InvariantCulture));
-                databaseAccessor.AddInParameter(sqlStringCommand, "@ActiveActivity", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivity, CultureInfo.InvariantCulture));
-                databaseAccessor.AddInParameter(sqlStringCommand, "@SavedActivity", DbType.Int16, Convert.ToInt16(LiveActivityStatus.SavedActivity, CultureInfo.InvariantCulture));
+                databaseAccessor.AddInParameter(sqlStringCommand, "@ActiveActivity", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Active, CultureInfo.InvariantCulture));
+                databaseAccessor.AddInParameter(sqlStringCommand, "@SavedActivity", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Saved, CultureInfo.InvariantCulture));
                 databaseAccessor.AddInParameter(sqlStringCommand, "@ActiveActivityPendingCompletion", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivityPendingCompletion, CultureInfo.InvariantCulture));
                 databaseAccessor.AddInParameter(sqlStringCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
 

@@ -471,7 +471,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The enum values are bound as Int16 parameters for the ACTIVITY_STATUS
                 // comparison. Only the clause from GetAutomaticQuerySelect goes in as text.
                 mainDBAccessor.AddInParameter(selectCommand, "@ActiveStatus", DbType.Int16, Convert.ToInt16(LiveActivityStatus.Active, CultureInfo.InvariantCulture));
-                mainDBAccessor.AddInParameter(selectCommand, "@ActivePendingCompletion", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivePendingCompletion, CultureInfo.InvariantCulture));
+                mainDBAccessor.AddInParameter(selectCommand, "@ActivePendingCompletion", DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivityPendingCompletion, CultureInfo.InvariantCulture));
 
                 using (DatabaseReader reader = mainDBAccessor.ExecuteReader(selectCommand))
                 {

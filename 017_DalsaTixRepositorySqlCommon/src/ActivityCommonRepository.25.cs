@@ -236,7 +236,7 @@ namespace DalsaTix.Repository.SqlCommon {
 				databaseAccessor.AddInParameter(databaseCommand, "@ActivityType", DbType.Int32, activityFilter.ActivityType);
 				databaseAccessor.AddInParameter(databaseCommand, "@LockedStatus", DbType.Int32, (int)LiveActivityStatus.Locked);
 				databaseAccessor.AddInParameter(databaseCommand, "@TakenStatus", DbType.Int32, (int)LiveActivityStatus.Taken);
-				databaseAccessor.AddInParameter(databaseCommand, "@PendingCompletion", DbType.Int32, (int)LiveActivityStatus.PendingCompletion);
+				databaseAccessor.AddInParameter(databaseCommand, "@PendingCompletion", DbType.Int32, (int)LiveActivityStatus.ActiveActivityPendingCompletion);
 
 				using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand)) {
 					while (databaseReader.Read()) {
@@ -273,7 +273,7 @@ namespace DalsaTix.Repository.SqlCommon {
 				databaseAccessor.AddInParameter(databaseCommand, "@ActivityType", DbType.Int32, activityFilter.ActivityType);
 				databaseAccessor.AddInParameter(databaseCommand, "@LockedStatus", DbType.Int32, (int)LiveActivityStatus.Locked);
 				databaseAccessor.AddInParameter(databaseCommand, "@TakenStatus", DbType.Int32, (int)LiveActivityStatus.Taken);
-				databaseAccessor.AddInParameter(databaseCommand, "@PendingCompletion", DbType.Int32, (int)LiveActivityStatus.PendingCompletion);
+				databaseAccessor.AddInParameter(databaseCommand, "@PendingCompletion", DbType.Int32, (int)LiveActivityStatus.ActiveActivityPendingCompletion);
 
 				using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand)) {
 					while (databaseReader.Read()) {

@@ -215,7 +215,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 
 				// The resource rows are reworked only when the activity was pending completion.
-				if (activityStatus == LiveActivityStatus.PendingCompletion)
+				if (activityStatus == LiveActivityStatus.ActiveActivityPendingCompletion)
 				{
 					ResourceStatus assigned = ResourceStatus.Assigned;
 					// Only this resource's row in Assigned status is removed. Rows for other
@@ -391,7 +391,7 @@ namespace DalsaTix.Repository.SqlCommon
 				databaseAccessor.AddInParameter(databaseCommand, "@EPC", System.Data.DbType.Int16, Convert.ToInt16(embeddedProcessCount, CultureInfo.InvariantCulture));
 				databaseAccessor.AddInParameter(databaseCommand, "@NodeId", System.Data.DbType.Int16, Convert.ToInt16(nodeId, CultureInfo.InvariantCulture));
 				databaseAccessor.AddInParameter(databaseCommand, "@ActiveStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Active, CultureInfo.InvariantCulture));
-				databaseAccessor.AddInParameter(databaseCommand, "@PendingCompletionStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.PendingCompletion, CultureInfo.InvariantCulture));
+				databaseAccessor.AddInParameter(databaseCommand, "@PendingCompletionStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivityPendingCompletion, CultureInfo.InvariantCulture));
 				// Dependent rows are removed only if a live activity row was actually deleted. If
 				// the activity was still active, or already gone, its resource, sequence and
 				// escalation rows stay as they are.

@@ -124,10 +124,10 @@ namespace DalsaTix.Repository.SqlCommon
 				dbAccessor.AddInParameter(dbCommand, "@JobId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(jobId));
 
 				// pending status
-				dbAccessor.AddInParameter(dbCommand, "@PendingStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivityPending, CultureInfo.InvariantCulture));
-				dbAccessor.AddInParameter(dbCommand, "@OfferedStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivityOffered, CultureInfo.InvariantCulture));
-				dbAccessor.AddInParameter(dbCommand, "@SuspendedStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivitySuspended, CultureInfo.InvariantCulture));
-				dbAccessor.AddInParameter(dbCommand, "@ActivityLocked", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivityLocked, CultureInfo.InvariantCulture));
+				dbAccessor.AddInParameter(dbCommand, "@PendingStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Pending, CultureInfo.InvariantCulture));
+				dbAccessor.AddInParameter(dbCommand, "@OfferedStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Offered, CultureInfo.InvariantCulture));
+				dbAccessor.AddInParameter(dbCommand, "@SuspendedStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Suspended, CultureInfo.InvariantCulture));
+				dbAccessor.AddInParameter(dbCommand, "@ActivityLocked", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Locked, CultureInfo.InvariantCulture));
 				dbAccessor.AddInParameter(dbCommand, "@AwaitingEventStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.AwaitingEvent, CultureInfo.InvariantCulture));
 
 				dbAccessor.ExecuteNonQuery(dbCommand);
@@ -257,12 +257,12 @@ namespace DalsaTix.Repository.SqlCommon
 						dbAccessor.AddInParameter(dbCommand, "@EPC", System.Data.DbType.Int16, Convert.ToInt16(epc, CultureInfo.InvariantCulture));
 
 						// pending status
-						dbAccessor.AddInParameter(dbCommand, "@PendingStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivityPending, CultureInfo.InvariantCulture));
-						dbAccessor.AddInParameter(dbCommand, "@OfferedStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivityOffered, CultureInfo.InvariantCulture));
-						dbAccessor.AddInParameter(dbCommand, "@SuspendedStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivitySuspended, CultureInfo.InvariantCulture));
-						dbAccessor.AddInParameter(dbCommand, "@ActivityLocked", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivityLocked, CultureInfo.InvariantCulture));
-						dbAccessor.AddInParameter(dbCommand, "@ActiveStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivityActive, CultureInfo.InvariantCulture));
-						dbAccessor.AddInParameter(dbCommand, "@ActivePendingCompletion", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActivityPendingCompletion, CultureInfo.InvariantCulture));
+						dbAccessor.AddInParameter(dbCommand, "@PendingStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Pending, CultureInfo.InvariantCulture));
+						dbAccessor.AddInParameter(dbCommand, "@OfferedStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Offered, CultureInfo.InvariantCulture));
+						dbAccessor.AddInParameter(dbCommand, "@SuspendedStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Suspended, CultureInfo.InvariantCulture));
+						dbAccessor.AddInParameter(dbCommand, "@ActivityLocked", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Locked, CultureInfo.InvariantCulture));
+						dbAccessor.AddInParameter(dbCommand, "@ActiveStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.Active, CultureInfo.InvariantCulture));
+						dbAccessor.AddInParameter(dbCommand, "@ActivePendingCompletion", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.ActiveActivityPendingCompletion, CultureInfo.InvariantCulture));
 
 						dbAccessor.ExecuteNonQuery(dbCommand);
 
@@ -351,7 +351,7 @@ namespace DalsaTix.Repository.SqlCommon
 					// as parameters. This list covers active and pending-completion activities as
 					// well as pending, offered, suspended and locked ones.
 					commandText = @"DELETE FROM LIVE_ACTIVITY WHERE JOB_ID IN 
-							(" + jobCollection + ") AND ACTIVITY_STATUS IN " + String.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3},{4},{5})", (short)LiveActivityStatus.ActivityPending, (short)LiveActivityStatus.ActivityOffered, (short)LiveActivityStatus.ActivitySuspended, (short)LiveActivityStatus.ActivityActive, (short)LiveActivityStatus.ActivityLocked, (short)LiveActivityStatus.ActivityPendingCompletion);
+							(" + jobCollection + ") AND ACTIVITY_STATUS IN " + String.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3},{4},{5})", (short)LiveActivityStatus.Pending, (short)LiveActivityStatus.Offered, (short)LiveActivityStatus.Suspended, (short)LiveActivityStatus.Active, (short)LiveActivityStatus.Locked, (short)LiveActivityStatus.ActiveActivityPendingCompletion);
 
 					dbCommand = dbAccessor.GetSqlStringCommand(commandText);
 					AddAssociatedJobIdParameters(dbAccessor, dbCommand, associatedJobIds);

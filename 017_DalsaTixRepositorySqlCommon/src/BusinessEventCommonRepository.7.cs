@@ -75,10 +75,10 @@ namespace DalsaTix.Repository.SqlCommon
         /// <returns></returns>
         private string GetFunctionString(TargetDefinition targetDefinition)
         {
-            if (targetDefinition.Function == (int)FunctionType.COUNT)
-                return FunctionType.COUNT.ToString().ToUpper(CultureInfo.InvariantCulture) + "(EVENT_ID)";
+            if (targetDefinition.Function == (int)FunctionType.Count)
+                return FunctionType.Count.ToString().ToUpper(CultureInfo.InvariantCulture) + "(EVENT_ID)";
             else
-                return FunctionType.SUM.ToString().ToUpper(CultureInfo.InvariantCulture) + "(" + GetColumnText(true, GetColumnNameForDataId(targetDefinition.FieldId)) + ")";
+                return FunctionType.Sum.ToString().ToUpper(CultureInfo.InvariantCulture) + "(" + GetColumnText(true, GetColumnNameForDataId(targetDefinition.FieldId)) + ")";
         }
         private string GetColumnText(bool isNumeric, object value)
         {
@@ -167,23 +167,23 @@ namespace DalsaTix.Repository.SqlCommon
             DateTime result = DateTime.Now;
             switch (frequency)
             {
-                case Frequency.Day:
+                case Frequency.Daily:
                     return new DateTime(result.Year, result.Month, result.Day, 0, 0, 0);
-                case Frequency.Week:
+                case Frequency.Weekly:
                     DateTime modifedDateTime = new DateTime(result.Year, result.Month, result.Day, result.Hour, result.Minute, result.Second);
                     while (modifedDateTime.DayOfWeek != DayOfWeek.Sunday)
                     {
                         modifedDateTime = modifedDateTime - new TimeSpan(1, 0, 0, 0);
                     }
                     return new DateTime(modifedDateTime.Year, modifedDateTime.Month, modifedDateTime.Day, 0, 0, 0);
-                case Frequency.Month:
+                case Frequency.Monthly:
                     return new DateTime(result.Year, result.Month, 1, 0, 0, 0);
-                case Frequency.Quarter:
+                case Frequency.Quarterly:
                     int quarter = (result.Month - 1) / 3 + 1;
                     return new DateTime(result.Year, (3 * quarter - 2), 1, 0, 0, 0);
-                case Frequency.Year:
+                case Frequency.Annually:
                     return new DateTime(result.Year, 1, 1, 0, 0, 0);
-                case Frequency.Hour:
+                case Frequency.Hourly:
                     return new DateTime(result.Year, result.Month, result.Day, result.Hour, 0, 0);
                 default:
                     return result;
@@ -205,10 +205,10 @@ namespace DalsaTix.Repository.SqlCommon
             int quarter = (result.Month - 1) / 3 + 2;
             switch (frequency)
             {
-                case Frequency.Day:
+                case Frequency.Daily:
                     result = result + new TimeSpan(1, 0, 0, 0);
                     return new DateTime(result.Year, result.Month, result.Day, 0, 0, 0);
-                case Frequency.Week:
+                case Frequency.Weekly:
                     DateTime modifedDateTime = new DateTime(result.Year, result.Month, result.Day, result.Hour, result.Minute, result.Second);
                     while (modifedDateTime.DayOfWeek != DayOfWeek.Sunday)
                     {
@@ -216,19 +216,19 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     modifedDateTime = modifedDateTime + new TimeSpan(7, 0, 0, 0);
                     return modifedDateTime;
-                case Frequency.Month:
+                case Frequency.Monthly:
                     if (result.Month == 12)
                         return new DateTime(result.Year + 1, 1, 1, 0, 0, 0);
                     else
                         return new DateTime(result.Year, result.Month + 1, 1, 0, 0, 0);
-                case Frequency.Quarter:
+                case Frequency.Quarterly:
                     if (quarter == 5)
                         return new DateTime(result.Year + 1, 1, 1, 0, 0, 0);
                     else
                         return new DateTime(result.Year, (3 * quarter - 2), 1, 0, 0, 0);
-                case Frequency.Year:
+                case Frequency.Annually:
                     return new DateTime(result.Year + 1, 1, 1, 0, 0, 0);
-                case Frequency.Hour:
+                case Frequency.Hourly:
                     return new DateTime(result.Year, result.Month, result.Day, result.Hour, 0, 0) + new TimeSpan(0, 1, 0, 0);
                 default:
                     return result;
@@ -316,10 +316,10 @@ namespace DalsaTix.Repository.SqlCommon
         /// <returns></returns>
         private string GetFunctionStringForAlertDefinition(AlertDefinition alertDefintion)
         {
-            if (alertDefintion.Function == (int)FunctionType.COUNT)
-                return FunctionType.COUNT.ToString().ToUpper(CultureInfo.InvariantCulture) + "(EVENT_ID) > " + alertDefintion.AlertValue;
+            if (alertDefintion.Function == (int)FunctionType.Count)
+                return FunctionType.Count.ToString().ToUpper(CultureInfo.InvariantCulture) + "(EVENT_ID) > " + alertDefintion.AlertValue;
             else
-                return FunctionType.SUM.ToString().ToUpper(CultureInfo.InvariantCulture) + "(" + GetColumnText(true, GetColumnNameForDataId(alertDefintion.FieldId)) + ") > " + alertDefintion.AlertValue;
+                return FunctionType.Sum.ToString().ToUpper(CultureInfo.InvariantCulture) + "(" + GetColumnText(true, GetColumnNameForDataId(alertDefintion.FieldId)) + ") > " + alertDefintion.AlertValue;
         }
         #endregion
 

@@ -125,7 +125,7 @@ namespace DalsaTix.Repository.SqlCommon
 					// in order to avoid double impact of filters, FUNCTION_TYPE of Addtitional Filter is set as NONE
 						foreach (AlertDefinitionCriteria nextCriteria in alertDefinition.AdditionalFilterCriteria)
 						{
-							nextCriteria.Function = (short)FunctionType.NONE;
+							nextCriteria.Function = (short)FunctionType.NotUsed;
 						}
 					}
 				}
@@ -179,7 +179,7 @@ namespace DalsaTix.Repository.SqlCommon
 				originalCriteria.Function = alertDefinition.Function;
 				originalCriteria.Operator = alertDefinition.AlertCondition;
 				originalCriteria.Value = alertDefinition.AlertValue;
-				if (originalCriteria.Function == (short)FunctionType.COUNT)
+				if (originalCriteria.Function == (short)FunctionType.Count)
 				{
 					originalCriteria.DataId = null;
 				}
@@ -231,7 +231,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					foreach (TargetDefinitionCriteria nextCriteria in targetDefinition.Criteria)
 					{
-						nextCriteria.Function = FunctionType.NONE;
+						nextCriteria.Function = FunctionType.NotUsed;
 					}
 				}
 				
@@ -270,7 +270,7 @@ namespace DalsaTix.Repository.SqlCommon
 				originalCriteria.Function = (FunctionType)targetDefinition.Function;
 				originalCriteria.Operator = targetDefinition.TargetCondition;
 				originalCriteria.Value = targetDefinition.TargetValue;
-				if (originalCriteria.Function == FunctionType.COUNT)
+				if (originalCriteria.Function == FunctionType.Count)
 				{
 					originalCriteria.DataId = null;
 				}
@@ -480,23 +480,23 @@ namespace DalsaTix.Repository.SqlCommon
 			DateTime startDate = DateTime.Now;
 			switch (frequency)
 			{
-				case Frequency.HOURLY:
+				case Frequency.Hourly:
 					startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, 0, 0, 0);
 					break;
-				case Frequency.DAILY:
+				case Frequency.Daily:
 					startDate = DateTime.Today;
 					break;
-				case Frequency.WEEKLY:
+				case Frequency.Weekly:
 					CultureInfo currCulture = CultureInfo.CurrentCulture;
 					startDate = GetFirstDateOfWeek(DateTime.Now, currCulture);
 					break;
-				case Frequency.MONTHLY:
+				case Frequency.Monthly:
 					startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
 					break;
-				case Frequency.QUARTERLY:
+				case Frequency.Quarterly:
 					startDate = FirstDayOfQuarter(DateTime.Now);
 					break;
-				case Frequency.YEARLY:
+				case Frequency.Annually:
 					startDate = new DateTime(DateTime.Now.Year, 1, 1);
 					break;
 			}

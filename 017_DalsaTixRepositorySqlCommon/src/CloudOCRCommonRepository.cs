@@ -573,7 +573,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The DELETE with OUTPUT removes a finished task and returns its DATA_XML in one
                 // statement. This means a finished result can be fetched only once, and a second
                 // call with the same id no longer finds it among finished tasks.
-                string sql = string.Format(CultureInfo.InvariantCulture, @"DELETE FROM WORKER_TASK OUTPUT DELETED.DATA_XML WHERE ID=@OperationId AND STATUS={0}", (short)WorkerTaskStatus.Finished);
+                string sql = string.Format(CultureInfo.InvariantCulture, @"DELETE FROM WORKER_TASK OUTPUT DELETED.DATA_XML WHERE ID=@OperationId AND STATUS={0}", (short)WorkerTaskStatus.Completed);
 
                 DatabaseAccessor ctx = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
@@ -626,7 +626,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // returned.
                         OCRDocumentConfig docConfigClone = XmlConverter.ConvertFromXml<OCRDocumentConfig>((string)reader.GetColumnValue(0));
                         ValidateApiKey(apiKey, docConfigClone.ApiKey);
-                        return new OCRDocumentResult() { Status = OcrResultStatus.Processing };
+                        return new OCRDocumentResult() { Status = OcrResultStatus.InProgress };
                     }
 
                     // The ownership check runs after the row has been deleted. If the key does not

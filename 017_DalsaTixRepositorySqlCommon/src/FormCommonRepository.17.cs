@@ -383,7 +383,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // Only ShowNavigation actions are collected. TouchNavigations is replaced only
                 // when the form is touch enabled.
-                var formActions = form.Actions.Where(x => x.Identity.ActionType == FormActionType.ShowNavigation);
+                var formActions = form.Actions.Where(x => x.Identity.ActionType == FormActionType.ShowNavigationAction);
                 FormActionCollection touchNavigations = new FormActionCollection();
                 foreach (var formAction in formActions)
                 {

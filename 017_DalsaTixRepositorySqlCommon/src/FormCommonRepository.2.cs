@@ -35,7 +35,7 @@ namespace DalsaTix.Repository.SqlCommon
             // are ignored in this method.
             foreach (FormAction action in form.Actions)
             {
-                if (action.Identity.ActionType == FormActionType.RunBusinessRule)
+                if (action.Identity.ActionType == FormActionType.BusinessRule)
                 {
                     AddFormReferenceForBusinessRule(form, nameValuePairs, action, formTarget);
                 }

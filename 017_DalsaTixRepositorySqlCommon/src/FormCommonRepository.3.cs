@@ -40,7 +40,7 @@ namespace DalsaTix.Repository.SqlCommon
             // Action types not listed here add no reference.
             switch (formAction.Identity.ActionType)
             {
-                case FormActionType.ExecuteWebService:
+                case FormActionType.WebService:
                     WebServiceIdentity identity = GetWebServiceIdentityFromAction(formAction.Method.AssemblyName);
                     // When no identity is found for the web service name, a new GUID is used so
                     // the dependency is still recorded under the assembly name.
@@ -60,7 +60,7 @@ namespace DalsaTix.Repository.SqlCommon
                         nameValuePairs.Add(new NameValuePair { Name = identity.Id, Value = formFactor.ToString()});
                     }
                     break;
-                case FormActionType.RestfulServiceAction:
+                case FormActionType.RESTfulService:
                     RestfulServiceAction restfulServiceAction = formAction as RestfulServiceAction;
                     // A non-null action identity id is required, but the reference itself is keyed
                     // by the web service identity looked up by name.
@@ -173,7 +173,7 @@ namespace DalsaTix.Repository.SqlCommon
                         nameValuePairs.Add(new NameValuePair { Name = referenceId,Value = formFactor.ToString() });
                     }
                     break;
-                case FormActionType.ExecuteGenerativeAIAction:
+                case FormActionType.GenerativeAI:
                     GenerativeAIAction generativeAIAction = formAction as GenerativeAIAction;
                     foreach (Parameter genParam in generativeAIAction.Method.Parameters)
                     {
@@ -203,7 +203,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     break;
 
-                case FormActionType.ExecuteKapowAction:
+                case FormActionType.Kapow:
                     KapowAction kapowAction = formAction as KapowAction;
                     if (kapowAction != null && kapowAction.Identity != null && kapowAction.Identity.Id != null)
                     {

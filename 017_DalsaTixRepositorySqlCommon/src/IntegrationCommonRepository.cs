@@ -1541,7 +1541,7 @@ namespace DalsaTix.Repository.SqlCommon
                     this.GetIntegrationAssociationsForImportSources(siteName, integrationAssociations);
                 }
 
-                if (integrationType == IntegrationType.CustomServiceGroup)
+                if (integrationType == IntegrationType.CustomServiceGroups)
                 {
                     this.GetIntegrationAssociationsForCustomServiceGroups(siteName, integrationAssociations);
                 }

@@ -249,9 +249,9 @@ namespace DalsaTix.Repository.SqlCommon
                 // column.
                 databaseAccessor.AddInParameter(dbCommand, "@DependencyInclude", DbType.Int16, true);
                 databaseAccessor.AddInParameter(dbCommand, "@JobHistoryPerformed", DbType.Int16, JobHistoryStatus.Performed);
-                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.Complete);
-                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ReadyForEvaluation);
-                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryAWFSatisfied", DbType.Int16, JobHistoryStatus.AWFSatisfied);
+                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.JobComplete);
+                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ActivityReadyForEvaluation);
+                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryAWFSatisfied", DbType.Int16, JobHistoryStatus.AdvancedWorkflowRulesSatisfied);
 
                 using (DatabaseReader databaseReader = (DatabaseReader)databaseAccessor.ExecuteReader(dbCommand))
                 {
@@ -302,8 +302,8 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(dbCommand, "@NodeId", DbType.Int16, jobNodeIdentity.NodeId);
                 databaseAccessor.AddInParameter(dbCommand, "@ResourceInclude", DbType.Int16, true);
                 databaseAccessor.AddInParameter(dbCommand, "@JobHistoryPerformed", DbType.Int16, JobHistoryStatus.Performed);
-                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.Complete);
-                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ReadyForEvaluation);
+                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.JobComplete);
+                databaseAccessor.AddInParameter(dbCommand, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ActivityReadyForEvaluation);
                 using (DatabaseReader databaseReader = (DatabaseReader)databaseAccessor.ExecuteReader(dbCommand))
                 {
                     if (databaseReader.Read())

@@ -77,7 +77,7 @@ namespace DalsaTix.Repository.SqlCommon
 					// as is.
 					if (jobVariableHistoryCollection == null || jobVariableHistoryCollection.Count == 0)
 					{
-						if (processIdForJob.JobStatus == JobStatus.Complete || processIdForJob.JobStatus == JobStatus.Cancelled)
+						if (processIdForJob.JobStatus == JobStatus.Completed || processIdForJob.JobStatus == JobStatus.Cancelled)
 						{
 							databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
 							sqlForJobVariableHistory = this.ConstructSqlForJobVariableHistory(jobVariableHistoryFilter, databaseAccessor, jobNodeIdentity, true);
@@ -128,8 +128,8 @@ namespace DalsaTix.Repository.SqlCommon
 				databaseAccessor.AddInParameter(dbcmd, "@NodeId", DbType.Int16, originJobNodeIdentity.NodeId);
 				databaseAccessor.AddInParameter(dbcmd, "@NodeIdAfterDecision", DbType.Int16, destinationJobNodeIdentity.NodeId);
 				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryPerformed", DbType.Int16, JobHistoryStatus.Performed);
-				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.Complete);
-				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ReadyForEvaluation);
+				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.JobComplete);
+				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ActivityReadyForEvaluation);
 				using (DatabaseReader reader = databaseAccessor.ExecuteReader(dbcmd))
 				{
 					if (reader.Read())
@@ -171,8 +171,8 @@ namespace DalsaTix.Repository.SqlCommon
 				databaseAccessor.AddInParameter(dbcmd, "@EmbeddedProcessCount", DbType.Int16, jobNodeIdentity.EmbeddedProcessCount);
 				databaseAccessor.AddInParameter(dbcmd, "@NodeId", DbType.Int16, jobNodeIdentity.NodeId);
 				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryPerformed", DbType.Int16, JobHistoryStatus.Performed);
-				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.Complete);
-				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ReadyForEvaluation);
+				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryComplete", DbType.Int16, JobHistoryStatus.JobComplete);
+				databaseAccessor.AddInParameter(dbcmd, "@JobHistoryReadyForEvaluation", DbType.Int16, JobHistoryStatus.ActivityReadyForEvaluation);
 				using (DatabaseReader reader = databaseAccessor.ExecuteReader(dbcmd))
 				{
 					if (reader.Read())

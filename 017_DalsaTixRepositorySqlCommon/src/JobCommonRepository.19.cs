@@ -603,7 +603,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // argument goes only to the activity repository.
                 GetHistoryDetailsAsXml(jobIdentity, job.ProcessId, job.ProcessVersion, useLiveDB, outputXmlDocument, isSubJob);
 
-                RepositoryFactory.CreateActivityRepository().GetXmlActivitiesForJobWithStatus(jobIdentity.Id, LiveActivityStatus.ALL, outputXmlDocument, cachedMapControlXml, processId);
+                RepositoryFactory.CreateActivityRepository().GetXmlActivitiesForJobWithStatus(jobIdentity.Id, LiveActivityStatus.All, outputXmlDocument, cachedMapControlXml, processId);
 
                 this.GetEmbeddedProcessesAsXml(jobIdentity.Id, outputXmlDocument);
 

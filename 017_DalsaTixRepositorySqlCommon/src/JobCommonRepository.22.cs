@@ -480,9 +480,9 @@ namespace DalsaTix.Repository.SqlCommon
 
                     // The case reference and owner joins are enabled when that field is used in
                     // any of the grouping or aggregate slots.
-                    jobsSummarySqlGenerator.UseCaseReference = jobSummaryFilter.GroupByStandardField == (short)JobStandardField.CaseReference ||
-                                                               jobSummaryFilter.AdditionalGroupByStandardField == (short)JobStandardField.CaseReference ||
-                                                               jobSummaryFilter.AggregateStandardField == (short)JobStandardField.CaseReference;
+                    jobsSummarySqlGenerator.UseCaseReference = jobSummaryFilter.GroupByStandardField == (short)JobStandardField.CaseRefField ||
+                                                               jobSummaryFilter.AdditionalGroupByStandardField == (short)JobStandardField.CaseRefField ||
+                                                               jobSummaryFilter.AggregateStandardField == (short)JobStandardField.CaseRefField;
                     jobsSummarySqlGenerator.UseOwnerDetails = jobSummaryFilter.GroupByStandardField == (short)JobStandardField.OwnerResource ||
                                                               jobSummaryFilter.AdditionalGroupByStandardField == (short)JobStandardField.OwnerResource ||
                                                               jobSummaryFilter.AggregateStandardField == (short)JobStandardField.OwnerResource;

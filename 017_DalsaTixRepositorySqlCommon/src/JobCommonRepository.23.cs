@@ -335,7 +335,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(databaseCommand, "@jobType", System.Data.DbType.Int16, Convert.ToInt16(JobType.Case, CultureInfo.InvariantCulture));
                 databaseAccessor.AddInParameter(databaseCommand, "@JobId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(caseId));
                 databaseAccessor.AddInParameter(databaseCommand, "@AwaitingCaseCompletion", System.Data.DbType.Int16, Convert.ToInt16(JobStatus.AwaitingCaseCompletion, CultureInfo.InvariantCulture));
-                databaseAccessor.AddInParameter(databaseCommand, "@AwaitingCaseCompletion_terminated", System.Data.DbType.Int16, Convert.ToInt16(JobStatus.AwaitingCaseCompletion_terminated, CultureInfo.InvariantCulture));
+                databaseAccessor.AddInParameter(databaseCommand, "@AwaitingCaseCompletion_terminated", System.Data.DbType.Int16, Convert.ToInt16(JobStatus.AwaitingCaseCompletionTerminated, CultureInfo.InvariantCulture));
                 activeJobs = Convert.ToInt32(databaseAccessor.ExecuteScalar(databaseCommand), CultureInfo.InvariantCulture);
             }
             catch (DbException dbExp)

@@ -715,8 +715,8 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand cmdGetGroups = db.GetSqlStringCommand(sql);
                 // The enum values are cast to Int16 to match DbType.Int16 and the numeric columns
                 // they are compared with.
-                db.AddInParameter(cmdGetGroups, "@JobStatusCompleted", DbType.Int16, (Int16)JobStatus.COMPLETED);
-                db.AddInParameter(cmdGetGroups, "@JobStatusTerminated", DbType.Int16, (Int16)JobStatus.TERMINATED);
+                db.AddInParameter(cmdGetGroups, "@JobStatusCompleted", DbType.Int16, (Int16)JobStatus.Completed);
+                db.AddInParameter(cmdGetGroups, "@JobStatusTerminated", DbType.Int16, (Int16)JobStatus.Terminated);
                 db.AddInParameter(cmdGetGroups, "@BusinessProcessType", DbType.Int16, (Int16)JobType.BUSINESSPROCESS);
                 db.AddInParameter(cmdGetGroups, "@CaseDefType", DbType.Int16, (Int16)JobType.CASE);
                 db.AddInParameter(cmdGetGroups, "@TestDebugMode", DbType.Int16, (Int16)TestDebugMode.Normal);

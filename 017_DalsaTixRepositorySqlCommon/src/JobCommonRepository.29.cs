@@ -36,12 +36,12 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // All and Live apply no status filter, so actualJobStatus is only a placeholder.
                 // Live stays on the live database, while All also reads the archive.
-                case JobCriteriaStatus.All:
-                case JobCriteriaStatus.Live:
+                case JobCriteriaStatus.JobCriteriaAllLiveAndFinished:
+                case JobCriteriaStatus.JobCriteriaAllLive:
                     {
                         actualJobStatus = JobStatus.Queued;
                         useStatus = false;
-                        if (jobCriteriaStatus == JobCriteriaStatus.All)
+                        if (jobCriteriaStatus == JobCriteriaStatus.JobCriteriaAllLiveAndFinished)
                         {
                             databaseConnectionType = DatabaseConnectionType.Both;
                         }
@@ -50,7 +50,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 // Finished applies no status filter but spans both databases. The Completed value
                 // is not used for filtering because useStatus is false.
-                case JobCriteriaStatus.Finished:
+                case JobCriteriaStatus.JobCriteriaAllFinished:
                     {
                         actualJobStatus = JobStatus.Completed;
                         useStatus = false;
@@ -64,7 +64,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 // Completed and Cancelled jobs can sit in either database, so both are searched.
                 // The other statuses below are looked up only in the live database.
-                case JobCriteriaStatus.Completed:
+                case JobCriteriaStatus.JobCriteriaCompleted:
                     {
                         actualJobStatus = JobStatus.Completed;
                         databaseConnectionType = DatabaseConnectionType.Both;
@@ -86,7 +86,7 @@ namespace DalsaTix.Repository.SqlCommon
                         actualJobStatus = JobStatus.Blocked;
                         break;
                     }
-                case JobCriteriaStatus.Suspended:
+                case JobCriteriaStatus.JobCriteriaSuspended:
                     {
                         actualJobStatus = JobStatus.Suspended;
                         break;

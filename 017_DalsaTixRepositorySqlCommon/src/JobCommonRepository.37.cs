@@ -81,7 +81,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                         JobsSummary foundSummary = null;
                         // Process and package names are matched as trimmed, case-insensitive text,
                         // so "Approve " and "approve" fall into one group.
-                        if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.ProcessName || jobSummaryFilter.GroupByStandardField == (short)JobStandardField.DeploymentPackageName)
+                        if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.JobProcessNameField || jobSummaryFilter.GroupByStandardField == (short)JobStandardField.DeploymentPackageName)
                         {
                             foundSummary = jobsSummary.Find(x => Convert.ToString(x.GroupByValue, CultureInfo.InvariantCulture).Trim().Equals(Convert.ToString(summary.GroupByValue, CultureInfo.InvariantCulture).Trim(), StringComparison.OrdinalIgnoreCase));
                         }
@@ -148,11 +148,11 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
             // jobs of every status.
             jobFilter.JobStatus = JobStatus.Completed;
             jobFilter.UseJobStatus = false;
-            if (jobFilter.JobStatusFilter == JobCriteriaStatus.Completed)
+            if (jobFilter.JobStatusFilter == JobCriteriaStatus.JobCriteriaCompleted)
             {
                 jobFilter.UseJobStatus = true;
             }
-            else if (jobFilter.JobStatusFilter == JobCriteriaStatus.Terminated)
+            else if (jobFilter.JobStatusFilter == JobCriteriaStatus.JobCriteriaTerminated)
             {
                 jobFilter.JobStatus = JobStatus.Terminated;
                 jobFilter.UseJobStatus = true;
@@ -291,7 +291,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                 // The id string is converted to bytes to match the binary JOB_ID and ROOT_JOB_ID
                 // columns.
                 databaseAccessor.AddInParameter(databaseCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
-                databaseAccessor.AddInParameter(databaseCommand, "@SubJobType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.JobType.Subjob);
+                databaseAccessor.AddInParameter(databaseCommand, "@SubJobType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.JobType.SubJob);
                 databaseAccessor.AddInParameter(databaseCommand, "@BusinessRuleType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.JobType.BusinessRuleJob);
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
@@ -333,13 +333,13 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
             // Custom sorting applies only when the server setting is on and the first sort option
             // names a real field. Every later option must also have a JobField, because the
             // lambdas below dereference it.
-            if (ServerSettings.ServerEntity.CustomSorting.EnableJobListCustomSorting && jobFilter.SortOptions != null && jobFilter.SortOptions.Count > 0 && jobFilter.SortOptions[0].JobField != null && jobFilter.SortOptions[0].JobField.FieldType != JobStandardField.None)
+            if (ServerSettings.ServerEntity.CustomSorting.EnableJobListCustomSorting && jobFilter.SortOptions != null && jobFilter.SortOptions.Count > 0 && jobFilter.SortOptions[0].JobField != null && jobFilter.SortOptions[0].JobField.FieldType != JobStandardField.JobFieldNotUsed)
             {
                 // Each flag is OR-ed with its current value. Sorting can switch extra details on
                 // but never turns off one the caller asked for.
                 jobFilter.ReturnAdvancedJobDetails = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.ActiveUserName) || jobFilter.ReturnAdvancedJobDetails;
                 jobFilter.ReturnOwnerDetails = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.OwnerUserName) || jobFilter.ReturnOwnerDetails;
-                jobFilter.ReturnPriority = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.Priority) || jobFilter.ReturnPriority;
+                jobFilter.ReturnPriority = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.JobPriorityField) || jobFilter.ReturnPriority;
                 jobFilter.ReturnScore = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.Score) || jobFilter.ReturnScore;
                 jobFilter.ReturnStatePercentage = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.ProcessCompletionPercentage) || jobFilter.ReturnStatePercentage;
 
@@ -472,7 +472,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                 databaseAccessor.AddInParameter(databaseCommand, "@Terminated", DbType.Int16, JobStatus.Terminated);
                 databaseAccessor.AddInParameter(databaseCommand, "@Terminating", DbType.Int16, JobStatus.Terminating);
                 databaseAccessor.AddInParameter(databaseCommand, "@Archiving", DbType.Int16, JobStatus.Archiving);
-                databaseAccessor.AddInParameter(databaseCommand, "@DeArchiving", DbType.Int16, JobStatus.Dearchiving);
+                databaseAccessor.AddInParameter(databaseCommand, "@DeArchiving", DbType.Int16, JobStatus.DeArchiving);
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
                     // Only the existence of a row is used. The selected columns are never read.

@@ -240,7 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 stateActionsWorkerData.ProcessId = processIdentity.Id;
                                 stateActionsWorkerData.Version = processIdentity.Version;
 
-                                var task = new WorkerTask(WorkerTaskType.ProcessStateActions, stateActionsWorkerData);
+                                var task = new WorkerTask(WorkerTaskType.ProcessStateActionTask, stateActionsWorkerData);
                                 serverCommonRepository.AddWorkerTask(task, false);
                             }
                         }
@@ -347,7 +347,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 stateActionsWorkerData.ProcessId = processIdentity.Id;
                                 stateActionsWorkerData.Version = processIdentity.Version;
 
-                                var task = new WorkerTask(WorkerTaskType.ProcessStateActions, stateActionsWorkerData);
+                                var task = new WorkerTask(WorkerTaskType.ProcessStateActionTask, stateActionsWorkerData);
                                 serverCommonRepository.AddWorkerTask(task, false);
                             }
                         }

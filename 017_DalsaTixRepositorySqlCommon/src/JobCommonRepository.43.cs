@@ -49,7 +49,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // only STATUS, and Removed deletes. Any other status runs no SQL.
                 switch (embeddedProcess.ChangeControlStatus)
                 {
-                    case JobVariableChangeControl.Added:
+                    case JobVariableChangeControl.New:
                         commandText = @"Insert into EMBEDDED_PROCESS 
 						(EMBEDDED_PROCESS_COUNT, 
 						PARENT_IDENTIFIER,NODE_ID, 
@@ -106,7 +106,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         break;
 
-                    case JobVariableChangeControl.Changed:
+                    case JobVariableChangeControl.Modified:
                         // A row is identified by the job id together with the embedded process
                         // count; parentId is stored only on insert.
                         commandText = @"UPDATE EMBEDDED_PROCESS SET STATUS = @status 
@@ -433,7 +433,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(dbCommand, "@SlaStatus5Date", DbType.DateTime, job.SlaStatus5Date);
                 databaseAccessor.AddInParameter(dbCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(job.Id));
                 databaseAccessor.AddInParameter(dbCommand, "@Archiving", DbType.Int16, (short)JobStatus.Archiving);
-                databaseAccessor.AddInParameter(dbCommand, "@DeArchiving", DbType.Int16, (short)JobStatus.Dearchiving);
+                databaseAccessor.AddInParameter(dbCommand, "@DeArchiving", DbType.Int16, (short)JobStatus.DeArchiving);
                 // Passing DBNull clears any hold reason left over from an earlier hold, because
                 // the job is being moved back to Processing.
                 databaseAccessor.AddInParameter(dbCommand, "@HoldReason", DbType.String, DBNull.Value);
@@ -528,7 +528,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // Added: the new members get live-activity rows first, and only then are
                         // the rows held by the floating role itself deleted, so the work stays
                         // assigned to someone throughout.
-                        case RoleMemberAction.Added:
+                        case RoleMemberAction.AddRoleMember:
                             InternalAddLiveActivityDataForRoleMembers(roleIdentity, liveActivities, resources);
                             DeleteLiveActivityForFloatingResource(liveActivities, roleIdentity.Id);
                             break;
@@ -536,14 +536,14 @@ namespace DalsaTix.Repository.SqlCommon
                         // Removed: the rows of the removed members go first, then the role's
                         // remaining resources are looked up again and given rows for the same
                         // activities.
-                        case RoleMemberAction.Removed:
+                        case RoleMemberAction.DeleteRoleMember:
                             InternalDeleteRoleOrRoleMember(roleIdentity.Id, resources, liveActivities);
                             GetResourcesAndAddLiveActivityDataForRoleMembers(roleIdentity, liveActivities);
                             break;
 
                         // Updated: a null resource list deletes the rows for the whole role, and
                         // the rows are then rebuilt for the resources passed in.
-                        case RoleMemberAction.Updated:
+                        case RoleMemberAction.ReplaceRoleMembers:
                             InternalDeleteRoleOrRoleMember(roleIdentity.Id, null, liveActivities);
                             InternalAddLiveActivityDataForRoleMembers(roleIdentity, liveActivities, resources);
                             break;

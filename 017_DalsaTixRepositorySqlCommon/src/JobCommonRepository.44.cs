@@ -199,7 +199,7 @@ namespace DalsaTix.Repository.SqlCommon
                 jobHistory.ProcessId = job.ProcessId;
                 jobHistory.ProcessName = job.ProcessName;
                 jobHistory.Version = job.ProcessVersion;
-                jobHistory.Status = (JobHistoryStatus.Terminated);
+                jobHistory.Status = (JobHistoryStatus.JobTerminated);
                 jobHistory.Resource.Id = "7DF43CCDF24611D2804B00104B71BD10";
                 jobHistory.NodeName = "Job Terminated";
                 jobHistory.EmbeddedProcessCount = 0;
@@ -718,8 +718,8 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_OLD_JOBSTATUS, DbType.Int16, (short)oldJobStatus);
                     databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_CASE_COMPLETION, DbType.Int16, (short)JobStatus.AwaitingCaseCompletion);
                     databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_COMPLETION, DbType.Int16, (short)JobStatus.AwaitingCompletion);
-                    databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_COMPLETION_TERMINATED, DbType.Int16, (short)JobStatus.AwaitingCompletionWhileTerminated);
-                    databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_CASE_COMPLETION_TERMINATED, DbType.Int16, (short)JobStatus.AwaitingCaseCompletionWhileTerminated);
+                    databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_COMPLETION_TERMINATED, DbType.Int16, (short)JobStatus.AwaitingCompletionTerminated);
+                    databaseAccessor.AddInParameter(sqlStringCommand, Params.PARAM_AAWAITING_CASE_COMPLETION_TERMINATED, DbType.Int16, (short)JobStatus.AwaitingCaseCompletionTerminated);
                 }
 
                 // When reportError is false, a status change that matched no row is ignored

@@ -143,7 +143,7 @@ namespace DalsaTix.Repository.SqlCommon
             db.AddInParameter(sqlCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobActivityIdentity.JobId));
             db.AddInParameter(sqlCommand, "@epc", DbType.Int16, Convert.ToInt16(jobActivityIdentity.EmbeddedProcessCount, CultureInfo.InvariantCulture));
             db.AddInParameter(sqlCommand, "@NodeId", DbType.Int16, Convert.ToInt16(jobActivityIdentity.NodeId, CultureInfo.InvariantCulture));
-            db.AddInParameter(sqlCommand, "@InActive", DbType.Int16, Convert.ToInt16(ResourceStatus.InActive, CultureInfo.InvariantCulture));
+            db.AddInParameter(sqlCommand, "@InActive", DbType.Int16, Convert.ToInt16(ResourceStatus.Inactive, CultureInfo.InvariantCulture));
             db.ExecuteNonQuery(sqlCommand);
         }
 
@@ -206,7 +206,7 @@ namespace DalsaTix.Repository.SqlCommon
             db.AddInParameter(sqlCommand, "@epc", DbType.Int16, Convert.ToInt16(jobActivityIdentity.EmbeddedProcessCount, CultureInfo.InvariantCulture));
             db.AddInParameter(sqlCommand, "@NodeId", DbType.Int16, Convert.ToInt16(jobActivityIdentity.NodeId, CultureInfo.InvariantCulture));
             db.AddInParameter(sqlCommand, "@SubNodeId", DbType.Int16, Convert.ToInt16(subNodeId, CultureInfo.InvariantCulture));
-            db.AddInParameter(sqlCommand, "@InActive", DbType.Int16, Convert.ToInt16(ResourceStatus.InActive, CultureInfo.InvariantCulture));
+            db.AddInParameter(sqlCommand, "@InActive", DbType.Int16, Convert.ToInt16(ResourceStatus.Inactive, CultureInfo.InvariantCulture));
             if (db.ExecuteNonQuery(sqlCommand) > 0)
             {
                 isSuccess = true;

@@ -127,7 +127,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// The name is trimmed before it is stored, so lookups by name have to use the
 				// trimmed form to find the row.
 				_databaseAccessor.AddInParameter(_databaseCommand, "@Name", DbType.String, profile.Identity.Name.Trim());
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.Core);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.CoreWorkerService);
 				_databaseAccessor.AddInParameter(_databaseCommand, "@SettingsXml", DbType.String, XmlConverter.ConvertToXml(profile));
 				_databaseAccessor.AddInParameter(_databaseCommand, "@LastModifiedBy", DbType.Binary, BinaryConverter.ConvertStringToByte(lastModifiedResource.Id));
 				_databaseAccessor.AddInParameter(_databaseCommand, "@LastModifiedDate", DbType.DateTime, DateTime.Now);
@@ -183,7 +183,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// depends on SQL Server matching parameter names without regard to case.
 				_databaseAccessor.AddInParameter(_databaseCommand, "@ID", DbType.Binary, BinaryConverter.ConvertStringToByte(profile.Identity.Id));
 				_databaseAccessor.AddInParameter(_databaseCommand, "@Name", DbType.String, profile.Identity.Name.Trim());
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.TransServer);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.TransformationService);
 				_databaseAccessor.AddInParameter(_databaseCommand, "@SettingsXML", DbType.String, XmlConverter.ConvertToXml(profile));
 				_databaseAccessor.AddInParameter(_databaseCommand, "@LastModifiedDate", DbType.DateTime, DateTime.Now);
 				_databaseAccessor.AddInParameter(_databaseCommand, "@LastModifiedBy", DbType.Binary, BinaryConverter.ConvertStringToByte(lastModifiedResource.Id));
@@ -235,7 +235,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				_databaseAccessor.AddInParameter(_databaseCommand, "@ID", DbType.Binary, BinaryConverter.ConvertStringToByte(profile.Identity.Id));
 				_databaseAccessor.AddInParameter(_databaseCommand, "@Name", DbType.String, profile.Identity.Name.Trim());
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.Export);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.ExportService);
 				_databaseAccessor.AddInParameter(_databaseCommand, "@SettingsXML", DbType.String, XmlConverter.ConvertToXml(profile));
 				_databaseAccessor.AddInParameter(_databaseCommand, "@LastModifiedDate", DbType.DateTime, DateTime.Now);
 				_databaseAccessor.AddInParameter(_databaseCommand, "@LastModifiedBy", DbType.Binary, BinaryConverter.ConvertStringToByte(lastModifiedResource.Id));
@@ -691,7 +691,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// key in column 0 and the settings XML in column 1.
 				GenerateGetProfileSql(identity, profile.Identity.Id, out sql, _databaseAccessor, out _databaseCommand);
 
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.Core);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.CoreWorkerService);
 
 				using (DatabaseReader _databaseReader = _databaseAccessor.ExecuteReader(_databaseCommand))
 				{
@@ -764,7 +764,7 @@ namespace DalsaTix.Repository.SqlCommon
 				
 				GenerateGetProfileSql(identity, profile.Identity.Id, out sql, _databaseAccessor, out _databaseCommand);
 				
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.Export);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.ExportService);
 
 				using (DatabaseReader _databaseReader = _databaseAccessor.ExecuteReader(_databaseCommand))
 				{
@@ -832,7 +832,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				GenerateGetProfileSql(identity, profile.Identity.Id, out sql, _databaseAccessor, out _databaseCommand);
 
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.TransServer);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.TransformationService);
 
 				using (DatabaseReader _databaseReader = _databaseAccessor.ExecuteReader(_databaseCommand))
 				{
@@ -977,7 +977,7 @@ namespace DalsaTix.Repository.SqlCommon
 				GenerateGetMachineServiceProfileSql(out sql, _databaseAccessor, out _databaseCommand);
 				
 				_databaseAccessor.AddInParameter(_databaseCommand, "@MachineName", DbType.String, machineName);
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.Core);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.CoreWorkerService);
 
 				using (DatabaseReader _databaseReader = _databaseAccessor.ExecuteReader(_databaseCommand))
 				{
@@ -1039,7 +1039,7 @@ namespace DalsaTix.Repository.SqlCommon
 				GenerateGetMachineServiceProfileSql(out sql, _databaseAccessor, out _databaseCommand);
 
 				_databaseAccessor.AddInParameter(_databaseCommand, "@MachineName", DbType.String, machineName);
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.TransServer);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.TransformationService);
 
 				using (DatabaseReader _databaseReader = _databaseAccessor.ExecuteReader(_databaseCommand))
 				{
@@ -1097,7 +1097,7 @@ namespace DalsaTix.Repository.SqlCommon
 				GenerateGetMachineServiceProfileSql(out sql, _databaseAccessor, out _databaseCommand);
 				
 				_databaseAccessor.AddInParameter(_databaseCommand, "@MachineName", DbType.String, machineName);
-				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.Export);
+				_databaseAccessor.AddInParameter(_databaseCommand, "@ServiceType", DbType.Int16, ServiceType.ExportService);
 
 				using (DatabaseReader _databaseReader = _databaseAccessor.ExecuteReader(_databaseCommand))
 				{

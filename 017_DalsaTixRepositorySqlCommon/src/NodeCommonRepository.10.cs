@@ -610,7 +610,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Only a same-as pointing at a specific activity needs the node check;
                 // DoesNodeExist throws a user error when no BP_NODE row matches, and its result is
                 // not otherwise used.
-                if (activityNode.Resources.SameAsResource.SameAsType == SameAsResourceType.Specific)
+                if (activityNode.Resources.SameAsResource.SameAsType == SameAsResourceType.SpecificTask)
                 {
                     DoesNodeExist(processIdentity, activityNode);
                 }

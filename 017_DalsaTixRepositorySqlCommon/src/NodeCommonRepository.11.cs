@@ -147,7 +147,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // If no row is found, the settings stay NONE and the version stays 0.0, so the
                 // update below runs only when the mapping version is also 0.
-                NodeRuntimeSettings nodeRuntimeSettings = NodeRuntimeSettings.NONE;
+                NodeRuntimeSettings nodeRuntimeSettings = NodeRuntimeSettings.None;
                 double eventProcessNodeMappingVersion = (double)0.0;
 
                 using (DatabaseReader reader = dbAccessor.ExecuteReader(dbCommand))
@@ -241,7 +241,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (activityNode.IsLibraryItem)
                 {
                     dbAccessor.AddInParameter(dbCommand, "@EmbeddedItem", DbType.String, activityNode.Identity.Name);
-                    dbAccessor.AddInParameter(dbCommand, "@NodeType", DbType.Int16, (int)NodeType.LIBRARY_ITEM);
+                    dbAccessor.AddInParameter(dbCommand, "@NodeType", DbType.Int16, (int)NodeType.Library);
 
                 }
                 else
@@ -312,7 +312,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The embedded process variable parameters are filled only for dynamic embedded
                 // processes, and for them only one of the two variables is set, with the other
                 // NULL.
-                if (node.NodeType == NodeType.EMBEDDED_PROCESS)
+                if (node.NodeType == NodeType.EmbeddedProcess)
                 {
                     EmbeddedProcessNode embeddedProcessNode = node as EmbeddedProcessNode;
 

@@ -480,7 +480,7 @@ namespace DalsaTix.Repository.SqlCommon
                     variablesUsedCondition,
                     activityNode.Process.Identity,
                     activityNode.Identity,
-                    RuleEditorType.PreCondition);
+                    RuleEditorType.Precondition);
                 }
             }
 

@@ -375,7 +375,7 @@ namespace DalsaTix.Repository.SqlCommon
                             ((VBDotNetScriptActivity)activityNode).Script);
 
                         businessRuleDb.AddInParameter(businessRuleDbCommand, "@ScriptEngineName", DbType.String,
-                            ScriptActivityLanguageType.VBDotNet.ToString());
+                            ScriptActivityLanguageType.VBNet.ToString());
                     }
                     else if (activityNode.Identity.NodeType == NodeType.ScriptActivity)
                     {

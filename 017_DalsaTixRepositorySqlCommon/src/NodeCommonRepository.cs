@@ -133,13 +133,13 @@ namespace DalsaTix.Repository.SqlCommon
                     string embeddedItem = nodeData.EmbeddedItem;
                     string designTimeSettings = nodeData.DesignTimeSettings;
                     dbAccessor = new Common.Database.DatabaseAccessor(this.MainDBConnectionString);
-                    if (node.Identity.NodeType == NodeType.Activity || node.Identity.NodeType == NodeType.LibraryItem)
+                    if (node.Identity.NodeType == NodeType.Activity || node.Identity.NodeType == NodeType.Library)
                     {
                         sqlString = @"SELECT ACTIVITY_TYPE
                                     FROM ACTIVITY
 			                        WHERE PROCESS_ID = @ProcessID AND VERSION = @Version AND NODE_ID = @NodeID";
 
-                        if (node.Identity.NodeType == NodeType.LibraryItem)
+                        if (node.Identity.NodeType == NodeType.Library)
                         {
                             node.IsLibraryItem = true;
                             node.LibraryItemName = embeddedItem;
@@ -150,7 +150,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         dbCommand = dbAccessor.GetSqlStringCommand(sqlString);
 
-                        if (node.Identity.NodeType != NodeType.LibraryItem)
+                        if (node.Identity.NodeType != NodeType.Library)
                         {
                             dbAccessor.AddInParameter(dbCommand, "@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
                         }
@@ -161,7 +161,7 @@ namespace DalsaTix.Repository.SqlCommon
                             // depend on which process embeds the item.
                             dbAccessor.AddInParameter(dbCommand, "@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte("C538E8620E9211D3817300104B71BA14"));
                         }
-                        if (node.Identity.NodeType != NodeType.LibraryItem)
+                        if (node.Identity.NodeType != NodeType.Library)
                         {
                             // The version is bound as Double here but as Decimal in the BP_NODE
                             // query, so the ACTIVITY comparison depends on that conversion
@@ -175,7 +175,7 @@ namespace DalsaTix.Repository.SqlCommon
                             // is what selects the row.
                             dbAccessor.AddInParameter(dbCommand, "@Version", DbType.Double, 1.0);
                         }
-                        if (node.Identity.NodeType != NodeType.LibraryItem)
+                        if (node.Identity.NodeType != NodeType.Library)
                         {
                             dbAccessor.AddInParameter(dbCommand, "@NodeID", DbType.Int16, node.Identity.Id);
                         }
@@ -183,7 +183,7 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                             dbAccessor.AddInParameter(dbCommand, "@NodeID", DbType.Int16, 0);
                         }
-                        if (node.Identity.NodeType == NodeType.LibraryItem)
+                        if (node.Identity.NodeType == NodeType.Library)
                         {
                             dbAccessor.AddInParameter(dbCommand, "@ActivityName", DbType.String, embeddedItem);
                         }

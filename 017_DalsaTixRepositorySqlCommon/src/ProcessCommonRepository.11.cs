@@ -438,7 +438,7 @@ namespace DalsaTix.Repository.SqlCommon
                             }
 
                             //Get Attachments
-                            if ((processInfoFilter & ProcessInfoFilters.Attachment) == ProcessInfoFilters.Attachment)
+                            if ((processInfoFilter & ProcessInfoFilters.Attachments) == ProcessInfoFilters.Attachments)
                             {
                                 processInfo.Attachments = processData.Attachments;
                             }

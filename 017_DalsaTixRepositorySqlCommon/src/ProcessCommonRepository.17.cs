@@ -233,7 +233,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 var tagIdentity = new TagItemIdentity();
                 tagIdentity.Id = skin.SkinId;
-                tagIdentity.ItemType = TagItemType.SKIN;
+                tagIdentity.ItemType = TagItemType.Skin;
 
                 // An empty tag list leaves skin.Tags at its default, so an untagged skin
                 // serializes without an assigned tag collection.

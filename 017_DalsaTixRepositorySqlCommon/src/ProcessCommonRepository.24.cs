@@ -185,7 +185,7 @@ namespace DalsaTix.Repository.SqlCommon
 				databaseAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
 				databaseAccessor.AddInParameter(dbCommand, "@Version", DbType.Decimal, processIdentity.Version);
 				databaseAccessor.AddInParameter(dbCommand, "@NodeId", DbType.Int16, nodeId);
-				databaseAccessor.AddInParameter(dbCommand, "@InputVars", DbType.Int16, VariableInputOutput.In);
+				databaseAccessor.AddInParameter(dbCommand, "@InputVars", DbType.Int16, VariableInputOutput.Input);
 
 				using (DatabaseReader dataReader = databaseAccessor.ExecuteReader(dbCommand))
 				{
@@ -251,7 +251,7 @@ namespace DalsaTix.Repository.SqlCommon
 				databaseAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
 				databaseAccessor.AddInParameter(dbCommand, "@Version", DbType.Decimal, processIdentity.Version);
 				databaseAccessor.AddInParameter(dbCommand, "@NodeId", DbType.Int16, nodeId);
-				databaseAccessor.AddInParameter(dbCommand, "@OutputVars", DbType.Int16, VariableInputOutput.Out);
+				databaseAccessor.AddInParameter(dbCommand, "@OutputVars", DbType.Int16, VariableInputOutput.Output);
 				
 				// The list is started fresh so that output rows are not mixed with the input rows
 				// already handled.
@@ -363,7 +363,7 @@ namespace DalsaTix.Repository.SqlCommon
 				databaseAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
 				databaseAccessor.AddInParameter(dbCommand, "@Version", DbType.Decimal, processIdentity.Version);
 				databaseAccessor.AddInParameter(dbCommand, "@NodeId", DbType.Int16, nodeId);
-				databaseAccessor.AddInParameter(dbCommand, "@OutputVars", DbType.Int16, VariableInputOutput.Out);
+				databaseAccessor.AddInParameter(dbCommand, "@OutputVars", DbType.Int16, VariableInputOutput.Output);
 
 				variables = new Core.Model.Variables.VariableCollection();
 

@@ -248,7 +248,7 @@ namespace DalsaTix.Repository.SqlCommon
             // Release data and WIP data are kept in separate slots. Only the slot matching the
             // status is filled and the other is left null, so the merge below can take it from the
             // stored rule.
-            if (processData.Status == ProcessStatusType.Release)
+            if (processData.Status == ProcessStatusType.Released)
             {
                 businessRule.FlaggedForRelease = true;
                 businessRule.ReleaseRuleData = businessRuleData;

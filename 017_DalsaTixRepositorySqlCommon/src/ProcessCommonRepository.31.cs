@@ -314,13 +314,13 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // InputOutput fills both lists through two separate lookups; either list is left
                 // unset when not requested.
-                if ((variableInputOutput == VariableInputOutput.InputOnly) || (variableInputOutput == VariableInputOutput.InputOutput))
+                if ((variableInputOutput == VariableInputOutput.Input) || (variableInputOutput == VariableInputOutput.InputOutput))
                 {
-                    inputOutputVariables.InputVariables = this.GetActivityVariables(processIdentity, nodeId, activityType, VariableInputOutput.InputOnly);
+                    inputOutputVariables.InputVariables = this.GetActivityVariables(processIdentity, nodeId, activityType, VariableInputOutput.Input);
                 }
-                if ((variableInputOutput == VariableInputOutput.OutputOnly) || (variableInputOutput == VariableInputOutput.InputOutput))
+                if ((variableInputOutput == VariableInputOutput.Output) || (variableInputOutput == VariableInputOutput.InputOutput))
                 {
-                    inputOutputVariables.OutputVariables = this.GetActivityVariables(processIdentity, nodeId, activityType, VariableInputOutput.OutputOnly);
+                    inputOutputVariables.OutputVariables = this.GetActivityVariables(processIdentity, nodeId, activityType, VariableInputOutput.Output);
                 }
             }
             catch (DbException dbException)

@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
             List<ProcessItem> unUsedEvents = processItems.FindAll(
               delegate(ProcessItem item)
               {
-                  return (item.ItemType == ProcessItemType.Event);
+                  return (item.ItemType == ProcessItemType.ProcessEvent);
               }
             );
 
@@ -299,7 +299,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // A fresh item is added that keeps only Name and ItemType. Any other
                         // properties of the incoming item do not carry over into the result.
-                        unusedCaseEvents.Add(new ProcessItem { Name = currentItem.Name, ItemType = ProcessItemType.Event });
+                        unusedCaseEvents.Add(new ProcessItem { Name = currentItem.Name, ItemType = ProcessItemType.ProcessEvent });
                     }
                 }
                 unUsedItemsList.AddRange(unusedCaseEvents);

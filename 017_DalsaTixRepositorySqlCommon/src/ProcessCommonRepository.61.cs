@@ -470,7 +470,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (veriable != null)
                     {
-                        variable.VariableScope = VariableScope.Job;
+                        variable.VariableScope = VariableScope.Process;
                         variable.VariableType = veriable.VariableType;
                     }
                 }

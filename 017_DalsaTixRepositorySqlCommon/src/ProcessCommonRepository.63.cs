@@ -344,7 +344,7 @@ namespace DalsaTix.Repository.SqlCommon
                     throw ExceptionHandler.CreateUserException(ErrorCode.UsableResourcesCannotBeEmpty, null);
                 }
 
-                if (useSameAsPrevious && sameAsPreviousType == SameAsResourceType.SpecificActivity)
+                if (useSameAsPrevious && sameAsPreviousType == SameAsResourceType.SpecificTask)
                 {
                     // get all previous activity nodeIds
                     GetNodeType(processIdentity, nodeId, ref previousNodeIds, false, null);

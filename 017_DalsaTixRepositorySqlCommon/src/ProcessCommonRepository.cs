@@ -325,7 +325,7 @@ namespace DalsaTix.Repository.SqlCommon
                 this.ValidateScanVrsProfilesForCaptureEnabled(processData.Settings);
             }
 
-            if (processData.ProcessSummary.ProcessType == ProcessType.TransitionRule && processData.Status == ProcessStatusType.Release)
+            if (processData.ProcessSummary.ProcessType == ProcessType.TransitionRule && processData.Status == ProcessStatusType.Released)
             {
                 // Only a released TransitionRule process registers case definition runtime; saves
                 // with any other status skip it.
@@ -406,7 +406,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
 
             // Register CSF for CSF seubprocess
-            if (processData.CompatibleWithAllCaseVersions && processData.Status == ProcessStatusType.Release && processData.AssociatedCase != null)
+            if (processData.CompatibleWithAllCaseVersions && processData.Status == ProcessStatusType.Released && processData.AssociatedCase != null)
             {
                 // The fragment runtime is registered only for a released process that is
                 // compatible with all case versions and has an associated case.

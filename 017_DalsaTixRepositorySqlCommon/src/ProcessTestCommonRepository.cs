@@ -1969,7 +1969,7 @@ namespace DalsaTix.Repository.SqlCommon
                     description = events.Join(" " + Strings.GetString(StringName.And) + " ");
                     description = nameAndVersion.Item1 + "¶ " + description;
                 }
-                else if (assertions[0].AssertionType == TestAssertionType.Activity)
+                else if (assertions[0].AssertionType == TestAssertionType.ActivityScriptAssertion)
                 {
                     StringCollection activityDescription = GetActivityAssertionDescription(assertions, processRepository, parentProcesses, dataOwnerId);
                     description = activityDescription.Join(" " + Strings.GetString(StringName.And) + " ");
@@ -2039,7 +2039,7 @@ namespace DalsaTix.Repository.SqlCommon
             foreach (ScriptAssertion assertion in assertions)
             {
                 string description = string.Empty;
-                if (assertion.AssertionType == TestAssertionType.Activity)
+                if (assertion.AssertionType == TestAssertionType.ActivityScriptAssertion)
                 {
                     ActivityScriptAssertion assert = assertion as ActivityScriptAssertion;
                     description = processRepository.GetNodeNameUsingOwnerId(dataOwnerId, assert.ScriptAssertionIdentity.NodeId, parentProcesses, true) + " " + Strings.GetString(StringName.ShouldBeExecuted);
@@ -2081,7 +2081,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             var ownerProcessNameAndVersion = new ValueTuple<string, double>("", 0);
             // Set the version and name based on the script owner scope (if its server means no name and version)
-            if (dataOwnerScope != VariableScope.Global)
+            if (dataOwnerScope != VariableScope.Server)
             {
                 if (processes != null)
                 {

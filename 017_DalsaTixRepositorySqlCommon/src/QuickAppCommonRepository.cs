@@ -176,7 +176,7 @@ namespace DalsaTix.Repository.SqlCommon
                         throw ExceptionHandler.CreateUserException(ErrorCode.DuplicatePrimaryKey, dbException);
                     }
 
-                    if (quickApp.AppType == QuickAppType.QuickCaptureApp)
+                    if (quickApp.AppType == QuickAppType.QuickCapture)
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateCaptureProcessPrimaryKey, dbException);
                     }
@@ -1883,7 +1883,7 @@ namespace DalsaTix.Repository.SqlCommon
                     quickAppType = searchItemFilter.ItemType;
                 }
 
-                if (quickAppType == QuickAppType.Unknown || quickAppType == QuickAppType.ClassicQuickApp || quickAppType == QuickAppType.QuickCaptureApp || quickAppType == QuickAppType.BPMMaxApp)
+                if (quickAppType == QuickAppType.Unknown || quickAppType == QuickAppType.ClassicQuickApp || quickAppType == QuickAppType.QuickCapture || quickAppType == QuickAppType.BPMMaxApp)
                 {
                     SearchQuickApps(searchItemFilter, searchItemResults, quickAppType);
                 }
@@ -1988,11 +1988,11 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     sql.Append(" AND QA.LOCKED_BY = @LockedBy ");
                 }
-                else if (searchItemFilter != null && searchItemFilter.LockedStatus == SearchLockedStatus.JustLockedItems)
+                else if (searchItemFilter != null && searchItemFilter.LockedStatus == SearchLockedStatus.Locked)
                 {
                     sql.Append(" AND QA.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItemFilter != null && searchItemFilter.LockedStatus == SearchLockedStatus.JustUnlockedItems)
+                else if (searchItemFilter != null && searchItemFilter.LockedStatus == SearchLockedStatus.Unlocked)
                 {
                     sql.Append(" AND QA.LOCKED_BY IS NULL ");
                 }
@@ -2094,11 +2094,11 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     sql.Append(" AND CS.LOCKED_BY = @LockedBy ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.JustLockedItems)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Locked)
                 {
                     sql.Append(" AND CS.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.JustUnlockedItems)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Unlocked)
                 {
                     sql.Append(" AND CS.LOCKED_BY IS NULL ");
                 }

@@ -86,7 +86,7 @@ namespace DalsaTix.Repository.SqlCommon {
         private string DetermineWhereClauseUsingFilter(ResFilterType filterType) {
 
             string strWhereClause = string.Empty;
-            if (filterType == ResFilterType.Humans) {
+            if (filterType == ResFilterType.Human) {
                 strWhereClause = " (RESOURCE_TYPE = " + ((int)ResourceType.HumanResource).ToString(CultureInfo.InvariantCulture) +
                                                   " OR RESOURCE_TYPE = " + ((int)ResourceType.HumanResourceRemoteUser).ToString(CultureInfo.InvariantCulture) +
                                                   ") ";
@@ -273,7 +273,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 databaseAccessor.AddInParameter(cmdResource, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
 
                 double unitChargeRate = 0;
-                PeriodType unitType = PeriodType.DAY;
+                PeriodType unitType = PeriodType.Days;
                 using (var drResource = databaseAccessor.ExecuteReader(cmdResource)) {
                     if (drResource.Read()) {
                         double resChargeFixed = Convert.ToDouble(drResource.GetColumnValue(0), CultureInfo.InvariantCulture);
@@ -305,11 +305,11 @@ namespace DalsaTix.Repository.SqlCommon {
             if (timeSpentInSeconds <= 0)
                 return resCostVariable;
 
-            if (unitType == PeriodType.MINUTE) {
+            if (unitType == PeriodType.Minutes) {
                 changeRate = unitChargeRate / 60;
-            } else if (unitType == PeriodType.HOUR) {
+            } else if (unitType == PeriodType.Hours) {
                 changeRate = unitChargeRate / 3600;
-            } else if (unitType == PeriodType.DAY) {
+            } else if (unitType == PeriodType.Days) {
                 changeRate = unitChargeRate / 86400;
             }
             resCostVariable = timeSpentInSeconds * changeRate;

@@ -194,23 +194,23 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (protectedItemFilter != null)
                 {
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.Processes)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.Process)
                     {
                         GetProtectedProcesses(protectedItemFilter, protectedItems);
                     }
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.BusinessRules)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.BusinessRule)
                     {
                         GetProtectedBusinessRules(protectedItemFilter, protectedItems);
                     }
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.Forms)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.Form)
                     {
                         GetProtectedForms(protectedItemFilter, protectedItems);
                     }
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.FormTemplates)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.FormTemplate)
                     {
                         GetProtectedFormTemplates(protectedItemFilter, protectedItems);
                     }
-                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.CustomServices)
+                    if (allResult || protectedItemFilter.ItemType == SpaPackageItemType.CustomService)
                     {
                         GetProtectedCustomServices(protectedItemFilter, protectedItems);
                     }

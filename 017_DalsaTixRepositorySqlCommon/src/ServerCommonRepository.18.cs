@@ -243,11 +243,11 @@ namespace DalsaTix.Repository.SqlCommon
                             // rule: 2.5 gives Draft, 3.0 gives Current.
                             if (Math.Floor(version) != version)
                             {
-                                businessRule.CurrentRuleView = RuleStatus.Draft;
+                                businessRule.CurrentRuleView = RuleStatus.WorkInProgress;
                             }
                             else
                             {
-                                businessRule.CurrentRuleView = RuleStatus.Current;
+                                businessRule.CurrentRuleView = RuleStatus.Released;
                             }
                         }
 

@@ -332,7 +332,7 @@ namespace DalsaTix.Repository.SqlCommon
 						AddLoalisationStringsForAllCategories();
 						return GetLocalisedStrings(ownerIdentity);
 					}
-					else if (ownerIdentity.OwnerType == OwnerType.Worktype)
+					else if (ownerIdentity.OwnerType == OwnerType.WorkType)
 					{
 						GenerateLocalisationStringsForWorkType(ownerIdentity);
 						return GetLocalisedStrings(ownerIdentity);

@@ -472,24 +472,24 @@ namespace DalsaTix.Repository.SqlCommon
 
             switch (frequency)
             {
-                case Frequency.Day:
+                case Frequency.Daily:
                     mStartDate = DateTime.Today;
                     break;
 
-                case Frequency.Week:
+                case Frequency.Weekly:
                     System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.CurrentCulture;
                     mStartDate = GetFirstDateOfWeek(DateTime.Now, ci);
                     break;
 
-                case Frequency.Month:
+                case Frequency.Monthly:
                     mStartDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
                     break;
 
-                case Frequency.Quarter:
+                case Frequency.Quarterly:
                     mStartDate = FirstDayOfQuarter(DateTime.Now);
                     break;
 
-                case Frequency.Year:
+                case Frequency.Annually:
                     mStartDate = new DateTime(DateTime.Now.Year, 1, 1);
                     break;
             }

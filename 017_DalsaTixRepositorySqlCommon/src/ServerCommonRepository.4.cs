@@ -49,7 +49,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 AddVariableData(processDataEntity, xmlExpressionVariableEntity.Identity,
-                	xmlExpressionVariableEntity.Identity.DisplayName,SimpleVariableType.XML, string.Empty, true);
+                	xmlExpressionVariableEntity.Identity.DisplayName,SimpleVariableType.Xml, string.Empty, true);
                 
                 const string insertSql = @"INSERT INTO XML_EXPRESSION
 								(OWNER_ID, VERSION, EXPRESSION_ID,

@@ -673,11 +673,11 @@ namespace DalsaTix.Repository.SqlCommon
                     sbSQLStatement.Append(" AND BUSINESS_PROCESS.LOCKED_BY = @LockedById ");
                     isLockedBy = true;
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.LockedOnly)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Locked)
                 {
                     sbSQLStatement.Append(" AND BUSINESS_PROCESS.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.UnLockedOnly)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Unlocked)
                 {
                     sbSQLStatement.Append(" AND BUSINESS_PROCESS.LOCKED_BY IS NULL ");
                 }

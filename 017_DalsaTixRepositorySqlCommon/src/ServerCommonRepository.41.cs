@@ -375,7 +375,7 @@ namespace DalsaTix.Repository.SqlCommon
       ArgumentValidator.ValidateForNotNull("menuIdentity", menuIdentity);
 
       // find all the show navigation actions
-      foreach (FormAction formAction in form.Actions.Where(x => x.Identity.ActionType == FormActionType.ShowNavigation))
+      foreach (FormAction formAction in form.Actions.Where(x => x.Identity.ActionType == FormActionType.ShowNavigationAction))
       {
         // Actions of the navigation type that are not a ShowNavigationAction are skipped.
         ShowNavigationAction action = formAction as ShowNavigationAction;

@@ -84,11 +84,11 @@ namespace DalsaTix.Repository.SqlCommon
                     formVariantsSQL.Append(" AND V.LOCKED_BY = @LockedById ");
                     hasLockedById = true;
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.LockedSearch)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Locked)
                 {
                     formVariantsSQL.Append(" AND V.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.UnlockedSearch)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Unlocked)
                 {
                     formVariantsSQL.Append(" AND V.LOCKED_BY IS NULL ");
                 }
@@ -185,11 +185,11 @@ namespace DalsaTix.Repository.SqlCommon
                     formTemplatesSQL.Append(" AND V.LOCKED_BY = @LockedById ");
                     hasLockedById = true;
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.LockedSearch)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Locked)
                 {
                     formTemplatesSQL.Append(" AND V.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.UnlockedSearch)
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Unlocked)
                 {
                     formTemplatesSQL.Append(" AND V.LOCKED_BY IS NULL ");
                 }

@@ -173,11 +173,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // RELEASE moves to the next major version and WIP to the next minor one. Any other
                 // status keeps the current version.
-                if (businessRule.CurrentRuleView == RuleStatus.RELEASE)
+                if (businessRule.CurrentRuleView == RuleStatus.Released)
                 {
                     businessRule = IncrementVersion(businessRule, true);
                 }
-                else if (businessRule.CurrentRuleView == RuleStatus.WIP)
+                else if (businessRule.CurrentRuleView == RuleStatus.WorkInProgress)
                 {
                     businessRule = IncrementVersion(businessRule, false);
                 }

@@ -569,7 +569,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // shared ones set up by BuildBusinessRuleLoggingSQL.
                     command = this.BuildBusinessRuleLoggingSQL(logging, databaseAccessor, ruleLoggingInsertString);
 
-                    databaseAccessor.AddInParameter(command, "@ProcessStatus", DbType.Int16, Convert.ToInt16(ProcessStatusType.NEW, CultureInfo.InvariantCulture));
+                    databaseAccessor.AddInParameter(command, "@ProcessStatus", DbType.Int16, Convert.ToInt16(ProcessStatusType.New, CultureInfo.InvariantCulture));
                     databaseAccessor.AddInParameter(command, "@FlowRuleProcessType", DbType.Int16, Convert.ToInt16(ProcessType.BPM_FLOW_RULE, CultureInfo.InvariantCulture));
                     databaseAccessor.AddInParameter(command, "@DTProcessType", DbType.Int16, Convert.ToInt16(ProcessType.BPM_DT_PROCESS, CultureInfo.InvariantCulture));
                     databaseAccessor.AddInParameter(command, "@DecisionTableRuleType", DbType.Int16, Convert.ToInt16(ProcessType.BPM_DT_RULE, CultureInfo.InvariantCulture));

@@ -434,7 +434,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(cmd, "@Machinename", DbType.String, GlobalSettings.MachineName);
                 databaseAccessor.AddInParameter(cmd, "@NonSystemTaskRetryCount", DbType.Int16, GlobalSettings.ServerSettings.ServerEntity.NonSystemTaskRetryCount);
                 databaseAccessor.AddInParameter(cmd, "@JobEvaluationRetryCount", DbType.Int16, ApplicationSettings.JobEvaluationRetryCount);
-                databaseAccessor.AddInParameter(cmd, "@JobEvaluationTaskType", DbType.Int16, (short)WorkerTaskType.SystemProcessJobEvaluation);
+                databaseAccessor.AddInParameter(cmd, "@JobEvaluationTaskType", DbType.Int16, (short)WorkerTaskType.EvaluateJobTask);
 
                 // Add parameter for the task levels
                 if (filter.TaskType != null && filter.TaskType.Count > 0)

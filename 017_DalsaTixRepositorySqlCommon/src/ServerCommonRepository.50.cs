@@ -607,7 +607,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 var dbCommand = dba.GetSqlStringCommand(sqlStatement);
                 dba.AddInParameter(dbCommand, "@retentionDate", DbType.DateTime, dateBeforeTheInactiveMachineRetentionPeriod);
-                dba.AddInParameter(dbCommand, "@status", DbType.Int16, MachineStatus.InActive);
+                dba.AddInParameter(dbCommand, "@status", DbType.Int16, MachineStatus.Inactive);
 
                 dba.ExecuteNonQuery(dbCommand);
             }

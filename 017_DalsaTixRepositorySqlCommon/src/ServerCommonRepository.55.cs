@@ -82,7 +82,7 @@ namespace DalsaTix.Repository.SqlCommon
                         case FieldValidatorType.Standard:
                             currentGlobalFieldValidator.Validator = (StandardValidator)XmlConverter.ConvertFromXml(validatorDefinition, typeof(StandardValidator));
                             break;
-                        case FieldValidatorType.RegEx:
+                        case FieldValidatorType.RegularExpression:
                             currentGlobalFieldValidator.Validator = (RegularExpressionValidator)XmlConverter.ConvertFromXml(validatorDefinition, typeof(RegularExpressionValidator));
                             break;
                     }

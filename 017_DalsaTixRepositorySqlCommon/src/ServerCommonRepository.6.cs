@@ -131,7 +131,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 dbAccessor.AddInParameter(dbCommand, "@Machinename", DbType.String, GlobalSettings.MachineName);
                 dbAccessor.AddInParameter(dbCommand, "@RetryCount", DbType.Int16, GlobalSettings.ServerSettings.ServerEntity.NonSystemTaskRetryCount);
                 dbAccessor.AddInParameter(dbCommand, "@JobEvaluationRetryCount", DbType.Int16, ApplicationSettings.JobEvaluationRetryCount);
-                dbAccessor.AddInParameter(dbCommand, "@JobEvaluationTaskType", DbType.Int16, (short)WorkerTaskType.JobEvaluationTask);
+                dbAccessor.AddInParameter(dbCommand, "@JobEvaluationTaskType", DbType.Int16, (short)WorkerTaskType.EvaluateJobTask);
 
                 // ExecuteDataSet is used instead of ExecuteNonQuery so that the OUTPUT rows come
                 // back. An empty data set means no task had timed out.

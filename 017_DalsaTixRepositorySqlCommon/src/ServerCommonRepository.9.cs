@@ -259,26 +259,26 @@ namespace DalsaTix.Repository.SqlCommon
             // time unchanged.
             switch (frequency)
             {
-                case Frequency.EveryHour: startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, 0, 0, 0);
+                case Frequency.Hourly: startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, 0, 0, 0);
                     break;
 
-                case Frequency.EveryDay: startDate = DateTime.Today;
+                case Frequency.Daily: startDate = DateTime.Today;
                     break;
 
-                case Frequency.EveryWeek:
+                case Frequency.Weekly:
                     // The week start follows the current thread culture, so the same moment can
                     // yield different start dates under different cultures.
                     CultureInfo currentCulture = CultureInfo.CurrentCulture;
                     startDate = this.GetFirstDateOfWeek(DateTime.Now, currentCulture);
                     break;
 
-                case Frequency.EveryMonth: startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+                case Frequency.Monthly: startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
                     break;
 
-                case Frequency.EveryQuarter: startDate = this.FirstDayOfQuarter(DateTime.Now);
+                case Frequency.Quarterly: startDate = this.FirstDayOfQuarter(DateTime.Now);
                     break;
 
-                case Frequency.EveryYear: startDate = new DateTime(DateTime.Now.Year, 1, 1);
+                case Frequency.Annually: startDate = new DateTime(DateTime.Now.Year, 1, 1);
                     break;
             }
 

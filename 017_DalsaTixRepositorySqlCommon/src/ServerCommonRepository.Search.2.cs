@@ -75,7 +75,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.LockedByAnyResource) {
                     comandText.Append(" AND DATAMODEL.LOCKED_BY IS NOT NULL ");
                 }
-                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.NotLocked) {
+                else if (searchItem != null && searchItem.LockedStatus == SearchLockedStatus.Unlocked) {
                     comandText.Append(" AND DATAMODEL.LOCKED_BY IS NULL ");
                 }
 
@@ -247,7 +247,7 @@ namespace DalsaTix.Repository.SqlCommon {
                             if (searchItem.LockedStatus == SearchLockedStatus.LockedByAnyResource) {
                                 filteredDocumentGroups = filteredDocumentGroups.Where(c => c.LockedBy != null);
                             }
-                            else if (searchItem.LockedStatus == SearchLockedStatus.NotLocked) {
+                            else if (searchItem.LockedStatus == SearchLockedStatus.Unlocked) {
                                 filteredDocumentGroups = filteredDocumentGroups.Where(c => c.LockedBy == null);
                             }
                         }
@@ -289,7 +289,7 @@ namespace DalsaTix.Repository.SqlCommon {
                         if (searchItem.LockedStatus == SearchLockedStatus.LockedByAnyResource) {
                             filteredDocumentVariants = filteredDocumentVariants.Where(c => c.LockedBy != null);
                         }
-                        else if (searchItem.LockedStatus == SearchLockedStatus.NotLocked) {
+                        else if (searchItem.LockedStatus == SearchLockedStatus.Unlocked) {
                             filteredDocumentVariants = filteredDocumentVariants.Where(c => c.LockedBy == null);
                         }
                     }
@@ -371,7 +371,7 @@ namespace DalsaTix.Repository.SqlCommon {
                             if (searchItem.LockedStatus == SearchLockedStatus.LockedByAnyResource) {
                                 filteredFolderTypes = filteredFolderTypes.Where(c=>c.LockedBy != null);
                             }
-                            else if (searchItem.LockedStatus == SearchLockedStatus.NotLocked) {
+                            else if (searchItem.LockedStatus == SearchLockedStatus.Unlocked) {
                                 filteredFolderTypes = filteredFolderTypes.Where(c => c.LockedBy == null);
                             }
                         }
@@ -423,7 +423,7 @@ namespace DalsaTix.Repository.SqlCommon {
                             if (searchItem.LockedStatus == SearchLockedStatus.LockedByAnyResource) {
                                 filteredClasificationGroups = filteredClasificationGroups.Where(c => c.LockedBy != null);
                             }
-                            else if (searchItem.LockedStatus == SearchLockedStatus.NotLocked) {
+                            else if (searchItem.LockedStatus == SearchLockedStatus.Unlocked) {
                                 filteredClasificationGroups = filteredClasificationGroups.Where(c => c.LockedBy == null);
                             }
                         }

@@ -493,11 +493,11 @@ namespace DalsaTix.Repository.SqlCommon
                     // other status keeps 0.
                     if (businessRule.Version == 0)
                     {
-                        if (businessRule.CurrentRuleView == RuleStatus.Live)
+                        if (businessRule.CurrentRuleView == RuleStatus.Released)
                         {
                             businessRule.Version = 1;
                         }
-                        else if (businessRule.CurrentRuleView == RuleStatus.WIP)
+                        else if (businessRule.CurrentRuleView == RuleStatus.WorkInProgress)
                         {
                             businessRule.Version = 0.01;
                         }
@@ -505,7 +505,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (businessRule.WIPRuleData != null)
                     {
-                        businessRule.CurrentRuleView = RuleStatus.WIP;
+                        businessRule.CurrentRuleView = RuleStatus.WorkInProgress;
                     }
 
                     // When only WIP data exists, it is promoted to the release slot. WIPRuleData

@@ -296,7 +296,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 DatabaseCommand command1 = dbAccessor1.GetSqlStringCommand(commandText1);
                 dbAccessor1.AddInParameter(command1, "@SimId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
-                dbAccessor1.AddInParameter(command1, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.COMPLETED);
+                dbAccessor1.AddInParameter(command1, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.Completed);
                 dbAccessor1.AddInParameter(command1, "@StartTime", System.Data.DbType.DateTime, simulationStartTime);
                 using (DatabaseReader dbReader = dbAccessor1.ExecuteReader(command1))
                 {
@@ -322,7 +322,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 DatabaseCommand command_New = dbAccessor_New.GetSqlStringCommand(commandText_New);
                 dbAccessor_New.AddInParameter(command_New, "@SimId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
-                dbAccessor_New.AddInParameter(command_New, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.COMPLETED);
+                dbAccessor_New.AddInParameter(command_New, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.Completed);
                 using (DatabaseReader dbReader = dbAccessor_New.ExecuteReader(command_New))
                 {
                     if (dbReader.Read())
@@ -376,7 +376,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand command3 = dbAccessor3.GetSqlStringCommand(commandText3);
                 dbAccessor3.AddInParameter(command3, "@SimId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
                 dbAccessor3.AddInParameter(command3, "@StartTime", System.Data.DbType.DateTime, simulationStartTime);
-                dbAccessor3.AddInParameter(command3, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.COMPLETED);
+                dbAccessor3.AddInParameter(command3, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.Completed);
                 using (DatabaseReader dbReader = dbAccessor3.ExecuteReader(command3))
                 {
                     if (dbReader.Read())
@@ -437,7 +437,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand command4 = dbAccessor4.GetSqlStringCommand(commandText4);
                 dbAccessor4.AddInParameter(command4, "@SimId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
                 dbAccessor4.AddInParameter(command4, "@StartTime", System.Data.DbType.DateTime, simulationStartTime);
-                dbAccessor4.AddInParameter(command4, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.COMPLETED);
+                dbAccessor4.AddInParameter(command4, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.Completed);
                 using (DatabaseReader dbReader = dbAccessor4.ExecuteReader(command4))
                 {
                     if (dbReader.Read())
@@ -464,7 +464,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand command5 = dbAccessor5.GetSqlStringCommand(commandText5);
                 dbAccessor5.AddInParameter(command5, "@SimId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
                 dbAccessor5.AddInParameter(command5, "@StartTime", System.Data.DbType.DateTime, simulationStartTime);
-                dbAccessor5.AddInParameter(command5, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.COMPLETED);
+                dbAccessor5.AddInParameter(command5, "@JobStatus", System.Data.DbType.Int16, (int)JobStatus.Completed);
                 using (DatabaseReader dbReader = dbAccessor5.ExecuteReader(command5))
                 {
                     if (dbReader.Read())

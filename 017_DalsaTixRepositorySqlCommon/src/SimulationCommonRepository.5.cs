@@ -262,7 +262,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 //get pending count for node1 and node2 at run time
-                short statusPerformed1 = (short)JobHistoryStatus.Performed, statusJobComplete1 = (short)JobHistoryStatus.JobComplete, statusReadyForEval1 = (short)JobHistoryStatus.ReadyForEval;
+                short statusPerformed1 = (short)JobHistoryStatus.Performed, statusJobComplete1 = (short)JobHistoryStatus.JobComplete, statusReadyForEval1 = (short)JobHistoryStatus.ActivityReadyForEvaluation;
                 DatabaseAccessor jobHistDatabaseAccessor = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
                 string queryStringJobHist = @"SELECT COUNT(JOB_ID) FROM JOB_HISTORY WHERE 
 							            SIM_ID = @SimId  AND PROCESS_ID = @ProcessId AND 
@@ -301,7 +301,7 @@ namespace DalsaTix.Repository.SqlCommon
                 
                 // Same count as above, but for the second branch target nodeID2. The two counts
                 // are queried separately so each out value is tied to its own target node.
-                short statusPerformed2 = (short)JobHistoryStatus.Performed, statusJobComplete2 = (short)JobHistoryStatus.JobComplete, statusReadyForEval2 = (short)JobHistoryStatus.ReadyForEval;
+                short statusPerformed2 = (short)JobHistoryStatus.Performed, statusJobComplete2 = (short)JobHistoryStatus.JobComplete, statusReadyForEval2 = (short)JobHistoryStatus.ActivityReadyForEvaluation;
                 DatabaseAccessor jobHistDatabaseAccessor2 = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
                 string queryStringJobHist2 = @"SELECT COUNT(JOB_ID) FROM JOB_HISTORY WHERE 
 							            SIM_ID = @SimId  AND PROCESS_ID = @ProcessId AND 

@@ -164,8 +164,8 @@ namespace DalsaTix.Repository.SqlCommon
 									dbAccessor.AddInParameter(jobHistoryCommand, "@Version", DbType.Double, version);
 									dbAccessor.AddInParameter(jobHistoryCommand, "@NodeId", DbType.Int16, nodeSummary.Identity.Id);
 									dbAccessor.AddInParameter(jobHistoryCommand, "@Performed", DbType.Int16, Convert.ToInt16(JobHistoryStatus.Performed, CultureInfo.InvariantCulture));
-									dbAccessor.AddInParameter(jobHistoryCommand, "@JobComplete", DbType.Int16, Convert.ToInt16(JobHistoryStatus.JobCompleted, CultureInfo.InvariantCulture));
-									dbAccessor.AddInParameter(jobHistoryCommand, "@ReadyForEval", DbType.Int16, Convert.ToInt16(JobHistoryStatus.ReadyForEvaluation, CultureInfo.InvariantCulture));
+									dbAccessor.AddInParameter(jobHistoryCommand, "@JobComplete", DbType.Int16, Convert.ToInt16(JobHistoryStatus.JobComplete, CultureInfo.InvariantCulture));
+									dbAccessor.AddInParameter(jobHistoryCommand, "@ReadyForEval", DbType.Int16, Convert.ToInt16(JobHistoryStatus.ActivityReadyForEvaluation, CultureInfo.InvariantCulture));
 									using (DatabaseReader dbReader = dbAccessor.ExecuteReader(jobHistoryCommand))
 									{
 										// COUNT always returns a single row, so Read succeeds even

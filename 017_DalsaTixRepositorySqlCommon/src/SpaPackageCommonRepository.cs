@@ -1359,7 +1359,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 GROUP BY PACKAGE_ID HAVING COUNT(PACKAGE_ID) > @NumberToRetain";
 
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
-                databaseAccessor.AddInParameter(databaseCommand, "@PackageType", DbType.Int16, Core.Model.Enumerations.SpaPackageType.Normal);
+                databaseAccessor.AddInParameter(databaseCommand, "@PackageType", DbType.Int16, Core.Model.Enumerations.SpaPackageType.Default);
                 databaseAccessor.AddInParameter(databaseCommand, "@NumberToRetain", DbType.Int16, numberToRetain);
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))

@@ -507,7 +507,7 @@ namespace DalsaTix.Repository.SqlCommon {
                 BuildTaggeditems(filter.TagIdentities, taggedItems, StoredProcedureName5, TagItemType.Classic_Form);
                 BuildTaggeditems(filter.TagIdentities, taggedItems, StoredProcedureName6, TagItemType.Form_Entry);
                 BuildTaggeditems(filter.TagIdentities, taggedItems, StoredProcedureName7, TagItemType.Druplet);
-                BuildTaggeditems(filter.TagIdentities, taggedItems, StoredProcedureName8, TagItemType.Form_Template);
+                BuildTaggeditems(filter.TagIdentities, taggedItems, StoredProcedureName8, TagItemType.FormTemplate);
                 BuildTaggeditems(filter.TagIdentities, taggedItems, StoredProcedureName9, TagItemType.Logic_Studio_Process);
                 BuildTaggeditems(filter.TagIdentities, taggedItems, StoredProcedureName10, TagItemType.DataModel);
 

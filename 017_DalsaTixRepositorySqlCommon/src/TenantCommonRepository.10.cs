@@ -416,13 +416,13 @@ namespace DalsaTix.Repository.SqlCommon
                     Logger.LogMessage("ClearDown Tenant Activity History Completed. ");
                 }
 
-                if (tenantHistoryLogType.HasFlag(TenantHistoryLogType.TenantUserLog))
+                if (tenantHistoryLogType.HasFlag(TenantHistoryLogType.UserLog))
                 {
                     Logger.LogMessage("ClearDown Tenant User Log History Started. ");
                     sqlStatement = "TRUNCATE TABLE LOGGEDON_USER_COUNT";
                     databaseCommand = databaseAccessor.GetSqlStringCommand(sqlStatement);
                     databaseAccessor.ExecuteNonQuery(databaseCommand);
-                    tenantHistoryLogType = tenantHistoryLogType & ~TenantHistoryLogType.TenantUserLog;
+                    tenantHistoryLogType = tenantHistoryLogType & ~TenantHistoryLogType.UserLog;
                     Logger.LogMessage("ClearDown Tenant User Log History Completed. ");
                 }
 

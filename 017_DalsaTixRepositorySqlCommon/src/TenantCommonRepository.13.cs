@@ -139,7 +139,7 @@ namespace DalsaTix.Repository.SqlCommon
               // Two history entries are written in this order. First comes the finished run,
               // marked Complete, with the next due time. Then comes the new run, which gets the
               // machine and environment of the finished one when it has none of its own.
-              workerTaskToComplete.Status = WorkerTaskStatus.Complete;
+              workerTaskToComplete.Status = WorkerTaskStatus.Completed;
               AddTenantSystemTaskHistory(workerTaskToComplete, workerTask.DueDateTime);
               Logger.CoreWorkerLogMessage($"Complete worker task: Add worker task history:  Worker task id : {workerTaskToComplete.Identity.Id},  Next Due date time: {workerTask.DueDateTime.ToString(System.Globalization.CultureInfo.InvariantCulture)},  ShouldRecordSystemTaskHistory: {GlobalSettings.ShouldRecordSystemTaskHistory(workerTaskToComplete.TaskType)}");
 

@@ -465,7 +465,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             switch (status)
             {
-                case WorkerTaskStatus.TakenForProcessing:
+                case WorkerTaskStatus.Taken:
                     return "TAKEN_DATE_TIME";
                 case WorkerTaskStatus.Queued:
                     return "PENDING_DATE_TIME";

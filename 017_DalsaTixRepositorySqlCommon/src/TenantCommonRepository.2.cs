@@ -424,7 +424,7 @@ namespace DalsaTix.Repository.SqlCommon
                         command,
                         "@TaskStatus",
                         DbType.Int16,
-                        WorkerTaskStatus.Error);
+                        WorkerTaskStatus.Failed);
                 }
                 else
                 {
@@ -737,7 +737,7 @@ namespace DalsaTix.Repository.SqlCommon
                         command,
                         "@ActiveStatus",
                         DbType.Int16,
-                        WorkerTaskStatus.Error);
+                        WorkerTaskStatus.Failed);
 
                     dbAccessor.AddInParameter(
                         command,

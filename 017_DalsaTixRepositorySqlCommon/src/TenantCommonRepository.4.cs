@@ -380,7 +380,7 @@ namespace DalsaTix.Repository.SqlCommon
                 /*
                  * Consider only those worker tasks that are in error (failed)
                  */
-                databaseAccess.AddInParameter(sqlCommand, "@Status", DbType.Int16, (int)WorkerTaskStatus.Error);
+                databaseAccess.AddInParameter(sqlCommand, "@Status", DbType.Int16, (int)WorkerTaskStatus.Failed);
                 databaseAccess.AddInParameter(sqlCommand, "@TenantCode", DbType.String, ApplicationSettings.TenantCode);
                 databaseAccess.AddInParameter(sqlCommand, "@Environment", DbType.String, ApplicationSettings.EnvironmentName);
                 using (DatabaseReader databaseReader = databaseAccess.ExecuteReader(sqlCommand))
@@ -452,7 +452,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccess.AddInParameter(sqlCommand, "@RecordsToDelete", DbType.Int32, 10000);
                 databaseAccess.AddInParameter(sqlCommand, "@TenantCode", DbType.String, ApplicationSettings.TenantCode);
                 databaseAccess.AddInParameter(sqlCommand, "@Environment", DbType.String, ApplicationSettings.EnvironmentName);
-                databaseAccess.AddInParameter(sqlCommand, "@Status", DbType.Int16, (int)WorkerTaskStatus.Error);
+                databaseAccess.AddInParameter(sqlCommand, "@Status", DbType.Int16, (int)WorkerTaskStatus.Failed);
 
                 int nAffected = databaseAccess.ExecuteNonQuery(sqlCommand);
                 return nAffected > 0;

@@ -399,9 +399,9 @@ namespace DalsaTix.Repository.SqlCommon
                 int rowsDeletedTotal = 0;
                 
                 // Delete tenant activity history based on retention policy
-                if (tenantHistoryLogType.HasFlag(TenantHistoryLogType.AutoActivity))
+                if (tenantHistoryLogType.HasFlag(TenantHistoryLogType.AutoActivityLog))
                 {
-                    if (deleteHistoryLog == TenantHistoryLogType.None || !deleteHistoryLog.HasFlag(TenantHistoryLogType.AutoActivity))
+                    if (deleteHistoryLog == TenantHistoryLogType.None || !deleteHistoryLog.HasFlag(TenantHistoryLogType.AutoActivityLog))
                     {
                         // The cutoff is measured back from the task start time, not from now. For
                         // example, a start of 12:00:00 and a retention of 3600 seconds removes
@@ -428,7 +428,7 @@ namespace DalsaTix.Repository.SqlCommon
                         if (rowsDeleted == 0)
                         {
                             // Zero rows means nothing past the cutoff is left for this log type.
-                            tenantHistoryLogType = tenantHistoryLogType & ~TenantHistoryLogType.AutoActivity;
+                            tenantHistoryLogType = tenantHistoryLogType & ~TenantHistoryLogType.AutoActivityLog;
                             Logger.LogMessage("Delete Tenant Auto Activity Hisoty Completed for retention period : " + retentionPeriodDateTime.ToString(), LogCategory.Debug);
                         }
                         
@@ -503,9 +503,9 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Delete system task or worker task history
-                if (tenantHistoryLogType.HasFlag(TenantHistoryLogType.WorkerSystemTaskLog))
+                if (tenantHistoryLogType.HasFlag(TenantHistoryLogType.WorkerTaskLog))
                 {
-                    if (deleteHistoryLog == TenantHistoryLogType.None || !deleteHistoryLog.HasFlag(TenantHistoryLogType.WorkerSystemTaskLog))
+                    if (deleteHistoryLog == TenantHistoryLogType.None || !deleteHistoryLog.HasFlag(TenantHistoryLogType.WorkerTaskLog))
                     {
                         Logger.LogMessage("Execution started for system tasks log: ", LogCategory.Debug);
                         // System tasks and worker tasks use separate retention periods but share
@@ -522,7 +522,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // pass.
                         if (rowsDeleted == 0)
                         {
-                            tenantHistoryLogType = tenantHistoryLogType & ~TenantHistoryLogType.WorkerSystemTaskLog;
+                            tenantHistoryLogType = tenantHistoryLogType & ~TenantHistoryLogType.WorkerTaskLog;
                             Logger.LogMessage("Delete Tenant Worker/System Task Hisoty Completed. ", LogCategory.Debug);
                         }                        
                     }

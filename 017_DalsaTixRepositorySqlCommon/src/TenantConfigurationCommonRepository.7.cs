@@ -494,7 +494,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The enum is stored as its integer value inside the XML, so renaming members does
                 // not change stored data, but renumbering them does.
                 databaseAccessor.AddInParameter(databaseCommand, "@DataXml", DbType.String, XmlConverter.ConvertToXml((int)deleteTenantHistoryLogs));
-                databaseAccessor.AddInParameter(databaseCommand, "@TaskType", DbType.Int16, (short)WorkerTaskType.TMSTenantLogRetentionPolicy);
+                databaseAccessor.AddInParameter(databaseCommand, "@TaskType", DbType.Int16, (short)WorkerTaskType.TMSRetentionPolicySystemTask);
 
                 databaseAccessor.ExecuteNonQuery(databaseCommand);
             }

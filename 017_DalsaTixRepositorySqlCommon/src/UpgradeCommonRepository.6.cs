@@ -217,8 +217,8 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(getQuickAppsSqlText);
-                dbAccessor.AddInParameter(dbCommand, "@quickWorkflowType", System.Data.DbType.Int16, (short)QuickAppType.Workflow);
-                dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRPA);
+                dbAccessor.AddInParameter(dbCommand, "@quickWorkflowType", System.Data.DbType.Int16, (short)QuickAppType.QuickWorkflow);
+                dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRpa);
 
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
                 {
@@ -533,8 +533,8 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(getQuickAppsSqlText);
-                dbAccessor.AddInParameter(dbCommand, "@quickWorkflowType", System.Data.DbType.Int16, (short)QuickAppType.Workflow);
-                dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRPA);
+                dbAccessor.AddInParameter(dbCommand, "@quickWorkflowType", System.Data.DbType.Int16, (short)QuickAppType.QuickWorkflow);
+                dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRpa);
 
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
                 {

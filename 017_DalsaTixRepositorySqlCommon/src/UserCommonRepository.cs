@@ -200,7 +200,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sqlString);
                 databaseAccessor.AddInParameter(databaseCommand, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
-                databaseAccessor.AddInParameter(databaseCommand, "@LoggedOn", System.Data.DbType.Int16, (short)LogonStateType.LoggedOnState);
+                databaseAccessor.AddInParameter(databaseCommand, "@LoggedOn", System.Data.DbType.Int16, (short)LogonStateType.LoggedOn);
 
                 using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
@@ -394,7 +394,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (validateLogonState)
                     {
-                        databaseAccessor.AddInParameter(databaseCommand, "@LoggedOn", System.Data.DbType.Int16, LogonStateType.LoggedOnState);
+                        databaseAccessor.AddInParameter(databaseCommand, "@LoggedOn", System.Data.DbType.Int16, LogonStateType.LoggedOn);
                     }
 
                     using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
@@ -411,7 +411,7 @@ namespace DalsaTix.Repository.SqlCommon
                             {
                                 // The state filter already guarantees logged-on, so the column is
                                 // not read here.
-                                session.LogonState.LogonStateType = LogonStateType.LoggedOnState;
+                                session.LogonState.LogonStateType = LogonStateType.LoggedOn;
                             }
                             else
                             {
@@ -630,7 +630,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             // When the session id has no row, this default is returned, so a missing session reads
             // as logged on.
-            LogonStateType logOnState = LogonStateType.LoggedOnState;
+            LogonStateType logOnState = LogonStateType.LoggedOn;
             try
             {
                 const string SQL_STR = @"SELECT STATE FROM AW_LOGGEDON_USER WHERE SESSION_ID = @SessionId";
@@ -1054,7 +1054,7 @@ namespace DalsaTix.Repository.SqlCommon
                             AND AW_RESOURCE.RESOURCE_ID = AW_LOGGEDON_USER.RESOURCE_ID ORDER BY NT_RESOURCE.NT_NAME ASC";
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Current);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sqlString);
-                databaseAccessor.AddInParameter(databaseCommand, "@State", System.Data.DbType.Int16, LogonStateType.LoggedOnState);
+                databaseAccessor.AddInParameter(databaseCommand, "@State", System.Data.DbType.Int16, LogonStateType.LoggedOn);
 
                 using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
@@ -1133,7 +1133,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sqlStr);
                 databaseAccessor.AddInParameters(databaseCommand, parameterCollection);
-                databaseAccessor.AddInParameter(databaseCommand, "@LOGGEDONSTATE", System.Data.DbType.Int16, (short)LogonStateType.LoggedOnState);
+                databaseAccessor.AddInParameter(databaseCommand, "@LOGGEDONSTATE", System.Data.DbType.Int16, (short)LogonStateType.LoggedOn);
 
                 using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
                 {

@@ -520,7 +520,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // XML expression variables are not written through
                     // InternalUpdateVariableValue: a full expression object replaces the variable,
                     // while any other value is treated as new source data for the expression.
-                    if (variable.VariableType == VariableType.XMLExpression)
+                    if (variable.VariableType == VariableType.XmlExpression)
                     {
                         var xmlExpressionVariable = updatedVariable.Value as XmlExpressionVariable;
                         if (xmlExpressionVariable != null)

@@ -536,7 +536,7 @@ namespace DalsaTix.Repository.SqlCommon
                     jobVariable.Value = updateVariableValue.SimpleVariable.Value;
                     // The change is flagged so that whoever persists the job variables writes this
                     // one back.
-                    jobVariable.ChangeStatus = JobVariableChangeControl.Update;
+                    jobVariable.ChangeStatus = JobVariableChangeControl.Modified;
                     break;
                 }
             }

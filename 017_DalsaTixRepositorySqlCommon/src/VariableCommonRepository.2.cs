@@ -173,7 +173,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // @Version branch below, so Version 0 matches only rows stored with version 0.
                 if (processSummary.Identity.Id == GlobalSettings.ServerId)
                 {
-                    processSummary.Scope = VariableScope.ServerVariable;
+                    processSummary.Scope = VariableScope.Server;
                 }
                 // Version 0 for a public process means the latest version: the subquery picks
                 // MAX(VERSION) from BUSINESS_PROCESS for the same process id.

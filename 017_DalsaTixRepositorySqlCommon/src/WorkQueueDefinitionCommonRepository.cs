@@ -2648,7 +2648,7 @@ namespace DalsaTix.Repository.SqlCommon
                     foreach (ProcessIdentity processIdentity in processIdentities)
                     {
                         IProcessRepository processRepository = RepositoryFactory.CreateProcessRepository();
-                        double latestMapVersion = processRepository.GetLatestMapVersion(processIdentity, ProcessStatusType.Release, false).LatestVersion;
+                        double latestMapVersion = processRepository.GetLatestMapVersion(processIdentity, ProcessStatusType.Released, false).LatestVersion;
                         isInUse = this.WorkQueueDefinitionInUse(processIdentity.Id, latestMapVersion, workQueueDefinitionId);
                         if (isInUse == false)
                         {

@@ -152,7 +152,7 @@ namespace DalsaTix.Web
             }
 
             // A client that is set up for assertions may not authenticate with a secret.
-            if (client.Settings.AuthenticationMethodType == OAuthClientAuthenticationMethodType.AssertionJwtBearer)
+            if (client.Settings.AuthenticationMethodType == OAuthClientAuthenticationMethodType.ClientAssertion)
             {
                 context.SetError("invalid_client", string.Format(CultureInfo.InvariantCulture, ErrorStringResources.OAuthClientInvalidClientAssertion, string.Empty));
 

@@ -16,7 +16,7 @@ namespace DalsaTix.Core
                 ServiceType servicetype = ServiceType.None;
                 if (!string.IsNullOrWhiteSpace(ApplicationSettings.TransformationServerActivityOrder))
                 {
-                    servicetype = ServiceType.TransformationServer;
+                    servicetype = ServiceType.TransformationService;
                 }
                 else if (ApplicationSettings.ExportMode)
                 {

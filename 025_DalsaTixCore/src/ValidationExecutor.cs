@@ -343,7 +343,7 @@ namespace DalsaTix.Core
                 && enumGroupByStandardField != JobStandardField.ReceivedYear && enumGroupByStandardField != JobStandardField.ScheduledDate
                 && enumGroupByStandardField != JobStandardField.ScheduledDayOfWeek && enumGroupByStandardField != JobStandardField.ScheduledHour
                 && enumGroupByStandardField != JobStandardField.ScheduledMonth && enumGroupByStandardField != JobStandardField.ScheduledWeek
-                && enumGroupByStandardField != JobStandardField.ScheduledYear && enumGroupByStandardField != JobStandardField.Status)
+                && enumGroupByStandardField != JobStandardField.ScheduledYear && enumGroupByStandardField != JobStandardField.JobStatusField)
             {
                 throw ExceptionHandler.CreateUserException(ServerErrorCode.ErrorInvalidJobStandardField, null);
             }

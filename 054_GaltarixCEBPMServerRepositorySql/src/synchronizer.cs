@@ -39,7 +39,7 @@ internal class Synchronizer
 
     public void DeleteProject(ResourceIdentity resourceIdentity, ProjectIdentity projectIdentity, bool deletePreviousVersions)
     {
-        var locker = new CaptureObjectLocker(TransConfModule.ProjectBuilder, resourceIdentity);
+        var locker = new CaptureObjectLocker(TransConfModule.CaptureProjectBuilder, resourceIdentity);
         
         if (!locker.Lock(GroupType.Project, projectIdentity.Id, true))
         {
@@ -389,7 +389,7 @@ internal class Synchronizer
 
                 if (isAccessValid)
                 {
-                    var locker = new CaptureObjectLocker(TransConfModule.ProjectBuilder, projectDefinition.Info.LockedBy);
+                    var locker = new CaptureObjectLocker(TransConfModule.CaptureProjectBuilder, projectDefinition.Info.LockedBy);
                     locker.Unlock(GroupType.Project, projectDefinition.Info.Identity.Id);
                 }
             }

@@ -41,7 +41,7 @@ namespace Tests.Core
 
             Assert.IsType<InvalidOperationException>(saving);
             Assert.IsType<LogOnFormBuilder>(builder);
-            Assert.Equal(LogOnFormType.Manual, form.FormGenerationSettings.LogOnFormType);
+            Assert.Equal(LogOnFormType.ManualLogOn, form.FormGenerationSettings.LogOnFormType);
             Assert.NotNull(form.GetFormControl("txtUserName"));
             Assert.NotNull(form.GetFormControl("txtPassword"));
             Assert.IsType<ButtonControl>(form.GetFormControl("btnLogOn"));

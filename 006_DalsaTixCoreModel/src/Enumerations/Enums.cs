@@ -2126,7 +2126,7 @@ namespace DalsaTix.Core.Model.Enumerations
 				designTimeType == (short)NodeType.ImageProcessing ||
 				designTimeType == (short)NodeType.ImageQualityAnalysis ||
 				designTimeType == (short)NodeType.Composite ||
-				designTimeType == (short)NodeType.Exports ||
+				designTimeType == (short)NodeType.Export ||
 				designTimeType == (short)NodeType.Kapow ||
 				designTimeType == (short)NodeType.PDFGenerationActivity ||
                 designTimeType == (short)NodeType.DocumentConversion ||

@@ -21,8 +21,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Custom = 6,
         [EnumMember]
         None = 7,
-        // Other names of the members above, which callers use.
-        BusinessRuleFormatter = BusinessRule,
-        BizRuleFormatter = BusinessRule
     }
 }

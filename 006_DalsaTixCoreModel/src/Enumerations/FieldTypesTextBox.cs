@@ -73,7 +73,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Bool = Boolean,
-        // Other names of the members above, which callers use.
-        URL = Url
     }
 }

@@ -21,12 +21,5 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         DateRange = 4,
         NumberRange = 5,
-        // Other names of the members above, which callers use.
-        RegEx = RegularExpression,
-        StandardDate = Date,
-        BusinessRuleValidator = BusinessRule,
-        DateValidator = Date,
-        Pattern = RegularExpression,
-        Regular = RegularExpression
     }
 }

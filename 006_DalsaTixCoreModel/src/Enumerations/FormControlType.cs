@@ -907,8 +907,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         WorkspaceSummaryControl = 294,
-        // Other names of the members above, which callers use.
-        FileUploadControl = FileUpload,
-        TabControl = Tab
     }
 }

@@ -937,9 +937,5 @@ namespace DalsaTix.Core.Model.Enumerations
         VerificationCapture_OnRejectPages = 399,
         VerificationCapture_OnUnrejectDocuments = 400,
         VerificationCapture_OnUnrejectPages = 401,
-        // Other names of the members above, which callers use.
-        Click = Clicked,
-        MFPScanCompleted = MFPScanComplete,
-        OnChanged = OnChange
     }
 }

@@ -33,7 +33,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Enabled = 13,
-        // Other names of the members above, which callers use.
-        Release = Released
     }
 }

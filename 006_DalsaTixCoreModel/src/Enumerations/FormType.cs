@@ -661,9 +661,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         FindEntityInstance = 1073741966,
-        // Other names of the members above, which callers use.
-        CaptureScanCnjForm = CaptureScanCNJForm,
-        MultiViewForm = MultiviewForm,
-        DordalixScanCreateNewJobForm = DORDALIXScanCreateNewJobForm
     }
 }

@@ -19,25 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Quarterly,
         [EnumMember]
-        Annually,
-        // Other names of the members above, which callers use.
-        DAILY = Daily,
-        Day = Daily,
-        EveryDay = Daily,
-        EveryHour = Hourly,
-        EveryMonth = Monthly,
-        EveryQuarter = Quarterly,
-        EveryWeek = Weekly,
-        EveryYear = Annually,
-        HOURLY = Hourly,
-        Hour = Hourly,
-        MONTHLY = Monthly,
-        Month = Monthly,
-        QUARTERLY = Quarterly,
-        Quarter = Quarterly,
-        WEEKLY = Weekly,
-        Week = Weekly,
-        YEARLY = Annually,
-        Year = Annually
+        Annually
     }
 }

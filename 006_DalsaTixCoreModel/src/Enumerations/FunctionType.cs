@@ -27,10 +27,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Avg = 13,
         // Target criteria on a range; the criteria before it are static and dynamic filters.
         Range = 15,
-        // Other names of the members above, which callers use.
-        COUNT = Count,
-        NONE = NotUsed,
-        SUM = Sum,
-        none = NotUsed
     }
 }

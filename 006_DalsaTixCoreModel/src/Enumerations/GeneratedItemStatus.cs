@@ -11,10 +11,5 @@ namespace DalsaTix.Core.Model.Enumerations
         NotGenerated = 4,
         ReadyToProcess = 5,
         ErrorSkip = 9,
-        // Other names of the members above, which callers use.
-        Generated = Success,
-        Complete = Success,
-        Completed = Success,
-        Error = Failed
     }
 }

@@ -16,8 +16,5 @@ namespace DalsaTix.Core.Model.Enumerations
         RuleOrder,
         [EnumMember]
         Unique = 3,
-        // Other names of the members above, which callers use.
-        FirstFound = First,
-        Ordered = RuleOrder
     }
 }

@@ -12,8 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ActivationDate,
         [EnumMember]
         ActivationPeriod,
-        // Other names of the members above, which callers use.
-        PERIOD = ActivationPeriod,
-        SPECIFIC = ActivationDate
     }
 }

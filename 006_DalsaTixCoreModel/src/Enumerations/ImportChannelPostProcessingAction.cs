@@ -11,7 +11,5 @@ namespace DalsaTix.Core.Model.Enumerations
         DeleteEmails,
         [EnumMember]
         MoveEmails,
-        // Other names of the members above, which callers use.
-        Delete = DeleteEmails
     }
 }

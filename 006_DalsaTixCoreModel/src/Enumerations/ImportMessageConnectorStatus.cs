@@ -15,8 +15,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Running,
         [EnumMember]
         NotRunning,
-        // Other names of the members above, which callers use.
-        Healthy = Running,
-        Unhealthy = NotRunning
     }
 }

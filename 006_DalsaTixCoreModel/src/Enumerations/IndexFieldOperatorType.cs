@@ -29,9 +29,5 @@ namespace DalsaTix.Core.Model.Enumerations
         AntiSearch = 8,
         [EnumMember]
         Contains = 9,
-        // Other names of the members above, which callers use.
-        Equal = Equals,
-        EqualTo = Equals,
-        NotEqual = NotEquals
     }
 }

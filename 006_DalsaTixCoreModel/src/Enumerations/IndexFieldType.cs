@@ -23,9 +23,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Date = 5,
         [EnumMember]
         StringCollection = 6,
-        // Other names of the members above, which callers use.
-        Boolean = Bool,
-        Collection = StringCollection,
-        DateTime = Date
     }
 }

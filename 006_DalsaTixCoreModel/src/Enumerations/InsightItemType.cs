@@ -16,8 +16,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Chart")]
         [EnumMember]
         Chart,
-        // Other names of the members above, which callers use.
-        Charts = Chart,
-        Views = View
     }
 }

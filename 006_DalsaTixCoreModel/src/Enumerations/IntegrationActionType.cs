@@ -24,10 +24,6 @@ namespace DalsaTix.Core.Model.Enumerations
         CreateNewCase,
         [EnumMember]
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "InCase", Justification = "This is Valid")]
-        CreateJobInCase,
-        // Other names of the members above, which callers use.
-        ChangeJobState = ChangeState,
-        CreateCase = CreateNewCase,
-        CreateJob = CreateNewJob
+        CreateJobInCase
     }
 }

@@ -78,8 +78,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Import = 52,
         [EnumMember]
         SixSigmaTrigger = 53,
-        // Other names of the members above, which callers use.
-        CustomServiceGroup = CustomServiceGroups
 
     }
 }

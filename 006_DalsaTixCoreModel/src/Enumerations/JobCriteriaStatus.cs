@@ -65,12 +65,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Active = 40,
         Pending = 41,
         SuspendedByUser = 42,
-        // Other names of the members above, which callers use.
-        All = JobCriteriaAllLiveAndFinished,
-        Completed = JobCriteriaCompleted,
-        Finished = JobCriteriaAllFinished,
-        Live = JobCriteriaAllLive,
-        Suspended = JobCriteriaSuspended,
-        Terminated = JobCriteriaTerminated
     }
 }

@@ -13,9 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Passed,
         [EnumMember]
-        Failed,
-        // Other names of the members above, which callers use.
-        NotProcessed = NotRun,
-        ValidationPassed = Passed
+        Failed
     }
 }

@@ -32,8 +32,5 @@ namespace DalsaTix.Core.Model.Enumerations
         UseSystemSetting = 14,
         [EnumMember]
         WhenPossible = 15,
-        // Other names of the members above, which callers use.
-        Synchronous = EvaluateSynchronously,
-        None = NoEvaluation
     }
 }

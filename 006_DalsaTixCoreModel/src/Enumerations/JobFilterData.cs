@@ -45,11 +45,5 @@ namespace DalsaTix.Core.Model.Enumerations
         CaseRef = 12,
         [EnumMember]
         StartDateTime = 18,
-        // Other names of the members above, which callers use.
-        CaseReference = CaseRef,
-        DueDate = DueDateRange,
-        FinishDateTime = FinishTimeRange,
-        ProcessName = Process,
-        ProcessVersion = Version
     }
 }

@@ -82,12 +82,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ActivityPartiallyCompleted,
         [EnumMember]
         ActivityPartiallyCompleteError,
-        // Other names of the members above, which callers use.
-        AWFSatisfied = AdvancedWorkflowRulesSatisfied,
-        Complete = JobComplete,
-        JobCompleted = JobComplete,
-        ReadyForEval = ActivityReadyForEvaluation,
-        ReadyForEvaluation = ActivityReadyForEvaluation,
-        Terminated = JobTerminated
     }
 }

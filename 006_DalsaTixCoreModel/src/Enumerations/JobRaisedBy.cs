@@ -28,8 +28,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Monitor,
         [EnumMember]
         Process,
-        // Other names of the members above, which callers use.
-        ProcessLevelException = ProcessException,
-        ServerLevelException = ServerException
     }
 }

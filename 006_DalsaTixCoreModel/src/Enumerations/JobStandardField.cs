@@ -130,32 +130,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ScheduledWeek = 88,
         [EnumMember]
         ScheduledYear = 89,
-        // Other names of the members above, which callers use.
-        CaseReference = CaseRefField,
-        CreationDate = JobCreationTimeField,
-        DueDate = JobDueDateField,
-        FinishDate = JobFinishTimeField,
-        FinishTime = JobFinishTimeField,
-        ID = JobIDField,
-        Id = JobIDField,
-        JobOwner = JobOwnerField,
-        None = JobFieldNotUsed,
-        OwnerName = JobOwnerField,
-        Priority = JobPriorityField,
-        ProcessName = JobProcessNameField,
-        SLAState = SlaField,
-        StartTime = StartDate,
-        State = StateField,
-        Status = JobStatusField,
-        Version = JobProcessVersionField,
-        JobId = JobIDField,
-        JobStatus = JobStatusField,
-        ProcessId = JobProcessIdField,
-        ProcessVersion = JobProcessVersionField,
-        CreatedBy = JobCreatorField,
-        CreationDateTime = JobCreationTimeField,
-        Creator = JobCreatorField,
-        FinishDateTime = JobFinishTimeField,
-        SlaStatus = SlaField
     }
 }

@@ -233,15 +233,5 @@ namespace DalsaTix.Core.Model.Enumerations
         SYSTEM_SUSPENDED = 127,
         [EnumMember]
         SYSTEM_SUSPENDED_HISTORICAL = 128,
-        // Other names of the members above, which callers use.
-        AwaitingCaseCompletionWhileTerminated = AwaitingCaseCompletionTerminated,
-        AwaitingCaseCompletion_terminated = AwaitingCaseCompletionTerminated,
-        AwaitingCasecompletion = AwaitingCaseCompletion,
-        AwaitingCasecompletionTerminated = AwaitingCaseCompletionTerminated,
-        AwaitingCompletionWhileTerminated = AwaitingCompletionTerminated,
-        COMPLETED = Completed,
-        Complete = Completed,
-        Dearchiving = DeArchiving,
-        TERMINATED = Terminated
     }
 }

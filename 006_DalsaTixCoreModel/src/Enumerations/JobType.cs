@@ -98,7 +98,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ServerJob = 53,
         [EnumMember]
         TRIGGER_JOB = 54,
-        // Other names of the members above, which callers use.
-        Subjob = SubJob
     }
 }

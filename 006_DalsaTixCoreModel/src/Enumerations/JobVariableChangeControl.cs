@@ -31,11 +31,5 @@ namespace DalsaTix.Core.Model.Enumerations
         UpdateOnly,
         [EnumMember]
         Variable = 15,
-        // Other names of the members above, which callers use.
-        Added = New,
-        Changed = Modified,
-        Update = Modified,
-        Insert = New,
-        Updated = Modified
     }
 }

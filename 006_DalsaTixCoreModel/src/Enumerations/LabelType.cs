@@ -18,7 +18,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Plain = 4,
         [EnumMember]
         noBorderWithColor,
-        // Other names of the members above, which callers use.
-        Header = Heading
     }
 }

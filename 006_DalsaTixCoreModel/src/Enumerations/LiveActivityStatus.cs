@@ -147,20 +147,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Timedout = TimedOut,
         [EnumMember]
         UnprocessedSavedActivity = 191,
-        // Other names of the members above, which callers use.
-        ALL = All,
-        ActiveActivity = Active,
-        ActivePendingCompletion = ActiveActivityPendingCompletion,
-        ActivityActive = Active,
-        ActivityLocked = Locked,
-        ActivityOffered = Offered,
-        ActivityPending = Pending,
-        ActivityPendingCompletion = ActiveActivityPendingCompletion,
-        ActivitySuspended = Suspended,
-        Complete = Completed,
-        PendingCompletion = ActiveActivityPendingCompletion,
-        SavedActivity = Saved,
-        ACTIVE = Active,
-        Hold = OnHold
     }
 }

@@ -347,8 +347,5 @@ namespace DalsaTix.Core.Model.Enumerations
         DecisionActivity = Decision,
         [EnumMember]
         LoopActivity = 1073741890,
-        // Other names of the members above, which callers use.
-        AutoBAM = AutoBam,
-        AutoXML = AutoXml
     }
 }

@@ -24,8 +24,5 @@ namespace DalsaTix.Core.Model.Enumerations
         SystemAccount = 6,
         [EnumMember]
         Unknown = 7,
-        // Other names of the members above, which callers use.
-        Federated = FederatedSecurity,
-        Manual = ManualLogOn
     }
 }

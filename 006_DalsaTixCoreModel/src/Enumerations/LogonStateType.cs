@@ -37,8 +37,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ResetPassword = 13,
         [EnumMember]
         LogOff,
-        // Other names of the members above, which callers use.
-        LoggedOnState = LoggedOn,
-        LogonOk = LoggedOn
     }
 }

@@ -23,10 +23,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Process = 9,
         [EnumMember]
         Default,
-        // Other names of the members above, which callers use.
-        BasicAuthenticationHeader = SecretUsingBasicAuthentication,
-        ClientCredentialsInPostBody = SecretInPostBody,
-        JwtAssertionWithCertificate = PrivateKeyJWT,
-        JwtAssertionWithClientSecret = SharedSecretKeyJWT
     }
 }

@@ -12,7 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Resource,
         [EnumMember]
         CustomProcess,
-        // Other names of the members above, which callers use.
-        AccessControlResource = Resource
     }
 }

@@ -12,7 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ClientSecret,
         [EnumMember]
         ClientAssertion,
-        // Other names of the members above, which callers use.
-        AssertionJwtBearer = ClientAssertion
     }
 }

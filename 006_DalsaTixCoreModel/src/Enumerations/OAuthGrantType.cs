@@ -18,9 +18,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ResourceOwnerPasswordCredentialsForClientAuthentication = 6,
         [EnumMember]
         Basic,
-        // Other names of the members above, which callers use.
-        ClientCredential = ClientCredentials,
-        Password = ResourceOwnerPassword,
-        ResourceOwnerPasswordCredentials = ResourceOwnerPassword
     }
 }

@@ -13,9 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InProgress,
         [EnumMember]
-        Complete,
-        // Other names of the members above, which callers use.
-        Processing = InProgress,
-        Completed = Complete
+        Complete
     }
 }

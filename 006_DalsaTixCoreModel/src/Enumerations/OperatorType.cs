@@ -65,13 +65,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Between = 17,
-        // Other names of the members above, which callers use.
-        EqualTo = Equals,
-        GreaterThanOrEqualTo = GreaterThanEqualTo,
-        GreaterThanOrEquals = GreaterThanEqualTo,
-        In = IN,
-        LessThanOrEqualTo = LessThanEqualTo,
-        LessThanOrEquals = LessThanEqualTo,
-        NotEquals = NotEqualTo
     }
 }

@@ -110,8 +110,5 @@ namespace DalsaTix.Core.Model.Enumerations
         VerificationForm = 50,
         [EnumMember]
         VerificationProcess = 51,
-        // Other names of the members above, which callers use.
-        Worktype = WorkType,
-        Forms = Form
     }
 }

@@ -7,23 +7,23 @@ namespace DalsaTix.Core.Model.Enumerations
     /// </summary>
     public static class PackageItemAssociationType
     {
-        public const short Process = (short)PackageItemType.PROCESS;
-        public const short Form = (short)PackageItemType.FORM;
-        public const short BusinessRule = (short)PackageItemType.BUSINESS_RULE;
-        public const short Category = (short)PackageItemType.DOCUMENT_TYPE_CATEGORY;
-        public const short FormTemplate = (short)PackageItemType.FORMTEMPLATE;
-        public const short ExtractionGroup = (short)PackageItemType.EXTRACTION_GROUP;
-        public const short ClassificationGroup = (short)PackageItemType.CLASSIFICATION_GROUP;
-        public const short Asset = (short)PackageItemType.ASSET;
-        public const short GlobalVariable = (short)PackageItemType.GLOBAL_PROCESS_VARIABLE;
-        public const short PdfGenerationProfile = (short)PackageItemType.PDF_GENERATION_PROFILE;
-        public const short DocumentConversionProfile = (short)PackageItemType.DOCUMENT_CONVERSION_PROFILE;
-        public const short BarcodePatchcodeProfile = (short)PackageItemType.BARCODE_PROFILE;
-        public const short CaptureControlLayout = (short)PackageItemType.CAPTURE_CONTROL_LAYOUT;
-        public const short ChecklistItem = (short)PackageItemType.CHECKLIST_ITEM;
-        public const short ChecklistTemplate = (short)PackageItemType.CHECKLIST_TEMPLATE;
-        public const short FieldValidator = (short)PackageItemType.VALIDATOR;
-        public const short RegularExpression = (short)PackageItemType.REGULAR_EXPRESSION;
+        public const short Process = (short)PackageItemType.Process;
+        public const short Form = (short)PackageItemType.Form;
+        public const short BusinessRule = (short)PackageItemType.BusinessRule;
+        public const short Category = (short)PackageItemType.Category;
+        public const short FormTemplate = (short)PackageItemType.FormTemplate;
+        public const short ExtractionGroup = (short)PackageItemType.ExtractionGroup;
+        public const short ClassificationGroup = (short)PackageItemType.ClassificationGroup;
+        public const short Asset = (short)PackageItemType.Asset;
+        public const short GlobalVariable = (short)PackageItemType.GlobalVariables;
+        public const short PdfGenerationProfile = (short)PackageItemType.PdfProfile;
+        public const short DocumentConversionProfile = (short)PackageItemType.DocumentConversionProfile;
+        public const short BarcodePatchcodeProfile = (short)PackageItemType.BarcodePatchcodeProfile;
+        public const short CaptureControlLayout = (short)PackageItemType.CaptureControlLayout;
+        public const short ChecklistItem = (short)PackageItemType.ChecklistItem;
+        public const short ChecklistTemplate = (short)PackageItemType.ChecklistTemplate;
+        public const short FieldValidator = (short)PackageItemType.GlobalFieldValidator;
+        public const short RegularExpression = (short)PackageItemType.RegularExpression;
         public const short User = 96;
         public const short Data = 97;
         public const short Role = 98;

@@ -20,7 +20,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ModifiedInRight,
         [EnumMember]
         MissingInRight = 6,
-        // Other names of the members above, which callers use.
-        Equal = Same
     }
 }

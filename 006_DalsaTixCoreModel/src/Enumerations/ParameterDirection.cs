@@ -14,8 +14,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Return,
         [EnumMember] OUT = 3,
         [EnumMember] Out = 4,
-        // Other names of the members above, which callers use.
-        IN = Input,
-        ReturnValue = Return
     }
 }

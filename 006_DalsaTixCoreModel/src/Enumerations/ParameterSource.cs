@@ -73,7 +73,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Unknown = 35,
-        // Other names of the members above, which callers use.
-        INLINE = Inline
     }
 }

@@ -34,10 +34,5 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
         Time = 8,
-        // Other names of the members above, which callers use.
-        DAY = Days,
-        HOUR = Hours,
-        MINUTE = Minutes,
-        Hourly = Hours
     }
 }

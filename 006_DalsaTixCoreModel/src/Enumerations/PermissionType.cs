@@ -116,10 +116,6 @@ namespace DalsaTix.Core.Model.Enumerations
         TakePermission = 78,
         [EnumMember]
         ViewAndModify = 79,
-        // Other names of the members above, which callers use.
-        Readonly = ReadOnly,
-        READ_ONLY = ReadOnly,
-        READ_WRITE = ReadWrite
     }
 
    

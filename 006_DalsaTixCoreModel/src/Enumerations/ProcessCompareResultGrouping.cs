@@ -31,7 +31,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Node,
         VariableBusinessData = 12,
-        // Other names of the members above, which callers use.
-        DataModels = DataModel
     }
 }

@@ -22,7 +22,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Last,
         [EnumMember]
         SummariesOnly = 5,
-        // Other names of the members above, which callers use.
-        AllItems = All
     }
 }

@@ -102,7 +102,5 @@ namespace DalsaTix.Core.Model.Enumerations
         EntityXML = 255,
         [EnumMember]
         Collection = 256,
-        // Other names of the members above, which callers use.
-        EntityListItems = EntityList
     }
 }

@@ -30,7 +30,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Attachments = 0b10,
-        // Other names of the members above, which callers use.
-        Attachment = Attachments
     }
 }

@@ -48,7 +48,5 @@ namespace DalsaTix.Core.Model.Enumerations
         DataModel = 5,
         // Members the repositories (017, 037, 054) name.
         MapVariable = 7,
-        // Other names of the members above, which callers use.
-        Event = ProcessEvent
     }
 }

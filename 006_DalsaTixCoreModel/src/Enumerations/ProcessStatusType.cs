@@ -112,9 +112,5 @@ namespace DalsaTix.Core.Model.Enumerations
         UnderConstruction = 59,
         [EnumMember]
         Uploaded = 60,
-        // Other names of the members above, which callers use.
-        NEW = New,
-        Release = Released,
-        NONE = None
     }
 }

@@ -46,7 +46,5 @@ namespace DalsaTix.Core.Model.Enumerations
         InProgress = 5,
         Error = 6,
         Ready = 7,
-        // Other names of the members above, which callers use.
-        Success = Passed
     }
 }

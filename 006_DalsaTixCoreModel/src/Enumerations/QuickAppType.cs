@@ -54,11 +54,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Unknown = 18,
         [EnumMember]
         CaptureBasedWorkflow = 20,
-        // Other names of the members above, which callers use.
-        QuickCaptureApp = QuickCapture,
-        QuickRPA = QuickRpa,
-        AIAgent = QuickAIAgent,
-        RPA = QuickRpa,
-        Workflow = QuickWorkflow
     }
 }

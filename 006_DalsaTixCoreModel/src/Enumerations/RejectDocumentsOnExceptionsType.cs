@@ -28,7 +28,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Disabled = 2,
-        // Other names of the members above, which callers use.
-        No = Disabled
     }
 }

@@ -41,7 +41,5 @@ namespace DalsaTix.Core.Model.Enumerations
 		eResFilterManual = 8,
 		eResFilterSkill = 9,
 		eResFilterSupervised = 10,
-		// Other names of the members above, which callers use.
-		Humans = Human
 	}
 }

@@ -38,9 +38,5 @@ namespace DalsaTix.Core.Model.Enumerations
         AllUsers = 11,
         [EnumMember]
         None = 12,
-        // Other names of the members above, which callers use.
-        AnyResource = AllResource,
-        AssociatedResource = IncludeResource,
-        NotAssociatedResource = ExcludeResource
     }
 }

@@ -36,7 +36,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Enabled = 7,
         Loan = 9,
         Queued = 10,
-        // Other names of the members above, which callers use.
-        InActive = Inactive
     }
 }

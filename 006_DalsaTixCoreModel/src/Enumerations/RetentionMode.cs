@@ -24,8 +24,6 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// The retention time-stamp refreshed only when the process is finalized (i.e. by calling ProcessFinished()).
 		/// </summary>
 		[EnumMember]
-		BasedOnFinishTime = 2,
-		// Other names of the members above, which callers use.
-		LastAccessed = BasedOnAccessTime
+		BasedOnFinishTime = 2
 	}
 }

@@ -19,8 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         ///  Indicates revert status as released.
         /// </summary>
         [EnumMember]
-        Released = 1,
-        // Other names of the members above, which callers use.
-        Release = Released
+        Released = 1
     }
 }

@@ -31,13 +31,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [Description("Replace Role Members")]
         [EnumMember]
-        ReplaceRoleMembers = 2,
-        // Other names of the members above, which callers use.
-        Added = AddRoleMember,
-        Removed = DeleteRoleMember,
-        Updated = ReplaceRoleMembers,
-        ADD = AddRoleMember,
-        DELETE = DeleteRoleMember,
-        DELETE_ADD = ReplaceRoleMembers
+        ReplaceRoleMembers = 2
     }
 }

@@ -279,8 +279,5 @@ namespace DalsaTix.Core.Model.Enumerations
         TaskRule = 120,
         [EnumMember]
         Format = 121,
-        // Other names of the members above, which callers use.
-        PreCondition = Precondition,
-        CmisAction = Cmis
     }
 }

@@ -24,11 +24,5 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkInProgress = 1,
         // Members the repositories (017, 037, 054) name.
         CheckedIn = 2,
-        // Other names of the members above, which callers use.
-        Current = Released,
-        Draft = WorkInProgress,
-        Live = Released,
-        RELEASE = Released,
-        WIP = WorkInProgress
     }
 }

@@ -40,11 +40,5 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
         PreviousActivityResourceSupervisor = 9,
-        // Other names of the members above, which callers use.
-        PreviousUser = PreviousResource,
-        Specific = SpecificTask,
-        SpecificActivity = SpecificTask,
-        JobOwner = Owner,
-        PreviousActivityResource = PreviousResource
     }
 }

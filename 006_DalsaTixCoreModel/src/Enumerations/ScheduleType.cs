@@ -22,9 +22,5 @@ namespace DalsaTix.Core.Model.Enumerations
         BusinessProcess,
         [EnumMember]
         OnEvent = 6,
-        // Other names of the members above, which callers use.
-        Job = JobSchedule,
-        DeploySpaPackage = DeploymentSchedule,
-        Deployment = DeploymentSchedule
     }
 }

@@ -30,7 +30,5 @@ namespace DalsaTix.Core.Model.Enumerations
         EcmaScript,
         // The engine's own VBScript dialect (the core's scripting wrapper, 025).
         Boo = 6,
-        // Other names of the members above, which callers use.
-        VBDotNet = VBNet
     }
 }

@@ -27,13 +27,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Unlocked,
         // Members the repositories (017, 037, 054) name.
         LockedByAnyResource = 5,
-        // Other names of the members above, which callers use.
-        JustLockedItems = Locked,
-        JustUnlockedItems = Unlocked,
-        LockedOnly = Locked,
-        LockedSearch = Locked,
-        NotLocked = Unlocked,
-        UnLockedOnly = Unlocked,
-        UnlockedSearch = Unlocked
     }
 }

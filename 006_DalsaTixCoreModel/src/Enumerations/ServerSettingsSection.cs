@@ -321,13 +321,5 @@ namespace DalsaTix.Core.Model.Enumerations
         WhiteList = Whitelist,
         [EnumMember]
         WhitelistSettings = 86,
-        // Other names of the members above, which callers use.
-        DocumentConversionProfiles = DocumentConversionProfile,
-        NodeColor = NodeColors,
-        PdfGenerationProfiles = PdfGenerationProfile,
-        QueryDefaults = QueryDefault,
-        SeparationProfiles = SeparationProfile,
-        ThreadPool = ThreadPools,
-        WhiteLists = Whitelist
     }
 }

@@ -50,11 +50,6 @@ namespace DalsaTix.Core.Model.Enumerations
         TransactionServer,
         [EnumMember]
         UpgradeService = 16,
-        // Other names of the members above, which callers use.
-        Core = CoreWorkerService,
-        Export = ExportService,
-        TransServer = TransformationService,
-        TransformationServer = TransformationService
 
     }
 }

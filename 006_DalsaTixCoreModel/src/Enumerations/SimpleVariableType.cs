@@ -234,7 +234,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("Folder Type Id")]
         FolderTypeId = 32798,
-        // Other names of the members above, which callers use.
-        XML = Xml
     }
 }

@@ -14,8 +14,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ///  Site vertical navigation
         /// </summary>
         SiteVertical = 1,
-        // Other names of the members above, which callers use.
-        Horizontal = SiteHorizontal,
-        Vertical = SiteVertical
     }
 }

@@ -34,10 +34,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Runtime,
         SpecificResource,
         WorkType = 14,
-        // Other names of the members above, which callers use.
-        ByProcess = ProcessLevel,
-        PROCESS = ProcessLevel,
-        Process = ProcessLevel,
-        UNUSED = NotUsed
     }
 }

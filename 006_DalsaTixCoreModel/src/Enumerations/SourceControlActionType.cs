@@ -24,10 +24,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value representing get latest version
         /// </summary>
         [EnumMember]
-        GetLatest,
-        // Other names of the members above, which callers use.
-        CheckIn = Checkin,
-        CheckOut = Checkout,
-        GetLatestItem = GetLatest
+        GetLatest
     }
 }

@@ -28,7 +28,5 @@ namespace DalsaTix.Core.Model.Enumerations
         CheckedIn = 4,
         ForCheckOut,
         Local,
-        // Other names of the members above, which callers use.
-        CheckOut = CheckedOut
     }
 }

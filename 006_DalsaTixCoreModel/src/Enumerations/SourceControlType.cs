@@ -187,7 +187,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SolutionVariable = 41,
-        // Other names of the members above, which callers use.
-        FormVariables = FormVariable
     }
 }

@@ -220,13 +220,5 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkQueue,
         [EnumMember]
         WorkerResource,
-        // Other names of the members above, which callers use.
-        CustomService = CustomServices,
-        CustomServiceGroup = CustomServiceGroups,
-        Alerts = Alert,
-        CaptureControlLayouts = CaptureControlLayout,
-        Folders = Folder,
-        RegularExpressions = RegularExpression,
-        Targets = Target
     }
 }

@@ -176,33 +176,5 @@ namespace DalsaTix.Core.Model.Enumerations
         TAFolderType = 138,
         [EnumMember]
         Warning = 139,
-        // Other names of the members above, which callers use.
-        BusinessRules = BusinessRule,
-        CustomServices = CustomService,
-        FormTemplates = FormTemplate,
-        Forms = Form,
-        Processes = Process,
-        Alerts = Alert,
-        Assets = Asset,
-        ClassificationGroups = ClassificationGroup,
-        CustomServiceGroups = CustomServiceGroup,
-        DataModels = DataModel,
-        DotNetReferences = DotnetReference,
-        Events = Event,
-        ExtractionGroups = ExtractionGroup,
-        Folders = Folder,
-        ImportConnections = ImportConnection,
-        ImportSources = ImportSource,
-        JobSchedules = JobSchedule,
-        Lookups = Lookup,
-        Navigations = Navigation,
-        Packages = Package,
-        Personas = Persona,
-        Resources = Resource,
-        Sites = Site,
-        Skins = Skin,
-        Targets = Target,
-        Themes = Theme,
-        WorkAllocationRules = WorkAllocationRule
     }
 }

@@ -35,10 +35,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Spa3x = 18,
         Process = 20,
-        // Other names of the members above, which callers use.
-        Normal = Default,
-        Regular = Default,
-        RegularSpaPackage = Default,
-        Standard = Default
     }
 }

@@ -52,12 +52,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ReviewAndAdjustment = 47,
         RoutingRule = 48,
         SubProcess = 49,
-        // Other names of the members above, which callers use.
-        Form_Template = FormTemplate,
-        SKIN = Skin,
-        ClassificationGroups = ClassificationGroup,
-        Datamodel = DataModel,
-        FormTemplates = FormTemplate,
-        Forms = Form
     }
 }

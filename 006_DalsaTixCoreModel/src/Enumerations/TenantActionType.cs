@@ -16,7 +16,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Delete = 2,
         [EnumMember]
         Upgrade = 3,
-        // Other names of the members above, which callers use.
-        UpgradeTenant = Upgrade
     }
 }

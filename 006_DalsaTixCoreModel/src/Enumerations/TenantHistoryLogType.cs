@@ -26,10 +26,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Activity = 512,
         LoggedOnUserCount = 2048,
         SystemMonitor = 4096,
-        // Other names of the members above, which callers use.
-        AutoActivity = AutoActivityLog,
-        TenantUserLog = UserLog,
-        WorkerSystemTaskLog = WorkerTaskLog,
-        DocumentVolumeUsed = DocumentVolumeLog
     }
 }

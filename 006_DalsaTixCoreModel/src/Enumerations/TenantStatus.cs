@@ -104,7 +104,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ZipComponentConnecting = 57,
         ZipComponentConnectionFailure = 58,
         ZipComponentFailure = 59,
-        // Other names of the members above, which callers use.
-        Inactive = InActive
     }
 }

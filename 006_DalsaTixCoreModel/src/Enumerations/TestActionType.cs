@@ -42,9 +42,5 @@ namespace DalsaTix.Core.Model.Enumerations
         VariableAssertion = 14,
         Create_Node = 16,
         Execute_Process = 17,
-        // Other names of the members above, which callers use.
-        Change_Value = UpdateVariable,
-        Set_Event = RaiseEvent,
-        Set_State = ChangeState
     }
 }

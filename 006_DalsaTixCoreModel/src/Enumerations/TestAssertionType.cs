@@ -16,9 +16,6 @@ namespace DalsaTix.Core.Model.Enumerations
         State,
         [EnumMember]
         Event,
-        // Other names of the members above, which callers use.
-        Activity = ActivityScriptAssertion,
-        Variable = VariableValue
         // Members the repositories (017, 037, 054) name.
 
     }

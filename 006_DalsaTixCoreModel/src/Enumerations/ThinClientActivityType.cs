@@ -62,7 +62,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Classification = 13,
         [EnumMember]
         QuestionnaireIndexing = 14,
-        // Other names of the members above, which callers use.
-        Validation = ValidationActivity
     }
 }

@@ -13,8 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Canceled = 1,
         [EnumMember]
-        TimedOut = 2,
-        // Other names of the members above, which callers use.
-        Complete = Completed
+        TimedOut = 2
     }
 }

@@ -26,13 +26,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Quarter = 6,
         [EnumMember]
-        Year = 7,
-        // Other names of the members above, which callers use.
-        Undefined = None,
-        DayInMonth = DayOfMonth,
-        DayInWeek = DayOfWeek,
-        DayInYear = DayOfYear,
-        Week = WeekOfYear,
-        ANone = None
+        Year = 7
     }
 }

@@ -19,8 +19,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Bottom,
-        // Other names of the members above, which callers use.
-        Footer = Bottom,
-        Header = Top
     }
 }

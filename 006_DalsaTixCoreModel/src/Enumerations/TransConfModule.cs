@@ -38,7 +38,5 @@ namespace DalsaTix.Core.Model.Enumerations
         TcScript,
         [EnumMember]
         Undefined,
-        // Other names of the members above, which callers use.
-        ProjectBuilder = CaptureProjectBuilder
     }
 }

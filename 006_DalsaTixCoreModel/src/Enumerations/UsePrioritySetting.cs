@@ -39,10 +39,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Equal = 12,
         [EnumMember]
         PriorityGreaterOrEqualTo = 13,
-        // Other names of the members above, which callers use.
-        No = NotUsingPriority,
-        DoNotUsePriority = NotUsingPriority,
-        SpecificPriority = UsingSpecificPriority,
-        UsePriority = UsingPriority
     }
 }

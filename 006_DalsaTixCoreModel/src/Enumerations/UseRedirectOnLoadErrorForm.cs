@@ -22,7 +22,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Yes = 3,
         [EnumMember]
         Specific = 4,
-        // Other names of the members above, which callers use.
-        RedirectToForm = Form
     }
 }

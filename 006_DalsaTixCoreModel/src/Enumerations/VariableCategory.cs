@@ -43,7 +43,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Found,
         [EnumMember]
         System = 13,
-        // Other names of the members above, which callers use.
-        NotFound = VariableNotFound
     }
 }

@@ -29,10 +29,5 @@ namespace DalsaTix.Core.Model.Enumerations
         InputVariables = 5,
         None,
         Undefined = 9,
-        // Other names of the members above, which callers use.
-        In = Input,
-        InputOnly = Input,
-        Out = Output,
-        OutputOnly = Output
     }
 }

@@ -27,11 +27,5 @@ namespace DalsaTix.Core.Model.Enumerations
         User = 7,
         View,
         Project = 11,
-        // Other names of the members above, which callers use.
-        Global = Server,
-        Job = Process,
-        ServerVariable = Server,
-        CaseManagement = Case,
-        ProcessInstance = Process
     }
 }

@@ -699,12 +699,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Small = 32778,
         [EnumMember]
         DisplayDateTime = 32779,
-        // Other names of the members above, which callers use.
-        XMLExpression = XmlExpression,
-        ARRAY = Array,
-        DataBackBone = DataBackbone,
-        FLOAT = Float,
-        STRING = String,
-        XML = Xml
     }
 }

@@ -36,8 +36,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] popup = 12,
         [EnumMember]
         ModalDialog100Percent = 13,
-        // Other names of the members above, which callers use.
-        newwindow = NewWindow,
-        popupWindow = PopupWindow
     }
 }

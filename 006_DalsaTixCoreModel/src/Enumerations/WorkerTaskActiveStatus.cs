@@ -20,7 +20,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Active,
         ReadyToRun = 3,
-        // Other names of the members above, which callers use.
-        Enabled = Active
     }
 }

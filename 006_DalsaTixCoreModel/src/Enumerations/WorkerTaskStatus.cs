@@ -55,10 +55,5 @@ namespace DalsaTix.Core.Model.Enumerations
         InProgress = 21,
         [EnumMember]
         PasstoAzure = 22,
-        // Other names of the members above, which callers use.
-        Complete = Completed,
-        Error = Failed,
-        Finished = Completed,
-        TakenForProcessing = Taken
     }
 }

@@ -507,22 +507,5 @@ namespace DalsaTix.Core.Model.Enumerations
         UpgradeJobCommon = 130,
         [EnumMember]
         ThinClientKeyloadTask = 131,
-        // Other names of the members above, which callers use.
-        JobEvaluationTask = EvaluateJobTask,
-        ProcessStateActions = ProcessStateActionTask,
-        SystemProcessJobEvaluation = EvaluateJobTask,
-        TMSTenantLogRetentionPolicy = TMSRetentionPolicySystemTask,
-        AIGenerateItem = GenerativeAIItemTask,
-        AddTenantUpgradeWorkerTask = UpgradeTenantTask,
-        CreateJobs = CreateJobTask,
-        JobArchiving = ArchiveJobTask,
-        JobDeArchiving = DeArchiveJobTask,
-        JobEvaluate = EvaluateJobTask,
-        JobEvaluation = EvaluateJobTask,
-        JobTermination = TerminateJobTask,
-        ProcessActivity = ProcessActivityTask,
-        RaiseException = CreateExceptionTask,
-        UpgradeJob = UpgradeJobTask,
-        CreateCustomException = CreateExceptionTask
     }
 }

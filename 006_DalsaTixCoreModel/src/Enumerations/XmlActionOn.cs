@@ -40,8 +40,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The source value as XML (the activity's name).
         /// </summary>
-        SourceValueAsXml = XMLString,
-        // Other names of the members above, which callers use.
-        XML = XMLString
+        SourceValueAsXml = XMLString
     }
 }

@@ -76,8 +76,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Removed,
         // Members the repositories (017, 037, 054) name.
         Running = 4,
-        // Other names of the members above, which callers use.
-        InActive = Inactive
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -249,9 +247,6 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotRunning,
-        // Other names of the members above, which callers use.
-        Healthy = Running,
-        UnHealthy = NotRunning
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -330,10 +325,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Wmp,
         Xls,
         Xlsx,
-        // Other names of the members above, which callers use.
-        gif = Gif,
-        jpeg = Jpeg,
-        png = Png
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -606,8 +597,6 @@ namespace DalsaTix.Core.Model.Enumerations
         ShouldEvaluateScoreWhenCompleted = 32768,
         evaulateScoreWhenAvailable = 65536,
         evaulateScoreWhenCompleted = 131072,
-        // Other names of the members above, which callers use.
-        NONE = None
     }
 
     /// <summary>
@@ -1326,10 +1315,5 @@ namespace DalsaTix.Core.Model.Enumerations
         WaitForAny = 459,
         [EnumMember]
         WaitForUpdate = 460,
-        // Other names of the members above, which callers use.
-        Exports = Export,
-        EMBEDDED_PROCESS = EmbeddedProcess,
-        LIBRARY_ITEM = Library,
-        LibraryItem = Library
     }
 }

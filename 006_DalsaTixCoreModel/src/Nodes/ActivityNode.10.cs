@@ -225,15 +225,15 @@ namespace DalsaTix.Core.Model.Nodes
             // The value must equal the enum's number printed with the invariant culture, so
             // padding, leading zeros or a sign make it miss. A value matching none of the three
             // formats still appends the element, with empty text.
-            if (value == ((short)MimeType.gif).ToString(CultureInfo.InvariantCulture))
+            if (value == ((short)MimeType.Gif).ToString(CultureInfo.InvariantCulture))
             {
                 AnalyzeImageQualityMimeType.InnerText = "GIF";
             }
-            else if (value == ((short)MimeType.jpeg).ToString(CultureInfo.InvariantCulture))
+            else if (value == ((short)MimeType.Jpeg).ToString(CultureInfo.InvariantCulture))
             {
                 AnalyzeImageQualityMimeType.InnerText = "JPEG";
             }
-            else if (value == ((short)MimeType.png).ToString(CultureInfo.InvariantCulture))
+            else if (value == ((short)MimeType.Png).ToString(CultureInfo.InvariantCulture))
             {
                 AnalyzeImageQualityMimeType.InnerText = "PNG";
             }

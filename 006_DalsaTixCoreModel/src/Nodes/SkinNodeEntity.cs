@@ -515,7 +515,7 @@ namespace DalsaTix.Core.Model.Nodes
                             if (activityNode.Resources.SameAsResource.SameAsType == SameAsResourceType.JobCreator ||
                                 activityNode.Resources.SameAsResource.SameAsType == SameAsResourceType.JobCreatorSupervisor ||
                                 activityNode.Resources.SameAsResource.SameAsType == SameAsResourceType.Owner ||
-                                activityNode.Resources.SameAsResource.SameAsType == SameAsResourceType.PreviousUser ||
+                                activityNode.Resources.SameAsResource.SameAsType == SameAsResourceType.PreviousResource ||
                                 activityNode.Resources.SameAsResource.SameAsType == SameAsResourceType.SpecificTask)
                             {
                                 activityNode.UsePreviousUser = true;

@@ -32,13 +32,13 @@ namespace DalsaTix.Core.Worker.Workers
                 // Tasks are taken only while the queue is below the maximum. Unlike the auto
                 // activity worker, a maximum of 0 is not treated as unlimited, so nothing is
                 // taken.
-                if (this.ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(Core.Model.Enumerations.WorkerTaskType.CreateCustomException) <
+                if (this.ThreadPools.CustomJobThreadPoolManager.FindThreadPoolAndGetQueueSize(Core.Model.Enumerations.WorkerTaskType.CreateExceptionTask) <
                     ApplicationSettings.CoreWorkerMaxJobThreadPoolSize)
                 {
                     WorkerTaskFilter workerTaskFilter = new WorkerTaskFilter();
                     // Only non-system tasks of the custom exception type are taken.
                     workerTaskFilter.SystemLevel = false;
-                    workerTaskFilter.TaskType.Add(Core.Model.Enumerations.WorkerTaskType.CreateCustomException);
+                    workerTaskFilter.TaskType.Add(Core.Model.Enumerations.WorkerTaskType.CreateExceptionTask);
 
                     //for howmany to take as part of one turn,
                     workerTaskFilter.MaxNumberOfTasks = 50;
@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Worker.Workers
                             threadPoolEntries.Add(threadPoolEntry);
                         }
                         // All entries are added in one call, only after every task converted.
-                        this.ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, Core.Model.Enumerations.WorkerTaskType.CreateCustomException);
+                        this.ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, Core.Model.Enumerations.WorkerTaskType.CreateExceptionTask);
                     }
                 }
             }

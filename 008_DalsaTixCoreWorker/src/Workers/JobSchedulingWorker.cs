@@ -109,7 +109,7 @@ namespace DalsaTix.Core.Worker.Workers
                     CreateJobsWorkerTaskData data = new CreateJobsWorkerTaskData();
                     data.ProcessId = new ProcessIdentity { Id = entry.BusinessProcessId, Name = entry.BusinessProcessName };
                     data.InitializationParameters = new ProcessInitialization { InputVariables = new JobVariableCollection(entry.InitParameters ?? new VariableCollection()) };
-                    serverWriter.AddWorkerTask(new WorkerTask(WorkerTaskType.CreateJobs, data), false, false);
+                    serverWriter.AddWorkerTask(new WorkerTask(WorkerTaskType.CreateJobTask, data), false, false);
                 }
 
                 entry.NextDueDate = this.GetNextDueDate(entry);

@@ -233,7 +233,7 @@ namespace DalsaTix.FormsServer.Html.Controls
 
                 // Every item uses the same base name, MenuItemName. Items are told apart only by
                 // their identity id, so item ids must be unique within the form.
-                EventDeployer deployer = EventDeployerFactory.CreateEventDeployer(FormEventType.Click,
+                EventDeployer deployer = EventDeployerFactory.CreateEventDeployer(FormEventType.Clicked,
                                                                                   formAssociatedObjectName.Trim(), formAssociatedObjectId, FormControlType.Button, Form.TouchEnabled);
                 if (deployer != null)
                 {
@@ -551,7 +551,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                 menuItemControl.Id = item.Identity.Id;
                 menuItemControl.Name = MenuItemName;
                 menuItemControl.FormControlEvents = new FormEventCollection();
-                menuItemControl.FormControlEvents.Add(new FormEvent { Actions = item.Actions, EventType = FormEventType.Click });
+                menuItemControl.FormControlEvents.Add(new FormEvent { Actions = item.Actions, EventType = FormEventType.Clicked });
                 // Confirmation is always created, even when it is not shown, because
                 // DeployClientSideEventCalls reads button.Confirmation without a null check.
                 menuItemControl.Confirmation = new ConfirmationDetails();
@@ -563,7 +563,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                     menuItemControl.Confirmation.Source = item.ConfirmationMessage.Source.ToString();
                 }
 
-                EventDeployer deployer = EventDeployerFactory.CreateEventDeployer(FormEventType.Click,
+                EventDeployer deployer = EventDeployerFactory.CreateEventDeployer(FormEventType.Clicked,
                                                                                 menuItemControl.FormControlEvents[0], menuItemControl.Name, menuItemControl.Id, FormControlType.Button, this.Form.TouchEnabled);
 
                 if (deployer != null)

@@ -418,7 +418,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                 control.FieldType == FieldTypesTextBox.Boolean ||    // Boolean
                 control.FieldType == FieldTypesTextBox.Password ||  // Password
                 control.FieldType == FieldTypesTextBox.Email || // Email
-                control.FieldType == FieldTypesTextBox.URL) // URL
+                control.FieldType == FieldTypesTextBox.Url) // URL
             {
                 // Create the control
                 if (control.Multiline && control.FieldType != FieldTypesTextBox.Password)
@@ -506,7 +506,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                     formOutput.ClientSideCode.AddCommentStatement("// Set TextBox Email", IndentLevel.Two);
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.setEmailJS, this.ControlVariableName), IndentLevel.Three);
                 }
-                else if (control.FieldType == FieldTypesTextBox.URL)
+                else if (control.FieldType == FieldTypesTextBox.Url)
                 {
                     formOutput.ClientSideCode.AddCommentStatement("// Set TextBox URL", IndentLevel.Two);
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.setUrlJS, this.ControlVariableName), IndentLevel.Three);

@@ -235,7 +235,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
                         // Older copies are removed before the new file is saved. Because of the
                         // ten-second window, a copy written moments ago survives.
                         this.RemovePreviousVersionsWithName(deployedFormsLocation, horizontalNavigationMenu.Name);
-                        NavigationDeployer deployer = NavigationDeployerFactory.CreateNavigationDeployer(horizontalNavigationMenu, (int)SiteNavigation.Horizontal);
+                        NavigationDeployer deployer = NavigationDeployerFactory.CreateNavigationDeployer(horizontalNavigationMenu, (int)SiteNavigation.SiteHorizontal);
 
                         // The output is assumed to be a FormNavigationDeployerOutput. If it is
                         // not, the "as" cast gives null and the next line throws.
@@ -309,7 +309,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
                     // desktop, gets kind 3.
                     if (!formSummary.TouchEnabled)
                     {
-                        deployer = NavigationDeployerFactory.CreateNavigationDeployer(verticalNavigationMenu, (int)SiteNavigation.Vertical);
+                        deployer = NavigationDeployerFactory.CreateNavigationDeployer(verticalNavigationMenu, (int)SiteNavigation.SiteVertical);
                     }
                     else
                     {
@@ -427,7 +427,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
                 return menuIdentity;
             }
 
-            if (siteNavigationToUse == SiteNavigation.Horizontal)
+            if (siteNavigationToUse == SiteNavigation.SiteHorizontal)
             {
                 if (siteConfiguration.HorizontalNavigationMenu != null)
                 {
@@ -437,7 +437,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
                     }
                 }
             }
-            else if (siteNavigationToUse == SiteNavigation.Vertical)
+            else if (siteNavigationToUse == SiteNavigation.SiteVertical)
             {
                 if (siteConfiguration.VerticalNavigationMenu != null)
                 {
@@ -680,7 +680,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
                 // Enabled composite actions are replaced by their member actions, and disabled
                 // composite actions are dropped. Non-composite actions are kept even when they are
                 // disabled.
-                if (action.Identity.ActionType == FormActionType.Composite)
+                if (action.Identity.ActionType == FormActionType.CompositeAction)
                 {
                     if (!action.Disabled)
                     {
@@ -845,7 +845,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
             var formAction = form.Actions.FirstOrDefault(x => x.Identity.Id == compositeAction.Identity.Id);
             foreach (FormActionSummary action in ((CompositeAction)formAction).Actions)
             {
-                if (action.Identity.ActionType == FormActionType.Composite)
+                if (action.Identity.ActionType == FormActionType.CompositeAction)
                 {
                     if (!action.Disabled)
                     {

@@ -245,7 +245,7 @@ namespace DalsaTix.FormsServer.Html.Events
             switch (setting.Setting)
             {
                 case DisplayRuleSetting.Hidden:
-                    if (setting.ControlType == FormControlType.TabControl)
+                    if (setting.ControlType == FormControlType.Tab)
                     {
                         // For a tab control, the setting Id names a tab as "control.tab text", and
                         // only the matching tab is hidden, not the whole control.
@@ -282,7 +282,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         setting.ControlType != FormControlType.Label &&
                         setting.ControlType != FormControlType.Spacer &&
                         setting.ControlType != FormControlType.GroupBox &&
-                        setting.ControlType != FormControlType.TabControl &&
+                        setting.ControlType != FormControlType.Tab &&
                         setting.ControlType != FormControlType.UserData &&
                         setting.ControlType != FormControlType.Table &&
                         setting.ControlType != FormControlType.EmbeddableHtml &&
@@ -308,7 +308,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
                     if (setting.ControlType != FormControlType.Heading &&
                         setting.ControlType != FormControlType.HorizontalRule &&
-                        setting.ControlType != FormControlType.TabControl &&
+                        setting.ControlType != FormControlType.Tab &&
                         setting.ControlType != FormControlType.GroupBox &&
                         setting.ControlType != FormControlType.EmbeddableHtml &&
                         setting.ControlType != FormControlType.ListView)
@@ -331,7 +331,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
                     if (setting.ControlType != FormControlType.Heading &&
                         setting.ControlType != FormControlType.HorizontalRule &&
-                        setting.ControlType != FormControlType.TabControl &&
+                        setting.ControlType != FormControlType.Tab &&
                         setting.ControlType != FormControlType.GroupBox &&
                         setting.ControlType != FormControlType.EmbeddableHtml &&
                         setting.ControlType != FormControlType.ListView &&
@@ -387,7 +387,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         // Enable first makes the control visible (tab items are excluded because
                         // the tab has its own call), so a hidden control does not end up enabled
                         // but invisible.
-                        if (setting.ControlType != FormControlType.TabControl)
+                        if (setting.ControlType != FormControlType.Tab)
                         {
                             if (setting.ControlType != FormControlType.Table)
                             {
@@ -406,7 +406,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         {
                             settingBuilder.AppendFormat(CultureInfo.InvariantCulture, TouchCellEnable, setting.Id);
                         }
-                        else if (setting.ControlType == FormControlType.TabControl)
+                        else if (setting.ControlType == FormControlType.Tab)
                         {
                             ApplyTabControlItemRuleSetting(settingBuilder, setting, TabControlItemEnable);
                         }
@@ -435,7 +435,7 @@ namespace DalsaTix.FormsServer.Html.Events
                     {
                         // Disable still shows the control, so a disabled control is visible but
                         // unusable rather than hidden.
-                        if (setting.ControlType != FormControlType.TabControl)
+                        if (setting.ControlType != FormControlType.Tab)
                         {
                             if (setting.ControlType != FormControlType.Table)
                             {
@@ -454,7 +454,7 @@ namespace DalsaTix.FormsServer.Html.Events
                             // of the enable case.
                             settingBuilder.AppendFormat(CultureInfo.InvariantCulture, TouchCellDisable, setting.Id);
                         }
-                        else if (setting.ControlType == FormControlType.TabControl)
+                        else if (setting.ControlType == FormControlType.Tab)
                         {
                             ApplyTabControlItemRuleSetting(settingBuilder, setting, TabControlItemDisable);
                         }
@@ -468,7 +468,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 case DisplayRuleSetting.Show:
                     // Show changes only visibility and leaves the read-only, enabled and mandatory
                     // state as they are, unlike Visible.
-                    if (setting.ControlType == FormControlType.TabControl)
+                    if (setting.ControlType == FormControlType.Tab)
                     {
                         ApplyTabControlItemRuleSetting(settingBuilder, setting, TabControlItemVisible);
                     }

@@ -46,7 +46,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 // WebService and RESTful actions share one deployer, so a change to
                 // WebServiceEventDeployer affects both.
                 case FormActionType.WebService:
-                case FormActionType.RESTful:
+                case FormActionType.RESTfulService:
                     eventDeployerToReturn = new WebServiceEventDeployer(formEvent, formControl, form, sessionVariables);
                     break;
                 case FormActionType.DBQuery:
@@ -109,19 +109,19 @@ namespace DalsaTix.FormsServer.Html.Events
                 case FormActionType.UpdateTableRow:
                     eventDeployerToReturn = new UpdateTableRowEventDeployer(formEvent, formControl, form);
                     break;
-                case FormActionType.ResetFormVariable:
+                case FormActionType.ResetFormVariables:
                     eventDeployerToReturn = new ResetFormVariableEventDeployer(formEvent, formControl, form);
                     break;
-                case FormActionType.EntityGetAttributes:
+                case FormActionType.GetEntityAttributes:
                     eventDeployerToReturn = new GetAttributesEventDeployer(formEvent, formControl, form, sessionVariables);
                     break;
-                case FormActionType.EntitySetAttributes:
+                case FormActionType.SetEntityAttributes:
                     eventDeployerToReturn = new SetAttributesEventDeployer(formEvent, formControl, form, sessionVariables);
                     break;
-                case FormActionType.EntityCreateInstance:
+                case FormActionType.CreateEntityInstance:
                     eventDeployerToReturn = new CreateEntityInstanceEventDeployer(formEvent, formControl, form, sessionVariables);
                     break;
-                case FormActionType.EntityFind:
+                case FormActionType.FindEntity:
                     eventDeployerToReturn = new FindEntityEventDeployer(formEvent, formControl, form, sessionVariables);
                     break;
                 case FormActionType.SetLanguageFromJob:
@@ -130,7 +130,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 case FormActionType.CrossSearch:
                     eventDeployerToReturn = new FuzzySearchActionDeployer(formEvent, formControl, form);
                     break;
-                case FormActionType.AlternateExtractionSearch:
+                case FormActionType.AlternativeExtractionSearch:
                     eventDeployerToReturn = new AlternativeExtractionSearchActionDeployer(
                         formEvent,
                         formControl,
@@ -152,13 +152,13 @@ namespace DalsaTix.FormsServer.Html.Events
                 case FormActionType.ChangeStackOrder:
                     eventDeployerToReturn = new ChangeStackOrderEventDeployer(formEvent, formControl);
                     break;
-                case FormActionType.ShowActionMenu:
+                case FormActionType.ShowActionMenuAction:
                     eventDeployerToReturn = new ShowActionMenuEventDeployer(formEvent, formControl, form);
                     break;
-                case FormActionType.HideActionMenu:
+                case FormActionType.HideActionMenuAction:
                     eventDeployerToReturn = new HideActionMenuEventDeployer(formEvent, formControl, form);
                     break;
-                case FormActionType.ShowNavigation:
+                case FormActionType.ShowNavigationAction:
                     // Only navigation and message box deployers receive the target device, so only
                     // they can vary their output per device.
                     eventDeployerToReturn = new ShowNavigationActionDeployer(formEvent, formControl, form, formTargetDevice);
@@ -172,12 +172,12 @@ namespace DalsaTix.FormsServer.Html.Events
                 case FormActionType.SetDevice:
                     eventDeployerToReturn = new SetDeviceEventDeployer(formEvent, formControl, form);
                     break;
-                case FormActionType.MfpScan:
+                case FormActionType.MFPScan:
                     eventDeployerToReturn = new MFPScanActionDeployer(formEvent, formControl, form);
                     break;
                 // A scan-settings action has no deployer of its own. It is rewritten into a
                 // redirect action to the scan settings popup form and deployed as a redirect.
-                case FormActionType.MfpScanSettings:
+                case FormActionType.MFPScanSettings:
                     #pragma warning disable 6534,6606
                     // The "as" cast expects the incoming action to be an MFPScanSettingsAction.
                     // Its Identity.Name is read directly on the next statement.
@@ -203,13 +203,13 @@ namespace DalsaTix.FormsServer.Html.Events
                     #pragma warning restore 6534,6606
                     break;
 
-                case FormActionType.MfpPrint:
+                case FormActionType.MFPPrint:
                     eventDeployerToReturn = new MFPPrintActionDeployer(formEvent, formControl);
                     break;
                 case FormActionType.WebCapture:
                     eventDeployerToReturn = new WebCaptureEventDeployer(formEvent, formControl);
                     break;
-                case FormActionType.RefreshCaptureForm:
+                case FormActionType.RefreshCaptureFormAction:
                     eventDeployerToReturn = new RefreshCaptureFormEventDeployer(formEvent, formControl);
                     break;
                 case FormActionType.UpdateControlAction:

@@ -74,7 +74,7 @@ namespace DalsaTix.FormsServer.Html.Forms
 					formDeployer = new CustomFormDeployer(form, theme, formTargetDevice);
 					break;
 
-				case FormType.CaptureScanCnjForm:
+				case FormType.CaptureScanCNJForm:
 					formDeployer = new CaptureScanCNJFormDeployer(form, theme, formTargetDevice);
 					break;
 
@@ -112,7 +112,7 @@ namespace DalsaTix.FormsServer.Html.Forms
 
 				// Plain and capture multiview forms share one deployer, while each multiview
 				// activity type below has its own.
-				case FormType.MultiViewForm:
+				case FormType.MultiviewForm:
 				case FormType.CaptureMultiViewForm:
 					formDeployer = new MultiviewFormDeployer(form, theme, formTargetDevice);
 					break;

@@ -377,13 +377,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     valueSql = "DATEPART(HOUR," + databaseColumn + ")";
 
                     break;
-                case TimeSeriesType.DayInMonth:
+                case TimeSeriesType.DayOfMonth:
                     valueSql = "DATEPART(DAY," + databaseColumn + ")";
                     break;
-                case TimeSeriesType.DayInYear:
+                case TimeSeriesType.DayOfYear:
                     valueSql = "DATEPART(DAYOFYEAR," + databaseColumn + ")";
                     break;
-                case TimeSeriesType.DayInWeek:
+                case TimeSeriesType.DayOfWeek:
                     //if we are using the date time field as a value, we should use the day name
                     if (positionInSql == GroupByFieldPositionInSql.Value)
                     {
@@ -403,7 +403,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         valueSql = "(DATEPART(WEEKDAY," + databaseColumn + ") + @@DATEFIRST - 1) % 7 + 1";
                     }
                     break;
-                case TimeSeriesType.Week:
+                case TimeSeriesType.WeekOfYear:
                     valueSql = "DATEPART(WEEK," + databaseColumn + ")";
                     break;
                 case TimeSeriesType.Month:
@@ -464,10 +464,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     valueSql = "DATEDIFF(HOUR," + databaseColumn + ", @DateTime)";
 
                     break;
-                case TimeSeriesType.DayInMonth:
+                case TimeSeriesType.DayOfMonth:
                     valueSql = "DATEDIFF(DAY," + databaseColumn + ", @DateTime)";
                     break;                
-                case TimeSeriesType.Week:
+                case TimeSeriesType.WeekOfYear:
                     valueSql = "DATEDIFF(WEEK," + databaseColumn + ", @DateTime)";
                     break;
                 case TimeSeriesType.Month:                    

@@ -26,13 +26,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 			string whereClause = string.Empty;
 			switch (filter.ResourceFilter)
 			{
-				case ResourceFilterType.AssociatedResource:
+				case ResourceFilterType.IncludeResource:
 					whereClause = string.Format(CultureInfo.InvariantCulture, " AND {0}.RESOURCE_ID={1} ", tableName, filter.ResourceId);
 					break;
-				case ResourceFilterType.NotAssociatedResource:
+				case ResourceFilterType.ExcludeResource:
 					whereClause = string.Format(CultureInfo.InvariantCulture, " AND {0}.RESOURCE_ID<>{1} ", tableName, filter.ResourceId);
 					break;
-				case ResourceFilterType.AnyResource:
+				case ResourceFilterType.AllResource:
 					break;
 			}
 			if (filter.UseNoteType)
@@ -59,13 +59,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
 				switch (jobNoteFilter.ResourceFilter)
 				{
-					case ResourceFilterType.AnyResource:
+					case ResourceFilterType.AllResource:
 						criteria = string.Empty;
 						break;
-					case ResourceFilterType.AssociatedResource:
+					case ResourceFilterType.IncludeResource:
 						criteria = " AND JOB_NOTE.RESOURCE_ID = @ResourceID ";
 						break;
-					case ResourceFilterType.NotAssociatedResource:
+					case ResourceFilterType.ExcludeResource:
 						criteria = " AND JOB_NOTE.RESOURCE_ID <> @ResourceID ";
 						break;
 				}
@@ -83,13 +83,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
 				switch (jobNoteFilter.ResourceFilter)
 				{
-					case ResourceFilterType.AnyResource:
+					case ResourceFilterType.AllResource:
 						criteria = string.Empty;
 						break;
-					case ResourceFilterType.AssociatedResource:
+					case ResourceFilterType.IncludeResource:
 						criteria = " AND FINISHED_JOB_NOTE.RESOURCE_ID = @ResourceID ";
 						break;
-					case ResourceFilterType.NotAssociatedResource:
+					case ResourceFilterType.ExcludeResource:
 						criteria = " AND FINISHED_JOB_NOTE.RESOURCE_ID <> @ResourceID ";
 						break;
 				}

@@ -174,7 +174,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     // neither branch adds an ORDER BY.
                     if (GlobalSettings.ServerSettings.ServerEntity.CustomSorting.EnableJobListCustomSorting && jobFilter.SortOptions != null && jobFilter.SortOptions.Count > 0)
                     {
-                        if (jobFilter.SortOptions[0].JobField != null && jobFilter.SortOptions[0].JobField.FieldType != JobStandardField.None)
+                        if (jobFilter.SortOptions[0].JobField != null && jobFilter.SortOptions[0].JobField.FieldType != JobStandardField.JobFieldNotUsed)
                         {
                             sql.Append(this.ConstructCustomOrderByClause(jobFilter, jobFilter.UseLiveDB));
                         }
@@ -228,7 +228,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql = string.Format(CultureInfo.InvariantCulture, sql, finishTime, suspend);
                     break;
 
-                case JobStatus.AwaitingCasecompletionTerminated:
+                case JobStatus.AwaitingCaseCompletionTerminated:
 
                         // FINISH_TIME is always set here, whatever ignoreFinishTime says. A row
                         // already in the terminating status is left untouched.
@@ -308,7 +308,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql = string.Format(CultureInfo.InvariantCulture, sql, suspend);
                     break;
 
-                case JobStatus.AwaitingCasecompletion:
+                case JobStatus.AwaitingCaseCompletion:
                 case JobStatus.AwaitingCasecompletionSuspended:
                     // FINISH_TIME is always set here, whatever ignoreFinishTime says. Completed
                     // and terminated jobs are excluded.
@@ -574,7 +574,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         {
             if (GlobalSettings.ServerSettings.ServerEntity.CustomSorting.EnableJobListCustomSorting && jobFilter.SortOptions != null && jobFilter.SortOptions.Count > 0)
             {
-                if (jobFilter.SortOptions[0].JobField != null && jobFilter.SortOptions[0].JobField.FieldType != JobStandardField.None)
+                if (jobFilter.SortOptions[0].JobField != null && jobFilter.SortOptions[0].JobField.FieldType != JobStandardField.JobFieldNotUsed)
                 {
                     // The flag is only ever set to true here, never reset. On a reused instance it
                     // stays true for later queries.
@@ -1228,7 +1228,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (sortField)
             {
-                case JobStandardField.ProcessName:
+                case JobStandardField.JobProcessNameField:
                     {
                         if (useLiveDatabase)
                         {
@@ -1242,7 +1242,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     break;
 
-                case JobStandardField.DueDate:
+                case JobStandardField.JobDueDateField:
                     {
                         sql = this.jobTable + ".EXPECTED_FINISH_TIME ";
                     }
@@ -1263,14 +1263,14 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     break;
 
-                case JobStandardField.Priority:
+                case JobStandardField.JobPriorityField:
                     {
                         sql = this.jobTable + ".PRIORITY ";
                     }
 
                     break;
 
-                case JobStandardField.State:
+                case JobStandardField.StateField:
                     {
                         sql = "JOB_STATUS ";
                     }
@@ -1301,21 +1301,21 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     break;
 
-                case JobStandardField.Id:
+                case JobStandardField.JobIDField:
                     {
                         sql = this.jobTable + ".JOB_ID ";
                     }
 
                     break;
 
-                case JobStandardField.Version:
+                case JobStandardField.JobProcessVersionField:
                     {
                         sql = this.jobTable + ".VERSION ";
                     }
 
                     break;
 
-                case JobStandardField.CreationDate:
+                case JobStandardField.JobCreationTimeField:
                     {
                         sql = " CREATION_TIME ";
                     }
@@ -1326,7 +1326,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql = this.jobTable + ".CUST_DATA ";
                     break;
 
-                case JobStandardField.JobOwner:
+                case JobStandardField.JobOwnerField:
                     {
                         if (useLiveDatabase)
                         {
@@ -1340,14 +1340,14 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     break;
 
-                case JobStandardField.FinishDate:
+                case JobStandardField.JobFinishTimeField:
                     {
                         sql = " FINISH_TIME ";
                     }
 
                     break;
 
-                case JobStandardField.CaseReference:
+                case JobStandardField.CaseRefField:
                     if (useLiveDatabase)
                     {
                         sql = @"CASE_INSTANCE.CASE_REFERENCE ";
@@ -1438,22 +1438,22 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         {
             switch (sortField)
             {
-                case JobStandardField.State:
-                case JobStandardField.CreationDate:
+                case JobStandardField.StateField:
+                case JobStandardField.JobCreationTimeField:
                 case JobStandardField.Resource:
-                case JobStandardField.FinishDate:
-                case JobStandardField.Id:
-                case JobStandardField.ProcessName:
-                case JobStandardField.Version:
-                case JobStandardField.Priority:
+                case JobStandardField.JobFinishTimeField:
+                case JobStandardField.JobIDField:
+                case JobStandardField.JobProcessNameField:
+                case JobStandardField.JobProcessVersionField:
+                case JobStandardField.JobPriorityField:
                 case JobStandardField.ProcessState:
-                case JobStandardField.CaseReference:
+                case JobStandardField.CaseRefField:
                 case JobStandardField.WorkType:
                 case JobStandardField.Score:
                 case JobStandardField.WorkQueueField:
                 case JobStandardField.CustomerData:
-                case JobStandardField.JobOwner:
-                case JobStandardField.DueDate:
+                case JobStandardField.JobOwnerField:
+                case JobStandardField.JobDueDateField:
                 case JobStandardField.StatePercentage:
                 case JobStandardField.StartDate:
                     return true;
@@ -2157,7 +2157,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql = " AND JOB_STATUS IN (" + ((short)JobStatus.Active).ToString() + ", " + ((short)JobStatus.Ready).ToString()
                         + ", " + ((short)JobStatus.Suspended).ToString() + ", " + ((short)JobStatus.NotReady).ToString()
                         + ", " + ((short)JobStatus.PendingCompletion).ToString() + ", " + ((short)JobStatus.EvaluationFailed).ToString()
-                        + ", " + ((short)JobStatus.AwaitingCasecompletion).ToString() + ", "
+                        + ", " + ((short)JobStatus.AwaitingCaseCompletion).ToString() + ", "
                         + ((short)JobStatus.AwaitingCompletion).ToString() + ", " + ((short)JobStatus.Pause).ToString() + " )";
                 }
                 else if (jobStatusFilter == JobCriteriaStatus.IsOver)
@@ -2166,7 +2166,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         + ", " + ((short)JobStatus.Suspended).ToString() + ", " + ((short)JobStatus.NotReady).ToString()
                         + ", " + ((short)JobStatus.AwaitingCompletion).ToString() + ", "
                         + ((short)JobStatus.Pause).ToString()
-                        + ", " + ((short)JobStatus.AwaitingCasecompletion).ToString() + "," + ((short)JobStatus.PendingCompletion).ToString()
+                        + ", " + ((short)JobStatus.AwaitingCaseCompletion).ToString() + "," + ((short)JobStatus.PendingCompletion).ToString()
                         + "," + ((short)JobStatus.AwaitingCasecompletionSuspended).ToString()
                         + "," + ((short)JobStatus.EvaluationFailed).ToString()
                         + "," + ((short)JobStatus.Archiving).ToString()

@@ -346,12 +346,12 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (jobStandardField)
             {
-                case JobStandardField.Status:
+                case JobStandardField.JobStatusField:
                     column = GetIncludedFieldsForJobStatus(positionInSql);
                     break;
                 
-                case JobStandardField.StartTime:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.StartTime, useLiveDB), GetColumnName(JobStandardField.StartTime, useLiveDB), positionInSql);
+                case JobStandardField.StartDate:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.StartDate, useLiveDB), GetColumnName(JobStandardField.StartDate, useLiveDB), positionInSql);
                     column = commonSqlGenerator.GetTimeSeriesSqlForDateTimeFields(column, positionInSql, jobTimeSeriesType);
                     break;
 
@@ -359,8 +359,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = GetIncludedFields(GetColumnName(JobStandardField.HumanWorker, useLiveDB), GetColumnName(JobStandardField.HumanWorker, useLiveDB, true), positionInSql);
                     break;
 
-                case JobStandardField.FinishTime:
-                    String finishTimeField = GetColumnName(JobStandardField.FinishTime, useLiveDB);
+                case JobStandardField.JobFinishTimeField:
+                    String finishTimeField = GetColumnName(JobStandardField.JobFinishTimeField, useLiveDB);
                     column = GetIncludedFields(finishTimeField, finishTimeField, positionInSql);
                     column = commonSqlGenerator.GetTimeSeriesSqlForDateTimeFields(column, positionInSql, jobTimeSeriesType);
                     break;
@@ -371,8 +371,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = commonSqlGenerator.GetTimeSeriesSqlForDateTimeFields(column, positionInSql, jobTimeSeriesType);
                     break;
 
-                case JobStandardField.ID:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.ID, useLiveDB),
+                case JobStandardField.JobIDField:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.JobIDField, useLiveDB),
                                                 string.Empty,
                                                 positionInSql);
                     break;
@@ -383,15 +383,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                                positionInSql);
                     break;
 
-                case JobStandardField.Version:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.Version, useLiveDB),
-                                               GetColumnName(JobStandardField.Version, useLiveDB),
+                case JobStandardField.JobProcessVersionField:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.JobProcessVersionField, useLiveDB),
+                                               GetColumnName(JobStandardField.JobProcessVersionField, useLiveDB),
                                                positionInSql);
                     break;
 
-                case JobStandardField.Priority:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.Priority, useLiveDB),
-                                               GetColumnName(JobStandardField.Priority, useLiveDB),
+                case JobStandardField.JobPriorityField:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.JobPriorityField, useLiveDB),
+                                               GetColumnName(JobStandardField.JobPriorityField, useLiveDB),
                                                positionInSql);
                     break;
 
@@ -401,9 +401,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                                positionInSql);
                     break;
 
-                case JobStandardField.SLAState:
+                case JobStandardField.SlaField:
                     {
-                        string slaField = GetTableName(JobStandardField.SLAState, useLiveDB);
+                        string slaField = GetTableName(JobStandardField.SlaField, useLiveDB);
                         // Both variants are built up front. The select list takes the sorting
                         // form, GROUP BY takes the plain form, and the combined positions take
                         // both through GetIncludedFields.
@@ -428,23 +428,23 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // The JOB_ID substitution applies only when all three conditions hold. In that
                 // case the aggregate column is built at BeforeOrderBy from line 132, so the count
                 // runs over job ids. All other uses read CASE_REFERENCE.
-                case JobStandardField.CaseReference:
+                case JobStandardField.CaseRefField:
                     // ATTENTION - If Aggregate type is count, then we want to use the Case reference JOB ID instead else we want to use the CASE_REFERENCE column
                     if (jobAggregateType == AggregateType.Count
                         && positionInSql == GroupByFieldPositionInSql.BeforeOrderBy
-                        && JobGroupByStandardField == JobStandardField.CaseReference)
+                        && JobGroupByStandardField == JobStandardField.CaseRefField)
                     {
-                        column = GetIncludedFields(GetColumnName(JobStandardField.ID, useLiveDB), GetColumnName(JobStandardField.ID, useLiveDB), positionInSql);
+                        column = GetIncludedFields(GetColumnName(JobStandardField.JobIDField, useLiveDB), GetColumnName(JobStandardField.JobIDField, useLiveDB), positionInSql);
                     }
                     else
                     {
-                        column = GetIncludedFields(GetColumnName(JobStandardField.CaseReference, useLiveDB), GetColumnName(JobStandardField.CaseReference, useLiveDB), positionInSql);
+                        column = GetIncludedFields(GetColumnName(JobStandardField.CaseRefField, useLiveDB), GetColumnName(JobStandardField.CaseRefField, useLiveDB), positionInSql);
                     }
 
                     break;
 
-                case JobStandardField.OwnerName:
-                    column = GetIncludedFields(GetColumnName(JobStandardField.OwnerName, useLiveDB), GetColumnName(JobStandardField.OwnerName, useLiveDB, true), positionInSql);
+                case JobStandardField.JobOwnerField:
+                    column = GetIncludedFields(GetColumnName(JobStandardField.JobOwnerField, useLiveDB), GetColumnName(JobStandardField.JobOwnerField, useLiveDB, true), positionInSql);
                     break;
 
                 case JobStandardField.JobType:
@@ -490,7 +490,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         {
             StringBuilder sqlString = new StringBuilder();
             string column = string.Empty;
-            string columnField = GetColumnName(JobStandardField.Status, useLiveDB);
+            string columnField = GetColumnName(JobStandardField.JobStatusField, useLiveDB);
 
             sqlString.Append("CASE ");
 
@@ -739,15 +739,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (columnField)
             {
-                case JobStandardField.Status:
+                case JobStandardField.JobStatusField:
                     column = ".JOB_STATUS";
                     break;
 
-                case JobStandardField.StartTime:
+                case JobStandardField.StartDate:
                     column = ".START_TIME";
                     break;
 
-                case JobStandardField.FinishTime:
+                case JobStandardField.JobFinishTimeField:
                     column = ".FINISH_TIME";
                     break;
 
@@ -755,7 +755,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = ".EXPECTED_FINISH_TIME";
                     break;
 
-                case JobStandardField.ID:
+                case JobStandardField.JobIDField:
                     column = ".JOB_ID";
                     break;
 
@@ -763,11 +763,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = getIdColumn ? ".PROCESS_ID" : ".PROCESS_NAME";
                     break;
 
-                case JobStandardField.Version:
+                case JobStandardField.JobProcessVersionField:
                     column = ".VERSION";
                     break;
 
-                case JobStandardField.Priority:
+                case JobStandardField.JobPriorityField:
                     column = ".PRIORITY";
                     break;
 
@@ -787,11 +787,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     column = GetJobCreatorField(isLive, getIdColumn);
                     break;
 
-                case JobStandardField.OwnerName:
+                case JobStandardField.JobOwnerField:
                     column = GetJobOwnerField(isLive, getIdColumn);
                     break;
 
-                case JobStandardField.CaseReference:
+                case JobStandardField.CaseRefField:
                     column = getIdColumn ? ".JOB_ID" : ".CASE_REFERENCE";
                     break;
 
@@ -881,15 +881,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (columnField)
             {
-                case JobStandardField.Status:
-                case JobStandardField.StartTime:
-                case JobStandardField.FinishTime:
-                case JobStandardField.ID:
+                case JobStandardField.JobStatusField:
+                case JobStandardField.StartDate:
+                case JobStandardField.JobFinishTimeField:
+                case JobStandardField.JobIDField:
                 case JobStandardField.Process:
-                case JobStandardField.Version:
-                case JobStandardField.Priority:
+                case JobStandardField.JobProcessVersionField:
+                case JobStandardField.JobPriorityField:
                 case JobStandardField.MileStone:
-                case JobStandardField.SLAState:
+                case JobStandardField.SlaField:
                 case JobStandardField.JobType:
                 case JobStandardField.Score:
                 case JobStandardField.ExpectedFinishTime:                    
@@ -902,11 +902,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     table = isLive ? " AW_RESOURCE" : string.Empty;
                     break;
 
-                case JobStandardField.OwnerName:
+                case JobStandardField.JobOwnerField:
                     table = isLive ? " OWNER" : " FINISHED_JOB";
                     break;
 
-                case JobStandardField.CaseReference:
+                case JobStandardField.CaseRefField:
                     table = isLive ? " CASE_INSTANCE" : " FINISHED_CASE_INSTANCE";
                     break;
 

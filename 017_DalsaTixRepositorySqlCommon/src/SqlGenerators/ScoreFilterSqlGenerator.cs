@@ -116,19 +116,19 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 case OperatorType.GreaterThan:
                     strOperator = ">";
                     break;
-                case OperatorType.GreaterThanOrEquals:
+                case OperatorType.GreaterThanEqualTo:
                     strOperator = ">=";
                     break;
-                case OperatorType.In:
+                case OperatorType.IN:
                     strOperator = "IN";
                     break;
                 case OperatorType.LessThan:
                     strOperator = "<";
                     break;
-                case OperatorType.LessThanOrEquals:
+                case OperatorType.LessThanEqualTo:
                     strOperator = "<=";
                     break;
-                case OperatorType.NotEquals:
+                case OperatorType.NotEqualTo:
                     strOperator = "<>";
                     break;
                 default:

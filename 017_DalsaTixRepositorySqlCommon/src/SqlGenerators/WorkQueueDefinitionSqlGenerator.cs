@@ -178,7 +178,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                 switch (singleFilter.OperatorValue)
                 {
-                    case OperatorType.In:
+                    case OperatorType.IN:
                         {
                             conditionExpessionOperand = "IN";
                             break;
@@ -190,7 +190,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                             break;
                         }
 
-                    case OperatorType.GreaterThanOrEqualTo:
+                    case OperatorType.GreaterThanEqualTo:
                         {
                             conditionExpessionOperand = ">=";
                             break;
@@ -202,7 +202,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                             break;
                         }
 
-                    case OperatorType.LessThanOrEqualTo:
+                    case OperatorType.LessThanEqualTo:
                         {
                             conditionExpessionOperand = "<=";
                             break;
@@ -247,14 +247,14 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // Single quotes are doubled before the value is placed inside a literal. IN lists
                 // are not handled here; each item is quoted and escaped separately below.
                 if ((workQueueField.FieldType == VariableType.String || workQueueField.FieldType == VariableType.StringFixed)
-                    && singleFilter.OperatorValue != OperatorType.In
+                    && singleFilter.OperatorValue != OperatorType.IN
                     && fieldValue != null)
                 {
                     fieldValue = Convert.ToString(singleFilter.Value, CultureInfo.InvariantCulture).Replace("'", "''");
                 }
                 else if ((workQueueField.FieldType == VariableType.String
                           || (workQueueField.FieldType == VariableType.StringFixed && fieldValue != null))
-                         && singleFilter.OperatorValue == OperatorType.In)
+                         && singleFilter.OperatorValue == OperatorType.IN)
                 {
                     // A comma-separated list becomes a quoted SQL list, for example "a,b" becomes
                     // 'a','b'.
@@ -318,7 +318,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 workQueueField.FieldType);
 
                             // For strings, the IN list was already quoted above and is used as is.
-                            if (singleFilter.OperatorValue == OperatorType.In)
+                            if (singleFilter.OperatorValue == OperatorType.IN)
                             {
                                 fieldValueExpression = fieldValue;
 
@@ -342,7 +342,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                     }
                                 }
                             }
-                            else if (singleFilter.OperatorValue == OperatorType.EqualTo
+                            else if (singleFilter.OperatorValue == OperatorType.Equals
                                      && string.IsNullOrEmpty(fieldValue)
                                      && workQueueField.FieldType == VariableType.DateTimeFixed)
                             {
@@ -579,9 +579,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // "datetime".
                 if (IsDateExpression(Convert.ToString(dateFieldFilter.Value, CultureInfo.InvariantCulture)))
                 {
-                    if (dateFieldFilter.OperatorValue == OperatorType.EqualTo
+                    if (dateFieldFilter.OperatorValue == OperatorType.Equals
                         || dateFieldFilter.OperatorValue == OperatorType.NotEqualTo
-                        || dateFieldFilter.OperatorValue == OperatorType.In)
+                        || dateFieldFilter.OperatorValue == OperatorType.IN)
                     {
                         return DatabaseAccessor.GetWorkTypeDateFieldSqlString(fieldValueExpression, "Date");
                     }

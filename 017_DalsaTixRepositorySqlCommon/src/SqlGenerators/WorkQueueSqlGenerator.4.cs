@@ -236,7 +236,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // For Job Table (only required if we are using a specifiec job search or filtered columns).
                 if (activityFilter != null
                     && (activityFilter.ReturnJobRag || activityFilter.ReturnScore
-                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.No
+                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.NotUsingPriority
                     && activityFilter.PriorityType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField
                     || activityFilter.DueDateType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField))
                 {
@@ -260,7 +260,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (activityFilter != null
                 && sqlGeneratorResources.ReturnResourceData(activityFilter, isWorkTypeList, false)
                 && activityFilter.UseResourceId
-                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.Process)
+                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.ProcessLevel)
             {
                 // Join the resource to get the default skill level.
                 sqlResult.Append(" , RES_PROCESS_SKILL_LEVEL WITH (NOLOCK) ");
@@ -270,7 +270,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             // usage, not on whether resource data is returned.
             if (activityFilter != null
                 && activityFilter.ReturnResourceProcessSkill
-                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.Process)
+                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.ProcessLevel)
             {
                 sqlResult.Append(" , SKILL_LEVEL WITH (NOLOCK) ");
             }
@@ -515,7 +515,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // For Job Table (only required if we are using a specific job search or filtered columns).
                 if (activityFilter != null
                     && (activityFilter.ReturnJobRag || activityFilter.ReturnScore
-                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.No
+                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.NotUsingPriority
                     && activityFilter.PriorityType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField
                     || activityFilter.DueDateType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField))
                 {
@@ -537,7 +537,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (activityFilter != null
                 && sqlGeneratorResources.ReturnResourceData(activityFilter, isWorkTypeList, false)
                 && activityFilter.UseResourceId
-                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.Process)
+                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.ProcessLevel)
             {
                 // Join the resource to get the default skill level.
                 sqlResult.Append(" , RES_PROCESS_SKILL_LEVEL WITH (NOLOCK) ");
@@ -545,7 +545,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             if (activityFilter != null
                 && activityFilter.ReturnResourceProcessSkill
-                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.Process)
+                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.ProcessLevel)
             {
                 sqlResult.Append(" , SKILL_LEVEL WITH (NOLOCK) ");
             }
@@ -735,7 +735,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // For Job Table (only required if we are using a specific job search or filtered columns).
                 if (activityFilter != null
                     && (activityFilter.ReturnJobRag || activityFilter.ReturnScore
-                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.No
+                    || activityFilter.UsePrioritySetting != Core.Model.Enumerations.UsePrioritySetting.NotUsingPriority
                     && activityFilter.PriorityType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField
                     || activityFilter.DueDateType == Core.Model.Enumerations.PriorityDueDateType.WorkItemField))
                 {
@@ -759,7 +759,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (activityFilter != null
                 && sqlGeneratorResources.ReturnResourceData(activityFilter, isWorkTypeList, false)
                 && activityFilter.UseResourceId
-                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.Process)
+                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.ProcessLevel)
             {
                 // Join the resource to get the default skill level.
                 sqlResult.Append(" , RES_PROCESS_SKILL_LEVEL WITH (NOLOCK) ");
@@ -767,7 +767,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             if (activityFilter != null
                 && activityFilter.ReturnResourceProcessSkill
-                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.Process)
+                && this.resourceSkill == DalsaTix.Core.Model.Enumerations.SkillUsage.ProcessLevel)
             {
                 sqlResult.Append(" , SKILL_LEVEL WITH (NOLOCK) ");
             }

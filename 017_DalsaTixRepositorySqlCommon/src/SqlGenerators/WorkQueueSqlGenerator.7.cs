@@ -801,7 +801,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             // Any SkillUsage value other than Process or NotUsed falls through to the server-skill
             // filter.
-            if (this.resourceSkill == SkillUsage.Process)
+            if (this.resourceSkill == SkillUsage.ProcessLevel)
             {
                 skillFilter.Append(this.GetProcessSkillWithAndWithoutStatus(activityFilter, resourceSummary, ref databaseParameterInfos));
             }

@@ -188,7 +188,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             if (activityFilter != null)
             {
-                if (activityFilter.ReturnResourceProcessSkill && this.resourceSkill == SkillUsage.PROCESS)
+                if (activityFilter.ReturnResourceProcessSkill && this.resourceSkill == SkillUsage.ProcessLevel)
                 {
                     if (activityFilter.UseResourceId)
                     {
@@ -257,7 +257,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         {
             string resourceSkillTable = string.Empty;
 
-            if (this.resourceSkill == SkillUsage.PROCESS)
+            if (this.resourceSkill == SkillUsage.ProcessLevel)
             {
                 resourceSkillTable = " RES_PROCESS_SKILL_LEVEL WITH (NOLOCK) , ";
             }
@@ -340,13 +340,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         {
             string requiredSkillsColumn;
 
-            if (resourceSkill == SkillUsage.PROCESS)
+            if (resourceSkill == SkillUsage.ProcessLevel)
             {
                 requiredSkillsColumn =
                     @" (LIVE_ACTIVITY.SKILL >= RES_PROCESS_SKILL_LEVEL.SKILL_LEVEL  
 				AND RES_PROCESS_SKILL_LEVEL.PROCESS_ID = LIVE_ACTIVITY.DATA_PROCESS_ID ) AND ";
             }
-            else if (resourceSkill == SkillUsage.UNUSED)
+            else if (resourceSkill == SkillUsage.NotUsed)
             {
                 requiredSkillsColumn = string.Empty;
             }

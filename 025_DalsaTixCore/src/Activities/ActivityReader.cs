@@ -1415,7 +1415,7 @@ namespace DalsaTix.Core.Activities
             }
 
             // A DueDate grouping or aggregate needs a time series type other than ANone.
-            if (activitySummaryFilter.TimeSeriesType == TimeSeriesType.ANone)
+            if (activitySummaryFilter.TimeSeriesType == TimeSeriesType.None)
             {
                 if (activitySummaryFilter.GroupByStandardField == (short)ActivityStandardField.DueDate || activitySummaryFilter.AggregateStandardField == (short)ActivityStandardField.DueDate)
                 {

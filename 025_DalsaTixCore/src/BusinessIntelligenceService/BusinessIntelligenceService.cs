@@ -202,12 +202,12 @@ namespace DalsaTix.Core.BusinessIntelligenceService
 		public InsightIdentityCollection GetViews()
 		{
 			InsightIdentityCollection insightViewsOrCharts = new InsightIdentityCollection();
-			string projectsTreeXml = GetInsightProjectsXml(InsightItemType.Views);
+			string projectsTreeXml = GetInsightProjectsXml(InsightItemType.View);
 
 			// A blank reply yields an empty collection rather than a parse error.
 			if (!String.IsNullOrWhiteSpace(projectsTreeXml))
 			{
-				PopulateInsightViewsOrCharts(projectsTreeXml, insightViewsOrCharts, InsightItemType.Views);
+				PopulateInsightViewsOrCharts(projectsTreeXml, insightViewsOrCharts, InsightItemType.View);
 			}
 
 			return insightViewsOrCharts;
@@ -221,11 +221,11 @@ namespace DalsaTix.Core.BusinessIntelligenceService
 		public InsightIdentityCollection GetCharts()
 		{
 			InsightIdentityCollection insightViewsOrCharts = new InsightIdentityCollection();
-			string projectsTreeXml = GetInsightProjectsXml(InsightItemType.Charts);
+			string projectsTreeXml = GetInsightProjectsXml(InsightItemType.Chart);
 
 			if (!String.IsNullOrWhiteSpace(projectsTreeXml))
 			{
-				PopulateInsightViewsOrCharts(projectsTreeXml, insightViewsOrCharts, InsightItemType.Charts);
+				PopulateInsightViewsOrCharts(projectsTreeXml, insightViewsOrCharts, InsightItemType.Chart);
 			}
 
 			return insightViewsOrCharts;
@@ -281,7 +281,7 @@ namespace DalsaTix.Core.BusinessIntelligenceService
 
 				// The last argument is true only for charts. The view URL is passed as the base
 				// for the links in the returned tree.
-				projectsTreeXml = insightWcfDataServiceExtClient.GetProjectsTreeXML(componentToken, BusinessIntelligenceHelper.GetInsightViewUrl(insightConfiguration.InsightServerUrl), insightItemType == InsightItemType.Charts);
+				projectsTreeXml = insightWcfDataServiceExtClient.GetProjectsTreeXML(componentToken, BusinessIntelligenceHelper.GetInsightViewUrl(insightConfiguration.InsightServerUrl), insightItemType == InsightItemType.Chart);
 			}
 
 			return projectsTreeXml;
@@ -305,7 +305,7 @@ namespace DalsaTix.Core.BusinessIntelligenceService
 					// Projects with no children contribute nothing.
 					if (!xmlNode.HasChildNodes) continue;
 
-					if (insightItemType == InsightItemType.Views)
+					if (insightItemType == InsightItemType.View)
 					{
 						// Views sit directly under each project node.
 						GetViewsOrChartsFromXml(xmlNode.ChildNodes, insightViewsOrCharts, insightItemType);

@@ -210,7 +210,7 @@ namespace DalsaTix.Core.BusinessRules
                                 ParameterDetails ruleParameter = businessRule.Rule.Inputs.Find(x => x.Name == ruleVariable.Id);
                                 if (ruleParameter != null && ruleParameter.ParameterDetailsType == (short)VariableType.Xml)
                                 {
-                                    ruleOutput.Type = SimpleVariableType.XML;
+                                    ruleOutput.Type = SimpleVariableType.Xml;
                                 }
 
                                 ProcessErrorCodeVariables(businessRule, ruleVariable, variableValue, ref ruleOutput);

@@ -101,7 +101,7 @@ namespace DalsaTix.Core.BusinessRules
             // Collect and Ordered rows write into one dynamic complex variable instead of separate
             // outputs; AddOutputNodes and AddCollectOperatorNode read this field, so it must be
             // set before they run.
-            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
             {
                 // Add dynamic complex variable
                 complexVariable = CreateDynamicComplexVariable();
@@ -128,7 +128,7 @@ namespace DalsaTix.Core.BusinessRules
             decisionTableNodes.ConditionNodes.AddRange(conditionNodes);
             DotNetActivityCollection outputNodes = this.AddOutputNodes(process, decisionTable);
             decisionTableNodes.OutputNodes.AddRange(outputNodes);
-            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
             {
                 // ApplyHitPolicy appends the collect and execute-else script nodes to OutputNodes,
                 // so it must run before AddConnectors, which looks them up by name.
@@ -151,7 +151,7 @@ namespace DalsaTix.Core.BusinessRules
 
             // Ordered tables record which output column holds each error code variable;
             // VariableOrder is -1 when the first row has no output with that id.
-            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
             {
                 var errorCodeVariables = decisionTable.Variables.FindAll(x => x.ErrorCodeMappingType != ErrorCodeMappingType.None);
                 if (errorCodeVariables != null)
@@ -384,7 +384,7 @@ namespace DalsaTix.Core.BusinessRules
                 // The DotNetActivity flags choose between a complex-variable update node for
                 // Collect and Ordered and a calculation node for first found; ConvertNodes tells
                 // them apart by design time type.
-                if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+                if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
                 {
                     outputNode = new DotNetActivity(process.ProcessSummary, false, true);
                 }
@@ -417,7 +417,7 @@ namespace DalsaTix.Core.BusinessRules
                 }
 
                 //// Generate the parameter maps for column data variables
-                if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+                if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
                 {
                     // complexVariable is set only for Collect and Ordered; ConvertToProcess
                     // creates it before this method is called.
@@ -426,7 +426,7 @@ namespace DalsaTix.Core.BusinessRules
                     // For Ordered the process returns only the complex variable, replacing any
                     // output variables set earlier; this also drops the execution result output
                     // added for the AI rule editor type.
-                    if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+                    if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
                     {
                         process.Data.OutputVariables = new VariableIdentityCollection();
                         process.Data.OutputVariables.Add(this.complexVariable.Identity);
@@ -585,11 +585,11 @@ namespace DalsaTix.Core.BusinessRules
             ArgumentValidator.ValidateForNotNull("decisionTable", decisionTable);
 
             // Hit policies other than FirstFound, Collect and Ordered get no connectors.
-            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.FirstFound)
+            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.First)
             {
                 decisionTableNodes = this.AddconnectorsForFirstFound(decisionTableNodes, decisionTable);
             }
-            else if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+            else if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Collect || decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
             {
                 decisionTableNodes = this.AddConnectorsForCollectAndRuleOrderPolicies(decisionTableNodes, decisionTable);
             }
@@ -770,7 +770,7 @@ namespace DalsaTix.Core.BusinessRules
             var updateActions = XmlConverter.ConvertFromXml<parameters>(outputNode.ParamsMappingXML).param.Find(x => x.Name == "updateComplexVariableAction").Member.Find(x => x.Name == "ColumnData");
             // For Ordered, reading the process back rebuilds its output variables from the column
             // names.
-            if (process.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+            if (process.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
             {
                 process.Data.OutputVariables = new VariableIdentityCollection();
             }
@@ -803,7 +803,7 @@ namespace DalsaTix.Core.BusinessRules
 
                 outputs.Add(output);
 
-                if (process.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+                if (process.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
                 {
                     process.Data.OutputVariables.Add(new VariableIdentity { Id = output.Name, DisplayName = output.Name, Name = output.Name });
                 }
@@ -1029,7 +1029,7 @@ namespace DalsaTix.Core.BusinessRules
                 index = this.SetDestinationsForExecuteElseNode(decisionTableNodes, decisionTable, index, collectOperatorNode, executeElseNode, elseRow, endnodeOrigins);
             }
 
-            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
             {
                 this.SetDestinationsForLastRowOutputNode(executeElseNode, lastrowOutputNode, lastrowDecisionNode, endNode, decisionTableNodes, index, endnodeOrigins);
             }
@@ -1044,7 +1044,7 @@ namespace DalsaTix.Core.BusinessRules
         private void SetEndNodeOrigins(DecisionTableNodes decisionTableNodes, DecisionTable decisionTable, int endNodeId, CSharpScriptActivity collectOperatorNode, CSharpScriptActivity executeElseNode, DotNetActivity lastrowOutputNode, DecisionNode lastrowDecisionNode, out NodeSummaryCollection endNodeOrigins, out Node endNode)
         {
             endNodeOrigins = new NodeSummaryCollection();
-            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.Ordered)
+            if (decisionTable.DecisionTableData.HitPolicyType == HitPolicyType.RuleOrder)
             {
                 endNodeOrigins.Add(new NodeSummary { Identity = lastrowOutputNode.Identity });
                 if (executeElseNode == null)
@@ -1132,7 +1132,7 @@ namespace DalsaTix.Core.BusinessRules
         {
             if (isElseCondition)
             {
-                if (hitPolicyType == HitPolicyType.Collect || hitPolicyType == HitPolicyType.Ordered)
+                if (hitPolicyType == HitPolicyType.Collect || hitPolicyType == HitPolicyType.RuleOrder)
                 {
                     // With Collect, rowId 3 gives x = 745 and y = 350 - (320 + 60) = -30.
                     outputNode.XPosition = 385 + (rowId * 120);

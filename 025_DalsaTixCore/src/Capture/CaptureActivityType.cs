@@ -10,6 +10,6 @@ namespace DalsaTix.Core.Capture
     {
         Index = ThinClientActivityType.Indexing,
         Review = ThinClientActivityType.DocumentReviewActivity,
-        Validation = ThinClientActivityType.Validation
+        Validation = ThinClientActivityType.ValidationActivity
     }
 }

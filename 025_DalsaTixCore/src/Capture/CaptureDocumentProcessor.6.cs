@@ -97,7 +97,7 @@ namespace DalsaTix.Core.Capture
                     BusinessRuleInputCollection businessRuleInputs = null;
 
                     // This is the only Formatter that needs BusinessRuleInputs.
-                    if (fieldFormatter.FormatterType == FieldFormatterType.BusinessRuleFormatter && captureField.FormatterInputs.Count == 1)
+                    if (fieldFormatter.FormatterType == FieldFormatterType.BusinessRule && captureField.FormatterInputs.Count == 1)
                     {
                         businessRuleInputs = new BusinessRuleInputCollection();
                         businessRuleInputs.Add(new BusinessRuleInput()

@@ -237,7 +237,7 @@ namespace DalsaTix.Core.Capture
                     return ReportingActivityType.PendingBatch;
                 case ThinClientActivityType.Capture:
                     return ReportingActivityType.Capture;
-                case ThinClientActivityType.Validation:
+                case ThinClientActivityType.ValidationActivity:
                     return ReportingActivityType.Validation;
                 case ThinClientActivityType.Indexing:
                     return ReportingActivityType.Indexing;

@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Capture {
 				fieldFormatter = fieldFormatter == null ? serverReader.GetFieldFormatter(captureField.Formatter) : fieldFormatter;
 				if (fieldFormatter != null && fieldFormatter.Identity != null && !string.IsNullOrWhiteSpace(fieldFormatter.Identity.Id)) {
 					BusinessRuleInputCollection businessRuleInputs = null;
-					if (fieldFormatter.FormatterType == FieldFormatterType.BusinessRuleFormatter) {
+					if (fieldFormatter.FormatterType == FieldFormatterType.BusinessRule) {
 						businessRuleInputs = new BusinessRuleInputCollection();
 						foreach (BusinessRuleFormatterInput formatterMapping in captureField.FormatterInputs) {
 							BusinessRuleInput businessRuleInput = new BusinessRuleInput() { Name = formatterMapping.BusinessRuleInputName, Type = SimpleVariableType.String };

@@ -215,7 +215,7 @@ namespace DalsaTix.Core.CaptureSolutions
                     ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).Subject.Source = "Document Type";
                     ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).Keywords.Source = "Document Type";
                     // PDF generation exceptions do not reject the document.
-                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).RejectDocumentsOnExceptions = RejectDocumentsOnExceptionsType.No;
+                    ((PdfActivitySettings)pdfGenerationNode.ActivitySettings).RejectDocumentsOnExceptions = RejectDocumentsOnExceptionsType.Disabled;
 
                     pdfGenerationNode.InputVariables.Add(folderOrDocumentVariable);
                     pdfGenerationNode.Resources = SetupAutomaticActivityResources();

@@ -420,7 +420,7 @@ namespace DalsaTix.Core.CaptureSolutions
 
             // Messages are kept on the server unless deletion is chosen; when kept, they are moved
             // to MoveToFolder.
-            if (settings.PostProcessingAction == ImportChannelPostProcessingAction.Delete)
+            if (settings.PostProcessingAction == ImportChannelPostProcessingAction.DeleteEmails)
             {
                 emailImportSourceSettings.KeepMessageOnServer = false;
             }

@@ -118,7 +118,7 @@ namespace DalsaTix.Core.CloudOCR
 
                 // Blob outputs are loaded only for completed results without an error message;
                 // other statuses are returned as read.
-                if (ocrDocumentResult.Status == Model.Enumerations.OcrResultStatus.Completed && string.IsNullOrEmpty(ocrDocumentResult.ErrorMessage))
+                if (ocrDocumentResult.Status == Model.Enumerations.OcrResultStatus.Complete && string.IsNullOrEmpty(ocrDocumentResult.ErrorMessage))
                 {
                     var cloudOCRHelper = new CloudOCRHelper();
                     if (!string.IsNullOrEmpty(ocrDocumentResult.OCRDocument.ReturnedGeneratedPdfBlobId))

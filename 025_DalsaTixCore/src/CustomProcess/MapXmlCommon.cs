@@ -275,7 +275,7 @@ namespace DalsaTix.Core.CustomProcess
             ProcessIdentity processIdentity = new ProcessIdentity();
             processIdentity.Id = strProcessId;
             //get the latest process for the processID
-            processReader.GetLatestMapVersion(processIdentity, ProcessStatusType.NONE);
+            processReader.GetLatestMapVersion(processIdentity, ProcessStatusType.None);
             dblVersion = (processIdentity.Version);
 
             //Find the process Name for this process

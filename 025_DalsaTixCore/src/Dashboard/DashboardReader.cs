@@ -665,7 +665,7 @@ namespace DalsaTix.Core.Dashboard
             summaryFilter.ReturnScore = true;
             // All statuses are requested here regardless of any status static filter, which is
             // overwritten at this point.
-            summaryFilter.JobStatusFilter = JobCriteriaStatus.All;
+            summaryFilter.JobStatusFilter = JobCriteriaStatus.JobCriteriaAllLiveAndFinished;
 
             if (dashboardViewEntity.DataType == DataType.AdvancedJobs)
             {
@@ -765,39 +765,39 @@ namespace DalsaTix.Core.Dashboard
                     // so rows stay aligned with the header.
                     switch ((JobStandardField)headerEnum.StandardField)
                     {
-                        case JobStandardField.CaseReference:
+                        case JobStandardField.CaseRefField:
                             tableCollection.Column = jobDetail.CaseRef;
                             break;
-                        case JobStandardField.Status:
+                        case JobStandardField.JobStatusField:
                             tableCollection.Column = jobDetail.JobStatus.ToString("G");
                             break;
-                        case JobStandardField.CreationDateTime:
+                        case JobStandardField.JobCreationTimeField:
                             tableCollection.Column = jobDetail.CreationTime;
                             break;
-                        case JobStandardField.Creator:
+                        case JobStandardField.JobCreatorField:
                             // Creator must be non-null for every job when this column is shown,
                             // since Name is read without a check.
                             tableCollection.Column = jobDetail.Creator.Name;
                             break;
-                        case JobStandardField.FinishDateTime:
+                        case JobStandardField.JobFinishTimeField:
                             tableCollection.Column = jobDetail.FinishTime;
                             break;
-                        case JobStandardField.Id:
+                        case JobStandardField.JobIDField:
                             tableCollection.Column = jobDetail.Id;
                             break;
-                        case JobStandardField.ProcessName:
+                        case JobStandardField.JobProcessNameField:
                             tableCollection.Column = jobDetail.ProcessName;
                             break;
-                        case JobStandardField.Priority:
+                        case JobStandardField.JobPriorityField:
                             tableCollection.Column = jobDetail.Priority;
                             break;
-                        case JobStandardField.ProcessVersion:
+                        case JobStandardField.JobProcessVersionField:
                             tableCollection.Column = jobDetail.ParentProcessVersion;
                             break;
-                        case JobStandardField.State:
+                        case JobStandardField.StateField:
                             tableCollection.Column = jobDetail.JobState;
                             break;
-                        case JobStandardField.SlaStatus:
+                        case JobStandardField.SlaField:
                             // The SLA level is turned into a display name by the shared utility,
                             // so the cell holds text, not the level.
                             tableCollection.Column = DashboardUtility.GetSlaStatusName(jobDetail.SlaStatus.Level);
@@ -1166,7 +1166,7 @@ namespace DalsaTix.Core.Dashboard
                                 // search.
                                 summaryFilter.IsWorkerResource = true;
                                 break;
-                            case JobFilterData.FinishDateTime:
+                            case JobFilterData.FinishTimeRange:
                                 DateTime fromFinishDate = default(DateTime);
                                 DateTime toFinishDate = default(DateTime);
 
@@ -1189,9 +1189,9 @@ namespace DalsaTix.Core.Dashboard
                                 summaryFilter.FinishTimeTo = toFinishDate;
                                 // A finish date filter forces the completed status filter,
                                 // replacing any status filter applied earlier.
-                                summaryFilter.JobStatusFilter = JobCriteriaStatus.Completed;
+                                summaryFilter.JobStatusFilter = JobCriteriaStatus.JobCriteriaCompleted;
                                 break;
-                            case JobFilterData.ProcessName:
+                            case JobFilterData.Process:
                                 try
                                 {
                                     // A process identity from the filter is modified in place, so
@@ -1209,7 +1209,7 @@ namespace DalsaTix.Core.Dashboard
                                 }
 
                                 break;
-                            case JobFilterData.ProcessVersion:
+                            case JobFilterData.Version:
                                 // The version is written to the current Process, so a ProcessName
                                 // filter listed after it replaces the process and resets the
                                 // version to 0.
@@ -1221,7 +1221,7 @@ namespace DalsaTix.Core.Dashboard
                                 // the value.
                                 summaryFilter.UseJobPriority = true;
                                 break;
-                            case JobFilterData.DueDate:
+                            case JobFilterData.DueDateRange:
                                 DateTime fromDueDate = default(DateTime);
                                 DateTime toDueDate = default(DateTime);
 
@@ -1270,7 +1270,7 @@ namespace DalsaTix.Core.Dashboard
                             case JobFilterData.State:
                                 summaryFilter.JobState = (string)filter.Value;
                                 break;
-                            case JobFilterData.CaseReference:
+                            case JobFilterData.CaseRef:
                                 // Case must already exist on the filter, since only its reference
                                 // is set.
                                 summaryFilter.Case.CaseReference = (string)filter.Value;

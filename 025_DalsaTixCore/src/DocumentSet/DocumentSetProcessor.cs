@@ -634,7 +634,7 @@ namespace DalsaTix.Core.DocumentSet
                 {
                     case "COMMENT":
                         variable.Identity.DisplayName = Strings.GetString(StringName.COMMENT);
-                        variable.VariableType = VariableType.STRING;
+                        variable.VariableType = VariableType.String;
                         break;
 
                     case "COUNT":
@@ -845,7 +845,7 @@ namespace DalsaTix.Core.DocumentSet
                 JobDocumentRule jobDocumentRule = new JobDocumentRule
                 {
                     RuleName = this.GetRuleName(calNode.MethodTag),
-                    Status = JobDocumentRuleStatus.NotProcessed,
+                    Status = JobDocumentRuleStatus.NotRun,
                     Comment = ruleMetaData.Comment
                 };
 
@@ -898,7 +898,7 @@ namespace DalsaTix.Core.DocumentSet
                 // names with display names.
                 JobDocumentRule jobDocumentRule = jobDocumentSetStatus.Rules.FirstOrDefault(x => x.RuleName == ruleName);
 
-                jobDocumentRule.Status = result ? JobDocumentRuleStatus.ValidationPassed : JobDocumentRuleStatus.Failed;
+                jobDocumentRule.Status = result ? JobDocumentRuleStatus.Passed : JobDocumentRuleStatus.Failed;
 
                 // A rule marked ContinueIfFalse that fails is still shown as Failed, but it is
                 // recorded as true here. That way it does not make the whole set invalid.
@@ -1104,7 +1104,7 @@ namespace DalsaTix.Core.DocumentSet
                         switch (docTypeField.FieldType)
                         {
                             case DocumentSetFieldType.String:
-                                docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.STRING);
+                                docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.String);
                                 break;
 
                             case DocumentSetFieldType.Boolean:
@@ -1124,7 +1124,7 @@ namespace DalsaTix.Core.DocumentSet
                             case DocumentSetFieldType.Number:
                                 try
                                 {
-                                    docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.FLOAT);
+                                    docTypeField.Value = VariableConverter.ConvertVariableValue(docTypeField.Value, VariableType.Float);
                                 }
                                 catch (System.Exception)
                                 {
@@ -1294,7 +1294,7 @@ namespace DalsaTix.Core.DocumentSet
                         // type taken from the first document. The type is expected to hold at
                         // least one document.
                         variable.Value = this.PopulateArrayValuesBasedOnVariableType(jobDocumentType.Documents, fieldName);
-                        variable.VariableType = VariableType.ARRAY;
+                        variable.VariableType = VariableType.Array;
                         variable.Found = true;
                         break;
                     }
@@ -1314,7 +1314,7 @@ namespace DalsaTix.Core.DocumentSet
                 {
                     variable.Value = null;
                     variable.Found = true;
-                    variable.VariableType = VariableType.ARRAY;
+                    variable.VariableType = VariableType.Array;
                 }
             }
         }
@@ -1337,7 +1337,7 @@ namespace DalsaTix.Core.DocumentSet
                 switch (fieldName)
                 {
                     case "COMMENT":
-                        variable.VariableType = VariableType.STRING;
+                        variable.VariableType = VariableType.String;
                         variable.Value = jobDocumentSet.Comment;
                         variable.Identity.DisplayName = Strings.GetString(StringName.COMMENT);
                         break;

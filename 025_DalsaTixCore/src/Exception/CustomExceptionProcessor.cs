@@ -102,15 +102,15 @@ namespace DalsaTix.Core.Exception
                 {
                     if (customExceptionSummary.ServerLevel)
                     {
-                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ServerLevelException;
+                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ServerException;
                     }
                     else
                     {
-                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ProcessLevelException;
+                        cloneCustomExceptionSummary.RaisedBy = JobRaisedBy.ProcessException;
                     }
                 }
 
-                WorkerTask workerTask = new WorkerTask(WorkerTaskType.RaiseException, cloneCustomExceptionSummary);
+                WorkerTask workerTask = new WorkerTask(WorkerTaskType.CreateExceptionTask, cloneCustomExceptionSummary);
 
                 // Queuing the worker task is retried for database failures up to the configured
                 // count.

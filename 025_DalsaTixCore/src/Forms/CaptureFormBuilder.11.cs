@@ -38,7 +38,7 @@ namespace DalsaTix.Core.Forms
             ArgumentValidator.ValidateForNotNull("captureControl", captureControl);
             // Only the Complete state produces the complete suffix; every other session state,
             // including ones added later, is named as a cancel action.
-            string eventSuffix = sessionState == ThinClientSessionState.Complete
+            string eventSuffix = sessionState == ThinClientSessionState.Completed
                             ? "UnloadBatchCompleteAction"
                             : "UnloadBatchCancelAction";
 

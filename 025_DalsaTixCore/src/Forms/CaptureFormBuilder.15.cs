@@ -566,7 +566,7 @@ namespace DalsaTix.Core.Forms
                 // ensures both exist.
                 switch (formEvent.EventType)
                 {
-                    case FormEventType.OnChanged:
+                    case FormEventType.OnChange:
                     case FormEventType.OnFocusLoss:
                         // AddOrReplace keeps a single verify entry when forms are regenerated
                         // repeatedly.
@@ -590,7 +590,7 @@ namespace DalsaTix.Core.Forms
             FormEvent OnChanged = new FormEvent()
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = FormEventType.OnChanged
+                EventType = FormEventType.OnChange
             };
 
             FormEvent OnFocusLoss = new FormEvent()
@@ -600,7 +600,7 @@ namespace DalsaTix.Core.Forms
             };
 
             // An event is added only when missing, so existing events and their actions are kept.
-            if (formControlEvents.All(x => x.EventType != FormEventType.OnChanged))
+            if (formControlEvents.All(x => x.EventType != FormEventType.OnChange))
             {
                 formControlEvents.Add(OnChanged);
             }

@@ -47,7 +47,7 @@ namespace DalsaTix.Core.Forms
             // each kind uses its own suffix. For example, a control named "Invoice" gets
             // "InvoiceGetPostValidationUpdatesAction".
             action.Identity.Name = captureControl.Name + "GetPostValidationUpdatesAction";
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             // Every action binds by class and method name, not by signature. The class is set
             // after Parameters, and the method name too. The parameter list built here must
@@ -108,7 +108,7 @@ namespace DalsaTix.Core.Forms
             DotNetAction action = new DotNetAction();
             action.Identity.Id = BinaryConverter.GenerateGuid();
             action.Identity.Name = tableControl.Name + "CaptureTableInsertRowAction";
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             action.Method = new Method();
             action.Method.AssemblyName = "TaldeRo.Sdk.dll";
@@ -202,7 +202,7 @@ namespace DalsaTix.Core.Forms
             // The value is appended directly to the control name, so it must already include any
             // separator or suffix the caller wants.
             action.Identity.Name = control.Name + value;
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             action.Method = new Method();
             action.Method.AssemblyName = "TaldeRo.Sdk.dll";
@@ -234,7 +234,7 @@ namespace DalsaTix.Core.Forms
             DotNetAction action = new DotNetAction();
             action.Identity.Id = BinaryConverter.GenerateGuid();
             action.Identity.Name = tableControl.Name + "CaptureTableDeleteRowAction";
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             action.Method = new Method();
             action.Method.AssemblyName = "TaldeRo.Sdk.dll";
@@ -278,7 +278,7 @@ namespace DalsaTix.Core.Forms
             DotNetAction action = new DotNetAction();
             action.Identity.Id = BinaryConverter.GenerateGuid();
             action.Identity.Name = tableControl.Name + "CaptureTableInterpolateAction";
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             action.Method = new Method();
             action.Method.AssemblyName = "TaldeRo.Sdk.dll";
@@ -324,7 +324,7 @@ namespace DalsaTix.Core.Forms
             DotNetAction action = new DotNetAction();
             action.Identity.Id = BinaryConverter.GenerateGuid();
             action.Identity.Name = captureControl.Name + "MergeDocumentAction";
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             action.Method = new Method();
             action.Method.AssemblyName = "TaldeRo.Sdk.dll";
@@ -372,7 +372,7 @@ namespace DalsaTix.Core.Forms
             DotNetAction action = new DotNetAction();
             action.Identity.Id = BinaryConverter.GenerateGuid();
             action.Identity.Name = captureControl.Name + "MergeDocumentsAction";
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             action.Method = new Method();
             action.Method.AssemblyName = "TaldeRo.Sdk.dll";
@@ -418,7 +418,7 @@ namespace DalsaTix.Core.Forms
             DotNetAction action = new DotNetAction();
             action.Identity.Id = BinaryConverter.GenerateGuid();
             action.Identity.Name = captureControl.Name + "RejectPagesAction";
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             action.Method = new Method();
             action.Method.AssemblyName = "TaldeRo.Sdk.dll";
@@ -468,7 +468,7 @@ namespace DalsaTix.Core.Forms
             DotNetAction action = new DotNetAction();
             action.Identity.Id = BinaryConverter.GenerateGuid();
             action.Identity.Name = captureControl.Name + "UnrejectPagesAction";
-            action.Identity.ActionType = FormActionType.DotNetAction;
+            action.Identity.ActionType = FormActionType.DotNet;
 
             action.Method = new Method();
             action.Method.AssemblyName = "TaldeRo.Sdk.dll";

@@ -646,7 +646,7 @@ namespace DalsaTix.Core.Forms
             // Forms built here are never marked as usable offline.
             form.SupportsOffline = false;
             // The form type decides that this is stored as a DORDALIX scan create-new-job form.
-            form.FormType = FormType.DordalixScanCreateNewJobForm;
+            form.FormType = FormType.DORDALIXScanCreateNewJobForm;
             form.FolderTypeIdentity = folderType;
             form.DocTypeIdentity = docType;
             form.ClassificationGroupIdentity = classificationGroup;

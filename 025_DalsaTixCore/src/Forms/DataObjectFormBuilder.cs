@@ -460,7 +460,7 @@ namespace DalsaTix.Core.Forms
 
          // The composite is inserted into formActions only when the form itself has no
          // onloadactions composite yet.
-         if (dataObjectBuildForm.GetFormAction("onloadactions", FormActionType.CompositeFormAction) == null)
+         if (dataObjectBuildForm.GetFormAction("onloadactions", FormActionType.CompositeAction) == null)
          {
             formActions.Add(onLoadActions.Identity.Name, onLoadActions);
          }
@@ -1584,12 +1584,12 @@ namespace DalsaTix.Core.Forms
 
          // An existing onloadactions composite is reused, so getfields summaries are appended to
          // it on each call.
-         var existingAction = dataObjectBuildForm.GetFormAction("onloadactions", FormActionType.CompositeFormAction);
+         var existingAction = dataObjectBuildForm.GetFormAction("onloadactions", FormActionType.CompositeAction);
          if (existingAction == null)
          {
             onLoadAction.Identity.Id = BinaryConverter.GenerateGuid();
             onLoadAction.Identity.Name = "onloadactions";
-            onLoadAction.Identity.ActionType = FormActionType.CompositeFormAction;
+            onLoadAction.Identity.ActionType = FormActionType.CompositeAction;
             onLoadAction.Method = new Method();
             ParameterCollection onLoadMethodParameters = new ParameterCollection();
             onLoadAction.Method.Parameters = onLoadMethodParameters;
@@ -1643,7 +1643,7 @@ namespace DalsaTix.Core.Forms
 
          onSubmitAction.Identity.Id = BinaryConverter.GenerateGuid();
          onSubmitAction.Identity.Name = "onsubmitactions";
-         onSubmitAction.Identity.ActionType = FormActionType.CompositeFormAction;
+         onSubmitAction.Identity.ActionType = FormActionType.CompositeAction;
          onSubmitAction.Method = new Method();
          ParameterCollection onSubmitMethodParameters = new ParameterCollection();
          onSubmitAction.Method.Parameters = onSubmitMethodParameters;
@@ -1684,7 +1684,7 @@ namespace DalsaTix.Core.Forms
 
          // The composite is always rebuilt but is placed on the form only when none exists. The
          // returned instance may therefore not be the one on the form.
-         if (dataObjectBuildForm.GetFormAction("onsubmitactions", FormActionType.CompositeFormAction) == null)
+         if (dataObjectBuildForm.GetFormAction("onsubmitactions", FormActionType.CompositeAction) == null)
          {
             dataObjectBuildForm.Actions.Add(onSubmitAction);
          }
@@ -1705,7 +1705,7 @@ namespace DalsaTix.Core.Forms
 
          onSaveAction.Identity.Id = BinaryConverter.GenerateGuid();
          onSaveAction.Identity.Name = "onsaveactions";
-         onSaveAction.Identity.ActionType = FormActionType.CompositeFormAction;
+         onSaveAction.Identity.ActionType = FormActionType.CompositeAction;
          onSaveAction.Method = new Method();
          ParameterCollection onSaveMethodParameters = new ParameterCollection();
          onSaveAction.Method.Parameters = onSaveMethodParameters;
@@ -1728,7 +1728,7 @@ namespace DalsaTix.Core.Forms
          redirectActionNoPopup.Identity = dataObjectBuildForm.Actions.Find(getInit => getInit.Identity.Name == "redirComplete").Identity;
          onSaveAction.Actions.Add(redirectActionNoPopup);
 
-         if (dataObjectBuildForm.GetFormAction("onsaveactions", FormActionType.CompositeFormAction) == null)
+         if (dataObjectBuildForm.GetFormAction("onsaveactions", FormActionType.CompositeAction) == null)
          {
             dataObjectBuildForm.Actions.Add(onSaveAction);
          }

@@ -240,7 +240,7 @@ namespace DalsaTix.Core.Forms
                             formControl.PercentageWidth = 70;
                             break;
                         case FormControlType.DataTable:
-                        case FormControlType.TabControl:
+                        case FormControlType.Tab:
                         case FormControlType.UserGroup:
                         case FormControlType.User:
                             // These types take the CellHeight value as their percentage width,

@@ -110,7 +110,7 @@ namespace DalsaTix.Core.Forms
                         cell.CellStyleSource = StyleSource.Cell;
                         // Both tab control types are cast to TabControl below, so a TabFormControl
                         // must derive from it or the cast throws.
-                        var tabControls = cell.CellControls.Where(control => control.ControlType == FormControlType.TabControl ||
+                        var tabControls = cell.CellControls.Where(control => control.ControlType == FormControlType.Tab ||
                                                                   control.ControlType == FormControlType.TabFormControl);
                         foreach (var tabControl in tabControls)
                         {

@@ -49,7 +49,7 @@ namespace DalsaTix.Core.Forms
                 case FormType.NewJob:
                     return new CreateNewJobFormBuilder(buildFormData);
 
-                case FormType.MultiViewForm:
+                case FormType.MultiviewForm:
                     return new MultiViewFormBuilder(buildFormData);
 
                 case FormType.EntityForm:

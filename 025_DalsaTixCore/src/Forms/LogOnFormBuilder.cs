@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Forms
 					}
 					else
 					{
-						this.buildFormData.LogOnFormType = Model.Enumerations.LogOnFormType.Manual;
+						this.buildFormData.LogOnFormType = Model.Enumerations.LogOnFormType.ManualLogOn;
 					}
 				}
 				newForm.FormGenerationSettings.LogOnFormType = buildFormData.LogOnFormType;
@@ -180,7 +180,7 @@ namespace DalsaTix.Core.Forms
 			{
 				if (newForm.FormGenerationSettings.UseManualLogon)
 				{
-					newForm.FormGenerationSettings.LogOnFormType = Model.Enumerations.LogOnFormType.Manual;
+					newForm.FormGenerationSettings.LogOnFormType = Model.Enumerations.LogOnFormType.ManualLogOn;
 				}
 				else
 				{
@@ -242,7 +242,7 @@ namespace DalsaTix.Core.Forms
 			AddOrUpdateFormAction(form, redirectAction);
 			FormActionSummary redirectSummary = new FormActionSummary { Identity = redirectAction.Identity };
 
-			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Federated)
+			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.FederatedSecurity)
 			{
 				JavaScriptAction scriptAction = CreateJavaScriptActionForLogOnForm();
 				BeginConditionAction beginCondition = CreateBeginConditionForProviderLogOnSucceeded();
@@ -275,7 +275,7 @@ namespace DalsaTix.Core.Forms
 			// Manual: the logon button runs the logon, stores the session, then redirects.
 			FormActionSummaryCollection clickActions = new FormActionSummaryCollection();
 			clickActions.Add(logOnSummary);
-			if (this.buildFormData.UsePassword && form.GetFormAction("SamePageSetSessionVariable", FormActionType.SamePageAction) == null)
+			if (this.buildFormData.UsePassword && form.GetFormAction("SamePageSetSessionVariable", FormActionType.SamePage) == null)
 			{
 				FormAction beginCookieAction, endCookieAction, samePageAction;
 				AddActionsForLogonWithPassword(form, out beginCookieAction, out endCookieAction, out samePageAction);
@@ -300,7 +300,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent formEvent in logOnButton.FormControlEvents)
 			{
-				if (formEvent.EventType == FormEventType.Click)
+				if (formEvent.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary clickAction in clickActions)
 					{
@@ -486,7 +486,7 @@ namespace DalsaTix.Core.Forms
 			{
 				isUsingLogOnWindowsCredentialsOption = buildFormData.UseSystemAccount;
 			}
-			else if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Manual)
+			else if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.ManualLogOn)
 			{
 				isUsingLogOnWindowsCredentialsOption = true;
 			}
@@ -628,7 +628,7 @@ namespace DalsaTix.Core.Forms
 			// SessionId and SessionIdStoredAsCookie are the targets of the manual logon return
 			// parameters, and the cookie condition tests SessionIdStoredAsCookie. Both are needed
 			// only for Manual forms.
-			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Manual)
+			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.ManualLogOn)
 			{
 				if (!form.FormVariables.Exists(x => x.Identity.Name == "SessionId"))
 				{
@@ -654,7 +654,7 @@ namespace DalsaTix.Core.Forms
 
 			// The three federated variables are read by name by the logon script and the
 			// ProviderLogOnSucceeded condition, so their names must match those scripts.
-			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.Federated)
+			if (buildFormData.LogOnFormType == Model.Enumerations.LogOnFormType.FederatedSecurity)
 			{
 				AddUseFederatedSecurityVariable(form);
 				AddFederatedSecurityMessageVariable(form);
@@ -935,7 +935,7 @@ namespace DalsaTix.Core.Forms
 			action.Method.Parameters.Add(item2);
 			action.Identity.Id = BinaryConverter.GenerateGuid();
 			action.Identity.Name = "SamePageSetSessionVariable";
-			action.Identity.ActionType = Model.Enumerations.FormActionType.SamePageAction;    
+			action.Identity.ActionType = Model.Enumerations.FormActionType.SamePage;    
 			// Do not write SessionId to _DeployedForm
 			action.ExcludeFromVariablesDeployedForm = true;
 			return action;
@@ -971,7 +971,7 @@ namespace DalsaTix.Core.Forms
 					dotNetFunction.Method.ClassName = "TaldeRo.Sdk.UserService";
 					dotNetFunction.Method.Name = "LogOnWithWindowsAuthentication2";
 					break;
-				case Model.Enumerations.LogOnFormType.Manual: // The logon form is setup manually
+				case Model.Enumerations.LogOnFormType.ManualLogOn: // The logon form is setup manually
 					if (this.buildFormData.UsePassword) // Using user credentials
 					{
 						dotNetFunction.Method.ClassName = "TaldeRo.Sdk.ClientService";
@@ -1012,12 +1012,12 @@ namespace DalsaTix.Core.Forms
 				parameters.Add(unconditionalLogOn);
 				parameters.Add(CreateReturnParameter());
 			}
-			else if (this.buildFormData.LogOnFormType == LogOnFormType.Manual && this.buildFormData.UsePassword == false)
+			else if (this.buildFormData.LogOnFormType == LogOnFormType.ManualLogOn && this.buildFormData.UsePassword == false)
 			{
 				parameters.Add(CreateUserIdParameter(false));
 				parameters.Add(CreateReturnParameterForManualLogonNoPassword());
 			}
-			else if (this.buildFormData.LogOnFormType == LogOnFormType.Manual && this.buildFormData.UsePassword)
+			else if (this.buildFormData.LogOnFormType == LogOnFormType.ManualLogOn && this.buildFormData.UsePassword)
 			{
 				parameters.Add(CreateUserIdParameter(true));
 				// Has no source or field, so it is left unbound.

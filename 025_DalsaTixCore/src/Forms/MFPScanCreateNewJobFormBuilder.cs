@@ -449,7 +449,7 @@ namespace DalsaTix.Core.Forms
 
       // Each action is looked up by name before creating it, so regenerating does not add
       // duplicates.
-      MFPScanAction scanAction = form.GetFormAction("Scan", FormActionType.MFPScanAction) as MFPScanAction;
+      MFPScanAction scanAction = form.GetFormAction("Scan", FormActionType.MFPScan) as MFPScanAction;
       if (scanAction == null)
       {
         scanAction = CreateMFPScanAction(form.FormIdentity);
@@ -459,7 +459,7 @@ namespace DalsaTix.Core.Forms
       // Update formVariables for start and destination settings
       this.AddMFPScanFormVariables(form);
 
-      MFPScanSettingsAction scanSettingsAction = form.GetFormAction("ScanSettings", FormActionType.MFPScanSettingsAction) as MFPScanSettingsAction;
+      MFPScanSettingsAction scanSettingsAction = form.GetFormAction("ScanSettings", FormActionType.MFPScanSettings) as MFPScanSettingsAction;
       if (scanSettingsAction == null)
       {
         scanSettingsAction = CreateMFPScanSettingsAction();
@@ -610,7 +610,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Click)
+            if (evt.EventType == FormEventType.Clicked)
             {
               evt.Actions.AddOrReplace(evt, validateFieldsSummary);
               break;
@@ -626,7 +626,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Click)
+            if (evt.EventType == FormEventType.Clicked)
             {
               evt.Actions.AddOrReplace(evt, ifFieldsValidCondition);
               break;
@@ -644,7 +644,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Click)
+            if (evt.EventType == FormEventType.Clicked)
             {
               evt.Actions.AddOrReplace(evt, createNewJobSummary);
               break;
@@ -662,7 +662,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Click)
+            if (evt.EventType == FormEventType.Clicked)
             {
               evt.Actions.AddOrReplace(evt, scanActionSummary);
               break;
@@ -678,7 +678,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Click)
+            if (evt.EventType == FormEventType.Clicked)
             {
               evt.Actions.AddOrReplace(evt, ifFieldsValidSummary);
               break;
@@ -694,7 +694,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Click)
+            if (evt.EventType == FormEventType.Clicked)
             {
               evt.Actions.AddOrReplace(evt, applyFieldsValidSummary);
               break;
@@ -736,7 +736,7 @@ namespace DalsaTix.Core.Forms
           // duplicating on regenerate.
           foreach (FormEvent evt in buttonScanSettings.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Click)
+            if (evt.EventType == FormEventType.Clicked)
             {
               evt.Actions.AddOrReplace(evt, scanSettingsActSummary);
             }
@@ -771,7 +771,7 @@ namespace DalsaTix.Core.Forms
           {
             // The lookup prevents adding RedirectToOrigin to Cancel's Click again when the form is
             // regenerated.
-            if (evt.EventType == FormEventType.Click
+            if (evt.EventType == FormEventType.Clicked
                 && evt.GetFormAction(redirectToOriginAct.Identity.Name, redirectToOriginAct.Identity.ActionType) == null)
             {
               evt.Actions.Add(redirectToOriginActSummary);
@@ -794,7 +794,7 @@ namespace DalsaTix.Core.Forms
       // from the scanButton's Click event before correcting them.
       foreach (FormEvent evt in scanButton.FormControlEvents)
       {
-        if (evt.EventType == FormEventType.Click)
+        if (evt.EventType == FormEventType.Clicked)
         {
           evt.Actions.Remove(ValidateFieldsCompositeAction);
           evt.Actions.Remove(IfFieldsValidBeginCondition);
@@ -1356,7 +1356,7 @@ namespace DalsaTix.Core.Forms
           for (int counter = 0; counter < formControlNames.Count; counter++)
           {
             condition = new Condition();
-            condition.ControlType = SourceControlType.FormVariables;
+            condition.ControlType = SourceControlType.FormVariable;
             condition.Source = ValueSource.Inline;
             condition.Operator = "EQUALS";
             condition.Value = "True";

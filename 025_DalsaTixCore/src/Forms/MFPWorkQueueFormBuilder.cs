@@ -192,7 +192,7 @@ namespace DalsaTix.Core.Forms
             mfpWorkQueueForm.LastModifiedByUser = currentUserId.Id;
             // This reads the field buildFormData and not the parameter. Both are the same object
             // when called from GenerateForm.
-            mfpWorkQueueForm.Status = buildFormData.BuildAndRelease ? FormStatus.Release : FormStatus.Draft;
+            mfpWorkQueueForm.Status = buildFormData.BuildAndRelease ? FormStatus.Released : FormStatus.Draft;
             mfpWorkQueueForm.FormGenerationSettings = new FormGenerationSettings();
 
             mfpWorkQueueForm.PrimaryForm = FormTargetDevice.Mobile;
@@ -480,7 +480,7 @@ namespace DalsaTix.Core.Forms
             // row. They rely on the hidden columns titled JobId, Epc and NodeId and on
             // AssociatedFile for the page.
             takeActivityEvent.Redirect.Page = "tableWorkQueue.AssociatedFile?SESSION_ID=SESSION_ID&JOB_ID=tableWorkQueue.JobId&EPC=tableWorkQueue.Epc&NODE_ID=tableWorkQueue.NodeId";
-            takeActivityEvent.Redirect.Target = WindowType.popupWindow.ToString();
+            takeActivityEvent.Redirect.Target = WindowType.PopupWindow.ToString();
             takeActivityEvent.Redirect.RedirectType = "Dynamic";
             takeActivityEvent.Redirect.PopupWidth = 800;
             takeActivityEvent.Redirect.PopupHeight = 500;
@@ -499,7 +499,7 @@ namespace DalsaTix.Core.Forms
             clearWorkQueueTable.Languages.Add(defaultLanguage);
             clearWorkQueueTable.Identity.Id = BinaryConverter.GenerateGuid();
             clearWorkQueueTable.Identity.Name = "clearWorkQueueTable";
-            clearWorkQueueTable.Identity.ActionType = FormActionType.ClearAction;
+            clearWorkQueueTable.Identity.ActionType = FormActionType.Clear;
             clearWorkQueueTable.Method = new Method();
             clearWorkQueueTable.Method.DupMethodNoSpecified = false;
             //added control in clear action
@@ -510,7 +510,7 @@ namespace DalsaTix.Core.Forms
             controlClear.ControlType = ParameterSource.Control;
             clearWorkQueueTable.Controls.Add(controlClear);
 
-            if (workQueueForm.GetFormAction("clearWorkQueueTable", FormActionType.ClearAction) == null)
+            if (workQueueForm.GetFormAction("clearWorkQueueTable", FormActionType.Clear) == null)
             {
                 workQueueForm.Actions.Add(clearWorkQueueTable);
             }
@@ -959,7 +959,7 @@ namespace DalsaTix.Core.Forms
             {
                 foreach (FormEvent formEvent in butConfigure.FormControlEvents)
                 {
-                    if (formEvent.EventType == FormEventType.Click)
+                    if (formEvent.EventType == FormEventType.Clicked)
                     {
                         // Existing clear and getWorkQueue entries on the Click event are removed
                         // and re-added, so they point at the current identities and clear runs

@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Forms
 			// Only Click events are changed. Other event types on the button are left as they are.
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -108,7 +108,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -143,7 +143,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -179,7 +179,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -211,7 +211,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -247,7 +247,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -281,7 +281,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -309,7 +309,7 @@ namespace DalsaTix.Core.Forms
 			// Every Click event on the button gets the action, not just the first one.
 			foreach (FormEvent formEvent in completeAndNextButton.FormControlEvents)
 			{
-				if (formEvent.EventType == FormEventType.Click)
+				if (formEvent.EventType == FormEventType.Clicked)
 				{
 					// Unlike the other Add*Action methods, an existing same-page entry is not
 					// removed here. It keeps its place in the click list, and a new entry is added
@@ -337,7 +337,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -371,7 +371,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -405,7 +405,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -437,7 +437,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -471,7 +471,7 @@ namespace DalsaTix.Core.Forms
 
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{
@@ -503,7 +503,7 @@ namespace DalsaTix.Core.Forms
 			summaryAction.Identity = actionToAdd.Identity;
 			foreach (FormEvent ev in completeAndNextButton.FormControlEvents)
 			{
-				if (ev.EventType == FormEventType.Click)
+				if (ev.EventType == FormEventType.Clicked)
 				{
 					foreach (FormActionSummary summary in ev.Actions)
 					{

@@ -214,7 +214,7 @@ namespace DalsaTix.Core.Forms
 				// so rebuilding a form loaded from XML does not duplicate it.
 				foreach (FormEvent evt in cancelButton.FormControlEvents)
 				{
-					if (evt.EventType == FormEventType.Click &&
+					if (evt.EventType == FormEventType.Clicked &&
 						evt.GetFormAction(actionCancel.Identity.Name, actionCancel.Identity.ActionType) == null)
 					{
 						evt.Actions.Add(summaryCancel);
@@ -227,7 +227,7 @@ namespace DalsaTix.Core.Forms
 				summaryRedirect.Identity = actionRedirectIdentity;
 				foreach (FormEvent evt in cancelButton.FormControlEvents)
 				{
-					if (evt.EventType == FormEventType.Click && evt.GetFormAction(actionRedirect.Identity.Name, actionRedirect.Identity.ActionType) == null)
+					if (evt.EventType == FormEventType.Clicked && evt.GetFormAction(actionRedirect.Identity.Name, actionRedirect.Identity.ActionType) == null)
 					{
 						evt.Actions.Add(summaryRedirect);
 					}
@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Forms
 				summarydocPickeronDoubleClickRedirect.Identity = actiondocPickeronDoubleClickRedirectIdentity;
 				foreach (FormEvent evt in requestAutomationRuleButton.FormControlEvents)
 				{
-					if (evt.EventType == FormEventType.Click &&
+					if (evt.EventType == FormEventType.Clicked &&
 						evt.GetFormAction(actiondocPickeronDoubleClickRedirect.Identity.Name, actiondocPickeronDoubleClickRedirect.Identity.ActionType) == null)
 					{
 						evt.Actions.Add(summarydocPickeronDoubleClickRedirect);
@@ -359,7 +359,7 @@ namespace DalsaTix.Core.Forms
 
 				foreach (FormEvent evt in button.FormControlEvents)
 				{
-					if (evt.EventType == FormEventType.Click)
+					if (evt.EventType == FormEventType.Clicked)
 					{
 						string activityActionName = "activitycomplete";
 

@@ -56,7 +56,7 @@ namespace DalsaTix.Core.Forms
             }
             this.SetFormControlLayoutAndWidth(lblActivityName, takeActivityForm.FormLayout, lblActivityName.Width);
             totalHeight += lblActivityName.Height;
-            lblActivityName.LabelType = LabelType.Header;
+            lblActivityName.LabelType = LabelType.Heading;
             lblActivityName.HeadingSize = (short)2;
             // The label is added only when the form has no control with its name yet, so a form
             // built earlier keeps its existing title label; the style settings above apply only to
@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Forms
             }
             this.SetFormControlLayoutAndWidth(lblActivityName, takeActivityForm.FormLayout, lblActivityName.Width);
             totalHeight += lblActivityName.Height;
-            lblActivityName.LabelType = LabelType.Header;
+            lblActivityName.LabelType = LabelType.Heading;
             lblActivityName.HeadingSize = (short)2;
             lblActivityName.ControlLayout = 2;
             if (takeActivityForm.GetFormControl(lblActivityName.Name) == null)
@@ -211,7 +211,7 @@ namespace DalsaTix.Core.Forms
                 // add a second copy.
                 foreach (FormEvent buttonEvent in buttonCancel.FormControlEvents)
                 {
-                    if (buttonEvent.EventType == FormEventType.Click && buttonEvent.GetFormAction(cancelActivityFormAction.Identity.Name, cancelActivityFormAction.Identity.ActionType) == null)
+                    if (buttonEvent.EventType == FormEventType.Clicked && buttonEvent.GetFormAction(cancelActivityFormAction.Identity.Name, cancelActivityFormAction.Identity.ActionType) == null)
                     {
                         buttonEvent.Actions.Add(cancelActivityFormActionSummary);
                     }
@@ -223,7 +223,7 @@ namespace DalsaTix.Core.Forms
                 var cancelActivityRedirectAction = new FormActionSummary { Identity = redirCancelActionIdentity };
                 foreach (FormEvent buttonEvent in buttonCancel.FormControlEvents)
                 {
-                    if (buttonEvent.EventType == FormEventType.Click && buttonEvent.GetFormAction(redirCancelAction.Identity.Name, redirCancelAction.Identity.ActionType) == null)
+                    if (buttonEvent.EventType == FormEventType.Clicked && buttonEvent.GetFormAction(redirCancelAction.Identity.Name, redirCancelAction.Identity.ActionType) == null)
                     {
                         buttonEvent.Actions.Add(cancelActivityRedirectAction);
                     }

@@ -124,7 +124,7 @@ namespace DalsaTix.Core.Forms
             redirectRequestAction.Redirect.IsModalWindow = true;
             redirectRequestAction.Identity.Id = agility.Utilities.BinaryConverter.GenerateGuid();
             redirectRequestAction.Identity.Name = "redirAutomationRequest";
-            redirectRequestAction.Identity.ActionType = FormActionType.RedirectAction;
+            redirectRequestAction.Identity.ActionType = FormActionType.Redirect;
             redirectRequestAction.Redirect.RedirectType = RedirectEventType.Requestor.ToString();
             redirectRequestAction.Redirect.PopupWidth = 800;
             redirectRequestAction.Redirect.PopupHeight = 280;
@@ -135,7 +135,7 @@ namespace DalsaTix.Core.Forms
 
             // Added only once per form, matched by name and action type; a later call does not
             // overwrite an existing redirect.
-            if (takeActivityForm.GetFormAction(redirectRequestAction.Identity.Name, FormActionType.RedirectAction) == null)
+            if (takeActivityForm.GetFormAction(redirectRequestAction.Identity.Name, FormActionType.Redirect) == null)
             {
                 takeActivityForm.Actions.Add(redirectRequestAction);
             }
@@ -148,7 +148,7 @@ namespace DalsaTix.Core.Forms
             fileUploadAction.Identity.Id = agility.Utilities.BinaryConverter.GenerateGuid();
             string actionName = "fileUpload_for_" + fileUploadControlId;
             fileUploadAction.Identity.Name = actionName;
-            fileUploadAction.Identity.ActionType = FormActionType.FileUploadAction;
+            fileUploadAction.Identity.ActionType = FormActionType.FileUpload;
             var controlIdentity = new ControlIdentity();
             controlIdentity.ControlName = fileUploadControlId;
             controlIdentity.ControlType = ParameterSource.Form;
@@ -160,7 +160,7 @@ namespace DalsaTix.Core.Forms
             fileUploadAction.Method = new Method();
             // Duplicate names are skipped, but the newly built action is still returned, so
             // callers may hold an object that is not on the form.
-            if (createNewJobForm.GetFormAction(actionName, FormActionType.FileUploadAction) == null)
+            if (createNewJobForm.GetFormAction(actionName, FormActionType.FileUpload) == null)
             {
                 createNewJobForm.Actions.Add(fileUploadAction);
             }
@@ -175,7 +175,7 @@ namespace DalsaTix.Core.Forms
             getFolderAction.Languages.Add(defaultEventLanguage);
             getFolderAction.Identity.Id = agility.Utilities.BinaryConverter.GenerateGuid();
             getFolderAction.Identity.Name = getFolderActionName;
-            getFolderAction.Identity.ActionType = FormActionType.DotNetAction;
+            getFolderAction.Identity.ActionType = FormActionType.DotNet;
             getFolderAction.Method = new Method();
             getFolderAction.Method.Name = "GetFolder";
             getFolderAction.Method.AssemblyFilePath = "TaldeRo.Sdk.dll";
@@ -187,7 +187,7 @@ namespace DalsaTix.Core.Forms
             getFolderAction.Method.DupMethodNo = 1;
             getFolderAction.Method.DupMethodNoSpecified = true;
             getFolderAction.Method.Parameters = GetFolderEventParameters(folderVariable);
-            var existingAction = takeActivityForm.GetFormAction(getFolderActionName, FormActionType.DotNetAction) as DotNetAction;
+            var existingAction = takeActivityForm.GetFormAction(getFolderActionName, FormActionType.DotNet) as DotNetAction;
             if (existingAction == null)
             { 
                 takeActivityForm.Actions.Add(getFolderAction);
@@ -220,10 +220,10 @@ namespace DalsaTix.Core.Forms
             action.Method.Parameters.Add(returnDocumentIdParameter);
             action.Identity.Id = agility.Utilities.BinaryConverter.GenerateGuid();
             action.Identity.Name = actionName;
-            action.Identity.ActionType = FormActionType.SamePageAction;
+            action.Identity.ActionType = FormActionType.SamePage;
             // Keeps this helper action out of the variables of the deployed form.
             action.ExcludeFromVariablesDeployedForm = true;
-            var existingAction = takeActivityForm.GetFormAction(actionName, FormActionType.SamePageAction) as SamePageAction;
+            var existingAction = takeActivityForm.GetFormAction(actionName, FormActionType.SamePage) as SamePageAction;
             if (existingAction == null)
             {
                 takeActivityForm.Actions.Add(action);
@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Forms
             {
                 //actions associated to button
                 var takeNextActivityAction = CreateTakeNextActivityAction(nextButton);
-                var takeNextActivityActionFromForm = takeActivityForm.GetFormAction("TakeNextActivity", FormActionType.DotNetAction) as DotNetAction;
+                var takeNextActivityActionFromForm = takeActivityForm.GetFormAction("TakeNextActivity", FormActionType.DotNet) as DotNetAction;
 
                 // Merge rather than replace, so that the parameters already on an existing
                 // TakeNextActivity action are kept.
@@ -261,7 +261,7 @@ namespace DalsaTix.Core.Forms
                 if (takeActivityForm.GetFormAction("beginFoundNextAction", FormActionType.BeginCondition) == null)
                     takeActivityForm.Actions.Add(beginNextActivityAction);
                 var redirectNextActivityAction = this.RedirectToNextActivityAction();
-                if (takeActivityForm.GetFormAction("redirNextActivity", FormActionType.RedirectAction) == null)
+                if (takeActivityForm.GetFormAction("redirNextActivity", FormActionType.Redirect) == null)
                     takeActivityForm.Actions.Add(redirectNextActivityAction);
                 var endNextActivityAction = this.EndFoundNextActivityAction();
                 if (takeActivityForm.GetFormAction("endFoundNextAction", FormActionType.EndCondition) == null)
@@ -289,7 +289,7 @@ namespace DalsaTix.Core.Forms
                 // Generic redirect to the take activity, added alongside the condition blocks
                 // above.
                 var redirectToGenericNextActivityAction = this.RedirectToGenericNextActivityAction();
-                if (takeActivityForm.GetFormAction("redirectToGenericTakeActivity", FormActionType.RedirectAction) == null)
+                if (takeActivityForm.GetFormAction("redirectToGenericTakeActivity", FormActionType.Redirect) == null)
                     takeActivityForm.Actions.Add(redirectToGenericNextActivityAction);
             }
         }

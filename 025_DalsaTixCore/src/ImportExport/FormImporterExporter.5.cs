@@ -107,9 +107,9 @@ namespace DalsaTix.Core.ImportExport
                     ISecurityRepository securityRepository = RepositoryFactory.CreateSecurityRepository();
                     form.ResourceAccessTokens = securityRepository.GetResourceAccessTokens(form.FormIdentity.Id, form.FormIdentity.Version);
 
-                    TagItemType tagItemType = TagItemType.Forms;
+                    TagItemType tagItemType = TagItemType.Form;
                     if (isFormTemplateExport)
-                        tagItemType = TagItemType.FormTemplates;
+                        tagItemType = TagItemType.FormTemplate;
 
                     // Tags are looked up under the form template type when exporting templates,
                     // otherwise under the form type.

@@ -588,7 +588,7 @@ namespace DalsaTix.Core.ImportExport
             {
                 // Show-navigation actions are checked only on touch forms. Each action of this
                 // type is cast to ShowNavigationAction, and blank menu ids are skipped.
-                foreach (var item in form.Actions.Where(x => x.Identity.ActionType == FormActionType.ShowNavigation))
+                foreach (var item in form.Actions.Where(x => x.Identity.ActionType == FormActionType.ShowNavigationAction))
                 {
                     var showAction = (ShowNavigationAction)item;
                     if (showAction.NavigationMenuIdentity != null && !string.IsNullOrWhiteSpace(showAction.NavigationMenuIdentity.Id))

@@ -262,7 +262,7 @@ namespace DalsaTix.Core.ImportExport
             {
                 switch (action.Identity.ActionType)
                 {
-                    case FormActionType.EvaluateBusinessRule:
+                    case FormActionType.BusinessRule:
                         // Business rule actions are walked in every case, but a rule is only added
                         // when the caller asks for business rules.
                         if (exportBusinessRules)
@@ -298,7 +298,7 @@ namespace DalsaTix.Core.ImportExport
                             }
                         }
                         break;
-                    case FormActionType.InvokeWebService:
+                    case FormActionType.WebService:
                         // Actions of this type are expected to be WebServiceAction objects.
                         WebServiceAction webServiceAction = action as WebServiceAction;
                         if (!string.IsNullOrEmpty(webServiceAction.Id))
@@ -310,7 +310,7 @@ namespace DalsaTix.Core.ImportExport
                             }
                         }
                         break;
-                    case FormActionType.InvokeRestfulService:
+                    case FormActionType.RESTfulService:
                         // The REST service id is taken from the method parameters through
                         // RestfulServiceHelper rather than from the action's own Id.
                         Member webserviceMember = RestfulServiceHelper.GetWebServiceMember((action as RestfulServiceAction).Method.Parameters);

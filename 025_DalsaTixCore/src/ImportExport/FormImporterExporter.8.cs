@@ -72,7 +72,7 @@ namespace DalsaTix.Core.ImportExport
 
             foreach (FormAction formAction in form.Actions)
             {
-                if (formAction.Identity.ActionType == FormActionType.ExecuteCustomService)
+                if (formAction.Identity.ActionType == FormActionType.CustomService)
                 {
                     CustomServiceIdentity customServiceIdentity = new CustomServiceIdentity();
                     bool method2CustomServiceId = false;
@@ -236,7 +236,7 @@ namespace DalsaTix.Core.ImportExport
             // The "as" cast yields null for actions that are not MFPScanAction, so the ActionType
             // check must stay first to avoid dereferencing a null scanAction.
             var formActionsWithScanProfiles = formActions
-                .Where(a => a.action.Identity.ActionType == FormActionType.MFPScanAction && a.scanAction.ScanVrsProfileIdentity != null && !string.IsNullOrEmpty(a.scanAction.ScanVrsProfileIdentity.Id));
+                .Where(a => a.action.Identity.ActionType == FormActionType.MFPScan && a.scanAction.ScanVrsProfileIdentity != null && !string.IsNullOrEmpty(a.scanAction.ScanVrsProfileIdentity.Id));
 
             var scanProfileIdentitiesUsedInFormActions = formActionsWithScanProfiles.Select(a => a.scanAction.ScanVrsProfileIdentity);
             // AddUniqueData drops repeated profile identities used by several scan actions.

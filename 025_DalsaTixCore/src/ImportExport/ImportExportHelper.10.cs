@@ -319,7 +319,7 @@ namespace DalsaTix.Core.ImportExport
             {
                 foreach (var dataModel in dataModels)
                 {
-                    GetTagsForItem(dataModel.Identity.Id, TagItemType.Datamodel, taggedItemCollection);
+                    GetTagsForItem(dataModel.Identity.Id, TagItemType.DataModel, taggedItemCollection);
                 }
             }
             if (documentGroups != null && documentGroups.Count > 0)
@@ -334,7 +334,7 @@ namespace DalsaTix.Core.ImportExport
             {
                 foreach (var classificationGroup in classificationGroups)
                 {
-                    GetTagsForItem(classificationGroup.Identity.Id, TagItemType.ClassificationGroups, taggedItemCollection);
+                    GetTagsForItem(classificationGroup.Identity.Id, TagItemType.ClassificationGroup, taggedItemCollection);
                 }
             }
         }

@@ -235,7 +235,7 @@ namespace DalsaTix.Core.ImportExport
 
                 quickApp.DesignSettings.Description = Strings.GetStringWithCurrentCulture(StringName.QuickAppDescription);
             }
-            else if (quickApp.AppType == QuickAppType.QuickRPA)
+            else if (quickApp.AppType == QuickAppType.QuickRpa)
             {
                 AssetIdentity defaultQuickAppIconAssetIdentity = new AssetIdentity();
                 defaultQuickAppIconAssetIdentity.Id = "290DB3E2A8ED418399354CDF0FEDA295";
@@ -273,7 +273,7 @@ namespace DalsaTix.Core.ImportExport
             ArgumentValidator.ValidateForNotNull("quickApp", quickApp);
 
             // Other app types are left untouched by this upgrade.
-            if (quickApp.AppType == QuickAppType.QuickApp || quickApp.AppType == QuickAppType.QuickRPA)
+            if (quickApp.AppType == QuickAppType.QuickApp || quickApp.AppType == QuickAppType.QuickRpa)
             {
                 // Every maintenance resource is turned into an allow and grant token, moving the
                 // old list into the token collection.

@@ -108,7 +108,7 @@ namespace DalsaTix.Core.ImportExport
             IFormRepository formRepository = RepositoryFactory.CreateFormRepository();
             if (!String.IsNullOrEmpty(formRepository.GetFormName(localisationIdentity.Id)))
             {
-                localisationIdentity.OwnerType = OwnerType.Forms;
+                localisationIdentity.OwnerType = OwnerType.Form;
                 localisationIdentity.Version = formRepository.GetLatestFormVersion(new FormIdentity() { Id = localisationIdentity.Id });
             }
 

@@ -568,7 +568,7 @@ namespace DalsaTix.Core.ImportExport
                     {
                         // Only date validators carry a formatter. AddUniqueFormatter keeps a
                         // formatter shared by several validators from being listed twice.
-                        if (globalFieldValidator.Validator.FieldValidatorType == FieldValidatorType.DateValidator)
+                        if (globalFieldValidator.Validator.FieldValidatorType == FieldValidatorType.Date)
                         {
                             allFormattersIdentity.AddUniqueFormatter(((DateValidator)globalFieldValidator.Validator).FormatterIdentity);
                         }

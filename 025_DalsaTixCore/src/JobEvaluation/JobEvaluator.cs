@@ -281,7 +281,7 @@ namespace DalsaTix.Core.JobEvaluation
 			// An activity still pending completion does not advance the map. Only the job's
 			// complete or suspended status is settled here.
 			if (jobEvaluationInput.LastExecutedActivity != null &&
-					jobEvaluationInput.LastExecutedActivity.ActivityStatus == LiveActivityStatus.PendingCompletion)
+					jobEvaluationInput.LastExecutedActivity.ActivityStatus == LiveActivityStatus.ActiveActivityPendingCompletion)
 			{
 				return ProcessPendingCompletionStatus(jobEvaluationInput, jobEvaluationOutcome);
 			}
@@ -429,7 +429,7 @@ namespace DalsaTix.Core.JobEvaluation
 				// embedded map has just finished. Example: status Suspended and currentMapComplete
 				// true give a new pass from the parent's last executed item. Status Complete, or a
 				// map that did not finish, ends the loop.
-				if (jobStatus != JobStatus.Complete && !currentMapComplete || jobStatus == JobStatus.Complete)
+				if (jobStatus != JobStatus.Completed && !currentMapComplete || jobStatus == JobStatus.Completed)
 				{
 					mapComplete = true;
 				}
@@ -511,7 +511,7 @@ namespace DalsaTix.Core.JobEvaluation
 			// A completed job also goes through case-level checks. These can change the final
 			// status and request that the case closes, that a close event fires or that associated
 			// jobs end.
-			if (this.jobStatus == JobStatus.Complete)
+			if (this.jobStatus == JobStatus.Completed)
 			{
 				JobProcessor jobProcessor = new JobProcessor();
 				PerformStatusChecking performStatus = new PerformStatusChecking(
@@ -945,7 +945,7 @@ namespace DalsaTix.Core.JobEvaluation
 				// embedded map does not.
 				if (endNode.EmbeddedProcessCount == 0)
 				{
-					jobStatus = JobStatus.Complete;
+					jobStatus = JobStatus.Completed;
 				}
 			}
 			else if (endNode.EmbeddedProcessCount == 0)
@@ -1367,7 +1367,7 @@ namespace DalsaTix.Core.JobEvaluation
 				// PendingCompletion still counts as active, so a process whose last activity is
 				// completing is not closed under it.
 				if (liveActivity.ActivityStatus == LiveActivityStatus.Pending ||
-						liveActivity.ActivityStatus == LiveActivityStatus.PendingCompletion)
+						liveActivity.ActivityStatus == LiveActivityStatus.ActiveActivityPendingCompletion)
 				{
 					activeActivities++;
 				}
@@ -1770,7 +1770,7 @@ namespace DalsaTix.Core.JobEvaluation
 						this.WriteHistoryRecord(job.JobIdentity.EmbeddedProcessCount, historyData, false,
 								false);
 
-						jobStatus = JobStatus.Complete;
+						jobStatus = JobStatus.Completed;
 					}
 					// otherwise we're reached the end of an embedded process node
 					else
@@ -1796,7 +1796,7 @@ namespace DalsaTix.Core.JobEvaluation
 								this.WriteHistoryRecord(job.JobIdentity.EmbeddedProcessCount, historyData,
 										false, false);
 
-								jobStatus = JobStatus.Complete;
+								jobStatus = JobStatus.Completed;
 							}
 						}
 					}
@@ -3824,7 +3824,7 @@ namespace DalsaTix.Core.JobEvaluation
 			SetJobAsCompleteIfNecessary(jobEvaluationInput.Job, this.evaluateProcess, currentNode);
 
 
-			if (this.jobStatus == JobStatus.Complete)
+			if (this.jobStatus == JobStatus.Completed)
 			{
 				JobProcessor jobProcessor = new JobProcessor();
 				PerformStatusChecking performStatus = new PerformStatusChecking(

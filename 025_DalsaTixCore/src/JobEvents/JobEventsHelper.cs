@@ -108,7 +108,7 @@ namespace DalsaTix.Core.JobEvents
             
             LiveActivityCollection awaiitngEventsActivities = null;
 
-            if (jobSummary.JobStatus != JobStatus.Complete &&
+            if (jobSummary.JobStatus != JobStatus.Completed &&
                 jobSummary.JobStatus != JobStatus.Failed)
             {
                 awaiitngEventsActivities = this.GetAwaitingEventActivities(jobSummary, evaluation);
@@ -209,7 +209,7 @@ namespace DalsaTix.Core.JobEvents
                             task.Creator = new ResourceIdentity();
                             task.Creator.Id = "7DF43CCDF24611D2804B00104B71BD10";
                             ServerWriter serverWriter = new ServerWriter();
-                            var workerTask = new WorkerTask(WorkerTaskType.ProcessActivity, task);
+                            var workerTask = new WorkerTask(WorkerTaskType.ProcessActivityTask, task);
                             serverWriter.AddWorkerTask(workerTask, false, false);
                         }
                     }

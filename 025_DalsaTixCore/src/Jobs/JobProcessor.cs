@@ -1558,7 +1558,7 @@ namespace DalsaTix.Core.Jobs
 
                 switch (resource.SameAsType)
                 {
-                    case SameAsResourceType.PreviousActivityResource:
+                    case SameAsResourceType.PreviousResource:
 
                         ResourceIdentity resourceWhoPerformedLastManualActivity = jobWriter.GetResourceWhoPerformedLastManualActivity(job.JobIdentity);
                         // A last manual activity done by the fixed system resource counts as no
@@ -1625,7 +1625,7 @@ namespace DalsaTix.Core.Jobs
                         }
 
                         break;
-                    case SameAsResourceType.JobOwner:
+                    case SameAsResourceType.Owner:
 
                         job.JobOwner = jobWriter.GetJobOwner(job.JobIdentity);
                         usableResources.AddResource(job.JobOwner.Id);
@@ -1788,7 +1788,7 @@ namespace DalsaTix.Core.Jobs
             WorkerTask taskToAdd = new WorkerTask();
             taskToAdd.Identity.Id = evaluationWorkerTaskData.JobIdentity.Id;
             taskToAdd.SystemLevel = false;
-            taskToAdd.TaskType = WorkerTaskType.JobEvaluate;
+            taskToAdd.TaskType = WorkerTaskType.EvaluateJobTask;
             // Marking the task InProgress up front acts as the job lock that the evaluation later
             // releases. It is needed when the first evaluated node adds no predecessor to take the
             // lock itself.
@@ -1858,7 +1858,7 @@ namespace DalsaTix.Core.Jobs
                 upgradeJobTaskData.ResourceId = resource;
 
                 ServerWriter serverWriter = new ServerWriter();
-                WorkerTask upgradeJobTask = new WorkerTask(WorkerTaskType.UpgradeJob);
+                WorkerTask upgradeJobTask = new WorkerTask(WorkerTaskType.UpgradeJobTask);
                 upgradeJobTask.SystemLevel = false;
                 // One upgrade task is queued per job, so jobs upgrade independently in the
                 // background.

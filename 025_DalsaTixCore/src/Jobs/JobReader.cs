@@ -1636,7 +1636,7 @@ namespace DalsaTix.Core.Jobs
             {
                 validationExecutor.ValidateJobStandardField(jobSummaryFilter.GroupByStandardField);
 
-                if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.None &&
+                if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.JobFieldNotUsed &&
                     jobSummaryFilter.GroupByMetadataField == null)
                 {
                     throw ExceptionHandler.CreateUserException(
@@ -1644,7 +1644,7 @@ namespace DalsaTix.Core.Jobs
                 }
 
                 validationExecutor.ValidateJobStandardField(jobSummaryFilter.AggregateStandardField);
-                if (jobSummaryFilter.AggregateStandardField == (short)JobStandardField.None &&
+                if (jobSummaryFilter.AggregateStandardField == (short)JobStandardField.JobFieldNotUsed &&
                     jobSummaryFilter.AggregateMetadataField == null)
                 {
                     throw ExceptionHandler.CreateUserException(
@@ -1945,7 +1945,7 @@ namespace DalsaTix.Core.Jobs
             {
                 validationExecutor.ValidateJobStandardField(jobSummaryFilter.GroupByStandardField);
 
-                if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.None &&
+                if (jobSummaryFilter.GroupByStandardField == (short)JobStandardField.JobFieldNotUsed &&
                     jobSummaryFilter.GroupByMetadataField == null)
                 {
                     throw ExceptionHandler.CreateUserException(
@@ -1953,7 +1953,7 @@ namespace DalsaTix.Core.Jobs
                 }
 
                 validationExecutor.ValidateJobStandardField(jobSummaryFilter.AggregateStandardField);
-                if (jobSummaryFilter.AggregateStandardField == (short)JobStandardField.None &&
+                if (jobSummaryFilter.AggregateStandardField == (short)JobStandardField.JobFieldNotUsed &&
                     jobSummaryFilter.AggregateMetadataField == null)
                 {
                     throw ExceptionHandler.CreateUserException(
@@ -2635,7 +2635,7 @@ namespace DalsaTix.Core.Jobs
                 }
 
                 JobVariableCollection updatedJobVariablesCollection = new JobVariableCollection();
-                updatedJobVariablesCollection = job.JobVariables.RetrieveVariablesOfChangeStatusType(JobVariableChangeControl.Updated, false);
+                updatedJobVariablesCollection = job.JobVariables.RetrieveVariablesOfChangeStatusType(JobVariableChangeControl.Modified, false);
                 if (updatedJobVariablesCollection != null)
                 {
                     if (evalutionResults.UpdatedJobVariables == null)

@@ -585,7 +585,7 @@ namespace DalsaTix.Core.Jobs
                 repository.ReplaceRoleMembers(jobIdentity, roleIdentity, resources);
 
                 // Update any live activities which are assigned to this floating role
-                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resources, RoleMemberAction.DELETE_ADD);
+                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resources, RoleMemberAction.ReplaceRoleMembers);
                 transaction.Complete();
             }
 		}
@@ -617,7 +617,7 @@ namespace DalsaTix.Core.Jobs
                 // one.
                 resourceIdentityCollection.Add(resourceIdentity);
 
-                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resourceIdentityCollection, RoleMemberAction.DELETE);
+                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resourceIdentityCollection, RoleMemberAction.DeleteRoleMember);
                 transaction.Complete();
             }
 		}
@@ -708,7 +708,7 @@ namespace DalsaTix.Core.Jobs
 
                 resourceIdentityCollection.Add(resourceIdentity);
 
-                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resourceIdentityCollection, RoleMemberAction.ADD);
+                repository.UpdateJobActivitiesAssignedToFloatingRole(roleIdentity, resourceIdentityCollection, RoleMemberAction.AddRoleMember);
                 transaction.Complete();
             }
 		}

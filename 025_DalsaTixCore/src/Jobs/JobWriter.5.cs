@@ -207,7 +207,7 @@ namespace DalsaTix.Core.Jobs
 
                 // None means the job is only created; evaluation is left to whoever triggers it
                 // later.
-                if (input.EvaluationType != JobEvaluationType.None)
+                if (input.EvaluationType != JobEvaluationType.NoEvaluation)
                 {
                     // Built for every evaluation type, but only the direct service call below uses
                     // it; the backup worker path sends the smaller input instead.

@@ -728,7 +728,7 @@ namespace DalsaTix.Core.Jobs
                 CreateJobsWorkerTaskData createJobsWorkerTaskData = new CreateJobsWorkerTaskData();
                 createJobsWorkerTaskData.ProcessId = processIdentity;
                 createJobsWorkerTaskData.InitializationParameters = GetInitialisationParameters(createJobsWorkerTaskData.ProcessId, InitVariables);
-                WorkerTask createJobsWorkerTask = new WorkerTask(WorkerTaskType.CreateJobs, createJobsWorkerTaskData);
+                WorkerTask createJobsWorkerTask = new WorkerTask(WorkerTaskType.CreateJobTask, createJobsWorkerTaskData);
 
                 //No transaction needed as its just a single entry to add a worker task. So no need to create a transaction 
                 RetryHandler.ExecuteAction(() =>

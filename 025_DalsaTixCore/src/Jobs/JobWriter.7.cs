@@ -578,7 +578,7 @@ namespace DalsaTix.Core.Jobs
             WorkerTask workerTask = new WorkerTask();
             workerTask.Identity.Id = jobId;
             workerTask.SystemLevel = false;
-            workerTask.TaskType = WorkerTaskType.JobArchiving;
+            workerTask.TaskType = WorkerTaskType.ArchiveJobTask;
 
             ArchivingWorkerTaskData archivingData = new ArchivingWorkerTaskData();
             archivingData.JobId.Id = jobId;
@@ -611,7 +611,7 @@ namespace DalsaTix.Core.Jobs
             WorkerTask workerTask = new WorkerTask();
             workerTask.Identity.Id = BinaryConverter.GenerateGuid();
             workerTask.SystemLevel = false;
-            workerTask.TaskType = WorkerTaskType.JobArchiving;
+            workerTask.TaskType = WorkerTaskType.ArchiveJobTask;
 
             ArchivingWorkerTaskData archivingData = new ArchivingWorkerTaskData();
             archivingData.JobId.Id = jobId;
@@ -637,7 +637,7 @@ namespace DalsaTix.Core.Jobs
                 WorkerTask workerTask = new WorkerTask();
                 workerTask.Identity.Id = BinaryConverter.GenerateGuid();
                 workerTask.SystemLevel = false;
-                workerTask.TaskType = WorkerTaskType.JobDeArchiving;
+                workerTask.TaskType = WorkerTaskType.DeArchiveJobTask;
 
                 DeArchivingWorkerTaskData archivingData = new DeArchivingWorkerTaskData();
                 archivingData.DeArchiveJobInfo = deArchiveJobInfo;
@@ -663,7 +663,7 @@ namespace DalsaTix.Core.Jobs
         /// <param name="previousJobStatus">The previous job status.</param>
         private void AddTerminatingWorkerTask(JobIdentity jobIdentity, Model.CaseProcesses.CaseIdentity caseIdentity, ResourceIdentity resourceIdentity, ServerIdentity serverIdentity, short jobType, short caseClosureOption, JobStatus previousJobStatus)
         {
-            WorkerTask workerTask = new WorkerTask(WorkerTaskType.JobTermination, new TimeSpan(), null, null, null);
+            WorkerTask workerTask = new WorkerTask(WorkerTaskType.TerminateJobTask, new TimeSpan(), null, null, null);
 
             // if it's a case job then use the case identity to terminate the case completely.
             if (jobType == (short)JobType.CaseJob)

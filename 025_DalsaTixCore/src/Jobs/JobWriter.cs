@@ -552,7 +552,7 @@ namespace DalsaTix.Core.Jobs
                     // given to close the evaluate task.
                     WorkerTask workerTask = new WorkerTask();
                     workerTask.Identity = evaluateTaskIdentity;
-                    workerTask.TaskType = WorkerTaskType.JobEvaluation;
+                    workerTask.TaskType = WorkerTaskType.EvaluateJobTask;
 
                     processor.CompleteEvaluationTask(workerTask);
                 }

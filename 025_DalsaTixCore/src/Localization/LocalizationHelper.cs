@@ -2401,7 +2401,7 @@ namespace DalsaTix.Core.Localization
             {
                 switch (groupByField.FieldType)
                 {
-                    case JobStandardField.CreatedBy:
+                    case JobStandardField.JobCreatorField:
                         LocalisedString localizedString = localisedStringCollection.FindLocalisedStringBasedOnId(LocalisationIdentityIds.Process.ProcessName);
                         if (localizedString != null && !string.IsNullOrEmpty(localizedString.Value))
                         {

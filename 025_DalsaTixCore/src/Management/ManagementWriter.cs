@@ -106,7 +106,7 @@ public class ManagementWriter
             if (profile.CustomJobThreadPools.Count == 0)
                 profile.CustomJobThreadPools = original.CustomJobThreadPools;
 
-            repository.UpdateServiceProfile(ServiceType.Core, profile.Identity, profile, lastModifiedResource);
+            repository.UpdateServiceProfile(ServiceType.CoreWorkerService, profile.Identity, profile, lastModifiedResource);
 
             scope.Complete();
         }
@@ -207,7 +207,7 @@ public class ManagementWriter
             ExportServiceProfile original = repository.GetExportServiceProfile(profile.Identity);
             profile.Identity.Id = original.Identity.Id;
 
-            repository.UpdateServiceProfile(ServiceType.Export, profile.Identity, profile, lastModifiedResource);
+            repository.UpdateServiceProfile(ServiceType.ExportService, profile.Identity, profile, lastModifiedResource);
 
             scope.Complete();
         }

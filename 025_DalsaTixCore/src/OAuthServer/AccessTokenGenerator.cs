@@ -370,7 +370,7 @@ namespace DalsaTix.Core.OAuthServer
                 outputVars.Add(new VariableIdentity() { Id = "ACCESS_TOKEN_EXPIRY_IN_SECONDS" });
                 outputVars.Add(new VariableIdentity() { Id = "REFRESH_TOKEN" });
             }
-            else if (oAuthServer.Settings.GrantType == OAuthGrantType.Password)
+            else if (oAuthServer.Settings.GrantType == OAuthGrantType.ResourceOwnerPassword)
             {
                 initVars.Add(new JobVariable("USER_NAME", VariableType.String, oAuthServer.Settings.ResourceOwnerName));
                 initVars.Add(new JobVariable("PASSWORD", VariableType.String, oAuthServer.Settings.ResourceOwnerPassword));
@@ -385,7 +385,7 @@ namespace DalsaTix.Core.OAuthServer
             }
 
             // Only these three grant types add variables; any other leaves both collections empty.
-            if (oAuthServer.Settings.GrantType == OAuthGrantType.ClientCredential)
+            if (oAuthServer.Settings.GrantType == OAuthGrantType.ClientCredentials)
             {
                 addCRVars(initVars);
                 addParaVars(initVars);

@@ -266,7 +266,7 @@ namespace DalsaTix.Core.Processes
                 {
                     // Only business-rule field validators are considered. The rule Id match
                     // ignores case.
-                    foreach (FieldValidator documentGroupFieldValidator in documentType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.BusinessRuleValidator))
+                    foreach (FieldValidator documentGroupFieldValidator in documentType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.BusinessRule))
                     {
                         BusinessRuleFieldValidator businessRuleFieldValidator = documentGroupFieldValidator as BusinessRuleFieldValidator;
                         if (String.Equals(businessRuleIdentity.Id, businessRuleFieldValidator.BusinessRule.Id, StringComparison.OrdinalIgnoreCase))
@@ -484,7 +484,7 @@ namespace DalsaTix.Core.Processes
         {
             // Field validators are narrowed by their type tag before the cast. Ids are compared
             // ordinally, ignoring case.
-            foreach (FieldValidator folderFieldValidator in folderType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.BusinessRuleValidator))
+            foreach (FieldValidator folderFieldValidator in folderType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.BusinessRule))
             {
                 BusinessRuleFieldValidator businessRuleFieldValidator = folderFieldValidator as BusinessRuleFieldValidator;
                 if (String.Equals(businessRuleIdentity.Id, businessRuleFieldValidator.BusinessRule.Id, StringComparison.OrdinalIgnoreCase))

@@ -2188,7 +2188,7 @@ namespace DalsaTix.Core.Processes
 				{
 					foreach (Variable variable in process.Variables)
 					{
-						if (variable.VariableType == VariableType.DataBackBone)
+						if (variable.VariableType == VariableType.DataBackbone)
 						{
 							dataBackbonesVariables.Add(variable);
 						}

@@ -263,7 +263,7 @@ namespace DalsaTix.Core.QuickApps
 
                 // Build AI Agent provider
                 // build Form
-                if (quickApp.AppType == QuickAppType.AIAgent)
+                if (quickApp.AppType == QuickAppType.QuickAIAgent)
                 {
                     BuildAIAgentLandingPageForm(sessionId, quickApp);
                     BuildQuickAIAgentProvider(sessionId, quickApp, quickAppSummary);
@@ -379,7 +379,7 @@ namespace DalsaTix.Core.QuickApps
 
                 this.UnLockForms(associatedData.TakeActivityForms, resourceIdentity);
 
-                if (associatedData.QuickAppType == QuickAppType.AIAgent && associatedData.LandingPageFormIdentity != null)
+                if (associatedData.QuickAppType == QuickAppType.QuickAIAgent && associatedData.LandingPageFormIdentity != null)
                 {
                     FormIdentityCollection landingPageFormIdentityCollection = new FormIdentityCollection();
                     landingPageFormIdentityCollection.Add(associatedData.LandingPageFormIdentity);
@@ -415,7 +415,7 @@ namespace DalsaTix.Core.QuickApps
                         ForceUnlockForm(formIdentity);
                     });
                 }
-                if (associatedData.QuickAppType == QuickAppType.AIAgent && associatedData.LandingPageFormIdentity != null)
+                if (associatedData.QuickAppType == QuickAppType.QuickAIAgent && associatedData.LandingPageFormIdentity != null)
                 {
                     ForceUnlockForm(associatedData.LandingPageFormIdentity);
                 }
@@ -442,7 +442,7 @@ namespace DalsaTix.Core.QuickApps
                 if (deleteAllVersions && deleteArtefacts)
                 {
                     QuickAppAssociations associatedData = reader.GetAssociatedArtefacts(quickAppIdentity, false);
-                    if (associatedData.QuickAppType == DalsaTix.Core.Model.Enumerations.QuickAppType.AIAgent)
+                    if (associatedData.QuickAppType == DalsaTix.Core.Model.Enumerations.QuickAppType.QuickAIAgent)
                     {
                         if (associatedData.AIAgentProvider != null)
                         {
@@ -647,7 +647,7 @@ namespace DalsaTix.Core.QuickApps
             this.LockForms(formIdentityCollection, resourceIdentity);
 
             this.LockForms(associatedData.TakeActivityForms, resourceIdentity);
-            if (associatedData.QuickAppType == QuickAppType.AIAgent && associatedData.LandingPageFormIdentity != null)
+            if (associatedData.QuickAppType == QuickAppType.QuickAIAgent && associatedData.LandingPageFormIdentity != null)
             {
                 FormReader formReader = new FormReader();
                 associatedData.LandingPageFormIdentity.Name = formReader.GetFormName(associatedData.LandingPageFormIdentity.Id);

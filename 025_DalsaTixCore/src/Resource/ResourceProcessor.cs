@@ -958,7 +958,7 @@ namespace DalsaTix.Core.Resource
             resource.SkillLevelMax = 1;
             resource.SecurityLevel = 1;
             resource.ManagerialLevel = 99;
-            resource.VariableCostPeriod = PeriodType.Hourly;
+            resource.VariableCostPeriod = PeriodType.Hours;
 
             if (resource.WorkingGroup != null)
             {

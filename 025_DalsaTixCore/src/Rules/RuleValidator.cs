@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Rules
 
             // CMIS actions are validated by the rule model itself and skip code generation and
             // compilation entirely.
-            if (ruleMetaData.RuleType == RuleEditorType.CmisAction)
+            if (ruleMetaData.RuleType == RuleEditorType.Cmis)
             {
                 return new Model.Rules.Rule().ValidateCmisRule(ruleMetaData);
             }

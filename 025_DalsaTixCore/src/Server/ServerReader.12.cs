@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Server
         private void PopulateDocumentConversionProfileSection(ServerSettings2 serverSettings2, ref ServerSettings2 specifiedSection)
         {
             specifiedSection.ServerSettings.ServerEntity.CaptureProfiles.DocConversionProfiles = serverSettings2.ServerSettings.ServerEntity.CaptureProfiles.DocConversionProfiles;
-            PopulateSettingsLastModifiedData(serverSettings2, ref specifiedSection, ServerSettingsSection.DocumentConversionProfiles);
+            PopulateSettingsLastModifiedData(serverSettings2, ref specifiedSection, ServerSettingsSection.DocumentConversionProfile);
         }
 
         private void PopulateScanVrsProfileSection(ServerSettings2 serverSettings2, ref ServerSettings2 specifiedSection)
@@ -165,13 +165,13 @@ namespace DalsaTix.Core.Server
         private void PopulatePdfGenerationProfileSection(ServerSettings2 serverSettings2, ref ServerSettings2 specifiedSection)
         {
             specifiedSection.ServerSettings.ServerEntity.CaptureProfiles.PdfGenerationProfiles = serverSettings2.ServerSettings.ServerEntity.CaptureProfiles.PdfGenerationProfiles;
-            PopulateSettingsLastModifiedData(serverSettings2, ref specifiedSection, ServerSettingsSection.PdfGenerationProfiles);
+            PopulateSettingsLastModifiedData(serverSettings2, ref specifiedSection, ServerSettingsSection.PdfGenerationProfile);
         }
 
         private void PopulateSeparationProfileSection(ServerSettings2 serverSettings2, ref ServerSettings2 specifiedSection)
         {
             specifiedSection.ServerSettings.ServerEntity.CaptureProfiles.SeparationProfiles = serverSettings2.ServerSettings.ServerEntity.CaptureProfiles.SeparationProfiles;
-            PopulateSettingsLastModifiedData(serverSettings2, ref specifiedSection, ServerSettingsSection.SeparationProfiles);
+            PopulateSettingsLastModifiedData(serverSettings2, ref specifiedSection, ServerSettingsSection.SeparationProfile);
         }
 
         private void PopulateCaptureConfigureKeysSection(ServerSettings2 serverSettings2, ref ServerSettings2 specifiedSection)

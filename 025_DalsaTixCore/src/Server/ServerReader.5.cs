@@ -583,7 +583,7 @@ namespace DalsaTix.Core.Server
 					// The stored deployment server entries are replaced with identities resolved
 					// through SpaPackageReader, but only for DeploySpaPackage schedules and not
 					// when called from an update, where the stored entries are kept as they are.
-					if (!isCalledFromUpdateSchedule && jobSchedule != null && jobSchedule.Identity != null && jobSchedule.Identity.ScheduleType == ScheduleType.DeploySpaPackage)
+					if (!isCalledFromUpdateSchedule && jobSchedule != null && jobSchedule.Identity != null && jobSchedule.Identity.ScheduleType == ScheduleType.DeploymentSchedule)
 					{
 						jobSchedule.ScheduleSettings.DeploymentScheduleSettings.DeploymentSettings.DeploymentServers =
 						GetDeploymentServersByIds(jobSchedule);

@@ -294,7 +294,7 @@ namespace DalsaTix.Core.Server
         {
             // Only a successful logon looks up the user's persona; every other logon state goes
             // straight to the configured form settings below.
-            if (logonStateType == LogonStateType.LogonOk)
+            if (logonStateType == LogonStateType.LoggedOn)
             {
                 Persona userpersona = GetPersonaForUser(sessionId, resourceId);
 

@@ -201,7 +201,7 @@ namespace DalsaTix.Core.Server
                         PopulateThreadPoolsSection(fullServerSettings, ref partialServerSettings);
                         break;
                     }
-                case ServerSettingsSection.WhiteLists:
+                case ServerSettingsSection.Whitelist:
                     {
                         PopulateWhitelistSettingsSection(fullServerSettings, ref partialServerSettings);
                         break;

@@ -242,7 +242,7 @@ namespace DalsaTix.Core.Server
                 RepositoryFactory.CreateJobSchedulerRepository().DeleteJobScheduler(jobScheduleIdentity);
                 // Deployment schedules also own history rows; both deletes share one transaction
                 // so neither is left behind alone.
-                if (jobScheduleIdentity.ScheduleType == ScheduleType.Deployment)
+                if (jobScheduleIdentity.ScheduleType == ScheduleType.DeploymentSchedule)
                 {
                     RepositoryFactory.CreateServerRepository().DeleteDeploymentScheduleHistory(jobScheduleIdentity);
                 }

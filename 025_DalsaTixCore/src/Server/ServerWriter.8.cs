@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Server
                     PopulateForUpdateDatabaseSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
                 }
-                case ServerSettingsSection.NodeColor:
+                case ServerSettingsSection.NodeColors:
                 {
                     PopulateForUpdateNodecolorSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Server
                     PopulateForUpdateActivityFormsSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
                 }
-                case ServerSettingsSection.ThreadPool:
+                case ServerSettingsSection.ThreadPools:
                 {
                     PopulateForUpdateThreadPoolSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
@@ -302,7 +302,7 @@ namespace DalsaTix.Core.Server
                     PopulateForUpdateIntegrationVaultSettings(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;
                 }
-                case ServerSettingsSection.QueryDefaults:
+                case ServerSettingsSection.QueryDefault:
                 {
                     PopulateQueryDefaultSettingsSection(serverSettings2, ref currentServerSettings, updateTime, callerResource, section);
                     break;

@@ -389,8 +389,8 @@ namespace DalsaTix.Core.Server
                     new MetricField() { Name = "Number of apps", Value = numberOfApps },
                     new MetricField() { Name = "Number of jobs", Value = numberOfJobs }}));
 
-            numberOfApps = quickAppReader.GetNumberOfQuickApps(QuickAppType.QuickRPA);
-            numberOfJobs = jobReader.GetNumberOfJobsForProcessesBetweenDates(fromDate, toDate, QuickAppType.QuickRPA);
+            numberOfApps = quickAppReader.GetNumberOfQuickApps(QuickAppType.QuickRpa);
+            numberOfJobs = jobReader.GetNumberOfJobsForProcessesBetweenDates(fromDate, toDate, QuickAppType.QuickRpa);
             metricCollection.Add(BuildMetric("Quick Apps usage",
                 tenantCode,
                 new MetricFieldCollection() { new MetricField() { Name = "App type", Value = "Quick RPA" }, 

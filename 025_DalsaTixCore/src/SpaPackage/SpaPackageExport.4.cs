@@ -97,7 +97,7 @@ namespace DalsaTix.Core.SpaPackage
                 "FieldFormatter",
                 fieldFormatterIdentity.Name));
           }
-          if (formatter.FormatterType == FieldFormatterType.BizRuleFormatter)
+          if (formatter.FormatterType == FieldFormatterType.BusinessRule)
           {
             // A business rule formatter depends on a business rule, so that rule is exported with
             // it. The rule is read only when the helper does not yet hold one with the same id, so
@@ -146,7 +146,7 @@ namespace DalsaTix.Core.SpaPackage
                 "GlobalFieldValidator",
                 validator.Identity.Name));
           }
-          if (validator.Validator.FieldValidatorType == FieldValidatorType.Regular)
+          if (validator.Validator.FieldValidatorType == FieldValidatorType.RegularExpression)
           {
             foreach (var expression in (validator.Validator as RegularExpressionValidator).Expressions)
             {

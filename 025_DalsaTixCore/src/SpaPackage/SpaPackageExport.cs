@@ -452,7 +452,7 @@ namespace DalsaTix.Core.SpaPackage
                             // packages pull it in only when the event is also listed in the
                             // package's own events. Any other package type gets no event
                             // definition.
-                            if (package.SpaPackageType == SpaPackageType.SolutionProject || (package.SpaPackageType == SpaPackageType.Standard && package.Data.Events.Find(i => i.Id == alertData.EventId) != null))
+                            if (package.SpaPackageType == SpaPackageType.SolutionProject || (package.SpaPackageType == SpaPackageType.Default && package.Data.Events.Find(i => i.Id == alertData.EventId) != null))
                             {
                                 // The event id is copied into the alert's event identity, and that
                                 // identity is then used for the read. This changes the alert

@@ -65,7 +65,7 @@ namespace DalsaTix.Core.SpaPackage
                     // when this group was saved. It stays null when the group is skipped or its
                     // save throws.
                     Dictionary<CustomServiceGroup, CustomServiceGroup> customServiceGroupMap = null;
-                    if (CanImportItem(customServiceGroup.Identity.Id, SpaPackageArtifactType.CustomServiceGroup, spaPackageImportExportData, childPackagesToImport, importOptions) != false)
+                    if (CanImportItem(customServiceGroup.Identity.Id, SpaPackageArtifactType.CustomServiceGroups, spaPackageImportExportData, childPackagesToImport, importOptions) != false)
                     {
                         string categoryId = customServiceGroup.Category.Id;
                         // A category that is already listed in the import result is skipped, so
@@ -159,7 +159,7 @@ namespace DalsaTix.Core.SpaPackage
                 var customServiceCollection = (CustomServiceCollection)XmlConverter.ConvertFromXml(exportedCustomServices[0].Xml, typeof(CustomServiceCollection));
                 foreach (var customService in customServiceCollection)
                 {
-                    if (CanImportItem(customService.Identity.Id, SpaPackageArtifactType.CustomService, spaPackageImportExportData, childPackagesToImport, importOptions) != false)
+                    if (CanImportItem(customService.Identity.Id, SpaPackageArtifactType.CustomServices, spaPackageImportExportData, childPackagesToImport, importOptions) != false)
                     {
                         string categoryId = customService.Category.Id;
                         string customServiceGroupId = customService.Identity.Group.Id;

@@ -43,7 +43,7 @@ namespace DalsaTix.Core.SpaPackage
                 {
                     // Items not chosen for import in this package or its child packages are
                     // skipped without any entry in the result.
-                    if (CanImportItem(tempControlLayout.Identity.Id, SpaPackageArtifactType.CaptureControlLayouts,
+                    if (CanImportItem(tempControlLayout.Identity.Id, SpaPackageArtifactType.CaptureControlLayout,
                         spaPackageImportExportData, childPackagesToImport, importOptions))
                     {
                         // A UserException for one layout is recorded in the result and the loop
@@ -123,7 +123,7 @@ namespace DalsaTix.Core.SpaPackage
                     // existing expression is replaced is left to SaveRegularExpression and
                     // OverwriteNonVersionedItems, and any exception it throws ends the whole
                     // import instead of being recorded per item.
-                    if (CanImportItem(tempRegularExpression.Identity.Id, SpaPackageArtifactType.RegularExpressions,
+                    if (CanImportItem(tempRegularExpression.Identity.Id, SpaPackageArtifactType.RegularExpression,
                         spaPackageImportExportData, childPackagesToImport, importOptions))
                     {
                         // Save the regular expression.

@@ -62,7 +62,7 @@ namespace DalsaTix.Core.SpaPackage
                     // are skipped entirely and leave no entry in the result.
                     if (CanImportItem(
                                         targetAndEvent.TargetDefinition.Identity.Id,
-                                        SpaPackageArtifactType.Targets,
+                                        SpaPackageArtifactType.Target,
                                         spaPackageImportExportData,
                                         childPackagesToImport,
                                         importOptions))
@@ -207,7 +207,7 @@ namespace DalsaTix.Core.SpaPackage
                     // Alerts that are not selected are skipped without any entry in the result.
                     if (CanImportItem(
                                         alert.AlertDefinitionData.Identity.Id,
-                                        SpaPackageArtifactType.Alerts,
+                                        SpaPackageArtifactType.Alert,
                                         spaPackageImportExportData,
                                         childPackagesToImport,
                                         importOptions))

@@ -333,7 +333,7 @@ namespace DalsaTix.Core.SpaPackage
                     exportedQuickApp.Find(
                         x => x.FileName == "/QuickApp/QuickApp.xml");
             }
-            else if (quickAppType == QuickAppType.QuickRPA)
+            else if (quickAppType == QuickAppType.QuickRpa)
             {
                 quickAppItem = exportedQuickApp.Find(
                     x => x.FileName == "/QuickRpa/QuickRpa.xml");
@@ -400,7 +400,7 @@ namespace DalsaTix.Core.SpaPackage
                     {
                         errorCode=ErrorCode.CannotImportQuickAppVersion;
                     }
-                    else if (quickAppType == QuickAppType.QuickRPA)
+                    else if (quickAppType == QuickAppType.QuickRpa)
                     {
                         errorCode = ErrorCode.CannotImportQuickRpaVersion;
                     }
@@ -506,7 +506,7 @@ namespace DalsaTix.Core.SpaPackage
                 {
                     // Skips folders that CanImportItem filters out for this package and its child
                     // packages.
-                    if (CanImportItem(category.Identity.Id, SpaPackageArtifactType.Folders, spaPackageImportExportData, childPackagesToImport, importOptions))
+                    if (CanImportItem(category.Identity.Id, SpaPackageArtifactType.Folder, spaPackageImportExportData, childPackagesToImport, importOptions))
                     {
                         try
                         {

@@ -117,7 +117,7 @@ namespace DalsaTix.Core.SpaPackage
             {
                 foreach (var action in form.Actions)
                 {
-                    if (action.Identity.ActionType == FormActionType.CallBusinessRule)
+                    if (action.Identity.ActionType == FormActionType.BusinessRule)
                     {
                         BusinessRuleIdentity identity = new BusinessRuleIdentity();
                         bool invokeGetBru = false;
@@ -233,7 +233,7 @@ namespace DalsaTix.Core.SpaPackage
             {
                 foreach (var action in form.Actions)
                 {
-                    if (action.Identity.ActionType == FormActionType.CallCustomService)
+                    if (action.Identity.ActionType == FormActionType.CustomService)
                     {
                         CustomServiceIdentity identity = new CustomServiceIdentity();
                         bool invokeGetBru = false;
@@ -545,7 +545,7 @@ namespace DalsaTix.Core.SpaPackage
                 if (form.TouchEnabled)
                 {
                     var showNavigationActions = form.Actions
-                       .Where(x => x.Identity.ActionType == FormActionType.ShowNavigation);
+                       .Where(x => x.Identity.ActionType == FormActionType.ShowNavigationAction);
                     foreach (var action in showNavigationActions)
                     {
                         var navAction = (ShowNavigationAction)action;
@@ -1599,7 +1599,7 @@ namespace DalsaTix.Core.SpaPackage
                 {
                     // Only Pattern validators carry regular expressions. Each one is cast to
                     // RegularExpressionValidator and contributes the formats of its expressions.
-                    var regularExpressionValidators = folderType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.Pattern);
+                    var regularExpressionValidators = folderType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.RegularExpression);
 
                     this.PopulateRegularExpresions(regularExpressionIdentityCollection, regularExpressionValidators);
                 }
@@ -1611,7 +1611,7 @@ namespace DalsaTix.Core.SpaPackage
                 {
                     foreach (DocumentType documentType in documentGroup.DocumentTypes)
                     {
-                        var regularExpressionValidators = documentType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.Pattern);
+                        var regularExpressionValidators = documentType.FieldValidators.FindAll(x => x.FieldValidatorType == FieldValidatorType.RegularExpression);
 
                         this.PopulateRegularExpresions(regularExpressionIdentityCollection, regularExpressionValidators);
                     }

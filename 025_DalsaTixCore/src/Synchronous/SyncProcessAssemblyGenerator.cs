@@ -457,7 +457,7 @@ namespace DalsaTix.Core.Synchronous
                 case Enums.VariableType.String:
                 case Enums.VariableType.ComplexVariable:
                 case Enums.VariableType.JsonString:
-                case Enums.VariableType.XML:
+                case Enums.VariableType.Xml:
                 case Enums.VariableType.XMLIndex:
                 case Enums.VariableType.JsonObject:
                 case Enums.VariableType.JsonReference:
@@ -856,7 +856,7 @@ namespace DalsaTix.Core.Synchronous
 
                 case NodeType.DotNetScriptVB:
                     {
-                        this.GenerateCodeForDotNetScriptNode(currentNode, ScriptActivityLanguageType.VBDotNet);
+                        this.GenerateCodeForDotNetScriptNode(currentNode, ScriptActivityLanguageType.VBNet);
                     }
 
                     break;
@@ -1242,7 +1242,7 @@ namespace DalsaTix.Core.Synchronous
                     this.GenerateCodeForDotNetScriptParameters(cs.StartMethod, cs.Script, cs.ClassNamespace);
                     activity = cs;
                     break;
-                case ScriptActivityLanguageType.VBDotNet:
+                case ScriptActivityLanguageType.VBNet:
                     VBDotNetScriptActivity vb = node as VBDotNetScriptActivity;
                     this.CodeGenerator.AddCodeStatement("activity = new VBDotNetScriptActivity();", IndentLevel.ThreeTabs);
                     this.GenerateCodeForDotNetScriptParameters(vb.StartMethod, vb.Script, vb.ClassNamespace);

@@ -787,7 +787,7 @@ namespace DalsaTix.Core.Tenants
                 // PreviousTenantData hold the same object reference.
                 TenantAction tenantAction = new TenantAction();
                 tenantAction.TenantIdentity.Id = tenant.Identity.Id;
-                tenantAction.ActionType = TenantActionType.UpgradeTenant;
+                tenantAction.ActionType = TenantActionType.Upgrade;
                 tenantAction.NewTenantData = tenant;
                 tenantAction.PreviousTenantData = tenant;
                 tenantAction.Status = TenantActionStatus.Pending;
@@ -869,7 +869,7 @@ namespace DalsaTix.Core.Tenants
 
                 // Zero interval and no further scheduling values. The task is queued as a one-off.
                 WorkerTask workerTask = new WorkerTask(
-                    WorkerTaskType.AddTenantUpgradeWorkerTask,
+                    WorkerTaskType.UpgradeTenantTask,
                     new TimeSpan(),
                     null, null, null);
 
@@ -923,7 +923,7 @@ namespace DalsaTix.Core.Tenants
                 tenantActionWriter.DeleteTenantAction(tenant.Identity);
 
                 // Delete the worker task.
-                this.DeleteTenantWorkerTask(tenant.Identity, WorkerTaskType.AddTenantUpgradeWorkerTask);
+                this.DeleteTenantWorkerTask(tenant.Identity, WorkerTaskType.UpgradeTenantTask);
 
                 transactionScope.Complete();
             }

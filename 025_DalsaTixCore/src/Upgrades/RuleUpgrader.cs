@@ -163,7 +163,7 @@ namespace DalsaTix.Core.Upgrades
             ArgumentValidator.ValidateForNotNull(nameof(form), form);
             if (form.FormType.IsDocumentOrFolderForm() && form.Actions.Count > 0)
             {
-                var displayRuleActions = form.Actions.Where(x => x.Identity.ActionType == FormActionType.DisplayAction);
+                var displayRuleActions = form.Actions.Where(x => x.Identity.ActionType == FormActionType.DisplayRule);
                 if (displayRuleActions.Count() > 0)
                 {
                     FormControlCollection allControls = form.GetAllControlsOfForm(true, false);
@@ -833,7 +833,7 @@ namespace DalsaTix.Core.Upgrades
         private IEnumerable<FormAction> GetFormActions(Model.Forms.Form form)
         {
             return form.Actions.Where(x => x.Identity.ActionType == FormActionType.RuleAction ||
-                                         x.Identity.ActionType == FormActionType.DisplayAction ||
+                                         x.Identity.ActionType == FormActionType.DisplayRule ||
                                          x.Identity.ActionType == FormActionType.SetFormVariableValueAction ||
                                          x.Identity.ActionType == FormActionType.LookupAction);
         }

@@ -737,7 +737,7 @@ namespace DalsaTix.Core.Users
             // An access control resource takes precedence; the process is consulted only when that
             // type is not selected and a process is set, otherwise the result stays null and the
             // caller rejects it.
-            if (oAuthClient.Settings.AccessControlType == OAuthClientAccessControlType.AccessControlResource)
+            if (oAuthClient.Settings.AccessControlType == OAuthClientAccessControlType.Resource)
             {
                 resource = oAuthClient.AccessControlResource;
             }

@@ -850,9 +850,9 @@ namespace DalsaTix.Core.Variables
                             }
                             // An Insert status is kept, so a variable that is not yet saved is
                             // still inserted.
-                            if (foundVariable.ChangeStatus != JobVariableChangeControl.Insert)
+                            if (foundVariable.ChangeStatus != JobVariableChangeControl.New)
                             {
-                                foundVariable.ChangeStatus = JobVariableChangeControl.Update;
+                                foundVariable.ChangeStatus = JobVariableChangeControl.Modified;
                             }
                         }
                     }
@@ -1368,7 +1368,7 @@ namespace DalsaTix.Core.Variables
             }
             else
             {
-                newJobVariables.ChangeControl = JobVariableChangeControl.Insert;
+                newJobVariables.ChangeControl = JobVariableChangeControl.New;
             }
 
             // When this method is called via createJob we do not want to initialize checklist variables,
@@ -1554,7 +1554,7 @@ namespace DalsaTix.Core.Variables
                 // AddJobVariables.
                 JobVariableCollection newJobVariables = new JobVariableCollection(initVarList);
                 newJobVariables.InitChildMapVars = true;
-                newJobVariables.ChangeControl = JobVariableChangeControl.Insert;
+                newJobVariables.ChangeControl = JobVariableChangeControl.New;
                 AddJobVariables(job, newJobVariables, false, job.ResourceIdentity);
             }
 
@@ -1920,7 +1920,7 @@ namespace DalsaTix.Core.Variables
                             process.Identity.Id = GlobalSettings.ServerId;
                             process.Identity.Version = 0;
                             process.Identity.Name = string.Empty;
-                            process.Scope = VariableScope.Global;
+                            process.Scope = VariableScope.Server;
                             if (processVariables == null)
                             {
                                 VariableReader reader = new VariableReader();
@@ -1985,7 +1985,7 @@ namespace DalsaTix.Core.Variables
                             process.Identity.Id = GlobalSettings.ServerId;
                             process.Identity.Version = 0;
                             process.Identity.Name = string.Empty;
-                            process.Scope = VariableScope.Global;
+                            process.Scope = VariableScope.Server;
                             if (processVariables == null)
                             {
                                 VariableReader reader = new VariableReader();
@@ -2162,7 +2162,7 @@ namespace DalsaTix.Core.Variables
 
             VariableCollection allVariables = GetAllVariables(mapXml);
             processViewer.VariablesUsedInJob = new VariableCollection();
-            PopulateVariablesUsedInJob(allVariables, new VariableCollection(), VariableScope.Global,
+            PopulateVariablesUsedInJob(allVariables, new VariableCollection(), VariableScope.Server,
                                        GlobalSettings.ServerId, ref processViewer);
 
             // Case-scope variables are read only when the job is not the case itself.
@@ -2197,7 +2197,7 @@ namespace DalsaTix.Core.Variables
             {
                 processViewer.VariablesUsedInJob.AddUniqueRangeWithScope(variables);
             }
-            PopulateVariablesUsedInJob(allVariables, variables, VariableScope.Job, jobId, ref processViewer);
+            PopulateVariablesUsedInJob(allVariables, variables, VariableScope.Process, jobId, ref processViewer);
 
             if (processViewer.VariablesUsedInJob != null)
             {
@@ -2383,7 +2383,7 @@ namespace DalsaTix.Core.Variables
             {
                 // A not-found result is taken from the job's memory, then from a sub-job XML
                 // expression. If both fail, it throws UnableToLocateVariableInDB.
-                if (variableSearchResult.VariableCategory == VariableCategory.NotFound)
+                if (variableSearchResult.VariableCategory == VariableCategory.VariableNotFound)
                 {
                     if (job.JobVariables != null && variableSearchResult.Variable.Identity != null)
                     {
@@ -2396,12 +2396,12 @@ namespace DalsaTix.Core.Variables
                         }
                     }
 
-                    if (variableSearchResult.VariableCategory == VariableCategory.NotFound)
+                    if (variableSearchResult.VariableCategory == VariableCategory.VariableNotFound)
                     {
                         RetrieveXMLExpressionForSubJob(job, variableFilter, variableSearchResult);
                     }
 
-                    if (variableSearchResult.VariableCategory == VariableCategory.NotFound)
+                    if (variableSearchResult.VariableCategory == VariableCategory.VariableNotFound)
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.UnableToLocateVariableInDB);
                     }

@@ -240,7 +240,7 @@ namespace DalsaTix.Core.Xml
                     break;
 
                 // Add XML - takes 7 parameters, returns true/false to GUID
-                case XmlActionOn.XML:
+                case XmlActionOn.XMLString:
 
                     xmlDetails.MethodNumber = 8;
                     xmlDetails.NumberOfParameters = 7;

@@ -341,7 +341,7 @@ namespace Agility.Sdk.Model.Activities
 
             // No member of this contract carries a time series type, so it is always sent as
             // Undefined.
-            coreModel.TimeSeriesType = CoreModelEnumerations.TimeSeriesType.Undefined;
+            coreModel.TimeSeriesType = CoreModelEnumerations.TimeSeriesType.None;
 
             return coreModel;
         }

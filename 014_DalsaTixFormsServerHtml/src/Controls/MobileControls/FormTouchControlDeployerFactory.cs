@@ -76,7 +76,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
-                        case FormControlType.FileUploadControl:
+                        case FormControlType.FileUpload:
                             {
                                 d = new FileUploadControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
                                 break;
@@ -127,7 +127,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
-                        case FormControlType.TabControl:
+                        case FormControlType.Tab:
                             {
                                 d = new TabControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
                                 break;

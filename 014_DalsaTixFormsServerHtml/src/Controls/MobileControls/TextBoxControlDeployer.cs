@@ -428,11 +428,11 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                 || control.FieldType == FieldTypesTextBox.Number
                 || control.FieldType == FieldTypesTextBox.Password
                 || control.FieldType == FieldTypesTextBox.Email
-                || control.FieldType == FieldTypesTextBox.URL)
+                || control.FieldType == FieldTypesTextBox.Url)
             {
                 // Multi-line only applies to plain text and Number. Password, Email and URL always
                 // get their dedicated single-line controls, even when Multiline is set.
-                if (control.Multiline && control.FieldType != FieldTypesTextBox.Password && control.FieldType != FieldTypesTextBox.Email && control.FieldType != FieldTypesTextBox.URL)
+                if (control.Multiline && control.FieldType != FieldTypesTextBox.Password && control.FieldType != FieldTypesTextBox.Email && control.FieldType != FieldTypesTextBox.Url)
                 {
                     formOutput.ClientSideCode.LoadFromTemplate(this.TextAreaJS);
                 }
@@ -444,7 +444,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                 {
                     formOutput.ClientSideCode.LoadFromTemplate(this.PasswordJS);
                 }
-                else if (control.FieldType == FieldTypesTextBox.URL)
+                else if (control.FieldType == FieldTypesTextBox.Url)
                 {
                     formOutput.ClientSideCode.LoadFromTemplate(this.UrlJS);
                 }

@@ -65,7 +65,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         {
             // Output parameters whose type ends in "&" are passed by reference and need an input
             // value too, so they are deployed as inputs as well.
-            if (param.ParamDirection == ParameterDirection.IN
+            if (param.ParamDirection == ParameterDirection.Input
                 || (param.ParamDirection == ParameterDirection.OUT && param.DataType.EndsWith("&", System.StringComparison.Ordinal) == true))
             {
                 return true;

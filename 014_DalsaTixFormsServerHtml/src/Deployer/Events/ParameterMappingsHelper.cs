@@ -168,7 +168,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
                 /* Special Conversion required for Returning DataSet*/
                 var generatedMembers = GenerateMembers(
                     parameter.Member,
-                    parameter.ParamDirection == ParameterDirection.ReturnValue,
+                    parameter.ParamDirection == ParameterDirection.Return,
                     ParameterTypeEvaluator.IsDataSetType(parameter.DataType));
                 if (generatedMembers != null)
                 {

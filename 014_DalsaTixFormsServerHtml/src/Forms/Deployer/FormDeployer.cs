@@ -110,7 +110,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                 {
                     // ShowActionMenu actions get no event deployer. On touch-enabled forms the
                     // menus are built from MobileFormProperties.ActionMenus below.
-                    if (action.Identity.ActionType != FormActionType.ShowActionMenu)
+                    if (action.Identity.ActionType != FormActionType.ShowActionMenuAction)
                     {
                         this.Events.Add(FormEventDeployerFactory.CreateFormEventDeployer(action.Identity.ActionType, action, null, Form, formTargetDevice, null, SessionVariables));
                     }
@@ -911,7 +911,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
 
             // On a load error, the form redirects to "<name>.form", in lower case, when a target
             // form is set. Otherwise redirectToOrigin is true.
-            if (Form.RedirectOnLoadErrorForm != null && Form.RedirectOnLoadErrorForm.RedirectOptions == UseRedirectOnLoadErrorForm.RedirectToForm)
+            if (Form.RedirectOnLoadErrorForm != null && Form.RedirectOnLoadErrorForm.RedirectOptions == UseRedirectOnLoadErrorForm.Form)
             {
                 formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@RedirectToForm@", "'" + Form.RedirectOnLoadErrorForm.FormIdentity.Name.ToLowerInvariant() + ".form'");
                 formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@RedirectToOrigin@", "false");
@@ -1237,7 +1237,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                         {
                             foreach (FormControl control in cell.CellControls)
                             {
-                                if (control.ControlType == FormControlType.TabControl)
+                                if (control.ControlType == FormControlType.Tab)
                                 {
                                     TabControl tabControl = control as TabControl;
                                     if (tabControl != null)
@@ -2062,7 +2062,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                         {
                             foreach (FormControl control in cell.CellControls)
                             {
-                                if (control.ControlType == FormControlType.TabControl)
+                                if (control.ControlType == FormControlType.Tab)
                                 {
 
                                     TabControl tabControl = control as TabControl;

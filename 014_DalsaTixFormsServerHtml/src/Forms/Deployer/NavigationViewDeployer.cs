@@ -76,11 +76,11 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                 // name, although each one still writes its config block into the main code.
                 foreach (var toolbar in this.form.NavigationView.ToolBars)
                 {
-                    if (toolbar.DockLocation == ToolBarLocation.Header)
+                    if (toolbar.DockLocation == ToolBarLocation.Top)
                     {
                         headerToolbarConfig = BuildHeaderToolbar(deployerOutput, toolbar);
                     }
-                    else if (toolbar.DockLocation == ToolBarLocation.Footer)
+                    else if (toolbar.DockLocation == ToolBarLocation.Bottom)
                     {
                         footerToolbarConfig = BuildFooterToolbar(deployerOutput, toolbar);
                     }
@@ -135,7 +135,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
             {
                 foreach (var toolbar in this.form.NavigationView.ToolBars)
                 {
-                    if (toolbar.DockLocation == ToolBarLocation.Header)
+                    if (toolbar.DockLocation == ToolBarLocation.Top)
                     {
                         title = string.Format(CultureInfo.InvariantCulture,
                             "Forms.Common.Lang.GetLocaleString('{0}')", GeneralConstants.GetStringMapping(this.form.StringMappingsCollection, toolbar.TitleLabel.Id, "text"));
@@ -168,11 +168,11 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                         // "headerToolBar_headerToolBar_ok".
                         ApplyButtonPrefix(toolbar);
 
-                        if (toolbar.DockLocation == ToolBarLocation.Header)
+                        if (toolbar.DockLocation == ToolBarLocation.Top)
                         {
                             DeployHeaderButtons(formOutput, isDefaultSite, toolbar);
                         }
-                        else if (toolbar.DockLocation == ToolBarLocation.Footer)
+                        else if (toolbar.DockLocation == ToolBarLocation.Bottom)
                         {
                             // Footer buttons are emitted in left, center, right order, whatever
                             // order they have in the collection, with spacers between the groups
@@ -189,7 +189,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
         private void ApplyButtonPrefix(TouchToolBar toolbar)
         {
             // Any toolbar that is not a header gets the footer prefix.
-            string buttonPrefix = (toolbar.DockLocation == ToolBarLocation.Header) ? NavigationViewDeployer.HeaderButtonPrefix : NavigationViewDeployer.FooterButtonPrefix;
+            string buttonPrefix = (toolbar.DockLocation == ToolBarLocation.Top) ? NavigationViewDeployer.HeaderButtonPrefix : NavigationViewDeployer.FooterButtonPrefix;
             foreach (TouchButtonControl touchButton in toolbar.Buttons)
             {
                 touchButton.Name = string.Format(CultureInfo.InvariantCulture, "{0}_{1}", buttonPrefix, touchButton.Name);

@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
          catch (UserException ex)
          {
             result = new ItemToGenerate();
-            result.Status = Enumerations.GeneratedItemStatus.Error;
+            result.Status = Enumerations.GeneratedItemStatus.Failed;
             result.ErrorCode = ex.ErrorCode;
             result.ErrorMessage = ex.Message;
 
@@ -100,7 +100,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
          catch (System.Exception ex)
          {
             result = new ItemToGenerate();
-            result.Status = Enumerations.GeneratedItemStatus.Error;
+            result.Status = Enumerations.GeneratedItemStatus.Failed;
             result.ErrorMessage = ex.Message;
          }
 
@@ -383,7 +383,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
          }
          else
          {
-            itemToGenerate.Status = Enumerations.GeneratedItemStatus.Error;
+            itemToGenerate.Status = Enumerations.GeneratedItemStatus.Failed;
             itemToGenerate.ErrorCode = openAIOutput.ErrorCode;
             itemToGenerate.ErrorMessage = openAIOutput.ErrorMessage;
          }

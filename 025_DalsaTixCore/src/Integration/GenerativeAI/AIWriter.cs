@@ -145,7 +145,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 {
                     process.Status = itemToGenerate.Status;
 
-                    if (process.Status == GeneratedItemStatus.Complete)
+                    if (process.Status == GeneratedItemStatus.Success)
                     {
                         // Any failure while building the process is reported as an error message,
                         // while Status stays Complete. The decision table getter, by contrast,
@@ -191,7 +191,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 {
                     decisionTable.Status = itemToGenerate.Status;
 
-                    if (decisionTable.Status == GeneratedItemStatus.Complete)
+                    if (decisionTable.Status == GeneratedItemStatus.Success)
                     {
                         // Every failure path sets Status to Failed so the caller stops polling.
                         // Only the product's own SystemException passes its message through; all
@@ -253,7 +253,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 {
                     generatedForm.Status = itemToGenerate.Status;
 
-                    if (generatedForm.Status == GeneratedItemStatus.Complete)
+                    if (generatedForm.Status == GeneratedItemStatus.Success)
                     {
                         // Unlike the process and decision table getters, build failures here are
                         // not caught and reach the caller.
@@ -290,7 +290,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 {
                     generatedDataModel.Status = itemToGenerate.Status;
 
-                    if (generatedDataModel.Status == GeneratedItemStatus.Complete)
+                    if (generatedDataModel.Status == GeneratedItemStatus.Success)
                     {
                         // The stored JSON wraps the sample data model and its name. The sample is
                         // serialised back to a string because the builder takes JSON text.
@@ -342,7 +342,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 {
                     generatedLookup.Status = itemToGenerate.Status;
 
-                    if (generatedLookup.Status == GeneratedItemStatus.Complete)
+                    if (generatedLookup.Status == GeneratedItemStatus.Success)
                     {
                         AILookup lookup = JsonConverter.ConvertFromJson<AILookup>(itemToGenerate.ItemJson);
 
@@ -408,7 +408,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 {
                     translatedStrings.Status = itemToGenerate.Status;
 
-                    if (translatedStrings.Status == GeneratedItemStatus.Complete)
+                    if (translatedStrings.Status == GeneratedItemStatus.Success)
                     {
                         translatedStrings.LocalisedStrings = JsonConverter.ConvertFromJson<LocalisedStringCollection>(itemToGenerate.ItemJson);
                     }
@@ -552,7 +552,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             string processId = BinaryConverter.GenerateGuid();
             WorkerTask workerTask = new WorkerTask();
             workerTask.Identity.Id = processId;
-            workerTask.TaskType = WorkerTaskType.AIGenerateItem;
+            workerTask.TaskType = WorkerTaskType.GenerativeAIItemTask;
             workerTask.Status = WorkerTaskStatus.Pending;
             workerTask.Active = true;
             // Due now, so the task is eligible for pickup straight away.

@@ -84,7 +84,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             // reports the OAuth token error code.
             if (string.IsNullOrEmpty(apiKey2))
             {
-                itemToGenerate.Status = GeneratedItemStatus.Error;
+                itemToGenerate.Status = GeneratedItemStatus.Failed;
                 itemToGenerate.ErrorCode = ErrorCode.JOB_EXECUTE_PROMPT_OAUTH_SERVER_TOKEN_NULL;
                 itemToGenerate.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.JOB_EXECUTE_PROMPT_OAUTH_SERVER_TOKEN_NULL);
                 return itemToGenerate;
@@ -122,12 +122,12 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             // Only 200 counts as success; any other status copies the provider's error details
             // onto the item.
             if (openAIOutput.StatusCode == 200)
-                itemToGenerate.Status = GeneratedItemStatus.Completed;
+                itemToGenerate.Status = GeneratedItemStatus.Success;
             else
             {
                 itemToGenerate.ErrorMessage = openAIOutput.ErrorMessage;
                 itemToGenerate.ErrorCode = openAIOutput.ErrorCode;
-                itemToGenerate.Status = GeneratedItemStatus.Error;
+                itemToGenerate.Status = GeneratedItemStatus.Failed;
             }
 
             itemToGenerate.InputPrompts = inputPrompts;

@@ -50,7 +50,7 @@ namespace DalsaTix.Core.Integration.OAuth
             }
 
             NameValuePairCollection headers = new NameValuePairCollection();
-            if (oAuthServer.Settings.AuthenticationMethodType == OAuthAuthenticationMethodType.BasicAuthenticationHeader)
+            if (oAuthServer.Settings.AuthenticationMethodType == OAuthAuthenticationMethodType.SecretUsingBasicAuthentication)
             {
                 // Basic auth uses ASCII, so non-ASCII characters in the client id or secret become
                 // '?'. The id and secret are not form-encoded before Base64.
@@ -135,7 +135,7 @@ namespace DalsaTix.Core.Integration.OAuth
                     case OAuthGrantType.ClientCredentials:
                         grantTypeString = "client_credentials";
                         break;
-                    case OAuthGrantType.ResourceOwnerPasswordCredentials:
+                    case OAuthGrantType.ResourceOwnerPassword:
                         grantTypeString = "password";
                         break;
                 }
@@ -165,7 +165,7 @@ namespace DalsaTix.Core.Integration.OAuth
                         postParams.Add(new NameValuePair("code_verifier", oAuthServer.CodeVerifier));
                     }
                 }
-                else if (oAuthServer.Settings.GrantType == OAuthGrantType.ResourceOwnerPasswordCredentials)
+                else if (oAuthServer.Settings.GrantType == OAuthGrantType.ResourceOwnerPassword)
                 {
                     postParams.Add(new NameValuePair("username", oAuthServer.Settings.ResourceOwnerName));
                     postParams.Add(new NameValuePair("password", oAuthServer.Settings.ResourceOwnerPassword));
@@ -177,13 +177,13 @@ namespace DalsaTix.Core.Integration.OAuth
         {
             // These checks are mutually exclusive by value. The Basic header method adds nothing
             // here because its credentials go in the header.
-            if (oAuthServer.Settings.AuthenticationMethodType == OAuthAuthenticationMethodType.ClientCredentialsInPostBody)
+            if (oAuthServer.Settings.AuthenticationMethodType == OAuthAuthenticationMethodType.SecretInPostBody)
             {
                 postParams.Add(new NameValuePair("client_id", oAuthServer.Settings.ClientId));
                 postParams.Add(new NameValuePair("client_secret", oAuthServer.Settings.ClientSecret));
             }
 
-            if (oAuthServer.Settings.AuthenticationMethodType == OAuthAuthenticationMethodType.JwtAssertionWithClientSecret)
+            if (oAuthServer.Settings.AuthenticationMethodType == OAuthAuthenticationMethodType.SharedSecretKeyJWT)
             {
                 postParams.Add(new NameValuePair("client_assertion_type", "urn:ietf:params:oauth:client-assertion-type:jwt-bearer"));
                 // Each token request signs a new assertion, so iat, nbf and exp are current for
@@ -192,7 +192,7 @@ namespace DalsaTix.Core.Integration.OAuth
                 postParams.Add(new NameValuePair("client_assertion", assertion));
             }
 
-            if (oAuthServer.Settings.AuthenticationMethodType == OAuthAuthenticationMethodType.JwtAssertionWithCertificate)
+            if (oAuthServer.Settings.AuthenticationMethodType == OAuthAuthenticationMethodType.PrivateKeyJWT)
             {
                 postParams.Add(new NameValuePair("client_assertion_type", "urn:ietf:params:oauth:client-assertion-type:jwt-bearer"));
                 string assertion = new AssertionHelper().GetSignedClientAssertionUsingCertificate(oAuthServer);

@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Integration.RagAI
             RagFilterCollection ragFilterCollection = new RagFilterCollection();
             // Chunks are matched on the capture document id field. This finds every chunk stored
             // earlier for the same document in the target index.
-            ragFilterCollection.Add(new RagFilter { IndexFieldId = "TA_SYSTEM_CAPTURE_DOC_ID", IndexFieldValue = captureDocumentId, IndexFieldOperator = IndexFieldOperatorType.Equal });
+            ragFilterCollection.Add(new RagFilter { IndexFieldId = "TA_SYSTEM_CAPTURE_DOC_ID", IndexFieldValue = captureDocumentId, IndexFieldOperator = IndexFieldOperatorType.Equals });
             RagSearchSettings ragSearchSettings = new RagSearchSettings { AIRagConfigurationId = settings.AIRagConfigurationId, AzureAISearchIndex = settings.AzureAISearchIndex, RagFilters = ragFilterCollection };
             AIRagDocumentChunkOutput aiRagDocumentChunkOutput = FindDocumentChunks(aiRagIntegrationSettings, ragSearchSettings, false, settings.PerformLLMLicenseValidation);
 

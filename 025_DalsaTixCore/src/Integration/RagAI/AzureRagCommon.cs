@@ -183,8 +183,8 @@ namespace DalsaTix.Core.Integration.RagAI
                     // operators also reject blank text.
                     if (!isAddDoc
                         && !hasEnrichmentSettings
-                        && ragFilter.IndexFieldOperator != IndexFieldOperatorType.Equal
-                        && ragFilter.IndexFieldOperator != IndexFieldOperatorType.NotEqual
+                        && ragFilter.IndexFieldOperator != IndexFieldOperatorType.Equals
+                        && ragFilter.IndexFieldOperator != IndexFieldOperatorType.NotEquals
                         && (
                         (ragFilter.IndexFieldOperator == IndexFieldOperatorType.Any
                         || ragFilter.IndexFieldOperator == IndexFieldOperatorType.AntiSearch) ?
@@ -227,7 +227,7 @@ namespace DalsaTix.Core.Integration.RagAI
                                 case IndexFieldType.String:
                                     ragFilter.IndexFieldValue = ragFilter.IndexFieldValue.ToString();
                                     break;
-                                case IndexFieldType.Boolean:
+                                case IndexFieldType.Bool:
                                     // Boolean.Parse accepts only "true" or "false" in any case,
                                     // with surrounding spaces allowed, so "1" or "yes" fails here.
                                     ragFilter.IndexFieldValue = Boolean.Parse(ragFilter.IndexFieldValue.ToString());
@@ -241,7 +241,7 @@ namespace DalsaTix.Core.Integration.RagAI
                                 case IndexFieldType.Double:
                                     ragFilter.IndexFieldValue = Double.Parse(ragFilter.IndexFieldValue.ToString(), CultureInfo.InvariantCulture);
                                     break;
-                                case IndexFieldType.DateTime:
+                                case IndexFieldType.Date:
                                     // A value that is already a DateTime is not parsed again.
                                     // Either way it is stored as ISO date text, so later filters
                                     // write it as text.
@@ -346,7 +346,7 @@ namespace DalsaTix.Core.Integration.RagAI
                             // eq " is emitted bare.
                             filterExpression += string.Format(CultureInfo.InvariantCulture, indexFieldOperation, EscapeFilterValue(indexFieldValue.ToString()));
                             break;
-                        case IndexFieldType.Boolean:
+                        case IndexFieldType.Bool:
                             // Search filters expect lower-case true and false, so bool.ToString's
                             // "True" becomes "true".
                             string boolVal = (indexFieldValue.ToString()).ToLower(CultureInfo.InvariantCulture);
@@ -389,10 +389,10 @@ namespace DalsaTix.Core.Integration.RagAI
             string filterOperationSymbol = " eq ";
             switch (ragFilter.IndexFieldOperator)
             {
-                case IndexFieldOperatorType.Equal:
+                case IndexFieldOperatorType.Equals:
                     filterOperationSymbol = " eq ";
                     break;
-                case IndexFieldOperatorType.NotEqual:
+                case IndexFieldOperatorType.NotEquals:
                     filterOperationSymbol = " ne ";
                     break;
                 case IndexFieldOperatorType.GreaterThan:

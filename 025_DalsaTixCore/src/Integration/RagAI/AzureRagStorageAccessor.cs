@@ -354,7 +354,7 @@ namespace DalsaTix.Core.Integration.RagAI
             ArgumentValidator.ValidateForNotNull(nameof(settings), settings);
 
             List<RagFilter> dataFields = new();
-            dataFields.Add(new RagFilter() { IndexFieldId = "TA_SYSTEM_CAPTURE_DOC_ID", IndexFieldValue = captureDocumentId, IndexFieldOperator = IndexFieldOperatorType.Equal });
+            dataFields.Add(new RagFilter() { IndexFieldId = "TA_SYSTEM_CAPTURE_DOC_ID", IndexFieldValue = captureDocumentId, IndexFieldOperator = IndexFieldOperatorType.Equals });
 
             RagFilterCollection ragFilters = new(dataFields);
 

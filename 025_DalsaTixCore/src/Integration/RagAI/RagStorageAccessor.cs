@@ -112,12 +112,12 @@ namespace DalsaTix.Core.Integration.RagAI
 			RagFilter filter = new RagFilter();
 			filter.IndexFieldId = deleteDocSettings.IndexFieldId;
 			filter.IndexFieldValue = deleteDocSettings.IndexFieldValue;
-			filter.IndexFieldOperator = IndexFieldOperatorType.EqualTo;
+			filter.IndexFieldOperator = IndexFieldOperatorType.Equals;
 
 			// Field ids are matched case-insensitively. Collection fields get Contains because a
 			// single value is tested for membership rather than equality.
 			IndexField indexField = currentIndex.IndexFields.FirstOrDefault(field => field.Id.ToUpperInvariant() == deleteDocSettings.IndexFieldId.ToUpperInvariant());
-			if (indexField != null && indexField.Type == IndexFieldType.Collection)
+			if (indexField != null && indexField.Type == IndexFieldType.StringCollection)
 			{
 				filter.IndexFieldOperator = IndexFieldOperatorType.Contains;
 			}
@@ -267,7 +267,7 @@ namespace DalsaTix.Core.Integration.RagAI
 
 				// In All fields setting only String or Collectoin index type will be marked as SemanticSetting
 				if (field.Searchable &&
-					(field.Type == IndexFieldType.String || field.Type == IndexFieldType.Collection))
+					(field.Type == IndexFieldType.String || field.Type == IndexFieldType.StringCollection))
 				{
 					// This requires at least one semantic configuration to exist. Only the first
 					// one receives prioritized content fields.

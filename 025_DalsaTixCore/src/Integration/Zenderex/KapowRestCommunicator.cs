@@ -519,7 +519,7 @@ namespace DalsaTix.Core.Integration.Zenderex
                 // summaries-only filter as processInputItems.
                 if (robotSettings.InputDataFilter == ProcessDataObjectItem.SummariesOnly)
                 {
-                    processInputItems = Enums.GetEnumDescription(ProcessDataObjectItem.AllItems);
+                    processInputItems = Enums.GetEnumDescription(ProcessDataObjectItem.All);
                 }
                 else
                 {

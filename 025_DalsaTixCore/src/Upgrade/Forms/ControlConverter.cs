@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 case "section":
                     return FormControlType.PanelControl;
                 case "tab":
-                    return FormControlType.TabControl;
+                    return FormControlType.Tab;
                 case "hyperlink":
                     return FormControlType.HyperlinkControl;
                 case "horizontalrule":
@@ -81,7 +81,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     {
                         FormControlType returnControlType = FormControlType.CustomCustomControl;
                         if (customControlType == "Singularity.Spp.WebControls.FileUpload.FileUpload")
-                            returnControlType = FormControlType.FileUploadControl;
+                            returnControlType = FormControlType.FileUpload;
                         else if (customControlType == "Singularity.Spp.WebControls.LanguageSelector.LanguageSelector")
                             returnControlType = FormControlType.LanguageSelectorControl;
                         else if (customControlType == "Singularity.Spp.WebControls.CaseHealth.CaseHealth")
@@ -155,7 +155,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 case FormControlType.RadioButtonListControl:
                     UpgradeRadioButtonListControl(form.FormIdentity, control, attachedLabel, formControl);
                     break;
-                case FormControlType.TabControl:
+                case FormControlType.Tab:
                     UpgradeTabControl(form, control, formControl, sfdlEntity, formsImportOutput);
                     break;
                 case FormControlType.HyperlinkControl:
@@ -170,7 +170,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                 case FormControlType.EntityInstanceControl:
                     UpgradeEntityInstanceControl(control, formControl);
                     break;
-                case FormControlType.FileUploadControl:
+                case FormControlType.FileUpload:
                     UpgradeFileUploadControl(form.FormIdentity, control, formControl);
                     break;
                 case FormControlType.LanguageSelectorControl:
@@ -2463,7 +2463,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                             }
                         }
 
-                        if (formControl.ControlType == FormControlType.TabControl)
+                        if (formControl.ControlType == FormControlType.Tab)
                         {
                             DalsaTix.Core.Model.Forms.Controls.TabControl tabControl = formControl as DalsaTix.Core.Model.Forms.Controls.TabControl;
                             foreach (TabControlItem tabItem in tabControl.Tabs)

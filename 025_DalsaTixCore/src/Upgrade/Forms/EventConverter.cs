@@ -443,7 +443,7 @@ namespace DalsaTix.Core.Upgrade.Forms
 
                         break;
 
-                    case FormActionType.ResetFormVariable:
+                    case FormActionType.ResetFormVariables:
                         (action as ResetFormVariableAction).Controls = ConvertToResetFormVariableAction(singlesppFormEvnet).Controls;
 
                         break;
@@ -855,7 +855,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                     return FormActionType.UpdateTableRow;
 
                 case "Reset Form Variables":
-                    return FormActionType.ResetFormVariable;
+                    return FormActionType.ResetFormVariables;
 
                 case "Calculation Rule":
                     return FormActionType.CalculationRule;

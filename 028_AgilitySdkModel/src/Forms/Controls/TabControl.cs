@@ -43,11 +43,11 @@ namespace Agility.Sdk.Model.Forms.Controls
         }
 
         /// <summary>
-        /// Passes FormControlType.TabControl to the base so this control is typed as a tab control.
+        /// Passes FormControlType.Tab to the base so this control is typed as a tab control.
         /// Sub-objects are created for the same reason as in the parameterless constructor.
         /// </summary>
         public TabControl(FormIdentity formIdentity)
-             : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.TabControl)
+             : base(formIdentity, (short)DalsaTix.Core.Model.Enumerations.FormControlType.Tab)
         {
             this.Font = new FontInfo();
             this.DefaultStyle = new StyleInfo();

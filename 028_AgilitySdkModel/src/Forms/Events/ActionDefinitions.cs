@@ -563,7 +563,7 @@ namespace Agility.Sdk.Model.Forms.Events
 
         public HideActionMenuAction()
         {
-            this.Identity.ActionType = (short)DalsaTix.Core.Model.Enumerations.FormActionType.HideActionMenu;
+            this.Identity.ActionType = (short)DalsaTix.Core.Model.Enumerations.FormActionType.HideActionMenuAction;
         }
 
         public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()
@@ -617,7 +617,7 @@ namespace Agility.Sdk.Model.Forms.Events
 
         public ShowActionMenuAction()
         {
-            this.Identity.ActionType = (short)DalsaTix.Core.Model.Enumerations.FormActionType.ShowActionMenu;
+            this.Identity.ActionType = (short)DalsaTix.Core.Model.Enumerations.FormActionType.ShowActionMenuAction;
         }
 
         public override DalsaTix.Core.Model.Forms.Events.FormAction ConvertToCoreModel()

@@ -26,7 +26,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         #region Public properties
 
         /// <summary>
-        /// The generated form if the status of this object is GeneratedItemStatus.Generated.
+        /// The generated form if the status of this object is GeneratedItemStatus.Success.
         /// </summary>
         [DataMember(Name = "Form", Order = 0, IsRequired = false)]
         public Form Form
@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         }
 
         /// <summary>
-        /// The JSON representation of the generated form if the status of this object is `GeneratedItemStatus.Generated`.
+        /// The JSON representation of the generated form if the status of this object is `GeneratedItemStatus.Success`.
         /// </summary>
         [DataMember(Name = "FormJSON", Order = 2, IsRequired = false)]
         public string FormJSON
@@ -85,7 +85,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         {
             var coreModelObject = new DalsaTix.Core.Model.Integration.GenerativeAI.GeneratedForm();
 
-            if(this.Status == (short)(GeneratedItemStatus.Generated))
+            if(this.Status == (short)(GeneratedItemStatus.Success))
             {
                 coreModelObject.Form = this.Form.ConvertToCoreModel();
             }
@@ -107,7 +107,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            if(coreModelObject.Status == GeneratedItemStatus.Generated)
+            if(coreModelObject.Status == GeneratedItemStatus.Success)
             {
                 this.Form = new Form();
                 this.Form.ConvertFromCoreModel(coreModelObject.Form);

@@ -69,7 +69,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
 
             // Process is converted only for the Generated status and must then be non-null; for
             // other statuses the core Process stays unset.
-            if (this.Status == (short)(GeneratedItemStatus.Generated))
+            if (this.Status == (short)(GeneratedItemStatus.Success))
             {
                 coreModelObject.Process = this.Process.ConvertToCoreModel();
             }
@@ -89,7 +89,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            if (coreModelObject.Status == GeneratedItemStatus.Generated)
+            if (coreModelObject.Status == GeneratedItemStatus.Success)
             {
                 this.Process = new Process();
                 this.Process.ConvertFromCoreModel(coreModelObject.Process);

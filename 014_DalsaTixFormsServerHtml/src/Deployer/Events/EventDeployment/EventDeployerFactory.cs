@@ -256,7 +256,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
                     result = new MFPTipsButtonPressedEventDeployer(controlName, controlId, formEvent, touchEnabled);
                     break;
 
-                case FormEventType.MFPScanCompleted:
+                case FormEventType.MFPScanComplete:
                     result = new MFPScanCompletedEventDeployer(controlName, controlId, formEvent, touchEnabled);
                     break;
 
@@ -414,7 +414,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
                     result = new DocumentSelectedEventDeployer(controlName, controlId, formEvent);
                     break;
 
-                case FormEventType.Click:
+                case FormEventType.Clicked:
                     result = new ClickEventDeployer(controlName, controlId, formEvent, controlType);
                     break;
 

@@ -79,7 +79,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.OutputProcessors
         {
             // An inline destination takes the whole record value as one output, and the members
             // are still processed afterwards, so both kinds of output can appear.
-            if (source == DalsaTix.Core.Model.Enumerations.ParameterSource.INLINE)
+            if (source == DalsaTix.Core.Model.Enumerations.ParameterSource.Inline)
             {
                 ProcessInLineScriptEventOutput(field, ref clrCompOutputs, eventOutputData, aw);
             }
@@ -125,7 +125,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.OutputProcessors
         {
             EventOutput evtOutput = new EventOutput();
 
-            evtOutput.DestinationType = DalsaTix.Core.Model.Enumerations.ParameterSource.INLINE;
+            evtOutput.DestinationType = DalsaTix.Core.Model.Enumerations.ParameterSource.Inline;
             evtOutput.Destination = field;
             evtOutput.SelectionMode = GetSelectionMode(false);
 

@@ -492,7 +492,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
 
                 // @Window@ and @Option@ exist only in the redirect and popup templates; in other
                 // templates the replacements have no effect.
-                if (node.target == WindowType.newwindow)
+                if (node.target == WindowType.NewWindow)
                 {
                     formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Window@", "_blank");
                     formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Option@", string.Empty);

@@ -389,7 +389,7 @@ namespace DalsaTix.Common.RetentionPolicy
                 var retentionMode = string.Empty;
 
                 // Any mode other than LastAccessed is logged as "Finished".
-                if (policy.RetentionMode == Core.Model.Enumerations.RetentionMode.LastAccessed)
+                if (policy.RetentionMode == Core.Model.Enumerations.RetentionMode.BasedOnAccessTime)
                 {
                     retentionMode = "Last Accessed";
                 }
