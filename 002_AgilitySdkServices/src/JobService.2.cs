@@ -203,7 +203,7 @@ namespace Agility.Sdk.Services
                     CoreInterface.IJobService jobServiceChannel = jobService.CreateChannel();
 
                     Core.Jobs.JobIdentity job = jobIdentity.ConvertToCoreModel();
-                    const CoreEnum.AccessType Suspend = CoreEnum.AccessType.Suspend;
+                    const CoreEnum.AccessType Suspend = CoreEnum.AccessType.SuspendAccess;
 
                     jobServiceChannel.PerformAction(sessionId, job, Suspend);
 

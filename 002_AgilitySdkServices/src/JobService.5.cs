@@ -286,7 +286,7 @@ namespace Agility.Sdk.Services
                         jobIdentityCoreCollection.Add(jobIdentityCore);
                     }
 
-                    var accessType = AccessType.Suspend;
+                    var accessType = AccessType.SuspendAccess;
                     coreJobService.PerformActions(sessionId, jobIdentityCoreCollection, accessType);
 
                     // Notes are added only after PerformActions has returned, so if suspending

@@ -394,7 +394,7 @@ namespace Agility.Sdk.Services
           // only defaults that the filter values always replace. The unchecked cast lets -1 become
           // an enum value even when no member is defined for it.
           processStatus = unchecked((CoreEnum.ProcessStatusType)(-1));
-					accessType = CoreEnum.AccessType.View;
+					accessType = CoreEnum.AccessType.ViewAccess;
           if (null != processVersionFilter)
           {
             processStatus = (CoreEnum.ProcessStatusType)processVersionFilter.Status;
@@ -469,7 +469,7 @@ namespace Agility.Sdk.Services
                     // As in GetProcessVersions, the filter cannot be null past validation, so
                     // these defaults are always overwritten by the filter's Status and AccessType.
                     processStatus = unchecked((CoreEnum.ProcessStatusType)(-1));
-                    accessType = CoreEnum.AccessType.View;
+                    accessType = CoreEnum.AccessType.ViewAccess;
                     if (null != processVersionFilter)
                     {
                         processStatus = (CoreEnum.ProcessStatusType)processVersionFilter.Status;

@@ -53,7 +53,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Validating session and getting the resource indentity.
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 //Getting the job and checking whether it is not locked.
                 new ActivityReader().GetInfoForLiveActivityUsingNodeName(jobActivityIdentity);
                 JobActivityOutput jobBatchOutput = new JobActivityOutput();
@@ -88,7 +88,7 @@ namespace DalsaTix.Core.Services
                 //validation
                 ArgumentValidator.ValidateForNotNull("jobActivityIdentity", jobActivityIdentity);
                 //<check id="31126"/>
-                SessionData session = SessionValidator.Validate3(ref sessionId, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionData session = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.GeneralUsage);
 
                 //Getting the activity details that need to be localized.
                 ActivityReader activityReader = new ActivityReader();
@@ -135,7 +135,7 @@ namespace DalsaTix.Core.Services
                 //validation
                 ArgumentValidator.ValidateForNotNull("activityIdentity", activityIdentity);
                 //<check id="31126"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
 
                 //Getting the activity details that need to be localized.
                 ActivityReader activityReader = new ActivityReader();
@@ -169,7 +169,7 @@ namespace DalsaTix.Core.Services
                 //validation
                 ArgumentValidator.ValidateForNotNull("activityFilter", activityFilter);
                 //<check id="31139"/>
-                resource = SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 //<check id="31112" />
                 //<check id="31138"/>
                 RetryHandler.ExecuteAction(delegate
@@ -205,7 +205,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("activitiesToUnlock", activitiesToUnlock);
                 //<check id="31112"/>
                 //<check id="31141"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
 
                 foreach (JobActivityIdentity activityToUnlock in activitiesToUnlock)
                 {
@@ -240,7 +240,7 @@ namespace DalsaTix.Core.Services
                 //<check id = "31112"/>
                 //<check id = "31140"/>
                 //<check id = "31143"/>
-                SessionValidator.Validate(ref sessionID, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionID, false, AclType.None, PermissionType.GeneralUsage);
 
                 //validation
                 ArgumentValidator.ValidateForNotNull("automaticActivityErrorInfo", automaticActivityErrorInfo);
@@ -277,7 +277,7 @@ namespace DalsaTix.Core.Services
                 //validation
                 ArgumentValidator.ValidateForNotNull("activityFilter", activityFilter);
                 //<check id="31144"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
 
                 RetryHandler.ExecuteAction(delegate
                 {
@@ -350,7 +350,7 @@ namespace DalsaTix.Core.Services
                 //validation
                 ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
                 //<check id="31146"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 
                 jobActivityCollection = this.SysResetAllTakenActivitiesForResource(sessionId, resourceIdentity);
             }
@@ -379,7 +379,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
                 //<check id="31112"/>
                 //<check id="31147"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 // Get all the Taken activities for acquisition station
                 ActivityReader reader = new ActivityReader();
                 jobActivities = reader.GetAllActivitiesWithStatusForUser(resourceIdentity, LiveActivityStatus.Taken);
@@ -416,7 +416,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("activitySummaryFilter", activitySummaryFilter);
                 //<check id="31112" />
                 //<check id="31148"/>
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 ActivityReader activityReader = new ActivityReader();
                 returnValue = activityReader.GetActivitiesSummary(resource, activitySummaryFilter);
                 
@@ -461,7 +461,7 @@ namespace DalsaTix.Core.Services
                 //validation
                 ArgumentValidator.ValidateForNotNull("resource", resource);
                 //<check id="31146"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
 
                 Session session = new Session();
                 session.ResourceId = resource.Id;
@@ -500,7 +500,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //<check id="31146"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 //<check id="31150"/>
                 RetryHandler.ExecuteAction(delegate
                 {
@@ -530,7 +530,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("ResourceIdentityCollection", resourceIdentityCollection);
                 //<check id="31112"/>
                 //<check id="31151"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 RetryHandler.ExecuteAction(delegate
                 {
                     new ActivityWriter().AddLiveActivityResources(jobActivityIdentity, resourceIdentityCollection);
@@ -560,7 +560,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("ResourceIdentityCollection", resourceIdentityCollection);
                 //<check id="31112"/>
                 //<check id="31146"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 RetryHandler.ExecuteAction(delegate
                 {
                     new ActivityWriter().DeleteLiveActivityResources(jobActivityIdentity, resourceIdentityCollection);
@@ -587,7 +587,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("jobActivityIdentity", jobActivityIdentity);
                 //<check id="31112" />
                 //<check id="31148"/>
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.GeneralUsage);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.GeneralUsage);
                 ActivityReader reader = new ActivityReader();
                 returnValue = reader.GetLiveUsableResources(jobActivityIdentity, true);
             }

@@ -171,7 +171,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //we do not validate acl at this point here. processes and resource acl in query fliter will be checked as part of Job Activity Report method
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.NONE, PermissionType.READ);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.READ);
                 Query query = null;
                 // A query is loaded when the identity has either an id or a name; a query with
                 // neither keeps the new, empty filter.

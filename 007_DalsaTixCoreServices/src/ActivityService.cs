@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Services
                 adhocActivity.LiveActivityType = LiveActivityType.AdhocActivity;
 
                 //Only users are allowed to use this method; also validate permissions.
-                SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 RetryHandler.ExecuteAction(
                     () =>
@@ -99,7 +99,7 @@ namespace DalsaTix.Core.Services
                 alertActivity.LiveActivityType = LiveActivityType.AlertActivity;
 
                 //Only users are allowed to use this method; also validate permissions.
-                SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 RetryHandler.ExecuteAction(
                     () =>
@@ -137,7 +137,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity completedByDACResource = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                ResourceIdentity completedByDACResource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
                 if (jobActivityOutput != null && jobActivityOutput.DigitalAssistantActivitySettings.CompletedByDigitalAssistant)
                 {
                     completedByDACResource = jobActivityOutput.DigitalAssistantActivitySettings.OnBehalfOfResource;
@@ -177,7 +177,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                sessionData = SessionValidator.Validate3(ref sessionId, AclType.Default, PermissionType.Default);
+                sessionData = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.Default);
 
                 RetryHandler.ExecuteAction(
                     () =>
@@ -221,7 +221,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Only users are allowed to use this method, also validate permissions.
-                logonUser = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                logonUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
                 if (filter != null && filter.UseWorkAllocationRules)
                 {
                     nextActivity = InternalTakeNextActivity2(logonUser, filter);
@@ -256,7 +256,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Only users are allowed to use this method, also validate permissions.
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Default, PermissionType.Default);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.Default);
 
                 jobActivity = InternalTakeAnyActivity(sessionData);
 
@@ -293,7 +293,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Only users are allowed to use this method, also validate permissions.
-                logonUser = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                logonUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 #region Find the appropriate liveActivityId
                 // Get the embedded process count of the activity using its node id.
@@ -357,7 +357,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Only users are allowed to use this method, also validate permissions.
-                logonUser = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                logonUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 #region Find the appropriate liveActivityId
                 // Get information about the activity using its node name.
@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Only users are allowed to use this method, also validate permissions.
-                logonUser = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                logonUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 #region Find the appropriate liveActivityId
                 // Get information about the activity using its node name and process.
@@ -481,7 +481,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Only users are allowed to use this method, also validate permissions.
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Default, PermissionType.Default);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.Default);
                 jobActivity = InternalTakeActivityFromJob(sessionId, jobIdentity, sessionData);
             }
             catch (Exception e)
@@ -512,7 +512,7 @@ namespace DalsaTix.Core.Services
             LiveActivityCollection liveActivityCollection = new LiveActivityCollection();
             try
             {
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Default, PermissionType.Default);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.Default);
 
                 ActivityReader ar = new ActivityReader();
                 liveActivityCollection = ar.GetActivitiesForJobWithStatus(jobIdentity, (LiveActivityStatus)liveActivityStatus);
@@ -550,7 +550,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 ActivityReader activityReader = new ActivityReader();
                 jobActivities = activityReader.GetActivitiesForCase(resource, caseIdentity, activityFilter);
@@ -587,7 +587,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 JobReader jobReader = new JobReader();
                 expectedDurationForActivities = jobReader.GetExpectedDurationForActivities(jobActivityIdentityCollection);
@@ -621,7 +621,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 ActivityReader activityReader = new ActivityReader();
                 workQueue = activityReader.GetIndividualWorkQueue(resource, jobActivityFilter);
@@ -655,7 +655,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 ActivityReader activityReader = new ActivityReader();
                 workQueue = activityReader.GetWorkQueueUsingActivityName(resource, jobActivityFilter);
@@ -683,7 +683,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("jobActivityIdentity", automaticActivityErrorInfo);
             try
             {
-                ResourceIdentity logonUser = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                ResourceIdentity logonUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 JobActivityIdentity jobActivityIdentity = new JobActivityIdentity(
                     automaticActivityErrorInfo.JobIdentity,
@@ -739,7 +739,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity logonUser = SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+                ResourceIdentity logonUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
                 try
                 {
@@ -781,7 +781,7 @@ namespace DalsaTix.Core.Services
             StringBuilder sb = new StringBuilder();
             ArgumentValidator.ValidateForNotNull("jobActivityIdentity", jobActivityIdentities);
 
-            SessionValidator.Validate(ref sessionId, false, AclType.Default, PermissionType.Default);
+            SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Default);
 
             foreach (JobActivityIdentity c in jobActivityIdentities)
             {

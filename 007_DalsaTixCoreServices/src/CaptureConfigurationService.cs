@@ -2872,25 +2872,25 @@ namespace DalsaTix.Core.Services
                         break;
                     }
 
-                case DocumentGroupAssociationsFilter.AssociatedForms:
+                case DocumentGroupAssociationsFilter.Forms:
                     {
                         retVal.AssociatedForms = this.GetDocumentGroupFormAssociations(documentGroup);
                         break;
                     }
 
-                case DocumentGroupAssociationsFilter.AssociatedProcesses:
+                case DocumentGroupAssociationsFilter.Processes:
                     {
                         retVal.AssociatedProcesses = this.GetDocumentGroupProcessAssociations(documentGroup);
                         break;
                     }
 
-                case DocumentGroupAssociationsFilter.AssociatedRules:
+                case DocumentGroupAssociationsFilter.BusinessRules:
                     {
                         retVal.AssociatedRules = this.GetDocumentGroupBusinessRuleAssociations(documentGroup);
                         break;
                     }
 
-                case DocumentGroupAssociationsFilter.AssociatedClassificationGroups:
+                case DocumentGroupAssociationsFilter.ClassificationGroups:
                     {
                         retVal.AssociatedClassificationGroups = this.GetAssociatedClassificationGroups(sessionId, documentGroup.Identity);
                         break;

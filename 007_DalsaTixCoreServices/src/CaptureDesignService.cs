@@ -196,7 +196,7 @@ namespace DalsaTix.Core.Services
 
 			// Columns are validated only for table-typed top-level fields. Columns nested inside a
 			// column are never visited.
-			if (!isColumn && basicField.FieldType == CaptureFieldType.TableField && basicField.TableColumns != null)
+			if (!isColumn && basicField.FieldType == CaptureFieldType.Table && basicField.TableColumns != null)
 			{
 				foreach (Model.CaptureDesign.BasicField basicColumn in basicField.TableColumns)
 				{
@@ -411,7 +411,7 @@ namespace DalsaTix.Core.Services
 				// The concrete class is chosen only when the field is created. An existing
 				// SimpleField stays simple even if its type is changed to TableField, and an
 				// existing TableField keeps that type; both are handled below.
-				if (basicField.FieldType == CaptureFieldType.TableField && allowTables)
+				if (basicField.FieldType == CaptureFieldType.Table && allowTables)
 				{
 					field = new TableField();
 				}
@@ -456,7 +456,7 @@ namespace DalsaTix.Core.Services
 				// A SimpleField can never hold the TableField type. It is downgraded to Text,
 				// which covers columns and existing simple fields that the client marked as
 				// tables.
-				if (simpleField.FieldType == CaptureFieldType.TableField)
+				if (simpleField.FieldType == CaptureFieldType.Table)
 				{
 					simpleField.FieldType = CaptureFieldType.Text;
 				}
@@ -466,9 +466,9 @@ namespace DalsaTix.Core.Services
 				TableField tableField = field as TableField;
 				if (tableField != null)
 				{
-					if (tableField.FieldType != CaptureFieldType.TableField)
+					if (tableField.FieldType != CaptureFieldType.Table)
 					{
-						tableField.FieldType = CaptureFieldType.TableField;
+						tableField.FieldType = CaptureFieldType.Table;
 					}
 
 					var fieldColumns = new CaptureFieldCollection();

@@ -317,7 +317,7 @@ namespace DalsaTix.Core.Services
             {
                 // The session is validated before any path check or data access, so an invalid
                 // session never reaches the file system.
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.NoAccess);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.NoAccess);
                 ////document file location must be in the set of configured Allowed Paths values.
                 if (!WhitelistValidator.ValidatePathForRestrictedFolder(fileLocation))
                 {

@@ -345,7 +345,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
 
-                AclTypeCollection permissionRequired = new AclTypeCollection(AclType.SplitDocuments);
+                AclTypeCollection permissionRequired = new AclTypeCollection(AclType.SplitDocument);
                 SessionValidator.Validate(ref sessionId, permissionRequired);
 
                 // pageIndex is not range-checked at this layer; its bounds are left to the

@@ -378,9 +378,9 @@ namespace DalsaTix.Core.Services
                     // Do not validate for RTTS. This is done for performance reasons.
                     var sessionSummary = new SessionSummary(sessionId, true);
                     // In RTTS deployments the ACL check is skipped for every caller, since
-                    // Validate2 receives AclType.Invalid and PermissionType.Invalid. sessionId is
+                    // Validate2 receives AclType.None and PermissionType.Invalid. sessionId is
                     // not passed by ref on this path, so it stays as received.
-                    SessionValidator.Validate2(sessionSummary, AclType.Invalid, PermissionType.Invalid);
+                    SessionValidator.Validate2(sessionSummary, AclType.None, PermissionType.Invalid);
                 }
                 else
                 {
@@ -390,7 +390,7 @@ namespace DalsaTix.Core.Services
                     if (isCreateJobSync && sessionId == GlobalSettings.TaldeRoCustomerSessionId)
                     {
                         var sessionSummary = new SessionSummary(sessionId, true);
-                        SessionValidator.Validate2(sessionSummary, AclType.Invalid, PermissionType.Invalid);
+                        SessionValidator.Validate2(sessionSummary, AclType.None, PermissionType.Invalid);
                     }
                     else
                     {

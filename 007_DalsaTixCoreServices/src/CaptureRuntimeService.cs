@@ -998,7 +998,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
 
-                SessionValidator.Validate5(ref sessionId, AclType.SplitDocumentAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.SplitDocument, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.SplitDocument(sessionId, reportingData, coreCommonInfo, documentId, pageIndex, changeContainer);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1038,7 +1038,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sourceDocumentId", sourceDocumentId);
 
-                SessionValidator.Validate5(ref sessionId, AclType.SplitDocumentAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.SplitDocument, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.SplitDocument2(sessionId, reportingData, coreCommonInfo, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, pageIndex, changeContainer);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1079,7 +1079,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sourceDocumentId", sourceDocumentId);
 
-                SessionValidator.Validate5(ref sessionId, AclType.SplitDocumentAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.SplitDocument, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.SplitDocument3(sessionId, reportingData, commonInfo, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, pageIndex, changeContainer, preserveDocumentType);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1116,7 +1116,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
                 ArgumentValidator.ValidateForNotNull("pageImages", pageImages);
 
-                SessionValidator.Validate5(ref sessionId, AclType.RotatePagesAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.RotatePages, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.RotatePages(sessionId, documentId, coreCommonInfo, pageImages, rotationType, changeContainer);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1158,7 +1158,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sourceDocumentId", sourceDocumentId);
                 ArgumentValidator.ValidateForNotNull("pageImages", pageImages);
 
-                SessionValidator.Validate5(ref sessionId, AclType.RotatePagesAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.RotatePages, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.RotatePages2(sessionId, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, coreCommonInfo, pageImages, rotationType, changeContainer, renditionName);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1201,7 +1201,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sourceDocumentId", sourceDocumentId);
                 ArgumentValidator.ValidateForNotNull("pageImages", pageImages);
 
-                SessionValidator.Validate5(ref sessionId, AclType.RotatePagesAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.RotatePages, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.RotatePages3(sessionId, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, coreCommonInfo, pageImages, rotationType, changeContainer, renditionName, preserveOcrData);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1238,7 +1238,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sheetId", sheetId);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.SwapFrontAndBackSides(sessionId, commonInfo, reportingData, documentId, sheetId, changeContainer);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1279,7 +1279,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sourceDocumentId", sourceDocumentId);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sheetId", sheetId);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.SwapFrontAndBackSides2(sessionId, coreCommonInfo, reportingData, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, sheetId, changeContainer);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1319,7 +1319,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("destinationDocId", destinationDocId);
                 ArgumentValidator.ValidateForNotNull("pageIndexes", pageIndexes);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.MovePages(sessionId, reportingData, coreCommonInfo, documentId, destinationDocId, pageIndexes, insertIndex, changeContainer);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1362,7 +1362,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("destinationDocId", destinationDocId);
                 ArgumentValidator.ValidateForNotNull("pageIndexes", pageIndexes);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.MovePages2(sessionId, reportingData, coreCommonInfo, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, pageIndexes, insertIndex, changeContainer);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1400,7 +1400,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("destinationFolderId", destinationFolderId);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.MoveDocument(sessionId, commonInfo, reportingData, documentId, destinationFolderId, insertIndex, changeContainer);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1441,7 +1441,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sourceDocumentId", sourceDocumentId);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("destinationFolderId", destinationFolderId);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.MoveDocument2(sessionId, coreCommonInfo, coreReportingData, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, insertIndex, changeContainer);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1684,7 +1684,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("documentIds", documentIds);
                 ArgumentValidator.ValidateForNotNull("commonInfo", commonInfo);
 
-                SessionValidator.Validate5(ref sessionId, AclType.RejectDocuments, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.RejectDocumentsPages, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.RejectDocuments(sessionId, commonInfo, reportingData, documentIds, reason, changeContainer);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1720,7 +1720,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("documentIds", documentIds);
                 ArgumentValidator.ValidateForNotNull("commonInfo", commonInfo);
 
-                SessionValidator.Validate5(ref sessionId, AclType.RejectDocuments, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.RejectDocumentsPages, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.UnrejectDocuments(sessionId, commonInfo, reportingData, documentIds, changeContainer);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1761,7 +1761,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("pageIndexes", pageIndexes);
 
 
-                SessionValidator.Validate5(ref sessionId, AclType.RejectPagesAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.RejectPages, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.RejectPages(sessionId, commonInfo, documentId, pageIndexes, reason, changeContainer);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1800,7 +1800,7 @@ namespace DalsaTix.Core.Services
 
                 ArgumentValidator.ValidateForNotNull("pageIndexes", pageIndexes);
 
-                SessionValidator.Validate5(ref sessionId, AclType.RejectPagesAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.RejectPages, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.UnrejectPages(sessionId, commonInfo, documentId, pageIndexes, changeContainer);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1835,7 +1835,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("folderId", folderId);
                 ArgumentValidator.ValidateForNotNull("commonInfo", commonInfo);
 
-                SessionValidator.Validate5(ref sessionId, AclType.AddFolderAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.AllowAddFolderCmd, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.CreateFolder(sessionId, commonInfo, reportingData, folderId);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1874,7 +1874,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("sourceFolderId", sourceFolderId);
                 ArgumentValidator.ValidateForNotNull("coreCommonInfo", coreCommonInfo);
 
-                SessionValidator.Validate5(ref sessionId, AclType.AddFolderAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.AllowAddFolderCmd, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.CreateFolder2(sessionId, coreCommonInfo, reportingData, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1912,7 +1912,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("destinationFolderId", destinationFolderId);
                 ArgumentValidator.ValidateForNotNull("commonInfo", commonInfo);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.MoveFolder(sessionId, commonInfo, reportingData, folderId, destinationFolderId, insertIndex);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -1952,7 +1952,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("destinationFolderId", destinationFolderId);
                 ArgumentValidator.ValidateForNotNull("coreCommonInfo", coreCommonInfo);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 object results = processor.MoveFolder2(sessionId, coreCommonInfo, reportingData, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, insertIndex);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -1987,7 +1987,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate5(ref sessionId, AclType.ChangeDocumentsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.ChangeDocumentClass, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.ChangeDocumentType(sessionId, documentId, documentTypeId, documentTypeVersion, changeContainer, commonInfo, reportingData);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -2026,7 +2026,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate5(ref sessionId, AclType.ChangeDocumentsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.ChangeDocumentClass, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.ChangeDocumentType2(sessionId, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, documentTypeId, documentTypeVersion, changeContainer, coreCommonInfo, reportingData);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -2059,7 +2059,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate5(ref sessionId, AclType.ChangeDocumentsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.ChangeDocumentClass, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.ConfirmDocumentType(sessionId, documentId, changeContainer, commonInfo, reportingData);
                 if (commonInfo != null && !string.IsNullOrEmpty(commonInfo.BatchId))
@@ -2096,7 +2096,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate5(ref sessionId, AclType.ChangeDocumentsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.ChangeDocumentClass, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
                 Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults results = processor.ConfirmDocumentType2(sessionId, sourceDocumentId, sourceFolderId, destinationDocId, destinationFolderId, parentFolderId, changeContainer, coreCommonInfo, reportingData);
                 if (coreCommonInfo != null && !string.IsNullOrEmpty(coreCommonInfo.BatchId))
@@ -3143,7 +3143,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("destinationDocId", destinationDocId);
                 ArgumentValidator.ValidateForNotNull("captureInfo", captureInfo);
 
-                SessionValidator.Validate5(ref sessionId, AclType.BatchEditingOperationsAccess, PermissionType.Allowed);
+                SessionValidator.Validate5(ref sessionId, AclType.OtherBatchEditingOperations, PermissionType.Allowed);
                 CaptureRuntimeProcessor processor = new CaptureRuntimeProcessor();
 
                 // Client will pass only documentId for now, but future versions of API will pass folderId and documentId.
@@ -3266,25 +3266,25 @@ namespace DalsaTix.Core.Services
                             case AclType.DeleteDocuments:
                                 capturePermissions.DeleteDocuments = acl;
                                 break;
-                            case AclType.EditAnnotations:
+                            case AclType.MaintainDocumentAnnotation:
                                 capturePermissions.Annotations = acl;
                                 break;
-                            case AclType.RejectDocuments:
+                            case AclType.RejectDocumentsPages:
                                 capturePermissions.RejectDocuments = acl;
                                 break;
                             case AclType.OverrideProblems:
                                 capturePermissions.OverrideProblems = acl;
                                 break;
-                            case AclType.OnlineCorrectionLearning:
+                            case AclType.OnlineLearning:
                                 capturePermissions.OnlineLearning = acl;
                                 break;
-                            case AclType.ChangeDocumentsAccess:
+                            case AclType.ChangeDocumentClass:
                                 capturePermissions.ChangeDocumentsAccess = acl;
                                 break;
-                            case AclType.AddFolderAccess:
+                            case AclType.AllowAddFolderCmd:
                                 capturePermissions.AddFolderAccess = acl;
                                 break;
-                            case AclType.BatchEditingOperationsAccess:
+                            case AclType.OtherBatchEditingOperations:
                                 capturePermissions.BatchEditingOperationsAccess = acl;
                                 break;
                             case AclType.DeleteFolders:
@@ -3293,25 +3293,25 @@ namespace DalsaTix.Core.Services
                             case AclType.DeletePages:
                                 capturePermissions.DeletePages = acl;
                                 break;
-                            case AclType.SplitOnBackPage:
+                            case AclType.AllowSplitOnBackPage:
                                 capturePermissions.SplitOnBackPageAccess = acl;
                                 break;
-                            case AclType.SplitDocumentAccess:
+                            case AclType.SplitDocument:
                                 capturePermissions.SplitDocumentAccess = acl;
                                 break;
-                            case AclType.RejectPagesAccess:
+                            case AclType.RejectPages:
                                 capturePermissions.RejectPagesAccess = acl;
                                 break;
-                            case AclType.RotatePagesAccess:
+                            case AclType.RotatePages:
                                 capturePermissions.RotatePagesAccess = acl;
                                 break;
-                            case AclType.CreateDocumentsAndPagesAccess:
+                            case AclType.CreateDocumentsAndPages:
                                 capturePermissions.CreateDocumentAndPagesAccess = acl;
                                 break;
-                            case AclType.ModifyDocumentAccess:
+                            case AclType.ModifyReadDocuments:
                                 capturePermissions.ModifyDocumentAccess = acl;
                                 break;
-                            case AclType.ConfirmFieldsAccess:
+                            case AclType.ConfirmFields:
                                 capturePermissions.ConfirmFieldsAccess = acl;
                                 break;
                             case AclType.MergeDocuments:
@@ -3320,7 +3320,7 @@ namespace DalsaTix.Core.Services
                             case AclType.MaskAndRedactImages:
                                 capturePermissions.MaskAndRedactImages = acl;
                                 break;
-                            case AclType.WebCaptureMaskAndRedactImages:
+                            case AclType.WebCaptureMaskAndRedact:
                                 capturePermissions.WebCaptureMaskAndRedactImages = acl;
                                 break;
                         }

@@ -464,7 +464,7 @@ namespace DalsaTix.Core.Services
                         //Specifing the mimetype besed as per the export type chosen
                         mimeType = document.CalculatedMimeType;
 
-                        if (azureStorageExportSettings.BlobNameType == AzureStorageBlobNameType.DocumentId)
+                        if (azureStorageExportSettings.BlobNameType == AzureStorageBlobNameType.DocumentID)
                         {
                             // In DocumentId mode the configured BlobName is used as a prefix, for
                             // example "inv_" plus id "A1" plus ".pdf" gives "inv_A1.pdf".
@@ -651,7 +651,7 @@ namespace DalsaTix.Core.Services
                 //Specifing the mimetype besed as per the export type chosen
                 string mimeType = document.CalculatedMimeType;
 
-                if (azureStorageExportSettings.BlobNameType == AzureStorageBlobNameType.DocumentId)
+                if (azureStorageExportSettings.BlobNameType == AzureStorageBlobNameType.DocumentID)
                 {
                     // Appending the extension
                     blobName = azureStorageExportSettings.BlobName + document.Id + fileType;
@@ -673,7 +673,7 @@ namespace DalsaTix.Core.Services
                 //Specifing the mimetype besed as per the export type chosen
                 string mimeType = document.MimeType;
 
-                if (azureStorageExportSettings.BlobNameType == AzureStorageBlobNameType.DocumentId)
+                if (azureStorageExportSettings.BlobNameType == AzureStorageBlobNameType.DocumentID)
                 {
                     // The "_source" suffix is added only when source and output share a MIME type,
                     // which keeps the two blob names apart when their extensions would otherwise
@@ -699,7 +699,7 @@ namespace DalsaTix.Core.Services
                 //Specifing the mimetype besed as per the export type chosen
                 string mimeType = document.Pages[0].MimeType;
 
-                if (azureStorageExportSettings.BlobNameType == AzureStorageBlobNameType.DocumentId)
+                if (azureStorageExportSettings.BlobNameType == AzureStorageBlobNameType.DocumentID)
                 {
                     blobName = azureStorageExportSettings.BlobName + document.Id + ((mimeType == document.MimeType) ? "_pages" : "") + CaptureDocumentProcessor.GetDefaultExtension(mimeType);
                 }

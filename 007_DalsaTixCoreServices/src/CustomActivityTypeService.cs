@@ -53,7 +53,7 @@ namespace DalsaTix.Core.Services
             CustomServiceGroupCollection customServiceGroups = new CustomServiceGroupCollection();
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Invalid, PermissionType.None);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 // call CustomActivityTypeReader to get the custom service groups
                 CustomActivityTypeReader customActivityTypeExecutor = new CustomActivityTypeReader();
@@ -290,7 +290,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // call SessionValidator to validate User session
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Invalid, PermissionType.None);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 // call CustomActivityTypeReader to get Custom Service details
                 CustomActivityTypeReader customActivityTypeExecutor = new CustomActivityTypeReader();

@@ -263,7 +263,7 @@ namespace DalsaTix.Core.Services
                 using (CoreServiceChannelFactory<IUserService> channel = CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
                 {
                     IUserService service = channel.CreateChannel();
-                    service.ValidateSession(GlobalSettings.SystemSessionId, false, AclType.Invalid, PermissionType.Invalid, LogOnProtocol.WinService, false);
+                    service.ValidateSession(GlobalSettings.SystemSessionId, false, AclType.None, PermissionType.Invalid, LogOnProtocol.WinService, false);
                 }
                 InfReader infReader = new InfReader(fileName);
                 return infReader.ReadScript(scriptName);
@@ -584,11 +584,11 @@ namespace DalsaTix.Core.Services
             using (CoreServiceChannelFactory<ICaptureConfigurationService> channel = CoreServicesCommunicator.CreateCoreCaptureConfigurationServiceChannelFactory())
             {
                 ICaptureConfigurationService service = channel.CreateChannel();
-                DocumentTypeCaptureFieldsOutput documentTypeFields = service.GetDocumentTypeCaptureFields(sessionId, document.DocumentType.Identity, false, CaptureFieldType.TableField);
+                DocumentTypeCaptureFieldsOutput documentTypeFields = service.GetDocumentTypeCaptureFields(sessionId, document.DocumentType.Identity, false, CaptureFieldType.Table);
                 List<string> fieldNameCollection = new List<string>();
                 foreach (CaptureField captureField in documentTypeFields.CaptureFields)
                 {
-                    if (!(captureField.FieldType == CaptureFieldType.TableField))
+                    if (!(captureField.FieldType == CaptureFieldType.Table))
                     {
                         fieldNameCollection.Add(captureField.Name);
                     }
@@ -598,7 +598,7 @@ namespace DalsaTix.Core.Services
                 foreach (CaptureField captureField in documentTypeFields.CaptureFields)
                 {
                     RuntimeFieldData docField = null;
-                    if (captureField.FieldType == CaptureFieldType.TableField)
+                    if (captureField.FieldType == CaptureFieldType.Table)
                     {
                         TableField tableField = (TableField)captureField;
 
@@ -676,7 +676,7 @@ namespace DalsaTix.Core.Services
         {
             RuntimeFieldDataCollection batchFields = new RuntimeFieldDataCollection();
 
-            SessionValidator.Validate(ref sessionId, false, AclType.Invalid, PermissionType.Invalid);
+            SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Invalid);
             VariableCollection variableCollection;
             JobIdentity ji = null;
 
@@ -689,7 +689,7 @@ namespace DalsaTix.Core.Services
             {
                 using (CoreServiceChannelFactory<IJobService> channel = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    variableCollection = channel.CreateChannel().GetJobVariables(sessionId, ji, DataFormat.JSON, true);
+                    variableCollection = channel.CreateChannel().GetJobVariables(sessionId, ji, DataFormat.Json, true);
                 }
 
                 RuntimeFieldData batchField = null;

@@ -359,7 +359,7 @@ namespace DalsaTix.Core.Services
                 {
                     tsl1Service = new tsl1Service();
                     RetrieveSecureStorageHelper retriever = new RetrieveSecureStorageHelper();
-                    if ((m != null) && (m.CredentialStorageType == CredentialStorageType.SecureExternalStorage))
+                    if ((m != null) && (m.CredentialStorageType == CredentialStorageType.External))
                     {
                         if (!string.IsNullOrEmpty(m.MessageConnectionPasswordSecret))
                         {
@@ -559,7 +559,7 @@ namespace DalsaTix.Core.Services
 
                     RetrieveSecureStorageHelper retriever = new RetrieveSecureStorageHelper();
                     if ((selectedMessageConnector != null) &&
-                        (selectedMessageConnector.CredentialStorageType == CredentialStorageType.SecureExternalStorage))
+                        (selectedMessageConnector.CredentialStorageType == CredentialStorageType.External))
                     {
                         if (!string.IsNullOrEmpty(selectedMessageConnector.MessageConnectionPasswordSecret))
                         {
@@ -825,7 +825,7 @@ namespace DalsaTix.Core.Services
                     ImportMessageConnector selectedMessageConnector = importConnection.Settings.MessageConnectorCollection.FirstOrDefault(item => item.Active);
 
                     RetrieveSecureStorageHelper retriever = new RetrieveSecureStorageHelper();
-                    if ((selectedMessageConnector != null) && (selectedMessageConnector.CredentialStorageType == CredentialStorageType.SecureExternalStorage))
+                    if ((selectedMessageConnector != null) && (selectedMessageConnector.CredentialStorageType == CredentialStorageType.External))
                     {
                         if (!string.IsNullOrEmpty(selectedMessageConnector.MessageConnectionPasswordSecret))
                         {
@@ -1747,7 +1747,7 @@ namespace DalsaTix.Core.Services
                     serverInfoTypeType = TestingService2.ServerInfoTypeType.Info;
                 }
 
-                if (importFaxServer.UserNamePasswordCredentialStorageType == CredentialStorageType.SecureExternalStorage)
+                if (importFaxServer.UserNamePasswordCredentialStorageType == CredentialStorageType.External)
                 {
                     // creds[0] is the user name and creds[1] the password, in the order the
                     // secrets are passed.
@@ -1756,7 +1756,7 @@ namespace DalsaTix.Core.Services
                     importFaxServer.Password = creds[1];
                 }
 
-                if (importFaxServer.WindowsCredentialStorageType == CredentialStorageType.SecureExternalStorage)
+                if (importFaxServer.WindowsCredentialStorageType == CredentialStorageType.External)
                 {
                     StringCollection creds = retriever.GetTwoValuesFromExternalStorage(importFaxServer.WindowsUserNameSecret, importFaxServer.WindowsPasswordSecret);
                     importFaxServer.WindowsUserName = creds[0];
@@ -2062,7 +2062,7 @@ namespace DalsaTix.Core.Services
         private void PopulateCredentialsFromExternalStorage(ImportSourceSettings importSourceSettings, ImportMessageConnector importMessageConnector)
         {
             RetrieveSecureStorageHelper retriever = new RetrieveSecureStorageHelper();
-            if (importMessageConnector.CredentialStorageType == CredentialStorageType.SecureExternalStorage)
+            if (importMessageConnector.CredentialStorageType == CredentialStorageType.External)
             {
                 if (!string.IsNullOrEmpty(importMessageConnector.MessageConnectionPasswordSecret))
                 {
@@ -2076,7 +2076,7 @@ namespace DalsaTix.Core.Services
             }
 
             EmailImportSourceSettings emailImportSourceSettings = importSourceSettings as EmailImportSourceSettings;
-            if ((emailImportSourceSettings != null) && (emailImportSourceSettings.CredentialStorageType == CredentialStorageType.SecureExternalStorage))
+            if ((emailImportSourceSettings != null) && (emailImportSourceSettings.CredentialStorageType == CredentialStorageType.External))
             {
                 // Modern Auth
                 if ((emailImportSourceSettings.OAuthServer != null) && !string.IsNullOrEmpty(emailImportSourceSettings.OAuthServer.Id))
@@ -2096,14 +2096,14 @@ namespace DalsaTix.Core.Services
             FaxServerImportSourceSettings faxServerImportSourceSettings = importSourceSettings as FaxServerImportSourceSettings;
             if (faxServerImportSourceSettings != null)
             {
-                if (faxServerImportSourceSettings.CredentialStorageType == CredentialStorageType.SecureExternalStorage)
+                if (faxServerImportSourceSettings.CredentialStorageType == CredentialStorageType.External)
                 {
                     StringCollection twoValuesFromExternalStorage = retriever.GetTwoValuesFromExternalStorage(faxServerImportSourceSettings.UserNameSecret, faxServerImportSourceSettings.PasswordSecret);
                     faxServerImportSourceSettings.UserName = twoValuesFromExternalStorage[0];
                     faxServerImportSourceSettings.Password = twoValuesFromExternalStorage[1];
                 }
 
-                if (faxServerImportSourceSettings.WindowsCredentialStorageType == CredentialStorageType.SecureExternalStorage)
+                if (faxServerImportSourceSettings.WindowsCredentialStorageType == CredentialStorageType.External)
                 {
                     StringCollection twoValuesFromExternalStorage = retriever.GetTwoValuesFromExternalStorage(faxServerImportSourceSettings.WindowsUserNameSecret, faxServerImportSourceSettings.WindowsPasswordSecret);
                     faxServerImportSourceSettings.WindowsUserName = twoValuesFromExternalStorage[0];
@@ -2114,7 +2114,7 @@ namespace DalsaTix.Core.Services
             }
 
             FileSourceSettings fileSourceSettings = importSourceSettings as FileSourceSettings;
-            if ((fileSourceSettings != null) && (fileSourceSettings.CredentialStorageType == CredentialStorageType.SecureExternalStorage))
+            if ((fileSourceSettings != null) && (fileSourceSettings.CredentialStorageType == CredentialStorageType.External))
             {
                 StringCollection twoValuesFromExternalStorage = retriever.GetTwoValuesFromExternalStorage(fileSourceSettings.UserNameSecret, fileSourceSettings.PasswordSecret);
                 fileSourceSettings.UserName = twoValuesFromExternalStorage[0];
@@ -2604,7 +2604,7 @@ namespace DalsaTix.Core.Services
                 tsl1Service.Url = messageConnector.MessageConnectionUrl;
 
                 // Retrive the passwords from SecureExternalStorage if it was not changed
-                if (messageConnector.CredentialStorageType == CredentialStorageType.SecureExternalStorage)
+                if (messageConnector.CredentialStorageType == CredentialStorageType.External)
                 {
                     RetrieveSecureStorageHelper retriever = new RetrieveSecureStorageHelper();
                     if (!string.IsNullOrEmpty(messageConnector.MessageConnectionPasswordSecret))

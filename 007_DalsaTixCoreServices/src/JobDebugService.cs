@@ -220,7 +220,7 @@ namespace DalsaTix.Core.Services
 
                 JobReader jobReader = new JobReader();
                 // Only breakpoints with Active status are returned.
-                jobBreakpointCollection = jobReader.GetBreakpoints(new JobIdentity { Id = jobId }, DebugBreakpointStatus.Active);
+                jobBreakpointCollection = jobReader.GetBreakpoints(new JobIdentity { Id = jobId }, DebugBreakpointStatus.Enabled);
             }
             catch (Exception e)
             {

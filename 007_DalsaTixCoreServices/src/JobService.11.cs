@@ -154,8 +154,8 @@ namespace DalsaTix.Core.Services
             try
             {
 
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
-                InternalPerformAction(resourceIdentity, suspendJobInfo.JobIdentity, AccessType.Suspend, suspendJobInfo.JobNote, suspendJobInfo.SuspendReason);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
+                InternalPerformAction(resourceIdentity, suspendJobInfo.JobIdentity, AccessType.SuspendAccess, suspendJobInfo.JobNote, suspendJobInfo.SuspendReason);
 
             }
             catch (Exception ex)
@@ -252,7 +252,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateStringForNotNullOrEmpty("Suspend Reason", suspendReason);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 WorkerTask workerTask = new WorkerTask
                 {
                     SystemLevel = false,
@@ -280,7 +280,7 @@ namespace DalsaTix.Core.Services
             object output = null;
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 output = new ComplexVariableProcessor().UpdateJobComplexVariable(resourceIdentity, updateComplexVariableAction, dataFormat);
             }
             catch (Exception ex)
@@ -296,7 +296,7 @@ namespace DalsaTix.Core.Services
             ComplexVariableActionOutput output = null;
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 output = new ComplexVariableProcessor().GetJobComplexVariableRows(resourceIdentity, updateComplexVariableAction);
             }
             catch (Exception ex)
@@ -317,7 +317,7 @@ namespace DalsaTix.Core.Services
             ComplexVariableValueRowCollection result = new ComplexVariableValueRowCollection();
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 result = new ComplexVariableProcessor().GetJobComplexVariableForTable(resourceIdentity, jobIdentity, variableIdentity);
             }
             catch (Exception ex)
@@ -338,7 +338,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 new ComplexVariableProcessor().UpdateJobComplexVariableFromTable(resourceIdentity, jobIdentity, variableIdentity, complexVariableRows, dataFormat);
             }
             catch (Exception ex)
@@ -359,7 +359,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 BusinessRuleJobDetails businessRuleJobDetails = new BusinessRuleJobDetails();
                 businessRuleJobDetails.JobId = jobIdentity.Id;
                 RetryHandler.ExecuteAction(
@@ -404,7 +404,7 @@ namespace DalsaTix.Core.Services
             object output = null;
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 output = new DataObjectProcessor().UpdateDataObjectListVariable(resourceIdentity, updateDataListVariableAction);
             }
             catch (Exception ex)
@@ -420,7 +420,7 @@ namespace DalsaTix.Core.Services
             DataListVariableActionOutput output = new DataListVariableActionOutput();
             try
             {
-                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessRights, PermissionType.None);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 output = new DataObjectProcessor().GetDataObjectListVariableRows(resourceIdentity, updateDataListVariableAction);
             }
             catch (Exception ex)
@@ -477,7 +477,7 @@ namespace DalsaTix.Core.Services
             int totalCount;
             try
             {
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.NoAccessRights, PermissionType.None);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.None);
                 QueryReader queryReader = new QueryReader();
                 Query query = queryReader.GetQuery(queryIdentity, true);
                 JobFilter jobFilter = query.Data.JobFilter;

@@ -108,7 +108,7 @@ namespace DalsaTix.Core.Services
         private PerformActionResults InternalPerformAction(ResourceIdentity resourceIdentity, JobIdentity jobIdentity, AccessType actionType,
             JobNote jobNote = null, string suspendReason = null)
         {
-            if (actionType != AccessType.Start && actionType != AccessType.Resume && actionType != AccessType.Suspend
+            if (actionType != AccessType.Start && actionType != AccessType.Resume && actionType != AccessType.SuspendAccess
                 && actionType != AccessType.Abort)
                 throw ExceptionHandler.CreateUserException(ErrorCode.JSInvalidAccessType, null);
 
@@ -560,7 +560,7 @@ namespace DalsaTix.Core.Services
             CreateJobInput createJobInput = new CreateJobInput(createJobAndProgressInput.ProcessIdentity,
                 createJobAndProgressInput.ProcessInitialization, DataFormat.Normal, resourceIdentity);
             createJobInput.CaseReference = createJobAndProgressInput.CaseIdentity.CaseReference;
-            createJobInput.CreateJobType = CreateJobType.KtaCreateJob;
+            createJobInput.CreateJobType = CreateJobType.CreateNewJob;
 
             Job job = InternalValidateAndCreateJob(createJobInput, true, false, false, out forwardAsync, dataFormat, false);
 

@@ -144,7 +144,7 @@ namespace DalsaTix.Core.Services
                         // reference is then cleared so the id-only "assigned case" branch below
                         // applies. createJobincase is set so the case-or-general routing check
                         // below is skipped.
-                        ValidateCaseIdentity(input.CaseJobIdentity, false, DatabaseConnectionType.LiveOnly);
+                        ValidateCaseIdentity(input.CaseJobIdentity, false, DatabaseConnectionType.Live);
                         input.CaseId = input.CaseJobIdentity.CaseId;
                         input.CaseReference = null;
                         createJobincase = true;
@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (input.CreateJobType == CreateJobType.StartNewCase && processSummary.ProcessType == ProcessType.BusinessProcess)
+            if (input.CreateJobType == CreateJobType.CreateNewCase && processSummary.ProcessType == ProcessType.BusinessProcess)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.CanOnlyCreateCaseForCaseRouting, null);
             }
@@ -242,7 +242,7 @@ namespace DalsaTix.Core.Services
                     JobIdentity caseJobIdentity = new JobIdentity();
                     caseJobIdentity.Id = input.CaseId;
                     caseJobIdentity.EmbeddedProcessCount = 0;
-                    ProcessIdentity caseProcessIdentity = jobReader.ReadProcessIdAndVersion(caseJobIdentity, DatabaseConnectionType.LiveOnly);
+                    ProcessIdentity caseProcessIdentity = jobReader.ReadProcessIdAndVersion(caseJobIdentity, DatabaseConnectionType.Live);
 
                     // case id is not provided which is not well defined.
                     if (caseProcessIdentity == null || string.Compare(caseProcessIdentity.Id, processSummary.AssociatedCase.CaseId, StringComparison.OrdinalIgnoreCase) != 0)
@@ -393,7 +393,7 @@ namespace DalsaTix.Core.Services
         // if throwUserException is true. On the other hand if it is set to
         // false then it trows the system exception indicating some unexpected error.
         private void ValidateCaseIdentity(CaseIdentity caseIdentity, bool throwUserException = false,
-            DatabaseConnectionType connectionType = DatabaseConnectionType.Both)
+            DatabaseConnectionType connectionType = DatabaseConnectionType.LiveAndArchive)
         {
             try
             {
@@ -467,7 +467,7 @@ namespace DalsaTix.Core.Services
                     // The flag is cleared at the start of each attempt, so a successful pass, or
                     // one that returns early for an archived job, leaves the loop.
                     isJobBusy = false;
-                    JobSummary jobSummary = jobReader.GetMinJobInfo(jobIdentity.Id, DatabaseConnectionType.Both, false);
+                    JobSummary jobSummary = jobReader.GetMinJobInfo(jobIdentity.Id, DatabaseConnectionType.LiveAndArchive, false);
 
                     // Access is checked against the root job. The check is skipped for system
                     // sessions, for test or debug jobs and for server jobs.
@@ -523,7 +523,7 @@ namespace DalsaTix.Core.Services
                         {
                             CaseIdentity caseIdentity = new CaseIdentity();
                             caseIdentity.CaseId = jobSummary.AssociatedCaseId;
-                            ValidateCaseIdentity(caseIdentity, true, DatabaseConnectionType.LiveOnly);
+                            ValidateCaseIdentity(caseIdentity, true, DatabaseConnectionType.Live);
                         }
                         catch (UserException)
                         {

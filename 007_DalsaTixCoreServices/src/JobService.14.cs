@@ -219,7 +219,7 @@ namespace DalsaTix.Core.Services
                 CheckAndRaiseExceptionIfCaseReferenceExists(caseIdentity);
                 CreateJobInput createJobInput = new CreateJobInput(caseProcessIdentity, processInitialization, dataFormat, resourceIdentity);
                 createJobInput.CaseReference = caseReference;
-                createJobInput.CreateJobType = CreateJobType.NewCase;
+                createJobInput.CreateJobType = CreateJobType.CreateNewCase;
                 jobIdentity = this.InternalCreateJob(createJobInput, false);
             }
             catch (Exception e)

@@ -402,14 +402,14 @@ namespace DalsaTix.Core.Services
             jobSummaryFilter.JobFilter.DueDateFilterType = jobFilter.DueDateFilterType;
             switch (jobFilter.DueDateFilterType)
             {
-                case DueDateFilter.AfterDueDate:
-                    // AfterDueDate keeps only the lower bound and clears the upper one. Filter
+                case DueDateFilter.Since:
+                    // Since keeps only the lower bound and clears the upper one. Filter
                     // types other than these two copy neither date and leave the summary's
                     // defaults until UpdateDatesForJobFilter runs.
                     jobSummaryFilter.JobFilter.DueDateFrom = jobFilter.DueDateFrom;
                     jobSummaryFilter.JobFilter.DueDateTo = null;
                     break;
-                case DueDateFilter.BetweenDueDate:
+                case DueDateFilter.Between:
                     jobSummaryFilter.JobFilter.DueDateFrom = jobFilter.DueDateFrom;
                     jobSummaryFilter.JobFilter.DueDateTo = jobFilter.DueDateTo;
                     break;
@@ -426,13 +426,13 @@ namespace DalsaTix.Core.Services
             jobSummaryFilter.JobFilter.FinishTimeType = jobFilter.FinishTimeType;
             switch (jobFilter.FinishTimeType)
             {
-                case DueDateFilter.AfterDueDate:
+                case DueDateFilter.Since:
                     // This follows the same rule as the due dates. Finish times reuse the
                     // DueDateFilter values.
                     jobSummaryFilter.JobFilter.FinishTimeFrom = jobFilter.FinishTimeFrom;
                     jobSummaryFilter.JobFilter.FinishTimeTo = null;
                     break;
-                case DueDateFilter.BetweenDueDate:
+                case DueDateFilter.Between:
                     jobSummaryFilter.JobFilter.FinishTimeFrom = jobFilter.FinishTimeFrom;
                     jobSummaryFilter.JobFilter.FinishTimeTo = jobFilter.FinishTimeTo;
                     break;
@@ -449,13 +449,13 @@ namespace DalsaTix.Core.Services
             jobSummaryFilter.JobFilter.StartTimeType = jobFilter.StartTimeType;
             switch (jobFilter.StartTimeType)
             {
-                case DueDateFilter.AfterDueDate:
+                case DueDateFilter.Since:
                     // This follows the same rule as the due dates. Start times reuse the
                     // DueDateFilter values.
                     jobSummaryFilter.JobFilter.StartTimeFrom = jobFilter.StartTimeFrom;
                     jobSummaryFilter.JobFilter.StartTimeTo = null;
                     break;
-                case DueDateFilter.BetweenDueDate:
+                case DueDateFilter.Between:
                     jobSummaryFilter.JobFilter.StartTimeFrom = jobFilter.StartTimeFrom;
                     jobSummaryFilter.JobFilter.StartTimeTo = jobFilter.StartTimeTo;
                     break;

@@ -142,11 +142,11 @@ namespace DalsaTix.Core.Services
                     datamodel.SubJobProperties = jobReader.GetSubJobProperties(subJobIdentity, filter, resourceIdentity);
                     datamodel.JobProperties = null;
                     ProcessService processService = new ProcessService();
-                    if (processService.GetAccessPermission(sessionId, datamodel.SubJobProperties.Process, resourceIdentity.Id, (int)AccessType.Customize) == (int)PermissionType.NoAccess)
+                    if (processService.GetAccessPermission(sessionId, datamodel.SubJobProperties.Process, resourceIdentity.Id, (int)AccessType.CustomizeAccess) == (int)PermissionType.NoAccess)
                         datamodel.HasCustomizeAccess = false;
                     else
                         datamodel.HasCustomizeAccess = true;
-                    datamodel.HasRestartAccess = AccessPermitted(sessionId, jobIdentity, AccessType.Restart);
+                    datamodel.HasRestartAccess = AccessPermitted(sessionId, jobIdentity, AccessType.RestartAccess);
 
                     //Retrieve all Job Variables used in the Job
                     if (subJobSummary.TestDebugMode.IsTestDebugJob())

@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Services
                     ArgumentValidator.ValidateStringForNotNullOrEmpty("CaseReference or CaseId both should not be Empty", caseIdentity.CaseReference);
                 }
                 SessionData sessionData = SessionValidator.Validate3(ref sessionId);
-                ValidateCaseIdentity(caseIdentity, false, DatabaseConnectionType.LiveOnly);
+                ValidateCaseIdentity(caseIdentity, false, DatabaseConnectionType.Live);
                 JobIdentity jobIdentity = new JobIdentity();
                 jobIdentity.Id = caseIdentity.CaseId;
                 jobSummaryCollection = new JobReader().GetJobsAssociatedWithCase(jobIdentity, sessionData.ResourceIdentity);
@@ -217,7 +217,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("caseIdentity",            caseIdentity);
                 // Get the job id for specified case(case reference). 
-                ValidateCaseIdentity(caseIdentity, false, DatabaseConnectionType.LiveOnly);
+                ValidateCaseIdentity(caseIdentity, false, DatabaseConnectionType.Live);
 
                 var jobIdentity = new JobIdentity();
                 jobIdentity.Id = caseIdentity.CaseId;
@@ -331,7 +331,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false);
                 var caseReader = new CaseReader();
                 var filter = new DBFilter();
-                filter.DatabaseConnectionType = DatabaseConnectionType.LiveOnly;
+                filter.DatabaseConnectionType = DatabaseConnectionType.Live;
 
                 var jobId = caseReader.GetCaseJobId(caseReference, filter);
                 var milestones = new JobReader().GetMilestones(jobId);

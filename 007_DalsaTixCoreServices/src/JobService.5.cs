@@ -118,7 +118,7 @@ namespace DalsaTix.Core.Services
                 // Set up the JobFilter variable, and get back a job.
                 var liveDBFilter = true;
 
-                if (!filter.DatabaseConnectionType.Equals(DatabaseConnectionType.LiveDB))
+                if (!filter.DatabaseConnectionType.Equals(DatabaseConnectionType.Live))
                 {
                     liveDBFilter = false;
                 }
@@ -524,7 +524,7 @@ namespace DalsaTix.Core.Services
                 
                 JobReader jobReader = new JobReader();
 
-                if (filter != null && filter.DatabaseConnectionType == DatabaseConnectionType.LiveDB)
+                if (filter != null && filter.DatabaseConnectionType == DatabaseConnectionType.Live)
                 {
                     filter.UseLiveDB = false;
                 }

@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Services
                 new ActivityReader().GetActiveActivitiesOfTypeDetailsForJob(jobIdentity, RuntimeActivityType.CASE);
                 
                 ResourceAccess resourceAccess = new ResourceAccess();
-                resourceAccess.AccessType = AccessType.HOLD;
+                resourceAccess.AccessType = AccessType.HoldAccess;
                 resourceAccess.ResourceIdentity = resource;
 
                 ServerIdentity serverIdentity = new ServerIdentity();
@@ -232,7 +232,7 @@ namespace DalsaTix.Core.Services
             {
                 ResourceAccess resourceAccess = new ResourceAccess();
                 resourceAccess.ResourceIdentity = SessionValidator.Validate(ref sessionId);
-                resourceAccess.AccessType = AccessType.SUSPEND;
+                resourceAccess.AccessType = AccessType.SuspendAccess;
                 new ActivityReader().GetActiveActivitiesOfTypeDetailsForJob(jobIdentity, RuntimeActivityType.CASE);
 
                 ServerIdentity serverIdentity = new ServerIdentity();
@@ -584,7 +584,7 @@ namespace DalsaTix.Core.Services
             {
                 // The session is validated without an ACL or permission requirement before the job
                 // is created.
-                var resourceIdentity = SessionValidator.Validate2(new SessionSummary(sessionId), AclType.ACL_NONE, PermissionType.NONE);
+                var resourceIdentity = SessionValidator.Validate2(new SessionSummary(sessionId), AclType.None, PermissionType.NONE);
 
                 ProcessReader processReader = new ProcessReader();
 

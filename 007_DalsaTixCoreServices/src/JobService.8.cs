@@ -519,7 +519,7 @@ namespace DalsaTix.Core.Services
                 createJobInput.CaseReference = caseJobIdentity.CaseReference;
                 // CreateJobType is set to CreateCase only in this overload; the session-based
                 // overload relies on the case reference alone.
-                createJobInput.CreateJobType = CreateJobType.CreateCase;
+                createJobInput.CreateJobType = CreateJobType.CreateNewCase;
 
                 jobIdentity = this.InternalCreateJob(createJobInput, false);
             }

@@ -71,7 +71,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // validate session
-                SessionData resource = SessionValidator.Validate3(ref sessionId, AclType.Unknown, PermissionType.Unknown);
+                SessionData resource = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.Unknown);
 
                 // ---- Query specific logic ----
                 var queryReader = new QueryReader();
@@ -164,7 +164,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                resource = SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 // The action may be retried, so a new JobWriter is created on each try. jobscore
                 // keeps the value from the last run that completed.
@@ -230,7 +230,7 @@ namespace DalsaTix.Core.Services
                 var sessionSummaryObj = new SessionSummary(sessionId, true);
                 // The session is validated through a SessionSummary built from the id, rather than
                 // by reference as in the other methods, so sessionId is not updated here.
-                ResourceIdentity resoureIdentity = SessionValidator.Validate2(sessionSummaryObj, AclType.Unknown, PermissionType.Unknown);
+                ResourceIdentity resoureIdentity = SessionValidator.Validate2(sessionSummaryObj, AclType.None, PermissionType.Unknown);
 
                 var processInitialization = new ProcessInitialization();
                 // Input variables are set only for a non-empty collection. Null and empty both
@@ -275,7 +275,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("jobActivityIdentity", jobActivityIdentity);
 
                 // authentication check and get the current session info                
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 // restartType and embeddedProcessList are passed through unchecked. A null list is
                 // left for InternalRestartJob to handle.
@@ -302,7 +302,7 @@ namespace DalsaTix.Core.Services
             bool isImportExport = true;
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
                 MapXml mapXml = new MapXml();
 
                 // A null name is passed on as an empty string, and any other name is trimmed.
@@ -428,7 +428,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Unknown, PermissionType.Unknown);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.Unknown);
 
                 JobReader jobReader = new JobReader();
                 jobRole = jobReader.GetJobRole(jobIdentity, roleIdentity, sessionData.ResourceIdentity);
@@ -470,7 +470,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // authentication check and get the current session info
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 JobReader reader = new JobReader();
                 var filter = new JobFilter();
@@ -567,7 +567,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // authentication check and get the current session info
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 // setup the input object
                 var taskData = new UpgradeJobTaskData();
@@ -607,7 +607,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // validate the session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 JobReader jobReader = new JobReader();
                 // The reader fills in the passed object itself, and that same instance is
@@ -636,7 +636,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
 
                 // validate session
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Unknown, PermissionType.Unknown);
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.Unknown);
 
                 // getting the job's process id and version is like getting job summary, so the
                 // database connection type is fixed here rather than taken from the caller.
@@ -671,7 +671,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
                 var reader = new JobReader();
                 return reader.GetExceptionMapsUsingSearchCriteria(jobExceptionFilter);
             }
@@ -818,7 +818,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 // Case-reference uniqueness is checked before the process Id is resolved from its
                 // name. A duplicate reference therefore fails without a process lookup.
@@ -863,7 +863,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate session and obtain the resource identity
-                resourceIdentity = SessionValidator.Validate2(new SessionSummary(sessionId, true), AclType.Unknown, PermissionType.Unknown);
+                resourceIdentity = SessionValidator.Validate2(new SessionSummary(sessionId, true), AclType.None, PermissionType.Unknown);
 
                 // Retrieve variables associated with the specified job
                 variables = new JobReader().GetJobVariables(jobIdentity, resourceIdentity);

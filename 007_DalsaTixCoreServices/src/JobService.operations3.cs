@@ -229,7 +229,7 @@ namespace DalsaTix.Core.Services
             if (string.IsNullOrEmpty(caseJobIdentity.CaseId))
             {
                 // The case is looked up by its reference in the live database; a missing case fails here.
-                var dbFilter = new DBFilter { DatabaseConnectionType = DatabaseConnectionType.LiveOnly };
+                var dbFilter = new DBFilter { DatabaseConnectionType = DatabaseConnectionType.Live };
                 caseJobIdentity.CaseId = new CaseReader().GetCaseJobId(caseJobIdentity, dbFilter).Id;
             }
 

@@ -82,9 +82,9 @@ namespace DalsaTix.Core.Services
                                 deploymentScheduleImportResult.DeploymentServerIdentity = deploymentServerIdentity;
                                 deploymentScheduleImportResult.ImportItemResults = this.BuildErrorsAndWarnings(importArtifactsResult, new Model.SpaPackages.ImportItemResultCollection());
                                 deploymentScheduleHistory.ErrorResult.DeploymentItemsResult.Add(deploymentScheduleImportResult);
-                                deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Failure;
+                                deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Failed;
                                 this.AddAuditEntrieForDeploymentSchedule(deploymentScheduleHistory.Status, resourceIdentity, deploymentServerIdentity, deploymentScheduleHistory.ScheduleIdentity, null);
-                                deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Failure;
+                                deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Failed;
 
                                 // Rollback needs both a rollback log from the remote import and
                                 // the caller's permission. The log is stamped with this server so
@@ -115,13 +115,13 @@ namespace DalsaTix.Core.Services
                             {
                                 // Failure is sticky across servers: once any server fails, a later
                                 // success must not reset the overall schedule status to Success.
-                                if (deploymentScheduleHistory.Status != Model.Enumerations.DeploymentScheduleStatusType.Failure)
+                                if (deploymentScheduleHistory.Status != Model.Enumerations.DeploymentScheduleStatusType.Failed)
                                 {
-                                    deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Success;
+                                    deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Completed;
                                 }
                                 // The per-server audit entry records Success even when an earlier
                                 // server has already made the overall status Failure.
-                                this.AddAuditEntrieForDeploymentSchedule(Model.Enumerations.DeploymentScheduleStatusType.Success, resourceIdentity, deploymentServerIdentity, deploymentScheduleHistory.ScheduleIdentity, null);
+                                this.AddAuditEntrieForDeploymentSchedule(Model.Enumerations.DeploymentScheduleStatusType.Completed, resourceIdentity, deploymentServerIdentity, deploymentScheduleHistory.ScheduleIdentity, null);
                             }
                         }
                     }
@@ -153,10 +153,10 @@ namespace DalsaTix.Core.Services
                 deploymentScheduleImportResult.DeploymentServerIdentity = deploymentServerIdentity;
                 deploymentScheduleImportResult.DeploymentError = ex.Message;
                 deploymentScheduleHistory.ErrorResult.DeploymentItemsResult.Add(deploymentScheduleImportResult);
-                deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Failure;
+                deploymentScheduleHistory.Status = Model.Enumerations.DeploymentScheduleStatusType.Failed;
 
                 // Add to audit logs
-                this.AddAuditEntrieForDeploymentSchedule(Model.Enumerations.DeploymentScheduleStatusType.Failure, resourceIdentity, null, deploymentScheduleHistory.ScheduleIdentity, ex.Message);
+                this.AddAuditEntrieForDeploymentSchedule(Model.Enumerations.DeploymentScheduleStatusType.Failed, resourceIdentity, null, deploymentScheduleHistory.ScheduleIdentity, ex.Message);
             }
             else
             {
@@ -365,7 +365,7 @@ namespace DalsaTix.Core.Services
             // Any status other than Success is audited with the non-success entry type.
             DalsaTix.Common.Audit.AuditEntryType auditEntryType = DalsaTix.Common.Audit.AuditEntryType.DepoloyScheduleForBatch;
 
-            if (deploymentScheduleStatus == Model.Enumerations.DeploymentScheduleStatusType.Success)
+            if (deploymentScheduleStatus == Model.Enumerations.DeploymentScheduleStatusType.Completed)
             {
                 auditEntryType = DalsaTix.Common.Audit.AuditEntryType.DepoloyScheduleSuccessForBatch;
             }
@@ -383,7 +383,7 @@ namespace DalsaTix.Core.Services
             }
             else
             {
-                description = deploymentScheduleStatus == Model.Enumerations.DeploymentScheduleStatusType.Success ? ErrorStrings.GetErrorString(ErrorCode.DeploySuccessScheduleToServer, deploymentServerIdentity.Name) : ErrorStrings.GetErrorString(ErrorCode.DeployFailedScheduleToServer, deploymentServerIdentity.Name);
+                description = deploymentScheduleStatus == Model.Enumerations.DeploymentScheduleStatusType.Completed ? ErrorStrings.GetErrorString(ErrorCode.DeploySuccessScheduleToServer, deploymentServerIdentity.Name) : ErrorStrings.GetErrorString(ErrorCode.DeployFailedScheduleToServer, deploymentServerIdentity.Name);
             }
 
             // The schedule name must be non-null. The parameters are ordered as schedule name,

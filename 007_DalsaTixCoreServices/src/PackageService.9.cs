@@ -880,7 +880,7 @@ namespace DalsaTix.Core.Services
                                 spaPackageImportResult.PdfGenerationProfiles.Add(pdfProfile);
                             }
 
-                            if (captureImportResult.ObjectType == CaptureObjectType.DocConversionProfile)
+                            if (captureImportResult.ObjectType == CaptureObjectType.DocumentConversionProfile)
                             {
                                 var docConversionProfile = new SpaPackageItemImportError<DocumentConversionProfileIdentity>();
                                 docConversionProfile.Identity = new DocumentConversionProfileIdentity() { Id = captureImportResult.Id, Name = captureImportResult.Name };
@@ -899,7 +899,7 @@ namespace DalsaTix.Core.Services
                                 spaPackageImportResult.DocumentConversionProfiles.Add(docConversionProfile);
                             }
 
-                            if (captureImportResult.ObjectType == CaptureObjectType.ScanProfile)
+                            if (captureImportResult.ObjectType == CaptureObjectType.ScanVrsProfile)
                             {
                                 var scanProfile = new SpaPackageItemImportError<ScanVrsProfileIdentity>();
                                 scanProfile.Identity = new ScanVrsProfileIdentity() { Id = captureImportResult.Id, Name = captureImportResult.Name };

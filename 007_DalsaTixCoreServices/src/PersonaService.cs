@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session 
-                SessionValidator.Validate(ref sessionId, false, AclType.NoneSpecified, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 // Generate the SQL and convert to a collection
                 PersonaReader reader = new PersonaReader();
@@ -279,7 +279,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("PersonaIdentity", personaIdentity);
                 
                 // Validate the session 
-                SessionValidator.Validate(ref sessionId, false, AclType.NoneSpecified, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 // Generate the SQL and convert to a collection
                 PersonaReader reader = new PersonaReader();
@@ -432,7 +432,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("category", category);
 
             // Validate the session 
-            ResourceIdentity identity = SessionValidator.Validate(ref sessionId, false, AclType.NoneSpecified, PermissionType.None);
+            ResourceIdentity identity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
             // Check if user(or group for user) has access to the category passed in
             CategoryAccessor accessor = new CategoryAccessor();

@@ -276,7 +276,7 @@ namespace DalsaTix.Core.Services
                                     {
                                         // Only actions of type DocumentSeparationClassification
                                         // that have a non-null group are gathered.
-                                        if (captureAction.ActionType == CpuServerActionType.DocumentSeparationClassification && captureAction.SeparationClassificationCaptureActivitySettings.ClassificationGroup != null)
+                                        if (captureAction.ActionType == CpuServerActionType.SeparationClassificationCapture && captureAction.SeparationClassificationCaptureActivitySettings.ClassificationGroup != null)
                                         {
                                             classificationGroups.AddUnique(captureAction.SeparationClassificationCaptureActivitySettings.ClassificationGroup);
                                         }

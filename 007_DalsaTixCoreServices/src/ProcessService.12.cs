@@ -390,7 +390,7 @@ namespace DalsaTix.Core.Services
 
             if (process.Data.AssociatedCase != null && !string.IsNullOrEmpty(process.Data.AssociatedCase.CaseId))
             {
-                VariableCollection caseVariables = GetProcessVariables(sessionId, process.Data.AssociatedCase.ConvertToProcessIdentity(), DataFormat.XML);
+                VariableCollection caseVariables = GetProcessVariables(sessionId, process.Data.AssociatedCase.ConvertToProcessIdentity(), DataFormat.Xml);
 
                 foreach (Variable variable in caseVariables)
                 {
@@ -559,7 +559,7 @@ namespace DalsaTix.Core.Services
                 ProcessReader processReader = new ProcessReader();
                 VariableReader variableReader = new VariableReader();
 
-                DataFormat dataformat = DataFormat.XML;
+                DataFormat dataformat = DataFormat.Xml;
 
                 // Variables are read in the format of the calling endpoint: JSON for JSON
                 // endpoints, XML otherwise.

@@ -48,7 +48,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
-                SessionValidator.Validate(ref sessionId, false, AclType.Invalid);
+                SessionValidator.Validate(ref sessionId, false, AclType.None);
                 processVersion = new ProcessReader().GetProcessLatestVersion(processIdentity);
             }
             catch (Exception ex)
@@ -124,7 +124,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("skinIdentity", skinIdentity);
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Invalid);    // do not validate for permissions
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None);    // do not validate for permissions
                 skin = new ProcessReader().GetSkin(skinIdentity);
                 if (!string.IsNullOrWhiteSpace(skin.ResourceId))
                 {
@@ -183,7 +183,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("CaseId", caseIdentity.Id);
 
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Invalid);    // do not validate for permissions
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None);    // do not validate for permissions
 
                 ProcessReader processReader = new ProcessReader();
 
@@ -228,7 +228,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("caseIdentity", caseIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("CaseProcessName", caseIdentity.Name);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.Invalid);     // do not validate for permissions
+                SessionValidator.Validate(ref sessionId, false, AclType.None);     // do not validate for permissions
 
                 ProcessReader processReader = new ProcessReader();
                 caseIdentity.Id = processReader.GetProcessIdFromProcessName(caseIdentity.Name);
@@ -263,7 +263,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("jobHistoryFilter", jobIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("JobId", jobIdentity.Id);
 
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Invalid);     // do not validate for permissions
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None);     // do not validate for permissions
 
                 jobHistoryList = new ProcessReader().GetProcessHistory(jobIdentity, associatedJobs, sessionData.ResourceIdentity);
                 if (sessionData != null && sessionData.LogOnProtocol != LogOnProtocol.Silent && sessionData.LogOnProtocol != LogOnProtocol.MobileApp)
@@ -302,7 +302,7 @@ namespace DalsaTix.Core.Services
 
                 JobIdentity jobIdentity = new JobIdentity { Id = caseIdentity.CaseId };
 
-                SessionValidator.Validate3(ref sessionId, AclType.Invalid); // do not validate for permissions
+                SessionValidator.Validate3(ref sessionId, AclType.None); // do not validate for permissions
 
                 if (new JobReader().GetJobType(jobIdentity) == 1)
                 {
@@ -493,7 +493,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
                 ArgumentValidator.ValidateForNotNull("skinIdentity", skinIdentity);
 
-                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.Invalid);   // do not validate for permissions
+                SessionData sessionData = SessionValidator.Validate3(ref sessionId, AclType.None);   // do not validate for permissions
 
                 ValidationExecutor validationExecutor = new ValidationExecutor();
                 validationExecutor.ValidateGetSkinNodesDetails(processIdentity, skinIdentity);
@@ -665,7 +665,7 @@ namespace DalsaTix.Core.Services
                 {
                     if (processReader.CanSkinBeImported(customSkin))
                     {
-                        processWriter.AddSkin(customSkin, DataFormat.XML);
+                        processWriter.AddSkin(customSkin, DataFormat.Xml);
                     }
                     else
                     {

@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Services
             QuickAppSummaryCollection qqaSummaries = new QuickAppSummaryCollection();
             try
             {
-                SessionData sd = SessionValidator.Validate3(ref sessionId, AclType.Unknown, PermissionType.None);
+                SessionData sd = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.None);
                 qqaSummaries = new QuickAppReader().GetQuickApps(quickAppFilter, sd.ResourceIdentity);
 
                 if (quickAppFilter != null)
@@ -304,7 +304,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("quickAppIdentity", quickAppIdentity);
             try
             {
-                SessionData sd = SessionValidator.Validate3(ref sessionId, AclType.Unknown, PermissionType.None);
+                SessionData sd = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.None);
 
                 // Verify security to save
                 PermissionType pt = SessionValidator.GetArtifactAccess(sd.ResourceIdentity, AccessType.Normal, quickAppIdentity.Id, quickAppIdentity.Version);
@@ -331,7 +331,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("quickAppIdentity", quickAppIdentity);
             try
             {
-                SessionData sd = SessionValidator.Validate3(ref sessionId, AclType.Unknown, PermissionType.None);
+                SessionData sd = SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.None);
 
                 // Verify security to save
                 PermissionType pt = SessionValidator.GetArtifactAccess(sd.ResourceIdentity, AccessType.Normal, quickAppIdentity.Id, quickAppIdentity.Version);
@@ -394,7 +394,7 @@ namespace DalsaTix.Core.Services
             QuickAppAssociations qaa = null;
             try
             {
-                SessionValidator.Validate3(ref sessionId, AclType.Unknown, PermissionType.None);
+                SessionValidator.Validate3(ref sessionId, AclType.None, PermissionType.None);
                 qaa = new QuickAppReader().GetAssociatedArtefacts(identity, true);
             }
             catch (Exception ex)
@@ -415,7 +415,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("quickAppIdentity", quickAppId);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new QuickAppReader().GetQuickAppToDelete(quickAppId);
             }
             catch (Exception ex)
@@ -640,7 +640,7 @@ namespace DalsaTix.Core.Services
             AllowedProcessCollection exposedProcesses = new AllowedProcessCollection();
             try
             {
-                SessionValidator.ValidateSession(ref sessionId, false, AclType.Unknown, PermissionType.None);
+                SessionValidator.ValidateSession(ref sessionId, false, AclType.None, PermissionType.None);
                 ServerReader sr = new ServerReader();
                 var exposedProcessesWithoutFilter = sr.GetServerSettings3((short)ServerSettingsSection.QuickApps).ServerSettings.ServerEntity.QuickAppsSettings.AllowedProcesses;
                 foreach (var exposedProcess in exposedProcessesWithoutFilter)

@@ -37,7 +37,7 @@ namespace DalsaTix.Core.Services
             bool resourceFound = false;
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 resourceFound = new ResourceReader().CheckIfResourceExists(resourceIdentity);
             }
             catch (Exception ex)
@@ -60,7 +60,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 new ResourceWriter().ExcludeFromManualWorkAllocation(resourceIdentity);
             }
             catch (Exception ex)
@@ -79,7 +79,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetAssociatedMaps(resourceId);
             }
             catch (Exception ex)
@@ -100,7 +100,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetDirectSubordinates(resourceId, categoryId, true, false);
             }
             catch (Exception ex)
@@ -122,7 +122,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetDirectSubordinatesOfType(resourceId, resourceType);
             }
             catch (Exception ex)
@@ -144,7 +144,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("resourceId", resourceId);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetDirectSubordinatesUsingManagerialLevel(resourceId, managerialLevel, true);
             }
             catch (Exception ex)
@@ -162,7 +162,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("resourceId", resourceIdentity);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetIdFromResourceName(resourceIdentity);
             }
             catch (Exception ex)
@@ -179,7 +179,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourcesExceededTimeout(sessionTimeoutIntervalInMinutes);
             }
             catch (Exception ex)
@@ -227,7 +227,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetMembersInGroupForServer(groupResourceId, serverId);
             }
             catch (Exception ex)
@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                var executingUser = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                var executingUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 if (string.IsNullOrEmpty(delegateInfo.LastModifiedBy.Id))
                 {
@@ -278,7 +278,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity executingUser = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                ResourceIdentity executingUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 new UserWriter().ModifyDelegationUsingNTName(delegateInfo, ignoreLocking);
                 var reader = new ResourceReader();
 
@@ -304,7 +304,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity executingUser = SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                ResourceIdentity executingUser = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 new UserWriter().ReAssignLiveActivitiesForResourceToResource(
                         originalResource,
                         newResource);
@@ -348,7 +348,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 var resourceCollection = new ResourceReader().GetMembersOfGroup(groupResourceId, useManualWorkAllocationExclusion, returnCategoryName);
 
                 if (resourceCollection.Count > 0)
@@ -406,7 +406,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetNumberOfActivitiesAssignedToResource(resourceIdentity, useActivityName, activityName, useProcessId, processIdentity, resourcesIncluded);
             }
             catch (Exception ex)
@@ -441,7 +441,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetNumberOfActivitiesAssignedToResourceUsingResName(resourceIdentity, useActivityName, activityName, useProcessId, processIdentity, resourcesIncluded);
             }
             catch (Exception ex)
@@ -459,7 +459,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourceDetails(resourceIdentity);
             }
             catch (Exception ex)
@@ -477,7 +477,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourceEmailAddress(resourceIdentity);
             }
             catch (Exception ex)
@@ -496,7 +496,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourceSecurityKey(resourceIdentity);
             }
             catch (Exception ex)
@@ -514,7 +514,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("resourceId", resourceIdentity);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourceId(resourceIdentity);
             }
             catch (Exception ex)
@@ -532,7 +532,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateStringForNotNullOrEmpty("resourceId", resourceId);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourceIdOfSupervisor(resourceId);
             }
             catch (Exception ex)
@@ -550,7 +550,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateStringForNotNullOrEmpty("resourceId", resourceId);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetSupervisorDetails(resourceId);
             }
             catch (Exception ex)
@@ -569,7 +569,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateStringForNotNullOrEmpty("resourceId", resourceId);
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourceInfoFromIdentifier(resourceId, identifierType);
             }
             catch (Exception ex)
@@ -586,7 +586,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourcesAndServersOfType(resourceType);
             }
             catch (Exception ex)
@@ -620,7 +620,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourcesOfType(resourceType, false);
             }
             catch (Exception ex)
@@ -639,7 +639,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourcesOnLoanBetweenDates(fromDate, toDate, onLoanGroupID);
             }
             catch (Exception ex)
@@ -656,7 +656,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourcesUsingFilter(resourceFilterType);
             }
             catch (Exception ex)
@@ -673,7 +673,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourcesWithSkillAndSecurity(resourceFilter);
             }
             catch (Exception ex)
@@ -690,7 +690,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourcesWithSkillAndSecurityUsingGroupName(resourceFilter);
             }
             catch (Exception ex)
@@ -707,7 +707,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ResourceReader().GetResourceType(resourceIdentity);
             }
             catch (Exception ex)
@@ -729,7 +729,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 ResourceCollection resourceCollection = new ResourceReader().GetRuntimeMembersOfGroup(groupResourceId, false);
                 return resourceCollection;
             }
@@ -750,7 +750,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NoAccessControl, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 Model.Resources.Resource resource = new ResourceReader().GetRuntimeResourceInfo(resourceIdentity);
                 return resource;
             }

@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().GetSubordinateGroups(groupResource, recursiveGroups);
             }
@@ -124,7 +124,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().GetSubordinates(resource, subordinateFilter);
             }
@@ -146,7 +146,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().GetSupervisorsInCategory(managerialLevel, categoryId, resourceId);
             }
@@ -166,7 +166,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().GetTypeAndServerId(resourceIdentity);
             }
@@ -186,7 +186,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().GetWorkerGroups(resourceType);
             }
@@ -206,7 +206,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().GetWorkerGroupsForServer(serverIdentity);
             }
@@ -227,7 +227,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().GetWorkingGroupForResource(resourceId);
             }
@@ -248,7 +248,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().GetWorkingGroupMembersForSupervisor(resourceIdentity, includeUser, false);
             }
@@ -268,7 +268,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().IsExcludedFromManualWorkAllocation(resourceIdentity);
             }
@@ -288,7 +288,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().IsLoggedOn(resourceIdentity);
             }
@@ -309,7 +309,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().IsResourceInGroup(resourceIdentity, groupIdentity);
             }
@@ -331,7 +331,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().IsValidResourceForActivity(resourceId, serverId);
             }
@@ -391,7 +391,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 new ResourceWriter().RemoveExclusionFromManualWorkAllocation(resourceIdentity);
             }
@@ -549,7 +549,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 new ResourceWriter().ResetLogOnStatus();
             }
@@ -569,7 +569,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 new ResourceWriter().UpdateLastActiveTime(resourceId, lastActiveTime);
             }
@@ -590,7 +590,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 new ResourceWriter().UpdatePerformanceValues(resourceId, targetDuration, actualDuration);
             }
@@ -610,7 +610,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 new ResourceWriter().UpdatePasscode(resourceId, encryptedPasscode);
             }
@@ -630,7 +630,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().ValidateResourceId(resourceIdentity);
             }
@@ -653,7 +653,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 return new ResourceReader().ValidateResources(resources, skillLevel, securityLevel);
             }
@@ -674,7 +674,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate User
-                ResourceIdentity performer = SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                ResourceIdentity performer = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 ResourceReader resourceReader = new ResourceReader();
 
@@ -715,7 +715,7 @@ namespace DalsaTix.Core.Services
                     throw ExceptionHandler.CreateUserException(ErrorCode.DBNullData, null);
 
                 // Validate User
-                ResourceIdentity performer = SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                ResourceIdentity performer = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 ResourceReader resourceReader = new ResourceReader();
 
@@ -754,7 +754,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 workerGroupResource = new ResourceReader().GetWorkerGroupResourceInfo(resourceIdentity, false);
 
@@ -780,7 +780,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 workerGroupResource = new ResourceReader().GetWorkerGroupResourceInfoWithServerNames(resourceIdentity);
 
@@ -806,7 +806,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Undefined, PermissionType.Undefined);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Undefined);
 
                 workerGroupResource = new ResourceReader().GetGroupResInfoWithServerNamesAndCategory(resourceIdentity);
 

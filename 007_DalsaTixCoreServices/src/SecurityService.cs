@@ -50,7 +50,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
 
@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
                 SecurityWriter securityWriter = new SecurityWriter();
 
                 securityWriter.AddACLData(securityTokenCollection, (AclType)aclType);
@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
                 SecurityWriter securityWriter = new SecurityWriter();
 
                 success = securityWriter.AddEntry(userId, type, ref securityTokenCollection);
@@ -113,7 +113,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityWriter securityWriter = new SecurityWriter();
 
@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityWriter securityWriter = new SecurityWriter();
 
@@ -150,7 +150,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                var resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                var resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 var resourceReader = new ResourceReader();
                 var resourceIdentityCollection = resourceReader.GetGroupsForResource(resourceIdentity);
@@ -181,7 +181,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 var securityReader = new SecurityReader();
                 aclSecurityTokenCollection = securityReader.GetACLForResource(resourceIdentity);
@@ -207,7 +207,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 var securityReader = new SecurityReader();
                 aclSecurityTokenCollection = securityReader.GetACLByType((AclType)aclType);
@@ -236,7 +236,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session               
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
 
@@ -289,7 +289,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
 
@@ -317,7 +317,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                ResourceIdentity userResource = SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                ResourceIdentity userResource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 var categoryAccessor = new CategoryAccessor();
                 categoryAccessor.CheckCategoryAccess(securityTokenFilter.Category, userResource);
@@ -350,7 +350,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
                 securityRoleCollection = securityReader.GetSecurityRoles(securityRoleFilter);
@@ -398,7 +398,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
                 securityTokenUsed = securityReader.IsSecurityTokenInUse(securityTokenIdentity);
@@ -596,7 +596,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
                 ResourceAcl acl = new ResourceAcl();
@@ -719,7 +719,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
                 AclTypeCollection aclTypeCollection = AclTypeExtensions.CaptureAclCollection;
@@ -747,7 +747,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 AclInfo searchOptions = new AclInfo();
                 searchOptions.AclType = (AclType)aclType;
@@ -813,7 +813,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 ResourceReader resourceReader = new ResourceReader();
                 resourceAclCollection = resourceReader.GetCaptureAclInfo();
@@ -936,7 +936,7 @@ namespace DalsaTix.Core.Services
             AuthenticationProvider authenticationProvider = null;
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
                 authenticationProvider = securityReader.GetAuthenticationProvider(authenticationProviderIdentity);
@@ -959,7 +959,7 @@ namespace DalsaTix.Core.Services
             AuthenticationProviderIdentityCollection authenticationProviderCollection = new AuthenticationProviderIdentityCollection();
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
                 authenticationProviderCollection = securityReader.GetAuthenticationProvidersSummary();
@@ -977,7 +977,7 @@ namespace DalsaTix.Core.Services
             AuthenticationProviderCollection authenticationProviderCollection = new AuthenticationProviderCollection();
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
                 authenticationProviderCollection = securityReader.GetAuthenticationProviders(null);
@@ -998,7 +998,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 foreach (string item in unencryptedData)
                 {                    
@@ -1018,7 +1018,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("provider", provider);
-                SessionValidator.Validate(ref sessionId, false, AclType.Empty, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
 
                 SecurityReader securityReader = new SecurityReader();
                 return securityReader.GetSamlResponseDecryptionSettings(provider);

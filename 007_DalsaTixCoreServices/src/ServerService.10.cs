@@ -606,7 +606,7 @@ namespace DalsaTix.Core.Services
                     // 250, 250 and 100 folders are queued. An empty list queues nothing.
                     if (folderChunk.Count == retentionChunkSize || i == (emptyRootFolders.Count - 1))
                     {
-                        AddDeleteItemWorkerTask(BinaryConverter.GenerateGuid(), DeleteItemType.DeleteEmptyFolder, -1, null, retentionDateOnlyForDelete, folderChunk);
+                        AddDeleteItemWorkerTask(BinaryConverter.GenerateGuid(), DeleteItemType.EmptyFolders, -1, null, retentionDateOnlyForDelete, folderChunk);
                         folderChunk = new List<long>(retentionChunkSize);
                     }
                 }

@@ -209,7 +209,7 @@ namespace DalsaTix.Core.Services
                 serverWriter.InternalUpdateEntityInstance(entityInstance, overwrite, dataFormat);
 
                 //Update the audit log
-                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.Modified, dataFormat);
+                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.ModifyInstance, dataFormat);
             }
             catch (Exception ex)
             {
@@ -237,7 +237,7 @@ namespace DalsaTix.Core.Services
                 instance = serverWriter.InternalUpdateEntityInstance(entityInstance, overwrite, dataFormat);
 
                 //Update the audit log
-                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.Modified, dataFormat);
+                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.ModifyInstance, dataFormat);
             }
             catch (Exception ex)
             {
@@ -566,7 +566,7 @@ namespace DalsaTix.Core.Services
                 new ServerWriter().DeleteEntityInstance(entityInstanceIdentity);
 
                 //Update the audit log
-                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.Modified, DataFormat.Json);
+                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.ModifyInstance, DataFormat.Json);
             }
             catch (Exception ex)
             {

@@ -105,7 +105,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //// Validate session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 if (string.IsNullOrEmpty(entityListIdentity.Name))
                 {
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //// Validate Session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 using (CoreServiceChannelFactory<ITenantService> coreTenantSvcFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
                 {
@@ -212,7 +212,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //// Validate Session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 using (CoreServiceChannelFactory<ITenantService> coreTenantSvcFactory = CoreServicesCommunicator.CreateCoreTenantServiceChannelFactory())
                 {
@@ -274,7 +274,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate Session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 // Check if filter is from integration server. If it is then it will be sent to Tenant System
                 if (filter.FromIntegrationServer && filter.IsIntegrationServerTargetMultitenanted)
@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("batchId", batchId);
 
                 // Validate Session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 RetryHandler.ExecuteAction(
                     () =>
@@ -440,7 +440,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("workerTask", workerTask);
 
                 // Validate Session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 RetryHandler.ExecuteAction(
                     () =>
@@ -469,7 +469,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //// Validate Session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 RetryHandler.ExecuteAction(
                     () =>
@@ -495,7 +495,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate Session
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 // Update the status of the Machine Heartbeat
                 RetryHandler.ExecuteAction(
@@ -526,7 +526,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 ServerReader serverReader = new ServerReader();
                 jobScheduleCollection = serverReader.GetAllScheduleEntries();
@@ -581,7 +581,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("jobScheduleIdentity", jobScheduleIdentity);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 ServerReader serverReader = new ServerReader();
                 serverReader.GetJobScheduleIdentity(jobScheduleIdentity);
@@ -606,7 +606,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("scheduleIdentity", scheduleIdentity);
 
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 // Don't need to call auto populate here as user has defined a schedule Id
                 scheduleIdentity.AutomaticallyPopulate = false;
@@ -636,7 +636,7 @@ namespace DalsaTix.Core.Services
             int scheduleId = 0;
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 ServerReader serverReader = new ServerReader();
                 scheduleId = serverReader.GetMaxScheduleId();
@@ -658,7 +658,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 ServerWriter serverWriter = new ServerWriter();
                 serverWriter.IncrementNumberOfOccursSoFarAndNextDueDate(jobSchedule);
@@ -679,7 +679,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 ServerReader serverReader = new ServerReader();
                 return serverReader.IsDeploymentScheduleAlreadyRunning(scheduleIdentity);
@@ -699,7 +699,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.Unknown);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Unknown);
 
                 ServerWriter serverWriter = new ServerWriter();
                 serverWriter.UpdateNextDueDate(jobSchedule);

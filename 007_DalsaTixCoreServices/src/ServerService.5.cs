@@ -472,7 +472,7 @@ namespace DalsaTix.Core.Services
                         try
                         {
                             atLeastOneLoggingScheduled = true;
-                            AddDeleteItemWorkerTask(ruleJob.JobId, DeleteItemType.DeleteJob, 4 /*retryCount*/);
+                            AddDeleteItemWorkerTask(ruleJob.JobId, DeleteItemType.Job, 4 /*retryCount*/);
                         }
                         catch (Exception exception)
                         {

@@ -373,7 +373,7 @@ namespace DalsaTix.Core.Services
                 {
                     if (jobToBeDeleted.JobIdentity != null)
                     {
-                        AddDeleteItemWorkerTask(jobToBeDeleted.JobIdentity.Id, DeleteItemType.Jobs, (short)(int)jobToBeDeleted.JobType, null, null, null);
+                        AddDeleteItemWorkerTask(jobToBeDeleted.JobIdentity.Id, DeleteItemType.Job, (short)(int)jobToBeDeleted.JobType, null, null, null);
                     }
                 }
             }
@@ -393,7 +393,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var businessRuleId in brToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(businessRuleId.Id, DeleteItemType.BusinessRules, -1, null, null, null);
+                        AddDeleteItemWorkerTask(businessRuleId.Id, DeleteItemType.BusinessRule, -1, null, null, null);
                     }
                 }
             }
@@ -413,7 +413,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var businessProcessId in bpToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(businessProcessId.Id, DeleteItemType.BusinessProcesses, -1, null, null, null);
+                        AddDeleteItemWorkerTask(businessProcessId.Id, DeleteItemType.BusinessProcess, -1, null, null, null);
                     }
                 }
             }
@@ -436,7 +436,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var resourceId in resourcesForDeletion)
                     {
-                        AddDeleteItemWorkerTask(resourceId.Id, DeleteItemType.InternalUsers, -1, null, null, null);
+                        AddDeleteItemWorkerTask(resourceId.Id, DeleteItemType.InternalUser, -1, null, null, null);
                     }
                 }
             }
@@ -448,7 +448,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var resourceId in resourcesForDeletion)
                     {
-                        AddDeleteItemWorkerTask(resourceId.Id, DeleteItemType.ExternalUsers, -1, null, null, null);
+                        AddDeleteItemWorkerTask(resourceId.Id, DeleteItemType.ExternalUser, -1, null, null, null);
                     }
                 }
 
@@ -469,7 +469,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var formVersionId in formsForDeletion)
                     {
-                        AddDeleteItemWorkerTask(formVersionId.Id, DeleteItemType.Forms,-1, null, null, null);
+                        AddDeleteItemWorkerTask(formVersionId.Id, DeleteItemType.Form,-1, null, null, null);
                     }
                 }
             }
@@ -542,7 +542,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var classificationGroupId in classificationGroupToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(classificationGroupId.Id, DeleteItemType.ClassificationGroups, -1, null, null, null);
+                        AddDeleteItemWorkerTask(classificationGroupId.Id, DeleteItemType.ClassificationGroup, -1, null, null, null);
                     }
                 }
             }
@@ -562,7 +562,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var documentGroupId in extractGroupToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(documentGroupId.Id, DeleteItemType.ExtractionGroups, -1, null, null, null);
+                        AddDeleteItemWorkerTask(documentGroupId.Id, DeleteItemType.ExtractionGroup, -1, null, null, null);
                     }
                 }
             }
@@ -582,7 +582,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var folderTypeId in folderTypeToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(folderTypeId.Id, DeleteItemType.FolderTypes, -1, null, null, null);
+                        AddDeleteItemWorkerTask(folderTypeId.Id, DeleteItemType.FolderType, -1, null, null, null);
                     }
                 }
             }
@@ -620,7 +620,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var dataModelId in dataModelsToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(dataModelId.Id, DeleteItemType.DataModels, -1, null, null, null);
+                        AddDeleteItemWorkerTask(dataModelId.Id, DeleteItemType.DataModel, -1, null, null, null);
                     }
                 }
             }
@@ -639,7 +639,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var spaPackageId in packagesToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(spaPackageId.Id, DeleteItemType.Packages, -1, null, null, null);
+                        AddDeleteItemWorkerTask(spaPackageId.Id, DeleteItemType.Package, -1, null, null, null);
                     }
                 }
             }
@@ -659,7 +659,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var testSuiteId in testSuiteToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(testSuiteId.Id, DeleteItemType.TestSuites, -1, null, null, null);
+                        AddDeleteItemWorkerTask(testSuiteId.Id, DeleteItemType.TestSuite, -1, null, null, null);
                     }
                 }
             }
@@ -679,7 +679,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (var quickAppId in quickAppToBeDeleted)
                     {
-                        AddDeleteItemWorkerTask(quickAppId.Id, DeleteItemType.QuickApps, -1, null, null, null);
+                        AddDeleteItemWorkerTask(quickAppId.Id, DeleteItemType.QuickApp, -1, null, null, null);
                     }
                 }
             }

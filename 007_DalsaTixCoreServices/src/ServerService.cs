@@ -460,7 +460,7 @@ namespace DalsaTix.Core.Services
                 var serverWriter = new ServerWriter();
                 entityInstance = serverWriter.AddEntityInstance(entityInstance, dataFormat);
 
-                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.Add, dataFormat);
+                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.AddInstance, dataFormat);
             }
             catch (Exception ex)
             {

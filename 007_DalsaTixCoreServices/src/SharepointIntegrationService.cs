@@ -1083,7 +1083,7 @@ namespace DalsaTix.Core.Services
 
                 RetryHandler.ExecuteAction(() =>
                 {
-                    dbSessionUser = userServiceClientProxy.ValidateSession(sessionId, false, AclType.Undefined, PermissionType.None, LogOnProtocol.Intranet, false);
+                    dbSessionUser = userServiceClientProxy.ValidateSession(sessionId, false, AclType.None, PermissionType.None, LogOnProtocol.Intranet, false);
                 }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
             }
 

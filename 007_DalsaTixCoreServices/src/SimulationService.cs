@@ -79,7 +79,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 string resourceId = GlobalSettings.SystemSessionId;
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 bool archiveFinishedJob = false;
 
@@ -244,7 +244,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 ResourceIdentity resource = new ResourceIdentity();
                 resource.Id = resourceId;
@@ -317,7 +317,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 JobActivityIdentity jobActivityIdentity = new JobActivityIdentity();
                 jobActivityIdentity.JobId = jobId;
@@ -491,7 +491,7 @@ namespace DalsaTix.Core.Services
             bool result = true;
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 Core.Model.Simulation.Simulation simulation = reader.GetSimulation(simulationIdentity);
@@ -565,7 +565,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 return reader.IsLockedBy(simulationIdentity);
@@ -588,7 +588,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 SimulationWriter writer = new SimulationWriter();
                 writer.LockSimulation(simulationIdentity, resource);
@@ -611,7 +611,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 reader.DoesSimResultsExists(simulationIdentity);
@@ -634,7 +634,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 SimulationWriter writer = new SimulationWriter();
 
@@ -659,7 +659,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 return reader.GetSimulationResults(simulationIdentity);
@@ -683,7 +683,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 SimulationReader reader = new SimulationReader();
                 return reader.GetRecentSimulations(resource, userId);
@@ -706,7 +706,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 SimulationWriter writer = new SimulationWriter();
                 writer.DeleteSimulation(resource, simulationIdentity);
@@ -729,7 +729,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 // Validate if the the user has write permissions on simulation object
                 SessionValidator.Validate(ref sessionId, false, AclType.Simulation, PermissionType.WritePermission);
@@ -762,7 +762,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 ReportReader reader = new ReportReader();
                 HistoricalWorkloadCollection workloadData = reader.GetHistoricalWorkloadData(process, workloadStartTime, workloadEndTime);
@@ -788,7 +788,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 if (simulationFilter != null)
                 {
@@ -817,7 +817,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 //// Validate if the the user has write permissions on simulation object
                 SessionValidator.Validate(ref sessionId, false, AclType.Simulation, PermissionType.WritePermission);
@@ -844,7 +844,7 @@ namespace DalsaTix.Core.Services
             SimulationDynamicDataCollection dynamicDataResult = new SimulationDynamicDataCollection();
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 ProcessReader reader = new ProcessReader();
                 NodeReader nodeReader = new NodeReader();
@@ -905,7 +905,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("simulationDelegations", simulationDelegations);
             ArgumentValidator.ValidateForNotNull("initializationParameters", initializationParameters);
 
-            ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+            ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
             JobService jobService = new JobService();
 
@@ -957,7 +957,7 @@ namespace DalsaTix.Core.Services
             JobActivity jobActivity = null;
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.NotAssigned, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 if (embeddedProcessCount >= 0 && nodeId > 0)
                 {

@@ -81,7 +81,7 @@ namespace DalsaTix.Core.Services
             {
                 // Reading tags only needs a valid session with View permission; no tag ACL is
                 // checked. The filter is passed through as given.
-                SessionValidator.Validate(ref sessionId, false, AclType.Nothing, PermissionType.View);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.View);
                 TagReader tagReader = new TagReader();
                 tags = tagReader.GetTags(tagFilter);
             }
@@ -104,7 +104,7 @@ namespace DalsaTix.Core.Services
             TagIdentityCollection tagIdentities = null;
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Nothing, PermissionType.View);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.View);
                 TagReader tagReader = new TagReader();
                 tagIdentities = tagReader.GetTagsForItem(itemIdentity);
             }
@@ -253,7 +253,7 @@ namespace DalsaTix.Core.Services
             TaggedItemCollection taggedItems = null;
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Nothing, PermissionType.View);
+                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.View);
                 TagReader reader = new TagReader();
                 taggedItems = reader.GetTaggedItems(filter);
             }

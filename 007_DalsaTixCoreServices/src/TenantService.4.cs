@@ -202,7 +202,7 @@ namespace DalsaTix.Core.Services
                 // and any other server type keep encryption on, and the server certificate is
                 // always validated.
                 connectionStringBuilder.Encrypt = true;
-                if (tenantDBServer.DatabaseServerType == DatabaseServerType.Sql)
+                if (tenantDBServer.DatabaseServerType == DatabaseServerType.SQLServer)
                 {
                     connectionStringBuilder.Encrypt = false;
                 }

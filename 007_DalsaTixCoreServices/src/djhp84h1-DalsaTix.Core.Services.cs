@@ -165,7 +165,7 @@ public partial class KapowIntegrationService : global::DalsaTix.Common.CustomAtt
       // Unlike the Kapow methods, the QuickRPA methods check the session through SessionValidator
       // directly. sessionId is passed by ref, so the proxy gets the value the validator leaves. No
       // argument is null-checked here, so nulls go on to the proxy.
-      global::DalsaTix.Core.Users.SessionValidator.ValidateSession(ref sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.ValidateSession(ref sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy proxy = new global::DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy();
       serviceReturn = proxy.GetQuickRPAProjects(sessionId, siteIdentity);
     }
@@ -178,7 +178,7 @@ public partial class KapowIntegrationService : global::DalsaTix.Common.CustomAtt
   public global::DalsaTix.Core.Model.QuickRPA.RPARobotSummaryCollection GetQuickRpaRobots(string sessionId, global::DalsaTix.Core.Model.Integration.IntegrationSiteIdentity siteIdentity, global::DalsaTix.Core.Model.QuickRPA.RPAProjectIdentity projectIdentity, string inputTypeName) {
     global::DalsaTix.Core.Model.QuickRPA.RPARobotSummaryCollection serviceReturn = null;
     try {
-      global::DalsaTix.Core.Users.SessionValidator.ValidateSession(ref sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.ValidateSession(ref sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy proxy = new global::DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy();
       serviceReturn = proxy.GetQuickRpaRobots(sessionId, siteIdentity, projectIdentity, inputTypeName);
     }
@@ -191,7 +191,7 @@ public partial class KapowIntegrationService : global::DalsaTix.Common.CustomAtt
   public global::DalsaTix.Core.Model.QuickRPA.RPARobotSignature GetQuickRpaRobotSignature(string sessionId, global::DalsaTix.Core.Model.Integration.IntegrationSiteIdentity siteIdentity, global::DalsaTix.Core.Model.QuickRPA.RPAProjectIdentity projectIdentity, global::DalsaTix.Core.Model.QuickRPA.RPARobotIdentity robotIdentity, global::DalsaTix.Core.Model.Enumerations.ProcessDataObjectItem processInputDataObject, bool multipleItemsReturned) {
     global::DalsaTix.Core.Model.QuickRPA.RPARobotSignature serviceReturn = null;
     try {
-      global::DalsaTix.Core.Users.SessionValidator.ValidateSession(ref sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.ValidateSession(ref sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy proxy = new global::DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy();
       serviceReturn = proxy.GetQuickRpaRobotSignature(sessionId, siteIdentity, projectIdentity, robotIdentity, processInputDataObject, multipleItemsReturned);
     }
@@ -204,7 +204,7 @@ public partial class KapowIntegrationService : global::DalsaTix.Common.CustomAtt
   public string ExecuteRPANode(string sessionId, global::DalsaTix.Core.Model.QuickRPA.RPARobotSettings robotSettings) {
     string serviceReturn = null;
     try {
-      global::DalsaTix.Core.Users.SessionValidator.ValidateSession(ref sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.ValidateSession(ref sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy proxy = new global::DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy();
       serviceReturn = proxy.ExecuteRPANode(sessionId, robotSettings);
     }
@@ -221,7 +221,7 @@ public partial class KapowIntegrationService : global::DalsaTix.Common.CustomAtt
   private global::DalsaTix.Core.Model.Users.Session ValidateSession(string sessionId) {
     using (global::DalsaTix.Core.Model.Factories.CoreServiceChannelFactory<global::DalsaTix.Core.Model.Interfaces.Services.IUserService> channelFactory = global::DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreUserServiceChannelFactory()) {
       global::DalsaTix.Core.Model.Interfaces.Services.IUserService serviceChannel = channelFactory.CreateChannel();
-      return serviceChannel.ValidateSession(sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read, global::DalsaTix.Core.Model.Enumerations.LogOnProtocol.Ntlm, false);
+      return serviceChannel.ValidateSession(sessionId, false, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read, global::DalsaTix.Core.Model.Enumerations.LogOnProtocol.Ntlm, false);
     }
   }
 
@@ -236,7 +236,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
   /// </summary>
   public void SetLicenseName(string sessionId, int licenseId, string name) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       licenseHelper.SetLicenseName(licenseId, name);
     }
@@ -247,7 +247,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
 
   public void ReleaseFeatureLicense(string sessionId, string host, string debugName, int licenseId, long licenseServerKey) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       licenseHelper.ReleaseFeatureLicense(host, debugName, licenseId, licenseServerKey);
     }
@@ -258,7 +258,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
 
   public void Ping(string sessionId, string host, string debugName, long licenseServerKey) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       licenseHelper.Ping(host, debugName, licenseServerKey);
     }
@@ -269,7 +269,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
 
   public void ClientDispose(string sessionId, string host, string debugName, long licenseServerKey) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       licenseHelper.ClientDispose(host, debugName, licenseServerKey);
     }
@@ -280,7 +280,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
 
   public global::DalsaTix.Core.Model.Licensing.LicenseServerDetails RequestFeatureLicense(string sessionId, string host, string debugName, int licenseId, int challenge, long licenseServerKey) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       return licenseHelper.RequestFeatureLicense(host, debugName, licenseId, challenge, licenseServerKey);
     }
@@ -291,7 +291,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
 
   public global::DalsaTix.Core.Model.Licensing.SharedLicenseDetails RequestSharedFeatureLicenses(string sessionId, string host, string debugName, int licenseId, long unitsRequested, int challenge, long licenseServerKey) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       return licenseHelper.RequestSharedFeatureLicenses(host, debugName, licenseId, unitsRequested, challenge, licenseServerKey);
     }
@@ -302,7 +302,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
 
   public global::DalsaTix.Core.Model.Licensing.VolumeLicenseRolloverDetails UseVolumeLicenseWithRollover(string sessionId, string host, string debugName, int licenseId, long units, int challenge, long licenseServerKey, long transactionId, string cachedVolumeData) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       return licenseHelper.UseVolumeLicenseWithRollover(host, debugName, licenseId, units, challenge, licenseServerKey, transactionId, cachedVolumeData);
     }
@@ -313,7 +313,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
 
   public global::DalsaTix.Core.Model.Licensing.LicenseServerInfo GetServerInfo(string sessionId, bool checkServerAvailability) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       // Always passes false as the second argument. GetServerInfo2 lets the caller choose that
       // flag instead.
@@ -330,7 +330,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1026:DefaultParametersShouldNotBeUsed", Justification="OK")]
   public global::DalsaTix.Core.Model.Licensing.LicenseServerInfo GetServerInfo2(string sessionId, bool checkServerAvailability, bool getExpiredLicenses = false) {
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       global::DalsaTix.Core.Licensing.LicenseProxyHelper licenseHelper = new global::DalsaTix.Core.Licensing.LicenseProxyHelper();
       return licenseHelper.GetServerInfo2(checkServerAvailability, getExpiredLicenses);
     }
@@ -344,7 +344,7 @@ public partial class LicenseServerService : global::DalsaTix.Common.CustomAttrib
     // into a fault.
     global::DalsaTix.Core.Licensing.ProductLicenseHelper licenseHelper = new global::DalsaTix.Core.Licensing.ProductLicenseHelper();
     try {
-      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.Unspecified, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
+      global::DalsaTix.Core.Users.SessionValidator.Validate(ref sessionId, true, global::DalsaTix.Core.Model.Enumerations.AclType.None, global::DalsaTix.Core.Model.Enumerations.PermissionType.Read);
       // Volume escalations run before expiration escalations. If the first throws, the second does
       // not run on this call.
       licenseHelper.ProcessLicenseVolumeEscalations();

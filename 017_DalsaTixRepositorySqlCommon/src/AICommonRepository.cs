@@ -699,7 +699,7 @@ namespace DalsaTix.Repository.SqlCommon
 		{
 			switch (providerType)
 			{
-				case AIProviderType.ChatGPTOpenAI:
+				case AIProviderType.ChatGPT:
 					return typeof(ChatGPTOpenAIProviderSettings);
 				case AIProviderType.AzureOpenAI:
 					return typeof(AzureOpenAIProviderSettings);

@@ -248,7 +248,7 @@ namespace DalsaTix.Repository.SqlCommon
 						// PartialCompletion together. A nonzero value turns each one on only when
 						// its own flag bits are all set.
 						runtimeData.ActivityNode.Allocate = ((int)runtimeData.ActivityNode.RuntimeSetting == 0 || ((int)runtimeData.ActivityNode.RuntimeSetting & (int)ActivityRuntimeSetting.AllocateToGroup) == (int)ActivityRuntimeSetting.AllocateToGroup);
-						runtimeData.ActivityNode.MobileFriendly = ((int)runtimeData.ActivityNode.RuntimeSetting == 0 || ((int)runtimeData.ActivityNode.RuntimeSetting & (int)ActivityRuntimeSetting.MobileScreenFriendly) == (int)ActivityRuntimeSetting.MobileScreenFriendly);
+						runtimeData.ActivityNode.MobileFriendly = ((int)runtimeData.ActivityNode.RuntimeSetting == 0 || ((int)runtimeData.ActivityNode.RuntimeSetting & (int)ActivityRuntimeSetting.MobileFriendly) == (int)ActivityRuntimeSetting.MobileFriendly);
 
 						bool isPhoneReady = runtimeData.ActivityNode.RuntimeSetting.HasFlag(ActivityRuntimeSetting.PhoneReady);
 						bool isTabletReady = runtimeData.ActivityNode.RuntimeSetting.HasFlag(ActivityRuntimeSetting.TabletReady);

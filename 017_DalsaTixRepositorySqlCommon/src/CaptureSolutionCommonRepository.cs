@@ -1597,7 +1597,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             if (captureSolutionFilter.ApplyMaintenanceAccess)
             {
-                accessTypeCommaSepString = ((short)AccessType.Maintenance).ToString(CultureInfo.InvariantCulture);
+                accessTypeCommaSepString = ((short)AccessType.MaintenanceAccess).ToString(CultureInfo.InvariantCulture);
             }
             if (captureSolutionFilter.ApplyCreationAccess)
             {
@@ -1605,7 +1605,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     accessTypeCommaSepString += ",";
                 }
-                accessTypeCommaSepString += ((short)AccessType.Creation).ToString(CultureInfo.InvariantCulture);
+                accessTypeCommaSepString += ((short)AccessType.CreationAccess).ToString(CultureInfo.InvariantCulture);
             }
             return accessTypeCommaSepString;
         }
@@ -1625,7 +1625,7 @@ namespace DalsaTix.Repository.SqlCommon
                 //set maintenance tokens and functional resources from this collection
                 foreach (ResourceAccess ra in resourceAccessCollection)
                 {
-                    if (ra.AccessType == AccessType.Maintenance)
+                    if (ra.AccessType == AccessType.MaintenanceAccess)
                     {
                         solution.MaintenanceAccessTokens.Add(ra);
                     }

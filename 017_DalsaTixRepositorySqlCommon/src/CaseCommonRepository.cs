@@ -63,7 +63,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("ResourceIdentity", resourceIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("ResourceIdentity Id", resourceIdentity.Id);
 
-                databaseFilter.DatabaseConnectionType = DatabaseConnectionType.MainDB;
+                databaseFilter.DatabaseConnectionType = DatabaseConnectionType.Live;
 
                 JobCommonRepository jobCommonRepository = new JobCommonRepository();
                 // Role and resource are checked before the insert, so an unknown id gives a user
@@ -204,7 +204,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // MainDB searches only the live database and ArchiveDB only the archive. BothDBs
                 // searches live first and falls back to the archive only when the live lookup
                 // finds nothing.
-                if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.MainDB || databaseFilter.DatabaseConnectionType == DatabaseConnectionType.BothDBs)
+                if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.Live || databaseFilter.DatabaseConnectionType == DatabaseConnectionType.LiveAndArchive)
                 {
                     query = @"SELECT CASE_INSTANCE.JOB_ID 
                             FROM CASE_INSTANCE 
@@ -243,14 +243,14 @@ namespace DalsaTix.Repository.SqlCommon
 
                             found = true;
                         }
-                        else if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.MainDB)
+                        else if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.Live)
                         {
                             throw ExceptionHandler.CreateSystemException(ErrorCode.PmCaseNotExists, null);
                         }
                     }
                 }
 
-                if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.ArchiveDB || databaseFilter.DatabaseConnectionType == DatabaseConnectionType.BothDBs)
+                if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.Archive || databaseFilter.DatabaseConnectionType == DatabaseConnectionType.LiveAndArchive)
                 {
                     // The archive query has no job status filter, because finished cases there
                     // have no live job row.
@@ -543,7 +543,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString);
 
-                if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.MainDB || databaseFilter.DatabaseConnectionType == DatabaseConnectionType.BothDBs)
+                if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.Live || databaseFilter.DatabaseConnectionType == DatabaseConnectionType.LiveAndArchive)
                 {
                     query = @"SELECT CASE_INSTANCE.CASE_REFERENCE FROM CASE_INSTANCE
                             {0}
@@ -575,14 +575,14 @@ namespace DalsaTix.Repository.SqlCommon
                             caseIdentity.CaseReference = Convert.ToString(dataReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
                             found = true;
                         }
-                        else if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.MainDB)
+                        else if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.Live)
                         {
                             throw ExceptionHandler.CreateUserException(ErrorCode.PmInvalidCaseId, null);
                         }
                     }
                 }
 
-                if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.ArchiveDB || databaseFilter.DatabaseConnectionType == DatabaseConnectionType.BothDBs)
+                if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.Archive || databaseFilter.DatabaseConnectionType == DatabaseConnectionType.LiveAndArchive)
                 {
                     if (!(found))
                     {

@@ -92,7 +92,7 @@ namespace DalsaTix.Repository.SqlCommon
                         parameter.OdbcType = OdbcType.Binary;
                         // Values are read only for input and input-output parameters. Output-only
                         // parameters keep no value and are sized and typed only.
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = BinaryConverter.ConvertStringToByte(node.ChildNodes[3].InnerXml);
                         }
@@ -100,7 +100,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.uniqueIdentifier:
                         parameter.OdbcType = OdbcType.UniqueIdentifier;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // A blank or whitespace-only value becomes DBNull. Otherwise the Guid
                             // constructor throws on malformed text.
@@ -118,7 +118,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.boolean:
                         parameter.OdbcType = OdbcType.Bit;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // The comparison is against the lower-cased text, so "TRUE" and "True"
                             // are accepted, and bool.Parse handles either case. Any other text,
@@ -142,7 +142,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.ntText:
                         parameter.OdbcType = OdbcType.VarChar;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // An element whose markup exactly equals nullXmlTag means SQL NULL. An
                             // empty element written any other way is passed as an empty string
@@ -164,7 +164,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.ntVarChar:
                         parameter.OdbcType = OdbcType.NVarChar;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -180,7 +180,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.varChar:
                         parameter.OdbcType = OdbcType.VarChar;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -196,7 +196,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.money:
                         parameter.OdbcType = OdbcType.Decimal;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // money, real, floats, variant and uTinyInt parse with the invariant
                             // culture, so "12.50" always uses a dot. The other numeric parses use
@@ -207,7 +207,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.datetime:
                         parameter.OdbcType = OdbcType.DateTime;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // An empty date element becomes DBNull, but a non-empty one that is
                             // not a valid date throws.
@@ -224,7 +224,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.smallIn:
                         parameter.OdbcType = OdbcType.SmallInt;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = short.Parse(node.ChildNodes[3].InnerXml);
                         }
@@ -232,7 +232,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.integer:
                         parameter.OdbcType = OdbcType.Int;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = int.Parse(node.ChildNodes[3].InnerXml);
                         }
@@ -240,7 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.real:
                         parameter.OdbcType = OdbcType.Real;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = float.Parse(node.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
@@ -249,7 +249,7 @@ namespace DalsaTix.Repository.SqlCommon
                     case DASDataType.floats:
                     case DASDataType.variant:
                         parameter.OdbcType = OdbcType.Double;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = double.Parse(node.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
@@ -261,7 +261,7 @@ namespace DalsaTix.Repository.SqlCommon
                         throw ExceptionHandler.CreateUserException(ErrorCode.ServicesInvalidDABInputValue, new UserException());
                     case DASDataType.nText:
                         parameter.OdbcType = OdbcType.Text;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -276,7 +276,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.numeric:
                         parameter.OdbcType = OdbcType.Decimal;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = decimal.Parse(node.ChildNodes[3].InnerXml);
                         }
@@ -284,7 +284,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.tinyInt:
                         parameter.OdbcType = OdbcType.TinyInt;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // sbyte.Parse limits tinyInt input to -128..127, and uTinyInt uses
                             // byte for 0..255, yet both map to OdbcType.TinyInt.
@@ -294,7 +294,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.uTinyInt:
                         parameter.OdbcType = OdbcType.TinyInt;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = byte.Parse(node.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
@@ -302,7 +302,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.uSmallInt:
                         parameter.OdbcType = OdbcType.SmallInt;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = ushort.Parse(node.ChildNodes[3].InnerXml);
                         }
@@ -310,7 +310,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.uInt:
                         parameter.OdbcType = OdbcType.BigInt;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // Unsigned values go to wider or same-sized ODBC types. uInt fits in
                             // BigInt, while uBigInt above long.MaxValue may not be accepted by the
@@ -321,7 +321,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.bigIn:
                         parameter.OdbcType = OdbcType.BigInt;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = long.Parse(node.ChildNodes[3].InnerXml);
                         }
@@ -329,7 +329,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.uBigInt:
                         parameter.OdbcType = OdbcType.BigInt;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = ulong.Parse(node.ChildNodes[3].InnerXml);
                         }
@@ -337,7 +337,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.nChar:
                         parameter.OdbcType = OdbcType.NVarChar;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -352,7 +352,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.smallDateTime:
                         parameter.OdbcType = OdbcType.DateTime;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (!string.IsNullOrEmpty(node.ChildNodes[3].InnerXml))
                             {
@@ -367,7 +367,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.time:
                         parameter.OdbcType = OdbcType.DateTime;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // The value is parsed as a TimeSpan although the ODBC type is
                             // DateTime.
@@ -376,7 +376,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                         break;
                     case DASDataType.timestamp:
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             // The value is first tried as a date. If parsing throws, the same text
                             // is taken as binary and the type switches to Timestamp. An empty
@@ -403,7 +403,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.dEcimal:
                         parameter.OdbcType = OdbcType.Decimal;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             parameter.Value = decimal.Parse(node.ChildNodes[3].InnerXml);
                         }
@@ -411,7 +411,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.nvarcharMax:
                         parameter.OdbcType = OdbcType.VarChar;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -426,7 +426,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.nvarchar1073741823:
                         parameter.OdbcType = OdbcType.NVarChar;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -441,7 +441,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.ntextNchar1073741823:
                         parameter.OdbcType = OdbcType.NText;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -456,7 +456,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.smallintOleDbCompliant:
                         parameter.OdbcType = OdbcType.VarBinary;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -471,7 +471,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.varbinary8000Sp2008OleDbCompliant:
                         parameter.OdbcType = OdbcType.VarBinary;
-                        if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                        if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
                             if (node.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -491,18 +491,18 @@ namespace DalsaTix.Repository.SqlCommon
                 // The inParamsCount and outParamsCount values are added to the caller's existing
                 // counts, not reset here. Callers must pass zero to get per-procedure totals, and
                 // an input-output parameter is counted in both.
-                if (paramDirection == DASParamDirection.inParam || paramDirection == DASParamDirection.inOutParam)
+                if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                 {
                     inParamsCount++;
                 }
 
                 // A parameter with direction inParam keeps the default Input direction.
-                if (paramDirection == DASParamDirection.inOutParam)
+                if (paramDirection == DASParamDirection.InputOutput)
                 {
                     parameter.Direction = System.Data.ParameterDirection.InputOutput;
                     outParamsCount++;
                 }
-                else if (paramDirection == DASParamDirection.outParam)
+                else if (paramDirection == DASParamDirection.Output)
                 {
                     parameter.Direction = System.Data.ParameterDirection.Output;
                     outParamsCount++;

@@ -90,7 +90,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     case DASDataType.Binary:
                         oledbProcParam.OleDbType = OleDbType.Binary;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // The null test compares the whole serialized value element, tag
                             // included, against nullXmlTag as an exact string. Any difference in
@@ -119,7 +119,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Guid:
                         oledbProcParam.OleDbType = OleDbType.Guid;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // Guid treats an empty or whitespace-only value as null, unlike the
                             // string cases, which rely on nullXmlTag. Any other text must be a
@@ -146,7 +146,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Boolean:
                         oledbProcParam.OleDbType = OleDbType.Boolean;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // Only "true", "false", "1" and "0" are accepted, in any letter case.
                             // Any other text leaves the Value unset rather than throwing.
@@ -169,7 +169,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Char:
                         oledbProcParam.OleDbType = OleDbType.VarChar;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (pNode.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -195,7 +195,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.WChar:
                         oledbProcParam.OleDbType = OleDbType.VarWChar;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (pNode.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -218,7 +218,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.String:
                         oledbProcParam.OleDbType = OleDbType.VarChar;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (pNode.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -241,7 +241,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Currency:
                         oledbProcParam.OleDbType = OleDbType.Decimal;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // Currency has no null handling. An empty value makes decimal.Parse
                             // throw.
@@ -251,7 +251,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Date:
                         oledbProcParam.OleDbType = OleDbType.Date;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // An empty date is sent as DBNull for every provider. The SQL Server
                             // space placeholder is not used for dates.
@@ -268,7 +268,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.DBType:
                         oledbProcParam.OleDbType = OleDbType.SmallInt;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // The integer parses use the current culture, and each throws if the
                             // text is empty or out of range for its type. For example, 70000 fails
@@ -279,7 +279,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Int:
                         oledbProcParam.OleDbType = OleDbType.Integer;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = int.Parse(pNode.ChildNodes[3].InnerXml);
                         }
@@ -287,7 +287,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Single:
                         oledbProcParam.OleDbType = OleDbType.Single;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = float.Parse(pNode.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
@@ -298,7 +298,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // number.
                     case DASDataType.LongStringByChar:
                         oledbProcParam.OleDbType = OleDbType.Double;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = double.Parse(pNode.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
@@ -306,7 +306,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Money:
                         oledbProcParam.OleDbType = OleDbType.Currency;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = decimal.Parse(pNode.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
@@ -314,7 +314,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.BSTR:
                         oledbProcParam.OleDbType = OleDbType.BSTR;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (pNode.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -336,7 +336,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Decimal:
                         oledbProcParam.OleDbType = OleDbType.Decimal;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // Decimal and Nume values are parsed with the current culture, while
                             // Currency and Money use the invariant culture. Decimal separators in
@@ -347,7 +347,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Empty:
                         oledbProcParam.OleDbType = OleDbType.TinyInt;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = sbyte.Parse(pNode.ChildNodes[3].InnerXml);
                         }
@@ -355,7 +355,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.ErrorCode:
                         oledbProcParam.OleDbType = OleDbType.UnsignedTinyInt;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = byte.Parse(pNode.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
@@ -363,7 +363,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.I2:
                         oledbProcParam.OleDbType = OleDbType.UnsignedSmallInt;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = ushort.Parse(pNode.ChildNodes[3].InnerXml);
                         }
@@ -371,7 +371,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.I4:
                         oledbProcParam.OleDbType = OleDbType.UnsignedInt;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = uint.Parse(pNode.ChildNodes[3].InnerXml);
                         }
@@ -379,7 +379,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.I8:
                         oledbProcParam.OleDbType = OleDbType.BigInt;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = long.Parse(pNode.ChildNodes[3].InnerXml);
                         }
@@ -387,7 +387,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.UI8:
                         oledbProcParam.OleDbType = OleDbType.UnsignedBigInt;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = ulong.Parse(pNode.ChildNodes[3].InnerXml);
                         }
@@ -395,7 +395,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.ANSIChar:
                         oledbProcParam.OleDbType = OleDbType.WChar;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (pNode.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -418,7 +418,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.FileTime:
                         oledbProcParam.OleDbType = OleDbType.DBDate;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (!string.IsNullOrEmpty(pNode.ChildNodes[3].InnerXml))
                             {
@@ -433,7 +433,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.DateTime:
                         oledbProcParam.OleDbType = OleDbType.DBTime;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // The value must be in TimeSpan format, such as "10:30:00". A full
                             // date string is rejected.
@@ -443,7 +443,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.DateTime2:
                         oledbProcParam.OleDbType = OleDbType.DBTimeStamp;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             try
                             {
@@ -467,7 +467,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Nume:
                         oledbProcParam.OleDbType = OleDbType.VarNumeric;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = decimal.Parse(pNode.ChildNodes[3].InnerXml);
                         }
@@ -475,7 +475,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.StringByChar:
                         oledbProcParam.OleDbType = OleDbType.LongVarChar;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (pNode.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -497,7 +497,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.LongStringByWChar:
                         oledbProcParam.OleDbType = OleDbType.VarWChar;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (pNode.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -519,7 +519,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.Variant:
                         oledbProcParam.OleDbType = OleDbType.LongVarWChar;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (pNode.ChildNodes[3].OuterXml != nullXmlTag)
                             {
@@ -541,7 +541,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.VarBinary:
                         oledbProcParam.OleDbType = OleDbType.VarBinary;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             // VarBinary and LongVarBinary have no null-tag check, so the raw text
                             // is always passed to the converter.
@@ -551,7 +551,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
                     case DASDataType.LongVarBinary:
                         oledbProcParam.OleDbType = OleDbType.LongVarBinary;
-                        if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                        if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             oledbProcParam.Value = BinaryConverter.ConvertStringToByte(pNode.ChildNodes[3].InnerXml);
                         }
@@ -568,18 +568,18 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // The in count is taken after the type switch. An unknown type therefore throws
                 // before either counter changes. Out-only parameters never add to the in count.
-                if (direction == DASParamDirection.In || direction == DASParamDirection.InOut)
+                if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                 {
                     inParamsCount = inParamsCount + 1;
                 }
 
-                if (direction == DASParamDirection.InOut)
+                if (direction == DASParamDirection.InputOutput)
                 {
                     oledbProcParam.Direction = System.Data.ParameterDirection.InputOutput;
 
                     outParamsCount = outParamsCount + 1;
                 }
-                else if (direction == DASParamDirection.Out)
+                else if (direction == DASParamDirection.Output)
                 {
                     oledbProcParam.Direction = System.Data.ParameterDirection.Output;
 

@@ -1457,7 +1457,7 @@ namespace DalsaTix.Repository.SqlCommon
                     dba.AddInParameter(dbCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(documentGroupFilter.Category.Id));
                 }
 
-                dba.AddInParameter(dbCommand, "@AccessType", DbType.Int16, (short)AccessType.View);
+                dba.AddInParameter(dbCommand, "@AccessType", DbType.Int16, (short)AccessType.ViewAccess);
                 // Matches the search text anywhere in the name. Any % or _ in the text acts as a
                 // LIKE wildcard.
                 dba.AddInParameter(dbCommand, "@SearchText", DbType.String, "%" + documentGroupFilter.SearchText + "%");
@@ -1569,7 +1569,7 @@ namespace DalsaTix.Repository.SqlCommon
                     dba.AddInParameter(dbCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(documentGroupFilter.Category.Id));
                 }
 
-                dba.AddInParameter(dbCommand, "@AccessType", DbType.Int16, (short)AccessType.View);
+                dba.AddInParameter(dbCommand, "@AccessType", DbType.Int16, (short)AccessType.ViewAccess);
                 dba.AddInParameter(dbCommand, "@SearchText", DbType.String, "%" + documentGroupFilter.SearchText + "%");
 
                 using (DatabaseReader documentTypeResult = dba.ExecuteReader(dbCommand))
@@ -1662,7 +1662,7 @@ namespace DalsaTix.Repository.SqlCommon
                     dba.AddInParameter(dbCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(documentGroupFilter.Category.Id));
                 }
 
-                dba.AddInParameter(dbCommand, "@AccessType", DbType.Int16, (short)AccessType.View);
+                dba.AddInParameter(dbCommand, "@AccessType", DbType.Int16, (short)AccessType.ViewAccess);
                 dba.AddInParameter(dbCommand, "@SearchText", DbType.String, "%" + documentGroupFilter.SearchText + "%");
 
                 using (DatabaseReader dataReader = dba.ExecuteReader(dbCommand))

@@ -227,7 +227,7 @@ public partial class FormCommonRepository
                         BinaryConverter.ConvertStringToByte(formFilter.ResourceIdentity.Id));
                 }
                 else {
-                    databaseAccessor.AddInParameter(command, "@AccessType", DbType.Int16, AccessType.View);
+                    databaseAccessor.AddInParameter(command, "@AccessType", DbType.Int16, AccessType.ViewAccess);
                 }
             }
 

@@ -534,7 +534,7 @@ namespace DalsaTix.Repository.SqlCommon
             jobFilter.Id = jobIdentity.Id;
             // The job is read with both database connections, so the lookup is not limited to the
             // live database.
-            jobFilter.DatabaseConnectionType = DatabaseConnectionType.Both;
+            jobFilter.DatabaseConnectionType = DatabaseConnectionType.LiveAndArchive;
 
             try
             {

@@ -233,7 +233,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// live rows. The result is therefore ordered by LAST_UPDATED_DATE_TIME within each
 				// database, not overall. Any other value of databaseConnectionType returns an
 				// empty collection.
-				if (databaseConnectionType == DatabaseConnectionType.LiveDatabaseOnly || databaseConnectionType == DatabaseConnectionType.BothLiveAndArchived)
+				if (databaseConnectionType == DatabaseConnectionType.Live || databaseConnectionType == DatabaseConnectionType.LiveAndArchive)
 				{
 					DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 					// The comparison is strictly greater than, so passing the newest
@@ -277,7 +277,7 @@ namespace DalsaTix.Repository.SqlCommon
 					}
 				}
 
-				if (databaseConnectionType == DatabaseConnectionType.ArchivedDatabaseOnly || databaseConnectionType == DatabaseConnectionType.BothLiveAndArchived)
+				if (databaseConnectionType == DatabaseConnectionType.Archive || databaseConnectionType == DatabaseConnectionType.LiveAndArchive)
 				{
 					DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
 					databaseCommand = @"SELECT FINISHED_JOB_MILESTONES.JOB_ID,

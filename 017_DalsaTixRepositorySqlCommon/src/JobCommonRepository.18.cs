@@ -325,7 +325,7 @@ using DalsaTix.Core.Model.CaseProcesses;
 
         // Main and Both query the live table first. With Main alone, a missing row is an
         // InvalidCaseId error. With Both, a miss falls through to the archive instead.
-        if (databaseType == DatabaseConnectionType.Main || databaseType == DatabaseConnectionType.Both)
+        if (databaseType == DatabaseConnectionType.Live || databaseType == DatabaseConnectionType.LiveAndArchive)
         {
           var db = new DatabaseAccessor(MainDBConnectionString);
 
@@ -342,7 +342,7 @@ using DalsaTix.Core.Model.CaseProcesses;
               caseReference = caseReference.Trim();
               readRecords = true;
             }
-            else if (databaseType == DatabaseConnectionType.Main)
+            else if (databaseType == DatabaseConnectionType.Live)
             {
               throw ExceptionHandler.CreateUserException(ErrorCode.InvalidCaseId, null);
             }
@@ -351,7 +351,7 @@ using DalsaTix.Core.Model.CaseProcesses;
 
         // The archive is read for Archive, or for Both only when the live table had no row. A miss
         // here is always InvalidCaseId, whichever mode led here.
-        if (databaseType == DatabaseConnectionType.Archive || (databaseType == DatabaseConnectionType.Both && !readRecords))
+        if (databaseType == DatabaseConnectionType.Archive || (databaseType == DatabaseConnectionType.LiveAndArchive && !readRecords))
         {
           var db = new DatabaseAccessor(ArchiveDBConnectionString);
 

@@ -63,15 +63,15 @@ namespace DalsaTix.Repository.SqlCommon
 
                 string jobSelectCommandInAnalytics = string.Empty;
 
-                if (retrieveIncludeInAnalytics && connectionType == DatabaseConnectionType.Main)
+                if (retrieveIncludeInAnalytics && connectionType == DatabaseConnectionType.Live)
                 {
                     jobSelectCommandInAnalytics = ", BUSINESS_PROCESS.ARCHIVE_TO_PI";
                 }
                 string inAnalyticsQuery = ", CASE_INSTANCE.CASE_REFERENCE";
-                if (connectionType == DatabaseConnectionType.Main || connectionType == DatabaseConnectionType.MainArchive)
+                if (connectionType == DatabaseConnectionType.Live || connectionType == DatabaseConnectionType.MainArchive)
                 {
                     databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
-                    if (retrieveIncludeInAnalytics && connectionType == DatabaseConnectionType.Main)
+                    if (retrieveIncludeInAnalytics && connectionType == DatabaseConnectionType.Live)
                     {
                         selectCommand = string.Format(CultureInfo.InvariantCulture,
                             selectCommandBase,
@@ -142,14 +142,14 @@ namespace DalsaTix.Repository.SqlCommon
                         jobSummary.CaseRef = Convert.ToString(dataReader.GetColumnValue(14), CultureInfo.InvariantCulture).Trim();
                         // For MainArchive this is reached only when the row came from the live JOB
                         // table, because an archive hit is built by the recursive call instead.
-                        jobSummary.IsLive = connectionType == DatabaseConnectionType.Main || connectionType == DatabaseConnectionType.MainArchive;
+                        jobSummary.IsLive = connectionType == DatabaseConnectionType.Live || connectionType == DatabaseConnectionType.MainArchive;
 
                         // Ordinals after 14 depend on the branch that built the query. With the
                         // analytics flag on the live database, column 15 is ARCHIVE_TO_PI and the
                         // debug and cost columns run from 16 to 20. On the live database without
                         // it they run from 15 to 19. The archive query stops at 14, so neither
                         // block may read it.
-                        if (retrieveIncludeInAnalytics && connectionType == DatabaseConnectionType.Main)
+                        if (retrieveIncludeInAnalytics && connectionType == DatabaseConnectionType.Live)
                         {
                             // IncludeInAnalytics becomes true only for the value 1. NULL or any
                             // other value leaves the default untouched.
@@ -163,7 +163,7 @@ namespace DalsaTix.Repository.SqlCommon
                             jobSummary.CostOverrun = Convert.ToInt16(dataReader.GetColumnValue(19), CultureInfo.InvariantCulture);
                             jobSummary.DurationOverrun = Convert.ToInt16(dataReader.GetColumnValue(20), CultureInfo.InvariantCulture);
                         }
-                        else if (connectionType == DatabaseConnectionType.Main || connectionType == DatabaseConnectionType.MainArchive)
+                        else if (connectionType == DatabaseConnectionType.Live || connectionType == DatabaseConnectionType.MainArchive)
                         {
                             if (!dataReader.IsDBNull(15))
                             {

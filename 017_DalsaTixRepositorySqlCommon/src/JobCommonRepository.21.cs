@@ -139,7 +139,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // This is called before the first query so that any change it makes to the filter
                 // applies to both the main and the archive query.
-                if (jobFilter != null && jobFilter.DatabaseConnectionType == DatabaseConnectionType.MainAndArchiveDB && !jobFilter.OnlyReturnNonArchivedJobs)
+                if (jobFilter != null && jobFilter.DatabaseConnectionType == DatabaseConnectionType.LiveAndArchive && !jobFilter.OnlyReturnNonArchivedJobs)
                 {
                     useSortingAcrossDatabases = this.IsSortingEnabledAndUpdateReturnFieldsBasedOnSortOptions(jobFilter);
                 }
@@ -147,12 +147,12 @@ namespace DalsaTix.Repository.SqlCommon
                 jobList = this.InternalGetJobsUsingCriteria(resource, jobFilter);
 
                 // Make sure that there is no paging invloved in the below logic.
-                if (jobFilter != null && jobFilter.DatabaseConnectionType == DatabaseConnectionType.MainAndArchiveDB && !jobFilter.OnlyReturnNonArchivedJobs)
+                if (jobFilter != null && jobFilter.DatabaseConnectionType == DatabaseConnectionType.LiveAndArchive && !jobFilter.OnlyReturnNonArchivedJobs)
                 {
                     // The archive pass reuses and changes the caller's jobFilter. After this call,
                     // DatabaseConnectionType, JobStatus and UseJobStatus no longer hold the values
                     // the main query used.
-                    jobFilter.DatabaseConnectionType = DatabaseConnectionType.ArchiveDB;
+                    jobFilter.DatabaseConnectionType = DatabaseConnectionType.Archive;
 
                     // For querying archived database, we shouldnt use status as LOCKED or NOT STARTED
                     // Reason, we move completed history only. Also, for archived database does not have LOCKED
@@ -454,7 +454,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Documents are read only for the parent job and only from the main database.
-                jobDetails.JobDocumentCollection = this.GetJobDocumentCollection(jobIdentity, DatabaseConnectionType.MainDB);
+                jobDetails.JobDocumentCollection = this.GetJobDocumentCollection(jobIdentity, DatabaseConnectionType.Live);
             }
             else
             {
@@ -761,7 +761,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // The case reference is read from the main database by CaseId only for Case
                     // jobs. Other job types keep their existing CaseReference.
-                    jobDetails.Job.AssociatedCaseJob.CaseReference = GetCaseReference(jobDetails.Job.AssociatedCaseJob.CaseId, DatabaseConnectionType.MainDB);
+                    jobDetails.Job.AssociatedCaseJob.CaseReference = GetCaseReference(jobDetails.Job.AssociatedCaseJob.CaseId, DatabaseConnectionType.Live);
                     jobDetails.CaseReference = jobDetails.Job.AssociatedCaseJob.CaseReference;
                 }
 

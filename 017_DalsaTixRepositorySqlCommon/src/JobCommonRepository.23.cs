@@ -213,7 +213,7 @@ namespace DalsaTix.Repository.SqlCommon
                 var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
                 // For MainArchive the main database is read first, and the archive only if no row
                 // was found there.
-                if (databaseConnectionType.Equals(DatabaseConnectionType.Main) || databaseConnectionType.Equals(DatabaseConnectionType.MainArchive))
+                if (databaseConnectionType.Equals(DatabaseConnectionType.Live) || databaseConnectionType.Equals(DatabaseConnectionType.MainArchive))
                 {
                     sqlStatement = "SELECT JOB.PROCESS_ID, JOB.JOB_STATUS, JOB.VERSION, JOB.PROCESS_NAME, BUSINESS_PROCESS.ARCHIVE_TO_PI "
                                 + "FROM JOB INNER JOIN BUSINESS_PROCESS ON BUSINESS_PROCESS.PROCESS_ID = JOB.PROCESS_ID AND BUSINESS_PROCESS.VERSION = JOB.VERSION"

@@ -73,7 +73,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string dbConnectionString;
                 // Any connection type other than CONSTANT_LIVE reads the archive tables, so a
                 // caller that passes neither live nor archived still gets archive data.
-                if (connectionType == DatabaseConnectionType.CONSTANT_LIVE)
+                if (connectionType == DatabaseConnectionType.Live)
                 {
                     sqlCommand =
                         @"SELECT INSTANCE_ID, DOCUMENT_NAME, JOB_ID, DOCUMENT_TYPE_ID, FIELDS, URL, DOCUMENT_ID

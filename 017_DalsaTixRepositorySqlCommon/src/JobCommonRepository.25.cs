@@ -546,9 +546,9 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Current);
 
                 string sqlStmt = @"SELECT PROCESS_ID, NODE_ID, ENABLED FROM JOB_BREAKPOINT  WHERE JOB_ID = @JobId ";
-                // Both means no ENABLED filter. Any other status is compared with ENABLED by its
+                // All means no ENABLED filter. Any other status is compared with ENABLED by its
                 // numeric enum value.
-                if (debugBreakpointStatus != DebugBreakpointStatus.Both)
+                if (debugBreakpointStatus != DebugBreakpointStatus.All)
                 {
                     sqlStmt += " AND ENABLED = @ENABLED";
                 }
@@ -557,7 +557,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 databaseAccessor.AddInParameter(dbCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
 
-                if (debugBreakpointStatus != DebugBreakpointStatus.Both)
+                if (debugBreakpointStatus != DebugBreakpointStatus.All)
                 {
                     databaseAccessor.AddInParameter(dbCommand, "@ENABLED", DbType.Int16, Convert.ToInt16(debugBreakpointStatus, CultureInfo.InvariantCulture));
                 }

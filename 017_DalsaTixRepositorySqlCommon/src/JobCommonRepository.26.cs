@@ -223,7 +223,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 CaseIdentity caseIdentity = new CaseIdentity();
                 caseIdentity.CaseId = jobIdentity.Id;
-                jobDetailsToMoveTo.CaseReference = caseCommonRepository.GetCaseReference(caseIdentity, new DBFilter { DatabaseConnectionType = DatabaseConnectionType.Archival }, false).CaseReference;
+                jobDetailsToMoveTo.CaseReference = caseCommonRepository.GetCaseReference(caseIdentity, new DBFilter { DatabaseConnectionType = DatabaseConnectionType.Archive }, false).CaseReference;
             }
 
             // While either history batch is not final, only the job, its history batches and any
@@ -246,7 +246,7 @@ namespace DalsaTix.Repository.SqlCommon
             jobDetailsToMoveTo.JobMilestoneCollection = GetFinishedJobMilestoneCollection(processJobidsSeparatedByComma);
             jobDetailsToMoveTo.JobEventCollection = GetFinishedJobEventCollection(processJobidsSeparatedByComma);
             jobDetailsToMoveTo.JobStateHistoryCollection = GetJobStateHistoryCollection(processJobidsSeparatedByComma);
-            jobDetailsToMoveTo.JobDocumentCollection = GetJobDocumentCollection(jobIdentity, DatabaseConnectionType.Archival);
+            jobDetailsToMoveTo.JobDocumentCollection = GetJobDocumentCollection(jobIdentity, DatabaseConnectionType.Archive);
             return jobDetailsToMoveTo;
         }
         #endregion

@@ -196,7 +196,7 @@ namespace DalsaTix.Repository.SqlCommon
                     ArchiveDBConnectionString, DatabaseType.SqlServer);
             }
             JobSqlGenerator jobSqlGenerator = new JobSqlGenerator(databaseAccessor, jobsSummarySqlGenerator);
-            bool processEmpty = (jobsSummarySqlGenerator.JobAggregateType == AggregateType.Count && jobsSummarySqlGenerator.JobGroupByStandardField == JobStandardField.JobProcessNameField) ? true : false;
+            bool processEmpty = (jobsSummarySqlGenerator.JobAggregateType == AggregateType.CountAggregate && jobsSummarySqlGenerator.JobGroupByStandardField == JobStandardField.JobProcessNameField) ? true : false;
             JobsSummarySqlBinder jobsSummarySqlBinder = new JobsSummarySqlBinder(databaseAccessor, 
                 jobsSummarySqlGenerator.UseAdditionalGroupByStandardField, processEmpty);
             #endregion

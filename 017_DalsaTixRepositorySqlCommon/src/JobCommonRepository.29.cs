@@ -43,7 +43,7 @@ namespace DalsaTix.Repository.SqlCommon
                         useStatus = false;
                         if (jobCriteriaStatus == JobCriteriaStatus.JobCriteriaAllLiveAndFinished)
                         {
-                            databaseConnectionType = DatabaseConnectionType.Both;
+                            databaseConnectionType = DatabaseConnectionType.LiveAndArchive;
                         }
 
                         break;
@@ -54,7 +54,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         actualJobStatus = JobStatus.Completed;
                         useStatus = false;
-                        databaseConnectionType = DatabaseConnectionType.Both;
+                        databaseConnectionType = DatabaseConnectionType.LiveAndArchive;
                         break;
                     }
                 case JobCriteriaStatus.Queued:
@@ -67,13 +67,13 @@ namespace DalsaTix.Repository.SqlCommon
                 case JobCriteriaStatus.JobCriteriaCompleted:
                     {
                         actualJobStatus = JobStatus.Completed;
-                        databaseConnectionType = DatabaseConnectionType.Both;
+                        databaseConnectionType = DatabaseConnectionType.LiveAndArchive;
                         break;
                     }
                 case JobCriteriaStatus.Cancelled:
                     {
                         actualJobStatus = JobStatus.Cancelled;
-                        databaseConnectionType = DatabaseConnectionType.Both;
+                        databaseConnectionType = DatabaseConnectionType.LiveAndArchive;
                         break;
                     }
                 case JobCriteriaStatus.Running:

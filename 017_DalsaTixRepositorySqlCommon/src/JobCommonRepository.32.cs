@@ -179,7 +179,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // For Both, the live JOB table is tried first and the archive only when it has no
                 // row. For LiveDatabase alone a miss is a user error at once.
-                if (databaseConnectionType == DatabaseConnectionType.LiveDatabase || databaseConnectionType == DatabaseConnectionType.Both)
+                if (databaseConnectionType == DatabaseConnectionType.Live || databaseConnectionType == DatabaseConnectionType.LiveAndArchive)
                 {
                     //create sql command to fetch the status.
                     string sqlStatment = "SELECT TYPE FROM JOB WHERE JOB_ID = @jobId";
@@ -199,7 +199,7 @@ namespace DalsaTix.Repository.SqlCommon
                             type = Convert.ToInt16(dataReader.GetColumnValue(0), CultureInfo.InvariantCulture);
                             jobFound = true;
                         }
-                        else if (databaseConnectionType == DatabaseConnectionType.LiveDatabase)
+                        else if (databaseConnectionType == DatabaseConnectionType.Live)
                         {
                             //job Id not found in live database, Throw job Id Not Found Exception
                             throw ExceptionHandler.CreateUserException(ErrorCode.JobNotFoundInLiveDatabase, null);
@@ -207,7 +207,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 }
 
-                if (databaseConnectionType == DatabaseConnectionType.ArchiveDatabase || databaseConnectionType == DatabaseConnectionType.Both)
+                if (databaseConnectionType == DatabaseConnectionType.Archive || databaseConnectionType == DatabaseConnectionType.LiveAndArchive)
                 {
                     // jobFound becomes true only after a live hit, so for ArchiveDatabase alone
                     // the archive is always queried.
@@ -258,7 +258,7 @@ namespace DalsaTix.Repository.SqlCommon
             double caseVersionId = -1;
             try
             {
-                ProcessIdentity process = ReadProcessIdAndVersion(jobIdentity, DatabaseConnectionType.LiveDatabase);
+                ProcessIdentity process = ReadProcessIdAndVersion(jobIdentity, DatabaseConnectionType.Live);
                 if (process != null && !string.IsNullOrEmpty(process.Id))
                 {
                     DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);

@@ -99,24 +99,24 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
                             // Both values must be boxed ints, or the unboxing cast throws
                             // InvalidCastException. Aggregate types not listed here leave the live
                             // value as it is.
-                            if (jobSummaryFilter.AggregateType == (short)AggregateType.Count || jobSummaryFilter.AggregateType == (short)AggregateType.Sum)
+                            if (jobSummaryFilter.AggregateType == (short)AggregateType.CountAggregate || jobSummaryFilter.AggregateType == (short)AggregateType.SumAggregate)
                             {
                                 foundSummary.AggregateValue = (int)foundSummary.AggregateValue + (int)summary.AggregateValue;
                             }
-                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.Maximum)
+                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.MaxAggregate)
                             {
                                 // Maximum keeps the larger of the two, e.g. 8 live and 11 archived
                                 // gives 11. Convert.ToInt32 accepts any convertible number, not
                                 // just a boxed int.
                                 foundSummary.AggregateValue = (Convert.ToInt32(foundSummary.AggregateValue, CultureInfo.InvariantCulture) > Convert.ToInt32(summary.AggregateValue, CultureInfo.InvariantCulture)) ? Convert.ToInt32(foundSummary.AggregateValue, CultureInfo.InvariantCulture) : Convert.ToInt32(summary.AggregateValue, CultureInfo.InvariantCulture);
                             }
-                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.Minimum)
+                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.MinAggregate)
                             {
                                 // Minimum keeps the smaller of the two, e.g. 8 live and 11
                                 // archived gives 8.
                                 foundSummary.AggregateValue = (Convert.ToInt32(foundSummary.AggregateValue, CultureInfo.InvariantCulture) < Convert.ToInt32(summary.AggregateValue, CultureInfo.InvariantCulture)) ? Convert.ToInt32(foundSummary.AggregateValue, CultureInfo.InvariantCulture) : Convert.ToInt32(summary.AggregateValue, CultureInfo.InvariantCulture);
                             }
-                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.Average)
+                            else if (jobSummaryFilter.AggregateType == (short)AggregateType.AverageAggregate)
                             {
                                 // Average takes the mean of the two values using integer division,
                                 // which truncates: 7 live and 4 archived gives 5.

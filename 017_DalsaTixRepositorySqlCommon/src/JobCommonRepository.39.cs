@@ -33,7 +33,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ArgumentValidator.ValidateStringForNotNullOrEmpty("sessionId", sessionId);
 			JobFilter tempJobFilter = new JobFilter();
 			tempJobFilter.Id = jobIdentity.Id;
-			tempJobFilter.DatabaseConnectionType = DatabaseConnectionType.Main;
+			tempJobFilter.DatabaseConnectionType = DatabaseConnectionType.Live;
 			JobStatus tempStatus = JobStatus.Ready;
 			try
 			{

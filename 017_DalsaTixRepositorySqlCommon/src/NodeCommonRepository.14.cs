@@ -485,7 +485,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (activityNode.PartialCompletion)
                     {
-                        runtimeSetting |= ActivityRuntimeSetting.PartialCompletion;
+                        runtimeSetting |= ActivityRuntimeSetting.SupportPartialCompletion;
                     }
                     // The three MFP modes are exclusive; at most one of them is added to the
                     // flags.

@@ -180,7 +180,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 PROCESS_ID = @PROCESS_ID AND VERSION = @VERSION ORDER BY NODE_ID";
                         break;
 
-                    case ConditionType.PreCondition:
+                    case ConditionType.Precondition:
                         selectStatement = @"SELECT NODE_ID, PRECONDITION_TEXT FROM ACTIVITY WHERE 
                                  PROCESS_ID =  @PROCESS_ID AND VERSION = @VERSION 
                                  AND PRECONDITION_TEXT IS NOT NULL ORDER BY NODE_ID";

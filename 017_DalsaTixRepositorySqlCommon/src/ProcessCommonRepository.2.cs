@@ -347,7 +347,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // An actioned note must carry ActionedText. This is checked before the command is
                 // built.
-                if (processNote.Actioned == Convert.ToInt16(ActionedType.True, CultureInfo.InvariantCulture) && string.IsNullOrEmpty(processNote.ActionedText))
+                if (processNote.Actioned == Convert.ToInt16(ActionedType.Yes, CultureInfo.InvariantCulture) && string.IsNullOrEmpty(processNote.ActionedText))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.InvalidActionedProcessNote, null);
                 }
@@ -402,7 +402,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(dbCommand, "@Actioned", DbType.Int16, processNote.Actioned);
 
                 // adding actioned details
-                if (processNote.Actioned == Convert.ToInt16(ActionedType.True, CultureInfo.InvariantCulture))
+                if (processNote.Actioned == Convert.ToInt16(ActionedType.Yes, CultureInfo.InvariantCulture))
                 {
                     databaseAccessor.AddInParameter(dbCommand, "@ActionedBy", DbType.Binary,
                                      BinaryConverter.ConvertStringToByte(processNote.ActionedByResource.Id));

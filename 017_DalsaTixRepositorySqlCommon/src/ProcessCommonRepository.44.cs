@@ -52,7 +52,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Decision, Event, DataChange and Delay nodes are only queried for input
                 // variables. For those types, any other varType skips the database and returns an
                 // empty collection.
-                if (!(activityType == ActivityType.Decision || activityType == ActivityType.Event ||
+                if (!(activityType == ActivityType.Decision || activityType == ActivityType.EventActivity ||
                     activityType == ActivityType.DataChange || activityType == ActivityType.Delay) ||
                     varType == VariableInputOutput.InputVariables)
                 {
@@ -64,7 +64,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     // For these four types every variable of the node is returned as input, with
                     // no INPUT_OUTPUT condition and so no @InputOutputType parameter.
-                    if (activityType == ActivityType.Decision || activityType == ActivityType.Event ||
+                    if (activityType == ActivityType.Decision || activityType == ActivityType.EventActivity ||
                         activityType == ActivityType.DataChange || activityType == ActivityType.Delay)
                     {
                         query = string.Format(CultureInfo.InvariantCulture, query, string.Empty);
@@ -85,7 +85,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 query = string.Format(CultureInfo.InvariantCulture, query, " AND INPUT_OUTPUT <> @InputOutputType ");
                             }
                         }
-                        else if (activityType == ActivityType.NewJob)
+                        else if (activityType == ActivityType.CreateNewJobActivity)
                         {
                             // New-job nodes always return the non-input rows, whatever varType
                             // asks for.

@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             processInitialization.InputVariables = new JobVariableCollection(variableCollection);
             // Convert values of JSON docs to JSON string if requested.
-            if (dataFormat == DataFormat.JSON)
+            if (dataFormat == DataFormat.Json)
             {
                 foreach (JobVariable jobVar in processInitialization.InputVariables)
                 {
@@ -305,7 +305,7 @@ namespace DalsaTix.Repository.SqlCommon
             ProcessInitializationOptions initializationOptions = new ProcessInitializationOptions();
             initializationOptions.EvaluateXmlVariables = true;
             initializationOptions.EvaluateXmlExpressions = true;
-            DataFormat dataFormat = DataFormat.XML;
+            DataFormat dataFormat = DataFormat.Xml;
 
             ProcessInitialization processInitialization = InternalGetProcessInitialization(processIdentity, initializationOptions, dataFormat);
             if (processInitialization != null && processInitialization.InputVariables != null && processInitialization.InputVariables.Count > 0 && mappingCollection != null)
@@ -441,7 +441,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(query);
 
                 databaseAccessor.AddInParameter(databaseCommand, "@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
-                databaseAccessor.AddInParameter(databaseCommand, "@ActivityType", DbType.Int16, ActivityType.CreateSubJob);
+                databaseAccessor.AddInParameter(databaseCommand, "@ActivityType", DbType.Int16, ActivityType.CreateSubJobActivity);
 
                 canDelete = Convert.ToInt32(databaseAccessor.ExecuteScalar(databaseCommand), CultureInfo.InvariantCulture) != 0;
             }

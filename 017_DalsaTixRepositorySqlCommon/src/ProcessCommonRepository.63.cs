@@ -572,7 +572,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // A note marked as actioned must carry actioned text. Any other Actioned value
                 // needs none.
-                if (processNote.Actioned == Convert.ToInt16(ActionedType.Actioned, CultureInfo.InvariantCulture) && string.IsNullOrEmpty(processNote.ActionedText))
+                if (processNote.Actioned == Convert.ToInt16(ActionedType.Yes, CultureInfo.InvariantCulture) && string.IsNullOrEmpty(processNote.ActionedText))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.ActionedTextCouldNotBeEmpty, null);
                 }
@@ -590,7 +590,7 @@ namespace DalsaTix.Repository.SqlCommon
                 accessor.AddInParameter(command, "@Actioned", DbType.Int16, processNote.Actioned);
                 // The actioned branch reads ActionedByResource.Id, so an actioned note must have
                 // an ActionedByResource set.
-                if (processNote.Actioned == Convert.ToInt16(ActionedType.Actioned, CultureInfo.InvariantCulture))
+                if (processNote.Actioned == Convert.ToInt16(ActionedType.Yes, CultureInfo.InvariantCulture))
                 {
                     accessor.AddInParameter(command, "@ActionedBy", DbType.Binary, BinaryConverter.ConvertStringToByte(processNote.ActionedByResource.Id));
                     accessor.AddInParameter(command, "@ActionedText", DbType.String, processNote.ActionedText);

@@ -166,8 +166,8 @@ namespace DalsaTix.Repository.SqlCommon
                     while (dbReader.Read())
                     {
                         // Deserialization runs only when SETTINGS_XML is present and ACTIVITY_TYPE
-                        // equals ActivityType.CompositeCapture.
-                        if (!dbReader.IsDBNull(0) && Convert.ToInt16(dbReader.GetColumnValue(2), CultureInfo.InvariantCulture) == (short)ActivityType.CompositeCapture)
+                        // equals ActivityType.CompositeCaptureActivity.
+                        if (!dbReader.IsDBNull(0) && Convert.ToInt16(dbReader.GetColumnValue(2), CultureInfo.InvariantCulture) == (short)ActivityType.CompositeCaptureActivity)
                             _objCaptureActivitySettings = (CompositeCaptureActivitySettings)XmlConverter.ConvertFromXml(Convert.ToString(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim(), typeof(CompositeCaptureActivitySettings));
 
                         strName = Convert.ToString(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture);

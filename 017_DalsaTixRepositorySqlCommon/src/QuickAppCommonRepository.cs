@@ -732,7 +732,7 @@ namespace DalsaTix.Repository.SqlCommon
             string accessTypes = string.Empty;
             if (quickAppFilter.ApplyMaintenanceAccess)
             {
-                accessTypes = ((short)AccessType.Maintain).ToString(CultureInfo.InvariantCulture);
+                accessTypes = ((short)AccessType.MaintenanceAccess).ToString(CultureInfo.InvariantCulture);
             }
             if (quickAppFilter.ApplyCreationAccess)
             {
@@ -740,7 +740,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     accessTypes += ",";
                 }
-                accessTypes += ((short)AccessType.Create).ToString(CultureInfo.InvariantCulture);
+                accessTypes += ((short)AccessType.CreationAccess).ToString(CultureInfo.InvariantCulture);
             }
             return accessTypes;
         }

@@ -654,7 +654,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 					if (entityInstance != null)
 					{
-						this.AddSPPAuditLogEntityInstance(entityInstance, AuditLogChangeType.EntityInstanceDeleted, dataFormat);
+						this.AddSPPAuditLogEntityInstance(entityInstance, AuditLogChangeType.DeleteInstance, dataFormat);
 					}
 				}
 				else

@@ -156,13 +156,13 @@ namespace DalsaTix.Repository.SqlCommon
                         // Business-data access always uses the inner join.
                         databaseAccessor.AddInParameter(databaseCommand, "@AccessType",
                             System.Data.DbType.Int16,
-                            AccessType.BusinessData);
+                            AccessType.EditBusinessData);
                     }
                     else
                     {
                         databaseAccessor.AddInParameter(databaseCommand, "@AccessType",
                             System.Data.DbType.Int16,
-                            AccessType.Maintenance);
+                            AccessType.MaintenanceAccess);
                     }
 
                     if (businessRuleFilter.ResourceIdentity != null && !string.IsNullOrEmpty(businessRuleFilter.ResourceIdentity.Id))

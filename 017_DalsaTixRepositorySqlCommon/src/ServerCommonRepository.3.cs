@@ -87,7 +87,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // The audit entry is written only after the insert succeeds. It is recorded with
                 // change type Modified and string format, even though this is an add.
-                this.AddSPPAuditLogEntityInstance(entityInstance, AuditLogChangeType.Modified, DataFormat.String);
+                this.AddSPPAuditLogEntityInstance(entityInstance, AuditLogChangeType.ModifyInstance, DataFormat.String);
 
             }
             catch (DbException x)

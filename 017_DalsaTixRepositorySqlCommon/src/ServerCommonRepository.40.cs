@@ -94,7 +94,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                         var entityListData = XmlConverter.ConvertToXml(entityField);
 
-                        if (dataFormat == DataFormat.JSON)
+                        if (dataFormat == DataFormat.Json)
                         {
                             entityListData = JsonConverter.ConvertToJson(entityListData);
                         }
@@ -159,7 +159,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // mode the value is left untouched.
                         var entityListFieldVal = (string)fieldEntity.Field.Value;
 
-                        if (dataFormat == DataFormat.JSON)
+                        if (dataFormat == DataFormat.Json)
                         {
                             entityListFieldVal = JsonConverter.ConvertToJson(entityListFieldVal);
                             fieldEntity.Field.Value = entityListFieldVal;
@@ -188,7 +188,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     // The JSON-to-XML conversion must run before the XML parse below, and the
                     // converted XML stays in Field.Value.
-                    if (dataFormat == DataFormat.JSON)
+                    if (dataFormat == DataFormat.Json)
                     {
                         fieldEntity.Field.Value = JsonConverter.ConvertToXml(fieldEntity.Field.Value.ToString());
                     }
@@ -255,7 +255,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     var entityListFieldVal = (string)fieldEntity.Field.Value;
 
-                    if (dataFormat == DataFormat.JSON)
+                    if (dataFormat == DataFormat.Json)
                     {
                         // The value is converted only in JSON mode; in XML mode it is kept as it
                         // is.

@@ -130,7 +130,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // whatever dataFormat was passed.
                 AddSPPAuditLogEntityInstance(
                     entityInstance,
-                    AuditLogChangeType.RecordUpdated,
+                    AuditLogChangeType.ModifyInstance,
                     DataFormat.Json);
 
                 return entityInstance;

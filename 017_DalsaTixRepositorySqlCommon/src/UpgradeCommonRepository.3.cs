@@ -233,7 +233,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             DatabaseCommand cmd = dbaccessor.GetSqlStringCommand(sql);
             // Passed as Int16 to match how PROVIDER_TYPE is read back below.
-            dbaccessor.AddInParameter(cmd, "@chatGptProviderType", DbType.Int16, Convert.ToInt16(AIProviderType.ChatGPTOpenai, CultureInfo.InvariantCulture));
+            dbaccessor.AddInParameter(cmd, "@chatGptProviderType", DbType.Int16, Convert.ToInt16(AIProviderType.ChatGPT, CultureInfo.InvariantCulture));
             dbaccessor.AddInParameter(cmd, "@azureProviderType", DbType.Int16, Convert.ToInt16(AIProviderType.AzureOpenAI, CultureInfo.InvariantCulture));
 
             using (DatabaseReader dbReader = dbaccessor.ExecuteReader(cmd))
@@ -497,7 +497,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             switch (providerType)
             {
-                case AIProviderType.ChatGPTOpenai: return typeof(ChatGPTOpenAIProviderSettings);
+                case AIProviderType.ChatGPT: return typeof(ChatGPTOpenAIProviderSettings);
                 case AIProviderType.AzureOpenAI: return typeof(AzureOpenAIProviderSettings);
                 case AIProviderType.CustomLLM: return typeof(CustomLLMProviderSettings);
                 default: return null;

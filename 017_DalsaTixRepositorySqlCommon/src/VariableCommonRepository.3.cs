@@ -634,14 +634,14 @@ namespace DalsaTix.Repository.SqlCommon
                 variable.EvaluateJsonExpression = false;
 
 
-                modelVariable = this.InternalGetVariableValue(variable, DataFormat.XML, string.Empty, true, true, false,
+                modelVariable = this.InternalGetVariableValue(variable, DataFormat.Xml, string.Empty, true, true, false,
                     null, false, null);
 
                 // When the normal lookup finds nothing, only field-style ids are retried. For any
                 // other id, null is returned.
                 if (modelVariable == null)
                 {
-                    modelVariable = this.ProcessNotFoundVariable(variable, DataFormat.XML, string.Empty, true, false, true, null);
+                    modelVariable = this.ProcessNotFoundVariable(variable, DataFormat.Xml, string.Empty, true, false, true, null);
                 }
             }
             catch (DbException dbException)

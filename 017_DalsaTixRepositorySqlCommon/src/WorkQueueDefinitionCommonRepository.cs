@@ -1636,7 +1636,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // The numeric enum code is written with the invariant culture so it compares as
                 // plain digits against ACCESS_TYPE.
-                short accessTypeCode = (short)AccessType.Maintenance;
+                short accessTypeCode = (short)AccessType.MaintenanceAccess;
                 accessType = accessTypeCode.ToString(CultureInfo.InvariantCulture);                
             }
 

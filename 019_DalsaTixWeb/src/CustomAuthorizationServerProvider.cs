@@ -203,9 +203,9 @@ namespace DalsaTix.Web
                     clientAssertionSettings.Issuer,
                     clientAssertionSettings.Audience,
                     0,
-                    clientAssertionSettings.SignatureVerificationMethodType == AssertionSignatureMethodType.HS256 ? clientAssertionSettings.SharedSecret : string.Empty,
-                    clientAssertionSettings.PublicKeyType == AssertionPublicKeyType.JSONWebKeySet ? clientAssertionSettings.JSONWebKeySet : string.Empty,
-                    clientAssertionSettings.PublicKeyType == AssertionPublicKeyType.Certificate ? clientAssertionSettings.Certificates.Where(x => !string.IsNullOrEmpty(x)) : null);
+                    clientAssertionSettings.SignatureVerificationMethodType == AssertionSignatureMethodType.SharedSecret ? clientAssertionSettings.SharedSecret : string.Empty,
+                    clientAssertionSettings.PublicKeyType == AssertionPublicKeyType.JSONWebKey ? clientAssertionSettings.JSONWebKeySet : string.Empty,
+                    clientAssertionSettings.PublicKeyType == AssertionPublicKeyType.CertificatePublicKey ? clientAssertionSettings.Certificates.Where(x => !string.IsNullOrEmpty(x)) : null);
             }
             catch (Exception exn)
             {

@@ -179,7 +179,7 @@ namespace DalsaTix.Web
             AuthProviderCallbackProtocol protocol = (AuthProviderCallbackProtocol)Enum.Parse(typeof(AuthProviderCallbackProtocol), callbackProtocol);
             try
             {
-                if (provider.EndpointType == AuthProviderEndpointType.Saml2POST)
+                if (provider.EndpointType == AuthProviderEndpointType.Saml)
                 {
                     clientSession = FederatedAuthentication.LogOnUser(protocol, provider, logOnSettings, loggedOnUserSettings);
                 }
@@ -449,13 +449,13 @@ namespace DalsaTix.Web
             // by email, the user name must be unused, and otherwise the email must be. This
             // prevents a new account from colliding with an existing one on the field the user
             // typed.
-            ClaimMatchType userMatchType = provider.Settings.UserClaimMappings.MatchExistingUserTo == ClaimMatchType.EmailAddress ? ClaimMatchType.UserName : ClaimMatchType.EmailAddress;
+            ClaimMatchType userMatchType = provider.Settings.UserClaimMappings.MatchExistingUserTo == ClaimMatchType.Email ? ClaimMatchType.Username : ClaimMatchType.Email;
 
             if (!FederatedAuthentication.DoesResourceExist(userMatchType, allLogOnSettings))
             {
                 // A malformed email is rejected only when email is the field being checked.
                 // Nothing is provisioned in that case, and the form stays visible.
-                if (userMatchType == ClaimMatchType.EmailAddress && !this.CheckEmailFormatStrict(allLogOnSettings.EmailAddress))
+                if (userMatchType == ClaimMatchType.Email && !this.CheckEmailFormatStrict(allLogOnSettings.EmailAddress))
                 {
                     this.txtEmailAddress.CssClass = "box required";
                     UserException newUserEx = ExceptionHandler.CreateUserException(ErrorCode.UserEmailMalformedCheckClaims, null);
@@ -471,7 +471,7 @@ namespace DalsaTix.Web
             }
             else
             {
-                if (userMatchType == ClaimMatchType.EmailAddress)
+                if (userMatchType == ClaimMatchType.Email)
                 {
                     this.txtEmailAddress.CssClass = "box required";
                     UserException newUserEx = ExceptionHandler.CreateUserException(ErrorCode.InvalidEmailUsedCheckClaims, null);
@@ -604,7 +604,7 @@ namespace DalsaTix.Web
 
             // The SAML response is read from the form only on the first request. Postbacks rebuild
             // the claims from ViewState instead, because the form field is no longer present.
-            if (provider.EndpointType == AuthProviderEndpointType.Saml2POST && !this.IsPostBack)
+            if (provider.EndpointType == AuthProviderEndpointType.Saml && !this.IsPostBack)
             {
                 // saml response parameter is not available for autosubmit
                 samlResponse = this.Request.Form["SAMLResponse"];
@@ -649,7 +649,7 @@ namespace DalsaTix.Web
 
                 // The log-off details are rebuilt from ViewState, because the SAML response that
                 // first supplied them is not posted again.
-                if (provider.Settings.LogOffProvider && provider.EndpointType == AuthProviderEndpointType.Saml2POST)
+                if (provider.Settings.LogOffProvider && provider.EndpointType == AuthProviderEndpointType.Saml)
                 {
                     // logout from the identity provider is done after login or create as the nameid is needed to logoff, so its in the viewstate at this point
                     loggedOnUserSettings = new LoggedOnUserSettings();
@@ -675,7 +675,7 @@ namespace DalsaTix.Web
 
                 // The same condition is used when reading these values back on postback, so the
                 // keys are always written and read in pairs.
-                if (provider.Settings.LogOffProvider && provider.EndpointType == AuthProviderEndpointType.Saml2POST)
+                if (provider.Settings.LogOffProvider && provider.EndpointType == AuthProviderEndpointType.Saml)
                 {
                     this.ViewState[this.nameId] = loggedOnUserSettings.ProviderLogOffDetails.NameId;
                     this.ViewState[this.sessionIndex] = loggedOnUserSettings.ProviderLogOffDetails.SessionIndex;

@@ -87,7 +87,7 @@ namespace DalsaTix.Core
                 // need to add new entry to End of the outputparmvalue array
                 // to return 0 for each xml resultset which we get from das engine.
                 // As we are storing result of each resultset in outputparmvalue to pass entire output to calling entity.
-                if (operationType == DASOperationType.StoredProcedureOrFunction)
+                if (operationType == DASOperationType.RunStoredProc)
                 {
                     xmlElements = dasxmlDocument.GetElementsByTagName(StoredProcedureParameters);
                     if (xmlElements.Count > 0)
@@ -347,7 +347,7 @@ namespace DalsaTix.Core
 
                 switch (operationType)
                 {
-                    case DASOperationType.Query:
+                    case DASOperationType.Select:
                         // Set output for Query operation
                         // logic builds outputvalue array.
                         if (queryReturns)
@@ -706,7 +706,7 @@ namespace DalsaTix.Core
 
                         break;
 
-                    case DASOperationType.StoredProcedureOrFunction:
+                    case DASOperationType.RunStoredProc:
                         // When the first output slot is filled in, a stored procedure requires it
                         // to be Complex.
                         if (outputValues.GetLength(1) > 0 + 1 + addCount && outputValues[1, 1 + addCount] != null)

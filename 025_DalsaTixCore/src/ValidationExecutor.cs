@@ -273,10 +273,10 @@ namespace DalsaTix.Core
         {
             AggregateFunction enumaggregateType = (AggregateFunction)aggregateType;
 
-            // Enumeration AggregateFunction has the format [AggregateFunctionAverage, AggregateFunctionMinimum, AggregateFunctionMaximum, AggregateFunctionTotal, AggregateFunctionCount].
+            // Enumeration AggregateFunction has the format [Count, Sum, Average, Min, Max].
             // The checks below uses these enumeration values for comparison. If the enumeration changes, the check will also change. 
-            if (enumaggregateType != AggregateFunction.AggregateFunctionAverage && enumaggregateType != AggregateFunction.AggregateFunctionMinimum
-                && enumaggregateType != AggregateFunction.AggregateFunctionMaximum && enumaggregateType != AggregateFunction.AggregateFunctionTotal && enumaggregateType != AggregateFunction.AggregateFunctionCount)
+            if (enumaggregateType != AggregateFunction.Average && enumaggregateType != AggregateFunction.Min
+                && enumaggregateType != AggregateFunction.Max && enumaggregateType != AggregateFunction.Sum && enumaggregateType != AggregateFunction.Count)
             {
                 throw ExceptionHandler.CreateUserException(ServerErrorCode.ErrorInvalidAggregateFunction, null);
             }

@@ -166,17 +166,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Version,
         [EnumMember]
         Terminate,
-        // Other names of the members above, which callers use.
-        BusinessData = EditBusinessData,
-        Create = CreationAccess,
-        Creation = CreationAccess,
-        Maintain = MaintenanceAccess,
-        Maintenance = MaintenanceAccess,
-        View = ViewAccess,
-        Customize = CustomizeAccess,
-        HOLD = HoldAccess,
-        Restart = RestartAccess,
-        SUSPEND = SuspendAccess,
-        Suspend = SuspendAccess
     }
 }

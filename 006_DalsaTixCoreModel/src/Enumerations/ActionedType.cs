@@ -14,9 +14,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Enum type for Yes
         /// </summary>
         Yes,
-        // Other names of the members above, which callers use.
-        Actioned = Yes,
-        True = Yes
         // Members the repositories (017, 037, 054) name.
     }
 }

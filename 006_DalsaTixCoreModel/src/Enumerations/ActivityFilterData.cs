@@ -76,11 +76,5 @@ namespace DalsaTix.Core.Model.Enumerations
         ActivitySla,
         [EnumMember]
         Resource,
-        // Other names of the members above, which callers use.
-        ActivitySlaStatus = ActivitySla,
-        DueDate = DueDateRange,
-        GroupBy = Grouping,
-        JobSlaStatus = JobSla,
-        ProcessName = Process
     }
 }

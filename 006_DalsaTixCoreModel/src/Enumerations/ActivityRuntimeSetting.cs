@@ -81,8 +81,5 @@ namespace DalsaTix.Core.Model.Enumerations
         WatchReady = 16777216,
         [EnumMember]
         AllowUpdateStatus = 33554432,
-        // Other names of the members above, which callers use.
-        MobileScreenFriendly = MobileFriendly,
-        PartialCompletion = SupportPartialCompletion
     }
 }

@@ -400,19 +400,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentScanTask = 32797,
         [EnumMember]
         KtmTask = 32798,
-        // Other names of the members above, which callers use.
-        CompositeCapture = CompositeCaptureActivity,
-        CreateSubJob = CreateSubJobActivity,
-        Event = EventActivity,
-        NewJob = CreateNewJobActivity,
-        CreateNewJob = CreateNewJobActivity,
-        DataAccess = DataAccessActivity,
-        DotNet = DotNetActivity,
-        JobOwner = JobOwnerActivity,
-        JobVariableInfo = JobVariableInfoActivity,
-        ResourceInfo = ResourceInfoActivity,
-        Script = ScriptActivity,
-        WebService = WebServiceActivity
     }
 
     /// <summary>

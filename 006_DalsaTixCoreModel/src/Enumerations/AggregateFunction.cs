@@ -42,14 +42,5 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         None,
         Undefined,
-        // Other names of the members above, which callers use.
-        Avg = Average,
-        Maximum = Max,
-        Minimum = Min,
-        AggregateFunctionAverage = Average,
-        AggregateFunctionCount = Count,
-        AggregateFunctionMaximum = Max,
-        AggregateFunctionMinimum = Min,
-        AggregateFunctionTotal = Sum
     }
 }

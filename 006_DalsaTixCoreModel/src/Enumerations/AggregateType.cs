@@ -55,14 +55,5 @@ namespace DalsaTix.Core.Model.Enumerations
         // Member 007's JobService names: no aggregate.
         [EnumMember]
         None,
-        // Other names of the members above, which callers use.
-        Average = AverageAggregate,
-        Avg = AverageAggregate,
-        Count = CountAggregate,
-        Max = MaxAggregate,
-        Maximum = MaxAggregate,
-        Min = MinAggregate,
-        Minimum = MinAggregate,
-        Sum = SumAggregate
     }
 }

@@ -18,10 +18,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The JSON web key (JWK)
         /// </summary>
         [EnumMember] JSONWebKey,
-        // Other names of the members above, which callers use.
-        Certificate = CertificatePublicKey,
-        JSONWebKeySet = JSONWebKey,
-        UseCertificate = CertificatePublicKey,
-        UseJSONWebKeySet = JSONWebKey
     }
 }

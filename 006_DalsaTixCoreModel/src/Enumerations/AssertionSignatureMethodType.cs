@@ -18,8 +18,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// The public key (asymmetric) signature method
         /// </summary>
         [EnumMember] PublicKey,
-        // Other names of the members above, which callers use.
-        HS256 = SharedSecret,
-        UseSharedSecret = SharedSecret
     }
 }

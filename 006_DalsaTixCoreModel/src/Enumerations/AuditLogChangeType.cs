@@ -25,11 +25,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         DeleteInstance,
-        // Other names of the members above, which callers use.
-        EntityInstanceDeleted = DeleteInstance,
-        Modified = ModifyInstance,
-        RecordUpdated = ModifyInstance,
-        Add = AddInstance
         // Members the repositories (017, 037, 054) name.
     }
 }

@@ -20,9 +20,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Saml,
         OAuth2POST,
-        // Other names of the members above, which callers use.
-        Saml2POST = Saml,
-        SAMLResponse = Saml,
-        WSFederation = WSFed
     }
 }

@@ -16,7 +16,5 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         FileName, // 1
-        // Other names of the members above, which callers use.
-        DocumentId = DocumentID
     }
 }

@@ -103,7 +103,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Freeform = 35,
         [EnumMember]
         Password = 36,
-        // Other names of the members above, which callers use.
-        TableField = Table
     }
 }

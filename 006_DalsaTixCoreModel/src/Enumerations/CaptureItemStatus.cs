@@ -40,8 +40,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Process,
         [EnumMember]
         Draft,
-        // Other names of the members above, which callers use.
-        ReleasedForClassification = Released,
-        STATUS_RELEASED = Released
     }
 }

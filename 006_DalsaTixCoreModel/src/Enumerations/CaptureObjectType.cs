@@ -83,13 +83,5 @@ namespace DalsaTix.Core.Model.Enumerations
         All = 11,
         [EnumMember]
         ExtractionGroup = 14,
-        // Other names of the members above, which callers use.
-        DocConversionProfile = DocumentConversionProfile,
-        ScanProfile = ScanVrsProfile,
-        BarcodeRecognition = BarcodePatchcodeProfile,
-        ConvertDocument = DocumentConversionProfile,
-        PDFGeneration = PdfGenerationProfile,
-        Scan = ScanVrsProfile,
-        Separation = SeparationProfile
     }
 }

@@ -24,9 +24,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All,
         ParentAndChildren,
-        // Other names of the members above, which callers use.
-        AllCategories = All,
-        ImmediateSubCategories = Child,
-        RootCategories = Root
     }
 }

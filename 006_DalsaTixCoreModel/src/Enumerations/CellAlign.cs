@@ -32,7 +32,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Auto,
         [EnumMember]
         RightOrBottom,
-        // Other names of the members above, which callers use.
-        Centre = Center
     }
 }

@@ -28,9 +28,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Seconds,
-        // Other names of the members above, which callers use.
-        Day = Days,
-        Hour = Hours,
-        Minute = Minutes
     }
 }

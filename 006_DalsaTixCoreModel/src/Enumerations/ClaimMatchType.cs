@@ -22,8 +22,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Email,
         [EnumMember]
         UserID,
-        // Other names of the members above, which callers use.
-        EmailAddress = Email,
-        UserName = Username
     }
 }

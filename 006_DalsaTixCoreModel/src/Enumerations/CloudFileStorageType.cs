@@ -25,7 +25,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         AwsS3Bucket,
-        // Other names of the members above, which callers use.
-        AzureBlobStorage = MicrosoftAzureBlobStorage
     }
 }

@@ -38,7 +38,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Sampling,
         TransitionCondition,
         Validation,
-        // Other names of the members above, which callers use.
-        PreCondition = Precondition
     }
 }

@@ -34,10 +34,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Classification,
         [EnumMember]
         Scanning,
-        // Other names of the members above, which callers use.
-        DocumentSeparationClassification = SeparationClassificationCapture,
-        Extraction = ExtractionCapture,
-        ImageProcessing = ImageProcessingCapture,
-        SeparationClassification = SeparationClassificationCapture
     }
 }

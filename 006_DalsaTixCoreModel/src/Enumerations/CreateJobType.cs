@@ -31,12 +31,5 @@ namespace DalsaTix.Core.Model.Enumerations
         FindExistingCaseOrCreateNewJob,
         [EnumMember]
         NewStagingJobForExistingCase,
-        // Other names of the members above, which callers use.
-        CreateCase = CreateNewCase,
-        KtaCreateJob = CreateNewJob,
-        NewCase = CreateNewCase,
-        StartNewCase = CreateNewCase,
-        CreateJob = CreateNewJob,
-        NewJob = CreateNewJob
     }
 }

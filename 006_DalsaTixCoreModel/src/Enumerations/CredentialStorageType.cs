@@ -24,8 +24,5 @@ namespace DalsaTix.Core.Model.Enumerations
         External,
         [EnumMember]
         ApplicationSpecific,
-        // Other names of the members above, which callers use.
-        SecureStorage = External,
-        SecureExternalStorage = External
     }
 }

@@ -27,7 +27,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         StoredProcedure,
         Query,
-        // Other names of the members above, which callers use.
-        DASViews = View
     }
 }

@@ -40,18 +40,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("RunStoredProc")]
         [System.Runtime.Serialization.EnumMember]
         RunStoredProc,
-        // Other names of the members above, which callers use.
-        Query = Select,
-        SqlDelete = Delete,
-        SqlInsert = Insert,
-        SqlSelect = Select,
-        SqlUpdate = Update,
-        StoredProcedure = RunStoredProc,
-        StoredProcedureOrFunction = RunStoredProc,
-        DeleteQuery = Delete,
-        InSertQuery = Insert,
-        SelectQuery = Select,
-        StoreProcedure = RunStoredProc,
-        UpdateQuery = Update
     }
 }

@@ -35,12 +35,5 @@ namespace DalsaTix.Core.Model.Enumerations
         InputOutput,
         // Members the repositories (017, 037, 054) name.
         Default,
-        // Other names of the members above, which callers use.
-        In = Input,
-        InOut = InputOutput,
-        Out = Output,
-        inOutParam = InputOutput,
-        inParam = Input,
-        outParam = Output
     }
 }

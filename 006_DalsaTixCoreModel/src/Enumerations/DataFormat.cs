@@ -64,8 +64,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Invalid,
         Object,
         Application,
-        // Other names of the members above, which callers use.
-        JSON = Json,
-        XML = Xml
     }
 }

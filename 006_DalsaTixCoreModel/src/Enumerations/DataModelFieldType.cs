@@ -49,7 +49,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Table,
         UnknownType,
         Xml,
-        // Other names of the members above, which callers use.
-        DateTime = Date
     }
 }

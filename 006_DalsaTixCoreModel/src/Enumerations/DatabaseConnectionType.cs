@@ -60,21 +60,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Started = 67108886,
         Transactional = 67108887,
         Workflow = 67108888,
-        // Other names of the members above, which callers use.
-        Archival = Archive,
-        ArchiveDB = Archive,
-        ArchiveDatabase = Archive,
-        ArchivedDatabaseOnly = Archive,
-        Both = LiveAndArchive,
-        BothDBs = LiveAndArchive,
-        BothLiveAndArchived = LiveAndArchive,
-        CONSTANT_LIVE = Live,
-        LiveDatabase = Live,
-        LiveDatabaseOnly = Live,
-        Main = Live,
-        MainAndArchiveDB = LiveAndArchive,
-        MainDB = Live,
-        LiveDB = Live,
-        LiveOnly = Live
     }
 }

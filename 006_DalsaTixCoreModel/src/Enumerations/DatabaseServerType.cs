@@ -31,8 +31,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         SQLMI,
         [System.Runtime.Serialization.EnumMember]
-        PaaS,
-        // Other names of the members above, which callers use.
-        Sql = SQLServer
+        PaaS
     }
 }

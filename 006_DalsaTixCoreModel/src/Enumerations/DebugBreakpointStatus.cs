@@ -25,8 +25,5 @@ namespace DalsaTix.Core.Model.Enumerations
         All,
         // Members the repositories (017, 037, 054) name.
         BreakpointPending,
-        // Other names of the members above, which callers use.
-        Both = All,
-        Active = Enabled
     }
 }

@@ -96,21 +96,5 @@ namespace DalsaTix.Core.Model.Enumerations
         QuickApp,
         DeleteDocumentsByBatch,
         DocumentTypes,
-        // Other names of the members above, which callers use.
-        BusinessProcesses = BusinessProcess,
-        BusinessRules = BusinessRule,
-        ClassificationGroups = ClassificationGroup,
-        DataModels = DataModel,
-        DeleteEmptyFolder = EmptyFolders,
-        DeleteJob = Job,
-        ExternalUsers = ExternalUser,
-        ExtractionGroups = ExtractionGroup,
-        FolderTypes = FolderType,
-        Forms = Form,
-        InternalUsers = InternalUser,
-        Jobs = Job,
-        Packages = Package,
-        QuickApps = QuickApp,
-        TestSuites = TestSuite
     }
 }

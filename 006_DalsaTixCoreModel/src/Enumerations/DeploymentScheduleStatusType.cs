@@ -23,8 +23,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Failed,
-        // Other names of the members above, which callers use.
-        Success = Completed,
-        Failure = Failed
     }
 }

@@ -23,9 +23,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         FixedSize,
-        // Other names of the members above, which callers use.
-        ByFixedSize = FixedSize,
-        ByPage = Page,
-        BySection = Section
     }
 }

@@ -12,9 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         LessThan,
         EQUALS,
-        // Other names of the members above, which callers use.
-        Greater = GreaterThan,
-        LT = LessThan,
-        Less = LessThan
     }
 }

@@ -41,10 +41,5 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         ClassificationGroups,
         AssociatedFormProcessRules,
-        // Other names of the members above, which callers use.
-        AssociatedClassificationGroups = ClassificationGroups,
-        AssociatedForms = Forms,
-        AssociatedProcesses = Processes,
-        AssociatedRules = BusinessRules
     }
 }

@@ -34,12 +34,5 @@ namespace DalsaTix.Core.Model.Enumerations
         YearToDate = 19,
         [EnumMember]
         OnOrBefore = 20,
-        // Other names of the members above, which callers use.
-        DueThisMonth = ThisMonth,
-        DueThisWeek = ThisWeek,
-        DueThisYear = ThisYear,
-        DueToday = Today,
-        AfterDueDate = Since,
-        BetweenDueDate = Between
     }
 }

@@ -25,7 +25,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Complete = 6,
         [EnumMember]
         Standard = 7,
-        // Other names of the members above, which callers use.
-        Active = EmbeddedProcessActive
     }
 }

@@ -30,7 +30,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Multiple,
         [EnumMember]
         CompleteJob,
-        // Other names of the members above, which callers use.
-        TerminateJob = Terminate
     }
 }

@@ -36,9 +36,6 @@ namespace DalsaTix.Core.Model.Enumerations
         OpenAICoPilot = 19,
         AIProxy = 20,
         AgilityAIProxyServer = 21,
-        // Other names of the members above, which callers use.
-        ChatGPTOpenAI = ChatGPT,
-        ChatGPTOpenai = ChatGPT
     }
 
     /// <summary>

@@ -19,8 +19,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("Both")]
         Both = 2,
-        // Other names of the members above, which callers use.
-        Server = ServerOnly
         
     }
 }

@@ -327,7 +327,7 @@ namespace DalsaTix.Core.Services.Integration
 		/// <param name="aclType">Type of the acl.</param>
 		/// <param name="permissionToCheck">The permission to check.</param>
 		/// <returns>A <see cref="Session"/></returns>
-		private Session ValidateSession(string sessionId, bool validateWithDataCenterSystemSessionId = false, AclType aclType = AclType.NotSet, PermissionType permissionToCheck = 0)
+		private Session ValidateSession(string sessionId, bool validateWithDataCenterSystemSessionId = false, AclType aclType = AclType.None, PermissionType permissionToCheck = 0)
 		{
 			Session session = null;
 			using (CoreServiceChannelFactory<IUserService> factory = CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())

@@ -416,7 +416,7 @@ namespace DalsaTix.Core.Worker.Workers
                                     // Credentials in secure storage are fetched on every message.
                                     // OAuth sources read only the user name; the others read user
                                     // name and password together.
-                                    if (passiveSettings != null && passiveSettings.CredentialStorageType == CredentialStorageType.SecureStorage)
+                                    if (passiveSettings != null && passiveSettings.CredentialStorageType == CredentialStorageType.External)
                                     {
                                         //credential Securitystore usage
                                         if (passiveSettings.OAuthServer != null && !string.IsNullOrEmpty(passiveSettings.OAuthServer.Id))
@@ -939,7 +939,7 @@ namespace DalsaTix.Core.Worker.Workers
                             RetrieveSecureStorageHelper secureStorageHelper = new RetrieveSecureStorageHelper();
                             // Secure-storage passwords are resolved once per load and only for the
                             // first message connector, the only one this class reads.
-                            if (importConnection.Settings.MessageConnectorCollection[0].CredentialStorageType == CredentialStorageType.SecureStorage)
+                            if (importConnection.Settings.MessageConnectorCollection[0].CredentialStorageType == CredentialStorageType.External)
                             {
                                 if (!string.IsNullOrEmpty(importConnection.Settings.MessageConnectorCollection[0].MessageConnectionPasswordSecret))
                                 {

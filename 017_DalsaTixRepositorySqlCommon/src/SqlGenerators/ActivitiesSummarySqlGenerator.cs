@@ -140,7 +140,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             // COUNT can work on any column, so the plain column is used. The other aggregates need
             // a numeric, typed column, and a custom field that is not numeric throws
             // NotNumericFieldType.
-            if (activityAggregateType == AggregateType.Count)
+            if (activityAggregateType == AggregateType.CountAggregate)
             {
                 columnValue = DetermineDBColumnForField(activityAggregateStandardField, activityAggregateMetadataField, GroupByFieldPositionInSql.InsideGroup, false);
             }
@@ -223,7 +223,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             string groupByHidden = DetermineCompletedDBColumnForField(activityGroupByStandardField, activityGroupByMetadataField, GroupByFieldPositionInSql.HiddenFieldInsideGroup);
 
             string columnValue = string.Empty;
-            if (activityAggregateType == AggregateType.Count)
+            if (activityAggregateType == AggregateType.CountAggregate)
             {
                 columnValue = DetermineCompletedDBColumnForField(activityAggregateStandardField, activityAggregateMetadataField, GroupByFieldPositionInSql.InsideGroup);
             }
@@ -274,7 +274,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             string groupByHidden = DetermineArchivedDBColumnForField(activityGroupByStandardField, activityGroupByMetadataField, GroupByFieldPositionInSql.HiddenFieldInsideGroup);
 
             string columnValue = string.Empty;
-            if (activityAggregateType == AggregateType.Count)
+            if (activityAggregateType == AggregateType.CountAggregate)
             {
                 columnValue = DetermineArchivedDBColumnForField(activityAggregateStandardField, activityAggregateMetadataField, GroupByFieldPositionInSql.InsideGroup);
             }
@@ -317,7 +317,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             // otherwise.
             if (activityGroupByStandardField == ActivityStandardField.MachineName)
             {
-                if(activityAggregateType == AggregateType.Count) whereGroupByClause = whereGroupByClause + ", MC_NAME_UNIQUE.SERVICE_TYPE";
+                if(activityAggregateType == AggregateType.CountAggregate) whereGroupByClause = whereGroupByClause + ", MC_NAME_UNIQUE.SERVICE_TYPE";
                 else
                 {
                     whereGroupByClause = whereGroupByClause + ", MACHINE_NAMES.SERVICE_TYPE";
@@ -401,7 +401,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             string machineNameSqlStatement = string.Empty;
             // The CTE is only needed when COUNT is used together with a machine-name filter.
             // Otherwise no WITH clause is prepended.
-            if (activityAggregateType == AggregateType.Count && activityFilter.UseMachineName)
+            if (activityAggregateType == AggregateType.CountAggregate && activityFilter.UseMachineName)
             {
                 machineNameSqlStatement = ConstructMachineNameSqlStatement(activityFilter);
             }
@@ -435,7 +435,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             // Only COUNT queries use the deduplicated MC_NAME_UNIQUE set. For the other aggregates
             // an empty string is returned and the callers reference MACHINE_NAMES directly.
-            if (activityAggregateType == AggregateType.Count)
+            if (activityAggregateType == AggregateType.CountAggregate)
             {
                    // For completed work, the resource-group, pool and hierarchy filters need
                    // SERVICE_TYPE in the CTE. A single resource, or any other filter, uses only
@@ -1388,19 +1388,19 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             // with no function name.
             switch (aggregateType)
             {
-                case Core.Model.Enumerations.AggregateType.Count:
+                case Core.Model.Enumerations.AggregateType.CountAggregate:
                     aggregateTypeString = "COUNT";
                     break;
-                case Core.Model.Enumerations.AggregateType.Sum:
+                case Core.Model.Enumerations.AggregateType.SumAggregate:
                     aggregateTypeString = "SUM";
                     break;
-                case Core.Model.Enumerations.AggregateType.Avg:
+                case Core.Model.Enumerations.AggregateType.AverageAggregate:
                     aggregateTypeString = "AVG";
                     break;
-                case Core.Model.Enumerations.AggregateType.Min:
+                case Core.Model.Enumerations.AggregateType.MinAggregate:
                     aggregateTypeString = "MIN";
                     break;
-                case Core.Model.Enumerations.AggregateType.Max:
+                case Core.Model.Enumerations.AggregateType.MaxAggregate:
                     aggregateTypeString = "MAX";
                     break;
                 default:

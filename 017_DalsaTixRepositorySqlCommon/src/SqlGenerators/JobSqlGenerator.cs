@@ -602,7 +602,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql.Append("SELECT SUM(CAST(FIELD" + columnPosition + "VALUE AS DECIMAL)) ");
                     break;
 
-                case AggregateFunction.Avg:
+                case AggregateFunction.Average:
                     sql.Append("SELECT AVG(CAST(FIELD" + columnPosition + "VALUE AS DECIMAL)) ");
                     break;
 

@@ -142,7 +142,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             // COUNT works on any column, so the plain column is used. SUM, AVG, MIN and MAX need a
             // typed column. A metadata field that is not a number is rejected with a user error.
-            if (jobAggregateType == AggregateType.Count)
+            if (jobAggregateType == AggregateType.CountAggregate)
             {
                 // At the BeforeOrderBy position, counting while grouped by case reference counts
                 // JOB_ID rather than CASE_REFERENCE.
@@ -430,7 +430,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // runs over job ids. All other uses read CASE_REFERENCE.
                 case JobStandardField.CaseRefField:
                     // ATTENTION - If Aggregate type is count, then we want to use the Case reference JOB ID instead else we want to use the CASE_REFERENCE column
-                    if (jobAggregateType == AggregateType.Count
+                    if (jobAggregateType == AggregateType.CountAggregate
                         && positionInSql == GroupByFieldPositionInSql.BeforeOrderBy
                         && JobGroupByStandardField == JobStandardField.CaseRefField)
                     {
@@ -688,23 +688,23 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             switch (aggregateType)
             {
-                case AggregateType.Count:
+                case AggregateType.CountAggregate:
                     operation = "COUNT";
                     break;
 
-                case AggregateType.Sum:
+                case AggregateType.SumAggregate:
                     operation = "SUM";
                     break;
 
-                case AggregateType.Average:
+                case AggregateType.AverageAggregate:
                     operation = "AVG";
                     break;
 
-                case AggregateType.Minimum:
+                case AggregateType.MinAggregate:
                     operation = "MIN";
                     break;
 
-                case AggregateType.Maximum:
+                case AggregateType.MaxAggregate:
                     operation = "MAX";
                     break;
             }

@@ -73,7 +73,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             break;
           }
 
-        case AggregateFunction.Maximum:
+        case AggregateFunction.Max:
           {
             string dbColumnName = GetDBColumnName(activityFilter);
             if (activityFilter.AggregateStandardField == ActivityStandardField.MetadataField)
@@ -88,7 +88,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             break;
           }
 
-        case AggregateFunction.Minimum:
+        case AggregateFunction.Min:
           {
             string dbColumnName = GetDBColumnName(activityFilter);
             if (activityFilter.AggregateStandardField == ActivityStandardField.MetadataField)
@@ -144,7 +144,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             break;
           }
 
-        case AggregateFunction.Maximum:
+        case AggregateFunction.Max:
           {
             string dbColumnName = GetDBColumnName(activityFilter);
             if (activityFilter.AggregateStandardField == ActivityStandardField.MetadataField)
@@ -159,7 +159,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             break;
           }
 
-        case AggregateFunction.Minimum:
+        case AggregateFunction.Min:
           {
             string dbColumnName = GetDBColumnName(activityFilter);
             if (activityFilter.AggregateStandardField == ActivityStandardField.MetadataField)

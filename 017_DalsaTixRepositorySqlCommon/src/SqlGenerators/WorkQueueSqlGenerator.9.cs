@@ -145,7 +145,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (activityFilter != null)
             {
                 // setup the date filters
-                if (activityFilter.DueDateFilterType == DueDateFilter.DueThisWeek)
+                if (activityFilter.DueDateFilterType == DueDateFilter.ThisWeek)
                 {
                     activityFilter.UseEndDate = true;
                     
@@ -156,7 +156,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     DateTime startOfWeek = today.AddDays(-(int)today.DayOfWeek);
                     activityFilter.EndDateTime = startOfWeek.AddDays(7).AddSeconds(-1);
                 }
-                else if (activityFilter.DueDateFilterType == DueDateFilter.DueThisYear)
+                else if (activityFilter.DueDateFilterType == DueDateFilter.ThisYear)
                 {
                     activityFilter.UseEndDate = true;
                     
@@ -166,7 +166,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     DateTime startOfYear = today.AddDays(1 - today.DayOfYear);
                     activityFilter.EndDateTime = startOfYear.AddYears(1).AddSeconds(-1);
                 }
-                else if (activityFilter.DueDateFilterType == DueDateFilter.DueThisMonth)
+                else if (activityFilter.DueDateFilterType == DueDateFilter.ThisMonth)
                 {
                     activityFilter.UseEndDate = true;
                     
@@ -176,7 +176,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     DateTime startOfMonth = today.AddDays(1 - today.Day);
                     activityFilter.EndDateTime = startOfMonth.AddMonths(1).AddSeconds(-1);
                 }
-                else if (activityFilter.DueDateFilterType == DueDateFilter.DueToday)
+                else if (activityFilter.DueDateFilterType == DueDateFilter.Today)
                 {
                     var today = DateTime.Today;
                     // DueToday sets the date before the flag, unlike the other branches; the order
@@ -327,7 +327,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (activityFilter != null)
             {
                 // setup the date filters
-                if (activityFilter.DueDateFilterType == DueDateFilter.DueThisWeek)
+                if (activityFilter.DueDateFilterType == DueDateFilter.ThisWeek)
                 {
                     activityFilter.UseEndDate = true;
 
@@ -335,7 +335,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     DateTime startOfWeek = today.AddDays(-(int)today.DayOfWeek);
                     activityFilter.EndDateTime = startOfWeek.AddDays(7).AddSeconds(-1);
                 }
-                else if (activityFilter.DueDateFilterType == DueDateFilter.DueThisYear)
+                else if (activityFilter.DueDateFilterType == DueDateFilter.ThisYear)
                 {
                     activityFilter.UseEndDate = true;
 
@@ -343,7 +343,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     DateTime startOfYear = today.AddDays(1 - today.DayOfYear);
                     activityFilter.EndDateTime = startOfYear.AddYears(1).AddSeconds(-1);
                 }
-                else if (activityFilter.DueDateFilterType == DueDateFilter.DueThisMonth)
+                else if (activityFilter.DueDateFilterType == DueDateFilter.ThisMonth)
                 {
                     activityFilter.UseEndDate = true;
 
@@ -351,7 +351,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     DateTime startOfMonth = today.AddDays(1 - today.Day);
                     activityFilter.EndDateTime = startOfMonth.AddMonths(1).AddSeconds(-1);
                 }
-                else if (activityFilter.DueDateFilterType == DueDateFilter.DueToday)
+                else if (activityFilter.DueDateFilterType == DueDateFilter.Today)
                 {
                     var today = DateTime.Today;
                     activityFilter.EndDateTime = new DateTime(today.Year, today.Month, today.Day, 23, 59, 59);
@@ -485,7 +485,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         private void GenerateMachineNameJoinSQL(StringBuilder workQueueFrom)
         {
             if (this.mainActivitySummarySqlGenerator != null &&
-                this.mainActivitySummarySqlGenerator.AggregateType == AggregateType.Minimum)
+                this.mainActivitySummarySqlGenerator.AggregateType == AggregateType.MinAggregate)
             {
                 workQueueFrom.Append(" LEFT OUTER JOIN MC_NAME_UNIQUE WITH (NOLOCK) ON LIVE_ACTIVITY.MACHINE_ID = MC_NAME_UNIQUE.MACHINE_ID ");
             }
@@ -517,7 +517,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             }
 
             if (this.mainActivitySummarySqlGenerator != null &&
-                this.mainActivitySummarySqlGenerator.AggregateType == AggregateType.Minimum)
+                this.mainActivitySummarySqlGenerator.AggregateType == AggregateType.MinAggregate)
             {
                 existingSqlClause += " AND MC_NAME_UNIQUE.SERVICE_TYPE = " + serviceTypeFilter + " ";
             }

@@ -604,7 +604,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 			// first on this instance. The result is true only for a count grouped by assignee,
 			// when only automatic work is returned and the assignee filter covers all domains,
 			// groups or groups and users.
-			if( mainActivitySummarySqlGenerator.GroupByAssignedTo && mainActivitySummarySqlGenerator.AggregateType == AggregateType.Count && activityFilter.ReturnOnlyAutomatic )
+			if( mainActivitySummarySqlGenerator.GroupByAssignedTo && mainActivitySummarySqlGenerator.AggregateType == AggregateType.CountAggregate && activityFilter.ReturnOnlyAutomatic )
 			{
 				if( activityFilter.AssignedResourceFilter == DynamicResourceFilterType.AllDomains ||
 					activityFilter.AssignedResourceFilter == DynamicResourceFilterType.AllActiveDomains ||

@@ -748,7 +748,7 @@ namespace DalsaTix.Core.Activities
                             }
                         }
                     }
-                    else if (newJobInfo.CreateJobType == CreateJobType.CreateCase)
+                    else if (newJobInfo.CreateJobType == CreateJobType.CreateNewCase)
                     {
                         using (CoreServiceChannelFactory<IJobService> createJobClientProxy = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                         {
@@ -756,7 +756,7 @@ namespace DalsaTix.Core.Activities
                             jobCreated = createJobClientProxy.CreateChannel().CreateNewCase(GlobalSettings.SystemSessionId, newJobInfo.CreateJobProcess, caseId, initData, dataFormat);
                         }
                     }
-                    else if (newJobInfo.CreateJobType == CreateJobType.CreateJob)
+                    else if (newJobInfo.CreateJobType == CreateJobType.CreateNewJob)
                     {
                         using (CoreServiceChannelFactory<IJobService> createJobClientProxy = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                         {
@@ -2084,7 +2084,7 @@ namespace DalsaTix.Core.Activities
             // message.
             switch (activityType)
             {
-                case ActivityType.DataAccess:
+                case ActivityType.DataAccessActivity:
                     // A missing program id replaces both ProgramId and MethodNo with "Unknown" on
                     // the error info object passed in.
                     if (string.IsNullOrEmpty(automaticActivityErrorInfo.ProgramId))
@@ -2096,7 +2096,7 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount, automaticActivityErrorInfo.ProgramId, automaticActivityErrorInfo.MethodNo };
                     auditEntryType = AuditEntryType.DataAccessActivityFailed;
                     break;
-                case ActivityType.DotNet:
+                case ActivityType.DotNetActivity:
                     if (string.IsNullOrEmpty(automaticActivityErrorInfo.ProgramId))
                     {
                         automaticActivityErrorInfo.ProgramId = "Unknown";
@@ -2106,11 +2106,11 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount, automaticActivityErrorInfo.MethodNo, automaticActivityErrorInfo.ProgramId };
                     auditEntryType = AuditEntryType.DotNetActivityFailed;
                     break;
-                case ActivityType.CreateNewJob:
+                case ActivityType.CreateNewJobActivity:
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.JobMarkedAsFailedDueToCreateNewJobActivityFailure;
                     break;
-                case ActivityType.WebService:
+                case ActivityType.WebServiceActivity:
                     if (string.IsNullOrEmpty(automaticActivityErrorInfo.ProgramId))
                     {
                         automaticActivityErrorInfo.ProgramId = "Unknown";
@@ -2120,7 +2120,7 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount, automaticActivityErrorInfo.ProgramId, automaticActivityErrorInfo.MethodNo };
                     auditEntryType = AuditEntryType.WebServiceActivityFailed;
                     break;
-                case ActivityType.ResourceInfo:
+                case ActivityType.ResourceInfoActivity:
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.ResourceInfoActivityFailed;
                     break;
@@ -2132,7 +2132,7 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.CallMapActivityFailed;
                     break;
-                case ActivityType.JobVariableInfo:
+                case ActivityType.JobVariableInfoActivity:
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.JobVariableInfoActivityFailed;
                     break;
@@ -2140,10 +2140,10 @@ namespace DalsaTix.Core.Activities
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.SubMapActivityFailed;
                     break;
-                case ActivityType.Script:
+                case ActivityType.ScriptActivity:
                 case ActivityType.DotNetScript:
                 case ActivityType.XmlActivity:
-                case ActivityType.JobOwner:
+                case ActivityType.JobOwnerActivity:
                     auditEntries = new object[] { automaticActivityErrorInfo.JobIdentity.Id, automaticActivityErrorInfo.NodeIdentity.Id, automaticActivityErrorInfo.EmbeddedProcessCount };
                     auditEntryType = AuditEntryType.JobMarkedAsFailedDueToActivityFailure;
                     break;

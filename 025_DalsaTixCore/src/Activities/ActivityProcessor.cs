@@ -753,19 +753,19 @@ namespace DalsaTix.Core.Activities
                             if (outputVariable.VariableType == VariableType.Folder)
                             {
                                 FolderVariableValue folderVariableValue = new FolderVariableValue();
-                                folderVariableValue.SetValue((string)existingVar.Value, DataFormat.XML);
+                                folderVariableValue.SetValue((string)existingVar.Value, DataFormat.Xml);
                                 // The output value arrives as the instance id. It is wrapped into
                                 // the existing variable's XML with that instance id set, and
                                 // stored back as XML.
                                 folderVariableValue.InstanceId = (string)outputVariable.Value;
-                                outputVariable.Value = folderVariableValue.GetValue(DataFormat.XML);
+                                outputVariable.Value = folderVariableValue.GetValue(DataFormat.Xml);
                             }
                             else if (outputVariable.VariableType == VariableType.Document)
                             {
                                 DocumentVariableValue docVariableValue = new DocumentVariableValue();
-                                docVariableValue.SetValue((string)existingVar.Value, DataFormat.XML);
+                                docVariableValue.SetValue((string)existingVar.Value, DataFormat.Xml);
                                 docVariableValue.InstanceId = (string)outputVariable.Value;
-                                outputVariable.Value = docVariableValue.GetValue(DataFormat.XML);
+                                outputVariable.Value = docVariableValue.GetValue(DataFormat.Xml);
                             }
 
                             variableFound = true;
@@ -1358,7 +1358,7 @@ namespace DalsaTix.Core.Activities
             short parentEmbProcessCount = initData.ParentEmbeddedProcessCount;
 
             //New sync embedded processentry
-            EmbeddedProcess embProcess = new EmbeddedProcess(job.EmbeddedProcessCount, nodeId, processIdentity.Version, processIdentity.Id, processIdentity.Name, job.SkinId, EmbeddedProcessStatus.Active, JobVariableChangeControl.Enable, job.SubJobId, job.Creator.Id, true);
+            EmbeddedProcess embProcess = new EmbeddedProcess(job.EmbeddedProcessCount, nodeId, processIdentity.Version, processIdentity.Id, processIdentity.Name, job.SkinId, EmbeddedProcessStatus.EmbeddedProcessActive, JobVariableChangeControl.Enable, job.SubJobId, job.Creator.Id, true);
             SubJobMapping subJobMapping = new SubJobMapping();
 
             //Populate the jobId if its not equal
@@ -2124,7 +2124,7 @@ namespace DalsaTix.Core.Activities
 
             LiveActivitySummary liveActivitySummary = activityReader.GetLiveActivitySummaryForResource(jobActivityIdentity, performedBy);
 
-            CompleteActivityInput completeActivityInput = new CompleteActivityInput(job, jobActivityIdentity, liveActivitySummary, jobActivityOutput, outputVariables, DataFormat.XML);
+            CompleteActivityInput completeActivityInput = new CompleteActivityInput(job, jobActivityIdentity, liveActivitySummary, jobActivityOutput, outputVariables, DataFormat.Xml);
             completeActivityInput.SkinId = job.SkinId;
             completeActivityInput.PreviousJobStatus = job.Status;
 
@@ -2230,7 +2230,7 @@ namespace DalsaTix.Core.Activities
 
             if (execute)
             {
-                activityExecutor.Execute(job, jobActivity, node, liveActivity.ActivityType, jobActivity.InputOutputVariables.InputVariables, jobActivity.InputOutputVariables.OutputVariables, DataFormat.XML, syncProcessingTimeoutTime);
+                activityExecutor.Execute(job, jobActivity, node, liveActivity.ActivityType, jobActivity.InputOutputVariables.InputVariables, jobActivity.InputOutputVariables.OutputVariables, DataFormat.Xml, syncProcessingTimeoutTime);
             }
 
             // Validate the variables
@@ -2239,7 +2239,7 @@ namespace DalsaTix.Core.Activities
                 VariableValidator variableValidator = new VariableValidator();
                 string processName = jobActivity.Process != null ? jobActivity.Process.Name : string.Empty;
 
-                if (dataFormat == DataFormat.JSON)
+                if (dataFormat == DataFormat.Json)
                 {
                     // JSON data turns dynamic complex values into array form before validation.
                     VariableConverter.ConvertJsonDynamicComplexValueToArrayFormat(jobActivity.InputOutputVariables.OutputVariables, actualOutputVariables.OutputVariables);
@@ -2274,7 +2274,7 @@ namespace DalsaTix.Core.Activities
             // flag is reset in PerformAutomaticActivity.
             TenantWorkerSettings.TreatDataObjectListAsComplex = (liveActivity.Automatic && node.DesignTimeType != (short)NodeType.RestfulService);
 
-            return activityWriter.InternalTakePendingActivity(performedBy, performAutomaticActivityOutput.JobActivityIdentity, DataFormat.XML);
+            return activityWriter.InternalTakePendingActivity(performedBy, performAutomaticActivityOutput.JobActivityIdentity, DataFormat.Xml);
         }
 
         /// <summary>

@@ -1439,7 +1439,7 @@ namespace DalsaTix.Core.Activities
             jobActivity.SubNodeId = liveActivity.SubNodeId;
             jobActivity.VariableOwnerId = string.IsNullOrEmpty(jobActivityIdentity.SubJobId) ? liveActivity.Identity.JobId : jobActivityIdentity.SubJobId;
             jobActivity.InputOutputVariables = new VariableReader().GetActivityInputOutputVariables(null, jobActivityIdentity, true, VariableInputOutput.InputOutput, true, resourceIdentity);
-            if (dataFormat == DataFormat.XML || dataFormat == DataFormat.Json)
+            if (dataFormat == DataFormat.Xml || dataFormat == DataFormat.Json)
             {
                 VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.InputVariables, dataFormat);
             }
@@ -2340,7 +2340,7 @@ namespace DalsaTix.Core.Activities
                     // set.
                     switch (action.ActionType)
                     {
-                        case CpuServerActionType.ImageProcessing:
+                        case CpuServerActionType.ImageProcessingCapture:
                             if (action.ImageProcessingActivitySettings is not null)
                             {
                                 if (action.ImageProcessingActivitySettings.ScanVrsProfile is not null)
@@ -2375,7 +2375,7 @@ namespace DalsaTix.Core.Activities
                             }
                             break;
 
-                        case CpuServerActionType.DocumentSeparationClassification:
+                        case CpuServerActionType.SeparationClassificationCapture:
                             if (action.SeparationClassificationCaptureActivitySettings is not null)
                             {
                                 SeparationProfile separationProfile = serverReader.GetSeparationProfile(action.SeparationClassificationCaptureActivitySettings.SeparationProfile);
@@ -2423,7 +2423,7 @@ namespace DalsaTix.Core.Activities
                             }
                             break;
 
-                        case CpuServerActionType.Extraction:
+                        case CpuServerActionType.ExtractionCapture:
                             // Extraction actions get only partial completion and text extraction
                             // settings. RejectDocumentsOnExceptions is not copied for each action.
                             runtimeAction.ExtractionActivitySettings = new ExtractionActivityRuntimeSettings { PartialCompletion = jobActivity.PartialCompletion };

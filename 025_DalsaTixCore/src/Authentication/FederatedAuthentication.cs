@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Authentication
             string scheme = HttpContext.Current.Request.Url.Scheme;
             string realm = !string.IsNullOrEmpty(authenticationProvider.Settings.RelyingParty) ? authenticationProvider.Settings.RelyingParty : string.Format(CultureInfo.InvariantCulture, "{0}://{1}{2}/", scheme, host, HttpContext.Current.Request.ApplicationPath);
 
-            if (authenticationProvider.EndpointType == AuthProviderEndpointType.WSFederation)
+            if (authenticationProvider.EndpointType == AuthProviderEndpointType.WSFed)
             {
                 string replyToContent = realm;
 
@@ -187,7 +187,7 @@ namespace DalsaTix.Core.Authentication
             UserClaimCollection collection = new UserClaimCollection();
 
             // first check the identity then check the claims principal
-            if (endpointType == AuthProviderEndpointType.SAMLResponse && samlResponse != null)
+            if (endpointType == AuthProviderEndpointType.Saml && samlResponse != null)
             {
                 // fetch all claims in categories having the same claim type
                 collection = samlResponse.RetrieveAllClaims();
@@ -341,7 +341,7 @@ namespace DalsaTix.Core.Authentication
                         // it through the RESOURCEID input variable only if the service filled it
                         // in on this object.
                         ProcessInitialization init = getResIdInitVar(provider.Settings.UserClaimRules.OnResourceAddedProcess, workerResource.Identity.Id);
-                        jobService.CreateJob(GlobalSettings.SystemSessionId, provider.Settings.UserClaimRules.OnResourceAddedProcess, init, DataFormat.XML, JobEvaluationType.UseSystemSetting);
+                        jobService.CreateJob(GlobalSettings.SystemSessionId, provider.Settings.UserClaimRules.OnResourceAddedProcess, init, DataFormat.Xml, JobEvaluationType.UseSystemSetting);
                     }
                     catch (Exception ex)
                     {
@@ -473,7 +473,7 @@ namespace DalsaTix.Core.Authentication
             {
                 resource.UserId = logOnSettings.UserName;
             }
-            else if (matchType == ClaimMatchType.EmailAddress)
+            else if (matchType == ClaimMatchType.Email)
             {
                 resource.EmailAddress = logOnSettings.EmailAddress;
             }
@@ -723,7 +723,7 @@ namespace DalsaTix.Core.Authentication
                 }
             }
 
-            if (provider.Settings.UserClaimMappings.MatchExistingUserTo == ClaimMatchType.EmailAddress)
+            if (provider.Settings.UserClaimMappings.MatchExistingUserTo == ClaimMatchType.Email)
             {
                 if (logOnSettings.EmailAddress.Length > 320)
                 {

@@ -1242,7 +1242,7 @@ namespace DalsaTix.Core.Capture
             var sessionId = unloadBatchResultSimple.SessionId;
             // The session id comes from the payload, so the usage is charged to that session's
             // user rather than the caller's.
-            var userInfo = SessionValidator.Validate(ref sessionId, false, AclType.Unknown, PermissionType.None);
+            var userInfo = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
             AuditExecutor.AddImagingLicenseVolumeUsedAuditLog(userInfo, unloadBatchResultSimple.CategoryId,
                 unloadBatchResultSimple.UsedVolume.Value);
         }

@@ -307,7 +307,7 @@ namespace DalsaTix.Core.CaptureSolutions
                 foreach (FormIdentity builtFormIdentity in builtForms)
                 {
                     AddAssociationToDB(captureSolutionIdentity, CaptureSolutionArtefactType.FormDefinition, builtFormIdentity.Id);
-                    securityWriter.UpdateAccessTokens(builtFormIdentity.Id, builtFormIdentity.Version, AccessType.Maintenance, captureSolution.MaintenanceAccessTokens);
+                    securityWriter.UpdateAccessTokens(builtFormIdentity.Id, builtFormIdentity.Version, AccessType.MaintenanceAccess, captureSolution.MaintenanceAccessTokens);
                  }
 
                 transactionScope.Complete();

@@ -422,7 +422,7 @@ namespace DalsaTix.Core.CaptureSolutions
             createCaptureSubJobNode.Identity.NodeType = NodeType.CreateSubJobActivity;
             createCaptureSubJobNode.NodeType = NodeType.CreateSubJobActivity;
             createCaptureSubJobNode.Priority = 1;
-            createCaptureSubJobNode.CreateJobType = CreateJobType.NewJob;
+            createCaptureSubJobNode.CreateJobType = CreateJobType.CreateNewJob;
 
             // Setup the new Job Type and Create Sub Job Process
             createCaptureSubJobNode.CreateSubJobProcess = new ProcessIdentity();

@@ -348,7 +348,7 @@ namespace DalsaTix.Core.CaptureSolutions
                 ImportSourceType = (short)importSourceType,
                 LastModifiedResource = resource
             };
-            importSource.DestinationMapping.CreateJobType = (short)CreateJobType.NewJob;
+            importSource.DestinationMapping.CreateJobType = (short)CreateJobType.CreateNewJob;
             importSource.DestinationMapping.CreateJobProcess = process;
             return importSource;
         }
@@ -376,7 +376,7 @@ namespace DalsaTix.Core.CaptureSolutions
                 PasswordChanged = true,
                 StorageAccessKey = EncryptDecryptPassword(settings.StorageAccountAccessKey, solutionId, false),
                 StorageAccount = settings.StorageAccountName,
-                StorageType = CloudFileStorageType.AzureBlobStorage,
+                StorageType = CloudFileStorageType.MicrosoftAzureBlobStorage,
                 UserName = settings.StorageAccountName,
                 WatchedFolder = settings.BlobContainerUrl,
                 NormalizeImages = true

@@ -66,7 +66,7 @@ namespace DalsaTix.Core.Categories
                 // so the caller gets back the empty collection created above rather than an error.
                 switch (categoryFilter.CategoryLevel)
                 {
-                    case CategoryLevel.RootCategories:
+                    case CategoryLevel.Root:
                         // CheckAccess comes from the filter, so a caller can switch off the
                         // per-resource access check that the other listing methods in this class
                         // always pass as true.
@@ -75,10 +75,10 @@ namespace DalsaTix.Core.Categories
                     // The parent is read from the filter, and only the filter itself is checked
                     // for null above, so a missing ParentCategory fails here when Id is read
                     // rather than in argument validation.
-                    case CategoryLevel.ImmediateSubCategories:
+                    case CategoryLevel.Child:
                         result = categoryRepository.GetImmediateSubcategories(resource.Id, categoryFilter.ParentCategory.Id, categoryFilter.CheckAccess, categoryFilter);
                         break;
-                    case CategoryLevel.AllCategories:
+                    case CategoryLevel.All:
                         // This branch passes the whole ResourceIdentity, while the root and
                         // subcategory branches pass only resource.Id.
                         result = categoryRepository.RetrieveCategoriesForUser(resource, categoryFilter.CheckAccess, categoryFilter);

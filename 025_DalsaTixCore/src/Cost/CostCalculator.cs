@@ -22,15 +22,15 @@ namespace DalsaTix.Core.Cost
             // Any other unit leaves the per-second rate at zero, so the result is zero.
             switch (rateUnit)
             {
-                case ChangeRateUnitType.Minute:
+                case ChangeRateUnitType.Minutes:
                     unitChargeRateInSecond = unitChargeRate / 60;
                     break;
 
-                case ChangeRateUnitType.Hour:
+                case ChangeRateUnitType.Hours:
                     unitChargeRateInSecond = unitChargeRate / 3600;
                     break;
 
-                case ChangeRateUnitType.Day:
+                case ChangeRateUnitType.Days:
                     unitChargeRateInSecond = unitChargeRate / 86400;
                     break;
             }

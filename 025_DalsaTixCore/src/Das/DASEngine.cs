@@ -241,7 +241,7 @@ namespace DalsaTix.Core.Das
                 DASOperationType operationType = ParseDasXml(dasXml);
                 switch (operationType)
                 {
-                    case DASOperationType.Query:
+                    case DASOperationType.Select:
                         // parse the das xml so that server can understand
                         xmlSql = this.ParseSqlXml(dasXml, ref isMultipleRows, ref connectionString, ref parameterValueCollection);
 
@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Das
                         // ExecuteNonQueryWithParameters.
                         outputXml = DasHelper.DataSetToResultSetXml(this.ExecuteNonQueryWithParameters(connectionString, xmlSql, parameterValueCollection));
                         break;
-                    case DASOperationType.StoredProcedure:
+                    case DASOperationType.RunStoredProc:
                         DasReader readerSP = new DasReader();
                         string strParameters = string.Empty;
                         string strProcedureName = string.Empty;
@@ -834,7 +834,7 @@ namespace DalsaTix.Core.Das
                 if (dataRecord is DbDataRecord)
                 {
                     IDataRecord dataRecordItem = (IDataRecord)dataRecord;
-                    if (objectType == DASObjectType.DASViews)
+                    if (objectType == DASObjectType.View)
                     {
                         // View names are cut at the first ';'. A name that starts with ';' is kept
                         // whole because index 0 is excluded.
@@ -858,7 +858,7 @@ namespace DalsaTix.Core.Das
                 else
                 {
                     var name = dataRecord.Name;
-                    if (objectType == DASObjectType.DASViews)
+                    if (objectType == DASObjectType.View)
                     {
                         int index = name.IndexOf(';');
                         if (index > 0)

@@ -344,19 +344,19 @@ namespace DalsaTix.Core.Das
 
       switch (queryType)
       {
-        case SPPEnums.DASOperationType.InSertQuery:
-        case SPPEnums.DASOperationType.UpdateQuery:
+        case SPPEnums.DASOperationType.Insert:
+        case SPPEnums.DASOperationType.Update:
           this.ExecuteInsertUpdateSQLQuery(entityInstance, item, xmlString);
           break;
-        case SPPEnums.DASOperationType.DeleteQuery:
+        case SPPEnums.DASOperationType.Delete:
           this.ExecuteDeleteSQLQuery(entityInstance, item, xmlString);
           break;
-        case SPPEnums.DASOperationType.SelectQuery:
+        case SPPEnums.DASOperationType.Select:
           // Select is the only operation that writes results back, and only outside a delete
           // context.
           this.ExecuteSelectSQLQuery(entityInstance, item, xmlString, xmlDocument, !isDeleteEntity);
           break;
-        case SPPEnums.DASOperationType.StoreProcedure:
+        case SPPEnums.DASOperationType.RunStoredProc:
           this.ExecuteSQLStoredProcedure(entityInstance, item, xmlString);
           break;
         default:

@@ -1306,7 +1306,7 @@ namespace DalsaTix.Core.Das
                 DASFieldInfoCollection fieldInformationCollection;
                 switch (operationType)
                 {
-                    case DASOperationType.SqlSelect:
+                    case DASOperationType.Select:
                         if (queryReturnsMultiple)
                         {
                             dasInformationFieldAndType = new object[2, 2];
@@ -1423,14 +1423,14 @@ namespace DalsaTix.Core.Das
                         }
 
                         break;
-                    case DASOperationType.SqlInsert:
-                    case DASOperationType.SqlUpdate:
-                    case DASOperationType.SqlDelete:
+                    case DASOperationType.Insert:
+                    case DASOperationType.Update:
+                    case DASOperationType.Delete:
                         dasInformationFieldAndType = new object[2, 1];
                         dasInformationFieldAndType[0, 0] = RowsAffected;
                         dasInformationFieldAndType[1, 0] = SPPDataType.Long.ToString();
                         break;
-                    case DASOperationType.StoredProcedure:
+                    case DASOperationType.RunStoredProc:
                         DASParamCollection paramCollection = new DASParamCollection();
                         xmlNodeCollection = doc.GetElementsByTagName(ProcedureParameter);
                         if (xmlNodeCollection.Count > 0)

@@ -292,7 +292,7 @@ namespace DalsaTix.Core.DataModel
 
                 case JTokenType.Date:
                 case JTokenType.TimeSpan:
-                    return DataModelFieldType.DateTime;
+                    return DataModelFieldType.Date;
 
                 case JTokenType.Float:
                 case JTokenType.Integer:

@@ -406,7 +406,7 @@ namespace DalsaTix.Core.Forms
                 }
 
                 // If the field is a tableField, search for the column in respective TableCaptureControl
-                if (field.FieldType == CaptureFieldType.TableField)
+                if (field.FieldType == CaptureFieldType.Table)
                 {
                     if (this.CheckIfColumnNameAlreadyExistsInTableControl(
                         field as TableField,

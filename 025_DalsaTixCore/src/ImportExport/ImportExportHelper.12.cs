@@ -642,7 +642,7 @@ namespace DalsaTix.Core.ImportExport
                 // twice.
                 if (importSource.DestinationMapping.EmailImportDestinationMappings.SkipImportForSizeLessThanBytes > 0)
                 {
-                    importSource.DestinationMapping.EmailImportDestinationMappings.SkipImportingFiles.Add(new SkipFileInfo { FileExtension = ".*", OperatorValue = DocumentConversionOperatorType.LT, Size = importSource.DestinationMapping.EmailImportDestinationMappings.SkipImportForSizeLessThanBytes });
+                    importSource.DestinationMapping.EmailImportDestinationMappings.SkipImportingFiles.Add(new SkipFileInfo { FileExtension = ".*", OperatorValue = DocumentConversionOperatorType.LessThan, Size = importSource.DestinationMapping.EmailImportDestinationMappings.SkipImportForSizeLessThanBytes });
                     importSource.DestinationMapping.EmailImportDestinationMappings.SkipImportForSizeLessThanBytes = 0;
                 }
 
@@ -665,7 +665,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     // As with the email size threshold, this becomes one ".*" LT rule with the
                     // same byte size. The old field is then zeroed.
-                    importSource.DestinationMapping.DocumentPreparationSettings.SkipConversionFiles.Add(new SkipFileInfo { FileExtension = ".*", OperatorValue = DocumentConversionOperatorType.LT, Size = importSource.DestinationMapping.DocumentPreparationSettings.SkipPdfaPreparationForFilesLessThanBytes });
+                    importSource.DestinationMapping.DocumentPreparationSettings.SkipConversionFiles.Add(new SkipFileInfo { FileExtension = ".*", OperatorValue = DocumentConversionOperatorType.LessThan, Size = importSource.DestinationMapping.DocumentPreparationSettings.SkipPdfaPreparationForFilesLessThanBytes });
                     importSource.DestinationMapping.DocumentPreparationSettings.SkipPdfaPreparationForFilesLessThanBytes = 0;
                 }
             }

@@ -260,7 +260,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = scanProfile.Identity.Id,
                                         Name = scanProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.Scan,
+                                        ObjectType = CaptureObjectType.ScanVrsProfile,
                                         ResultType = ImportResultType.OverwriteSkipped,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -292,7 +292,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = scanProfile.Identity.Id,
                                         Name = scanProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.Scan,
+                                        ObjectType = CaptureObjectType.ScanVrsProfile,
                                         ResultType = ImportResultType.Error,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -338,7 +338,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = separationProfile.Identity.Id,
                                         Name = separationProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.Separation,
+                                        ObjectType = CaptureObjectType.SeparationProfile,
                                         ResultType = ImportResultType.OverwriteSkipped,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -362,7 +362,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = separationProfile.Identity.Id,
                                         Name = separationProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.Separation,
+                                        ObjectType = CaptureObjectType.SeparationProfile,
                                         ResultType = ImportResultType.Error,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -406,7 +406,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = barcodePatchcodeProfile.Identity.Id,
                                         Name = barcodePatchcodeProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.BarcodeRecognition,
+                                        ObjectType = CaptureObjectType.BarcodePatchcodeProfile,
                                         ResultType = ImportResultType.OverwriteSkipped,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -430,7 +430,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = barcodePatchcodeProfile.Identity.Id,
                                         Name = barcodePatchcodeProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.BarcodeRecognition,
+                                        ObjectType = CaptureObjectType.BarcodePatchcodeProfile,
                                         ResultType = ImportResultType.Error,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -477,7 +477,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = pdfGenerationProfile.Identity.Id,
                                         Name = pdfGenerationProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.PDFGeneration,
+                                        ObjectType = CaptureObjectType.PdfGenerationProfile,
                                         ResultType = ImportResultType.OverwriteSkipped,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -502,7 +502,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = pdfGenerationProfile.Identity.Id,
                                         Name = pdfGenerationProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.PDFGeneration,
+                                        ObjectType = CaptureObjectType.PdfGenerationProfile,
                                         ResultType = ImportResultType.Error,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -553,7 +553,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = docConversionProfile.Identity.Id,
                                         Name = docConversionProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.ConvertDocument,
+                                        ObjectType = CaptureObjectType.DocumentConversionProfile,
                                         ResultType = ImportResultType.OverwriteSkipped,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });
@@ -577,7 +577,7 @@ namespace DalsaTix.Core.ImportExport
                                     {
                                         Id = docConversionProfile.Identity.Id,
                                         Name = docConversionProfile.Identity.Name,
-                                        ObjectType = CaptureObjectType.ConvertDocument,
+                                        ObjectType = CaptureObjectType.DocumentConversionProfile,
                                         ResultType = ImportResultType.Error,
                                         Message = ErrorStrings.GetErrorString(ErrorCode.SpaPackageItemAlreadyExistsSkipped)
                                     });

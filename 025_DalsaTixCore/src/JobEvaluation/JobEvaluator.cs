@@ -3705,7 +3705,7 @@ namespace DalsaTix.Core.JobEvaluation
 
 				if (mapNode.EndNodeEventType != EndNodeEventType.None &&
 						mapNode.EndNodeEventType != EndNodeEventType.CompleteJob &&
-						mapNode.EndNodeEventType != EndNodeEventType.TerminateJob)
+						mapNode.EndNodeEventType != EndNodeEventType.Terminate)
 				{
 					if (this.testDebugInput != null)
 					{

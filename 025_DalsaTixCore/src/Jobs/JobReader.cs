@@ -755,7 +755,7 @@ namespace DalsaTix.Core.Jobs
                 var jobRepository = RepositoryFactory.CreateJobRepository();
 
                 // get Work queue and case data
-                jobRepository.GetCaseReference(jobIdentity.Id, DatabaseConnectionType.Both);
+                jobRepository.GetCaseReference(jobIdentity.Id, DatabaseConnectionType.LiveAndArchive);
                 jobSummaryCollection = jobRepository.GetJobsAssociatedWithCase(jobIdentity, callerResId);
 
                 transactionScope.Complete();
@@ -2114,7 +2114,7 @@ namespace DalsaTix.Core.Jobs
             using (var transaction = TransactionFactory.CreateTransaction())
             {
                 DBFilter filter = new DBFilter();
-                filter.DatabaseConnectionType = DatabaseConnectionType.Both;
+                filter.DatabaseConnectionType = DatabaseConnectionType.LiveAndArchive;
                 // resourceIdentity is checked for null inside this helper, so a null resource
                 // fails here, not at the top of the method.
                 RoleCollection jobRoles = InternalGetJobRoles(jobIdentity, roleIdentity, resourceIdentity);

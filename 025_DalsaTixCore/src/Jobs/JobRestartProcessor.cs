@@ -496,7 +496,7 @@ namespace DalsaTix.Core.Jobs
                                                                            restartProcessActivityIdentity.ProcessId,
                                                                            restartProcessActivityIdentity.ProcessName,
                                                                            skinId,
-                                                                           EmbeddedProcessStatus.Active,
+                                                                           EmbeddedProcessStatus.EmbeddedProcessActive,
                                                                            JobVariableChangeControl.Variable,
                                                                            string.Empty, string.Empty, true);
                     if (embeddedProcessCount != 0)

@@ -141,7 +141,7 @@ namespace DalsaTix.Core.Jobs
 				skinSummary.Identity.Version = procReader.GetLatestVersionForSkin(observation);
 
 				// Get the variables
-				VariableCollection skinVariables = varReader.GetProcessVariables(skinSummary, DataFormat.XML, true, false, true, true, false);
+				VariableCollection skinVariables = varReader.GetProcessVariables(skinSummary, DataFormat.Xml, true, false, true, true, false);
 				job.SkinVersion = skinSummary.Identity.Version;
 
 				var initSkinVars = new VariableCollection();

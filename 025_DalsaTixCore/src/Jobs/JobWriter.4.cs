@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Jobs
                 // under the system session, and the same exception is then rethrown to the caller.
                 using (var jobServiceChannelFactory = CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
                 {
-                    jobServiceChannelFactory.CreateChannel().PerformAction(GlobalSettings.SystemSessionId, job.JobIdentity, AccessType.Restart);
+                    jobServiceChannelFactory.CreateChannel().PerformAction(GlobalSettings.SystemSessionId, job.JobIdentity, AccessType.RestartAccess);
                     throw;
                 }
             }

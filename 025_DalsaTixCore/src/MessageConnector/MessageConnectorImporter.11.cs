@@ -85,7 +85,7 @@ namespace DalsaTix.Core.MessageConnector
 
                     TraceMessage("WcfServices retries to get values from Core ...");
 
-                    if (messageImport.ImportDestinationMappings.CreateJobType == (short)CreateJobType.NewJob)
+                    if (messageImport.ImportDestinationMappings.CreateJobType == (short)CreateJobType.CreateNewJob)
                     {
                         // Process new or unattached cases
                         RetryHandler.ExecuteAction(() =>

@@ -721,12 +721,12 @@ namespace DalsaTix.Core.MessageConnector
 
                         // Any operator other than Greater or Less sets no bound, and such an entry
                         // matches every file of its extension.
-                        if (skip.OperatorValue == DocumentConversionOperatorType.Greater && skip.Size != 0)
+                        if (skip.OperatorValue == DocumentConversionOperatorType.GreaterThan && skip.Size != 0)
                         {
                             selRepBinary.MinFileSize = skip.Size + sizeToAdd;
                         }
 
-                        if (skip.OperatorValue == DocumentConversionOperatorType.Less && skip.Size != 0)
+                        if (skip.OperatorValue == DocumentConversionOperatorType.LessThan && skip.Size != 0)
                         {
                             selRepBinary.MaxFileSize = skip.Size - sizeToAdd;
                         }
@@ -742,12 +742,12 @@ namespace DalsaTix.Core.MessageConnector
                             selRepNonBinary.Extension = skip.FileExtension;
                         }
 
-                        if (skip.OperatorValue == DocumentConversionOperatorType.Greater && skip.Size != 0)
+                        if (skip.OperatorValue == DocumentConversionOperatorType.GreaterThan && skip.Size != 0)
                         {
                             selRepNonBinary.MinFileSize = skip.Size + sizeToAdd;
                         }
 
-                        if (skip.OperatorValue == DocumentConversionOperatorType.Less && skip.Size != 0)
+                        if (skip.OperatorValue == DocumentConversionOperatorType.LessThan && skip.Size != 0)
                         {
                             selRepNonBinary.MaxFileSize = skip.Size - sizeToAdd;
                         }
@@ -814,14 +814,14 @@ namespace DalsaTix.Core.MessageConnector
                             selRepBinary.Extension = skip.FileExtension;
                         }
 
-                        if (skip.OperatorValue == DocumentConversionOperatorType.Greater && skip.Size != 0)
+                        if (skip.OperatorValue == DocumentConversionOperatorType.GreaterThan && skip.Size != 0)
                         {
                             // Same exclusive bound as for conversion: "Greater 500" gives
                             // MinFileSize 501.
                             selRepBinary.MinFileSize = skip.Size + sizeToAdd;
                         }
 
-                        if (skip.OperatorValue == DocumentConversionOperatorType.Less && skip.Size != 0)
+                        if (skip.OperatorValue == DocumentConversionOperatorType.LessThan && skip.Size != 0)
                         {
                             // "Less 500" gives MaxFileSize 499.
                             selRepBinary.MaxFileSize = skip.Size - sizeToAdd;
@@ -840,12 +840,12 @@ namespace DalsaTix.Core.MessageConnector
                             selRepNonBinary.Extension = skip.FileExtension;
                         }
 
-                        if (skip.OperatorValue == DocumentConversionOperatorType.Greater && skip.Size != 0)
+                        if (skip.OperatorValue == DocumentConversionOperatorType.GreaterThan && skip.Size != 0)
                         {
                             selRepNonBinary.MinFileSize = skip.Size + sizeToAdd;
                         }
 
-                        if (skip.OperatorValue == DocumentConversionOperatorType.Less && skip.Size != 0)
+                        if (skip.OperatorValue == DocumentConversionOperatorType.LessThan && skip.Size != 0)
                         {
                             selRepNonBinary.MaxFileSize = skip.Size - sizeToAdd;
                         }

@@ -94,7 +94,7 @@ namespace DalsaTix.Core.Processes
                                     // capture activity contribute a group. Unlike the activity
                                     // cases above, an empty group Id is not filtered out here,
                                     // only a null group.
-                                    if ((action.ActionType == CpuServerActionType.SeparationClassification) && (action.SeparationClassificationCaptureActivitySettings.ClassificationGroup != null))
+                                    if ((action.ActionType == CpuServerActionType.SeparationClassificationCapture) && (action.SeparationClassificationCaptureActivitySettings.ClassificationGroup != null))
                                     {
                                         classificationGroupIdentities.AddUnique(action.SeparationClassificationCaptureActivitySettings.ClassificationGroup);
                                     }

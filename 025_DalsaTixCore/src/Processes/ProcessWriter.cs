@@ -925,7 +925,7 @@ namespace DalsaTix.Core.Processes
 		/// <param name="skin">Skin Information</param>
 		/// <param name="dataFormat">the format of Skin Data</param>
 		/// <returns>Skin Identity that Skin was saved under</returns>
-		public SkinIdentity AddSkin(Skin skin, DataFormat dataFormat = DataFormat.XML)
+		public SkinIdentity AddSkin(Skin skin, DataFormat dataFormat = DataFormat.Xml)
 		{
 			ArgumentValidator.ValidateForNotNull("skin", skin);
 

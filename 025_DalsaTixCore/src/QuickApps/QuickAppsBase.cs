@@ -125,7 +125,7 @@ namespace DalsaTix.Core.QuickApps
 
             // Cell 1
             var cellContent = createNewJobFormBuilder.AddCell(form, "Cell1", FormCellOrientation.Vertical, totalWidth, 0);
-            cellContent.Alignment = CellAlign.Centre;
+            cellContent.Alignment = CellAlign.Center;
             cellContent.Margin.Top = 20;
             cellContent.Margin.Bottom = 20;
             // The control is created as Web_Capture and cast to DocumentViewerControl. The cast

@@ -385,7 +385,7 @@ namespace DalsaTix.Core.Server
         {
             // The exceptions are read again with the server filter instead of being copied from
             // serverSettings2.
-            specifiedSection.ServerSettings.BusinessProcessException = GetExceptions(ExceptionFilter.Server);
+            specifiedSection.ServerSettings.BusinessProcessException = GetExceptions(ExceptionFilter.ServerOnly);
             PopulateSettingsLastModifiedData(serverSettings2, ref specifiedSection, ServerSettingsSection.BusinessProcessExceptions);
         }
 

@@ -268,7 +268,7 @@ namespace DalsaTix.Core.Server
             using (TransactionScope transactionScope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
                 // The entity definition is always requested in JSON format.
-                entityDefinition = RepositoryFactory.CreateServerRepository().GetTAEntityDefinition(entityDefinitionIdentity, DataFormat.JSON);
+                entityDefinition = RepositoryFactory.CreateServerRepository().GetTAEntityDefinition(entityDefinitionIdentity, DataFormat.Json);
 
                 transactionScope.Complete();
             }

@@ -399,7 +399,7 @@ namespace DalsaTix.Core.SpaPackage
                     {
                         // Table fields hold their formatters on each column, so the columns are
                         // searched instead of the table field itself.
-                        if (captureField.FieldType == CaptureFieldType.TableField)
+                        if (captureField.FieldType == CaptureFieldType.Table)
                         {
                             foreach (CaptureField columnField in ((TableField)captureField).FieldColumns)
                             {

@@ -77,8 +77,8 @@ namespace DalsaTix.Core.Upgrade
                     Source = "inline", Value = oldParams.param[0].member[4].value },
 
                 new Member { MemberType="System.Int16", Name = "RequestType",
-                    Source = "inline", Value = ((string.Compare(oldParams.param[0].member[5].value, (DataFormat.JSON).ToString(), StringComparison.OrdinalIgnoreCase) == 0) ? 
-                                                       ((Int16)DataFormat.JSON).ToString(CultureInfo.InvariantCulture) : ((Int16)DataFormat.XML).ToString(CultureInfo.InvariantCulture) )},
+                    Source = "inline", Value = ((string.Compare(oldParams.param[0].member[5].value, (DataFormat.Json).ToString(), StringComparison.OrdinalIgnoreCase) == 0) ? 
+                                                       ((Int16)DataFormat.Json).ToString(CultureInfo.InvariantCulture) : ((Int16)DataFormat.Xml).ToString(CultureInfo.InvariantCulture) )},
 
                  new Member { MemberType="System.Boolean", Name = "SuspendJobOnError",
                     Source = "inline", Value =oldParams.param[0].member[6].value },

@@ -655,7 +655,7 @@ namespace DalsaTix.Core.Upgrade
 					Id = "7DF43CCDF24611D2804B00104B71BD15",
 					ResourceType = ResourceType.Group
 				};
-				everyoneResourceAccess.AccessType = AccessType.View;
+				everyoneResourceAccess.AccessType = AccessType.ViewAccess;
 				everyoneResourceAccess.PermissionType = PermissionType.Allow;
 				resourceAccessCollection.Add(everyoneResourceAccess);
 

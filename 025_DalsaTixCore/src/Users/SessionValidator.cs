@@ -722,9 +722,9 @@ namespace DalsaTix.Core.Users
                     assertion.Issuer,
                     assertion.Audience,
                     oAuthClient.AccessTokenValidityDurationInMin,
-                    assertion.SignatureVerificationMethodType == AssertionSignatureMethodType.UseSharedSecret ? assertion.SharedSecret : string.Empty,
-                    assertion.PublicKeyType == AssertionPublicKeyType.UseJSONWebKeySet ? assertion.JSONWebKeySet : string.Empty,
-                    assertion.PublicKeyType == AssertionPublicKeyType.UseCertificate ? assertion.Certificates.Where(x => !string.IsNullOrEmpty(x)) : null);
+                    assertion.SignatureVerificationMethodType == AssertionSignatureMethodType.SharedSecret ? assertion.SharedSecret : string.Empty,
+                    assertion.PublicKeyType == AssertionPublicKeyType.JSONWebKey ? assertion.JSONWebKeySet : string.Empty,
+                    assertion.PublicKeyType == AssertionPublicKeyType.CertificatePublicKey ? assertion.Certificates.Where(x => !string.IsNullOrEmpty(x)) : null);
             }
             catch (System.Exception error)
             {

@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Variables {
                         });
             // Loads the variables stored for the owner ID and version; the name is left empty
             // because only the ID and version are set for this lookup.
-            var variables = variableReader.GetProcessVariables(processSummary, DataFormat.XML, true, false, true, false, false);
+            var variables = variableReader.GetProcessVariables(processSummary, DataFormat.Xml, true, false, true, false, false);
             AllVariables.AddRange(variables);
         }
 

@@ -256,7 +256,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 // both query texts reference them. @AccessType is in the protected branch's ON
                 // clause and in the token clause unless maintenance access is ignored.
                 ObjectTypeConstraintClause.AddInParameters(accessor, cmd);
-                accessor.AddInParameter(cmd, "@AccessType", DbType.Int16, (short)AccessType.Maintenance);
+                accessor.AddInParameter(cmd, "@AccessType", DbType.Int16, (short)AccessType.MaintenanceAccess);
 
                 if (filter.IsFilteredBySearchText())
                 {

@@ -202,7 +202,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 					case RequestedVersion.LatestReleased:
 						// Only the modes that use extra placeholders add parameters.
 						// AbsoluteLatest needs only the id.
-						databaseAccessor.AddInParameter(sqlStringCommand, "@ReleasedStatus", System.Data.DbType.Int16, CaptureItemStatus.STATUS_RELEASED);
+						databaseAccessor.AddInParameter(sqlStringCommand, "@ReleasedStatus", System.Data.DbType.Int16, CaptureItemStatus.Released);
 						break;
 					case RequestedVersion.Specific:
 						databaseAccessor.AddInParameter(sqlStringCommand, "@ClsGroupVersion", System.Data.DbType.Decimal, _classificationGroupIdentity.Version);

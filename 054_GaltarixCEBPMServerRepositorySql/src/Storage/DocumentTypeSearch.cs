@@ -114,7 +114,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(commandText.ToString());
                 dbCommand.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
 
-                databaseAccessor.AddInParameter(dbCommand, "@ReleasedStatus", System.Data.DbType.Int16, CaptureItemStatus.ReleasedForClassification);
+                databaseAccessor.AddInParameter(dbCommand, "@ReleasedStatus", System.Data.DbType.Int16, CaptureItemStatus.Released);
 
                 if (IsFilteredByResource(filter))
                 {
@@ -176,7 +176,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(commandText.ToString());
                 dbCommand.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
                 dbAccessor.AddInParameter(dbCommand, "@DocTypeId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(id));
-                dbAccessor.AddInParameter(dbCommand, "@ReleasedStatus", System.Data.DbType.Int16, CaptureItemStatus.ReleasedForClassification);
+                dbAccessor.AddInParameter(dbCommand, "@ReleasedStatus", System.Data.DbType.Int16, CaptureItemStatus.Released);
 
                 using (DatabaseReader reader = dbAccessor.ExecuteReader(dbCommand))
                 {
@@ -267,7 +267,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 dbAccessor.AddInParameter(dbCommand, "@ClsGroupVersion", System.Data.DbType.Decimal, classificationGroupIdentity.Version);
                 // All four parameters are always bound even when the chosen SET line does not use
                 // them.
-                dbAccessor.AddInParameter(dbCommand, "@ReleasedStatus", System.Data.DbType.Int16, CaptureItemStatus.ReleasedForClassification);
+                dbAccessor.AddInParameter(dbCommand, "@ReleasedStatus", System.Data.DbType.Int16, CaptureItemStatus.Released);
 
                 using (DatabaseReader reader = dbAccessor.ExecuteReader(dbCommand))
                 {

@@ -76,7 +76,7 @@ namespace DalsaTix.Core.Model.Integration.GenerativeAI
 
                     return azureOpenAIProviderSettings.OAuthServerIdentity;
 
-                case AIProviderType.ChatGPTOpenAI:
+                case AIProviderType.ChatGPT:
                     var chatGPTOpenAIProviderSettings = this.Settings as ChatGPTOpenAIProviderSettings;
 
                     if (forVisionModel)

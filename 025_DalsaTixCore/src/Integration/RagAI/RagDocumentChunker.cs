@@ -71,13 +71,13 @@ namespace DalsaTix.Core.Integration.RagAI
             // A ChunkingType that matches no case falls through and returns the empty list.
             switch (chunkingConfiguration.ChunkingType)
             {
-                case Core.Model.Enumerations.DocumentChunkingType.BySection:
+                case Core.Model.Enumerations.DocumentChunkingType.Section:
                     chunkList = CreateSectionChunks(documentObjectModelData, overlapPercentage, ragSourceDocumentData.DocumentMimeType);
                     break;
-                case Core.Model.Enumerations.DocumentChunkingType.ByPage:
+                case Core.Model.Enumerations.DocumentChunkingType.Page:
                     chunkList = CreatePageChunks(documentObjectModelData, overlapPercentage);
                     break;
-                case Core.Model.Enumerations.DocumentChunkingType.ByFixedSize:
+                case Core.Model.Enumerations.DocumentChunkingType.FixedSize:
                     chunkList = CreateFixedSizeChunks(documentObjectModelData, chunkingConfiguration.MaximumChunkSize, overlapPercentage, ragSourceDocumentData.DocumentMimeType);
                     break;
             }

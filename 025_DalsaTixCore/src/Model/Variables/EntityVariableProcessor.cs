@@ -177,7 +177,7 @@ namespace DalsaTix.Core.Model.Variables
                 // With no instance id there is no record yet, so the definition's fields give the
                 // shape and their default values.
                 sppEntityDefinitionIdentity.ID = entityVariable.EntityDefinitionId;
-                SPPEntityDefinition currentEntityDefinition = serverReader.GetEntityDefinition(sppEntityDefinitionIdentity, DataFormat.XML, null);
+                SPPEntityDefinition currentEntityDefinition = serverReader.GetEntityDefinition(sppEntityDefinitionIdentity, DataFormat.Xml, null);
                 return currentEntityDefinition.Entity.DataFieldsEntity.Fields;
             }
         }
