@@ -833,7 +833,7 @@ namespace Agility.Sdk.Services
 
                     // The summary is always fetched for FullScreen, whatever the requesting
                     // device.
-                    Core.Model.Forms.RuntimeFormSummary coreRuntimeFormSummary = serviceClient.GetRuntimeFormSummary(sessionId, identity, FormTargetDevice.FullScreen);
+                    Core.Model.Forms.RuntimeFormSummary coreRuntimeFormSummary = serviceClient.GetRuntimeFormSummary(sessionId, identity, FormTargetDevice.Desktop);
 
                     runtimeFormSummary.ConvertFromCoreModel(coreRuntimeFormSummary);
                 }
@@ -855,7 +855,7 @@ namespace Agility.Sdk.Services
                 // Only two devices can come from this overload: true maps to MobileDevice and
                 // false to FullScreen. The call is forwarded through the short-based overload so
                 // that both entry points share one code path.
-                FormTargetDevice target = isMobile ? FormTargetDevice.MobileDevice : FormTargetDevice.FullScreen;
+                FormTargetDevice target = isMobile ? FormTargetDevice.Phone : FormTargetDevice.Desktop;
                 // ExecuteFormEvents2 already turns its own exceptions into faults. An exception
                 // from there passes through ProcessExceptionAsFault a second time in the catch
                 // below.
@@ -2462,7 +2462,7 @@ namespace Agility.Sdk.Services
                     Core.Model.Forms.RuntimeFormIdentity coreRuntimeFormIdentity = runtimeFormIdentity.ConvertToCoreModel();
 
                     WebOperationContext context = WebOperationContext.Current;
-                    DalsaTix.Common.FormTargetDevice targetDevice = DalsaTix.Common.FormTargetDevice.FullScreen;
+                    DalsaTix.Common.FormTargetDevice targetDevice = DalsaTix.Common.FormTargetDevice.Desktop;
 
                     if (context != null)
                     {
@@ -2474,7 +2474,7 @@ namespace Agility.Sdk.Services
                         {
                             if (HttpUtilities.IsMobileBrowser(userAgent))
                             {
-                                targetDevice = DalsaTix.Common.FormTargetDevice.MobileDevice;
+                                targetDevice = DalsaTix.Common.FormTargetDevice.Phone;
                             }
                             else if (HttpUtilities.IsTabletBrowser(userAgent))
                             {
@@ -2774,7 +2774,7 @@ namespace Agility.Sdk.Services
             // in-process calls or tests. FullScreen is then the fallback.
             WebOperationContext context = WebOperationContext.Current;
 
-            DalsaTix.Common.FormTargetDevice targetDevice = DalsaTix.Common.FormTargetDevice.FullScreen;
+            DalsaTix.Common.FormTargetDevice targetDevice = DalsaTix.Common.FormTargetDevice.Desktop;
             if (context != null)
             {
                 string userAgent = context.IncomingRequest.Headers["User-Agent"];

@@ -17,7 +17,5 @@ namespace DalsaTix.Common
         Redis,
         [EnumMember]
         NCache,
-        // Other names of the members above, which callers use.
-        Memory = InMemory
     }
 }

@@ -42,11 +42,5 @@ namespace DalsaTix.Common
         iOS,
         Scanner,
         Windows,
-        // Other names of the members above, which callers use.
-        FullScreen = Desktop,
-        Mobile = Phone,
-        MobileDevice = Phone,
-        MobilePhone = Phone,
-        desktop = Desktop
     }
 }

@@ -63,12 +63,6 @@ namespace DalsaTix.Common
         ByPriorityEmbProcDes,
         ByPriorityThenDueDate,
         ByPriorityThenDueDateEmbProcDes,
-        // Other names of the members above, which callers use.
-        ActivityDueDateThenPriority = ActivityDueDatePriority,
-        ActivityPriorityThenDueDate = ActivityPriorityDueDate,
-        HighestPriorityDueDate = ActivityPriorityDueDate,
-        JobDueDateThenPriority = JobDueDatePriority,
-        JobPriorityThenDueDate = JobPriorityDueDate
     }
 
 }

@@ -548,7 +548,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.MainDBConnectionString);
                     }
             }
         }
@@ -568,7 +568,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ArchiveConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ArchiveDBConnectionString);
                 }
             }
         }
@@ -588,7 +588,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.AuditConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.AuditDBConnectionString);
                 }
             }
         }
@@ -608,7 +608,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingStagingConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingStagingDBConnectionString);
                 }
             }
         }
@@ -628,7 +628,7 @@ namespace DalsaTix.Core.Model
                 }
                 else
                 {
-                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingMainConnectionString);
+                    return DalsaTix.Common.Configuration.ConfigSettings.GetAppSetting(ConfigSetting.ReportingMainDBConnectionString);
                 }
             }
         }

@@ -144,7 +144,7 @@ namespace DalsaTix.Core.Services
                 // On failure a SaveBusinessRule audit entry is written before the fault is thrown.
                 // The identity passed is the input identity, since the reassignment from the save
                 // result never happened.
-                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.SaveBusinessRule, businessRuleIdentity, resourceIdentity);
+                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleSave, businessRuleIdentity, resourceIdentity);
                 // Unlike the other methods, the error is converted to a fault here and is not
                 // passed through LogAndThrowError.
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);

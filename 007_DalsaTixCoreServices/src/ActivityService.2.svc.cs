@@ -501,7 +501,7 @@ namespace DalsaTix.Core.Services
                 }
 
                 //Update Job's Status to intermediate Status i.e. ErrorInBusinessRule!!!
-                RetryHandler.ExecuteAction(() => jobWriter.UpdateJobStatus(id, Model.Enumerations.JobStatus.ErrorInBusinessRule, (double)job.ActualCost), RetryType.Default, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => jobWriter.UpdateJobStatus(id, Model.Enumerations.JobStatus.ErrorInBusinessRule, (double)job.ActualCost), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
                 if (jobActivityOutput != null)
                 {
                     jobVariables = ValidateOutputVariables(jobSummary, jobActivityIdentity, jobActivityOutput.OutputVariables, dataFormat, resource, summary.ActivityType, activity.NodeType);
@@ -510,7 +510,7 @@ namespace DalsaTix.Core.Services
                     if (jobActivityOutput.OutputVariables != null)
                     {
                         VariableWriter variableWriter = new VariableWriter();
-                        RetryHandler.ExecuteAction(() => variableWriter.UpdateJobVariables(job, jobActivityOutput.OutputVariables, resource, null, null), RetryType.DeadlockOrTimeout, ApplicationSettings.DatabaseRetryCount);
+                        RetryHandler.ExecuteAction(() => variableWriter.UpdateJobVariables(job, jobActivityOutput.OutputVariables, resource, null, null), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
                     }
                 }
 
@@ -538,13 +538,13 @@ namespace DalsaTix.Core.Services
                 }
 
                 // Set the Status to Running
-                RetryHandler.ExecuteAction(() => jobWriter.UpdateJobStatus(id, Model.Enumerations.JobStatus.Running, (double)job.ActualCost), RetryType.Default, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => jobWriter.UpdateJobStatus(id, Model.Enumerations.JobStatus.Running, (double)job.ActualCost), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
 
                 //Create history for Partially Complete...
-                RetryHandler.ExecuteAction(() => activityProcessor.AddHistoryForActivityComplete(job, 0, 0, "", false, jobActivityIdentity, summary, jobActivityOutput, Model.Enumerations.JobHistoryStatus.ActivityPartiallyCompleted, null), RetryType.DeadlockOrTimeout, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => activityProcessor.AddHistoryForActivityComplete(job, 0, 0, "", false, jobActivityIdentity, summary, jobActivityOutput, Model.Enumerations.JobHistoryStatus.ActivityPartiallyCompleted, null), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
 
                 // Audit Logging
-                RetryHandler.ExecuteAction(() => AuditExecutor.AddActivityAuditLog(Common.Audit.AuditEntryType.ActivityPartiallyCompleted, jobActivityIdentity.JobId, job.ResourceIdentity), RetryType.Default, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => AuditExecutor.AddActivityAuditLog(Common.Audit.AuditEntryType.ActivityPartiallyCompleted, jobActivityIdentity.JobId, job.ResourceIdentity), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
             {

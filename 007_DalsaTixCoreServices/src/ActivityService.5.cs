@@ -85,7 +85,7 @@ namespace DalsaTix.Core.Services
                   {
                      ActivityWriter writer = new ActivityWriter();
                      writer.ChangeStatusFromToUsingSubNodeId(activityToReset.JobId, activityToReset.EmbeddedProcessCount, activityToReset.NodeId, subNode.SubNodeId, originalStatus, newStatus);
-                  }, RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                  }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
                   operationSucceeded = true;
                }
                catch (UserException ex)
@@ -573,7 +573,7 @@ namespace DalsaTix.Core.Services
                {
                   ActivityWriter writer = new ActivityWriter();
                   jobActivity = writer.TakeAnyActivity(activityIdentity, sessionData.ResourceIdentity);
-               }, RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+               }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
 
                // quit the loop if a activity has been found.
                if (jobActivity != null)
@@ -697,7 +697,7 @@ namespace DalsaTix.Core.Services
                   {
                      ActivityWriter writer = new ActivityWriter();
                      takenActivity = writer.TakeActivityFromJob(logonUser, jobActivityIdentity);
-                  }, RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                  }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
          }
          catch (UserException ex)
          {
@@ -743,7 +743,7 @@ namespace DalsaTix.Core.Services
               {
                  ActivityWriter writer = new ActivityWriter();
                  cancelActivityResult = writer.CancelActivity(jobActivityIdentity, logonUser, resourceCollection, businessRuleLoggingData);
-              }, RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+              }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
 
          // Built before branching because both paths progress the job with it.
          Core.Model.Jobs.Job jobData = cancelActivityResult.ConvertToJobData(jobActivityIdentity, logonUser);

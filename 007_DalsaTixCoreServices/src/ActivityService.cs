@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Services
                         ActivityWriter activityWriter = new ActivityWriter();
                         activityWriter.CreateActivityOfType(adhocActivity);
                     },
-                    RetryType.SqlException,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception e)
@@ -107,7 +107,7 @@ namespace DalsaTix.Core.Services
                         ActivityWriter activityWriter = new ActivityWriter();
                         activityWriter.CreateActivityOfType(alertActivity);
                     },
-                    RetryType.SqlException,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception e)
@@ -185,7 +185,7 @@ namespace DalsaTix.Core.Services
                         ActivityWriter activityWriter = new ActivityWriter();
                         jobActivity = activityWriter.InternalTakePendingActivity(sessionData.ResourceIdentity, jobActivityIdentity, dataFormat);
                     },
-                    RetryType.SqlException,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount);
 
                 if (sessionData != null && sessionData.LogOnProtocol != LogOnProtocol.Agent && sessionData.LogOnProtocol != LogOnProtocol.Service)
@@ -308,7 +308,7 @@ namespace DalsaTix.Core.Services
                         ActivityWriter activityWriter = new ActivityWriter();
                         jobActivity = activityWriter.InternalTakePendingActivity(logonUser, jobActivityIdentity, DataFormat.None);
                     },
-                    RetryType.SqlException,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount);
 
                 isActivityTaken = true;
@@ -372,7 +372,7 @@ namespace DalsaTix.Core.Services
                         ActivityWriter activityWriter = new ActivityWriter();
                         jobActivity = activityWriter.InternalTakePendingActivity(logonUser, jobActivityIdentity, DataFormat.None);
                     },
-                    RetryType.SqlException,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount);
 
                 isActivityTaken = true;
@@ -436,7 +436,7 @@ namespace DalsaTix.Core.Services
                         ActivityWriter activityWriter = new ActivityWriter();
                         jobActivity = activityWriter.InternalTakePendingActivity(logonUser, jobActivityIdentity, DataFormat.None);
                     },
-                    RetryType.SqlException,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount);
 
                 isActivityTaken = true;

@@ -60,7 +60,7 @@ namespace DalsaTix.Core.Services
                         AuditWriter writer = new AuditWriter();
                         writer.RemoveAllAuditLogEntries();
                     },
-                    RetryType.DatabaseRetry,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount
                 );
             }
@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Services
                         AuditEntry auditEntry = new AuditEntry(AuditEntryType.ProcessAdministration, resourceIdentity);
                         writer.AddAuditEntry(auditEntry, propertyName, processSummary.Identity.Name, processSummary.Identity.Id, processSummary.Identity.Version, serverId, resourceSummary.Identity.Id, resourceSummary.Identity.Name);
                     },
-                    RetryType.DatabaseRetry,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount
                 );
             }
@@ -135,7 +135,7 @@ namespace DalsaTix.Core.Services
                         AuditWriter writer = new AuditWriter();
                         writer.AddAuditEntry(auditEntry, auditEntryParameters);
                     },
-                    RetryType.DatabaseRetry,
+                    RetryType.Database,
                     ApplicationSettings.DatabaseRetryCount
                 );
             }

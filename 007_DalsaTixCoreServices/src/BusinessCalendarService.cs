@@ -833,7 +833,7 @@ namespace DalsaTix.Core.Services
 						BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						warnings = businessCalendarWriter.UpdateBusinessCalendarDataFromXml(calendarYear, xml);
 					},
-					RetryType.ExecuteSQLAction,
+					RetryType.Database,
 					ApplicationSettings.DatabaseRetryCount
 				);
 			}
@@ -866,7 +866,7 @@ namespace DalsaTix.Core.Services
 						BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						warnings = businessCalendarWriter.ImportBusinessCalendarDataFromXml(xml);
 					},
-					RetryType.ExecuteSQLAction,
+					RetryType.Database,
 					ApplicationSettings.DatabaseRetryCount
 				);
 			}
@@ -922,7 +922,7 @@ namespace DalsaTix.Core.Services
 						BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						modifiedDate = businessCalendarWriter.UpdateBusinessCalendarDataFromXmlForResource(callerIdentity, resourceIdentity, calendarYear, overwrite, lastModifiedDate, xmlString);
 					},
-					RetryType.ExecuteSQLAction,
+					RetryType.Database,
 					ApplicationSettings.DatabaseRetryCount
 				);
 
@@ -994,7 +994,7 @@ namespace DalsaTix.Core.Services
                         BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						businessCalendarWriter.UpdateSharedProperties();
 					},
-					RetryType.ExecuteSQLAction,
+					RetryType.Database,
 					ApplicationSettings.DatabaseRetryCount
 				);
 			}
@@ -1024,7 +1024,7 @@ namespace DalsaTix.Core.Services
                         BusinessCalendarWriter businessCalendarWriter = new BusinessCalendarWriter();
 						businessCalendarWriter.UpdateSharedPropertiesFromXml(xml);
 					},
-					RetryType.ExecuteSQLAction,
+					RetryType.Database,
 					ApplicationSettings.DatabaseRetryCount
 				);
 			}

@@ -926,7 +926,7 @@ namespace DalsaTix.Core.Services
                     captureRepository.DeleteDocumentGroup(resourceIdentity, documentGroupIdentity, deletePreviousVersions, isLatestDocumentGroup, null);
                 }
 
-                AuditExecutor.AddExtractionGroupAuditLog(AuditEntryType.Delete_ExtractionGroup, documentGroupIdentity, resourceIdentity);
+                AuditExecutor.AddExtractionGroupAuditLog(AuditEntryType.DeleteExtractionGroup, documentGroupIdentity, resourceIdentity);
             }
             catch (UserException userException)
             {
@@ -1171,7 +1171,7 @@ namespace DalsaTix.Core.Services
                     captureRepository.DeleteClassificationGroup(resourceIdentity, classificationGroupIdentity, deletePreviousVersions, isLatestClassificationGroup, null);
                 }
 
-                AuditExecutor.AddClassificationGroupAuditLog(AuditEntryType.Delete_ClassificationGroup, classificationGroupIdentity, resourceIdentity);
+                AuditExecutor.AddClassificationGroupAuditLog(AuditEntryType.DeleteClassificationGroup, classificationGroupIdentity, resourceIdentity);
             }
             catch (UserException userException)
             {
@@ -2652,7 +2652,7 @@ namespace DalsaTix.Core.Services
 
                 CaptureConfigurationWriter captureWriter = new CaptureConfigurationWriter();
                 captureWriter.ForceDeleteDocumentGroup(resourceIdentity, documentGroupIdentity, isLatestDocumentGroup);
-                AuditExecutor.AddExtractionGroupAuditLog(AuditEntryType.Delete_ExtractionGroup, documentGroupIdentity, resourceIdentity);
+                AuditExecutor.AddExtractionGroupAuditLog(AuditEntryType.DeleteExtractionGroup, documentGroupIdentity, resourceIdentity);
             }
             catch (Exception e)
             {
@@ -2685,7 +2685,7 @@ namespace DalsaTix.Core.Services
 
                 CaptureConfigurationWriter captureWriter = new CaptureConfigurationWriter();
                 captureWriter.ForceDeleteClassificationGroup(resourceIdentity, classificationGroupIdentity, isLatestClassificationGroup);
-                AuditExecutor.AddClassificationGroupAuditLog(AuditEntryType.Delete_ClassificationGroup, classificationGroupIdentity, resourceIdentity);
+                AuditExecutor.AddClassificationGroupAuditLog(AuditEntryType.DeleteClassificationGroup, classificationGroupIdentity, resourceIdentity);
             }
             catch (Exception e)
             {

@@ -150,7 +150,7 @@ namespace DalsaTix.Core.Services
                 // throws, control jumps to the catch and no DocumentDeleted entry is recorded.
                 // resourceIdentity comes from the session check above, so the entry names the
                 // validated caller.
-                AuditExecutor.AddAuditLogEntry(AuditEntryType.DocumentDeleted, documentId, resourceIdentity);
+                AuditExecutor.AddAuditLogEntry(AuditEntryType.DeleteDocument, documentId, resourceIdentity);
 
                 return new DeletionResult { Succeeded = true };
             }

@@ -737,7 +737,7 @@ namespace DalsaTix.Core.Services
                 // Add the Audit record for the delete of the Capture Solution
                 Core.Audit.AuditWriter auditWriter = new Core.Audit.AuditWriter();
 
-                AuditEntry auditRecord = new AuditEntry(AuditEntryType.DeleteCaptureSolution, sessionData.ResourceIdentity);
+                AuditEntry auditRecord = new AuditEntry(AuditEntryType.CaptureSolutionDeleted, sessionData.ResourceIdentity);
                 auditWriter.AddAuditEntry(auditRecord, captureSolutionIdentity.Name);
             }
             catch (Exception ex)
@@ -1009,7 +1009,7 @@ namespace DalsaTix.Core.Services
 
                 // Add the Audit record for the publish of the Capture Solution
                 Core.Audit.AuditWriter auditWriter = new Core.Audit.AuditWriter();
-                AuditEntry auditRecord = new AuditEntry(AuditEntryType.PublishCaptureSolution, sessionData.ResourceIdentity);
+                AuditEntry auditRecord = new AuditEntry(AuditEntryType.CaptureSolutionPublished, sessionData.ResourceIdentity);
                 auditWriter.AddAuditEntry(auditRecord, captureSolution.Name, captureSolution.Version);
 
                 AddToRecentItems(captureSolution, sessionData);

@@ -197,7 +197,7 @@ namespace DalsaTix.Core.Services
                     models = formCacheData.FormData.FormDataModels;
 
                     //Get the targeted device type data model collection
-                    if (formTargetDevice == Common.FormTargetDevice.Mobile && formCacheData.FormData.MobileForm != null)
+                    if (formTargetDevice == Common.FormTargetDevice.Phone && formCacheData.FormData.MobileForm != null)
                     {
                         models = formCacheData.FormData.MobileForm.FormDataModels;
                     }

@@ -740,11 +740,11 @@ namespace DalsaTix.Core.Services
                     }
                 }
                 new FormWriter().DeleteFormTemplate(formTemplateIdentity, currentResourceIdentity, false);
-                AuditExecutor.AddFormTemplateAuditLog(AuditEntryType.DeleteFormTemplate, formTemplateIdentity, currentResourceIdentity);
+                AuditExecutor.AddFormTemplateAuditLog(AuditEntryType.FormTemplateDelete, formTemplateIdentity, currentResourceIdentity);
             }
             catch (Exception exception)
             {
-                AuditExecutor.AddFormTemplateAuditLog(AuditEntryType.DeleteFormTemplateFailed, formTemplateIdentity, currentResourceIdentity);
+                AuditExecutor.AddFormTemplateAuditLog(AuditEntryType.FormTemplateDeleteFailed, formTemplateIdentity, currentResourceIdentity);
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }

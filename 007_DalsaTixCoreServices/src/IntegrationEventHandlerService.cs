@@ -216,11 +216,11 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (MappedIntegrationData mappedData in mappedEvent.Data)
                     {
-                        if (mappedData.MappingType == (short)DataMappingType.JobId)
+                        if (mappedData.MappingType == (short)DataMappingType.JobMapping)
                         {
                             jobIdentity.Id = GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData).ToString();
                         }
-                        else if (mappedData.MappingType == (short)DataMappingType.State)
+                        else if (mappedData.MappingType == (short)DataMappingType.StateMapping)
                         {
                             state = GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData).ToString();
                         }
@@ -288,7 +288,7 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (MappedIntegrationData mappedData in mappedEvent.Data)
                     {
-                        if (mappedData.MappingType == (short)DataMappingType.CaseReference)
+                        if (mappedData.MappingType == (short)DataMappingType.CaseRefMapping)
                         {
                             caseReference = Convert.ToString(GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData), CultureInfo.InvariantCulture);
                         }
@@ -337,11 +337,11 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (MappedIntegrationData mappedData in mappedEvent.Data)
                     {
-                        if (mappedData.MappingType == (short)DataMappingType.CaseReference)
+                        if (mappedData.MappingType == (short)DataMappingType.CaseRefMapping)
                         {
                             caseIdentity.CaseReference = GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData).ToString();
                         }
-                        else if (mappedData.MappingType == (short)DataMappingType.CaseId)
+                        else if (mappedData.MappingType == (short)DataMappingType.CaseIdMapping)
                         {
                             caseIdentity.CaseId = GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData).ToString();
                         }
@@ -370,11 +370,11 @@ namespace DalsaTix.Core.Services
                     {
                         ProcessIdentity processIdentity = new ProcessIdentity();
                         processIdentity.Id = mappedEvent.Action.ProcessId;
-                        if (mappedData.MappingType == (short)DataMappingType.CaseReference)
+                        if (mappedData.MappingType == (short)DataMappingType.CaseRefMapping)
                         {
                             jobService.CreateJobInCaseUsingRef(sessionId, processIdentity, caseIdentity, processInitialization, dataFormat);
                         }
-                        else if (mappedData.MappingType == (short)DataMappingType.CaseId)
+                        else if (mappedData.MappingType == (short)DataMappingType.CaseIdMapping)
                         {
                             jobService.CreateJobInCase(sessionId, processIdentity, caseIdentity, processInitialization, dataFormat);
                         }
@@ -397,16 +397,16 @@ namespace DalsaTix.Core.Services
                 {
                     foreach (MappedIntegrationData mappedData in mappedEvent.Data)
                     {
-                        if (mappedData.MappingType == (short)DataMappingType.JobId)
+                        if (mappedData.MappingType == (short)DataMappingType.JobMapping)
                         {
                             jobEvent.JobIdentity = new DalsaTix.Core.Model.Jobs.JobIdentity();
                             jobEvent.JobIdentity.Id = Convert.ToString(GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData), CultureInfo.InvariantCulture);
                         }
-                        else if (mappedData.MappingType == (short)DataMappingType.EventName)
+                        else if (mappedData.MappingType == (short)DataMappingType.EventMapping)
                         {
                             jobEvent.Event = Convert.ToString(GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData), CultureInfo.InvariantCulture);
                         }
-                        else if (mappedData.MappingType == (short)DataMappingType.EventSource)
+                        else if (mappedData.MappingType == (short)DataMappingType.SourceMapping)
                         {
                             jobEvent.Source = Convert.ToString(GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData), CultureInfo.InvariantCulture);
                         }

@@ -85,7 +85,7 @@ namespace DalsaTix.Core.Services
                             //need to execute as we have the job debug mode flag
                             createdJob = channelJobService.ValidateAndCreateJob(createJobInput, true, false, false, dataFormat);
                         }
-                    }, RetryType.DatabaseConnection, ApplicationSettings.DatabaseRetryCount);
+                    }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
                 }
                 else
                 {
@@ -102,7 +102,7 @@ namespace DalsaTix.Core.Services
                             // The update is keyed on the root job id and moves it from TestEnabled
                             // to TestAndDebug. The finally block reverses this.
                             jw.UpdateJobDebugMode(createdJob.RootJobId, TestDebugMode.TestEnabled, TestDebugMode.TestAndDebug);
-                        }, RetryType.DatabaseConnection, ApplicationSettings.DatabaseRetryCount);
+                        }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
                     }
                     else
                     {
@@ -155,7 +155,7 @@ namespace DalsaTix.Core.Services
                         // This is the reverse of the switch above, from TestAndDebug back to
                         // TestEnabled, with the same retry policy.
                         jw.UpdateJobDebugMode(createdJob.RootJobId, TestDebugMode.TestAndDebug, TestDebugMode.TestEnabled);
-                    }, RetryType.DatabaseConnection, ApplicationSettings.DatabaseRetryCount);
+                    }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
                 }
             }
         }

@@ -270,7 +270,7 @@ namespace DalsaTix.Core.Services
             RetryHandler.ExecuteAction(() =>
             {
                 AuditWriter auditWriter = new AuditWriter();
-                AuditEntry auditEntry = new AuditEntry(AuditEntryType.RestartJob, systemResource);
+                AuditEntry auditEntry = new AuditEntry(AuditEntryType.JobRestarted, systemResource);
                 auditEntry.ResourceName = resourceName;
                 auditWriter.AddAuditEntry(auditEntry, auditEntryList);
             }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);

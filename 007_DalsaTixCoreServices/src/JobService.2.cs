@@ -322,7 +322,7 @@ namespace DalsaTix.Core.Services
                     job.ExpFinishTime = expectedFinishTime;
                     jobWriter.UpdateJobFinishTime(job, resetException);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -351,7 +351,7 @@ namespace DalsaTix.Core.Services
                     JobWriter jobWriter = new JobWriter();
                     jobWriter.UpdateSpend(jobIdentity, value);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -391,7 +391,7 @@ namespace DalsaTix.Core.Services
                         JobWriter jobWriter = new JobWriter();
                         jobWriter.UpdateSpend(jobIdentity, newSpendValue);
                     }
-                    , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                    , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
                 }
                 else
                 {
@@ -478,7 +478,7 @@ namespace DalsaTix.Core.Services
                     JobWriter jobWriter = new JobWriter();
                     jobWriter.UpdateNote(sessionId, jobNote);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -515,7 +515,7 @@ namespace DalsaTix.Core.Services
                     JobWriter jobWriter = new JobWriter();
                     jobWriter.UpdateJobPriority(jobIdentity, jobPriority, sessionId);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -550,7 +550,7 @@ namespace DalsaTix.Core.Services
                     JobWriter jobWriter = new JobWriter();
                     jobWriter.AddRoleMember(roleIdentity, jobIdentity, resourceIdentity);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -580,7 +580,7 @@ namespace DalsaTix.Core.Services
                     JobWriter jobWriter = new JobWriter();
                     jobWriter.DeleteRoleMember(roleIdentity, jobIdentity, resourceIdentity);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -610,7 +610,7 @@ namespace DalsaTix.Core.Services
                     JobWriter jobWriter = new JobWriter();
                     jobWriter.DeleteRoleMemberUsingRefRoleName(sessionId, caseIdentity, roleIdentity, resourceIdentity);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -681,7 +681,7 @@ namespace DalsaTix.Core.Services
                     JobWriter jobWriter = new JobWriter();
                     jobWriter.ModifyMilestoneActualDate(jobMilestone, resourceIdentity, true);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -716,7 +716,7 @@ namespace DalsaTix.Core.Services
                     JobWriter jobWriter = new JobWriter();
                     jobWriter.DeleteRoleMember(roleIdentity, jobIdentity, resourceIdentity);
                 }
-                , RetryType.SqlDeadLock, ApplicationSettings.DatabaseRetryCount);
+                , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {

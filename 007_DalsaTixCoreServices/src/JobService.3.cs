@@ -128,11 +128,11 @@ namespace DalsaTix.Core.Services
 
                 // Update the language of a specified job.
                 RetryHandler.ExecuteAction(() => new JobWriter().SetJobLanguage(jobId, languageName),
-                                               RetryType.DatabaseRetry,
+                                               RetryType.Database,
                                                ApplicationSettings.DatabaseRetryCount);
 
                 RetryHandler.ExecuteAction(() => AuditExecutor.AddJobPropertyUpdatedAuditLog(jobId, sessionOwnerResource),
-                                               RetryType.DatabaseRetry,
+                                               RetryType.Database,
                                                ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
@@ -150,11 +150,11 @@ namespace DalsaTix.Core.Services
 
                 // Update the Job Source of a specified job.
                 RetryHandler.ExecuteAction(() => new JobWriter().UpdateJobSource(jobId, jobSource),
-                                               RetryType.DatabaseRetry,
+                                               RetryType.Database,
                                                ApplicationSettings.DatabaseRetryCount);
 
                 RetryHandler.ExecuteAction(() => AuditExecutor.AddJobSourceUpdatedAuditLog(jobId, sessionOwnerResource),
-                                                RetryType.DatabaseRetry,
+                                                RetryType.Database,
                                                 ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
@@ -181,7 +181,7 @@ namespace DalsaTix.Core.Services
                 var rule = new Rule();
                 rule = rule.ConvertRule(text, RuleEditorType.Brms, ruleInputCollection);
                 var customerData = DotNetRuleFormatter.ReplaceIdWithValueInDotNetRuleText(new Rule { RuleInputs = ruleInputCollection, Script = rule.Script }, true);
-                RetryHandler.ExecuteAction(() => new JobWriter().UpdateCustomerData(jobId, customerData), RetryType.DatabaseRetry, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => new JobWriter().UpdateCustomerData(jobId, customerData), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
             {
@@ -351,7 +351,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("milestone", jobMilestone);
                 resourceIdentity = SessionValidator.Validate(ref sessionId, false);
                 RetryHandler.ExecuteAction(() => new JobWriter().ModifyMilestoneActualDate(jobMilestone, resourceIdentity, true),
-                                                RetryType.DatabaseRetry,
+                                                RetryType.Database,
                                                 ApplicationSettings.DatabaseRetryCount);
                 return;
             }
@@ -371,7 +371,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("roleIdentity", roleIdentity);
                 SessionValidator.Validate(ref sessionId, false);
                 RetryHandler.ExecuteAction(() => new JobWriter().ReplaceRoleMembers(jobIdentity, roleIdentity, resources),
-                                                RetryType.DatabaseRetry,
+                                                RetryType.Database,
                                                 ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
@@ -390,7 +390,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("resourceIdentityCollection", resourceIdentityCollection);
                 SessionValidator.Validate(ref sessionId, false);
                 RetryHandler.ExecuteAction(() => new JobWriter().ReplaceLiveActivityResources(jobActivityIdentity, resourceIdentityCollection),
-                                                RetryType.DatabaseRetry, ApplicationSettings.DatabaseRetryCount);
+                                                RetryType.Database, ApplicationSettings.DatabaseRetryCount);
 
 
             }
@@ -472,7 +472,7 @@ namespace DalsaTix.Core.Services
                 jobNote.ResourceId = resourceIdentity.Id;
                 jobNote.ResourceName = resourceIdentity.Name;
                 // Add the note to the specified job.
-                RetryHandler.ExecuteAction(() => new JobWriter().AddNote(jobNote),RetryType.DatabaseRetry, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => new JobWriter().AddNote(jobNote),RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
             {

@@ -151,7 +151,7 @@ namespace DalsaTix.Core.Services
                         JobWriter writer = new JobWriter();
                         writer.PerformAction(jobIdentity, resourceAccess, serverIdentity, tempActivationDate, jobOnHoldNote);
                     }
-                    , RetryType.Db, ApplicationSettings.DatabaseRetryCount);
+                    , RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception exception)
             {
@@ -271,7 +271,7 @@ namespace DalsaTix.Core.Services
                         JobWriter writer = new JobWriter();
                         writer.PerformAction(tempJobIdentity, resourceAccess, serverIdentity, DateTime.Now, jobNote, true, callingNode, null, processIdentity);
                     }
-                    , RetryType.Db, ApplicationSettings.DatabaseRetryCount
+                    , RetryType.Database, ApplicationSettings.DatabaseRetryCount
                     
                 );
 
@@ -457,7 +457,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("JobId", jobIdentity.Id);
 
-            AuditEntryType eventType = AuditEntryType.JOB_RECOVER;
+            AuditEntryType eventType = AuditEntryType.JobRecoverySucceeded;
             ResourceIdentity resource = null;
 
             try
@@ -473,7 +473,7 @@ namespace DalsaTix.Core.Services
                     // Trigger jobs are refused whatever their status.
                     if (jobSummary.JobType == JobType.TRIGGER_JOB)
                     {
-                        eventType = AuditEntryType.JOB_RECOVER_FAILURE;
+                        eventType = AuditEntryType.JobRecoveryFailed;
                         throw ExceptionHandler.CreateUserException(ErrorCode.Job_TriggersCanNotBeRecovered, null);
                     }
                     else if (jobSummary.JobStatus == JobStatus.SYSTEM_SUSPENDED || jobSummary.JobStatus == JobStatus.SYSTEM_SUSPENDED_HISTORICAL)
@@ -522,13 +522,13 @@ namespace DalsaTix.Core.Services
                     }
                     else
                     {
-                        eventType = AuditEntryType.JOB_RECOVER_FAILURE;
+                        eventType = AuditEntryType.JobRecoveryFailed;
                         throw ExceptionHandler.CreateUserException(ErrorCode.Job_CanNotRecoverJobWithInvalidState, null);
                     }
                 }
                 else
                 {
-                    eventType = AuditEntryType.JOB_RECOVER_FAILURE;
+                    eventType = AuditEntryType.JobRecoveryFailed;
                     throw ExceptionHandler.CreateUserException(ErrorCode.Job_CanNotRecoverJobWithInvalidState, null);
                 }
             }
@@ -536,7 +536,7 @@ namespace DalsaTix.Core.Services
             {
                 // Any exception is audited as a recovery failure, but only once the session has
                 // resolved a resource. Invalid sessions are not audited.
-                eventType = AuditEntryType.JOB_RECOVER_FAILURE;
+                eventType = AuditEntryType.JobRecoveryFailed;
                 if (resource != null)
                 {
                     AuditExecutor.AddActivityAuditLog(eventType, jobIdentity.Id, resource);

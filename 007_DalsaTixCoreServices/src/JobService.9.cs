@@ -173,7 +173,7 @@ namespace DalsaTix.Core.Services
                     var jobWriter = new JobWriter();
                     jobscore = jobWriter.EvaluateScore(resource, job);
 
-                }, RetryType.DatabaseRetryOperation, ApplicationSettings.DatabaseRetryCount);
+                }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
             {
@@ -400,7 +400,7 @@ namespace DalsaTix.Core.Services
                         var jobWriter = new JobWriter();
                         jobWriter.AssociateJobWithNewMapVersion(jobIdentity, null);
 
-                    }, RetryType.DatabaseRetryOperation, ApplicationSettings.DatabaseRetryCount);
+                    }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
                 }
                 else
                 {

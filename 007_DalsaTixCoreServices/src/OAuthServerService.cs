@@ -107,7 +107,7 @@ namespace DalsaTix.Core.Services
                     }
                     catch (UserException uex)
                     {
-                        if (uex.ErrorCode == ErrorCode.OAUTH_SERVER_DISABLED)
+                        if (uex.ErrorCode == ErrorCode.OAuthServerDisabled)
                         {
                             ExceptionHandler.ProcessException(true, uex);
                         }
@@ -550,7 +550,7 @@ namespace DalsaTix.Core.Services
             }
             catch (UserException uex)
             {
-                if (uex.ErrorCode == ErrorCode.OAUTH_SERVER_DISABLED)
+                if (uex.ErrorCode == ErrorCode.OAuthServerDisabled)
                 {
                     tokenException = uex;
                     info.IsServerEnabled = oAuthServer.AccessTokenInfo.IsServerEnabled;
@@ -583,7 +583,7 @@ namespace DalsaTix.Core.Services
             }
             catch (UserException uex)
             {
-                if (uex.ErrorCode == ErrorCode.OAUTH_SERVER_DISABLED)
+                if (uex.ErrorCode == ErrorCode.OAuthServerDisabled)
                 {
                     tokenException = uex;
                 }

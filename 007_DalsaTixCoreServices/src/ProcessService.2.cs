@@ -178,17 +178,17 @@ namespace DalsaTix.Core.Services
                     if (saveProcessOptions.Release)
                     {
                         if (process.ProcessSummary.ProcessType == ProcessType.BusinessRule)
-                            AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.ReleaseBusinessRuleError, new BusinessRuleIdentity
+                            AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleReleaseFail, new BusinessRuleIdentity
                             {
                                 Id = process.ProcessIdentity.Id,
                                 Name = process.ProcessIdentity.Name,
                                 Version = process.ProcessIdentity.Version
                             }, savedBy);
                         else
-                            AuditExecutor.AddProcessAuditLog(AuditEntryType.ReleaseErrorProcess, savedProcess.Identity, savedBy);
+                            AuditExecutor.AddProcessAuditLog(AuditEntryType.ProcessReleaseFail, savedProcess.Identity, savedBy);
                     }
                     else if (process.ProcessSummary.ProcessType == ProcessType.BusinessRule)
-                        AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.SaveBusinessRuleError, new BusinessRuleIdentity
+                        AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleSaveFail, new BusinessRuleIdentity
                         {
                             Id = process.ProcessIdentity.Id,
                             Name = process.ProcessIdentity.Name,

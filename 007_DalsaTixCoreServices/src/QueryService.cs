@@ -263,7 +263,7 @@ namespace DalsaTix.Core.Services
 				QueryWriter queryWriter = new QueryWriter();
 				queryWriter.DeleteQuery(query, true);
 
-				AuditExecutor.AddDeleteQueryAuditLog(AuditEntryType.QueryDeleted, query, resourceIdentity);
+				AuditExecutor.AddDeleteQueryAuditLog(AuditEntryType.DeleteQuery, query, resourceIdentity);
 			}
 			catch (Exception ex)
 			{

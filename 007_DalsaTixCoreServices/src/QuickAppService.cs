@@ -972,7 +972,7 @@ namespace DalsaTix.Core.Services
                     auditEntry = AuditEntryType.QuickAppGenAISaved;
                     break;
                 default:
-                    auditEntry = AuditEntryType.QuickAppWasSaved;
+                    auditEntry = AuditEntryType.QuickAppSaved;
                     break;
             }
 
@@ -993,7 +993,7 @@ namespace DalsaTix.Core.Services
                     auditEntry = AuditEntryType.QuickAppGenAIPublished;
                     break;
                 default:
-                    auditEntry = AuditEntryType.QuickAppWasPublished;
+                    auditEntry = AuditEntryType.QuickAppPublished;
                     break;
             }
 
@@ -1014,7 +1014,7 @@ namespace DalsaTix.Core.Services
                     auditEntry = AuditEntryType.QuickAppGenAIDeleted;
                     break;
                 default:
-                    auditEntry = AuditEntryType.QuickAppWasDeleted;
+                    auditEntry = AuditEntryType.QuickAppDeleted;
                     break;
             }
 

@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Services
                 delegateInfo.Delegator.Name = reader.GetResourceName(delegateInfo.Delegator);
                 delegateInfo.Delegatee.Name = reader.GetResourceName(delegateInfo.Delegatee);
                 executingUser.Name = reader.GetResourceName(executingUser);
-                AuditExecutor.AddDelegationAuditLog(AuditEntryType.DelegateInfoModified, delegateInfo.Delegator.Name, delegateInfo.Delegatee.Name, executingUser);
+                AuditExecutor.AddDelegationAuditLog(AuditEntryType.DelegationModified, delegateInfo.Delegator.Name, delegateInfo.Delegatee.Name, executingUser);
             }
             catch (Exception ex)
             {
@@ -285,7 +285,7 @@ namespace DalsaTix.Core.Services
                 delegateInfo.Delegator.Name = reader.GetResourceName(delegateInfo.Delegator);
                 delegateInfo.Delegatee.Name = reader.GetResourceName(delegateInfo.Delegatee);
                 executingUser.Name = reader.GetResourceName(executingUser);
-                AuditExecutor.AddDelegationAuditLog(AuditEntryType.DelegateInfoModified, delegateInfo.Delegator.Name, delegateInfo.Delegatee.Name, executingUser);
+                AuditExecutor.AddDelegationAuditLog(AuditEntryType.DelegationModified, delegateInfo.Delegator.Name, delegateInfo.Delegatee.Name, executingUser);
             }
             catch (Exception ex)
             {
@@ -317,7 +317,7 @@ namespace DalsaTix.Core.Services
                 executingUser.Name = reader.GetResourceName(executingUser);
 
                 var auditWriter = new AuditWriter();
-                var auditEntry = new AuditEntry(AuditEntryType.DelegateInfoModified, executingUser);
+                var auditEntry = new AuditEntry(AuditEntryType.DelegationModified, executingUser);
                 auditWriter.AddAuditEntry(auditEntry, originalResource.Name, newResource.Name, serverId);
             }
             catch (Exception ex)

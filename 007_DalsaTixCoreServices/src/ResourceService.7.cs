@@ -536,7 +536,7 @@ namespace DalsaTix.Core.Services
             {
                 SessionValidator.Validate(ref sessionId, false);
 
-                RetryHandler.ExecuteAction(() => new ResourceWriter().DeactivateResource(resourceId, lastModifiedResource), RetryType.PerformDatabaseTask, ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => new ResourceWriter().DeactivateResource(resourceId, lastModifiedResource), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
             {

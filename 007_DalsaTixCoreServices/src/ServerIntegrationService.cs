@@ -45,7 +45,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("integrationSiteIdentity", integrationSiteIdentity);
 
             IntegrationSite integrationSite = null;
-            AutoStoreAuthenticationType authType = AutoStoreAuthenticationType.AnonymousAuthentication;
+            AutoStoreAuthenticationType authType = AutoStoreAuthenticationType.None;
 
             try
             {

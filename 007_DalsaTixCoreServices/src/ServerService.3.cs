@@ -99,7 +99,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(delegate
                 {
                     new ServerWriter().UpdateLastMonitorRuntime(dateTime);
-                }, RetryType.DeadLock, ApplicationSettings.DatabaseRetryCount);
+                }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception e)
             {

@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Services
                         {
                             logging.LastModifiedResourceId = resourceIdentity.Id;
                             serverWriter.UpdateLoggingConfig(logging);
-                        }, RetryType.Common, ApplicationSettings.DatabaseRetryCount);
+                        }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
 
                         if (!isFirstUpdate)
                         {

@@ -420,7 +420,7 @@ namespace DalsaTix.Core.Services
                 return;
             }
 
-            Logger.LogMessage("Entity " + changeType + ": starting event process " + definition.EventProcess.Id, LogCategory.Info);
+            Logger.LogMessage("Entity " + changeType + ": starting event process " + definition.EventProcess.Id, LogCategory.Information);
             using (var channelFactory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreJobServiceChannelFactory())
             {
                 channelFactory.CreateChannel().CreateJob(sessionId, definition.EventProcess, new ProcessInitialization { Evaluate = true }, dataFormat);

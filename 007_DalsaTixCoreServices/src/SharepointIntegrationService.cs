@@ -449,7 +449,7 @@ namespace DalsaTix.Core.Services
                     RetryHandler.ExecuteAction(() =>
                     {
                         entity = client.GetSharePointEntity(sessionId, jobId);
-                    }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
+                    }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
                 }
 
                 if (entity != null)
@@ -466,7 +466,7 @@ namespace DalsaTix.Core.Services
                         RetryHandler.ExecuteAction(() =>
                         {
                             result = jobServiceClientProxy.GetJobVariableValue(sessionId, jobIdentity, varidentity);
-                        }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
+                        }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
                     }
 
                     var jobVariableResult = Convert.ToString(result.Variable.Value, CultureInfo.InvariantCulture);
@@ -784,7 +784,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(() =>
                 {
                     site = integrationServiceClientProxy.GetIntegrationSite(sessionId, site.Identity, false);
-                }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
+                }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
             }
 
             if (!string.IsNullOrEmpty(site.Identity.Location))
@@ -842,7 +842,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(() =>
                 {
                     sourceStream = captureDocumentServiceClientProxy.GetDocumentFile(sessionId, null, sourceDocument.DocumentId, docFileOptions);
-                }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
+                }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
             }
 
             // Convert sourceStream to byte[];
@@ -1084,7 +1084,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(() =>
                 {
                     dbSessionUser = userServiceClientProxy.ValidateSession(sessionId, false, AclType.None, PermissionType.None, LogOnProtocol.Intranet, false);
-                }, RetryType.WCFService, ApplicationSettings.WcfServiceRetryCount);
+                }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
             }
 
             return dbSessionUser;

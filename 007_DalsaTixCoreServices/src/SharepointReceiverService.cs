@@ -61,9 +61,9 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                Logger.LogMessage("ProcessOneWayEvent() started", LogCategory.Informational);
+                Logger.LogMessage("ProcessOneWayEvent() started", LogCategory.Information);
                 ProcessEventAction(properties);
-                Logger.LogMessage("ProcessOneWayEvent() end", LogCategory.Informational);
+                Logger.LogMessage("ProcessOneWayEvent() end", LogCategory.Information);
             }
             catch (Exception ex)
             {
@@ -83,24 +83,24 @@ namespace DalsaTix.Core.Services
         private void ProcessEventAction(SPRemoteEventProperties properties)
         {
             IntegrationEvent integrationEvent = new IntegrationEvent();
-            Logger.LogMessage("integration site found started", LogCategory.Informational);
+            Logger.LogMessage("integration site found started", LogCategory.Information);
             IntegrationSite site = GetIntegrationSiteFormSPEventSource(properties);
-            Logger.LogMessage("integration site found", LogCategory.Informational);
+            Logger.LogMessage("integration site found", LogCategory.Information);
             try
             {
                 integrationEvent = new SharePointHelper().GetIntegrationEvent(site, properties);
-                Logger.LogMessage("integration event found", LogCategory.Informational);
+                Logger.LogMessage("integration event found", LogCategory.Information);
                 using (CoreServiceChannelFactory<IIntegrationEventHandlerService> factory =
                     CoreServicesCommunicator.CreateCoreIntegrationEventHandlerServiceChannelFactory())
                 {
-                    Logger.LogMessage("HandleIntegrationEvent() started", LogCategory.Informational);
+                    Logger.LogMessage("HandleIntegrationEvent() started", LogCategory.Information);
                     factory.CreateChannel().HandleIntegrationEvent(integrationEvent);
-                    Logger.LogMessage("HandleIntegrationEvent() end", LogCategory.Informational);
+                    Logger.LogMessage("HandleIntegrationEvent() end", LogCategory.Information);
                 }
             }
             catch (Exception e)
             {
-                Logger.LogMessage("integration site not found with exception " + e.Message, LogCategory.Informational);
+                Logger.LogMessage("integration site not found with exception " + e.Message, LogCategory.Information);
                 throw ExceptionHandler.CreateUserException(
                     ErrorCode.FailedToRunSharepointExecutionActionAsPartOfIntegrationSite,
                     e,
@@ -126,7 +126,7 @@ namespace DalsaTix.Core.Services
 
             using (CoreServiceChannelFactory<IIntegrationService> factory = CoreServicesCommunicator.CreateCoreIntegrationServiceChannelFactory())
             {
-                Logger.LogMessage("GetIntegrationSiteFormSPEventSource() started", LogCategory.Informational);
+                Logger.LogMessage("GetIntegrationSiteFormSPEventSource() started", LogCategory.Information);
                 Model.Integration.IntegrationSite site = factory.CreateChannel().GetIntegrationSiteForIntegrationEvent(
                     GlobalSettings.SystemSessionId,
                     identity);

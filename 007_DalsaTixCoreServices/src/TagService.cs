@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Services
                     TagWriter tagWriter = new TagWriter();
                     RollbackLog rollbackLog = null;
                     tagIdentity = tagWriter.SaveTag(tag, resourceIdentity, false, ref rollbackLog);
-                }, RetryType.DatabaseCommand, ApplicationSettings.DatabaseRetryCount);
+                }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
             catch (Exception ex)
             {

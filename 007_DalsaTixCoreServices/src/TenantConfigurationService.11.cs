@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Services
                 using (SdkServiceChannelFactory<ITenantService> channelFactory1 = SdkServicesCommunicator.CreateSdkTenantServiceChannelFactory(GetTenantServiceurl(hostName)))
                 {
                     var tenantService = channelFactory1.CreateChannel();
-                    Logger.LogMessage("Before Upgrade Tenants in Core Tenant Configuration Service: ", LogCategory.Info);
+                    Logger.LogMessage("Before Upgrade Tenants in Core Tenant Configuration Service: ", LogCategory.Information);
                     // Calls are made one data center at a time. A failure in one stops the loop,
                     // and no results are returned for the data centers already upgraded.
                     var resultCollection = tenantService.UpgradeTenants(item.SystemSessionId, sdkTenantUpgradeDetails);
@@ -53,7 +53,7 @@ namespace DalsaTix.Core.Services
                         var result = tenantUpgradeResult.ConvertToCoreModel();
                         tenantUpgradeResultCollection.Add(result);
                     }
-                    Logger.LogMessage("After Upgrade Tenants in Core Tenant Configuration Service: ", LogCategory.Info);
+                    Logger.LogMessage("After Upgrade Tenants in Core Tenant Configuration Service: ", LogCategory.Information);
                 }
             }
 
@@ -305,14 +305,14 @@ namespace DalsaTix.Core.Services
                 var tenantService = channelFactory1.CreateChannel();
                 Sdk.Model.Tenants.Tenant tenantSdk = new Sdk.Model.Tenants.Tenant();
                 tenantSdk.ConvertFromCoreModel(tenant);
-                Logger.LogMessage("Before Activate License", LogCategory.Info);
+                Logger.LogMessage("Before Activate License", LogCategory.Information);
                 // Licences are activated on the remote deployment before the tenant is written
                 // locally. If activation throws, no tenant record, action or worker task is
                 // created.
                 tenantService.ActivateAllLicensesForTenant(tenant.DataCenter.SystemSessionId, tenantSdk, false);
             }
 
-            Logger.LogMessage("Before tenantConfigWriter.AddTenant TenantConfigurationService", LogCategory.Info);
+            Logger.LogMessage("Before tenantConfigWriter.AddTenant TenantConfigurationService", LogCategory.Information);
 
             // This must run before AddTenant so that the designer access flags it sets are
             // persisted with the tenant.
@@ -326,11 +326,11 @@ namespace DalsaTix.Core.Services
 
             tenantConfigWriter.AddTenant(tenant, lastModifiedResource);
 
-            Logger.LogMessage("Before this.AddActionAndWorkerTaskForCreateTenant", LogCategory.Info);
+            Logger.LogMessage("Before this.AddActionAndWorkerTaskForCreateTenant", LogCategory.Information);
             // The create action and worker task are queued only after the tenant record exists,
             // and with the same last-modified resource.
             AddActionAndWorkerTaskForCreateTenant(tenant, lastModifiedResource);
-            Logger.LogMessage("After this.AddActionAndWorkerTaskForCreateTenant", LogCategory.Info);
+            Logger.LogMessage("After this.AddActionAndWorkerTaskForCreateTenant", LogCategory.Information);
 
             return tenant.Identity;
         }

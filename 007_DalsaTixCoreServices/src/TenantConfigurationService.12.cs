@@ -69,11 +69,11 @@ namespace DalsaTix.Core.Services
                 SDKModel.Tenants.Tenant sdkTenant = new SDKModel.Tenants.Tenant();
                 sdkTenant.ConvertFromCoreModel(tenant);
 
-                Logger.LogMessage("Before UpdateTenant DeploymentData", LogCategory.Info);
+                Logger.LogMessage("Before UpdateTenant DeploymentData", LogCategory.Information);
 
                 tenantServiceClientProxy.UpdateTenantDeploymentData(tenant.DataCenter.SystemSessionId, sdkTenant);
 
-                Logger.LogMessage("After UpdateTenant DeploymentData", LogCategory.Info);
+                Logger.LogMessage("After UpdateTenant DeploymentData", LogCategory.Information);
             }
         }
 
@@ -108,7 +108,7 @@ namespace DalsaTix.Core.Services
                     // The last deployment that is newer than the live version wins, not the newest
                     // overall. For example, with live at 8.0 and additional deployments at 8.2
                     // then 8.1 in that order, 8.1 is selected.
-                    if (DBHelper.GetProductVersionInfo(deployment.ProductVersion).Compare(currentDeloymenttVersion) == ProductVersionComparisonResult.IsGreaterThan)
+                    if (DBHelper.GetProductVersionInfo(deployment.ProductVersion).Compare(currentDeloymenttVersion) == ProductVersionComparisonResult.Greater)
                     {
                         selectedDeployment = deployment;
                     }
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Services
         /// </returns>
         private bool IsDeploymentVersionBelow81(string version)
         {
-            if (DBHelper.GetProductVersionInfo(version).Compare(new ProductVersionInfo(8, 1, 0, 0)) == ProductVersionComparisonResult.IsEqual)
+            if (DBHelper.GetProductVersionInfo(version).Compare(new ProductVersionInfo(8, 1, 0, 0)) == ProductVersionComparisonResult.Equal)
             {
                 return true;
             }
@@ -458,9 +458,9 @@ namespace DalsaTix.Core.Services
                     // tenant is sent to the tenant service.
                     this.ClearTenantPasswords(sdkTenant);
 
-                    Logger.LogMessage("Before tenantServiceClientProxy.UpdateTenant ", LogCategory.Info);
+                    Logger.LogMessage("Before tenantServiceClientProxy.UpdateTenant ", LogCategory.Information);
                     tenantClientProxy.UpdateTenant(tenant.DataCenter.SystemSessionId, sdkTenant);
-                    Logger.LogMessage("After tenantServiceClientProxy.UpdateTenant ", LogCategory.Info);
+                    Logger.LogMessage("After tenantServiceClientProxy.UpdateTenant ", LogCategory.Information);
                 }
             }
             catch (Exception ex)
@@ -502,9 +502,9 @@ namespace DalsaTix.Core.Services
                 // from the core model.
                 this.ClearTenantPasswords(sdkTenant);
                 {
-                    Logger.LogMessage("Before tenantServiceClientProxy.UpdateTenantUsingLatestDeploymentHostUrl ", LogCategory.Info);
+                    Logger.LogMessage("Before tenantServiceClientProxy.UpdateTenantUsingLatestDeploymentHostUrl ", LogCategory.Information);
                     tenantClientProxy.UpdateTenant(tenant.DataCenter.SystemSessionId, sdkTenant);
-                    Logger.LogMessage("After tenantServiceClientProxy.UpdateTenantUsingLatestDeploymentHostUrl ", LogCategory.Info);
+                    Logger.LogMessage("After tenantServiceClientProxy.UpdateTenantUsingLatestDeploymentHostUrl ", LogCategory.Information);
                 }
             }
         }
@@ -582,7 +582,7 @@ namespace DalsaTix.Core.Services
                 SDKModel.Tenants.TenantDBServer sdkTenantDbServer = new SDKModel.Tenants.TenantDBServer();
                 sdkTenantDbServer.ConvertFromCoreModel(tenantDBServer);
 
-                Logger.LogMessage("EDT - Before tenantServiceClientProxy.DeleteTenant", LogCategory.Info);
+                Logger.LogMessage("EDT - Before tenantServiceClientProxy.DeleteTenant", LogCategory.Information);
                 tenantClientProxy.DeleteTenant(tenant.DataCenter.SystemSessionId, identity, sdkTenantDbServer, ignoreDatabase);
             }
         }

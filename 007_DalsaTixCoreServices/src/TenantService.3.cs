@@ -494,17 +494,17 @@ namespace DalsaTix.Core.Services
 
                 var dataCenterProductVersion = Galtarix.TaldeRo.Install.Common.MultiTenancyDBInstaller.GetInstalledProductVersionInfo(productVersion);
 
-                if (clientProductVersion.Compare(new ProductVersionInfo(dataCenterProductVersion.Major, dataCenterProductVersion.Minor, dataCenterProductVersion.Build, dataCenterProductVersion.Revision)) == ProductVersionComparisonResult.VersionALesser)
+                if (clientProductVersion.Compare(new ProductVersionInfo(dataCenterProductVersion.Major, dataCenterProductVersion.Minor, dataCenterProductVersion.Build, dataCenterProductVersion.Revision)) == ProductVersionComparisonResult.Lesser)
                 {
                     isProductVersionCompatible = false;
                     Logger.LogMessage("Entered Client version lesser :: isProductVersionCompatible :: " + isProductVersionCompatible, LogCategory.Debug);
                 }
-                else if (clientProductVersion.Compare(new ProductVersionInfo(dataCenterProductVersion.Major, dataCenterProductVersion.Minor, dataCenterProductVersion.Build, dataCenterProductVersion.Revision)) == ProductVersionComparisonResult.VersionAEqual)
+                else if (clientProductVersion.Compare(new ProductVersionInfo(dataCenterProductVersion.Major, dataCenterProductVersion.Minor, dataCenterProductVersion.Build, dataCenterProductVersion.Revision)) == ProductVersionComparisonResult.Equal)
                 {
                     isProductVersionCompatible = true;
                     Logger.LogMessage("Entered client version equal:: isProductVersionCompatible :: " + isProductVersionCompatible, LogCategory.Debug);
                 }
-                else if (clientProductVersion.Compare(new ProductVersionInfo(dataCenterProductVersion.Major, dataCenterProductVersion.Minor, dataCenterProductVersion.Build, dataCenterProductVersion.Revision)) == ProductVersionComparisonResult.VersionAGreater)
+                else if (clientProductVersion.Compare(new ProductVersionInfo(dataCenterProductVersion.Major, dataCenterProductVersion.Minor, dataCenterProductVersion.Build, dataCenterProductVersion.Revision)) == ProductVersionComparisonResult.Greater)
                 {
                     string productText = Enums.GetEnumDescription((Enum)(ProductType)clientProductType);
                     Logger.LogMessage("Entered client version greater :: productText :: " + productText, LogCategory.Debug);

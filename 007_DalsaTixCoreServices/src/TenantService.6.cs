@@ -473,7 +473,7 @@ namespace DalsaTix.Core.Services
             }
 
             Logger.LogMessage("ValidateTenantVersion 5 :", LogCategory.Information);
-            if (version.Compare(currentVersion) == ProductVersionComparisonResult.GreaterThan)
+            if (version.Compare(currentVersion) == ProductVersionComparisonResult.Greater)
             {
                 this.RevertTenantStatusBasedOnDeployment(tenant, deploymentName);
                 string env = schema == "live" ? "Production" : schema;

@@ -186,7 +186,7 @@ namespace DalsaTix.Core.Services
 
                         ProductVersionInfo installedVersion = DBHelper.GetProductVersionInfo(upgradeOptions.InstalledVersion);
 
-                        if (installedVersion.Compare(new ProductVersionInfo(8, 1, 0, 0)) == ProductVersionComparisonResult.Equals)
+                        if (installedVersion.Compare(new ProductVersionInfo(8, 1, 0, 0)) == ProductVersionComparisonResult.Equal)
                         {
                             // The second argument is the environment name on Azure and the
                             // associated deployment name elsewhere.
@@ -201,7 +201,7 @@ namespace DalsaTix.Core.Services
                         }
                         
                         //for TAP53, we need to generate ThinClient security keys for Api
-                        if (installedVersion.Compare(new ProductVersionInfo(2025, 2, 0, 0)) == ProductVersionComparisonResult.Equals)
+                        if (installedVersion.Compare(new ProductVersionInfo(2025, 2, 0, 0)) == ProductVersionComparisonResult.Equal)
                         {
                             GenerateAndUpdateThinClientSecurityKeys(tenant.Code, ada.EnvironmentIdentity.Name);
 

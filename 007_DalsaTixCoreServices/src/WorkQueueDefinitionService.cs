@@ -131,7 +131,7 @@ namespace DalsaTix.Core.Services
 
                 if (!Enums.IsPermissionAtLeastReadWrite(SessionValidator.GetArtifactAccess((SessionValidator.Validate(ref sessionId, false, AclType.WORKQUEUEDEFINITIONS, PermissionType.ReadWrite)), AccessType.Resource, workQueueDefinitionIdentity.Id)))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.accessDenied, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.AccessDenied, null);
                 }
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionWriter workQueueDefinitionWriter = new Core.WorkQueueDefinitions.WorkQueueDefinitionWriter();
@@ -258,7 +258,7 @@ namespace DalsaTix.Core.Services
                 PermissionType permission = SessionValidator.GetArtifactAccess(sessionData.ResourceIdentity, AccessType.Resource, workQueueDefinitionIdentity.Id);
                 if (workTypeOptions.ApplyMaintenanceAccess && !Enums.IsPermissionAtLeastReadOnly(permission))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.accessDenied, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.AccessDenied, null);
                 }
 
                 Core.WorkQueueDefinitions.WorkQueueDefinitionReader workQueueDefinitionReader = new Core.WorkQueueDefinitions.WorkQueueDefinitionReader();
@@ -615,7 +615,7 @@ namespace DalsaTix.Core.Services
 
                 if (!Enums.IsPermissionAtLeastReadWrite(rights))
                 {
-                        throw ExceptionHandler.CreateUserException(ErrorCode.accessDenied, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.AccessDenied, null);
                 }
 
                 QuickAppService quickAppService = new QuickAppService();

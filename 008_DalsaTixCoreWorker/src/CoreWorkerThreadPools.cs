@@ -101,7 +101,7 @@ namespace DalsaTix.Core.Worker
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)", Justification = "Its for logging")]
         private void Initialize()
         {
-            Logger.LogMessage("Initializing Core worker thread pool...", LogCategory.Info);
+            Logger.LogMessage("Initializing Core worker thread pool...", LogCategory.Information);
             
             
             processWorkerTaskThreadPool = new ThreadPool<ProcessWorkerTaskThread>(GlobalSettings.ProcessWorkerThreadPoolSize, 0, 0, 0, null, GetThreadPoolName(ThreadPoolName.ProcessWorkerTaskThreadPoolName));
@@ -118,7 +118,7 @@ namespace DalsaTix.Core.Worker
             autoActivitiesThreadPoolManager = new ThreadPoolManager<AutoActivityThread>();
             autoActivitiesThreadPoolManager.Initialize();
 
-            Logger.LogMessage("Finished initializing Core worker thread pool...", LogCategory.Info);
+            Logger.LogMessage("Finished initializing Core worker thread pool...", LogCategory.Information);
         }
     }
 }

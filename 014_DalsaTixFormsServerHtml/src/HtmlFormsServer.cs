@@ -559,7 +559,7 @@ namespace DalsaTix.FormsServer.Html
                     string jsExtension = ".formjs";
                     // Device suffixes must match those used when the files were saved: "_mobile",
                     // "_tablet" or none for Browser.
-                    if (formTargetDevice == FormTargetDevice.Mobile)
+                    if (formTargetDevice == FormTargetDevice.Phone)
                     {
                         filePath = filePath + "Deployed\\" + siteFolder + "\\" + DeployerHelper.GetDeployedFileNamePartForForm(formIdentity, runtimeFormSummary.FormSummary.FormType, this.IsGenericDocumentOrFolderForm, false) + "_mobile" + jsExtension;
                     }
@@ -765,7 +765,7 @@ namespace DalsaTix.FormsServer.Html
                 // when one exists.
                 string headerName = DeployerHelper.GetDeployedFileNamePartForForm(headerForm.FormIdentity, FormType.Header, false, false);
 
-                if (formTargetDevice == FormTargetDevice.Mobile)
+                if (formTargetDevice == FormTargetDevice.Phone)
                 {
                     headerName += "_mobile";
                 }
@@ -1057,7 +1057,7 @@ namespace DalsaTix.FormsServer.Html
             bool isCustomForm = false;
             string deployedFileName = DeployerHelper.GetDeployedFileNamePartForForm(runtimeFormIdentity.FormIdentity, formSummary.FormType, this.IsGenericDocumentOrFolderForm, isCustomForm);
 
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 htmlFilePath = deployedFileName + "_mobile" + ".html";
             }
@@ -1164,7 +1164,7 @@ namespace DalsaTix.FormsServer.Html
 
             string formHeaderPath = @"Deployed/" + siteFolder + "/" + DeployerHelper.GetDeployedFileNamePartForForm(headerForm.FormIdentity, FormType.Header, false, false);
 
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 formHeaderPath += "_mobile";
             }
@@ -1219,7 +1219,7 @@ namespace DalsaTix.FormsServer.Html
             bool isCustomForm = false;
             string deployedFileName = DeployerHelper.GetDeployedFileNamePartForForm(formIdentity, formSummary.FormType, this.IsGenericDocumentOrFolderForm, isCustomForm);
 
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 formJSPath = formJSPath + "Deployed/" + siteFolder + "/" + deployedFileName + "_mobile";
             }
@@ -1328,7 +1328,7 @@ namespace DalsaTix.FormsServer.Html
         private bool HasHeaderFormDeployed(FormIdentity header, string location, FormTargetDevice formTargetDevice)
         {
             string filePath = string.Empty;
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 filePath = location + "\\" + DeployerHelper.GetDeployedFileNamePartForForm(header, FormType.Header, false, false) + "_mobile" + ".js";
             }
@@ -1352,7 +1352,7 @@ namespace DalsaTix.FormsServer.Html
                     return false;
                 }
 
-                if (formTargetDevice == FormTargetDevice.Mobile)
+                if (formTargetDevice == FormTargetDevice.Phone)
                 {
                     filePath = location + "\\" + DeployerHelper.GetDeployedFileNamePartForForm(header, FormType.Header, false, false) + "_mobile" + ".html";
                 }
@@ -1393,7 +1393,7 @@ namespace DalsaTix.FormsServer.Html
 
             bool isCustomForm = false;
             string deployedFileName = DeployerHelper.GetDeployedFileNamePartForForm(formIdentity, runtimeFormSummary.FormSummary.FormType, this.IsGenericDocumentOrFolderForm, isCustomForm);
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 filePath = location + "\\" + deployedFileName + "_mobile" + ".html";
             }
@@ -1451,7 +1451,7 @@ namespace DalsaTix.FormsServer.Html
 
             // Touch navigations are checked only for Mobile or Tablet targets on touch-enabled
             // forms. This may load the form from the core as a side effect.
-            if (formTargetDevice == FormTargetDevice.Mobile || formTargetDevice == FormTargetDevice.Tablet)
+            if (formTargetDevice == FormTargetDevice.Phone || formTargetDevice == FormTargetDevice.Tablet)
             {
                 DeployerHelper deployerHelper = new DeployerHelper();
                 if (runtimeFormSummary.FormSummary.TouchEnabled)
@@ -1714,7 +1714,7 @@ namespace DalsaTix.FormsServer.Html
             this.headerForm = this.GetFormFromCore(headerIdentity);
 
             // A device variant is used only when one exists, otherwise the base header is kept.
-            if (formTargetDevice == FormTargetDevice.Mobile && this.headerForm.MobileForm != null)
+            if (formTargetDevice == FormTargetDevice.Phone && this.headerForm.MobileForm != null)
             {
                 headerForm = this.headerForm.MobileForm;
             }
@@ -2198,7 +2198,7 @@ namespace DalsaTix.FormsServer.Html
             formIdentity.Version = currentForm.FormIdentity.Version;
 
             // Getting from Mobile form, if mobile form not available, taking from other form
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 // A Mobile request uses the mobile layout if present. Otherwise it uses the tablet
                 // layout only when the tablet is the primary design. Otherwise it falls back to
@@ -2226,7 +2226,7 @@ namespace DalsaTix.FormsServer.Html
                 {
                     currentForm = currentForm.TabletForm;
                 }
-                else if (currentForm.PrimaryForm == FormTargetDevice.Mobile && currentForm.MobileForm != null)
+                else if (currentForm.PrimaryForm == FormTargetDevice.Phone && currentForm.MobileForm != null)
                 {
                     // A Tablet request borrows the mobile layout only when the mobile is the
                     // primary design.

@@ -166,7 +166,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					ReferenceId = referenceIdentity.Id,
 					ReferenceName = referenceIdentity.Name,
-					ReferenceType = IntegrationReferenceType.OauthServer,
+					ReferenceType = IntegrationReferenceType.OAuthServer,
 				});
 
 				IntegrationWriter writer = new IntegrationWriter();

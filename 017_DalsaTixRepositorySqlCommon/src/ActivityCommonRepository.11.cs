@@ -58,7 +58,7 @@ namespace DalsaTix.Repository.SqlCommon
 
         StringBuilder strQry = new StringBuilder(string.Format(CultureInfo.InvariantCulture, "SELECT ASSIGNED_RESOURCE_ID FROM LIVE_ACTIVITY_RESOURCE WHERE JOB_ID = @JobId AND NODE_ID = @NodeId AND EMBEDDED_PROCESS_COUNT = @EPC AND STATUS = 1"));
 
-        dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+        dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
         dbCommand = dbAccessor.GetSqlStringCommand(strQry.ToString());
         // Convert.ToInt16 throws OverflowException for values outside the Int16 range. That is not
@@ -155,7 +155,7 @@ namespace DalsaTix.Repository.SqlCommon
       string usableResources = string.Empty;
 
       DatabaseAccessor dbAccessor;
-      dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+      dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
       usableResources += dbAccessor.FormatGuid(resource.Id);
       if (assocaiatedResources.Count > 0)
@@ -176,7 +176,7 @@ namespace DalsaTix.Repository.SqlCommon
 
       int i = 0;
       DatabaseAccessor dbAccessor;
-      dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+      dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
       foreach (ResourceSummary resource in assocaiatedResources)
       {
@@ -396,7 +396,7 @@ namespace DalsaTix.Repository.SqlCommon
     {
       LiveActivityCollection activities = null;
       short machineId = GlobalSettings.MachineId;
-      DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+      DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
       DateTime suspendTime = System.DateTime.Now;
       string strChangeStateSql = "UPDATE LIVE_ACTIVITY SET {0}, MACHINE_ID = @MachineId \r\n" +
                                "OUTPUT INSERTED.JOB_ID, INSERTED.EMBEDDED_PROCESS_COUNT, \r\n" +
@@ -492,7 +492,7 @@ namespace DalsaTix.Repository.SqlCommon
       long count = 0;
       try
       {
-        DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+        DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
         // NOLOCK reads uncommitted rows, so the count can include or miss rows from transactions
         // still in progress.
@@ -546,7 +546,7 @@ namespace DalsaTix.Repository.SqlCommon
         ArgumentValidator.ValidateForNotNull("resource", resource);
         ArgumentValidator.ValidateForNotNull("activityFilter", activityFilter);
 
-        DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+        DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
         // Create Workqueue SqlGenerator
         WorkQueueSqlGenerator workQueueSqlGenerator = new WorkQueueSqlGenerator(dbAccessor);
@@ -636,7 +636,7 @@ namespace DalsaTix.Repository.SqlCommon
           }
         }
 
-        DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+        DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
         WorkQueueSqlGenerator workQueueSqlGenerator = new WorkQueueSqlGenerator(dbAccessor);
         WorkQueueSqlBinder workQueueSqlBinder = new WorkQueueSqlBinder(dbAccessor);
@@ -675,7 +675,7 @@ namespace DalsaTix.Repository.SqlCommon
           *****************************************/
 
           // 3. This will be executed in the archive DB.
-          DatabaseAccessor archivedDbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.Sql);
+          DatabaseAccessor archivedDbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
 
           // reset the parameters
           processedTables = new DatabaseParameterInfoCollection();

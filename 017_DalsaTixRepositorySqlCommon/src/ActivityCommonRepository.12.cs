@@ -22,7 +22,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				DalsaTix.Common.Database.DatabaseAccessor dbAccessor = new DalsaTix.Common.Database.DatabaseAccessor(
-					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlDatabase);
+					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
 				string sqlQuery = @"SELECT ACTIVITY_TYPE, SETTINGS_XML
 							FROM ACTIVITY WHERE PROCESS_ID = @PROCESSID AND NODE_ID = @NODEID AND VERSION = @VERSION";
@@ -106,7 +106,7 @@ namespace DalsaTix.Repository.SqlCommon
 				Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("activityFilter", activityFilter);
 
 				DalsaTix.Common.Database.DatabaseAccessor dbAccessor = new DalsaTix.Common.Database.DatabaseAccessor(
-					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlDatabase);
+					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
 				// The filter is mutated in place: skill usage is forced on here and workload data
 				// is forced off further down, so the caller's filter object keeps these values
@@ -231,7 +231,7 @@ namespace DalsaTix.Repository.SqlCommon
 					System.Globalization.CultureInfo.InvariantCulture, liveActivityQuery, statusCondition, processCondition);
 
 				DalsaTix.Common.Database.DatabaseAccessor dbAccessor = new DalsaTix.Common.Database.DatabaseAccessor(
-					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlDatabase);
+					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
 				DalsaTix.Common.Database.DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(liveActivityQuery);
 
@@ -389,7 +389,7 @@ namespace DalsaTix.Repository.SqlCommon
 				Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("jobNodeIdentity", jobActivityIdentity);
 
 				DalsaTix.Common.Database.DatabaseAccessor dbAccessor = new DalsaTix.Common.Database.DatabaseAccessor(
-					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlDatabase);
+					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
 				string sqlQuery = @"SELECT PRIORITY, ACTIVITY_STATUS, DUE_DATE, TAKEN_TIME, 
 							PERFORMING_RESOURCE_ID, LIBRARY, USE_ADV_WORKFLOW_RULES, PROCESS_ID, 
@@ -494,7 +494,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				DalsaTix.Common.Database.DatabaseAccessor dbAccessor = new DalsaTix.Common.Database.DatabaseAccessor(
-					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlDatabase);
+					this.MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
 				// TOP {0} is filled by string formatting because TOP does not take the value from
 				// the IN list parameters. NOLOCK reads uncommitted rows, so a returned step may

@@ -49,7 +49,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 				
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// The result is the smallest RES_ORDER for the node, despite the method name. MIN
 				// over no matching rows still yields one row holding NULL.
@@ -108,7 +108,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				// Instance of database accessor 
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sqlQuery =
 					"SELECT ACTIVITY_STATUS, SAVED_ACTIVITY FROM LIVE_ACTIVITY WHERE JOB_ID = @JobId AND EMBEDDED_PROCESS_COUNT = @EPC AND NODE_ID = @NodeId";
@@ -156,7 +156,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// First path: the pool comes from the exact process version the live server task
 				// activity was started from. It is matched on both PROCESS_ID and VERSION.
@@ -264,7 +264,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				// Instance of database accessor 
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// LiveActivityStatus.None means no status filter, so every activity of the job is
 				// counted.
@@ -330,7 +330,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				// Instance of database accessor 
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// NOLOCK reads without taking shared locks, so the count can include uncommitted
 				// rows and is only approximate under concurrent writes.
@@ -411,7 +411,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				// Instance of database accessor 
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// Rows are limited to one embedded process of the job, given by
 				// jobIdentity.EmbeddedProcessCount. An empty collection is returned when none
@@ -471,7 +471,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Instance of database accessor 
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sqlQuery = string.Empty;
 	 
@@ -536,7 +536,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				// Instance of database accessor 
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sqlQuery = string.Empty;
 				string activityStatusConstraint = string.Empty;
@@ -596,7 +596,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				// Instance of database accessor 
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sqlQuery = string.Empty;
 				// No None check is made here, so the status list is always applied to the query.
@@ -648,7 +648,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Instance of database accessor 
 				DatabaseAccessor db =
-					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL);
+					new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// Status is matched exactly with =, not expanded through
 				// ConstructActivityStatuses. All embedded processes of the job are searched.

@@ -47,7 +47,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // WITH (NOLOCK) reads without taking shared locks, so the read does not wait on
                 // writers and can see rows from transactions that have not committed.
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // One id serves two cases. It matches jobs whose ASSOCIATED_CASE_ID equals it, and
                 // also the job row with that id when its TYPE is 2. Only rows with SUB_NODE_ID 0
                 // are returned.
@@ -83,7 +83,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // There is no activity status filter. Any activity of an active job counts, and
                 // the rows are ordered by ACTIVITY_STATUS.
                 string sqlStatement = "SELECT LA.JOB_ID, LA.PROCESS_ID,\tLA.NODE_ID , LA.DUE_DATE, LA.PRIORITY, LA.EMBEDDED_PROCESS_COUNT, LA.VERSION, LA.NODE_NAME, LA.HELP_TEXT, LA.ACTIVITY_STATUS, LA.TAKEN_TIME, LA.OFFERED_TIME, LA.PERFORMING_RESOURCE_ID, LA.SKILL, LA.SECURITY, LA.OFFERED_RESOURCE_ID, LA.EXPECTED_DURATION_IN_SECONDS, LA.TYPE , LA.MONITORING_DUE_DATE , LA.LIBRARY, LA.SPP_ID, JB.TYPE, LA.AUTOMATIC, LA.DESIGN_TIME_TYPE,  LA.PROCESS_NAME,LA.SUB_NODE_ID , LA.USE_ADV_WORKFLOW_RULES \r\n"
@@ -117,7 +117,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // The node id and embedded process count narrow the match to a single node
                 // instance within the case or job.
                 string sqlStatement = "SELECT LA.JOB_ID, LA.PROCESS_ID,\tLA.NODE_ID , LA.DUE_DATE, LA.PRIORITY, LA.EMBEDDED_PROCESS_COUNT, LA.VERSION, LA.NODE_NAME, LA.HELP_TEXT, LA.ACTIVITY_STATUS, LA.TAKEN_TIME, LA.OFFERED_TIME, LA.PERFORMING_RESOURCE_ID, LA.SKILL, LA.SECURITY, LA.OFFERED_RESOURCE_ID, LA.EXPECTED_DURATION_IN_SECONDS, LA.TYPE , LA.MONITORING_DUE_DATE , LA.LIBRARY, LA.SPP_ID, JB.TYPE, LA.AUTOMATIC, LA.DESIGN_TIME_TYPE,  LA.PROCESS_NAME,LA.SUB_NODE_ID ,LA.USE_ADV_WORKFLOW_RULES \r\n"
@@ -167,7 +167,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // DISTINCT collapses rows that share a job, embedded process count and node into
                 // one identity.
                 string sqlStatement = @"SELECT DISTINCT JOB_ID, EMBEDDED_PROCESS_COUNT, NODE_ID FROM LIVE_ACTIVITY  WHERE JOB_ID =  @JobId AND ACTIVITY_STATUS =  @ActivityStatus";
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlStatement);
                 dbAccessor.AddInParameter(dbCommand, "@JobId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
                 dbAccessor.AddInParameter(dbCommand, "@ActivityStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.New, CultureInfo.InvariantCulture));
@@ -199,7 +199,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 ResourceSummaryCollection associatedGroups = new ResourceSummaryCollection();
                 IResourceRepository resourceRepository = RepositoryFactory.CreateResourceRepository();
                 associatedGroups = resourceRepository.GetRuntimeAssociatedGroups(resource);
@@ -319,7 +319,7 @@ namespace DalsaTix.Repository.SqlCommon
             LiveActivityCollection liveActivityCollection = new LiveActivityCollection();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // ReadActivitiesInJob takes only SQL text, so the job id goes into the statement
                 // through FormatGuid instead of a bound parameter.
                 string sqlStatement = string.Format(CultureInfo.InvariantCulture,
@@ -351,7 +351,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 WorkQueueSqlGenerator workQueueSqlGenerator = new WorkQueueSqlGenerator(dbAccessor);
 
                 // Prepare the filtering for activity Type

@@ -29,7 +29,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 	        try
             {
-	            var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServerDatabase);
+	            var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 	           
 	            // PROCESS_TO_BASE_JOB_ON holds the process the new job is based on, while
 	            // PROCESS_ID and VERSION identify the process that owns this activity.
@@ -118,7 +118,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServerDatabase);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string CreateSubJobActivityInsertQuery = @" INSERT INTO	ACTIVITY_NEW_JOB 
 							        (PROCESS_TO_BASE_JOB_ON, PROCESS_ID, VERSION, NODE_ID, VAR_ID, JOB_TYPE, REF_TYPE,PROCESS_ID_VAR_ID,PROCESS_NAME_VAR_ID)
@@ -201,7 +201,7 @@ namespace DalsaTix.Repository.SqlCommon
 				//we do not want to create an entry if the SQL statement is empty.
 				if(!string.IsNullOrEmpty(dataAccessActivity.QueryStatement))
 				{
-					var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServerDatabase);
+					var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				
 					const string DasActivityInsertQuery = @" INSERT INTO DAS_ACTIVITY_DETAILS 
 									(PROCESS_ID, VERSION, NODE_ID, ACTIVITY_NAME, DAS_QUERY_STMT, DAS_ACTION_TYPE)
@@ -244,7 +244,7 @@ namespace DalsaTix.Repository.SqlCommon
 			
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServerDatabase);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				
 				const string ScriptActivityInsertQuery = @" INSERT INTO NET_SCRIPT_ACTIVITY_DETAIL 
 									(PROCESS_ID, VERSION, NODE_ID, ACTIVITY_NAME, LANG, SCRIPT, 
@@ -288,7 +288,7 @@ namespace DalsaTix.Repository.SqlCommon
 			
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServerDatabase);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				
 				const string ScriptActivityInsertQuery = @" INSERT INTO NET_SCRIPT_ACTIVITY_DETAIL 
 									(PROCESS_ID, VERSION, NODE_ID, ACTIVITY_NAME, LANG, SCRIPT, 
@@ -339,7 +339,7 @@ namespace DalsaTix.Repository.SqlCommon
 								VALUES (@ProcessId, @Version, @NodeId, @EscalationId, 
 										@EscalationTime, @ExceptionMapId, @AlertTaskData)";
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServerDatabase);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				var databaseCommand = databaseAccessor.GetSqlStringCommand(ActivityDueDateEscalationQuery);
 
 				databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processData.Identity.Id));
@@ -406,7 +406,7 @@ namespace DalsaTix.Repository.SqlCommon
 								@NodeId, @ResourceId, @UsableRequired, @ServerId, 
 								@SeqAssignOrder, @Excluded)";
 
-						var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServerDatabase);
+						var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 						var usableResourceCommand = databaseAccessor.GetSqlStringCommand(sqlCommand);
 
 						databaseAccessor.AddInParameter(usableResourceCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processData.Identity.Id));
@@ -439,7 +439,7 @@ namespace DalsaTix.Repository.SqlCommon
 						@NodeId, @ResourceId, @UsableRequired, @ServerId, 
 						@SeqAssignOrder, @Excluded)";
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServerDatabase);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				var requiredResourceCommand = databaseAccessor.GetSqlStringCommand(sqlCommand);
 
 				databaseAccessor.AddInParameter(requiredResourceCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processData.Identity.Id));

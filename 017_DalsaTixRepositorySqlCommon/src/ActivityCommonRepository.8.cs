@@ -32,7 +32,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 short machineId = GlobalSettings.MachineId;
 
-                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // SQL evaluates every right-hand side in SET against the row as it was before the
                 // update, so PREVIOUS_STATUS receives the old status whatever the order of the
                 // assignments.
@@ -70,7 +70,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                   _ = GlobalSettings.MachineId;
-                  DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                  DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                   // Tests the previous status, not the current one, so this finds activities whose
                   // last move was away from TimedOut.
                   const string CommandText = "SELECT PREVIOUS_STATUS FROM LIVE_ACTIVITY WHERE JOB_ID = @JobId AND PREVIOUS_STATUS= @ActivityStatus";
@@ -122,7 +122,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 short machineId = GlobalSettings.MachineId;
 
-                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = string.Empty;
                 int rowsAffected = 0;
                 if (newStatus == LiveActivityStatus.Taken)
@@ -184,7 +184,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 short machineId = GlobalSettings.MachineId;
 
-                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = string.Empty;
                 int rowsAffected = 0;
                 if (newStatus == LiveActivityStatus.Taken)
@@ -261,7 +261,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 short machineId = GlobalSettings.MachineId;
 
-                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = string.Empty;
 
                 if (newStatus == LiveActivityStatus.Taken)
@@ -324,7 +324,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 short machineId = GlobalSettings.MachineId;
 
-                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = string.Empty;
 
@@ -400,7 +400,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 short machineId = GlobalSettings.MachineId;
 
-                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 DateTime mngd = DateTime.Now;
                 // The pending time goes to the database as text, produced by converting the local
@@ -429,7 +429,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // reported as ACTIVITYNOTFOUND.
                 if (tmgrAccessor.ExecuteNonQuery(tmgrCommand) == 0)
                 {
-                    throw ExceptionHandler.CreateSystemException(ErrorCode.ACTIVITYNOTFOUND, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.ActivityNotFound, null);
                 }
             }
             catch (System.Data.Common.DbException dbex)
@@ -447,7 +447,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 short machineId = GlobalSettings.MachineId;
 
-                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor tmgrAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 DateTime mngd = DateTime.Now;
                 string pendingTime = VariableConverter.ConvertToUniversalTime(mngd, VariableDateFormat.UserDefined).ToString();
@@ -474,7 +474,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // UpdateLiveActivityStatus.
                 if (tmgrAccessor.ExecuteNonQuery(tmgrCommand) == 0)
                 {
-                    throw ExceptionHandler.CreateSystemException(ErrorCode.ACTIVITYNOTFOUND, null);
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.ActivityNotFound, null);
                 }
             }
             catch (System.Data.Common.DbException dbex)

@@ -56,7 +56,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // local variables
                 short machineId = GlobalSettings.MachineId;
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // This is local server time, and it is stored unchanged as TAKEN_TIME.
                 DateTime takenTime = DateTime.Now;
 
@@ -293,7 +293,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string resourceId;
                 short conditionalActivation = 0;
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // No sub node filter is applied to the input, so rows for every sub node of the
                 // activity come back. Resources whose LIVE_ACTIVITY_RESOURCE status is Inactive
@@ -414,7 +414,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // is written and no error is raised.
                 if (duration.DynamicVariable == null && duration.Milestone == null)
                 {
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSql);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                     string sqlCommand = @"UPDATE " + Enum.GetName(typeof(ActivityTable), ActivityTable.ACTIVITY) + @" SET " + Enum.GetName(typeof(ActivityTable), ActivityTable.DELAY_TIME_IN_SECONDS) + @" = @DelayTimeInSec
                                                         ," + Enum.GetName(typeof(ActivityTable), ActivityTable.USE_DUE_DATE_VARID) + @" = @UseDueDateVarID
@@ -476,7 +476,7 @@ namespace DalsaTix.Repository.SqlCommon
                     processIdentity.Version = processVersion.LatestVersion;
                 }
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlCommand = @"UPDATE " + Enum.GetName(typeof(ActivityTable), ActivityTable.ACTIVITY) + @" SET " + Enum.GetName(typeof(ActivityTable), ActivityTable.TARGET_TIME_IN_SECONDS) + @" = @TargetTimeInSec
                                                         ," + Enum.GetName(typeof(ActivityTable), ActivityTable.TARGET_TIME_VARID) + @" = @TargetTimeVarID          
@@ -541,7 +541,7 @@ namespace DalsaTix.Repository.SqlCommon
                     processIdentity.Version = processVersion.LatestVersion;
                 }
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlCommand = @"UPDATE " + Enum.GetName(typeof(ActivityTable), ActivityTable.ACTIVITY) + @" SET " + Enum.GetName(typeof(ActivityTable), ActivityTable.PRIORITY) + @" = @Priority
 					                                    WHERE " + Enum.GetName(typeof(ActivityTable), ActivityTable.PROCESS_ID) + @" = @ProcessId

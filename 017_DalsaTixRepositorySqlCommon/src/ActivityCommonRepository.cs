@@ -51,7 +51,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 short machineId = GlobalSettings.MachineId;
 
-                DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServerOdbc);
+                DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sql = @"INSERT INTO LIVE_ACTIVITY (JOB_ID, EMBEDDED_PROCESS_COUNT, NODE_ID, PRIORITY, DUE_DATE, 
                                ACTIVITY_STATUS, PROCESS_ID, VERSION, NODE_NAME, HELP_TEXT,SKILL, SECURITY, EXPECTED_DURATION_IN_SECONDS,
@@ -154,7 +154,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // as it requires database to do an additional read,
                 // we just try and insert and if it fails due to dups here,
                 // we return false
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(e, DatabaseType.SqlServerOdbc))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(e, DatabaseType.SqlServer))
                 {
                     // A duplicate running instance is reported as a failed add rather than an
                     // error.
@@ -249,7 +249,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // variables, yet the identity is still returned as if the add had happened.
                 if (!string.IsNullOrEmpty(dotNetActivity.MethodName))
                 {
-                    DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServerOdbc);
+                    DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                     string sql = @" INSERT INTO DOTNET_ACTIVITY_DETAIL 
 									(PROCESS_ID, VERSION, NODE_ID, ACTIVITY_NAME, ASSEMBLY_ID, 
@@ -345,7 +345,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServerOdbc);
+                DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sql =
                                 @" INSERT INTO XML_ACTIVITY_DETAILS
@@ -434,7 +434,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // are stored.
                 if (!string.IsNullOrEmpty(webServiceActivity.WebServiceActivitySummary.MethodName))
                 {
-                    DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServerOdbc);
+                    DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                     string sql = @" INSERT INTO WEBSERVICE_ACTIVITY_DETAIL 
                                     (NODE_ID, VERSION, ACTIVITY_NAME, PROCESS_ID, WEBSERVICE_NAME, WEBSERVICE_ID,
@@ -503,7 +503,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServerOdbc);
+                DatabaseAccessor database = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sql = @" INSERT INTO RESINFO_ACTIVITY_DETAILS 
 									(PROCESS_ID, VERSION, NODE_ID, ACTIVITY_NAME, IDENTIFIER_TYPE)

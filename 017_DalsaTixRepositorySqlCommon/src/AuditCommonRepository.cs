@@ -73,7 +73,7 @@ namespace DalsaTix.Repository.SqlCommon
                     auditEntryDesc = DalsaTix.Common.Audit.AuditEntries.GetAuditEntryDescription(auditEntry.AuditType, auditEntryParameters);
                 }
                 DatabaseAccessor accessor =
-                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
 
                 String insertString = @"INSERT INTO AUDIT_LOG (SERVER_ID, AUDIT_TYPE, AUDIT_TIME,
 									RESOURCE_ID, AUDIT_ENTRY_DESCRIPTION, RESOURCE_NAME, TARGET_RESOURCE_ID, TARGET_PROCESS_ID, SOURCE_IP, USER_SESSION_COUNT, 
@@ -189,7 +189,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
 
                 DatabaseAccessor accessor =
-                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
 
                 StringBuilder sbInsertString = new StringBuilder();
 
@@ -314,7 +314,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseAccessor accessor =
-                        new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                        new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
 
                 // TRUNCATE removes every row and needs more rights than DELETE does. A permission
                 // failure is therefore reported as ElevatedPermissionsRequired below.
@@ -326,7 +326,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                if (DatabaseAccessor.IsLowPermissionConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsLowPermissionConstraintError(ex, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateSystemException(ErrorCode.ElevatedPermissionsRequired, ex);
                 }
@@ -350,7 +350,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseAccessor accessor =
-                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
 
                 DateTime toDateTemp;
 
@@ -409,7 +409,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
 
                 // The validate-entry-description type is internal and is left out of the list.
                 // Results are ordered by description for display.
@@ -452,7 +452,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseAccessor accessor = 
-                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
 
                 String selectString = "SELECT AUDIT_DESCRIPTION FROM AUDIT_TYPE WHERE AUDIT_TYPE = @auditType";
                 DatabaseCommand getAuditTypesCommand = accessor.GetSqlStringCommand(selectString);
@@ -489,7 +489,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
 
                 DatabaseAccessor accessor =
-                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
 
                 // Reports the peak per-category session count recorded at login events within the
                 // optional date range.
@@ -555,7 +555,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
 
                 DatabaseAccessor accessor =
-                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                    new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
 
                 // Adds up licence volume for the given type and category. The sum is NULL when
                 // nothing matches, and the result is then 0.
@@ -674,7 +674,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // Removes the trailing comma left by the loop.
                     typesFilterString = typesFilterString.Substring(0, typesFilterString.Length - 1);
                 }
-                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetStoredProcCommand("AWSP_RETRIEVE_AUDIT_ENTRIES");
                 command.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
                 if (filter.AuditTypes != null && filter.AuditTypes.Count > 0)
@@ -747,7 +747,7 @@ namespace DalsaTix.Repository.SqlCommon
             int userSessionCount = 0;
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
                 string selectCommandText = "SELECT MAX(USER_SESSION_COUNT) FROM AUDIT_LOG WHERE AUDIT_TYPE = @AuditType AND AUDIT_TIME >= @DateFrom AND AUDIT_TIME <= @DateTo";
                 DatabaseCommand selectCommand = accessor.GetSqlStringCommand(selectCommandText);
                 selectCommand.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
@@ -823,7 +823,7 @@ namespace DalsaTix.Repository.SqlCommon
                     useResourceId = true;
                 }
 
-                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(selectString);
 
                 if (useProcessId)
@@ -894,7 +894,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("currentDateTime", currentDateTime);
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.AuditDBConnectionString, DatabaseType.SqlServer);
                 // Entries strictly older than the retention date are removed, in batches of at
                 // most 10000. A true result means more rows may still be old enough to delete.
                 String deleteString = "DELETE TOP (@RecordsToDelete) FROM AUDIT_LOG WHERE AUDIT_TIME < @RetentionDate";

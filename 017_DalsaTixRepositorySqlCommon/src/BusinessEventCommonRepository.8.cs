@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
                     throw ExceptionHandler.CreateUserException(ErrorCode.ConstraintError_KeyMissing, e);
 				}
 
-				throw ExceptionHandler.CreateSystemException(ErrorCode.Database_Error, e);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
 			}
 
             return currentAlertDefinition;
@@ -481,7 +481,7 @@ namespace DalsaTix.Repository.SqlCommon
                     throw ExceptionHandler.CreateUserException(ErrorCode.ConstraintError_KeyMissing, e);
 				}
 
-				throw ExceptionHandler.CreateSystemException(ErrorCode.Database_Error, e);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
 			}
 
             return currentTargetDefinition;

@@ -32,7 +32,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sql = @"INSERT INTO EVENT_DEFINITION(ID, CATEGORY_ID, NAME,DESCRIPTION,
                                   LAST_MODIFIED_DATE,LAST_MODIFIED_RESOURCE_ID)
@@ -85,9 +85,9 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException exception)
 			{
-				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2005))
+				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 					throw ExceptionHandler.CreateUserException(ErrorCode.UniqueConstraintError, exception);
-				else if (DatabaseAccessor.IsForeignKeyConstraintError(exception, DatabaseType.SqlServer2005))
+				else if (DatabaseAccessor.IsForeignKeyConstraintError(exception, DatabaseType.SqlServer))
 					throw ExceptionHandler.CreateUserException(ErrorCode.ForeignKeyConstraintError, exception);
 				else
 					throw ExceptionHandler.CreateSystemException(ErrorCode.UnhandledException, exception);
@@ -109,7 +109,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				bool idFilled = false;
 				alertDefinition.Identity.AutomaticallyPopulate = false;
 				if (alertDefinition.Identity.Id != null && alertDefinition.Identity.Id.Length > 0)
@@ -201,9 +201,9 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException exception)
 			{
-				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2005))
+				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 					throw ExceptionHandler.CreateUserException(ErrorCode.UniqueConstraintError, exception);
-				else if (DatabaseAccessor.IsForeignKeyConstraintError(exception, DatabaseType.SqlServer2005))
+				else if (DatabaseAccessor.IsForeignKeyConstraintError(exception, DatabaseType.SqlServer))
 					throw ExceptionHandler.CreateUserException(ErrorCode.ForeignKeyConstraintError, exception);
 				else
 					throw ExceptionHandler.CreateSystemException(ErrorCode.UnhandledException, exception);
@@ -235,7 +235,7 @@ namespace DalsaTix.Repository.SqlCommon
 					}
 				}
 				
-				DatabaseAccessor dba = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor dba = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string sql = @"INSERT INTO TARGET_DEFINITION(ID, CATEGORY_ID, NAME, DESCRIPTION,
 			                            EVENT_ID, GENERATED_SQL, LAST_MODIFIED_DATE, LAST_MODIFIED_RESOURCE_ID,FREQUENCY)
                                 VALUES(@TargetId, @CatId,@Name,@Description,@EventId,@GeneratedSql,@ModiDate,@ModResId,@Frequency)";
@@ -292,9 +292,9 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException exception)
 			{
-				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2005))
+				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 					throw ExceptionHandler.CreateUserException(ErrorCode.UniqueConstraintError, exception);
-				else if (DatabaseAccessor.IsForeignKeyConstraintError(exception, DatabaseType.SqlServer2005))
+				else if (DatabaseAccessor.IsForeignKeyConstraintError(exception, DatabaseType.SqlServer))
 					throw ExceptionHandler.CreateUserException(ErrorCode.ForeignKeyConstraintError, exception);
 				else
 					throw ExceptionHandler.CreateSystemException(ErrorCode.UnhandledException, exception);
@@ -313,7 +313,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sql = @"INSERT INTO RUNTIME_ALERT (ID, ALERT_ID, DATETIME_RAISED) VALUES(@ID, @ALERTID, @DATETIME_RAISED)";
 				DatabaseCommand cmd = dba.GetSqlStringCommand(sql);
@@ -345,7 +345,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand cmd = null;
 				string sql = string.Empty;
 
@@ -400,7 +400,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dba = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor dba = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string sql = @"INSERT INTO TARGET_DEFINITION_CRITERIA(ID, DATA_ID, TARGET_ID, FUNCTION_TYPE,
 			                            OPERATOR, VALUE)
                                 VALUES(@CriteriaId, @DataId,@TargetId,@Function,@Operator,@Value)";
@@ -422,7 +422,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException exception)
 			{
-				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2005))
+				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 					throw ExceptionHandler.CreateUserException(ErrorCode.UniqueConstraintError, exception);
 				else
 					throw ExceptionHandler.CreateSystemException(ErrorCode.UnhandledException, exception);
@@ -441,7 +441,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dba = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor dba = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string sql = @"INSERT INTO ALERT_DEFINITION_CRITERIA(ID, DATA_ID, ALERT_ID, FUNCTION_TYPE,
 			                            OPERATOR, VALUE)
                                 VALUES(@CriteriaId, @DataId,@AlertId,@Function,@Operator,@Value)";
@@ -463,7 +463,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException exception)
 			{
-				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2005))
+				if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 					throw ExceptionHandler.CreateUserException(ErrorCode.UniqueConstraintError, exception);
 				else
 					throw ExceptionHandler.CreateSystemException(ErrorCode.UnhandledException, exception);

@@ -34,7 +34,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     (SERIAL_NUMBER, MACHINE_ID, CLIENT_SECRET, LAST_ACCESSED_TIME)
                                 VALUES(@SerialNumber, @MachineId, @ClientSecret, @LastAccessedTime)";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlCloudExtract);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlServer);
 
                 //Create db command object
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(createSQL);
@@ -54,7 +54,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // A primary key violation means a secret row already exists for this key, which is
                 // reported as a user error rather than a system error; every other database
                 // failure becomes a repository system error.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlCloudExtract))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.CloudExtractSecretAlreadyExists64, dbException);
                 }
@@ -83,7 +83,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     (UNIQUE_ID, SERIAL_NUMBER, DOC_TYPE_NAME, SET_TIME)
                                 VALUES(@UniqueID, @SerialNumber, @DocumentTypeName, @SetTime)";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlCloudExtract);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlServer);
 
                 //Create db command object
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(createSQL);
@@ -121,7 +121,7 @@ namespace DalsaTix.Repository.SqlCommon
                 Logger.LogMessage("DeleteSecret() repository >> executing sql for SerialNumber {0}", licenseSerialNumber);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty(nameof(licenseSerialNumber), licenseSerialNumber);
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlCloudExtract);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlServer);
                 string deleteSql = "DELETE FROM EXTRACT_SECRET WHERE SERIAL_NUMBER = @SerialNumber";
 
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(deleteSql);
@@ -159,7 +159,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlCloudExtract);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlServer);
                 string querySql = @"SELECT SERIAL_NUMBER, MACHINE_ID, CLIENT_SECRET, LAST_ACCESSED_TIME
                                FROM EXTRACT_SECRET WHERE SERIAL_NUMBER = @SerialNumber";
 
@@ -206,7 +206,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlCloudExtract);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlServer);
                 string querySql = @"SELECT SERIAL_NUMBER 
                                FROM EXTRACT_SECRET WHERE SERIAL_NUMBER = @SerialNumber";
 
@@ -241,7 +241,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlCloudExtract);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlServer);
                 string updateSql = @"UPDATE EXTRACT_SECRET 
                                SET LAST_ACCESSED_TIME = @LastAccessedTime WHERE SERIAL_NUMBER = @SerialNumber";
 
@@ -276,7 +276,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlCloudExtract);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.CloudExtractDatabaseConnectionString, DatabaseType.SqlServer);
                 string updateSql = @"UPDATE EXTRACT_SECRET 
                                SET MACHINE_ID = @Machine_Id, LAST_ACCESSED_TIME = @LastAccessedTime
                                WHERE SERIAL_NUMBER = @SerialNumber";

@@ -82,7 +82,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // constraint error is reported for some other reason.
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.APIKeyAlreadyExists, ex);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ApiKeyAlreadyExist, ex);
                 }
                 else
                 {

@@ -181,7 +181,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.DAS_INVALID_OBJECT_TYPE, new UserException());
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DasInvalidObjectType, new UserException());
                 }
 
                 // Only these connection types run the SQL built above. For non-Oracle OLE DB the
@@ -267,7 +267,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.DAS_INVALID_OBJECT_TYPE, new UserException());
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DasInvalidObjectType, new UserException());
                 }
 
                 // This condition holds whenever the connection is not OLE DB. The OLE DB path has
@@ -383,7 +383,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.DAS_INVALID_OBJECT_TYPE, new UserException());
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DasInvalidObjectType, new UserException());
                 }
 
                 if (this.connectionType == DASConnectionType.SqlServer ||

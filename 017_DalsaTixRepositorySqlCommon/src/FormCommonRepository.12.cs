@@ -40,7 +40,7 @@ namespace DalsaTix.Repository.SqlCommon
             SiteCollection siteCollection = new SiteCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // Builds one placeholder per id (@SiteId0, @SiteId1, ...) so the IN list stays
                 // parameterised. For three ids the clause becomes "IN
                 // (@SiteId0,@SiteId1,@SiteId2)".
@@ -161,7 +161,7 @@ namespace DalsaTix.Repository.SqlCommon
             
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 String sql = @"SELECT NAME
                                   FROM THEME 
 				                  WHERE ID = @ThemeId";
@@ -202,7 +202,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // The caller's own id is excluded, so saving a form under its current name is not
                 // reported as a duplicate. Only another form with the same name counts.
                 String sql = @" Select ID, NAME 
@@ -246,7 +246,7 @@ namespace DalsaTix.Repository.SqlCommon
             StringCollection formNames = new StringCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // Returns the exact name plus any "name_suffix" variants. The caller can use them
                 // to see which suffixed names are taken.
                 String sql = @" Select NAME 
@@ -287,7 +287,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // This follows the same rule as the form check: another site with this name but a
                 // different id means the name is taken.
                 String sql = @" Select ID, NAME
@@ -328,7 +328,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // The name clash test excludes the layout's own id, so re-saving a layout under
                 // its current name does not count as a clash.
                 String sql = @" Select ID, NAME 
@@ -370,7 +370,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // TOP 1 is used because one form id can have several rows, one per version. Any
                 // single row is enough to prove the id exists.
                 String sql = @" SELECT TOP 1 NAME FROM FORM WHERE Id  = @FormId";
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
 
                 databaseAccessor.AddInParameter(databaseCommand, "@FormId", DbType.Binary, BinaryConverter.ConvertStringToByte(formIdentity.Id));
@@ -408,7 +408,7 @@ namespace DalsaTix.Repository.SqlCommon
             
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // Template names only need to be unique within a category. The same name in
                 // another category, or this template's own id, is not a clash.
                 String sql = @" Select FORM_TEMPLATE.ID, FORM_TEMPLATE.NAME 
@@ -450,7 +450,7 @@ namespace DalsaTix.Repository.SqlCommon
            
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // NOLOCK lets the read proceed without waiting on locks held by writers. The row
                 // found may therefore be one that is not yet committed.
                 String sql = @"SELECT ID, VERSION FROM FORM WITH (NOLOCK) WHERE NAME = @FormName";
@@ -515,7 +515,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // This mirrors GetFormIdentity for templates, but without NOLOCK.
                 String sql = @"SELECT ID, VERSION FROM FORM_TEMPLATE WHERE NAME = @FormTemplateName";
                 if (formTemplateIdentity.Version > 0.0)
@@ -572,7 +572,7 @@ namespace DalsaTix.Repository.SqlCommon
            
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // This uses the same query as GetFormIdentity. The differences are further down:
                 // the name is not trimmed, and a miss returns null instead of throwing.
                 String sql = @"SELECT ID, VERSION FROM FORM WITH (NOLOCK) WHERE NAME = @FormName";
@@ -633,7 +633,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // Only the first column of the first row is used. If several sites share a name,
                 // one of them is picked without any ordering.
                 string sql = "SELECT ID FROM SITE WHERE NAME = @SiteName";
@@ -674,7 +674,7 @@ namespace DalsaTix.Repository.SqlCommon
             
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // The lookup is by name only, and the first ID returned wins.
                 string sql = "SELECT ID FROM THEME WHERE NAME = @ThemeName";
 
@@ -717,7 +717,7 @@ namespace DalsaTix.Repository.SqlCommon
             String formName = String.Empty;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // One id can have several version rows. The name comes from the highest version,
                 // so a renamed form reports its current name.
                 String sql = @"SELECT NAME FROM FORM WHERE ID = @FormId AND VERSION = (SELECT MAX(VERSION) FROM FORM WHERE ID = @FormId)";
@@ -757,7 +757,7 @@ namespace DalsaTix.Repository.SqlCommon
             String formTemplateName = String.Empty;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // The name is taken from the template's highest version for this id.
                 String sql = @"SELECT NAME FROM FORM_TEMPLATE WHERE ID = @FormTemplateId AND VERSION = (SELECT MAX(VERSION) FROM FORM_TEMPLATE WHERE ID = @FormTemplateId)";
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sql);

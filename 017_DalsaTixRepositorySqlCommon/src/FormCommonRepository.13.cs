@@ -137,7 +137,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // Without a matching row, a user exception naming the form is raised
                         // instead of returning FormType.None.
-                        throw ExceptionHandler.CreateUserException(ErrorCode.FORM_TYPE_NOT_FOUND, null, formIdentity.Name);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.FormTypeNotFound, null, formIdentity.Name);
                     }
                 }
             }
@@ -180,7 +180,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.FORM_TYPE_NOT_FOUND);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.FormTypeNotFound);
                 }
             }
             catch (DbException dbException)

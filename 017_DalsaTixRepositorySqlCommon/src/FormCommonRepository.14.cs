@@ -34,7 +34,7 @@ namespace DalsaTix.Repository.SqlCommon {
 				categories = packageArtifactFilter.Categories.GetCommaSeparatedValues(true);
 			FormIdentityCollection formIdentityCollection = new FormIdentityCollection();
 			try {
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2000);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				if (packageArtifactFilter.UseCategoryFilter) {
 					commandText = @"SELECT F.ID, F.NAME, F.VERSION FROM FORM F WHERE
@@ -91,7 +91,7 @@ namespace DalsaTix.Repository.SqlCommon {
 				categories = packageArtifactFilter.Categories.GetCommaSeparatedValues(true);
 			NavigationMenuIdentityCollection navigationMenuIdentityCollection = new NavigationMenuIdentityCollection();
 			try {
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2000);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				if (packageArtifactFilter.UseCategoryFilter) {
 					commandText = @"SELECT NAV_ID, NAME FROM NAVIGATION WHERE
@@ -144,7 +144,7 @@ namespace DalsaTix.Repository.SqlCommon {
 				categories = packageArtifactFilter.Categories.GetCommaSeparatedValues(true);
 			SiteIdentityCollection siteIdentityCollection = new SiteIdentityCollection();
 			try {
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2000);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				if (packageArtifactFilter.UseCategoryFilter) {
 					commandText = @"SELECT ID, NAME FROM SITE WHERE
@@ -198,7 +198,7 @@ namespace DalsaTix.Repository.SqlCommon {
 				categories = packageArtifactFilter.Categories.GetCommaSeparatedValues(true);
 			ThemeIdentityCollection themeIdentityCollection = new ThemeIdentityCollection();
 			try {
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2000);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				commandText = @"SELECT ID, NAME FROM THEME WHERE
                             CATEGORY_ID in ( " + categories + ")";
@@ -255,7 +255,7 @@ namespace DalsaTix.Repository.SqlCommon {
 				categories = packageArtifactFilter.Categories.GetCommaSeparatedValues(true);
 			FormTemplateIdentityCollection formIdentityCollection = new FormTemplateIdentityCollection();
 			try {
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2000);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				if (packageArtifactFilter.UseCategoryFilter) {
 					commandText = @"SELECT F.ID, F.NAME, F.VERSION FROM FORM_TEMPLATE F WHERE
@@ -310,7 +310,7 @@ namespace DalsaTix.Repository.SqlCommon {
 			formVariant.LockedBy = new ResourceIdentity();
 			formVariant.FormIdentity = new FormIdentity();
 			try {
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2000);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				StringBuilder commandText = new StringBuilder(@"SELECT A.UNIQUE_ID, A.NAME, A.VERSION, A.DESCRIPTION, A.FORM_ID, A.SETTINGS_XML, " +
 					"A.LAST_MODIFIED_RESOURCE, A.LAST_MODIFIED_DATE, A.LOCKED_BY, R.RESOURCE_NAME, R.RESOURCE_TYPE, F.NAME, F.VERSION FROM FORM_VARIANT A " +
@@ -371,7 +371,7 @@ namespace DalsaTix.Repository.SqlCommon {
 			ArgumentValidator.ValidateStringForNotNullOrEmpty("formVariantName", formVariantName);
 			VariantIdentity formVariantIdentity = new VariantIdentity();
 			try {
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2000);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				string commandText = "SELECT UNIQUE_ID, NAME, VERSION FROM FORM_VARIANT WHERE NAME = @formVariantName " +
 					"AND FORM_ID = (SELECT ID FROM FORM WHERE NAME = @formName AND VERSION = (SELECT MAX(VERSION) FROM FORM WHERE NAME = @formName))" +

@@ -83,7 +83,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -134,7 +134,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -173,7 +173,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -213,7 +213,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             return retsult;
         }
@@ -373,7 +373,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
 
             return retsult;
@@ -414,7 +414,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
         }
 
@@ -448,7 +448,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
         }
 
@@ -462,7 +462,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             if (form != null)
             {
-                if (formTargetDevice == Common.FormTargetDevice.Mobile)
+                if (formTargetDevice == Common.FormTargetDevice.Phone)
                 {
                     // Example: a Mobile request for a form with no MobileForm gets the TabletForm
                     // only if PrimaryForm is Tablet. Otherwise it gets the original form.
@@ -475,7 +475,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (form.TabletForm != null)
                         return form.TabletForm;
-                    else if (form.PrimaryForm == Common.FormTargetDevice.Mobile && form.MobileForm != null)
+                    else if (form.PrimaryForm == Common.FormTargetDevice.Phone && form.MobileForm != null)
                         return form.MobileForm;
                 }
             }
@@ -547,7 +547,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
             // 0 is returned when no row matches or MAX(VERSION) is NULL. Callers cannot tell these
             // cases apart from the return value.
@@ -618,7 +618,7 @@ namespace DalsaTix.Repository.SqlCommon
                }
             catch (DbException dbEx)
               {
-		         throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbEx);
+		         throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
 	        }
                 foreach (var formSummary in formSummaryCollection)
                 {

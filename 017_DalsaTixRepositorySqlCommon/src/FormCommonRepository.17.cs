@@ -350,7 +350,7 @@ namespace DalsaTix.Repository.SqlCommon
                     case FormTargetDevice.Tablet:
                         requestedSettings = siteSettings.TabletSite;
                         break;
-                    case FormTargetDevice.Mobile:
+                    case FormTargetDevice.Phone:
                         requestedSettings = siteSettings.MobileSite;
                         break;
                 }

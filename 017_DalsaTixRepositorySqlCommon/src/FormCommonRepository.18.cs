@@ -42,7 +42,7 @@ namespace DalsaTix.Repository.SqlCommon
 			CategoryIdentity categoryIdentity = new CategoryIdentity();					
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = null;
 
 
@@ -87,7 +87,7 @@ namespace DalsaTix.Repository.SqlCommon
 			FormTemplate formTemplate = new FormTemplate();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = null;
 
 				// Lookup is by name only when Id is empty; a non-empty Id always takes precedence
@@ -226,7 +226,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ArgumentValidator.ValidateStringForNotNullOrEmpty("formId", formId);
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				// For each variant UNIQUE_ID only its highest version row is returned; the result
 				// is empty when the form has no variants.
@@ -315,7 +315,7 @@ namespace DalsaTix.Repository.SqlCommon
 			StringCollection webServiceIdCol = new StringCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				string sqlString = @"SELECT REF_ID FROM FORM_REFERENCE 
                              WHERE FORM_ID = @formId AND VERSION = @version
                             AND REF_TYPE = @RefType AND FORM_FACTOR = @FormFactor";
@@ -374,7 +374,7 @@ namespace DalsaTix.Repository.SqlCommon
 			StringCollection aiRagIntegrationNames = new StringCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				string sqlString = @"SELECT REFERENCE_NAME FROM FORM_REFERENCE 
                              WHERE FORM_ID = @formId AND VERSION = @version
                             AND REF_TYPE = @RefType AND FORM_FACTOR = @FormFactor";
@@ -450,7 +450,7 @@ namespace DalsaTix.Repository.SqlCommon
 			StringCollection aiProviderNameCol = new StringCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				string sqlString = @"SELECT REFERENCE_NAME FROM FORM_REFERENCE 
                              WHERE FORM_ID = @formId AND VERSION = @version
                             AND REF_TYPE = @RefType AND FORM_FACTOR = @FormFactor";
@@ -525,7 +525,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				// Only the highest version of the form is locked. Older versions keep whatever
 				// LOCKED_BY they had.
 				string sqlString = @"UPDATE FORM SET LOCKED_BY = @ResourceId WHERE 
@@ -570,7 +570,7 @@ namespace DalsaTix.Repository.SqlCommon
 			DateTime dateTimeRetValue = new DateTime();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				string sqlString = @"UPDATE FORM SET NAME = @NewName, FILE_NAME = @NewFileName, 
 									LAST_MODIFIED_DATE_TIME = @LastModifiedDate,
 									INTERNAL_MODIFIED_DATE_TIME = @InternalModifiedDate,
@@ -646,7 +646,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// too.
 				string sqlString = @"UPDATE SOLUTION_VARIABLE SET DESCRIPTION = @Desc, DEFAULT_VALUE = @Value, ISLOCALIZABLE = @IsLocalizable 
                         WHERE SOLUTION_ID =  @SolID AND ID = @Name";
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlString);
 				databaseAccessor.AddInParameter(dbCommand, "@SolID", DbType.Int32, solutionId);
 				databaseAccessor.AddInParameter(dbCommand, "@Name", DbType.String, solutionVariable.Name);

@@ -162,7 +162,7 @@ namespace DalsaTix.Repository.SqlCommon
 					    if (reader.Read() && BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0)) != theme.ThemeIdentity.Id)
 					    {
 						    // if the read returned a row, it was an updated form
-						    throw ExceptionHandler.CreateUserException(ErrorCode.FormNameAlreadyExist, null);
+						    throw ExceptionHandler.CreateUserException(ErrorCode.FormNameAlreadyExists, null);
 					    }
 				    }
                 }
@@ -291,7 +291,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // error.
                 if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.FormNameAlreadyExist, exception);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.FormNameAlreadyExists, exception);
                 }
 
                 throw ExceptionHandler.CreateSystemException(ErrorCode.DBException, exception);

@@ -55,7 +55,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // An AI result search adds a reference to its RAG configuration, and a
                     // generative AI search adds a reference to its provider. Other search types
                     // add nothing.
-                    if (genAIChatControl.SearchType == AISearchType.AIResult)
+                    if (genAIChatControl.SearchType == AISearchType.AIRag)
                     {
                         AddAIRagReference(form, isUpgrade, nameValuePairs, genAIChatControl.AIRagSettings.AIRagConfigurationId, integrationRepository, formFactor);
                     }
@@ -76,13 +76,13 @@ namespace DalsaTix.Repository.SqlCommon
             // Only one of the three insight types can match. RAG settings are used for AI results,
             // and the provider name for dashboard or generative AI insights. Any other type adds
             // no reference.
-            if (form.CopilotInsights.CopilotInsightsType == CopilotInsightsType.AIResult)
+            if (form.CopilotInsights.CopilotInsightsType == CopilotInsightsType.AIRag)
             {
                 // The integration repository is needed only for the RAG configuration lookup.
                 var integrationRepository = RepositoryFactory.CreateIntegrationRepository();
                 AddAIRagReference(form, isUpgrade, nameValuePairs, form.CopilotInsights.AIRagSettings.AIRagConfigurationId, integrationRepository, formTarget);
             }
-            if (form.CopilotInsights.CopilotInsightsType == CopilotInsightsType.DashboardInsights)
+            if (form.CopilotInsights.CopilotInsightsType == CopilotInsightsType.Dashboard)
             {
                 AddGenerativeAIProviderReference(form, isUpgrade, nameValuePairs, form.CopilotInsights.DashboardInsights.ProviderName, formTarget);
             }

@@ -527,7 +527,7 @@ public partial class FormCommonRepository
                 } else {
                     // This user exception is not a DbException, so the catch below lets it through
                     // unwrapped.
-                    throw (ExceptionHandler.CreateUserException(ErrorCode.SiteDoesNotExist, null));
+                    throw (ExceptionHandler.CreateUserException(ErrorCode.SiteDoesNotExists, null));
                 }
             }
         } catch (DbException e) {

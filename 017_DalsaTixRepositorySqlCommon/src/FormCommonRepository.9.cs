@@ -40,7 +40,7 @@ namespace DalsaTix.Repository.SqlCommon
             int count = 0;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlStatement = "Select Count(*) from SOLUTION_PROCESS where PROCESS_ID = @ProcessId";
 
@@ -85,7 +85,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlStatement);
 
@@ -134,7 +134,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlStatement);
 
@@ -183,7 +183,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 //Retrieves a System.Data.Common.DbCommand object for the specified
                 //SQL statement.
 
@@ -228,7 +228,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string sqlStatement = @"select system_session_id
 							from server_data";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlStatement);
 
@@ -278,7 +278,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 //Retrieves a System.Data.Common.DbCommand object for the specified
                 //SQL statement.
 
@@ -387,7 +387,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 //Retrieves a System.Data.Common.DbCommand object for the specified
                 //SQL statement.
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlStatement);
@@ -496,7 +496,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // it at the end of the statement.
                 sqlStatement += " ORDER BY NAME ASC ";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 //Retrieves a System.Data.Common.DbCommand object for the specified
                 //SQL statement.
 
@@ -550,7 +550,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 if (filter.Category.Id != "DF6F07856D1D47BBB68F35901162EAD1")
                 {
@@ -642,7 +642,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlStatement);
                 databaseAccessor.AddInParameter(dbCommand, "@SolutionName", System.Data.DbType.String, solutionName);
 
@@ -680,7 +680,7 @@ namespace DalsaTix.Repository.SqlCommon
             StringCollection processIds = new StringCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Only rows for the given site are read; the process ids come back in whatever
                 // order SQL Server returns them, since there is no ORDER BY.
@@ -719,7 +719,7 @@ namespace DalsaTix.Repository.SqlCommon
             bool isInUse = false;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlStatement = @" SELECT COUNT(*) FROM FORM_REFERENCE 
                             WHERE REF_TYPE = @RefType

@@ -45,7 +45,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string eventSource = string.Empty;
 
                 string sqlCommand = @"INSERT INTO INTEGRATION_EVENT_ACTION(UNIQUE_ID,SITE_ID,EVENT_SOURCE_ID, EVENT_RUNTIME_NAME, 
@@ -102,7 +102,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A duplicate key maps to the "mapping already exists" user error. All other
                 // database errors become system errors.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                         throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
@@ -153,7 +153,7 @@ namespace DalsaTix.Repository.SqlCommon
                     integrationSite.IntegrationSiteSettings.Add(integrationSiteSetting);
                 }
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string siteSettings = string.Empty;
 
                 string sqlCommand = @"INSERT INTO INTEGRATION_SITE(UNIQUE_ID,ADD_IN, NAME, WEBSERVICE_URL, LOCATION, LAST_MODIFIED_DATE, LAST_MODIFIED_RESOURCE_ID, SETTINGS_XML,CATEGORY_ID)
@@ -187,7 +187,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A duplicate key maps to the user-level "already exists" error. Any other
                 // database error is reported as a system error.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                         throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.IntegrationSiteAlreadyExists, ex);
                 }
@@ -207,7 +207,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlCommand = @"INSERT INTO INTEGRATION_EVENT_ACTION_DATA(EVENT_ACTION_ID, DEST_MAPPING_DATA_ID, DEST_MAPPING_TYPE, SOURCE_DATA_DESIGNTIME_NAME, SOURCE_DATA_RUNTIME_NAME, SOURCE_DATA_LITERAL_VALUE)
 						VALUES(@EventActionId, @DestMappingDataId, @DestMappingType, @SourceDataDesigntimeName, @SourceDataRuntimeName, @SourceDataLiteralValue)";
@@ -265,7 +265,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                         throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
@@ -290,7 +290,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 foreach (IntegrationReference reference in references)
                 {
-                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                     // One insert is run per reference, each with its own accessor.
                     string sqlCommand = @"INSERT INTO INTEGRATION_REFERENCE(INTEGRATION_ID, INTEGRATION_TYPE, REFERENCE_ID, REFERENCE_NAME, REFERENCE_Type)                       VALUES(@IntegrationId, @IntegrationType, @RefId, @RefName, @RefType)";
@@ -326,7 +326,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = null;
 
                 sqlCommand = "SELECT * FROM INTEGRATION_SITE WHERE NAME = @NAME AND ADD_IN = @AddInID";
@@ -373,7 +373,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 }
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 // Rows are deleted children first: data mappings, then event mappings, then the
@@ -431,7 +431,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 sqlCommand = "DELETE FROM INTEGRATION_EVENT_ACTION WHERE UNIQUE_ID = @UniqueID";
@@ -458,7 +458,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlCommand = "DELETE FROM INTEGRATION_REFERENCE WHERE INTEGRATION_ID = @IntegrationId";
 
@@ -482,7 +482,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Data mappings go before their event mappings because they are found through the
                 // event mappings' ids.
@@ -511,7 +511,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 if (mappedIntegrationEvent != null)
@@ -535,7 +535,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 if (clearSourceControlItems)
                 {
-                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                     // This deletes every row in the table, not just the rows of one site.
                     string sqlCommand = "DELETE FROM SOURCE_CONTROL_ITEM";
@@ -572,7 +572,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
                 DatabaseCommand dbCommand = null;
 
@@ -747,7 +747,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
                 DatabaseCommand dbCommand = null;
 
@@ -915,7 +915,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 // All mappings of one site, sorted by their design-time name.
@@ -991,7 +991,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
                 string tempSqlCommand = string.Empty;
 
@@ -1087,7 +1087,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 // Sites of this one add-in are left out of the upgrade and re-encryption pass.
@@ -1137,7 +1137,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 sqlCommand = @" SELECT UNIQUE_ID,EVENT_DESIGNTIME_NAME, EVENT_SOURCE, SPP_ACTION_TYPE, SPP_PROCESS_ID, 
@@ -1219,7 +1219,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = null;
 
                 sqlCommand = "SELECT ADD_IN,NAME,WEBSERVICE_URL,LOCATION,LAST_MODIFIED_DATE,LAST_MODIFIED_RESOURCE_ID,SETTINGS_XML FROM INTEGRATION_SITE WHERE UNIQUE_ID = @ID";
@@ -1298,7 +1298,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = null;
 
                 sqlCommand = "SELECT UNIQUE_ID,NAME,WEBSERVICE_URL,LOCATION,LAST_MODIFIED_DATE,LAST_MODIFIED_RESOURCE_ID,SETTINGS_XML FROM INTEGRATION_SITE WHERE NAME = @NAME AND ADD_IN = @AddInID AND CATEGORY_ID = @Category";
@@ -1370,7 +1370,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 // If several sites share the location and add-in, the first row returned wins. If
@@ -1413,7 +1413,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 // The first row wins on duplicate names. If nothing is found, the caller's Id is
@@ -1455,7 +1455,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 // The site counts as in use as soon as one event mapping refers to it.
@@ -1592,7 +1592,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 // TOP 1 is used because only whether a row exists matters, not which row.
@@ -1632,7 +1632,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = "SELECT SITE_ID FROM INTEGRATION_EVENT_ACTION WHERE EVENT_SOURCE_ID = @EventSourceId AND EVENT_RUNTIME_NAME = @RuntimeName";
 
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
@@ -1671,7 +1671,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 // Git integration counts as in use when any source-control item is checked out.
@@ -1699,7 +1699,7 @@ namespace DalsaTix.Repository.SqlCommon
 
         private void GetItemsUsedbyImportConnection(string connectionName, IntegrationAssociationCollection integrationAssociations)
         {
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string sqlCommand = string.Empty;
 
             sqlCommand = @"SELECT IR.REFERENCE_ID, IR.REFERENCE_NAME, IR.REFERENCE_TYPE
@@ -1730,7 +1730,7 @@ namespace DalsaTix.Repository.SqlCommon
 
         private void GetItemsUsedbyWebService(string webserviceName, IntegrationAssociationCollection integrationAssociations)
         {
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string sqlCommand = string.Empty;
 
             sqlCommand = @"SELECT IR.REFERENCE_ID, IR.REFERENCE_NAME, IR.REFERENCE_TYPE
@@ -1759,7 +1759,7 @@ namespace DalsaTix.Repository.SqlCommon
 
         private void GetItemsUsedbyIntegrationSite(string name, IntegrationType type, IntegrationAssociationCollection integrationAssociations)
         {
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string sqlCommand = string.Empty;
 
             sqlCommand = @"SELECT IR.REFERENCE_ID, IR.REFERENCE_NAME, IR.REFERENCE_TYPE
@@ -1788,7 +1788,7 @@ namespace DalsaTix.Repository.SqlCommon
 
         private void GetIntegrationAssociationsForOAuthServer(string siteName, IntegrationAssociationCollection integrationAssociations)
         {
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string sqlCommand = string.Empty;
 
             // UNION merges the results of the four joins and drops exact duplicate rows. The last
@@ -1821,7 +1821,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
             dbAccessor.AddInParameter(dbCommand, "@OAuthServerName", DbType.String, siteName);
-            dbAccessor.AddInParameter(dbCommand, "@OAuthServerType", DbType.Int16, IntegrationReferenceType.oAuthServer);
+            dbAccessor.AddInParameter(dbCommand, "@OAuthServerType", DbType.Int16, IntegrationReferenceType.OAuthServer);
             dbAccessor.AddInParameter(dbCommand, "@ImportConnectionType", DbType.Int16, IntegrationType.ImportConnection);
             dbAccessor.AddInParameter(dbCommand, "@WebServiceType", DbType.Int16, IntegrationType.WebService);
             dbAccessor.AddInParameter(dbCommand, "@AIProviderType", DbType.Int16, IntegrationType.AIProvider);
@@ -1847,7 +1847,7 @@ namespace DalsaTix.Repository.SqlCommon
 
         private void GetIntegrationAssociationsForMCPServer(string siteName, IntegrationAssociationCollection integrationAssociations)
         {
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string sqlCommand = string.Empty;
 
             sqlCommand = @"SELECT IR.REFERENCE_ID, IR.REFERENCE_NAME, IR.REFERENCE_TYPE
@@ -1879,7 +1879,7 @@ namespace DalsaTix.Repository.SqlCommon
             // Get the task associations for a given integration site Name
             short processReferenceType = (short)Enums.GetProcessReferenceType(integrationType);
 
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string sqlCommand = string.Empty;
 
             // Only references from each process's latest version count. An older version that used
@@ -1914,11 +1914,11 @@ namespace DalsaTix.Repository.SqlCommon
                     // the two enums sharing values.
                     if (processType == ProcessType.CustomService)
                     {
-                        integrationAssociation.AssociationType = IntegrationAssociationType.CustomServices;
+                        integrationAssociation.AssociationType = IntegrationAssociationType.CustomService;
                     }
                     else if (processType == ProcessType.MainProcess)
                     {
-                       integrationAssociation.AssociationType = IntegrationAssociationType.Processes;
+                       integrationAssociation.AssociationType = IntegrationAssociationType.BusinessProcess;
                     }
                     else
                     {
@@ -1938,7 +1938,7 @@ namespace DalsaTix.Repository.SqlCommon
             // Get the form associations for a given integration site Name
             short formReferenceType = (short)Enums.GetFormReferenceType(integrationType);
 
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             // As with processes, only references from the latest version of each form are matched.
             string sqlCommand = "SELECT DISTINCT FORM_REFERENCE.FORM_ID, FORM.NAME FROM FORM_REFERENCE\r\n" +
                         "                        INNER JOIN FORM \r\n" +
@@ -1959,13 +1959,13 @@ namespace DalsaTix.Repository.SqlCommon
                     integrationAssociation.Identity = new IntegrationAssociationIdentity();
                     integrationAssociation.Identity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
                     integrationAssociation.Identity.Name = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).TrimEnd();
-                    integrationAssociation.AssociationType = IntegrationAssociationType.Forms;
+                    integrationAssociation.AssociationType = IntegrationAssociationType.Form;
 
                     integrationAssociations.AddUnique(integrationAssociation);
                 }
             }
 
-            dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             sqlCommand = " SELECT DISTINCT FORM_REFERENCE.FORM_ID, FORM_TEMPLATE.NAME FROM FORM_REFERENCE\r\n" +
                         "                        INNER JOIN FORM_TEMPLATE \r\n" +
                         "                        ON FORM_TEMPLATE.ID = FORM_REFERENCE.FORM_ID \r\n" +
@@ -1985,7 +1985,7 @@ namespace DalsaTix.Repository.SqlCommon
                     integrationAssociation.Identity = new IntegrationAssociationIdentity();
                     integrationAssociation.Identity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
                     integrationAssociation.Identity.Name = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).TrimEnd();
-                    integrationAssociation.AssociationType = IntegrationAssociationType.FormTemplates;
+                    integrationAssociation.AssociationType = IntegrationAssociationType.FormTemplate;
 
                     // Form templates are added without the uniqueness check used for forms.
                     integrationAssociations.Add(integrationAssociation);
@@ -2025,7 +2025,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // matching rows.
                 integrationSite = this.GetIntegrationSiteIdUsingName(integrationSite);
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Only the latest version of each process triggered by the site's events is
                 // listed. PROCESS_TYPE is cast directly to the association type.
                 string sqlCommand = @"	SELECT INTEGRATION_EVENT_ACTION.SPP_PROCESS_ID, BUSINESS_PROCESS.PROCESS_NAME ,
@@ -2112,7 +2112,7 @@ namespace DalsaTix.Repository.SqlCommon
                 integrationAssociation.Identity = new IntegrationAssociationIdentity();
                 integrationAssociation.Identity.Id = customService.Id;
                 integrationAssociation.Identity.Name = customService.Name;
-                integrationAssociation.AssociationType = IntegrationAssociationType.CustomServices;
+                integrationAssociation.AssociationType = IntegrationAssociationType.CustomService;
                 integrationAssociations.AddUnique(integrationAssociation);
             }
         }
@@ -2123,7 +2123,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = "SELECT URL FROM CRM_ENTITY_URL WHERE ENTITYNAME = @Entity";
 
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
@@ -2155,7 +2155,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = string.Empty;
 
                 sqlCommand = @"SELECT DEST_MAPPING_DATA_ID, DEST_MAPPING_TYPE, SOURCE_DATA_DESIGNTIME_NAME, SOURCE_DATA_RUNTIME_NAME, SOURCE_DATA_LITERAL_VALUE FROM INTEGRATION_EVENT_ACTION_DATA
@@ -2251,7 +2251,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string eventSource = string.Empty;
 
                 string sqlCommand = @"UPDATE INTEGRATION_EVENT_ACTION SET SPP_ACTION_TYPE = @SPPActionType, SPP_PROCESS_ID = @SPPProcessID, EVENT_RUNTIME_NAME = @EventRuntimeName, 
@@ -2374,7 +2374,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                         throw ExceptionHandler.CreateUserException((ErrorCode)ErrorCode.ImportSiteMappingAlreadyExists, ex);
                 }
@@ -2410,7 +2410,7 @@ namespace DalsaTix.Repository.SqlCommon
                     this.ValidateIfRepositoryAndBranchCanBeModified(integrationSite, out isRepositoryModified, out isOAuthServerModified);
                 }
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string siteSettings = string.Empty;
                 string sqlCommand = string.Empty;
 
@@ -2498,7 +2498,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                         // A key clash on update uses the backward-compatible "already exists"
                         // error, not the one used by AddIntegrationSite.
@@ -2533,7 +2533,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string siteSettings = string.Empty;
 
                 // Only SETTINGS_XML is rewritten. The modified date and concurrency data are not

@@ -51,7 +51,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Escalations, document sets, breakpoints, embedded processes and live jobs are
                 // removed from the main database. Only the FINISHED_* tables are removed from the
                 // archive database.
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string sqlCommand =
                     "DELETE FROM JOB_MILESTONE_ESCALATIONS WHERE JOB_ID = @jobId AND MILESTONE = @milestone";
@@ -81,7 +81,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateStringForNotNullOrEmpty("jobId", jobId);
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string sqlCommand = "DELETE FROM JOB_BUDGET_ESCALATIONS WHERE JOB_ID = @JobId";
 
@@ -105,7 +105,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateStringForNotNullOrEmpty("jobId", jobId);
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string sqlCommand = "DELETE FROM JOB_DURATION_ESCALATIONS WHERE JOB_ID = @JobId";
 
@@ -128,7 +128,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateStringForNotNullOrEmpty("jobId", jobId);
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 const string sqlCommand = "DELETE FROM JOB_DOCUMENT_SET WHERE JOB_ID = @JobId";
 
                 DatabaseCommand dbCommand = accessor.GetSqlStringCommand(sqlCommand);
@@ -153,7 +153,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Only the one document instance is removed. DeleteDocumentSetJobDocuments removes
                 // the job's whole set.
                 const string sqlCommand = "DELETE FROM JOB_DOCUMENT_SET WHERE JOB_ID = @JobId AND INSTANCE_ID = @InstanceId";
@@ -221,7 +221,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     string sqlQuery;
 
-                    var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                    var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                     //Delete from Job (in case of incoming sub flow)
                     if (!string.IsNullOrEmpty(jobActivityIdentity.SubJobId))
@@ -278,7 +278,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // propagates unwrapped.
                 ArgumentValidator.ValidateForNotNull("breakpoint", breakpoint);
 
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 const string sqlQuery =
                     "DELETE FROM JOB_BREAKPOINT WHERE JOB_ID =@JobId AND PROCESS_ID = @ProcessId AND NODE_ID = @NodeId";
 
@@ -307,7 +307,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Unlike RemoveJobBreakpoint, this removes every breakpoint of the job regardless
                 // of process or node.
                 const string sqlQuery = "DELETE FROM JOB_BREAKPOINT  WHERE JOB_ID =@JobId";
@@ -473,7 +473,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // Every pass opens its own accessor and command against the archive database.
                     // A failure in a later pass does not undo rows removed by earlier passes in
                     // this method.
-                    var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.Sql);
+                    var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand command = accessor.GetSqlStringCommand(commandText);
                     // The timeout comes from application settings and applies to each batch
                     // separately, not to the whole loop.
@@ -504,7 +504,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             string sqlQuery = @"DELETE FROM LIVE_ACTIVITY_RESOURCE WHERE JOB_ID = @JobId AND
                                             ASSIGNED_RESOURCE_ID = @AssignedResourceId";
-            var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+            var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             DatabaseCommand dbCommand = accessor.GetSqlStringCommand(sqlQuery);
             var generator = new ResourceSqlGenerator(accessor);
             string resourceIds = generator.RetrieveResourceIds(resources);
@@ -600,7 +600,7 @@ namespace DalsaTix.Repository.SqlCommon
                 const string sqlQuery = "DELETE FROM FINISHED_JOB WHERE JOB_ID IN ({0})";
                 string commandText = string.Format(CultureInfo.InvariantCulture, sqlQuery, commaSeparatedJobs);
 
-                var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(commandText);
 
                 int count = accessor.ExecuteNonQuery(command);
@@ -629,7 +629,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // list.
                 const string sqlQuery = "DELETE FROM FINISHED_JOB_VARIABLE WHERE OWNER_ID IN ({0})";
                 var commandText = string.Format(CultureInfo.InvariantCulture, sqlQuery, commaSeparatedJobs);
-                var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(commandText);
 
                 accessor.ExecuteNonQuery(command);
@@ -653,7 +653,7 @@ namespace DalsaTix.Repository.SqlCommon
                 const string sqlQuery = "DELETE FROM FINISHED_JOB_NOTE WHERE JOB_ID IN ({0})";
                 string commandText = string.Format(CultureInfo.InvariantCulture, sqlQuery, commaSeparatedJobs);
 
-                var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(commandText);
 
                 accessor.ExecuteNonQuery(command);
@@ -675,7 +675,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 const string sqlQuery = "DELETE FROM FINISHED_JOB_META_DATA WHERE JOB_ID = @JobId";
-                var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(sqlQuery);
 
                 accessor.AddInParameter(command, "@JobId", DbType.Binary,
@@ -698,7 +698,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 const string sqlQuery = "DELETE FROM FINISHED_CASE_INSTANCE WHERE JOB_ID = @JobId";
-                DatabaseAccessor accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor accessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(sqlQuery);
                 accessor.AddInParameter(command, "@JobId", DbType.Binary,
                                     BinaryConverter.ConvertStringToByte(jobIdentity.Id));

@@ -42,7 +42,7 @@ namespace DalsaTix.Repository.SqlCommon
                                   "WHERE J.JOB_ID= @jobId " +
                                   "AND BP.VERSION = J.VERSION";
 
-                DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = ExecuteDatabase.GetSqlStringCommand(sqlQuery);
                 // The string job id is converted to bytes because JOB_ID is bound as a binary
                 // parameter.
@@ -83,7 +83,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
 
-                DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlQuery = "SELECT START_TIME, PROCESS_ID, VERSION, ROOT_JOB_ID FROM JOB WHERE JOB_ID = @jobId";
 
@@ -135,7 +135,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 var dbfilter = new DBFilter { DatabaseConnectionType = DatabaseConnectionType.ConnectAll };
 
-                DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Modified query to fix performance issues of accessing main db. Query ordering is extremely important to ensure proper usage of indexes. DaD data is stored as a text LOB and should not be part of this query
                 StringBuilder sqlQuery = new StringBuilder(
@@ -175,7 +175,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (!isCaseInLiveDB)
                 {
-                    DatabaseAccessor archiveExecuteDatabase = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor archiveExecuteDatabase = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
 
                     // Modified query to fix performance issues of accessing archive db. Query ordering is extremely important to ensure proper usage of indexes. DaD data is stored as a text LOB and should not be part of this query
                     sqlQuery = new StringBuilder(
@@ -242,7 +242,7 @@ namespace DalsaTix.Repository.SqlCommon
                         jobNoteFilter.UseLiveDB = this.IsJobInLiveDB(jobIdentity);
                     }
 
-                    DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.GetConnectionString(jobNoteFilter.UseLiveDB), DatabaseType.SQLServer);
+                    DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.GetConnectionString(jobNoteFilter.UseLiveDB), DatabaseType.SqlServer);
                     DatabaseCommand dbCommand = null;
 
                     DalsaTix.Repository.SqlCommon.SqlGenerators.JobNoteSqlGenerator sqlGenerator = new DalsaTix.Repository.SqlCommon.SqlGenerators.JobNoteSqlGenerator();
@@ -297,7 +297,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 JobSummary jobSummary = null;
 
-                DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor ExecuteDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string SQLQuery = string.Empty;
 
                 // The PROCESS_ID column from the JOB table should be accessed while specifying only a job-id.
@@ -427,12 +427,12 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (jobFilter.UseLiveDB)
                 {
-                    executeDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                    executeDatabase = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     sqlstring.Append("JOB_HISTORY");
                 }
                 else
                 {
-                    executeDatabase = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                    executeDatabase = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                     sqlstring.Append("FINISHED_JOB_HISTORY");
                 }
 
@@ -515,7 +515,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 DatabaseAccessor DExecuteDatabase =
-                    new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                    new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlQuery = @"SELECT JOB_ID, JOB_STATUS, ARCHIVE_FINISHED_JOB
 							  FROM JOB WHERE MACHINE_ID = @machineId AND

@@ -47,7 +47,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					foreach (ResourceIdentity resourceIdentity in resourceIdentityCollection)
 					{
-                        var dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                        var dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 						// SUB_NODE_ID and STATUS always start at 0 for a new row.
 						const string addLiveActivityResourceQuery = @"INSERT INTO LIVE_ACTIVITY_RESOURCE (JOB_ID, EMBEDDED_PROCESS_COUNT, NODE_ID, RESOURCE_ID, SERVER_ID,
 																	  SUB_NODE_ID,
@@ -111,7 +111,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // Only a primary key clash is retried. Each clash moves the stamp on by one
                     // millisecond, e.g. 10:00:00.250 becomes 10:00:00.251 on the next attempt. Any
                     // other database error is wrapped and thrown at once.
-                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbExp,DatabaseType.SQLServer))
+                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbExp,DatabaseType.SqlServer))
 					{
 						//Retry the transaction after adding a millisecond to stamp the record with the next unique datetime.
 						date = date.AddMilliseconds(1);
@@ -215,7 +215,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
                 // A unique constraint clash is reported to the user as an existing record. Other
                 // database errors become system errors.
-                if (DatabaseAccessor.IsUniqueConstraintError(dbExp,DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbExp,DatabaseType.SqlServer))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.RECORDEXISTS, dbExp);
 				}
@@ -255,7 +255,7 @@ namespace DalsaTix.Repository.SqlCommon
 					throw ExceptionHandler.CreateUserException(ErrorCode.INVALIDWORKERRESOURCE, null);
 				}
 
-                var dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                var dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				const string insertQry = @"INSERT INTO GROUP_MEMBERS (GROUP_RESOURCE_ID,MEMBER_RESOURCE_ID,INTERNAL)
 												 VALUES(@RoleId,@ResourceId,@Internal)";
 				DatabaseCommand cmd = dbAccessor.GetSqlStringCommand(insertQry);
@@ -268,7 +268,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
                 // Both unique and primary key clashes mean the member is already in the role, so
                 // they are reported to the user as an existing record.
-                if (DatabaseAccessor.IsUniqueConstraintError(dbExp,DatabaseType.SQLServer) || DatabaseAccessor.IsPrimaryKeyConstraintError(dbExp,DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbExp,DatabaseType.SqlServer) || DatabaseAccessor.IsPrimaryKeyConstraintError(dbExp,DatabaseType.SqlServer))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.RECORDEXISTS, dbExp);
 				}

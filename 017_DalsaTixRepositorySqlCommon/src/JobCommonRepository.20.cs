@@ -35,7 +35,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.ADOSQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string query = "SELECT DYNAMIC_ROLE_ID " +
                     " FROM JOB_ROLES" +
                     " WHERE JOB_ID =  @JobId" +
@@ -77,7 +77,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.ADOSQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string query = string.Empty;
 
                 // The same test is repeated below to bind the parameter. Both must stay in step,
@@ -133,7 +133,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("jobIdentity", jobIdentity);
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.ADOSQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string query = string.Empty;
 
                 // A usable creator id skips the JOB table. Otherwise the LEFT JOIN still gives a
@@ -420,7 +420,7 @@ namespace DalsaTix.Repository.SqlCommon
             int totalExpectedDurationInSeconds = 0;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.ADOSQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 StringBuilder commandText = new StringBuilder();
                 commandText.Append("SELECT EXPECTED_DURATION_IN_SECONDS,JOB_ID,NODE_ID,EMBEDDED_PROCESS_COUNT FROM LIVE_ACTIVITY WHERE");

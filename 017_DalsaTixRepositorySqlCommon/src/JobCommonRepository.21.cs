@@ -228,7 +228,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Only DbException is wrapped as DatabaseErrors. Other exceptions pass through
                 // unchanged.
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
 
             // JobCount is the count after the merge and trim, not the database total.
@@ -377,7 +377,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException e)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseErrors, e);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
             }
 
             return jobMileStone;
@@ -617,7 +617,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException e)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseErrors, e);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
             }
 
             return jobHistoryTable;
@@ -731,7 +731,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException e)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseErrors, e);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
             }
             return archiveCollection;
         }

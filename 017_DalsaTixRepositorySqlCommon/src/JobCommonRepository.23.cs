@@ -121,7 +121,7 @@ namespace DalsaTix.Repository.SqlCommon
                     jobSummaryFilter.AggregateMetadataField,
                     jobFilter.WorkQueueDefinition.Fields,
                     (AggregateType)jobSummaryFilter.AggregateType,
-                    DatabaseType.Sqlserver,
+                    DatabaseType.SqlServer,
                     jobSummaryFilter.TimeSeriesType);
 
                 // Only the first pass receives the grouping generator; with MainArchive and
@@ -180,7 +180,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Prepare the command object.
-                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 var databaseCommand = databaseAccessor.GetSqlStringCommand(sqlStatement.ToString());
                 databaseAccessor.AddInParameter(databaseCommand, "@JobId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(jobId));
                 retJobType = (JobType)Convert.ToInt16(databaseAccessor.ExecuteScalar(databaseCommand),
@@ -210,7 +210,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Prepare the command object.
-                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // For MainArchive the main database is read first, and the archive only if no row
                 // was found there.
                 if (databaseConnectionType.Equals(DatabaseConnectionType.Live) || databaseConnectionType.Equals(DatabaseConnectionType.MainArchive))
@@ -279,7 +279,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 //// Fetch from Job Archive
                 {
-                    var databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.Sqlserver);
+                    var databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                     sqlStatement = "SELECT PROCESS_ID, JOB_STATUS, VERSION,PROCESS_NAME FROM FINISHED_JOB"
                                 + " WHERE JOB_ID = " + SqlConstants.ParameterPrefix + "JobId";
 
@@ -330,7 +330,7 @@ namespace DalsaTix.Repository.SqlCommon
                     "TYPE <> " + SqlConstants.ParameterPrefix + "jobType";
 
                 // Prepare the command object.
-                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 var databaseCommand = databaseAccessor.GetSqlStringCommand(sqlStatement.ToString());
                 databaseAccessor.AddInParameter(databaseCommand, "@jobType", System.Data.DbType.Int16, Convert.ToInt16(JobType.Case, CultureInfo.InvariantCulture));
                 databaseAccessor.AddInParameter(databaseCommand, "@JobId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(caseId));
@@ -364,7 +364,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 //// Check any embedded sub process exists for this job
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sqlserver);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlStatement = "SELECT NODE_ID FROM EMBEDDED_PROCESS WHERE JOB_ID = "
                                       + SqlConstants.ParameterPrefix + "JOBID ";
@@ -418,7 +418,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 //// Prepare the command object.
-                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 var databaseCommand = databaseAccessor.GetSqlStringCommand(sqlStatement.ToString());
                 databaseAccessor.AddInParameter(databaseCommand, "@jobstatus", System.Data.DbType.Int16, (short)JobStatus.OnHold);
                 // Each parameter is added under the same condition that appended its placeholder,
@@ -476,7 +476,7 @@ namespace DalsaTix.Repository.SqlCommon
                 sqlStatement.Append("SELECT JOB_ID, HOLD_TIME, ACTIVATION_TIME, \r\n\t\t\t\t\t\t   EXPECTED_FINISH_TIME FROM JOB \r\n\t\t\t\t\t\t   WHERE JOB_ID =" + SqlConstants.ParameterPrefix + "JobId");
 
                 //// Prepare the command object.
-                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 var databaseCommand = databaseAccessor.GetSqlStringCommand(sqlStatement.ToString());
                 if (!string.IsNullOrEmpty(jobId))
                 {
@@ -519,7 +519,7 @@ namespace DalsaTix.Repository.SqlCommon
         public JobCollection GetHoldJobsList(string jobId, bool useDate, DateTime activationDate)
         {
             JobCollection jobCollection = new JobCollection();
-            var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+            var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string sqlStatement = "SELECT JOB_ID,\r\n" + "\t\t\t\t\t\t   HOLD_TIME,\r\n" +
                 "\t\t\t\t\t\t   ACTIVATION_TIME,\r\n" + "\t\t\t\t\t\t   EXPECTED_FINISH_TIME\r\n" +
                 "\t\t\t\t\t\t   FROM JOB WITH (NOLOCK) \r\n" + "\t\t\t\t\t\t   WHERE JOB_STATUS = "
@@ -574,7 +574,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("retentionPolicyWorkerTaskData", retentionPolicyWorkerTaskData);
             JobIdentityAndTypeCollection jobIdentityAndTypeCollection = new JobIdentityAndTypeCollection();
             RetentionPolicyWorkerTaskDataCollection updatedWokerTaskResult = new RetentionPolicyWorkerTaskDataCollection();
-            var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+            var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
             // Selects, for each process, only its highest Released version. A process with no
             // released version yields no row, and its jobs are not considered for deletion.

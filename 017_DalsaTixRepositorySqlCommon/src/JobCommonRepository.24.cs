@@ -94,7 +94,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // A new accessor is built on every call from whichever connection string was
                 // picked above, so the live and archive queries never share a connection.
-                var db = new DatabaseAccessor(dbConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+                var db = new DatabaseAccessor(dbConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = db.GetSqlStringCommand(sqlCommand);
                 db.AddInParameter(cmd, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
 
@@ -182,7 +182,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // distinct DOCUMENT_TYPE_ID, each holding its documents in DOCUMENT_NAME order.
                 // The live table is read first, and the archive table only when the live one has
                 // no rows for the job.
-                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var sb = new StringBuilder();
 
                 sb.Append(@"SELECT INSTANCE_ID, DOCUMENT_NAME, JOB_ID, DOCUMENT_TYPE_ID, FIELDS, URL, DOCUMENT_ID
@@ -259,7 +259,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // No job document set is found in live db, so fetch from archived db.
                     // Get the document set data from Archive database
-                    var atDb = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+                    var atDb = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                     sb = new StringBuilder();
                     sb.Append(@"SELECT INSTANCE_ID, DOCUMENT_NAME, JOB_ID, DOCUMENT_TYPE_ID, FIELDS, URL, DOCUMENT_ID
                             FROM FINISHED_JOB_DOCUMENT_SET
@@ -356,7 +356,7 @@ namespace DalsaTix.Repository.SqlCommon
                           FROM JOB_DOCUMENT_SET 
                           WHERE INSTANCE_ID = @InstanceId";
 
-                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand cmd = db.GetSqlStringCommand(selectSql);
 
@@ -407,7 +407,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var sb = new StringBuilder();
                 sb.Append("SELECT DOCUMENT_SET_RULES FROM JOB WHERE JOB_ID = @JobId");
                 DatabaseCommand cmd = db.GetSqlStringCommand(sb.ToString());
@@ -434,7 +434,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // table.
                 if (!found)
                 {
-                    var atDb = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+                    var atDb = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                     // Currently archived DB has different name
                     sb = new StringBuilder();
                     sb.Append("SELECT DOCUMENT_SET_RULES FROM FINISHED_JOB WHERE JOB_ID = @JobId");
@@ -588,7 +588,7 @@ namespace DalsaTix.Repository.SqlCommon
             sqlString = string.Format(CultureInfo.InvariantCulture, sqlString, groupOfWorkersFilter);
 
             var resourcesList = new ResourceSummaryCollection();
-            var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+            var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
             // The command is created outside the try block, so a failure here is not translated
             // into a system exception.
@@ -663,7 +663,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Only the live JOB table is checked, so a job that exists only in the archive
                 // returns false.
                 string sqlGetJob = "SELECT 1 FROM JOB WHERE JOB_ID = @jobId";
-                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmdGetGroups = db.GetSqlStringCommand(sqlGetJob);
                 db.AddInParameter(cmdGetGroups, "@jobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
 
@@ -711,7 +711,7 @@ namespace DalsaTix.Repository.SqlCommon
                     + "WHERE JOB_STATUS IN (@JobStatusCompleted, @JobStatusTerminated) AND TYPE IN (@BusinessProcessType, @CaseDefType) "
                     + "AND TEST_DEBUG_MODE = @TestDebugMode";
 
-                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.CONSTANT_SQLSERVER);
+                var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmdGetGroups = db.GetSqlStringCommand(sql);
                 // The enum values are cast to Int16 to match DbType.Int16 and the numeric columns
                 // they are compared with.

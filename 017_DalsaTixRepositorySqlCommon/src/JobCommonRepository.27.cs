@@ -215,7 +215,7 @@ namespace DalsaTix.Repository.SqlCommon
         private void GetJobHistorySqlForArchiveDB (JobIdentity jobIdentity, JobHistoryFilter jobHistoryFilter, bool useSubJobId,
              ref DatabaseAccessor databaseAccessor, ref string sql)
         {
-            databaseAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer2000);
+            databaseAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
 
             // Archived history rows carry their own resource and machine names, so no lookup joins
             // are needed here, unlike the live query.
@@ -295,7 +295,7 @@ namespace DalsaTix.Repository.SqlCommon
         private void GetJobHistorySqlForLiveDB(JobIdentity jobIdentity, JobHistoryFilter jobHistoryFilter, bool useSubJobId,
                                                ref DatabaseAccessor databaseAccessor, ref string sql)
         {
-            databaseAccessor=new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+            databaseAccessor=new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
             // Resource and machine names are looked up through LEFT OUTER joins, so history rows
             // with no matching resource or machine are kept with NULL names.

@@ -63,7 +63,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 //create instance of database accessor object 
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 //Create sqlCommand object
                 DatabaseCommand dbCommand = db.GetSqlStringCommand(sqlStatment);
 
@@ -108,7 +108,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (!JobFound && jobIdentity.EmbeddedProcessCount == 0)
                 {
                     // Create a new database object with archive connection string
-                    db = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SQLServer);
+                    db = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
 
                     // FINISHED_JOB is read without ARCHIVE_FINISHED_JOB or PROCESS_NAME, so an
                     // archived job comes back with those left at their JobSummary defaults.
@@ -175,7 +175,7 @@ namespace DalsaTix.Repository.SqlCommon
                 bool jobFound = false;
 
                 //create instance of database accessor object 
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // For Both, the live JOB table is tried first and the archive only when it has no
                 // row. For LiveDatabase alone a miss is a user error at once.
@@ -215,7 +215,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         //Job is not found in Live database and hence search in Archive database
                         //create instance of archive database accessor object 
-                        db = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SQLServer);
+                        db = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
 
                         //create sql command to fetch the status.
                         string sqlStatment = "SELECT TYPE FROM FINISHED_JOB WHERE JOB_ID = @jobId";
@@ -261,7 +261,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ProcessIdentity process = ReadProcessIdAndVersion(jobIdentity, DatabaseConnectionType.Live);
                 if (process != null && !string.IsNullOrEmpty(process.Id))
                 {
-                    DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     // The fragment version is looked up only when the job runs an older version
                     // than the latest released map. Example: a job on version 2 with version 3
                     // released queries CASE_DEF_COMP_RUNTIME, while a job already on 3 returns -1
@@ -331,12 +331,12 @@ namespace DalsaTix.Repository.SqlCommon
                 GetJobViewAccess(jobFilter, resource, false);
             }
 
-            db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+            db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
             if (!useLiveDB)
             {
                 tableName = "FINISHED_JOB_MILESTONES";
-                db = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SQLServer);
+                db = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
             }
 
             // The {0} placeholder only ever receives one of the two fixed table names, while the
@@ -412,7 +412,7 @@ namespace DalsaTix.Repository.SqlCommon
 									JOB.JOB_ID = @JobId";
 
             //create instance of database accessor object 
-            DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             //Create sqlCommand object
             DatabaseCommand dbCommand = db.GetSqlStringCommand(sqlStatment.ToString());
 
@@ -484,7 +484,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             ArgumentValidator.ValidateStringForNotNullOrEmpty("job id", jobId);
             //create instance of database accessor object 
-            var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+            var db = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             // this query will traverse all levels of embedded processes  
             var sqlStatment = @"WITH EPC(EMBEDDED_PROCESS_COUNT,	NODE_ID,	PROCESS_ID,	VERSION, STATUS, SUB_JOB_ID,SUB_JOB_RESOURCE_ID, PROCESS_NAME, SKIN_ID ) AS 
                    (SELECT EMBEDDED_PROCESS_COUNT,	NODE_ID,	PROCESS_ID,	VERSION, STATUS, SUB_JOB_ID,SUB_JOB_RESOURCE_ID, PROCESS_NAME, SKIN_ID 

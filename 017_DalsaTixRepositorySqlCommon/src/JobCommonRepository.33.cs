@@ -64,7 +64,7 @@ namespace DalsaTix.Repository.SqlCommon
 									(EMBEDDED_PROCESS.SUB_JOB_RESOURCE_ID = AW_RESOURCE.RESOURCE_ID)} 
 									WHERE JOB_ID = @JobId";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand sqlCommand = databaseAccessor.GetSqlStringCommand(sql);
                 // The id string is converted to bytes to match the binary JOB_ID column.
                 databaseAccessor.AddInParameter(sqlCommand, "@JobId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(jobId));
@@ -157,7 +157,7 @@ namespace DalsaTix.Repository.SqlCommon
             string xmlResult = string.Empty;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = string.Empty;
                 //query for Job_History table
                 if (useLiveDB)
@@ -193,7 +193,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else//query for Archive data Finished_Job_Table	
                 {
-                    databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                    databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                     // Archive rows carry RESOURCE_NAME themselves, so no join is needed. The
                     // column order must match the live query exactly, because the loop reads every
                     // value by ordinal.
@@ -444,7 +444,7 @@ namespace DalsaTix.Repository.SqlCommon
             bool hasPartialCompletion = false;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Only the first ACTIVITY row is read. If no row exists, the result is false.
                 string sql = @"SELECT RUNTIME_SETTINGS FROM ACTIVITY  WHERE PROCESS_ID = @ProcessId AND NODE_ID = @NodeId AND VERSION = @Version";
 

@@ -58,12 +58,12 @@ namespace DalsaTix.Repository.SqlCommon
         if (jobStatus.Equals(JobStatus.FinishedCompleted) || jobStatus.Equals(JobStatus.FinishedIncomplete))
         {
             tableName = "FINISHED_JOB_VARIABLE_HISTORY";
-            databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.Sql);
+            databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
         }
         else
         {
             tableName = "JOB_VARIABLE_HISTORY";
-            databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql); 
+            databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer); 
         }
 
         string query = string.Empty;
@@ -219,7 +219,7 @@ namespace DalsaTix.Repository.SqlCommon
         JobCollection jobColl = new JobCollection();
         try
         {
-            DatabaseAccessor jobDbAccessAgent = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.Sql);
+            DatabaseAccessor jobDbAccessAgent = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
             DatabaseCommand jobDbCmd = jobDbAccessAgent.GetSqlStringCommand(query);
             // The string job id is converted to the binary form held in ROOT_JOB_ID.
             jobDbAccessAgent.AddInParameter(jobDbCmd, "@jobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
@@ -486,7 +486,7 @@ namespace DalsaTix.Repository.SqlCommon
     private VariableCollection GetFinishedJobVariableCollection(string commaSeparatedJobs)
     {
         VariableCollection variableColl = new VariableCollection();
-        DatabaseAccessor varDBAccessAgent = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.Sql);
+        DatabaseAccessor varDBAccessAgent = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
         string query = @"SELECT 
 							OWNER_ID, 
 							VAR_ID, 
@@ -590,7 +590,7 @@ namespace DalsaTix.Repository.SqlCommon
         try
         {
             // Notes of finished jobs are only looked for in the archive database.
-            DatabaseAccessor noteDBAccessAgent = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.Sql);
+            DatabaseAccessor noteDBAccessAgent = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
             DatabaseCommand noteDBCmd = noteDBAccessAgent.GetSqlStringCommand(query);
 
             using (DatabaseReader reader = noteDBAccessAgent.ExecuteReader(noteDBCmd))

@@ -41,7 +41,7 @@ namespace DalsaTix.Repository.SqlCommon
             StateHistoryCollection stateHistoryCollection = new StateHistoryCollection();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                 string sqlQuery = @"SELECT 
                                   STATE,
                                   RESOURCE_ID, 
@@ -99,7 +99,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // including cast failures, not only DbException.
                 string sqlQuery = "SELECT EVENT, SOURCE, RAISED_DATETIME, JOB_ID, UNIQUE_ID FROM FINISHED_JOB_EVENT WHERE JOB_ID IN ({0})";
                 sqlQuery = string.Format(CultureInfo.InvariantCulture, sqlQuery, commaSeparatedJobs);
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = dbAccessor.GetSqlStringCommand(sqlQuery);
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(cmd))
                 {
@@ -131,7 +131,7 @@ namespace DalsaTix.Repository.SqlCommon
         private JobMilestoneCollection GetFinishedJobMilestoneCollection(string commaSeparatedJobs)
         {
             JobMilestoneCollection jobMilestoneCollection = new JobMilestoneCollection();
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.MsSql);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
             // Rows come back ordered by milestone name. Exceptions from this read are not wrapped,
             // so a DbException reaches the caller as it is.
             string sqlQuery = @"SELECT 
@@ -188,7 +188,7 @@ namespace DalsaTix.Repository.SqlCommon
             JobRoleCollection jobsRolesColl = new JobRoleCollection();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
                 string sqlQuery = "SELECT JOB_ID, ROLES_DATA FROM FINISHED_JOB_ROLES WHERE JOB_ID IN ({0})";
                 sqlQuery = string.Format(CultureInfo.InvariantCulture, sqlQuery, commaSeparatedJobs);
                 DatabaseCommand cmd = dbAccessor.GetSqlStringCommand(sqlQuery);
@@ -230,7 +230,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // Embedded process nodes are read from the live database, unlike the finished job
                 // collections above, which come from the archive.
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Only rows with PARENT_IDENTIFIER 0 are returned.
                 string sqlQuery = "SELECT NODE_ID FROM EMBEDDED_PROCESS WHERE JOB_ID = @JOBID AND PARENT_IDENTIFIER = 0";
                 DatabaseCommand cmd = dbAccessor.GetSqlStringCommand(sqlQuery);
@@ -270,7 +270,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 Job job = null;
                 StringBuilder query = new StringBuilder();
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ArchiveDBConnectionString, DatabaseType.SqlServer);
 
                 query.Append(@"SELECT FINISHED_JOB.CREATION_TIME, FINISHED_JOB.START_TIME, FINISHED_JOB.FINISH_TIME,FINISHED_JOB.EXPECTED_FINISH_TIME,
 									FINISHED_JOB.JOB_STATUS,FINISHED_JOB.VERSION,FINISHED_JOB.CREATOR,
@@ -331,7 +331,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 Job job = null;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 StringBuilder query = new StringBuilder();
                 // These three flags must match the last three arguments given to
                 // InternalReadJobLiveDb below, or the columns read will not line up with the
@@ -405,7 +405,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				JobMilestoneCollection dependantMileStoneColl = new JobMilestoneCollection();
-				DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+				DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				StringBuilder query = new StringBuilder();
 				// WITH (NOLOCK) reads without taking shared locks, so rows from uncommitted
 				// transactions can appear. The filter also covers jobs whose ASSOCIATED_CASE_ID is

@@ -272,7 +272,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
             try
             {
                 // This reads the live database only. Archived sub-jobs are not returned.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // This matches jobs whose ROOT_JOB_ID equals the given id.
                 string commandText = "SELECT JOB_ID FROM JOB WHERE ROOT_JOB_ID = @JobId";
@@ -386,7 +386,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
             bool isMapInvolvedInLiveJobs = false;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // TOP 1 is enough because only existence matters. Jobs in Intermittent debug mode
                 // are ignored, and no job status filter is applied, so any row in JOB counts.
                 string query = "SELECT TOP 1 JOB_ID FROM JOB WHERE PROCESS_ID = @ProcessId AND TEST_DEBUG_MODE <> @Mode";
@@ -441,7 +441,7 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
             bool isMapInvolvedInJobsWithEmbeddedItems = false;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The join to JOB excludes jobs that are completed, terminated, terminating,
                 // archiving or dearchiving. The version compared is the embedded item's version,

@@ -55,7 +55,7 @@ namespace DalsaTix.Repository.SqlCommon
 						throw ExceptionHandler.CreateUserException(ErrorCode.JobIsNotInValidStatus, null, tempStatus);
 					}
 					string preparedStatement4 = string.Empty;
-					DatabaseAccessor dbAccessor3 = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlClient);
+					DatabaseAccessor dbAccessor3 = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 					preparedStatement4 = "UPDATE JOB SET PRIORITY = @prioroty, LAST_MODIFIED_DATE = @lastModifiedDate WHERE JOB_ID = @JOBID";
 					DatabaseCommand dbCommand6 = dbAccessor3.GetSqlStringCommand(preparedStatement4);
 					dbAccessor3.AddInParameter(dbCommand6, "@prioroty", DbType.Int16, jobPriority);
@@ -87,7 +87,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// Finished jobs live in the archive database; every history row for this process,
 				// version and node gets the same expected cost, and zero matches is not an error.
 				string preparedStatement = "UPDATE FINISHED_JOB_HISTORY SET EXPECTED_COST = @ExpectedCost WHERE PROCESS_ID = @ProcessId AND VERSION =@Version AND NODE_ID = @NodeId";
-				DatabaseAccessor dbAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(preparedStatement);
 				dbAccessor.AddInParameter(dbCommand, "@ExpectedCost", DbType.Decimal, activityVariable.ExpectedCost);
 				dbAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(activityVariable.ProcessId));
@@ -177,7 +177,7 @@ namespace DalsaTix.Repository.SqlCommon
 				preparedStatement = @"UPDATE JOB_NOTE SET RESOURCE_ID = @ResourceId WHERE JOB_ID = @JobId AND
 			          creation_date = @Date";
 
-				DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(preparedStatement.ToString());
 				dbAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId));
 				dbAccessor.AddInParameter(dbCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobNote.JobId));
@@ -218,7 +218,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				string preparedStatement = string.Empty;
-				DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				preparedStatement = @"SELECT VERSION ,PROCESS_ID FROM JOB where JOB_ID = @jobId";
 
 				DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(preparedStatement);

@@ -39,7 +39,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlInsertStatement = @"INSERT INTO FINISHED_JOB_VARIABLE_HISTORY(
                             JOB_ID, 
@@ -110,7 +110,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // procedure.
                 if (!fromLiveDatabase)
                 {
-                    databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                    databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     // RESOURCE_NAME and MACHINE_NAME are left out of the column list only for the
                     // main database target. The table may still carry those columns; they are just
                     // not named in @ColumnNames.
@@ -119,7 +119,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                    databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                 }
 
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("JOB_HISTORY_BATCH_INSERT2");
@@ -184,7 +184,7 @@ namespace DalsaTix.Repository.SqlCommon
                         ArgumentValidator.ValidateStringForNotNullOrEmpty("State Resource Id", stateHistory.ResourceIdentity.Id);
 
                         // A new accessor and command are built for every state row.
-                        DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                        DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                         query = @"INSERT INTO FINISHED_JOB_STATE_HISTORY(
 										JOB_ID,
 										PERFORMED_TIME,
@@ -235,7 +235,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                 foreach (WorkQueueDefinitionSummary wqDefinitionSummary in workQueueDefinitionSummaryCollection)
                 {
                     WorkQueueDefinitionSqlGenerator sqlGenerator = new WorkQueueDefinitionSqlGenerator();
@@ -332,7 +332,7 @@ namespace DalsaTix.Repository.SqlCommon
                         ArgumentValidator.ValidateForNotNull("jobMilestone", jobMilestone);
                         ArgumentValidator.ValidateForNotNull("job id", jobMilestone.JobId);
 
-                        DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                        DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                         query = @"INSERT INTO FINISHED_JOB_MILESTONES 
                             (JOB_ID, 
                             MILESTONE, 
@@ -388,7 +388,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                 // The two literals are joined with no space between the closing parenthesis and
                 // VALUES.
                 query = @"INSERT INTO FINISHED_CASE_INSTANCE (CASE_REFERENCE, JOB_ID)" + 
@@ -466,7 +466,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // One accessor serves all events here, while each insert still gets its own
                 // command. The accessor is created even when the collection is null.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
 
                 if (jobEventCollection != null)
                 {

@@ -66,7 +66,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 string sqlCommand = string.Empty;
 
-                DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+                DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseParameterCollection databaseParameters = new DatabaseParameterCollection();
 
                 // Only rows still Active are suspended, and BusinessException jobs are excluded.
@@ -136,7 +136,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+                DatabaseAccessor dba = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The old mode in the WHERE makes the change conditional: a job whose mode has
                 // already changed is not overwritten.
                 string sqlCommand = "UPDATE JOB SET TEST_DEBUG_MODE = @NewJobDebugMode WHERE JOB_ID = @JobId AND " +
@@ -243,7 +243,7 @@ namespace DalsaTix.Repository.SqlCommon
             //Update target finish time for all the milestones.
             string sqlCommand = "UPDATE JOB_MILESTONES SET TARGET_FINISH_TIME = @targetFinishTime, LAST_UPDATED_DATE_TIME = @lastUpdatedTime " +
                                 "WHERE JOB_ID = @jobId AND MILESTONE = @milestoneName";
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             DatabaseCommand sqlStringCommand = databaseAccessor.GetSqlStringCommand(sqlCommand.ToString());
             databaseAccessor.AddInParameter(sqlStringCommand,
                 "@targetFinishTime", DbType.DateTime,
@@ -263,7 +263,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             //Update Last Modified date for all the job.
             sqlCommand = "UPDATE JOB SET LAST_MODIFIED_DATE = @lastUpdatedTime WHERE JOB_ID = @jobId";
-            databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+            databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             sqlStringCommand = databaseAccessor.GetSqlStringCommand(sqlCommand.ToString());
             databaseAccessor.AddInParameter(sqlStringCommand,
                 "@lastUpdatedTime", DbType.DateTime, DateTime.Now);
@@ -353,7 +353,7 @@ namespace DalsaTix.Repository.SqlCommon
                 sqlCommand = "UPDATE JOB_MILESTONE_ESCALATIONS SET MONITOR_TARGET_DATE = @monitorTargetDate WHERE JOB_ID = @jobId " +
                              "AND MILESTONE =@milestone AND JOB_MLS_ESCALATION_ID = @milestoneId";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand sqlStringCommand = databaseAccessor.GetSqlStringCommand(sqlCommand.ToString());
 
                 databaseAccessor.AddInParameter(sqlStringCommand, "@monitorTargetDate", DbType.DateTime, initiatedTargetTime);
@@ -391,7 +391,7 @@ namespace DalsaTix.Repository.SqlCommon
                 sqlCommand = "UPDATE JOB_NOTE SET JOB_NOTE = @jobNote, NOTE_TYPE_ID = @NoteTypeId WHERE JOB_ID = @JobId AND " +
                              "creation_date = @Date";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand sqlStringCommand = databaseAccessor.GetSqlStringCommand(sqlCommand.ToString());
 
                 databaseAccessor.AddInParameter(sqlStringCommand, "@jobNote", DbType.String, Convert.ToString(jobNote.JobNoteText, System.Globalization.CultureInfo.InvariantCulture));
@@ -444,7 +444,7 @@ namespace DalsaTix.Repository.SqlCommon
             sqlCommand = "UPDATE JOB_MILESTONES SET ACTUAL_DATE_TIME = @actualDate, " +
                          "LAST_UPDATED_DATE_TIME = @updateedDateTime WHERE " +
                          "JOB_ID = @jobId AND MILESTONE = @milestone";
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             DatabaseCommand sqlStringCommand = databaseAccessor.GetSqlStringCommand(sqlCommand.ToString());
             // A null actualDate stores NULL, clearing any recorded completion time for the
             // milestone.
@@ -464,7 +464,7 @@ namespace DalsaTix.Repository.SqlCommon
             databaseAccessor.ExecuteNonQuery(sqlStringCommand);
 
             sqlCommand = "UPDATE JOB SET LAST_MODIFIED_DATE = @lastModifiedDate WHERE JOB_ID = @jobId";
-            databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+            databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             sqlStringCommand = databaseAccessor.GetSqlStringCommand(sqlCommand.ToString());
             databaseAccessor.AddInParameter(sqlStringCommand, "@lastModifiedDate", DbType.DateTime, Convert.ToDateTime(DateTime.Now, System.Globalization.CultureInfo.InvariantCulture));
             databaseAccessor.AddInParameter(sqlStringCommand, "@jobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobId));
@@ -566,7 +566,7 @@ namespace DalsaTix.Repository.SqlCommon
                                          "REASON_FOR_HOLD = @HoldReason, JOB_STATUS = @JobStatus " +
                                          "WHERE JOB_ID = @JobId AND JOB_STATUS<>@ReadyForEvaluation";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand sqlStringCommand = databaseAccessor.GetSqlStringCommand(sqlCommand);
 
                 databaseAccessor.AddInParameter(sqlStringCommand, "@HoldTime", DbType.DateTime, holdTime);
@@ -626,7 +626,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Completed and Terminated also stamp FINISH_TIME and clear SUSPEND_REASON. The
                 // WHERE still requires oldJobStatus, so a concurrent status change leaves zero

@@ -144,7 +144,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 @CaptureEnabled,
                                 @DocumentSetRules)";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand insertCmd = dbAccessor.GetSqlStringCommand(insertString);
 
                 dbAccessor.AddInParameter(insertCmd, "@CreatorId", DbType.Binary, BinaryConverter.ConvertStringToByte(job.Creator.Id));
@@ -295,7 +295,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // A primary key violation here means the job row already exists. It is reported
                 // through the true return value instead of an exception, so archiving the same job
                 // twice does not fail.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.Sql))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                 {
                     return true;
                 }
@@ -318,7 +318,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("budgetTriggers", jobBudgetEscalationCollection);
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 foreach (JobBudgetEscalation jobBudgetEscalation in jobBudgetEscalationCollection)
                 {
                     string insertString = @"INSERT INTO JOB_BUDGET_ESCALATIONS 
@@ -367,7 +367,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("jobMilestoneEscalationCollection", jobMilestoneEscalationCollection);
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 foreach (JobMilestoneEscalation jobMilestoneEscalation in jobMilestoneEscalationCollection)
                 {
                     string insertString = @"INSERT INTO JOB_MILESTONE_ESCALATIONS 
@@ -417,7 +417,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("jobMilestoneEscalationCollection", jobDurationEscalation);
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string queryString = String.Empty;
                 DatabaseCommand insertCmd = null;
 
@@ -481,7 +481,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 IResourceRepository resourceRepository = RepositoryFactory.CreateResourceRepository();
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand insertCmd = null;
 
                 foreach (JobRole jobRole in jobRoles)
@@ -594,7 +594,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                             // Without ignoreDuplicates, a duplicate link is reported as a user
                             // error and any other database failure as a system error.
-                            if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.Sql))
+                            if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                             {
                                 throw ExceptionHandler.CreateUserException(ErrorCode.DB_PRIMARY_KEY_CONSTRAINT_ERROR, ex);
                             }

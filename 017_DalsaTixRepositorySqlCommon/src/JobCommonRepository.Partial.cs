@@ -393,7 +393,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// </summary>
         private int GetAssignedActivityResourceCountForRole(string roleId)
         {
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.Sql);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
             int count = 0;
             try
             {
@@ -429,7 +429,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// </summary>
         private int GetPendingCaseActivitiesCount(string jobId, string resourceId)
         {
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.Sql);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
             int count = 0;
             try
             {

@@ -71,7 +71,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Convert.ToInt16 makes it a short, so only a number such as ", 1" reaches the
                 // SQL.
                 string testDebugModeValueParameter = ", " + Convert.ToInt16(job.TestDebugMode, CultureInfo.InvariantCulture) ;
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(mainDbConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(mainDbConnectionString, DatabaseType.SqlServer);
 
                 // Both category slots stay empty, so {0} and {2} vanish and CATEGORY_ID is written
                 // only through @CategoryId.
@@ -186,7 +186,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // A duplicate primary key means a row with this job id already exists. It is
                 // reported as a null return, so callers must check for null. Any other DbException
                 // becomes a system error.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     return null;
                 }
@@ -254,7 +254,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 }
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlString = @"INSERT INTO JOB_EVENT (UNIQUE_ID,
 								 JOB_ID,
 								 EVENT,
@@ -285,7 +285,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.JobCommonRepository_UniqueConstraintForMultipleResources, dbException);
                 }
@@ -349,7 +349,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Each insert is its own command, so a failure partway leaves the rows already
                 // written. A unique-key clash is reported as a user error and anything else as a
                 // system error.
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.JobCommonRepository_UniqueConstraintForMultipleResources, dbException);
                 }
@@ -380,7 +380,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (resourceIdentityCollection != null || resourceIdentityCollection.Count == 0)
                 {
                     // DELETE OLD ASSIGNMENTS FOR ACK
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     // The delete and the following add are separate commands. If adding fails, the
                     // old assignments for this node are already gone. An empty collection still
                     // reaches this delete, and AddLiveActivityResources then rejects it.
@@ -400,7 +400,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.JobCommonRepository_UniqueConstraintForMultipleResources, dbException);
                 }
@@ -429,7 +429,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (resourcesWithServerIds != null)
                 {
                     // DELETE OLD ASSIGNMENTS FOR ACK
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     sqlString = @"DELETE FROM LIVE_ACTIVITY_RESOURCE WHERE
 									JOB_ID = @JobId AND EMBEDDED_PROCESS_COUNT = @embeddedProcessCount
 									AND NODE_ID = @nodeId";
@@ -446,7 +446,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.JobCommonRepository_UniqueConstraintForMultipleResources, dbException);
                 }
@@ -478,7 +478,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor databaseAccessor;
                 DatabaseCommand databaseCommand;
 
-                databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // The delete is keyed by role only, so it clears every member row of the role, not
                 // just rows tied to this job. It runs before any new resource is checked.
                 sqlString = @"DELETE FROM GROUP_MEMBERS WHERE GROUP_RESOURCE_ID = @roleId ";
@@ -503,7 +503,7 @@ namespace DalsaTix.Repository.SqlCommon
                             throw ExceptionHandler.CreateUserException(ErrorCode.JobCommonRepository_InvalidResourceForReplaceRoleMember, null);
                         }
 
-                        databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                        databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                         sqlString = @"INSERT INTO GROUP_MEMBERS (GROUP_RESOURCE_ID,MEMBER_RESOURCE_ID,INTERNAL) VALUES(@roleId,@associatedResourceId,@groupMemberInternal)";
                         databaseCommand = databaseAccessor.GetSqlStringCommand(sqlString);
 
@@ -521,7 +521,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.JobCommonRepository_UniqueConstraintForMultipleResources, dbException);
                 }

@@ -57,7 +57,7 @@ namespace DalsaTix.Repository.SqlCommon
                                             @TASK_TYPE, @STATUS, @TIME_SPENT_IN_SECONDS, @PENDING_TIME_IN_SECONDS,
 											@MACHINE_NAME)";
 
-                DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand _databaseCommand = _databaseAccessor.GetSqlStringCommand(sql);
 
                 _databaseAccessor.AddInParameter(_databaseCommand, "@WORKER_TASK_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(workerTask.Identity.Id));
@@ -120,7 +120,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// Service profiles are stored in the tenant database on multitenant deployments
 				// and in the main database otherwise. Every read or write of SERVICE_PROFILE has
 				// to pick the connection the same way, or it will look in the wrong place.
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand = _databaseAccessor.GetSqlStringCommand(sql);
 
 				_databaseAccessor.AddInParameter(_databaseCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(profile.Identity.Id));
@@ -140,7 +140,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// A key or unique violation means the id or name is already taken. It is reported
 				// as a user error that names the profile. Any other database error becomes a
 				// system error.
-				if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.MSSQL) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.MSSQL))
+				if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.ProfileAlreadyExists, ex, profile.Identity.Name);
 				}
@@ -170,7 +170,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sql = @" INSERT INTO SERVICE_PROFILE 
                                                 (ID, NAME, SERVICE_TYPE, SETTINGS_XML, LAST_MODIFIED_BY, LAST_MODIFIED_DATE) 					
@@ -192,7 +192,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.MSSQL) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.MSSQL))
+				if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.ProfileAlreadyExists, ex, profile.Identity.Name);
 				}
@@ -224,7 +224,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Unlike the core and trans server profiles, export profiles always go to the main
 				// database. GetExportServiceProfile reads from the same place.
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				
 				string sql = @" INSERT INTO SERVICE_PROFILE 
                                                 (ID, NAME, SERVICE_TYPE, SETTINGS_XML, LAST_MODIFIED_BY, LAST_MODIFIED_DATE) 					
@@ -244,7 +244,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException ex)
 			{
-				if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.MSSQL) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.MSSQL))
+				if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.ProfileAlreadyExists, ex, profile.Identity.Name);
 				}
@@ -297,7 +297,7 @@ namespace DalsaTix.Repository.SqlCommon
             		    		            VALUES 
                                                 (@MachineId, @ServiceType, @ProfileId, @LastModifiedBy, @LastModifiedDate)";
 
-						DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+						DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 						DatabaseCommand _databaseCommand = _databaseAccessor.GetSqlStringCommand(sql);
 
 						_databaseAccessor.AddInParameter(_databaseCommand, "@MachineId", DbType.Int16, profile.MachineId);
@@ -330,7 +330,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				// This removes every profile assigned to this machine and service type, so after a
 				// save each pair has at most one row.
 				string sql = @"DELETE MACHINE_SERVICE_PROFILE WHERE MACHINE_ID = @MachineId AND SERVICE_TYPE = @ServiceType";
@@ -361,7 +361,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // never purged, and an empty collection deletes nothing.
                 foreach (WorkerTaskHistorySettings settings in workerTaskHistorySettings)
                 {
-                    DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+                    DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     // A row is purged once its age in seconds is strictly greater than the
                     // retention period. With a period of 86400, a row written 86401 seconds ago is
                     // removed and one written 86400 seconds ago is kept.
@@ -397,7 +397,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 				// If there is no id, the delete matches on name instead. It then removes every
 				// profile with that name, whatever its service type.
 				if (String.IsNullOrEmpty(identity.Id))
@@ -443,7 +443,7 @@ namespace DalsaTix.Repository.SqlCommon
             WorkerTaskStats workerTaskStats = new WorkerTaskStats();
             ArgumentValidator.ValidateForNotNull("filter", filter);
 
-            DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+            DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             String sql = String.Empty;
 
             if(filter.Status == WorkerTaskStatus.Active || filter.Status == WorkerTaskStatus.Failed)
@@ -537,7 +537,7 @@ namespace DalsaTix.Repository.SqlCommon
             WorkerTaskDetailsCollection workerTasks = new WorkerTaskDetailsCollection();
             ArgumentValidator.ValidateForNotNull("filter", filter);
 
-            DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+            DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             String sql = String.Empty;
 
             if (filter.Status == WorkerTaskStatus.Active || filter.Status == WorkerTaskStatus.Failed)
@@ -633,7 +633,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sql = @"SELECT ID, NAME FROM SERVICE_PROFILE WHERE
                             SERVICE_TYPE = @ServiceType";
@@ -684,7 +684,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				profile.Identity.Id = identity.Id;
 
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand;
 
 				// This builds a lookup by id or by name. In either case the reader gets the other
@@ -759,7 +759,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				profile.Identity.Id = identity.Id;
 
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand;
 				
 				GenerateGetProfileSql(identity, profile.Identity.Id, out sql, _databaseAccessor, out _databaseCommand);
@@ -827,7 +827,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				profile.Identity.Id = identity.Id;
 
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand;
 
 				GenerateGetProfileSql(identity, profile.Identity.Id, out sql, _databaseAccessor, out _databaseCommand);
@@ -886,7 +886,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				
 				string sql = @"SELECT MACHINE_SERVICE_PROFILE.MACHINE_ID, MACHINE_SERVICE_PROFILE.SERVICE_TYPE, PROFILE_ID, MACHINE_NAMES.MACHINE_NAME, 
                                 SERVICE_PROFILE.NAME FROM MACHINE_SERVICE_PROFILE 
@@ -971,7 +971,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string sql = String.Empty;
 			try
 			{
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand;
 				
 				GenerateGetMachineServiceProfileSql(out sql, _databaseAccessor, out _databaseCommand);
@@ -1033,7 +1033,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string sql = String.Empty;
 			try
 			{
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand;
 
 				GenerateGetMachineServiceProfileSql(out sql, _databaseAccessor, out _databaseCommand);
@@ -1091,7 +1091,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string sql = String.Empty;
 			try
 			{
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand;
 				
 				GenerateGetMachineServiceProfileSql(out sql, _databaseAccessor, out _databaseCommand);
@@ -1376,7 +1376,7 @@ namespace DalsaTix.Repository.SqlCommon
 							    LAST_MODIFIED_DATE = @LastModifiedDate
 								WHERE ID = @Id AND SERVICE_TYPE = @ServiceType";
 
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.MSSQL);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand = _databaseAccessor.GetSqlStringCommand(sql);
 
 				_databaseAccessor.AddInParameter(_databaseCommand, "@Name", DbType.String, identity.Name);

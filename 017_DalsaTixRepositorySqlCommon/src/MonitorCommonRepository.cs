@@ -32,7 +32,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // Each call builds its own accessor from the main connection string, so no state
                 // carries over between calls.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("AWSP_PROCESSRESOURCESTATISTICS");
 
                 // The procedure receives this cutoff; which resources it returns is decided on the
@@ -75,7 +75,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 JobOverrunSummaryCollection jobOverrunSummaryCollection = new JobOverrunSummaryCollection();
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("AWSP_TOL_GETJOBSOVERRUNBUDGET");
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
@@ -135,7 +135,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 JobOverrunSummaryCollection overdueMilestones = new JobOverrunSummaryCollection();
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("AWSP_TOL_GETJOBSOVERDUEMLS");
 
                 // Previous and current monitor times bound the window that this pass evaluates.
@@ -197,7 +197,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("monitorRuntimeSettings", monitorRuntimeSettings);
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string jobsOverCostQuery = string.Empty;
                 // COST_OVERRUN = 0 skips jobs already flagged, because
@@ -254,7 +254,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("monitorRuntimeSettings", monitorRuntimeSettings);
 
                 JobOverrunSummaryCollection jobSummaries = new JobOverrunSummaryCollection();
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("awsp_GetJobsDurationOverrun");
 
                 databaseAccessor.AddInParameter(databaseCommand, "@PreviousMonitorTime", DbType.DateTime, monitorRuntimeSettings.PreviousMonitorTime);
@@ -298,7 +298,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 ActivityOverrunSummaryCollection activitySummaries = new ActivityOverrunSummaryCollection();
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("awsp_GetOverrdueActivities");
 
                 // This procedure takes the same two times under different parameter names; the
@@ -350,7 +350,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 ActivityOverrunSummaryCollection activitySummaries = new ActivityOverrunSummaryCollection();
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("AWSP_TOL_GETJOBSOVERDUEACTS");
 
                 databaseAccessor.AddInParameter(databaseCommand, "@PreviousMonitorTime", DbType.DateTime, monitorRuntimeSettings.PreviousMonitorTime);
@@ -406,7 +406,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("monitorRuntimeSettings", monitorRuntimeSettings);
                 ActivityOverrunSummaryCollection activitySummaries = new ActivityOverrunSummaryCollection();
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("awsp_RetrieveOverrunActivities");
 
                 databaseAccessor.AddInParameter(databaseCommand, "@LastMonitorTime", DbType.DateTime, monitorRuntimeSettings.PreviousMonitorTime);
@@ -486,7 +486,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("monitorRuntimeSettings", monitorRuntimeSettings);
                 JobOverrunSummaryCollection jobSummaries = new JobOverrunSummaryCollection();
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetStoredProcCommand("AWSP_TOL_GETJOBSDUEDATEOVERDUE");
 
                 databaseAccessor.AddInParameter(databaseCommand, "@PreviousMonitorTime", DbType.DateTime, monitorRuntimeSettings.PreviousMonitorTime);
@@ -565,7 +565,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // for the resource. A resource id matching no row updates nothing and raises no
                 // error.
                 string updateResourceEscalationInfo = "UPDATE RESOURCE_PERFORMANCE_DETAILS SET IDLE_EXCEPTION_RAISED = 1 WHERE RESOURCE_ID = @ResourceId";
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(updateResourceEscalationInfo);
 
                 // The string id is converted back to the binary form it was read from by
@@ -595,7 +595,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string updateJobEscalationInfo = @"UPDATE JOB_BUDGET_ESCALATIONS SET ESCALATION_RAISED_DATETIME = @RaisedDatetime 
                                 WHERE JOB_ID = @JobId AND JOB_COST_ESCALATION_ID = @EscalationId";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(updateJobEscalationInfo);
 
                 databaseAccessor.AddInParameter(databaseCommand, "@RaisedDatetime", DbType.DateTime, escalationRaisedTime);
@@ -629,7 +629,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // Setting COST_OVERRUN = 1 removes the job from the cost overrun query's
                     // COST_OVERRUN = 0 filter on later passes.
                     string updateJobEscalationInfo = "UPDATE JOB SET COST_OVERRUN = 1 WHERE JOB_ID = @JobId";
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(updateJobEscalationInfo);
                     databaseAccessor.AddInParameter(databaseCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(summary.JobId));
 
@@ -654,7 +654,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // One accessor serves every job in the loop, with a new command built for each
                 // job.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 foreach (JobOverrunSummary summary in jobOverrunSummaryCollection)
                 {
                     // DURATION_OVERRUN = 1 records that the duration escalation was raised for
@@ -693,7 +693,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string updateActivitiesOverrunEscalationInfo =
                     @"UPDATE JOB_HISTORY SET OVERRUN_EXCEPTION = @overrunExceptionMapIndicator WHERE JOB_ID = @JobId 
                                AND EMBEDDED_PROCESS_COUNT = @EmbeddedProcessCount AND NODE_ID = @NodeId ";
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(updateActivitiesOverrunEscalationInfo);
                 databaseAccessor.AddInParameter(databaseCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(activitySummary.JobId));
                 databaseAccessor.AddInParameter(databaseCommand, "@EmbeddedProcessCount", DbType.Int16, activitySummary.EmbeddedProcessCount);

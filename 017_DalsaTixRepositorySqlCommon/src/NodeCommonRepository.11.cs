@@ -40,7 +40,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // version, to compare with the node being updated.
                 string cmdText = @"SELECT ACTIVITY.ACTIVITY_TYPE, ACTIVITY.AUTOMATIC FROM ACTIVITY WHERE ACTIVITY.PROCESS_ID =  @ProcessId AND ACTIVITY.NODE_ID = @NodeId AND ACTIVITY.VERSION = @Version";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(cmdText);
                 dbAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
                 dbAccessor.AddInParameter(dbCommand, "@NodeId", DbType.Int16, activityNode.Identity.Id);
@@ -93,7 +93,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Only USE_PREVIOUS_USER is written; other activity columns are left as stored.
                 string cmdText = "UPDATE ACTIVITY SET USE_PREVIOUS_USER = @UsePreviousItem WHERE PROCESS_ID = @ProcessId AND VERSION = @Version AND NODE_ID = @NodeId";
@@ -139,7 +139,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 WHERE PROCESS_ID = @ProcessId AND NODE_ID = @NodeId 
                                     AND VERSION = (SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID = @ProcessId)";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(cmdText);
 
                 dbAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(eventProcessNodeMapping.ProcessId));
@@ -174,7 +174,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     // A fresh accessor and command are built for the update because the reader
                     // above is already disposed.
-                    dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                    dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                     dbCommand = dbAccessor.GetSqlStringCommand(cmdText);
 
                     dbAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(eventProcessNodeMapping.ProcessId));
@@ -213,7 +213,7 @@ namespace DalsaTix.Repository.SqlCommon
 							        NODE_TYPE = @NodeType  
 							        WHERE PROCESS_ID = @ProcessID AND VERSION = @Version AND NODE_ID = @NodeId";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(cmdText);
 
                 // Milestone name and scope are written together: both carry values when a
@@ -299,7 +299,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     @EventPendingScope, @EventCompleted, @EventCompletedScope,
 							        @BranchingDefNodeID, @StateScope, @RuntimeSettings)";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(cmdText);
 
                 // The process id string is converted to bytes because PROCESS_ID is stored as
@@ -603,7 +603,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("decisionNode", decisionNode);
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 // One DECISION row is added per decision node; its condition variables are written
                 // after it.
                 string cmdText = @"INSERT INTO DECISION (PROCESS_ID, VERSION, NODE_ID,DECISION_NAME, STORE_VARIABLE_HISTORY, HELP_TEXT,TRUE_ID, DECISION_TEXT,CASE_SENSITIVE)

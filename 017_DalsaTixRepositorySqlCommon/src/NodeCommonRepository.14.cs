@@ -66,7 +66,7 @@ namespace DalsaTix.Repository.SqlCommon
                             // a failure part way through leaves the rows already inserted in
                             // place.
                             DatabaseAccessor database =
-                            new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                            new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                             DatabaseCommand dbCommand = database.GetSqlStringCommand(insertsql);
 
                             database.AddInParameter(dbCommand, "@ProcessId", DbType.Binary,
@@ -107,7 +107,7 @@ namespace DalsaTix.Repository.SqlCommon
                     foreach (ResourceIdentity resID in activityNode.Resources.RequiredResources)
                     {
                         DatabaseAccessor database =
-                        new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                        new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                         DatabaseCommand dbCommand = database.GetSqlStringCommand(insertsql);
 
                         database.AddInParameter(dbCommand, "@ProcessId", DbType.Binary,
@@ -189,7 +189,7 @@ namespace DalsaTix.Repository.SqlCommon
                                         @Threshold5, @FormDesign, @SettingsXml, @DesignTimeType, @ResetLimit, @ActivityTimedOutAction, @SuspendReasonText, @SuspendReasonVarId, @PendingDelayDurationInSecs)";
 
                     DatabaseAccessor businessRuleDb = 
-                        new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                        new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                         
                     DatabaseCommand businessRuleDbCommand = 
                         businessRuleDb.GetSqlStringCommand(insertsql);

@@ -64,7 +64,7 @@ namespace DalsaTix.Repository.SqlCommon
 					" AND ACTIVITY_NEW_JOB_INIT.PROCESS_ID=ACTIVITY.PROCESS_ID" +
 					" AND ACTIVITY_NEW_JOB_INIT.VERSION=ACTIVITY.VERSION ";
 
-				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql); 
+				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer); 
 				DatabaseCommand command = accessor.GetSqlStringCommand(sqlText);
 				
 				// The process id is stored as binary, so the string id is converted to bytes
@@ -141,7 +141,7 @@ namespace DalsaTix.Repository.SqlCommon
 					@" AND ACTIVITY_NEW_JOB_OUTPUT.VERSION=ACTIVITY.VERSION";
 
 
-				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql); 
+				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer); 
 				DatabaseCommand command = accessor.GetSqlStringCommand(sqlText);
 				
 				accessor.AddInParameter(command,	"@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
@@ -202,7 +202,7 @@ namespace DalsaTix.Repository.SqlCommon
 					@" AND ARI.PROCESS_ID=ACTIVITY.PROCESS_ID" +
 					@" AND ARI.VERSION=ACTIVITY.VERSION";
 
-				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql); 
+				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer); 
 				DatabaseCommand command = accessor.GetSqlStringCommand(sqlText);
 				
 				accessor.AddInParameter(command,	"@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
@@ -271,7 +271,7 @@ namespace DalsaTix.Repository.SqlCommon
 					AND XML_ACTIVITY_DETAILS.VERSION=ACTIVITY.VERSION ";
 					
 				
-				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql); 
+				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer); 
 				DatabaseCommand command = accessor.GetSqlStringCommand(sqlText);
 				
 				accessor.AddInParameter(command,	"@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
@@ -360,7 +360,7 @@ namespace DalsaTix.Repository.SqlCommon
 					AND VERSION =(SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID=@ProcessID) 
 					AND NODE_ID IN (SELECT NODE_ID FROM BP_NODE WHERE PROCESS_ID = @ProcessID)";
 
-				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql); 
+				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer); 
 				DatabaseCommand command = accessor.GetSqlStringCommand(sqlText);
 				accessor.AddInParameter(command,	"@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
 
@@ -417,7 +417,7 @@ namespace DalsaTix.Repository.SqlCommon
 					" AND VERSION =(SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID=@ProcessID)) AND EVENT_PROCESS_NODE.PROCESS_ID=ACTIVITY.PROCESS_ID" +
 					" AND EVENT_PROCESS_NODE.VERSION=ACTIVITY.VERSION ";
 
-				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql); 
+				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer); 
 				DatabaseCommand command = accessor.GetSqlStringCommand(sqlText);
 				accessor.AddInParameter(command,	"@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
 
@@ -474,7 +474,7 @@ namespace DalsaTix.Repository.SqlCommon
 					" AND VERSION =(SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID=@ProcessID)) AND EVENT_PROCESS_NODE.PROCESS_ID=ACTIVITY.PROCESS_ID" +
 					" AND EVENT_PROCESS_NODE.VERSION=ACTIVITY.VERSION ";
 
-				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql); 
+				DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer); 
 				DatabaseCommand command = accessor.GetSqlStringCommand(sqlText);
 				accessor.AddInParameter(command,	"@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
 

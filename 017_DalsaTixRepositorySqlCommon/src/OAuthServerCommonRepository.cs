@@ -67,7 +67,7 @@ namespace DalsaTix.Repository.SqlCommon
                                      @ACCESS_TOKEN, @ACCESS_TOKEN_EXPIRY, @REFRESH_TOKEN, @REFRESH_TOKEN_EXPIRY, 0, NULL, @ENABLED , @DISABLED_REASON)";
 
 				// Open database connection
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
 				databaseAccessor.AddInParameter(runOnceCommand, "@UNIQUE_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(oAuthServer.Identity.Id));
                 databaseAccessor.AddInParameter(runOnceCommand, "@CATEGORY_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(oAuthServer.Category.Id));
@@ -102,7 +102,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// without error and null is returned.
 				if (isImport)
 				{
-					if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.MsSql))
+					if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer))
 					{
 						// already exists so update if overwrite is set
 
@@ -116,7 +116,7 @@ namespace DalsaTix.Repository.SqlCommon
 						}
 					}
 
-					else if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.MsSql))
+					else if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
 					{
 						// a server with the same name exists, while importing with rename set to false.
 						throw ExceptionHandler.CreateUserException(ErrorCode.OAuthServerWithSameNameAlreadyExists, dbException);
@@ -130,8 +130,8 @@ namespace DalsaTix.Repository.SqlCommon
 				else
 				{
 					// outside of import context
-					if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.MsSql)
-						|| DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.MsSql))
+					if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer)
+						|| DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer))
 					{
 						throw ExceptionHandler.CreateUserException(ErrorCode.OAuthServerAlreadyExists, dbException);
 					}
@@ -164,7 +164,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@NAME", DbType.String, client.Name);
                 databaseAccessor.AddInParameter(runOnceCommand, "@DESCRIPTION", DbType.String, client.Description);
@@ -188,7 +188,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.MsSql))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
 	                // The message depends on the provider type, so external clients get their own
 	                // wording for the duplicate error.
@@ -249,7 +249,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 // The token id arrives as a hex string and is stored as its raw bytes. The same
                 // conversion is used in ValidateClientAccessToken, so lookups match.
@@ -291,7 +291,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string commandText = "DELETE FROM OAUTH_SERVER WHERE UNIQUE_ID = @Id";
 
 				// Open database connection
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(oAuthServerIdentity.Id));
 
@@ -315,7 +315,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string commandText = "DELETE FROM OAUTH_CLIENT WHERE CLIENT_ID = @CLIENT_ID";
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@CLIENT_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(clientId));
 
@@ -340,7 +340,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string commandText = "DELETE FROM OAUTH_CLIENT_TOKEN WHERE ACCESS_TOKEN_EXPIRY < GETDATE()";
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
 
                 // Execute the Query
@@ -363,7 +363,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string commandText = "DELETE FROM OAUTH_CLIENT_TOKEN WHERE CLIENT_ID = @CLIENT_ID";
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@CLIENT_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(clientId));
 
@@ -418,7 +418,7 @@ namespace DalsaTix.Repository.SqlCommon
                 commandText += whereClause;
                 commandText += "  ORDER BY NAME";
 
-	            DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+	            DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
 	            databaseAccessor.AddInParameters(runOnceCommand, parameters);
 			            
@@ -469,7 +469,7 @@ namespace DalsaTix.Repository.SqlCommon
                                FROM OAUTH_SERVER OS";
 
                 DatabaseParameterCollection parameters = new DatabaseParameterCollection();
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameters(runOnceCommand, parameters);
 
@@ -532,7 +532,7 @@ namespace DalsaTix.Repository.SqlCommon
                                WHERE OS.UNIQUE_ID IN (" + inClause.ToString() + ")";
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameters(runOnceCommand, parameters);
                 using(DatabaseReader reader = databaseAccessor.ExecuteReader(runOnceCommand))
@@ -597,7 +597,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameters(runOnceCommand, parameters);
 
@@ -666,7 +666,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameters(runOnceCommand, parameters);
 
@@ -723,7 +723,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
 				// Open database connection
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 // Parameters must be chosen by the same test as the SQL text above, or the named
                 // parameter will be missing.
@@ -784,7 +784,7 @@ namespace DalsaTix.Repository.SqlCommon
                                (REFRESH_TOKEN_EXPIRY <> NULL OR DATEADD(MINUTE, @REFRESH_TOKEN_EXPIRY_BUFFER, GETDATE()) >= REFRESH_TOKEN_EXPIRY)";
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 // The buffer is 10 minutes. At 12:00 a refresh token expiring at 12:08 is
                 // selected, since 12:10 >= 12:08; one expiring at 12:15 is not.
@@ -840,7 +840,7 @@ namespace DalsaTix.Repository.SqlCommon
                                         ON ACCESS_CONTROL_RESOURCE_ID = RESOURCE_ID
                                         ORDER BY NAME ASC";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(runOnceCommand))
@@ -892,7 +892,7 @@ namespace DalsaTix.Repository.SqlCommon
                     @"SELECT NAME, DESCRIPTION, CLIENT_ID, CLIENT_SECRET, TOKEN_VALIDITY_DURATION_IN_MINS, SETTINGS_XML
                                 FROM OAUTH_CLIENT WHERE CLIENT_ID = @CLIENT_ID";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@CLIENT_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(clientId));
 
@@ -952,7 +952,7 @@ namespace DalsaTix.Repository.SqlCommon
 				commandText += " ORDER BY EXTERNAL_AUDIENCE ASC";
 				
 				// Open database connection
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
 				databaseAccessor.AddInParameters(runOnceCommand, parameters);
 	            
@@ -1013,7 +1013,7 @@ namespace DalsaTix.Repository.SqlCommon
                                WHERE ACCESS_TOKEN_ID = @ACCESS_TOKEN_ID AND ACCESS_TOKEN_EXPIRY > GETDATE()";
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@ACCESS_TOKEN_ID", DbType.Binary, BinaryConverter.ConvertHexStringToByteArray(accessTokenId));
 
@@ -1117,7 +1117,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {   
                 OAuthClientSettings settings = new OAuthClientSettings();
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 
                 // Fetch the current client certificates
                 string commandText = "SELECT SETTINGS_XML FROM OAUTH_CLIENT WHERE CLIENT_ID = @clientId";
@@ -1176,7 +1176,7 @@ namespace DalsaTix.Repository.SqlCommon
                     commandText += " WHERE UNIQUE_ID = @UNIQUE_ID";
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@UNIQUE_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(oAuthServer.Identity.Id));
                 databaseAccessor.AddInParameter(runOnceCommand, "@CATEGORY_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(oAuthServer.Category.Id));
@@ -1209,8 +1209,8 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.MsSql)
-                    || DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.MsSql))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer)
+                    || DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.OAuthServerAlreadyExists, dbException);
                 }
@@ -1247,7 +1247,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				// Open database connection
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@UNIQUE_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(serverIdentity.Id));
                 databaseAccessor.AddInParameter(runOnceCommand, "@TIMEOUT_MINS", DbType.Int16, timeoutPeriodInMin);
@@ -1298,7 +1298,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				// Open database connection
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@UNIQUE_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(serverIdentity.Id));
                 // ENABLED and DISABLED_REASON are always written, even when the tokens are left
@@ -1446,7 +1446,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@NAME", DbType.String, client.Name);
                 databaseAccessor.AddInParameter(runOnceCommand, "@DESCRIPTION", DbType.String, client.Description);
@@ -1470,7 +1470,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.MsSql))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
 	                throw ExceptionHandler.CreateUserExceptionWithErrorMessage(
 		                ErrorCode.OAuthClientAlreadyExists,
@@ -1680,7 +1680,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 WHERE UNIQUE_ID = @UNIQUE_ID";
 
                 // Open database connection
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand runOnceCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(runOnceCommand, "@UNIQUE_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(oAuthServer.Identity.Id));
                 databaseAccessor.AddInParameter(runOnceCommand, "@SETTINGS_XML", DbType.Xml, XmlConverter.ConvertToXml(oAuthServer.Settings));

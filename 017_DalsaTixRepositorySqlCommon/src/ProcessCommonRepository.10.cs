@@ -36,7 +36,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// The same accessor is reused for every table below, but each step builds a new
 				// command with its own two parameters.
 				string requestString = string.Empty;
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				//Primary Key
 				requestString = "Delete from ACTIVITY_NEW_JOB where PROCESS_ID = @ProcessId and VERSION <= @Version";
@@ -238,7 +238,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// belong to this process.
 				requestString += " WHERE PROCESS_ID = @ProcessId AND UNIQUE_ID IN (" + inClause + ") ";
 
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(requestString);
 
 				databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
@@ -334,7 +334,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				// first delete all the roles
 				requestString = "DELETE FROM BUSINESS_PROCESS_ROLES WHERE PROCESS_ID = @ProcessId";
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(requestString);
 
 				databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
@@ -347,7 +347,7 @@ namespace DalsaTix.Repository.SqlCommon
 					requestString = "DELETE FROM AW_RESOURCE WHERE RESOURCE_ID = @RoleId";
 					// A new accessor is created for each role. Each delete stands alone, so a
 					// failure part way through leaves the earlier roles already removed.
-					databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+					databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 					databaseCommand = databaseAccessor.GetSqlStringCommand(requestString);
 
 					databaseAccessor.AddInParameter(databaseCommand, "@RoleId", DbType.Binary, BinaryConverter.ConvertStringToByte(role.Identity.Id));
@@ -375,7 +375,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				// delete all the members of the role
 				requestString = "DELETE FROM GROUP_MEMBERS WHERE GROUP_RESOURCE_ID = @RoleId";
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(requestString);
 
 				databaseAccessor.AddInParameter(databaseCommand, "@RoleId", DbType.Binary, BinaryConverter.ConvertStringToByte(role.Identity.Id));
@@ -440,7 +440,7 @@ namespace DalsaTix.Repository.SqlCommon
 				long numerator2 = 0;
 
 				//calculate numerator 1
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				string requestString = @"SELECT NO_OF_TIMES_PERFORMED FROM BP_NODE_STATS  
 									WHERE PROCESS_ID = @ProcessId 
@@ -469,7 +469,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 
 				//calculate numerator 2
-				databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				requestString = @"SELECT NO_OF_TIMES_PERFORMED FROM BP_NODE_STATS  
 									WHERE PROCESS_ID = @ProcessId 
@@ -547,7 +547,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// This fixed process id is used only by the library fallback query below.
 				string defined_library_activity_blob = "C538E8620E9211D3817300104B71BA14";
@@ -583,7 +583,7 @@ namespace DalsaTix.Repository.SqlCommon
 						//we need to repeat the query but we need to do one more straight
 						//level of indirection
 						//we need to hardcode this particular node name we are after as there is no way for us to extract it.
-						DatabaseAccessor databaseAccessor2 = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+						DatabaseAccessor databaseAccessor2 = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 						// The fallback reads node 0, version 1.0 of the fixed process above. It
 						// joins on BP_NODE.EMBEDDED_ITEM equal to ACTIVITY_NAME, using this
 						// process's own node.
@@ -654,7 +654,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// Any matching row means the map is in use; the column that is selected is never
 				// read.

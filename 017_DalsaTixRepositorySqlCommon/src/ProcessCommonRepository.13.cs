@@ -45,7 +45,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 string sqlCommand = string.Empty;
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 sqlCommand = @"SELECT START_NODE_STATUS FROM BP_NODE
 						WHERE NODE_ID = @NodeId AND PROCESS_ID = @ProcessId AND VERSION = @Version";
@@ -98,7 +98,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // A row exists only when the given version has a start node (START_NODE_STATUS =
                 // 1) with a matching ACTIVITY_PREVIOUS_RESOURCE entry for the same process,
                 // version and node.
@@ -148,7 +148,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = @"SELECT DEPENDANT_ID FROM DEPENDANT WHERE PROCESS_ID = @ProcessId AND VERSION = @Version AND 
                                 DEPENDANT_ID = @NodeId";
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
@@ -191,7 +191,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The out parameter is set first, so it has a value even when an exception leaves
                 // the method.
                 processName = string.Empty;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = @"SELECT BUSINESS_PROCESS.CATEGORY_ID, PROCESS_NAME, CATEGORY.NAME FROM BUSINESS_PROCESS, CATEGORY
 							  WHERE PROCESS_ID = @ProcessId AND BUSINESS_PROCESS.CATEGORY_ID = CATEGORY.CATEGORY_ID";
                 // The version filter and its parameter are added under the same flag. The @Version
@@ -250,7 +250,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The out parameter is set first, so it has a value even when an exception leaves
                 // the method.
                 processId = string.Empty;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = @"SELECT BUSINESS_PROCESS.CATEGORY_ID, PROCESS_ID, CATEGORY.NAME FROM BUSINESS_PROCESS, CATEGORY
 							  WHERE PROCESS_NAME = @ProcessName AND BUSINESS_PROCESS.CATEGORY_ID = CATEGORY.CATEGORY_ID";
                 // The version filter and its parameter are added under the same flag. The @Version
@@ -302,7 +302,7 @@ namespace DalsaTix.Repository.SqlCommon
             short mapType = -1;
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // The subquery limits the result to the highest version of the process, whatever
                 // its status.
                 string sqlCommand = @"SELECT PROCESS_TYPE FROM BUSINESS_PROCESS
@@ -341,7 +341,7 @@ namespace DalsaTix.Repository.SqlCommon
             short priority = 0;
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = @"SELECT PRIORITY FROM BUSINESS_PROCESS WHERE PROCESS_ID = @ProcessId AND VERSION=@Version";
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
                 dbAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
@@ -416,7 +416,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 }
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlCommand = @"SELECT NODE_TYPE  FROM BP_NODE WHERE PROCESS_ID = @ProcessId AND VERSION = @Version
 								 AND NODE_ID = @NodeId";
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
@@ -447,7 +447,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // Without suppressErrors, a missing node is a user error (InvalidNodeId)
                         // and not a system error. It is not a DbException, so it passes the catch
                         // below unchanged.
-                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidNodeId, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.InvalidNodeID, null);
                     }
                 }
             }
@@ -467,7 +467,7 @@ namespace DalsaTix.Repository.SqlCommon
             string sqlCommand = string.Empty;
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The same setting is read again inside the loop. The column reads there depend on
                 // this query returning three columns.
@@ -520,7 +520,7 @@ namespace DalsaTix.Repository.SqlCommon
             CaseIdentity caseIdentity = null;
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 
                 //if we pass 0 as the version, passed version was not intended. So, we use the max version of the map to derive the process identity.
@@ -601,7 +601,7 @@ namespace DalsaTix.Repository.SqlCommon
             string sqlCommand = string.Empty;
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 sqlCommand = @" SELECT EXCEPTION_PROCESS_ID FROM BUSINESS_PROCESS_EXCEPTION 
                          WHERE PROCESS_ID = @ProcessId AND VERSION = @Version AND EXCEPTION_CODE= @ExceptionCode";
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
@@ -645,7 +645,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // The correlated subquery keeps, for each process, only its highest Active
                 // version. A process whose newest Active version is no longer linked to this case
                 // is left out.

@@ -46,7 +46,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("milestoneSummary", milestoneSummary);
 			try
 			{
-				DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.MSSQL );
+				DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.SqlServer );
 
                 // Every read below goes by column position, so this select list must keep its
                 // order. MILESTONE and DEFINITION_ID each appear twice, which puts DEFINITION_ID
@@ -293,7 +293,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.MSSQL );
+				DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.SqlServer );
 				
 
 				sqlText = @"SELECT ASSEMBLY_LOAD_TYPE , ASSEMBLY_NAME, CLASS_NAME, METHOD_NAME, 
@@ -358,7 +358,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // null return therefore only means an empty id or no row for that version.
                     double version = this.GetLatestActiveVersionForSkin( skinId );
 
-                    DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.MSSQL );
+                    DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.SqlServer );
                     string sqlText = @"SELECT NAME, PROCESS_PROPERTY_DATA FROM PROCESS_SKIN WHERE SKIN_ID = @SkinId AND VERSION = @Version";
 
                     DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand( sqlText );
@@ -401,7 +401,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string strSQL = string.Empty;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // NOLOCK lets this read rows from uncommitted transactions. The result also
                 // ignores the validity window, unlike GetLatestActiveVersionForSkin.
                 strSQL = @"SELECT MAX(VERSION) FROM PROCESS_SKIN WITH (NOLOCK)
@@ -446,7 +446,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string strSQL = string.Empty;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // A version is active when the current local time falls within its window, with
                 // NULL bounds left open.
                 strSQL = @"SELECT MAX(VERSION) FROM PROCESS_SKIN WHERE SKIN_ID = @skinId AND
@@ -495,7 +495,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.MSSQL );
+				DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.SqlServer );
 				string sqlText = string.Empty;
 				// A version of 0 or less asks for the highest version of the name. A positive
 				// version must match exactly.
@@ -554,7 +554,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.MSSQL );
+				DatabaseAccessor dbAccessor = new DatabaseAccessor( this.MainDBConnectionString, DatabaseType.SqlServer );
 				string sqlText = string.Empty;
 				bool isVersionSpecificRequest = skinIdentity.Version > 0;
 				if ( isVersionSpecificRequest )

@@ -57,7 +57,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // One accessor serves every row in the loop, and each row gets its own command
                 // with a fresh parameter set.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 //Traverse through the collection to insert all the Milestones
                 foreach (Milestone milStone in milestones)
@@ -178,7 +178,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     @EscalationTimeInSeconds, @ExceptionId,@ALERT_TASK_DATA)";
 
                 //create the interface
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (Trigger milestoneTrigger in milestone.Triggers)
                 {
@@ -248,7 +248,7 @@ namespace DalsaTix.Repository.SqlCommon
                                      @RefType, @VarId)";
 
                 //create the interface
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (State state in states)
                 {
@@ -377,7 +377,7 @@ namespace DalsaTix.Repository.SqlCommon
 								    (@ProcessId, @Version, @State, @DataFieldId, @VariableId)";
 
                 //create the interface
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (EventDefinitionDataMapping mapping in state.Action.EventProcessInitParameters)
                 {
@@ -420,7 +420,7 @@ namespace DalsaTix.Repository.SqlCommon
 								    (@ProcessId, @Version, @State, @InitialisationVarId, @VariableId)";
 
                 //create the interface
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (VariableMapping mapping in state.Action.CreateJobInitParameters)
                 {
@@ -487,7 +487,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 
                     //create the interface
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                     foreach (ProcessException processException in exceptions)
                     {
@@ -552,7 +552,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 
                 //create the interface
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 //Starting the Database operation
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(insertProcessExceptions);
@@ -593,7 +593,7 @@ namespace DalsaTix.Repository.SqlCommon
 								    @SeqAssignOrder, @Excluded)";
 
                 //create the interface
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (ResourceIdentity resourceIdentity in defaultUsableResources)
                 {
@@ -642,7 +642,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     (@ProcessId, @AccessType, @Version, @ResourceId, @ServerId, @PermissionType)";
 
                 //create the interface
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (ResourceAccess resourceAccess in resourceAccessTokens)
                 {

@@ -47,7 +47,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Each call opens its own accessor on the main database, so these methods share no
                 // connection state and can run in any order.
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Query to get Activity variables and Decision Variable Information
                 string queryActivityDecisionVariables = @"SELECT ACTIVITY_VARIABLE.VAR_ID, ACTIVITY_VARIABLE.INPUT_OUTPUT, BP_NODE.COMBINED_ACTIVITY_TYPE, 
                                 BP_NODE.EMBEDDED_ITEM, ACTIVITY.ACTIVITY_TYPE, ACTIVITY.ACTIVITY_NAME, DECISION.DECISION_NAME,
@@ -187,7 +187,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Query to get Advanced WorkFlowTask, Rule and ResGroup
                 string queryAdvancedWorkFlowRuleExcludedResVariables = @"SELECT DYN_RES_ACTIVITY_VARIABLE.EXCLUDED, BP_NODE.COMBINED_ACTIVITY_TYPE, BP_NODE.EMBEDDED_ITEM,
                                  ACTIVITY.ACTIVITY_TYPE, ACTIVITY.ACTIVITY_NAME, ACTIVITY.NODE_ID, VARIABLE.DISPLAY_NAME, VARIABLE.VAR_ID FROM VARIABLE,
@@ -263,7 +263,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Query to get Activity Email Variables
                 string queryActivityEmailVariables = @"SELECT DISTINCT ACTIVITY_EMAIL.EMAIL_SUBJECT_VAR_ID, ACTIVITY_EMAIL.EMAIL_CONTENTS_VAR_ID, ACTIVITY_EMAIL.EMAIL_URL_VAR_ID, 
                                 BP_NODE.COMBINED_ACTIVITY_TYPE, BP_NODE.EMBEDDED_ITEM, ACTIVITY.ACTIVITY_TYPE,	ACTIVITY.ACTIVITY_NAME, ACTIVITY.NODE_ID, VARIABLE.VAR_ID, VARIABLE.DISPLAY_NAME
@@ -380,7 +380,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Query to get sub process / web service Activity Variables
                 string queryMappedInputVariables = @"SELECT ACTIVITY_NEW_JOB_INIT.VARIABLE_ID, BP_NODE.COMBINED_ACTIVITY_TYPE,BP_NODE.EMBEDDED_ITEM,ACTIVITY.ACTIVITY_TYPE,ACTIVITY.ACTIVITY_NAME, 
                                 ACTIVITY.NODE_ID, VARIABLE.VAR_ID, VARIABLE.DISPLAY_NAME FROM VARIABLE, ACTIVITY_NEW_JOB_INIT, {oj BP_NODE LEFT OUTER JOIN ACTIVITY ON  (BP_NODE.PROCESS_ID = ACTIVITY.PROCESS_ID AND 
@@ -450,7 +450,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Query to get sub process / web service Activity Variables
                 string queryMappedOutputVariables = @"SELECT ACTIVITY_NEW_JOB_OUTPUT.VARIABLE_ID, BP_NODE.COMBINED_ACTIVITY_TYPE, BP_NODE.EMBEDDED_ITEM, ACTIVITY.ACTIVITY_TYPE,ACTIVITY.ACTIVITY_NAME, 
                                 ACTIVITY.NODE_ID,VARIABLE.VAR_ID, VARIABLE.DISPLAY_NAME FROM VARIABLE, ACTIVITY_NEW_JOB_OUTPUT, {oj BP_NODE  LEFT OUTER JOIN ACTIVITY ON  (BP_NODE.PROCESS_ID = ACTIVITY.PROCESS_ID

@@ -57,7 +57,7 @@ namespace DalsaTix.Repository.SqlCommon
                         categorySet = true;
                     }
 
-                    var dbMaintain = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+                    var dbMaintain = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     string sql = @" SELECT VAR_TYPE, VAR_VALUE 
                                 FROM VARIABLE WITH (NOLOCK)
                                 WHERE ((OWNER_ID = @OwnerId AND VERSION = @Version) OR (OWNER_ID = @AssociatedCaseId AND VERSION = @AssociatedCaseVersion)) AND VAR_ID = @VarId AND VAR_TYPE !=@XmlExpression";
@@ -181,7 +181,7 @@ namespace DalsaTix.Repository.SqlCommon
         private void PopulateEntityFieldsInVariableArrayIfNeeded(string processId, double version, string associatedCaseId, double associatedCaseVersion, VariableCollection variableDetails)
         {
             string sql = string.Empty;
-            var dbMaintain = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+            var dbMaintain = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             var serverRepository = RepositoryFactory.CreateServerRepository();
 
             foreach (Variable item in variableDetails)
@@ -271,7 +271,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string strSQLString = SetupStringForGetMapsForUserBasedOnType(resourceId, accessType, processType, allVersions, useCategory, categoryId);
 
                 //Get the templates
-                var dbProcess = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+                var dbProcess = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbProcCommand = dbProcess.GetSqlStringCommand(strSQLString);
                 using (var reader = dbProcess.ExecuteReader(dbProcCommand))
                 {

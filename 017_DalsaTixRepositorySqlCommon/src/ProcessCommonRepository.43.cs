@@ -32,7 +32,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 
             StringBuilder sb = new StringBuilder();
-            DatabaseAccessor db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLSERVER);
+            DatabaseAccessor db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
             // The formatted ids are substituted straight into the SQL text rather than passed as
             // parameters. The empty check below uses this formatted value, not the raw argument.
@@ -377,7 +377,7 @@ namespace DalsaTix.Repository.SqlCommon
         private string SetupStringForGetMapsForUserBasedOnType(String resourceId, AccessType accessType, ProcessType processType, bool allVersions, bool useCategory, string categoryId)
         {
             StringBuilder sb = new StringBuilder();
-            DatabaseAccessor db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLSERVER);
+            DatabaseAccessor db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string filter = string.Empty;
             string id = db.FormatGuid(resourceId);
             string categoryFilter = string.Empty;

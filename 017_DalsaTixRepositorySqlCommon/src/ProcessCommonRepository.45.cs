@@ -42,7 +42,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // picks the highest of them. If no version has this status, MAX yields NULL, the
                 // equality fails and the query returns no rows rather than an error.
                 const short processPendingStatus = 2;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlText = "SELECT STATE_CREATEJOB_INIT.INITIALISATION_VAR_ID, STATE_CREATEJOB_INIT.VARIABLE_ID, VARIABLE.VAR_TYPE, VARIABLE.VAR_VALUE" +
                       " FROM STATE_CREATEJOB_INIT, BUSINESS_PROCESS_STATE, VARIABLE, BUSINESS_PROCESS" +
                       " WHERE STATE_CREATEJOB_INIT.PROCESS_ID = @ProcessId" +
@@ -155,7 +155,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 const short processPendingStatus = 2;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlText = "SELECT ACTIVITY_NEW_JOB_INIT.INITIALISATION_VAR_ID, ACTIVITY_NEW_JOB_INIT.VARIABLE_ID," +
                                    " VARIABLE.VAR_TYPE, VARIABLE.VAR_VALUE, ACTIVITY_NEW_JOB_INIT.INLINE_VALUE" +
                                    " FROM ACTIVITY_NEW_JOB_INIT, ACTIVITY_NEW_JOB, VARIABLE, BUSINESS_PROCESS" +
@@ -274,7 +274,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 const short processPendingStatus = 2;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlText = "SELECT ACTIVITY_NEW_JOB_OUTPUT.OUTPUT_VAR_ID, ACTIVITY_NEW_JOB_OUTPUT.VARIABLE_ID, VARIABLE.VAR_TYPE, VARIABLE.VAR_VALUE" +
                                    " FROM ACTIVITY_NEW_JOB_OUTPUT, ACTIVITY_NEW_JOB, VARIABLE, BUSINESS_PROCESS" +
                                    " WHERE ACTIVITY_NEW_JOB_OUTPUT.PROCESS_ID = @ProcessId" +
@@ -376,7 +376,7 @@ namespace DalsaTix.Repository.SqlCommon
             
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The OR filter makes the database return only a row that uses varId in at least
                 // one of the four columns. Which column matched is decided in code below.

@@ -66,7 +66,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(selectQuery);
 
                 using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
@@ -161,7 +161,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
 
 				VariableIdentityCollection categoryConditionVariableIdentities = new VariableIdentityCollection();
@@ -199,7 +199,7 @@ namespace DalsaTix.Repository.SqlCommon
 							  WHERE XML_EXPRESSION.VAR_ID=VARIABLE.VAR_ID AND 
 							  XML_EXPRESSION.EXPRESSION_ID IN (" + varListString + string.Format(CultureInfo.InvariantCulture, ") AND XML_EXPRESSION.OWNER_ID = {0}", currentServerId);
 
-					DatabaseAccessor tempDbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+					DatabaseAccessor tempDbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 					DatabaseCommand tempDbCmd = tempDbAccessor.GetSqlStringCommand(sqlToGetVariables);
 
 					VariableIdentityCollection xmlExpressionVariables = new VariableIdentityCollection();
@@ -420,7 +420,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(selectQuery);
                 ImportExportHelper importExport = new ImportExportHelper();
 
@@ -470,7 +470,7 @@ namespace DalsaTix.Repository.SqlCommon
             string commaSeparatedWebIds = string.Empty;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // construct the select query
                 string selectMethodDetailQuery =
@@ -614,7 +614,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (entityDefinitionIds.Length > 0 || getResourceExtensionEntityDefinition)
                 {
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                     // Get all the Entity Definitions for Entity Definitions Ids that are already added to the stateful process model
                     // and then get the corresponding entity details and add it to the stateful process model

@@ -37,7 +37,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Only the highest stored version of the process is read, not the version in the
                 // identity, and only decisions whose pending milestone has scope 1 and is set. The
                 // node and decision rows must match on process, node and version.
@@ -99,7 +99,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlStatement = @"SELECT MILESTONE_COMPLETED, ACTIVITY_NAME, ACTIVITY_TYPE FROM BP_NODE INNER JOIN
         					ACTIVITY ON BP_NODE.NODE_ID=ACTIVITY.NODE_ID WHERE BP_NODE.PROCESS_ID=@ProcessId
         					AND BP_NODE.VERSION=
@@ -165,7 +165,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlStatement = @"SELECT  RESOURCE_ID
 								   FROM ACTIVITY_RESOURCE WHERE PROCESS_ID = @ProcessId 
 								   AND NODE_ID = @NodeId 
@@ -276,7 +276,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlStatement = @"SELECT PROCESS_ID FROM BUSINESS_PROCESS WHERE 
 							ASSOCIATED_CASE_PROCESS_ID = @ProcessID AND 
 							VERSION = @Version";
@@ -343,7 +343,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlStatement = @"SELECT COMPLETION_EVENT_MAP_ID FROM BUSINESS_PROCESS WHERE 
 							BUSINESS_PROCESS.PROCESS_ID = @ProcessID AND 
 							BUSINESS_PROCESS.VERSION = @Version";
@@ -407,7 +407,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The activity and new-job rows must agree on node, process and version so each
                 // new-job row is paired with its own activity.
                 string sqlStatement = @"SELECT PROCESS_TO_BASE_JOB_ON, ACT.ACTIVITY_TYPE FROM ACTIVITY_NEW_JOB ANJ JOIN ACTIVITY ACT ON ANJ.NODE_ID= ACT.NODE_ID AND ACT.PROCESS_ID = ANJ.PROCESS_ID AND 
@@ -461,7 +461,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sqlStatement = @"SELECT EMBEDDED_ITEM FROM BP_NODE WHERE 
 							BP_NODE.PROCESS_ID = @ProcessID AND 
 							BP_NODE.VERSION = @Version AND 

@@ -82,7 +82,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 //Instantiate database accessor
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 //Setup command
                 string sql = @"SELECT REFERENCE_ID, REFERENCE_NAME FROM PROCESS_REFERENCE 
@@ -124,7 +124,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 //Instantiate the database accessor
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The ids collection is filled by GetNodeType through the ref parameter and is not
                 // used later in this method.
                 NodeType nodeType = GetNodeType(processIdentity, nodeId, ref ids);
@@ -408,7 +408,7 @@ namespace DalsaTix.Repository.SqlCommon
 					AND BP_NODE.VERSION=(SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID=@ProcessId)
 					AND BP_NODE.PROCESS_ID=ACTIVITY.PROCESS_ID AND BP_NODE.VERSION=ACTIVITY.VERSION";
 
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
             databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processId));
             using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
@@ -468,7 +468,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 {
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     // Only the newest version is locked. The update succeeds when the process is
                     // unlocked or is already locked by the same resource, so a repeated lock by
                     // the holder still matches a row.
@@ -507,7 +507,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 {
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     // Clears the lock on the newest version when it is held by the caller or is
                     // already clear. A lock held by a different resource is left in place.
                     string selectQuery = @"UPDATE BUSINESS_PROCESS SET LOCKED_BY = NULL WHERE PROCESS_ID = @ProcessId
@@ -547,7 +547,7 @@ namespace DalsaTix.Repository.SqlCommon
                     processIdentity.Version = processVersion.LatestVersion;
                 }
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"UPDATE BUSINESS_PROCESS SET PRIORITY = @Priority
 					                                    WHERE PROCESS_ID = @ProcessId
                                                         AND VERSION = @Version";
@@ -588,7 +588,7 @@ namespace DalsaTix.Repository.SqlCommon
                     processIdentity.Version = processVersion.LatestVersion;
                 }
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"UPDATE BUSINESS_PROCESS SET FINISH_TIME_VARID = @DurationDynamicVar
                                             ,TARGET_DURATION_IN_SECONDS = @DurationInSec
                                             ,MILESTONE = @Milestone

@@ -53,7 +53,7 @@ namespace DalsaTix.Repository.SqlCommon
                     processIdentity.Version  = version.LatestVersion;
                 }
 
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"UPDATE BUSINESS_PROCESS SET EXPECTED_COST = @ExpectedCost
                                             WHERE PROCESS_ID = @ProcessId
                                             AND VERSION = @Version";
@@ -95,7 +95,7 @@ namespace DalsaTix.Repository.SqlCommon
                     processIdentity.Version = version.LatestVersion;
                 }
 
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"UPDATE BUSINESS_PROCESS SET DYNAMIC_BUDGET = @BudgetDynamicVar
                                             ,BUDGET = @Budget
                                     WHERE PROCESS_ID = @ProcessId
@@ -140,7 +140,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The row is keyed by skin.ProcessId, not by SkinId.
                 string sql = @"UPDATE PROCESS_SKIN_ASSEMBLY SET RULES_ASSEMBLY_ID=@assembly where PROCESS_ID=@ProcessID";
                 DatabaseCommand command = accessor.GetSqlStringCommand(sql);
@@ -175,7 +175,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Only the row with the highest VERSION for this skin is unlocked, whoever holds
                 // it. Older versions keep their LOCKED_BY value.
                 string sql = @"UPDATE PROCESS_SKIN SET LOCKED_BY = NULL 
@@ -208,7 +208,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The row is cleared only when it is the latest version and is held by this
                 // resource. Zero rows covers an unknown skin, a skin locked by another resource,
                 // and a skin not locked at all.
@@ -241,7 +241,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // As with skins, only the latest version row of the process is unlocked,
                 // regardless of the holder.
                 string sql = @"UPDATE BUSINESS_PROCESS SET LOCKED_BY = NULL 
@@ -274,7 +274,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The availability check and the claim happen in this one UPDATE, so no separate
                 // read is needed. It also means a skin already locked by the same resource cannot
                 // be locked again, because LOCKED_BY must be NULL for the row to match.
@@ -387,7 +387,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"UPDATE BUSINESS_PROCESS SET SLA_STATUS2_THRES_IN_SECS = @SLA_STATUS2_THRES_IN_SECS 
                                                                 ,SLA_STATUS3_THRES_IN_SECS = @SLA_STATUS3_THRES_IN_SECS
                                                                 ,SLA_STATUS4_THRES_IN_SECS = @SLA_STATUS4_THRES_IN_SECS 
@@ -428,7 +428,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Increment first, and only when no sampling row exists yet add one. Passing true
                 // selects the assessed counter; the selected-count method passes false.
                 int recordCount = InternalIncrementProcessSamplingCount(processIdentity, accessor, true);
@@ -454,7 +454,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Same increment-then-add pattern as for sampling, but the checking row is per
                 // process and resource. true selects the assessed counter.
                 int recordCount = this.InternalIncrementProcessCheckingCount(processIdentity, resourceIdentity, accessor, true);
@@ -479,7 +479,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 int recordCount = this.InternalIncrementProcessSamplingCount(processIdentity, accessor, false);
                 if (recordCount == 0)
                 {
@@ -502,7 +502,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 int recordCount = this.InternalIncrementProcessCheckingCount(processIdentity, resourceIdentity, accessor, false);
 
                 if (recordCount == 0)
@@ -523,7 +523,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // None of these statements has a WHERE clause, so every job and every process is
                 // reset at once.
                 string sql = @"UPDATE JOB SET ASSESSED_FOR_SAMPLING=0,ASSESSED_FOR_CHECKING = 0,SELECTED_FOR_SAMPLING = 0,SELECTED_FOR_CHECKING = 0";
@@ -580,7 +580,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string sql = @"UPDATE BUSINESS_PROCESS_NOTE SET PROCESS_NOTE = @Notes, ACTIONED = @Actioned, ACTIONED_BY = @ActionedBy, ACTIONED_DATE = @ActionedDate, ACTIONED_TEXT = @ActionedText
                                WHERE PROCESS_ID = @ProcessId AND UNIQUE_ID = @UniqueId";
 
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2000Database);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(sql);
                 // The note is matched on both its own id and the process id, so a note id
                 // belonging to another process matches nothing.

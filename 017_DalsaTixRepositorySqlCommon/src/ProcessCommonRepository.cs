@@ -68,7 +68,7 @@ namespace DalsaTix.Repository.SqlCommon
 							   VALUES
 								    (@ProcessId, @Version, @EntityId, @Name, @Description, @Category_ID)";
       
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2005);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (Grouping grouping in groupings)
                 {
@@ -121,7 +121,7 @@ namespace DalsaTix.Repository.SqlCommon
                             // A primary key clash marks only this grouping as a duplicate, and the
                             // loop goes on with the next one. Any other database error leaves the
                             // loop and is wrapped by the outer handler.
-                            if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer2005))
+                            if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer))
                             {
                               ProcessImportDuplicateItem duplicateItem = new ProcessImportDuplicateItem
                               {
@@ -166,7 +166,7 @@ namespace DalsaTix.Repository.SqlCommon
 							   VALUES
 								    (@ProcessId, @Version, @EntityId, @Name, @Category_ID)";
 
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2005);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (Grouping grouping in groupings)
                 {
@@ -211,7 +211,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         catch (DbException dbEx)
                         {
-                            if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer2005))
+                            if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer))
                             {
                               ProcessImportDuplicateItem duplicateItem = new ProcessImportDuplicateItem
                               {
@@ -542,7 +542,7 @@ namespace DalsaTix.Repository.SqlCommon
                        VALUES (@SKINID,@VERSION,@NAME,@DESCRIPTION,@CATEGORYID,@TEMPLATEPROCESSID , @PROCESSPROPERTYDATA
                         ,@RULEDATA,@LASTMODIFIED_DATE,@LASTMODIFIEDBYUSER,@LOCKED_BY,@ValidFrom,@ValidTo,@COMMENTS)";
 
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2005);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand =
                     databaseAccessor.GetSqlStringCommand(sqlCommand);
                 
@@ -661,8 +661,8 @@ namespace DalsaTix.Repository.SqlCommon
                 // A key clash on insert is reported as a duplicate form name. A clash the name
                 // check above did not catch still reaches the caller as a user error rather than a
                 // system one.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer2005) ||
-                    DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer2005))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer) ||
+                    DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer))
                 {
                     // Skin already exists with specified name
                     throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateFormName, dbEx, skin.SkinName);
@@ -683,7 +683,7 @@ namespace DalsaTix.Repository.SqlCommon
             //Save the score rules when not releasing, or when releasing with score rule data.
             if (!isRelease || (processWeight.ScoreRules != null && processWeight.ScoreRules.RuleData != null))
             {
-              DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2005);
+              DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
               // If no row matches the id and version, the UPDATE changes nothing, and since its
               // row count is not checked no error is raised.
               const string sqlCommand = @"UPDATE BUSINESS_PROCESS SET SCORE_RULE = @Rule
@@ -706,7 +706,7 @@ namespace DalsaTix.Repository.SqlCommon
           {
             // Both branches use RepositoryException, but a unique constraint error becomes a user
             // exception while every other database error becomes a system exception.
-            if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer2005))
+            if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer))
             {
               throw ExceptionHandler.CreateUserException(ErrorCode.RepositoryException, dbEx);
             }

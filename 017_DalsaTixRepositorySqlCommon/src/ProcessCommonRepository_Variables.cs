@@ -39,7 +39,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only DbException is wrapped as a DatabaseAccessError system exception.
                 // Validation and conversion exceptions pass through unchanged.
-                DatabaseAccessor database = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor database = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The three branches differ only in which ACTIVITY_NEW_JOB column is joined to
                 // VARIABLE (PROCESS_ID_VAR_ID, PROCESS_NAME_VAR_ID, VAR_ID). The last column is a
@@ -143,7 +143,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor database = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor database = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = null;
                 string strName = null;
 
@@ -254,7 +254,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor database = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor database = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The OR join returns one row per variable that matches any of the four columns.
                 // The checks below then decide which usage or usages apply to that row's variable.
@@ -374,7 +374,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor database = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor database = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // PROCESS_ID is not qualified with a table name. The query depends on only one of
                 // VARIABLE and ACTIVITY having a column with that name.

@@ -47,7 +47,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateStringForNotNullOrEmpty("resourceId", resource.Id);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = @"INSERT INTO QUERY(QUERY_ID, NAME, TYPE, OWNER_ID, CATEGORY_ID, QUERY_DATA, LAST_MODIFIED_DATE, LAST_MODIFIED_BY, IS_SHARED)
                                                         VALUES(@QueryId, @Name, @QueryType, @OwnerId, @CategoryId, @QueryData, @LastModifiedDate, @LastModfiedUser, @IsShared)";
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(commandText);
@@ -114,11 +114,11 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A unique constraint violation is taken as a duplicate name and a primary key
                 // violation as a duplicate id. Any other database error becomes a system error.
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.Sql2005))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateQueryName, dbException);
                 }
-                else if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.Sql2005))
+                else if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateQueryId, dbException);
                 }
@@ -141,7 +141,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string commandText = "INSERT INTO QUERY_ACCESS(QUERY_ID, RESOURCE_ID, PERMISSION_TYPE, ACCESS_TYPE) VALUES(@QueryId, @ResourceId, @PermissionType, @AccessType)";
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 foreach (ResourcePermission rp in sharedResources)
                 {
@@ -186,7 +186,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = "DELETE FROM QUERY WHERE QUERY_ID = @QueryId";
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(databaseCommand, "@QueryId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(query.Id));
@@ -240,7 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = "DELETE FROM QUERY_ACCESS ";
 
                 if (getRollbackLogData)
@@ -330,7 +330,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 //get all queries - only the summary information
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = @"SELECT Q.QUERY_ID, Q.NAME, Q.OWNER_ID, Q.IS_SHARED, Q.TYPE, Q.QUERY_DATA
                                 FROM QUERY Q                                              
@@ -462,7 +462,7 @@ namespace DalsaTix.Repository.SqlCommon
             QueryInfoCollection queryCollection = new QueryInfoCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = @"SELECT QUERY_ID, NAME, TYPE 
                         FROM QUERY";
@@ -621,7 +621,7 @@ namespace DalsaTix.Repository.SqlCommon
             Query query = new Query();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = "SELECT QUERY_ID, NAME, TYPE, OWNER_ID, CATEGORY_ID, QUERY_DATA FROM QUERY";
 
                 DatabaseCommand databaseCommand = null;
@@ -777,7 +777,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string commandText = string.Empty;
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 if (queryType == QueryType.JobList)
                 {
@@ -825,7 +825,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string commandText = string.Empty;
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The caller's own rows are excluded. Rows of both access types count, so any
                 // other resource with a row makes the query shared.
@@ -867,7 +867,7 @@ namespace DalsaTix.Repository.SqlCommon
             String queryName = String.Empty;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = "SELECT NAME FROM QUERY WHERE QUERY_ID = @QueryId";
 
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(commandText);
@@ -908,7 +908,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     queryIdParameters.Append(idIndex == 0 ? "@QueryId" : ", @QueryId").Append(idIndex.ToString(CultureInfo.InvariantCulture));
                 }
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = string.Empty;
 
                 DatabaseCommand databaseCommand = null;
@@ -998,7 +998,7 @@ namespace DalsaTix.Repository.SqlCommon
             string newName = queryIdentity.Name;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 StringBuilder commandText = new StringBuilder(@" SELECT NAME
 																         FROM Query
 																         WHERE TYPE = @QueryType AND OWNER_ID = @OwnerId");
@@ -1044,7 +1044,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = @" SELECT QUERY_ID FROM QUERY  
 										WHERE NAME = @QueryName";
 
@@ -1102,7 +1102,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = string.Empty;
                 commandText = "SELECT PERMISSION_TYPE FROM QUERY_ACCESS WHERE QUERY_ID = @QueryId AND RESOURCE_ID = @ResourceId AND ACCESS_TYPE = @AccessType";
 
@@ -1164,7 +1164,7 @@ namespace DalsaTix.Repository.SqlCommon
             QueryType queryType = QueryType.WorkQueue;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = "SELECT TYPE FROM QUERY WHERE QUERY_ID = @QueryId";
 
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(commandText);
@@ -1199,7 +1199,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The inner join drops access rows whose resource no longer exists in AW_RESOURCE.
                 string commandText = @"SELECT Q.RESOURCE_ID, Q.PERMISSION_TYPE, R.RESOURCE_NAME, R.RESOURCE_TYPE, Q.ACCESS_TYPE
                                FROM QUERY_ACCESS Q JOIN AW_RESOURCE R 
@@ -1252,7 +1252,7 @@ namespace DalsaTix.Repository.SqlCommon
             FormIdentityCollection formsList = new FormIdentityCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Only references to the latest version of each form are returned.
                 string commandText = @"SELECT FR.FORM_ID, F.FILE_NAME, FR.VERSION
                                FROM FORM_REFERENCE FR JOIN FORM F 
@@ -1308,7 +1308,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = "UPDATE QUERY SET NAME = @Name, TYPE = @QueryType, CATEGORY_ID = @CategoryId, QUERY_DATA = @QueryData, LAST_MODIFIED_DATE = @LastModifiedDate, LAST_MODIFIED_BY = @LastModfiedUser, IS_SHARED = @IsShared";
 
@@ -1409,8 +1409,8 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Both key violations are reported as a duplicate name, because the id is not
                 // changed by this update.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.Sql2005) ||
-                   DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.Sql2005))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer) ||
+                   DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateQueryName, dbException);
                 }
@@ -1442,7 +1442,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 QueryType queryType = GetQueryType(query);
                 string commandText = string.Empty;
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql2005);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The column written depends on the stored type, not on the caller. Any type other
                 // than JobList sets the work queue default.

@@ -67,7 +67,7 @@ namespace DalsaTix.Repository.SqlCommon
                 reportCollection.Resources = resCollection;
 
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // DISTINCT is needed because of the comma join to REPORT_ACCESS. A report granted
                 // both to the user and to one or more of the user's groups matches several access
@@ -189,7 +189,7 @@ namespace DalsaTix.Repository.SqlCommon
             Report report = new Report();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // This query has no DISTINCT. When the report is visible through several access
                 // rows, each row carries the same report, and the loop below simply overwrites the
@@ -274,7 +274,7 @@ namespace DalsaTix.Repository.SqlCommon
             ReportEntityCollection reports = new ReportEntityCollection();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // WITH (NOLOCK) reads without taking shared locks. The list may therefore include
                 // rows from uncommitted changes, but it does not wait on writers.
@@ -348,7 +348,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 ReportField categoryField = new ReportField();
                 ReportField processField = new ReportField();
@@ -587,7 +587,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string lockedBy = string.Empty;
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string sqlQuery = @"SELECT LOCKED_BY FROM REPORT 
                                    WHERE ID = @Id";

@@ -137,7 +137,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Only database errors are wrapped as DataBaseError system exceptions. Any other
                 // exception, such as a failed date conversion, passes up unchanged.
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
         }
 
@@ -177,7 +177,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
 
             return categoryIdentities;
@@ -233,7 +233,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
 
             return resourceIdentities;
@@ -295,7 +295,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
 
             return processIdentities;
@@ -332,7 +332,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
         }
 
@@ -407,7 +407,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
 
             return isUsed;
@@ -578,7 +578,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
 
             return custumFields;
@@ -845,7 +845,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
         }
 
@@ -884,7 +884,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbEx)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DataBaseError, dbEx);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbEx);
             }
         }
     }

@@ -27,7 +27,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.SqlServer);
 
                 // INDEX_ID <= 1 keeps only the heap (0) or clustered index (1), so each row is
                 // counted once. Nonclustered indexes would add their own copies. A table split
@@ -73,7 +73,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.SqlServer);
 
                 strGetData =
                     @"SELECT SUM(DPS.ROW_COUNT) ROW_COUNT
@@ -109,7 +109,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.SqlServer);
 
                 strGetData =
                     @"SELECT SUM(DPS.ROW_COUNT) ROW_COUNT
@@ -145,7 +145,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.SqlServer);
 
                    strGetData =
                     @"SELECT SUM(DPS.ROW_COUNT) ROW_COUNT
@@ -181,7 +181,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingMainConnectionString, DatabaseType.SqlServer);
 
                 dbCmd = dbAccessor.GetStoredProcCommand(spname);
 

@@ -29,7 +29,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingStagingConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingStagingConnectionString, DatabaseType.SqlServer);
 
                 strGetData =
                     @"SELECT SUM(DPS.ROW_COUNT) ROW_COUNT
@@ -67,7 +67,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingStagingConnectionString, DatabaseType.MSSQL);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(ReportingStagingConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand dbCmd = dbAccessor.GetStoredProcCommand(spname);
 

@@ -64,7 +64,7 @@ namespace DalsaTix.Repository.SqlCommon
             var resources = new ResourceIdentityCollection(); 
             try
             {
-                var dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                var dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"SELECT RESOURCE_ID, RESOURCE_NAME, RESOURCE_TYPE FROM AW_RESOURCE WHERE
                                RESOURCE_ID  <> @SystemResourceId AND
                                RESOURCE_ID <> @CustomerResourceId AND
@@ -177,7 +177,7 @@ namespace DalsaTix.Repository.SqlCommon
             ResourceIdentityCollection idsCollection = new ResourceIdentityCollection();
             try
             {
-                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Parameter indices follow the enumeration order of processIds, matching the
                 // binding loop below that counts from 0.
                 var sProcessIds = GetParameterList("@ProcessId", processIds.Count);
@@ -239,7 +239,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string sql = @"SELECT PROFILE_PICTURE FROM AW_RESOURCE WHERE RESOURCE_ID = @ResourceId";
-                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbHelper.GetSqlStringCommand(sql);
                 dbHelper.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId));
                 using (var dr = dbHelper.ExecuteReader(dbCommand))
@@ -289,7 +289,7 @@ namespace DalsaTix.Repository.SqlCommon
                             WHERE
                             RESOURCE_ID = @ResourceId";
 
-                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbHelper.GetSqlStringCommand(sql);
                 dbHelper.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId));
                 using (var dr = dbHelper.ExecuteReader(dbCommand))
@@ -351,7 +351,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 WHERE AW_RESOURCE.RESOURCE_ID IN (" + GetParameterList("@ResourceId", resourceIds.Count) + ")";
 
 
-                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbHelper.GetSqlStringCommand(sql);
                 int resourceIndex = 0;
                 foreach (string resourceId in resourceIds)
@@ -406,7 +406,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string sql = @"SELECT SETTINGS_XML FROM AW_RESOURCE WHERE RESOURCE_ID = @ResourceId";
-                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbHelper.GetSqlStringCommand(sql);
                 dbHelper.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
                 using (var dr = dbHelper.ExecuteReader(dbCommand))
@@ -446,7 +446,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string sql = @"SELECT SETTINGS_XML, EMAIL_ADDRESS, RESOURCE_NAME FROM AW_RESOURCE WHERE RESOURCE_ID = @ResourceId";
-                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbHelper.GetSqlStringCommand(sql);
                 dbHelper.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
                 using (var dr = dbHelper.ExecuteReader(dbCommand))
@@ -642,7 +642,7 @@ namespace DalsaTix.Repository.SqlCommon
             ResourceIdentityCollection resourceIds = new ResourceIdentityCollection();
             try
             {
-                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbHelper = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // NOLOCK lets this read see uncommitted membership rows.
                 string sql = @"SELECT MEMBER_RESOURCE_ID FROM GROUP_MEMBERS WITH (NOLOCK) WHERE GROUP_RESOURCE_ID = @GroupResourceId";
                 DatabaseCommand dbCommand = dbHelper.GetSqlStringCommand(sql);
@@ -679,7 +679,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // One query runs per resource, so the cost grows with the collection. The accessor
                 // is shared but each command is new.
                 foreach (var resource in resources)

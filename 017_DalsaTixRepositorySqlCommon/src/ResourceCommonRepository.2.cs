@@ -42,7 +42,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (groupMembers != null)
                 {
                     string query;
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLOLEDB);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                     foreach (WorkerGroupResourceMember member in groupMembers)
                     {
@@ -76,7 +76,7 @@ namespace DalsaTix.Repository.SqlCommon
                             // A duplicate key on a single row is ignored, so re-adding an existing
                             // member does nothing and the loop goes on. Any other SQL error leaves
                             // the loop and reaches the outer handler.
-                            if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLOLEDB))
+                            if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                                 throw;
                         }
                     }
@@ -88,7 +88,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // already inserted before the failure stay in place.
                 if (!isImport)
                 {
-                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLOLEDB))
+                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                         throw ExceptionHandler.CreateUserException(ErrorCode.ResourceExists, ex);
                     else
                         throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseOperationFailed, ex);
@@ -127,7 +127,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (resourceMembers != null)
                 {
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLOLEDB);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                     foreach (WorkerGroupResourceMember resourceMember in resourceMembers)
                     {
@@ -149,7 +149,7 @@ namespace DalsaTix.Repository.SqlCommon
                             }
                             catch (SqlException ex)
                             {
-                                if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLOLEDB))
+                                if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                                     throw;
                             }
                         }
@@ -160,7 +160,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 if (!isImport)
                 {
-                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLOLEDB))
+                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                         throw ExceptionHandler.CreateUserException(ErrorCode.ResourceExists, ex);
                     else
                         throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseOperationFailed, ex);
@@ -202,7 +202,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string query = "INSERT INTO NT_RESOURCE (RESOURCE_ID,NT_NAME) VALUES(@ResourceId, @NTName)";
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLOLEDB);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
                 databaseAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resource.Identity.Id));
                 databaseAccessor.AddInParameter(dbCommand, "@NTName", DbType.String, resource.NTName);
@@ -213,7 +213,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// A primary key or unique constraint violation means the resource or its logon
 				// name is already registered. Both are reported as ResourceExists. There is no
 				// import exemption here, unlike the other add methods.
-				if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLOLEDB) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLOLEDB))
+				if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.ResourceExists, ex);
 				}
@@ -234,7 +234,7 @@ namespace DalsaTix.Repository.SqlCommon
 		                       ACTUAL_DUR_OF_ACTVTIES_IN_SECS, IDLE_EXCEPTION_RAISED, TOTAL_LOGGED_IN_TIME_IN_SECS, NO_OF_LOGONS)
 		                       VALUES(@ResourceId, @LastActiveTime, @TargetDurationInSecs, @ActualDurationInSecs, 0, 0, 0)";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLOLEDB);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
                 databaseAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
                 databaseAccessor.AddInParameter(dbCommand, "@LastActiveTime", DbType.DateTime, lastActiveTime);
@@ -248,7 +248,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // existing performance row is left unchanged.
                 if (!isImport)
 				{
-					if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLOLEDB))
+					if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
 						throw ExceptionHandler.CreateUserException(ErrorCode.ResourceExists, ex);
 					
 					throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseOperationFailed, ex);
@@ -381,7 +381,7 @@ namespace DalsaTix.Repository.SqlCommon
 			
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLOLEDB);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				
 				// The base filter is always process plus role type. At most one extra filter is
 				// added: id takes precedence over name when both are set.
@@ -451,7 +451,7 @@ namespace DalsaTix.Repository.SqlCommon
 			
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLOLEDB);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				
 				// The left join keeps members that have no AW_RESOURCE row. Their name comes back
 				// null and is replaced with the "new" literal below.
@@ -513,7 +513,7 @@ namespace DalsaTix.Repository.SqlCommon
 			
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLOLEDB);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				// A resource is active when the current time falls inside its optional start and
 				// end window. A null bound counts as open. NOLOCK lets this read run without
 				// waiting on writers.
@@ -557,7 +557,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ResourceIdentity resourceIdentity = null;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLOLEDB);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				
 				// This picks the single resource whose access token expires latest and is still
 				// unexpired. Rows with a null expiry date are excluded by the comparison.

@@ -36,7 +36,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // A single accessor is used for all deletes and inserts in this call.
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Entries are grouped by type so that all stored rows of each type present in the
                 // input are removed once, before any inserts. When the input is not empty, types
@@ -370,7 +370,7 @@ namespace DalsaTix.Repository.SqlCommon
                                         TYPE = @RatioType AND
                                         PROCESS_ID = @ProcessId";
                 }
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var updateDatabaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
                 databaseAccessor.AddInParameter(updateDatabaseCommand, "@RatioValue", DbType.Double, skillLevelProcessRatio.Value);
                 databaseAccessor.AddInParameter(updateDatabaseCommand, "@CurrentDate", DbType.DateTime, currentDate);
@@ -396,7 +396,7 @@ namespace DalsaTix.Repository.SqlCommon
                         VALUES (@SkillLevel2,@RatioType2,@ProcessId2,@RatioValue2,@LastModifiedDate2,@LastModifiedBy2)";
 
                     // A separate accessor is used for the fallback insert.
-                    var databaseAccessor2 = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                    var databaseAccessor2 = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     var insertDatabaseCommand = databaseAccessor2.GetSqlStringCommand(queryString);
                     databaseAccessor2.AddInParameter(insertDatabaseCommand, "@RatioValue2", DbType.Double, skillLevelProcessRatio.Value);
                     databaseAccessor2.AddInParameter(insertDatabaseCommand, "@LastModifiedBy2", DbType.Binary, BinaryConverter.ConvertStringToByte(skillLevelProcessRatio.LastModifiedResource.Id));
@@ -415,7 +415,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // Only a primary key violation is turned into a conflict. Any other SQL
                         // error on the insert is wrapped as an unknown system error.
-                        if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer))
+                        if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                         {
                             throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, ex);
                         }
@@ -507,7 +507,7 @@ namespace DalsaTix.Repository.SqlCommon
                                         TYPE = @RatioType AND
                                         PROCESS_ID = @ProcessId";
                     }
-                    var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                    var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     var updateDatabaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
                     databaseAccessor.AddInParameter(updateDatabaseCommand, "@RatioValue", DbType.Double, skillLevelProcessRatio.Value);
                     databaseAccessor.AddInParameter(updateDatabaseCommand, "@CurrentDate", DbType.DateTime, currentDate);
@@ -530,7 +530,7 @@ namespace DalsaTix.Repository.SqlCommon
                         queryString = @"INSERT INTO SKILL_LEVEL_PROCESS_RATIO (SKILL_LEVEL, TYPE, PROCESS_ID, VALUE,
                                                                 LAST_MODIFIED_DATE, LAST_MODIFIED_RESOURCE_ID)
                         VALUES (@SkillLevel2,@RatioType2,@ProcessId2,@RatioValue2,@LastModifiedDate2,@LastModifiedBy2)";
-                        var databaseAccessor2 = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                        var databaseAccessor2 = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                         var insertDatabaseCommand = databaseAccessor2.GetSqlStringCommand(queryString);
                         databaseAccessor2.AddInParameter(insertDatabaseCommand, "@RatioValue2", DbType.Double, skillLevelProcessRatio.Value);
                         databaseAccessor2.AddInParameter(insertDatabaseCommand, "@LastModifiedBy2", DbType.Binary, BinaryConverter.ConvertStringToByte(skillLevelProcessRatio.LastModifiedResource.Id));
@@ -546,7 +546,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         catch (SqlException ex)
                         {
-                            if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer))
+                            if (!DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                             {
                                 throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownSystemError, ex);
                             }

@@ -36,7 +36,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     SET WORKING_GROUP_ID = @WorkingGroupID
                                     WHERE Resource_Id = @ResourceID";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand updateCommand = dbAccessor.GetSqlStringCommand(updateQuery);
 
                 dbAccessor.AddInParameter(updateCommand, "@ResourceID", System.Data.DbType.Binary,
@@ -79,7 +79,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string updateQuery = @"UPDATE AW_RESOURCE 
                                     SET WORKALLOCATIONRULE_ID = @RuleID
                                     WHERE Resource_Id = @GroupID";
@@ -127,7 +127,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (result)
                 {
                     DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString,
-                                                            DatabaseType.SQL2005);
+                                                            DatabaseType.SqlServer);
                     string sqlQuery = @"UPDATE AW_RESOURCE SET SUPERVISOR_ID = @SupervisorId
 							WHERE RESOURCE_ID = @ResourceId";
                     DatabaseCommand updateCommand = dbAccessor.GetSqlStringCommand(sqlQuery);
@@ -178,7 +178,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(
-                    MainDBConnectionString, DatabaseType.SQL2005);
+                    MainDBConnectionString, DatabaseType.SqlServer);
 
                 foreach (UserSummary userSummary in userSummaries)
                 {
@@ -218,7 +218,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DateTime deactivationDate = currentDate.AddDays(-1);
 
                 string UpdateQuery = @"UPDATE AW_RESOURCE SET END_DATE = @DeactivatedDate, LAST_MODIFIED_DATE = @UpdatedDate, LAST_MODIFIED_RESOURCE_ID = @LastModifiedResource WHERE RESOURCE_ID= @ResourceID";
-                DatabaseAccessor DbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor DbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand UpdateCommand = DbAccessor.GetSqlStringCommand(UpdateQuery);
 
                 DbAccessor.AddInParameter(UpdateCommand, "@ResourceID", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId));
@@ -273,7 +273,7 @@ namespace DalsaTix.Repository.SqlCommon
                 updateQuery += " WHERE RESOURCE_ID = @ResourceId";
 
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(
-                    MainDBConnectionString   , DatabaseType.SQL2005);
+                    MainDBConnectionString   , DatabaseType.SqlServer);
 
                 DatabaseCommand updateCommand = dbAccessor.GetSqlStringCommand(updateQuery);
 
@@ -345,7 +345,7 @@ namespace DalsaTix.Repository.SqlCommon
                             SET SETTINGS_XML.modify('delete (/ResourceExtraSettings/SourceControlSettings/GITSettings/TokenSettings)')
                             FROM AW_RESOURCE awRes where SETTINGS_XML IS NOT NULL";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand updateCommand = dbAccessor.GetSqlStringCommand(updateQuery);
 
                 dbAccessor.ExecuteNonQuery(updateCommand);
@@ -374,7 +374,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     SET SETTINGS_XML = @settingsXml WHERE RESOURCE_ID = @ResourceId";
 
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(
-                    MainDBConnectionString, DatabaseType.SQL2005);
+                    MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand updateCommand = dbAccessor.GetSqlStringCommand(updateQuery);
 
@@ -408,7 +408,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string updateQuery = @"UPDATE RESOURCE_PERFORMANCE_DETAILS SET TOTAL_LOGGED_IN_TIME_IN_SECS = TOTAL_LOGGED_IN_TIME_IN_SECS + @Time, NO_OF_LOGONS = NO_OF_LOGONS + 1 WHERE RESOURCE_ID = @ResourceId";
 
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(
-                    MainDBConnectionString, DatabaseType.SQL2005);
+                    MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand updateCommand = dbAccessor.GetSqlStringCommand(updateQuery);
 
@@ -476,7 +476,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor DbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor DbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string UpdateQuery = @"UPDATE AW_RESOURCE SET CHANGE_PASSWORD_ON_NEXT_LOGON = 1 WHERE PASSWORD is not null";
                 DatabaseCommand UpdateCommand = DbAccessor.GetSqlStringCommand(UpdateQuery);
                 DbAccessor.ExecuteNonQuery(UpdateCommand);
@@ -494,7 +494,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 ArgumentValidator.ValidateForNotNull("resource", resource);
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 ResourceExtraSettings resourceExtraSettings = new ResourceExtraSettings();
                 resourceExtraSettings.DefaultDesigner = defaultDesigner;
 
@@ -586,7 +586,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     LAST_MODIFIED_RESOURCE_ID = @LastModifiedBy 
                         WHERE PROCESS_ID = @ProcessId  AND RESOURCE_ID = @ResourceId";
             }
-            DatabaseAccessor  dbAccessor = new DatabaseAccessor(MainDBConnectionString,   DatabaseType.SQL2005);
+            DatabaseAccessor  dbAccessor = new DatabaseAccessor(MainDBConnectionString,   DatabaseType.SqlServer);
             DatabaseCommand updateCommand =  dbAccessor.GetSqlStringCommand(sqlQuery);
 
             dbAccessor.AddInParameter(updateCommand, "@CurrentDate", DbType.DateTime, lastModifiedDate);
@@ -614,7 +614,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // The insert uses its own accessor and parameter names ending in 2, so it shares
                 // nothing with the update command above.
-                DatabaseAccessor dbAccessor2 = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dbAccessor2 = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand insertCommand = dbAccessor2.GetSqlStringCommand(sqlQuery);
 
@@ -638,7 +638,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 catch (SqlException sqlException)
                 {
-                    if (!DatabaseAccessor.IsPrimaryKeyConstraintError(sqlException, DatabaseType.SQL2005))
+                    if (!DatabaseAccessor.IsPrimaryKeyConstraintError(sqlException, DatabaseType.SqlServer))
                     {
                         throw
                             ExceptionHandler.CreateSystemException(ErrorCode.UnableToProcessRequest, sqlException);

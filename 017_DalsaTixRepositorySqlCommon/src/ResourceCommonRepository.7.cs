@@ -58,7 +58,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 ORDER BY AW_RESOURCE.RESOURCE_NAME";
 
                 resourceCollection = new ResourceSummaryCollection();
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(getResourceByIdForGroupResource);
                 // Resource IDs are held as strings in the model but stored as binary in the
                 // database. They are converted here on the way in and by ConvertByteToString on
@@ -144,7 +144,7 @@ namespace DalsaTix.Repository.SqlCommon
                 Subordinate subordinate = null;
                 SubordinateCollection subordinateCollection = new SubordinateCollection();
 
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(getSubordinatesUsingManagerialLevel);
 
                 // This parameter is added only when the SQL text above contains @WorkerType,
@@ -299,7 +299,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(GetAssociatedMapsSql);
 
                 accessor.AddInParameter(cmd, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId.Id));
@@ -363,7 +363,7 @@ namespace DalsaTix.Repository.SqlCommon
                        
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string getResourceById = @"	SELECT	AW.RESOURCE_ID,
 								AW.RESOURCE_NAME,
@@ -411,7 +411,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 StringBuilder getResourceByEmailIdForAllResources = new StringBuilder();
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 getResourceByEmailIdForAllResources.Append(@"SELECT RESOURCE_ID, RESOURCE_NAME, EMAIL_ADDRESS from AW_RESOURCE ");
 
@@ -456,7 +456,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string getResourceIdByEmailAddressSql = @"SELECT NT_NAME FROM AW_RESOURCE AWR INNER JOIN NT_RESOURCE NR ON AWR.RESOURCE_ID = NR.RESOURCE_ID WHERE UPPER(EMAIL_ADDRESS)= UPPER(@EmailAddress)";
 
@@ -501,7 +501,7 @@ namespace DalsaTix.Repository.SqlCommon
             string getResourceIdFromResourceName = @"SELECT RESOURCE_ID, RESOURCE_TYPE FROM AW_RESOURCE WHERE RESOURCE_NAME = @ResourceName";
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(getResourceIdFromResourceName);
 
                 accessor.AddInParameter(cmd, "@ResourceName", DbType.String, resourceIdentity.Name);
@@ -542,7 +542,7 @@ namespace DalsaTix.Repository.SqlCommon
             
             try
             {
-                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(GetResourceIdAndNameByResourceNameSql);
                 // The name is uppercased with the invariant culture before it is compared with
                 // nt_name, so stored NT names are expected to be in uppercase. Using the invariant

@@ -30,7 +30,7 @@ namespace DalsaTix.Repository.SqlCommon
 		{
 			ArgumentValidator.ValidateStringForNotNullOrEmpty("Resource Id", resourceId);
 			string sql = " SELECT RESOURCE_TYPE,RESOURCE_NAME FROM AW_RESOURCE WHERE RESOURCE_ID = @ResourceId";
-			DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+			DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 			DatabaseCommand command = null;
 			ResourceTypeSearch resTypeSearch = new ResourceTypeSearch();
 			try
@@ -110,7 +110,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				string sql = "SELECT NT_NAME FROM NT_RESOURCE WHERE RESOURCE_ID = @ResourceId";
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				accessor.AddInParameter(command, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId));
 				using (DatabaseReader reader = accessor.ExecuteReader(command))
@@ -150,7 +150,7 @@ namespace DalsaTix.Repository.SqlCommon
 			bool isValidResource = false;
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				accessor.AddInParameter(command, "@ResourceID", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId.Id));
 
@@ -294,7 +294,7 @@ namespace DalsaTix.Repository.SqlCommon
 					return false;
 				}
 
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				// An id string that cannot be converted to bytes is treated as an unknown
 				// resource, not as an error. Only FormatException is caught here.
@@ -334,7 +334,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sql = @" Select RESOURCE_ID, RESOURCE_NAME 
 							    FROM AW_RESOURCE
@@ -402,7 +402,7 @@ namespace DalsaTix.Repository.SqlCommon
 						AND RESOURCE_TYPE = @ResourceType AND CATEGORY_ID = @categoryId";
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				accessor.AddInParameter(command, "@ResourceName", System.Data.DbType.String, Convert.ToString(resourceName, CultureInfo.InvariantCulture));
 				accessor.AddInParameter(command, "@ResourceType", System.Data.DbType.Int16, Convert.ToInt16(resourceType));
@@ -527,7 +527,7 @@ namespace DalsaTix.Repository.SqlCommon
 				+ new SqlGenerators.CommonSqlGenerator().GenerateSqlForInOperator(resources.Select(resource => BinaryConverter.ConvertStringToByte(resource.Id)), System.Data.DbType.Binary, parameters, 0);
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				accessor.AddInParameters(command, parameters);
 				using (DatabaseReader reader = accessor.ExecuteReader(command))
@@ -563,7 +563,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string sql = "SELECT SESSION_ID FROM AW_LOGGEDON_USER WHERE RESOURCE_ID = @ResourceId";
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				accessor.AddInParameter(command, "@ResourceId", System.Data.DbType.Binary,BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
 
@@ -599,7 +599,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string sql = "SELECT RESOURCE_ID FROM MANUAL_ALLOC_EXCL_RES WHERE RESOURCE_ID = @ResourceId";
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				accessor.AddInParameter(command, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
 
@@ -655,7 +655,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string sql = "SELECT email_address from AW_RESOURCE where resource_id = @ResourceId";
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				accessor.AddInParameter(command, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
 
@@ -689,7 +689,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string sql = "SELECT SECURITY_KEY from AW_RESOURCE where resource_id = @ResourceId";
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLStandard);
+				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = accessor.GetSqlStringCommand(sql);
 				accessor.AddInParameter(command, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
 

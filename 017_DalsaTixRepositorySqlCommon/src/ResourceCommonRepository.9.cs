@@ -42,7 +42,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // GROUP_MEMBERS_DESIGN, while the other methods here read GROUP_MEMBERS.
                 string commandText = @"SELECT COUNT(Member_Resource_ID), GROUP_RESOURCE_ID FROM GROUP_MEMBERS_DESIGN WITH (NOLOCK)
                                 WHERE MEMBER_RESOURCE_ID = @paramResourceId AND GROUP_RESOURCE_ID = @groupResourceId GROUP BY GROUP_RESOURCE_ID";
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var dbCommand = database.GetSqlStringCommand(commandText);
 
                 database.AddInParameter(dbCommand, "@paramResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(memberResourceId));
@@ -90,7 +90,7 @@ namespace DalsaTix.Repository.SqlCommon
 						AW_RESOURCE.RESOURCE_ID = ACCESS_CONTROL_ENTRY.RESOURCE_ID";
             try
             {
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var dbCommand = database.GetSqlStringCommand(commandText);
                 database.AddInParameter(dbCommand, "@ACLType", DbType.Int16, (Int16)aclInfo.AclType);
                 using (var reader = database.ExecuteReader(dbCommand))
@@ -142,7 +142,7 @@ namespace DalsaTix.Repository.SqlCommon
 							RESOURCE_ID = @ResourceID";
             try
             {
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var dbCommand = database.GetSqlStringCommand(commandText);
                 database.AddInParameter(dbCommand, "@ACLType", DbType.Int16, (Int16)aclType);
                 database.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId.Id));
@@ -232,7 +232,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // content must be valid SQL, such as a comma-separated list of type numbers for
                 // {0}.
                 commandText = string.Format(CultureInfo.InvariantCulture, commandText, resourcesTypeStr, exceptTypeStr);
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var dbCommand = database.GetSqlStringCommand(commandText);
 
                 // These bounds admit only resources with skill levels within 1 to 10 and a
@@ -294,7 +294,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 WHERE RESOURCE_ID = @ResourceId AND PROCESS_ID = @ProcessId";
             try
             {
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var dbCommand = database.GetSqlStringCommand(commandText);
 
                 database.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
@@ -354,7 +354,7 @@ namespace DalsaTix.Repository.SqlCommon
                     throw ExceptionHandler.CreateUserException(ErrorCode.SkillLevelProcessRatioTypeInvalid, null);
                 }
 
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var dbCommand = database.GetSqlStringCommand(commandText);
 
                 // Pass the process Id
@@ -487,7 +487,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The type list from the generator goes into the SQL text itself, not into a
                 // parameter.
                 commandText = string.Format(CultureInfo.InvariantCulture, commandText, resourcesTypeStr);
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var dbCommand = database.GetSqlStringCommand(commandText);
                 database.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
                 using (var reader = database.ExecuteReader(dbCommand))

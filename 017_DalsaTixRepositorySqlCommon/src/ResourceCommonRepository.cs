@@ -112,7 +112,7 @@ namespace DalsaTix.Repository.SqlCommon
                              VALUES(@ResourceType, @SkillLevelMax, @SkillLevelMin, @SecurityLevel, @ChargeFixedRate, @UnitChargeRate, @UnitType, @ResourceId, @ResourceName, @SupervisorId, @ServerId, @UnitDurationInSeconds, @ManagerialLevel, @Password, @EmailAddress, @CategoryId, @LastModifiedDate, @LastModifiedResourceId, 
 			                 @WorkingCategoryId, @WorkingGroupId, @WorkallocationruleId, @StartDate, @EndDate, @SecurityKey, @PersonaId, @JobListQueryId, @WorkQueueQueryId, @PhoneNumber, @FailedLogonAttempts, @IsLockedOut, @ChangePasswordOnNextLogon, @LockedOutDateTime {1})";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string xmlSettings = string.Empty;
                 string xmlSettingsParameter = string.Empty;
                 // Optional column: when there are no extra settings, both placeholders are empty
@@ -350,7 +350,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // A primary key clash means the id or name already exists, so it is reported
                     // as a user error. Any other SQL failure is reported as a connection failure.
-                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SQLServer))
+                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SqlServer))
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.S_DATABASE_CONSTRAINT_RESOURCEIDORNAME, sqlExp);
                     }
@@ -373,7 +373,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string insertStatement = @"INSERT INTO MANUAL_ALLOC_EXCL_RES (RESOURCE_ID) VALUES (@ResourceId)";
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(insertStatement);
                 databaseAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
@@ -387,7 +387,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 catch (SqlException sqlExp)
                 {
-                    if (!DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SQLServer))
+                    if (!DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SqlServer))
                     {
                         throw ExceptionHandler.CreateSystemException(ErrorCode.S_DB_CONNECTION_FAILED, sqlExp);
                     }
@@ -397,7 +397,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Reached only for SqlExceptions raised outside the inner try, such as while
                 // building the command.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.S_DATABASE_CONSTRAINT_RESOURCEIDORNAME, sqlExp);
                 }
@@ -414,7 +414,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("lastModifiedResource", lastModifiedResource);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Each role is inserted with its own commands. Roles already written stay in the
                 // table if a later role throws.
@@ -528,7 +528,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // Member rows not yet inserted for this role are skipped.
                         if (!ignoreDuplicates)
                         {
-                            if (DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SQLServer))
+                            if (DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SqlServer))
                             {
                                 throw ExceptionHandler.CreateUserException(ErrorCode.S_DATABASE_CONSTRAINT_RESOURCEIDORNAME, sqlExp);
                             }

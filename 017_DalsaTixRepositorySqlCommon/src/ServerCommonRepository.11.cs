@@ -51,7 +51,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = null;
 
 				string sql = "DELETE FROM NOTE_TYPE WHERE NOTE_TYPE_ID  = @noteTypeId";
@@ -89,7 +89,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = null;
 
 				string sql = "DELETE FROM WEBSERVICE WHERE WEBSERVICE_ID   = @webServiceId";
@@ -131,7 +131,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand cmd = null;
 				string sql = @"DELETE FROM STATIC_DATA_LIST WHERE ID = @Id";
 
@@ -167,7 +167,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand cmd = null;
 				string sql = @"DELETE FROM TEXT_CODE WHERE UNIQUE_ID = @Id";
 
@@ -201,7 +201,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+                var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = null;
                 string sql = @"DELETE FROM CURRENCY_CODE WHERE CODE = @Code";
 
@@ -233,7 +233,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// This command runs against the reporting staging database rather than the main
 				// database. It uses the configured timeout instead of the command's default.
-				var db = new DatabaseAccessor(this.ReportingStagingConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.ReportingStagingConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand cmd = db.GetStoredProcCommand("SP_TRUNCATE_TABLES");
 				cmd.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
 				db.ExecuteNonQuery(cmd);
@@ -272,7 +272,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// This repository supplies the lock check, the latest map version and the map
 				// delete used below.
 				ProcessCommonRepository processCommonRepository = new ProcessCommonRepository();
@@ -400,7 +400,7 @@ namespace DalsaTix.Repository.SqlCommon
 			#region Sql Connection
 			try
 			{
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				var query = @"DELETE FROM ADD_IN
 								WHERE ADDIN_ID = @Id";
@@ -430,7 +430,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				string query = "DELETE FROM REFERENCE WHERE REFERENCE_ID = @ReferenceID";
 
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				DatabaseCommand dbCommand = db.GetSqlStringCommand(query);
 
@@ -460,7 +460,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				string query = "DELETE SECURITY_QUESTION WHERE SECURITY_QUESTION_ID = @SecurityQuestion_ID";
 
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				DatabaseCommand dbCommand = db.GetSqlStringCommand(query);
 
@@ -491,7 +491,7 @@ namespace DalsaTix.Repository.SqlCommon
 				query = "DELETE ENTITY WHERE CATEGORY_ID = @Category_ID " +
 						" AND ENTITY_ID=@Entity_ID";
 
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = db.GetSqlStringCommand(query);
 
 				// A group is matched on both category and entity id, so the same entity id under
@@ -522,7 +522,7 @@ namespace DalsaTix.Repository.SqlCommon
 				query = "DELETE VARIABLE WHERE CATEGORY_ID = @Category_ID " +
 						" AND VAR_ID=@Var_ID";
 
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = db.GetSqlStringCommand(query);
 
 				// The variable id is passed as a string while the category id is binary. Both must
@@ -558,7 +558,7 @@ namespace DalsaTix.Repository.SqlCommon
 				string query = "DELETE XML_EXPRESSION WHERE OWNER_ID = @Owner_ID " +
 								" AND EXPRESSION_ID=@Var_ID";
 
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = db.GetSqlStringCommand(query);
 
 				// The expression row is matched on its owner id together with the variable id.
@@ -597,7 +597,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					query = "DELETE FROM ENTITY_DEFINITION WHERE ID = @Id";
 
-					var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+					var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 					DatabaseCommand dbCommand = db.GetSqlStringCommand(query);
 
 					db.AddInParameter(dbCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(entityDefinitionIdentity.ID));
@@ -645,7 +645,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 					query = "DELETE FROM ENTITY_INSTANCE WHERE ID = @Id";
 
-					var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+					var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 					DatabaseCommand dbCommand = db.GetSqlStringCommand(query);
 
 					db.AddInParameter(dbCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(entityInstanceIdentity.Id));
@@ -684,7 +684,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				query = "DELETE FROM WEBSERVICE WHERE WEBSERVICE_ID=@WebServiceID";
 
-				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var db = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = db.GetSqlStringCommand(query);
 
 				db.AddInParameter(dbCommand, "@WebServiceID", DbType.Binary, BinaryConverter.ConvertStringToByte(webServiceIdentity.Id));
@@ -722,7 +722,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				sql = "SELECT NAME FROM STATIC_DATA_LIST WHERE ID = @ListId";
 
-				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(sql);
 
 				databaseAccessor.AddInParameter(command, "@ListId", DbType.Binary, BinaryConverter.ConvertStringToByte(lookupIdentity.Id));
@@ -765,7 +765,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// reported as a duplicate. Names are only compared within the given category.
 				sql = "SELECT NAME FROM NAVIGATION WHERE NAME = @Name AND NAV_ID <> @Id AND CATEGORY_ID = @CategoryId";
 
-				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(sql);
 
 				databaseAccessor.AddInParameter(command, "@Name", DbType.String, navigationMenuIdentity.Name);
@@ -809,7 +809,7 @@ namespace DalsaTix.Repository.SqlCommon
                             JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID
                             WHERE ENTITY_DEFINITION.ID = @EntityId";
 
-				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sqlserver);
+				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(sql);
 				databaseAccessor.AddInParameter(command, "@EntityId", DbType.Binary, BinaryConverter.ConvertStringToByte(entityDefinitionIdentity.ID));
 

@@ -39,7 +39,7 @@ namespace DalsaTix.Repository.SqlCommon
 		{
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sqlQuery = @"DELETE FROM DOC_TYPE_CUSTOM_ZOOM WHERE DOC_TYPE_ID = @DocTypeId";
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlQuery);
@@ -75,7 +75,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				var databaseAccessor = new DatabaseAccessor(
 					MainDBConnectionString,
-					DatabaseType.Sql);
+					DatabaseType.SqlServer);
 
 				// TOP caps each call at 10000 rows so one statement never deletes an unbounded
 				// number of failed tasks. A true return only says rows were removed and more may
@@ -139,7 +139,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sqlQuery = @"DELETE FROM REQUEST_TOKEN WHERE TOKEN_ID = @TokenId";
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlQuery);
@@ -165,7 +165,7 @@ namespace DalsaTix.Repository.SqlCommon
 		{
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				var serverCurrentTime = DateTime.Now;
 				// The timeout is given in minutes. For example, 90 gives a 1:30:00 span, and with
@@ -219,7 +219,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 WHERE STATUS=@Status AND TASK_TYPE=@TaskType AND
                                 CONVERT(DATETIME2, DATA_XML.value('(/OCRDocumentResult/CompletedDate)[1]', 'varchar(80)'), 120) < @RetentionDate";
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlQuery);
 
@@ -270,7 +270,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				string sqlQuery = @"DELETE FROM DEPLOYMENT_SCHEDULE_HISTORY WHERE UNIQUE_ID = @ScheduleId";
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlQuery);
@@ -296,7 +296,7 @@ namespace DalsaTix.Repository.SqlCommon
 			// There is no WHERE clause, so every reporting tag row is removed. There is no catch
 			// here either, so a DbException reaches the caller unwrapped.
 			string query = "DELETE FROM REPORTING_TAG";
-			var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+			var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 			DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
 			databaseAccessor.ExecuteNonQuery(dbCommand);
 		}
@@ -314,7 +314,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// REF_TYPE limits the delete to navigation references, so form references of other
 				// types that share the same REF_ID are kept.
 				string sqlQuery = @"DELETE FROM FORM_REFERENCE WHERE REF_ID = @ID AND REF_TYPE = @RefType";
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlQuery);
 				databaseAccessor.AddInParameter(dbCommand, "@ID", DbType.Binary, BinaryConverter.ConvertStringToByte(navId));
 				databaseAccessor.AddInParameter(dbCommand, "@RefType", DbType.Int32, (int)FormReferenceType.Navigation);
@@ -348,7 +348,7 @@ namespace DalsaTix.Repository.SqlCommon
 				query = @"SELECT TOP 1 ENTITY_DEFINITION_ID FROM ENTITY_INSTANCE
                             WHERE ENTITY_DEFINITION_ID = @EntityDefinitionId";
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
 				databaseAccessor.AddInParameter(dbCommand, "@EntityDefinitionId", DbType.Binary, BinaryConverter.ConvertStringToByte(entityDefinitionIdentity.ID));
@@ -413,7 +413,7 @@ namespace DalsaTix.Repository.SqlCommon
 				query = @" SELECT TIME_CATEGORY_ID FROM CALENDAR_DEBIT_CREDIT_DATE WHERE TIME_CATEGORY_ID = @TimeCategoryId";
 
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
@@ -435,7 +435,7 @@ namespace DalsaTix.Repository.SqlCommon
 					query = @"SELECT TIME_CATEGORY_ID FROM CALENDAR_DEBIT_CREDIT_DAY WHERE TIME_CATEGORY_ID = @TimeCatId";
 
 
-					databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+					databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 
 					dbCommand = databaseAccessor.GetSqlStringCommand(query);
@@ -479,7 +479,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// on it.
 				query = " SELECT VAR_VALUE FROM VARIABLE WHERE VAR_TYPE = @VarType AND VERSION <> 0.0";
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
 				databaseAccessor.AddInParameter(dbCommand, "@VarType", DbType.Int16, (short)VariableType.Entity);
@@ -589,7 +589,7 @@ namespace DalsaTix.Repository.SqlCommon
 						break;
 				}
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
 				databaseAccessor.AddInParameter(dbCommand, "@ENTITY_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(entityDefinitionIdentity.ID));
@@ -647,7 +647,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				DatabaseCommand dbCommand = null;
 				string query = @"DELETE FROM CATEGORY_ACCESS WHERE CATEGORY_ID = @categoryId";
@@ -686,7 +686,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// language.
 				string sqlQuery = @" DELETE FROM UI_LOCALISATION WHERE OWNER_ID = @Id";
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sqlQuery);
 				databaseAccessor.AddInParameter(dbCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(navigationMenuIdentity.Id));
@@ -784,7 +784,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// Every import source belonging to the connection is removed, not a single source.
 				query += " WHERE IMPORT_CONNECTION_ID = @Id";
 
-				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
 				databaseAccessor.AddInParameter(dbCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(id));
 

@@ -642,7 +642,7 @@ namespace DalsaTix.Repository.SqlCommon
 					{
 						// The not-found case is raised inside the try block. Being no DbException,
 						// it reaches the caller as EntityDefinitionDoesNotExist.
-						throw ExceptionHandler.CreateSystemException(ErrorCode.EntityDefinitionDoesNotExist, null);
+						throw ExceptionHandler.CreateSystemException(ErrorCode.EntityDefinitionDoesNotExists, null);
 					}
 				}
 			}

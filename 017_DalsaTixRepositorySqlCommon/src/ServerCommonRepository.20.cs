@@ -48,7 +48,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 query = @"SELECT E.ID, E.CATEGORY_ID, E.NAME, E.DESCRIPTION, 
                         E.LAST_MODIFIED_DATE, E.LAST_MODIFIED_RESOURCE_ID, AW_RESOURCE.RESOURCE_NAME 
@@ -261,7 +261,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 query = @"SELECT E.ID, E.CATEGORY_ID, E.NAME, E.DESCRIPTION, 
                         E.LAST_MODIFIED_DATE, E.LAST_MODIFIED_RESOURCE_ID, AW_RESOURCE.RESOURCE_NAME
@@ -340,7 +340,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string query = @"SELECT DISTINCT 
 								BR1.UNIQUE_ID,
 								BR1.NAME,
@@ -408,7 +408,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 query = @"SELECT ENTITY_DEFINITION.ID,
                                 ENTITY_DEFINITION.CATEGORY_ID, 
@@ -526,7 +526,7 @@ namespace DalsaTix.Repository.SqlCommon
             string entityData = string.Empty;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string query = "SELECT ENTITY_DATA FROM ENTITY_DEFINITION WHERE ID = @DefinitionId";
 
@@ -563,7 +563,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string query = @"   SELECT ADDIN_ID, ASSEMBLY_ID, ASSEMBLY_LOAD_TYPE, 
                                            ASSEMBLY_NAME, NAME, CLASS_NAME, TYPE 
                                            FROM ADD_IN";
@@ -627,7 +627,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 query = @"SELECT BAM_SYSTEM_SESSION_ID, SERVER_SETTINGS FROM SERVER_DATA";
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
 
@@ -682,7 +682,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 query = @"SELECT CEBPM_SETTINGS FROM SERVER_DATA";
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);
 
@@ -714,7 +714,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlOnly);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The XQuery path repeats ServerSettingsServerEntity for the same nesting that
                 // GetSystemSettings unwraps. If the SecurityKey element is missing, query()
                 // returns an empty XML value, so the result is an empty string rather than DBNull.

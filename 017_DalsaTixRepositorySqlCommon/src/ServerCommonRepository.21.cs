@@ -48,7 +48,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string securityKey = string.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				string serverSettingsKeyCommandText = string.Empty;
 				// Only these five key names have a query. Any other name leaves the command text
 				// empty, and that empty text still reaches GetSqlStringCommand and ExecuteScalar.
@@ -125,7 +125,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string uniqueId = string.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				string selectUniqueIDCommandText = "SELECT UNIQUE_ID FROM BUSINESS_RULE WHERE ID=@businessRuleId";
 
@@ -162,7 +162,7 @@ namespace DalsaTix.Repository.SqlCommon
 			IntegrationSiteIdDetailsCollection collection = new IntegrationSiteIdDetailsCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				string integrationSitesCommandText = "SELECT UNIQUE_ID_GUID,UNIQUE_ID FROM INTEGRATION_SITE";
 
@@ -206,7 +206,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				dotNetReferenceCommandText = @"SELECT REFERENCE, DESCRIPTION, SERVER_REF, LAST_MODIFIED_BY, 
                     LAST_MODIFIED_DATE, SERVER_ID, CATEGORY_ID, ASSEMBLY_LOAD_TYPE FROM REFERENCE WHERE REFERENCE_ID = @ReferenceID";
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dotNetReferenceCommand = databaseAccessor.GetSqlStringCommand(dotNetReferenceCommandText);
 				// The identity's string id is converted back to bytes to match the binary
 				// REFERENCE_ID column.
@@ -372,7 +372,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 dotNetReferenceCommandText = @"SELECT REFERENCE_ID FROM REFERENCE WHERE REFERENCE = @ReferencePath";
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand referenceIdCommand = databaseAccessor.GetSqlStringCommand(dotNetReferenceCommandText);
                 databaseAccessor.AddInParameter(referenceIdCommand, "@ReferencePath", DbType.String, referencePath);
                 using (DatabaseReader dataReader = databaseAccessor.ExecuteReader (referenceIdCommand))
@@ -408,7 +408,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string dotNetReferencesCommandText = string.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				dotNetReferencesCommandText = @"SELECT REFERENCE_ID, REFERENCE, DESCRIPTION, SERVER_REF, LAST_MODIFIED_BY, LAST_MODIFIED_DATE, SERVER_ID, CATEGORY_ID, ASSEMBLY_LOAD_TYPE, ASSEMBLY_DOTNET_VERSION FROM REFERENCE";
 				SearchTextFilter searchFilter = new SearchTextFilter();
@@ -488,7 +488,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// query.
 				if (dotNetReferenceIds != null && dotNetReferenceIds.Count > 0)
 				{
-					DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+					DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 					// The recursive CTE starts from every category that has a reference and walks
 					// up through the parent links, so ancestor categories are included too.
@@ -554,7 +554,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ProcessExceptionCollection collExceptionInfo = new ProcessExceptionCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 				// Each row is one exception joined to the highest VERSION of its process, so a
 				// process with several versions still yields one row per exception. The LEFT OUTER

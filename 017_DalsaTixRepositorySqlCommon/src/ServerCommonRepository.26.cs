@@ -44,7 +44,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Each call opens its own accessor. Only DbException is wrapped as
 				// RepositoryMethodFailed; other exceptions pass through unchanged.
-				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbcommand = null;
 				string query = string.Empty;
 
@@ -110,7 +110,7 @@ namespace DalsaTix.Repository.SqlCommon
 					   FROM AW_RESOURCE INNER JOIN 
 					   KNOWN_SERVERS ON AW_RESOURCE.SERVER_ID = KNOWN_SERVERS.SERVER_ID
 					   WHERE AW_RESOURCE.RESOURCE_ID = @ResourceId";
-				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbcommand = dbaccessor.GetSqlStringCommand(query);
 
 				dbaccessor.AddInParameter(dbcommand, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId));
@@ -147,7 +147,7 @@ namespace DalsaTix.Repository.SqlCommon
 				string query = @"SELECT NAVIGATION_CONTROLS.ID, NAVIGATION_CONTROLS.VERTICAL_SUPPORTED, NAVIGATION_CONTROLS.HORIZONTAL_SUPPORTED, CONTROL.CONTROL_NAME
 							FROM NAVIGATION_CONTROLS, CONTROL WHERE NAVIGATION_CONTROLS.ID = CONTROL.ID
 							ORDER BY NAVIGATION_CONTROLS.ID ASC";
-				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbcommand = dbaccessor.GetSqlStringCommand(query);
 				using (DatabaseReader reader = dbaccessor.ExecuteReader(dbcommand))
 				{
@@ -219,7 +219,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 
 				query.Append(" ORDER BY ENTITY_INSTANCE.KEYFIELD1, ENTITY_INSTANCE.KEYFIELD2, ENTITY_INSTANCE.KEYFIELD3 ASC");
-				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbcommand = dbaccessor.GetSqlStringCommand(query.ToString());
 				for (int index = 0; index < entityIds.Count; index++)
 				{
@@ -302,7 +302,7 @@ namespace DalsaTix.Repository.SqlCommon
 					throw ExceptionHandler.CreateSystemException(ErrorCode.EntityNotFound, null);
 				}
 
-				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand dbcommand = dbaccessor.GetSqlStringCommand(query.ToString());
 
 				try
@@ -413,7 +413,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				// TOP 1 with ORDER BY EAUDIT.ID ASC picks the audit row with the lowest ID for
 				// this instance, so the loop below runs at most once. The inner join also requires
 				// the instance row itself to exist.
@@ -478,7 +478,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlClient);
+				DatabaseAccessor dbaccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 				string query = string.Empty;
 				if (previousInstance)
 				{

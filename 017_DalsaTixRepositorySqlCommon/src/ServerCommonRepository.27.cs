@@ -151,7 +151,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 stringBuilder.Append(" ORDER BY ENTITY_INSTANCE.KEYFIELD1, ENTITY_INSTANCE.KEYFIELD2, ENTITY_INSTANCE.KEYFIELD3 ASC");
 
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var sqlStatmentcommand = database.GetSqlStringCommand(stringBuilder.ToString());
 
                 // Parameters are bound under exactly the same conditions that added their
@@ -323,7 +323,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // from it.
                 targetDefinition.Frequency = userFrequency;
                 var dateTiemRaised = GetTargetStartDate(targetDefinition.Frequency);
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var sqlStatmentcommand = database.GetSqlStringCommand(sqlString);
 
                 database.AddInParameter(sqlStatmentcommand, "@ParamDateTimeRaised", System.Data.DbType.DateTime, dateTiemRaised);
@@ -353,7 +353,7 @@ namespace DalsaTix.Repository.SqlCommon
             var resourceIdentity = SessionValidator.Validate(ref sessionId);
             try
             {
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The group name is compared in upper case, so any capitalisation of the
                 // administrators group matches.
@@ -408,7 +408,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     var sqlString = new StringBuilder();
                     sqlString.Append("SELECT NAVIGATION.NAV_ID, NAVIGATION.NAME FROM NAVIGATION");
-                    var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                    var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     var parameters = new DatabaseParameterCollection();
 
                     if (navigationMenuFilter != null)
@@ -468,7 +468,7 @@ namespace DalsaTix.Repository.SqlCommon
                     "INTERNAL_MODIFIED_DATE_TIME, " +
                     "LAST_MODIFIED_BY_USER FROM NAVIGATION");
 
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var sqlStatmentcommand = database.GetSqlStringCommand(sqlString.ToString());
 
                 using (var databaseReader = database.ExecuteReader(sqlStatmentcommand))
@@ -526,7 +526,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // included so menus can be compared.
                 sqlString.Append("SELECT NAVIGATION.NAV_ID, NAVIGATION.NAME, LAST_MODIFIED_DATE_TIME FROM NAVIGATION");
 
-                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+                var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var sqlStatmentcommand = database.GetSqlStringCommand(sqlString.ToString());
 
                 using (var databaseReader = database.ExecuteReader(sqlStatmentcommand))
@@ -562,7 +562,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             // The accessor is created outside the try block, so a failure while constructing it is
             // not mapped to the database error.
-            var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Sql);
+            var database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             try
             {
                 sqlString.Append(@"SELECT ENTITY_DEFINITION.ID,

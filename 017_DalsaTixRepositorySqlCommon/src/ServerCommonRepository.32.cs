@@ -122,7 +122,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string commandString = @"SELECT LOCALISED_STRINGS FROM UI_LOCALISATION WHERE OWNER_ID = @OwnerId AND VERSION = @Version AND LANGUAGE = @Language";
 
@@ -164,7 +164,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // The join restricts sessions to resources in the given category.
                 // COUNT(SESSION_ID) skips rows whose SESSION_ID is NULL.
@@ -202,7 +202,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // COUNT(*) counts every row in state 0, including any with a NULL SESSION_ID, so
                 // it can exceed the sum of the per-category counts.
@@ -236,7 +236,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Unlike the other session counts, this one has no STATE filter, so limited-user
                 // rows are counted in every state.
@@ -273,7 +273,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string commandString = @"SELECT CURRENT_DOC_ID FROM EXPORT_CONNECTOR_DOCUMENT";
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(commandString);
 
@@ -335,7 +335,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // bound as parameters.
                 sqlString = string.Format(CultureInfo.InvariantCulture, sqlString, taskTypes, excludeTypes);
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlString);
 
                 dbAccessor.AddInParameter(dbCommand, "@ActiveStatus", DbType.Int16, WorkerTaskActiveStatus.Active);
@@ -451,7 +451,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 sqlString = string.Format(CultureInfo.InvariantCulture, sqlString, taskTypes, excludeTypes);
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlString);
                 dbAccessor.AddInParameter(dbCommand, "@TaskStatus", DbType.Int16, WorkerTaskStatus.NotStarted);
@@ -534,7 +534,7 @@ namespace DalsaTix.Repository.SqlCommon
             BusinessRuleIdentityCollection result = new BusinessRuleIdentityCollection();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // This returns each rule unique id with more released rule/process pairs than
                 // @NumberToRetain. For example, with 3 retained, a rule with 5 released versions
@@ -584,7 +584,7 @@ namespace DalsaTix.Repository.SqlCommon
             BusinessRuleSummary ruleSummary = new BusinessRuleSummary();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // This takes the newest (@MaxToRetain + 1) released versions and keeps the lowest
                 // of them, which is the first version past the retained set. For example, with 3

@@ -58,7 +58,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 StringBuilder formVariantsSQL = new StringBuilder();
                 // The correlated MAX(VERSION) subquery keeps only the latest version of each
                 // variant. The LEFT JOINs keep variants that are unlocked or have no matching
@@ -160,7 +160,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 StringBuilder formTemplatesSQL = new StringBuilder();
                 // The comma join to CATEGORY is an inner join, so only templates whose CATEGORY_ID
                 // matches a CATEGORY row are returned. As with variants, only the highest version
@@ -309,7 +309,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Returns every language row for this owner and version, lowercased. Duplicates
                 // are kept, and no rows gives an empty collection.
                 string localisationSql = "SELECT LANGUAGE FROM UI_LOCALISATION WHERE OWNER_ID = @OwnerId@ AND VERSION = @Version@";
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 DatabaseCommand cmd = db.GetSqlStringCommand(localisationSql.ToString());
                 db.AddInParameter(cmd, "@OwnerId@", DbType.Binary, BinaryConverter.ConvertStringToByte(identity.Id));
                 db.AddInParameter(cmd, "@Version@", DbType.Decimal, identity.Version);
@@ -343,7 +343,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string getSql = "SELECT SET_TIME FROM DEPLOYMENT_SCHEDULE_HISTORY WHERE UNIQUE_ID = @ScheduleId AND STATUS = @InProgressStatus";
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 DatabaseCommand cmd = db.GetSqlStringCommand(getSql);
                 db.AddInParameter(cmd, "@ScheduleId", DbType.Binary, BinaryConverter.ConvertStringToByte(scheduleIdentity.ScheduleId));
                 // Only history rows with STATUS 0, bound as the in-progress status, count as a
@@ -409,7 +409,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 // TOP takes the count as literal text rather than as a parameter. Formatting an
                 // int with the invariant culture gives, for example, 3 -> "SELECT TOP 3".
@@ -462,7 +462,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 string sql = @"UPDATE ENTITY_DEFINITION SET CATEGORY_ID = @CategoryId,
                     NAME = @Name,
                     DESCRIPTION = @Description,
@@ -561,7 +561,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // A unique-constraint violation on this update is reported to the user as a
                 // duplicate entity definition name. All other database errors become a system
                 // error.
-                if (DatabaseAccessor.IsUniqueConstraintError(dbe, DalsaTix.Common.Database.DatabaseType.SQLServer2000))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbe, DalsaTix.Common.Database.DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.DuplicateEntityDefinitionName, dbe);
                 }
@@ -585,7 +585,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("monitorReportingCount", monitorReportingCount);
             try
             {
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 string sql = @"INSERT INTO MONITOR_REPORTING (CREATED_DATE_TIME, WSA_MESSAGES_COUNT, OBJECT_AUDIT_FACT_COUNT, EVENT_DATA_DIM_COUNT, DOC_SESS_SNAPSHOT_FACT_COUNT, FIELD_ACCUM_FACT_COUNT) 
                     VALUES(@CreatedDate, @WsaCount, @ObjectCount, @EventCount, @DocCount, @FieldCount) ";
@@ -615,7 +615,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 // Deletes the oldest record by CREATED_DATE_TIME. Every row sharing that oldest
                 // timestamp is removed, and an empty table deletes nothing.
@@ -639,7 +639,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 string sql = @"UPDATE WORKER_TASK SET ACTIVE = @Status WHERE TASK_TYPE = @taskType ";
 
@@ -665,7 +665,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer2000);
+                DatabaseAccessor db = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 string sql = @"UPDATE WORKER_TASK SET ACTIVE = @Status WHERE TASK_TYPE = @taskType ";
 

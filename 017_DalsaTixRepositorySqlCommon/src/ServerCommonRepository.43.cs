@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCode.StaticDataListDoesNotExist, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.StaticDataListDoesNotExists, null);
                     }
                 }
             }

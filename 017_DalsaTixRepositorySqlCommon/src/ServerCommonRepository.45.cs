@@ -186,7 +186,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A unique-constraint violation, such as a duplicate name, becomes the user error
                 // EDRE. Every other SQL error becomes the system error EDBRP.
-                if (DatabaseAccessor.IsUniqueConstraintError(sqlException, DatabaseType.Sql))
+                if (DatabaseAccessor.IsUniqueConstraintError(sqlException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.EDRE, sqlException);
                 }

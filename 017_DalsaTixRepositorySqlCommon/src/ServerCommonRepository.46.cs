@@ -38,7 +38,7 @@ namespace DalsaTix.Repository.SqlCommon
                                LAST_MODIFIED_DATE, LAST_MODIFIED_BY_USER, CATEGORY_ID, 
                                RULE_TYPE, PROCESS_ID, VERSION, RULE_DATA FROM BUSINESS_RULE 
                                WHERE RULE_DATA_WIP IS NOT NULL";
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLSERVER);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = accessor.GetSqlStringCommand(query);
                 BusinessRuleCollection businessRuleCollection = new BusinessRuleCollection();
 
@@ -147,7 +147,7 @@ namespace DalsaTix.Repository.SqlCommon
             BusinessRule dbRule = new BusinessRule(businessRule);
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLSERVER);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = null;
                 query = @"INSERT INTO BUSINESS_RULE(UNIQUE_ID,NAME, DESCRIPTION, RULE_DATA, 
 											LAST_MODIFIED_DATE, LAST_MODIFIED_BY_USER, CATEGORY_ID, RULE_TYPE, PROCESS_ID, VERSION) 
@@ -255,11 +255,11 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SQLSERVER))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.REPOSITORY_CREATE_DUPLICATE_KEY_BUSINESSRULE, dbException);
                 }
-                else if (DatabaseAccessor.IsForeignKeyConstraintError(dbException, DatabaseType.SQLSERVER))
+                else if (DatabaseAccessor.IsForeignKeyConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.REPOSITORY_CREATE_FK_NOT_FOUND_EVENTREGISTRATION, dbException);
                 }
@@ -333,7 +333,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // GENERATED_SQL always follows the current criteria.
                 string sqlForDefinition = GenerateSqlForTargetDefinition(targetDefinition);
                 targetDefinition.LastModifiedBy = resourceId;
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLSERVER);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = accessor.GetSqlStringCommand(targetDefinitionQuery);
                 accessor.AddInParameter(dbCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(categoryId));
                 accessor.AddInParameter(dbCommand, "@Name", DbType.String, targetDefinition.Identity.Name);
@@ -364,11 +364,11 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException dbException)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SQLSERVER))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.REPOSITORY_CREATE_DUPLICATE_KEY_EVENTREGISTRATION, dbException);
                 }
-                else if (DatabaseAccessor.IsForeignKeyConstraintError(dbException, DatabaseType.SQLSERVER))
+                else if (DatabaseAccessor.IsForeignKeyConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.REPOSITORY_CREATE_FK_NOT_FOUND_EVENTREGISTRATION, dbException);
                 }
@@ -413,7 +413,7 @@ namespace DalsaTix.Repository.SqlCommon
                     categoryId = "201F370CA5164F76ADDD8EEEFF666AF7";
                 }
 
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLSERVER);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = accessor.GetSqlStringCommand(query);
                 accessor.AddInParameter(dbCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(categoryId));
                 accessor.AddInParameter(dbCommand, "@Name", DbType.String, eventDefinition.Name);
@@ -485,11 +485,11 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLSERVER))
+                if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.REPOSITORY_CREATE_DUPLICATE_KEY_EVENTREGISTRATION, ex);
                 }
-                else if (DatabaseAccessor.IsForeignKeyConstraintError(ex, DatabaseType.SQLSERVER))
+                else if (DatabaseAccessor.IsForeignKeyConstraintError(ex, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.REPOSITORY_CREATE_FK_NOT_FOUND_EVENTREGISTRATION, ex);
                 }
@@ -526,7 +526,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 reference.LastModifiedDate = DateTime.Now;
-                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLSERVER);
+                DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand dbCommand = accessor.GetSqlStringCommand(query);
                 accessor.AddInParameter(dbCommand, "@ServerID", DbType.Binary, BinaryConverter.ConvertStringToByte(reference.ServerId));

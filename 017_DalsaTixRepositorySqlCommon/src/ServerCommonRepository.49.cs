@@ -243,7 +243,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string databaseMethod = @"UPDATE WORKER_TASK SET DUE_DATE_TIME = @DueDateTime, MACHINE_NAME = @Machinename WHERE ID = @BatchId";
 
                 // now execute this against the database.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseMethod);
 
                 // set the database parameters.
@@ -272,7 +272,7 @@ namespace DalsaTix.Repository.SqlCommon
             string databaseMethod = @"UPDATE DB_VERSION SET PRODUCT_VERSION = @Version";
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseMethod);
                 databaseAccessor.AddInParameter(databaseCommand, "@Version", DbType.String, version);
                 databaseAccessor.ExecuteNonQuery(databaseCommand);
@@ -301,7 +301,7 @@ namespace DalsaTix.Repository.SqlCommon
                             (CASE WHEN CURRENT_DOC_ID < @MaximumUniqueID THEN CURRENT_DOC_ID + @IncrementBy ELSE @IncrementBy END)";
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseMethod);
                 databaseAccessor.AddInParameter(databaseCommand, "@IncrementBy", DbType.Int32, 1);
                 databaseAccessor.AddInParameter(databaseCommand, "@MaximumUniqueID", DbType.Int32, 2147483646);
@@ -343,7 +343,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseMethod = @"UPDATE UI_LOCALISATION SET LOCALISED_STRINGS = @LocalisedStrings
                         WHERE OWNER_ID = @OwnerId AND VERSION = @Version AND LANGUAGE = @Language";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseMethod);
                 // Only the version 0 row is updated. The identity passed on below must carry the
                 // same version.
@@ -377,7 +377,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("resource", resource);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 UpdateChangePasswordOnNextLogonForAllResourcesInternal(databaseAccessor);
             }
             catch (DbException exception)
@@ -399,7 +399,7 @@ namespace DalsaTix.Repository.SqlCommon
                            SET USE_FEDERATED_AUTHENTICATION=@UseFederatedAuthentication";
 
                 // now execute this against the database.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // SERVER_DATA is updated without a WHERE clause, so the setting applies to every
                 // row in it.
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseMethod);
@@ -431,7 +431,7 @@ namespace DalsaTix.Repository.SqlCommon
                            SET UPGRADE_STAMP = @UpgradeStamp";
 
                 // now execute this against the database.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseMethod);
 
                 databaseCommand = databaseAccessor.GetSqlStringCommand(databaseMethod);
@@ -471,7 +471,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // write the database method.
                 string databaseMethod = @"UPDATE SERVER_DATA 
@@ -551,7 +551,7 @@ namespace DalsaTix.Repository.SqlCommon
             //in which case we simply insert it
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string ruleLoggingUpdateString = @"UPDATE BUSINESS_RULE_LOGGING SET LOGGING_STATUS = @LoggingStatus, LAST_MODIFIED_BY_USER = @LastmodifiedUser, LAST_MODIFIED_DATE = @LastModifiedDate WHERE RULE_ID = @RuleId";
                 DatabaseCommand command = this.BuildBusinessRuleLoggingSQL(logging, databaseAccessor, ruleLoggingUpdateString);
                 // Zero rows updated means the rule has no BUSINESS_RULE_LOGGING row yet, so one is
@@ -624,7 +624,7 @@ namespace DalsaTix.Repository.SqlCommon
                            @lastAccessedDate, @resourceId)";
                 }
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand recentItemCommand = databaseAccessor.GetSqlStringCommand(recentItemSql);
                 // Both the UPDATE and the INSERT use the same parameter names, so one parameter
                 // set serves either statement.

@@ -472,7 +472,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             if (!string.IsNullOrEmpty(treenode.formid))
             {
-                rep.AddFormReference(new FormIdentity { Id = treenode.formid }, navId, FormReferenceType.Navigation, string.Empty, false, string.Empty, FormTargetDevice.desktop);
+                rep.AddFormReference(new FormIdentity { Id = treenode.formid }, navId, FormReferenceType.Navigation, string.Empty, false, string.Empty, FormTargetDevice.Desktop);
             }
 
             if (treenode.nodes != null)

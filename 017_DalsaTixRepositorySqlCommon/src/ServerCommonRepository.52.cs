@@ -48,14 +48,14 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 			sqlCommand = @"DELETE FROM TARGET_DEFINITION_CRITERIA WHERE TARGET_ID = @TargetId";
 
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 			DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
 			dbAccessor.AddInParameter(dbCommand, "@TargetId", DbType.Binary, BinaryConverter.ConvertStringToByte(targetDefinitionId));
 			dbAccessor.ExecuteNonQuery(dbCommand);
 			}
 		catch (SqlException exception)
 			{
-			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2000))
+			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 				{
 				throw ExceptionHandler.CreateUserException(ErrorCode.E_AlreadyExists, exception);
 				}
@@ -127,7 +127,7 @@ namespace DalsaTix.Repository.SqlCommon
 			sqlCommand = @"ALTER TABLE BUSINESS_RULE
                         DROP COLUMN RULE_DATA_WIP";
 
-			DatabaseAccessor dataAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dataAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 			DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(sqlCommand);
 			dataAccessor.ExecuteNonQuery(dbCommand);
 
@@ -243,7 +243,7 @@ namespace DalsaTix.Repository.SqlCommon
 		try
 			{
 			string sqlCommand = @"DELETE WORK_QUEUE_DEFINITION_FIELD WHERE DEFINITION_ID = @Definition_ID";
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 			DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
 			dbAccessor.AddInParameter(dbCommand, "@Definition_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(workqueueDefinition));
@@ -262,7 +262,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 		try
 			{
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 			//Cleaning out the system exceptions table
 			if (serverSettings.BusinessProcessException.Count > 0)
@@ -306,7 +306,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 		catch (DbException exception)
 			{
-			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2000))
+			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 				{
 				throw ExceptionHandler.CreateUserException(ErrorCode.E_SystemError, exception);
 				}
@@ -324,7 +324,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 		try
 			{
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 			#region Update SQL String
 			string updateSqlString = @"UPDATE SERVER_DATA 
                                 SET 
@@ -339,7 +339,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 		catch (DbException exception)
 			{
-			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2000))
+			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 				{
 				throw ExceptionHandler.CreateUserException(ErrorCode.E_SystemError, exception);
 				}
@@ -358,7 +358,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 		try
 			{
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 			#region Update SQL String
 			string updateSqlString = @"UPDATE SERVER_DATA 
                                 SET 
@@ -381,7 +381,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 		catch (DbException exception)
 			{
-			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2000))
+			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 				{
 				throw ExceptionHandler.CreateUserException(ErrorCode.E_SystemError, exception);
 				}
@@ -397,7 +397,7 @@ namespace DalsaTix.Repository.SqlCommon
 		ArgumentValidator.ValidateForNotNull("serverSettings", serverSettings);
 		try
 			{
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 			#region Update SQL String
 			string updateSqlString = @"UPDATE SERVER_DATA 
@@ -417,7 +417,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 		catch (DbException exception)
 			{
-			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2000))
+			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 				{
 				throw ExceptionHandler.CreateUserException(ErrorCode.E_SystemError, exception);
 				}
@@ -433,7 +433,7 @@ namespace DalsaTix.Repository.SqlCommon
 		ArgumentValidator.ValidateForNotNull("serverSettings", serverSettings);
 		try
 			{
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
 			#region Update SQL String
 			string updateSqlString = @"UPDATE SERVER_DATA 
@@ -460,7 +460,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 		catch (DbException exception)
 			{
-			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2000))
+			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 				{
 				throw ExceptionHandler.CreateUserException(ErrorCode.E_SystemError, exception);
 				}
@@ -477,7 +477,7 @@ namespace DalsaTix.Repository.SqlCommon
 		int maxId = -1;
 		try
 			{
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 			string cmdText = @"SELECT MAX(POOLID) FROM THREADPOOL";
 			DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(cmdText);
 			using (DatabaseReader reader = dbAccessor.ExecuteReader(dbCommand))
@@ -530,7 +530,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 		catch (DbException exception)
 			{
-			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2000))
+			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 				{
 				throw ExceptionHandler.CreateUserException(ErrorCode.E_SystemError, exception);
 				}
@@ -547,7 +547,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 		try
 			{
-			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2000);
+			DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 			string cmdText;
 
 			cmdText = @"DELETE FROM SCRIPTING_ENGINE";
@@ -568,7 +568,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 		catch (DbException exception)
 			{
-			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer2000))
+			if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
 				{
 				throw ExceptionHandler.CreateUserException(ErrorCode.E_SystemError, exception);
 				}

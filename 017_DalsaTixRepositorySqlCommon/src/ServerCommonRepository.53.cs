@@ -605,7 +605,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // name.
                 if (databaseAccessor.ExecuteNonQuery(importSourceCommand) == 0)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.ImportSourceDoesNotExist, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.ImportSourceDoesNotExists, null);
                 }
             }
             catch (DbException err)

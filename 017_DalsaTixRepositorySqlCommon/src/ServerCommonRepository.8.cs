@@ -151,7 +151,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("targetDefintionId", targetDefintionId);
             ArgumentValidator.ValidateForNotNull("criteria", criteria);
             string commandText = string.Empty;
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MSSqlServer);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
             try
             {
@@ -184,7 +184,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (SqlException exception)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.MSSqlServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.STR_E_TargetDefinitionCriteriaAlreadyExists, exception);
                 }
@@ -276,7 +276,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("toEntityID", toEntityID);
             ArgumentValidator.ValidateForNotNull("relType", relType);
 
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MSSqlServer);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             string sqlCommand = string.Empty;
 
             sqlCommand = @"INSERT INTO ENTITY_RELATIONSHIP(FROM_ENTITY_ID, ATTRIBUTE_ID, TO_ENTITY_ID, REL_TYPE) 
@@ -294,7 +294,7 @@ namespace DalsaTix.Repository.SqlCommon
         private void DeleteEntityDefinitionRelationships(SPPEntityDefinitionIdentity entityDefinitionIdentity)
         {
             ArgumentValidator.ValidateForNotNull("entityDefinitionIdentity", entityDefinitionIdentity);
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MSSqlServer);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
             try
             {
@@ -341,7 +341,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 bool isNewVariable = true;
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MSSqlServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = null;
                 foreach (Grouping entity in processDataEntity.Groupings)
                 {
@@ -449,7 +449,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (System.Data.Common.DbException exception)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.MSSqlServer) || DatabaseAccessor.IsPrimaryKeyConstraintError(exception, DatabaseType.MSSqlServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(exception, DatabaseType.SqlServer) || DatabaseAccessor.IsPrimaryKeyConstraintError(exception, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.STR_E_VariableExistsInParent, exception);
                 }
@@ -476,7 +476,7 @@ namespace DalsaTix.Repository.SqlCommon
                         AND VERSION = @Version
                         AND VAR_ID = @VariableId";
 
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MSSqlServer);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand cmd = databaseAccessor.GetSqlStringCommand(commandText);
 
                     databaseAccessor.AddInParameter(cmd, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processDataEntity.Identity.Id));
@@ -603,7 +603,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("sql", sql);
             try
             {
-                DatabaseAccessor dbaccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MSSqlServer);
+                DatabaseAccessor dbaccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = dbaccessor.GetSqlStringCommand(sql);
                 dbaccessor.ExecuteNonQuery(cmd);
             }

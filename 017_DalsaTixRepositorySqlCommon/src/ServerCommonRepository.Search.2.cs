@@ -36,7 +36,7 @@ namespace DalsaTix.Repository.SqlCommon {
         private void SearchDataModels(SearchItem searchItem, SearchItemResultCollection searchItemResults) {
             try {
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
                 System.Text.StringBuilder comandText = new System.Text.StringBuilder();
 
                 // The query returns only the highest VERSION of each UNIQUE_ID, and only models

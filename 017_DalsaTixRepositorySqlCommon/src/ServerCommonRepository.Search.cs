@@ -33,7 +33,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Create Database
-                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 System.Text.StringBuilder commandText = new System.Text.StringBuilder();
                 // The comma after the LEFT OUTER JOIN makes CATEGORY an inner join through the
                 // WHERE clause. A form whose CATEGORY_ID is null, or has no CATEGORY row, is never
@@ -162,7 +162,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Create Database
-                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 System.Text.StringBuilder commandText = new System.Text.StringBuilder();
                 // The outer VERSION resolves to PROCESS_SKIN.VERSION and the one inside MAX
                 // resolves to P.VERSION, so only each skin's highest version survives. If
@@ -273,7 +273,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Create Database
-                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 System.Text.StringBuilder commandText = new System.Text.StringBuilder();
 
                 // Same shape as the form query: latest version per PACKAGE_ID, a matching CATEGORY
@@ -379,7 +379,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Create Database
-                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 System.Text.StringBuilder commandText = new System.Text.StringBuilder();
                 // This query has no version filter, so every SITE row with a matching category is
                 // returned.
@@ -479,7 +479,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Create Database
-                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.MsSql);
+                var dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 System.Text.StringBuilder commandText = new System.Text.StringBuilder();
                 // Like sites, job schedules have no version filter; every schedule row with a
                 // matching category is returned.

@@ -57,7 +57,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // Each call opens its own accessor on the main database, so this insert is not
                 // grouped with any other write made by the caller.
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 string insertQuery = @"INSERT INTO REFERENCE(REFERENCE_ID, SERVER_ID, REFERENCE, DESCRIPTION,SERVER_REF, LAST_MODIFIED_BY, LAST_MODIFIED_DATE, CATEGORY_ID, ASSEMBLY_LOAD_TYPE, ASSEMBLY_DOTNET_VERSION)
                     VALUES(@ReferenceID, @ServerID, @Reference, @Description, @ServerRef,@LastModifiedUser,@LastModifiedDate, @CategoryId, @LoadAssemblyType, @AssemblyDotNetVersion)";
@@ -100,7 +100,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Only a primary-key violation is swallowed. Any other DbException, and a
                 // primary-key violation when the caller asked for it, surfaces as a system error.
                 if (!raisePrimaryKeyError &&
-                    DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.Sql))
+                    DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer))
                 {
                     return;
                 }
@@ -145,7 +145,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (this.IsMessageConnectorUrlUnique(importConnection) == true)
                 {
-                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                     string insertCmd = @"INSERT INTO IMPORT_CONNECTION(ID, NAME, ACTIVE, CONNECTION_SETTINGS, LAST_MODIFIED_DATE_TIME, LAST_MODIFIED_RESOURCE_ID)
                     VALUES(@ID, @Name, @Active, @ConnectionSettings, @LastModifiedDate, @LastModifiedUser)";
@@ -207,7 +207,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // it succeeded.
                 if (overwrite)
                 {
-                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.Sql))
+                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer))
                     {
                         currentImportConnection = this.UpdateImportConnection(importConnection, resourceIdentity, overwrite, isImport, true);
                     }
@@ -217,12 +217,12 @@ namespace DalsaTix.Repository.SqlCommon
                     // The order of the checks matters. A primary-key clash means the Id is taken,
                     // a unique-constraint clash means the name is taken, and anything else is a
                     // system error.
-                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.Sql))
+                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer))
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.ImportConnectionUniqueIdNotUnique, dbEx);
                     }
 
-                    if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.Sql))
+                    if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer))
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.ImportConnectionNameNotUnique, dbEx);
                     }
@@ -275,7 +275,7 @@ namespace DalsaTix.Repository.SqlCommon
                     textCode.UniqueID = BinaryConverter.GenerateGuid();
                 }
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(insertQuery);
                 dbAccessor.AddInParameter(dbCommand, "@TextCodeId", DbType.String, textCode.ID);
                 dbAccessor.AddInParameter(dbCommand, "@TextCodeName", DbType.String, textCode.Name);
@@ -316,8 +316,8 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException e)
             {
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(e, DatabaseType.Sql) ||
-                    DatabaseAccessor.IsUniqueConstraintError(e, DatabaseType.Sql))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(e, DatabaseType.SqlServer) ||
+                    DatabaseAccessor.IsUniqueConstraintError(e, DatabaseType.SqlServer))
                 {
                     if (overwrite)
                     {
@@ -378,14 +378,14 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.Sql))
+                    if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer))
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.ImportSourceIdNotUnique, dbEx);
                     }
 
                     // A foreign-key failure means ImportConnectionIdentity.Id refers to no
                     // existing import connection.
-                    if (DatabaseAccessor.IsForeignKeyConstraintError(dbEx, DatabaseType.Sql))
+                    if (DatabaseAccessor.IsForeignKeyConstraintError(dbEx, DatabaseType.SqlServer))
                     {
                         throw ExceptionHandler.CreateUserException(ErrorCode.ImportConnectionIdInvalid, dbEx);
                     }
@@ -436,7 +436,7 @@ namespace DalsaTix.Repository.SqlCommon
 						VALUES(@TimeCategoryName, @TimeCategoryDebitOrCredit, @Category, 
 								@LastModifiedDate, @LastModifiedUser); SELECT CAST(scope_identity() AS int)";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(insertStatement);
                 dbAccessor.AddInParameter(dbCommand, "@TimeCategoryName", DbType.String, timeCategory.Name);
                 dbAccessor.AddInParameter(dbCommand, "@TimeCategoryDebitOrCredit", DbType.Int16, timeCategory.DebitOrCredit);
@@ -454,7 +454,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException e)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(e, DatabaseType.Sql))
+                if (DatabaseAccessor.IsUniqueConstraintError(e, DatabaseType.SqlServer))
                 {
                     // A duplicate name is reported as a system exception here, while the other
                     // validations in this method raise user exceptions.
@@ -539,7 +539,7 @@ namespace DalsaTix.Repository.SqlCommon
                     string insertRule = @"INSERT INTO BUSINESS_RULE(UNIQUE_ID, NAME, DESCRIPTION, RULE_DATA, LAST_MODIFIED_DATE, LAST_MODIFIED_BY_USER, CATEGORY_ID, RULE_TYPE, PROCESS_ID, VERSION) 
 						    VALUES(@RuleId,@RuleName, @RuleDescription, @RuleData, @LastModifiedDate, @LastModifiedUser, @CategoryID, @Type, @ProcessID, @Version)";
 
-                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(insertRule);
 
                     // Outside import, any Id that is not a GUID is replaced. On import, only an
@@ -612,7 +612,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // swallowed.
                     if (isFromImport)
                     {
-                        if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.Sql))
+                        if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbEx, DatabaseType.SqlServer))
                         {
                             if (overwrite)
                             {
@@ -628,7 +628,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 validationData.DuplicateData.Add(duplicateItem);
                             }
                         }
-                        else if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.Sql))
+                        else if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer))
                         {
                             // The counter is local and only ever passes 1 before retrying. Each
                             // retry starts again at 1 on the already renamed name, with 100 passed
@@ -646,7 +646,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.Sql))
+                        if (DatabaseAccessor.IsUniqueConstraintError(dbEx, DatabaseType.SqlServer))
                         {
                             throw ExceptionHandler.CreateUserException(ErrorCode.RuleNameNotUnique, dbEx);
                         }

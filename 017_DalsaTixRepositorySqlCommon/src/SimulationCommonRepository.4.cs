@@ -44,7 +44,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Get Activity results
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // Reads one row per activity, grouped by process, version, node id and node name,
                 // so a node recorded under two names yields two rows. COUNT of a column counts
@@ -100,7 +100,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Get Activity by Resource results
-                DatabaseAccessor dbAccessor1 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor1 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // The grouping adds RESOURCE_ID, so each row is the count for one activity
                 // performed by one resource. The ordinals read below follow this SELECT order,
@@ -130,7 +130,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Get Resource created job results
-                DatabaseAccessor dbAccessor2 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor2 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 string commandTextResourceJob = @"SELECT PROCESS_ID, VERSION, CREATOR, COUNT(PROCESS_ID) FROM 
 						                    JOB WHERE SIM_ID = @SimId AND TYPE <> @JobType 
@@ -181,7 +181,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Jobs created by the resource.
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // Counts the jobs this resource created in the simulation, leaving out jobs of
                 // type RESOURCE.
@@ -207,7 +207,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Activity Perfromed by Resource
-                DatabaseAccessor dbAccessor1 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor1 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // Counts history rows that this resource actually performed within the simulation.
                 string commandText1 = @"SELECT COUNT(RESOURCE_ID) FROM JOB_HISTORY WHERE 
@@ -258,7 +258,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // calculate NumberOfJobsCreated
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // START_TIME >= @StartTime limits the count to jobs started at or after the given
                 // simulation start. Jobs of type RESOURCE are not counted as created jobs.
@@ -285,7 +285,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Calculate numberOfJobsCompleted
-                DatabaseAccessor dbAccessor1 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor1 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // Unlike the created-jobs count, this query has no TYPE filter, so completed jobs
                 // of every type are counted.
@@ -311,7 +311,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Calculate actualNumberOfJobsCompleted
-                DatabaseAccessor dbAccessor_New = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor_New = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // This count drops the start-time filter and counts every completed job of the
                 // simulation. It is therefore never less than numberOfJobsCompleted from the query
@@ -337,7 +337,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 
                 // Calculate number of exceptions
-                DatabaseAccessor dbAccessor2 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor2 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // Any non-zero EXCEPTION_MAP marks a job that raised at least one exception. Jobs
                 // of every type are counted.
@@ -362,7 +362,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Calculate overall cost of completed jobs and overall duration
-                DatabaseAccessor dbAccessor3 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor3 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // The inner join keeps only history rows whose job completed in this simulation
                 // and started at or after the start time. The cost and working-time sums cover
@@ -396,7 +396,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // Calculate overall cost
-                DatabaseAccessor dbAccessor3_New = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor3_New = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // This total uses every history row of the simulation, with no filter on job
                 // status, start time or PERFORMED. It can therefore be larger than the cost of
@@ -422,7 +422,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // calculate numberOfJobsCompletedWithCost
-                DatabaseAccessor dbAccessor4 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor4 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // The correlated subquery sums the cost of each job's history rows. A job with no
                 // history gives NULL, which is not greater than 0, so it is left out together with
@@ -451,7 +451,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // calculate numberOfJobsCompletedWithDuration
-                DatabaseAccessor dbAccessor5 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor5 = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // This query follows the same rule as the cost count, using working time instead.
                 // Only completed jobs with a positive total working time are counted.
@@ -501,7 +501,7 @@ namespace DalsaTix.Repository.SqlCommon
             SimulationAssociatedProcessResultCollection simResultAssociatedProcessCollection = new SimulationAssociatedProcessResultCollection();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.Sql);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
                 #region CommandText
                 // Counts jobs that another process spawned, which means jobs with an
                 // OWNER_PROCESS_ID, and only those that raised no exception. There is one row per

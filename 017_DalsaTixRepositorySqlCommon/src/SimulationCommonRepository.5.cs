@@ -39,7 +39,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor simulationDatabaseAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor simulationDatabaseAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DatabaseType.SqlServer);
                 string queryString = @"SELECT PROCESS_ID, VERSION, OWNER_PROCESS_ID, COUNT(JOB_ID)
 					            FROM JOB WHERE EXCEPTION_MAP <> 0 AND SIM_ID = @SimId
 					            GROUP BY PROCESS_ID, VERSION, OWNER_PROCESS_ID";
@@ -116,7 +116,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor simulationDatabaseAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor simulationDatabaseAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DatabaseType.SqlServer);
                 string queryString = @"SELECT LOCKED_BY FROM SIMULATION WHERE SIM_ID = @SimulationId";
 
                 DatabaseCommand simulationCommand = simulationDatabaseAccessor.GetSqlStringCommand(queryString);
@@ -159,7 +159,7 @@ namespace DalsaTix.Repository.SqlCommon
                 try
                 {
                     bool checkSimExists = false;
-                    DatabaseAccessor simulationDatabaseAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
+                    DatabaseAccessor simulationDatabaseAccessor = new DatabaseAccessor(this.SimulatorDBConnectionString, DatabaseType.SqlServer);
                     string queryString = @"SELECT SIM_NAME 
 								FROM SIM_RESULTS_SUMMARY   
 								WHERE SIM_ID = @SimulationId";
@@ -199,7 +199,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor simulationDatabaseAccessor = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor simulationDatabaseAccessor = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer);
                 string queryString = @"SELECT USE_ACTUAL_ACT_PROBS FROM SIMULATION WHERE
 						        SIM_ID = @SimId";
                 DatabaseCommand simulationCommand = simulationDatabaseAccessor.GetSqlStringCommand(queryString);
@@ -220,7 +220,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // in.
                 if (useActualActProbs == 0)//use simulated probability
                 {
-                    DatabaseAccessor simActivationProbDatabaseAccessor = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
+                    DatabaseAccessor simActivationProbDatabaseAccessor = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer);
                     string simActivationProbQueryString = @"SELECT ACTIVATION_PROB FROM SIM_ACTIVATION_PROB WHERE 
 					                    SIM_ID = @SimId AND PROCESS_ID = @ProcessId AND 
 					                    NODE_ID = @NodeId";
@@ -240,7 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                     }
 
-                    DatabaseAccessor simActivationProbDatabaseAccessor2 = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
+                    DatabaseAccessor simActivationProbDatabaseAccessor2 = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer);
                     string simActivationProbQueryString2 = @"SELECT ACTIVATION_PROB FROM SIM_ACTIVATION_PROB WHERE 
 					                    SIM_ID = @SimId AND PROCESS_ID = @ProcessId AND 
 					                    NODE_ID = @NodeId";
@@ -263,7 +263,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 //get pending count for node1 and node2 at run time
                 short statusPerformed1 = (short)JobHistoryStatus.Performed, statusJobComplete1 = (short)JobHistoryStatus.JobComplete, statusReadyForEval1 = (short)JobHistoryStatus.ActivityReadyForEvaluation;
-                DatabaseAccessor jobHistDatabaseAccessor = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor jobHistDatabaseAccessor = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer);
                 string queryStringJobHist = @"SELECT COUNT(JOB_ID) FROM JOB_HISTORY WHERE 
 							            SIM_ID = @SimId  AND PROCESS_ID = @ProcessId AND 
 							            VERSION = @Version AND 
@@ -302,7 +302,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Same count as above, but for the second branch target nodeID2. The two counts
                 // are queried separately so each out value is tied to its own target node.
                 short statusPerformed2 = (short)JobHistoryStatus.Performed, statusJobComplete2 = (short)JobHistoryStatus.JobComplete, statusReadyForEval2 = (short)JobHistoryStatus.ActivityReadyForEvaluation;
-                DatabaseAccessor jobHistDatabaseAccessor2 = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor jobHistDatabaseAccessor2 = new DatabaseAccessor(base.SimulatorDBConnectionString, DatabaseType.SqlServer);
                 string queryStringJobHist2 = @"SELECT COUNT(JOB_ID) FROM JOB_HISTORY WHERE 
 							            SIM_ID = @SimId  AND PROCESS_ID = @ProcessId AND 
 							            VERSION = @Version AND 

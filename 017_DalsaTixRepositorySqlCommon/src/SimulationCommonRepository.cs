@@ -104,7 +104,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// Only database exceptions are wrapped as DATABASE_ERROR. Validation failures and
 				// any other exception reach the caller unchanged.
-				throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
 			}
 		}
 
@@ -164,7 +164,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException dbException)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
 			}
 		}
 
@@ -216,7 +216,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException dbException)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
 			}
 		}
 
@@ -262,7 +262,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException dbException)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
 			}
 		}
 
@@ -318,7 +318,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException dbException)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
 			}
 		}
 
@@ -366,7 +366,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException dbException)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
 			}
 		}
 		
@@ -417,7 +417,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (DbException dbException)
 			{
-				throw ExceptionHandler.CreateSystemException(ErrorCode.DATABASE_ERROR, dbException);
+				throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, dbException);
 			}
 		}
 		#endregion

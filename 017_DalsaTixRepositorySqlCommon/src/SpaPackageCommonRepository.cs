@@ -99,7 +99,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A duplicate SERVER_NAME or SERVER_ID reported by the database is shown to the
                 // user as a name clash rather than a system error.
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlCommon) || DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlCommon))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer) || DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.DeploymentServerNameNotUnique, dbException);
                 }
@@ -1789,7 +1789,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A duplicate key on insert, such as the same Id and version or a clashing name,
                 // is reported as a name conflict.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlCommon) || DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlCommon))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.PackageNameNotUnique, dbException);
                 }
@@ -1884,7 +1884,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbException)
             {
                 // A duplicate name or Id is shown as a name conflict.
-                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlCommon) || DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlCommon))
+                if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer) || DatabaseAccessor.IsPrimaryKeyConstraintError(dbException, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.DeploymentServerNameNotUnique, dbException);
                 }

@@ -39,7 +39,7 @@ namespace DalsaTix.Repository.SqlCommon
             // against the same instant.
             DateTime currentDateTime = DateTime.Now;
 
-            var databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+            var databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
             var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
 
             // The row is matched on the binary form of the task id together with the task type, so
@@ -182,7 +182,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			sql = string.Format(CultureInfo.InvariantCulture, sql, columnName);
 
-			var databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+			var databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
 			var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
 
@@ -295,7 +295,7 @@ namespace DalsaTix.Repository.SqlCommon
 			// durations.
 			sql = InternalAddWhereCondition(filter, getStatsForCaptureActivities, false, false, sql);
 
-			var databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+			var databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
 			var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
 
@@ -359,7 +359,7 @@ namespace DalsaTix.Repository.SqlCommon
             // filters apply.
             sql = InternalAddWhereCondition(filter, false, true, false, sql);
 
-            var databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+            var databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
             var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
 

@@ -184,7 +184,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // document. GetDatacenterServerSettings reads only the first row it returns.
                 string commandText = "UPDATE SERVER_DATA SET SETTINGS_XML = @settingsXml";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
 
@@ -214,7 +214,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(command, "@TenantCode", System.Data.DbType.String, tenantIdentity.Code);
@@ -247,7 +247,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Id is checked for null before it is converted to bytes for the binary TENANT_ID
                 // column.
                 ArgumentValidator.ValidateForNotNull("tenantIdentity", tenantIdentity.Id);
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = "DELETE FROM TENANT_ACTION WHERE TENANT_ID = @TENANT_ID AND ENVIRONMENT_NAME = @environmentName";
 
@@ -274,7 +274,7 @@ namespace DalsaTix.Repository.SqlCommon
             string commandText = "SELECT DISTINCT(MACHINE_NAME) FROM TENANT_ACTIVITY_HISTORY WITH (NOLOCK)";
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(command))
                 {
@@ -353,7 +353,7 @@ namespace DalsaTix.Repository.SqlCommon
                     commandText += " AND MACHINE_NAME = @Machine_name";
                 }
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
                 databaseAccessor.AddInParameter(command, "@Deployment_Name", System.Data.DbType.String, filter.DeploymentName);
                 // DateTime.Now is the local clock of this server. DUE_DATE_TIME is compared
@@ -412,7 +412,7 @@ namespace DalsaTix.Repository.SqlCommon
             string commandText = "SELECT DISTINCT(MACHINE_NAME) FROM WORKER_TASK_HISTORY WITH (NOLOCK)";
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(command))
                 {
@@ -522,7 +522,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string commandText = @"SELECT TENANT_ID, T.CODE, ENVIRONMENT_NAME, SETTINGS_XML  FROM TENANT_LOGGING TL
                INNER JOIN TENANT T ON TL.TENANT_ID = T.ID";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
 
@@ -571,7 +571,7 @@ namespace DalsaTix.Repository.SqlCommon
                                            VALUES
                                            (@TenantId, @Environment_name, @SettingsXml)";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
 
@@ -585,7 +585,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A primary key violation means settings already exist for this tenant id and
                 // environment name.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(exception, DatabaseType.Sql))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(exception, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.TenantLoggingAlreadyExistsForTenant, null, loggingSettings.TenantIdentity.Id, loggingSettings.EnvironmentIdentity.Name);
                 }
@@ -606,7 +606,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string commandText = @"UPDATE TENANT_LOGGING SET SETTINGS_XML = @SettingsXml
                                            WHERE TENANT_ID = @TenantId AND ENVIRONMENT_NAME = @Environment_name";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
 
@@ -637,7 +637,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     string commandText = "DELETE FROM TENANT_LOGGING WHERE TENANT_ID = @TenantId AND ENVIRONMENT_NAME = @Environment_name";
 
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                     DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
 
@@ -667,7 +667,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("tenantIdentity", tenantIdentity);
                 string commandText = "SELECT TENANT_ID, ENVIRONMENT_NAME  FROM TENANT_LOGGING WHERE TENANT_ID = @TenantId";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
                 // A null Id is sent as a NULL parameter. The comparison "TENANT_ID = NULL" matches
                 // no rows, so the result is empty.
@@ -709,7 +709,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 string commandText = "SELECT SETTINGS_XML FROM SERVER_DATA";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandText);
 

@@ -56,7 +56,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // state from before the change.
                 var tenant = InternalGetTenant(tenantIdentity);
                 var dbAccessor =
-                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlCommon);
+                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlServer);
                 var tenantData = string.Empty;
 
                 var strCmd = "UPDATE TENANT SET ";
@@ -162,14 +162,14 @@ namespace DalsaTix.Repository.SqlCommon
                 // A unique-constraint violation becomes a user-facing "name already exists" error.
                 // Every other database error becomes a system error.
                 if (DatabaseAccessor.
-                        IsUniqueConstraintError(e, DatabaseType.SqlCommon))
+                        IsUniqueConstraintError(e, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(
                         ErrorCode.TenantNameAlreadyExists, e);
                 }
 
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -188,7 +188,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("tenantEnvironment", tenantEnvironment);
 
                 var dbAccessor =
-                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlCommon);
+                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlServer);
                 var tenantData = GetTenantData(tenantIdentity);
 
                 // Same read, modify and write of DATA_XML as in UpdateTenantEnvironmentStatus. An
@@ -251,7 +251,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -269,7 +269,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("tenantIdentity", tenantIdentity);
 
                 var dbAccessor =
-                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlCommon);
+                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlServer);
 
                 // Matches the row by ID only. Unlike the other updates, there is no fallback to
                 // CODE, so the identity must carry an Id.
@@ -294,14 +294,14 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 if (DatabaseAccessor.
-                        IsUniqueConstraintError(e, DatabaseType.SqlCommon))
+                        IsUniqueConstraintError(e, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(
                         ErrorCode.TenantNameAlreadyExists, e);
                 }
 
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -376,7 +376,7 @@ namespace DalsaTix.Repository.SqlCommon
                     tenantCode);
 
                 var dbAccessor =
-                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlCommon);
+                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlServer);
                 var command =
                     dbAccessor.GetSqlStringCommand(strCmd);
 
@@ -474,7 +474,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
 
             return tenantWorkerTasks;
@@ -497,7 +497,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -541,7 +541,7 @@ namespace DalsaTix.Repository.SqlCommon
                             "UPDATE WORKER_TASK SET STATUS = @ActiveStatus, TAKEN_DATE_TIME = NULL, TAKEN_TIMEOUT_DATE_TIME = NULL \r\n                                           OUTPUT INSERTED.ID, INSERTED.TASK_TYPE, INSERTED.DATA_XML, \r\n                                           INSERTED.CREATED_DATE_TIME, INSERTED.DUE_DATE_TIME, INSERTED.SYSTEM_LEVEL,\r\n                                           INSERTED.TENANT_CODE, INSERTED.INTERVAL_PERIOD_IN_SECS, INSERTED.ENVIRONMENT_NAME,\r\n                                           INSERTED.OP_START_TIME_HOURS, INSERTED.OP_START_TIME_MINS, INSERTED.OP_END_TIME_HOURS, INSERTED.OP_END_TIME_MINS,\r\n                                           INSERTED.TAKEN_TIMEOUT_PERIOD_IN_SECS, INSERTED.TAKEN_DATE_TIME, INSERTED.STATUS\r\n                                           WHERE ID IN ({0}) AND STATUS = @TakenStatus",
                             sb.ToString());
 
-                    var dba = new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlCommon);
+                    var dba = new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlServer);
                     var cmd = dba.GetSqlStringCommand(strCmd);
 
                     var paramIndex = 0;
@@ -576,7 +576,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
 
             return ret;
@@ -602,7 +602,7 @@ namespace DalsaTix.Repository.SqlCommon
                     "INSERT INTO WORKER_TASK(ID, NAME, TASK_TYPE, CREATED_DATE_TIME, \r\n                                    DUE_DATE_TIME, SYSTEM_LEVEL, STATUS, TAKEN_TIMEOUT_PERIOD_IN_SECS, INTERVAL_PERIOD_IN_SECS, \r\n                                    START_DATE_TIME, ACTIVE, DATA_XML, TENANT_CODE, DEPLOYMENT_TYPE, ENVIRONMENT_NAME, PREVIOUS_ACTIVE) \r\n                                    VALUES (@TaskId, @Name, @TaskType, @CreatedDateTime,\r\n                                    @DueDateTime, @SystemLevel, @Status, @TakenTimeoutPeriodInSeconds, @IntervalPeriodInSecs, \r\n                                    @StartDateTime, @Active, @DataXml, @TenantCode, @DeployType, @Environment, @Active)";
 
                 var dbAccessor =
-                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlCommon);
+                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlServer);
                 var command =
                     dbAccessor.GetSqlStringCommand(strCmd);
 
@@ -695,7 +695,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -712,7 +712,7 @@ namespace DalsaTix.Repository.SqlCommon
                     "UPDATE WORKER_TASK SET STATUS = @ActiveStatus, TAKEN_DATE_TIME = NULL,\r\n                                TAKEN_TIMEOUT_DATE_TIME = NULL \r\n                               OUTPUT INSERTED.ID, INSERTED.TASK_TYPE, INSERTED.DATA_XML, \r\n                               INSERTED.CREATED_DATE_TIME, INSERTED.DUE_DATE_TIME, INSERTED.SYSTEM_LEVEL,\r\n                               INSERTED.TENANT_CODE, INSERTED.INTERVAL_PERIOD_IN_SECS, INSERTED.ENVIRONMENT_NAME,\r\n                               INSERTED.OP_START_TIME_HOURS, INSERTED.OP_START_TIME_MINS, INSERTED.OP_END_TIME_HOURS, INSERTED.OP_END_TIME_MINS,\r\n                               INSERTED.TAKEN_TIMEOUT_PERIOD_IN_SECS, INSERTED.TAKEN_DATE_TIME, INSERTED.STATUS\r\n                               WHERE STATUS = @TakenStatus AND TAKEN_TIMEOUT_DATE_TIME <= @CurrentDateTime";
 
                 var dbAccessor =
-                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlCommon);
+                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlServer);
 
                 // When IgnoreWorkerTasks is set, only timed-out browse tasks are reset, and they
                 // go to Error rather than Active. That matches TakeWorkerTasks, which then claims
@@ -765,7 +765,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -785,7 +785,7 @@ namespace DalsaTix.Repository.SqlCommon
                 const string strCmd = "DELETE FROM TENANT WHERE ID = @TenantId";
 
                 var dbAccessor =
-                    new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlCommon);
+                    new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 var command =
                     dbAccessor.GetSqlStringCommand(strCmd);
                 dbAccessor.AddInParameter(
@@ -799,7 +799,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
         }
 
@@ -824,7 +824,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 var dbAccessor =
-                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlCommon);
+                    new DatabaseAccessor(TenantDBConnectionString, DatabaseType.SqlServer);
                 var command =
                     dbAccessor.GetSqlStringCommand(strCmd);
                 dbAccessor.AddInParameter(
@@ -876,7 +876,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.DatabaseErrors, e);
+                    ErrorCode.DatabaseError, e);
             }
 
             return statuses;

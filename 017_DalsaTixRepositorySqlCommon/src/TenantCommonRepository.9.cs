@@ -202,7 +202,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                 // Rows come back earliest expiration first, so callers see the soonest expiring
                 // license at the head of the collection.
@@ -317,7 +317,7 @@ namespace DalsaTix.Repository.SqlCommon
                 sql += " ORDER BY TASK_TYPE " 
                         + this.GetTenantCodeForWorkerTaskOverview(filter.TenantCode);
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sql);
 
                 // Each parameter is added under the same condition that put its placeholder into
@@ -386,7 +386,7 @@ namespace DalsaTix.Repository.SqlCommon
                                                                     "USER_COUNT",
                                                                     tenantLoggedOnUserCountFilter.Interval.Hours,
                                                                     tenantLoggedOnUserCountFilter.Interval.Days);
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sql);
 
                 if (!string.IsNullOrEmpty(tenantLoggedOnUserCountFilter.TenantCode))
@@ -486,7 +486,7 @@ namespace DalsaTix.Repository.SqlCommon
                                                                     "VOLUME_USED",
                                                                     tenantDocumentVolumeUsedFilter.Interval.Hours,
                                                                     tenantDocumentVolumeUsedFilter.Interval.Days);
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sql);
 
                 if (!string.IsNullOrEmpty(tenantDocumentVolumeUsedFilter.TenantCode))
@@ -583,7 +583,7 @@ namespace DalsaTix.Repository.SqlCommon
                                        " VALUES" +
                                        " (@TenantCode, @EnvironmentName, @LicenseId, @LicenseName, @ExpirationDate)";
 
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
 
                     DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(sql);
 
@@ -652,7 +652,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // stay parameters.
                 string queryString = string.Format(CultureInfo.InvariantCulture, sql, taskTypeCollectionString.ToString());
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.TenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(queryString);
                 
                 databaseAccessor.AddInParameter(dbCommand, "@TenantCode", DbType.String, tenant.Identity.Code);

@@ -53,7 +53,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     WHERE STATUS =@TaskStatus AND ACTIVE = @ActiveStatus AND DUE_DATE_TIME <= @CurrentDateTime
                                     ORDER BY DUE_DATE_TIME)";
 
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
 
                 accessor.AddInParameter(command, "@TakenStatus", DbType.Int16, WorkerTaskStatus.Taken);
@@ -117,7 +117,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string token = BinaryConverter.GenerateGuid();
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				string queryString = "INSERT INTO REQUEST_TOKEN(TOKEN_ID, CREATED_DATE) VALUES(@TokenId, @CreatedDate)";
 				DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
 
@@ -144,7 +144,7 @@ namespace DalsaTix.Repository.SqlCommon
 			StringCollection tokens = new StringCollection();
 			try
 			{
-				DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+				DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				StringBuilder queryString = new StringBuilder();
 
 				queryString.Append("INSERT INTO REQUEST_TOKEN (TOKEN_ID, CREATED_DATE) VALUES ");
@@ -198,7 +198,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             // Upserts the signed-on row for a resource: the session id and access time are updated
             // first, and a row is inserted only when none exists.
-            DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+            DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
             string queryString = "UPDATE AW_LOGGEDON_USER SET SESSION_ID = @SessionId, LAST_ACCESSED_TIME =@LastAccessedTime WHERE RESOURCE_ID =@ResourceId";
             DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
             accessor.AddInParameter(command, "@SessionId", DbType.Binary, BinaryConverter.ConvertStringToByte(session.SessionId));
@@ -283,7 +283,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("sessionId", sessionId);
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 string queryString = "DELETE FROM AW_LOGGEDON_USER WHERE SESSION_ID = @SessionId";
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                 accessor.AddInParameter(command, "@SessionId", DbType.Binary, BinaryConverter.ConvertStringToByte(sessionId.ToString()));
@@ -305,7 +305,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("tenant", tenant);
                 string queryString = "DELETE FROM TENANT WHERE ID = @TenantId";
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                 accessor.AddInParameter(command, "@TenantId", DbType.Binary, BinaryConverter.ConvertStringToByte(tenant.Identity.Id));
                 accessor.ExecuteNonQuery(command);
@@ -329,7 +329,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // are separate statements, so a tenant assigned between them is not caught here.
                 if (GetNoOfTenantsForDBServer(tenantServerIdentity) < 1)
                 {
-                    DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                    DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                     string queryString = "DELETE FROM TENANT_DB_SERVER WHERE ID = @ServerID";
                     DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                     accessor.AddInParameter(command, "@ServerID", DbType.Binary, BinaryConverter.ConvertStringToByte(tenantServerIdentity.Id));
@@ -354,7 +354,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("TenantResourceIdentity", resource);
                 string queryString = "DELETE FROM AW_RESOURCE WHERE RESOURCE_ID = @ResourceId";
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                 accessor.AddInParameter(command, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resource.Id));
                 accessor.ExecuteNonQuery(command);
@@ -375,7 +375,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 ArgumentValidator.ValidateForNotNull("TenantResourceIdentity", resource);
                 string queryString = "DELETE FROM NT_RESOURCE WHERE RESOURCE_ID = @ResourceId";
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                 accessor.AddInParameter(command, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resource.Id));
                 accessor.ExecuteNonQuery(command);
@@ -400,7 +400,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (GetNoOfTenantsForDataCenter(datacenterIdentity) < 1)
                 {
                     string queryString = "DELETE FROM DATA_CENTER WHERE ID = @ID";
-                    DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                    DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                     accessor.AddInParameter(command, "@ID", DbType.Binary, BinaryConverter.ConvertStringToByte(datacenterIdentity.Id));
                     accessor.ExecuteNonQuery(command);
@@ -423,7 +423,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateStringForNotNullOrEmptyOrWhiteSpace("domainId", domainId);
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 string queryString = "DELETE FROM EMAIL_DOMAIN_BLACKLIST WHERE ID = @Id";
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                 accessor.AddInParameter(command, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(domainId));
@@ -450,7 +450,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (GetNoOfTenantsForStorageAccount(storageAccountIdentity) < 1)
                 {
                     string queryString = "DELETE FROM STORAGE_ACCOUNT WHERE ID = @StorageAccountId";
-                    DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                    DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                     accessor.AddInParameter(command, "@StorageAccountId", DbType.Binary, BinaryConverter.ConvertStringToByte(storageAccountIdentity.Id));
                     accessor.ExecuteNonQuery(command);
@@ -479,7 +479,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string deleteSelfServiceLicenseQuery = @"DELETE FROM dbo.SELF_SERVICE_LICENSE
                        WHERE PRODUCT_CODE = @ProductCode AND SERIAL_NUMBER = @SerialNumber";
 
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(deleteSelfServiceLicenseQuery);
                 accessor.AddInParameter(command, "@ProductCode", DbType.String, productCode);
                 accessor.AddInParameter(command, "@SerialNumber", DbType.String, serialNumber);
@@ -529,7 +529,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 ArgumentValidator.ValidateForNotNull("tenantIdentity", tenantIdentity);
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 // Removes every worker task for the tenant, matched by tenant code rather than by
                 // id.
                 string queryString = "DELETE FROM WORKER_TASK WHERE TENANT_CODE = @CODE";
@@ -553,7 +553,7 @@ namespace DalsaTix.Repository.SqlCommon
             bool deleted = false;
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 string queryString = "DELETE FROM REQUEST_TOKEN WHERE TOKEN_ID = @TokenId";
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                 accessor.AddInParameter(command, "@TokenId", DbType.Binary, BinaryConverter.ConvertStringToByte(requestToken));
@@ -574,7 +574,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DateTime sysDateTime = DateTime.Now;
                 // The cutoff is now minus the interval, e.g. 30 minutes at 10:00 deletes tokens
                 // created at or before 09:30.
@@ -607,7 +607,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 FROM AW_LOGGEDON_USER 
                                 WHERE SESSION_ID = @SessionId";
 
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                 accessor.AddInParameter(command, "@SessionId", DbType.Binary, BinaryConverter.ConvertStringToByte(sessionId));
                 accessor.AddInParameter(command, "@LastAccessedTime", DbType.DateTime, DateTime.Now);
@@ -646,7 +646,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The SELECT column order must match the LoggedOnUserColumns indexes used when
                 // reading.
                 queryString = "SELECT RESOURCE_ID, SESSION_ID FROM AW_LOGGEDON_USER WHERE LAST_ACCESSED_TIME <= @CheckDateTime ";
-                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer2005);
+                DatabaseAccessor accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(queryString);
                 accessor.AddInParameter(command, "@CheckDateTime", DbType.DateTime, checkDateTime);
 

@@ -35,7 +35,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 // The inner join means only resources that have an NT_RESOURCE row can be found; a
                 // resource without one yields no summary at all.
@@ -101,7 +101,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 // This returns only the ID and the two password columns; every other
                 // TenantDBServer property keeps its default value.
@@ -146,7 +146,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string sql = @"SELECT ID, NAME, NO_OF_TENANTS, AZURE_DB_SERVER, DB_CREATOR, DB_CREATOR_PASSWORD, LOGIN_CREATOR, LOGIN_CREATOR_PASSWORD, DB_SERVER_TYPE
                                 FROM TENANT_DB_SERVER";
                 
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(sql);
                 using (DatabaseReader reader = accessor.ExecuteReader(cmd))
                 {
@@ -195,7 +195,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("tenantServerIdentity", tenantServerIdentity);
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 // The WHERE clause and its parameter are chosen by the same test below; both
                 // checks must stay in step so the query never names a parameter that was not
                 // added.
@@ -271,7 +271,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("tenantServerIdentity", tenantServerIdentity);
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"SELECT COUNT(ID) FROM TENANT WHERE DB_SERVER_ID = @ServerID";
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(sql);
                 // Only Id is used here; an identity that carries just a Name is not looked up by
@@ -300,7 +300,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"SELECT COUNT(ID) FROM TENANT WHERE DATA_CENTER_ID = @DATA_CENTER_ID";
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(sql);
                 // The data centre Id is converted to binary to match DATA_CENTER_ID; a tenant with
@@ -330,7 +330,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"SELECT COUNT(ID) FROM TENANT WHERE STORAGE_ACCOUNT_ID = @STORAGE_ACCOUNT_ID";
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(sql);
                 // Tenants with a null STORAGE_ACCOUNT_ID are never counted, since a comparison
@@ -366,7 +366,7 @@ namespace DalsaTix.Repository.SqlCommon
             string sqlCmd = @"SELECT CODE FROM TENANT WHERE CODE = @TenantCode";
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(sqlCmd);
 
                 accessor.AddInParameter(cmd, "@TenantCode", DbType.String, tenantIdentity.Code);
@@ -400,7 +400,7 @@ namespace DalsaTix.Repository.SqlCommon
             string sqlCmd = @"SELECT * FROM EMAIL_DOMAIN_BLACKLIST WHERE @EmailAddress LIKE '%' + DOMAIN_NAME";
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(sqlCmd);
                 accessor.AddInParameter(cmd, "@EmailAddress", DbType.String, emailAddress);
 
@@ -435,7 +435,7 @@ namespace DalsaTix.Repository.SqlCommon
             string sqlCmd = @"SELECT ID FROM TENANT WHERE DATA_XML.value('(/TenantData/EmailAddress)[1]', 'NVARCHAR(MAX)') =  @EmailAddress";
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(sqlCmd);
                 accessor.AddInParameter(cmd, "@EmailAddress", DbType.String, emailAddress);
 
@@ -472,7 +472,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The collection is created before the query, so an empty table yields an empty
                 // collection and never null.
                 tenantDBServers = new TenantDBServerIdentityCollection();
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 // Servers are returned ordered by name.
                 string sql = @"SELECT ID, NAME FROM TENANT_DB_SERVER ORDER BY NAME";
                 
@@ -507,7 +507,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 tenants = new TenantCollection();
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServerUsingOledb);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 // The inner joins drop any tenant whose DB_SERVER_ID or DATA_CENTER_ID has no
                 // matching row. The storage account join is an outer join, so it never removes a
                 // tenant, but none of its columns are selected.

@@ -542,7 +542,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        throw ExceptionHandler.CreateUserException(ErrorCode.DataCenterNotFound, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.DatacenterNotFound, null);
                     }
                 }
             }

@@ -26,7 +26,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = @"SELECT ID, DOMAIN_NAME FROM EMAIL_DOMAIN_BLACKLIST";
 
@@ -62,7 +62,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 var commandTextBuilder = new StringBuilder();
 
@@ -130,7 +130,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = @"SELECT ID, NAME, CONNECTION_STRING
                                 FROM STORAGE_ACCOUNT";
@@ -167,7 +167,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = @"SELECT ID, NAME, CONNECTION_STRING
                                 FROM STORAGE_ACCOUNT";
@@ -199,7 +199,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText =
                     @" SELECT SSL.PRODUCT_CODE, SSL.SERIAL_NUMBER, SSL.TENANT_CODE, 
@@ -252,7 +252,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 // A licence counts as available when TENANT_CODE is NULL or empty. TOP 1 without
                 // ORDER BY gives no fixed choice among several free licences, and columns 0 and 1
@@ -289,7 +289,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 // The INNER JOINs drop any tenant whose DB server or data center row is missing,
                 // so such tenants never appear in the summaries.
@@ -381,7 +381,7 @@ namespace DalsaTix.Repository.SqlCommon
             TenantCollection expiredTenants = new TenantCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = string.Empty;
                 // A retention period of 0 means "find provisioned tenants that have just expired"
@@ -453,7 +453,7 @@ namespace DalsaTix.Repository.SqlCommon
             MultiTenancySystemSettings multiTenancySystemSettings = new MultiTenancySystemSettings();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = @"SELECT TENANT_EMAIL_BODY, TENANT_EMAIL_SUBJECT, SETTINGS_XML, SYSTEM_SESSION_ID
                                FROM SYSTEM_SETTINGS";
@@ -492,7 +492,7 @@ namespace DalsaTix.Repository.SqlCommon
             string commandText = @"SELECT SYSTEM_SESSION_ID FROM SYSTEM_SETTINGS";
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(commandText);
 
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(dbCommand))
@@ -578,7 +578,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             TenantData data = null;
 
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
             string commandText = "SELECT DATA_XML FROM TENANT WHERE ";
 

@@ -38,7 +38,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				string getTenantForDatacenterIdSql = @"SELECT TENANT.ID, CODE, DATA_XML
                                FROM TENANT 
                                WHERE DATA_CENTER_ID = @DatacenterId";
@@ -81,7 +81,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string sql = @"SELECT TENANT_CODE FROM SELF_SERVICE_LICENSE
                             WHERE PRODUCT_CODE = @ProductCode AND SERIAL_NUMBER = @SerialNumber";
 
-			var accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+			var accessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 			var command = accessor.GetSqlStringCommand(sql);
 			accessor.AddInParameter(command, "@ProductCode", System.Data.DbType.String, productCode);
 			accessor.AddInParameter(command, "@SerialNumber", System.Data.DbType.String, serialNumber);
@@ -115,7 +115,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// transaction, so a failure part way leaves earlier accounts already changed.
 				foreach (StorageAccount storageAccount in storageAccountCollection)
 				{
-					DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+					DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 					string updateStorageServerSql = @"UPDATE STORAGE_ACCOUNT 
                                     SET CONNECTION_STRING = @ConnectionString 
                                     WHERE ID = @StorageAccountId";
@@ -152,7 +152,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// the loop with earlier servers already holding new passwords.
 				foreach (TenantDBServer tenantDBServer in tenantDBServerCollection)
 				{
-					DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+					DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 					DatabaseCommand command = databaseAccessor.GetSqlStringCommand(updateTenantDBServerSql);
 					databaseAccessor.AddInParameter(command, "@DBCreatorPwd", System.Data.DbType.String, tenantDBServer.DBCreatorPassword);
 					databaseAccessor.AddInParameter(command, "@LogincreatorPwd", System.Data.DbType.String, tenantDBServer.LoginCreatorPassword);
@@ -182,7 +182,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     LOGIN_CREATOR = @LoginCreator, LOGIN_CREATOR_PASSWORD = @LogincreatorPwd, DB_SERVER_TYPE =@DBServerType
                                     WHERE ID = @ServerId";
 
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(updateTenantDBServerSql);
 				databaseAccessor.AddInParameter(command, "@Name", System.Data.DbType.String, tenantDBServer.TenantServerIdentity.Name);
 				// NoOfTenants is sent as Int16, so the value must fit within 16 bits.
@@ -244,7 +244,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				string updateSql = updateSqlBuilder.ToString();
 
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(updateSql);
 
 				databaseAccessor.AddInParameter(command, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resource.Identity.Id));
@@ -300,7 +300,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				const string updateSql = @"UPDATE AW_RESOURCE SET IS_LOCKED_OUT = @IsLockedOut, FAILED_LOGON_ATTEMPTS = @FailedLogonAttempts, LOCKED_OUT_DATETIME = @LockedDateTime WHERE RESOURCE_ID = @ResourceId";
 
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(updateSql);
 
 				databaseAccessor.AddInParameter(command, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(userSummary.ResourceIdentity.Id));
@@ -328,7 +328,7 @@ namespace DalsaTix.Repository.SqlCommon
 				ArgumentValidator.ValidateForNotNull("ResourceIdentity", userSummary.ResourceIdentity);
 				ArgumentValidator.ValidateStringForNotNullOrEmpty("Id", userSummary.ResourceIdentity.Id);
 
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				const string updateSql = @"UPDATE AW_RESOURCE SET IS_LOCKED_OUT = @IsLockedOut, FAILED_LOGON_ATTEMPTS = @FailedLogonAttempts, LOCKED_OUT_DATETIME = NULL WHERE RESOURCE_ID = @ResourceId";
 
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(updateSql);
@@ -358,7 +358,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				string updateSql = @"UPDATE AW_RESOURCE SET FAILED_LOGON_ATTEMPTS = @FailedLogonAttempts WHERE RESOURCE_ID = @ResourceId";
 
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(updateSql);
@@ -385,7 +385,7 @@ namespace DalsaTix.Repository.SqlCommon
 				ArgumentValidator.ValidateForNotNull("TenantResource", resource);
 
 				string updateSql = @"UPDATE NT_RESOURCE SET NT_NAME = @NTName WHERE RESOURCE_ID = @ResourceId";
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(updateSql);
 
 				databaseAccessor.AddInParameter(command, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resource.Identity.Id));
@@ -409,7 +409,7 @@ namespace DalsaTix.Repository.SqlCommon
 				ArgumentValidator.ValidateForNotNull("tenantResources", tenantResources);
 
 				string updateSql = @"UPDATE AW_RESOURCE SET PASSWORD = @Password WHERE RESOURCE_ID = @ResourceId";
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
 				// Every resource in the collection has its password overwritten, including a null
 				// or empty one; there is no transaction across the loop.
@@ -439,7 +439,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 				var parameters = new DatabaseParameterCollection();
 
 				// Builds an IN list with one parameter per resource id, added to parameters
@@ -481,7 +481,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				ArgumentValidator.ValidateForNotNull("tenant", tenant);
 				ArgumentValidator.ValidateForNotNull("lastModifiedResource", lastModifiedResource);
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
 				string updateSql = @"UPDATE TENANT SET CODE=@CODE, DESCRIPTION=@DESCRIPTION, DATA_XML=@DATA_XML,LIVE_STATUS=@LIVE_STATUS, EXPIRY_DATE=@EXPIRY_DATE, DATA_CENTER_ID = @DATA_CENTER_ID,
                                 DATE_STARTED=@DATE_STARTED, LAST_MODIFIED_DATE=@LAST_MODIFIED_DATE, LAST_MODIFIED_USER=@LAST_MODIFIED_RESOURCE, DB_SERVER_ID=@DB_SERVER_ID, STORAGE_ACCOUNT_ID = @STORAGE_ACCOUNT_ID 
@@ -520,7 +520,7 @@ namespace DalsaTix.Repository.SqlCommon
 			catch (DbException dbException)
 			{
 				//Unique constraint error
-				if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlDatabase))
+				if (DatabaseAccessor.IsUniqueConstraintError(dbException, DatabaseType.SqlServer))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.CodeExists);
 				}
@@ -538,7 +538,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// Tenant data is read first so the XML can be rewritten with the one environment
 				// status changed and everything else preserved.
 				TenantData tenantData = GetTenantData(tenantIdentity);
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlDatabase);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
 				string updateSql = @"UPDATE TENANT SET ";
 

@@ -30,7 +30,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 string query = "UPDATE SELF_SERVICE_LICENSE SET TENANT_CODE = NULL WHERE TENANT_CODE = @TenantCode";
 
-                DatabaseAccessor masterDatabaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor masterDatabaseAccessor = new DatabaseAccessor(MasterTenantDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand databaseCommand = masterDatabaseAccessor.GetSqlStringCommand(query);
 

@@ -86,7 +86,7 @@ namespace DalsaTix.Repository.SqlCommon
                         null);
                 }
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     ex);
             }
 
@@ -151,7 +151,7 @@ namespace DalsaTix.Repository.SqlCommon
                         null);
                 }
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     e);
             }
             return tenantIdentity;
@@ -194,7 +194,7 @@ namespace DalsaTix.Repository.SqlCommon
                         null);
                 }
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     e);
             }
 
@@ -224,7 +224,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     e);
             }
             return resource.Identity;
@@ -253,7 +253,7 @@ namespace DalsaTix.Repository.SqlCommon
                         null);
                 }
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     e);
             }
 
@@ -292,7 +292,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.DataCenterAlreadyExists, null);
                 }
-                throw ExceptionHandler.CreateSystemException(ErrorCode.Database_Error, e);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, e);
             }
             return datacenter.Identity;
         }
@@ -325,7 +325,7 @@ namespace DalsaTix.Repository.SqlCommon
                         null);
                 }
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     e);
             }
         }
@@ -363,7 +363,7 @@ namespace DalsaTix.Repository.SqlCommon
                         null);
                 }
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     e);
             }
             return storageAccount.Identity;
@@ -395,7 +395,7 @@ namespace DalsaTix.Repository.SqlCommon
                         null);
                 }
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     e);
             }
         }
@@ -435,7 +435,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException e)
             {
                 throw ExceptionHandler.CreateSystemException(
-                    ErrorCode.Database_Error,
+                    ErrorCode.DatabaseError,
                     e);
             }
         }

@@ -47,7 +47,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // catch does not wrap.
                 foreach (ThreadPool threadPool in threadPoolDetails)
                 {
-                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                    DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(query);
                     databaseAccessor.AddInParameter(databaseCommand, "@PoolId", DbType.Int16, threadPool.Identity.Id);
                     databaseAccessor.AddInParameter(databaseCommand, "@Name", DbType.String, threadPool.Identity.Name.Trim());
@@ -80,7 +80,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string query = " SELECT POOLID , POOLNAME, POOLSIZE, MAXTHRESHOLD, MINTHRESHOLD, URGENCY, POOL_TYPE FROM THREADPOOL";
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(query);
                 using (DatabaseReader dataReader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
@@ -119,7 +119,7 @@ namespace DalsaTix.Repository.SqlCommon
             ThreadPool threadPoolDetail = null;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string query = " SELECT POOLNAME, POOLSIZE, MAXTHRESHOLD ,\r\n\t\t\t\t\t\t\t\tMINTHRESHOLD, \r\n\t\t\t\t\t\t\t\tURGENCY FROM THREADPOOL WHERE POOLID = @PoolID";
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(query);
                 databaseAccessor.AddInParameter(databaseCommand, "@PoolID", DbType.Int16, poolId);
@@ -163,7 +163,7 @@ namespace DalsaTix.Repository.SqlCommon
             ThreadPool rolbackThreadPoolLog = new ThreadPool();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // The {0} slot takes the optional POOLNAME assignment. That assignment carries its
                 // own trailing comma because POOLSIZE follows it.
                 string query = "UPDATE THREADPOOL SET  {0}\r\n\t\t\t\t\t\t\t\t\t\t\t\t\t  POOLSIZE = @Size, MAXTHRESHOLD = @Max, MINTHRESHOLD = @Min, POOL_TYPE = @POOL_TYPE, \r\n\t\t\t\t\t\t\t\t\t\t\t\t\t  URGENCY = @Urgency  ";
@@ -214,7 +214,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A name clash with another pool is reported as a user error. All other database
                 // errors are reported as system errors.
-                if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.ErrorTrapRaised, ex);
                 }
@@ -240,7 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 string query = " INSERT INTO THREADPOOL\r\n                                    (POOLID, POOLNAME, POOLSIZE, MAXTHRESHOLD, MINTHRESHOLD, URGENCY, POOL_TYPE)\r\n                                VALUES\r\n                                    (@POOLID, @POOLNAME, @POOLSIZE, @MAXTHRESHOLD, @MINTHRESHOLD, @URGENCY, @POOL_TYPE)";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(query);
                 if (isImport)
                 {
@@ -275,7 +275,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // A clash on id or name is handled by the flags. Overwrite wins over
                 // raisePrimaryKeyError; with neither set, the pool is skipped silently.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer) || DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                     // When overwriting, modify the existing thread pool
                     if (overwrite)
@@ -315,7 +315,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string query = " Select POOLID, POOLNAME\r\n\t\t\t\t\t\t\t    FROM THREADPOOL\r\n\t\t\t\t\t\t\t    WHERE POOLNAME = @Name AND POOLID <> @Id";
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(query);
                 databaseAccessor.AddInParameter(databaseCommand, "@Name", DbType.String, threadPoolIdentity.Name);
@@ -351,7 +351,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("threadPools", threadPools);
 
                 string query = "SELECT MAX(POOLID) FROM THREADPOOL";
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = dbAccessor.GetSqlStringCommand(query);
 
                 using (DatabaseReader dataReader = dbAccessor.ExecuteReader(databaseCommand))
@@ -385,7 +385,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("poolId", poolId);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = null;
 
                 string query = "DELETE FROM THREADPOOL WHERE POOLID  = @poolId";
@@ -416,7 +416,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 string query = " INSERT INTO THREADPOOL\r\n                                    (POOLID, POOLNAME, POOLSIZE, MAXTHRESHOLD, MINTHRESHOLD, URGENCY, POOL_TYPE)\r\n                                VALUES\r\n                                    (@POOLID, @POOLNAME, @POOLSIZE, @MAXTHRESHOLD, @MINTHRESHOLD, @URGENCY, @POOL_TYPE)";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = dbAccessor.GetSqlStringCommand(query);
 
                 //blindly assignig poolIds
@@ -444,7 +444,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             Int16 maxid = 0;
             string query = "SELECT MAX(POOLID) FROM THREADPOOL";
-            DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             DatabaseCommand databaseCommand = dbAccessor.GetSqlStringCommand(query);
 
             using (DatabaseReader dataReader = dbAccessor.ExecuteReader(databaseCommand))

@@ -107,7 +107,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString,
-                    DatabaseType.SQL2005);
+                    DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = null;
 
                 // There is no WHERE clause, so every row in SERVER_DATA receives the same settings
@@ -162,7 +162,7 @@ namespace DalsaTix.Repository.SqlCommon
             
             try
             { 
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(getSetupNodesQuery);
                 dbCommand.CommandTimeout = 0;
                 dataAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int16, (short)NodeType.Undefined);
@@ -212,7 +212,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // that were already updated keep their new type.
                 try
                 {
-                    DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
+                    DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(updateQuery);
                     dbCommand.CommandTimeout = 0;
                     dataAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int16, dotNetActivityDesignTime);
@@ -237,7 +237,7 @@ namespace DalsaTix.Repository.SqlCommon
                                              AND LIVE_ACTIVITY.NODE_ID = ACTIVITY.NODE_ID ";
             try
             {
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(updateLiveNodeTypeQuery);
                 dbCommand.CommandTimeout = 0;
                 dataAccessor.ExecuteNonQuery(dbCommand);
@@ -302,7 +302,7 @@ namespace DalsaTix.Repository.SqlCommon
                  
             try
             {
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(getSetupNodesQuery);
                 dbCommand.CommandTimeout = 0;
 
@@ -381,7 +381,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(getSetupNodesQuery);
                 dbCommand.CommandTimeout = 0;
                 dataAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int16, (short)NodeType.Undefined);
@@ -416,7 +416,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 try
                 {
-                    DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
+                    DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(updateQuery);
                     dbCommand.CommandTimeout = 0;
                     dataAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int16, (short)node.NodeType);
@@ -439,7 +439,7 @@ namespace DalsaTix.Repository.SqlCommon
                                              AND LIVE_ACTIVITY.NODE_ID = ACTIVITY.NODE_ID ";
             try
             {
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(updateLiveNodeTypeQuery);
                 dbCommand.CommandTimeout = 0;
                 dataAccessor.ExecuteNonQuery(dbCommand);
@@ -461,7 +461,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString,
-                    DatabaseType.SQL2005);
+                    DatabaseType.SqlServer);
 
                 // If no row matches the key, the statement affects nothing and no error is raised.
                 string activityUpdateSql = @"UPDATE DOTNET_ACTIVITY_DETAIL SET
@@ -501,7 +501,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // The dropped columns cannot be recovered, so any data they hold must already have
                 // been moved before this step runs.
-                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQL2005);
+                DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = null;
 
                 dbCommand = dataAccessor.GetSqlStringCommand(updateSiteLegacyColumnSql);

@@ -32,7 +32,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // CROSS APPLY over nodes() yields one row per /Rule/RuleInputs/RuleInput/Id
                 // element. An activity whose precondition has three rule inputs gives three rows.
                 // Activities with a null PRECONDITION_TEXT or no matching nodes give none. Each Id
@@ -169,7 +169,7 @@ namespace DalsaTix.Repository.SqlCommon
                             " WHERE PROCESS_ID = @ProcessId" +
                             " AND VERSION = @Version ";
 
-                        DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                        DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                         DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(processSqlText);
                         // A timeout of 0 lets the update wait without limit.
                         dbCommand.CommandTimeout = 0;
@@ -215,7 +215,7 @@ namespace DalsaTix.Repository.SqlCommon
             // executes while the reader is open.
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(getQuickAppsSqlText);
                 dbAccessor.AddInParameter(dbCommand, "@quickWorkflowType", System.Data.DbType.Int16, (short)QuickAppType.QuickWorkflow);
                 dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRpa);
@@ -270,7 +270,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // and apps before it stay updated.
                 try
                 {
-                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(updateQuickAppSqlText);
 
                     string settingsXml = XmlConverter.ConvertToXml(quickApp.DesignSettings);
@@ -309,7 +309,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 CaptureSolutionCollection captureSolCollection = new CaptureSolutionCollection();
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(
-                            this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                            this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(getQuickCaptureAppsSqlText);
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
@@ -366,7 +366,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 //Get all work types
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(
-                    this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                    this.MainDBConnectionString, DatabaseType.SqlServer);
                 StringBuilder sqlText = new StringBuilder();
 
                 // Every work type definition is selected, with no filter on state or version.
@@ -428,7 +428,7 @@ namespace DalsaTix.Repository.SqlCommon
                 string selectCsSqlText =
                     @"SELECT DATA_XML FROM CAPTURE_SOLUTION";
 
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 var dbCommand = dbAccessor.GetSqlStringCommand(selectCsSqlText);
 
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCommand))
@@ -531,7 +531,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(getQuickAppsSqlText);
                 dbAccessor.AddInParameter(dbCommand, "@quickWorkflowType", System.Data.DbType.Int16, (short)QuickAppType.QuickWorkflow);
                 dbAccessor.AddInParameter(dbCommand, "@quickRPAType", System.Data.DbType.Int16, (short)QuickAppType.QuickRpa);
@@ -580,7 +580,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 try
                 {
-                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                    DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                     DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(updateQuickAppSqlText);
 
                     string settingsXml = XmlConverter.ConvertToXml(quickApp.DesignSettings);
@@ -628,7 +628,7 @@ namespace DalsaTix.Repository.SqlCommon
                                         AND ASSEMBLY_ID=@AssemblyId";
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2000);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(updateParamXmlSqlText);
                 // A timeout of 0 lets the update wait without limit.
                 dbCommand.CommandTimeout = 0;

@@ -46,7 +46,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DotNetActivityCollection dotNetActivities = new DotNetActivityCollection();
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Only rows at the highest version of each process in BUSINESS_PROCESS are
                 // selected. Older versions keep their previous mapping XML. Rows are matched by
                 // the SDK assembly, class and the two method names.
@@ -88,7 +88,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     WHERE PROCESS_ID = @ProcessId AND VERSION = @Version AND NODE_ID = @NodeId";
                     try
                     {
-                        databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                        databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                         databaseCommand = databaseAccessor.GetSqlStringCommand(sql1);
                         // The id was read as binary and converted to a string, so it is converted
                         // back to bytes to match PROCESS_ID.
@@ -120,7 +120,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DotNetActivityCollection dotNetActivities = new DotNetActivityCollection();
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // This is the same selection as for data list nodes, restricted to
                 // EvaluateBusinessRule3 and again to the latest process version only.
                 string sql = @"SELECT DA.PROCESS_ID, DA.VERSION, DA.NODE_ID, DA.PARAMS_MAPPING_XML, DA.METHOD_NAME
@@ -155,7 +155,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     WHERE PROCESS_ID = @ProcessId AND VERSION = @Version AND NODE_ID = @NodeId";
                     try
                     {
-                        databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                        databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                         databaseCommand = databaseAccessor.GetSqlStringCommand(sql1);
                         databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(item.Process.Identity.Id));
                         databaseAccessor.AddInParameter(databaseCommand, "@Version", DbType.Double, item.Process.Identity.Version);
@@ -185,14 +185,14 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("aiProviders", aiProviders);
             try
             {
-                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 foreach (var provider in aiProviders)
                 {
                     string sql = @"UPDATE AI_PROVIDER SET SETTINGS_XML = @SettingsXml WHERE UNIQUE_ID = @ProviderId";
                     var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
                     try
                     {
-                        databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer2008);
+                        databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                         databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
                         databaseAccessor.AddInParameter(databaseCommand, "@ProviderId", DbType.Binary, BinaryConverter.ConvertStringToByte(provider.Summary.Identity.Id));
                         // Settings are serialized and sent as XML. A provider whose UNIQUE_ID has
@@ -222,7 +222,7 @@ namespace DalsaTix.Repository.SqlCommon
             ProcessIdentityCollection processIdentities = new ProcessIdentityCollection();
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Version 0 rows are excluded. DISTINCT removes repeated rows, but each remaining
                 // variable row is still returned once per owner version.
                 string sql = @"SELECT DISTINCT OWNER_ID, VAR_ID, VAR_TYPE, VERSION FROM VARIABLE WHERE VERSION != 0 AND VAR_TYPE IN (@FolVarType, @DocVarType)";
@@ -281,7 +281,7 @@ namespace DalsaTix.Repository.SqlCommon
             ProcessIdentity identity = new ProcessIdentity();
             identity.Id = processIdentity.Id;
             identity.Version = processIdentity.Version;
-            var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+            var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
             var sql = string.Empty;
 
@@ -423,7 +423,7 @@ namespace DalsaTix.Repository.SqlCommon
             string sql = @"UPDATE WEBSERVICE SET SETTINGS_XML = @Settings WHERE WEBSERVICE_ID = @WebServiceId";
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
                 databaseAccessor.AddInParameter(databaseCommand, "@WebServiceId", DbType.Binary, BinaryConverter.ConvertStringToByte(webService.WebServiceIdentity.Id));
                 // The settings are serialized to XML but sent as a string parameter, unlike the
@@ -445,7 +445,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"UPDATE IMPORT_CONNECTION SET CONNECTION_SETTINGS = @ConnectionSettings WHERE ID = @Id";
                 var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
                 databaseAccessor.AddInParameter(databaseCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(importConnection.Identity.Id));
@@ -472,7 +472,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // Source settings and destination mappings are written in one statement, so both
                 // change together or neither does.
                 string sql = @"UPDATE IMPORT_SOURCE SET SOURCE_SETTINGS = @SourceSettings, DESTINATION_MAPPINGS = @DestinationMappings WHERE ID = @Id";
@@ -501,7 +501,7 @@ namespace DalsaTix.Repository.SqlCommon
             // SQL Server rejects the change if any existing value is not well-formed XML.
             string query = string.Format(CultureInfo.InvariantCulture, "ALTER TABLE {0} ALTER COLUMN {1} XML {2}", tableName, columnName, allowNullString);
 
-            var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+            var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             var dbCommand = databaseAccessor.GetSqlStringCommand(query);
             // Altering a column type can rewrite every row of the table, so the time limit is
             // removed.
@@ -519,7 +519,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 // DISTINCT over name, process and version yields one entry per web service per
                 // process version, not one per activity node. No node id is read.
                 string sql = @"SELECT DISTINCT WEBSERVICE_NAME, PROCESS_ID, VERSION
@@ -560,7 +560,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 string sql = @"SELECT DESIGN_TIME_TYPE, PROCESS_ID, VERSION, SETTINGS_XML
                              FROM ACTIVITY
                              WHERE DESIGN_TIME_TYPE IN (@CCMCompose, @CCMDistribute, @SignDocuments) AND SETTINGS_XML IS NOT NULL";
@@ -616,7 +616,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer2008);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 var databaseCommand = databaseAccessor.GetSqlStringCommand(sql);
                 // A timeout of 0 removes the command time limit.
                 databaseCommand.CommandTimeout = 0;

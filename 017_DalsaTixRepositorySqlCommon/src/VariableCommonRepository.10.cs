@@ -162,7 +162,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("mapAssociations", mapAssociations);
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.MSSqlServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 string commandText = @"SELECT DISTINCT FINISH_TIME_VARID,
                 EMAIL_SUBJECT_VAR_ID,
                 EMAIL_CONTENT_VAR_ID,
@@ -252,7 +252,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.MSSqlServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // NODE_ID = 0 limits the match to process-level rows of ACTIVITY_VARIABLE, which
                 // are read here as the inputs given when a process starts. The version join ties
                 // each row to the process version it belongs to.
@@ -300,7 +300,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.MSSqlServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // MEM_VAR_ID holds the member, and VAR_ID holds the complex variable that contains
                 // it. Joining on OWNER_ID and VERSION links each member row to its owning process
                 // version.
@@ -361,7 +361,7 @@ namespace DalsaTix.Repository.SqlCommon
             VariableAssociationCollection collAssociations = new VariableAssociationCollection();
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.MSSqlServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // The correlated MAX(VERSION) subquery keeps only the latest version of each
                 // process, so older versions never report score-rule usage.
                 string commandText = @"SELECT PROCESS_ID, PROCESS_NAME, SCORE_RULE FROM BUSINESS_PROCESS BP1 
@@ -432,7 +432,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.MSSqlServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // One expression row can match on VAR_ID, SCHEMA_VAR_ID or both, so each column is
                 // tested separately below. Both tests passing adds two associations for the same
                 // row.
@@ -494,7 +494,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("mapAssociations", nodeAssociations);
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.MSSqlServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
                 // The {oj ...} escape is an ODBC outer join. A node with no ACTIVITY row still
                 // appears, with empty activity columns, and AddActivityTypeAndName then falls back
                 // to the embedded item.

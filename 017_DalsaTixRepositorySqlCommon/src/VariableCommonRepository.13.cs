@@ -214,7 +214,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else if (variableInfo.AbortOnError)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.VARIABLE_NOT_FOUND, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.VariableNotFound, null);
                 }
             }
             catch (DbException e)
@@ -432,7 +432,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			catch (UserException userException)
 			{
-				if (userException.ErrorCode == ErrorCode.VARIABLE_NOT_FOUND)
+				if (userException.ErrorCode == ErrorCode.VariableNotFound)
 				{
 					// The link is not associated with a key in the XML data
 					return null;
@@ -639,7 +639,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					// Not-found moves on to the next process. Any other user error stops the
 					// search. If no process matches, the summary passed in is returned unchanged.
-					if (userException.ErrorCode != ErrorCode.VARIABLE_NOT_FOUND)
+					if (userException.ErrorCode != ErrorCode.VariableNotFound)
 					{
 						throw;
 					}

@@ -480,14 +480,14 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 if (variable.VariableType == VariableType.DocumentVariable)
                 {
-                    captureVariableType = CaptureVariableType.IsCaptureDocument;
+                    captureVariableType = CaptureVariableType.Document;
                     varType = (short)VariableType.DocumentVariable;
                     CaptureVariableProcessor.ProcessPotentialField(VariableType.DocumentVariable, ref varId, ref fieldId, ref attributeId);
                     variable.MappedFieldId = fieldId;
                 }
                 else if (variable.VariableType == VariableType.FolderVariable)
                 {
-                    captureVariableType = CaptureVariableType.IsCaptureFolder;
+                    captureVariableType = CaptureVariableType.Folder;
                     varType = (short)VariableType.FolderVariable;
                     CaptureVariableProcessor.ProcessPotentialField(VariableType.FolderVariable, ref varId, ref fieldId, ref attributeId);
                     variable.MappedFieldId = fieldId;

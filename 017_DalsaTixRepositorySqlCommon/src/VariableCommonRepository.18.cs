@@ -664,7 +664,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (summaryOwner.VariableType == VariableType.Document)
                     {
-                        captureVariableType = CaptureVariableType.CaptureDocument;
+                        captureVariableType = CaptureVariableType.Document;
                     }
 
                     if (summaryOwner.VariableType == VariableType.PendingCapture)

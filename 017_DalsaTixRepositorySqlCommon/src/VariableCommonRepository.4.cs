@@ -146,7 +146,7 @@ namespace DalsaTix.Repository.SqlCommon
             ProcessSummary processSummary = null;
             try
             {
-                DatabaseAccessor dAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 queryString = @"SELECT PROCESS_TYPE FROM BUSINESS_PROCESS WHERE PROCESS_ID = @processid AND VERSION = (SELECT MAX(VERSION) FROM
                         BUSINESS_PROCESS WHERE PROCESS_ID = @ProcessId)";
                 DatabaseCommand dCommand = dAccessor.GetSqlStringCommand(queryString);
@@ -223,7 +223,7 @@ namespace DalsaTix.Repository.SqlCommon
             VariableSummaryCollection variableSummaryCollection = new VariableSummaryCollection();
             try
             {
-                DatabaseAccessor dAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string queryString = @"SELECT V.VAR_ID, V.VAR_TYPE, V.VAR_VALUE, V.DISPLAY_NAME,V.CATEGORY_ID, V.VERSION,V.OWNER_ID
                         FROM VARIABLE V
                         WHERE V.OWNER_ID = @TemplateID
@@ -324,7 +324,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 ArgumentValidator.ValidateForNotNull("variableIdentity", variableIdentity);
-                DatabaseAccessor dAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // A variable is matched only at the latest version recorded for the process in
                 // BUSINESS_PROCESS.
                 string queryString = @"SELECT COUNT (*) FROM VARIABLE WHERE VARIABLE.VAR_ID = @varId AND VARIABLE.OWNER_ID = @ProcessId
@@ -647,7 +647,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor dAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Member rows are limited to the latest process version. The join requires the
                 // parent variable row to have the same owner and version as the member row.

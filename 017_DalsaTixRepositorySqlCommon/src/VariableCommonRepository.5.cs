@@ -34,7 +34,7 @@ namespace DalsaTix.Repository.SqlCommon
             var auxDataCollection = new VariableAssociationCollection();
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // Only rows with a matching VARIABLE at the latest process version come back,
                 // because the VARIABLE.VERSION condition sits in the WHERE clause rather than the
@@ -131,7 +131,7 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 // Creating a new Data Accessor object
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string sqlQuery = @"	SELECT ACTIVITY_VARIABLE.VAR_ID, VARIABLE.VAR_TYPE,
 								VARIABLE.DISPLAY_NAME,VARIABLE.ENTITY_ID,ENTITY.NAME,VARIABLE.DYNAMIC
@@ -291,7 +291,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // CATEGORY is read WITH (NOLOCK), so a category name may reflect uncommitted
                 // changes. SESSION_VARIABLE itself is read without the hint.
@@ -397,7 +397,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string sqlQuery = @"SELECT UNIQUE_ID FROM SESSION_VARIABLE WHERE ID = @VariableName";
 
@@ -447,7 +447,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string sqlQuery = @"SELECT ID, DESCRIPTION, DEFAULT_VALUE, UNIQUE_ID, ISLOCALIZABLE, CATEGORY_ID, LAST_MODIFIED_DATE, IS_SECURE
                                 FROM SESSION_VARIABLE WHERE ID = @VariableName";
@@ -506,7 +506,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQL);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string sqlQuery = @"SELECT ID, DESCRIPTION, DEFAULT_VALUE, UNIQUE_ID, ISLOCALIZABLE, CATEGORY_ID, LAST_MODIFIED_DATE, IS_SECURE
                                 FROM SESSION_VARIABLE WHERE UNIQUE_ID = @UniqueId";

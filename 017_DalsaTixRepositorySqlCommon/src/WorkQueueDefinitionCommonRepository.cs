@@ -83,7 +83,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					workQueueDefinition.CategoryIdentity.Id = "201F370CA5164F76ADDD8EEEFF666AF7";
 				}
-				databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// The definition row and its fields are written before the access tokens and
 				// localisation. A DbException from the insert skips all of the later steps.
 				InternalAddWorkQueueDefinition(databaseAccessor, workQueueDefinition, isImport);
@@ -129,7 +129,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					// Outside import, a unique-constraint clash is reported to the user. Every
 					// other database error becomes DBNonSpecificError.
-					if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+					if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
 					{
 						throw ExceptionHandler.CreateUserException(ErrorCode.UniqueConstraintViolation, ex);
 					}
@@ -204,7 +204,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
 				// In upgrade mode the job's existing row is removed first, so the insert below
 				// does not add a second row for the same job. With an empty definition id the job
@@ -328,7 +328,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 WorkQueueDefinitionSqlGenerator workQueueDefinitionSqlGenerator = new WorkQueueDefinitionSqlGenerator();
                 string definitionFieldNames = workQueueDefinitionSqlGenerator.GetCommaSeparatedFields(metadataCollection.Count);
                 string definitionFieldParameters = workQueueDefinitionSqlGenerator.GetCommaSeparatedFieldParameterNames(metadataCollection.Count);
@@ -400,7 +400,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 WorkQueueDefinitionSqlGenerator workQueueDefinitionSqlGenerator = new WorkQueueDefinitionSqlGenerator();
                 string definitionFieldNames = workQueueDefinitionSqlGenerator.GetCommaSeparatedFields(workQueueDefinitionSummary.Fields.Count);
                 string definitionFieldParameters = workQueueDefinitionSqlGenerator.GetCommaSeparatedFieldParameterNames(workQueueDefinitionSummary.Fields.Count);
@@ -455,7 +455,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				foreach (WorkQueueDefinitionField item in workqueueDefinitionFields)
 				{
 
@@ -541,7 +541,7 @@ namespace DalsaTix.Repository.SqlCommon
 			// The overwrite update is called with overwrite true, which skips the change-date
 			// check, with isImport true, and with rollback data requested, so
 			// currentWorkQueueDefinition is filled.
-			if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SQLServer))
+			if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
 			{
 				if (overwrite)
 				{
@@ -551,7 +551,7 @@ namespace DalsaTix.Repository.SqlCommon
 			}
 			else
 			{
-				if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+				if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.UniqueConstraintViolation, ex);
 				}
@@ -614,7 +614,7 @@ namespace DalsaTix.Repository.SqlCommon
                 this.DeleteAccessTokens(workQueueDefinitionIdentity);
 				this.DeleteWorkQueueDefinitionFields(workQueueDefinitionIdentity, false);
 
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string query = @"DELETE FROM WORK_QUEUE_DEFINITION WHERE DEFINITION_ID = @DefinitionId";
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(query);
 				databaseAccessor.AddInParameter(command, "@DefinitionId", DbType.Binary, BinaryConverter.ConvertStringToByte(workQueueDefinitionIdentity.Id));
@@ -647,7 +647,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkQueueDefinitionFieldCollection workQueueDefinitionFields = new WorkQueueDefinitionFieldCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string query = "DELETE WORK_QUEUE_DEFINITION_FIELD ";
 				// With getRollbackLogData, OUTPUT DELETED returns the removed field rows so they
 				// can be restored. Without it, an empty collection is returned.
@@ -723,7 +723,7 @@ namespace DalsaTix.Repository.SqlCommon
 		private void DeleteAccessTokens(WorkQueueDefinitionIdentity identity)
 		{
 			ArgumentValidator.ValidateForNotNull("identity", identity);
-			DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+			DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 			string query = "DELETE FROM ACCESS_TOKEN WHERE OWNER_ID = @WorkQueueDefinitionId";
 			DatabaseCommand command = databaseAccessor.GetSqlStringCommand(query);
 			databaseAccessor.AddInParameter(command, "@WorkQueueDefinitionId", DbType.Binary, BinaryConverter.ConvertStringToByte(identity.Id));
@@ -755,7 +755,7 @@ namespace DalsaTix.Repository.SqlCommon
 				WorkQueueDefinitionFieldCollection workqueueDefinitionFieldCollection = new WorkQueueDefinitionFieldCollection();
 				WorkQueueDefinitionField workqueueDefinitionField = null;
 
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				WorkQueueDefinitionSqlGenerator workQueueDefinitionSqlGenerator = new WorkQueueDefinitionSqlGenerator();
 				string queryString = "SELECT DEFINITION_NAME,UPDATE_ID" + workQueueDefinitionSqlGenerator.GetCommaSeparatedFields(fieldCount) + " FROM LIVE_WORK_QUEUE_DEFINITION WHERE JOBID = @JobId ";
 
@@ -813,7 +813,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkQueueDefinitionIdentity workQueueDefinitionIdentity = null;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = "SELECT WORK_QUEUE_DEFINITION_ID FROM JOB WHERE JOB_ID = @JobId ";
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
@@ -860,7 +860,7 @@ namespace DalsaTix.Repository.SqlCommon
 				WorkQueueDefinitionField workqueueDefinitionField = null;
 
                 // Finished job metadata lives in the archive database, not the main one.
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.ArchiveDBConnectionString, DatabaseType.SqlServer);
 				WorkQueueDefinitionSqlGenerator workQueueDefinitionSqlGenerator = new WorkQueueDefinitionSqlGenerator();
 				string queryString = "SELECT DEFINITION_NAME,UPDATE_ID" + workQueueDefinitionSqlGenerator.GetCommaSeparatedFields(fieldCount, false) + " FROM FINISHED_JOB_META_DATA WHERE JOB_ID = @JobId ";
 
@@ -922,7 +922,7 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				string queryString = string.Empty;
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				if (string.IsNullOrWhiteSpace(workQueueDefinition.Id))
 				{
 					// The LEFT JOIN yields one row even for a definition with no fields. In that
@@ -1016,7 +1016,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string queryString = string.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				queryString = @"SELECT CATEGORY.CATEGORY_ID, CATEGORY.NAME
                 FROM CATEGORY, WORK_QUEUE_DEFINITION WHERE CATEGORY.CATEGORY_ID = WORK_QUEUE_DEFINITION.CATEGORY_ID 
                 AND WORK_QUEUE_DEFINITION.DEFINITION_ID = @WorkQueueDefinitionId ";
@@ -1054,7 +1054,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT DEFINITION_ID FROM WORK_QUEUE_DEFINITION WHERE DEFINITION_NAME = @WorkQueueName ";
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
@@ -1097,7 +1097,7 @@ namespace DalsaTix.Repository.SqlCommon
 			CategoryIdentity category = new CategoryIdentity();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = "SELECT CATEGORY_ID FROM WORK_QUEUE_DEFINITION WHERE DEFINITION_ID = @WorkQueueDefinitionId ";
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
@@ -1137,7 +1137,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkQueueDefinitionSummary defSummary = new WorkQueueDefinitionSummary();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT LIVE_WORK_QUEUE_DEFINITION.DEFINITION_ID, LIVE_WORK_QUEUE_DEFINITION.UPDATE_ID 
                                 FROM LIVE_WORK_QUEUE_DEFINITION WHERE JOBID = @JobIdentityId ";
 
@@ -1180,7 +1180,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkQueueDefinitionIdentity workQueueIdentity = new WorkQueueDefinitionIdentity();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = "SELECT LIVE_WORK_QUEUE_DEFINITION.DEFINITION_ID FROM LIVE_WORK_QUEUE_DEFINITION WHERE JOBID = @JobIdentityId ";
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
@@ -1219,7 +1219,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkQueueDefinitionIdentity workQueueIdentity = new WorkQueueDefinitionIdentity();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT WORK_QUEUE_DEFINITION.DEFINITION_NAME, WORK_QUEUE_DEFINITION.DEFINITION_ID FROM WORK_QUEUE_DEFINITION, BUSINESS_PROCESS WHERE 
                                 WORK_QUEUE_DEFINITION.DEFINITION_ID = BUSINESS_PROCESS.DEFINITION_ID AND 
                                 BUSINESS_PROCESS.PROCESS_ID = @ProcessId AND BUSINESS_PROCESS.VERSION = @Version";
@@ -1299,7 +1299,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkQueueDefinitionFieldCollection workqueueDefinitionFieldCollection = new WorkQueueDefinitionFieldCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// This looks up by definition name only; any Id on the identity is ignored.
 				string queryString = @"SELECT WORK_QUEUE_DEFINITION_FIELD.FIELD_NAME FROM WORK_QUEUE_DEFINITION, WORK_QUEUE_DEFINITION_FIELD WHERE 
                                 WORK_QUEUE_DEFINITION.DEFINITION_ID = WORK_QUEUE_DEFINITION_FIELD.DEFINITION_ID 
@@ -1340,7 +1340,7 @@ namespace DalsaTix.Repository.SqlCommon
 			DateTime updatedDateTime;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = "SELECT CHANGE_DATE FROM WORK_QUEUE_DEFINITION WHERE DEFINITION_ID = @WorkQueueDefinitionId";
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
@@ -1380,7 +1380,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ProcessSummaryCollection processSummaryCollection = new ProcessSummaryCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT DISTINCT BUSINESS_PROCESS.PROCESS_ID,BUSINESS_PROCESS.PROCESS_NAME,CATEGORY.CATEGORY_ID,CATEGORY.NAME,
                                BUSINESS_PROCESS.CHANGE_DATE, BUSINESS_PROCESS.VERSION,AW_RESOURCE.RESOURCE_NAME
                                FROM BUSINESS_PROCESS INNER JOIN CATEGORY
@@ -1445,7 +1445,7 @@ namespace DalsaTix.Repository.SqlCommon
 					workQueueDefinitionField.Name = workQueueDefinitionField.Name.Remove(0, 1);
 				}
 
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT WORK_QUEUE_DEFINITION_FIELD.FIELD_POSITION, FIELD_TYPE FROM WORK_QUEUE_DEFINITION_FIELD WHERE 
                                 WORK_QUEUE_DEFINITION_FIELD.DEFINITION_ID = @WorkQueueDefinitionId AND WORK_QUEUE_DEFINITION_FIELD.FIELD_NAME = @FieldName";
 
@@ -1515,7 +1515,7 @@ namespace DalsaTix.Repository.SqlCommon
 					}
 				}
 				queryStringBuilder.Append(" ) ");
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT FIELD_NAME,WORK_QUEUE_DEFINITION_FIELD.FIELD_SCOPE FROM WORK_QUEUE_DEFINITION_FIELD WHERE 
                                 WORK_QUEUE_DEFINITION_FIELD.DEFINITION_ID = @WorkQueueDefinitionId AND FIELD_SCOPE = @FieldScope AND " + queryStringBuilder.ToString();
 
@@ -1560,7 +1560,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkQueueDefinitionIdentityCollection workQueueDefinitionCollection = new WorkQueueDefinitionIdentityCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				StringBuilder queryStringBuilder = null;
 
 				queryStringBuilder = new StringBuilder("SELECT DEFINITION_ID, DEFINITION_NAME FROM WORK_QUEUE_DEFINITION ");
@@ -1719,7 +1719,7 @@ namespace DalsaTix.Repository.SqlCommon
                     throw ExceptionHandler.CreateUserException(ErrorCode.WorkQueueDefinitionNameAndIdentityBlank);
                 }
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand;
                 string queryString = string.Empty;
                 // A blank Id, or one equal to this fixed id, is looked up by name instead.
@@ -1782,7 +1782,7 @@ namespace DalsaTix.Repository.SqlCommon
             WorkQueueDefinitionCollection workQueueDefinitions = new WorkQueueDefinitionCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand;
                 // There is one @DefinitionIdN parameter per id, with numbering starting at 1 in
                 // both helpers. The collection must hold at least one id, or the IN list is empty.
@@ -1836,7 +1836,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string metadata = string.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT META_DATA FROM WORK_QUEUE_DEFINITION WHERE DEFINITION_ID = @DefinitionId";
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
@@ -1870,7 +1870,7 @@ namespace DalsaTix.Repository.SqlCommon
 			string metadata = string.Empty;
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT META_DATA FROM WORK_QUEUE_DEFINITION WHERE DEFINITION_NAME = @DefinitionName";
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
@@ -1902,7 +1902,7 @@ namespace DalsaTix.Repository.SqlCommon
 			ArgumentValidator.ValidateForNotNull("WorkQueueDefinitionIdentity", workQueueDefinitionIdentity);
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT DEFINITION_NAME FROM WORK_QUEUE_DEFINITION WHERE DEFINITION_ID = @WorkQueueDefinitionIdenityId ";
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
@@ -1942,7 +1942,7 @@ namespace DalsaTix.Repository.SqlCommon
 			WorkQueueDefinitionCollection workQueueDefinitions = new WorkQueueDefinitionCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @" SELECT DEFINITION_ID, 
 								DEFINITION_NAME, META_DATA
 						        FROM WORK_QUEUE_DEFINITION 
@@ -2005,7 +2005,7 @@ namespace DalsaTix.Repository.SqlCommon
             WorkQueueDefinitionIdentityCollection workQueueDefinitionIdentityCollection = new WorkQueueDefinitionIdentityCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // UseCategoryFilter takes precedence over the date filter and needs at least one
                 // category. With no categories, the date filter applies to every definition. One
                 // of the two flags has to be set to produce a query.
@@ -2087,7 +2087,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("UpdateJobIdentity", updateJobIdentity);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 WorkQueueDefinitionSqlGenerator workQueueDefinitionSqlGenerator = new WorkQueueDefinitionSqlGenerator();
                 string definitionFieldNames = workQueueDefinitionSqlGenerator.GetCommaSeparatedFields(30);
                 // This reads the row whose JOBID is the update job's id, meaning the update job's
@@ -2185,7 +2185,7 @@ namespace DalsaTix.Repository.SqlCommon
             string duplicateName = workQueueDefinitionIdentity.Name;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 StringBuilder queryStringBuilder = new StringBuilder(@" SELECT DEFINITION_NAME
 											         FROM WORK_QUEUE_DEFINITION WHERE
@@ -2244,7 +2244,7 @@ namespace DalsaTix.Repository.SqlCommon
             CategoryIdentity categoryIdentity = new CategoryIdentity();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = null;
                 StringBuilder queryStr = new StringBuilder(@"SELECT CATEGORY_ID
                                    FROM WORK_QUEUE_DEFINITION
@@ -2281,7 +2281,7 @@ namespace DalsaTix.Repository.SqlCommon
             WorkQueueDefinitionFieldCollection workQueueDefinitionFields = new WorkQueueDefinitionFieldCollection();
 			try
 			{
-				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				string queryString = @"SELECT FIELD_NAME,FIELD_DISPLAY_NAME,FIELD_TYPE, FIELD_DEFAULT_VALUE, FIELD_POSITION,FIELD_SCOPE 
                             FROM WORK_QUEUE_DEFINITION_FIELD WHERE DEFINITION_ID = @WorkQueueDefinitionId ORDER BY FIELD_POSITION ASC";
 
@@ -2340,7 +2340,7 @@ namespace DalsaTix.Repository.SqlCommon
             WorkQueueDefinitionFieldCollection workQueueDefinitionFields = new WorkQueueDefinitionFieldCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string queryString = string.Empty;
                 if (!string.IsNullOrEmpty(workQueueDefinitionIdentity.Id))
                 {
@@ -2402,7 +2402,7 @@ namespace DalsaTix.Repository.SqlCommon
             WorkQueueDefinitionIdentityCollection workQueueDefinitionCollection = new WorkQueueDefinitionIdentityCollection();
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 StringBuilder queryStringBuilder = null;
                 bool isDefaultCategory = false;
                 bool isWorkQueueDefinitionAvailable = false;
@@ -2512,7 +2512,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 // A fresh accessor is created for the final query, separate from the one used by
                 // the probe.
-                databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryStringBuilder.ToString());
                 if (!string.IsNullOrEmpty(workQueueDefinitionFilter.ResourceIdentity.Id))
                 {
@@ -2589,7 +2589,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     variableId = variableIdentity.Id;
                 }
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string queryString = @"SELECT WORK_QUEUE_DEFINITION_FIELD.FIELD_POSITION, WORK_QUEUE_DEFINITION_FIELD.FIELD_SCOPE FROM WORK_QUEUE_DEFINITION_FIELD 
                                 WHERE WORK_QUEUE_DEFINITION_FIELD.DEFINITION_ID = @WorkQueueDefId AND WORK_QUEUE_DEFINITION_FIELD.FIELD_NAME= @WorkQueueDefFieldName";
 
@@ -2626,7 +2626,7 @@ namespace DalsaTix.Repository.SqlCommon
             bool isInUse = false;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string commandText = @"	SELECT DISTINCT BUSINESS_PROCESS.PROCESS_ID, CATEGORY.NAME FROM BUSINESS_PROCESS, CATEGORY 
 						WHERE BUSINESS_PROCESS.CATEGORY_ID = CATEGORY.CATEGORY_ID AND BUSINESS_PROCESS.DEFINITION_ID = @DefinitionId";
 
@@ -2683,7 +2683,7 @@ namespace DalsaTix.Repository.SqlCommon
             bool isInUse = false;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = null;
                 string commandText = string.Empty;
                 commandText = @"SELECT DEFINITION_ID FROM BUSINESS_PROCESS
@@ -2712,7 +2712,7 @@ namespace DalsaTix.Repository.SqlCommon
             bool isInUse = false;
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand databaseCommand = null;
                 StringBuilder commandText = new StringBuilder();
                 // The status codes are written into the text from the JobStatus enum rather than
@@ -2839,7 +2839,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // set, the deleted rows come back through an OUTPUT clause and become the previous
                 // field set recorded in currentWorkQueueDefinition.
                 WorkQueueDefinitionFieldCollection deletedWorkQueueDefinitionFields = this.DeleteWorkQueueDefinitionFields(workQueueDefinition.Identity, getRollbackLogData);
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string queryString = @"UPDATE WORK_QUEUE_DEFINITION SET DEFINITION_NAME = @Name, CATEGORY_ID = @CategoryId , 
                            CHANGE_DATE = @ChangeDate , META_DATA = @MetaData";
 
@@ -2914,7 +2914,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (DbException ex)
             {
-                if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SQLServer))
+                if (DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.UniqueConstraintViolation, ex);
                 }
@@ -2977,7 +2977,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateStringForNotNullOrEmpty("UpdateId", updateJobIdentity.Id);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // When no job id is given, or it is the update job itself, both the case pass and
                 // the shared pass are run through
                 // InternalUpdateWorkQueueDefinitionVariablesForJob. The branch below handles a job
@@ -3147,7 +3147,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("Variable", variable);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string updateQuery = string.Empty;
 
                 // Scope 0 updates every row whose UPDATE_ID equals the id, meaning all jobs
@@ -3206,7 +3206,7 @@ namespace DalsaTix.Repository.SqlCommon
 
         private void UpdateWorkQueueData(JobIdentity updateJobIdentity, WorkQueueDefinitionFieldCollection workQueueDefinitionFieldCollection, VariableCollection variableCollection, bool singleOwnerId, bool isCaseData)
         {
-            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServer);
+            DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
             StringBuilder updateQuery = new StringBuilder();
             updateQuery.Append("UPDATE LIVE_WORK_QUEUE_DEFINITION SET ");
             List<string> fieldValues = new List<string>();

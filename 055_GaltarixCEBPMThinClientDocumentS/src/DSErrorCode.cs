@@ -179,15 +179,5 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		UpdatePageMasks,
 		UpdateGeneratedPdf,
 		BatchCanceled,
-		// Other names of the members above, which callers use.
-		ES_DOCUMENT_IS_READ_ONLY = DOCUMENT_IS_READ_ONLY,
-		CannotCreateFolder = CANNOT_CREATE_FOLDER,
-		CannotDeleteFolder = CANNOT_DELETE_FOLDER,
-		CannotMoveFolder = CANNOT_MOVE_FOLDER,
-		CannotSplitRootFolder = CANNOT_SPLIT_ROOT_FOLDER,
-		RootFolderAlreadyExists = ROOT_FOLDER_ALREADY_EXISTS,
-		RootFolderCannotSetTypeXml = ROOT_FOLDER_CANNOT_SET_TYPE,
-		RootFolderRequiresTypeXml = ROOT_FOLDER_REQUIRES_TYPE_XML,
-		SplitFolderRootCannotBeSplit = CANNOT_SPLIT_ROOT_FOLDER
 	}
 }

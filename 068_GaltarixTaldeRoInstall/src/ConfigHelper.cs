@@ -24,7 +24,7 @@ namespace Galtarix.TaldeRo.Install
 
         public void ConstructOnPremiseConfigsList(string installDirectory)
         {
-            Logger.LogMessage("Started  ConstructOnPremiseConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Started  ConstructOnPremiseConfigsList :: ", LogCategory.Information);
 
             ConstructCommonConfigsList(installDirectory);
             AddLicensingServiceConfigToList();
@@ -34,7 +34,7 @@ namespace Galtarix.TaldeRo.Install
             AddToList(installDirectory + Constants.Reporting + Constants.ReportingAzureETLConfigFile);
             #endregion
 
-            Logger.LogMessage("Ended  ConstructOnPremiseConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Ended  ConstructOnPremiseConfigsList :: ", LogCategory.Information);
         }
 
         public void ConstructIntegrationServerConfigsList(string installDirectory)
@@ -44,7 +44,7 @@ namespace Galtarix.TaldeRo.Install
 
         public void ConstructMultiTenancyConfigsList(string installDirectory)
         {
-            Logger.LogMessage("Started  ConstructMultiTenancyConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Started  ConstructMultiTenancyConfigsList :: ", LogCategory.Information);
             ConstructCommonConfigsList(installDirectory);
             AddToList(installDirectory + Constants.TenantManagementWebFolder + Constants.WebConfigFile);
             AddLicensingServiceConfigToList();
@@ -54,19 +54,19 @@ namespace Galtarix.TaldeRo.Install
             AddToList(installDirectory + Constants.Reporting + Constants.ReportingAzureETLConfigFile);
             #endregion
 
-            Logger.LogMessage("Ended  ConstructMultiTenancyConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Ended  ConstructMultiTenancyConfigsList :: ", LogCategory.Information);
         }
 
         public void ConstructTenantMgmtConfigsList(string installDirectory)
         {
-            Logger.LogMessage("Started  ConstructTenantMgmtConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Started  ConstructTenantMgmtConfigsList :: ", LogCategory.Information);
             AddToList(installDirectory + Constants.TenantManagementWebFolder + Constants.WebConfigFile);
-            Logger.LogMessage("Ended  ConstructTenantMgmtConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Ended  ConstructTenantMgmtConfigsList :: ", LogCategory.Information);
         }
 
         public void ConstructPatchConfigsList(string startupPath)
         {
-            Logger.LogMessage("Started  ConstructPatchConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Started  ConstructPatchConfigsList :: ", LogCategory.Information);
             AddToList(startupPath + Constants.AgilityWebFolder + Constants.WebConfigFile);
             AddToList(startupPath + Constants.CoreWorkerServicesFolder + Constants.CoreServiceConfigFileName);
             AddToList(startupPath + Constants.CoreWorkerServicesFolder + Constants.ExecutorConfigFile);
@@ -76,16 +76,16 @@ namespace Galtarix.TaldeRo.Install
             AddToList(startupPath + Constants.CoreWorkerServicesFolder + Constants.ExportServiceConfigFile);
             AddToList(startupPath + Constants.CoreWorkerServicesFolder + "DalsaTix.Core.ExportWorker.Host.exe.config");
             AddToList(startupPath + Constants.TenantManagementWebFolder + Constants.WebConfigFile);
-            Logger.LogMessage("Ended  ConstructPatchConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Ended  ConstructPatchConfigsList :: ", LogCategory.Information);
         }
 
         public void ConstructRTTSConfigsList(string installDirectory)
         {
-            Logger.LogMessage("Started  ConstructRTTSConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Started  ConstructRTTSConfigsList :: ", LogCategory.Information);
 
             AddToList(installDirectory + Constants.AgilityWebFolder + Constants.WebConfigFile);
 
-            Logger.LogMessage("Ended  ConstructRTTSConfigsList :: ", LogCategory.Info);
+            Logger.LogMessage("Ended  ConstructRTTSConfigsList :: ", LogCategory.Information);
         }
 
         private void ConstructCommonConfigsList(string installDirectory)
@@ -174,11 +174,11 @@ namespace Galtarix.TaldeRo.Install
                         // result depends only on upgradeFrom, so every file gets the same result.
                         DalsaTix.Core.Model.ProductVersionInfo upgradeProductVersionInfo = InstallCommon.GetInstalledProductVersionInfo(upgradeFrom);
 
-                        Logger.LogMessage("Started for  SaveConfigstoDiskfromMemory :: " + config.ConfigFileName, LogCategory.Info);
+                        Logger.LogMessage("Started for  SaveConfigstoDiskfromMemory :: " + config.ConfigFileName, LogCategory.Information);
                         // The DOM captured before uninstall is merged into the newly installed
                         // file, so saved settings come back on top of the new defaults.
                         configMerger.MergeConfigurationFiles(config.ConfigFileName, config.ConfigDocument,upgradeProductVersionInfo);
-                        Logger.LogMessage("Ended for  SaveConfigstoDiskfromMemory :: " + config.ConfigFileName, LogCategory.Info);
+                        Logger.LogMessage("Ended for  SaveConfigstoDiskfromMemory :: " + config.ConfigFileName, LogCategory.Information);
 
                         // The check is on Major and Minor separately, so 7.3 matches (7 <= 7, 3 <
                         // 4) but 6.5 does not (5 is not < 4), and 6.5 keeps its binding section as

@@ -59,7 +59,7 @@ namespace Galtarix.TaldeRo.Install
         /// <returns>Returns Success or Failure</returns>
         public bool CopyAgilityFiles(string sourceDirectory)
         {
-            Logger.LogMessage("Started CopyAgilityFiles. :: ", LogCategory.INFO);
+            Logger.LogMessage("Started CopyAgilityFiles. :: ", LogCategory.Information);
             // Localization files are wiped first because the copy below only adds and overwrites.
             // Files dropped from the new release would otherwise linger.
             if (Directory.Exists(this.installDir + Constants.AgilityWebFolder + "LocalizationFiles"))
@@ -170,7 +170,7 @@ namespace Galtarix.TaldeRo.Install
             }
 
             // Clear the cache after Install/Upgrade/Repair/Patch
-            if (this.installData.InstallAction == AgilityConstants.InstallAction.INSTALL || this.installData.InstallAction == AgilityConstants.InstallAction.MODIFY || this.installData.InstallAction == AgilityConstants.InstallAction.UPGRADE || this.installData.InstallAction == AgilityConstants.InstallAction.PATCH)
+            if (this.installData.InstallAction == AgilityConstants.InstallAction.Install || this.installData.InstallAction == AgilityConstants.InstallAction.MODIFY || this.installData.InstallAction == AgilityConstants.InstallAction.Upgrade || this.installData.InstallAction == AgilityConstants.InstallAction.PATCH)
             {
                 // Any failure below stops the remaining cache deletions without a log entry. The
                 // install still counts as successful.
@@ -309,7 +309,7 @@ namespace Galtarix.TaldeRo.Install
             // everything has been copied.
             this.ConditionalDelete();
             this.DeleteScriptFiles();
-            Logger.LogMessage("Ended CopyAgilityFiles. :: ", LogCategory.INFO);
+            Logger.LogMessage("Ended CopyAgilityFiles. :: ", LogCategory.Information);
             // errorOccurred is reset only in the constructor. A second call on the same instance
             // still reports a failure recorded by an earlier call.
             return !this.errorOccurred;
@@ -337,10 +337,10 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started DeleteInstallDirectory. :: ", LogCategory.INFO);
-                Logger.LogMessage("Before DeleteApplicationCommonDataFolder. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started DeleteInstallDirectory. :: ", LogCategory.Information);
+                Logger.LogMessage("Before DeleteApplicationCommonDataFolder. :: ", LogCategory.Information);
                 this.DeleteApplicationCommonDataFolder();
-                Logger.LogMessage("After DeleteApplicationCommonDataFolder. :: ", LogCategory.INFO);
+                Logger.LogMessage("After DeleteApplicationCommonDataFolder. :: ", LogCategory.Information);
 
                 if (Directory.Exists(this.installDir))
                 {
@@ -369,7 +369,7 @@ namespace Galtarix.TaldeRo.Install
                                 }
                                 catch (Exception ex)
                                 {
-                                    Logger.LogMessage("Error Removing Installation Files : " + ex.ToString(), LogCategory.ERROR);
+                                    Logger.LogMessage("Error Removing Installation Files : " + ex.ToString(), LogCategory.Error);
                                 }
 
                             }
@@ -386,7 +386,7 @@ namespace Galtarix.TaldeRo.Install
                             }
                             catch (Exception ex)
                             {
-                                Logger.LogMessage("Error Removing Installation Files" + ex.ToString(), LogCategory.ERROR);
+                                Logger.LogMessage("Error Removing Installation Files" + ex.ToString(), LogCategory.Error);
                             }
                         }
                     }
@@ -562,12 +562,12 @@ namespace Galtarix.TaldeRo.Install
 
                 // The method returns true even when the inner cleanup failed silently. Only
                 // failures before it return false.
-                Logger.LogMessage("Ended DeleteInstallDirectory. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended DeleteInstallDirectory. :: ", LogCategory.Information);
                 return true;
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Removing Install Directory : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Removing Install Directory : " + ex.ToString(), LogCategory.Error);
                 return false;
             }
         }
@@ -580,7 +580,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started DeleteTenantManagementFolders. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started DeleteTenantManagementFolders. :: ", LogCategory.Information);
 
                 // A shared tenant management and OPMT location keeps the install root and removes
                 // only the tenant web folder.
@@ -598,11 +598,11 @@ namespace Galtarix.TaldeRo.Install
                     Directory.Delete(this.installData.InstallDirectory, true);
                 }
 
-                Logger.LogMessage("Ended DeleteTenantManagementFolders. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended DeleteTenantManagementFolders. :: ", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Removing Install Directory : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Removing Install Directory : " + ex.ToString(), LogCategory.Error);
                 // The installer-folder cleanup below runs only if the delete above succeeded. It
                 // is not in a try, so its failures propagate to the caller.
                 return false;
@@ -666,7 +666,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error while Repairing KTA : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error while Repairing KTA : " + ex.ToString(), LogCategory.Error);
                 return false;
             }
         }
@@ -681,7 +681,7 @@ namespace Galtarix.TaldeRo.Install
             // service.
             if (this.installData.InstallType == AgilityConstants.InstallType.DEDICATEDCORE && this.installData.ServicesInstallOptions.CoreServices == false)
             {
-                Logger.LogMessage("Started Deleting Folders for App Server without coreservices", LogCategory.INFO);
+                Logger.LogMessage("Started Deleting Folders for App Server without coreservices", LogCategory.Information);
                 if (this.installData.ServicesInstallOptions.CoreWorkerService || this.installData.ServicesInstallOptions.ReportingService || this.installData.ServicesInstallOptions.ImportService)
                 {
                     if (Directory.Exists(this.installDir + "\\DalsaTix.Web\\Designer"))
@@ -706,7 +706,7 @@ namespace Galtarix.TaldeRo.Install
 
                   }
 
-                Logger.LogMessage("Ended Deleted Folders for App Server without coreservices", LogCategory.INFO);
+                Logger.LogMessage("Ended Deleted Folders for App Server without coreservices", LogCategory.Information);
             }
         }
 
@@ -728,7 +728,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Repairing DataLayer : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Repairing DataLayer : " + ex.ToString(), LogCategory.Error);
                 return false;
             }
         }
@@ -747,7 +747,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error in Repairing Transforamtion Configuration : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error in Repairing Transforamtion Configuration : " + ex.ToString(), LogCategory.Error);
                 return false;
             }
         }
@@ -766,7 +766,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error in Repairing thin Client Service : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error in Repairing thin Client Service : " + ex.ToString(), LogCategory.Error);
                 return false;
             }
         }
@@ -780,17 +780,17 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started CopyDatabaseScripts. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started CopyDatabaseScripts. :: ", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\" + Constants.ScriptsLocation);
                 // The license script copy below depends on the scripts tree copied here.
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.ScriptsLocation));
                 this.CopyLicenseCreateSciptToUpgrade(this.installDir + Constants.ScriptsLocation);
-                Logger.LogMessage("Ended CopyDatabaseScripts. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended CopyDatabaseScripts. :: ", LogCategory.Information);
                 return true;
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying Database script Files : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying Database script Files : " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
                 return false;
             }
@@ -805,7 +805,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started CopyUpgradeDatabaseScripts. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started CopyUpgradeDatabaseScripts. :: ", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\" + Constants.ScriptsLocation);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.ScriptsLocation));
                 // Only top-level DLLs are refreshed, because the pattern does not recurse.
@@ -816,12 +816,12 @@ namespace Galtarix.TaldeRo.Install
                 File.Copy(sourceDirectory + "\\DalsaTix.Web\\bin\\Agility.Installation.Server.Upgrade.exe.config", this.installDir + "\\DalsaTix.Web\\bin\\Agility.Installation.Server.Upgrade.exe.config", true);
                 this.CopyAllFilesAndFolders(new DirectoryInfo(sourceDirectory + "\\DalsaTix.Web\\Packages"), new DirectoryInfo(this.installDir + "\\DalsaTix.Web\\Packages"));
                 this.CopyLicenseCreateSciptToUpgrade(this.installDir + Constants.ScriptsLocation);
-                Logger.LogMessage("Ended CopyUpgradeDatabaseScripts. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended CopyUpgradeDatabaseScripts. :: ", LogCategory.Information);
                 return true;
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying Database script Files : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying Database script Files : " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
                 return false;
             }
@@ -835,15 +835,15 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Copying CCMProxy Installation Files", LogCategory.INFO);
+                Logger.LogMessage("Started Copying CCMProxy Installation Files", LogCategory.Information);
                 // The source is a sibling of the media directory, reached through "..".
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\..\\" + Constants.CCMProxyInstallation);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.CCMProxyInstallation));
-                Logger.LogMessage("Ended Copying CCMProxy Installation Files", LogCategory.INFO);
+                Logger.LogMessage("Ended Copying CCMProxy Installation Files", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying CCMProxy Installation Files" + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying CCMProxy Installation Files" + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -861,7 +861,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying Localisation Files " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying Localisation Files " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -871,13 +871,13 @@ namespace Galtarix.TaldeRo.Install
         /// </summary>
         public void DeleteFoldersForCoreServices()
         {
-            Logger.LogMessage("Started Deleting Folders for Core Services", LogCategory.INFO);
+            Logger.LogMessage("Started Deleting Folders for Core Services", LogCategory.Information);
             if (Directory.Exists(this.installDir + "\\DalsaTix.Web\\Services\\Core"))
             {
                 Directory.Delete(this.installDir + "\\DalsaTix.Web\\Services\\Core", true);
             }
 
-            Logger.LogMessage("Ended Deleting Folders for Core Services", LogCategory.INFO);
+            Logger.LogMessage("Ended Deleting Folders for Core Services", LogCategory.Information);
         }
 
         /// <summary>
@@ -887,11 +887,11 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Deleting Folders for RTTS Upgrade", LogCategory.INFO);
+                Logger.LogMessage("Started Deleting Folders for RTTS Upgrade", LogCategory.Information);
                 // If the KIC delete fails, Licensing is not attempted, because both share one try.
                 Directory.Delete(this.installDir + "\\KIC", true);
                 Directory.Delete(this.installDir + "\\Licensing", true);
-                Logger.LogMessage("Ended Deleting Folders for RTTS Upgrade", LogCategory.INFO);
+                Logger.LogMessage("Ended Deleting Folders for RTTS Upgrade", LogCategory.Information);
             }
             catch
             {
@@ -905,7 +905,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Deleting Folders for App Server", LogCategory.INFO);
+                Logger.LogMessage("Started Deleting Folders for App Server", LogCategory.Information);
                 // These deletions run in sequence. The first missing folder throws and leaves
                 // every later folder in place.
                 Directory.Delete(this.installDir + "\\DalsaTix.Web\\Services\\sdk", true);
@@ -925,7 +925,7 @@ namespace Galtarix.TaldeRo.Install
                     Directory.Delete(this.installDir + "\\DalsaTix.Web\\TenantManagement", true);
                 }
 
-                Logger.LogMessage("Ended Deleting Folders for App Server", LogCategory.INFO);
+                Logger.LogMessage("Ended Deleting Folders for App Server", LogCategory.Information);
             }
             catch
             {
@@ -973,7 +973,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started CopyAgilityTenatManagementFiles. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started CopyAgilityTenatManagementFiles. :: ", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\" + Constants.TenantManagementWebFolder);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.TenantManagementWebFolder));
 
@@ -997,11 +997,11 @@ namespace Galtarix.TaldeRo.Install
 
                 // Secure password blacklist files after all copy operations complete.
                 this.SecurePasswordBlacklistFiles();
-                Logger.LogMessage("Ended CopyAgilityTenatManagementFiles. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended CopyAgilityTenatManagementFiles. :: ", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying AgilityTenatManagement Files " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying AgilityTenatManagement Files " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
 
@@ -1018,7 +1018,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started CopyAgilityTenatManagementDatabaseScripts. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started CopyAgilityTenatManagementDatabaseScripts. :: ", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\" + Constants.TenantManagementWebFolder + Constants.TenantManagementDatabaseScriptsFolder);
 
                 // Rectification for Opmt Uninstalltion from completly different location.
@@ -1043,11 +1043,11 @@ namespace Galtarix.TaldeRo.Install
                     }
                 }
 
-                Logger.LogMessage("Ended CopyAgilityTenatManagementDatabaseScripts. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended CopyAgilityTenatManagementDatabaseScripts. :: ", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying AgilityTenatManagement database script Files " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying AgilityTenatManagement database script Files " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1060,7 +1060,7 @@ namespace Galtarix.TaldeRo.Install
             // web, worker, scripts and documentation folders then go.
             if (!this.installData.ServicesInstallOptions.CoreServices && !this.installData.ServicesInstallOptions.CoreWorkerService && this.installData.ServicesInstallOptions.ExportService == false)
             {
-                Logger.LogMessage("Started Deleting Folders for Reporting only install", LogCategory.INFO);
+                Logger.LogMessage("Started Deleting Folders for Reporting only install", LogCategory.Information);
                 if (Directory.Exists(this.installDir + "\\" + Constants.AgilityWebFolder))
                 {
                     Directory.Delete(this.installDir + "\\" + Constants.AgilityWebFolder, true);
@@ -1080,7 +1080,7 @@ namespace Galtarix.TaldeRo.Install
                 {
                     Directory.Delete(this.installDir + "\\" + Constants.Documentation, true);
                 }
-                Logger.LogMessage("Ended Deleting Folders for Reporting only install", LogCategory.INFO);
+                Logger.LogMessage("Ended Deleting Folders for Reporting only install", LogCategory.Information);
             }
         }
 
@@ -1093,7 +1093,7 @@ namespace Galtarix.TaldeRo.Install
             // patch backups.
             if (!this.installData.ServicesInstallOptions.CoreServices)
             {
-                Logger.LogMessage("Started Deleting Folders for Core Worker Service only install", LogCategory.INFO);
+                Logger.LogMessage("Started Deleting Folders for Core Worker Service only install", LogCategory.Information);
                 if (Directory.Exists(this.installDir + "\\" + Constants.AgilityWebFolder))
                 {
                     Directory.Delete(this.installDir + "\\" + Constants.AgilityWebFolder, true);
@@ -1110,16 +1110,16 @@ namespace Galtarix.TaldeRo.Install
                 }
 
                 this.RemoveBackUpJunkFiles();
-                Logger.LogMessage("Ended Deleting Folders for Core Worker Service only install", LogCategory.INFO);
+                Logger.LogMessage("Ended Deleting Folders for Core Worker Service only install", LogCategory.Information);
             }
         }
 
         private void RemoveBackUpJunkFiles()
         {
             // Patch backups are cleared only for INSTALL and UPGRADE actions.
-            if (this.installData.InstallAction == AgilityConstants.InstallAction.INSTALL || this.installData.InstallAction == AgilityConstants.InstallAction.UPGRADE)
+            if (this.installData.InstallAction == AgilityConstants.InstallAction.Install || this.installData.InstallAction == AgilityConstants.InstallAction.Upgrade)
             {
-                Logger.LogMessage("Started RemoveBackUpUnwantedFiles. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started RemoveBackUpUnwantedFiles. :: ", LogCategory.Information);
                 // The backup subfolder is named after the value read from the registry. If that
                 // value changes, the folders are no longer found.
                 var backupFolderName = WindowsManager.GetDisplayVersionFromRegistry();
@@ -1138,7 +1138,7 @@ namespace Galtarix.TaldeRo.Install
                     Directory.Delete(this.installDir + Constants.PatchBackupFolder + backupFolderName + "\\" + Constants.DatabaseScriptsFolder, true);
                 }
 
-                Logger.LogMessage("Ended RemoveBackUpUnwantedFiles. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended RemoveBackUpUnwantedFiles. :: ", LogCategory.Information);
 
             }
          }
@@ -1166,7 +1166,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage(Strings.ERROR_COPYING_CREATE_LICENSE_SCRIPT_UPGRADE + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage(Strings.ERROR_COPYING_CREATE_LICENSE_SCRIPT_UPGRADE + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1180,7 +1180,7 @@ namespace Galtarix.TaldeRo.Install
 
             try
             {
-                Logger.LogMessage("Started CopyAgilityWebFiles. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started CopyAgilityWebFiles. :: ", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\" + Constants.AgilityWebFolder);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.AgilityWebFolder));
 
@@ -1210,11 +1210,11 @@ namespace Galtarix.TaldeRo.Install
                     this.DeleteCoreServicesFolder();
                 }
 
-                Logger.LogMessage("Ended CopyAgilityWebFiles. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended CopyAgilityWebFiles. :: ", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying Agility Files " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying Agility Files " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1225,7 +1225,7 @@ namespace Galtarix.TaldeRo.Install
         /// <param name="sourceDirectory">Directory to copy the files from.</param>
         private void CopyAgilityWebFilesForRTTS(string sourceDirectory)
         {
-            Logger.LogMessage("Started CopyAgilityWebFilesForRTTS. :: ", LogCategory.INFO);
+            Logger.LogMessage("Started CopyAgilityWebFilesForRTTS. :: ", LogCategory.Information);
             // Only the folders listed for RTTS are copied. The rest of the web tree is left as it
             // is.
             foreach (string folder in Constants.RttsFolders)
@@ -1256,7 +1256,7 @@ namespace Galtarix.TaldeRo.Install
             CopySpecifiedFileTypes(sourceDirectory + "\\DalsaTix.Web\\bin\\", this.installDir + "\\DalsaTix.Web\\bin\\", "*.dll");
 
             // An RTTS upgrade removes the tenant and worker folders and their patch backups.
-            if (this.installData.InstallAction == AgilityConstants.InstallAction.UPGRADE)
+            if (this.installData.InstallAction == AgilityConstants.InstallAction.Upgrade)
             {
                 if (Directory.Exists(this.installData.InstallDirectory + "\\" + Constants.TenantManagementWebFolder))
                 {
@@ -1281,7 +1281,7 @@ namespace Galtarix.TaldeRo.Install
                 }
             }
 
-            Logger.LogMessage("Ended CopyAgilityWebFilesForRTTS. :: ", LogCategory.INFO);
+            Logger.LogMessage("Ended CopyAgilityWebFilesForRTTS. :: ", LogCategory.Information);
         }
 
         /// <summary>
@@ -1294,7 +1294,7 @@ namespace Galtarix.TaldeRo.Install
         {
             if (Directory.Exists(sourceFolder))
             {
-                Logger.LogMessage("Started CopySpecifiedFileTypes. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started CopySpecifiedFileTypes. :: ", LogCategory.Information);
 
                 DirectoryInfo di = new DirectoryInfo(sourceFolder);
                 // The pattern matches only the top level of sourceFolder.
@@ -1312,7 +1312,7 @@ namespace Galtarix.TaldeRo.Install
                     File.Copy(sourceFolder + file.Name, destinationFolder + file.Name, true);
                 }
 
-                Logger.LogMessage("Ended CopySpecifiedFileTypes. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended CopySpecifiedFileTypes. :: ", LogCategory.Information);
             }
         }
 
@@ -1324,7 +1324,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started CopyExportConnectorfiles. :: ", LogCategory.INFO);
+                Logger.LogMessage("Started CopyExportConnectorfiles. :: ", LogCategory.Information);
                 var x64Env = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
                 DirectoryInfo sourceDir = new DirectoryInfo(this.installDir + Constants.CoreWorkerServicesFolder);
                 // The export connectors live under ProgramFilesX86 despite the variable name.
@@ -1358,11 +1358,11 @@ namespace Galtarix.TaldeRo.Install
                     }
                 }
 
-                Logger.LogMessage("Ended CopyExportConnectorfiles. :: ", LogCategory.INFO);
+                Logger.LogMessage("Ended CopyExportConnectorfiles. :: ", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying Agility Files" + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying Agility Files" + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1374,7 +1374,7 @@ namespace Galtarix.TaldeRo.Install
         {
             // Each cache is removed in its own try, so one locked folder does not block the
             // others.
-            Logger.LogMessage("Started Deleting ApplicationCommonData Folder", LogCategory.INFO);
+            Logger.LogMessage("Started Deleting ApplicationCommonData Folder", LogCategory.Information);
             ////Delete Deployed Folder
             var homePathForKOF = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Galtarix\\TaldeRo\\";
             var homePathForTung = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Tungsten\\TaldeRo\\";
@@ -1493,7 +1493,7 @@ namespace Galtarix.TaldeRo.Install
             catch
             {
             }
-            Logger.LogMessage("Ended Deleting ApplicationCommonData Folder", LogCategory.INFO);
+            Logger.LogMessage("Ended Deleting ApplicationCommonData Folder", LogCategory.Information);
         }
 
         /// <summary>
@@ -1503,7 +1503,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Deleting Tenant Services Folder", LogCategory.INFO);
+                Logger.LogMessage("Started Deleting Tenant Services Folder", LogCategory.Information);
                 // A new install drops the tenant core services, and a dedicated core install drops
                 // the tenant sdk.
                 if (this.installData.InstallType == AgilityConstants.InstallType.NEWINSTALL)
@@ -1515,7 +1515,7 @@ namespace Galtarix.TaldeRo.Install
                     Directory.Delete(this.installDir + Constants.TenantManagementWebFolder + "\\Services\\sdk", true);
                 }
 
-                Logger.LogMessage("Ended Deleting Tenant Services Folder", LogCategory.INFO);
+                Logger.LogMessage("Ended Deleting Tenant Services Folder", LogCategory.Information);
             }
             catch
             {
@@ -1529,9 +1529,9 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Deleting Core Services Folder", LogCategory.INFO);
+                Logger.LogMessage("Started Deleting Core Services Folder", LogCategory.Information);
                 Directory.Delete(this.installDir + "\\DalsaTix.Web\\Services\\core", true);
-                Logger.LogMessage("Ended Deleting Core Services Folder", LogCategory.INFO);
+                Logger.LogMessage("Ended Deleting Core Services Folder", LogCategory.Information);
             }
             catch
             {
@@ -1547,9 +1547,9 @@ namespace Galtarix.TaldeRo.Install
             {
                 if (!this.installData.IsMultiTenancy)
                 {
-                    Logger.LogMessage("Started Deleting TenantMgt Folder", LogCategory.INFO);
+                    Logger.LogMessage("Started Deleting TenantMgt Folder", LogCategory.Information);
                     Directory.Delete(this.installDir + "\\DalsaTix.Web\\TenantManagement", true);
-                    Logger.LogMessage("Ended Deleting TenantMgt Folder", LogCategory.INFO);
+                    Logger.LogMessage("Ended Deleting TenantMgt Folder", LogCategory.Information);
                 }
             }
             catch
@@ -1565,15 +1565,15 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Copying Core Worker Service Folder", LogCategory.INFO);
+                Logger.LogMessage("Started Copying Core Worker Service Folder", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\" + Constants.CoreWorkerServicesFolder);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.CoreWorkerServicesFolder));
 
-                Logger.LogMessage("Ended Copying Core Worker Service Folder", LogCategory.INFO);
+                Logger.LogMessage("Ended Copying Core Worker Service Folder", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying core workder service Folder " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying core workder service Folder " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1591,7 +1591,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying Standard Forms Folder " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying Standard Forms Folder " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1613,7 +1613,7 @@ namespace Galtarix.TaldeRo.Install
                 DirectoryInfo sourceFolder = new DirectoryInfo(source + "\\" + Constants.Documentation);
                 if (Directory.Exists(sourceFolder.FullName))
                 {
-                    Logger.LogMessage("Started Copying Documentation", LogCategory.INFO);
+                    Logger.LogMessage("Started Copying Documentation", LogCategory.Information);
                     foreach (var file in sourceFolder.GetFiles())
                     {
                         try
@@ -1624,17 +1624,17 @@ namespace Galtarix.TaldeRo.Install
                         }
                         catch (Exception ex)
                         {
-                            Logger.LogMessage("Error Occurred when copying file: " + file.Name + " " + ex.ToString(), LogCategory.ERROR);
+                            Logger.LogMessage("Error Occurred when copying file: " + file.Name + " " + ex.ToString(), LogCategory.Error);
                             this.errorOccurred = true;
                         }
                     }
 
-                    Logger.LogMessage("Ended Copying Documentation", LogCategory.INFO);
+                    Logger.LogMessage("Ended Copying Documentation", LogCategory.Information);
                 }
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Occurred when copying file: " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Occurred when copying file: " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1647,15 +1647,15 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Copying OpenAPI Folder", LogCategory.INFO);
+                Logger.LogMessage("Started Copying OpenAPI Folder", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\" + Constants.OpenAPIFolder);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.OpenAPIFolder));
 
-                Logger.LogMessage("Ended Copying OpenAPI Folder", LogCategory.INFO);
+                Logger.LogMessage("Ended Copying OpenAPI Folder", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying OpenAPI Folder " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying OpenAPI Folder " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1668,15 +1668,15 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Copying Licensing Files", LogCategory.INFO);
+                Logger.LogMessage("Started Copying Licensing Files", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\..\\" + Constants.Licensing + "SDK\\Client");
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.Licensing));
 
-                Logger.LogMessage("Ended Copying Licensing Files", LogCategory.INFO);
+                Logger.LogMessage("Ended Copying Licensing Files", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying Standard Forms Folder " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying Standard Forms Folder " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1694,7 +1694,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying KIC Files " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying KIC Files " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1707,7 +1707,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Copying Sample Processes", LogCategory.INFO);
+                Logger.LogMessage("Started Copying Sample Processes", LogCategory.Information);
                 DirectoryInfo sourceDir = new DirectoryInfo(sourceDirectory + "\\" + Constants.SampleProcessFolder);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + Constants.SampleProcessFolder));
 
@@ -1731,11 +1731,11 @@ namespace Galtarix.TaldeRo.Install
                     File.Copy(sourceDirectory + "\\DalsaTix.Web\\Packages\\Workspace Package.zip", this.installDir + Constants.SampleProcessFolder + "\\Workspace Package.zip", true);
                 }
 
-                Logger.LogMessage("Ended Copying Sample Processes", LogCategory.INFO);
+                Logger.LogMessage("Ended Copying Sample Processes", LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error copying Sample processes" + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error copying Sample processes" + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1774,7 +1774,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Occurred copying installer exe " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Occurred copying installer exe " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1800,7 +1800,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Occurred copying installer files to hidden program files directory " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Occurred copying installer files to hidden program files directory " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -1833,7 +1833,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error securing password blacklist files: " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error securing password blacklist files: " + ex.ToString(), LogCategory.Error);
             }
         }
 
@@ -1872,12 +1872,12 @@ namespace Galtarix.TaldeRo.Install
                     var rule = new FileSystemAccessRule("IIS_IUSRS", FileSystemRights.FullControl, System.Security.AccessControl.AccessControlType.Deny);
                     security.AddAccessRule(rule);
                     fileInfo.SetAccessControl(security);
-                    Logger.LogMessage("Applied deny permission for IIS_IUSRS on: " + path, LogCategory.INFO);
+                    Logger.LogMessage("Applied deny permission for IIS_IUSRS on: " + path, LogCategory.Information);
                 }
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Failed to secure blacklist file '" + path + "' : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Failed to secure blacklist file '" + path + "' : " + ex.ToString(), LogCategory.Error);
             }
         }
 
@@ -1885,7 +1885,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started CreateDirectory for :: " + productId, LogCategory.INFO);
+                Logger.LogMessage("Started CreateDirectory for :: " + productId, LogCategory.Information);
                 // The installer folder is shared by all products. Each product id gets its own
                 // subfolder.
                 DirectoryInfo dinfo = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\" + Constants.InstallerFolder);
@@ -1954,11 +1954,11 @@ namespace Galtarix.TaldeRo.Install
                     File.SetAttributes(dinfo2.ToString() + "\\TransformationDesigner Installer.exe", FileAttributes.Normal);
                 }
 
-                Logger.LogMessage("Ended CreateDirectory for :: " + productId, LogCategory.INFO);
+                Logger.LogMessage("Ended CreateDirectory for :: " + productId, LogCategory.Information);
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Occurred copying installer files to hidden program files directory " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Occurred copying installer files to hidden program files directory " + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -2009,7 +2009,7 @@ namespace Galtarix.TaldeRo.Install
                             }
                             catch(Exception ex)
                             {
-                                Logger.LogMessage("Error Occurred when creating directory: " + folder.FullName + " " + ex.ToString(), LogCategory.ERROR);
+                                Logger.LogMessage("Error Occurred when creating directory: " + folder.FullName + " " + ex.ToString(), LogCategory.Error);
                                 this.errorOccurred = true;
                             }
                         }
@@ -2022,7 +2022,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Occurred when copying files" + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Occurred when copying files" + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }
@@ -2030,7 +2030,7 @@ namespace Galtarix.TaldeRo.Install
         private void UpdateProgress(string progress)
         {
             // Silent installs never push progress to the UI. A null installer also skips it.
-            if (this.installer != null && this.installData.InstallMode != AgilityConstants.InstallMode.SILENT)
+            if (this.installer != null && this.installData.InstallMode != AgilityConstants.InstallMode.Silent)
             {
                 this.installer.SetProgress(progress);
             }
@@ -2038,7 +2038,7 @@ namespace Galtarix.TaldeRo.Install
 
         private void CopyRepairFiles(string[] filesToCopy)
         {
-            Logger.LogMessage("Started Copying Repair Files", LogCategory.INFO);
+            Logger.LogMessage("Started Copying Repair Files", LogCategory.Information);
             foreach (string file in filesToCopy)
             {
                 // An entry with no backslash is a single bin file. Otherwise it names a folder.
@@ -2068,7 +2068,7 @@ namespace Galtarix.TaldeRo.Install
                 }
             }
 
-            Logger.LogMessage("Ended Copying Repair Files", LogCategory.INFO);
+            Logger.LogMessage("Ended Copying Repair Files", LogCategory.Information);
         }
 
         /// <summary>
@@ -2078,7 +2078,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Deleting Script Files", LogCategory.INFO);
+                Logger.LogMessage("Started Deleting Script Files", LogCategory.Information);
                 // File.Delete ignores a missing file but throws on a missing folder. One missing
                 // folder stops the remaining deletes silently.
                 File.Delete(this.installDir + "\\DalsaTix.Web\\" + Constants.Vcredist);
@@ -2090,7 +2090,7 @@ namespace Galtarix.TaldeRo.Install
                 File.Delete(this.installDir + "\\DalsaTix.Web\\Forms\\Custom\\" + Constants.ReportViewermin);
                 File.Delete(this.installDir + "\\DalsaTix.Web\\Forms\\Custom\\" + Constants.Dashboards);
                 File.Delete(this.installDir + "\\DalsaTix.Web\\Forms\\Custom\\" + Constants.Dashboardsmin);
-                Logger.LogMessage("Ended Deleting Script Files", LogCategory.INFO);
+                Logger.LogMessage("Ended Deleting Script Files", LogCategory.Information);
             }
             catch
             {
@@ -2104,7 +2104,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Backup StyleSheets Folder", LogCategory.INFO);
+                Logger.LogMessage("Started Backup StyleSheets Folder", LogCategory.Information);
                 // The backup root is two levels above the install directory. For "C:\Program
                 // Files\Vendor\Product" it is "C:\Program Files", so the stylesheets go to
                 // "C:\Program Files\backup\StyleSheets". A trailing backslash on installDir counts
@@ -2134,7 +2134,7 @@ namespace Galtarix.TaldeRo.Install
                     {
                     }
                 }
-                Logger.LogMessage("Ended Backup StyleSheets Folder", LogCategory.INFO);
+                Logger.LogMessage("Ended Backup StyleSheets Folder", LogCategory.Information);
             }
             catch { }
         }
@@ -2146,13 +2146,13 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Restoring StyleSheets Folder", LogCategory.INFO);
+                Logger.LogMessage("Started Restoring StyleSheets Folder", LogCategory.Information);
                 string dirpath = this.installDir.Substring(0, this.installDir.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase));
                 dirpath = dirpath.Substring(0, dirpath.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase));
 
                 DirectoryInfo sourceDir = new DirectoryInfo(dirpath + "\\" + "backup" + "\\" + "StyleSheets");
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(this.installDir + "\\" + AgilityConstants.StyleSheetsFolder));
-                Logger.LogMessage("Ended Restoring StyleSheets Folder", LogCategory.INFO);
+                Logger.LogMessage("Ended Restoring StyleSheets Folder", LogCategory.Information);
             }
             catch { }
         }
@@ -2164,7 +2164,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Backup Images Folder", LogCategory.INFO);
+                Logger.LogMessage("Started Backup Images Folder", LogCategory.Information);
                 string dirpath = this.installDir.Substring(0, this.installDir.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase));
                 dirpath = dirpath.Substring(0, dirpath.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase));
 
@@ -2174,7 +2174,7 @@ namespace Galtarix.TaldeRo.Install
 
                 DirectoryInfo sourceDir = new DirectoryInfo(this.installDir + "\\" + AgilityConstants.ImagesFolder);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(dirpath + "\\" + "backup" + "\\" + "Images"));
-                Logger.LogMessage("Ended Backup Images Folder", LogCategory.INFO);
+                Logger.LogMessage("Ended Backup Images Folder", LogCategory.Information);
             }
             catch
             {
@@ -2188,7 +2188,7 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                Logger.LogMessage("Started Restoring Images Folder", LogCategory.INFO);
+                Logger.LogMessage("Started Restoring Images Folder", LogCategory.Information);
                 string dirpath = this.installDir.Substring(0, this.installDir.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase));
                 dirpath = dirpath.Substring(0, dirpath.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase));
 
@@ -2199,7 +2199,7 @@ namespace Galtarix.TaldeRo.Install
                 // CopyAgilityFiles restores the stylesheets before it calls this method. Reversing
                 // those two calls would make the stylesheet restore find nothing.
                 Directory.Delete(dirpath + "\\" + "backup", true);
-                Logger.LogMessage("Ended Restoring Images Folder", LogCategory.INFO);
+                Logger.LogMessage("Ended Restoring Images Folder", LogCategory.Information);
             }
             catch
             {
@@ -2234,7 +2234,7 @@ namespace Galtarix.TaldeRo.Install
         {
             if (Directory.Exists(directoryPath))
             {
-                Logger.LogMessage("Started Retaining Folders and Files", LogCategory.INFO);
+                Logger.LogMessage("Started Retaining Folders and Files", LogCategory.Information);
                 foreach (var folder in Directory.GetDirectories(directoryPath))
                 {
                     // The match is on the full path and is case-insensitive.
@@ -2251,7 +2251,7 @@ namespace Galtarix.TaldeRo.Install
                     File.Delete(file);
                 }
 
-                Logger.LogMessage("Ended Retaining Folders and Files", LogCategory.INFO);
+                Logger.LogMessage("Ended Retaining Folders and Files", LogCategory.Information);
             }
         }
 
@@ -2301,7 +2301,7 @@ namespace Galtarix.TaldeRo.Install
                         {
                             // A single file failure is logged and flagged, and the loop carries on
                             // with the remaining files.
-                            Logger.LogMessage("Error Occurred when copying file: " + file.Name + " " + ex.ToString(), LogCategory.ERROR);
+                            Logger.LogMessage("Error Occurred when copying file: " + file.Name + " " + ex.ToString(), LogCategory.Error);
                             this.errorOccurred = true;
                         }
                     }
@@ -2309,7 +2309,7 @@ namespace Galtarix.TaldeRo.Install
             }
             catch (Exception ex)
             {
-                Logger.LogMessage("Error Occurred when copying files from source" + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error Occurred when copying files from source" + ex.ToString(), LogCategory.Error);
                 this.errorOccurred = true;
             }
         }

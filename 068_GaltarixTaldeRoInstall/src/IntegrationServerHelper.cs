@@ -164,7 +164,7 @@ namespace Galtarix.TaldeRo.Install
             // Runs the update only when the installed version compares as Same to 2025.1.0.0.
             // Older and newer versions are skipped.
             ProductVersionComparisonResult result = InstallCommon.GetInstalledProductVersionInfo(fromVersion).Compare(new ProductVersionInfo(2025, 1, 0, 0));
-            if (ProductVersionComparisonResult.Same == result)
+            if (ProductVersionComparisonResult.Equal == result)
             {
                 this.UpdateRegAscScConfig(this.installData);
             }

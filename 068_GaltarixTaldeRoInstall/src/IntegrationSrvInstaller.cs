@@ -522,7 +522,7 @@ namespace Galtarix.TaldeRo.Install
                 // A silent install is always an automatic, new install. The prerequisite check
                 // below always uses the FULL type, even when the install data asks for CLIENT.
                 configurationEntity.InstallMode = Constants.InstallMode.AUTOMATIC;
-                configurationEntity.InstallAction = Constants.InstallAction.INSTALL;
+                configurationEntity.InstallAction = Constants.InstallAction.Install;
                 ConfigPrerequisiteEntity configPrerequisiteEntity = new ConfigPrerequisiteEntity();
                 configPrerequisiteEntity.InstallType = Constants.InstallType.FULL;
                 configPrerequisiteEntity.InstallDatabaseType = Constants.InstallDatabaseType.NEW_ENTERPRISE_MODEL;

@@ -401,7 +401,7 @@ namespace Galtarix.TaldeRo.Install
                     // Only an installed version whose Major.Minor compares equal to 7.2 gets the
                     // default password reset. When the version table is missing, the reset is
                     // always applied.
-                    updateUserPasswords = installedVersion.Compare(productVersion) == ProductVersionComparisonResult.Equals;
+                    updateUserPasswords = installedVersion.Compare(productVersion) == ProductVersionComparisonResult.Equal;
                 }
 
                 if (updateUserPasswords)
@@ -418,7 +418,7 @@ namespace Galtarix.TaldeRo.Install
             {
                 ProductVersionInfo versionInfo = DBHelper.GetProductVersionInfo(installData.InstalledProductVersion);
                 ProductVersionInfo newVersionInfo = new ProductVersionInfo(7, 6, 0, 0);
-                if (versionInfo != null && versionInfo.Compare(newVersionInfo) == ProductVersionComparisonResult.Equals)
+                if (versionInfo != null && versionInfo.Compare(newVersionInfo) == ProductVersionComparisonResult.Equal)
                 {
                     if (installData.IsTenantManagementInstall)
                     {

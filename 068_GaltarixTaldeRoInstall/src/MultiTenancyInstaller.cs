@@ -637,7 +637,7 @@ namespace Galtarix.TaldeRo.Install
 
                 // Only the in-memory cache type is accepted, compared case-insensitively. Any
                 // other value logs an error and exits with code 2.
-                if (installData.InstallInfo.CacheType.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == CacheType.Memory.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture))
+                if (installData.InstallInfo.CacheType.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == CacheType.InMemory.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture))
                 {
                     if (string.IsNullOrEmpty(installData.SiteRoot))
                     {
@@ -951,7 +951,7 @@ namespace Galtarix.TaldeRo.Install
                     }
                 }
 
-                if (installData.InstallInfo.CacheType.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == CacheType.Memory.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture))
+                if (installData.InstallInfo.CacheType.ToUpper(System.Globalization.CultureInfo.InvariantCulture) == CacheType.InMemory.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture))
                 {
                     installData.IsMultiTenancy = true;
                     installData.InstallMode = AgilityConstants.InstallMode.Silent;
@@ -994,7 +994,7 @@ namespace Galtarix.TaldeRo.Install
                         // the database step.
                         if (installProdVersion.Major == ProductInfo.MajorVersion && installProdVersion.Minor == ProductInfo.MinorVersion && installProdVersion.Build == ProductInfo.ServicePackVersion && installProdVersion.Revision == ProductInfo.HotFixVersion)
                         {
-                            if (installData.InstallAction == AgilityConstants.InstallAction.UpgradeDbOnly)
+                            if (installData.InstallAction == AgilityConstants.InstallAction.UpgradeDBOnly)
                             {
                                 this.installHelper.LoggingSilentModeErrors(
                                 InstallCommon.RaiseError("DB_ALREADY_UPGRADED", string.Empty),

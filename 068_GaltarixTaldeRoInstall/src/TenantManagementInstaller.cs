@@ -792,7 +792,7 @@ namespace Galtarix.TaldeRo.Install
                 // object is the one passed to the log writer.
                 ConfigurationEntity uninstallData = configManager.CreateUninstallAndRepairDefaultValues(installData);
                 uninstallData.InstallMode = AgilityConstants.InstallMode.Silent;
-                uninstallData.InstallAction = AgilityConstants.InstallAction.PatchUnInstall;
+                uninstallData.InstallAction = AgilityConstants.InstallAction.PatchUninstall;
                  IInstaller tms = new TenantManagementInstaller(uninstallData);
                 tms.PatchUnInstall(uninstallData, uninstallLog);
                 installHelper.LoggingSilentModeErrors(uninstallLog, Strings.SERVICEPACK_UNINSTALL, installData, silentFilename);

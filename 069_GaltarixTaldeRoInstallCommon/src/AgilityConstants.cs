@@ -1000,9 +1000,7 @@ namespace Galtarix.TaldeRo.Install.Common
             TMS,
             TenantManagementDbOnlyWithoutMaster,
             Complete,
-            MultiTenancyComplete,
-            // Other names of the members above, which callers use.
-            Webserver = WebServer
+            MultiTenancyComplete
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible", Justification = "bypassing")]
@@ -1053,10 +1051,6 @@ namespace Galtarix.TaldeRo.Install.Common
 
             [Description("Active Directory ManagedIdentity - User Assigned")]
             UserAssignedManagedIdentity,
-            // Other names of the members above, which callers use.
-            ManagedIdentity = SystemAssignedManagedIdentity,
-            ManagedUserIdentity = UserAssignedManagedIdentity,
-            Password = AzureActiveDirectoryPassword
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1027:MarkEnumsWithFlags", Justification = "ok")]
@@ -1162,12 +1156,7 @@ namespace Galtarix.TaldeRo.Install.Common
             TaldeRoUnInstall,
             PartialUninstall,
             HotFixInstall,
-            TenantSecureInstall,
-            // Other names of the members above, which callers use.
-            UPGRADE = Upgrade,
-            INSTALL = Install,
-            PatchUnInstall = PatchUninstall,
-            UpgradeDbOnly = UpgradeDBOnly
+            TenantSecureInstall
         }
 
         /// <summary>
@@ -1274,9 +1263,6 @@ namespace Galtarix.TaldeRo.Install.Common
             Normal,
             Silent,
             Create,
-            // Other names of the members above, which callers use.
-            SilentInstall = Silent,
-            SILENT = Silent
         }
 
         public enum InstallOption
@@ -1295,9 +1281,7 @@ namespace Galtarix.TaldeRo.Install.Common
             Dev,
             AdditionalServers,
             First,
-            MonolithicToMultiTenancy,
-            // Other names of the members above, which callers use.
-            AddDeployment = Additional
+            MonolithicToMultiTenancy
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Multi")]

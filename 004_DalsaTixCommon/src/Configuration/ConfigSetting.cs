@@ -1193,11 +1193,5 @@ namespace DalsaTix.Common.Configuration
         AzureCacheDomainName,
         AzureCacheLocalCacheObjectCount,
         AzureCacheLocalCacheTimeoutSec,
-        // Other names of the members above, which callers use.
-        ArchiveConnectionString = ArchiveDBConnectionString,
-        AuditConnectionString = AuditDBConnectionString,
-        ConnectionString = MainDBConnectionString,
-        ReportingMainConnectionString = ReportingMainDBConnectionString,
-        ReportingStagingConnectionString = ReportingStagingDBConnectionString
     }
 }

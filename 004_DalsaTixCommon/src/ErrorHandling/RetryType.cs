@@ -114,23 +114,5 @@ namespace DalsaTix.Common.ErrorHandling
         Transport,
         Upgrade,
         VeryShortSleepEventuallyLongSleep,
-        // Other names of the members above, which callers use.
-        Common = Database,
-        DatabaseCommand = Database,
-        DatabaseConnection = Database,
-        DatabaseExternal = Database,
-        DatabaseRetry = Database,
-        DatabaseRetryOperation = Database,
-        DatabaseTimeoutRetry = Database,
-        Db = Database,
-        DeadLock = Database,
-        DeadlockOrTimeout = Database,
-        Default = Database,
-        ExecuteSQLAction = Database,
-        PerformDatabaseTask = Database,
-        SqlDeadLock = Database,
-        SqlException = Database,
-        WCF = WcfService,
-        WCFService = WcfService
     }
 }

@@ -63,11 +63,5 @@ namespace DalsaTix.Common.Logging
         Trace,
         Transaction,
         Verbose,
-        // Other names of the members above, which callers use.
-        ERROR = Error,
-        INFO = Information,
-        Info = Information,
-        Informational = Information,
-        Warn = Warning
     }
 }

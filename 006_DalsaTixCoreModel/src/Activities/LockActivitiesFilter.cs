@@ -38,11 +38,11 @@ namespace DalsaTix.Core.Model.Activities
 
         private void Initialize()
         {
-            // Unless set otherwise, a request covers up to 50 activities in HighestPriorityDueDate
+            // Unless set otherwise, a request covers up to 50 activities in ActivityPriorityDueDate
             // order.
             MaxNumberOfActivities = 50;
             ActivityType = 0;
-            Order = LockActivitiesOrder.HighestPriorityDueDate;
+            Order = LockActivitiesOrder.ActivityPriorityDueDate;
             PoolId = -2;
             PoolName = string.Empty;
             MaxTenantActiveAutoActivities = 0;

@@ -472,9 +472,7 @@ namespace DalsaTix.Core.Model.Constants
             [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "ISO", Justification = "inline with POC")]
             [SuppressMessage("Microsoft.Naming", "CA1707:IdentifiersShouldNotContainUnderscores", Justification = "inline with POC")]
             [Description("ISO-8859-1")]
-            ISO_8859_1 = 1,
-            // Other names of the members above, which callers use.
-            UTF8 = UTF_8
+            ISO_8859_1 = 1
         }
 
         #region Extension Methods

@@ -18,20 +18,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// When the first version is Greater than the compared value (A 'compaerTo' B)
         /// </summary>
-        Greater = 2,
-        // Other names of the members above, which callers use.
-        GreaterThan = Greater,
-        IsEqual = Equal,
-        IsGreaterThan = Greater,
-        EqualTo = Equal,
-        HigherThan = Greater,
-        LessThan = Lesser,
-        Newer = Greater,
-        Older = Lesser,
-        Same = Equal,
-        Equals = Equal,
-        VersionAEqual = Equal,
-        VersionAGreater = Greater,
-        VersionALesser = Lesser
+        Greater = 2
     }
 }

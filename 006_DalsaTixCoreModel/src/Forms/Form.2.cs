@@ -668,7 +668,7 @@ namespace DalsaTix.Core.Model.Forms
       if (MobileForm != null)
       {
         // Mobile entries are appended after the tablet entries and tagged as Mobile.
-        mobileCollection.AddRange(MobileForm.GetSessionVariablesAssociatedWithForm(FormTargetDevice.Mobile));
+        mobileCollection.AddRange(MobileForm.GetSessionVariablesAssociatedWithForm(FormTargetDevice.Phone));
         ssCollection.AddRange(mobileCollection);
       }
       return ssCollection;
@@ -692,7 +692,7 @@ namespace DalsaTix.Core.Model.Forms
         {
           // Mobile queries are added after browser queries and before tablet queries. This is the
           // reverse of the tablet-then-mobile order used for session variables.
-          qCollection.AddRange(GetAssociatedQueries(MobileForm.GetAllControlsOfForm(true, false), FormTargetDevice.Mobile));
+          qCollection.AddRange(GetAssociatedQueries(MobileForm.GetAllControlsOfForm(true, false), FormTargetDevice.Phone));
         }
 
         // Handle TabletVersion queries

@@ -87,7 +87,7 @@ namespace DalsaTix.Core.Model.Forms
             // variants.
             if (MobileForm != null)
             {
-                MobileForm.EnsureFieldIdsAndStringMappings(FormTargetDevice.Mobile);
+                MobileForm.EnsureFieldIdsAndStringMappings(FormTargetDevice.Phone);
                 LocalisedStringCollection.AddRange(MobileForm.LocalisedStringCollection);
             }
 

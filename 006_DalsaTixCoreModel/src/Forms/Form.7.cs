@@ -93,7 +93,7 @@ namespace DalsaTix.Core.Model.Forms
                 GenAIChatCntrl = control as GenerativeAIChatControl;
                 // RAG filters are read only when SearchType is RAG. For any other search type, the
                 // filters of a chat control add nothing, even if they point at session variables.
-                if ((GenAIChatCntrl != null) && (GenAIChatCntrl.SearchType == Model.Enumerations.AISearchType.RAG))
+                if ((GenAIChatCntrl != null) && (GenAIChatCntrl.SearchType == Model.Enumerations.AISearchType.AIRag))
                 {
                     // The filter selects only filters whose Identifier comes from the session.
                     // Each match is recorded under the chat control's name, so one chat control

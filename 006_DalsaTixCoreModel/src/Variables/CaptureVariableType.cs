@@ -34,9 +34,5 @@ namespace DalsaTix.Core.Model.Variables
         FolderIdentity,
         FolderType,
         InstanceId,
-        // Other names of the members above, which callers use.
-        CaptureDocument = Document,
-        IsCaptureDocument = Document,
-        IsCaptureFolder = Folder
     }
 }

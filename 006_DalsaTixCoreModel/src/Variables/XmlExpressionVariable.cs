@@ -505,7 +505,7 @@ namespace DalsaTix.Core.Model.Variables
                 }
                 else
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.EmptyXmlSource, null, new object[] { xmlExpressionSourceVarSummary.Identity.Id });
+                    throw ExceptionHandler.CreateUserException(ErrorCode.EmptyXMLSource, null, new object[] { xmlExpressionSourceVarSummary.Identity.Id });
                 }
             }
         }

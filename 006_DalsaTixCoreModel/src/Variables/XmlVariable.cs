@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Model.Variables
             }
             catch (Exception)
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.EmptyXmlSource, null, new object[] { newVariable.Identity.Name });
+                throw ExceptionHandler.CreateUserException(ErrorCode.EmptyXMLSource, null, new object[] { newVariable.Identity.Name });
             }
 
             if (!string.IsNullOrEmpty(existingVariableValue) && !existingVariableValue.Contains("<") && newVariable.VariableType != VariableType.DataBackbone)

@@ -160,7 +160,7 @@ namespace DalsaTix.Core.Worker.Workers
                             // which the loop below reads.
                             lockedActivities.ConvertCollectionToCoreModel(lockedActivityCollection);
 
-                        }, RetryType.WCF, ApplicationSettings.WcfServiceRetryCount);
+                        }, RetryType.WcfService, ApplicationSettings.WcfServiceRetryCount);
                         WorkerTask.LogWorkerTasks(workerTasks, @"Activity Count=" + lockedActivityCollection.Count);
                     }
 
@@ -237,7 +237,7 @@ namespace DalsaTix.Core.Worker.Workers
 
                         RetryHandler.ExecuteAction(() =>
                             activityServiceSdkClientProxy.ResetTimedOutActivities(CoreWorker.SystemSessionId, activityFilter, coreWorkerActivityTimeoutIntervalInMinutes),
-                            RetryType.WCF,
+                            RetryType.WcfService,
                             ApplicationSettings.WcfServiceRetryCount);
                     }
 

@@ -517,7 +517,7 @@ namespace DalsaTix.FormsServer.Html.Deployer
             {
                 filepath = location + "\\" + navigationMenu.Name + "_" + navigationMenu.LastModifiedDate.ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture) + ".js";
             }
-            else if (targetDevice == FormTargetDevice.Mobile)
+            else if (targetDevice == FormTargetDevice.Phone)
             {
                 if (isTouch)
                 {

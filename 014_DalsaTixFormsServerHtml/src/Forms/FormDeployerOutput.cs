@@ -437,7 +437,7 @@ namespace DalsaTix.FormsServer.Html.Forms
 
             // This uses the formTargetDevice argument, not the FormTargetDevice property. Only
             // Mobile and Tablet count here.
-            var isMFP = formTargetDevice == FormTargetDevice.Mobile || formTargetDevice == FormTargetDevice.Tablet;
+            var isMFP = formTargetDevice == FormTargetDevice.Phone || formTargetDevice == FormTargetDevice.Tablet;
 
             // The key-up listener call is emitted only when the device is Mobile or Tablet and
             // Enums.IsMFPFormType accepts FormType. In every other case the token is cleared so no
@@ -544,7 +544,7 @@ namespace DalsaTix.FormsServer.Html.Forms
                 // Names gain a device suffix. For example, with a name part "Orders" on Tablet you
                 // get "Orders_tablet.html", "Orders_tablet.js" and "Orders_tablet.main.js".
                 // Desktop and other devices get no suffix.
-                if (this.FormTargetDevice == FormTargetDevice.Mobile)
+                if (this.FormTargetDevice == FormTargetDevice.Phone)
                 {
                     devicePart = "_mobile";
                 }
@@ -679,7 +679,7 @@ namespace DalsaTix.FormsServer.Html.Forms
 
                 //variable parts for device form
                 var devicePart = string.Empty;
-                if (this.FormTargetDevice == FormTargetDevice.Mobile)
+                if (this.FormTargetDevice == FormTargetDevice.Phone)
                 {
                     devicePart = "_mobile";
                 }

@@ -122,7 +122,7 @@ namespace DalsaTix.FormsServer.Html.Forms
             if (Form.VerticalNavigationMenu != null && !string.IsNullOrWhiteSpace(Form.VerticalNavigationMenu.Name))
             {
                 //Will suffix vertical nav menu with the timestamp for mobile 
-                if (TargetDeviceForm == FormTargetDevice.Mobile)
+                if (TargetDeviceForm == FormTargetDevice.Phone)
                 {
                     // The invariant culture keeps the stamp digits and separators the same on
                     // every server locale.
@@ -406,7 +406,7 @@ namespace DalsaTix.FormsServer.Html.Forms
                 // On Mobile a fullscreen wrapper holds whatever vMenu.items returns for the
                 // container. Other devices put the menu and the container side by side in an hbox
                 // on the viewport.
-                if (TargetDeviceForm == FormTargetDevice.Mobile)
+                if (TargetDeviceForm == FormTargetDevice.Phone)
                 {
                     formItems.ClientSideMainCode.AddCodeStatement("Ext.create('Ext.Panel', {", IndentLevel.Three);
                     formItems.ClientSideMainCode.AddCodeStatement("fullscreen: true,", IndentLevel.Three);

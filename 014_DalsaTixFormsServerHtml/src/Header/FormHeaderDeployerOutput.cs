@@ -134,7 +134,7 @@ namespace DalsaTix.FormsServer.Html.Header
             string deviceSuffix = string.Empty;
             // Desktop or any other device adds no suffix; for example, a mobile header is written
             // as <name>_mobile.js.
-            if (FormTargetDevice == FormTargetDevice.Mobile)
+            if (FormTargetDevice == FormTargetDevice.Phone)
             {
                 deviceSuffix = "_mobile";
             }

@@ -73,7 +73,7 @@ namespace DalsaTix.FormsServer.Html.Navigation
                 // "Main_yyyyMMddTHHmmss". A changed menu therefore gets a new file name.
                 fileName = this.navigationMenuIdentity.Name + "_" + this.navigationMenuIdentity.LastModifiedDate.ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture);
             }
-            else if (this.FormTargetDevice == FormTargetDevice.Mobile)
+            else if (this.FormTargetDevice == FormTargetDevice.Phone)
             {
                 // Touch and non-touch builds write to different files, for example
                 // "..._touchmobile" and "..._mobile".

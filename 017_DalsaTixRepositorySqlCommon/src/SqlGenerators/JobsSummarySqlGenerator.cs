@@ -668,7 +668,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         /// <returns></returns>
         private bool IsOracleDBConnection(DatabaseType databaseType)
         {
-            if (databaseType == DatabaseType.OracleDB)
+            if (databaseType == DatabaseType.Oracle)
             {
                 return true;
             }

@@ -619,9 +619,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             switch (selectOrder)
             {
                 case LockActivitiesOrder.JobPriority:
-                case LockActivitiesOrder.JobPriorityThenDueDate:
+                case LockActivitiesOrder.JobPriorityDueDate:
                 case LockActivitiesOrder.JobDueDate:
-                case LockActivitiesOrder.JobDueDateThenPriority:
+                case LockActivitiesOrder.JobDueDatePriority:
                     usePriorityDueSetting = true;
                     break;
             }
@@ -659,13 +659,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 case LockActivitiesOrder.JobDueDate:
                     orderByClause = orderByClause + GetDueDateColumnName(pddType, tableAlias);
                     break;
-                case LockActivitiesOrder.ActivityPriorityThenDueDate:
-                case LockActivitiesOrder.JobPriorityThenDueDate:
+                case LockActivitiesOrder.ActivityPriorityDueDate:
+                case LockActivitiesOrder.JobPriorityDueDate:
                     orderByClause = orderByClause + GetPriorityColumnName(pddType, tableAlias) + ","
                             + GetDueDateColumnName(pddType, tableAlias);
                     break;
-                case LockActivitiesOrder.ActivityDueDateThenPriority:
-                case LockActivitiesOrder.JobDueDateThenPriority:
+                case LockActivitiesOrder.ActivityDueDatePriority:
+                case LockActivitiesOrder.JobDueDatePriority:
                     orderByClause = orderByClause + GetDueDateColumnName(pddType, tableAlias) + ","
                             + GetPriorityColumnName(pddType, tableAlias);
                     break;

@@ -193,11 +193,11 @@ namespace DalsaTix.Core.Activities
                         Id = completeActivityInput.JobActivityOutput.DigitalAssistantActivitySettings.OnBehalfOfResource.Id
                     };
 
-                    AuditExecutor.AddDigitalAssistantActivityAuditLog(AuditEntryType.ActivityCompleted, completeActivityInput.JobActivityIdentity.JobId, digitalAssistantResource);
+                    AuditExecutor.AddDigitalAssistantActivityAuditLog(AuditEntryType.ActivityComplete, completeActivityInput.JobActivityIdentity.JobId, digitalAssistantResource);
                 }
                 else
                 {
-                    AuditExecutor.AddActivityAuditLog(AuditEntryType.ActivityCompleted, completeActivityInput.JobActivityIdentity.JobId, completeActivityInput.Job.ResourceIdentity);
+                    AuditExecutor.AddActivityAuditLog(AuditEntryType.ActivityComplete, completeActivityInput.JobActivityIdentity.JobId, completeActivityInput.Job.ResourceIdentity);
                 }
 
                 JobEvaluationInput jobEvaluationInputMin = activityProcessor.CheckAndCreateEvaluationInputIfRequired(completeActivityInput, activityEvaluationData);
@@ -1978,11 +1978,11 @@ namespace DalsaTix.Core.Activities
 
                 }
 
-                AuditExecutor.AddActivityAuditLog(AuditEntryType.ActivityCancelled, jobIdentity.Id, resourceIdentity);
+                AuditExecutor.AddActivityAuditLog(AuditEntryType.CancelActivity, jobIdentity.Id, resourceIdentity);
             }
             catch (System.Exception)
             {
-                AuditExecutor.AddActivityAuditLog(AuditEntryType.ActivityCancelFailed, jobActivityIdentity.JobId, resourceIdentity);
+                AuditExecutor.AddActivityAuditLog(AuditEntryType.CancelActivityFail, jobActivityIdentity.JobId, resourceIdentity);
                 throw;
             }
 

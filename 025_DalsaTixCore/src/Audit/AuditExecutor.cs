@@ -155,7 +155,7 @@ namespace DalsaTix.Core.Audit
 
             AuditWriter auditWriter = new AuditWriter();
 
-            AuditEntry auditEntry = new AuditEntry(AuditEntryType.Process_PropertyUpdated, resource);
+            AuditEntry auditEntry = new AuditEntry(AuditEntryType.ProcessPropertyUpdated, resource);
             auditWriter.AddAuditEntry(auditEntry, propertyName, process.Name, process.Id, process.Version);
         }
 
@@ -168,7 +168,7 @@ namespace DalsaTix.Core.Audit
 
             AuditWriter auditWriter = new AuditWriter();
 
-            AuditEntry auditEntry = new AuditEntry(AuditEntryType.Activity_PropertyUpdated, resource );
+            AuditEntry auditEntry = new AuditEntry(AuditEntryType.ActivityPropertyUpdated, resource );
             auditWriter.AddAuditEntry(auditEntry, propertyName, node.Name, node.Id, process.Name, process.Id, process.Version);
         }
 
@@ -335,7 +335,7 @@ namespace DalsaTix.Core.Audit
             ArgumentValidator.ValidateForNotNull("resource", resource);
 
             AuditWriter auditWriter = new AuditWriter();
-            AuditEntry auditEntry = new AuditEntry(AuditEntryType.Activity_AssociatedFileUpdated, resource);
+            AuditEntry auditEntry = new AuditEntry(AuditEntryType.ActivityAssociatedFileUpdated, resource);
             auditWriter.AddAuditEntry(auditEntry, formName, nodeName, processName);
         }
 
@@ -650,7 +650,7 @@ namespace DalsaTix.Core.Audit
             ArgumentValidator.ValidateForNotNull("resource", resource);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("locatorName", locatorName);
 
-            AuditEntry auditEntry = new AuditEntry(AuditEntryType.DocumentLocatorExecuted, resource);
+            AuditEntry auditEntry = new AuditEntry(AuditEntryType.LocatorExecuted, resource);
             // numberOfDocuments is logged as given, including zero or negative values.
             new AuditWriter().AddAuditEntry(auditEntry, locatorName, numberOfDocuments);
         }
@@ -661,7 +661,7 @@ namespace DalsaTix.Core.Audit
             ArgumentValidator.ValidateStringForNotNullOrEmpty("documentId", documentId);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("documentType", documentType);
 
-            AuditEntry auditEntry = new AuditEntry(AuditEntryType.PredefinedDocTypeLocatorExecuted, resource);
+            AuditEntry auditEntry = new AuditEntry(AuditEntryType.PredefinedDocumentTypeLocatorExecuted, resource);
             new AuditWriter().AddAuditEntry(auditEntry, documentId, documentType);
         }
 

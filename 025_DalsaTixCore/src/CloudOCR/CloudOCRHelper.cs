@@ -230,7 +230,7 @@ namespace DalsaTix.Core.CloudOCR
             // first failure throws.
             if (!(licenseDetails.IsAPIKeyActive))
             {
-                throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.ApiKeyInActive, null);
+                throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorCode.ApiKeyInactive, null);
             }
 
             // Only non-production (trial) keys are checked for expiry; production keys never

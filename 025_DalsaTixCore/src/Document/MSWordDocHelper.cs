@@ -75,7 +75,7 @@ namespace DalsaTix.Core
                 string outputFile = Path.Combine(outFilePath, outFileName);
                 if (System.IO.File.Exists(outputFile) && !overwrite)
                 {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.DocumentAlreadyExists, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.DocumentAlreadyExist, null);
                 }
 
                 System.IO.File.WriteAllBytes(outputFile, document);

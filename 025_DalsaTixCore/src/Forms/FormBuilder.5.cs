@@ -226,7 +226,7 @@ namespace DalsaTix.Core.Forms
             newForm.Status = FormStatus.New;
             newForm.UseHorizontalNavigation = null;
             newForm.UseVerticalNavigation = null;
-            if (target == FormTargetDevice.Mobile)
+            if (target == FormTargetDevice.Phone)
             {
                 // Mobile sets only width, so the form keeps its factory height; all targets then
                 // get DesignHeight 600 below.
@@ -267,7 +267,7 @@ namespace DalsaTix.Core.Forms
             {
                 // Touch targets get a disabled top and bottom toolbar of CellHeight each. Each
                 // title label gets its own GUID, and both labels share the form identity object.
-                if (target == FormTargetDevice.Portrait || target == FormTargetDevice.Mobile)
+                if (target == FormTargetDevice.Portrait || target == FormTargetDevice.Phone)
                 {
                     newForm.NavigationView.ToolBars.Add(new TouchToolBar
                     {

@@ -66,7 +66,7 @@ namespace DalsaTix.Core.Forms
 
             // Shared properties are synced only toward the primary device form. A secondary mobile
             // or tablet form is left unchanged.
-            if (form.PrimaryForm == FormTargetDevice.Mobile && form.MobileForm != null)
+            if (form.PrimaryForm == FormTargetDevice.Phone && form.MobileForm != null)
             {
                 UpdateFormSharedProperties(form, form.MobileForm);
             }

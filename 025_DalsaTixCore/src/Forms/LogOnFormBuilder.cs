@@ -138,7 +138,7 @@ namespace DalsaTix.Core.Forms
 				newForm.TabletForm = CreateDefaultForm(newForm.FormIdentity, FormType.LogOn, FormTargetDevice.Tablet) as LogOnForm;
 				AddColumnToForm(newForm.TabletForm as LogOnForm);
 				AddRowWithCellToColumn(newForm.TabletForm, newForm.TabletForm.FormLayout);
-				newForm.MobileForm = CreateDefaultForm(newForm.FormIdentity, FormType.LogOn, FormTargetDevice.Mobile) as LogOnForm;
+				newForm.MobileForm = CreateDefaultForm(newForm.FormIdentity, FormType.LogOn, FormTargetDevice.Phone) as LogOnForm;
 				AddColumnToForm(newForm.MobileForm as LogOnForm);
 				AddRowWithCellToColumn(newForm.MobileForm, newForm.MobileForm.FormLayout);
 

@@ -195,12 +195,12 @@ namespace DalsaTix.Core.Forms
             mfpWorkQueueForm.Status = buildFormData.BuildAndRelease ? FormStatus.Released : FormStatus.Draft;
             mfpWorkQueueForm.FormGenerationSettings = new FormGenerationSettings();
 
-            mfpWorkQueueForm.PrimaryForm = FormTargetDevice.Mobile;
+            mfpWorkQueueForm.PrimaryForm = FormTargetDevice.Phone;
 
 
             // Create a default tablet form.
-            mfpWorkQueueForm.TabletForm = (MFPWorkQueueForm)CreateDefaultForm(newFormIdentity, FormType.WorkQueueForm, FormTargetDevice.Mobile);
-            mfpWorkQueueForm.TabletForm.PrimaryForm = FormTargetDevice.Mobile;
+            mfpWorkQueueForm.TabletForm = (MFPWorkQueueForm)CreateDefaultForm(newFormIdentity, FormType.WorkQueueForm, FormTargetDevice.Phone);
+            mfpWorkQueueForm.TabletForm.PrimaryForm = FormTargetDevice.Phone;
 
             // Add a structure to store the 'status' of the current scan.
             mfpWorkQueueForm.TabletForm.FormVariables.AddOrUpdateFormVariable(CreateFormVariable("ScanStatus", 5, string.Empty));

@@ -129,11 +129,11 @@ namespace DalsaTix.Core.Forms
                         baseForm.MobileForm = this.currentForm;
                         break;
                     }
-                case FormTargetDevice.Mobile:
+                case FormTargetDevice.Phone:
                     {
                         baseForm = this.CreateDesktopForm();
 
-                        this.currentForm = this.CreateDefaultForm(baseForm.FormIdentity, FormType.TemplateForm, FormTargetDevice.Mobile);
+                        this.currentForm = this.CreateDefaultForm(baseForm.FormIdentity, FormType.TemplateForm, FormTargetDevice.Phone);
                         this.SetFormProperties();
 
                         this.AddColumn();
@@ -183,9 +183,9 @@ namespace DalsaTix.Core.Forms
 
                         break;
                     }
-                case FormTargetDevice.Mobile:
+                case FormTargetDevice.Phone:
                     {
-                        this.currentForm = this.CreateDefaultForm(this.buildFormData.FormIdentity, FormType.TemplateForm, FormTargetDevice.Mobile);
+                        this.currentForm = this.CreateDefaultForm(this.buildFormData.FormIdentity, FormType.TemplateForm, FormTargetDevice.Phone);
                         this.SetFormProperties();
 
                         this.AddColumn();

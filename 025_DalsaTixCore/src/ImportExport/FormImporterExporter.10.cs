@@ -164,7 +164,7 @@ namespace DalsaTix.Core.ImportExport
                         builderFormTemp.UpdateTouchFormToolBars(form);
                     }
                 }
-                else if (currentProductVersion.Compare(new ProductVersionInfo(7, 2)) == ProductVersionComparisonResult.GreaterThan)
+                else if (currentProductVersion.Compare(new ProductVersionInfo(7, 2)) == ProductVersionComparisonResult.Greater)
                 {
                     FormBuilder builderFormTemp = FormBuilderFactory.CreateFormBuilder(form.FormType);
                     builderFormTemp.UpdateCaptureControlRotatePagesAction(form);

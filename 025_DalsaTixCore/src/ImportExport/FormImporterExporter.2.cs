@@ -333,7 +333,7 @@ namespace DalsaTix.Core.ImportExport {
             // one; note the GreaterThan test is not guarded by the empty-version check.
             if ((!string.IsNullOrEmpty(majorMinorDBVersion) &&
                  productVersionInfo.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.Equal) ||
-                productVersionInfo.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.GreaterThan)
+                productVersionInfo.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.Greater)
             {
               importExportHelper.UpdateWorkloadControlsTo711(form);
             }
@@ -342,7 +342,7 @@ namespace DalsaTix.Core.ImportExport {
             // or later.
             if ((!string.IsNullOrEmpty(majorMinorDBVersion) &&
                  productVersionInfo.Compare(new ProductVersionInfo(2025, 2, 0, 0)) == ProductVersionComparisonResult.Equal) ||
-                productVersionInfo.Compare(new ProductVersionInfo(2025, 2, 0, 0)) == ProductVersionComparisonResult.GreaterThan)
+                productVersionInfo.Compare(new ProductVersionInfo(2025, 2, 0, 0)) == ProductVersionComparisonResult.Greater)
             {
               importExportHelper.UpdateWorkqueueAndWorkLoadControlColumns(form);
             }

@@ -583,7 +583,7 @@ namespace DalsaTix.Core.ImportExport
                 // The version string is normalised by StringHelper.FormatProductDatabaseVersion
                 // before it is parsed, so only the formatted value is compared against 7.6.0.0.
                 var productVersion = DBHelper.GetProductVersionInfo(StringHelper.FormatProductDatabaseVersion(formInfo.ProductDatabaseVersion));
-                if (productVersion.Compare(new ProductVersionInfo(7, 6, 0, 0)) == ProductVersionComparisonResult.LessThan)
+                if (productVersion.Compare(new ProductVersionInfo(7, 6, 0, 0)) == ProductVersionComparisonResult.Lesser)
                 {
                     UpdateEncryptedPasswordsForAes();
                 }

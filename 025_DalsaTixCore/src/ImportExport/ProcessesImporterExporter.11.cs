@@ -283,7 +283,7 @@ namespace DalsaTix.Core.ImportExport
                     var version = DBHelper.GetProductVersionInfo(databaseVersion);
                     // The work type upgrade applies only when the exporting database version
                     // compares equal to 7.12. Packages from any other version are saved unchanged.
-                    if (version.Compare(new ProductVersionInfo(7, 12)) == ProductVersionComparisonResult.EqualTo)
+                    if (version.Compare(new ProductVersionInfo(7, 12)) == ProductVersionComparisonResult.Equal)
                     {
                         foreach (var item in workQueueDefCollection)
                         {
@@ -553,7 +553,7 @@ namespace DalsaTix.Core.ImportExport
                             continue;
                         }
 
-                        if (ex.ErrorCode == ErrorCode.InvalidArguments)
+                        if (ex.ErrorCode == ErrorCode.InvalidArgument)
                         {
                             continue;
                         }
@@ -654,12 +654,12 @@ namespace DalsaTix.Core.ImportExport
 
                 // Password re-encryption runs only when the exporting version compares equal to
                 // 7.0.2 or 7.6. Each of these checks is an exact match, not a range.
-                if (productVersion.Compare(new ProductVersionInfo(7, 0, 2)) == ProductVersionComparisonResult.EqualTo)
+                if (productVersion.Compare(new ProductVersionInfo(7, 0, 2)) == ProductVersionComparisonResult.Equal)
                 {
                     UpdateEncryptedPasswords(webServices);
                 }
 
-                if (productVersion.Compare(new ProductVersionInfo(7, 6)) == ProductVersionComparisonResult.EqualTo)
+                if (productVersion.Compare(new ProductVersionInfo(7, 6)) == ProductVersionComparisonResult.Equal)
                 {
                     UpdateEncryptedPasswordsForAes(webServices);
                 }

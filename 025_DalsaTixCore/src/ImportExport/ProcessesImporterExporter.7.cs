@@ -402,7 +402,7 @@ namespace DalsaTix.Core.ImportExport
 
                 // Using the DBVersion of the XML is the way that we can determine if the XML was coming from a pre 5.5 server. If the XML is
                 // pre 5.5, then auto-redraw should be enabled when the data is imported.
-                if (databaseVersionInfo.Compare(new ProductVersionInfo(5, 5, 0, 0)) == ProductVersionComparisonResult.HigherThan)
+                if (databaseVersionInfo.Compare(new ProductVersionInfo(5, 5, 0, 0)) == ProductVersionComparisonResult.Greater)
                 {
                     processImportOptions.Redraw = true;
                 }
@@ -487,7 +487,7 @@ namespace DalsaTix.Core.ImportExport
                 processImportOutput.DocumentTypeVariantWarningCollection = duplicateItemCollection.GetDuplicateItemNameCollection();
 
                 //while importing-upgrade to hidden landing BusinessRule activity
-                if(databaseVersionInfo.Compare(new ProductVersionInfo(5, 5, 0, 0)) == ProductVersionComparisonResult.HigherThan)
+                if(databaseVersionInfo.Compare(new ProductVersionInfo(5, 5, 0, 0)) == ProductVersionComparisonResult.Greater)
                 {
                     LibraryActivitiesConverter libraryActivitiesConverter = new LibraryActivitiesConverter();
                     libraryActivitiesConverter.ImportLibraryActivitiesAsOrdinaryActivities(navigatorProcessMaps);

@@ -443,7 +443,7 @@ namespace DalsaTix.Core.ImportExport
                     var productVersionInfo = DBHelper.GetProductVersionInfo(dbVersion);
                     // Rule text and labels from databases older than 7.11 are upgraded to the
                     // current system field types before saving.
-                    if (productVersionInfo.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.Older)
+                    if (productVersionInfo.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.Lesser)
                     {
                         UpdateSystemFieldVarTypeInRuleTextOnImport(process);
                         importExportHelper.UpdateLabelTextOnImport(process);
@@ -506,7 +506,7 @@ namespace DalsaTix.Core.ImportExport
                         // only for fragments that are not marked compatible with all case
                         // versions.
                         if (productVersionInfo.Compare(new ProductVersionInfo(7, 8, 0, 0)) == ProductVersionComparisonResult.Equal ||
-                            productVersionInfo.Compare(new ProductVersionInfo(7, 8, 0, 0)) == ProductVersionComparisonResult.Newer)
+                            productVersionInfo.Compare(new ProductVersionInfo(7, 8, 0, 0)) == ProductVersionComparisonResult.Greater)
                         {
                             if (process.Data.ProcessSummary.ProcessType == ProcessType.Fragment && !process.Data.CompatibleWithAllCaseVersions)
                             {

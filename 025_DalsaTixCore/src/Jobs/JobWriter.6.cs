@@ -735,7 +735,7 @@ namespace DalsaTix.Core.Jobs
                 {
                     ServerWriter serverWriter = new ServerWriter();
                     serverWriter.AddWorkerTask(createJobsWorkerTask, false, false);
-                }, RetryType.DatabaseRetry, ApplicationSettings.DatabaseRetryCount);
+                }, RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }
         }
 

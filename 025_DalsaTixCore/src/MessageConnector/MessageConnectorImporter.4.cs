@@ -170,7 +170,7 @@ namespace DalsaTix.Core.MessageConnector
                     }
                     else
                     {
-                        TraceMessage("Cannot attach original email, because there is no response from MC.", LogCategory.Warn);
+                        TraceMessage("Cannot attach original email, because there is no response from MC.", LogCategory.Warning);
                     }
                 }
 

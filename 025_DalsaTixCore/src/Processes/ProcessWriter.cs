@@ -2437,7 +2437,7 @@ namespace DalsaTix.Core.Processes
 
 	            if (saveProcessOptions.Release)
 	            {
-	                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleRelease, businessRuleIdentity, resource);
+	                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleReleased, businessRuleIdentity, resource);
 	            }
 	            else
 	            {
@@ -2460,11 +2460,11 @@ namespace DalsaTix.Core.Processes
 	        {
 	        if (saveProcessOptions.Release)
 	        {
-	            AuditExecutor.AddProcessAuditLog(AuditEntryType.ProcessMapRelease, process.ProcessIdentity, resource);
+	            AuditExecutor.AddProcessAuditLog(AuditEntryType.ProcessRelease, process.ProcessIdentity, resource);
 	        }
 	        else
 	        {
-	            AuditExecutor.AddProcessAuditLog(AuditEntryType.ProcessMapSave, process.ProcessIdentity, resource);
+	            AuditExecutor.AddProcessAuditLog(AuditEntryType.ProcessSave, process.ProcessIdentity, resource);
 	            }
 	        }
 	    }

@@ -283,7 +283,7 @@ namespace DalsaTix.Core.Resource
                     // error and anything else gives a system error.
                     if (!isImport)
                     {
-                        if (DatabaseAccessor.IsPrimaryKeyConstraintError(e, DatabaseType.MSSQL))
+                        if (DatabaseAccessor.IsPrimaryKeyConstraintError(e, DatabaseType.SqlServer))
                         {
                             throw ExceptionHandler.CreateUserException(ServerErrorCodes.ErrorInsertingGroupMemberAlreadyExist, e);
                         }
@@ -1253,7 +1253,7 @@ namespace DalsaTix.Core.Resource
             catch (SqlException e)
             {
                 // Unlike AddGroupMembers, failures here are raised during imports as well.
-                if (DatabaseAccessor.IsPrimaryKeyConstraintError(e, DatabaseType.MSSQL))
+                if (DatabaseAccessor.IsPrimaryKeyConstraintError(e, DatabaseType.SqlServer))
                 {
                     throw ExceptionHandler.CreateUserException(ServerErrorCodes.ErrorInsertingGroupMemberAlreadyExist, e);
                 }

@@ -171,7 +171,7 @@ namespace DalsaTix.Core.Resource
             }
             // This creation entry is also written when a licence error was swallowed above, so an
             // import can log both a failure and a creation for the same resource.
-            auditHelper.AddResourceAuditLogIncludingSystemResource(AuditEntryType.ResourceCreated, resource.Identity, lastModifiedResource);
+            auditHelper.AddResourceAuditLogIncludingSystemResource(AuditEntryType.NewResource, resource.Identity, lastModifiedResource);
 
             return resourceIdentity;
             
@@ -248,7 +248,7 @@ namespace DalsaTix.Core.Resource
                 throw;
             }
 
-            auditHelper.AddResourceAuditLogIncludingSystemResource(AuditEntryType.ResourceCreated, resource.Identity, lastModifiedResource);
+            auditHelper.AddResourceAuditLogIncludingSystemResource(AuditEntryType.NewResource, resource.Identity, lastModifiedResource);
             new ResourceProcessor().AddAuditEntryForUpdateResInGrp(resource.Identity, lastModifiedResource, addToGroups, null);
 
             return resourceIdentity;
@@ -311,11 +311,11 @@ namespace DalsaTix.Core.Resource
             }
             catch
             {
-                auditHelper.AddResourceAuditLog(AuditEntryType.ResourcePropertyModifyFailure, resource.Identity, lastModifiedResource);
+                auditHelper.AddResourceAuditLog(AuditEntryType.ResourceModifyFail, resource.Identity, lastModifiedResource);
                 throw;
             }
 
-            auditHelper.AddResourceAuditLog(AuditEntryType.ResourcePropertyModified, resource.Identity, lastModifiedResource);
+            auditHelper.AddResourceAuditLog(AuditEntryType.ResourceModify, resource.Identity, lastModifiedResource);
             new ResourceProcessor().AddAuditEntryForUpdateResInGrp(resource.Identity, lastModifiedResource, addToGroups, removeFromGroups);
         }
 
@@ -387,7 +387,7 @@ namespace DalsaTix.Core.Resource
             }
             catch
             {
-                auditHelper.AddResourceAuditLog(AuditEntryType.ResourcePropertyModifyFailure, resourceSettingsSummary.Resource, lastModifiedResource);
+                auditHelper.AddResourceAuditLog(AuditEntryType.ResourceModifyFail, resourceSettingsSummary.Resource, lastModifiedResource);
                 throw;
             }
 
@@ -415,7 +415,7 @@ namespace DalsaTix.Core.Resource
                     auditHelper.PopulateResourceName(resource);
                 }
 
-                auditHelper.AddResourceAuditLogIncludingSystemResource(AuditEntryType.ResourcePropertyModified, resource, lastModifiedResource);
+                auditHelper.AddResourceAuditLogIncludingSystemResource(AuditEntryType.ResourceModify, resource, lastModifiedResource);
 
                 var ae = new AuditEntry(AuditEntryType.PendingChangesForResourceReset, lastModifiedResource);
                 ae.AuditEntryDescription = AuditEntries.GetAuditEntryDescription(AuditEntryType.PendingChangesForResourceReset, resource.Name, resource.Id);
@@ -459,10 +459,10 @@ namespace DalsaTix.Core.Resource
             }
             catch
             {
-                auditHelper.AddResourceAuditLog(AuditEntryType.ResourcePropertyModifyFailure, resource.Identity, lastModifiedResource);
+                auditHelper.AddResourceAuditLog(AuditEntryType.ResourceModifyFail, resource.Identity, lastModifiedResource);
                 throw;
             }
-            auditHelper.AddResourceAuditLog(AuditEntryType.ResourcePropertyModified, resource.Identity, lastModifiedResource);
+            auditHelper.AddResourceAuditLog(AuditEntryType.ResourceModify, resource.Identity, lastModifiedResource);
         }
 
         /// <summary>
@@ -660,7 +660,7 @@ namespace DalsaTix.Core.Resource
                 lastModified = resourceRepository.ApplySkillLevelToResourceAndProcess(targetResource, targetProcess, skillLevel, overwrite);
                 // The skill audit entry is written in the same transaction as the change, so it is
                 // rolled back along with it.
-                AuditExecutor.AddResourceSkillAuditLog(AuditEntryType.ResourceSkillLevelChanged, skillLevel.Level, comments, loggedOnResource, targetResource, targetProcess);
+                AuditExecutor.AddResourceSkillAuditLog(AuditEntryType.ResourceSkillUpdated, skillLevel.Level, comments, loggedOnResource, targetResource, targetProcess);
                 scope.Complete();
             }
 
@@ -724,7 +724,7 @@ namespace DalsaTix.Core.Resource
                 removed = RepositoryFactory.CreateResourceRepository().RemoveSkillLevelForResourceAndProcess(targetResource, targetProcess);
                 // The removal is audited with level -1 even when removed is false and nothing was
                 // deleted.
-                AuditExecutor.AddResourceSkillAuditLog(AuditEntryType.ResourceSkillLevelRemoved, -1, comments, loggedOnResource, targetResource, targetProcess);
+                AuditExecutor.AddResourceSkillAuditLog(AuditEntryType.ResourceSkillRemoved, -1, comments, loggedOnResource, targetResource, targetProcess);
                 scope.Complete();
             }
 

@@ -97,7 +97,7 @@ namespace DalsaTix.Core.Server
             {
                 AuditTypes = new AuditTypeCollection()
                 {
-                        new AuditType() { AuditEntryType = DalsaTix.Common.Audit.AuditEntryType.LogonSuccess }
+                        new AuditType() { AuditEntryType = DalsaTix.Common.Audit.AuditEntryType.LogOn }
                 },
                 FromDateTime = fromDate,
                 ToDateTime = toDate

@@ -611,7 +611,7 @@ namespace DalsaTix.Core.Server
                         throw;
                     }
                 },
-                RetryType.DatabaseTimeoutRetry,
+                RetryType.Database,
                 ApplicationSettings.DatabaseRetryCount,
                 TimeSpan.FromSeconds(0.5),
                 TimeSpan.FromSeconds(0.5));

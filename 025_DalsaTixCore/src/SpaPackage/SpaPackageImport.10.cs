@@ -126,7 +126,7 @@ namespace DalsaTix.Core.SpaPackage
                 ServerReader serverReader = new ServerReader();
                 ThemeCollection themes = (ThemeCollection)XmlConverter.ConvertFromXml(exportedThemes[0].Xml, typeof(ThemeCollection));
 
-                if (DBHelper.GetProductVersionInfo(databaseVersion).Compare(new ProductVersionInfo(7, 10, 0, 0)) == ProductVersionComparisonResult.LessThan)
+                if (DBHelper.GetProductVersionInfo(databaseVersion).Compare(new ProductVersionInfo(7, 10, 0, 0)) == ProductVersionComparisonResult.Lesser)
                 {
                     foreach (Theme theme in themes)
                     {

@@ -153,7 +153,7 @@ namespace DalsaTix.Core.SpaPackage
                 {
                     if(CanImportItem(workType.Identity.Id, SpaPackageArtifactType.WorkQueue, spaPackageImportExportData, childPackagesToImport, importOptions))
                     {
-                        if(DBHelper.GetProductVersionInfo(databaseVersion).Compare(new ProductVersionInfo(7, 12, 0, 0)) == ProductVersionComparisonResult.IsEqual)
+                        if(DBHelper.GetProductVersionInfo(databaseVersion).Compare(new ProductVersionInfo(7, 12, 0, 0)) == ProductVersionComparisonResult.Equal)
                         {
                             this.importExportHelper.UpgradeWorkTypeTo712(workType);
                         }
@@ -269,7 +269,7 @@ namespace DalsaTix.Core.SpaPackage
                             // other version, higher or lower, skips it. The destination mappings
                             // must be converted first, because the notification update reads the
                             // converted DestinationMapping of each source.
-                            if (productVersionInVersioningTable.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.IsEqual)
+                            if (productVersionInVersioningTable.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.Equal)
                             {
                                 importConnection.ImportSources = this.importExportHelper.UpdateImportSourceDestinationMappings(importConnection.ImportSources);
                                 this.UpdateEmailImportNotificationSettings(importConnection.ImportSources);
@@ -409,7 +409,7 @@ namespace DalsaTix.Core.SpaPackage
 
                 // The 7.11 conversion is applied to every source in the package before selection,
                 // including sources that are then skipped.
-                if (productVersionInVersioningTable.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.IsEqual)
+                if (productVersionInVersioningTable.Compare(new ProductVersionInfo(7, 11, 0, 0)) == ProductVersionComparisonResult.Equal)
                 {
                     importSourceCollection = this.importExportHelper.UpdateImportSourceDestinationMappings(importSourceCollection);
                 }

@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Upgrades
                 {
                     if (rulesMetaData == null || rulesMetaData.Count <= 0)
                     {
-                        Logger.Log(LogMessage.Info003, LogCategory.Info, new object[] { ruleEditorType });
+                        Logger.Log(LogMessage.Info003, LogCategory.Information, new object[] { ruleEditorType });
                         return;
                     }
                 }
@@ -104,7 +104,7 @@ namespace DalsaTix.Core.Upgrades
                         break;
                 }
 
-                Logger.Log(LogMessage.Info002, LogCategory.Info, new object[] { ruleEditorType });
+                Logger.Log(LogMessage.Info002, LogCategory.Information, new object[] { ruleEditorType });
             }
             catch (System.Exception ex)
             {

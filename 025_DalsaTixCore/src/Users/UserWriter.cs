@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Users
                 // audit cannot undo the log-off.
                 var auditWriter = new AuditWriter();
                 //Add audit entry ...
-                var auditEntry = new AuditEntry(AuditEntryType.Logoff, resourceIdentity);
+                var auditEntry = new AuditEntry(AuditEntryType.LogOff, resourceIdentity);
                 auditWriter.AddAuditEntry(auditEntry, resourceIdentity.Name, protocolName);
             }
             else

@@ -36,7 +36,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSqlServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 StringBuilder commandText = new StringBuilder(
                 @" DELETE FROM
@@ -113,7 +113,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSqlServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 StringBuilder commandText = new StringBuilder(
                 @" DELETE FROM

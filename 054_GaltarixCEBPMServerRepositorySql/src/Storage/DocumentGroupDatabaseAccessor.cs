@@ -43,7 +43,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             try
             {
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 
                 // A group qualifies when the row is its own latest released version, or when it is
                 // the highest document group version referenced by the latest released version of
@@ -131,7 +131,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string queryText = @"     SELECT 
                                         CO.ID,
                                         CO.VERSION,
@@ -217,7 +217,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             DocumentGroup documentGroup;
             try
             {
-                DatabaseAccessor dbProvider = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Sql);
+                DatabaseAccessor dbProvider = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // The online learning mapping is joined on id only, so every version of a group
                 // shares the same online learning folder. The column order here fixes the ordinal
                 // indexes read below (13 is the group XML, 14 the folder id).

@@ -28,7 +28,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             DocumentTypeIdentityCollection ret = new DocumentTypeIdentityCollection();
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServerCustom);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // The newest version is picked by the subquery over the same group, so only types
                 // belonging to the group's highest VERSION are returned; an unknown group yields
                 // an empty collection.
@@ -74,7 +74,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             DocumentTypeIdentityCollection ret = new DocumentTypeIdentityCollection();
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServerCustom);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Matches the group id and an exact version, so a version not stored for that
                 // group returns an empty collection rather than an error.
                 string txt = @"SELECT
@@ -256,7 +256,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             DocumentTypeCollection ret;
             try
             {
-                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SQLServerCustom);
+                DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string txt = @" SELECT 
                                     DT.ID, 
                                     DT.VERSION,

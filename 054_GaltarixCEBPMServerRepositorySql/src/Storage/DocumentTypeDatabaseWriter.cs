@@ -109,7 +109,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                         documentType.Name, documentType.Identity.Id, documentType.Identity.Version);
             try
             {
-                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer);
+                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 string documentTypeXml = documentType.ConvertToXml();
 
@@ -156,7 +156,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 Diagnostics.LazyPrint.ListDocumentTypes(newDocumentTypes));
             try
             {
-                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer);
+                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 //this was changed to a batch insert QUICK FIX StringBuilder
                 StringBuilder sbSQL = new StringBuilder(

@@ -66,7 +66,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 string.IsNullOrEmpty(filter.Name) ? "<none>" : filter.Name);
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSqlServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 StringBuilder commandText = new StringBuilder(
                 @"SELECT DISTINCT
@@ -164,7 +164,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSqlServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 StringBuilder commandText = new StringBuilder();
                 commandText.AppendLine("SELECT ID, VERSION, NAME");
@@ -222,7 +222,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSqlServer);
+                DatabaseAccessor dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 StringBuilder commandText = new StringBuilder();
 

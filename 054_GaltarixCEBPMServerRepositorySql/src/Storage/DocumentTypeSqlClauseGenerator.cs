@@ -25,7 +25,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             var sb = new StringBuilder(sqlQueryStart);
             var generator = new DocumentTypeSqlClauseGenerator();
             generator.AddClausesToStringBuilder(sb, documentTypeIdentities);
-            generator.DatabaseAccessor = new DatabaseAccessor(mainDBConnectionString, DatabaseType.MSSQLServer);
+            generator.DatabaseAccessor = new DatabaseAccessor(mainDBConnectionString, DatabaseType.SqlServer);
             generator.DatabaseCommand = generator.DatabaseAccessor.GetSqlStringCommand(sb.ToString());
             generator.DatabaseCommand.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
             generator.AddParametersToDatabaseCommand(documentTypeIdentities);

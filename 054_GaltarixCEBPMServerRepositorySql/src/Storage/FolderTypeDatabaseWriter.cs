@@ -50,7 +50,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 // Both inserts run as one command batch; whether they share a transaction depends
                 // on DatabaseAccessor, so a failure of the second insert may leave the first row
                 // behind.
-                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer);
+                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 StringBuilder sbSQL = new StringBuilder(
                                     @"
@@ -141,7 +141,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer);
+                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 // The WHERE on LOCKED_BY_USER makes the first update match nothing when another
                 // user holds the lock, which drops the affected count below 2 and raises the
@@ -223,7 +223,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer);
+                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 StringBuilder sbSQL = new StringBuilder(
                                     @"INSERT INTO [CAPTURE_FOLDER_TYPE_MEMBERS]
@@ -283,7 +283,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SQLServer);
+                DatabaseAccessor DBA = new DatabaseAccessor(MainDBConnectionString, DalsaTix.Common.Database.DatabaseType.SqlServer);
 
                 StringBuilder sbSQL = new StringBuilder(
                                     @"DELETE FROM

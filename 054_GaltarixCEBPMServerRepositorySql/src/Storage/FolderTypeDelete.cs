@@ -66,7 +66,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
         {
             try
             {
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSqlServer);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 string commandText = @"DELETE FROM CAPTURE_FOLDER_TYPE
                                WHERE

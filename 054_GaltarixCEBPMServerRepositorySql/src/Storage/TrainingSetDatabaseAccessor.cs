@@ -41,7 +41,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQLServer);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 // MERGE inserts only when no row has this id, so saving twice keeps a single row
                 // and the second save just overwrites the data.
@@ -139,7 +139,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.MSSQLServer);
+                var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string deleteStatement = @"DELETE FROM
                                     CAPTURE_TRAINING_SETS

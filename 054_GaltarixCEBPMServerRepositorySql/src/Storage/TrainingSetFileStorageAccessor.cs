@@ -119,7 +119,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
             try
             {
                 var id = new Guid(projectIdentity.Id);
-                var databaseAccessor = new DatabaseAccessor(GlobalSettings.MainDBConnectionString, DatabaseType.MSSQLServer);
+                var databaseAccessor = new DatabaseAccessor(GlobalSettings.MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string deleteStatement = @"DELETE 
                                     FROM
@@ -193,7 +193,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
             try
             {
-                var databaseAccessor = new DatabaseAccessor(GlobalSettings.MainDBConnectionString, DatabaseType.MSSQLServer);
+                var databaseAccessor = new DatabaseAccessor(GlobalSettings.MainDBConnectionString, DatabaseType.SqlServer);
 
                 const string selectTableStatement = @"SELECT * 
                  FROM INFORMATION_SCHEMA.TABLES 

@@ -152,7 +152,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         {
                             Logger.LogError("ROOT_FOLDER_ALREADY_EXISTS: Cannot create a root folder. Root folder already exists in current session.");
                             throw new DocumentServicesException(
-                                DSErrorCode.RootFolderAlreadyExists /* 115 */, string.Empty);
+                                DSErrorCode.ROOT_FOLDER_ALREADY_EXISTS /* 115 */, string.Empty);
                         }
                     }
 
@@ -164,7 +164,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     {
                         Logger.LogError("ROOT_FOLDER_REQUIRES_TYPE_XML: Root folders require the TypeXml to be set.");
                         throw new DocumentServicesException(
-                            DSErrorCode.RootFolderRequiresTypeXml /* 116 */, string.Empty);
+                            DSErrorCode.ROOT_FOLDER_REQUIRES_TYPE_XML /* 116 */, string.Empty);
                     }
 
                     var roott_start = sw.ElapsedMilliseconds;
@@ -179,7 +179,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     {
                         Logger.LogError("ROOT_FOLDER_CANNOT_SET_TYPE: Cannot create a root folder. An error occurred trying to set the folder type: '" + folderTypeXml + "'", x);
                         throw new DocumentServicesException(
-                            DSErrorCode.RootFolderCannotSetTypeXml /* 117 */, string.Empty);
+                            DSErrorCode.ROOT_FOLDER_CANNOT_SET_TYPE /* 117 */, string.Empty);
                     }
 
                     dlBase = newFolder = rootFolder;
@@ -281,7 +281,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     .Append(" : CacheStoreOption=").Append(DataLayerManager.CacheConfig.CacheStoreOption);
 
                 Logger.LogError(System.Reflection.MethodBase.GetCurrentMethod(), " [" + sessionData.BatchId + "] " + sb2, ex);
-                throw new DocumentServicesException(DSErrorCode.CannotCreateFolder, "CANNOT_CREATE_FOLDER", ex);
+                throw new DocumentServicesException(DSErrorCode.CANNOT_CREATE_FOLDER, "CANNOT_CREATE_FOLDER", ex);
             }
             finally
             {
@@ -509,7 +509,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     // The folder may already have been removed by a concurrent delete. That case
                     // gets a specific user message, not a null reference.
                     if (dlOldFolder == null)
-                        throw new DocumentServicesExceptionEx(DSErrorCode.CannotDeleteFolder, "CANNOT_DELETE_FOLDER")
+                        throw new DocumentServicesExceptionEx(DSErrorCode.CANNOT_DELETE_FOLDER, "CANNOT_DELETE_FOLDER")
                         {
                             UserMessage = string.Format("Folder with id '{0}' doesn't contain child folder with id '{1}'. It is possible that this child folder was concurrently deleted.", parentFolderId, folderId)
                         };
@@ -581,7 +581,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             catch (Exception ex)
             {
                 Logger.LogError(ex.Message);
-                throw new DocumentServicesException(DSErrorCode.CannotDeleteFolder, "CANNOT_DELETE_FOLDER", ex);
+                throw new DocumentServicesException(DSErrorCode.CANNOT_DELETE_FOLDER, "CANNOT_DELETE_FOLDER", ex);
             }
             finally
             {
@@ -699,7 +699,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             catch (Exception ex)
             {
                 Logger.LogError(ex.Message);
-                throw new DocumentServicesException(DSErrorCode.CannotMoveFolder, "CANNOT_MOVE_FOLDER", ex);
+                throw new DocumentServicesException(DSErrorCode.CANNOT_MOVE_FOLDER, "CANNOT_MOVE_FOLDER", ex);
             }
             finally
             {
@@ -736,7 +736,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
             // Only folders with a parent can be split.
             Logger.LogError("CANNOT_SPLIT_ROOT_FOLDER: Cannot split a root folder");
-            throw new DocumentServicesException(DSErrorCode.CannotSplitRootFolder, "");
+            throw new DocumentServicesException(DSErrorCode.CANNOT_SPLIT_ROOT_FOLDER, "");
         }
 
         public static List<Tuple<int, int, int>> FindPagesToLicense(Folder folder)

@@ -448,7 +448,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 						// the page order and sides as they were.
 						if (document.IsReadOnly)
 						{
-							throw new DocumentServicesExceptionEx(DSErrorCode.ES_DOCUMENT_IS_READ_ONLY, "DOCUMENT_IS_READ_ONLY", null, null)
+							throw new DocumentServicesExceptionEx(DSErrorCode.DOCUMENT_IS_READ_ONLY, "DOCUMENT_IS_READ_ONLY", null, null)
 							{
 								UserMessage = "Can't swap from and back pages on read only document"
 							};

@@ -82,7 +82,7 @@ namespace Galtarix.TaldeRo.Install.Managers
                     var multiTenancyDeploymentLicenseServers = new DeploymentLicenseServers();
                     // An added deployment is stored under its own name. Every other multi-tenant
                     // mode uses the "live" environment.
-                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.AddDeployment)
+                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.Additional)
                     {
                         multiTenancyDeploymentLicenseServers.DeploymentType = InstallData.AdditionalDeploymentName;
                     }
@@ -103,7 +103,7 @@ namespace Galtarix.TaldeRo.Install.Managers
                     licenseServersToSave.BackupLicenseServer = backupServerToSave;
 
                     DeploymentLicenseServersCollection deploymentLicenseServerCollection = new DeploymentLicenseServersCollection();
-                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.AddDeployment)
+                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.Additional)
                     {
                         deploymentLicenseServerCollection.Add(new DeploymentLicenseServers() { LicenseServers = licenseServersToSave, DeploymentType = InstallData.AdditionalDeploymentName });
                     }
@@ -180,7 +180,7 @@ namespace Galtarix.TaldeRo.Install.Managers
                 var licenseSettings = new ProductLicenseSettings();
                 try
                 {
-                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.AddDeployment)
+                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.Additional)
                     {
                         TenantWorkerSettings.EnvironmentName = InstallData.AdditionalDeploymentName;
                     }
@@ -249,7 +249,7 @@ namespace Galtarix.TaldeRo.Install.Managers
                 var productLicenseHelper = new ProductLicenseHelper();
                 try
                 {
-                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.AddDeployment)
+                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.Additional)
                     {
                         TenantWorkerSettings.EnvironmentName = InstallData.AdditionalDeploymentName;
                     }
@@ -307,7 +307,7 @@ namespace Galtarix.TaldeRo.Install.Managers
                 var productLicenseHelper = new ProductLicenseHelper();
                 try
                 {
-                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.AddDeployment)
+                    if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.Additional)
                     {
                         TenantWorkerSettings.EnvironmentName = InstallData.AdditionalDeploymentName;
                     }
@@ -361,7 +361,7 @@ namespace Galtarix.TaldeRo.Install.Managers
                 // TenantWorkerSettings is not touched here.
                 var environmentName = string.Empty;
 
-                if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.AddDeployment)
+                if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.Additional)
                 {
                     environmentName = InstallData.AdditionalDeploymentName;
                 }
@@ -394,7 +394,7 @@ namespace Galtarix.TaldeRo.Install.Managers
             // Unlike the other methods, IsMultiTenancy is not checked, and
             // MonolithicToMultiTenancy also uses the additional deployment name. Any other mode,
             // including single-site, uses "Production".
-            if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.MonolithicToMultiTenancy || InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.AddDeployment)
+            if (InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.MonolithicToMultiTenancy || InstallData.MultiTenancyInstallMode == MultiTenancyInstallMode.Additional)
             {
                 environmentName = InstallData.AdditionalDeploymentName;
             }

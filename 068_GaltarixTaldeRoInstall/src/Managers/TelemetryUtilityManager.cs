@@ -55,13 +55,13 @@ namespace Galtarix.TaldeRo.Install.Managers
             // a log entry.
             try
             {
-                Logger.LogMessage("Generating Telemetry API Key", LogCategory.Info);
+                Logger.LogMessage("Generating Telemetry API Key", LogCategory.Information);
                 using (var channelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverService = channelFactory.CreateChannel();
                     serverService.GenerateNewTelemetryAPIKey(sessionId, serialNumber, productCode, false);
                 }
-                Logger.LogMessage("Telemetry API Key generated successfully", LogCategory.Info);
+                Logger.LogMessage("Telemetry API Key generated successfully", LogCategory.Information);
             }
             catch (Exception ex)
             {

@@ -271,7 +271,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 
 			// RAG filters only count for built-in RAG; AIRagSettings is assumed non-null, which
 			// holds after Initialize but not for the FormIdentity constructor.
-			if (this.SearchType == AISearchType.BuiltInRag && this.AIRagSettings.RagFilters != null)
+			if (this.SearchType == AISearchType.AIRag && this.AIRagSettings.RagFilters != null)
 			{
 				foreach (var ragFilter in this.AIRagSettings.RagFilters)
 				{

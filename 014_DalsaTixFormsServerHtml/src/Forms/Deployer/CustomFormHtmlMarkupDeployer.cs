@@ -71,7 +71,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
         /// </summary>
         protected override void AddHtmlLineForFormJS(Form form, FormTargetDevice formTargetDevice)
         {
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 HtmlMarkup.Markup.AddHtmlLine("<script type='text/javascript' src='@Root@@Path@/@DeployedFormName@_mobile.main.formjs?FormName=@FormName@&productVersion=@PRODUCTVERSION@'></script> ", IndentLevel.ContentValue);
             }

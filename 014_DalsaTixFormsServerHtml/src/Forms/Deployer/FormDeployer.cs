@@ -519,7 +519,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
 
             // Phone and tablet deployments without a dedicated mobile or tablet form use the
             // localised "formtitle" mapping instead of Form.Title.
-            if ((TargetDeviceForm == FormTargetDevice.MobilePhone && Form.MobileForm == null) || (TargetDeviceForm == FormTargetDevice.Tablet && Form.TabletForm == null))
+            if ((TargetDeviceForm == FormTargetDevice.Phone && Form.MobileForm == null) || (TargetDeviceForm == FormTargetDevice.Tablet && Form.TabletForm == null))
             {
                 string title = GeneralConstants.GetStringMapping(Form.StringMappingsCollection, Form.FormIdentity.Id, "formtitle");
                 formOutput.Markup.ReplacePlaceholder("@Title@", title);
@@ -672,7 +672,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
             formOutput.ClientSideMainCode.ReplaceTemplatePlaceholder("@NavigationView@", string.Empty);
 
             string titleKey;
-            if (TargetDeviceForm == FormTargetDevice.MobilePhone && Form.MobileForm != null)
+            if (TargetDeviceForm == FormTargetDevice.Phone && Form.MobileForm != null)
             {
                 titleKey = GeneralConstants.GetStringMapping(Form.StringMappingsCollection, Form.FormIdentity.Id, "mobileformtitle");
             }
@@ -1001,7 +1001,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
 
             if (Form.FormLayout == FormLayout.Percentage)
             {
-                if (TargetDeviceForm == FormTargetDevice.MobilePhone || TargetDeviceForm == FormTargetDevice.Tablet)
+                if (TargetDeviceForm == FormTargetDevice.Phone || TargetDeviceForm == FormTargetDevice.Tablet)
                 {
                     formItemsOutput.ClientSideMainCode.AddCodeStatement("$(window).on('orientationchange', function (event) {", IndentLevel.Level3);
                 }
@@ -1999,7 +1999,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
         /// </summary>
         private string GetNavigationName(string menuName, string lastModified)
         {
-            if (TargetDeviceForm == FormTargetDevice.MobilePhone)
+            if (TargetDeviceForm == FormTargetDevice.Phone)
             {
                 if (Form.TouchEnabled)
                     return menuName + "_" + lastModified + "_touchmobile";

@@ -141,7 +141,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
             this.HtmlMarkup.Markup.AddHtmlLine("<link rel='stylesheet' type='text/css' href='@Root@Forms/Common/common.css?productVersion=@PRODUCTVERSION@'> ", IndentLevel.Indent2);
 
             // Add common css, after ExtJs Style.
-            if (formTargetDevice == FormTargetDevice.Mobile || formTargetDevice == FormTargetDevice.Tablet)
+            if (formTargetDevice == FormTargetDevice.Phone || formTargetDevice == FormTargetDevice.Tablet)
             {
                 // The mobile sheet is added after common.css so it can override it on phone and
                 // tablet.
@@ -358,7 +358,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
         {
             // Every device value other than Mobile or Tablet, desktop included, uses the header
             // script with no suffix.
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 this.HtmlMarkup.Markup.AddHtmlLine("<script type='text/javascript' src='@Root@@Path@/@DeployedHeaderFormName@_mobile.formjs?FormName=@FormName@&productVersion=@PRODUCTVERSION@&GlobalModified=@GlobalModified@'></script> ", IndentLevel.Indent2);
             }
@@ -382,7 +382,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
             // Each device gets its form script and its main script. Only the form script carries
             // GlobalModified, and both carry FormLastModifiedDate so edits to the form get past
             // the browser cache.
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 this.HtmlMarkup.Markup.AddHtmlLine("<script type='text/javascript' src='@Root@@Path@/@DeployedFormName@_mobile.formjs?FormName=@FormName@&productVersion=@PRODUCTVERSION@&GlobalModified=@GlobalModified@&FormLastModifiedDate=@FormLastModifiedDate@'></script> ", IndentLevel.Indent2);
                 this.HtmlMarkup.Markup.AddHtmlLine("<script type='text/javascript' src='@Root@@Path@/@DeployedFormName@_mobile.main.formjs?FormName=@FormName@&productVersion=@PRODUCTVERSION@&FormLastModifiedDate=@FormLastModifiedDate@'></script> ", IndentLevel.Indent2);

@@ -137,7 +137,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
         protected override void AddHtmlLineForHeaderFormJS(FormTargetDevice formTargetDevice)
         {
             // Devices other than Mobile and Tablet get no header script line.
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 //Include the mobile header formjs file
                 HtmlMarkup.Markup.AddHtmlLine("<script type='text/javascript' src='@Root@@Path@/@DeployedHeaderFormName@_mobile.formjs?FormName=@FormName@&productVersion=@PRODUCTVERSION@&GlobalModified=@GlobalModified@'></script> ", IndentLevel.Level2);
@@ -167,7 +167,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
              
             // As with the header, only Mobile and Tablet get form script lines. For any other
             // device this method adds nothing.
-            if (formTargetDevice == FormTargetDevice.Mobile)
+            if (formTargetDevice == FormTargetDevice.Phone)
             {
                 // The per-device form script carries GlobalModified while the main script does
                 // not, so only the first is refetched when global settings change.

@@ -320,7 +320,7 @@ namespace DalsaTix.Core.Capture.Export
             {
                 // Each write is retried on database errors up to the configured count, inside the
                 // enclosing transaction.
-                RetryHandler.ExecuteAction(() => { UpdateExportConnector(connector); },RetryType.DatabaseExternal,ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => { UpdateExportConnector(connector); },RetryType.Database,ApplicationSettings.DatabaseRetryCount);
             }
         }
 
@@ -328,7 +328,7 @@ namespace DalsaTix.Core.Capture.Export
         {
             foreach (var configuration in configurationCollection)
             {
-                RetryHandler.ExecuteAction(() => { exportConnectorRepository.DeleteMapping(configuration.ProcessIdentity, configuration.DocumentTypeIdentity, configuration.ExportConnectorMapping.ConnectorIdentity); },RetryType.DatabaseExternal,ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => { exportConnectorRepository.DeleteMapping(configuration.ProcessIdentity, configuration.DocumentTypeIdentity, configuration.ExportConnectorMapping.ConnectorIdentity); },RetryType.Database,ApplicationSettings.DatabaseRetryCount);
             }
         }
 
@@ -338,7 +338,7 @@ namespace DalsaTix.Core.Capture.Export
             {
                 // The overwrite flag is passed to the repository, which decides how an existing
                 // mapping is handled when no delete preceded it.
-                RetryHandler.ExecuteAction(() => { exportConnectorRepository.AddMapping(configuration.ProcessIdentity, configuration.DocumentTypeIdentity, configuration.ExportConnectorMapping.ConnectorIdentity, configuration.ExportConnectorMapping.Order, configuration.ExportConnectorMapping.Settings, overwrite); },RetryType.DatabaseExternal,ApplicationSettings.DatabaseRetryCount);
+                RetryHandler.ExecuteAction(() => { exportConnectorRepository.AddMapping(configuration.ProcessIdentity, configuration.DocumentTypeIdentity, configuration.ExportConnectorMapping.ConnectorIdentity, configuration.ExportConnectorMapping.Order, configuration.ExportConnectorMapping.Settings, overwrite); },RetryType.Database,ApplicationSettings.DatabaseRetryCount);
             }
         }
     }

@@ -212,7 +212,7 @@ namespace DalsaTix.Core.Integration.AI
 
                 // Every row still creates its process group above, so with ManualActivitiesOnly a
                 // process that ran only automatic nodes appears with an empty NodesHistory.
-                if (HistoryLevel.All == historyLevel || (HistoryLevel.ManualActivitiesOnly == historyLevel && IsManualNode(item.NodeType)))
+                if (HistoryLevel.Full == historyLevel || (HistoryLevel.Manual == historyLevel && IsManualNode(item.NodeType)))
                 {
                     caseHistory.NodesHistory.Add(new NodeHistory
                     {

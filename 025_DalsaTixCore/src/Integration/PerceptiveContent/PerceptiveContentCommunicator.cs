@@ -806,7 +806,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
 
             // Each connection gets its own caller using UTF-8 encoding, and every manager created
             // later shares it.
-            this.caller = new IntegrationServerCaller(this.integrationSite.WebServiceUrl, PerceptiveContentConstants.Encoding.UTF8);
+            this.caller = new IntegrationServerCaller(this.integrationSite.WebServiceUrl, PerceptiveContentConstants.Encoding.UTF_8);
 
             try
             {
@@ -868,7 +868,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent
         {
             NetworkCredential credential = this.GetIntegrationServerCredentials();
 
-            this.caller = new IntegrationServerCaller(this.integrationSite.WebServiceUrl, PerceptiveContentConstants.Encoding.UTF8);
+            this.caller = new IntegrationServerCaller(this.integrationSite.WebServiceUrl, PerceptiveContentConstants.Encoding.UTF_8);
 
             try
             {

@@ -815,7 +815,7 @@ namespace DalsaTix.Core.Integration.RagAI
             };
             // This is the only request in this class that takes its timeout and retry values from
             // the RAG settings.
-            RequestInput requestInput = new RequestInput { ApiKey = aiProxyServiceInfo.APIKey, IndexName = settings.AzureAISearchIndex, Headers = headers, JsonBody = jsonBody, UseTimeoutAndRetryFromRAGSettings = true, RagOperationType = AIRagOperationType.AnalyzeDocument, Timeout = ApplicationSettings.AzureAISearchIndexTimeout, WaitForSuccess = false, ThrowNotFoundError = true, HttpMethod = HttpMethod.Post, RetryCount = aiRagIntegrationSettings.RagConfigurationSettings.RagAIProviderSearchSettings.AzureRagAIProviderSearchSettings.RetryCount };
+            RequestInput requestInput = new RequestInput { ApiKey = aiProxyServiceInfo.APIKey, IndexName = settings.AzureAISearchIndex, Headers = headers, JsonBody = jsonBody, UseTimeoutAndRetryFromRAGSettings = true, RagOperationType = AIRagOperationType.Analyze, Timeout = ApplicationSettings.AzureAISearchIndexTimeout, WaitForSuccess = false, ThrowNotFoundError = true, HttpMethod = HttpMethod.Post, RetryCount = aiRagIntegrationSettings.RagConfigurationSettings.RagAIProviderSearchSettings.AzureRagAIProviderSearchSettings.RetryCount };
 
             RequestResponse requestResponse = new RequestResponse();
             RagOutput responseValue = requestResponse.GetResponse(aiRagIntegrationSettings, new Uri(url), requestInput);

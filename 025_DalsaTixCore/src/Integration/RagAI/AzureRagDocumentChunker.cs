@@ -196,7 +196,7 @@ namespace DalsaTix.Core.Integration.RagAI
                 Headers = customHeaders,
                 JsonBody = jsonBody,
                 UseTimeoutAndRetryFromRAGSettings = true,
-                RagOperationType = AIRagOperationType.GetEmbedding,
+                RagOperationType = AIRagOperationType.CreateEmbedding,
                 Timeout = DalsaTix.Common.Configuration.ApplicationSettings.AzureAISearchIndexTimeout,
                 WaitForSuccess = true,
                 ThrowNotFoundError = true,

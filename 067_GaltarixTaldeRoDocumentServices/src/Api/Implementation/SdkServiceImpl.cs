@@ -405,7 +405,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                 if (parentId == null)
                 {
                     // Folder is root
-                    throw new DocumentServicesExceptionEx(DSErrorCode.SplitFolderRootCannotBeSplit);
+                    throw new DocumentServicesExceptionEx(DSErrorCode.CANNOT_SPLIT_ROOT_FOLDER);
                 }
                 
                 // load documents

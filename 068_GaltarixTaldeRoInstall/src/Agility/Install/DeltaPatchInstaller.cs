@@ -48,7 +48,7 @@ namespace Agility.Install
             }
             catch (Exception exception)
             {
-                Logger.LogMessage("Error:Copying the file to patch backup folder : " + exception.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error:Copying the file to patch backup folder : " + exception.ToString(), LogCategory.Error);
                 return false;
             }
         }
@@ -71,7 +71,7 @@ namespace Agility.Install
             }
             catch (Exception e)
             {
-                Logger.LogMessage("Error occurred while restoring the backup : " + e.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error occurred while restoring the backup : " + e.ToString(), LogCategory.Error);
                 return false;
             }
         }

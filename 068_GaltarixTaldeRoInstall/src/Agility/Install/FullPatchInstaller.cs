@@ -52,7 +52,7 @@ namespace Agility.Install
                                 dirBackupFolder.MoveTo(AgilityInstallationDirectory + backupFolder);
                             }
                         }
-                        Logger.LogMessage("Error:Copying the file to patch backup folder " + ex.ToString(), LogCategory.ERROR);
+                        Logger.LogMessage("Error:Copying the file to patch backup folder " + ex.ToString(), LogCategory.Error);
                         return false;
                     }
                     CopyInsatalledMedia(Application.StartupPath);
@@ -62,7 +62,7 @@ namespace Agility.Install
             }
             catch (Exception exception)
             {
-                Logger.LogMessage("Error:Copying the file to patch backup folder" + exception.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error:Copying the file to patch backup folder" + exception.ToString(), LogCategory.Error);
                 return false;
             }
         }
@@ -96,7 +96,7 @@ namespace Agility.Install
             }
             catch (Exception e)
             {
-                Logger.LogMessage("Error occurred while restoring the backup : " + e.ToString(), LogCategory.ERROR);
+                Logger.LogMessage("Error occurred while restoring the backup : " + e.ToString(), LogCategory.Error);
                 return false;
             }
         }

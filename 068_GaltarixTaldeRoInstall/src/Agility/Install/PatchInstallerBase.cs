@@ -90,7 +90,7 @@ namespace Agility.Install
             catch (Exception exc)
             {
                 Logger.LogMessage(Galtarix.TaldeRo.Install.ResourceHelper.GetText(
-                    Galtarix.TaldeRo.Install.Constants.ResourceFileName, "ERROR_PATCH_REG") + exc.ToString(), LogCategory.ERROR);
+                    Galtarix.TaldeRo.Install.Constants.ResourceFileName, "ERROR_PATCH_REG") + exc.ToString(), LogCategory.Error);
                 installLog.Messages.Add(Galtarix.TaldeRo.Install.ResourceHelper.GetText(Galtarix.TaldeRo.Install.Constants.ResourceFileName, "ERROR_PATCH_REGISTRY"));
                 // Failures are logged and reported but never rethrown, so the caller cannot tell
                 // that this step failed.
@@ -144,7 +144,7 @@ namespace Agility.Install
             catch (Exception ex)
             {
                 // Errors are only logged, so a patch can finish without an uninstall entry.
-                Logger.LogMessage(Galtarix.TaldeRo.Install.ResourceHelper.GetText(Galtarix.TaldeRo.Install.Constants.ResourceFileName, "ERROR_PATCH_REG") + " : " + ex.ToString(), LogCategory.ERROR);
+                Logger.LogMessage(Galtarix.TaldeRo.Install.ResourceHelper.GetText(Galtarix.TaldeRo.Install.Constants.ResourceFileName, "ERROR_PATCH_REG") + " : " + ex.ToString(), LogCategory.Error);
             }
         }
 

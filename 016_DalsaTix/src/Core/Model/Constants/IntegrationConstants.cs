@@ -527,9 +527,5 @@ namespace DalsaTix.Core.Model.Enumerations
         UpdateDocument,
         [EnumMember]
         UpsertChunkInIndex,
-        // Other names of the members above, which callers use.
-        CreateEmbeddings = CreateEmbedding,
-        GetEmbedding = CreateEmbedding,
-        AnalyzeDocument = Analyze
     }
 }

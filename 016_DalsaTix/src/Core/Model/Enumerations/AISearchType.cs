@@ -13,9 +13,5 @@ namespace DalsaTix.Core.Model.Enumerations
         AIRag = 1,
         [EnumMember]
         None = 3,
-        // Other names of the members above, which callers use.
-        BuiltInRag = AIRag,
-        RAG = AIRag,
-        AIResult = AIRag
     }
 }

@@ -18,8 +18,6 @@ namespace DalsaTix.Core.Model.Enumerations
         WindowsAuthentication = 5,
         CertificateAuthentication = 6,
         TakeTest = 7,
-        // Other names of the members above, which callers use.
-        AnonymousAuthentication = None
    
     }
 }

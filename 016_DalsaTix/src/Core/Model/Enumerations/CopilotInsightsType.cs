@@ -17,8 +17,5 @@ namespace DalsaTix.Core.Model.Enumerations
         AIRag = 2,
         [EnumMember]
         Chat = 5,
-        // Other names of the members above, which callers use.
-        AIResult = AIRag,
-        DashboardInsights = Dashboard
     }
 }

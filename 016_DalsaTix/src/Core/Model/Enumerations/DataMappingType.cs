@@ -36,12 +36,5 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         DocumentIdMapping = 8,
-        // Other names of the members above, which callers use.
-        CaseId = CaseIdMapping,
-        CaseReference = CaseRefMapping,
-        EventName = EventMapping,
-        EventSource = SourceMapping,
-        JobId = JobMapping,
-        State = StateMapping
     }
 }

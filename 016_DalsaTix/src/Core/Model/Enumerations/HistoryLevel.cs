@@ -13,8 +13,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Full,
         [EnumMember]
         Manual,
-        // Other names of the members above, which callers use.
-        All = Full,
-        ManualActivitiesOnly = Manual
     }
 }

@@ -54,10 +54,5 @@ namespace DalsaTix.Core.Model.Enumerations
         WebServiceReference = 23,
         // A member the repositories name.
         Resource = 28,
-        // Other names of the members above, which callers use.
-        CustomServices = CustomService,
-        FormTemplates = FormTemplate,
-        Forms = Form,
-        Processes = BusinessProcess
     }
 }

@@ -18,8 +18,5 @@ namespace DalsaTix.Core.Model.Enumerations
         MCPReference = 3,
         // Members the repositories (017, 037, 054) name.
         ProcessAIProvider = 5,
-        // Other names of the members above, which callers use.
-        OauthServer = OAuthServer,
-        oAuthServer = OAuthServer
     }
 }

@@ -12,8 +12,5 @@ namespace DalsaTix.Core.Model.Enumerations
         Variable=0,
         [EnumMember]
         Expression=1,
-        // Other names of the members above, which callers use.
-        ExpressionEvaluator = Expression,
-        Field = Variable
     }
 }

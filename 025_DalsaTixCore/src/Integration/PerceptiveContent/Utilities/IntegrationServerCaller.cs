@@ -117,7 +117,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
       }
 
       // handle encoding heading
-      if (this.Encoding == PerceptiveContentConstants.Encoding.UTF8)
+      if (this.Encoding == PerceptiveContentConstants.Encoding.UTF_8)
       {
         // The encode-headers flag is sent only for UTF8, the same condition under which values are
         // encoded and decoded.

@@ -30,7 +30,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
     public void AddHeader(string key, string value)
     {
       //->To handle multilanguage header requirements of CEBPM
-      if (PerceptiveContentConstants.IsEncodedHeader(key) && this.encoding == PerceptiveContentConstants.Encoding.UTF8)
+      if (PerceptiveContentConstants.IsEncodedHeader(key) && this.encoding == PerceptiveContentConstants.Encoding.UTF_8)
       {
         this.request.AddHeader(key, HeaderEncodingUtility.Encode(value, this.encoding));
       }

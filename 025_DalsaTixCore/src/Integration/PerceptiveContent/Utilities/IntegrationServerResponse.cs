@@ -28,7 +28,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
       ArgumentValidator.ValidateForNotNull("sessionHashHeader", sessionHashHeader);
       this.BinaryData = binaryData;
       string headervalue = (string)sessionHashHeader.Value;
-      if (encoding == PerceptiveContentConstants.Encoding.UTF8 && PerceptiveContentConstants.IsEncodedHeader(sessionHashHeader.Name))
+      if (encoding == PerceptiveContentConstants.Encoding.UTF_8 && PerceptiveContentConstants.IsEncodedHeader(sessionHashHeader.Name))
       {
         headervalue = HeaderEncodingUtility.Decode(headervalue, encoding);
       }
@@ -45,7 +45,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
         string headerValue = (string)header.Value;
 
         //does header need to be decoded
-        if (encoding == PerceptiveContentConstants.Encoding.UTF8 && PerceptiveContentConstants.IsEncodedHeader(header.Name))
+        if (encoding == PerceptiveContentConstants.Encoding.UTF_8 && PerceptiveContentConstants.IsEncodedHeader(header.Name))
         {
           headerValue = HeaderEncodingUtility.Decode(headerValue, encoding);
         }

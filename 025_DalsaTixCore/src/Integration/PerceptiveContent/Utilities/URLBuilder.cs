@@ -21,7 +21,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
 
         foreach (KeyValuePair<string, string> parameter in queryParameters)
         {
-          string value = encoding == PerceptiveContentConstants.Encoding.UTF8
+          string value = encoding == PerceptiveContentConstants.Encoding.UTF_8
             ? System.Web.HttpUtility.UrlEncodeUnicode(parameter.Value)
             : System.Web.HttpUtility.UrlEncode(parameter.Value);
           url = url + parameter.Key + "=" + value + "&";
