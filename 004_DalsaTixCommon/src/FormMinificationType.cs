@@ -19,6 +19,8 @@ namespace DalsaTix.Common
         /// </summary>
         [EnumMember]
         FasterDeploy,
+
+        [EnumMember]
         Normal,
     }
 }

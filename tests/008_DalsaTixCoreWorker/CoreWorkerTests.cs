@@ -1,5 +1,11 @@
 using System;
+using System.Collections.Concurrent;
+using System.IO;
 using System.Net;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Threading.Tasks;
+using DalsaTix.Core.Model.Server;
 using Tests.Common;
 using Xunit;
 
@@ -8,25 +14,28 @@ namespace Tests.CoreWorker
     public class CoreWorkerTests
     {
         [Fact]
-        public void TheWorkerProgramStartsAndAsksTheCoreServerServiceOfItsSettingsForTheServerSettings()
+        public void TheWorkerProgramTakesItsSettingsFromTheCoreServerServiceAndRunsItsWorkerLoop()
         {
-            // The core services' address of the program's configuration (this machine).
+            // The core services' address of the program's configuration (this machine): the server settings are the
+            // defaults, any other call gets an empty answer.
+            var calls = new BlockingCollection<string>();
             var coreServices = new HttpListener();
             coreServices.Prefixes.Add("http://localhost:80/TotalAgility/Services/Core/");
             coreServices.Start();
+            Task.Run(() => Answer(coreServices, calls));
             var worker = ProgramRunner.Start(ProgramRunner.Exe("008_DalsaTixCoreWorker/Service", "DalsaTix.Core.Worker.Service"), "-console");
             try
             {
-                var request = coreServices.GetContextAsync();
-                Assert.True(request.Wait(TimeSpan.FromSeconds(120)), "the worker made no call to the core services");
+                string call;
+                Assert.True(calls.TryTake(out call, TimeSpan.FromSeconds(120)), "the worker made no call to the core services");
+                Assert.Equal("ServerService.svc IServerService/GetServerSettings", call);
 
-                var context = request.Result;
-                string action = context.Request.Headers["SOAPAction"];
-                context.Response.StatusCode = 503;
-                context.Response.Close();
+                while (call != "ServerService.svc IServerService/TakeWorkerTasks")
+                {
+                    Assert.True(calls.TryTake(out call, TimeSpan.FromSeconds(120)), "the worker loop took no worker tasks");
+                }
 
-                Assert.EndsWith("/Services/Core/ServerService.svc", context.Request.Url.AbsolutePath);
-                Assert.Contains("GetServerSettings", action);
+                Assert.False(worker.HasExited);
             }
             finally
             {
@@ -36,6 +45,47 @@ namespace Tests.CoreWorker
                 }
 
                 coreServices.Stop();
+            }
+        }
+
+        private static void Answer(HttpListener listener, BlockingCollection<string> calls)
+        {
+            while (true)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+
+                // SOAPAction: "http://tempuri.org/IServerService/GetServerSettings"
+                string action = context.Request.Headers["SOAPAction"].Trim('"');
+                string operation = action.Substring(action.LastIndexOf('/') + 1);
+                var body = new MemoryStream();
+                using (var writer = new StreamWriter(body, new UTF8Encoding(false), 1024, true))
+                {
+                    writer.Write("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" + operation + "Response xmlns=\"http://tempuri.org/\">");
+                    writer.Flush();
+                    if (operation == "GetServerSettings")
+                    {
+                        new DataContractSerializer(typeof(ServerSettings), "GetServerSettingsResult", "http://tempuri.org/").WriteObject(body, new ServerSettings());
+                    }
+                    else
+                    {
+                        writer.Write("<" + operation + "Result/>");
+                    }
+
+                    writer.Write("</" + operation + "Response></s:Body></s:Envelope>");
+                }
+
+                context.Response.ContentType = "text/xml; charset=utf-8";
+                body.WriteTo(context.Response.OutputStream);
+                context.Response.Close();
+                calls.Add(Path.GetFileName(context.Request.Url.AbsolutePath) + " " + action.Substring("http://tempuri.org/".Length));
             }
         }
     }
