@@ -37,9 +37,6 @@ namespace DalsaTix.Core.Model.Capture
             }
         }
 
-        [System.Runtime.Serialization.DataMember]
-        public JobActivity JobActivity { get; set; }
-
         /// <summary>
         /// Typed as object, so DataContract serialization needs the runtime type to be known to the
         /// serializer or it will fail.

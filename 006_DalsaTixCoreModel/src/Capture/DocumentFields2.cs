@@ -23,7 +23,7 @@ namespace DalsaTix.Core.Model.Capture
 
         #region PUBLIC PROPERTIES
 
-        [DataMember]
+        [DataMember(Name = "ReturnedDocumentFields2")]
         public RuntimeField2Collection ReturnedDocumentFields
         {
             get;

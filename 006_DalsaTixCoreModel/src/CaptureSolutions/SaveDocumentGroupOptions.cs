@@ -13,11 +13,11 @@ namespace DalsaTix.Core.Model.CaptureSolutions
 			this.Initialize();
 		}
 
-		[DataMember]
+		[DataMember(Name = "DocumentGroupStatus")]
 		public bool Status
 		{ get; set; }
 
-		[DataMember]
+		[DataMember(Name = "DocumentGroupReleaseAssociatedClassificationGroups")]
 		public bool ReleaseAssociatedClassificationGroups
 		{ get; set; }
 

@@ -48,21 +48,21 @@ namespace DalsaTix.Core.Model.Forms
         /// Gets or sets Identity.
         /// </summary>
         /// <value>The identity.</value>
-        [DataMember(IsRequired = true)]
+        [DataMember]
         public FormVariableIdentity Identity { get; set; }
         
         /// <summary>
         /// Gets or sets VariableType.
         /// </summary>
         /// <value>The type of the variable.</value>
-        [DataMember(IsRequired = true)]
+        [DataMember]
         public object VariableType { get; set; }
         
         /// <summary>
         /// Gets or sets Value.
         /// </summary>
         /// <value>The value.</value>
-        [DataMember(IsRequired = true)]
+        [DataMember]
         public object Value { get; set; }
 
         private void Initialize()

@@ -7,7 +7,7 @@ namespace DalsaTix.Core.Model.Forms
     [DataContract(IsReference = true, Namespace = APPCONSTANTS.EFORMDEF_ASSEMBLY_URL)]
     public class SiteLanguage
     {
-        [DataMember(IsRequired = true)]
+        [DataMember]
         public string Language { get; set; }
 
 

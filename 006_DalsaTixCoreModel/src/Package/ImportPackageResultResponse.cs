@@ -8,9 +8,6 @@ namespace DalsaTix.Core.Model.Package
     public class ImportPackageResultResponse : ImportPackageResult
     {
         [DataMember]
-        public ImportWarningsInfo PageRenditionsImportWarnings { get; set; }
-
-        [DataMember]
         public TestSuiteImportErrorWarningCollection TestSuitesImportErrorsWarnings { get; set; }
     }
 }

@@ -7,10 +7,7 @@ namespace DalsaTix.Core.Model.Variables
 
 	#endregion Using Directives
 
-	/// <summary>
-	/// The namespace and name are part of the wire contract. Changing them breaks existing clients.
-	/// </summary>
-	[DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "VariableDisplayProperties")]
+	[DataContract]
 	public class VariableDisplayProperties
 	{
 		#region Constructors

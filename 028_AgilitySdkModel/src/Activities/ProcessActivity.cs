@@ -254,7 +254,6 @@ namespace Agility.Sdk.Model.Activities
         /// <summary>
         /// Gets or sets the help text.
         /// </summary>
-        [DataMember(Name = "HelpText", Order = 41, IsRequired = false)]
         public string HelpText { get; set; }
 
         /// <summary>

@@ -44,19 +44,16 @@ namespace Agility.Sdk.Model.Activities
         /// <summary>
         /// Gets or sets the input variables.
         /// </summary>
-        [DataMember(Name = "InputVariables", Order = 6, IsRequired = false)]
         public Agility.Sdk.Model.Variables.VariableCollection InputVariables { get; set; }
 
         /// <summary>
         /// Gets or sets the output variables.
         /// </summary>
-        [DataMember(Name = "OutputVariables", Order = 7, IsRequired = false)]
         public Agility.Sdk.Model.Variables.VariableCollection OutputVariables { get; set; }
 
         /// <summary>
         /// Gets or sets the category identity.
         /// </summary>
-        [DataMember(Name = "CategoryIdentity", Order = 8, IsRequired = false)]
         public Agility.Sdk.Model.Categories.CategoryIdentity CategoryIdentity { get; set; }
 
         /// <summary>
@@ -68,7 +65,6 @@ namespace Agility.Sdk.Model.Activities
         /// <summary>
         /// Gets or sets the mFPready.
         /// </summary>
-        [DataMember(Name = "MFPReady", Order = 10, IsRequired = false)]
         public Int16 MFPReady { get; set; }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Gets or sets the table cells, with their extraction details.
         /// </summary>
-        [DataMember(Name = "TableCells", Order = 12, IsRequired = false)]
+        [DataMember(Name = "TableCells3", Order = 12, IsRequired = false)]
         public new Agility.Sdk.Model.Capture.RuntimeTableCell3Collection TableCells { get; set; }
     }
 }

@@ -30,24 +30,6 @@ namespace Agility.Sdk.Model.Forms
         }
 
         /// <summary>
-        /// Gets or sets the use header.
-        /// </summary>
-        [DataMember(Name = "UseHeader", Order = 19, IsRequired = false)]
-        public bool? UseHeader { get; set; }
-
-        /// <summary>
-        /// Gets or sets the use horizontal navigation.
-        /// </summary>
-        [DataMember(Name = "UseHorizontalNavigation", Order = 20, IsRequired = false)]
-        public bool? UseHorizontalNavigation { get; set; }
-
-        /// <summary>
-        /// Gets or sets the use vertical navigation.
-        /// </summary>
-        [DataMember(Name = "UseVerticalNavigation", Order = 21, IsRequired = false)]
-        public bool? UseVerticalNavigation { get; set; }
-
-        /// <summary>
         /// Converts this object to the core model.
         /// </summary>
         public override DalsaTix.Core.Model.Forms.Form ConvertToCoreModel()

@@ -254,10 +254,10 @@ namespace Agility.Sdk.Model.Package
         /// Uses the name "ProcessImportOptions" again but at this type's level, so it does not
         /// clash with the base member named "ProcessImportOptions2".
         /// </summary>
-        [DataMember(Name = "ProcessImportOptions", Order = 1, IsRequired = false)]
+        [DataMember(Name = "ProcessImportOptions3", Order = 1, IsRequired = false)]
         public new ProcessImportOptions3 ProcessImportOptions { get; set; }
 
-        [DataMember(Name = "FormImportOptions", Order = 2, IsRequired = false)]
+        [DataMember(Name = "FormImportOptions3", Order = 2, IsRequired = false)]
         public new Forms.Events.FormImportOptions3 FormImportOptions { get; set; }
 
         public new ExtensionDataObject ExtensionData { get; set; }

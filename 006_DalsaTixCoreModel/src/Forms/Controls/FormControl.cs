@@ -62,7 +62,6 @@ namespace DalsaTix.Core.Model.Forms.Controls
         [DataMember]
         public double PercentageWidth { get; set; }
 
-        [DataMember]
         public bool Visible { get; set; }
 
         [DataMember]

@@ -98,7 +98,6 @@ namespace Agility.Sdk.Model.Capture.Import
         /// <summary>
         /// Gets or sets the import connection identity.
         /// </summary>
-        [DataMember(Name = "ImportConnectionIdentity", Order = 15, IsRequired = false)]
         public Agility.Sdk.Model.Capture.Import.ImportConnectionIdentity ImportConnectionIdentity { get; set; }
 
         /// <summary>

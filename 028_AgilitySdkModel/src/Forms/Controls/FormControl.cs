@@ -70,7 +70,6 @@ namespace Agility.Sdk.Model.Forms.Controls
         [DataMember(Name = "PercentageWidth", Order = 7, IsRequired = false)]
         public double PercentageWidth { get; set; }
 
-        [DataMember(Name = "Visible", Order = 8, IsRequired = false)]
         public bool Visible { get; set; }
 
         [DataMember(Name = "Enabled", Order = 9, IsRequired = false)]
