@@ -1009,6 +1009,14 @@ namespace DalsaTix.Common.Configuration
             get { return GetString("OnlineHelpURL", null); }
         }
 
+        /// <summary>
+        /// The largest capture project a client may upload, in MB (the installer writes 500).
+        /// </summary>
+        public static int MaxCaptureProjectSize
+        {
+            get { return GetInt32("MaxCaptureProjectSize", 500); }
+        }
+
         public static int OutgoingHttpConnectionLimit
         {
             get { return GetInt32("OutgoingHttpConnectionLimit", 100); }
