@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Tests.Common;
 using Xunit;
 
@@ -16,117 +17,217 @@ namespace Tests.DalsaTixWeb
     /// test's assemblies as its bin. On start (Global.asax) and for each application instance the web application
     /// calls the core services through Web.config's client endpoints; in one application those calls would wait for
     /// the start itself, and their answers come from SQL Server, so the test points them at a stand-in for the core
-    /// services that answers each call empty.
+    /// services that answers each call empty and notes it.
     /// </summary>
-    public class WebApplicationTests
+    public class WebApplicationTests : IClassFixture<WebApplicationTests.Site>
     {
-        [Fact]
-        public void WebApplicationServesTheMetadataOfACoreAndAnSdkService()
-        {
-            int port = FreePort();
-            int corePort = FreePort();
-            string web = Path.Combine(ProgramRunner.Root, "019_DalsaTixWeb", "web");
-            string site = Path.Combine(Path.GetTempPath(), "web-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(site);
-            File.Copy(Path.Combine(web, "Global.asax"), Path.Combine(site, "Global.asax"));
-            File.WriteAllText(Path.Combine(site, "Web.config"), File.ReadAllText(Path.Combine(web, "Web.config"))
-                .Replace("http://localhost:8080/Services/Core/", "http://localhost:" + corePort + "/Services/Core/")
-                .Replace("http://localhost:8080/", "http://localhost:" + port + "/"));
-            Shell("ln", "-s \"" + AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "\" \"" + Path.Combine(site, "bin") + "\"");
+        private readonly Site site;
 
-            var calls = new ConcurrentQueue<string>();
-            var core = new HttpListener();
-            core.Prefixes.Add("http://localhost:" + corePort + "/Services/Core/");
-            core.Start();
-            Task.Run(() => AnswerEmpty(core, calls));
-            var host = ProgramRunner.Start(Path.Combine(site, "bin", "WebHost.exe"), "\"" + site + "\" " + port);
+        public WebApplicationTests(Site site)
+        {
+            this.site = site;
+        }
+
+        [Fact]
+        public void EveryActivationOfWebConfigServesItsMetadata()
+        {
+            // Mono makes the metadata of a large service in minutes; a few are asked for at a time.
+            var failed = new ConcurrentQueue<string>();
+            this.site.Get("RuntimeError.aspx");
+            Parallel.ForEach(
+                XDocument.Load(Path.Combine(this.site.Folder, "Web.config")).Descendants("serviceActivations").Elements("add"),
+                new ParallelOptions { MaxDegreeOfParallelism = 4 },
+                activation =>
+                {
+                    string address = activation.Attribute("relativeAddress").Value;
+                    try
+                    {
+                        string wsdl = this.site.Get(address + "?wsdl");
+                        if (!wsdl.Contains("wsdl:definitions") || !wsdl.Contains("I" + Path.GetFileNameWithoutExtension(address)))
+                        {
+                            failed.Enqueue(address);
+                        }
+                    }
+                    catch (WebException exception)
+                    {
+                        failed.Enqueue(address + ": " + exception.Message);
+                    }
+                });
+
+            Assert.Empty(failed);
+            Assert.Contains("ITenantService/InitializeTraceLogging", this.site.Calls);
+            Assert.Contains("IServerService/GetServerSettings", this.site.Calls);
+        }
+
+        [Fact]
+        public void AnSdkLogOnReachesTheCoreUserService()
+        {
+            string answer = this.site.Post(
+                "Services/Sdk/UserService.svc",
+                "text/xml; charset=utf-8",
+                "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><LogOnWithPassword xmlns=\"http://www.galtarix.com/agility/services/sdk\"><userIdentityWithPassword/></LogOnWithPassword></s:Body></s:Envelope>",
+                "\"http://www.galtarix.com/agility/services/sdk/IUserService/LogOnWithPassword\"");
+
+            Assert.Contains("LogOnWithPasswordResponse", answer);
+            Assert.Contains("IUserService/LogOnWithPassword", this.site.Calls);
+        }
+
+        [Fact]
+        public void TheTokenEndpointChecksTheClientWithTheCoreOAuthService()
+        {
             try
             {
-                string coreWsdl = Get("http://localhost:" + port + "/Services/Core/AssetService.svc?wsdl");
-                string sdkWsdl = Get("http://localhost:" + port + "/Services/Sdk/BusinessEventService.svc?wsdl");
-
-                Assert.Contains("wsdl:definitions", coreWsdl);
-                Assert.Contains("IAssetService", coreWsdl);
-                Assert.Contains("wsdl:definitions", sdkWsdl);
-                Assert.Contains("IBusinessEventService", sdkWsdl);
-                Assert.Contains("ITenantService/InitializeTraceLogging", calls);
-                Assert.Contains("IServerService/GetServerSettings", calls);
+                this.site.Post("oauth/token", "application/x-www-form-urlencoded", "grant_type=client_credentials&client_id=client-1&client_secret=secret-1", null);
             }
-            finally
+            catch (WebException)
             {
-                if (!host.HasExited)
+                // The stand-in's empty answer is no client: the endpoint refuses the request.
+            }
+
+            Assert.Contains("IOAuthServerService/GetClient", this.site.Calls);
+        }
+
+        [Fact]
+        public void ThePagesAndTheHandlersAnswerAtTheirAddresses()
+        {
+            Assert.Contains("LogOnButton", this.site.Get("FederatedLogin.aspx"));
+            Assert.Contains("ShowRequestTerminated", this.site.Get("RuntimeError.aspx"));
+            // file: session (base64) __ document __ previous document __ delete cleared files __ content requested
+            Assert.Contains("\"pageCount\":0", this.site.Get("Services/DocumentViewer/WebDocViewerHandler.ashx?request=docinfo&file=UzE%3D__D1__D1__false__None"));
+
+            string boundary = "----scan";
+            string scan = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"page.tif\"\r\nContent-Type: image/tiff\r\n\r\nII*\r\n--" + boundary + "--\r\n";
+            Assert.Contains("\"success\":true", this.site.Post("Services/DocumentViewer/ScanningHandler.ashx", "multipart/form-data; boundary=" + boundary, scan, null));
+        }
+
+        /// <summary>The site, its host and the stand-in for the core services, started once for the tests.</summary>
+        public sealed class Site : IDisposable
+        {
+            private readonly int port = FreePort();
+            private readonly HttpListener core = new HttpListener();
+            private readonly Process host;
+
+            public Site()
+            {
+                int corePort = FreePort();
+                string web = Path.Combine(ProgramRunner.Root, "019_DalsaTixWeb", "web");
+                this.Folder = Path.Combine(Path.GetTempPath(), "web-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(this.Folder);
+                foreach (string file in Directory.GetFiles(web, "*.as?x"))
                 {
-                    host.Kill();
+                    File.Copy(file, Path.Combine(this.Folder, Path.GetFileName(file)));
                 }
 
-                core.Stop();
-                Shell("rm", "-rf \"" + site + "\" \"" + Path.Combine(Path.GetTempPath(), "webhost-" + port) + "\"");
+                File.WriteAllText(Path.Combine(this.Folder, "Web.config"), File.ReadAllText(Path.Combine(web, "Web.config"))
+                    .Replace("http://localhost:8080/Services/Core/", "http://localhost:" + corePort + "/Services/Core/")
+                    .Replace("http://localhost:8080/", "http://localhost:" + this.port + "/"));
+                Shell("ln", "-s \"" + AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "\" \"" + Path.Combine(this.Folder, "bin") + "\"");
+
+                this.core.Prefixes.Add("http://localhost:" + corePort + "/Services/Core/");
+                this.core.Start();
+                Task.Run(() => this.AnswerEmpty());
+                this.host = ProgramRunner.Start(Path.Combine(this.Folder, "bin", "WebHost.exe"), "\"" + this.Folder + "\" " + this.port);
             }
-        }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
+            public string Folder { get; }
 
-        /// <summary>Gets a page, waiting for the host to listen.</summary>
-        private static string Get(string url)
-        {
-            for (int attempt = 0; ; attempt++)
+            /// <summary>The calls the core services were asked, as "IServerService/GetServerSettings".</summary>
+            public ConcurrentQueue<string> Calls { get; } = new ConcurrentQueue<string>();
+
+            /// <summary>Gets a page, waiting for the host to listen.</summary>
+            public string Get(string path)
             {
-                try
+                for (int attempt = 0; ; attempt++)
                 {
-                    using (var client = new WebClient())
+                    try
                     {
-                        return client.DownloadString(url);
+                        var request = (HttpWebRequest)WebRequest.Create("http://localhost:" + this.port + "/" + path);
+                        request.Timeout = 900000;
+                        request.ServicePoint.ConnectionLimit = 4;
+                        using (var response = request.GetResponse())
+                        using (var reader = new StreamReader(response.GetResponseStream()))
+                        {
+                            return reader.ReadToEnd();
+                        }
+                    }
+                    catch (WebException exception) when (exception.Status == WebExceptionStatus.ConnectFailure && attempt < 120)
+                    {
+                        System.Threading.Thread.Sleep(1000);
                     }
                 }
-                catch (WebException exception) when (exception.Status == WebExceptionStatus.ConnectFailure && attempt < 120)
+            }
+
+            public string Post(string path, string contentType, string body, string soapAction)
+            {
+                this.Get("RuntimeError.aspx"); // waits for the host
+                using (var client = new WebClient())
                 {
-                    System.Threading.Thread.Sleep(1000);
+                    client.Headers[HttpRequestHeader.ContentType] = contentType;
+                    if (soapAction != null)
+                    {
+                        client.Headers["SOAPAction"] = soapAction;
+                    }
+
+                    return client.UploadString("http://localhost:" + this.port + "/" + path, body);
                 }
             }
-        }
 
-        /// <summary>Answers each SOAP call with an empty response of its operation, and notes the call.</summary>
-        private static void AnswerEmpty(HttpListener listener, ConcurrentQueue<string> calls)
-        {
-            while (true)
+            public void Dispose()
             {
-                HttpListenerContext context;
-                try
+                if (!this.host.HasExited)
                 {
-                    context = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
+                    this.host.Kill();
                 }
 
-                // SOAPAction: "http://tempuri.org/IServerService/GetServerSettings"
-                string action = context.Request.Headers["SOAPAction"].Trim('"');
-                string operation = action.Substring(action.LastIndexOf('/') + 1);
-                string contract = action.Substring(0, action.LastIndexOf('/'));
-                string ns = contract.Substring(0, contract.LastIndexOf('/') + 1);
-                calls.Enqueue(action.Substring(ns.Length));
-                byte[] body = Encoding.UTF8.GetBytes(
-                    "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" + operation + "Response xmlns=\"" + ns + "\"><"
-                    + operation + "Result/></" + operation + "Response></s:Body></s:Envelope>");
-                context.Response.ContentType = "text/xml; charset=utf-8";
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                this.core.Stop();
+                Shell("rm", "-rf \"" + this.Folder + "\" \"" + Path.Combine(Path.GetTempPath(), "webhost-" + this.port) + "\"");
             }
-        }
 
-        private static void Shell(string command, string arguments)
-        {
-            using (var process = Process.Start(new ProcessStartInfo(command, arguments) { UseShellExecute = false }))
+            /// <summary>Answers each SOAP call with an empty response of its operation, and notes the call.</summary>
+            private void AnswerEmpty()
             {
-                process.WaitForExit();
+                while (true)
+                {
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = this.core.GetContext();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+
+                    // SOAPAction: "http://tempuri.org/IServerService/GetServerSettings"
+                    string action = context.Request.Headers["SOAPAction"].Trim('"');
+                    string operation = action.Substring(action.LastIndexOf('/') + 1);
+                    string contract = action.Substring(0, action.LastIndexOf('/'));
+                    string ns = contract.Substring(0, contract.LastIndexOf('/') + 1);
+                    this.Calls.Enqueue(action.Substring(ns.Length));
+                    byte[] body = Encoding.UTF8.GetBytes(
+                        "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" + operation + "Response xmlns=\"" + ns + "\"><"
+                        + operation + "Result/></" + operation + "Response></s:Body></s:Envelope>");
+                    context.Response.ContentType = "text/xml; charset=utf-8";
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            }
+
+            private static int FreePort()
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                return port;
+            }
+
+            private static void Shell(string command, string arguments)
+            {
+                using (var process = Process.Start(new ProcessStartInfo(command, arguments) { UseShellExecute = false }))
+                {
+                    process.WaitForExit();
+                }
             }
         }
     }
