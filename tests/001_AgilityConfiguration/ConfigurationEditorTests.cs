@@ -77,6 +77,73 @@ namespace Tests.AgilityConfiguration
             Directory.Delete(root, true);
         }
 
+        // Starts the program's Main, edits the help URL of the window's web settings, clicks Save
+        // and prints the buttons of the message box that answers.
+        private const string SaveDriver = @"using System; using System.Reflection; using System.Windows.Forms;
+static class Driver {
+    [STAThread] static void Main(string[] args) {
+        Assembly program = Assembly.LoadFrom(args[0]);
+        Form window = null;
+        var closer = new Timer { Interval = 500 };
+        closer.Tick += delegate { foreach (Form open in Application.OpenForms) if (window != null && open != window) { foreach (Control c in open.Controls) Console.WriteLine(c.Text); open.Close(); return; } };
+        var clicker = new Timer { Interval = 2000 };
+        clicker.Tick += delegate {
+            if (window != null) { clicker.Stop(); closer.Stop(); window.Close(); return; }
+            window = Application.OpenForms[0];
+            object settings = window.GetType().GetField(""configurationUtilitySettings"", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+            object web = settings.GetType().GetProperty(""WebSettings"").GetValue(settings, null);
+            web.GetType().GetProperty(""OnlineHelpURL"").SetValue(web, ""http://help.example/"", null);
+            window.Controls[""btnSave""].PerformClick();
+        };
+        closer.Start(); clicker.Start();
+        program.EntryPoint.Invoke(null, null);
+    }
+}";
+
+        [Fact]
+        public void Save_in_the_window_keeps_every_other_key_of_the_role_files()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "cfg001-" + Guid.NewGuid().ToString("N"));
+            string registry = MakeInstall(root);
+            // The web site's streaming service and executor, each with a key of its own and none of
+            // the application settings.
+            string streaming = Path.Combine(root, "site", "DalsaTix.Web", "bin", "DalsaTix.StreamingService.exe.config");
+            string executor = Path.Combine(root, "site", "DalsaTix.Web", "bin", "DalsaTix.Core.Executor.exe.config");
+            Directory.CreateDirectory(Path.GetDirectoryName(streaming));
+            File.WriteAllText(streaming, "<configuration><appSettings><add key=\"StreamingKey\" value=\"kept\" /></appSettings><system.serviceModel><services><service name=\"s\"><host><baseAddresses>" +
+                "<add baseAddress=\"http://localhost:8081/Streaming/\" /></baseAddresses></host></service></services></system.serviceModel></configuration>");
+            File.WriteAllText(executor, "<configuration><appSettings><add key=\"ExecutorKey\" value=\"kept\" /></appSettings></configuration>");
+
+            var parameters = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll" }, Path.Combine(root, "driver.exe")) { GenerateExecutable = true };
+            Assert.False(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, SaveDriver).Errors.HasErrors);
+            var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + parameters.OutputAssembly + "\" \"" + ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
+            info.EnvironmentVariables["HOME"] = root;
+            using (var process = Process.Start(info))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                if (!process.WaitForExit(60000))
+                {
+                    Process.Start("pkill", "-P " + process.Id).WaitForExit();
+                }
+
+                // Saved: the window asks whether to restart the services.
+                Assert.Contains("Yes", output.Result);
+            }
+
+            string webConfig = File.ReadAllText(Path.Combine(root, "site", "DalsaTix.Web", "web.config"));
+            Assert.Contains("key=\"OnlineHelpURL\" value=\"http://help.example/\"", webConfig);
+            Assert.Contains("key=\"DeploymentType\" value=\"Enterprise\"", webConfig);
+            Assert.Contains("StreamingKey", File.ReadAllText(streaming));
+            Assert.Contains("ExecutorKey", File.ReadAllText(executor));
+            Directory.Delete(root, true);
+        }
+
         [Fact]
         public void Web_settings_are_read_from_and_written_to_the_web_config()
         {

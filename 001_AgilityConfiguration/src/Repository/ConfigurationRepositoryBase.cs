@@ -181,16 +181,23 @@ namespace Agility.Configuration.Repository
                         ExceptionLogger.WriteToLogFile(GetConfigSettingsName(configFileLocation), ex.Message, ex);
                         throw ex;
                     }
+                    bool settingsChanged = false;
                     foreach (string settingName in configurationUtilitySettings.Keys)
                     {
                         if (appSettings.Settings.AllKeys.Contains(settingName, StringComparer.OrdinalIgnoreCase))
                         {
                             appSettings.Settings[settingName].Value = configurationUtilitySettings[settingName];
+                            settingsChanged = true;
                         }
                     }
                     try
                     {
-                        configFile.Save();
+                        // A file that holds none of these keys is left as it is: saving it with its
+                        // appSettings read but unchanged drops the whole section on Mono.
+                        if (settingsChanged)
+                        {
+                            configFile.Save();
+                        }
                         // Refreshes this process's cached appSettings so later reads see the saved
                         // values.
                         ConfigurationManager.RefreshSection("appSettings");
@@ -266,19 +273,28 @@ namespace Agility.Configuration.Repository
             {
                 if (!string.IsNullOrEmpty(configFilePath))
                 {
-                    System.Configuration.Configuration configFile = GetConfigurationFileDetails(configFilePath);
-                    System.Web.Configuration.SessionStateSection sessionSection = (System.Web.Configuration.SessionStateSection)configFile.GetSection("system.web/sessionState");
+                    // The mode is set in the file's XML, as the base addresses are: Mono saves the
+                    // section with all its attributes, one of which it then can't read back. A file
+                    // without the section gets it, as a save of the section would add it.
+                    XmlDocument xdoc = new XmlDocument();
+                    LoadConfigFile(xdoc, configFilePath);
+                    XmlElement sessionSection = (XmlElement)xdoc.GetElementsByTagName("sessionState")[0];
+                    if (sessionSection == null)
+                    {
+                        XmlNode systemWeb = xdoc.DocumentElement["system.web"] ?? xdoc.DocumentElement.AppendChild(xdoc.CreateElement("system.web"));
+                        sessionSection = (XmlElement)systemWeb.AppendChild(xdoc.CreateElement("sessionState"));
+                    }
                     if (enableStickySession)
                     {
-                        sessionSection.Mode = System.Web.SessionState.SessionStateMode.InProc;
+                        sessionSection.SetAttribute("mode", System.Web.SessionState.SessionStateMode.InProc.ToString());
                     }
                     else
                     {
                         // Turning sticky sessions off sets the mode to Off rather than another
                         // out-of-process mode.
-                        sessionSection.Mode = System.Web.SessionState.SessionStateMode.Off;
+                        sessionSection.SetAttribute("mode", System.Web.SessionState.SessionStateMode.Off.ToString());
                     }
-                    configFile.Save();
+                    xdoc.Save(configFilePath);
                 }
             }
             catch (Exception ex)
