@@ -36,6 +36,7 @@ namespace Tests.AgilityConfiguration
         private const string WebConfig =
             "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
             "<add key=\"DeploymentType\" value=\"Enterprise\" />" +
+            "<add key=\"TenantDBConnectionString\" value=\"Data Source=db1;Initial Catalog=Tenants;Integrated Security=True\" />" +
             "<add key=\"CoreServicesLocation\" value=\"http://localhost/TaldeRo/\" />" +
             "<add key=\"OnlineHelpURL\" value=\"http://localhost/help\" />" +
             "<add key=\"MinifyDeployedForms\" value=\"true\" />" +
@@ -93,7 +94,7 @@ static class Driver {
             object settings = window.GetType().GetField(""configurationUtilitySettings"", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
             object web = settings.GetType().GetProperty(""WebSettings"").GetValue(settings, null);
             web.GetType().GetProperty(""OnlineHelpURL"").SetValue(web, ""http://help.example/"", null);
-            window.Controls[""btnSave""].PerformClick();
+            ((Button)window.Controls[""btnSave""]).PerformClick();
         };
         closer.Start(); clicker.Start();
         program.EntryPoint.Invoke(null, null);
