@@ -18,7 +18,7 @@ namespace Agility.Configuration.Repository
 {
     /// <summary>
     /// Reads and writes platform configuration files: appSettings through System.Configuration, and
-    /// WCF baseAddresses through raw XML. Failures are logged under a settings-group name and then
+    /// WCF baseAddresses and the session state mode through raw XML. Failures are logged under a settings-group name and then
     /// rethrown to the caller.
     /// </summary>
     public class ConfigurationRepositoryBase
