@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Caching;
 using Galtarix.CEBPM.DataLayer.Exceptions;
 using Xunit;
 
@@ -22,6 +23,17 @@ namespace Tests.DataLayer
             Assert.Equal(1, reloaded.Pages.Count);
             Assert.Equal("12.50", TestRepository.Field(reloaded, "Total").Text);
             Assert.Equal(2, reloaded.Fields.Count);
+        }
+
+        [Fact]
+        public void ExportAndImportKeepTheTypedFields()
+        {
+            var repository = TestRepository.Open();
+            var folder = (IRootFolder)TestRepository.NewDocument(repository).ParentFolder;
+
+            var imported = repository.Import(repository.Export(folder), "importer");
+
+            Assert.Equal(new[] { "Total", "Items" }, imported.Documents[0].Fields.Select(f => f.Name));
         }
 
         [Fact]

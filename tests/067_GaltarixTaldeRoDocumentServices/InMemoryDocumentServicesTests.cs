@@ -18,7 +18,8 @@ namespace Tests.TaldeRoDocumentServices
     public class InMemoryDocumentServicesTests : IDisposable
     {
         private const string FolderTypeXml =
-            "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000020</Id><Name>Batch</Name><Version>1</Version></Identity></FolderType>";
+            "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000020</Id><Name>Batch</Name><Version>1</Version></Identity>" +
+            "<FieldGroups><FieldGroup><Fields><CaptureField><Name>Customer</Name><FieldType>String</FieldType></CaptureField></Fields></FieldGroup></FieldGroups></FolderType>";
 
         [Fact]
         public void SerializedBatchDeserializesWithItsDocuments()

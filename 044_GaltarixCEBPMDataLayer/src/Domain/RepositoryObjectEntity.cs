@@ -1077,8 +1077,8 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         /// </returns>
         protected internal virtual RepositoryObjectFieldEntity GetIntermediateFieldEntity(FieldEntity field)
         {
-            // Returns null for a field whose intermediate entry was never removed, so a newly
-            // added field gets a null entry in ObjFields. Only an intermediate removed earlier by
+            // Returns null for a field whose intermediate entry was never removed; a new field (no
+            // Id yet) gets its link from the folder or document. Only an intermediate removed earlier by
             // RemoveFieldAssociation, and matched by the field's Id, is reused, so re-adding a
             // stored field brings back its existing row.
             return _temporarilyDeletedObjectFields.FirstOrDefault(f => f.Entity.Id == field.Id);

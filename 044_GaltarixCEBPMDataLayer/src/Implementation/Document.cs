@@ -542,12 +542,12 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             ClearFieldWrappers();
             foreach (var field in newFields)
             {
+                // Added before it gets an Id, so the document builds its link entity for the new field.
+                DocumentEntity.AddField(field);
                 if (Entity.Context.Repository.InMemory && !field.Id.HasValue)
                 {
                     field.Id = Guid.NewGuid();
                 }
-
-                DocumentEntity.AddField(field);
             }
 
             DocumentEntity.FieldValueChanged = true;

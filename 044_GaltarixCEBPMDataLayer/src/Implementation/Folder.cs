@@ -142,12 +142,12 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             foreach (var field in folderType.Fields)
             {
                 var newField = field.CloneDefinition();
+                // Added before it gets an Id, so the folder builds its link entity for the new field.
+                entity.AddField(newField);
                 if (entity.Context != null && entity.Context.Repository.InMemory)
                 {
                     newField.Id = Guid.NewGuid();
                 }
-
-                entity.AddField(newField);
             }
 
             entity.DropInheritedFields();

@@ -318,7 +318,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             {
                 _sync.Write(() =>
                 {
-                    _entity.Rotation = ((_entity.Rotation + (int)rot) % 360 + 360) % 360;
+                    // An unknown rotation (-1) counts as none.
+                    _entity.Rotation = ((Math.Max(_entity.Rotation, 0) + (int)rot) % 360 + 360) % 360;
 
                     // Text found on the unrotated image no longer matches the page.
                     if (!preserveOcrData)
