@@ -109,6 +109,14 @@ namespace Tests.DocumentServices
             }
         }
 
+        [Fact]
+        public void RotatesAPageByTheAngleGiven()
+        {
+            _services.RotatePages(Info, _document.Id, new[] { new PageImage(0) }, RotationType.Left90);
+
+            Assert.Equal(RotationType.Left90, _repository.GetDocumentById(_document.Id).Pages[0].Rotation);
+        }
+
         private static ConfigurationManager Configuration()
         {
             var file = Path.Combine(Path.GetTempPath(), "documentservices-test-" + Guid.NewGuid().ToString("N") + ".config");
