@@ -40,6 +40,9 @@ namespace Tests.DataLayerExtensions
             Converter.LoadFromDisk(document, path, new NoTypes());
 
             Assert.Equal("99.00", TestRepository.Field(document, "Total").Text);
+
+            // a second pass writes the extended data the first one left on the document
+            Converter.SaveToDisk(document, Directory.CreateDirectory(path + "-2").FullName, ConvertOptions.None, new Dictionary<string, string>());
         }
 
         /// <summary>The engine's view of the project: no other document types.</summary>
