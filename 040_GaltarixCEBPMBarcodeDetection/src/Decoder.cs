@@ -97,18 +97,48 @@ namespace Galtarix.CEBPM.BarcodeDetection
                 var points = result.ResultPoints ?? new ResultPoint[0];
                 int left = points.Length == 0 ? 0 : (int)points.Min(p => p.X);
                 int top = points.Length == 0 ? 0 : (int)points.Min(p => p.Y);
+                int width = points.Length == 0 ? 0 : (int)points.Max(p => p.X) - left;
+                int height = points.Length == 0 ? 0 : (int)points.Max(p => p.Y) - top;
+                if (height == 0 && width > 0)
+                {
+                    // A linear code is read along one row: its bars reach up and down from there
+                    // as far as the rows keep the row's pattern of dark and light.
+                    var bars = Enumerable.Range(left, width + 1).Select(x => IsDark(image, x, top)).ToArray();
+                    int bottom = top;
+                    while (top > 0 && HasBars(image, bars, left, top - 1))
+                        top--;
+                    while (bottom < image.Height - 1 && HasBars(image, bars, left, bottom + 1))
+                        bottom++;
+                    height = bottom - top + 1;
+                }
+
                 barcodes.Add(new BarcodeInfo
                 {
                     Type = wanted.First(t => Formats[t] == result.BarcodeFormat),
                     Value = result.Text,
                     Left = left,
                     Top = top,
-                    Width = points.Length == 0 ? 0 : (int)points.Max(p => p.X) - left,
-                    Height = points.Length == 0 ? 0 : (int)points.Max(p => p.Y) - top
+                    Width = width,
+                    Height = height
                 });
             }
 
             return barcodes;
+        }
+
+        private static bool IsDark(Bitmap image, int x, int y)
+        {
+            return image.GetPixel(x, y).GetBrightness() < 0.5f;
+        }
+
+        /// <summary>
+        /// A row crosses the bars when at least nine in ten of its pixels between the code's ends
+        /// are dark or light as in the row the code was read on.
+        /// </summary>
+        private static bool HasBars(Bitmap image, bool[] bars, int left, int y)
+        {
+            int same = Enumerable.Range(0, bars.Length).Count(i => IsDark(image, left + i, y) == bars[i]);
+            return same * 10 >= bars.Length * 9;
         }
 
         /// <summary>

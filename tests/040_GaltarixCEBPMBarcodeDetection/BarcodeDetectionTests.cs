@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Linq;
 using Galtarix.CEBPM.BarcodeDetection;
 using Galtarix.CEBPM.ProcessingService.Interfaces;
@@ -20,6 +21,26 @@ namespace Tests.BarcodeDetection
             Assert.Equal(new[] { "ABCX" }, Decode(BarcodeFormat.CODE_39, BarcodeType.Code39, true, "ABCX", "ABCY"));
             // Without validation every code read is kept, under the type that was asked for.
             Assert.Equal(new[] { "12345670", "12345671" }, Decode(BarcodeFormat.ITF, BarcodeType.Code25, false, "12345670", "12345671"));
+        }
+
+        [Fact]
+        public void ALinearCodeGetsTheHeightOfItsBars()
+        {
+            var settings = new DecoderSettings();
+            settings.EnableBarcodeType(BarcodeType.Code128);
+            var writer = new BarcodeWriter { Format = BarcodeFormat.CODE_128, Options = { Width = 400, Height = 60, Margin = 20, PureBarcode = true } };
+            using (var code = writer.Write("CSPP-0042"))
+            using (var page = new Bitmap(400, 200))
+            {
+                using (var graphics = Graphics.FromImage(page))
+                {
+                    graphics.Clear(Color.White);
+                    graphics.DrawImage(code, 0, 70, 400, 60);
+                }
+
+                var barcode = Assert.Single(Decoder.Decode(page, settings));
+                Assert.Equal(new[] { 70, 60 }, new[] { barcode.Top, barcode.Height });
+            }
         }
 
         private static string[] Decode(BarcodeFormat format, BarcodeType type, bool validate, params string[] values)
