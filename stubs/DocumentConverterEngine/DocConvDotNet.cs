@@ -191,7 +191,7 @@ namespace galtarix.tna
                     foreach (var line in lines.Skip(first).Take(linesPerPage))
                         content.Append('(').Append(line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") '\n");
                     content.Append("ET");
-                    page.Contents.CreateSingleContent().Stream.Value = Encoding.ASCII.GetBytes(content.ToString());
+                    page.Contents.AppendContent().CreateStream(Encoding.ASCII.GetBytes(content.ToString()));
                 }
 
                 document.Save(path);

@@ -53,7 +53,8 @@ namespace Tests.DocumentConversionService
             });
 
             Assert.Equal("invoice.pdf", result.ResultFilename);
-            Assert.StartsWith("%PDF", Encoding.ASCII.GetString(File.ReadAllBytes(Path.Combine(_folder, result.ResultFilename)), 0, 4));
+            using (var pdf = UglyToad.PdfPig.PdfDocument.Open(Path.Combine(_folder, result.ResultFilename)))
+                Assert.Contains("Invoice 42", pdf.GetPage(1).Text);
         }
 
         [Fact]

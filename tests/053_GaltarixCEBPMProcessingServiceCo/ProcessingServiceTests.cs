@@ -109,11 +109,11 @@ namespace Tests.ProcessingServiceCore
         [Fact]
         public void AnalyseImageQualityFindsADarkImageUndersaturated()
         {
+            // The oversaturation thresholds keep their defaults: a grey page is not too bright.
             var settings = new ImageQualityAnalysisActivitySettings
             {
                 BlurThreshold = 0, BlurPercentThreshold = 100,
-                UnderSaturationThreshold = 40, UnderSaturationPercentThreshold = 50,
-                OversaturationThreshold = 250, OversaturationPercentThreshold = 50
+                UnderSaturationThreshold = 40, UnderSaturationPercentThreshold = 50
             };
 
             var dark = _service.AnalyseImageQuality(new ImageQualityTask { Filepath = Page(Color.FromArgb(10, 10, 10), true), ImageQualityAnalysisActivitySettings = settings });
