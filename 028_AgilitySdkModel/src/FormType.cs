@@ -3,9 +3,11 @@ namespace Agility.Sdk.Model
     using CoreFormType = DalsaTix.Core.Model.Enumerations.FormType;
 
     /// <summary>
-    /// The form types the SDK form factory builds, as the short values the SDK forms carry. A type
-    /// the core model also has takes the core value, so it converts to the core form type; the SDK
-    /// only types follow the last core value.
+    /// The form types the SDK form factory builds, as the short values the SDK forms carry. Each
+    /// takes the value of the core form type it stands for, so the factory builds the SDK form of a
+    /// core form's type and the form converts back to the same core form type. The four document and
+    /// the four folder types are the core's four stages (scan, validation, verification, document
+    /// review) in the order the factory lists them.
     /// </summary>
     public static class FormType
     {
@@ -27,7 +29,7 @@ namespace Agility.Sdk.Model
 
         public const short CaptureVerification = (short)CoreFormType.CaptureVerificationActivityForm;
 
-        public const short CaptureDocumentReview = (short)CoreFormType.CaptureDocumentReviewForm;
+        public const short CaptureDocumentReview = (short)CoreFormType.DocumentScan;
 
         public const short CaptureScan = (short)CoreFormType.CaptureScanActivityForm;
 
@@ -53,20 +55,20 @@ namespace Agility.Sdk.Model
 
         public const short XPlatformDocumentForm = (short)CoreFormType.DocumentScan;
 
-        public const short CaptureDocumentReviewActivity = 41;
+        public const short CaptureDocumentReviewActivity = (short)CoreFormType.CaptureDocumentReviewForm;
 
-        public const short Document_2 = 42;
+        public const short Document_2 = (short)CoreFormType.DocumentValidation;
 
-        public const short Folder = 43;
+        public const short Folder = (short)CoreFormType.FolderDocumentReview;
 
-        public const short Folder_2 = 44;
+        public const short Folder_2 = (short)CoreFormType.FolderValidation;
 
-        public const short ManageAllDocuments = 45;
+        public const short ManageAllDocuments = (short)CoreFormType.DocumentDocumentReview;
 
-        public const short ManageAllFolders = 46;
+        public const short ManageAllFolders = (short)CoreFormType.FolderVerification;
 
-        public const short UploadFolder = 47;
+        public const short UploadFolder = (short)CoreFormType.FolderScan;
 
-        public const short ValidationStation = 48;
+        public const short ValidationStation = (short)CoreFormType.TakeActivityWorkspaceForm;
     }
 }

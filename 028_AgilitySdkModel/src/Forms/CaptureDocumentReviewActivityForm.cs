@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Forms
         /// </summary>
         public CaptureDocumentReviewActivityForm()
         {
-            this.FormType = Agility.Sdk.Model.FormType.CaptureDocumentReview;
+            this.FormType = Agility.Sdk.Model.FormType.CaptureDocumentReviewActivity;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.Forms {
         public static Form CreateForm(short formType, string formName, short primaryFormFactor = 0) {
             Form form = null;
             switch (formType) {
-                // Login, WorkQueue and Simple set only the name; FormType is not assigned here.
+                // Login and Simple set only the name; their constructors set FormType.
                 case FormType.Login :
                     form = new LogOnForm();
                     form.FormIdentity.Name = formName;
@@ -17,6 +17,7 @@ namespace Agility.Sdk.Model.Forms {
                 case FormType.WorkQueue:
                     form = new WorkQueueForm();
                     form.FormIdentity.Name = formName;
+                    form.FormType = formType;
                     break;
                 case FormType.Simple:
                     form = new SimpleForm();
