@@ -10,7 +10,7 @@ namespace DalsaTix.Core.Model.Forms
     /// <summary>
     /// Represents the log-on form.
     /// </summary>
-    [DataContract(IsReference = true, Name = "LogOnForm", Namespace = APPCONSTANTS.EFORMDEF_ASSEMBLY_URL)]
+    [DataContract(Name = "LogOnForm", Namespace = APPCONSTANTS.EFORMDEF_ASSEMBLY_URL)]
     public class LogOnForm : Form
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace DalsaTix.Core.Model.Forms
     /// </summary>
     [XmlInclude(typeof(MFPTakeActivityForm))] // Force MFPTakeActivityForm to be part of serializer list
     [KnownType(typeof(MFPTakeActivityForm))] // Force MFPTakeActivityForm to be part of DataContractSerializer list
-    [DataContract(IsReference = true, Name = "SimpleForm", Namespace = APPCONSTANTS.EFORMDEF_ASSEMBLY_URL)]
+    [DataContract(Name = "SimpleForm", Namespace = APPCONSTANTS.EFORMDEF_ASSEMBLY_URL)]
     public class SimpleForm : Form
     {
         #region constructors
