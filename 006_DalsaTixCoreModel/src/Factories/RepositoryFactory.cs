@@ -1,3 +1,4 @@
+using System;
 using System.Net.Http;
 using System.Runtime.Serialization;
 using System.ServiceModel;
@@ -5,6 +6,7 @@ using System.ServiceModel;
 
 using DalsaTix.Integration.Common;
 using DalsaTix.Integration.Model.Integration;
+using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Interfaces.Repository;
 
@@ -18,6 +20,10 @@ namespace DalsaTix.Core.Model.Factories
     [DataContract]
     public static class RepositoryFactory
     {
+        private const string SqlServerCaptureStore = "Galtarix.CEBPM.Server.Repository.SqlServer.";
+
+        private const string SqlAzureCaptureStore = "Galtarix.CEBPM.Server.Repository.SqlAzure.";
+
         /// <summary>
         /// Every factory method follows the same pattern: resolve by the interface type, then cast.
         /// If the registration is not of a type implementing the interface, the cast throws
@@ -199,20 +205,21 @@ namespace DalsaTix.Core.Model.Factories
         /// <summary>
         /// The method name says capture configuration, but the type resolved is
         /// ITransConfigRepository. Callers searching by interface name will not find a method with
-        /// a matching name.
+        /// a matching name. The store is the SQL Azure one on an Azure deployment, else the SQL
+        /// Server one, loaded by name as ConfigSettingsFactory does.
         /// </summary>
         public static ITransConfigRepository CreateCaptureConfigurationRepository()
         {
-            return (ITransConfigRepository)DependencyInjector.ResolveType(typeof(ITransConfigRepository));
+            return (ITransConfigRepository)DependencyInjector.ResolveType(typeof(ITransConfigRepository), false, Type.GetType((ConfigSettings.IsAzure() ? SqlAzureCaptureStore : SqlServerCaptureStore) + "TransformationRepository, Enterprise"));
         }
 
         /// <summary>
         /// The method name says capture project, but the type resolved is the general
-        /// IProjectRepository.
+        /// IProjectRepository; the store is chosen as for the capture configuration.
         /// </summary>
         public static IProjectRepository CreateCaptureProjectRepository()
         {
-            return (IProjectRepository)DependencyInjector.ResolveType(typeof(IProjectRepository));
+            return (IProjectRepository)DependencyInjector.ResolveType(typeof(IProjectRepository), false, Type.GetType((ConfigSettings.IsAzure() ? SqlAzureCaptureStore : SqlServerCaptureStore) + "ProjectRepository, Enterprise"));
         }
 
         public static IIntegrationRepository CreateIntegrationRepository()
