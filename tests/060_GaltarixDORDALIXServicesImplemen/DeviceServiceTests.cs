@@ -24,5 +24,13 @@ namespace Tests.GaltarixDORDALIXServicesImplementation
             Assert.Equal(device.GlobalID, found.GlobalID);
             Assert.Null(new DeviceService().DeviceLookup(new ClientDevice { DeviceID = Guid.NewGuid().ToString("N") }));
         }
+
+        [Fact]
+        public void ThinClientLoginLicenceCheckIsRefusedWithoutALicence()
+        {
+            var response = new DeviceService().CheckLicense();
+
+            Assert.Equal(5, response.ErrorCode);
+        }
     }
 }

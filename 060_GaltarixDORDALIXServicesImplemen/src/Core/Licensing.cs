@@ -1,3 +1,5 @@
+// Stand-in for the licence server of the device services (not here): it grants no licence, so
+// every verification is refused.
 using System;
 
 namespace Galtarix.DORDALIX.Licensing
@@ -38,7 +40,7 @@ namespace Galtarix.DORDALIX.Licensing
 
     /// <summary>
     /// Stand-in for the licence server (not available here): it grants no licence, so every
-    /// check that needs one is refused.
+    /// verification is refused, whatever count or device it is asked about.
     /// </summary>
     public sealed class LicenseServerManager : IDordalixLicenseManager
     {
@@ -56,35 +58,29 @@ namespace Galtarix.DORDALIX.Licensing
             get { return true; }
         }
 
-        private static void Refuse(int count)
+        private static void Refuse()
         {
-            if (count > 0)
-            {
-                throw new DordalixLicenseException(NotLicensed);
-            }
+            throw new DordalixLicenseException(NotLicensed);
         }
 
         public void VerifyDeviceLicenses(int deviceCount)
         {
-            Refuse(deviceCount);
+            Refuse();
         }
 
         public void VerifyMobileDeviceLicenses(int mobileDeviceCount)
         {
-            Refuse(mobileDeviceCount);
+            Refuse();
         }
 
         public void VerifyThinClientLicenses(int thinClientCount)
         {
-            Refuse(thinClientCount);
+            Refuse();
         }
 
         public void VerifyExplicitLicense(string deviceId)
         {
-            if (!string.IsNullOrEmpty(deviceId))
-            {
-                throw new DordalixLicenseException(NotLicensed);
-            }
+            Refuse();
         }
 
         public void Dispose()
