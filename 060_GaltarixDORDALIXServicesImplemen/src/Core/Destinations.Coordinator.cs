@@ -40,14 +40,29 @@ namespace Galtarix.DORDALIX.Destinations.Coordinator
             }
 
             var factories = new Dictionary<string, IDestinationFactory>(StringComparer.OrdinalIgnoreCase);
-            foreach (var type in AppDomain.CurrentDomain.GetAssemblies().SelectMany(LoadableTypes)
-                .Where(t => typeof(IDestinationFactory).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+            foreach (var type in AppDomain.CurrentDomain.GetAssemblies().SelectMany(LoadableTypes).Where(IsDestinationFactory))
             {
                 var factory = (IDestinationFactory)Activator.CreateInstance(type);
                 factories[factory.UniqueName] = factory;
             }
 
             return factories;
+        }
+
+        /// <summary>
+        /// A type that can't load (its base or an interface needs an assembly not here) is no
+        /// factory.
+        /// </summary>
+        private static bool IsDestinationFactory(Type type)
+        {
+            try
+            {
+                return typeof(IDestinationFactory).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         private static IEnumerable<Type> LoadableTypes(Assembly assembly)
