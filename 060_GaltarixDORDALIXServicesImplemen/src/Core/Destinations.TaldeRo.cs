@@ -1,38 +1,53 @@
-// Stand-in for the TaldeRo platform (its server and SDK are not here): TaldeRo destinations, scan
-// activities, sessions, forms and the TaldeRo scan job calls fail with TaldeRoException.
+// The TaldeRo platform as the device services use it: what asks the platform (sessions, forms,
+// categories, scan activities, jobs, e-mail) goes through its SDK (084's clients over 028's
+// contracts) to the SDK services at the configured SdkServicesLocation; the form versions and
+// button IDs of scan activities are read and built here.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Agility.Sdk.Model.Activities;
+using Agility.Sdk.Model.Email;
+using Agility.Sdk.Model.Forms;
+using Agility.Sdk.Model.Jobs;
+using Agility.Sdk.Model.Processes;
+using Agility.Sdk.Model.Resources;
+using Agility.Sdk.Model.Users;
+using Agility.Sdk.Model.Variables;
+using Agility.Sdk.Services.Rest.SharedLogic;
 using Galtarix.DORDALIX.DataModel.Common.Setup;
+using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 using Galtarix.DORDALIX.DataModel.WCF.Client;
+using Galtarix.DORDALIX.DataModel.Common.Document;
+using Galtarix.DORDALIX.DataModel.WCF.Legacy;
+using Galtarix.DORDALIX.DataModel.WCF.ScanJobs;
+using Galtarix.DORDALIX.DataStorage.Settings;
+using Galtarix.DORDALIX.Destinations.TaldeRo;
+using Galtarix.DORDALIX.Security;
+using Galtarix.DORDALIX.Services.Implementation.Resources;
+using TaldeRo.Sdk;
+using CategoryFilter = Agility.Sdk.Model.Categories.CategoryFilter;
+using CategoryIdentity = Agility.Sdk.Model.Categories.CategoryIdentity;
 
 namespace Galtarix.DORDALIX.Destinations.TaldeRo
 {
-    public class TaldeRoException : System.Exception
+    /// <summary>
+    /// An error condition of the TaldeRo platform, with the key of its message.
+    /// </summary>
+    public class TaldeRoException : DORDALIXBaseException
     {
-        public TaldeRoException()
-        {
-        }
-
         public TaldeRoException(string message)
             : base(message)
         {
         }
 
-        public int ErrorCode { get; set; }
         public string ErrorKey { get; set; }
-
-        /// <summary>
-        /// The error of every call that needs the TaldeRo platform, which is not here.
-        /// </summary>
-        internal static TaldeRoException Unavailable()
-        {
-            return new TaldeRoException("The TaldeRo platform is not available.") { ErrorKey = "TaldeRoUnavailable" };
-        }
     }
 
     /// <summary>
-    /// Stand-in for the TaldeRo platform destination (its categories and shortcuts live on a
-    /// TaldeRo server reached through its SDK, which is not here): every lookup fails with
-    /// TaldeRoException.
+    /// The TaldeRo platform destination: its shortcuts are the forms of the platform and its
+    /// categories the platform's categories (IDs as GUIDs in "N" form), seen in a session of the
+    /// context's user.
     /// </summary>
     public class TaldeRoDestination
     {
@@ -43,46 +58,93 @@ namespace Galtarix.DORDALIX.Destinations.TaldeRo
 
         public DordalixDestinationContext Context { get; private set; }
 
-        public IEnumerable<Shortcut> GetShortcutsForUserOrderByName(IEnumerable<string> categoryPath)
+        private string SessionId
         {
-            throw TaldeRoException.Unavailable();
+            get { return TaldeRoServiceHelper.GetSession(Context.UserID).SessionId; }
         }
 
+        private static CategoryIdentity LastCategory(IEnumerable<string> categoryPath)
+        {
+            var id = categoryPath == null ? null : categoryPath.LastOrDefault();
+            return id == null ? null : new CategoryIdentity { Id = id };
+        }
+
+        public IEnumerable<Shortcut> GetShortcutsForUserOrderByName(IEnumerable<string> categoryPath)
+        {
+            return GetShortcutsOrderByName(true, null, categoryPath);
+        }
+
+        /// <summary>
+        /// The forms of the category the path ends in (all forms without a path), only those of
+        /// the given form IDs when there are any; for a user, only the forms the user may run.
+        /// </summary>
         public IEnumerable<Shortcut> GetShortcutsOrderByName(bool forUser, IList<string> forms, IEnumerable<string> categoryPath)
         {
-            throw TaldeRoException.Unavailable();
+            var filter = new FormFilter { CategoryIdentity = LastCategory(categoryPath), ApplyRuntimeSecurity = forUser };
+            return new FormService().GetForms(SessionId, filter)
+                .Where(f => forms == null || forms.Count == 0 || forms.Contains(f.FormIdentity.Id, StringComparer.OrdinalIgnoreCase))
+                .Select(f => new Shortcut { GlobalID = new Guid(f.FormIdentity.Id), Name = f.FormIdentity.Name, DisplayName = f.FormIdentity.Name })
+                .OrderBy(s => s.Name).ToList();
         }
 
         public IEnumerable<Category> GetCategoriesForUserOrderByName(IEnumerable<string> categoryPath)
         {
-            throw TaldeRoException.Unavailable();
+            return GetCategoriesOrderByName(true, categoryPath);
         }
 
+        /// <summary>
+        /// The categories under the one the path ends in (the top categories without a path); for
+        /// a user, only those the user may see.
+        /// </summary>
         public IEnumerable<Category> GetCategoriesOrderByName(bool forUser, IEnumerable<string> categoryPath)
         {
-            throw TaldeRoException.Unavailable();
+            return GetCategories(new CategoryFilter { ParentCategory = LastCategory(categoryPath), CheckAccess = forUser }).OrderBy(c => c.DisplayName).ToList();
         }
 
         public IEnumerable<Category> GetCategoriesByName(IEnumerable<string> categoryNames)
         {
-            throw TaldeRoException.Unavailable();
+            return GetCategories(new CategoryFilter()).Where(c => categoryNames.Contains(c.DisplayName)).ToList();
         }
 
         public IEnumerable<Category> GetCategoriesById(IEnumerable<string> categoryIds)
         {
-            throw TaldeRoException.Unavailable();
+            var service = new CategoryService();
+            var sessionId = SessionId;
+            return categoryIds.Select(id => service.GetCategory(sessionId, new CategoryIdentity { Id = id }))
+                .Select(c => new Category { GlobalID = new Guid(c.Identity.Id), DisplayName = c.Identity.Name }).ToList();
         }
 
+        /// <summary>
+        /// The category of a path of names from the top ("Finance/Invoices"), or null when a
+        /// name on the way is not there.
+        /// </summary>
         public Category GetCategoryByPath(string pathToCategory)
         {
-            throw TaldeRoException.Unavailable();
+            Category category = null;
+            foreach (var name in pathToCategory.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var parent = category == null ? null : new[] { category.GlobalID.ToString("N") };
+                category = GetCategoriesOrderByName(false, parent).FirstOrDefault(c => c.DisplayName == name);
+                if (category == null)
+                {
+                    return null;
+                }
+            }
+
+            return category;
+        }
+
+        private IEnumerable<Category> GetCategories(CategoryFilter filter)
+        {
+            return new CategoryService().GetCategories(SessionId, filter)
+                .Select(c => new Category { GlobalID = new Guid(c.Identity.Id), DisplayName = c.Identity.Name });
         }
     }
 
     /// <summary>
-    /// Stand-in for the TaldeRo scan-activity destination (scan activities of TaldeRo processes):
-    /// without the TaldeRo platform no device takes part and every lookup fails with
-    /// TaldeRoException.
+    /// The scan activities of TaldeRo processes that wait for the user at a device. The form
+    /// version of a scan-activity button is "embedded process count:node ID:activity name" (the
+    /// name may hold ':'); its button ID is the job ID.
     /// </summary>
     public class TaldeRoScanActivityDestination
     {
@@ -93,168 +155,222 @@ namespace Galtarix.DORDALIX.Destinations.TaldeRo
 
         public DordalixDestinationContext Context { get; private set; }
 
+        /// <summary>
+        /// The scan activities of the user's work queue that are meant for devices, at most as
+        /// many as the setting shows, by name; none on a device that takes no part in them.
+        /// </summary>
         public IEnumerable<Shortcut> GetShortcutsForUserOrderByName(ClientDevice device)
         {
-            throw TaldeRoException.Unavailable();
+            if (!IsValidManufacturer(device))
+            {
+                return new List<Shortcut>();
+            }
+
+            var filter = new JobActivityFilter
+            {
+                MaxActivitiesCount = SettingsManager.Instance.DordalixSystem.ScanActivityShortcutsToDisplay,
+                UseCombinedWorkQueue = true,
+                MFPFilterCriteria = 1,
+            };
+            var sessionId = TaldeRoServiceHelper.GetSession(Context.UserID).SessionId;
+            return new ActivityService().GetWorkQueue(sessionId, filter).JobActivitySummaryCollection
+                .Select(a => new Shortcut { GlobalID = new Guid(a.JobId), Name = a.NodeName, DisplayName = a.NodeName })
+                .OrderBy(s => s.Name).ToList();
         }
 
+        /// <summary>
+        /// Whether the device takes part in scan activities: its vendor is one of the allowed
+        /// devices of the settings, or its model starts with one.
+        /// </summary>
         public static bool IsValidManufacturer(ClientDevice device)
         {
-            return false;
+            return device != null && SettingsManager.Instance.DordalixSystem.ScanActivityAllowedDevices.Split(',').Any(allowed =>
+                string.Equals(device.DeviceVendor, allowed, StringComparison.OrdinalIgnoreCase) ||
+                (device.DeviceModel != null && device.DeviceModel.StartsWith(allowed, StringComparison.OrdinalIgnoreCase)));
         }
 
-        public static bool IsValidManufacturer(Device device)
-        {
-            return false;
-        }
-
+        /// <summary>
+        /// The ID of a scan-activity button on a device: the ID of its job activity
+        /// ("job-embedded process count-node"), as one job can wait at several activities.
+        /// </summary>
         public static string BuildGlobalIdString(ClientButton button)
         {
-            throw TaldeRoException.Unavailable();
+            return JobActivityHelper.BuildJobActivityId(new JobActivityIdentity
+            {
+                JobId = button.ButtonID,
+                EmbeddedProcessCount = (short)GetEmbeddedProcessCountFromFormVersion(button.FormVersion),
+                NodeId = short.Parse(GetNodeIdFromFormVersion(button.FormVersion), CultureInfo.InvariantCulture),
+            });
+        }
+
+        private static string[] FormVersionParts(string formVersion)
+        {
+            var parts = formVersion.Split(new[] { ':' }, 3);
+            if (parts.Length != 3)
+            {
+                throw new TaldeRoException("Not the form version of a scan activity: " + formVersion) { ErrorKey = "CsfScanSettingError" };
+            }
+
+            return parts;
         }
 
         public static string GetActivityNameFromFormVersion(string formVersion)
         {
-            throw TaldeRoException.Unavailable();
+            return FormVersionParts(formVersion)[2];
         }
 
         public static string GetNodeIdFromFormVersion(string formVersion)
         {
-            throw TaldeRoException.Unavailable();
+            return FormVersionParts(formVersion)[1];
         }
 
         public static int GetEmbeddedProcessCountFromFormVersion(string formVersion)
         {
-            throw TaldeRoException.Unavailable();
+            return int.Parse(FormVersionParts(formVersion)[0], CultureInfo.InvariantCulture);
         }
     }
 }
 
 namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
 {
-    using System.Collections.Generic;
-    using Galtarix.DORDALIX.Destinations.TaldeRo;
-
     /// <summary>
-    /// Stand-in for the calls to the TaldeRo platform (sessions, forms, scan activities): there is
-    /// no TaldeRo server here, so every call fails with TaldeRoException. The result types carry
-    /// only the members the callers read.
+    /// The calls of the device services to the TaldeRo platform, through its SDK: the answers are
+    /// the platform's.
     /// </summary>
     public static class TaldeRoServiceHelper
     {
-        public class Session
+        /// <summary>
+        /// The forms of the platform in a session.
+        /// </summary>
+        public static IEnumerable<FormSummary2> GetAllForms(string sessionId)
         {
-            public string SessionId { get; set; }
+            return new FormService().GetForms(sessionId, new FormFilter());
         }
 
-        public class Identity
-        {
-            public string Id { get; set; }
-            public string Name { get; set; }
-        }
-
-        public class Form
-        {
-            public Identity FormIdentity { get; set; }
-        }
-
-        public class VariableType
-        {
-            public int Value { get; set; }
-        }
-
-        public class Variable
-        {
-            public string Id { get; set; }
-            public object Value { get; set; }
-            public VariableType VariableType { get; set; }
-        }
-
-        public class Variables
-        {
-            public List<Variable> InputVariables { get; set; }
-            public List<Variable> OutputVariables { get; set; }
-        }
-
-        public class ActivityIdentity
-        {
-            public int EmbeddedProcessCount { get; set; }
-            public string NodeId { get; set; }
-        }
-
-        public class Activity
-        {
-            public Variables InputOutputVariables { get; set; }
-            public Identity Process { get; set; }
-            public ActivityIdentity Identity { get; set; }
-        }
-
-        public static IEnumerable<Form> GetAllForms(string sessionId)
-        {
-            throw TaldeRoException.Unavailable();
-        }
-
+        /// <summary>
+        /// A session of the platform for a user (a user of the platform, not of Windows).
+        /// </summary>
         public static Session GetSession(string userId)
         {
-            throw TaldeRoException.Unavailable();
+            return new UserService().GetSession(new UserIdentity2 { UserId = userId });
         }
 
-        public static Activity TakeActivity(string sessionId, string buttonId, string activityName, string nodeId, int embeddedProcessCount)
+        /// <summary>
+        /// Takes the scan activity of a job (the button ID) for the session's user.
+        /// </summary>
+        public static JobActivity TakeActivity(string sessionId, string buttonId, string activityName, string nodeId, int embeddedProcessCount)
         {
-            throw TaldeRoException.Unavailable();
+            return new ActivityService().TakeActivity(sessionId, new JobActivityIdentity
+            {
+                JobId = buttonId,
+                ActivityName = activityName,
+                NodeId = short.Parse(nodeId, CultureInfo.InvariantCulture),
+                EmbeddedProcessCount = (short)embeddedProcessCount,
+            });
         }
 
-        public static string GetFolderTypeID(string variableId, Identity process, string sessionId)
+        private static object VariableValue(string variableId, ProcessIdentity process, string sessionId)
         {
-            throw TaldeRoException.Unavailable();
+            var variable = new ProcessService().GetProcessVariables(sessionId, process).FirstOrDefault(v => v.Identity != null && v.Identity.Id == variableId);
+            return variable == null ? null : variable.Value;
         }
 
-        public static string GetDocumentTypeID(string variableId, Identity process, string sessionId)
+        /// <summary>
+        /// The folder type of a folder variable of the process, or null.
+        /// </summary>
+        public static string GetFolderTypeID(string variableId, ProcessIdentity process, string sessionId)
         {
-            throw TaldeRoException.Unavailable();
+            var value = VariableValue(variableId, process, sessionId) as FolderVariableValue;
+            return value == null ? null : value.FolderType;
         }
 
+        /// <summary>
+        /// The document type of a document variable of the process, or null.
+        /// </summary>
+        public static string GetDocumentTypeID(string variableId, ProcessIdentity process, string sessionId)
+        {
+            var value = VariableValue(variableId, process, sessionId) as DocumentVariableValue;
+            return value == null ? null : value.DocumentType;
+        }
+
+        /// <summary>
+        /// A scan activity must give the scan a place: a folder or document to add it to, or the
+        /// type of a new one. Without any, the activity taken is given back to the platform and
+        /// the scan is refused. The activity is the button's job at "embedded process count:node".
+        /// </summary>
         public static void CheckErrorConditions(string targetFolderId, string targetDocumentId, string targetFolderTypeId, string targetDocumentTypeId,
             string sessionId, string buttonId, string embeddedNodeId)
         {
-            throw TaldeRoException.Unavailable();
+            if (new[] { targetFolderId, targetDocumentId, targetFolderTypeId, targetDocumentTypeId }.All(string.IsNullOrEmpty))
+            {
+                var countAndNode = embeddedNodeId.Split(':');
+                new ActivityService().CancelActivity(sessionId, new JobActivityIdentity
+                {
+                    JobId = buttonId,
+                    EmbeddedProcessCount = short.Parse(countAndNode[0], CultureInfo.InvariantCulture),
+                    NodeId = short.Parse(countAndNode[1], CultureInfo.InvariantCulture),
+                });
+                throw new TaldeRoException(ScanErrors.CsfScanSettingError) { ErrorKey = "CsfScanSettingError" };
+            }
         }
 
-        public static string GetEventName(string sessionId, string buttonId, int embeddedProcessCount, string nodeId)
+        /// <summary>
+        /// The event the device reports after the scan: the ID of the job activity
+        /// ("job-embedded process count-node"), by which the job is found again.
+        /// </summary>
+        public static string GetEventName(string sessionId, string buttonId, short embeddedProcessCount, short nodeId)
         {
-            throw TaldeRoException.Unavailable();
+            return JobActivityHelper.BuildJobActivityId(new JobActivityIdentity { JobId = buttonId, EmbeddedProcessCount = embeddedProcessCount, NodeId = nodeId });
         }
     }
 }
 
 namespace Galtarix.DORDALIX.Services.Implementation
 {
-    using System.Collections.Generic;
-    using Galtarix.DORDALIX.DataModel.Common.Document;
-    using Galtarix.DORDALIX.DataModel.WCF.Legacy;
-    using Galtarix.DORDALIX.DataModel.WCF.ScanJobs;
-    using Galtarix.DORDALIX.Destinations.TaldeRo;
-
     /// <summary>
-    /// Stand-in for the scan job service of the TaldeRo platform (pages kept in the TaldeRo data
-    /// store, jobs ended on the TaldeRo server): without the platform its own calls fail with
-    /// TaldeRoException; the rest is the scan job service.
+    /// The scan job service on the TaldeRo platform: a scan that a device gives up ends the job of
+    /// its scan activity on the platform, and the user is told by e-mail.
     /// </summary>
     public class TaldeRoScanJobService : ScanJobService
     {
+        /// <summary>
+        /// Adds a page whose image is already stored (the ID of the stored image; the page keeps
+        /// no size).
+        /// </summary>
         public ScanPageResponse ScanPage(ScanPageRequest request, PageCollection pageCollection, string storedImageId, long storedImageSize)
         {
-            throw TaldeRoException.Unavailable();
+            return ScanPage(request, pageCollection, storedImageId, string.Empty);
         }
 
+        /// <summary>
+        /// Terminates the job of the scan activity the index fields come from (its after-scan
+        /// event names the job activity); other scans have no job to end.
+        /// </summary>
         public static void TerminateJob(IEnumerable<JavaIndexField> indexFields)
         {
-            throw TaldeRoException.Unavailable();
+            var afterScanEvent = indexFields == null ? null : indexFields.FirstOrDefault(f => f.Name == "AfterScanEvent");
+            if (afterScanEvent != null)
+            {
+                var activity = JobActivityHelper.GetJobActivityIdentity(afterScanEvent.Value);
+                new JobService().TerminateJob(TaldeRoServiceHelper.GetSession(DordalixSession.CurrentUserId).SessionId, new JobIdentity { Id = activity.JobId });
+            }
         }
 
+        /// <summary>
+        /// Tells the user by e-mail (the address the platform has for the user) that the scan was
+        /// given up, and why.
+        /// </summary>
         public static void SendEmailNotification(string userId, string reason, IEnumerable<JavaIndexField> indexFields)
         {
-            throw TaldeRoException.Unavailable();
+            var session = TaldeRoServiceHelper.GetSession(userId);
+            var address = new ResourceService().GetResourceEmailAddress(session.SessionId, new ResourceIdentity { Id = session.ResourceId });
+            var email = new EmailInfo
+            {
+                Subject = ScanErrors.CsfScanFailure,
+                Body = ScanErrors.CsfReason + ": " + reason + "\r\n" + ScanErrors.CsfFailure,
+            };
+            email.ToField.Add(new Recipient { EmailTarget = address });
+            new ServerService().SendEmail(session.SessionId, email, null);
         }
     }
 }
