@@ -8,6 +8,7 @@ using System.ServiceModel.Channels;
 using System.Reflection;
 
 using Agility.Common.Validation;
+using DalsaTix.Common.Utilities;
 using ModelReferencesWebServices = DalsaTix.Core.Model.References.WebServices;
 using ScriptingDotNetAssembly = DalsaTix.Scripting.DotNetAssembly;
 
@@ -96,13 +97,9 @@ namespace DalsaTix.Core
             //below check is needed for .Net 4.5 framework.
             options.ReferencedAssemblies.Add("System.Net.Http.dll");
             // The generated proxy must reference these assemblies for the types named in the
-            // snippet to resolve. They are loaded from the directory of this assembly, using
-            // CodeBase because Location may be a shadow-copy path.
-            string codebase =
-            new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
-            codebase = System.IO.Path.GetDirectoryName(codebase);
-            options.ReferencedAssemblies.Add(codebase + "\\" + "DalsaTix.Common.dll");
-            options.ReferencedAssemblies.Add(codebase + "\\" + "DalsaTix.Core.Model.dll");
+            // snippet to resolve.
+            options.ReferencedAssemblies.Add(FileAccessor.GetAssemblyReferencePath("DalsaTix.Common.dll"));
+            options.ReferencedAssemblies.Add(FileAccessor.GetAssemblyReferencePath("DalsaTix.Core.Model.dll"));
         }
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 using Agility.Sdk.Model.Capture;
 using DalsaTix.Core.Model.CustomException;
@@ -16,7 +17,10 @@ using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces.FactoryInterfaces;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.CPUServer.Core.Settings;
+using Galtarix.CEBPM.CPUServer.Core.SmartMobileComponents;
 using Galtarix.CEBPM.CPUServer.Core.WCFService;
+using Galtarix.CEBPM.DataLayer.Caching;
+using Galtarix.TaldeRo.DocumentServices.Context.InMemoryContext;
 using Tests.Common;
 using Xunit;
 using ProjectType = DalsaTix.Core.Model.Capture.Projects.ProjectType;
@@ -124,6 +128,46 @@ namespace Tests.CPUServerCore
             Assert.Equal("Server=db;Database=dl", (string)repository.Element("Hibernate").Attribute("Connection"));
             Assert.Equal("NHibernate.Dialect.MsSql2008Dialect", (string)repository.Element("Hibernate").Attribute("Dialect"));
             Assert.Equal("docs", (string)repository.Element("BlobStorage").Attribute("ContainerName"));
+        }
+
+        [Fact]
+        public void TheTenantsDocumentRepositoryIsConfiguredFromTheServerSettings()
+        {
+            const string settings =
+                "<CEBPM_Settings><Common_Settings><DataLayerConfiguration RepositoryDBConnectionString='Server=db;Database=dl' /></Common_Settings>" +
+                "<CPUServer_Settings><CPUServerDataLayerHibernateSettings><hibernate-configuration xmlns='urn:nhibernate-configuration-2.2'><session-factory>" +
+                "<property name='connection.connection_string'>{DATALAYER_CONNECTION_STRING}</property><property name='dialect'>{DB_DIALECT}</property>" +
+                "<property name='default_schema'>dbo</property><property name='hbm2ddl.keywords'>none</property></session-factory></hibernate-configuration></CPUServerDataLayerHibernateSettings></CPUServer_Settings></CEBPM_Settings>";
+            DalsaTix.Common.Caching.ServerSettingsCache.AddItem(new DalsaTix.Core.Model.Server.ServerSettings { CaptureSettings = settings });
+            try
+            {
+                using (var scope = new TenantSpecificScope(_tenant))
+                {
+                    Assert.NotNull(ServerSettingsRetriever.GetTenantSettings(scope).DataLayerRepository);
+                }
+            }
+            finally
+            {
+                DalsaTix.Common.Caching.ServerSettingsCache.RemoveItem();
+            }
+        }
+
+        [Fact]
+        public void AnInMemoryRepositoryOpensTheFolderItIsGiven()
+        {
+            var source = Tests.DataLayer.TestRepository.Open();
+            var folder = source.CreateRootFolder();
+            folder.CreateDocument();
+            folder.Commit();
+            // As the workflow server sends the folder over WCF.
+            var data = (SerializedFolderData)new DataContractSerializer(typeof(SerializedFolderData)).ReadObject(System.Xml.XmlReader.Create(new StringReader(
+                "<SerializedFolderData xmlns='http://schemas.datacontract.org/2004/07/Galtarix.TaldeRo.DocumentServices.Context.InMemoryContext'>" +
+                "<BinaryObjects /><FolderData>" + Convert.ToBase64String(source.Export(folder).Data) + "</FolderData></SerializedFolderData>")));
+
+            using (var repository = new InMemoryRepository(data))
+            {
+                Assert.Equal(folder.Id, repository.GetFolderById(folder.Id).Id);
+            }
         }
 
         [Fact]

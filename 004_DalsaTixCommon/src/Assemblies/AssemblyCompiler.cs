@@ -680,7 +680,11 @@ namespace DalsaTix.Common.Assemblies
                 // Throws NullReferenceException if no additional references were set.
                 foreach (string s in this.additionalReferencedAssemblies)
                 {
-                    param.ReferencedAssemblies.Add(s);
+                    // The parts' own assemblies all name this library, which is referenced once.
+                    if (!param.ReferencedAssemblies.Contains(s))
+                    {
+                        param.ReferencedAssemblies.Add(s);
+                    }
                 }
 
                 try

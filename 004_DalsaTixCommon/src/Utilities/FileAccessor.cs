@@ -82,7 +82,9 @@ namespace DalsaTix.Common.Utilities
         }
 
         /// <summary>
-        /// Where the program's own assemblies lie, which generated code is compiled against.
+        /// Where the program's own assemblies lie, which generated code is compiled against. The
+        /// parts' own assemblies (DalsaTix.Common.dll, DalsaTix.Core.Model.dll, ...) are all built
+        /// into this library, so a name of theirs that is not beside the program gives this library.
         /// </summary>
         public static string GetAssemblyReferencePath(string assemblyFileName)
         {
@@ -92,7 +94,8 @@ namespace DalsaTix.Common.Utilities
                 binFolder = AppDomain.CurrentDomain.BaseDirectory;
             }
 
-            return Path.Combine(binFolder, assemblyFileName);
+            string path = Path.Combine(binFolder, assemblyFileName);
+            return !File.Exists(path) && IsOwnAssembly(Path.GetFileNameWithoutExtension(assemblyFileName)) ? typeof(FileAccessor).Assembly.Location : path;
         }
 
         public static string GetAssemblyVersion()
@@ -293,9 +296,37 @@ namespace DalsaTix.Common.Utilities
             }
         }
 
+        /// <summary>
+        /// Assembly-qualified type names in code and configuration files name the parts' own
+        /// assemblies ("...DataLayerConfiguration,Galtarix.CEBPM.DataLayer"): they load from this
+        /// library, which is hooked up as soon as it loads.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void ResolveOwnAssemblies()
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => IsOwnAssembly(args.Name.Split(',')[0]) ? typeof(FileAccessor).Assembly : null;
+        }
+
+        private static bool IsOwnAssembly(string assemblyName)
+        {
+            return new[] { "DalsaTix.", "Agility.", "Galtarix.", "TaldeRo." }.Any(prefix => assemblyName.StartsWith(prefix, StringComparison.OrdinalIgnoreCase));
+        }
+
         private static string WithSeparator(string path)
         {
             return path.EndsWith(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal) ? path : path + Path.DirectorySeparatorChar;
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// The attribute of .NET 5 that marks a module initializer (net48 lacks it; the compiler knows
+    /// it by name).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }

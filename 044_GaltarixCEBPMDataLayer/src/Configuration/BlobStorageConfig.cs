@@ -32,7 +32,7 @@ namespace Galtarix.CEBPM.DataLayer.Configuration
         /// Assembly-qualified type name, used when the element has no Type attribute; it must
         /// resolve to a loadable type wherever it is instantiated.
         /// </summary>
-        private const string TypeDefault = "Galtarix.CEBMP.DataLayer.Azure.BlobStorage, Galtarix.CEBMP.DataLayer";
+        private const string TypeDefault = "Galtarix.CEBPM.DataLayer.Azure.BlobStorage, Galtarix.CEBPM.DataLayer";
 
         [ConfigurationProperty(IdAttribute, IsKey = true, DefaultValue = "")]
         public string Id
