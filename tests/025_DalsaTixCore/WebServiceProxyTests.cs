@@ -35,6 +35,20 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void AProxyAssemblyIsGeneratedFromALocalOpenApiSpec()
+        {
+            string settings = Settings("<OpenAPIEnabled>true</OpenAPIEnabled><OpenAPIServiceSettings><DefinitionType>JSON</DefinitionType><MethodNameGenerationMode>UseOperationID</MethodNameGenerationMode></OpenAPIServiceSettings>");
+            string spec = @"{ ""openapi"": ""3.0.0"", ""info"": { ""title"": ""Pets"", ""version"": ""1"" }, ""paths"": { ""/pets"": { ""get"": { ""operationId"": ""ListPets"",
+                ""responses"": { ""200"": { ""description"": ""ok"", ""content"": { ""application/json"": { ""schema"": { ""type"": ""array"", ""items"": { ""type"": ""string"" } } } } } } } } } }";
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+            var result = new DotNetController().GenerateWebServiceProxy("Pets", folder, Inline(spec, ".json"), settings);
+
+            Assert.Equal(string.Empty, result.CompilerResults.ToString());
+            Assert.Single(Directory.GetFiles(folder, "*.dll"));
+        }
+
+        [Fact]
         public void AGetWithoutAResponseSchemaIsFlaggedAndWildcardStatusCodesAreNormalised()
         {
             OpenApiDocument document = OpenApiDocument.FromJsonAsync(@"{ ""openapi"": ""3.0.0"", ""info"": { ""title"": ""Pets"", ""version"": ""1"" }, ""paths"": {

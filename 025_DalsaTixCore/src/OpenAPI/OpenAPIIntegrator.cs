@@ -14,6 +14,7 @@ using Agility.Common.Validation;
 using Agility.Sdk.Model.References.WebServices;
 using DalsaTix.Common;
 using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.DotNetController;
@@ -50,7 +51,7 @@ namespace DalsaTix.Core.OpenAPI
                 {
                     public partial class @ASSEMBLYNAME@Client
                     {
-                        partial void UpdateJsonSerializerSettings(Newtonsoft.Json.JsonSerializerSettings settings)
+                        static partial void UpdateJsonSerializerSettings(Newtonsoft.Json.JsonSerializerSettings settings)
                         {
                             DalsaTix.Core.OpenAPI.OpenAPIIntegrator.UpdateJsonSerializerSettings(settings);
                         }
@@ -615,10 +616,10 @@ namespace DalsaTix.Core.OpenAPI
                         "System.Net.Http.dll",
                         "System.Runtime.Serialization.dll",
                         "System.ComponentModel.DataAnnotations.dll",
-                        executingAssemblyCodeBase + "\\DalsaTix.Core.dll",
-                        executingAssemblyCodeBase + "\\DalsaTix.Core.Model.dll",
+                        FileAccessor.GetAssemblyReferencePath("DalsaTix.Core.dll"),
+                        FileAccessor.GetAssemblyReferencePath("DalsaTix.Core.Model.dll"),
                         executingAssemblyCodeBase + "\\Newtonsoft\\Newtonsoft.Json.dll"
-                    },
+                    }.Distinct().ToArray(),
                      string.Format(CultureInfo.InvariantCulture, outputFileName, proxyDLLName),
                     false);
 
@@ -631,7 +632,11 @@ namespace DalsaTix.Core.OpenAPI
                 // create placeholder for compiler results
                 StringBuilder compilerResult = new StringBuilder();
 
-                using (CSharpCodeProvider csCodeProvider = new CSharpCodeProvider(new ProviderOptions(executingAssemblyCodeBase)))
+                // Mono starts no process from a command line given as the file name, which is how the
+                // compiler-platform provider starts roslyn\csc.exe: there Mono's own C# provider compiles.
+                using (System.CodeDom.Compiler.CodeDomProvider csCodeProvider = Type.GetType("Mono.Runtime") == null
+                    ? new CSharpCodeProvider(new ProviderOptions(executingAssemblyCodeBase))
+                    : new global::Microsoft.CSharp.CSharpCodeProvider())
                 {
                     var compileResults = csCodeProvider.CompileAssemblyFromSource(options, new string[] { clientCode, runTimeAssemblyCode });
 
