@@ -1,9 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using Agility.Sdk.Model.Capture;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Xml;
+using DalsaTix.Core.Model;
+using DalsaTix.Core.Model.Activities.CaptureActivities;
+using DalsaTix.Core.Model.Capture.Scanning;
 using DalsaTix.Core.Model.CustomException;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Server;
 using Galtarix.CEBPM.CPUServer.Common;
 using Galtarix.CEBPM.CPUServer.Core;
 using Galtarix.CEBPM.CPUServer.Core.CEBPMServer;
@@ -14,9 +23,12 @@ using Galtarix.CEBPM.CPUServer.Core.Projects;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces.FactoryInterfaces;
+using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.CPUServer.Core.Settings;
 using Galtarix.CEBPM.CPUServer.Core.WCFService;
+using Galtarix.CEBPM.DataLayer;
+using Galtarix.TaldeRo.DocumentServices.Context.InMemoryContext;
 using Tests.Common;
 using Xunit;
 using ProjectType = DalsaTix.Core.Model.Capture.Projects.ProjectType;
@@ -30,16 +42,19 @@ namespace Tests.CPUServerCore
     public class CPUServerCoreTests : IDisposable
     {
         private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "042_" + Path.GetRandomFileName())).FullName;
+        private const string Settings = "<CEBPM_Settings><Common_Settings><DataLayerConfiguration RepositoryDBConnectionString='Server=db' /></Common_Settings></CEBPM_Settings>";
         private readonly TenantInformation _tenant = new TenantInformation("T1", "SESSION", "Test");
 
         public CPUServerCoreTests()
         {
-            // The host sets up its data folder on start.
+            // The host sets up its data folder on start; the workflow server gives the settings.
             Singleton<TenantFileSystem>.Instance.Initialize(_folder);
+            ServerSettingsCache.UpdateItem(new ServerSettings { CaptureSettings = Settings });
         }
 
         public void Dispose()
         {
+            ServerSettingsCache.RemoveItem();
             Directory.Delete(_folder, true);
         }
 
@@ -81,7 +96,7 @@ namespace Tests.CPUServerCore
         }
 
         [Fact]
-        public void ExternalServiceTellsAvailabilityAndBarcodeTypesAndFaultsWhatItCannotRun()
+        public void ExternalServiceTellsAvailabilityAndBarcodeTypes()
         {
             var options = new Options();
             var api = new Fake<IServerApiFactory>();
@@ -91,7 +106,6 @@ namespace Tests.CPUServerCore
                 var service = new ExternalWCFService(processor, factory, 1000);
 
                 Assert.Contains("Code128", service.GetBarcodeTypes("T1", "Test"));
-                Assert.Contains("needs the recognition engine", Assert.Throws<FaultException<TransformationServerFault>>(() => service.RecognizeDocument("T1", "Test", "en", "D1")).Message);
                 Assert.Throws<FaultException<TaskProcessingFault>>(() => service.PushActivityForExecution("T1", "Test", null));
                 // Only composite capture activities run on this server.
                 var extraction = new Fake<ITask>().On("get_TaskType", a => TaskType.Extraction).On("get_Name", a => "Extract");
@@ -104,6 +118,66 @@ namespace Tests.CPUServerCore
                 processor.StopExecution();
                 Assert.False(service.IsTransformationServerInstanceAvailable("T1", "Test"));
             }
+        }
+
+        [Fact]
+        public void ImageProcessingOfADocumentGoesToTheProcessingServiceOfThePool()
+        {
+            // The tenant's repository (SQL Server here) is an in-memory one under the same name.
+            string name = new ServerSettingsParser(GlobalSettings.GetCEBPMConfigurationSettings()).DataLayerConfig;
+            RepositoryCache.ConfigureRepository(name, MemoryConfig(), "Memory");
+            var repository = RepositoryCache.OpenConfiguredRepository(name, "test");
+            var folder = repository.CreateRootFolder();
+            var document = folder.CreateDocument();
+            document.AddPage(repository.BinaryStorage.Store(new MemoryStream(new byte[] { 1 }), "image/png"));
+            folder.Commit();
+
+            var fault = Run(service => service.ImageProcessDocument("T1", "Test",
+                XmlConverter.ConvertToXml(new ImageProcessingRuntimeActivitySettings { ScanVrsProfile = new ScanVrsProfile() }) + "__QC___", document.Id));
+
+            Assert.Contains("CSPPImageEnhancementDocumentExecution of document " + document.Id, fault.Message);
+            Assert.Contains("There is no cspp service executable at path: " + Path.Combine(_folder, "host.exe"), fault.Message);
+        }
+
+        [Fact]
+        public void InMemoryPushRunsTheActivityOnTheFolderDataAndGivesItBack()
+        {
+            var repository = RepositoryFactory.OpenRepository(MemoryConfig(), "Memory", "test");
+            var folder = repository.CreateRootFolder();
+            folder.CreateDocument();
+            folder.Commit();
+            // The folder data as 025 sends it (WCF sets these members from the message).
+            var data = new SerializedFolderData();
+            typeof(SerializedFolderData).GetProperty("FolderData").SetValue(data, repository.Export(folder).Data);
+            typeof(SerializedFolderData).GetProperty("BinaryObjects").SetValue(data, new Dictionary<string, SerializedBinaryData>());
+            var activity = new DalsaTix.Core.Model.Activities.JobActivity
+            {
+                SettingsXml = "<RuntimeActions><RuntimeAction><ActionType>ImageProcessingCapture</ActionType><Name>IP</Name></RuntimeAction></RuntimeActions>"
+            };
+            activity.InputOutputVariables.InputVariables.Add(new DalsaTix.Core.Model.Variables.Variable { Identity = { Id = "F" }, VariableType = VariableType.Folder, Value = folder.Id });
+
+            SerializedFolderData result = null;
+            Run(service => result = service.PushInMemoryActivityForExecution("T1", "Test", activity, data));
+
+            // The document has no pages, so the image processing has nothing to do.
+            Assert.Single(InMemoryData.Deserialize(RepositoryFactory.OpenRepository(MemoryConfig(), "Memory", "other"), result).Folder.Documents);
+        }
+
+        [Fact]
+        public void RecognitionGoesToAnExtractionWorkerOfThePool()
+        {
+            // The worker's engine refuses its licence as it starts; here the server finds no
+            // installed worker before that.
+            Assert.Contains("Cannot get path to ExtractionProcess.exe", Run(service => service.RecognizeDocument("T1", "Test", "en", "D1")).Message);
+        }
+
+        [Fact]
+        public void ProcessingServiceHostIsToldTheServersProcessToWatch()
+        {
+            string exe = Path.Combine(_folder, "host.exe");
+            File.WriteAllText(exe, string.Empty);
+
+            Assert.EndsWith(" " + Process.GetCurrentProcess().Id, new ProcessingSlot(exe).Arguments);
         }
 
         [Fact]
@@ -149,6 +223,48 @@ namespace Tests.CPUServerCore
 
             Assert.Equal(1, due);
             Assert.Equal(0, later);
+        }
+
+        /// <summary>
+        /// Calls the external service of a started server and gives the fault it answers (none
+        /// when the call succeeds).
+        /// </summary>
+        private FaultException Run(Action<ExternalWCFService> call)
+        {
+            var options = new Options { ProcessingExe = Path.Combine(_folder, "host.exe") };
+            var api = new Fake<IServerApiFactory>();
+            using (var processor = new ActivityAndTaskProcessor(api.Object, options))
+            {
+                processor.StartDispatcher();
+                var factory = new ActivityFactory(api.Object, new Fake<ICaptureProjectServiceManager>().Object, new Fake<IDynamicSpecificKnowledgebaseManager>().Object, options);
+                try
+                {
+                    call(new ExternalWCFService(processor, factory, 60000));
+                    return null;
+                }
+                catch (FaultException fault)
+                {
+                    return fault;
+                }
+            }
+        }
+
+        private string MemoryConfig()
+        {
+            string file = Path.Combine(_folder, "memory.config");
+            File.WriteAllText(file, "<?xml version=\"1.0\"?><configuration><configSections>" +
+                "<section name=\"DataLayer\" type=\"Galtarix.CEBPM.DataLayer.Configuration.DataLayerConfiguration, Enterprise\" />" +
+                "</configSections><DataLayer><Repositories><Repository Id=\"Memory\" InMemory=\"true\" /></Repositories></DataLayer></configuration>");
+            return file;
+        }
+
+        private class ProcessingSlot : ProcessingServiceProcess
+        {
+            public ProcessingSlot(string exe) : base(7, exe)
+            {
+            }
+
+            public string Arguments => CreateProcessInformation().CommandLineArguments;
         }
 
         private static Fake<ICaptureProjectServiceForTenant> ProjectStore(short projectType, bool onlineLearning)
@@ -197,6 +313,8 @@ namespace Tests.CPUServerCore
             public override bool SynchronousOnlyProcessing => false;
             public override string ExternalServiceEndpointUrl => null;
             public override string ExternalServiceMexEndpointUrl => null;
+            public string ProcessingExe { get; set; }
+            public override string ProcessingProcessExePath => ProcessingExe;
             public override void UpdateServerScopeSettings(ServerScopeSettings settings) { }
         }
     }

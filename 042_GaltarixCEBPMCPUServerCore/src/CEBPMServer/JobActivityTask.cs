@@ -14,7 +14,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.CEBPMServer
     /// <summary>
     /// A job activity the server took from the workflow server, as a task: it works on the folder
     /// (or else the document) its input variables name, with the activity's settings, and is
-    /// completed on the workflow server when done.
+    /// completed on the workflow server when done. An activity of no job is work asked for
+    /// directly: it runs as a generic task.
     /// </summary>
     public class JobActivityTask : ITask
     {
@@ -26,7 +27,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.CEBPMServer
             if (jobActivity == null) throw new ArgumentNullException("jobActivity");
 
             _jobActivity = jobActivity;
-            NodeIdentity = new NodeIdentity(JobId, NodeId, EmbeddedProcessCount);
+            NodeIdentity = string.IsNullOrEmpty(JobId) ? ResourceServer.GenericTask.GenericNodeIdentity : new NodeIdentity(JobId, NodeId, EmbeddedProcessCount);
 
             DataObjectType = DataObjectType.Folder;
             string documentId = null;

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Agility.Sdk.Model.Capture;
 using DalsaTix.Core.Model.Server;
 using Galtarix.CEBPM.CPUServer.Common;
 using Galtarix.CEBPM.CPUServer.Core.CEBPMServer;
@@ -41,9 +42,10 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 
         /// <summary>
         /// The capture activities the server runs are composite: their settings list the actions
-        /// (image processing, separation and classification, extraction) the execution chains.
+        /// (image processing, separation and classification, extraction) the execution chains. Its
+        /// documents are in the tenant's repository unless another repository is given.
         /// </summary>
-        public ITaskExecution CreateActivityExecution(ITask task, TenantSpecificScope tenant)
+        public ITaskExecution CreateActivityExecution(ITask task, TenantSpecificScope tenant, IRepository repository = null)
         {
             if (task == null) throw new ArgumentNullException("task");
             if (tenant == null) throw new ArgumentNullException("tenant");
@@ -54,9 +56,18 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                     "Activity {0} in job {1} is of type {2}, which this server does not run", task.Name, task.JobId, task.TaskType));
             }
 
-            IRepository repository = ServerSettingsRetriever.GetTenantSettings(tenant).DataLayerRepository;
+            repository = repository ?? ServerSettingsRetriever.GetTenantSettings(tenant).DataLayerRepository;
             return new CompositeActivityExecution(_apiFactory, _projectManager, _dskbManager, _options, task, repository,
                 tenant.CurrentTenantInformation);
+        }
+
+        /// <summary>
+        /// The transformation project that recognises documents of the type: its document group's.
+        /// </summary>
+        public TransformationProjectData GetTransformationProject(DocumentTypeIdentity documentType, TenantInformation tenant)
+        {
+            DocumentGroupIdentity group = _projectManager.GetDocumentGroupIdentity(documentType, tenant);
+            return _projectManager.GetTransformationProject(group.Id, group.Version, tenant);
         }
 
         /// <summary>

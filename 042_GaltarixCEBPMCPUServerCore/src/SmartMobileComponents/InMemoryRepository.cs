@@ -23,12 +23,12 @@ namespace Galtarix.CEBPM.CPUServer.Core.SmartMobileComponents
         /// <summary>
         /// DataLayer configuration with a single in-memory repository. The whole string is also the
         /// cache key in RepositoryCache, so any edit to it configures and opens a separate
-        /// repository.
+        /// repository. The section type is named in the assembly that holds it.
         /// </summary>
-        private const string InMemoryRepoConfig = "<?xml version=\"1.0\"?>" +
+        private static readonly string InMemoryRepoConfig = "<?xml version=\"1.0\"?>" +
                                                   "<configuration>" +
                                                   "<configSections>" +
-                                                  "<section name=\"DataLayer\" type=\"Galtarix.CEBPM.DataLayer.Configuration.DataLayerConfiguration,Galtarix.CEBPM.DataLayer\" />" +
+                                                  "<section name=\"DataLayer\" type=\"Galtarix.CEBPM.DataLayer.Configuration.DataLayerConfiguration," + typeof(DataLayer.Configuration.DataLayerConfiguration).Assembly.GetName().Name + "\" />" +
                                                   "</configSections>" +
                                                   "<DataLayer>" +
                                                   "<Repositories>" +

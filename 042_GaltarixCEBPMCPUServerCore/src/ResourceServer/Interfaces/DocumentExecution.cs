@@ -59,8 +59,13 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
         }
 
         /// <summary>
+        /// Why the dispatcher could not hand the document to a process the last time.
+        /// </summary>
+        public Exception SendError { get; set; }
+
+        /// <summary>
         /// Counts a failed hand-off of the document to a process; past the last allowed attempt it
-        /// throws, so the dispatcher stops retrying the document.
+        /// throws with the reason of the last failure, so the dispatcher stops retrying the document.
         /// </summary>
         public void IncreaseExecutionAttemptNumber()
         {
@@ -68,7 +73,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces
             if (_executionAttemptNumber > MaxExecutionAttempts)
             {
                 throw new CPUServerException(string.Format(System.Globalization.CultureInfo.InvariantCulture,
-                    "{0} could not be sent for execution in {1} attempts", NameForLogging, MaxExecutionAttempts));
+                    "{0} could not be sent for execution in {1} attempts: {2}", NameForLogging, MaxExecutionAttempts,
+                    SendError == null ? null : SendError.Message), SendError);
             }
         }
 

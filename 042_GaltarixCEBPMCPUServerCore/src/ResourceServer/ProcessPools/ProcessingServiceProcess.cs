@@ -157,10 +157,11 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
             string mutexName = connectionPipeUrl;
 
             // The arguments are joined by spaces with no quoting, so the temp folder path must not
-            // contain spaces.
+            // contain spaces. The last one is this server's process id, which the host watches to
+            // exit with it.
             string commandLineArguments = connectionPipeUrl + " " +
                                           Singleton<TenantFileSystem>.Instance.TempCSPPFolder + " " +
-                                          SlotId;
+                                          System.Diagnostics.Process.GetCurrentProcess().Id;
 
             Logger.LogVerbose("Command line arguments for CSPS: {0}", commandLineArguments);
 

@@ -92,8 +92,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
     /// <param name="dynamicSpecificKnowledgebaseData">The transformation dynamic project (in case of online learning)</param>
     public TransformationProcess(TransformationProjectData transProject, DynamicSpecificKnowledgebaseData dynamicSpecificKnowledgebaseData, TenantInformation tenant)
     {
-      // Each instance takes its own handle on the project data, which is released in QuitProcess.
-      _transformationProjectHandle = transProject.GetNewHandle();
+      // Each instance takes its own handle on the project data, which is released in QuitProcess;
+      // a worker for engine work outside any project has none.
+      _transformationProjectHandle = transProject == null ? null : transProject.GetNewHandle();
       if (dynamicSpecificKnowledgebaseData != null)
       {
         _dynamicSpecificKnowledgebaseHandle = dynamicSpecificKnowledgebaseData.GetNewHandle();
@@ -106,7 +107,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
     /// </summary>
     public TransformationProjectData TransformationProject
     {
-      get { return _transformationProjectHandle.Item; }
+      get { return _transformationProjectHandle == null ? null : _transformationProjectHandle.Item; }
     }
 
     /// <summary>
@@ -232,7 +233,10 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
         this.Process.WindowsProcess = null;
         // The project handle is released only when the worker was connected; if the worker never
         // connected, the handle stays held.
-        _transformationProjectHandle.Dispose();
+        if (_transformationProjectHandle != null)
+        {
+          _transformationProjectHandle.Dispose();
+        }
         if (_dynamicSpecificKnowledgebaseHandle != null)
         {
           _dynamicSpecificKnowledgebaseHandle.Dispose();

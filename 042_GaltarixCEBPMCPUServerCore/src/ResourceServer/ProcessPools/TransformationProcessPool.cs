@@ -115,10 +115,10 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
                     foreach (var process in HostingProcesses)
                     {
                         var transProc = (TransformationProcess)process;
-                        // Reuse needs an idle, non-trash process with an equal project and the
-                        // same tenant. The process and the request must also agree on whether a
-                        // DKSB is present: both null or both non-null.
-                        if (!transProc.IsBusy && !transProc.IsTrash && transProc.TransformationProject.Equals(transProject) && IsProcessBelongsToTenant(transProc, tenant)
+                        // Reuse needs an idle, non-trash process with an equal project (or both
+                        // without one) and the same tenant. The process and the request must also
+                        // agree on whether a DKSB is present: both null or both non-null.
+                        if (!transProc.IsBusy && !transProc.IsTrash && (transProc.TransformationProject == null ? transProject == null : transProc.TransformationProject.Equals(transProject)) && IsProcessBelongsToTenant(transProc, tenant)
                             && ((dksbData == null) == (transProc.DynamicSpecificKnowledgebaseData == null)))
                         {
                             // The previous check guarantees that a null process DKSB here means
@@ -133,7 +133,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
                                 Logger.LogInfo(
                                     "Extraction Process Pool Manager: found idle extraction process ({0}) with required project({1}), dksb({2}) and Tenant({3})", 
                                     transProc.UnderlyingProcessId,
-                                    transProject.Identity.ToString(),
+                                    transProject == null ? string.Empty : transProject.Identity.ToString(),
                                     dksbData == null ? string.Empty : dksbData.Identity.ToString(),
                                     tenant);
                                 return transProc;

@@ -109,6 +109,15 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
         }
 
         /// <summary>
+        /// Takes an extraction worker for work that is not a document of a step; the caller
+        /// unlocks it when done.
+        /// </summary>
+        public ServiceProcess<Galtarix.Server.Scheduler.Interface.IExtractionProcess> GetTransformationProcess(TransformationProjectData project, TenantInformation tenant)
+        {
+            return _documentDispatcher.GetTransformationProcess(project, tenant);
+        }
+
+        /// <summary>
         /// Subscribes for activity requests from the document dispatcher.
         /// </summary>
         public void SubscribeDispatcher()
@@ -786,8 +795,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                 task.CleanupAndDisposeRepository();
 
                 // Synchronous callers get the outcome on the task object itself: SuspendedCause on
-                // failure, job notes on success. The notifyAgility callback (complete or suspend
-                // the job) runs only for asynchronous tasks.
+                // failure, job notes on success (a generic task has no job to note). The
+                // notifyAgility callback (complete or suspend the job) runs only for asynchronous
+                // tasks.
                 if (executionData.IsFromSynchronousCall)
                 {
                     if (error != null)
@@ -797,7 +807,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                     else
                     {
                         var activity = task as IActivityExecution;
-                        if (activity != null)
+                        if (activity != null && !ReferenceEquals(activity.Task.NodeIdentity, GenericTask.GenericNodeIdentity))
                         {
                             AddJobNotes(activity);
                         }

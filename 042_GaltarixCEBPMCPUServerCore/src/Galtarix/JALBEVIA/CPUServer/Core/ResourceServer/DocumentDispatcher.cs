@@ -177,6 +177,17 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 		}
 
 
+		/// <summary>
+		/// Takes an extraction worker for work that is not a document of a step; it holds a slot
+		/// until the caller unlocks it.
+		/// </summary>
+		public ServiceProcess<Galtarix.Server.Scheduler.Interface.IExtractionProcess> GetTransformationProcess(TransformationProjectData transProject, TenantInformation tenant)
+		{
+			var process = _transformationProcessPool.GetProcess(transProject, tenant, null);
+			Interlocked.Decrement(ref _freeSlotsNumber);
+			return process;
+		}
+
 		public void PreloadProject(TransformationProjectData transProject, DynamicSpecificKnowledgebaseData dskbData, TenantInformation tenant)
 		{
 			_transformationProcessPool.PreloadProject(transProject, dskbData, tenant);
@@ -341,6 +352,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 			catch (Exception ex)
 			{
 				_logger.LogError("Failed to send {0} for execution by dispatcher: {1}", nextDocForExecution.NameForLogging, ex.ToString());
+				nextDocForExecution.SendError = ex;
 			}
 
 			return executionStarted;
