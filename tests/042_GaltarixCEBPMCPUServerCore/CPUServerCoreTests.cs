@@ -28,6 +28,7 @@ using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.CPUServer.Core.Settings;
 using Galtarix.CEBPM.CPUServer.Core.WCFService;
 using Galtarix.CEBPM.DataLayer;
+using Galtarix.CEBPM.DataLayer.Caching;
 using Galtarix.TaldeRo.DocumentServices.Context.InMemoryContext;
 using Tests.Common;
 using Xunit;
