@@ -99,13 +99,53 @@ namespace Galtarix.TaldeRo.Install
         }
 
         /// <summary>
-        /// Runs the silent install of the edition the install data names. The edition installers
-        /// (Installer, MultiTenancyInstaller, TenantManagementInstaller) do not compile yet, so the
-        /// silent mode is refused.
+        /// Runs the silent mode of the edition the install data names (multi-tenancy, tenant
+        /// management, else the standard installer) that the switches ask for: /U uninstall, /PU
+        /// hotfix uninstall, /HotFix, upgrade, else install.
         /// </summary>
         public static void CheckAndProcessForNonInteractiveModes(string[] parameters, ConfigurationEntity installData)
         {
-            throw new NotSupportedException("Silent install needs the edition installers (Installer, MultiTenancyInstaller, TenantManagementInstaller), which are not built yet.");
+            Installer.Arguments = parameters;
+            if (installData.IsMultiTenancy)
+            {
+                MultiTenancyInstaller installer = new MultiTenancyInstaller(installData);
+                RunSilentMode(parameters, installer.SilentUnInstall, installer.SilentHotfixUninstall, installer.SilentHotFixInstall, installer.SilentUpgrade, installer.SilentInstall);
+            }
+            else if (installData.IsTenantManagementInstall)
+            {
+                TenantManagementInstaller installer = new TenantManagementInstaller(installData);
+                RunSilentMode(parameters, installer.SilentUnInstall, installer.SilentHotfixUninstall, installer.SilentHotFixInstall, installer.SilentUpgrade, installer.SilentInstall);
+            }
+            else
+            {
+                Installer installer = new Installer(installData);
+                RunSilentMode(parameters, installer.SilentUnInstall, installer.SilentHotfixUninstall, installer.SilentHotFixInstall, installer.SilentUpgrade, installer.SilentInstall);
+            }
+        }
+
+        private static void RunSilentMode(string[] parameters, Action unInstall, Action hotfixUninstall, Action hotFixInstall, Action<string[]> upgrade, Action<string[]> install)
+        {
+            string uninstallSwitch = LaunchUICommon.Uninstall(parameters);
+            if (uninstallSwitch == "/U")
+            {
+                unInstall();
+            }
+            else if (uninstallSwitch == "/PU")
+            {
+                hotfixUninstall();
+            }
+            else if (LaunchUICommon.SilentHotFix(parameters))
+            {
+                hotFixInstall();
+            }
+            else if (LaunchUICommon.SilentUpgrade(parameters))
+            {
+                upgrade(parameters);
+            }
+            else
+            {
+                install(parameters);
+            }
         }
     }
 }

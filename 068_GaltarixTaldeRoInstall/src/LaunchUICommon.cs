@@ -406,6 +406,7 @@ namespace Galtarix.TaldeRo.Install
             {
                 case AgilityConstants.InstallAction.AgilityInstall:
                 case AgilityConstants.InstallAction.Install:
+                case AgilityConstants.InstallAction.TenantSecureInstall:
                     return installData.IsMultiTenancy ? AgilityConstants.InstallAction.MultiTenancyTAInstall
                         : installData.IsTenantManagementInstall ? AgilityConstants.InstallAction.TenantManagementServiceInstall
                         : AgilityConstants.InstallAction.InstallTA;
@@ -414,6 +415,7 @@ namespace Galtarix.TaldeRo.Install
                     return installData.IsMultiTenancy ? AgilityConstants.InstallAction.MultiTenancyTAUpgrade : AgilityConstants.InstallAction.UpgradeTA;
                 case AgilityConstants.InstallAction.EditServerLocations:
                 case AgilityConstants.InstallAction.HotFix:
+                case AgilityConstants.InstallAction.HotFixInstall:
                     return AgilityConstants.InstallAction.InstallHotfix;
                 case AgilityConstants.InstallAction.TaldeRoUnInstall:
                 case AgilityConstants.InstallAction.Uninstall:
@@ -421,6 +423,7 @@ namespace Galtarix.TaldeRo.Install
                         : installData.IsTenantManagementInstall ? AgilityConstants.InstallAction.TenantManagementServiceUninstall
                         : AgilityConstants.InstallAction.RemoveTA;
                 case AgilityConstants.InstallAction.PatchUninstall:
+                case AgilityConstants.InstallAction.PartialUninstall:
                     return AgilityConstants.InstallAction.RemoveHotfix;
                 default:
                     return installData.InstallAction;

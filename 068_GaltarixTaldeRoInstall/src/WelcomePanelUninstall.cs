@@ -9,7 +9,7 @@ namespace Galtarix.TaldeRo.Install
     public class WelcomePanelUninstall : WizardPagePanel
     {
         public WelcomePanelUninstall(ConfigurationEntity installData)
-            : base(installData, Text("TALDERO_CAPTION"), Text(installData.InstallAction == AgilityConstants.InstallAction.PatchUninstall ? "WELCOME_PATCH_UNINSTALL_TEXT" : "WELCOME_UNINSTALL_TEXT"))
+            : base(installData, Text("TALDERO_CAPTION"), Text(installData.InstallAction == AgilityConstants.InstallAction.PatchUninstall || installData.InstallAction == AgilityConstants.InstallAction.PartialUninstall ? "WELCOME_PATCH_UNINSTALL_TEXT" : "WELCOME_UNINSTALL_TEXT"))
         {
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Microsoft.Win32;
 
 namespace Galtarix.TaldeRo.Install
@@ -26,13 +27,23 @@ namespace Galtarix.TaldeRo.Install
             return GetDisplayVersionFromRegistry();
         }
 
+        /// <summary>
+        /// A value of this release's uninstall entry; on an upgrade (this release not installed
+        /// yet) of the earlier release's entry.
+        /// </summary>
         private static string GetProductValue(string valueName)
         {
-            using (RegistryKey prodKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + ProductInfo.ProductID))
+            using (RegistryKey prodKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + ProductInfo.ProductID) ?? OpenPreviousProductKey())
             {
                 object value = prodKey == null ? null : prodKey.GetValue(valueName);
                 return value == null ? string.Empty : value.ToString();
             }
+        }
+
+        private static RegistryKey OpenPreviousProductKey()
+        {
+            VersionEntity previous = new PatchManager().GetPreviousInstalledProductVersionInfo().FirstOrDefault();
+            return previous == null ? null : Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + previous.ProductID);
         }
 
         public static DirectoryInfo GetInstallLocation()

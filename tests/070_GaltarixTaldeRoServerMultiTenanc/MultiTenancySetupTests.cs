@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using Tests.Common;
 using Xunit;
@@ -19,6 +22,31 @@ namespace Tests.MultiTenancySetup
                 Assert.Contains("\"The setup installs TaldeRo on this computer. Click Next to continue.\"", windows);
                 Assert.Contains("\"Cancel\"", windows);
             }
+        }
+
+        [Fact]
+        public void SilentModeEndsWithTheMultiTenancyInstallersCheckAndLog()
+        {
+            // No IIS here: the multi-tenancy installer's HTTPS binding check fails, is logged in the
+            // temp folder, and ends the run with 1.
+            string root = Path.Combine(Path.GetTempPath(), "silent070-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "Desktop"));
+            string settings = Path.Combine(root, "silent.xml");
+            File.WriteAllText(settings, "<ConfigurationEntity><InstallInfo><CacheType>InMemory</CacheType></InstallInfo></ConfigurationEntity>");
+            string exe = ProgramRunner.Exe("070_GaltarixTaldeRoServerMultiTenanc", "Galtarix.TaldeRo.Server.MultiTenancy.Install");
+            var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + exe + "\" /silent \"" + settings + "\"") { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["HOME"] = root;
+            info.EnvironmentVariables["TMPDIR"] = root;
+            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(root, "registry");
+            using (var process = Process.Start(info))
+            {
+                process.WaitForExit();
+                Assert.Equal(1, process.ExitCode);
+            }
+
+            Assert.Contains("HTTPS binding", File.ReadAllText(Path.Combine(root, "ContosoTaldeRoMultiTenancySilentInstall.txt")));
+            Directory.Delete(root, true);
         }
     }
 }

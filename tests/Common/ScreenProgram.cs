@@ -16,7 +16,7 @@ namespace Tests.Common
         private readonly string display;
         private readonly string xauthority;
 
-        public ScreenProgram(string exe, string arguments)
+        public ScreenProgram(string exe, string arguments, string registry = null)
         {
             Home = Path.Combine(Path.GetTempPath(), "screen-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Home, "Desktop"));
@@ -29,8 +29,8 @@ namespace Tests.Common
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["HOME"] = Home;
-            // An empty registry: nothing of the product is installed.
-            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(Home, "registry");
+            // An empty registry (nothing of the product is installed), or the one the test made.
+            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry ?? Path.Combine(Home, "registry");
             // xvfb-run -a can pick the display another test's Xvfb takes at the same moment; it
             // then fails before the program starts, and is run again.
             string line = null;
