@@ -27,14 +27,12 @@ namespace Tests.MultiTenancySetup
         [Fact]
         public void SilentModeEndsWithTheMultiTenancyInstallersCheckAndLog()
         {
-            // No IIS here: the multi-tenancy installer's HTTPS binding check fails, is logged in the
-            // temp folder, and ends the run with 1.
+            // With the settings shipped beside the setup, the multi-tenancy installer's HTTPS binding
+            // check fails (no IIS here), is logged in the temp folder, and ends the run with 1.
             string root = Path.Combine(Path.GetTempPath(), "silent070-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "Desktop"));
-            string settings = Path.Combine(root, "silent.xml");
-            File.WriteAllText(settings, "<ConfigurationEntity><InstallInfo><CacheType>InMemory</CacheType></InstallInfo></ConfigurationEntity>");
             string exe = ProgramRunner.Exe("070_GaltarixTaldeRoServerMultiTenanc", "Galtarix.TaldeRo.Server.MultiTenancy.Install");
-            var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + exe + "\" /silent \"" + settings + "\"") { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) };
+            var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + exe + "\" /silent") { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["HOME"] = root;
             info.EnvironmentVariables["TMPDIR"] = root;
