@@ -181,15 +181,7 @@ namespace DalsaTix.Core.Services
 
         public JobIdentity GetCaseIdUsingRef(string sessionId, CaseIdentity caseReference)
         {
-            try
-            {
-                SessionValidator.Validate(ref sessionId);
-                return GetCaseJob(caseReference);
-            }
-            catch (Exception ex)
-            {
-                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
-            }
+            return this.GetCaseJobChecked(ref sessionId, caseReference);
         }
 
         public CaseIdentity GetCaseIdentity(string sessionId, CaseIdentity caseIdentity)

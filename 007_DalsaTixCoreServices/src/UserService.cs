@@ -588,9 +588,9 @@ namespace DalsaTix.Core.Services
         {
             ArgumentValidator.ValidateForNotNull("userIdentity", userIdentity);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("UserId", userIdentity.UserId);
-            if (checkIsLogOnWithoutPasswordDisabled && password == null && GlobalSettings.ServerSettings.ServerEntity.DisableLogOnWithoutPassword)
+            if (checkIsLogOnWithoutPasswordDisabled && password == null)
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.LogOnWithoutPasswordDisabled, null);
+                ValidationHelper.ValidateDisableLogOnWithoutPasswordSetting(GlobalSettings.ServerSettings.ServerEntity.DisableLogOnWithoutPassword);
             }
 
             UserSummary userSummary = new UserReader().GetUserSummary(userIdentity);

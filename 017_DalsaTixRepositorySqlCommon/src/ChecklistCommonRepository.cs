@@ -4,6 +4,7 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Data;
     using System.Data.Common;
     using System.Globalization;
+    using System.Linq;
     using System.Text;
     using Agility.Common.Validation;
     using DalsaTix.Common.Database;
@@ -133,8 +134,8 @@ namespace DalsaTix.Repository.SqlCommon
         }
 
         /// <summary>
-        /// Adds each item as AddChecklistItem does; the duplicates and renames of all of them are
-        /// returned together.
+        /// Adds each item as AddChecklistItem does; the duplicates of all of them are returned
+        /// together.
         /// </summary>
         public ProcessImportItemValidationData AddChecklistItems(ChecklistItemCollection checklistItems, ResourceIdentity lastModifiedResource, bool overwrite, bool isImport)
         {
@@ -212,8 +213,8 @@ namespace DalsaTix.Repository.SqlCommon
         }
 
         /// <summary>
-        /// Adds each template as AddChecklistTemplate does; the duplicates and renames of all of
-        /// them are returned together.
+        /// Adds each template as AddChecklistTemplate does; the duplicates of all of them are
+        /// returned together.
         /// </summary>
         public ProcessImportItemValidationData AddChecklistTemplates(ChecklistTemplateCollection checklistTemplates, ResourceIdentity lastModifiedResource, bool overwrite, bool isImport)
         {
@@ -505,7 +506,8 @@ namespace DalsaTix.Repository.SqlCommon
         }
 
         /// <summary>
-        /// The template's name when no other template of the category has it, else the first free
+        /// The template's name when no template of the category (of any, when the category has no
+        /// id) has it, else the first free
         /// copy name from copyNumber on.
         /// </summary>
         public string GetUniqueChecklistTemplateName(ChecklistTemplateIdentity checklistTemplateIdentity, CategoryIdentity category, short copyNumber)
@@ -839,8 +841,9 @@ namespace DalsaTix.Repository.SqlCommon
         }
 
         /// <summary>
-        /// Id and name of the rows of the filter's categories (with UseCategoryFilter) and of its
-        /// modification dates (with UseModifiedDateFilter).
+        /// Id and name of the rows of the filter's categories (with UseCategoryFilter or
+        /// UseModifiedDateFilter, when it names categories) and of its modification dates (with
+        /// UseModifiedDateFilter).
         /// </summary>
         private System.Collections.Generic.List<string[]> GetIdentitiesForCategories(string table, PackageArtifactFilter packageArtifactFilter)
         {
@@ -848,15 +851,10 @@ namespace DalsaTix.Repository.SqlCommon
             System.Collections.Generic.List<string[]> identities = new System.Collections.Generic.List<string[]>();
             StringCollection categories = packageArtifactFilter.Categories ?? new StringCollection();
             StringBuilder sql = new StringBuilder("SELECT UNIQUE_ID, NAME FROM " + table + " WHERE 1 = 1");
+            DatabaseParameterCollection categoryParameters = new DatabaseParameterCollection();
             if ((packageArtifactFilter.UseCategoryFilter || packageArtifactFilter.UseModifiedDateFilter) && categories.Count > 0)
             {
-                sql.Append(" AND CATEGORY_ID IN (");
-                for (int index = 0; index < categories.Count; index++)
-                {
-                    sql.Append(index == 0 ? "@Category" : ", @Category").Append(index.ToString(CultureInfo.InvariantCulture));
-                }
-
-                sql.Append(")");
+                sql.Append(" AND CATEGORY_ID").Append(new SqlGenerators.CommonSqlGenerator().GenerateSqlForInOperator(categories.Cast<string>().Select(category => (object)BinaryConverter.ConvertStringToByte(category)).ToList(), DbType.Binary, categoryParameters));
             }
 
             if (packageArtifactFilter.UseModifiedDateFilter)
@@ -872,10 +870,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand command = accessor.GetSqlStringCommand(sql.ToString());
-                for (int index = 0; index < categories.Count && sql.ToString().Contains("@Category"); index++)
-                {
-                    accessor.AddInParameter(command, "@Category" + index.ToString(CultureInfo.InvariantCulture), DbType.Binary, BinaryConverter.ConvertStringToByte(categories[index]));
-                }
+                accessor.AddInParameters(command, categoryParameters);
 
                 if (packageArtifactFilter.UseModifiedDateFilter)
                 {

@@ -324,8 +324,8 @@ namespace DalsaTix.Repository.SqlCommon
         }
 
         /// <summary>
-        /// The schedules of the filter's categories (with UseCategoryFilter) and of its
-        /// modification dates (with UseModifiedDateFilter).
+        /// The schedules of the filter's categories (with UseCategoryFilter or UseModifiedDateFilter,
+        /// when it names categories) and of its modification dates (with UseModifiedDateFilter).
         /// </summary>
         public JobScheduleIdentityCollection GetJobSchedulesForCategories(PackageArtifactFilter packageArtifactFilter)
         {
@@ -613,7 +613,7 @@ namespace DalsaTix.Repository.SqlCommon
         }
 
         /// <summary>
-        /// Binary for ids (also when null), else the type of the value.
+        /// Binary for byte[] values and for null values of names ending in Id, else the type of the value.
         /// </summary>
         private static DbType ParameterType(string name, object value)
         {

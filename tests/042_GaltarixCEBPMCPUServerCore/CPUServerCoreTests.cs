@@ -128,7 +128,7 @@ namespace Tests.CPUServerCore
         {
             // The tenant's repository (SQL Server here) is an in-memory one under the same name.
             string name = new ServerSettingsParser(GlobalSettings.GetCEBPMConfigurationSettings()).DataLayerConfig;
-            RepositoryCache.ConfigureRepository(name, MemoryConfig(), "Memory");
+            RepositoryCache.ConfigureRepository(name, Tests.DataLayer.TestRepository.ConfigPath, "Memory");
             var repository = RepositoryCache.OpenConfiguredRepository(name, "test");
             var folder = repository.CreateRootFolder();
             var document = folder.CreateDocument();
@@ -145,7 +145,7 @@ namespace Tests.CPUServerCore
         [Fact]
         public void InMemoryPushRunsTheActivityOnTheFolderDataAndGivesItBack()
         {
-            var repository = RepositoryFactory.OpenRepository(MemoryConfig(), "Memory", "test");
+            var repository = RepositoryFactory.OpenRepository(Tests.DataLayer.TestRepository.ConfigPath, "Memory", "test");
             var folder = repository.CreateRootFolder();
             folder.CreateDocument();
             folder.Commit();
@@ -163,7 +163,7 @@ namespace Tests.CPUServerCore
             Run(service => result = service.PushInMemoryActivityForExecution("T1", "Test", activity, data));
 
             // The document has no pages, so the image processing has nothing to do.
-            Assert.Single(InMemoryData.Deserialize(RepositoryFactory.OpenRepository(MemoryConfig(), "Memory", "other"), result).Folder.Documents);
+            Assert.Single(InMemoryData.Deserialize(RepositoryFactory.OpenRepository(Tests.DataLayer.TestRepository.ConfigPath, "Memory", "other"), result).Folder.Documents);
         }
 
         [Fact]
@@ -290,15 +290,6 @@ namespace Tests.CPUServerCore
                     return fault;
                 }
             }
-        }
-
-        private string MemoryConfig()
-        {
-            string file = Path.Combine(_folder, "memory.config");
-            File.WriteAllText(file, "<?xml version=\"1.0\"?><configuration><configSections>" +
-                "<section name=\"DataLayer\" type=\"Galtarix.CEBPM.DataLayer.Configuration.DataLayerConfiguration, Enterprise\" />" +
-                "</configSections><DataLayer><Repositories><Repository Id=\"Memory\" InMemory=\"true\" /></Repositories></DataLayer></configuration>");
-            return file;
         }
 
         private class ProcessingSlot : ProcessingServiceProcess

@@ -34,6 +34,9 @@ namespace Tests.DataLayer
             return file;
         });
 
+        /// <summary>The configuration of the in-memory repository "Memory".</summary>
+        internal static string ConfigPath => ConfigFile.Value;
+
         internal static IRepository Open()
         {
             return RepositoryFactory.OpenRepository(ConfigFile.Value, "Memory", "test-session");

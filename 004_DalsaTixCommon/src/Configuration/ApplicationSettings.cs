@@ -1010,7 +1010,8 @@ namespace DalsaTix.Common.Configuration
         }
 
         /// <summary>
-        /// The largest capture project a client may upload, in MB (the installer writes 500).
+        /// The MaxCaptureProjectSize app setting (see ConfigSetting.MaxCaptureProjectSize); 500 when
+        /// absent, the value the multi-tenancy installer writes.
         /// </summary>
         public static int MaxCaptureProjectSize
         {

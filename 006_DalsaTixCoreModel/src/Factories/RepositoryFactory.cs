@@ -14,8 +14,8 @@ namespace DalsaTix.Core.Model.Factories
 {
     /// <summary>
     /// Hands out repository instances by interface type, so callers never name a concrete data
-    /// store. Which implementation comes back depends entirely on what is registered with
-    /// DependencyInjector.
+    /// store. Which implementation comes back depends on what is registered with
+    /// DependencyInjector (the capture stores name theirs for when none is registered).
     /// </summary>
     [DataContract]
     public static class RepositoryFactory
@@ -205,8 +205,9 @@ namespace DalsaTix.Core.Model.Factories
         /// <summary>
         /// The method name says capture configuration, but the type resolved is
         /// ITransConfigRepository. Callers searching by interface name will not find a method with
-        /// a matching name. The store is the SQL Azure one on an Azure deployment, else the SQL
-        /// Server one, loaded by name as ConfigSettingsFactory does.
+        /// a matching name. When nothing is registered for the interface, the store is the SQL Azure
+        /// one on an Azure deployment, else the SQL Server one, loaded by name as ConfigSettingsFactory
+        /// does.
         /// </summary>
         public static ITransConfigRepository CreateCaptureConfigurationRepository()
         {

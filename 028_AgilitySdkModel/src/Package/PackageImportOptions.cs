@@ -251,8 +251,8 @@ namespace Agility.Sdk.Model.Package
             this.FormImportOptions = new Forms.Events.FormImportOptions3();
         }
         /// <summary>
-        /// Uses the name "ProcessImportOptions" again but at this type's level, so it does not
-        /// clash with the base member named "ProcessImportOptions2".
+        /// Takes its own wire name (ProcessImportOptions3; FormImportOptions3 below), so it does not
+        /// clash with the base members ProcessImportOptions2 and FormImportOptions.
         /// </summary>
         [DataMember(Name = "ProcessImportOptions3", Order = 1, IsRequired = false)]
         public new ProcessImportOptions3 ProcessImportOptions { get; set; }

@@ -39,9 +39,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.WCFService
     /// The server's WCF endpoint: an activity pushed by the workflow server runs at once on this
     /// instance and the call returns when it is processed (or gives up before the caller's channel
     /// times out). Image processing, device separation and recognition with a classification
-    /// group's profile run the same way, as capture activities of their own outside any job; the
-    /// other recognition operations go to an extraction worker (023) of the server's process pool,
-    /// which holds the recognition engine.
+    /// group's profile run the same way, as capture activities of their own outside any job; fuzzy
+    /// search runs on an extraction worker (023) of the server's process pool, and the other
+    /// recognition operations take one and are then refused.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class ExternalWCFService : ITransformationServerExternalService
@@ -345,8 +345,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.WCFService
         /// <summary>
         /// The recognition operations that are no task of an extraction worker (its tasks are batch,
         /// document, online learning, PDF and fuzzy search work): a worker is taken for the tenant,
-        /// outside any project, so the engine answers first; a running engine is then asked for a
-        /// task it does not have.
+        /// outside any project, so a refusal of the engine (e.g. its licence, checked when a worker
+        /// starts) is the answer; otherwise the operation is refused here, as the worker has no task
+        /// for it.
         /// </summary>
         private FaultException<TransformationServerFault> EngineFault(string tenantCode, string environmentName, string operation)
         {

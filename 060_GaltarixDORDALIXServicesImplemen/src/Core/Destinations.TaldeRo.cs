@@ -111,7 +111,7 @@ namespace Galtarix.DORDALIX.Destinations.TaldeRo
             var service = new CategoryService();
             var sessionId = SessionId;
             return categoryIds.Select(id => service.GetCategory(sessionId, new CategoryIdentity { Id = id }))
-                .Select(c => new Category { GlobalID = new Guid(c.Identity.Id), DisplayName = c.Identity.Name }).ToList();
+                .Select(c => ToCategory(c.Identity)).ToList();
         }
 
         /// <summary>
@@ -136,8 +136,12 @@ namespace Galtarix.DORDALIX.Destinations.TaldeRo
 
         private IEnumerable<Category> GetCategories(CategoryFilter filter)
         {
-            return new CategoryService().GetCategories(SessionId, filter)
-                .Select(c => new Category { GlobalID = new Guid(c.Identity.Id), DisplayName = c.Identity.Name });
+            return new CategoryService().GetCategories(SessionId, filter).Select(c => ToCategory(c.Identity));
+        }
+
+        private static Category ToCategory(CategoryIdentity identity)
+        {
+            return new Category { GlobalID = new Guid(identity.Id), DisplayName = identity.Name };
         }
     }
 

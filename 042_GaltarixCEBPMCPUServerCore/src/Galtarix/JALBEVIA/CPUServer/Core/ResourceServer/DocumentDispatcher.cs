@@ -75,8 +75,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 			// A positive MaxProcessingSlotsNumber replaces the computed size; zero or negative
 			// keeps it. Both pools are built with this same number.
 			if (serverOptions.MaxProcessingSlotsNumber > 0) _targetProcessNumber = serverOptions.MaxProcessingSlotsNumber;
-			// Every slot starts free. The count goes down only in DispatchNextTask and up only in
-			// OnSlotAppeared.
+			// Every slot starts free. The count goes down in DispatchNextTask and
+			// GetTransformationProcess, and up only in OnSlotAppeared.
 			_freeSlotsNumber = _targetProcessNumber;
             
 			// In synchronous-only mode every slot is reserved, so regular documents never get a
