@@ -37,6 +37,22 @@ namespace Tests.DataLayer
         }
 
         [Fact]
+        public void ExportAndImportOfADocumentKeepTheTableRows()
+        {
+            var repository = TestRepository.Open();
+            var document = repository.GetDocumentById(TestRepository.NewDocument(repository).Id, DocumentLockType.Exclusive, "editor");
+            var row = TestRepository.Field(document, "Items").Table.AddNewRow();
+            row[0].Text = "Pen";
+            row[1].Text = "2.50";
+            document.Commit();
+
+            var imported = repository.Import(repository.Export(document), repository.CreateRootFolder());
+
+            var rows = TestRepository.Field(imported, "Items").Table.Rows;
+            Assert.Equal(new[] { "Pen|2.50" }, rows.Select(r => string.Join("|", r.Cells.Select(c => c.Text))));
+        }
+
+        [Fact]
         public void ExclusiveLockKeepsOtherLockersOut()
         {
             var repository = TestRepository.Open();

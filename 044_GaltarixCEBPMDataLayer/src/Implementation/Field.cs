@@ -357,6 +357,12 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
                 if (_entity.Table != null)
                 {
                     clone.Table = _entity.Table.Clone();
+                    foreach (var row in _entity.Rows)
+                    {
+                        var rowClone = row.Clone();
+                        rowClone.UpdateInternalReferences(clone);
+                        clone.Rows.Add(rowClone);
+                    }
                 }
 
                 clone.SetAlternatives(_entity.Alternatives.Select(a => a.Clone()));
