@@ -444,10 +444,10 @@ namespace Galtarix.TaldeRo.Install
 
             this.controller.CurrentPos = position;
             this.shownPanel = this.CurrentPage.GetPanel();
-            this.shownPanel.Enabled = false;
             this.shownPanel.Dock = DockStyle.None;
             this.shownPanel.Bounds = new System.Drawing.Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height - ButtonAreaHeight);
             this.Controls.Add(this.shownPanel);
+            this.shownPanel.Enabled = false;
             this.backButton.Visible = true;
             this.backButton.Enabled = this.FindSlot(position, -1) >= 0;
             // Pages set up their controls when they are enabled, the buttons included.

@@ -8,7 +8,7 @@ namespace Galtarix.TaldeRo.Install
     public class WelcomePanel : WizardPagePanel
     {
         public WelcomePanel(ConfigurationEntity installData)
-            : base(installData, Text("TALDERO_CAPTION"), Text(installData.InstallAction == AgilityConstants.InstallAction.EditServerLocations ? "WELCOME_HOTFIX_TEXT" : "WELCOME_INSTALL_TEXT"))
+            : base(installData, Text("TALDERO_CAPTION"), Text(installData.InstallAction == AgilityConstants.InstallAction.EditServerLocations || installData.InstallAction == AgilityConstants.InstallAction.HotFixInstall ? "WELCOME_HOTFIX_TEXT" : "WELCOME_INSTALL_TEXT"))
         {
         }
 
