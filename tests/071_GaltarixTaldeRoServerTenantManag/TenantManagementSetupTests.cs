@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Tests.Common;
@@ -28,14 +29,15 @@ namespace Tests.TenantManagementSetup
         public void WithAnEarlierReleaseInstalledTheUpgradeWizardReadsItsUninstallEntry()
         {
             // The earlier release of ProductInfo.xml, as Mono's registry keeps it: the key under its
-            // lower-case folder, listed under the product code's own case.
+            // lower-case folder, listed under the product code's own case through a link (two folders
+            // would make MONO_IOMAP write values.xml into either).
             string registry = Path.Combine(Path.GetTempPath(), "reg071-" + Guid.NewGuid().ToString("N"));
             string keys = Path.Combine(registry, "LocalMachine/software/microsoft/windows/currentversion/uninstall");
-            Directory.CreateDirectory(Path.Combine(keys, "{A4AADA2F-6662-4467-83E1-8B00E2974C8A}"));
             Directory.CreateDirectory(Path.Combine(keys, "{a4aada2f-6662-4467-83e1-8b00e2974c8a}"));
             File.WriteAllText(Path.Combine(keys, "{a4aada2f-6662-4467-83e1-8b00e2974c8a}", "values.xml"),
                 "<values><value name=\"InstallLocation\" type=\"string\">" + registry + "/</value>" +
                 "<value name=\"DisplayVersion\" type=\"string\">6.5.0.0</value></values>");
+            Process.Start("ln", "-s {a4aada2f-6662-4467-83e1-8b00e2974c8a} \"" + Path.Combine(keys, "{A4AADA2F-6662-4467-83E1-8B00E2974C8A}") + "\"").WaitForExit();
 
             string exe = ProgramRunner.Exe("071_GaltarixTaldeRoServerTenantManag", "Galtarix.TaldeRo.Server.TenantManagement.Install");
             using (var program = new ScreenProgram(exe, "", registry))
