@@ -401,9 +401,13 @@ namespace Microsoft.Owin.Security.OAuth
 
             var headers = Get<IDictionary<string, string[]>>(environment, "owin.RequestHeaders") ?? new Dictionary<string, string[]>();
             string body;
+            // As ASP.NET's synchronization context does, the request's context is current again after each await,
+            // which may go on on another thread.
+            HttpContext context = HttpContext.Current;
             using (var reader = new StreamReader(Get<Stream>(environment, "owin.RequestBody") ?? Stream.Null, Encoding.UTF8))
             {
                 body = await reader.ReadToEndAsync().ConfigureAwait(false);
+                HttpContext.Current = context;
             }
 
             var form = HttpUtility.ParseQueryString(body);
@@ -413,6 +417,7 @@ namespace Microsoft.Owin.Security.OAuth
 
             var clientContext = new OAuthValidateClientAuthenticationContext(this.options, parameters, authorization == null ? null : authorization.FirstOrDefault());
             await this.options.Provider.ValidateClientAuthentication(clientContext).ConfigureAwait(false);
+            HttpContext.Current = context;
             if (!clientContext.IsValidated)
             {
                 WriteError(environment, clientContext.Error ?? "invalid_client", clientContext.ErrorDescription);
@@ -422,6 +427,7 @@ namespace Microsoft.Owin.Security.OAuth
             var tokenRequest = new TokenEndpointRequest(parameters);
             var requestContext = new OAuthValidateTokenRequestContext(this.options, tokenRequest, clientContext.ClientId);
             await this.options.Provider.ValidateTokenRequest(requestContext).ConfigureAwait(false);
+            HttpContext.Current = context;
             if (!requestContext.IsValidated)
             {
                 WriteError(environment, requestContext.Error ?? "invalid_request", requestContext.ErrorDescription);
@@ -437,6 +443,7 @@ namespace Microsoft.Owin.Security.OAuth
             string scope = parameters.Get("scope");
             var grantContext = new OAuthGrantClientCredentialsContext(this.options, clientContext.ClientId, scope == null ? new List<string>() : scope.Split(' ').ToList());
             await this.options.Provider.GrantClientCredentials(grantContext).ConfigureAwait(false);
+            HttpContext.Current = context;
             if (!grantContext.IsValidated || grantContext.Ticket == null)
             {
                 WriteError(environment, grantContext.Error ?? "invalid_grant", grantContext.ErrorDescription);

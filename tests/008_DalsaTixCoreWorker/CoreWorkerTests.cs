@@ -5,6 +5,7 @@ using System.Net;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Threading.Tasks;
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Server;
 using Tests.Common;
 using Xunit;
@@ -17,7 +18,7 @@ namespace Tests.CoreWorker
         public void TheWorkerProgramTakesItsSettingsFromTheCoreServerServiceAndRunsItsWorkerLoop()
         {
             // The core services' address of the program's configuration (this machine): the server settings are the
-            // defaults, any other call gets an empty answer.
+            // defaults, the worker tasks a session time-out task (a 20 minutes time-out), any other call gets an empty answer.
             var calls = new BlockingCollection<string>();
             var coreServices = new HttpListener();
             coreServices.Prefixes.Add("http://localhost:80/TotalAgility/Services/Core/");
@@ -33,6 +34,13 @@ namespace Tests.CoreWorker
                 while (call != "ServerService.svc IServerService/TakeWorkerTasks")
                 {
                     Assert.True(calls.TryTake(out call, TimeSpan.FromSeconds(120)), "the worker loop took no worker tasks");
+                }
+
+                // the session time-out task asks the core resource service for the timed-out sessions
+                DateTime deadline = DateTime.Now.AddSeconds(120);
+                while (call != "ResourceService.svc IResourceService/GetResourcesExceededTimeout")
+                {
+                    Assert.True(DateTime.Now < deadline && calls.TryTake(out call, TimeSpan.FromSeconds(120)), "the session time-out task made no call to the core resource service");
                 }
 
                 Assert.False(worker.HasExited);
@@ -73,6 +81,16 @@ namespace Tests.CoreWorker
                     if (operation == "GetServerSettings")
                     {
                         new DataContractSerializer(typeof(ServerSettings), "GetServerSettingsResult", "http://tempuri.org/").WriteObject(body, new ServerSettings());
+                    }
+                    else if (operation == "TakeWorkerTasks")
+                    {
+                        var tasks = new WorkerTaskCollection();
+                        tasks.Add(new WorkerTask(WorkerTaskType.ProcessSessionTimeoutsSystemTask));
+                        new DataContractSerializer(typeof(WorkerTaskCollection), "TakeWorkerTasksResult", "http://tempuri.org/").WriteObject(body, tasks);
+                    }
+                    else if (operation == "GetSessionTimeoutIntervalInMinutes")
+                    {
+                        writer.Write("<GetSessionTimeoutIntervalInMinutesResult>20</GetSessionTimeoutIntervalInMinutesResult>");
                     }
                     else
                     {

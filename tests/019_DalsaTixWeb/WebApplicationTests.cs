@@ -12,6 +12,7 @@ using System.ServiceModel.Description;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using DalsaTix.Core.Model.OAuthServer;
 using Tests.Common;
 using Xunit;
 
@@ -92,18 +93,13 @@ namespace Tests.DalsaTixWeb
         }
 
         [Fact]
-        public void TheTokenEndpointChecksTheClientWithTheCoreOAuthService()
+        public void TheTokenEndpointChecksTheClientWithTheCoreOAuthServiceAndRecordsTheToken()
         {
-            try
-            {
-                this.site.Post("oauth/token", "application/x-www-form-urlencoded", "grant_type=client_credentials&client_id=client-1&client_secret=secret-1", null);
-            }
-            catch (WebException)
-            {
-                // The stand-in's empty answer is no client: the endpoint refuses the request.
-            }
+            string answer = this.site.Post("oauth/token", "application/x-www-form-urlencoded", "grant_type=client_credentials&client_id=client-1&client_secret=secret-1", null);
 
+            Assert.Contains("\"access_token\":", answer);
             Assert.Contains("IOAuthServerService/GetClient", this.site.Calls);
+            Assert.Contains("IOAuthServerService/AddClientAccessToken", this.site.Calls);
         }
 
         [Fact]
@@ -113,6 +109,8 @@ namespace Tests.DalsaTixWeb
             Assert.Contains("ShowRequestTerminated", this.site.Get("RuntimeError.aspx"));
             // file: session (base64) __ document __ previous document __ delete cleared files __ content requested
             Assert.Contains("\"pageCount\":0", this.site.Get("Services/DocumentViewer/WebDocViewerHandler.ashx?request=docinfo&file=UzE%3D__D1__D1__false__None"));
+            // another document after D1, its cached files cleared first
+            Assert.Contains("\"pageCount\":0", this.site.Get("Services/DocumentViewer/WebDocViewerHandler.ashx?request=docinfo&file=UzE%3D__D2__D1__true__None"));
 
             string boundary = "----scan";
             string scan = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"page.tif\"\r\nContent-Type: image/tiff\r\n\r\nII*\r\n--" + boundary + "--\r\n";
@@ -202,7 +200,7 @@ namespace Tests.DalsaTixWeb
                 Shell("rm", "-rf \"" + this.Folder + "\" \"" + Path.Combine(Path.GetTempPath(), "webhost-" + this.port) + "\"");
             }
 
-            /// <summary>Answers each SOAP call with an empty response of its operation, and notes the call.</summary>
+            /// <summary>Answers each SOAP call with an empty response of its operation (GetClient with a client), and notes the call.</summary>
             private void AnswerEmpty()
             {
                 while (true)
@@ -223,9 +221,19 @@ namespace Tests.DalsaTixWeb
                     string contract = action.Substring(0, action.LastIndexOf('/'));
                     string ns = contract.Substring(0, contract.LastIndexOf('/') + 1);
                     this.Calls.Enqueue(action.Substring(ns.Length));
+                    var result = new StringBuilder("<" + operation + "Result/>");
+                    if (operation == "GetClient")
+                    {
+                        result.Clear();
+                        using (var writer = System.Xml.XmlWriter.Create(result, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                        {
+                            new DataContractSerializer(typeof(OAuthClient), "GetClientResult", ns).WriteObject(writer, new OAuthClient { ClientId = "client-1", ClientSecret = "secret-1" });
+                        }
+                    }
+
                     byte[] body = Encoding.UTF8.GetBytes(
-                        "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" + operation + "Response xmlns=\"" + ns + "\"><"
-                        + operation + "Result/></" + operation + "Response></s:Body></s:Envelope>");
+                        "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" + operation + "Response xmlns=\"" + ns + "\">"
+                        + result + "</" + operation + "Response></s:Body></s:Envelope>");
                     context.Response.ContentType = "text/xml; charset=utf-8";
                     context.Response.OutputStream.Write(body, 0, body.Length);
                     context.Response.Close();

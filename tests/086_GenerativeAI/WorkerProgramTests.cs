@@ -37,5 +37,20 @@ namespace Tests.GenerativeAI
                 Assert.True(exit.WaitOne(0));
             }
         }
+
+        [Fact]
+        public void WorkerServiceReachesTheAiProxy()
+        {
+            // The AI proxy lets only the worker's service call it (else TypeInitializationException); the model server
+            // refuses the proxy's prompt as no chat completion, which the proxy raises as a plain Exception.
+            var chatType = Assembly.LoadFrom(ProgramRunner.Exe("086_GaltarixGenerativeAI", "Galtarix.GenerativeAI")).GetType("Galtarix.GenerativeAI.ChatImpl");
+            using (var server = new ChatCompletionsServer())
+            {
+                var chat = (Galtarix.GenerativeAI.Interfaces.IChatService)System.Activator.CreateInstance(chatType, new EventWaitHandle(false, EventResetMode.AutoReset));
+                var configuration = new Configuration { Provider = Provider.AiProxy, ApiUrl = server.Url, Model = "gpt", ApiKey = "key", SerialNumber = "SN-1", ProductCode = "TALDERO" };
+
+                Assert.Throws<System.Exception>(() => chat.RunCompletion(new byte[2][], CompletionsTests.Regions, CompletionsTests.Pairs, CompletionsTests.Definitions, configuration));
+            }
+        }
     }
 }

@@ -105,7 +105,7 @@ namespace DalsaTix.Common.Utilities
 
         /// <summary>
         /// The full name of a document file in the folder given (the documents folder when it is
-        /// empty), which is created; an empty file name gets a new id for a name.
+        /// empty), which is created; with an empty file name, the folder itself.
         /// </summary>
         public static string GetDocumentOutputFilePath(string folderPath, string fileName)
         {
@@ -115,12 +115,7 @@ namespace DalsaTix.Common.Utilities
             }
 
             CreateDirectory(folderPath);
-            if (string.IsNullOrEmpty(fileName))
-            {
-                fileName = BinaryConverter.GenerateGuid();
-            }
-
-            return Path.Combine(folderPath, fileName);
+            return string.IsNullOrEmpty(fileName) ? folderPath : Path.Combine(folderPath, fileName);
         }
 
         /// <summary>
