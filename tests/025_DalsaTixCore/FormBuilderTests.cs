@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.ServiceModel.Description;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Forms;
@@ -6,6 +8,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Controls;
+using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
 using Xunit;
 
@@ -47,6 +50,41 @@ namespace Tests.Core
             Assert.IsType<ButtonControl>(form.GetFormControl("btnLogOn"));
             Assert.Contains(form.FormVariables, v => v.Identity.Name == "SessionId");
             Assert.Contains(form.FormVariables, v => v.Identity.Name == "RedirectUrl");
+        }
+
+        [Fact]
+        public void ALogOnFormBuiltWithAndWithoutPasswordCrossesTheFormServiceContractWithItsControls()
+        {
+            // The serializer WCF's client gives the form parameter of IFormService.SaveForm.
+            var operation = ContractDescription.GetContract(typeof(IFormService)).Operations.Find("SaveForm");
+            var part = operation.Messages[0].Body.Parts[1];
+            var serializer = new DataContractSerializerOperationBehavior(operation).CreateSerializer(part.Type, part.Name, part.Namespace, operation.KnownTypes);
+
+            ServerSettingsCache.AddItem(new ServerSettings());
+            try
+            {
+                foreach (bool usePassword in new[] { true, false })
+                {
+                    var form = StoredLogOnForm();
+                    form.FormGenerationSettings.UsePassword = usePassword;
+                    // Built and given its status and access tokens; the save stops at the missing endpoint.
+                    Assert.IsType<InvalidOperationException>(Record.Exception(() => FormBuilderFactory.CreateFormBuilder(FormType.LogOn, new BuildLogOnFormData()).RegenerateForm("session", form, new RegenerateFormOptions { OverwriteExisting = true })));
+
+                    using (var stream = new MemoryStream())
+                    {
+                        serializer.WriteObject(stream, form);
+                        stream.Position = 0;
+                        var back = Assert.IsType<LogOnForm>(serializer.ReadObject(stream));
+                        Assert.IsType<ImageControl>(back.GetFormControl("imgGaltarixLogo"));
+                        Assert.IsType<TextBoxControl>(back.GetFormControl("txtUserName"));
+                        Assert.Equal(usePassword, back.GetFormControl("txtPassword") != null);
+                    }
+                }
+            }
+            finally
+            {
+                ServerSettingsCache.RemoveItem();
+            }
         }
 
         [Fact]

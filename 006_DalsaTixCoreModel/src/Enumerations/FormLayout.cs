@@ -45,6 +45,7 @@ namespace DalsaTix.Core.Model.Enumerations
         FullWidth = 28,
         MultipleColumns = 29,
         RelativeFormLayout = 30,
+        [System.Runtime.Serialization.EnumMember]
         Responsive = 31,
         TwoColumns = 32,
         Variable = 33,

@@ -20,11 +20,11 @@ namespace DalsaTix.Core.Model.Enumerations
         // Members the repositories (017, 037, 054) name.
         Approved = 3,
         Ready = 4,
-        Assigned = 5,
+        Assigned = Released,
         CheckedOut = 6,
         Draft = 7,
-        Editing = 8,
-        New = 9,
+        Editing = Saved,
+        New = Saved,
         UnReleased = 11,
         UnderConstruction = 12,
 

@@ -528,7 +528,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Link = 1073741911,
         [EnumMember]
-        LogOn = 1073741912,
+        LogOn = LogOnForm,
         [EnumMember]
         MFP = 1073741913,
         [EnumMember]

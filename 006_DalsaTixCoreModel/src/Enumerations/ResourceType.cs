@@ -116,7 +116,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ExternalResourceRemoteUser = 2114,
         ExternalWorker = 2115,
         FloatingRole = 2116,
-        Group = 2117,
+        Group = GroupOfWorkers,
         HumanResource = 2118,
         HumanResourceRemoteUser = 2119,
         JobRole = 2120,

@@ -151,7 +151,7 @@ namespace DalsaTix.Core.Model.Enumerations
         AutomatedStep = 32,
         Branching = 33,
         BusinessProcessScoringScript = 34,
-        CalculationNode = 35,
+        CalculationNode = Expression,
         CmisToAgilityActivity = 36,
         Constraint = 37,
         CssSetting = 38,
@@ -203,7 +203,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CSharpScriptEditor = 82,
         [EnumMember]
-        Calculation = 83,
+        Calculation = Expression,
         [EnumMember]
         Case = 84,
         [EnumMember]
