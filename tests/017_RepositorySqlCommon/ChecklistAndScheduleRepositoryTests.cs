@@ -33,7 +33,7 @@ namespace Tests.RepositorySqlCommon
 
             var error = Record.Exception(() => new ServerReader().GetAllScheduleEntries());
 
-            Assert.Contains(DatabaseLayer, error.ToString());
+            Assert.True(error.ToString().Contains(DatabaseLayer), error.ToString());
         }
     }
 }
