@@ -22,6 +22,8 @@ namespace Galtarix.TaldeRo.Install
 
         void UpgradeDbOnlyInstall(ConfigurationEntity installData, LoggingEntity installLog);
 
+        void RepairInstall(ConfigurationEntity installData, LoggingEntity installLog);
+
         void HotFixInstall(ConfigurationEntity installData, LoggingEntity installLog);
 
         void PatchUnInstall(ConfigurationEntity installData, LoggingEntity installLog);

@@ -446,7 +446,11 @@ namespace Galtarix.TaldeRo.Install
             this.shownPanel = this.CurrentPage.GetPanel();
             this.shownPanel.Dock = DockStyle.None;
             this.shownPanel.Bounds = new System.Drawing.Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height - ButtonAreaHeight);
+            // Pages fill their controls when they are shown; Mono raises VisibleChanged for a panel
+            // added to the window only at times, so the panel is shown once it is in.
+            this.shownPanel.Visible = false;
             this.Controls.Add(this.shownPanel);
+            this.shownPanel.Visible = true;
             this.shownPanel.Enabled = false;
             this.backButton.Visible = true;
             this.backButton.Enabled = this.FindSlot(position, -1) >= 0;
@@ -514,7 +518,8 @@ namespace Galtarix.TaldeRo.Install
             this.backButton.Click += (sender, e) => this.Navigate(this.CurrentPage.OnBack());
             this.nextButton.Click += (sender, e) => this.Navigate(this.CurrentPage.OnNext());
             this.cancelButton.Click += this.CancelButtonClick;
-            this.Controls.AddRange(new Control[] { this.backButton, this.nextButton, this.cancelButton });
+            // Pages name the back button of some of their flows btnBack (the finish page hides it).
+            this.Controls.AddRange(new Control[] { this.backButton, this.nextButton, this.cancelButton, new Button { Name = Constants.Btnback, Visible = false } });
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.StartPosition = FormStartPosition.CenterScreen;

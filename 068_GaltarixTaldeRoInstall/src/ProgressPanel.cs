@@ -1,13 +1,20 @@
+using System;
 using System.Windows.Forms;
+using DalsaTix.Common.Logging;
 using Galtarix.TaldeRo.Install.Common;
 
 namespace Galtarix.TaldeRo.Install
 {
     /// <summary>
     /// The wizard page shown while an installer runs: the step it is on and its progress text.
+    /// Once shown, it runs the edition's installer for the wizard's action and goes on to the
+    /// finish page.
     /// </summary>
     public class ProgressPanel : Form, IDialogComponent
     {
+        private readonly ConfigurationEntity installData;
+        private readonly LoggingEntity installLog;
+        private string finishPanel = Constants.FinishPanel;
         private readonly Panel contentPanel;
         private readonly Label lblAction;
         private readonly Label lblProgress;
@@ -15,12 +22,21 @@ namespace Galtarix.TaldeRo.Install
 
         public ProgressPanel(ConfigurationEntity installData, LoggingEntity installLog)
         {
+            this.installData = installData;
+            this.installLog = installLog;
             lblAction = new Label { Name = "lblAction", AutoSize = false, Location = new System.Drawing.Point(20, 20), Size = new System.Drawing.Size(460, 20) };
             prgInstall = new ProgressBar { Name = "prgInstall", Style = ProgressBarStyle.Marquee, Location = new System.Drawing.Point(20, 50), Size = new System.Drawing.Size(460, 20) };
             lblProgress = new Label { Name = "lblProgress", AutoSize = false, Location = new System.Drawing.Point(20, 80), Size = new System.Drawing.Size(460, 60) };
             contentPanel = new Panel { Name = "contentPanel", Dock = DockStyle.Fill };
             contentPanel.Controls.AddRange(new Control[] { lblAction, prgInstall, lblProgress });
             Controls.Add(contentPanel);
+            contentPanel.EnabledChanged += (sender, e) =>
+            {
+                if (contentPanel.Enabled)
+                {
+                    contentPanel.BeginInvoke(new MethodInvoker(RunInstaller));
+                }
+            };
         }
 
         public void SetActionText(string actionText)
@@ -42,15 +58,67 @@ namespace Galtarix.TaldeRo.Install
             lblProgress.Refresh();
         }
 
+        /// <summary>
+        /// Runs the installer of the edition (as the silent modes pick it) for the wizard's action,
+        /// reporting to this page; then moves on to the finish page, which shows the run's log.
+        /// </summary>
+        private void RunInstaller()
+        {
+            IInstaller installer = installData.IsMultiTenancy ? new MultiTenancyInstaller(installData)
+                : installData.IsTenantManagementInstall ? (IInstaller)new TenantManagementInstaller(installData)
+                : new Installer(installData);
+            installer.SetInvokingPanel(this);
+            try
+            {
+                switch (installData.InstallAction)
+                {
+                    case AgilityConstants.InstallAction.TaldeRoUpgrade:
+                    case AgilityConstants.InstallAction.Upgrade:
+                        installer.UpgradeTaldeRo(installData, installLog);
+                        break;
+                    case AgilityConstants.InstallAction.EditServerLocations:
+                    case AgilityConstants.InstallAction.HotFix:
+                    case AgilityConstants.InstallAction.HotFixInstall:
+                        installer.HotFixInstall(installData, installLog);
+                        break;
+                    case AgilityConstants.InstallAction.TaldeRoUnInstall:
+                    case AgilityConstants.InstallAction.Uninstall:
+                        finishPanel = Constants.FinishPanelUninstall;
+                        installer.Uninstall(installData, installLog, installData.InstallAction);
+                        break;
+                    case AgilityConstants.InstallAction.PatchUninstall:
+                    case AgilityConstants.InstallAction.PartialUninstall:
+                        finishPanel = Constants.FinishPanelUninstall;
+                        installer.PatchUnInstall(installData, installLog);
+                        break;
+                    case AgilityConstants.InstallAction.Repair:
+                        finishPanel = Constants.FinishPanelUninstall;
+                        installer.RepairInstall(installData, installLog);
+                        break;
+                    default:
+                        installer.Install(installData, installLog);
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.LogMessage("Fatal error Occurred when installing: " + ex.ToString(), LogCategory.Error);
+                installLog.ErrorsOccurred = true;
+                installLog.Messages.Add(ResourceHelper.GetText(Constants.ResourceFileName, "INSTALL_ERROR") + ": " + ex.Message);
+            }
+
+            ((Button)contentPanel.Parent.Controls[Constants.NextButton]).PerformClick();
+        }
+
         public Panel GetPanel()
         {
             return contentPanel;
         }
 
-        /// <summary>After the run the wizard goes on to the finish page.</summary>
+        /// <summary>After the run the wizard goes on to the finish page (the uninstall wizards' own one).</summary>
         public string OnNext()
         {
-            return Constants.FinishPanel;
+            return finishPanel;
         }
 
         /// <summary>A running install cannot go back.</summary>
