@@ -7,14 +7,13 @@ namespace Galtarix.TaldeRo.Install
 {
     /// <summary>
     /// The wizard page shown while an installer runs: the step it is on and its progress text.
-    /// Once shown, it runs the edition's installer for the wizard's action and goes on to the
-    /// finish page.
+    /// Once shown, it runs the edition's installer for the wizard's action and goes on.
     /// </summary>
     public class ProgressPanel : Form, IDialogComponent
     {
         private readonly ConfigurationEntity installData;
         private readonly LoggingEntity installLog;
-        private string finishPanel = Constants.FinishPanel;
+        private string nextPanel = Constants.MoveToNextPanel;
         private readonly Panel contentPanel;
         private readonly Label lblAction;
         private readonly Label lblProgress;
@@ -60,7 +59,7 @@ namespace Galtarix.TaldeRo.Install
 
         /// <summary>
         /// Runs the installer of the edition (as the silent modes pick it) for the wizard's action,
-        /// reporting to this page; then moves on to the finish page, which shows the run's log.
+        /// reporting to this page; then moves on (to the finish page, which shows the run's log).
         /// </summary>
         private void RunInstaller()
         {
@@ -83,16 +82,16 @@ namespace Galtarix.TaldeRo.Install
                         break;
                     case AgilityConstants.InstallAction.TaldeRoUnInstall:
                     case AgilityConstants.InstallAction.Uninstall:
-                        finishPanel = Constants.FinishPanelUninstall;
+                        nextPanel = Constants.FinishPanelUninstall;
                         installer.Uninstall(installData, installLog, installData.InstallAction);
                         break;
                     case AgilityConstants.InstallAction.PatchUninstall:
                     case AgilityConstants.InstallAction.PartialUninstall:
-                        finishPanel = Constants.FinishPanelUninstall;
+                        nextPanel = Constants.FinishPanelUninstall;
                         installer.PatchUnInstall(installData, installLog);
                         break;
                     case AgilityConstants.InstallAction.Repair:
-                        finishPanel = Constants.FinishPanelUninstall;
+                        nextPanel = Constants.FinishPanelUninstall;
                         installer.RepairInstall(installData, installLog);
                         break;
                     default:
@@ -115,10 +114,11 @@ namespace Galtarix.TaldeRo.Install
             return contentPanel;
         }
 
-        /// <summary>After the run the wizard goes on to the finish page (the uninstall wizards' own one).</summary>
+        /// <summary>After the run the wizard goes on to its next page (the licence pages of an install, else
+        /// the finish page; the uninstall wizards' own finish page).</summary>
         public string OnNext()
         {
-            return finishPanel;
+            return nextPanel;
         }
 
         /// <summary>A running install cannot go back.</summary>
