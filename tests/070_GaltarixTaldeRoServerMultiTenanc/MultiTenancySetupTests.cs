@@ -24,37 +24,15 @@ namespace Tests.MultiTenancySetup
             }
         }
 
-        // Starts the setup's Main from its own folder's copy of ProductInfo.xml (the driver's folder
-        // is the start-up path) and clicks Next once the wizard is up.
-        private const string NextDriver = @"using System.Reflection; using System.Windows.Forms;
-static class Driver {
-    [System.STAThread] static void Main(string[] args) {
-        Assembly program = Assembly.LoadFrom(args[0]);
-        var clicker = new Timer { Interval = 2000 };
-        clicker.Tick += delegate { foreach (Form open in Application.OpenForms) if (open.Controls[""NextButton""] != null) { clicker.Stop(); ((Button)open.Controls[""NextButton""]).PerformClick(); } };
-        clicker.Start();
-        program.EntryPoint.Invoke(null, new object[] { new string[0] });
-    }
-}";
-
         [Fact]
         public void WithAnEarlierReleaseInstalledTheUpgradeWizardGoesOnToTheMasterTenantDatabasePage()
         {
-            // The earlier release of ProductInfo.xml in Mono's registry: the key under its lower-case
-            // folder, listed under the product code's own case through a link (as 001's test makes it).
             string root = Path.Combine(Path.GetTempPath(), "upg070-" + Guid.NewGuid().ToString("N"));
-            string keys = Path.Combine(root, "registry", "LocalMachine/software/microsoft/windows/currentversion/uninstall");
-            Directory.CreateDirectory(Path.Combine(keys, "{1b4d8462-c8be-469f-98f6-a6629b6ec62c}"));
-            File.WriteAllText(Path.Combine(keys, "{1b4d8462-c8be-469f-98f6-a6629b6ec62c}", "values.xml"),
-                "<values><value name=\"InstallLocation\" type=\"string\">" + root + "/</value>" +
-                "<value name=\"DisplayVersion\" type=\"string\">6.5.0.0</value></values>");
-            Process.Start("ln", "-s {1b4d8462-c8be-469f-98f6-a6629b6ec62c} \"" + Path.Combine(keys, "{1B4D8462-C8BE-469F-98F6-A6629B6EC62C}") + "\"").WaitForExit();
+            SetupWizard.InstallEarlierRelease(Path.Combine(root, "registry"), "{1B4D8462-C8BE-469F-98F6-A6629B6EC62C}", root);
             string exe = ProgramRunner.Exe("070_GaltarixTaldeRoServerMultiTenanc", "Galtarix.TaldeRo.Server.MultiTenancy.Install");
-            File.Copy(Path.Combine(Path.GetDirectoryName(exe), "ProductInfo.xml"), Path.Combine(root, "ProductInfo.xml"));
-            var parameters = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll" }, Path.Combine(root, "driver.exe")) { GenerateExecutable = true };
-            Assert.False(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, NextDriver).Errors.HasErrors);
+            string driver = SetupWizard.CompileNextDriver(root, exe);
 
-            using (var program = new ScreenProgram(parameters.OutputAssembly, "\"" + exe + "\"", Path.Combine(root, "registry")))
+            using (var program = new ScreenProgram(driver, "\"" + exe + "\" 1", Path.Combine(root, "registry")))
             {
                 // The second page, set up as it is shown: the master tenant database on its default server.
                 string windows = program.WaitForWindow("(local)");
