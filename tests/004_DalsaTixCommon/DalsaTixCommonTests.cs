@@ -42,7 +42,7 @@ namespace Tests.DalsaTixCommon
         public void UnterminatedTextInRuleIsAUserError()
         {
             var error = Assert.Throws<UserException>(() => new RuleFormatter().FormatRuleText("¬Name¬ = \"abc", false));
-            Assert.Equal("Invalid rule unterminated text", error.Message);
+            Assert.Equal("The rule has a quoted text that is not closed.", error.Message);
         }
 
         [Fact]
