@@ -15,19 +15,20 @@ namespace Tests.AgilityConfiguration
     {
         private const string ProductKey = @"LocalMachine/software/microsoft/windows/currentversion/uninstall/";
         private const string MultiTenancyProduct = "{1B4D8462-C8BE-469F-98F6-A6629B6EC62C}";
+        private const string TenantManagementProduct = "{A4AADA2F-6662-4467-83E1-8B00E2974C8A}";
 
-        private static string MakeInstall(string root)
+        private static string MakeInstall(string root, string product = MultiTenancyProduct)
         {
             // Mono's registry keeps keys as lower-case folders; the product code is listed under its
             // own case, as Windows lists it, through a link.
             string keys = Path.Combine(root, "registry", ProductKey);
-            string key = Path.Combine(keys, MultiTenancyProduct.ToLowerInvariant());
+            string key = Path.Combine(keys, product.ToLowerInvariant());
             Directory.CreateDirectory(key);
             File.WriteAllText(Path.Combine(key, "values.xml"),
                 "<values><value name=\"InstallType\" type=\"string\">WebServer</value>" +
                 "<value name=\"InstallLocation\" type=\"string\">" + root + "/site/</value>" +
                 "<value name=\"DisplayVersion\" type=\"string\">7.8.0</value></values>");
-            Process.Start("ln", "-s \"" + MultiTenancyProduct.ToLowerInvariant() + "\" \"" + Path.Combine(keys, MultiTenancyProduct) + "\"").WaitForExit();
+            Process.Start("ln", "-s \"" + product.ToLowerInvariant() + "\" \"" + Path.Combine(keys, product) + "\"").WaitForExit();
             Directory.CreateDirectory(Path.Combine(root, "site", "DalsaTix.Web"));
             File.WriteAllText(Path.Combine(root, "site", "DalsaTix.Web", "web.config"), WebConfig);
             return Path.Combine(root, "registry");
@@ -78,8 +79,8 @@ namespace Tests.AgilityConfiguration
             Directory.Delete(root, true);
         }
 
-        // Starts the program's Main, edits the help URL of the window's web settings, clicks Save
-        // and prints the buttons of the message box that answers.
+        // Starts the program's Main, sets one property (args 1-3: settings group, property, value)
+        // of the window's settings, clicks Save and prints the buttons of the message box that answers.
         private const string SaveDriver = @"using System; using System.Reflection; using System.Windows.Forms;
 static class Driver {
     [STAThread] static void Main(string[] args) {
@@ -92,8 +93,8 @@ static class Driver {
             if (window != null) { clicker.Stop(); closer.Stop(); window.Close(); return; }
             window = Application.OpenForms[0];
             object settings = window.GetType().GetField(""configurationUtilitySettings"", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
-            object web = settings.GetType().GetProperty(""WebSettings"").GetValue(settings, null);
-            web.GetType().GetProperty(""OnlineHelpURL"").SetValue(web, ""http://help.example/"", null);
+            object group = settings.GetType().GetProperty(args[1]).GetValue(settings, null);
+            group.GetType().GetProperty(args[2]).SetValue(group, args[3], null);
             ((Button)window.Controls[""btnSave""]).PerformClick();
         };
         closer.Start(); clicker.Start();
@@ -115,9 +116,38 @@ static class Driver {
                 "<add baseAddress=\"http://localhost:8081/Streaming/\" /></baseAddresses></host></service></services></system.serviceModel></configuration>");
             File.WriteAllText(executor, "<configuration><appSettings><add key=\"ExecutorKey\" value=\"kept\" /></appSettings></configuration>");
 
+            // Saved: the window asks whether to restart the services.
+            Assert.Contains("Yes", Save(root, registry, "WebSettings OnlineHelpURL http://help.example/"));
+            string webConfig = File.ReadAllText(Path.Combine(root, "site", "DalsaTix.Web", "web.config"));
+            Assert.Contains("key=\"OnlineHelpURL\" value=\"http://help.example/\"", webConfig);
+            Assert.Contains("key=\"DeploymentType\" value=\"Enterprise\"", webConfig);
+            Assert.Contains("StreamingKey", File.ReadAllText(streaming));
+            Assert.Contains("ExecutorKey", File.ReadAllText(executor));
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void Save_in_the_tenant_management_window_writes_the_mail_user_name()
+        {
+            // The installer writes the mail user name under SendMailUsername; Mono's appSettings
+            // match keys by exact case.
+            string root = Path.Combine(Path.GetTempPath(), "cfg001-" + Guid.NewGuid().ToString("N"));
+            string registry = MakeInstall(root, TenantManagementProduct);
+            string tmsConfig = Path.Combine(root, "site", "DalsaTix.Web.TenantManagement", "web.config");
+            Directory.CreateDirectory(Path.GetDirectoryName(tmsConfig));
+            File.WriteAllText(tmsConfig, "<configuration><appSettings><add key=\"MasterTenantDBConnectionString\" value=\"Data Source=db1;Initial Catalog=Master\" />" +
+                "<add key=\"SendMailUsername\" value=\"u\" /></appSettings></configuration>");
+
+            Assert.Contains("Yes", Save(root, registry, "TMSSettings SendMailUserName mailer"));
+            Assert.Contains("key=\"SendMailUsername\" value=\"mailer\"", File.ReadAllText(tmsConfig));
+            Directory.Delete(root, true);
+        }
+
+        private static string Save(string root, string registry, string setting)
+        {
             var parameters = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll" }, Path.Combine(root, "driver.exe")) { GenerateExecutable = true };
             Assert.False(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, SaveDriver).Errors.HasErrors);
-            var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + parameters.OutputAssembly + "\" \"" + ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration") + "\"")
+            var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + parameters.OutputAssembly + "\" \"" + ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration") + "\" " + setting)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
@@ -133,16 +163,8 @@ static class Driver {
                     Process.Start("pkill", "-P " + process.Id).WaitForExit();
                 }
 
-                // Saved: the window asks whether to restart the services.
-                Assert.Contains("Yes", output.Result);
+                return output.Result;
             }
-
-            string webConfig = File.ReadAllText(Path.Combine(root, "site", "DalsaTix.Web", "web.config"));
-            Assert.Contains("key=\"OnlineHelpURL\" value=\"http://help.example/\"", webConfig);
-            Assert.Contains("key=\"DeploymentType\" value=\"Enterprise\"", webConfig);
-            Assert.Contains("StreamingKey", File.ReadAllText(streaming));
-            Assert.Contains("ExecutorKey", File.ReadAllText(executor));
-            Directory.Delete(root, true);
         }
 
         [Fact]

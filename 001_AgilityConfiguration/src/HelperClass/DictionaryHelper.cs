@@ -75,6 +75,8 @@ namespace Agility.Configuration.HelperClass
         {
             // Maps UI property names to config keys; for example "FinishedJobs" becomes
             // "ArchiveDBConnectionString", and any name not listed is used unchanged as the key.
+            // Names that differ from their key only by case are listed too: Mono's appSettings
+            // lookup is case-sensitive.
             switch (propertyName)
             {
                 case "BaseAddress":
@@ -93,6 +95,14 @@ namespace Agility.Configuration.HelperClass
                     return Constants.ReportingStaging;
                 case "Simulator":
                     return Constants.Simulator;
+                case "SendMailUserName":
+                    return Constants.SendMailUserName;
+                case "CoreworkerIntervalInSeconds":
+                    return Constants.CoreWorkerIntervalInSeconds;
+                case "CoreworkerWorkQueueSize":
+                    return Constants.CoreWorkerWorkQueueSize;
+                case "CoreworkerActivityOrder":
+                    return Constants.CoreWorkerActivityOrder;
                 default:
                     return propertyName;
             }

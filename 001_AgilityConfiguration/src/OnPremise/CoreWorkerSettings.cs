@@ -5,8 +5,8 @@ namespace Agility.Configuration.OnPremise
         #region Properties
         private int coreworkerIntervalInSeconds;
         /// <summary>
-        /// The casing differs from the key constant CoreWorkerIntervalInSeconds, so code that maps
-        /// keys to properties by exact name does not find this one.
+        /// The casing differs from the key constant CoreWorkerIntervalInSeconds; GetConfigKeyName
+        /// maps the name to the key when the settings are written.
         /// </summary>
         public int CoreworkerIntervalInSeconds
         {
