@@ -31,7 +31,7 @@ namespace Tests.DataLayer
             var repository = TestRepository.Open();
             var folder = (IRootFolder)TestRepository.NewDocument(repository).ParentFolder;
 
-            var imported = repository.Import(repository.Export(folder), "importer");
+            var imported = repository.Import(InPlace(repository.Export(folder)), "importer");
 
             Assert.Equal(new[] { "Total", "Items" }, imported.Documents[0].Fields.Select(f => f.Name));
         }
@@ -46,7 +46,7 @@ namespace Tests.DataLayer
             row[1].Text = "2.50";
             document.Commit();
 
-            var imported = repository.Import(repository.Export(document), repository.CreateRootFolder());
+            var imported = repository.Import(InPlace(repository.Export(document)), repository.CreateRootFolder());
 
             var rows = TestRepository.Field(imported, "Items").Table.Rows;
             Assert.Equal(new[] { "Pen|2.50" }, rows.Select(r => string.Join("|", r.Cells.Select(c => c.Text))));
@@ -63,6 +63,16 @@ namespace Tests.DataLayer
 
             repository.ForceUnlockDocument(document.Id);
             Assert.NotNull(repository.GetDocumentById(document.Id, DocumentLockType.Exclusive, "second"));
+        }
+
+        /// <summary>An export imported into its own repository keeps its binaries.</summary>
+        private static T InPlace<T>(T information) where T : RepositoryObjectInformation
+        {
+            foreach (var id in information.BinaryMappings.Keys.ToList())
+            {
+                information.BinaryMappings[id] = id;
+            }
+            return information;
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Galtarix.CEBPM.DataLayer.Caching
                 ExportSerializer<IFolder>.CreateFolderSerializer().Serialize(repository, folder, stream);
                 var binaries = new List<IBinaryData>();
                 folder.AggregateBinaries(binaries);
-                var mappings = binaries.Where(b => b != null).Select(b => b.Id).Distinct().ToDictionary(id => id, id => id);
+                var mappings = binaries.Where(b => b != null).Select(b => b.Id).Distinct().ToDictionary(id => id, id => (string)null);
                 return new FolderInformation(mappings, stream.ToArray());
             }
         }
@@ -50,7 +50,7 @@ namespace Galtarix.CEBPM.DataLayer.Caching
                 ExportSerializer<IDocument>.CreateDocumentSerializer(null).Serialize(repository, doc, stream);
                 var binaries = new List<IBinaryData>();
                 doc.AggregateBinaries(binaries);
-                var mappings = binaries.Where(b => b != null).Select(b => b.Id).Distinct().ToDictionary(id => id, id => id);
+                var mappings = binaries.Where(b => b != null).Select(b => b.Id).Distinct().ToDictionary(id => id, id => (string)null);
                 return new DocumentInformation(mappings, stream.ToArray());
             }
         }

@@ -20,6 +20,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Configuration
         private const string SessionTimeoutKey = "SessionTimeout";
         private const string SessionStoreOptionKey = "SessionStoreOption";
         private const string CacheStoreOptionKey = "CacheStoreOption";
+        private const string SerializeOptionKey = "SerializeOption";
         private const string OnPremiseKey = "IsOnPremise";
 
         private static readonly Lazy<ConfigurationManager> Instance = new Lazy<ConfigurationManager>(() => new ConfigurationManager(null));
@@ -37,7 +38,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Configuration
             _settings = configuration.AppSettings.Settings;
 
             SessionStoreOption = GetEnum(SessionStoreOptionKey, SessionStoreOption.MemorySessionStore);
-            CacheConfiguration = new CacheConfiguration(SerializeOption.None, GetEnum(CacheStoreOptionKey, CacheStoreOption.Memory))
+            CacheConfiguration = new CacheConfiguration(GetEnum(SerializeOptionKey, SerializeOption.SplitStructure), GetEnum(CacheStoreOptionKey, CacheStoreOption.Memory))
             {
                 TenantId = GetTenantId(),
                 DeploymentType = GetDeploymentType(),
