@@ -57,6 +57,7 @@ namespace DalsaTix.Repository.SqlCommon
                     case RuleEditorType.DecisionActivity:
                         sqlStr = "SELECT NODE_ID, DECISION_NAME , CASE_SENSITIVE,  DECISION_TEXT, 0 FROM DECISION WHERE PROCESS_ID =@ProcessId AND VERSION =@Version AND DECISION_TEXT IS NOT NULL ";
                         break;
+                    case RuleEditorType.Skin:
                     case RuleEditorType.ExitCondition:
                         sqlStr = "SELECT  NODE_ID, ' ' , 1,  EXIT_CONDITION, 0 FROM ACTIVITY_INFO WHERE PROCESS_ID =@ProcessId AND VERSION =@Version AND EXIT_CONDITION IS NOT NULL ";
                         break;

@@ -217,9 +217,8 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (reader.Read())
                     {
-                        // GetColumnValue returns an object, so the stored value must unbox to the
-                        // enum's underlying type for this cast to succeed.
-                        runtimeSettings = (NodeRuntimeSettings)reader.GetColumnValue(0);
+                        // The column is 16-bit, so it is converted before the cast to the enum.
+                        runtimeSettings = (NodeRuntimeSettings)Convert.ToInt16(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
                     }
                 }
 

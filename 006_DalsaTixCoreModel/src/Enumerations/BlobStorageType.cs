@@ -32,7 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         SqlFileStream = 2,
         // Members the repositories (017, 037, 054) name.
-        Amazon = 3,
+        Amazon = AWS,
         AzureStorage = 4,
         FileStorage = 5,
         FileSystem = 6,
@@ -52,6 +52,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Quick = 15,
         [EnumMember]
         SqlStream = 16,
-        FileStream = 17
+        FileStream = SqlFileStream
     }
 }

@@ -159,7 +159,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Routed = 84,
         RunLater = 85,
         Runnable = 86,
-        Running = 87,
+        Running = Active,
         RunningWithErrors = 88,
         Scheduled = 89,
         Sleeping = 90,

@@ -42,7 +42,7 @@ namespace DalsaTix.Core.Model.Enumerations
         All = 8,
         Allow = 9,
         Deny = 10,
-        Full = 11,
+        Full = FullControl,
         Granted = 12,
         InformallyShared = 13,
         List = 14,

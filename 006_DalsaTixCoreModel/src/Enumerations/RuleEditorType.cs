@@ -143,20 +143,20 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GenerativeAIWelcomeMessage = 27,
         [EnumMember]
-        Condition = 28,
+        Condition = Decision,
         // Members the repositories (017, 037, 054) name.
         Activity = 29,
         AdvanceEditor = 30,
         Approval = 31,
         AutomatedStep = 32,
-        Branching = 33,
+        Branching = BranchingRule,
         BusinessProcessScoringScript = 34,
         CalculationNode = Expression,
         CmisToAgilityActivity = 36,
         Constraint = 37,
         CssSetting = 38,
-        CustomActivity = 39,
-        DecisionActivity = 40,
+        CustomActivity = Expression,
+        DecisionActivity = Decision,
         DecisionNode = 41,
         DecisionRules = 42,
         DigitalAssistant = 43,
@@ -169,12 +169,12 @@ namespace DalsaTix.Core.Model.Enumerations
         ExitConditionRule = 50,
         Message = 51,
         NodeConnector = 52,
-        Notification = 53,
+        Notification = SkinRule,
         PreConditionRule = 55,
         ProcessScoreRules = 56,
         ProcessSkinRule = 57,
-        ScoreRuleEditor = 58,
-        ScoringNode = 59,
+        ScoreRuleEditor = Score,
+        ScoringNode = Score,
         ScriptTaskActivity = 60,
         ScriptTaskActivityCode = 61,
         ScriptTaskInitialScript = 62,
@@ -182,7 +182,7 @@ namespace DalsaTix.Core.Model.Enumerations
         SendEmail = 64,
         SendEmailActivity = 65,
         SkinRule = 66,
-        StarterActivity = 67,
+        StarterActivity = Precondition,
         SubFlowPreConditionScript = 68,
         TaskEventsSetting = 69,
         UpdateJobCustomerDataActivity = 70,
@@ -207,9 +207,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Case = 84,
         [EnumMember]
-        CommonCodeAndDestination = 86,
+        CommonCodeAndDestination = BranchingRule,
         [EnumMember]
-        ContentManagement = 87,
+        ContentManagement = SkinRule,
         [EnumMember]
         DecisionPointEditor = 88,
         [EnumMember]
@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ScoreAction = 111,
         [EnumMember]
-        Scores = 112,
+        Scores = Score,
         [EnumMember]
         Script = 113,
         [EnumMember]
@@ -268,9 +268,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Simple = 115,
         [EnumMember]
-        SkinCondition = 116,
+        SkinCondition = Precondition,
         [EnumMember]
-        SkinDetermination = 117,
+        SkinDetermination = SkinRule,
         [EnumMember]
         SourceEmailAttributesRule = 118,
         [EnumMember]

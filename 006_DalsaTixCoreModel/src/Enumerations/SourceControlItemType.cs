@@ -127,12 +127,12 @@ namespace DalsaTix.Core.Model.Enumerations
         DefaultClassificationGroup = 20,
         ExtractionProject = 21,
         ExtractionScript = 22,
-        FolderType = 23,
+        FolderType = Folder,
         FormModule = 24,
         SecurityDomain = 25,
         SharedCaptureProject = 26,
         SharedExtractionProject = 27,
-        SpaPackage = 28,
+        SpaPackage = Package,
         TransformationContainer = 29,
         Activity = 30,
         BusinessRuleFragment = 31,
@@ -140,7 +140,7 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentGroup = 33,
         ExtractionLayout = 34,
         FolderLayout = 35,
-        Process = 36,
+        Process = BusinessProcess,
         ProcessMap = 37,
         SharedClassificationGroup = 38,
         SharedExtractionGroup = 39,
@@ -155,7 +155,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Map = 44,
         [EnumMember]
-        PackageItem = 45,
+        PackageItem = Package,
         [EnumMember]
         PaperClassificationGroup = 46,
         [EnumMember]

@@ -122,7 +122,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ExportConnectors = 77,
         ExtractionProfile = 79,
         FieldValidators = 80,
-        FolderType = 81,
+        FolderType = Folder,
         FormAssembly = 83,
         FormGroup = 84,
         FormLibrary = 85,

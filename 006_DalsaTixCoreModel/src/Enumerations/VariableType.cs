@@ -420,7 +420,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DocumentSingle = 28828,
         [EnumMember]
-        DocumentType = 28829,
+        DocumentType = Document,
         [EnumMember]
         DocumentVariableType = 28830,
         [EnumMember]
@@ -452,7 +452,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FolderObjectVariable = 28845,
         [EnumMember]
-        FolderType = 28846,
+        FolderType = Folder,
         [EnumMember]
         FormField = 28847,
         [EnumMember]
@@ -603,7 +603,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TypeEncryptedString = 28922,
         [EnumMember]
-        TypeString = 28923,
+        TypeString = String,
         [EnumMember]
         Undefined = 28924,
         [EnumMember]

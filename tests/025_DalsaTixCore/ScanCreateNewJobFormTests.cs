@@ -1,0 +1,55 @@
+using System;
+using DalsaTix.Common.Caching;
+using DalsaTix.Core.Forms;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Forms.BuildForms;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Model.Variables;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.Core
+{
+    /// <summary>
+    /// The scan create-new-job form of a process whose job starts with a document and a folder.
+    /// </summary>
+    [Collection("Repositories")]
+    public class ScanCreateNewJobFormTests
+    {
+        private const string Session = "0A1B2C3D4E5F60718293A4B5C6D7E8F9";
+
+        [Fact]
+        public void AProcessWithDocumentAndFolderInputsGetsItsScanCreateNewJobFormBuilt()
+        {
+            var data = new BuildScanCNJFormData
+            {
+                Processes = new ProcessSummaryCollection { new ProcessSummary { Identity = new ProcessIdentity { Id = "0123456789ABCDEF0123456789ABCDEF", Name = "Claims" }, CaptureEnabled = true } },
+                InputVariables = new VariableCollection
+                {
+                    new Variable { Identity = new VariableIdentity { Id = "DOC" }, VariableType = VariableType.Document, Value = new DocumentVariableValue { DocumentType = "D1" }.GetValue(DataFormat.Xml) },
+                    new Variable { Identity = new VariableIdentity { Id = "FOLDER" }, VariableType = VariableType.Folder, Value = new FolderVariableValue { FolderType = "F1" }.GetValue(DataFormat.Xml) },
+                },
+            };
+
+            Repositories.Register<IUserRepository>().On("ValidateSession", args => new Session { SessionId = Session, ResourceId = "7DF43CCDF24611D2804B00104B71BD15" });
+            ServerSettingsCache.AddItem(new ServerSettings());
+            try
+            {
+                using (new RecordingDatabase())
+                {
+                    // Past the check of the process's inputs the form is built; its defaults come
+                    // from the core resource service, whose endpoint the tests do not configure.
+                    var building = Record.Exception(() => FormBuilderFactory.CreateFormBuilder(FormType.ScanCreateNewJob, data).GenerateForm(Session));
+                    Assert.Contains("CoreResourceServiceEndpoint", Assert.IsType<InvalidOperationException>(building).Message);
+                }
+            }
+            finally
+            {
+                ServerSettingsCache.RemoveItem();
+            }
+        }
+    }
+}

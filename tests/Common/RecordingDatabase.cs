@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using HarmonyLib;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+
+namespace Tests.Common
+{
+    /// <summary>
+    /// While one is open, the commands that the repositories (017, 054) hand to the database layer
+    /// are recorded instead of sent to SQL Server: a query answers with the rows given for it (by
+    /// default none), a write with one row changed, a scalar with null.
+    /// </summary>
+    public sealed class RecordingDatabase : IDisposable
+    {
+        private static RecordingDatabase current;
+        private static bool patched;
+
+        public RecordingDatabase()
+        {
+            if (!patched)
+            {
+                var harmony = new Harmony("Tests.RecordingDatabase");
+                foreach (var name in new[] { "ExecuteReader", "ExecuteNonQuery", "ExecuteScalar", "ExecuteDataSet" })
+                {
+                    harmony.Patch(typeof(Database).GetMethod(name, new[] { typeof(DbCommand) }), new HarmonyMethod(typeof(RecordingDatabase).GetMethod(name + "Prefix")));
+                }
+
+                patched = true;
+            }
+
+            current = this;
+        }
+
+        /// <summary>The commands run, in order.</summary>
+        public List<DbCommand> Commands { get; } = new List<DbCommand>();
+
+        /// <summary>The rows a query returns.</summary>
+        public Func<DbCommand, DataTable> Rows { get; set; } = command => new DataTable();
+
+        /// <summary>The value of a parameter of the last command whose text holds the given text.</summary>
+        public object Parameter(string sqlPart, string name) => Commands.Last(c => c.CommandText.Contains(sqlPart)).Parameters[name].Value;
+
+        /// <summary>A table of one row of the given values, with columns of their types.</summary>
+        public static DataTable Row(params object[] values)
+        {
+            var table = new DataTable();
+            foreach (var value in values)
+            {
+                table.Columns.Add(string.Empty, value == DBNull.Value ? typeof(object) : value.GetType());
+            }
+
+            table.Rows.Add(values);
+            return table;
+        }
+
+        public void Dispose() => current = null;
+
+        public static bool ExecuteReaderPrefix(DbCommand command, ref IDataReader __result)
+        {
+            if (current == null)
+            {
+                return true;
+            }
+
+            current.Commands.Add(command);
+            __result = current.Rows(command).CreateDataReader();
+            return false;
+        }
+
+        public static bool ExecuteNonQueryPrefix(DbCommand command, ref int __result)
+        {
+            if (current == null)
+            {
+                return true;
+            }
+
+            current.Commands.Add(command);
+            __result = 1;
+            return false;
+        }
+
+        public static bool ExecuteScalarPrefix(DbCommand command, ref object __result)
+        {
+            if (current == null)
+            {
+                return true;
+            }
+
+            current.Commands.Add(command);
+            __result = null;
+            return false;
+        }
+
+        public static bool ExecuteDataSetPrefix(DbCommand command, ref DataSet __result)
+        {
+            if (current == null)
+            {
+                return true;
+            }
+
+            current.Commands.Add(command);
+            __result = new DataSet();
+            __result.Tables.Add(current.Rows(command));
+            return false;
+        }
+    }
+}
