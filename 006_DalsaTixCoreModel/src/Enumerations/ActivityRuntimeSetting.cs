@@ -63,12 +63,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MFPOnlyNoPasswordRequired = 64,
         // Members the repositories (017, 037, 054) name.
-        AllocateToGroup = 128,
-        AllowReallocation = 256,
+        AllocateToGroup = Allocate,
+        AllowReallocation = Allocate,
         CanResume = 512,
         CanStart = 1024,
         CanSuspend = 2048,
-        ConsolidatedSingleJob = 4096,
+        ConsolidatedSingleJob = SupportPartialCompletion,
         ExportConnector = 8192,
         IsMFPReady = 16384,
         IsMFPReadyAssignment = 32768,
