@@ -7,7 +7,8 @@ namespace Galtarix.TaldeRo.Install
 {
     /// <summary>
     /// Checks the compulsory software of the chosen install each time the page is shown; the
-    /// install goes on only when nothing is missing.
+    /// install goes on only when nothing is missing. The service account is asked for on the
+    /// identity page, after this one, so it is not checked here.
     /// </summary>
     public class PreRequisitePanel : WizardPagePanel
     {
@@ -37,8 +38,7 @@ namespace Galtarix.TaldeRo.Install
             ConfigPrerequisiteEntity configuration = new ConfigPrerequisiteEntity
             {
                 InstallType = this.InstallData.InstallType,
-                InstallDatabaseType = this.InstallData.UpdateDatabases ? AgilityConstants.InstallDatabaseType.Install : AgilityConstants.InstallDatabaseType.None,
-                IdentityInformation = this.InstallData.IdentityInformation
+                InstallDatabaseType = this.InstallData.UpdateDatabases ? AgilityConstants.InstallDatabaseType.Install : AgilityConstants.InstallDatabaseType.None
             };
             this.present = PrerequisiteManager.IsAllCompulsorySoftwarePresent(configuration, this.InstallData.ServicesInstallOptions.CoreServices);
             this.resultLabel.Text = Text(this.present ? "PREREQUISITE_PRESENT" : "PREREQUISITE_MISSING");
