@@ -57,7 +57,7 @@ namespace Tests.TenantManagementSetup
                 // shows the installer's error.
                 string windows = program.WaitForWindow("&Finish");
 
-                Assert.Contains("\"Install error text\"", windows);
+                Assert.Contains("\"The setup ended with errors. See the log below.\"", windows);
                 Assert.False(program.HasExited);
             }
 
