@@ -41,7 +41,9 @@ namespace Galtarix.TaldeRo.Install
         public void SetActionText(string actionText)
         {
             lblAction.Text = actionText;
-            lblAction.Refresh();
+            // The run holds the window's thread: the text is drawn now (Mono draws a refreshed
+            // label only once the window's messages are handled).
+            Application.DoEvents();
         }
 
         /// <summary>Shows the progress text and, where given, the percentage done.</summary>
@@ -54,7 +56,7 @@ namespace Galtarix.TaldeRo.Install
                 prgInstall.Value = System.Math.Max(0, System.Math.Min(100, percentComplete.Value));
             }
 
-            lblProgress.Refresh();
+            Application.DoEvents();
         }
 
         /// <summary>
@@ -63,6 +65,8 @@ namespace Galtarix.TaldeRo.Install
         /// </summary>
         private void RunInstaller()
         {
+            // The run holds the window's thread until it ends: the page is drawn before it starts.
+            Application.DoEvents();
             IInstaller installer = installData.IsMultiTenancy ? new MultiTenancyInstaller(installData)
                 : installData.IsTenantManagementInstall ? (IInstaller)new TenantManagementInstaller(installData)
                 : new Installer(installData);
