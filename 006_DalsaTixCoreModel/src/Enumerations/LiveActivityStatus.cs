@@ -93,19 +93,23 @@ namespace DalsaTix.Core.Model.Enumerations
         Cancelled = 144,
         Done = 146,
         Executing = 147,
-        Held = 148,
+        [System.ComponentModel.Description("On Hold")]
+        Held = OnHold,
         InCompleted = 149,
         InProgress = 150,
-        New = 151,
+        [System.ComponentModel.Description("Pending")]
+        New = Pending,
         Open = 152,
         Queued = 154,
         Started = 156,
-        Taken = 157,
+        [System.ComponentModel.Description("Taken")]
+        Taken = Active,
         TakenForProcessing = 158,
         TimedOut = 159,
         Undefined = 160,
         Unknown = 161,
-        Available = 162,
+        [System.ComponentModel.Description("Pending")]
+        Available = Pending,
         AvailableForPlanning = 163,
         AvailableForPreSchedule = 164,
         Dispatched = 165,
@@ -115,9 +119,11 @@ namespace DalsaTix.Core.Model.Enumerations
         ReadyForArrival = 169,
         Disabled = 171,
         Error = 172,
-        Free = 173,
+        [System.ComponentModel.Description("Pending")]
+        Free = Pending,
         NotSet = 175,
-        Paused = 176,
+        [System.ComponentModel.Description("Locked")]
+        Paused = Locked,
         SYSTEM_SUSPENDED_HISTORICAL = 177,
         Untouched = 178,
         [EnumMember]

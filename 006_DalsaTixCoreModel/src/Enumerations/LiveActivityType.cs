@@ -262,14 +262,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Alert Task")]
         AlertTask = 1048576,
         // Members the repositories (017, 037, 054) name.
-        AdhocTask = 2097152,
+        [Description("Manual Adhoc")]
+        AdhocTask = ManualAdhoc,
         AneTransport = 4194304,
         ApprovalActivity = 8388608,
         Arrival = 16777216,
         AtoDeparture = 33554432,
         AtoLoad = 67108864,
         AtoMove = 134217728,
-        AutoDesignASP = 536870912,
+        [Description("Auto Design")]
+        AutoDesignASP = AutoDesign,
         Automatic = 1073741825,
         AutomaticActivity = 1073741826,
         AutomaticPoolBased = 1073741827,
@@ -323,8 +325,10 @@ namespace DalsaTix.Core.Model.Enumerations
         WorkPoolBased = 1073741875,
         WorkbasketRouteToUser = 1073741876,
         ALL_CURRENT_ACTIVITIES = 1073741877,
-        AdhocActivity = 1073741878,
-        AlertActivity = 1073741879,
+        [Description("Manual Adhoc")]
+        AdhocActivity = ManualAdhoc,
+        [Description("Alert Task")]
+        AlertActivity = AlertTask,
         BlockStart = 1073741880,
         Unknown = 1073741881,
         [EnumMember]

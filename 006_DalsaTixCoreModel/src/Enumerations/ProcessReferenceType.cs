@@ -87,116 +87,116 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         KBFieldProcess = 38,
         [EnumMember]
-        AutoStoreReference = 39,
+        AutoStoreReference = AutoStore,
         [EnumMember]
-        CCMReference = 40,
+        CCMReference = CCM,
         [EnumMember]
-        CMISReference = 41,
+        CMISReference = Cmis,
         [EnumMember]
-        DotNetLocalReference = 42,
+        DotNetLocalReference = LocalDotNetAssembly,
         [EnumMember]
-        DotnetStoreReference = 43,
+        DotnetStoreReference = StoreDotNetAssembly,
         [EnumMember]
-        DynamicsCrmReference = 44,
+        DynamicsCrmReference = DynamicsCRM,
         [EnumMember]
-        ExchangeReference = 45,
+        ExchangeReference = Exchange,
         [EnumMember]
-        KapowReference = 46,
+        KapowReference = Kapow,
         [EnumMember]
-        LinkedServerReference = 47,
+        LinkedServerReference = LinkedServer,
         [EnumMember]
-        SharePointReference = 48,
+        SharePointReference = Sharepoint,
         [EnumMember]
-        SignDocReference = 49,
+        SignDocReference = SignDoc,
         [EnumMember]
-        TRIMReference = 50,
+        TRIMReference = Trim,
         [EnumMember]
-        WebServiceReference = 51,
+        WebServiceReference = WebService,
         [EnumMember]
-        AIConnectionReference = 52,
+        AIConnectionReference = AIProvider,
         [EnumMember]
-        CloudStorageReference = 53,
+        CloudStorageReference = AzureStorage,
         [EnumMember]
-        AIRagReference = 54,
+        AIRagReference = AIRag,
         [EnumMember]
-        MCPServerReference = 55,
+        MCPServerReference = MCPServer,
         [EnumMember]
-        CCMServer = 56,
+        CCMServer = CCM,
         [EnumMember]
-        ExchangeIntegrationService = 57,
+        ExchangeIntegrationService = Exchange,
         [EnumMember]
-        DynamicsCrmIntegrationService = 58,
+        DynamicsCrmIntegrationService = DynamicsCRM,
         [EnumMember]
-        CmisIntegrationService = 59,
+        CmisIntegrationService = Cmis,
         [EnumMember]
-        SharepointIntegrationService = 60,
+        SharepointIntegrationService = Sharepoint,
         [EnumMember]
-        AzureBlobStorage = 61,
+        AzureBlobStorage = AzureStorage,
         [EnumMember]
-        KapowRobot = 62,
+        KapowRobot = Kapow,
         [EnumMember]
-        ServerService = 63,
+        ServerService = AutoStore,
         [EnumMember]
-        DotNetActivity = 64,
+        DotNetActivity = StoreDotNetAssembly,
         [EnumMember]
-        DotNetActivityComponent = 65,
+        DotNetActivityComponent = LocalDotNetAssembly,
         [EnumMember]
-        RAGConfig = 66,
+        RAGConfig = AIRag,
         [EnumMember]
-        TrimConnector = 67,
+        TrimConnector = Trim,
         [EnumMember]
-        GarroTixSite = 68,
+        GarroTixSite = SignDoc,
         [EnumMember]
-        ScanVRSProfile = 69,
+        ScanVRSProfile = ScanVrsProfile,
         [EnumMember]
-        DocConversionProfile = 70,
+        DocConversionProfile = DocumentConversionProfile,
         [EnumMember]
-        BarcodeProfile = 71,
+        BarcodeProfile = BarcodePatchcodeProfile,
         [EnumMember]
-        PdfGerenerationProfile = 72,
+        PdfGerenerationProfile = PdfGenerationProfile,
         // Members the repositories (017, 037, 054) name.
-        AIProviderIntegration = 73,
-        AIRagIntegration = 74,
-        AutoStoreProcess = 75,
-        CcmProcess = 76,
-        CmisProcess = 77,
-        CustomActivityGroup = 78,
-        DBDotNetAssembly = 79,
-        DBScriptAssembly = 80,
-        DigitalAssistant = 81,
-        DynamicFormTemplate = 82,
-        DynamicsCRMProcess = 83,
-        Eam = 84,
-        ExchangeProcess = 85,
+        AIProviderIntegration = AIProvider,
+        AIRagIntegration = AIRag,
+        AutoStoreProcess = AutoStore,
+        CcmProcess = CCM,
+        CmisProcess = Cmis,
+        CustomActivityGroup = CustomServiceGroup,
+        DBDotNetAssembly = StoreDotNetAssembly,
+        DBScriptAssembly = StoreScriptAssembly,
+        DigitalAssistant = DigitalAssistantRule,
+        DynamicFormTemplate = DataModel,
+        DynamicsCRMProcess = DynamicsCRM,
+        Eam = CustomServiceGroup,
+        ExchangeProcess = Exchange,
         KBIndexFieldLink = 86,
-        KapowProcess = 87,
-        ProcessVersionPropertyLookupReferenceName = 88,
-        SharepointProcess = 89,
-        SignDocProcess = 90,
+        KapowProcess = Kapow,
+        ProcessVersionPropertyLookupReferenceName = DocumentSetVariables,
+        SharepointProcess = Sharepoint,
+        SignDocProcess = SignDoc,
         SkinProcessReference = 91,
-        Skin_ClassificationGroup = 92,
-        Test = 93,
-        TrimProcess = 94,
-        WebServicesIntegration = 95,
+        Skin_ClassificationGroup = SkinProcessReference,
+        Test = TestSuite,
+        TrimProcess = Trim,
+        WebServicesIntegration = WebService,
         Action = 96,
         [EnumMember]
-        CaptureBarcodePatchcodeProfile = 97,
+        CaptureBarcodePatchcodeProfile = BarcodePatchcodeProfile,
         [EnumMember]
-        CaptureClassificationGroup = 98,
+        CaptureClassificationGroup = ClassificationGroup,
         [EnumMember]
-        CapturePdfGenerationProfile = 99,
+        CapturePdfGenerationProfile = PdfGenerationProfile,
         [EnumMember]
-        CaptureScanVrsProfile = 100,
+        CaptureScanVrsProfile = ScanVrsProfile,
         [EnumMember]
-        CaptureSeparationProfile = 101,
+        CaptureSeparationProfile = SeparationProfile,
         [EnumMember]
-        ConfigSettingProcess = 102,
+        ConfigSettingProcess = ReportingServer,
         [EnumMember]
         DocumentSetVariables = 103,
         [EnumMember]
-        DotNetActivityReferences = 104,
+        DotNetActivityReferences = StoreDotNetAssembly,
         [EnumMember]
-        DotNetBinariesReferences = 105,
+        DotNetBinariesReferences = LocalDotNetAssembly,
         [EnumMember]
         SyncProcessUsedInAddKBActivity = 106,
         [EnumMember]
@@ -204,7 +204,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CustomServiceMap = 108,
         [EnumMember]
-        DocConversionDestination = 109,
+        DocConversionDestination = DocumentConversionProfile,
         [EnumMember]
         GenerativeProcedureContextTranslator = 110,
     }

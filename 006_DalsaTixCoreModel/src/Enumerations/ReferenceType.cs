@@ -23,8 +23,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CaseId = 1,
         // Members the repositories (017, 037, 054) name.
-        DigitalAssistant = 2,
+        // The PROCESS_REFERENCE type numbers of ProcessReferenceType.DigitalAssistantRule and ReportingServer.
+        DigitalAssistant = 29,
         Rule = 3,
-        Variable = 4,
+        Variable = 32,
     }
 }

@@ -28,10 +28,10 @@ namespace DalsaTix.Core.Model.Enumerations
         ComboBox = 10,
         [EnumMember]
         Memo = 11,
-        TextColumn = 12,
-        DateColumn = 13,
-        CheckBoxColumn = 14,
-        ChoiceColumn = 15,
-        NumberColumn = 16,
+        TextColumn = Text,
+        DateColumn = Date,
+        CheckBoxColumn = Boolean,
+        ChoiceColumn = Choice,
+        NumberColumn = Number,
     }
 }

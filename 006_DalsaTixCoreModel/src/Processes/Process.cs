@@ -1727,7 +1727,7 @@ namespace DalsaTix.Core.Model.Processes
                         processReferenceCollection,
                         docConvProfile.Id,
                         docConvProfile.Name,
-                        ProcessReferenceType.ScanVRSProfile);
+                        ProcessReferenceType.DocConversionProfile);
                 }
             }
             
