@@ -18,6 +18,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Letterbook,
         Document = DocumentTemplate,
         [EnumMember]
-        DocumentPack = 3,
+        DocumentPack = DocumentPackTemplate,
     }
 }
