@@ -46,12 +46,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Word = DocX,
         Docx = DocX,
         [EnumMember]
-        PdfA_1_a = 5,
+        PdfA_1_a = Pdfa,
         [EnumMember]
-        Pdf_1_4 = 6,
+        Pdf_1_4 = StandardPdf,
         [EnumMember]
-        SecurePdfA_1_a = 7,
+        SecurePdfA_1_a = PdfaSecured,
         [EnumMember]
-        SecurePdf_1_4 = 8,
+        SecurePdf_1_4 = StandardPdfSecured,
     }
 }

@@ -59,7 +59,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Collapse,
-        Disable = 9,
+        Disable = Disabled,
         Enable = 10,
         EnableMandatory = 11,
         Show = 12,
@@ -89,6 +89,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// DisabledEditing (name of the legacy form upgrade).
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
-        DisabledEditing = 23,
+        DisabledEditing = Disabled,
     }
 }

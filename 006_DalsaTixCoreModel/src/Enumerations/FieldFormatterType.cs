@@ -18,7 +18,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BusinessRule,
         [EnumMember]
-        Custom = 6,
+        Custom = BusinessRule,
         [EnumMember]
         None = 7,
     }

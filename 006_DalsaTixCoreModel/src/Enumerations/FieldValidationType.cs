@@ -29,28 +29,28 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("MultiFieldColumn")]
         MultiFieldColumn = 3,
         [EnumMember]
-        BusinessRule = 4,
+        BusinessRule = MultiField,
         [EnumMember]
-        BusinessRuleColumn = 5,
+        BusinessRuleColumn = MultiFieldColumn,
         [EnumMember]
-        DocClassBusinessRule = 6,
+        DocClassBusinessRule = Formatting,
         [EnumMember]
-        DocClassMultiFieldTableRule = 7,
+        DocClassMultiFieldTableRule = MultiFieldColumn,
         [EnumMember]
-        DocClassSingleFieldRule = 8,
+        DocClassSingleFieldRule = SingleField,
         [EnumMember]
         Extraction = 9,
         [EnumMember]
-        Formatter = 10,
+        Formatter = Formatting,
         [EnumMember]
-        MultiFieldBusinessRule = 11,
+        MultiFieldBusinessRule = MultiField,
         [EnumMember]
-        Single = 12,
+        Single = SingleField,
         [EnumMember]
-        SingleFieldBusinessRule = 13,
+        SingleFieldBusinessRule = SingleField,
         [EnumMember]
-        SingleFieldRule = 14,
+        SingleFieldRule = SingleField,
         [EnumMember]
-        Format = 15,
+        Format = Formatting,
     }
 }

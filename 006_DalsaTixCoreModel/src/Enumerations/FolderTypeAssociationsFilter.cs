@@ -17,8 +17,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Rules = 2, 
         [EnumMember]
         Forms = 3,
-        AssociatedFormatters = 4,
-        AssociatedFormattersRules = 5,
-        AssociatedRules = 6,
+        AssociatedFormatters = Formatters,
+        AssociatedFormattersRules = All,
+        AssociatedRules = Rules,
     }
 }

@@ -36,12 +36,12 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         TwoColumnCellLayoutA = 5,
-        Advanced = 6,
+        Advanced = OneColumn,
         None = 7,
-        OneByOne = 8,
-        ThreeColumnsByThreeRows = 9,
-        ThreeRows = 10,
-        TwoColumnTwoCellsWithAccordion = 11,
-        TwoRows = 12,
+        OneByOne = OneColumn,
+        ThreeColumnsByThreeRows = TwoColumns,
+        ThreeRows = OneColumnCellLayoutA,
+        TwoColumnTwoCellsWithAccordion = TwoColumnCellLayoutA,
+        TwoRows = OneColumnCellLayoutB,
     }
 }

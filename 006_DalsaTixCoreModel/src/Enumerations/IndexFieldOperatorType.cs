@@ -26,8 +26,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Any = 7,
         [EnumMember]
-        AntiSearch = 8,
+        [System.ComponentModel.Description("AllExcluding")]
+        AntiSearch = AllExcluding,
         [EnumMember]
-        Contains = 9,
+        Contains = Any,
     }
 }

@@ -60,12 +60,12 @@ namespace DalsaTix.Core.Model.Enumerations
         MCPServer = 37,
         // Members the repositories (017, 037, 054) name.
         CrmListener = 38,
-        GITIntegration = 40,
+        GITIntegration = GIT,
         GenericListener = 41,
-        ImportConnection = 42,
+        ImportConnection = ImportSettings,
         OpenIDProvider = 43,
-        PubSubListener = 44,
-        Repository = 45,
+        PubSubListener = Exchange,
+        Repository = SharePoint,
         OutProcess = 46,
         OutProcessRecognition = 47,
         OutProcessRecognitionUpdateMetadata = 48,
@@ -75,7 +75,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CrmOutbound365 = 51,
         [EnumMember]
-        Import = 52,
+        Import = ImportSettings,
         [EnumMember]
         SixSigmaTrigger = 53,
 

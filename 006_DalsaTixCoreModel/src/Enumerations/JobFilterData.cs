@@ -44,6 +44,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CaseRef = 12,
         [EnumMember]
-        StartDateTime = 18,
+        StartDateTime = CreationTimeRange,
     }
 }

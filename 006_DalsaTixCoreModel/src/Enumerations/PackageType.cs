@@ -83,22 +83,22 @@ namespace DalsaTix.Core.Model.Enumerations
         Any = 14,
         None = 15,
         [EnumMember]
-        Business_Events = 16,
+        Business_Events = BusinessMonitoring,
         [EnumMember]
-        CSharp_CustomServices = 17,
+        CSharp_CustomServices = CustomServiceGroups,
         [EnumMember]
-        Data = 18,
+        Data = SystemData,
         [EnumMember]
-        Forms = 19,
+        Forms = UserInterface,
         [EnumMember]
         Jobs = 20,
         [EnumMember]
         KeyPhrasing = 21,
         [EnumMember]
-        Processes = 22,
+        Processes = Workflow,
         [EnumMember]
-        Query = 23,
+        Query = Queries,
         [EnumMember]
-        SPA = 24,
+        SPA = Package,
     }
 }

@@ -12,7 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Input,
         [EnumMember]
         Return,
-        [EnumMember] OUT = 3,
-        [EnumMember] Out = 4,
+        [EnumMember] OUT = Return,
+        [EnumMember] Out = Return,
     }
 }

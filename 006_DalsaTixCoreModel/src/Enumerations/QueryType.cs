@@ -35,17 +35,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         System = 3,
         // Members the repositories (017, 037, 054) name.
-        PlainQuery = 4,
+        PlainQuery = All,
         CASE_QUERY = 5,
         CaseWorkType = 6,
-        Job = 7,
-        JobQuery = 8,
+        Job = JobList,
+        JobQuery = JobList,
         PERSONAL = 9,
-        Queue = 10,
-        QueueType = 11,
+        Queue = WorkQueue,
+        QueueType = WorkQueue,
         Server = 12,
-        Sql = 13,
-        Work = 14,
+        Sql = All,
+        Work = WorkQueue,
         [EnumMember]
         Flat = 15,
         [EnumMember]

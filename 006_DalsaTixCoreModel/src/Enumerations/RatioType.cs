@@ -28,6 +28,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TaskCompletionRatio = 2,
-        QualityChecking = 3,
+        QualityChecking = CheckingRatio,
     }
 }

@@ -101,12 +101,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         QuickCaptureSolution = 13,
         // Members the repositories (017, 037, 054) name.
-        Any = 14,
-        CaptureSolution = 15,
-        Capture_DocumentGroup = 16,
-        Capture_FolderType = 17,
-        SpaPackage = 18,
+        Any = All,
+        CaptureSolution = QuickCaptureSolution,
+        Capture_DocumentGroup = ExtractionGroup,
+        Capture_FolderType = FolderType,
+        SpaPackage = Package,
         [EnumMember]
-        Capture = 19,
+        Capture = Form,
     }
 }

@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CurrentView = 3,
         [EnumMember] Browser = 4,
-        [EnumMember] CurrentForm = 5,
-        [EnumMember] SameWindow = 6,
+        [EnumMember] CurrentForm = CurrentView,
+        [EnumMember] SameWindow = SameBrowser,
     }
 }

@@ -40,16 +40,16 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Insight = 4,
-        [EnumMember] AnotherFormComponent = 5,
-        [EnumMember] Back = 6,
+        [EnumMember] AnotherFormComponent = External,
+        [EnumMember] Back = Origin,
         [EnumMember] PreviousForm = 7,
         [EnumMember] SessionProperties = 8,
-        [EnumMember] ToAnotherForm = 9,
+        [EnumMember] ToAnotherForm = Internal,
         [EnumMember]
-        CustomUrl = 10,
+        CustomUrl = Dynamic,
         [EnumMember]
-        CustomWorkType = 11,
+        CustomWorkType = Dynamic,
         [EnumMember]
-        Requestor = 12,
+        Requestor = Internal,
     }
 }

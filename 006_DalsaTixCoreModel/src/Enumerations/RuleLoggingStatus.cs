@@ -29,7 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AsynchronousLogging = 2,
         // Members the repositories (017, 037, 054) name.
-        Disabled = 3,
+        Disabled = None,
         [EnumMember]
         EnableLogging = 4,
         [EnumMember]
@@ -39,6 +39,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         LogAll = 7,
         [EnumMember]
-        SynchronousMode = 8,
+        SynchronousMode = SynchronousLogging,
     }
 }

@@ -15,8 +15,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PreviousSupervisor = 2,
         [EnumMember]
-        Resource = 3,
+        Resource = PreviousUser,
         [EnumMember]
-        ResourceSupervisor = 4,
+        ResourceSupervisor = PreviousSupervisor,
     }
 }

@@ -4,8 +4,8 @@ using System.Runtime.Serialization;
 namespace DalsaTix.Core.Model.Enumerations
 {
     /// <summary>
-    /// Bit flags starting at 1, with no zero member; for example WorkerTaskLog | UserLog is 5. A
-    /// value of 0 matches no named member.
+    /// Bit flags starting at 1, and None (0) when no log is left; for example WorkerTaskLog |
+    /// UserLog is 5.
     /// </summary>
     [DataContract]
     [Flags]
@@ -21,10 +21,10 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentVolumeLog = 8,
         All = WorkerTaskLog | AutoActivityLog | UserLog | DocumentVolumeLog,
         // Members the repositories (017, 037, 054) name.
-        None = 32,
+        None = 0,
         TenantActivityLog = 64,
-        Activity = 512,
-        LoggedOnUserCount = 2048,
-        SystemMonitor = 4096,
+        Activity = AutoActivityLog,
+        LoggedOnUserCount = UserLog,
+        SystemMonitor = WorkerTaskLog,
     }
 }

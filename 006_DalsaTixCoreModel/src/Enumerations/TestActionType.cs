@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         EventAssertion = 12,
         ManualStep = 13,
         VariableAssertion = 14,
-        Create_Node = 16,
-        Execute_Process = 17,
+        Create_Node = RunTo,
+        Execute_Process = JobCreation,
     }
 }

@@ -27,16 +27,16 @@ namespace DalsaTix.Core.Model.Enumerations
         Cebpm,
         Config,
         ConfigurationServer,
-        NULL,
+        NULL = None,
         RestApi = 9,
-        Unknown,
-        ViewEditor,
-        External,
+        Unknown = None,
+        ViewEditor = 11,
+        External = 12,
         [EnumMember]
-        CaptureSolution,
+        CaptureSolution = 13,
         [EnumMember]
-        TcScript,
+        TcScript = 14,
         [EnumMember]
-        Undefined,
+        Undefined = 15,
     }
 }

@@ -19,8 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Form,
-        [EnumMember] Yes = 3,
+        [EnumMember] Yes = Form,
         [EnumMember]
-        Specific = 4,
+        Specific = Form,
     }
 }

@@ -75,7 +75,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("Removed")]
         Removed,
         // Members the repositories (017, 037, 054) name.
-        Running = 4,
+        [System.ComponentModel.Description("Active")]
+        Running = Active,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -108,9 +109,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         UseVariable,
         // Members the repositories (017, 037, 054) name.
-        Category,
-        ServerVariable,
-        ProcessData,
+        Category = UseClassificationGroup,
+        ServerVariable = UseVariable,
+        ProcessData = UseVariable,
     }
 
     [global::System.Runtime.Serialization.DataContractAttribute()]
@@ -175,7 +176,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Confirmation = 2,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Toast = 3,
-        Confirm = 4,
+        Confirm = Confirmation,
     }
 
     /// <summary>
@@ -288,10 +289,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Case,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Job,
+        Job = Process,
         // Members the repositories (017, 037, 054) name.
-        Global,
-        Local,
+        Global = Case,
+        Local = Process,
     }
 
     /// <summary>
@@ -342,10 +343,10 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Below,
-        MiniViewerBottomLabelLeft = 4,
-        MiniViewerLeftLabelLeft = 5,
-        MiniViewerRightLabelLeft = 6,
-        MiniViewerTopLabelLeft = 7,
+        MiniViewerBottomLabelLeft = Below,
+        MiniViewerLeftLabelLeft = Left,
+        MiniViewerRightLabelLeft = Right,
+        MiniViewerTopLabelLeft = Above,
         TopLeft = 8,
     }
 
@@ -533,9 +534,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CSharpScriptNode = 16,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        CaptureActivity = 17,
+        CaptureActivity = ManualCapture,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        CaptureEngineActivity = 18,
+        CaptureEngineActivity = AutomaticCapture,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DataAccessActivity = 19,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -551,7 +552,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Production = 26,
-        Automatic = 27,
+        Automatic = AutomaticCapture,
     }
 
     /// <summary>

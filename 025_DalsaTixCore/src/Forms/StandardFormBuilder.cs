@@ -263,7 +263,7 @@ namespace DalsaTix.Core.Forms
                             this.AddColumn();
                             break;
                         }
-                    case FormLayoutTemplateType.TwoColumns:
+                    case FormLayoutTemplateType.ThreeColumns:
                         {
                             this.AddColumn();
 
