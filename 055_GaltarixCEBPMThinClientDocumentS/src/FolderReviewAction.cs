@@ -14,8 +14,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		SetReviewInvalid = Invalid,
 		Override = OverrideProblem,
 		Restore = RestoreProblem,
-		CommitFolder = 4,
-		ForceValid = 5,
-		InvalidFolder = 6,
+		CommitFolder = Valid,
+		ForceValid = OverrideProblem,
+		InvalidFolder = Invalid,
 	}
 }

@@ -336,7 +336,7 @@ namespace DalsaTix.Core.Model.Enumerations
         MailHandling = 192,
         Maintenance = 193,
         Meeting = 194,
-        Normal = 196,
+        Normal = None,
         OpenPropertiesAutomatic = 197,
         OpenPropertiesManual = 198,
         PassengerAssistance = 199,

@@ -27,6 +27,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MarkForOnlineLearning,
         [EnumMember]
-        OnlineLearning = 3
+        OnlineLearning = MarkForOnlineLearning
     }
 }

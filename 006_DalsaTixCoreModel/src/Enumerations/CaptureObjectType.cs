@@ -82,6 +82,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All = 11,
         [EnumMember]
-        ExtractionGroup = 14,
+        ExtractionGroup = DocumentGroupProject,
     }
 }

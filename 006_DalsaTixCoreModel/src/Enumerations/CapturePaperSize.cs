@@ -164,38 +164,38 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         IsoC3 = 47,
         [EnumMember]
-        A2R = 57,
+        A2R = IsoB3,
         [EnumMember]
-        A3R = 58,
+        A3R = IsoA3,
         [EnumMember]
-        A4 = 59,
+        A4 = MM210X297,
         [EnumMember]
-        A4R = 60,
+        A4R = Jisb5,
         [EnumMember]
-        A5 = 61,
+        A5 = MM148X210,
         [EnumMember]
-        A5R = 62,
+        A5R = IsoB4,
         [EnumMember]
-        A5R5 = 63,
+        A5R5 = IsoB6,
         [EnumMember]
-        A6R = 64,
+        A6R = IsoA6,
         [EnumMember]
-        Legal = 65,
+        Legal = Inches85X14,
         [EnumMember]
-        Letter = 66,
+        Letter = Inches85X11,
         [EnumMember]
-        LetterR = 67,
+        LetterR = Inches11X17,
         [EnumMember]
-        MailC5 = 68,
+        MailC5 = IsoC5,
         [EnumMember]
-        MailC6 = 69,
+        MailC6 = IsoC6,
         [EnumMember]
-        MailDL = 70,
+        MailDL = IsoC4,
         [EnumMember]
-        Other = 71,
+        Other = Custom,
         [EnumMember]
         SparseDocument = 72,
         [EnumMember]
-        StatementR = 73,
+        StatementR = Inches105X725,
     }
 }

@@ -30,13 +30,13 @@ namespace DalsaTix.Core.Model.Enumerations
         Activity = 2,
         Inherit = None,
         [EnumMember]
-        Unknown = 4,
+        Unknown = None,
         [EnumMember]
-        NotApplicable = 5,
+        NotApplicable = None,
         // Members the repositories (017, 037, 054) name.
         NodeOverride = 6,
         NotSet = 7,
-        Job = 8,
+        Job = Process,
         [EnumMember]
         Document = 9,
         [EnumMember]

@@ -20,15 +20,15 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Value 4. New members should go after this one so existing numbers stay the same.
         /// </summary>
         TungstenAI,
-        AgilityAIAgent = 6,
-        AgilityAzureOpenAI = 7,
-        AgilityChatGPTOpenAI = 8,
-        CustomExternalAI = 9,
+        AgilityAIAgent = AIAgent,
+        AgilityAzureOpenAI = AzureOpenAI,
+        AgilityChatGPTOpenAI = ChatGPT,
+        CustomExternalAI = CustomLLM,
         // Members the repositories (017, 037, 054) name.
         AIEngine = 11,
         AIProxyChatService = 12,
         Agent = 13,
-        AgilityTungstenLLM = 14,
+        AgilityTungstenLLM = TungstenAI,
         AzureOpenAIAssistant = 15,
         CopilotStudio = 16,
         Custom = 17,
@@ -58,9 +58,9 @@ namespace DalsaTix.Core.Model.Enumerations
         OAuth,
         ApiKey = APIKey,
         [EnumMember]
-        OAuth2,
+        OAuth2 = OAuth,
         [EnumMember]
-        OAuth20,
+        OAuth20 = OAuth,
     }
 
     /// <summary>
@@ -84,9 +84,9 @@ namespace DalsaTix.Core.Model.Enumerations
         GenerativeAI,
         HardCoded,
         [EnumMember]
-        AIProxyServiceRagDocumentChunker,
+        AIProxyServiceRagDocumentChunker = TungstenAI,
         [EnumMember]
-        AzureRagDocumentChunker,
+        AzureRagDocumentChunker = Azure,
     }
 
     /// <summary>
@@ -110,13 +110,13 @@ namespace DalsaTix.Core.Model.Enumerations
         AzureOpenAIChatExtensionSearch,
         Sitecore,
         [EnumMember]
-        AIProxyService,
+        AIProxyService = TungstenAI,
         [EnumMember]
-        AzureAISearchIndex,
+        AzureAISearchIndex = Azure,
         [EnumMember]
-        TungstenIndex,
+        TungstenIndex = TungstenAI,
         [EnumMember]
-        AgenticSearch,
+        AgenticSearch = 7,
     }
 
     /// <summary>
@@ -140,10 +140,10 @@ namespace DalsaTix.Core.Model.Enumerations
         AIContentAnalyzer,
         AzureAISearchIndexInCIS,
         [EnumMember]
-        AIProxyService,
+        AIProxyService = TungstenAI,
         [EnumMember]
-        AzureAISearch,
+        AzureAISearch = Azure,
         [EnumMember]
-        TungstenService,
+        TungstenService = TungstenAI,
     }
 }

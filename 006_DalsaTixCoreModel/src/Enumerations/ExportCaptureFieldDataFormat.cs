@@ -21,8 +21,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Json = 4,
         [EnumMember]
         Xml = 5,
-        JSON = 6,
-        JSONWide = 7,
-        JSONWithCoordinates = 8,
+        JSON = JSONMerged,
+        JSONWide = JSONSeparate,
+        JSONWithCoordinates = JSONSeparate,
     }
 }

@@ -59,11 +59,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Queued = 32,
         Retrieved = 33,
         RunLater = 34,
-        Running = 35,
+        Running = JobCriteriaActive,
         Suspending = 37,
         WaitForInterrupt = 39,
         Active = 40,
         Pending = 41,
-        SuspendedByUser = 42,
+        SuspendedByUser = JobCriteriaSuspended,
     }
 }

@@ -57,13 +57,13 @@ namespace DalsaTix.Core.Model.Enumerations
         Paused,
         TransitionToUser = 27,
         [EnumMember]
-        ActivityNormalCompletion,
+        ActivityNormalCompletion = Performed,
         [EnumMember]
-        BusinessRuleFailedLogging,
+        BusinessRuleFailedLogging = 29,
         [EnumMember]
-        Completed,
+        Completed = JobComplete,
         [EnumMember]
-        Created,
+        Created = 31,
         [EnumMember]
         Deleted,
         [EnumMember]
@@ -81,6 +81,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ActivityPartiallyCompleted,
         [EnumMember]
-        ActivityPartiallyCompleteError,
+        ActivityPartiallyCompleteError = PartialCompletionFailed,
     }
 }

@@ -34,9 +34,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ErrorCodes,
         // Members the repositories (017, 037, 054) name.
-        WORKQUEUEDEFINITIONS = 13,
+        WORKQUEUEDEFINITIONS = WorkType,
         [EnumMember]
-        ADSAdmin,
+        ADSAdmin = 14,
         [EnumMember]
         Activity,
         [EnumMember]
@@ -46,21 +46,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DataWriter,
         [EnumMember]
-        Device,
+        Device = Form,
         [EnumMember]
-        Entities,
+        Entities = Entity,
         [EnumMember]
-        EntityDefinition,
+        EntityDefinition = Entity,
         [EnumMember]
         MailConnection = 23,
         [EnumMember]
         MessageService,
         [EnumMember]
-        NavigationMenu,
+        NavigationMenu = Navigation,
         [EnumMember]
-        NavigationMenus,
+        NavigationMenus = Navigation,
         [EnumMember]
-        RobotSettings,
+        RobotSettings = 27,
         [EnumMember]
         Server,
         [EnumMember]
@@ -70,9 +70,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StateService,
         [EnumMember]
-        StorageDefinition,
+        StorageDefinition = Entity,
         [EnumMember]
-        Structure,
+        Structure = 33,
         [EnumMember]
         System,
         [EnumMember]
@@ -82,11 +82,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TextCode,
         [EnumMember]
-        Unknown,
+        Unknown = Server,
         [EnumMember]
-        UserRole,
+        UserRole = 39,
         [EnumMember]
-        WorkQueueDefinition,
+        WorkQueueDefinition = WorkType,
         WorkQueueDefinitions = WORKQUEUEDEFINITIONS,
         [EnumMember]
         CustomMenu = 41,

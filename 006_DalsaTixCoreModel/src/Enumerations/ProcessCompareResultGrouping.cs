@@ -30,6 +30,6 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentSet,
         [EnumMember]
         Node,
-        VariableBusinessData = 12,
+        VariableBusinessData = BusinessData,
     }
 }

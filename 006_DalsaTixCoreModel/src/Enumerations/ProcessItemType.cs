@@ -47,6 +47,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DataModel = 5,
         // Members the repositories (017, 037, 054) name.
-        MapVariable = 7,
+        MapVariable = Variable,
     }
 }

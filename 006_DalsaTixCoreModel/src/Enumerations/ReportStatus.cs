@@ -27,6 +27,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Update = 2,
-        Design = 3,
+        Design = Save,
     }
 }

@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		[EnumMember]
 		HumanWorker = 3,
 		// Members the repositories (017, 037, 054) name.
-		Machines = 5,
+		Machines = Nonhuman,
 		Roles = 6,
 		eResFilterCasUnavailable = 7,
 		eResFilterManual = 8,

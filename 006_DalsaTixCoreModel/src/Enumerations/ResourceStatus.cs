@@ -29,7 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Inactive = 2,
         // Members the repositories (017, 037, 054) name.
-        Assigned = 3,
+        Assigned = Active,
         Completed = 4,
         Delegated = 5,
         Disabled = 6,

@@ -26,14 +26,14 @@ namespace DalsaTix.Core.Model.Enumerations
         Administrator = 2,
         Automatic = 3,
         DeveloperRole = 4,
-        Dynamic = 5,
-        DynamicRole = 6,
-        OnTheFlyRole = 7,
+        Dynamic = Floating,
+        DynamicRole = Floating,
+        OnTheFlyRole = Floating,
         Standard = 8,
-        StaticRole = 9,
+        StaticRole = Fixed,
         [EnumMember]
-        General = 10,
+        General = Fixed,
         [EnumMember]
-        Static = 11,
+        Static = Fixed,
     }
 }

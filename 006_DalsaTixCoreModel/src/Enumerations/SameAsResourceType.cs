@@ -39,6 +39,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Owner,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        PreviousActivityResourceSupervisor = 9,
+        PreviousActivityResourceSupervisor = SpecificTask,
     }
 }

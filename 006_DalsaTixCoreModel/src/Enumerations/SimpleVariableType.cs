@@ -196,7 +196,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Attachment = 32768,
         Attachment_List = 32769,
         Blob = 32770,
-        Boolean = 32771,
+        Boolean = Bool,
         ComplexDefinition = 32772,
         DateAndTime = 32773,
         DateTime = 32774,
@@ -216,9 +216,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Form = 32788,
         HttpRequest = 32789,
         [EnumMember]
-        CurrencyAmount = 32790,
+        CurrencyAmount = Currency,
         [EnumMember]
-        EntityVariable = 32791,
+        EntityVariable = Entity,
         [EnumMember]
         ErrorCodeVariable = 32792,
         [EnumMember]

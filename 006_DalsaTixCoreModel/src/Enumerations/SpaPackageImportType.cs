@@ -14,7 +14,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ItemsOnly = 1,
         Configuration = 2,
-        FullImport = 3,
-        ImportData = 4,
+        FullImport = AllItemsAndPackageDefinition,
+        ImportData = ItemsOnly,
     }
 }

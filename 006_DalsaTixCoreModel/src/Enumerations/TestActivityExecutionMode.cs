@@ -15,6 +15,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         SkipExecution = 1,
         RunActivity = 2,
-        RunAutomation = 3,
+        RunAutomation = Execute,
     }
 }

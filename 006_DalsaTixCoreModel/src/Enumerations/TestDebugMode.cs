@@ -38,10 +38,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TestRun = 4,
         [EnumMember]
-        NotSet = 5,
+        NotSet = Normal,
         // Members the repositories (017, 037, 054) name.
-        NONE = 6,
-        None = 7,
+        NONE = Normal,
+        None = Normal,
         Playback = 8,
         Recording = 9,
         Debug = 10,

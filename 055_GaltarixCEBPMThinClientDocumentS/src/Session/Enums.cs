@@ -28,12 +28,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         /// <summary>
         /// The session was committed
         /// </summary>
-        Committed,
+        Committed = Completed,
 
         /// <summary>
         /// The session was abandoned
         /// </summary>
-        Abandoned,
+        Abandoned = 5,
 
         /// <summary>
         /// The session is new
