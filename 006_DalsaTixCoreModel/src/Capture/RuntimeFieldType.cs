@@ -10,7 +10,7 @@ namespace DalsaTix.Core.Model.Capture
         String = 1,
         Numeric = 2,
         Date = 3,
-        Boolean = 4,
-        TableField = 5,
+        Boolean = 5,
+        TableField = 4,
     }
 }

@@ -10,8 +10,8 @@ namespace Galtarix.CEBPM.DataLayer.Api
         String = 1,
         Numeric = 2,
         Date = 3,
-        Boolean = 4,
-        Table = 5,
+        Boolean = 5,
+        Table = 4,
 
         /// <summary>A signature field.</summary>
         FIELD_SIGNATURE = 6,
