@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.ServiceModel;
 using System.ServiceModel.Description;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.ErrorHandling;
@@ -42,7 +43,7 @@ namespace Tests.Core
                 ServerSettingsCache.RemoveItem();
             }
 
-            Assert.IsType<InvalidOperationException>(saving);
+            Assert.IsType<EndpointNotFoundException>(saving);
             Assert.IsType<LogOnFormBuilder>(builder);
             Assert.Equal(LogOnFormType.ManualLogOn, form.FormGenerationSettings.LogOnFormType);
             Assert.NotNull(form.GetFormControl("txtUserName"));
@@ -67,8 +68,8 @@ namespace Tests.Core
                 {
                     var form = StoredLogOnForm();
                     form.FormGenerationSettings.UsePassword = usePassword;
-                    // Built and given its status and access tokens; the save stops at the missing endpoint.
-                    Assert.IsType<InvalidOperationException>(Record.Exception(() => FormBuilderFactory.CreateFormBuilder(FormType.LogOn, new BuildLogOnFormData()).RegenerateForm("session", form, new RegenerateFormOptions { OverwriteExisting = true })));
+                    // Built and given its status and access tokens; the save stops at the form service's address, where nothing listens.
+                    Assert.IsType<EndpointNotFoundException>(Record.Exception(() => FormBuilderFactory.CreateFormBuilder(FormType.LogOn, new BuildLogOnFormData()).RegenerateForm("session", form, new RegenerateFormOptions { OverwriteExisting = true })));
 
                     using (var stream = new MemoryStream())
                     {

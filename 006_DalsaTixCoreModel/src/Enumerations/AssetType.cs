@@ -107,9 +107,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Txt = 34,
         WordTemplate = 35,
         [EnumMember]
-        AssetTypeImage = 36,
+        AssetTypeImage = Image,
         [EnumMember]
-        CSSFile = 37,
+        CSSFile = StyleSheet,
         [EnumMember]
         CommonCSS = 38,
         [EnumMember]
@@ -117,17 +117,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Design = 40,
         [EnumMember]
-        DocumentTemplates = 41,
+        DocumentTemplates = Template,
         [EnumMember]
         DotNetComponent = 42,
         [EnumMember]
-        DotNetdll = 43,
+        DotNetdll = DotNetAssembly,
         [EnumMember]
         Font = 44,
         [EnumMember]
         FormFormat = 45,
         [EnumMember]
-        FormImage = 46,
+        FormImage = Image,
         [EnumMember]
         KeywordListing = 47,
         [EnumMember]

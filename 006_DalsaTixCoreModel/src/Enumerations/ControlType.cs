@@ -40,28 +40,28 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Textual")]
         Textual,
         [EnumMember]
-        TouchHtml = 5,
+        TouchHtml = (int)FormControlType.TouchHtmlControl,
         [EnumMember]
-        Verification = 6,
+        Verification = (int)FormControlType.CaptureVerification,
         [EnumMember]
-        Button = 7,
+        Button = (int)FormControlType.Button,
         [EnumMember]
-        Calendar = 8,
+        Calendar = (int)FormControlType.Calendar,
         [EnumMember]
-        CheckBox = 9,
+        CheckBox = (int)FormControlType.CheckBox,
         [EnumMember]
-        Checkbox = 10,
+        Checkbox = (int)FormControlType.CheckBox,
         [EnumMember]
-        Dropdown = 11,
+        Dropdown = (int)FormControlType.DropDownList,
         [EnumMember]
-        Label = 12,
+        Label = (int)FormControlType.Label,
         [EnumMember]
-        RadioButtonList = 13,
+        RadioButtonList = (int)FormControlType.RadioButtonList,
         [EnumMember]
-        Table = 14,
+        Table = (int)FormControlType.Table,
         [EnumMember]
-        TextBox = 15,
+        TextBox = (int)FormControlType.TextBox,
         [EnumMember]
-        Textbox = 16,
+        Textbox = (int)FormControlType.TextBox,
     }
 }

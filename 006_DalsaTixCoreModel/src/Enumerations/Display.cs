@@ -17,10 +17,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         ValueAndText,
-        Columns = 2,
-        Dual = 3,
-        SeparateText = 4,
-        TextAndValue = 5,
+        Columns = ValueAndText,
+        Dual = ValueAndText,
+        SeparateText = ValueAndText,
+        TextAndValue = ValueAndText,
+        [System.Runtime.Serialization.EnumMember]
         Description = 6,
     }
 }

@@ -180,7 +180,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DisplayFieldValidator = 116,
         [EnumMember]
-        External = 120,
+        External = DotNet,
         [EnumMember]
         FormConfirmed = 122,
         Fuzzysearch = FuzzySearch,
@@ -191,21 +191,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GetFormVariableAction = 125,
         [EnumMember]
-        Internal = 126,
+        Internal = DotNet,
         [EnumMember]
-        Load = 129,
+        Load = DotNet,
         [EnumMember]
         LoadEntity = 130,
         [EnumMember]
         LookupAction = 131,
         [EnumMember]
-        Method = 134,
+        Method = DotNet,
         [EnumMember]
         ModifyEntityInstance = 135,
         [EnumMember]
         NamedFormAction = 136,
         [EnumMember]
-        NetCommand = 137,
+        NetCommand = DotNet,
         [EnumMember]
         Normal = 138,
         [EnumMember]
@@ -225,21 +225,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StoredProcedure = 148,
         [EnumMember]
-        Submit = 149,
+        Submit = SamePage,
         [EnumMember]
-        SystemAction = 150,
+        SystemAction = DotNet,
         [EnumMember]
-        TableAddRow = 151,
+        TableAddRow = AddTableRow,
         [EnumMember]
         Unbind = 152,
         [EnumMember]
         ValueList = 153,
         [EnumMember]
-        OnClick = 154,
+        OnClick = DotNet,
         [EnumMember]
-        OnLoad = 155,
+        OnLoad = SamePage,
         [EnumMember]
-        OnRedirect = 156,
+        OnRedirect = Redirect,
 
         /// <summary>
         /// DotNetMethod (name of the legacy form upgrade).

@@ -526,49 +526,49 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         None,
         [EnumMember] ActionButton = 101,
-        [EnumMember] ActivityActionControl = 102,
+        [EnumMember] ActivityActionControl = ActivityActionButton,
         [EnumMember] AdvisorsButton = 103,
         [EnumMember] AreaChart = 104,
         [EnumMember] AutoComplete = 105,
         [EnumMember] BarChart = 106,
-        [EnumMember] CCMComposerControl = 107,
-        [EnumMember] CanvasControl = 108,
+        [EnumMember] CCMComposerControl = CCMControl,
+        [EnumMember] CanvasControl = Canvas,
         [EnumMember] Capture = 109,
         [EnumMember] CaptureChoice = 110,
         [EnumMember] CaptureControl = 111,
         [EnumMember] CaptureData = 112,
         [EnumMember] CaptureList = 113,
-        [EnumMember] CaptureScanControl = 114,
+        [EnumMember] CaptureScanControl = CaptureCreateNewJobScan,
         [EnumMember] CaptureSelection = 115,
-        [EnumMember] CaptureValidationControl = 116,
+        [EnumMember] CaptureValidationControl = CaptureValidation,
         [EnumMember] Carousel = 117,
-        [EnumMember] CheckBoxCaptureControl = 118,
-        [EnumMember] ChecklistControl = 119,
+        [EnumMember] CheckBoxCaptureControl = CaptureCheckBox,
+        [EnumMember] ChecklistControl = Checklist,
         [EnumMember] ColumnChart = 120,
-        [EnumMember] ComboBoxCaptureControl = 121,
+        [EnumMember] ComboBoxCaptureControl = CaptureComboBox,
         [EnumMember] CommandButton = 122,
         [EnumMember] CommentsButton = 123,
         [EnumMember] CompleteActivityButton = 124,
-        [EnumMember] CreateNewActivityScanCaptureControl = 125,
-        [EnumMember] CreateNewActivity_ScanControl = 126,
-        [EnumMember] CreateNewJobScanCaptureControl = 127,
-        [EnumMember] CustomControl = 128,
-        [EnumMember] DashboardControl = 129,
+        [EnumMember] CreateNewActivityScanCaptureControl = CaptureCreateNewActivityScan,
+        [EnumMember] CreateNewActivity_ScanControl = CaptureCreateNewActivityScan,
+        [EnumMember] CreateNewJobScanCaptureControl = CaptureCreateNewJobScan,
+        [EnumMember] CustomControl = Custom,
+        [EnumMember] DashboardControl = Dashboard,
         [EnumMember] DeployButton = 130,
-        [EnumMember] DeviceComboBoxControl = 131,
-        [EnumMember] DeviceTextFieldControl = 132,
+        [EnumMember] DeviceComboBoxControl = DeviceComboBox,
+        [EnumMember] DeviceTextFieldControl = DeviceTextField,
         [EnumMember] DigitalSignature = 133,
-        [EnumMember] DocumentContainerControl = 134,
-        [EnumMember] DocumentReviewCaptureControl = 135,
-        [EnumMember] DocumentReviewControl = 136,
-        [EnumMember] DocumentViewerControl = 137,
-        [EnumMember] DropDown = 138,
+        [EnumMember] DocumentContainerControl = DocumentContainer,
+        [EnumMember] DocumentReviewCaptureControl = CaptureDocumentReview,
+        [EnumMember] DocumentReviewControl = CaptureDocumentReview,
+        [EnumMember] DocumentViewerControl = DocumentViewer,
+        [EnumMember] DropDown = DropDownList,
         [EnumMember] DropDownPolicy = 139,
-        [EnumMember] DropdownControl = 140,
+        [EnumMember] DropdownControl = DropDownList,
         [EnumMember] EmbeddableHtml = 141,
-        [EnumMember] EmbeddedPageControl = 142,
+        [EnumMember] EmbeddedPageControl = EmbeddedPage,
         [EnumMember] EntityDropDownList = 143,
-        [EnumMember] EntityInstanceControl = 144,
+        [EnumMember] EntityInstanceControl = EntityInstance,
         [EnumMember] FieldEdit = 145,
         [EnumMember] FormInputSourceControl = 147,
         [EnumMember] Gantt = 148,
@@ -577,67 +577,67 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] HTML5Canvas = 151,
         [EnumMember] Heading = 152,
         [EnumMember] Icon = 153,
-        [EnumMember] JobActionControl = 154,
-        [EnumMember] JobListControl = 155,
+        [EnumMember] JobActionControl = JobActionButton,
+        [EnumMember] JobListControl = JobList,
         [EnumMember] Kanban = 156,
-        [EnumMember] LanguageSelectorControl = 157,
+        [EnumMember] LanguageSelectorControl = LanguageSelector,
         [EnumMember] LineChart = 158,
         [EnumMember] List = 159,
-        [EnumMember] ListStore = 160,
+        [EnumMember] ListStore = TouchTable,
         [EnumMember] ListView = 161,
         [EnumMember] Map = 162,
         [EnumMember] Menu = 163,
         [EnumMember] MenuItem = 164,
         [EnumMember] MessageBox = 165,
-        [EnumMember] MobileCapture = 166,
-        [EnumMember] MobileCaptureBarcode = 167,
-        [EnumMember] MobileDropdown = 168,
+        [EnumMember] MobileCapture = MobileCaptureControl,
+        [EnumMember] MobileCaptureBarcode = MobileCaptureBarcodeControl,
+        [EnumMember] MobileDropdown = TouchDropDown,
         [EnumMember] MultiSelectDropDownList = 169,
         [EnumMember] MultiSelectList = 170,
         [EnumMember] NavigationContainer = 171,
         [EnumMember] NavigationStackContainer = 172,
         [EnumMember] OutputVariableGrid = 173,
-        [EnumMember] PerceptiveViewerControl = 174,
+        [EnumMember] PerceptiveViewerControl = PerceptiveViewer,
         [EnumMember] PieChart = 175,
         [EnumMember] PrintButton = 176,
         [EnumMember] PropertiesGrid = 177,
         [EnumMember] RadarChart = 178,
         [EnumMember] RadioSet = 179,
-        [EnumMember] ResourceTreeControl = 180,
+        [EnumMember] ResourceTreeControl = ResourceTree,
         [EnumMember] RichTextEditor = 181,
         [EnumMember] ScatterChart = 182,
         [EnumMember] Signature = 183,
         [EnumMember] Slider = 184,
         [EnumMember] Spacer = 185,
-        [EnumMember] SummaryControl = 186,
+        [EnumMember] SummaryControl = Summary,
         [EnumMember] SwipeButton = 187,
         [EnumMember] SyncCaptureTable = 188,
         [EnumMember] SystemButton = 189,
-        [EnumMember] TableCapture = 191,
-        [EnumMember] TableCaptureControl = 192,
+        [EnumMember] TableCapture = CaptureTable,
+        [EnumMember] TableCaptureControl = CaptureTable,
         [EnumMember] TableControl = 193,
-        [EnumMember] TextFieldCaptureControl = 194,
+        [EnumMember] TextFieldCaptureControl = CaptureTextField,
         [EnumMember] Timeline = 195,
         [EnumMember] TokenField = 196,
         [EnumMember] TouchAwareEventsGrid = 197,
-        [EnumMember] TouchDropDownList = 198,
+        [EnumMember] TouchDropDownList = TouchDropDown,
         [EnumMember] TreeView = 199,
         [EnumMember] TreeViewNode = 200,
         [EnumMember] UnknownControl = 201,
         [EnumMember] UserData = 202,
-        [EnumMember] ValidationCaptureControl = 203,
-        [EnumMember] ValidationControl = 204,
-        [EnumMember] VerificationCaptureControl = 205,
-        [EnumMember] WebCapture = 206,
-        [EnumMember] WorkQueueControl = 207,
+        [EnumMember] ValidationCaptureControl = CaptureValidation,
+        [EnumMember] ValidationControl = CaptureValidation,
+        [EnumMember] VerificationCaptureControl = CaptureVerification,
+        [EnumMember] WebCapture = DocumentViewer,
+        [EnumMember] WorkQueueControl = WorkQueue,
         [EnumMember]
         FormControlCheckBoxCapture = CheckBoxCaptureControl,
         [EnumMember]
         FormControlComboBoxCapture = ComboBoxCaptureControl,
         [EnumMember]
-        FormControlDordalixCombobox = 208,
+        FormControlDordalixCombobox = DeviceComboBox,
         [EnumMember]
-        FormControlDordalixStringField = 209,
+        FormControlDordalixStringField = DeviceTextField,
         [EnumMember]
         TouchButtonControl = TouchButton,
         [EnumMember]
@@ -646,11 +646,11 @@ namespace DalsaTix.Core.Model.Enumerations
         TouchCheckBoxControl = TouchCheckBox,
         // Members the repositories (017, 037, 054) name.
         CaptureMultipleCNJUtility = 210,
-        GenerativeAIChatControl = 211,
+        GenerativeAIChatControl = GenerativeAIChat,
         [EnumMember]
         ActivitiesList = 212,
         [EnumMember]
-        ActivityScanControl = 213,
+        ActivityScanControl = CaptureCreateNewActivityScan,
         [EnumMember]
         ButtonControl = Button,
         CREATENEWACTIVITYSCANCAPTURECONTROL = CreateNewActivityScanCaptureControl,
@@ -662,9 +662,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CaptureWebAppControl = 217,
         [EnumMember]
-        Chart = 218,
+        Chart = ChartControl,
         [EnumMember]
-        CheckBoxControl = 219,
+        CheckBoxControl = CheckBox,
         Checkbox = CheckBox,
         [EnumMember]
         CheckboxList = 220,
@@ -673,13 +673,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ComboBox = 222,
         [EnumMember]
-        CreateNewActivityScanDropDownList = 223,
+        CreateNewActivityScanDropDownList = CaptureCreateNewActivityScan,
         [EnumMember]
-        CreateNewJobCaptureControl = 224,
+        CreateNewJobCaptureControl = CaptureCreateNewJobScan,
         [EnumMember]
-        CreateNewJobScanDropDownList = 225,
+        CreateNewJobScanDropDownList = CaptureCreateNewJobScan,
         [EnumMember]
-        CreateScanProfile = 226,
+        CreateScanProfile = CaptureCreateNewJobScan,
         [EnumMember]
         CurrencyControl = 227,
         DOCUMENTREVIEWCAPTURECONTROL = DocumentReviewCaptureControl,
@@ -692,22 +692,22 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DocumentEditorControl = 231,
         [EnumMember]
-        DocumentReview = 232,
+        DocumentReview = CaptureDocumentReview,
         [EnumMember]
-        DocumentReviewDropDownList = 233,
+        DocumentReviewDropDownList = CaptureDocumentReview,
         [EnumMember]
         DocumentsControl = 234,
         [EnumMember]
-        DordalixComboBox = 235,
+        DordalixComboBox = DeviceComboBox,
         [EnumMember]
-        DordalixComboBoxControl = 236,
+        DordalixComboBoxControl = DeviceComboBox,
         [EnumMember]
-        DordalixText = 237,
+        DordalixText = DeviceTextField,
         [EnumMember]
-        DordalixTextFieldControl = 238,
+        DordalixTextFieldControl = DeviceTextField,
         Dropdown = DropDown,
         [EnumMember]
-        EntityInstanceDisplay = 239,
+        EntityInstanceDisplay = EntityInstance,
         [EnumMember]
         ExtractionFieldMap = 240,
         [EnumMember]
@@ -727,17 +727,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InputTable = 248,
         [EnumMember]
-        JobSearchControl = 249,
+        JobSearchControl = JobList,
         [EnumMember]
         LabelControl = Label,
         [EnumMember]
-        MobileTouchChart = 251,
+        MobileTouchChart = TouchChartControl,
         [EnumMember]
-        MobileTouchDropDown = 252,
+        MobileTouchDropDown = TouchDropDown,
         [EnumMember]
-        MobileTouchTextBox = 253,
+        MobileTouchTextBox = TouchTextBox,
         [EnumMember]
-        MobileTouchTile = 254,
+        MobileTouchTile = TouchTile,
         [EnumMember]
         MultiControl = 255,
         [EnumMember]
@@ -747,34 +747,34 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PDFButton = 258,
         [EnumMember]
-        Scan = 259,
+        Scan = CaptureCreateNewActivityScan,
         [EnumMember]
         TabFormControl = 260,
         [EnumMember]
         TextBoxControl = TextBox,
         [EnumMember]
-        TextCaptureControl = 262,
+        TextCaptureControl = CaptureTextField,
         [EnumMember]
-        TextFieldCapture = 263,
+        TextFieldCapture = CaptureTextField,
         [EnumMember]
         TextInput = 264,
         [EnumMember]
-        TileControl = 265,
+        TileControl = Tile,
         [EnumMember]
-        TileEvent = 266,
+        TileEvent = Tile,
         [EnumMember]
         TimeControl = 267,
         [EnumMember]
         ToolStrip = 268,
         TouchDropdownList = TouchDropDownList,
         [EnumMember]
-        TouchListControl = 269,
+        TouchListControl = TouchList,
         [EnumMember]
         TouchTextBoxControl = TouchTextBox,
         [EnumMember]
-        TouchTileControl = 271,
+        TouchTileControl = TouchTile,
         [EnumMember]
-        TouchTileEvent = 272,
+        TouchTileEvent = TouchTile,
         [EnumMember]
         UnSet = 273,
         [EnumMember]
@@ -786,23 +786,23 @@ namespace DalsaTix.Core.Model.Enumerations
         VALIDATIONCAPTURECONTROL = ValidationCaptureControl,
         VERIFICATIONCAPTURECONTROL = VerificationCaptureControl,
         [EnumMember]
-        Validation = 277,
+        Validation = CaptureValidation,
         [EnumMember]
-        ValidationDropDownList = 278,
+        ValidationDropDownList = CaptureValidation,
         [EnumMember]
-        Verification = 279,
+        Verification = CaptureVerification,
         [EnumMember]
-        VerificationCapture = 280,
+        VerificationCapture = CaptureVerification,
         [EnumMember]
-        VerificationDropDownList = 281,
+        VerificationDropDownList = CaptureVerification,
         WORKLOADCONTROL = WorkloadControl,
         [EnumMember]
-        WebImage = 282,
+        WebImage = Image,
         [EnumMember]
         WebToolBar = 283,
         Web_Capture = WebCapture,
         [EnumMember]
-        WordCloud = 284,
+        WordCloud = WordCloudControl,
         [EnumMember]
         WorkItemList = 285,
         [EnumMember]
@@ -810,7 +810,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Workflow = 287,
         [EnumMember]
-        Workload = 288,
+        Workload = WorkloadControl,
         [EnumMember]
         CaptureCBBField = 289,
         [EnumMember]

@@ -16,17 +16,17 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Released,
-        Active = 2,
+        Active = Released,
         // Members the repositories (017, 037, 054) name.
-        Approved = 3,
-        Ready = 4,
+        Approved = Released,
+        Ready = Released,
         Assigned = Released,
-        CheckedOut = 6,
-        Draft = 7,
+        CheckedOut = Saved,
+        Draft = Saved,
         Editing = Saved,
         New = Saved,
-        UnReleased = 11,
-        UnderConstruction = 12,
+        UnReleased = Saved,
+        UnderConstruction = Saved,
 
         /// <summary>
         /// Enabled (name of the legacy form upgrade).

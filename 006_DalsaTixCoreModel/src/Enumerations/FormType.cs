@@ -215,7 +215,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] CaptureDocument = 50,
         [EnumMember] CaptureDocumentForm = 51,
         [EnumMember] CaptureDocumentReviewActivity = 52,
-        [EnumMember] CaptureDocumentReviewActivityForm = 53,
+        [EnumMember] CaptureDocumentReviewActivityForm = CaptureDocumentReviewForm,
         [EnumMember] CaptureDocumentReviewValidationActivity = 54,
         [EnumMember] CaptureExtractionActivity = 55,
         [EnumMember] CaptureFolder = 56,
@@ -227,12 +227,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] CaptureProcessingForm = 62,
         [EnumMember] CaptureReindexDocumentForm = 63,
         [EnumMember] CaptureReindexFolderContent = 64,
-        [EnumMember] CaptureScanActivity = 65,
+        [EnumMember] CaptureScanActivity = CaptureScanActivityForm,
         [EnumMember] CaptureScanCreateNewActivity = 67,
         [EnumMember] CaptureSeparationActivity = 68,
-        [EnumMember] CaptureValidationActivity = 69,
+        [EnumMember] CaptureValidationActivity = CaptureValidationActivityForm,
         [EnumMember] CaptureValidationDocumentForm = 70,
-        [EnumMember] CaptureVerificationActivity = 71,
+        [EnumMember] CaptureVerificationActivity = CaptureVerificationActivityForm,
         [EnumMember] CaptureVerificationDocumentForm = 72,
         [EnumMember] CaptureVerificationFolderForm = 73,
         [EnumMember] CapturingDocument = 74,
@@ -254,8 +254,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] DocumentReview = 90,
         [EnumMember] DocumentReviewActiveDocumentMetadataForm = 91,
         [EnumMember] DocumentReviewActiveFolderMetadataForm = 92,
-        [EnumMember] DocumentReviewActivity = 93,
-        [EnumMember] DocumentReviewCapture = 94,
+        [EnumMember] DocumentReviewActivity = CaptureDocumentReviewForm,
+        [EnumMember] DocumentReviewCapture = CaptureDocumentReviewForm,
         [EnumMember] DocumentReviewDocumentActivity = 95,
         [EnumMember] DocumentReviewFolderActivity = 96,
         [EnumMember] DocumentReviewJob = 97,
@@ -275,7 +275,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] FolderLevelVerificationActiveTopLevelMetadataForm = 111,
         [EnumMember] ForecastWorkPageForm = 112,
         [EnumMember] GenericDocumentForm = 113,
-        [EnumMember] Header = 114,
+        [EnumMember] Header = HeaderForm,
         [EnumMember] ImportActive = 115,
         [EnumMember] ImportDocument = 116,
         [EnumMember] Inbox = 117,
@@ -284,16 +284,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] MFPBackOfficeForm = 120,
         [EnumMember] MFPFrontOfficeForm = 121,
         [EnumMember] MfpCaptureActivity = 122,
-        [EnumMember] MfpTakeActivity = 123,
+        [EnumMember] MfpTakeActivity = MFPTakeActivityForm,
         [EnumMember] MobileActivity = 124,
         [EnumMember] MonitorEventActionable = 125,
         [EnumMember] MonitorEventInformation = 126,
         [EnumMember] MonitorEventNotActionable = 127,
         [EnumMember] MonitorEventSummary = 128,
-        [EnumMember] MultiViewActivityReviewTypeForm = 129,
-        [EnumMember] MultiViewActivityScanTypeForm = 130,
-        [EnumMember] MultiViewActivityValidateTypeForm = 131,
-        [EnumMember] MultiViewActivityVerifyTypeForm = 132,
+        [EnumMember] MultiViewActivityReviewTypeForm = DocumentReviewActivityMultiviewForm,
+        [EnumMember] MultiViewActivityScanTypeForm = ScanActivityMultiviewForm,
+        [EnumMember] MultiViewActivityValidateTypeForm = ValidationActivityMultiviewForm,
+        [EnumMember] MultiViewActivityVerifyTypeForm = VerificationActivityMultiviewForm,
         [EnumMember] Navigation = 134,
         [EnumMember] Other = 135,
         [EnumMember] Preview = 136,
@@ -302,16 +302,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Retrieve = 139,
         [EnumMember] RetrieveFolder = 140,
         [EnumMember] ReviewCaptureActivity = 141,
-        [EnumMember] ScanActivity = 142,
+        [EnumMember] ScanActivity = CaptureScanActivityForm,
         [EnumMember] ScanClient = 143,
         [EnumMember] TargetSession = 144,
         [EnumMember] TemplateDocumentReviewActivityFormDocument = 145,
         [EnumMember] TemplateDocumentReviewActivityFormFolder = 146,
         [EnumMember] Undefined = 147,
         [EnumMember] UserInteraction = 148,
-        [EnumMember] ValidationActivity = 149,
+        [EnumMember] ValidationActivity = CaptureValidationActivityForm,
         [EnumMember] ValidationActivityForm = 150,
-        [EnumMember] ValidationCaptureActivity = 151,
+        [EnumMember] ValidationCaptureActivity = CaptureValidationActivityForm,
         [EnumMember] ValidationDocumentActivity = 152,
         [EnumMember] ValidationDocumentForm = 153,
         [EnumMember] ValidationException = 154,
@@ -321,8 +321,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] ValidationPage = 158,
         [EnumMember] ValidationTab = 159,
         [EnumMember] VerificationActive = 160,
-        [EnumMember] VerificationActivity = 161,
-        [EnumMember] VerificationCaptureActivity = 162,
+        [EnumMember] VerificationActivity = CaptureVerificationActivityForm,
+        [EnumMember] VerificationCaptureActivity = CaptureVerificationActivityForm,
         [EnumMember] VerificationDocumentActivity = 163,
         [EnumMember] VerificationFolder = 164,
         [EnumMember] VerificationFolderActivity = 165,
@@ -342,295 +342,295 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] WebFormObjectFinderForm = 179,
         [EnumMember] WebFormUploadMessageBuilder = 180,
         // Members the repositories (017, 037, 054) name.
-        DocumentTypeReviewForm = 256,
-        DocumentTypeScanForm = 512,
-        FormTemplate = 1024,
-        MFPScanActivity = 2048,
-        MFPScanCNJ = 4096,
-        MFPTakeActivity = 8192,
-        MFPWorkQueue = 16384,
-        MultiviewDocumentReview = 32768,
-        MultiviewScanActivity = 65536,
-        MultiviewValidation = 131072,
-        MultiviewVerification = 262144,
-        ProcessDataTemplate = 524288,
-        ScanCNJ = 1048576,
-        TakeActivityForm = 2097152,
-        Validation = 4194304,
-        ValidationForm = 8388608,
-        Verification = 16777216,
-        VerificationForm = 33554432,
-        Code = 67108864,
-        CreateNewJob = 134217728,
-        DocumentViewer = 268435456,
-        FormClass = 536870912,
-        FormXhtml = 1073741824,
-        ResponsiveForm = 1073741825,
-        TabletFormsBase = 1073741826,
-        Acquisition = 1073741827,
-        Query = 1073741828,
-        Multiview = 1073741829,
-        Indexing = 1073741830,
-        DataVerification = 1073741831,
-        DataReview = 1073741832,
-        CaptureFormsDesigner = 1073741833,
-        MobileCaptureDesigner = 1073741834,
+        [EnumMember] DocumentTypeReviewForm = 256,
+        DocumentTypeScanForm = DocumentScan,
+        [EnumMember] FormTemplate = 1024,
+        [EnumMember] MFPScanActivity = 2048,
+        MFPScanCNJ = MFPScanCNJForm,
+        MFPTakeActivity = MFPTakeActivityForm,
+        MFPWorkQueue = MFPWorkQueueForm,
+        [EnumMember] MultiviewDocumentReview = 181,
+        MultiviewScanActivity = ScanActivityMultiviewForm,
+        [EnumMember] MultiviewValidation = 182,
+        [EnumMember] MultiviewVerification = 183,
+        [EnumMember] ProcessDataTemplate = 184,
+        [EnumMember] ScanCNJ = 185,
+        TakeActivityForm = TakeActivity,
+        [EnumMember] Validation = 186,
+        [EnumMember] ValidationForm = 187,
+        [EnumMember] Verification = 188,
+        [EnumMember] VerificationForm = 189,
+        [EnumMember] Code = 190,
+        [EnumMember] CreateNewJob = 191,
+        [EnumMember] DocumentViewer = 192,
+        [EnumMember] FormClass = 193,
+        [EnumMember] FormXhtml = 194,
+        [EnumMember] ResponsiveForm = 195,
+        [EnumMember] TabletFormsBase = 196,
+        [EnumMember] Acquisition = 197,
+        [EnumMember] Query = 198,
+        Multiview = MultiviewForm,
+        [EnumMember] Indexing = 199,
+        [EnumMember] DataVerification = 200,
+        [EnumMember] DataReview = 201,
+        [EnumMember] CaptureFormsDesigner = 202,
+        [EnumMember] MobileCaptureDesigner = 203,
         [EnumMember]
-        AdHocLink = 1073741835,
+        AdHocLink = 204,
         [EnumMember]
-        Basic = 1073741836,
+        Basic = SimpleMFPForm,
         [EnumMember]
-        Batch = 1073741837,
+        Batch = 205,
         [EnumMember]
-        BatchClassDocReview = 1073741838,
+        BatchClassDocReview = 206,
         [EnumMember]
-        BatchClassIndividualDocReviewViaActivity = 1073741839,
+        BatchClassIndividualDocReviewViaActivity = 207,
         [EnumMember]
-        BatchList = 1073741840,
+        BatchList = 208,
         [EnumMember]
-        BatchValidation = 1073741841,
+        BatchValidation = 209,
         [EnumMember]
-        BatchVerification = 1073741842,
+        BatchVerification = 210,
         [EnumMember]
-        CNJForm = 1073741843,
+        CNJForm = 211,
         [EnumMember]
-        Capture = 1073741844,
+        Capture = 212,
         [EnumMember]
-        CaptureActivityScan = 1073741845,
+        CaptureActivityScan = CaptureScanActivityForm,
         [EnumMember]
-        CaptureCNJ = 1073741846,
+        CaptureCNJ = 213,
         [EnumMember]
-        CaptureCNJMFP = 1073741847,
+        CaptureCNJMFP = 214,
         [EnumMember]
-        CaptureCheckBoxVerification = 1073741848,
+        CaptureCheckBoxVerification = 215,
         [EnumMember]
-        CaptureComboBoxVerification = 1073741849,
+        CaptureComboBoxVerification = 216,
         [EnumMember]
-        CaptureCreateNewJob = 1073741850,
+        CaptureCreateNewJob = NewJob,
         [EnumMember]
-        CaptureDocumentReview = 1073741851,
+        CaptureDocumentReview = CaptureDocumentReviewForm,
         [EnumMember]
-        CaptureFreeForm = 1073741852,
+        CaptureFreeForm = 217,
         [EnumMember]
-        CaptureIndexing = 1073741853,
+        CaptureIndexing = 218,
         [EnumMember]
-        CaptureInsideProcess = 1073741854,
+        CaptureInsideProcess = 219,
         [EnumMember]
-        CaptureScanTakeActivity = 1073741855,
+        CaptureScanTakeActivity = CaptureScanActivityForm,
         [EnumMember]
-        CaptureTextVerification = 1073741856,
+        CaptureTextVerification = 220,
         [EnumMember]
-        CaptureValidation = 1073741857,
+        CaptureValidation = CaptureValidationActivityForm,
         [EnumMember]
-        CaptureVerification = 1073741858,
+        CaptureVerification = CaptureVerificationActivityForm,
         [EnumMember]
-        CaseAttachmentForm = 1073741859,
+        CaseAttachmentForm = 221,
         [EnumMember]
-        CaseAttachmentMobileForm = 1073741860,
+        CaseAttachmentMobileForm = 222,
         [EnumMember]
-        CaseAttachmentMultiPageView = 1073741861,
+        CaseAttachmentMultiPageView = 223,
         [EnumMember]
-        CaseAttachmentSubmittedView = 1073741862,
+        CaseAttachmentSubmittedView = 224,
         [EnumMember]
-        CaseAttachmentTabletForm = 1073741863,
+        CaseAttachmentTabletForm = 225,
         [EnumMember]
-        CaseTextEntryForm = 1073741864,
+        CaseTextEntryForm = 226,
         [EnumMember]
-        CaseTextMultiPageView = 1073741865,
+        CaseTextMultiPageView = 227,
         [EnumMember]
-        CaseTextSubmittedView = 1073741866,
+        CaseTextSubmittedView = 228,
         [EnumMember]
-        CustomCapture = 1073741867,
+        CustomCapture = 229,
         [EnumMember]
-        DBBatch = 1073741868,
+        DBBatch = 230,
         [EnumMember]
-        DBBatchDocument = 1073741869,
+        DBBatchDocument = 231,
         [EnumMember]
-        DBBatchFieldCapture = 1073741870,
+        DBBatchFieldCapture = 232,
         [EnumMember]
-        DBBatchFieldCaptureScan = 1073741871,
+        DBBatchFieldCaptureScan = 233,
         [EnumMember]
-        DeviceCapture = 1073741872,
+        DeviceCapture = 234,
         [EnumMember]
-        DeviceCaptureForm = 1073741873,
+        DeviceCaptureForm = 235,
         [EnumMember]
-        Dialog = 1073741874,
+        Dialog = 236,
         [EnumMember]
-        DocReviewQueue = 1073741875,
+        DocReviewQueue = CaptureDocumentReviewForm,
         [EnumMember]
-        DocumentExport = 1073741876,
+        DocumentExport = 237,
         [EnumMember]
-        DocumentList = 1073741877,
+        DocumentList = 238,
         [EnumMember]
-        DocumentReviewForm = 1073741878,
+        DocumentReviewForm = 239,
         [EnumMember]
-        DocumentTypeCapture = 1073741879,
+        DocumentTypeCapture = 240,
         [EnumMember]
-        DocumentTypeDocumentReview = 1073741880,
+        DocumentTypeDocumentReview = 241,
         [EnumMember]
-        DocumentTypeValidation = 1073741881,
+        DocumentTypeValidation = 242,
         [EnumMember]
-        DocumentTypeVerification = 1073741882,
+        DocumentTypeVerification = 243,
         [EnumMember]
-        DocumentView = 1073741883,
+        DocumentView = 244,
         [EnumMember]
-        DocumentViewerScanControl = 1073741884,
+        DocumentViewerScanControl = 245,
         [EnumMember]
-        DordalixScanCreateNewJob = 1073741885,
+        DordalixScanCreateNewJob = 246,
         [EnumMember]
-        EntityForm = 1073741887,
+        EntityForm = 247,
         [EnumMember]
-        Error = 1073741888,
+        Error = 248,
         [EnumMember]
-        ExceptionCaptureCheckBoxVeritification = 1073741889,
+        ExceptionCaptureCheckBoxVeritification = 249,
         [EnumMember]
-        ExceptionCaptureComboBoxVerification = 1073741890,
+        ExceptionCaptureComboBoxVerification = 250,
         [EnumMember]
-        ExceptionCaptureTextVerification = 1073741891,
+        ExceptionCaptureTextVerification = 251,
         [EnumMember]
-        ExceptionCustomCapture = 1073741892,
+        ExceptionCustomCapture = 252,
         [EnumMember]
-        ExternalLink = 1073741893,
+        ExternalLink = 253,
         [EnumMember]
-        FileBatch = 1073741894,
+        FileBatch = 254,
         [EnumMember]
-        FileBatchFieldCapture = 1073741895,
+        FileBatchFieldCapture = 255,
         [EnumMember]
-        FilePDFBatch = 1073741896,
+        FilePDFBatch = 257,
         [EnumMember]
-        FolderBatchFieldCapture = 1073741897,
+        FolderBatchFieldCapture = 258,
         [EnumMember]
-        FolderBatchFieldCaptureScan = 1073741898,
+        FolderBatchFieldCaptureScan = 259,
         [EnumMember]
-        FolderPDFBatchFieldCapture = 1073741899,
+        FolderPDFBatchFieldCapture = 260,
         [EnumMember]
-        FolderTypeCapture = 1073741900,
+        FolderTypeCapture = 261,
         [EnumMember]
-        FolderTypeDocumentReview = 1073741901,
+        FolderTypeDocumentReview = 262,
         [EnumMember]
-        FolderTypeExport = 1073741902,
+        FolderTypeExport = 263,
         [EnumMember]
-        FolderTypeValidation = 1073741903,
+        FolderTypeValidation = 264,
         [EnumMember]
-        FolderTypeVerification = 1073741904,
+        FolderTypeVerification = 265,
         [EnumMember]
-        FtpImportScan = 1073741905,
+        FtpImportScan = 266,
         [EnumMember]
-        HotfolderScan = 1073741906,
+        HotfolderScan = 267,
         [EnumMember]
-        HtmlCapture = 1073741907,
+        HtmlCapture = 268,
         [EnumMember]
-        IndexMultiSelect = 1073741908,
+        IndexMultiSelect = 269,
         [EnumMember]
-        IndividualDocValidationViaActivity = 1073741909,
+        IndividualDocValidationViaActivity = 270,
         [EnumMember]
-        IndividualDocVerificationViaActivity = 1073741910,
+        IndividualDocVerificationViaActivity = 271,
         [EnumMember]
-        Link = 1073741911,
+        Link = 272,
         [EnumMember]
         LogOn = LogOnForm,
         [EnumMember]
-        MFP = 1073741913,
+        MFP = 273,
         [EnumMember]
-        MFPCaptureDocumentReview = 1073741914,
+        MFPCaptureDocumentReview = 274,
         [EnumMember]
-        MFPCaptureScanTakeActivity = 1073741915,
+        MFPCaptureScanTakeActivity = 275,
         [EnumMember]
-        MFPCaptureValidation = 1073741916,
+        MFPCaptureValidation = 276,
         [EnumMember]
-        MFPCaptureVerification = 1073741917,
+        MFPCaptureVerification = 277,
         [EnumMember]
-        MFPForm = 1073741918,
+        MFPForm = 278,
         [EnumMember]
-        MFPFormPoint = 1073741919,
+        MFPFormPoint = 279,
         [EnumMember]
-        MFPScanCreateNewJob = 1073741920,
+        MFPScanCreateNewJob = 280,
         [EnumMember]
-        MFPScanTakeActivity = 1073741921,
+        MFPScanTakeActivity = MFPScanTakeActivityForm,
         [EnumMember]
-        MFPScannerJob = 1073741922,
+        MFPScannerJob = 281,
         [EnumMember]
-        ManagedDocument = 1073741923,
+        ManagedDocument = 282,
         [EnumMember]
-        Mobile = 1073741924,
+        Mobile = 283,
         [EnumMember]
-        MobileDocumentViewerScanControl = 1073741925,
+        MobileDocumentViewerScanControl = 284,
         [EnumMember]
-        MobileError = 1073741926,
+        MobileError = 285,
         [EnumMember]
-        MobileTabletForm = 1073741927,
+        MobileTabletForm = 286,
         [EnumMember]
-        MultipleViewSummary = 1073741928,
+        MultipleViewSummary = 287,
         [EnumMember]
-        NewActivity = 1073741929,
+        NewActivity = TakeActivity,
         [EnumMember]
-        NewJob = 1073741930,
+        NewJob = 288,
         [EnumMember]
-        NewMessage = 1073741931,
+        NewMessage = 289,
         [EnumMember]
-        PrintDocumentExceptionImprint = 1073741932,
+        PrintDocumentExceptionImprint = 290,
         [EnumMember]
-        PrintMultipleDocumentExceptionImprint = 1073741933,
+        PrintMultipleDocumentExceptionImprint = 291,
         [EnumMember]
-        PrintMultipleDocumentImprint = 1073741934,
+        PrintMultipleDocumentImprint = 292,
         [EnumMember]
-        Responsive = 1073741935,
+        Responsive = 293,
         [EnumMember]
-        Results = 1073741936,
+        Results = 294,
         [EnumMember]
-        RootWFOP = 1073741937,
+        RootWFOP = 295,
         [EnumMember]
-        Runtime = 1073741938,
+        Runtime = 296,
         [EnumMember]
-        Scan = 1073741939,
+        Scan = 297,
         [EnumMember]
-        ScanCreateNewJob = 1073741940,
+        ScanCreateNewJob = 298,
         [EnumMember]
-        ScanForm = 1073741941,
+        ScanForm = 299,
         [EnumMember]
-        ScannerConfiguration = 1073741942,
+        ScannerConfiguration = 300,
         [EnumMember]
-        Search = 1073741943,
+        Search = 301,
         [EnumMember]
-        SearchResults = 1073741944,
+        SearchResults = 302,
         [EnumMember]
-        SearchStart = 1073741945,
+        SearchStart = 303,
         [EnumMember]
-        SubWFOP = 1073741946,
+        SubWFOP = 304,
         [EnumMember]
-        TabletCapture = 1073741947,
+        TabletCapture = 305,
         [EnumMember]
-        TabletDocumentViewerScanControl = 1073741948,
+        TabletDocumentViewerScanControl = 306,
         [EnumMember]
-        Task = 1073741949,
+        Task = 307,
         [EnumMember]
-        TaskList = 1073741950,
+        TaskList = 308,
         [EnumMember]
-        TaskProperty = 1073741951,
+        TaskProperty = 309,
         [EnumMember]
-        TemplateForm = 1073741952,
+        TemplateForm = 310,
         [EnumMember]
-        TouchDocumentViewerScanControl = 1073741953,
+        TouchDocumentViewerScanControl = 311,
         [EnumMember]
-        TouchPdfViewerScanControl = 1073741954,
+        TouchPdfViewerScanControl = 312,
         [EnumMember]
-        TouchlessVerification = 1073741955,
+        TouchlessVerification = 313,
         [EnumMember]
-        Unknown = 1073741956,
+        Unknown = 314,
         [EnumMember]
-        ValidationProcessQueue = 1073741957,
+        ValidationProcessQueue = CaptureValidationActivityForm,
         [EnumMember]
-        VerificationProcessQueue = 1073741958,
+        VerificationProcessQueue = CaptureVerificationActivityForm,
         [EnumMember]
-        WatchFolderBatch = 1073741959,
+        WatchFolderBatch = 315,
         [EnumMember]
-        WatchFolderPDFBatch = 1073741960,
+        WatchFolderPDFBatch = 316,
         [EnumMember]
-        WatchFolderTextBatch = 1073741961,
+        WatchFolderTextBatch = 317,
         [EnumMember]
-        WorkQueue = 1073741962,
+        WorkQueue = 318,
         [EnumMember]
-        SimpleFormType = 1073741963,
+        SimpleFormType = SimpleForm,
 
         /// <summary>
         /// Logon (name of the legacy form upgrade).
@@ -648,18 +648,18 @@ namespace DalsaTix.Core.Model.Enumerations
         /// Default (name of the legacy form upgrade).
         /// </summary>
         [EnumMember]
-        Default = 1073741964,
+        Default = 319,
 
         /// <summary>
         /// Workspace (name of the legacy form upgrade).
         /// </summary>
         [EnumMember]
-        Workspace = 1073741965,
+        Workspace = MultiviewForm,
 
         /// <summary>
         /// FindEntityInstance (name of the legacy form upgrade).
         /// </summary>
         [EnumMember]
-        FindEntityInstance = 1073741966,
+        FindEntityInstance = 320,
     }
 }

@@ -32,7 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SiteVariable,
-        [EnumMember] Control = 5,
+        [EnumMember] Control = Form,
         [EnumMember] Given = 6,
         [EnumMember] String = 7,
         [EnumMember]

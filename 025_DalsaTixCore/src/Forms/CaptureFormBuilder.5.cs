@@ -270,8 +270,8 @@ namespace DalsaTix.Core.Forms
 
         protected virtual Enumerations.FormControlType GetFormControlTypeForCaptureFieldType(Enumerations.CaptureFieldType captureFieldType)
         {
-            // Character, Freeform and Password fields all map to a text field. Any field type not
-            // listed also falls back to a text field rather than failing.
+            // Character, Freeform and Password fields all map to a text field, a table field to the
+            // table capture control. Any field type not listed also falls back to a text field.
             switch (captureFieldType)
             {
                 case Enumerations.CaptureFieldType.Date:
@@ -284,6 +284,8 @@ namespace DalsaTix.Core.Forms
                     return Enumerations.FormControlType.CaptureTextField;
                 case Enumerations.CaptureFieldType.CBB:
                     return Enumerations.FormControlType.CaptureCBBField;
+                case Enumerations.CaptureFieldType.Table:
+                    return Enumerations.FormControlType.CaptureTable;
                 default:
                     return Enumerations.FormControlType.CaptureTextField;
             }

@@ -185,7 +185,7 @@ namespace DalsaTix.Core.Forms
             }
 
             // Create a default mfp workqueue form.
-            mfpWorkQueueForm = (MFPWorkQueueForm)CreateDefaultForm(newFormIdentity, FormType.WorkQueueForm);
+            mfpWorkQueueForm = (MFPWorkQueueForm)CreateDefaultForm(newFormIdentity, FormType.MFPWorkQueueForm);
             mfpWorkQueueForm.Title = null;
             mfpWorkQueueForm.FormIdentity.Version = 0;
             mfpWorkQueueForm.CategoryId = workingSessionIdentity.Id;
@@ -199,7 +199,7 @@ namespace DalsaTix.Core.Forms
 
 
             // Create a default tablet form.
-            mfpWorkQueueForm.TabletForm = (MFPWorkQueueForm)CreateDefaultForm(newFormIdentity, FormType.WorkQueueForm, FormTargetDevice.Phone);
+            mfpWorkQueueForm.TabletForm = (MFPWorkQueueForm)CreateDefaultForm(newFormIdentity, FormType.MFPWorkQueueForm, FormTargetDevice.Phone);
             mfpWorkQueueForm.TabletForm.PrimaryForm = FormTargetDevice.Phone;
 
             // Add a structure to store the 'status' of the current scan.

@@ -187,7 +187,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var epcTextBoxControl = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var epcTextBoxControl = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             epcTextBoxControl.Name = "EPC";
             epcTextBoxControl.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             epcTextBoxControl.Width = 20;
@@ -200,7 +200,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var nodeIdTextBoxControl = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var nodeIdTextBoxControl = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             nodeIdTextBoxControl.Name = "NODE_ID";
             nodeIdTextBoxControl.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             nodeIdTextBoxControl.Width = 10;
@@ -213,7 +213,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var txtPageDirection = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtPageDirection = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtPageDirection.Name = "txtPageDirection";
             txtPageDirection.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             txtPageDirection.Width = 10;
@@ -229,7 +229,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var txtStartDueDate = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtStartDueDate = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtStartDueDate.Name = "txtStartDueDate";
             txtStartDueDate.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             txtStartDueDate.Width = 10;
@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var txtStartPendingTime = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtStartPendingTime = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtStartPendingTime.Name = "txtStartPendingTime";
             txtStartPendingTime.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             txtStartPendingTime.Width = 10;
@@ -260,7 +260,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var txtFirstDueDate = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtFirstDueDate = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtFirstDueDate.Name = "txtFirstDueDate";
             txtFirstDueDate.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             txtFirstDueDate.Width = 10;
@@ -274,7 +274,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var txtFirstPendingTime = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtFirstPendingTime = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtFirstPendingTime.Name = "txtFirstPendingTime";
             txtFirstPendingTime.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             txtFirstPendingTime.Width = 10;
@@ -288,7 +288,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var txtLastDueDate = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtLastDueDate = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtLastDueDate.Name = "txtLastDueDate";
             txtLastDueDate.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             txtLastDueDate.Width = 10;
@@ -302,7 +302,7 @@ namespace DalsaTix.Core.Forms
             }
 
             controlCount++;
-            var txtLastPendingTime = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtLastPendingTime = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtLastPendingTime.Name = "txtLastPendingTime";
             txtLastPendingTime.Label = this.CreateLabel(workQueueForm.FormIdentity, string.Empty, true);
             txtLastPendingTime.Width = 10;
@@ -371,7 +371,7 @@ namespace DalsaTix.Core.Forms
 
             // The search controls start hidden. The show-search checkbox rules are what reveal
             // them.
-            var txtActivityName = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtActivityName = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtActivityName.Name = "txtActivityName";
             txtActivityName.FieldType = FieldTypesTextBox.Text;
             txtActivityName.Label = this.CreateLabel(workQueueForm.FormIdentity, Strings.GetString(StringName.ActivityName), true);
@@ -1715,7 +1715,7 @@ namespace DalsaTix.Core.Forms
                 metaDataControlsCell.CellControls.Add(ddlOperator);
             }
 
-            var txtValue = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (int)ControlType.Textbox);
+            var txtValue = (TextBoxControl)FormControlFactory.CreateControl(workQueueForm.FormIdentity, (short)ControlType.Textbox);
             txtValue.Name = "txtValue";
             txtValue.FieldType = FieldTypesTextBox.Text;
             txtValue.Label = this.CreateLabel(workQueueForm.FormIdentity, Strings.GetString(StringName.Value), true);

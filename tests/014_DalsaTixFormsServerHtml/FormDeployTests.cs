@@ -1,0 +1,62 @@
+using DalsaTix.Common;
+using DalsaTix.Common.Caching;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Factories;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Variables;
+using DalsaTix.FormsServer.Html.Forms;
+using DalsaTix.FormsServer.Html.Header;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.FormsServerHtml
+{
+    public class FormDeployTests
+    {
+        private static Form FormWith(FormType type, params (string Name, FormControlType Type)[] controls)
+        {
+            Form form = FormFactory.CreateForm(type, "Orders");
+            form.FormIdentity.Id = "5F0C2D7A9B";
+            var cell = new Cell { Id = "C1" };
+            foreach (var (name, controlType) in controls)
+            {
+                var control = FormControlFactory.CreateControl(form.FormIdentity, controlType);
+                control.Name = name;
+                cell.CellControls.Add(control);
+            }
+
+            var row = new Row { Id = "R1" };
+            row.Cells.Add(cell);
+            var column = new FormColumn { Id = "K1" };
+            column.Rows.Add(row);
+            form.Columns.Add(column);
+            return form;
+        }
+
+        [Fact]
+        public void AFormWithACaptureCheckBoxAndAWorkQueueIsDeployedWithBothAndItsHeaderGetsTheHeaderDeployer()
+        {
+            // The deployers read the session variables from the core server service.
+            ServerSettingsCache.AddItem(new ServerSettings());
+            using (new CoreServiceListener().Host<IServerService>("ServerService"))
+            {
+                Form form = FormWith(FormType.SimpleForm, ("chkPaid", FormControlType.CaptureCheckBox), ("wqOrders", FormControlType.WorkQueue));
+                FormDeployerOutput output = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Desktop)
+                    .Deploy("Orders", DeployMode.Default, new SessionVariableCollection(), false, false, new LocalisationStringsCollection());
+
+                string code = output.ClientSideCode.Template;
+                Assert.Contains("chkPaid", code);
+                Assert.Contains("wqOrders", code);
+
+                Form header = FormWith(FormType.HeaderForm, ("lblCompany", FormControlType.Label));
+                var headerDeployer = Assert.IsType<FormHeaderDeployer>(FormDeployerFactory.CreateFormDeployer(FormType.Header, header, null, FormTargetDevice.Desktop));
+                var headerOutput = headerDeployer.Deploy("Header", DeployMode.Default, new SessionVariableCollection(), false, null);
+                Assert.Contains("lblCompany", headerOutput.ClientSideCode.Template);
+            }
+
+            ServerSettingsCache.RemoveItem();
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System.Linq;
+using DalsaTix.Core.Forms;
+using DalsaTix.Core.Model.Capture;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.BuildForms;
+using DalsaTix.Core.Model.Forms.Controls.CaptureControls;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Nodes;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Variables;
+using Tests.Common;
+using Xunit;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+
+namespace Tests.Core
+{
+    [Collection("Repositories")]
+    public class CaptureFormTests
+    {
+        private static CaptureActivityNodeHelperCollection QuickAppActivity(string name)
+        {
+            var document = new Variable { VariableType = VariableType.Document, Identity = new VariableIdentity { Id = "DOC", Name = "Doc", DisplayName = "Document" } };
+            return new CaptureActivityNodeHelperCollection
+            {
+                new CaptureActivityNodeHelper
+                {
+                    UseNode = true,
+                    IsQuickApp = true,
+                    Node = new NodeSummary { Identity = new NodeIdentity { Id = 4, Name = name } },
+                    Process = new ProcessIdentity { Id = "5A1C6E0F2B3D4A5B8C9D0E1F2A3B4C5D", Name = "Claims" },
+                    InputVariables = new VariableCollection { document },
+                    OutputVariables = new VariableCollection(),
+                },
+            };
+        }
+
+        private static CaptureField Field(string id, string name, CaptureFieldType type)
+        {
+            var field = type == CaptureFieldType.Table ? new TableField() : (CaptureField)new SimpleField();
+            field.Identity = new FieldIdentity { Id = id, Name = name };
+            field.Name = name;
+            field.FieldType = type;
+            field.Verification.IsVerificationDisplayField = true;
+            return field;
+        }
+
+        [Fact]
+        public void TheCaptureValidationVerificationAndReviewActivityFormsAreSavedWithTheirCaptureControls()
+        {
+            using (var session = new FormServiceSession())
+            {
+                FormBuilderFactory.CreateFormBuilder(FormType.CaptureValidation, new BuildValidationFormData { Nodes = QuickAppActivity("Check") }).GenerateForm(FormServiceSession.Id);
+                FormBuilderFactory.CreateFormBuilder(FormType.CaptureVerification, new BuildVerificationFormData { Nodes = QuickAppActivity("Verify") }).GenerateForm(FormServiceSession.Id);
+                FormBuilderFactory.CreateFormBuilder(FormType.CaptureDocumentReview, new BuildDocReviewFormData { CaptureActivities = QuickAppActivity("Review") }).GenerateForm(FormServiceSession.Id);
+
+                var saved = session.Saved;
+                Assert.Equal(3, saved.Count);
+                Assert.IsType<ValidationCaptureControl>(Assert.IsType<CaptureValidationActivityForm>(saved[0]).GetFormControl("ValidationControl"));
+                Assert.Single(Assert.IsType<CaptureVerificationActivityForm>(saved[1]).GetAllControlsOfForm().OfType<VerificationCaptureControl>());
+                Assert.IsType<DocumentReviewCaptureControl>(Assert.IsType<CaptureDocumentReviewActivityForm>(saved[2]).GetFormControl("DocumentReviewControl"));
+            }
+        }
+
+        [Fact]
+        public void ADocumentTypesScanValidationVerificationAndReviewFormsAreSavedWithAControlPerField()
+        {
+            Repositories.Register<IFormRepository>();
+            var invoice = new DocumentType { ParentDocumentType = new DocumentTypeIdentity { Id = "D0" } };
+            invoice.Identity = new DocumentTypeIdentity { Id = "D1", Name = "Invoice", Version = 1 };
+            var fields = new FieldGroup { Name = "Main" };
+            fields.Fields.Add(Field("F1", "Number", CaptureFieldType.Text));
+            fields.Fields.Add(Field("F2", "Paid", CaptureFieldType.Boolean));
+            fields.Fields.Add(Field("F3", "Currency", CaptureFieldType.Choice));
+            fields.Fields.Add(Field("F4", "Lines", CaptureFieldType.Table));
+            invoice.FieldGroups.Add(fields);
+            var data = new BuildDocumentTypeFormData { CreateScanForm = true, CreateValidationForm = true, CreateVerificationForm = true, CreateDocumentReviewForm = true };
+            data.DocumentTypes = new DocumentTypeIdentityCollection { invoice.Identity };
+
+            using (var session = new FormServiceSession())
+            {
+                session.Services.Host<ICaptureConfigurationService>("CaptureConfigurationService").On("GetDocumentType2", a => invoice);
+                FormBuilderFactory.CreateFormBuilder(FormType.DocumentTypeCapture, data).GenerateForm(FormServiceSession.Id);
+
+                var saved = session.Saved;
+                Assert.Equal(new[] { FormType.ManagedDocument, FormType.ValidationForm, FormType.VerificationForm, FormType.DocumentReviewForm }, saved.Select(f => f.FormType).ToArray());
+                foreach (var form in saved)
+                {
+                    Assert.All(new[] { "F1", "F2", "F3" }, id => Assert.NotNull(form.GetFormControlUsingId(id)));
+                    // Table fields are left off verification forms.
+                    Assert.Equal(form.FormType != FormType.VerificationForm, form.GetFormControlUsingId("F4") is TableCaptureControl);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System.Collections.ObjectModel;
+using DalsaTix.Core.Forms;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.BuildForms;
+using DalsaTix.Core.Model.Forms.Controls;
+using DalsaTix.Core.Model.Forms.Controls.MobileControls;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Nodes;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Variables;
+using DalsaTix.Core.Model.WorkQueueDefinitions;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.Core
+{
+    [Collection("Repositories")]
+    public class MFPFormTests
+    {
+        private static BuildTakeActivityFormData Approve(bool release)
+        {
+            var approve = new TakeActivityProcessActivityHelper
+            {
+                ProcessIdentity = new ProcessIdentity { Id = "5A1C6E0F2B3D4A5B8C9D0E1F2A3B4C5D", Name = "Loans" },
+                Activity = new NodeIdentity { Id = 3, Name = "Approve" },
+                InputVariables = new VariableCollection(),
+                OutputVariables = new VariableCollection(),
+            };
+            return new BuildTakeActivityFormData { BuildAndRelease = release, Activities = new ObservableCollection<TakeActivityProcessActivityHelper> { approve } };
+        }
+
+        [Fact]
+        public void TheMFPWorkQueueTakeActivityAndScanTakeActivityFormsAreSavedThroughTheFormServiceWithTheirDeviceControls()
+        {
+            Repositories.Register<IActivityRepository>();
+            var queue = new BuildWorkQueueFormData
+            {
+                WorkType = new WorkQueueDefinitionIdentity { Id = "W1", Name = "Orders" },
+                WorkQueueColumns = new WorkQueueColumnIdentityCollection { new WorkQueueColumnIdentity { Name = "JobId", DisplayName = "Job", UseColumn = true, IsDefaultColumn = true, ColumnType = "1" } },
+            };
+
+            using (var session = new FormServiceSession())
+            {
+                FormBuilderFactory.CreateFormBuilder(FormType.MFPWorkQueue, queue).GenerateForm(FormServiceSession.Id);
+                FormBuilderFactory.CreateFormBuilder(FormType.MFPTakeActivity, Approve(false)).GenerateForm(FormServiceSession.Id);
+                FormBuilderFactory.CreateFormBuilder(FormType.MFPTakeActivity, Approve(true)).GenerateForm(FormServiceSession.Id);
+                FormBuilderFactory.CreateFormBuilder(FormType.MFPScanTakeActivity, Approve(true)).GenerateForm(FormServiceSession.Id);
+
+                var saved = session.Saved;
+                Assert.Equal(4, saved.Count);
+                Assert.Contains(Assert.IsType<MFPWorkQueueForm>(saved[0].TabletForm).GetAllControlsOfForm(), c => c is TouchTableControl);
+                Assert.Equal(new[] { FormStatus.Saved, FormStatus.Released }, new[] { saved[1].Status, saved[2].Status });
+                Assert.Contains(Assert.IsType<MFPTakeActivityForm>(saved[2].TabletForm).GetAllControlsOfForm(), c => c is TouchButtonControl);
+                Assert.IsType<CaptureScanActivityForm>(saved[3]);
+                Assert.Contains(Assert.IsType<MFPScanTakeActivityForm>(saved[3].TabletForm).GetAllControlsOfForm(), c => c is TouchButtonControl);
+            }
+        }
+    }
+}
