@@ -60,15 +60,20 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Collapse,
         Disable = Disabled,
+        [System.Runtime.Serialization.EnumMember]
         Enable = 10,
         EnableMandatory = 11,
+        [System.Runtime.Serialization.EnumMember]
         Show = 12,
         ToggleCollapse = 13,
         ToggleExpand = 14,
+        [System.Runtime.Serialization.EnumMember]
         Hide = 15,
         Locked = 16,
+        [System.Runtime.Serialization.EnumMember]
         OpposingSwitch = 17,
         Readonly = ReadOnly,
+        [System.Runtime.Serialization.EnumMember]
         Required = 18,
         ViewOnly = 19,
         VisibleDisabled = 20,

@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Model.Enumerations
         MiniViewerLeftLabelLeft = Left,
         MiniViewerRightLabelLeft = Right,
         MiniViewerTopLabelLeft = Above,
-        TopLeft = 8,
+        TopLeft = MiniViewerTopLabelLeft,
     }
 
     /// <summary>
