@@ -48,7 +48,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AutoComplete = 8,
         [EnumMember]
-        Bool = 9,
+        Bool = Boolean,
         [EnumMember]
         BusUnitLink = 10,
         [EnumMember]
@@ -64,7 +64,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Decimal = 16,
         [EnumMember]
-        Double = 17,
+        Double = Number,
         [EnumMember]
         Image = 18,
         [EnumMember]
@@ -86,7 +86,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Simple = 27,
         [EnumMember]
-        String = 28,
+        String = Text,
         [EnumMember]
         TextArea = 29,
         [EnumMember]

@@ -50,7 +50,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Active = 5,
         All = 6,
         Available = 7,
-        AwaitingApproval = 8,
+        AwaitingApproval = Awaiting,
         Baseline = 9,
         CheckedIn = 10,
         Checkin = 11,

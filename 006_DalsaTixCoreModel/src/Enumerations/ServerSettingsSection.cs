@@ -242,84 +242,84 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AIProviderRegionSettings,
         // Members the repositories (017, 037, 054) name.
-        PdfGeneration = 40,
-        Separation = 41,
-        QuickApps = 42,
+        PdfGeneration = PdfGenerationProfile,
+        Separation = SeparationProfile,
+        QuickApps = QuickAppsSettings,
         Server_ActivityResetLimit = 43,
         Server_MaximumLoopCount_Activities = 44,
         [EnumMember]
-        AIProvierRegionSettings = 45,
+        AIProvierRegionSettings = AIProviderRegionSettings,
         [EnumMember]
-        AIProxyServiceRegion = 46,
+        AIProxyServiceRegion = AIProviderRegionSettings,
         [EnumMember]
-        AIProxyServiceRegionSettings = 47,
+        AIProxyServiceRegionSettings = AIProviderRegionSettings,
         [EnumMember]
-        Acl = 48,
+        Acl = CustomFormsAcl,
         [EnumMember]
-        ActivityFormsSettings = 49,
+        ActivityFormsSettings = ActivityForms,
         [EnumMember]
-        ApiKeys = 50,
+        ApiKeys = LicenseServer,
         [EnumMember]
-        AutoArrangeSettings = 51,
+        AutoArrangeSettings = ProcessAutoArrangeSetting,
         [EnumMember]
-        BusinessProcessExceptions = 52,
+        BusinessProcessExceptions = ProcessExceptions,
         [EnumMember]
-        CaptureConfigurableHotKeyMapping = 53,
+        CaptureConfigurableHotKeyMapping = CaptureConfigureKeys,
         [EnumMember]
-        CaptureProjectSettings = 54,
+        CaptureProjectSettings = CaptureProjects,
         [EnumMember]
-        ChunkingSettings = 55,
+        ChunkingSettings = DocumentChunkingSettings,
         [EnumMember]
-        ConfigureCaptureGroups = 56,
+        ConfigureCaptureGroups = CaptureProjects,
         [EnumMember]
-        DBSettings = 57,
+        DBSettings = DatabaseSettings,
         [EnumMember]
-        Database = 58,
+        Database = DatabaseSettings,
         [EnumMember]
-        EmailSettings = 60,
+        EmailSettings = Email,
         [EnumMember]
-        FormsSettings = 61,
+        FormsSettings = Forms,
         [EnumMember]
-        IntegrationVault = 62,
+        IntegrationVault = IntegrationVaultSettings,
         [EnumMember]
-        LicenseServerSection = 63,
+        LicenseServerSection = LicenseServer,
         [EnumMember]
-        MFASettings = 64,
+        MFASettings = MultifactorAuthentication,
         [EnumMember]
-        Mfa = 65,
+        Mfa = MultifactorAuthentication,
         [EnumMember]
-        Miscellaneous = 66,
+        Miscellaneous = RetentionPolicy,
         MultiFactorAuthentication = MultifactorAuthentication,
         PasswordLogon = PasswordLogOn,
         [EnumMember]
-        PasswordLogonSettings = 68,
+        PasswordLogonSettings = PasswordLogOn,
         [EnumMember]
-        PasswordWindowsLogon = 69,
+        PasswordWindowsLogon = PasswordLogOn,
         [EnumMember]
-        PdfConversionProfile = 70,
+        PdfConversionProfile = PdfGenerationProfile,
         [EnumMember]
-        ProcessAutoArrange = 72,
+        ProcessAutoArrange = ProcessAutoArrangeSetting,
         [EnumMember]
-        QueryDefaultSettings = 73,
+        QueryDefaultSettings = QueryDefault,
         [EnumMember]
-        QuickAppSettings = 75,
+        QuickAppSettings = QuickAppsSettings,
         [EnumMember]
-        Reporting = 76,
+        Reporting = ReportingServer,
         [EnumMember]
-        ReportingSettings = 77,
+        ReportingSettings = ReportingServer,
         [EnumMember]
-        ResourceExtensionId = 78,
+        ResourceExtensionId = ResourceExtension,
         [EnumMember]
-        ScanFormsSettings = 79,
+        ScanFormsSettings = ScanForms,
         [EnumMember]
-        ScanLogin = 80,
+        ScanLogin = ScanForms,
         ScanVRSProfile = ScanVrsProfile,
         [EnumMember]
-        SplitProfile = 82,
+        SplitProfile = SeparationProfile,
         [EnumMember]
-        TiffConversionProfile = 84,
+        TiffConversionProfile = ScanVrsProfile,
         WhiteList = Whitelist,
         [EnumMember]
-        WhitelistSettings = 86,
+        WhitelistSettings = Whitelist,
     }
 }

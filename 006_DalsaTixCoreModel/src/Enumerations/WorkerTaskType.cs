@@ -435,7 +435,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Case = 62,
         [EnumMember]
-        ImportPassiveInput = 63,
+        ImportPassiveInput = IngestSystemTask,
         [EnumMember]
         FtpFetchAndDelete = 64,
         [EnumMember]
@@ -496,7 +496,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UpdateAPJobStateOnCaseCompletion = 124,
         [EnumMember]
-        WebProcessing = 126,
+        WebProcessing = ProcessActivityTask,
         [EnumMember]
         OcrInput = 128,
         // Member 007's ServerService names.

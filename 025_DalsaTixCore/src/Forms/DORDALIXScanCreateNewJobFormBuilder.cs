@@ -299,7 +299,6 @@ namespace DalsaTix.Core.Forms
 
                 case CaptureFieldType.DateTime:
                 case CaptureFieldType.Integer:
-                case CaptureFieldType.String:
                 case CaptureFieldType.Text:
                     controlType = FormControlType.DordalixText;
                     break;
@@ -319,7 +318,6 @@ namespace DalsaTix.Core.Forms
             {
                 case CaptureFieldType.DateTime:
                 case CaptureFieldType.Integer:
-                case CaptureFieldType.String:
                 case CaptureFieldType.Text:
                     return FormControlType.TextBox;
                 case CaptureFieldType.Decimal:
