@@ -23,7 +23,7 @@ namespace Tests.RepositorySqlCommon
 
             var error = Record.Exception(() => new ChecklistReader().GetChecklistItem(new ChecklistItemIdentity { Id = "0123456789ABCDEF0123456789ABCDEF" }));
 
-            Assert.Contains(DatabaseLayer, error.ToString());
+            Assert.True(error.ToString().Contains(DatabaseLayer), error.ToString());
         }
 
         [Fact]

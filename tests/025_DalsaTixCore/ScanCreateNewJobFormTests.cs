@@ -19,8 +19,6 @@ namespace Tests.Core
     [Collection("Repositories")]
     public class ScanCreateNewJobFormTests
     {
-        private const string Session = "0A1B2C3D4E5F60718293A4B5C6D7E8F9";
-
         [Fact]
         public void AProcessWithDocumentAndFolderInputsGetsItsScanCreateNewJobFormBuilt()
         {
@@ -34,21 +32,12 @@ namespace Tests.Core
                 },
             };
 
-            Repositories.Register<IUserRepository>().On("ValidateSession", args => new Session { SessionId = Session, ResourceId = "7DF43CCDF24611D2804B00104B71BD15" });
-            ServerSettingsCache.AddItem(new ServerSettings());
-            try
+            using (var session = new FormServiceSession())
+            using (new RecordingDatabase())
             {
-                using (new RecordingDatabase())
-                {
-                    // Past the check of the process's inputs the form is built; its defaults come
-                    // from the core resource service, whose endpoint the tests do not configure.
-                    var building = Record.Exception(() => FormBuilderFactory.CreateFormBuilder(FormType.ScanCreateNewJob, data).GenerateForm(Session));
-                    Assert.Contains("CoreResourceServiceEndpoint", Assert.IsType<InvalidOperationException>(building).Message);
-                }
-            }
-            finally
-            {
-                ServerSettingsCache.RemoveItem();
+                // Past the check of the process's inputs the form is built and saved.
+                FormBuilderFactory.CreateFormBuilder(FormType.ScanCreateNewJob, data).GenerateForm(FormServiceSession.Id);
+                Assert.Single(session.Saved);
             }
         }
     }
