@@ -24,12 +24,12 @@ namespace Galtarix.TaldeRo.Install
         /// Logs a step and, where the progress page shows the run, puts the step's text and
         /// percentage on it.
         /// </summary>
-        /// <param name="resourceKey">Key of the step's text in the install strings.</param>
+        /// <param name="resourceKey">Key of the step's text in the install strings, or the text itself.</param>
         /// <param name="progressValue">Percentage of the run done.</param>
         /// <param name="showOnPanel">False where another flow drives the progress page.</param>
         public void UpdateProgressBar(string resourceKey, int progressValue, bool showOnPanel)
         {
-            string text = ResourceHelper.GetText(Constants.ResourceFileName, resourceKey);
+            string text = ResourceHelper.GetText(Constants.ResourceFileName, resourceKey) ?? resourceKey;
             Logger.LogMessage(text + " (" + progressValue + "%)");
             ProgressPanel panel = this.installer == null ? null : this.installer.InvokingPanel;
             if (showOnPanel && panel != null)
