@@ -64,7 +64,7 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void ADocumentTypesScanValidationVerificationAndReviewFormsAreSavedWithAControlPerField()
+        public void ADocumentTypesScanValidationVerificationAndReviewFormsAreSavedWithTheControlOfEachFieldsType()
         {
             Repositories.Register<IFormRepository>();
             var invoice = new DocumentType { ParentDocumentType = new DocumentTypeIdentity { Id = "D0" } };
@@ -87,7 +87,9 @@ namespace Tests.Core
                 Assert.Equal(new[] { FormType.ManagedDocument, FormType.ValidationForm, FormType.VerificationForm, FormType.DocumentReviewForm }, saved.Select(f => f.FormType).ToArray());
                 foreach (var form in saved)
                 {
-                    Assert.All(new[] { "F1", "F2", "F3" }, id => Assert.NotNull(form.GetFormControlUsingId(id)));
+                    Assert.IsType<TextFieldCaptureControl>(form.GetFormControlUsingId("F1"));
+                    Assert.IsType<CheckBoxCaptureControl>(form.GetFormControlUsingId("F2"));
+                    Assert.IsType<ComboBoxCaptureControl>(form.GetFormControlUsingId("F3"));
                     // Table fields are left off verification forms.
                     Assert.Equal(form.FormType != FormType.VerificationForm, form.GetFormControlUsingId("F4") is TableCaptureControl);
                 }

@@ -5,7 +5,9 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
+using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
@@ -54,6 +56,28 @@ namespace Tests.Core
                 Assert.Contains(Assert.IsType<MFPTakeActivityForm>(saved[2].TabletForm).GetAllControlsOfForm(), c => c is TouchButtonControl);
                 Assert.IsType<CaptureScanActivityForm>(saved[3]);
                 Assert.Contains(Assert.IsType<MFPScanTakeActivityForm>(saved[3].TabletForm).GetAllControlsOfForm(), c => c is TouchButtonControl);
+            }
+        }
+
+        [Fact]
+        public void TheMFPScanCreateNewJobFormIsSavedThroughTheFormServiceWithItsStartAndClearKeysWired()
+        {
+            var data = new BuildCNJFormData
+            {
+                Processes = new ProcessSummaryCollection { new ProcessSummary { Identity = new ProcessIdentity { Id = "0123456789ABCDEF0123456789ABCDEF", Name = "Claims" }, CaptureEnabled = true } },
+                InputVariables = new VariableCollection(),
+            };
+
+            using (var session = new FormServiceSession())
+            {
+                session.Services.Host<IProcessService>("ProcessService").On("GetProcessInitialization2", a => new ProcessInitialization())
+                    .On("GetProcessCaptureSettings", a => new ProcessCaptureSettings { ClassificationGroup = new ClassificationGroupIdentity() });
+                FormBuilderFactory.CreateFormBuilder(FormType.MFPScanCreateNewJob, data).GenerateForm(FormServiceSession.Id);
+
+                var tablet = Assert.IsType<MFPScanCNJForm>(Assert.Single(session.Saved).TabletForm);
+                Assert.Contains(tablet.GetAllControlsOfForm(), c => c.Name == "buttonScan");
+                Assert.Equal(2, tablet.FormEvents.Find(e => e.EventType == FormEventType.MFPStartButtonPressed).Actions.Count);
+                Assert.Single(tablet.FormEvents.Find(e => e.EventType == FormEventType.MFPClearButtonPressed).Actions);
             }
         }
     }

@@ -51,10 +51,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Bool = Boolean,
         [EnumMember]
         BusUnitLink = 10,
-        [EnumMember]
-        CheckBox = 11,
-        [EnumMember]
-        ComboBox = 12,
+        CheckBox = Boolean,
+        ComboBox = Choice,
         [EnumMember]
         Currency = 13,
         [EnumMember]
@@ -95,10 +93,8 @@ namespace DalsaTix.Core.Model.Enumerations
         TextBox = 31,
         [EnumMember]
         YesNoText = 32,
-        [EnumMember]
-        CBB = 33,
-        [EnumMember]
-        Character = 34,
+        CBB = Choice,
+        Character = Text,
         [EnumMember]
         Freeform = 35,
         [EnumMember]

@@ -858,7 +858,8 @@ namespace DalsaTix.Core.Model.Enumerations
         OnLoadingFinished = 319,
         [System.Runtime.Serialization.EnumMember] OnSessionClosed = 320,
         ActionsComplete = 321,
-        [System.Runtime.Serialization.EnumMember] ActivityInitialized = 322,
+        // The MFP scan create-new-job builder wires the device's Start key under this name.
+        ActivityInitialized = MFPStartButtonPressed,
         AddRows = 323,
         [System.Runtime.Serialization.EnumMember] AfterSplitDocument = 324,
         BeforeChangeDocumentType = 325,
@@ -927,7 +928,8 @@ namespace DalsaTix.Core.Model.Enumerations
         TableLayoutInterpolate = 389,
         [System.Runtime.Serialization.EnumMember] TableModified = 390,
         TextBoxChanged = 391,
-        [System.Runtime.Serialization.EnumMember] TimerReset = 392,
+        // The MFP scan create-new-job builder wires the device's Clear (reset) key under this name.
+        TimerReset = MFPClearButtonPressed,
         TimerTicked = 393,
         [System.Runtime.Serialization.EnumMember] UnrejectPages = 394,
         Validating = 395,
