@@ -80,7 +80,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Money = 25,
         [EnumMember]
-        Numeric = 26,
+        Numeric = Number,
         [EnumMember]
         Simple = 27,
         [EnumMember]

@@ -812,11 +812,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Workload = WorkloadControl,
         [EnumMember]
-        CaptureCBBField = 289,
+        CaptureCBBField = CaptureComboBox,
         [EnumMember]
-        CaptureDateField = 290,
+        CaptureDateField = CaptureTextField,
         [EnumMember]
-        CaptureNumericField = 291,
+        CaptureNumericField = CaptureTextField,
 
         /// <summary>
         /// ImageControl (name of the legacy form upgrade).

@@ -270,9 +270,10 @@ namespace DalsaTix.Core.Forms
 
         protected virtual Enumerations.FormControlType GetFormControlTypeForCaptureFieldType(Enumerations.CaptureFieldType captureFieldType)
         {
-            // Character, Freeform and Password fields all map to a text field, a list (CBB) field to
-            // the combo box, a check box field to the check box and a table field to the table
-            // capture control. Any field type not listed also falls back to a text field.
+            // Character, Freeform and Password fields all map to a text field (as do date and number
+            // fields), a list (CBB) field to the combo box, a check box field to the check box and a
+            // table field to the table capture control. Any field type not listed also falls back to
+            // a text field.
             switch (captureFieldType)
             {
                 case Enumerations.CaptureFieldType.Date:
@@ -284,7 +285,7 @@ namespace DalsaTix.Core.Forms
                 case Enumerations.CaptureFieldType.Password:
                     return Enumerations.FormControlType.CaptureTextField;
                 case Enumerations.CaptureFieldType.CBB:
-                    return Enumerations.FormControlType.CaptureComboBox;
+                    return Enumerations.FormControlType.CaptureCBBField;
                 case Enumerations.CaptureFieldType.CheckBox:
                     return Enumerations.FormControlType.CaptureCheckBox;
                 case Enumerations.CaptureFieldType.Table:
