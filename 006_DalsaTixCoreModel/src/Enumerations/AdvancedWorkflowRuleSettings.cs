@@ -35,6 +35,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ConcurActivityAccess = 1 << 4,
         // Members the repositories (017, 037, 054) name.
-        LiveActivityAssignedAllResourceId = 32,
+        LiveActivityAssignedAllResourceId = UseExcludedResources,
     }
 }

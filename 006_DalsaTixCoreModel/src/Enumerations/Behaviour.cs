@@ -20,8 +20,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         RestrictedContent,
-        [EnumMember] Editable = 2,
-        [EnumMember] ReadWrite = 3,
-        SingleSelect = 4,
+        [EnumMember] Editable = FreeContent,
+        [EnumMember] ReadWrite = FreeContent,
+        [EnumMember] SingleSelect = RestrictedContent,
     }
 }

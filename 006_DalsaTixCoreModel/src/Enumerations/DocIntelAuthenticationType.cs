@@ -16,6 +16,6 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         OAuth = 1,
-        OAuth2 = 2,
+        OAuth2 = OAuth,
     }
 }

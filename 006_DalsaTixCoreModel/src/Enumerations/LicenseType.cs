@@ -68,18 +68,18 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MobileSDK = 13040,
         [EnumMember]
-        TaldeRoFeatureLicenses_LLMPageVolumeLicense = 13041,
+        TaldeRoFeatureLicenses_LLMPageVolumeLicense = LLMTokenVolume,
         [EnumMember]
-        TaldeRoFeatureLicenses_MultitenantIdSystem = 13042,
+        TaldeRoFeatureLicenses_MultitenantIdSystem = OnPremiseMultiTenancy,
         [EnumMember]
-        TaldeRoFeatureLicenses_PageVolumeLicense = 13043,
+        TaldeRoFeatureLicenses_PageVolumeLicense = PageVolume,
         [EnumMember]
-        TaldeRoFeatureLicenses_PageVolumeReserveLicense = 13044,
+        TaldeRoFeatureLicenses_PageVolumeReserveLicense = PageVolumeReserve,
         [EnumMember]
-        TaldeRoFeatureLicenses_SystemUser = 13045,
+        TaldeRoFeatureLicenses_SystemUser = Full,
         [EnumMember]
-        TaldeRoFeatureLicenses_TransformationPageVolumeLicense = 13046,
+        TaldeRoFeatureLicenses_TransformationPageVolumeLicense = TransformationPageVolume,
         [EnumMember]
-        TaldeRoFeatureLicenses_TransformationPageVolumeReserveLicense = 13047,
+        TaldeRoFeatureLicenses_TransformationPageVolumeReserveLicense = TransformationPageVolumeReserve,
     }
 }

@@ -21,8 +21,8 @@ namespace DalsaTix.Core.Model.Enumerations
         FederatedSecurity=3,
         Default = NotSet,
         [EnumMember]
-        SystemAccount = 6,
+        SystemAccount = WindowsAuthentication,
         [EnumMember]
-        Unknown = 7,
+        Unknown = NotSet,
     }
 }

@@ -29,13 +29,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         LockedOut,
         // Members the repositories (017, 037, 054) name.
-        Active,
-        ForgotPasswordState,
+        Active = LoggedOn,
+        ForgotPasswordState = AwaitingChangeForgottenPassword,
         [EnumMember]
-        Valid = 11,
+        Valid = LoggedOn,
         [EnumMember]
-        ResetPassword = 13,
+        ResetPassword = AwaitingChangeForgottenPassword,
         [EnumMember]
-        LogOff,
+        LogOff = 14,
     }
 }

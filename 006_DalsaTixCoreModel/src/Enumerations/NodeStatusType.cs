@@ -3,7 +3,8 @@ namespace DalsaTix.Core.Model.Enumerations
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// Status of a resource node (AW_RESOURCE.STATUS).
+    /// Status of a resource of a live activity (LIVE_ACTIVITY_RESOURCE.STATUS); Inactive is the
+    /// code of ResourceStatus.Inactive, which the other queries of that column exclude.
     /// </summary>
     [DataContract]
     public enum NodeStatusType
@@ -12,6 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Active = 0,
 
         [EnumMember]
-        Inactive = 1,
+        Inactive = 2,
     }
 }

@@ -28,9 +28,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         IndividualAssociatedMaps = 2,
-        MapCaseDefinition = 3,
-        Web = 4,
+        MapCaseDefinition = IndividualAssociatedMaps,
+        Web = IndividualAssociatedMaps,
         [EnumMember]
-        AllFragments = 5,
+        AllFragments = CombineAssociatedMaps,
     }
 }

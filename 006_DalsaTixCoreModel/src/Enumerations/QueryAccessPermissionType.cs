@@ -23,11 +23,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FunctionalAccess = 1,
         // Members the repositories (017, 037, 054) name.
-        DataAccess = 2,
-        Functional = 3,
-        Execute = 4,
-        ViewQuery = 5,
+        DataAccess = MaintenanceAccess,
+        Functional = FunctionalAccess,
+        Execute = FunctionalAccess,
+        ViewQuery = FunctionalAccess,
         [EnumMember]
-        ModifyDeleteAllowed = 6,
+        ModifyDeleteAllowed = MaintenanceAccess,
     }
 }

@@ -4,7 +4,8 @@ namespace DalsaTix.Core.Model.Enumerations
 
     /// <summary>
     /// What a report field belongs to (FieldType of a report field). The values are the report
-    /// repository's field codes; Custom is its custom job data, Checklist takes a code of its own.
+    /// repository's field codes; Custom is its custom job data, Checklist is the code the report SQL
+    /// generator reads for checklist fields (Constants.CHECKLIST_FIELDS).
     /// </summary>
     [DataContract]
     public enum ReportFieldType
@@ -22,6 +23,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Custom = 8,
         [EnumMember]
-        Checklist = 23,
+        Checklist = 6,
     }
 }

@@ -25,8 +25,8 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         CheckedOut,
-        CheckedIn = 4,
-        ForCheckOut,
-        Local,
+        CheckedIn = InSourceControl,
+        ForCheckOut = 5,
+        Local = 6,
     }
 }

@@ -1021,7 +1021,7 @@ namespace DalsaTix.Core.Licensing
 
                 // Every license type is visited, except 3001 and the two reserve types, which are
                 // read only together with their main type below.
-                foreach (LicenseType featureType in Enum.GetValues(typeof(LicenseType)))
+                foreach (LicenseType featureType in Enum.GetValues(typeof(LicenseType)).Cast<LicenseType>().Distinct())
                 {
                     if ((int)featureType != 3001
                         && featureType != LicenseType.TaldeRoFeatureLicenses_PageVolumeReserveLicense 
