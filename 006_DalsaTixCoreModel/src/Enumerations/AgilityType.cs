@@ -8,8 +8,11 @@ namespace DalsaTix.Core.Model.Enumerations
     [DataContract]
     public enum AgilityType
     {
+        /// <summary>
+        /// A process referenced by a config setting (the reporting server's process reference).
+        /// </summary>
         [EnumMember]
-        Process = 0,
+        Process = (int)ProcessReferenceType.ConfigSettingProcess,
 
         [EnumMember]
         Form = 1,

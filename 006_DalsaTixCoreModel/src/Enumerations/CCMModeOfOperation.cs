@@ -20,11 +20,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Standard = 4,
         [EnumMember]
-        Create = 5,
+        Create = Compose,
         [EnumMember]
-        Modify = 6,
+        Modify = Rerun,
         [EnumMember]
-        Package = 7,
+        Package = Compose,
         [EnumMember]
         OnDemand = 8,
     }

@@ -19,12 +19,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RESTApi = 3,
         // Members the repositories (017, 037, 054) name.
-        ImageFile = 4,
-        Scan = 5,
-        ExportBlobStorage = 6,
-        ExportZIP = 7,
+        ImageFile = Download,
+        Scan = None,
+        ExportBlobStorage = BlobStorage,
+        ExportZIP = Download,
         [EnumMember]
-        Classic = 8,
+        Classic = Download,
         [EnumMember]
         HotFolder = 9,
     }

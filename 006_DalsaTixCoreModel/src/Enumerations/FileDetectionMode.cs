@@ -20,7 +20,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UseTrigger,
         [EnumMember]
-        FileArrived,
-        ExtensionBased = 3,
+        FileArrived = FileNotModified,
+        ExtensionBased = FileNotModified,
     }
 }

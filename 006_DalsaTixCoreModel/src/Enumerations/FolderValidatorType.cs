@@ -14,6 +14,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BusinessRule = 1,
         [EnumMember]
-        Standard = 2,
+        Standard = CheckForDocuments,
     }
 }

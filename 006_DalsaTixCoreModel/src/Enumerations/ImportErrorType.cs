@@ -19,8 +19,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Process = 5,
         [EnumMember]
-        Variable = 6,
+        Variable = ClashingVariables,
         [EnumMember]
-        VariableType = 7,
+        VariableType = ClashingTypeVariables,
     }
 }

@@ -23,6 +23,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WorkInProgress = 1,
         // Members the repositories (017, 037, 054) name.
-        CheckedIn = 2,
+        CheckedIn = Released,
     }
 }

@@ -27,12 +27,12 @@ namespace DalsaTix.Core.Model.Enumerations
         NotUsed,
         // Members the repositories (017, 037, 054) name.
         AnyResource,
-        Basic,
-        ByCompetency,
-        Enhanced = 7,
-        ProcessWorkload = 10,
-        Runtime,
-        SpecificResource,
-        WorkType = 14,
+        Basic = ServerLevel,
+        ByCompetency = ServerLevel,
+        Enhanced = ProcessLevel,
+        ProcessWorkload = ProcessLevel,
+        Runtime = NotUsed,
+        SpecificResource = ProcessLevel,
+        WorkType = ProcessLevel,
     }
 }

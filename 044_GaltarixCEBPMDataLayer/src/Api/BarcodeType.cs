@@ -45,6 +45,6 @@ namespace Galtarix.CEBPM.DataLayer.Api
         UpcA = 37,
         UpcE = 38,
         UspsOneCode4Cb = 39,
-        BCT_PATCHT = 40
+        BCT_PATCHT = Patch
     }
 }

@@ -17,14 +17,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InlineImage = 2,
         [EnumMember]
-        Undetermined = 3,
+        Undetermined = None,
         [EnumMember]
-        UnKnown = 4,
+        UnKnown = None,
         [EnumMember]
         Document = 5,
         Unknown = UnKnown,
         DocumentId = 6,
-        Text = 7,
+        Text = Narration,
         [EnumMember]
         DocumentVersionBinaryDataId = 8,
     }

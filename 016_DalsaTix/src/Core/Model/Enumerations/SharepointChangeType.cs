@@ -14,8 +14,8 @@ namespace DalsaTix.Core.Model.Enumerations
         ItemDeleted = 1,
         [EnumMember]
         ItemUpdated = 2,
-        Add = 3,
-        Delete = 4,
-        Update = 5,
+        Add = ItemAdded,
+        Delete = ItemDeleted,
+        Update = ItemUpdated,
     }
 }
