@@ -16,11 +16,12 @@ namespace DalsaTix.Repository.SqlCommon
     }
 
     /// <summary>
-    /// Input controls that report fields are shown with (ControlTypeToDisplay).
+    /// Input controls that report fields are shown with (ControlTypeToDisplay), numbered as
+    /// ReportControlType: 1 is the drop-down list that the choice fields take.
     /// </summary>
     internal enum InputWidgetType
     {
         TextBox,
-        Calendar
+        Calendar = 2
     }
 }
