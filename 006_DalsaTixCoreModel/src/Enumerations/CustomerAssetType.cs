@@ -3,7 +3,8 @@ namespace DalsaTix.Core.Model.Enumerations
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// Kind of customer asset a form references (ASSET_TYPE column).
+    /// Kind of customer asset a form references (ASSET_TYPE column, which holds AssetType numbers:
+    /// the stylesheet of a site's theme is a StyleSheet asset).
     /// </summary>
     [DataContract]
     public enum CustomerAssetType
@@ -12,6 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Asset = 0,
 
         [EnumMember]
-        Interface = 1,
+        Interface = (int)AssetType.StyleSheet,
     }
 }

@@ -25,7 +25,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Server = 8,
         UsePollingEvaluationForLocalStepsAndEventEvaluationForLongRunningSteps = 10,
         [EnumMember]
-        BackupWorkerProcess = 11,
+        BackupWorkerProcess = EvaluateAsynchronously,
         [EnumMember]
         Immediate = 12,
         [EnumMember]

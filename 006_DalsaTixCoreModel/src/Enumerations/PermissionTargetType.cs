@@ -3,7 +3,8 @@ namespace DalsaTix.Core.Model.Enumerations
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// Kind of item an access permission row applies to (PERMISSION ACCESS_TYPE column).
+    /// ACCESS_TYPE of an item's access permission rows (ACCESS_TOKEN): the rows of processes and of
+    /// forms both carry 0, as the protection checks (CheckIfProcessProtected, CheckIfFormProtected) read them.
     /// </summary>
     [DataContract]
     public enum PermissionTargetType
@@ -12,6 +13,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Process = 0,
 
         [EnumMember]
-        Form = 1,
+        Form = 0,
     }
 }

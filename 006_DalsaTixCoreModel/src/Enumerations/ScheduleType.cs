@@ -19,7 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         DeploymentSchedule,
-        BusinessProcess,
+        BusinessProcess = JobSchedule,
         [EnumMember]
         OnEvent = 6,
     }

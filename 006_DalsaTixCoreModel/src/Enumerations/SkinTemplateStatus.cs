@@ -3,7 +3,7 @@ namespace DalsaTix.Core.Model.Enumerations
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// Status of a process skin template (SKIN_TEMPLATE.STATUS).
+    /// Status of a process skin template (its BUSINESS_PROCESS.STATUS, a ProcessStatusType number).
     /// </summary>
     [DataContract]
     public enum SkinTemplateStatus
@@ -12,6 +12,6 @@ namespace DalsaTix.Core.Model.Enumerations
         Draft = 0,
 
         [EnumMember]
-        Published = 1,
+        Published = (int)ProcessStatusType.Released,
     }
 }

@@ -20,16 +20,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [System.ComponentModel.Description("Multiple")]
         Multiple,
-        [EnumMember] AdjustableDualPanel = 3,
-        [EnumMember] BothSeparate = 4,
-        [EnumMember] DEFAULT_VALUE = 5,
-        [EnumMember] Default = 6,
-        [EnumMember] DisplayBoth = 7,
-        [EnumMember] DisplayImageOnly = 8,
-        [EnumMember] DocumentPanelOnly = 9,
-        [EnumMember] DualPanel = 10,
-        [EnumMember] Inherit = 11,
-        [EnumMember] SHOW = 12,
+        [EnumMember] AdjustableDualPanel = Multiple,
+        [EnumMember] BothSeparate = Multiple,
+        [EnumMember] DEFAULT_VALUE = None,
+        [EnumMember] Default = None,
+        [EnumMember] DisplayBoth = None,
+        [EnumMember] DisplayImageOnly = Multiple,
+        [EnumMember] DocumentPanelOnly = Multiple,
+        [EnumMember] DualPanel = None,
+        [EnumMember] Inherit = None,
+        [EnumMember] SHOW = Multiple,
         [EnumMember]
         AboveDefaultWhenVerticalDocPanel = 13,
         [EnumMember]
@@ -37,6 +37,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PanelView = 15,
         [EnumMember]
-        SingleView = 16,
+        SingleView = Single,
     }
 }

@@ -60,7 +60,7 @@ namespace Galtarix.CEBPM.DataLayer.Api
         LongText = 13,
         Binary = 14,
         Choice = 15,
-        Double = 16,
+        Double = Numeric,
         List = 17,
         TextBlock = 18,
         FT_TABLE = Table,
