@@ -63,10 +63,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Else Condition")]
         ElseCondition = 16,
         [EnumMember]
-        ButtonClick = 17,
-        [EnumMember]
-        DatePickerValueChanged = 18,
-        [EnumMember]
         DocumentViewer = 19
     }
 }

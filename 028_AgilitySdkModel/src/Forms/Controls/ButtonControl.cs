@@ -367,7 +367,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             FormEvent buttonClickEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)DalsaTix.Core.Model.Enumerations.EventType.ButtonClick
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.ButtonClick
             };
 
             this.FormControlEvents.Add(buttonClickEvent);

@@ -405,7 +405,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             FormEvent datePickerValueChangedEvent = new FormEvent
             {
                 Actions = new FormActionSummaryCollection(),
-                EventType = (short)DalsaTix.Core.Model.Enumerations.EventType.DatePickerValueChanged
+                EventType = (short)DalsaTix.Core.Model.Enumerations.FormEventType.DatePickerValueChanged
             };
 
             this.FormControlEvents.Add(datePickerValueChangedEvent);
