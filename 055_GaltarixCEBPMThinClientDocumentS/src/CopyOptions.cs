@@ -11,9 +11,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         Default = 0x01,
         DocumentType = 0x02,
         All = 0x04,
-        DocumentProperties = 0x08,
-        DocumentAndFields = 16,
-        DocumentOnly = 32,
-        FieldsOnly = 64,
+        DocumentProperties = Default,
+        DocumentAndFields = All,
+        DocumentOnly = DocumentType,
+        FieldsOnly = Default,
     }
 }

@@ -28,10 +28,10 @@ namespace DalsaTix.Core.Model.Enumerations
         CopyAllFieldsAndDocumentType,
         None,
         [EnumMember]
-        DocumentAndFields,
+        DocumentAndFields = CopyAllFieldsAndDocumentType,
         [EnumMember]
-        DocumentOnly,
+        DocumentOnly = CopyDocumentType,
         [EnumMember]
-        FieldsOnly,
+        FieldsOnly = CopyFieldsAndSystemFields,
     }
 }
