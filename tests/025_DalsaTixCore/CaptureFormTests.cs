@@ -1,4 +1,5 @@
 using System.Linq;
+using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Enumerations;
@@ -93,6 +94,70 @@ namespace Tests.Core
                     // Table fields are left off verification forms.
                     Assert.Equal(form.FormType != FormType.VerificationForm, form.GetFormControlUsingId("F4") is TableCaptureControl);
                 }
+            }
+        }
+
+        [Fact]
+        public void AFolderTypesScanValidationVerificationAndReviewFormsAreSavedWithTheCaptureControlOfEachFieldsType()
+        {
+            Repositories.Register<IFormRepository>();
+            Repositories.Register<ITransConfigRepository>();
+            var claim = new FolderType { Name = "Claim" };
+            claim.Identity = new FolderTypeIdentity { Id = "FT1", Name = "Claim", Version = 1 };
+            var fields = new FieldGroup { Name = "Main", Identity = new FieldGroupIdentity { Id = "G1" } };
+            fields.Fields.Add(Field("F1", "Number", CaptureFieldType.Text));
+            fields.Fields.Add(Field("F2", "Paid", CaptureFieldType.Boolean));
+            fields.Fields.Add(Field("F3", "Currency", CaptureFieldType.Choice));
+            fields.Fields.Add(Field("F4", "Lines", CaptureFieldType.Table));
+            claim.FieldGroups.Add(fields);
+            var data = new BuildFolderFormData { CreateScanForm = true, CreateValidationForm = true, CreateVerificationForm = true, CreateDocumentReviewForm = true, Folders = new FolderTypeSummaryCollection { new FolderTypeSummary { Identity = claim.Identity } } };
+
+            using (var session = new FormServiceSession())
+            {
+                session.Services.Host<ICaptureConfigurationService>("CaptureConfigurationService").On("GetFolderType", a => claim);
+                try
+                {
+                    FormBuilderFactory.CreateFormBuilder(FormType.FolderTypeCapture, data).GenerateForm(FormServiceSession.Id);
+                }
+                finally
+                {
+                    // The capture store stand-in must not outlive this test (the capture store factory test resolves the real one).
+                    DependencyInjector.Uninitialize();
+                }
+
+                var saved = session.Saved;
+                Assert.Equal(new[] { FormType.ScanForm, FormType.ValidationForm, FormType.VerificationForm, FormType.DocumentReviewForm }, saved.Select(f => f.FormType).ToArray());
+                foreach (var form in saved)
+                {
+                    Assert.IsType<TextFieldCaptureControl>(form.GetFormControlUsingId("F1"));
+                    Assert.IsType<CheckBoxCaptureControl>(form.GetFormControlUsingId("F2"));
+                    Assert.IsType<ComboBoxCaptureControl>(form.GetFormControlUsingId("F3"));
+                    Assert.Equal(form.FormType != FormType.VerificationForm, form.GetFormControlUsingId("F4") is TableCaptureControl);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheDeviceScanCreateNewJobFormHangsItsJobAndFieldValidationActionsOnTheFormsEvents()
+        {
+            var invoice = new DocumentType { ParentDocumentType = new DocumentTypeIdentity { Id = "D0" } };
+            invoice.Identity = new DocumentTypeIdentity { Id = "D1", Name = "Invoice" };
+            var fields = new FieldGroup { Name = "Main" };
+            fields.Fields.Add(Field("F1", "Number", CaptureFieldType.Text));
+            invoice.FieldGroups.Add(fields);
+            var document = new JobVariable { Id = "DOC", VariableType = VariableType.Document, Value = "<DocumentVariableValue><DocumentType>D1</DocumentType></DocumentVariableValue>" };
+            var data = new BuildScanCNJFormData { Processes = new ProcessSummaryCollection { new ProcessSummary { Identity = new ProcessIdentity { Id = "0123456789ABCDEF0123456789ABCDEF", Name = "Claims" }, CaptureEnabled = true } } };
+
+            using (var session = new FormServiceSession())
+            {
+                session.Services.Host<IProcessService>("ProcessService").On("GetProcessInitialization2", a => new ProcessInitialization { InputVariables = new JobVariableCollection { document } })
+                    .On("GetProcessCaptureSettings", a => new ProcessCaptureSettings { ClassificationGroup = new ClassificationGroupIdentity() });
+                session.Services.Host<ICaptureConfigurationService>("CaptureConfigurationService").On("GetDocumentType2", a => invoice);
+                FormBuilderFactory.CreateFormBuilder(FormType.DordalixScanCreateNewJob, data).GenerateForm(FormServiceSession.Id);
+
+                var form = Assert.IsType<CaptureDORDALIXScanCNJForm>(Assert.Single(session.Saved));
+                Assert.Equal("DeviceScanCreateNewJobAction", Assert.Single(form.FormEvents.Find(e => e.EventType == FormEventType.ScanCreateNewJob).Actions).Identity.Name);
+                Assert.Equal("Validate_Number", Assert.Single(form.FormEvents.Find(e => e.EventType == FormEventType.FormValidate).Actions).Identity.Name);
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.ObjectModel;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Enumerations;
@@ -60,7 +61,7 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void TheMFPScanCreateNewJobFormIsSavedThroughTheFormServiceWithItsStartAndClearKeysWired()
+        public void TheMFPScanCreateNewJobFormIsSavedThroughTheFormServiceWithItsLoadEventAndStartPauseAndClearKeysWired()
         {
             var data = new BuildCNJFormData
             {
@@ -78,6 +79,8 @@ namespace Tests.Core
                 Assert.Contains(tablet.GetAllControlsOfForm(), c => c.Name == "buttonScan");
                 Assert.Equal(2, tablet.FormEvents.Find(e => e.EventType == FormEventType.MFPStartButtonPressed).Actions.Count);
                 Assert.Single(tablet.FormEvents.Find(e => e.EventType == FormEventType.MFPClearButtonPressed).Actions);
+                Assert.Equal("GetScanVrsProfile", Assert.Single(tablet.FormEvents.Find(e => e.EventType == FormEventType.Loaded).Actions).Identity.Name);
+                Assert.Equal(new[] { "TerminateJob", "RedirectToOrigin" }, tablet.FormEvents.Find(e => e.EventType == FormEventType.MFPPauseButtonPressed).Actions.Select(x => x.Identity.Name));
             }
         }
     }

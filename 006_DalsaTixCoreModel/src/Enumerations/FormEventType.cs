@@ -884,8 +884,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Confirm = 343,
         ControlClicked = Tap,
         [System.Runtime.Serialization.EnumMember] ControlDataChanged = 345,
-        DOMLoaded = 346,
-        [System.Runtime.Serialization.EnumMember] DataChanged = 347,
+        // The MFP scan create-new-job builder fetches the scan profile on the form's load event under this name.
+        DOMLoaded = Loaded,
+        // The device form builder hangs the field validations on the device form's validate event under this name.
+        DataChanged = FormValidate,
         DataObjectsSelected = 348,
         [System.Runtime.Serialization.EnumMember] DeleteRow = 349,
         DocReviewMergeDocumentAction = 350,
@@ -902,7 +904,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember] DocumentSelectedUnrejected = 361,
         DropDownSelectionChanged = 362,
         [System.Runtime.Serialization.EnumMember] Forced = 363,
-        FormOkClick = 364,
+        // The device form builder hangs the create-new-job action on the device form's create-new-job event under this name.
+        FormOkClick = ScanCreateNewJob,
         [System.Runtime.Serialization.EnumMember] Form_OnLoad = 365,
         GetPrecisionUpdates = 366,
         [System.Runtime.Serialization.EnumMember] GridFilter = 367,
@@ -931,7 +934,8 @@ namespace DalsaTix.Core.Model.Enumerations
         TextBoxChanged = 391,
         // The MFP scan create-new-job builder wires the device's Clear (reset) key under this name.
         TimerReset = MFPClearButtonPressed,
-        TimerTicked = 393,
+        // The MFP scan create-new-job builder wires the device's Pause key (discard the work and start over) under this name.
+        TimerTicked = MFPPauseButtonPressed,
         [System.Runtime.Serialization.EnumMember] UnrejectPages = 394,
         Validating = 395,
         [System.Runtime.Serialization.EnumMember] ValueChanged = 396,

@@ -984,19 +984,19 @@ namespace DalsaTix.Core.Forms
             FormControlType formControlType = this.GetFormControlTypeForCaptureFieldType(field.FieldType);
             switch (formControlType)
             {
-                case FormControlType.TextBox:
+                case FormControlType.TextFieldCaptureControl:
                     this.AddTextField(folderForm, field, cell, ref tabIndex);
                     addedControl = true;
                     break;
-                case FormControlType.CheckBox:
+                case FormControlType.CheckBoxCaptureControl:
                     this.AddCheckBox(folderForm, field, cell, ref tabIndex);
                     addedControl = true;
                     break;
-                case FormControlType.DropDownList:
+                case FormControlType.ComboBoxCaptureControl:
                     this.AddComboBox(folderForm, field, cell, ref tabIndex);
                     addedControl = true;
                     break;
-                case FormControlType.TableControl:
+                case FormControlType.TableCaptureControl:
                     // A field mapped to a table control is cast to TableField, so it must be one
                     // or the cast throws.
                     this.AddTableControl(folderForm, (TableField)field, cell, ref tabIndex);
