@@ -7,8 +7,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.Settings
 {
     /// <summary>
     /// Reads the settings of one capture action from its configuration XML: each setting is the
-    /// element named like the setting, wherever it stands in the action; a setting that is missing
-    /// or unreadable keeps its default.
+    /// element named like the setting (the PDF text extraction mode is PdfTextExtractionMode, as the
+    /// core writes it), wherever it stands in the action; a setting that is missing or unreadable
+    /// keeps its default.
     /// </summary>
     public static class ActivitySettingsParser
     {
@@ -16,7 +17,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.Settings
         {
             XElement action = XElement.Parse(xml);
             var settings = new PdfPreparationSettings();
-            settings.TextExtractionMode = ReadEnum(action, "TextExtractionMode", settings.TextExtractionMode);
+            settings.TextExtractionMode = ReadEnum(action, "PdfTextExtractionMode", settings.TextExtractionMode);
             return settings;
         }
 

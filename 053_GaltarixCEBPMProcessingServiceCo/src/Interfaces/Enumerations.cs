@@ -87,7 +87,13 @@ namespace Galtarix.CEBPM.ProcessingService.Interfaces
         [EnumMember] Mixed,
         [EnumMember] SeparateWords,
         [EnumMember] Native,
-        [EnumMember] TextForUserPlacedSignatures
+        // The default when the core sends no mode: its own default, all text.
+        [EnumMember] TextForUserPlacedSignatures = Disabled,
+        // The core's ExtractionBehaviorType names, as its activity settings XML carries them.
+        [EnumMember] AllText = Disabled,
+        [EnumMember] VisibleTextOnly = Enabled,
+        [EnumMember] Automatic = ForceCharacterLayerExtractions,
+        [EnumMember] IgnoreAllTextLayer = DisableTextLayerAndOcr
     }
 
     /// <summary>
