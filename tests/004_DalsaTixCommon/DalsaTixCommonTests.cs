@@ -161,7 +161,7 @@ namespace Tests.DalsaTixCommon
         [Fact]
         public void AuditTextAndLogMessagesReachTheTraceFile()
         {
-            Assert.Equal("Create job", AuditEntries.GetAuditEntryDescription(AuditEntryType.CreateJob));
+            Assert.Equal("Job {0} created.", AuditEntries.GetAuditEntryDescription(AuditEntryType.CreateJob));
 
             string folder = Path.Combine(Path.GetTempPath(), "base-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);

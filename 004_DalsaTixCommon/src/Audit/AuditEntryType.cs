@@ -1043,8 +1043,8 @@ namespace DalsaTix.Common.Audit
         /// Represents audit entry TransformationLicenseVolumeUsed.
         /// </summary>
         [EnumMember] TransformationLicenseVolumeUsed = 258,
-        AIChatCompletion = 259,
-        AIChatControlPromptExecuted = 260,
+        AIChatCompletion = AIChatControl,
+        AIChatControlPromptExecuted = AIChatControl,
         AIExecuteDataBasedGeneratePrompt = AIExecutePrompt,
         AIGenerateItemPrompt = AIGenerateItem,
         AccessDenied = 263,
@@ -1138,9 +1138,9 @@ namespace DalsaTix.Common.Audit
         RetentionPolicyMaxNumberJobsToDelete = 386,
         RetentionPolicyRemoveSpecificDocumentSettings = 387,
         RevertErrorProcess = 388,
-        RunCaptureLocator = 389,
+        RunCaptureLocator = LocatorExecuted,
         S = 390,
-        SPPDocumentDefinitionMigration = 391,
+        SPPDocumentDefinitionMigration = PredefinedDocumentTypeLocatorExecuted,
         SaveFormTemplate = 394,
         SaveFormTemplateFailed = 395,
         SaveProcess = 396,
@@ -1157,7 +1157,7 @@ namespace DalsaTix.Common.Audit
         UpgradeJobVersionFailure = JobUpgradeFailed,
         UpgradeJobs = 408,
         WebServiceActivityFailed = 409,
-        WordCloudControlAnalysis = 410,
+        WordCloudControlAnalysis = WordCloudExecutePrompt,
         [EnumMember]
         ActivityPartiallyCompleteError = 411,
         SolutionRollbackSucceeded = 412,

@@ -12,7 +12,7 @@ namespace DalsaTix.Core.Model.Server
         /// <summary>
         /// The task type of the asynchronous cloud OCR requests, whose DATA_XML holds an OCRDocumentResult.
         /// </summary>
-        public const WorkerTaskType OCRAsyncProcess = WorkerTaskType.CloudOCRSystemTask;
+        public const WorkerTaskType OCRAsyncProcess = WorkerTaskType.OcrInput;
 
         public CoreWorkerTaskType()
         {

@@ -19,7 +19,7 @@ namespace DalsaTix.Core.Model.Server
         public int MaxNumberOfTasks { get; set; }
 
         [DataMember]
-        public bool SystemLevel { get; set; }
+        public bool? SystemLevel { get; set; }
 
         [DataMember]
         public string TenantCode { get; set; }

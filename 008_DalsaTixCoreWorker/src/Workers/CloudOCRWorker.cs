@@ -100,7 +100,7 @@ namespace DalsaTix.Core.Worker.Workers
                 }; // get the specified tasks based on settings
 
                 // only look for CloudOCR tasks
-                filter.TaskType.Add(WorkerTaskType.CloudOCRSystemTask);
+                filter.TaskType.Add(WorkerTaskType.OcrInput);
 
                 // take the tasks off the queue
                 workerTasks = serviceChannel.TakeWorkerTasks(GlobalSettings.SystemSessionId, filter);

@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Worker.Workers
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     // Only non-system tasks of the CreateJobs type are taken.
                     filter.SystemLevel = false;
-                    filter.TaskType.Add(Model.Enumerations.WorkerTaskType.CreateJobsSystemTask);
+                    filter.TaskType.Add(Model.Enumerations.WorkerTaskType.CreateJobTask);
 
                     // At most 50 tasks per cycle, whatever room is left under the limit.
                     filter.MaxNumberOfTasks = 50;

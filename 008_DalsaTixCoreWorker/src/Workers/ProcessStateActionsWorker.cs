@@ -59,7 +59,7 @@ namespace DalsaTix.Core.Worker.Workers
                     // Retrieve worker task requests.
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     filter.SystemLevel = false;
-                    filter.TaskType.Add(Model.Enumerations.WorkerTaskType.ProcessStateActionsSystemTask);
+                    filter.TaskType.Add(Model.Enumerations.WorkerTaskType.ProcessStateActionTask);
 
                     // At most 50 tasks per cycle, whatever room is left under the limit.
                     filter.MaxNumberOfTasks = 50;

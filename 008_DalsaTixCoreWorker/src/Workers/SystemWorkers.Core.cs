@@ -50,7 +50,7 @@ namespace DalsaTix.Core.Worker.Workers
                 {
                     WorkerTaskFilter filter = new WorkerTaskFilter();
                     filter.SystemLevel = false;
-                    filter.TaskType.Add( WorkerTaskType.ProcessActivitiesSystemTask );
+                    filter.TaskType.Add( WorkerTaskType.ProcessActivityTask );
                     // Caps how many tasks a single server call hands to this worker.
                     filter.MaxNumberOfTasks = 50;
 
