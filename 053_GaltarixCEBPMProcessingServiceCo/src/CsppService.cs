@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.ServiceModel;
 using System.Threading;
 using System.Xml.Linq;
+using Galtarix.CEBPM.CPUServer.Common;
 using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.CPUServer.Common.Exceptions;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
@@ -80,13 +82,20 @@ namespace Galtarix.CEBPM.ProcessingService.Core
             using (Logger.StartNewActivity("Perform image enhancement. Task: {0}",
                 task.ToString()))
             {
+                // The CPU server's document executions send the document itself in Data, with no
+                // path: it goes to a temporary file for the call.
+                string dataFile = task.FilePath == null && task.Data != null ? Path.GetTempFileName() : null;
                 try
                 {
+                    if (dataFile != null)
+                        using (var file = File.Create(dataFile))
+                            task.Data.CopyTo(file);
+
                     // A null profile means no profile. A non-XML string makes XDocument.Parse
                     // throw; no check below matches that exception type, so it reaches the client
                     // as a plain ExceptionDetail.
                     XElement enhancement = task.EnhancementProfile == null ? null : XDocument.Parse(task.EnhancementProfile).Root;
-                    return _imageProcessing.EnhanceImage(task.FilePath,
+                    return _imageProcessing.EnhanceImage(dataFile ?? task.FilePath,
                         task.DataType, task.EnhancementType, enhancement, task.DetectPatchcode,
                         task.BarcodeTypes, task.ValidateBarcodeChecksum, task.InputPageHorizontalResolution, task.InputPageVerticalResolution,
                         task.PdfTextExtractionMode, task.PdfTextWordSeparationChars, task.PdfTextExtractionMaxNumberOfPages, task.Passwords, task.SavePagePdfData);
@@ -95,6 +104,10 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                 {
                     Logger.LogError("Failed to process image. Error: {0}", ex.ToString());
                     throw;
+                }
+                finally
+                {
+                    Utilities.RemoveFile(dataFile);
                 }
             }
         }

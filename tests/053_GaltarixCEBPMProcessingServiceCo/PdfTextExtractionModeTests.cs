@@ -49,5 +49,19 @@ namespace Tests.ProcessingServiceCore
             var page = Assert.Single(result.Pages);
             Assert.Equal(new[] { "Hello", "World" }, page.PdfTextLines.SelectMany(l => l.Words).Select(w => w.Text).ToArray());
         }
+
+        [Fact]
+        public void APdfSentAsThePreparationStepSendsItGivesItsPagesAndText()
+        {
+            // 042's CSPPPrepareDocumentForExecution sends the source file's downloaded stream as Data,
+            // with no path and no data type, under a process's default PDF settings.
+            EnhancementResult result;
+            using (Stream pdfStream = new MemoryStream(Tests.PdfSupport.PdfSupportTests.MakePdf()))
+            using (var service = new CsppService(_quit, _folder))
+                result = service.ProcessImage(new EnhanceImageTask { EnhancementType = ImageEnhancementType.PdfTextExtraction, Data = pdfStream, PdfTextExtractionMode = new PdfPreparationSettings().TextExtractionMode });
+
+            var page = Assert.Single(result.Pages);
+            Assert.Equal(new[] { "Hello", "World", "Hidden" }, page.PdfTextLines.SelectMany(l => l.Words).Select(w => w.Text).ToArray());
+        }
     }
 }
