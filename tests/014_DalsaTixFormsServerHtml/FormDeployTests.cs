@@ -58,5 +58,20 @@ namespace Tests.FormsServerHtml
 
             ServerSettingsCache.RemoveItem();
         }
+
+        [Fact]
+        public void ARadioButtonListsSelectionChangedEventIsDeployedWithTheRadioListHandler()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            using (new CoreServiceListener().Host<IServerService>("ServerService"))
+            {
+                Form form = FormWith(FormType.SimpleForm, ("rblTerms", FormControlType.RadioButtonList));
+                string code = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Desktop)
+                    .Deploy("Orders", DeployMode.Default, new SessionVariableCollection(), false, false, new LocalisationStringsCollection()).ClientSideCode.Template;
+                Assert.Contains("onRBListChanged_rblTerms", code);
+            }
+
+            ServerSettingsCache.RemoveItem();
+        }
     }
 }

@@ -137,8 +137,7 @@ namespace Tests.Core
             }
         }
 
-        [Fact]
-        public void TheDeviceScanCreateNewJobFormHangsItsJobAndFieldValidationActionsOnTheFormsEvents()
+        private static CaptureDORDALIXScanCNJForm DeviceScanCreateNewJobForm()
         {
             var invoice = new DocumentType { ParentDocumentType = new DocumentTypeIdentity { Id = "D0" } };
             invoice.Identity = new DocumentTypeIdentity { Id = "D1", Name = "Invoice" };
@@ -155,10 +154,23 @@ namespace Tests.Core
                 session.Services.Host<ICaptureConfigurationService>("CaptureConfigurationService").On("GetDocumentType2", a => invoice);
                 FormBuilderFactory.CreateFormBuilder(FormType.DordalixScanCreateNewJob, data).GenerateForm(FormServiceSession.Id);
 
-                var form = Assert.IsType<CaptureDORDALIXScanCNJForm>(Assert.Single(session.Saved));
-                Assert.Equal("DeviceScanCreateNewJobAction", Assert.Single(form.FormEvents.Find(e => e.EventType == FormEventType.ScanCreateNewJob).Actions).Identity.Name);
-                Assert.Equal("Validate_Number", Assert.Single(form.FormEvents.Find(e => e.EventType == FormEventType.FormValidate).Actions).Identity.Name);
+                return Assert.IsType<CaptureDORDALIXScanCNJForm>(Assert.Single(session.Saved));
             }
+        }
+
+        [Fact]
+        public void TheDeviceScanCreateNewJobFormHangsItsJobAndFieldValidationActionsOnTheFormsEvents()
+        {
+            var form = DeviceScanCreateNewJobForm();
+            Assert.Equal("DeviceScanCreateNewJobAction", Assert.Single(form.FormEvents.Find(e => e.EventType == FormEventType.ScanCreateNewJob).Actions).Identity.Name);
+            Assert.Equal("Validate_Number", Assert.Single(form.FormEvents.Find(e => e.EventType == FormEventType.FormValidate).Actions).Identity.Name);
+        }
+
+        [Fact]
+        public void TheDeviceScanCreateNewJobFormHangsAFieldsValidationOnTheFieldControlsTextChangedAndFieldValidateEvents()
+        {
+            var field = Assert.IsType<DordalixTextFieldControl>(DeviceScanCreateNewJobForm().GetFormControlUsingId("F1"));
+            Assert.Equal(new[] { FormEventType.TextChanged, FormEventType.FieldValidate }, field.FormControlEvents.Where(e => e.Actions.Any(x => x.Identity.Name == "Validate_Number")).Select(e => e.EventType).ToArray());
         }
     }
 }
