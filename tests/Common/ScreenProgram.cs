@@ -12,6 +12,9 @@ namespace Tests.Common
     /// </summary>
     public sealed class ScreenProgram : IDisposable
     {
+        // Each program's search for a free display starts at a number of its own, so that two
+        // tests starting at once do not pick the same one.
+        private static int nextServer = 100 + Process.GetCurrentProcess().Id % 100 * 50;
         private readonly Process process;
         private readonly string display;
         private readonly string xauthority;
@@ -21,7 +24,7 @@ namespace Tests.Common
             Home = Path.Combine(Path.GetTempPath(), "screen-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Home, "Desktop"));
             // The shell prints the display xvfb-run chose, then becomes the program.
-            var info = new ProcessStartInfo("xvfb-run", "-a sh -c \"echo $DISPLAY $XAUTHORITY; exec mono \\\"$0\\\" \\\"$@\\\"\" \"" + exe + "\" " + arguments)
+            var info = new ProcessStartInfo("xvfb-run", "-a -n " + Interlocked.Increment(ref nextServer) + " sh -c \"echo $DISPLAY $XAUTHORITY; exec mono \\\"$0\\\" \\\"$@\\\"\" \"" + exe + "\" " + arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -31,7 +34,7 @@ namespace Tests.Common
             info.EnvironmentVariables["HOME"] = Home;
             // An empty registry (nothing of the product is installed), or the one the test made.
             info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry ?? Path.Combine(Home, "registry");
-            // xvfb-run -a can pick the display another test's Xvfb takes at the same moment; it
+            // xvfb-run -a can still pick a display another run's Xvfb takes at the same moment; it
             // then fails before the program starts, and is run again.
             string line = null;
             for (int attempt = 0; attempt < 3 && line == null; attempt++)
