@@ -27,11 +27,10 @@ namespace Galtarix.TaldeRo.Install
             IdentityEntity identity = data.IdentityInformation;
             string account = identity.RunAsSystemAccount ? "Local System" : identity.RunAsNetworkServiceAccount ? "Network Service" : identity.UserName;
             StringBuilder summary = new StringBuilder();
-            summary.Append("Action: ").Append(data.InstallAction).Append(Environment.NewLine);
-            summary.Append("Install type: ").Append(data.InstallType).Append(Environment.NewLine);
-            summary.Append("Install folder: ").Append(data.InstallDirectory).Append(Environment.NewLine);
-            summary.Append("Service account: ").Append(account).Append(Environment.NewLine);
-            summary.Append("HTTPS: ").Append(data.SslEnabled ? "Yes" : "No").Append(Environment.NewLine);
+            summary.Append(Text("SUMMARY_INSTALL_TYPE")).Append(": ").Append(DalsaTix.Core.Model.Enumerations.Enums.GetEnumDescription(data.InstallType)).Append(Environment.NewLine);
+            summary.Append(Text("SUMMARY_INSTALL_FOLDER")).Append(": ").Append(data.InstallDirectory).Append(Environment.NewLine);
+            summary.Append(Text("SUMMARY_SERVICE_ACCOUNT")).Append(": ").Append(account).Append(Environment.NewLine);
+            summary.Append(Text("SUMMARY_HTTPS")).Append(": ").Append(data.SslEnabled ? "Yes" : "No").Append(Environment.NewLine);
             return summary.ToString();
         }
     }

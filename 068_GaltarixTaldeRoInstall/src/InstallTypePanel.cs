@@ -24,7 +24,9 @@ namespace Galtarix.TaldeRo.Install
         public InstallTypePanel(ConfigurationEntity installData)
             : base(installData, Text("TALDERO_CAPTION"), Text("INSTALL_TYPE_TEXT"))
         {
-            this.installTypeComboBox = new ComboBox { Location = new Point(40, 100), Width = 400, DropDownStyle = ComboBoxStyle.DropDownList };
+            this.installTypeComboBox = new ComboBox { Location = new Point(40, 100), Width = 400, DropDownStyle = ComboBoxStyle.DropDownList, FormattingEnabled = true };
+            // The list shows each type by the text 069 gives it.
+            this.installTypeComboBox.Format += (sender, e) => e.Value = DalsaTix.Core.Model.Enumerations.Enums.GetEnumDescription((AgilityConstants.InstallType)e.ListItem);
             foreach (AgilityConstants.InstallType type in Types)
             {
                 this.installTypeComboBox.Items.Add(type);

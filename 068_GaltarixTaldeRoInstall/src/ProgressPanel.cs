@@ -14,6 +14,7 @@ namespace Galtarix.TaldeRo.Install
         private readonly ConfigurationEntity installData;
         private readonly LoggingEntity installLog;
         private string nextPanel = Constants.MoveToNextPanel;
+        private bool started;
         private readonly Panel contentPanel;
         private readonly Label lblAction;
         private readonly Label lblProgress;
@@ -31,8 +32,10 @@ namespace Galtarix.TaldeRo.Install
             Controls.Add(contentPanel);
             contentPanel.EnabledChanged += (sender, e) =>
             {
-                if (contentPanel.Enabled)
+                // The page runs its installer once (a message box disables and re-enables the window).
+                if (contentPanel.Enabled && !started)
                 {
+                    started = true;
                     contentPanel.BeginInvoke(new MethodInvoker(RunInstaller));
                 }
             };
@@ -65,6 +68,9 @@ namespace Galtarix.TaldeRo.Install
         /// </summary>
         private void RunInstaller()
         {
+            // The run handles the window's messages: its buttons can't leave the page until it ends.
+            Control[] buttons = { contentPanel.Parent.Controls[Constants.BackButton], contentPanel.Parent.Controls[Constants.NextButton], contentPanel.Parent.Controls["CancelButton"] };
+            Array.ForEach(buttons, button => button.Enabled = false);
             // The run holds the window's thread until it ends: the page is drawn before it starts.
             Application.DoEvents();
             IInstaller installer = installData.IsMultiTenancy ? new MultiTenancyInstaller(installData)
@@ -110,6 +116,7 @@ namespace Galtarix.TaldeRo.Install
                 installLog.Messages.Add(ResourceHelper.GetText(Constants.ResourceFileName, "INSTALL_ERROR") + ": " + ex.Message);
             }
 
+            Array.ForEach(buttons, button => button.Enabled = true);
             ((Button)contentPanel.Parent.Controls[Constants.NextButton]).PerformClick();
         }
 

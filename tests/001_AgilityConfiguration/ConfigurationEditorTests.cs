@@ -143,10 +143,40 @@ static class Driver {
             Directory.Delete(root, true);
         }
 
-        private static string Save(string root, string registry, string setting)
+        // Starts the program's Main and prints each row of the window's settings grids as the grid
+        // shows it (name=value), then closes the window.
+        private const string RowsDriver = @"using System; using System.Windows.Forms;
+static class Driver {
+    static void Print(GridItem item) { foreach (GridItem row in item.GridItems) { Console.WriteLine(row.Label + ""="" + row.GetType().GetProperty(""ValueText"").GetValue(row, null)); Print(row); } }
+    [STAThread] static void Main(string[] args) {
+        var reader = new Timer { Interval = 2000 };
+        reader.Tick += delegate {
+            reader.Stop();
+            foreach (TabPage page in ((TabControl)Application.OpenForms[0].Controls.Find(""tabSettings"", true)[0]).TabPages) {
+                GridItem root = ((PropertyGrid)page.Controls[0]).SelectedGridItem;
+                while (root.Parent != null) root = root.Parent;
+                Print(root); }
+            Application.OpenForms[0].Close(); };
+        reader.Start();
+        System.Reflection.Assembly.LoadFrom(args[0]).EntryPoint.Invoke(null, null);
+    }
+}";
+
+        [Fact]
+        public void The_multi_tenant_window_shows_the_tenant_database_connection_and_no_key_list()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "cfg001-" + Guid.NewGuid().ToString("N"));
+            string rows = Save(root, MakeInstall(root), string.Empty, RowsDriver);
+
+            Assert.Contains("TenantDBConnectionString=Server=db1;Trusted_Connection=Yes;Database=Tenants;", rows);
+            Assert.DoesNotContain("KeyNames", rows);
+            Directory.Delete(root, true);
+        }
+
+        private static string Save(string root, string registry, string setting, string driver = SaveDriver)
         {
             var parameters = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll" }, Path.Combine(root, "driver.exe")) { GenerateExecutable = true };
-            Assert.False(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, SaveDriver).Errors.HasErrors);
+            Assert.False(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, driver).Errors.HasErrors);
             var info = new ProcessStartInfo("xvfb-run", "-a mono \"" + parameters.OutputAssembly + "\" \"" + ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration") + "\" " + setting)
             {
                 UseShellExecute = false,

@@ -23,6 +23,8 @@ namespace Tests.MultiTenancySetup
                 string windows = program.WaitForWindow("Select the installation folder.");
 
                 Assert.Contains("\"Select the installation folder.\"", windows);
+                // The install type list passed on the way shows the type by 069's text.
+                Assert.Contains("\"Web server\"", windows);
             }
 
             Directory.Delete(root, true);

@@ -58,6 +58,8 @@ namespace Tests.TenantManagementSetup
                 string windows = program.WaitForWindow("&Finish");
 
                 Assert.Contains("\"The setup ended with errors. See the log below.\"", windows);
+                // The summary page passed on the way names the install type by 069's text.
+                Assert.Contains("\"Install type: Web server", windows);
                 Assert.False(program.HasExited);
             }
 

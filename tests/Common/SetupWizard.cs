@@ -64,12 +64,12 @@ static class Driver {
             File.WriteAllText(Path.Combine(keys, "inetstp/values.xml"), "<values><value name=\"MajorVersion\" type=\"int\">10</value></values>");
         }
 
-        /// <summary>Compiles the driver into the folder given, beside a copy of the setup's ProductInfo.xml.</summary>
-        public static string CompileNextDriver(string folder, string setupExe)
+        /// <summary>Compiles the driver (or the one given) into the folder given, beside a copy of the setup's ProductInfo.xml.</summary>
+        public static string CompileNextDriver(string folder, string setupExe, string driver = NextDriver)
         {
             File.Copy(Path.Combine(Path.GetDirectoryName(setupExe), "ProductInfo.xml"), Path.Combine(folder, "ProductInfo.xml"));
             var parameters = new CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll" }, Path.Combine(folder, "driver.exe")) { GenerateExecutable = true };
-            Assert.False(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, NextDriver).Errors.HasErrors);
+            Assert.False(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, driver).Errors.HasErrors);
             return parameters.OutputAssembly;
         }
     }

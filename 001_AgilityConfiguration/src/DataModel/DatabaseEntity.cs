@@ -96,10 +96,10 @@ namespace Agility.Configuration.DataModel
         }
 
         /// <summary>
-        /// This hides object.ToString rather than overriding it, so calling it through an object
-        /// reference, or using string interpolation, gives the type name instead.
+        /// The database's connection string: a trusted one under Windows authentication, else one
+        /// with the user name and password.
         /// </summary>
-        public string ToString()
+        public override string ToString()
         {
             // This check is always true inside an instance method, so the empty-string return is
             // never reached.

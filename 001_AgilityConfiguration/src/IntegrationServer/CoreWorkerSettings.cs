@@ -43,6 +43,7 @@ namespace Agility.Configuration.IntegrationServer
         /// Returns the same array instance each time, so a caller that changes an element changes
         /// the list for every later reader.
         /// </summary>
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get { return keyNames; }

@@ -16,6 +16,7 @@ namespace Agility.Configuration.IntegrationServer
 
         public string CoreIntegrationServicesLocation { get; set; }
         public string CoreServicesLocation { get; set; }
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get { return keyNames; }

@@ -24,6 +24,7 @@ namespace Agility.Configuration.OnPremiseMultiTenancy
         public int TSExternalServicePortForSyncProcessing { get; set; }
         public string CCMServerURL { get; set; }
 
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get { return keyNames; }

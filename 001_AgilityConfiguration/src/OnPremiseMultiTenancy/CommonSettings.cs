@@ -24,6 +24,7 @@ namespace Agility.Configuration.OnPremiseMultiTenancy
         public DatabaseEntity TenantDBConnectionString { get; set; }
         public bool PerformanceCountersMultitenanted { get; set; }
 
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get { return keyNames; }

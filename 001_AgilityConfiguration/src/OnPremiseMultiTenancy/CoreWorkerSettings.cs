@@ -38,6 +38,7 @@ namespace Agility.Configuration.OnPremiseMultiTenancy
         public string ImportConnectorName { get; set; }
         public bool PerformanceLoggingEnabled { get; set; }
         public int CoreWorkerThreadPoolMonitoringIntervalInSeconds { get; set; }
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get { return keyNames; }

@@ -28,6 +28,7 @@ namespace Agility.Configuration.OnPremiseMultiTenancy
         public string SendMailFromAddress { get; set; }
         public string SendMailBccList { get; set; }
 
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get { return keyNames; }

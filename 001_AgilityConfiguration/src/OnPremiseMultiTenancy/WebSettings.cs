@@ -20,6 +20,7 @@ namespace Agility.Configuration.OnPremiseMultiTenancy
         public string CorsAllowedOrigins { get; set; }
         public string OnlineHelpURL { get; set; }
 
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get { return keyNames; }

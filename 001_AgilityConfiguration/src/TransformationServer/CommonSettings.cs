@@ -142,6 +142,7 @@ namespace Agility.Configuration.TransformationServer
         /// The configuration keys read for this group. This list includes DeploymentType and the
         /// tenant connection string, which are not array-backed.
         /// </summary>
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get

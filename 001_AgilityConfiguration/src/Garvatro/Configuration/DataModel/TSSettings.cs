@@ -17,6 +17,7 @@ namespace Agility.Configuration.DataModel
         /// Returns the same array instance each time, so a caller that writes into it changes the
         /// names every later caller sees.
         /// </summary>
+        [System.ComponentModel.Browsable(false)]
         public string[] KeyNames
         {
             get { return keyNames; }
