@@ -1,8 +1,10 @@
 using DalsaTix.Common;
 using DalsaTix.Common.Caching;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
@@ -69,6 +71,27 @@ namespace Tests.FormsServerHtml
                 string code = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Desktop)
                     .Deploy("Orders", DeployMode.Default, new SessionVariableCollection(), false, false, new LocalisationStringsCollection()).ClientSideCode.Template;
                 Assert.Contains("onRBListChanged_rblTerms", code);
+            }
+
+            ServerSettingsCache.RemoveItem();
+        }
+
+        [Fact]
+        public void AnActionNamingAControlTheFormLacksStopsTheDeployWithAMessageNamingTheActionAndTheControl()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Form form = FormWith(FormType.SimpleForm, ("txtName", FormControlType.TextBox));
+            var action = new ClearSelectionAction { Controls = new ControlIdentityCollection { new ControlIdentity(null, "lstGone") { ControlType = ParameterSource.Form } } };
+            action.Identity.Name = "ClearOrder";
+            action.Identity.ActionType = FormActionType.ClearSelection;
+            form.Actions.Add(action);
+
+            using (new CoreServiceListener().Host<IServerService>("ServerService"))
+            {
+                var error = Assert.Throws<UserException>(() => FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Desktop)
+                    .Deploy("Orders", DeployMode.Default, new SessionVariableCollection(), false, false, new LocalisationStringsCollection()));
+                Assert.Contains("ClearOrder", error.Message);
+                Assert.Contains("lstGone", error.Message);
             }
 
             ServerSettingsCache.RemoveItem();

@@ -1,4 +1,5 @@
 using System.Linq;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Forms;
 using DalsaTix.Core.Model.Capture;
@@ -134,6 +135,18 @@ namespace Tests.Core
                     Assert.IsType<ComboBoxCaptureControl>(form.GetFormControlUsingId("F3"));
                     Assert.Equal(form.FormType != FormType.VerificationForm, form.GetFormControlUsingId("F4") is TableCaptureControl);
                 }
+            }
+        }
+
+        [Fact]
+        public void AnActivityVariableWithoutADisplayNameStopsTheCaptureFormWithAMessageNamingTheStep()
+        {
+            var nodes = QuickAppActivity("Check");
+            nodes[0].InputVariables.Add(new Variable { VariableType = VariableType.String, Identity = new VariableIdentity { Id = "REF", Name = "Ref" } });
+            using (new FormServiceSession())
+            {
+                var error = Assert.Throws<UserException>(() => FormBuilderFactory.CreateFormBuilder(FormType.CaptureValidation, new BuildValidationFormData { Nodes = nodes }).GenerateForm(FormServiceSession.Id));
+                Assert.Equal("ServerExecuteAction_FormInvalid: Check", error.Message);
             }
         }
 

@@ -1119,10 +1119,10 @@ namespace DalsaTix.Common.Constants
             get
             {
                 var location = new System.Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath;
-                var index = location.LastIndexOf(@"\", System.StringComparison.Ordinal);
-                // The path needs at least two backslashes. With fewer, LastIndexOf returns -1 and
-                // Substring throws.
-                return location.Substring(0, location.Substring(0, index).LastIndexOf(@"\", System.StringComparison.Ordinal));
+                var index = location.LastIndexOfAny(new[] { '\\', '/' });
+                // The path needs at least two separators (\ or /). With fewer, LastIndexOfAny
+                // returns -1 and Substring throws.
+                return location.Substring(0, location.Substring(0, index).LastIndexOfAny(new[] { '\\', '/' }));
             }
         }
 

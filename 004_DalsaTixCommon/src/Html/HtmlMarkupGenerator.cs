@@ -46,7 +46,7 @@ namespace DalsaTix.Common.Html
             if (this.markup != null)
             {
                 StringBuilder formatedMarkup = new StringBuilder();
-                Regex regex = new Regex(@"(.*)\r\n");
+                Regex regex = new Regex(@"(.*)\r?\n");
                 foreach (Match match in regex.Matches(this.markup.ToString()))
                 {
                     if (!match.Groups[0].Value.Contains(name))

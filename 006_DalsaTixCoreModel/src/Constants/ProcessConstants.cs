@@ -350,8 +350,8 @@ namespace DalsaTix.Core.Model.Constants
                             {
                                 // A lone criterion with no values on any other type replaces the
                                 // whole sentence with the opening word alone. This looks up
-                                // StringName.WhenBasic, which differs in case from
-                                // StringName.Whenbasic used above.
+                                // StringName.WhenBasic, which differs only in case from
+                                // StringName.Whenbasic used above and reads the same text.
                                 ruleData = Strings.GetString(StringName.WhenBasic);
                             }
 

@@ -13,12 +13,17 @@ namespace DalsaTix.Common.ErrorHandling
         public static string GetErrorString(ErrorCode errorCode, params object[] messageParameters)
         {
             string name = errorCode.ToString();
-            // A code without a resource entry is reported by its name.
-            string text = ErrorStringResources.ResourceManager.GetString(name, ErrorStringResources.Culture) ?? name;
+            string text = ErrorStringResources.ResourceManager.GetString(name, ErrorStringResources.Culture);
 
             if (messageParameters == null || messageParameters.Length == 0)
             {
-                return text;
+                return text ?? name;
+            }
+
+            // A code without a resource entry is reported by its name, followed by the values given.
+            if (text == null)
+            {
+                return name + ": " + string.Join(", ", messageParameters);
             }
 
             try

@@ -14,6 +14,9 @@ namespace DalsaTix.Integration.Common.Resources
                 if (object.ReferenceEquals(resourceMan, null))
                 {
                     resourceMan = new global::System.Resources.ResourceManager("DalsaTix.Integration.Common.Resources.StringResources", typeof(StringResources).Assembly);
+                    // Callers name some texts in another case (StringName.Whenbasic and WhenBasic, Threadpool and
+                    // ThreadPool), and a resource file cannot hold two names that differ only in case.
+                    resourceMan.IgnoreCase = true;
                 }
 
                 return resourceMan;
