@@ -1,6 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture.Projects;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
@@ -33,6 +39,62 @@ namespace Tests.ServerRepositorySql
             }
 
             Assert.False(projects.Cast<ProjectInfo>().Single().IsReadOnly);
+        }
+
+        [Fact]
+        public void AProjectSavedWithItsDefaultTokenIsSavedOverByWhoMayWriteIt()
+        {
+            const string Everyone = "7DF43CCDF24611D2804B00104B71BD15";
+            string member = new string('1', 32), fullControl = new string('2', 32), readOnly = new string('3', 32);
+            var zip = new MemoryStream();
+            using (new GZipStream(zip, CompressionMode.Compress)) { }
+            Func<string, ProjectDefinition> project = id => new ProjectDefinition { ProjectFile = zip.ToArray(), Info = { Identity = { Id = id, Name = "Invoices" }, ProjectType = ProjectType.ClassificationGroup, Category = { Id = new string('C', 32) } } };
+            Func<DbCommand, string, object> parameter = (command, name) => command.Parameters.Cast<DbParameter>().Single(p => string.Equals(p.ParameterName, name, StringComparison.OrdinalIgnoreCase)).Value;
+            Func<object, string> hex = id => BitConverter.ToString((byte[])id).Replace("-", "");
+            var repository = new ProjectCommonRepository();
+
+            // ACCESS_TOKEN: the token the project is saved with, and a full-control and a read-only user's of its access type.
+            string projectId;
+            List<Tuple<short, string, short>> tokens;
+            // A project version is written to CAPTURE_OBJECT and CAPTURE_PROJECT in one command.
+            Func<DbCommand, int> changed = command => command.CommandText.Contains("CAPTURE_PROJECT") ? 2 : 1;
+            using (var database = new RecordingDatabase { Changed = changed })
+            {
+                var saved = project(null);
+                repository.SaveProject(new ResourceIdentity { Id = member }, saved, CaptureItemStatus.Modeling);
+                projectId = saved.Identity.Id;
+                tokens = database.Commands.Where(c => c.CommandText.Contains("INSERT INTO ACCESS_TOKEN")).Select(c => Tuple.Create(Convert.ToInt16(parameter(c, "@AccessType")), hex(parameter(c, "@ResourceId")), Convert.ToInt16(parameter(c, "@PermissionType")))).ToList();
+            }
+
+            short accessType = tokens.Single().Item1;
+            tokens.Add(Tuple.Create(accessType, fullControl, (short)PermissionType.FullControl));
+            tokens.Add(Tuple.Create(accessType, readOnly, (short)PermissionType.ReadOnly));
+            // Every user is a member of Everyone; the highest permission of the user's and the group's tokens of the asked access type.
+            Func<DbCommand, bool, bool, object> held = (command, own, group) =>
+            {
+                var permissions = tokens.Where(t => t.Item1 == Convert.ToInt16(parameter(command, "@AccessType")) && ((own && t.Item2 == hex(parameter(command, "@ResourceId"))) || (group && t.Item2 == Everyone))).Select(t => t.Item3).ToList();
+                return permissions.Count == 0 ? (object)DBNull.Value : permissions.Max();
+            };
+            object n = DBNull.Value;
+            Func<DbCommand, DataTable> rows = command =>
+                command.CommandText.Contains("O.OBJECT_TYPE <> @CaptureFolderType") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(projectId), 1.0m, "Invoices", "", (short)0, new byte[16], (short)CaptureObjectType.ClassificationGroup, DateTime.Now, new byte[16], n, n, n, n, n, n, held(command, true, true))
+                : command.CommandText.Contains("AS MAX_PERMISSION") ? RecordingDatabase.Row(1.0m, "Invoices", "", (short)0, new byte[16], (short)CaptureObjectType.ClassificationGroup, DateTime.Now, new byte[16], n, n, n, n, n, n, held(command, true, true))
+                : command.CommandText.Contains("CAPTURE_OBJECT G1") ? RecordingDatabase.Row(1.0m, (short)CaptureItemStatus.Modeling, n, n, (short)CaptureObjectType.ClassificationGroup, "Invoices")
+                : command.CommandText.Contains("SELECT DISTINCT(CO.[VERSION])") ? RecordingDatabase.Row(1.0m)
+                : command.CommandText.Contains("C1.ID = @ClsGroupId") ? RecordingDatabase.Row("Invoices", (short)CaptureItemStatus.Modeling, (short)CaptureObjectType.ClassificationGroup, new byte[16], DateTime.Now, new byte[16], n, n, 1.0m, "", n, n, n, n, n, n)
+                : command.CommandText.Contains("SELECT PERMISSION_TYPE") ? (held(command, true, false) is short own ? RecordingDatabase.Row(own) : new DataTable())
+                : command.CommandText.Contains("SELECT MAX(PERMISSION_TYPE)") ? RecordingDatabase.Row(held(command, false, true))
+                : new DataTable();
+            using (new RecordingDatabase { Rows = rows, Changed = changed })
+            {
+                var user = new ResourceIdentity { Id = member };
+                Assert.False(repository.GetProjectInformationCollection(user, false).Cast<ProjectInfo>().Single().IsReadOnly);
+                Assert.False(repository.GetProjectInformation(user, new ProjectIdentity { Id = projectId, Version = 1.0 }).IsReadOnly);
+                repository.SaveProject(user, project(projectId), CaptureItemStatus.Modeling);
+                repository.SaveProject(new ResourceIdentity { Id = fullControl }, project(projectId), CaptureItemStatus.Modeling);
+                var refused = Assert.Throws<UserException>(() => repository.SaveProject(new ResourceIdentity { Id = readOnly }, project(projectId), CaptureItemStatus.Modeling));
+                Assert.Equal(ErrorCode.NoEditAccesToProject, ((UserException)refused.InnerException).ErrorCode);
+            }
         }
     }
 }

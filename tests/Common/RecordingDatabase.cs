@@ -11,7 +11,7 @@ namespace Tests.Common
     /// <summary>
     /// While one is open, the commands that the repositories (017, 054) hand to the database layer
     /// are recorded instead of sent to SQL Server: a query answers with the rows given for it (by
-    /// default none), a write with one row changed, a scalar with null.
+    /// default none), a write with the rows changed given for it (by default one), a scalar with null.
     /// </summary>
     public sealed class RecordingDatabase : IDisposable
     {
@@ -39,6 +39,9 @@ namespace Tests.Common
 
         /// <summary>The rows a query returns.</summary>
         public Func<DbCommand, DataTable> Rows { get; set; } = command => new DataTable();
+
+        /// <summary>The rows a write changes.</summary>
+        public Func<DbCommand, int> Changed { get; set; } = command => 1;
 
         /// <summary>The value of a parameter of the last command whose text holds the given text.</summary>
         public object Parameter(string sqlPart, string name) => Commands.Last(c => c.CommandText.Contains(sqlPart)).Parameters[name].Value;
@@ -78,7 +81,7 @@ namespace Tests.Common
             }
 
             current.Commands.Add(command);
-            __result = 1;
+            __result = current.Changed(command);
             return false;
         }
 

@@ -102,39 +102,73 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Execute,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         CaseProcessAccessOnly,
+        [EnumMember]
         Deploy,
+        [EnumMember]
         Email,
+        [EnumMember]
         ExecuteOrRead = MaintenanceAccess,
+        [EnumMember]
         Full = 20,
-        Parameter,
-        Process,
-        Project,
+        [EnumMember]
+        Parameter = Write,
+        [EnumMember]
+        Process = 22,
+        [EnumMember]
+        Project = Write,
+        [EnumMember]
         Read = MaintenanceAccess,
+        [EnumMember]
         ReadAcl = 25,
+        [EnumMember]
         ReadWrite,
+        [EnumMember]
         Resource,
+        [EnumMember]
         Start,
+        [EnumMember]
         ViewProcess,
+        [EnumMember]
         AI,
+        [EnumMember]
         Abort,
+        [EnumMember]
         Activate,
+        [EnumMember]
         All,
+        [EnumMember]
         Allow,
+        [EnumMember]
         Capture,
+        [EnumMember]
         ControlAcl,
+        [EnumMember]
         General,
+        [EnumMember]
         JobOperator,
+        [EnumMember]
         Map,
+        [EnumMember]
         Modify,
+        [EnumMember]
         Normal,
+        [EnumMember]
         Resume,
+        [EnumMember]
         Role,
+        [EnumMember]
         START,
+        [EnumMember]
         Stop,
+        [EnumMember]
         Update,
+        [EnumMember]
         Write,
+        [EnumMember]
         EveryOne,
+        [EnumMember]
         Participants,
         [EnumMember]
         Allowed,

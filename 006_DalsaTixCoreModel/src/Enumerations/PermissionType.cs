@@ -36,69 +36,132 @@ namespace DalsaTix.Core.Model.Enumerations
         LimitedToOnlineLearning = 5,
         [EnumMember]
         None = 6,
+        [EnumMember]
         Read = ReadOnly,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ALLOW_ACCESS = 7,
+        [EnumMember]
         All = 8,
+        [EnumMember]
         Allow = 9,
+        [EnumMember]
         Deny = 10,
+        [EnumMember]
         Full = FullControl,
+        [EnumMember]
         Granted = 12,
+        [EnumMember]
         InformallyShared = 13,
+        [EnumMember]
         List = 14,
+        [EnumMember]
         ModifyAny = 15,
+        [EnumMember]
         NotSet = 16,
-        OnlineLearning = 17,
+        [EnumMember]
+        OnlineLearning = LimitedToOnlineLearning,
+        [EnumMember]
         Owner = 18,
-        Promote = 19,
+        [EnumMember]
+        Promote = ReadWrite,
+        [EnumMember]
         Revoke = 21,
+        [EnumMember]
         SubscriberAccess = 22,
-        SuperUser = 23,
+        [EnumMember]
+        SuperUser = FullControl,
+        [EnumMember]
         Access = 24,
+        [EnumMember]
         Add = 25,
+        [EnumMember]
         Admin = 26,
+        [EnumMember]
         Administer = 27,
+        [EnumMember]
         AllowFullControl = 28,
+        [EnumMember]
         AllowWithOverride = 29,
+        [EnumMember]
         Allowed = 30,
+        [EnumMember]
         Authenticate = 31,
+        [EnumMember]
         BrowseContent = 32,
+        [EnumMember]
         Change = 33,
+        [EnumMember]
         CheckedOut = 34,
+        [EnumMember]
         Checkin = 35,
+        [EnumMember]
         CommitChange = 36,
+        [EnumMember]
         Configure = 37,
+        [EnumMember]
         Create = 38,
+        [EnumMember]
         DENY = 39,
+        [EnumMember]
         Default = 40,
+        [EnumMember]
         Delete = 41,
+        [EnumMember]
         Designer = 42,
+        [EnumMember]
         EXECUTE = 43,
+        [EnumMember]
         Edit = 44,
+        [EnumMember]
         Execute = 45,
+        [EnumMember]
         Export = 46,
+        [EnumMember]
         GeneralUsage = 47,
+        [EnumMember]
         InitialValue = 48,
+        [EnumMember]
         Invalid = 49,
+        [EnumMember]
         LogOn = 50,
+        [EnumMember]
         LoggedOnResources = 51,
+        [EnumMember]
         Manage = 52,
+        [EnumMember]
         ManageSystemConfiguration = 53,
+        [EnumMember]
         Minimum = 54,
+        [EnumMember]
         Modify = 55,
+        [EnumMember]
         NONE = 56,
+        [EnumMember]
         NonAccess = 57,
+        [EnumMember]
         READ = 58,
+        [EnumMember]
         ReadAccessEntry = 61,
+        [EnumMember]
         Save = 62,
+        [EnumMember]
         See = 63,
+        [EnumMember]
         Set = 64,
+        [EnumMember]
         Undefined = 65,
+        [EnumMember]
         Unknown = 66,
+        [EnumMember]
         Update = 67,
+        [EnumMember]
         View = 68,
+        [EnumMember]
         Write = 69,
+        [EnumMember]
         WritePermission = 70,
+        [EnumMember]
         create = 71,
         [EnumMember]
         AssignedOnly = 72,

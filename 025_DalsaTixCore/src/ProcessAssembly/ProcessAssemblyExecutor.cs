@@ -101,7 +101,7 @@ namespace DalsaTix.Core.ProcessAssembly
             ArgumentValidator.ValidateForNotNull("jobDecisionIdentity", jobIdentity);
             ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
-            string fullClassName = ProcessAssemblyGenerator.GetFullClassName(RuleEditorType.Condition);
+            string fullClassName = ProcessAssemblyGenerator.GetFullClassName(RuleEditorType.Skin);
             return this.Execute(inputVariables, jobIdentity, processIdentity, fullClassName, 0);
         }
 
