@@ -55,13 +55,21 @@ namespace DalsaTix.Common
         /// </summary>
         [EnumMember]
         JobDueDatePriority,
+        [EnumMember]
         ByDueDate,
+        [EnumMember]
         ByDueDateEmbProcDes,
+        [EnumMember]
         ByDueDateThenPriority,
+        [EnumMember]
         ByDueDateThenPriorityEmbProcDes,
+        [EnumMember]
         ByPriority,
+        [EnumMember]
         ByPriorityEmbProcDes,
+        [EnumMember]
         ByPriorityThenDueDate,
+        [EnumMember]
         ByPriorityThenDueDateEmbProcDes,
     }
 

@@ -296,161 +296,317 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Custom Forms ACL")]
         CustomForms = 39,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Both = 44,
+        [EnumMember]
         ADMIN = 57,
+        [EnumMember]
         ANY = 58,
+        [EnumMember]
         AccessAll = 59,
+        [EnumMember]
         AddRemovePages = 61,
+        [EnumMember]
         AddResource = 62,
+        [EnumMember]
         Admin = 63,
+        [EnumMember]
         AdminAIProviderManagement = 64,
+        [EnumMember]
         AdminAIProviderSetting = 65,
+        [EnumMember]
         AdminApi = 66,
+        [EnumMember]
         Administration = 67,
+        [EnumMember]
         Administration_SaveSettings = 68,
+        [EnumMember]
         Administrator = 69,
+        [EnumMember]
         All = 70,
+        [EnumMember]
         AllPermissions = 71,
+        [EnumMember]
         Alterable = 72,
+        [EnumMember]
         Any = 73,
+        [EnumMember]
         ApplicationAdministration = 74,
+        [EnumMember]
         Asset = 75,
+        [EnumMember]
         AssetRead = 76,
+        [EnumMember]
         AssignedBusinessProcesses = 77,
+        [EnumMember]
         BUSINESS_RULE = BusinessRule,
+        [EnumMember]
         BackgroundTask = 79,
+        [EnumMember]
         BusinessProcesses = 81,
+        [EnumMember]
         BusinessRules = 82,
+        [EnumMember]
         CASE_TYPE = 83,
+        [EnumMember]
         CanManageAI = 84,
+        [EnumMember]
         CanUploadAndOverwriteData = 85,
+        [EnumMember]
         Capture = 86,
+        [EnumMember]
         CaptureAddDocument = 87,
+        [EnumMember]
         CaptureAddFolder = 88,
+        [EnumMember]
         CaptureAdminCanUpdate = 89,
+        [EnumMember]
         CaptureDeleteDocument = 90,
+        [EnumMember]
         CaptureDocument = 91,
+        [EnumMember]
         CaptureExportOnly = 92,
+        [EnumMember]
         CaptureExported = 93,
+        [EnumMember]
         CaptureManager = 94,
+        [EnumMember]
         CaptureModel = 95,
+        [EnumMember]
         CaptureModify = 96,
+        [EnumMember]
         CaptureModifyFolder = 97,
+        [EnumMember]
         CaptureMoveFolder = 98,
+        [EnumMember]
         CaptureProject = 99,
+        [EnumMember]
         CaptureScanOnly = 100,
+        [EnumMember]
         Capture_LaunchPadNewBatch = 101,
+        [EnumMember]
         Capture_ScanToRemoteServer = 102,
+        [EnumMember]
         Category_Asset = 103,
+        [EnumMember]
         Checklist = 105,
+        [EnumMember]
         ClassType_SpaPackage = 106,
+        [EnumMember]
         ControlAcl = 108,
+        [EnumMember]
         Core = 109,
+        [EnumMember]
         Count = 110,
+        [EnumMember]
         Create = 111,
+        [EnumMember]
         CustomServiceDelete = 113,
+        [EnumMember]
         CustomServiceVersion = 114,
+        [EnumMember]
         Data = 115,
+        [EnumMember]
         DecisionTable = 116,
+        [EnumMember]
         DefinitionAccess = 118,
+        [EnumMember]
         Delete = 119,
+        [EnumMember]
         DeleteCapture = 120,
+        [EnumMember]
         DeleteData = 121,
+        [EnumMember]
         Design = 122,
+        [EnumMember]
         Designer = 123,
+        [EnumMember]
         DevelopProcess = 124,
+        [EnumMember]
         DocumentClassification = 125,
+        [EnumMember]
         DocumentCopy = 126,
+        [EnumMember]
         DocumentExtensions = 127,
+        [EnumMember]
         DocumentGetFieldValues = 128,
+        [EnumMember]
         DocumentMerge = 129,
+        [EnumMember]
         DocumentReject = 130,
+        [EnumMember]
         DocumentSplit = SplitDocument,
+        [EnumMember]
         DocumentUpdateType = 132,
+        [EnumMember]
         EditAllResources = 133,
+        [EnumMember]
         EditProcess = 135,
+        [EnumMember]
         EditProcessTemplate = 136,
+        [EnumMember]
         Entry = 138,
+        [EnumMember]
         FlaggedBusinessProcesses = 139,
+        [EnumMember]
         Forms = 140,
+        [EnumMember]
         GetFilesForExport = 141,
+        [EnumMember]
         Global = 142,
+        [EnumMember]
         ImageProcessingServer = 143,
+        [EnumMember]
         InitialAclType = 144,
+        [EnumMember]
         Job = 146,
+        [EnumMember]
         JobDef = 147,
+        [EnumMember]
         JobManagement = 148,
+        [EnumMember]
         KDSSecurity = 149,
+        [EnumMember]
         LaunchPad = 150,
+        [EnumMember]
         LinkedServerAdministration = 151,
+        [EnumMember]
         LockedItemForceUnlock = 152,
+        [EnumMember]
         Logging = 153,
+        [EnumMember]
         ManageAIIntegration = 154,
+        [EnumMember]
         ManagementConsoleAdministration = 155,
+        [EnumMember]
         ManagementConsoleConnectionOptions = 156,
+        [EnumMember]
         ManagementConsoleDefinitionOptions = 157,
+        [EnumMember]
         ManagementConsoleMonitoring = 158,
+        [EnumMember]
         ManagementConsoleMonitoringDetail = 159,
+        [EnumMember]
         ManagementConsoleOptions = 160,
+        [EnumMember]
         Modeling = 161,
+        [EnumMember]
         ModifyAcl = 162,
+        [EnumMember]
         ModifyCaptureProfile = 163,
+        [EnumMember]
         ModifyDocumentFieldStatus = 165,
+        [EnumMember]
         ModifyPages = 166,
+        [EnumMember]
         ModifyResource = 167,
+        [EnumMember]
         Module = 168,
+        [EnumMember]
         Package = 177,
+        [EnumMember]
         PackageContents = 178,
+        [EnumMember]
         PackageLock = 179,
+        [EnumMember]
         Packages = 180,
+        [EnumMember]
         PageProcessing = 181,
+        [EnumMember]
         Process = 182,
+        [EnumMember]
         ProcessAdministration = 183,
+        [EnumMember]
         ProcessLibraryAdmin = 184,
+        [EnumMember]
         ProcessOverride = 185,
+        [EnumMember]
         ProcessRead = 186,
+        [EnumMember]
         ProcessSkillLevelReadOnly = 187,
+        [EnumMember]
         QuickCapture = 188,
+        [EnumMember]
         RPA_LaunchPad = 189,
+        [EnumMember]
         Read = 190,
+        [EnumMember]
         Redaction = 191,
+        [EnumMember]
         ResourceManager = 194,
+        [EnumMember]
         Role = 195,
+        [EnumMember]
         Root = 196,
+        [EnumMember]
         SchemaTarget = 198,
+        [EnumMember]
         Security = 199,
+        [EnumMember]
         Server = 200,
+        [EnumMember]
         ServerQuickApps = 201,
+        [EnumMember]
         ServerSecuritySettings = 202,
+        [EnumMember]
         ServerSetting = 203,
+        [EnumMember]
         SetupSystemSettings = 204,
+        [EnumMember]
         SkillLevel = 205,
+        [EnumMember]
         Skills = 206,
+        [EnumMember]
         System = 209,
+        [EnumMember]
         SystemAdministrator = 210,
+        [EnumMember]
         SystemCategory = 211,
+        [EnumMember]
         Tag = 212,
+        [EnumMember]
         TaldeRo = 213,
+        [EnumMember]
         Tools = 214,
+        [EnumMember]
         TopLevelDesignObject = 215,
+        [EnumMember]
         USER = 216,
+        [EnumMember]
         UpdateEvents = 219,
+        [EnumMember]
         User = 220,
+        [EnumMember]
         UserProgress = 221,
+        [EnumMember]
         VIEW_PROCESS_TEMPLATE = 222,
+        [EnumMember]
         ViImageProcessingServer = 223,
+        [EnumMember]
         View = 224,
+        [EnumMember]
         ViewDocumentImages = 225,
+        [EnumMember]
         WORKFLOWS = 226,
+        [EnumMember]
         WORKQUEUEDEFINITIONS = 227,
+        [EnumMember]
         WorkView = 229,
+        [EnumMember]
         WorkerUser = 230,
+        [EnumMember]
         Workflow = 231,
+        [EnumMember]
         WorkflowActivityDeveloper = 232,
+        [EnumMember]
         Write = 233,
+        [EnumMember]
         WriteCaptureData = 234,
+        [EnumMember]
         __AnyAclType = 235,
+        [EnumMember]
         startJob = 236,
+        [EnumMember]
         templateDbo = 237,
         [EnumMember]
         AccessCapture = 238,

@@ -63,21 +63,37 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MFPOnlyNoPasswordRequired = 64,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AllocateToGroup = Allocate,
+        [EnumMember]
         AllowReallocation = Allocate,
+        [EnumMember]
         CanResume = 512,
+        [EnumMember]
         CanStart = 1024,
+        [EnumMember]
         CanSuspend = 2048,
+        [EnumMember]
         ConsolidatedSingleJob = SupportPartialCompletion,
+        [EnumMember]
         ExportConnector = 8192,
+        [EnumMember]
         IsMFPReady = 16384,
+        [EnumMember]
         IsMFPReadyAssignment = 32768,
+        [EnumMember]
         IsMFPReadyUI = 65536,
+        [EnumMember]
         ManualMFPEnterUntilValid = 131072,
+        [EnumMember]
         ManualMFPValidateUntilExit = 262144,
+        [EnumMember]
         ManualMFPWatchAndWait = 524288,
+        [EnumMember]
         PhoneReady = 4194304,
+        [EnumMember]
         TabletReady = 8388608,
+        [EnumMember]
         WatchReady = 16777216,
         [EnumMember]
         AllowUpdateStatus = 33554432,

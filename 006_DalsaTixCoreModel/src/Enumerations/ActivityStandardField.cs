@@ -200,57 +200,109 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PageCount,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Activity,
+        [EnumMember]
         ActivityHealth,
+        [EnumMember]
         ActivityPendingTime,
+        [EnumMember]
         ActivityStatus,
+        [EnumMember]
         ActivityVersion,
+        [EnumMember]
         AssignedTo,
+        [EnumMember]
         AssignedUserName,
+        [EnumMember]
         AssignmentAge,
+        [EnumMember]
         CaseName,
+        [EnumMember]
         Category,
+        [EnumMember]
         CompletedUserName,
+        [EnumMember]
         DesignTimeType,
+        [EnumMember]
         DueDate,
+        [EnumMember]
         FormattedDate,
+        [EnumMember]
         JobCustomData,
+        [EnumMember]
         JobHealth,
+        [EnumMember]
         JobPriority,
+        [EnumMember]
         JobServiceLevelStatus,
+        [EnumMember]
         JobState,
+        [EnumMember]
         MachineName,
+        [EnumMember]
         MetadataField,
+        [EnumMember]
         NoGrouping,
+        [EnumMember]
         None,
+        [EnumMember]
         Other,
+        [EnumMember]
         PendingDuration,
+        [EnumMember]
         Priority,
+        [EnumMember]
         Process,
+        [EnumMember]
         ProcessName,
+        [EnumMember]
         ServiceLevelStatus,
+        [EnumMember]
         SortablePendingTime,
+        [EnumMember]
         Status,
+        [EnumMember]
         TimeRemainingToDueDate,
+        [EnumMember]
         Version,
+        [EnumMember]
         WaitTime,
+        [EnumMember]
         WaitTimeInWorkingDays,
+        [EnumMember]
         WorkQueue,
+        [EnumMember]
         WorkQueueDefinition,
+        [EnumMember]
         WorkingTime,
+        [EnumMember]
         WorkingTimeInWorkingDays,
+        [EnumMember]
         ActivityName,
+        [EnumMember]
         ActivitySla,
+        [EnumMember]
         EscalatedPriority,
+        [EnumMember]
         EstimatedTimeSpent,
+        [EnumMember]
         EstimatedTimeSpentPlusBreach,
+        [EnumMember]
         JobSla,
+        [EnumMember]
         ProcessId,
+        [EnumMember]
         ResourceId,
+        [EnumMember]
         TargetResource,
+        [EnumMember]
         Type,
+        [EnumMember]
         Undefined,
+        [EnumMember]
         WorkTypeDataFields,
+        [EnumMember]
         WorkTypeField,
         [EnumMember]
         ActivityCreated,

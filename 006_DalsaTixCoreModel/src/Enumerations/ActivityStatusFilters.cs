@@ -103,20 +103,35 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FilterOutCompleted = 15,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AvailableForAssignment = 8192,
+        [EnumMember]
         AvailableForPlanning = 16384,
+        [EnumMember]
         AvailableForPreSchedule = 32768,
+        [EnumMember]
         Closed = 65536,
+        [EnumMember]
         Confirmed = 131072,
+        [EnumMember]
         Dispatched = 262144,
+        [EnumMember]
         Dispatching = 524288,
+        [EnumMember]
         Event = 1048576,
+        [EnumMember]
         Exception = 2097152,
+        [EnumMember]
         InProgress = 4194304,
+        [EnumMember]
         PreSchedule = 8388608,
+        [EnumMember]
         ReadyForArrival = 16777216,
+        [EnumMember]
         Scheduled = 33554432,
+        [EnumMember]
         Unknown = 67108864,
+        [EnumMember]
         ShowUntouchedActivitiesOnly = 134217728,
         [EnumMember]
         ExecutingActivities = 134217729,

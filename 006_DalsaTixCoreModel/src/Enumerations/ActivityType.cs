@@ -302,59 +302,112 @@ namespace DalsaTix.Core.Model.Enumerations
         DMS = 166,
         [EnumMember]
         Messaging = 167,
+        [EnumMember]
         StraightThrough = StraightThroughActivity,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AbstractLoad = 256,
+        [EnumMember]
         AbstractTransportation = 512,
+        [EnumMember]
         AbstractUnload = 1024,
+        [EnumMember]
         AllActivities = 2048,
+        [EnumMember]
         Ato = 4096,
+        [EnumMember]
         BaggageHandling = 8192,
+        [EnumMember]
         Boarding = 16384,
+        [EnumMember]
         Break = 32768,
+        [EnumMember]
         Calculation = 168,
+        [EnumMember]
         CaptureValueActivity = 169,
+        [EnumMember]
         CargoHandling = 170,
+        [EnumMember]
         Catering = 171,
+        [EnumMember]
         Cleaning = 172,
+        [EnumMember]
         CrewTransport = 175,
+        [EnumMember]
         Custom = 176,
+        [EnumMember]
         Dat = 177,
+        [EnumMember]
         DataChange = 178,
+        [EnumMember]
         Deboarding = 179,
+        [EnumMember]
         Decision = 180,
+        [EnumMember]
         Deicing = 181,
+        [EnumMember]
         Delay = 182,
+        [EnumMember]
         EndProcess = 183,
+        [EnumMember]
         Equipment = 184,
+        [EnumMember]
         Fueling = 186,
+        [EnumMember]
         InboundArrival = 187,
+        [EnumMember]
         InboundLoad = 188,
+        [EnumMember]
         InboundUnload = 189,
+        [EnumMember]
         Inspection = 190,
+        [EnumMember]
         Lavatory = 191,
+        [EnumMember]
         MailHandling = 192,
+        [EnumMember]
         Maintenance = 193,
+        [EnumMember]
         Meeting = 194,
+        [EnumMember]
         Normal = None,
+        [EnumMember]
         OpenPropertiesAutomatic = 197,
+        [EnumMember]
         OpenPropertiesManual = 198,
+        [EnumMember]
         PassengerAssistance = 199,
+        [EnumMember]
         Pushback = 200,
+        [EnumMember]
         Scheduled = 201,
+        [EnumMember]
         ScheduledClose = 202,
+        [EnumMember]
         ScheduledDelete = 203,
+        [EnumMember]
         ScheduledOpenProperty = 204,
+        [EnumMember]
         StandBy = 205,
+        [EnumMember]
         SystemInvoked = 206,
+        [EnumMember]
         SystemInvokedClose = 207,
+        [EnumMember]
         SystemInvokedDelete = 208,
+        [EnumMember]
         SystemInvokedOpenProperty = 209,
+        [EnumMember]
         Towing = 210,
+        [EnumMember]
         Training = 211,
+        [EnumMember]
         Travel = 212,
+        [EnumMember]
         TugTransportation = 213,
+        [EnumMember]
         Undefined = 214,
+        [EnumMember]
         Water = 215,
         [EnumMember]
         AI = 32769,
@@ -512,40 +565,75 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FilterAllManualActivities = 1 << 15,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AllActivities = 65536,
+        [EnumMember]
         AllManual = 131072,
+        [EnumMember]
         ApprovalActivity = 262144,
+        [EnumMember]
         Automatic = 524288,
+        [EnumMember]
         AutomaticActivity = 1048576,
+        [EnumMember]
         Calculation = 2097152,
+        [EnumMember]
         Data = 4194304,
+        [EnumMember]
         DataChange = 8388608,
+        [EnumMember]
         Decision = 16777216,
+        [EnumMember]
         Delay = 33554432,
+        [EnumMember]
         DocumentAutomationActivity = 67108864,
+        [EnumMember]
         DocumentDeliveryActivity = 134217728,
+        [EnumMember]
         Event = 268435456,
+        [EnumMember]
         ExchangeIntegrationActivity = 536870912,
+        [EnumMember]
         ExternalEvent = 1073741824,
+        [EnumMember]
         FormsProcessingActivity = 1073741825,
+        [EnumMember]
         ManualActivity = 1073741826,
+        [EnumMember]
         PdfActionActivity = 1073741827,
+        [EnumMember]
         PdfGenerationActivity = 1073741828,
+        [EnumMember]
         PostProcessingTriggerActivity = 1073741829,
+        [EnumMember]
         ProcessingActivity = 1073741830,
+        [EnumMember]
         RenderingActivity = 1073741831,
+        [EnumMember]
         ReportingActivity = 1073741832,
+        [EnumMember]
         Route = 1073741833,
+        [EnumMember]
         RouteToBusinessAppDataGroup = 1073741834,
+        [EnumMember]
         RouteToContentSourceGroup = 1073741835,
+        [EnumMember]
         RouteToPatternGroup = 1073741836,
+        [EnumMember]
         RouteToUserGroup = 1073741837,
+        [EnumMember]
         Script = 1073741838,
+        [EnumMember]
         WebServiceActivity = 1073741839,
+        [EnumMember]
         WorkAssignmentActivity = 1073741840,
+        [EnumMember]
         WorkbasketRouteToUser = 1073741841,
+        [EnumMember]
         AllWorkAssignableActivities = 1073741842,
+        [EnumMember]
         ShowDelayPendingActivities = 1073741843,
+        [EnumMember]
         ShowManualPendingActivities = 1073741844,
         [EnumMember]
         Client = 1073741845,

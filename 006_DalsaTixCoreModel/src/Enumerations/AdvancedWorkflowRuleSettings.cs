@@ -35,6 +35,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ConcurActivityAccess = 1 << 4,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         LiveActivityAssignedAllResourceId = UseExcludedResources,
     }
 }

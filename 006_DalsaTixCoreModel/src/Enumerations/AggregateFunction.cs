@@ -40,7 +40,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Max,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         None,
+        [EnumMember]
         Undefined,
     }
 }

@@ -38,9 +38,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MaxAggregate,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Activity,
+        [EnumMember]
         CommonApplicationServerNotUsed,
+        [EnumMember]
         SummaryOfSummaries,
+        [EnumMember]
         Worklist,
         [EnumMember]
         AggregateByCapability,

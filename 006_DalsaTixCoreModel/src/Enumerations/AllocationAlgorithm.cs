@@ -32,6 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Speed = 3,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         WaitingOnly = 4,
     }
 }

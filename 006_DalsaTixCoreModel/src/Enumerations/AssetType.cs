@@ -85,26 +85,47 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CCMPackage = 14,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Assembly = 15,
+        [EnumMember]
         ImageAsset = 16,
+        [EnumMember]
         Png = 17,
+        [EnumMember]
         Asset = 18,
+        [EnumMember]
         Binary = 19,
+        [EnumMember]
         CCMPack = 20,
+        [EnumMember]
         CaptureFormatter = 21,
+        [EnumMember]
         Data = 22,
+        [EnumMember]
         Document = 23,
+        [EnumMember]
         DocumentComponentPack = 24,
+        [EnumMember]
         DocumentTemplate = 25,
+        [EnumMember]
         ExportConnector = 26,
+        [EnumMember]
         File = 27,
+        [EnumMember]
         Generic = 28,
+        [EnumMember]
         Miscellaneous = 29,
+        [EnumMember]
         MiscellaneousFiles = 30,
+        [EnumMember]
         Package = 31,
+        [EnumMember]
         ProcessBenchmark = 32,
+        [EnumMember]
         Report = 33,
+        [EnumMember]
         Txt = 34,
+        [EnumMember]
         WordTemplate = 35,
         [EnumMember]
         AssetTypeImage = Image,

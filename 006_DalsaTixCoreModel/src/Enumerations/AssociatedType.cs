@@ -122,28 +122,51 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         KBFieldProcess,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Activity,
+        [EnumMember]
         ActivityDueDateEscalation,
+        [EnumMember]
         ActivityEscalationProcess,
+        [EnumMember]
         AsCaseCompletionMap,
+        [EnumMember]
         AsDuedateEscalationException,
+        [EnumMember]
         AsMilestoneEscalationException,
+        [EnumMember]
         AsTargetEscalationException,
+        [EnumMember]
         BpEscalation,
+        [EnumMember]
         BpEscalationProcess,
+        [EnumMember]
         EscalationProcess,
+        [EnumMember]
         ExceptionError,
+        [EnumMember]
         ExceptionProcess,
+        [EnumMember]
         ExpresssionRule_ActivityInitialized,
+        [EnumMember]
         KBIndexFieldLink,
+        [EnumMember]
         MilestoneEscalation,
+        [EnumMember]
         NodeProperty,
+        [EnumMember]
         NotDefined,
+        [EnumMember]
         ReferencedDigitalAssistantRule,
+        [EnumMember]
         State,
+        [EnumMember]
         Timeout,
+        [EnumMember]
         ofCase,
+        [EnumMember]
         ofCompletion,
+        [EnumMember]
         ofEmbedded,
         [EnumMember]
         ToProcess,

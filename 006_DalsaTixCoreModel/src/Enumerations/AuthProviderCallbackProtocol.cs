@@ -25,8 +25,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TransformationIde,
+        [EnumMember]
         OAuth2,
+        [EnumMember]
         Saml2,
+        [EnumMember]
         Saml2Redirect,
         [EnumMember]
         PIV,

@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Saml,
+        [EnumMember]
         OAuth2POST,
     }
 }

@@ -38,8 +38,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Export,
+        [EnumMember]
         MicroWork,
+        [EnumMember]
         NotAutomated,
+        [EnumMember]
         Userless,
         [EnumMember]
         DataDriven,

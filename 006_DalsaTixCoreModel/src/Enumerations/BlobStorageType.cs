@@ -32,13 +32,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         SqlFileStream = 2,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Amazon = AWS,
+        [EnumMember]
         AzureStorage = 4,
+        [EnumMember]
         FileStorage = 5,
+        [EnumMember]
         FileSystem = 6,
+        [EnumMember]
         None = 7,
+        [EnumMember]
         SqlServer = 8,
+        [EnumMember]
         AzureBlob = 9,
+        [EnumMember]
         BLOB = 10,
         [EnumMember]
         AzureAsync = 11,
@@ -52,6 +60,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Quick = 15,
         [EnumMember]
         SqlStream = 16,
+        [EnumMember]
         FileStream = SqlFileStream
     }
 }

@@ -20,7 +20,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ProjectFolder,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ProjectFile,
+        [EnumMember]
         Trainingsets,
         [EnumMember]
         Project,

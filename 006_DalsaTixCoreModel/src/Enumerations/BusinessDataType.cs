@@ -41,6 +41,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         String = 8,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         StringCollection = 12,
     }
 }

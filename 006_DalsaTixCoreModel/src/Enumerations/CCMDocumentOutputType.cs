@@ -43,7 +43,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("PdfaSecured")]
         PdfaSecured = 4,
+        [EnumMember]
         Word = DocX,
+        [EnumMember]
         Docx = DocX,
         [EnumMember]
         PdfA_1_a = Pdfa,

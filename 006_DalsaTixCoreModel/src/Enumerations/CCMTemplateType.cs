@@ -16,6 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         Letterbook,
+        [EnumMember]
         Document = DocumentTemplate,
         [EnumMember]
         DocumentPack = DocumentPackTemplate,

@@ -44,6 +44,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Number = 5,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Key = 6,
         [EnumMember]
         AutoComplete = 8,
@@ -51,7 +52,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Bool = Boolean,
         [EnumMember]
         BusUnitLink = 10,
+        [EnumMember]
         CheckBox = Boolean,
+        [EnumMember]
         ComboBox = Choice,
         [EnumMember]
         Currency = 13,
@@ -93,7 +96,9 @@ namespace DalsaTix.Core.Model.Enumerations
         TextBox = 31,
         [EnumMember]
         YesNoText = 32,
+        [EnumMember]
         CBB = Choice,
+        [EnumMember]
         Character = Text,
         [EnumMember]
         Freeform = 35,

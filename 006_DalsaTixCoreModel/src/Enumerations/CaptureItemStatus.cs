@@ -20,11 +20,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Released,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Development,
+        [EnumMember]
         Modeling,
+        [EnumMember]
         Active,
+        [EnumMember]
         CheckedIn,
+        [EnumMember]
         Editing,
+        [EnumMember]
         Experimental,
         [EnumMember]
         Builtin,

@@ -75,9 +75,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The names the capture repositories give the project and folder types.
         /// </summary>
+        [EnumMember]
         Shared = SharedProject,
+        [EnumMember]
         ClassificationGroup = ClassificationGroupProject,
+        [EnumMember]
         DocumentGroup = DocumentGroupProject,
+        [EnumMember]
         FolderType = Folder,
         [EnumMember]
         All = 11,

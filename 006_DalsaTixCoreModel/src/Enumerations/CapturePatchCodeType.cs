@@ -47,11 +47,17 @@ namespace DalsaTix.Core.Model.Enumerations
         PatchCodeT = 5,
 
         // The names the CPU server's patch code types go by.
+        [EnumMember]
         I1 = PatchCodeI,
+        [EnumMember]
         I2 = PatchCodeII,
+        [EnumMember]
         I3 = PatchCodeIII,
+        [EnumMember]
         I4 = PatchCodeIV,
+        [EnumMember]
         T1 = PatchCodeT,
+        [EnumMember]
         T2 = PatchCodeVI
     }
 }

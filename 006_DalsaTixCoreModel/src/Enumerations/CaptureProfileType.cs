@@ -44,9 +44,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BarcodePatchcodeProfiles,
         // Names 007's ServerService uses for the profile types (same values as the short names above).
+        [EnumMember]
         Scan = ScanVrs,
+        [EnumMember]
         Scanning = ScanVrs,
+        [EnumMember]
         DocumentConversion = DocConversion,
+        [EnumMember]
         BarcodePatchcode = BarcodePatchcodeProfiles,
     }
 }

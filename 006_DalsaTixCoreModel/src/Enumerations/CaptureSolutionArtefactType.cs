@@ -39,10 +39,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CaptureSolution,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         BusinessProcess,
+        [EnumMember]
         DocumentGroup,
+        [EnumMember]
         BusinessRule,
+        [EnumMember]
         CaptureProject,
+        [EnumMember]
         TransformationProject,
         [EnumMember]
         ClassificationGroupDefinition,

@@ -23,6 +23,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         All,
+        [EnumMember]
         ParentAndChildren,
     }
 }

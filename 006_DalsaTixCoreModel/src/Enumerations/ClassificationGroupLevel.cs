@@ -28,14 +28,18 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Activity = 2,
+        [EnumMember]
         Inherit = None,
         [EnumMember]
         Unknown = None,
         [EnumMember]
         NotApplicable = None,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         NodeOverride = 6,
+        [EnumMember]
         NotSet = 7,
+        [EnumMember]
         Job = Process,
         [EnumMember]
         Document = 9,

@@ -27,7 +27,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Android,
+        [EnumMember]
         Other,
+        [EnumMember]
         Unknown,
     }
 }

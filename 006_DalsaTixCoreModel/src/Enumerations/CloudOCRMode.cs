@@ -27,7 +27,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Sync,
         [EnumMember]
         Enhanced,
+        [EnumMember]
         SyncPDF,
+        [EnumMember]
         Full,
     }
 }

@@ -33,10 +33,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BranchingRules,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         BranchCondition,
+        [EnumMember]
         NodeInfoCondition,
+        [EnumMember]
         Sampling,
+        [EnumMember]
         TransitionCondition,
+        [EnumMember]
         Validation,
     }
 }

@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         CopyAllFieldsAndDocumentType,
+        [EnumMember]
         None,
         [EnumMember]
         DocumentAndFields = CopyAllFieldsAndDocumentType,

@@ -39,10 +39,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DesignTimeType,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Deployment,
+        [EnumMember]
         Environment,
+        [EnumMember]
         Machine,
+        [EnumMember]
         ModelingElement,
+        [EnumMember]
         Tenant,
     }
 }

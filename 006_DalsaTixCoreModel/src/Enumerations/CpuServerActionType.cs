@@ -29,6 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AutomaticVerification,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         SystemSeparation,
         [EnumMember]
         Classification,

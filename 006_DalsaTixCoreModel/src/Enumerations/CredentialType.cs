@@ -27,14 +27,23 @@ namespace DalsaTix.Core.Model.Enumerations
 		[EnumMember]
 		ExternalCredentialStorage,
 		// Members the repositories (017, 037, 054) name.
+		[EnumMember]
 		AnonymousCredentials,
+		[EnumMember]
 		CertificateCredentials,
+		[EnumMember]
 		Basic,
+		[EnumMember]
 		ClientCertificate,
+		[EnumMember]
 		Windows,
+		[EnumMember]
 		NTLM,
+		[EnumMember]
 		Anonymous,
+		[EnumMember]
 		UserNameAndPassword = UserCredentials,
+		[EnumMember]
 		WindowsIntegratedSecurity = Windows,
     }
 }

@@ -27,12 +27,19 @@ namespace DalsaTix.Core.Model.Enumerations
         Odbc,
 
         // The names the DAS repository and helper give the three kinds of connection.
+        [EnumMember]
         Sql = SqlServer,
+        [EnumMember]
         SqlClient = SqlServer,
+        [EnumMember]
         MSModel = SqlServer,
+        [EnumMember]
         Ole = OleDb,
+        [EnumMember]
         OleDB = OleDb,
+        [EnumMember]
         OdbcDsn = Odbc,
+        [EnumMember]
         NativeOracle = Odbc
     }
 }

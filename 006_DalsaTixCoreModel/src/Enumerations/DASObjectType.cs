@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("StoredProcedure")]
         [System.Runtime.Serialization.EnumMember]
         StoredProcedure,
+        [System.Runtime.Serialization.EnumMember]
         Query,
     }
 }

@@ -18,7 +18,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         AllObjects,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         Schema,
+        [System.Runtime.Serialization.EnumMember]
         UIOwner,
     }
 }

@@ -34,6 +34,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         InputOutput,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         Default,
     }
 }

@@ -25,8 +25,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         DBAny = 255,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         Exclusive = 256,
+        [System.Runtime.Serialization.EnumMember]
         Shared = 257,
+        [System.Runtime.Serialization.EnumMember]
         _both = 258,
     }
 }

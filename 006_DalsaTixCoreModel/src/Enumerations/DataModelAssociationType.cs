@@ -48,7 +48,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         FormTemplate,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         DataModelFormInstance,
+        [System.Runtime.Serialization.EnumMember]
         DataModelFormTemplate,
     }
 }

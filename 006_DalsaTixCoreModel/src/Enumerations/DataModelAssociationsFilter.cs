@@ -24,7 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Forms,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         FormsTemplates,
+        [System.Runtime.Serialization.EnumMember]
         ProcessesAndForms,
     }
 }

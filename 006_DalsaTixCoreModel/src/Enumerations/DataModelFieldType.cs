@@ -41,13 +41,21 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         ObjectArray,
+        [System.Runtime.Serialization.EnumMember]
         List,
+        [System.Runtime.Serialization.EnumMember]
         Array,
+        [System.Runtime.Serialization.EnumMember]
         ListString,
+        [System.Runtime.Serialization.EnumMember]
         LongString,
+        [System.Runtime.Serialization.EnumMember]
         String,
+        [System.Runtime.Serialization.EnumMember]
         Table,
+        [System.Runtime.Serialization.EnumMember]
         UnknownType,
+        [System.Runtime.Serialization.EnumMember]
         Xml,
     }
 }

@@ -25,8 +25,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Protected,
         [System.Runtime.Serialization.EnumMember]
         Process,
+        [System.Runtime.Serialization.EnumMember]
         Global,
+        [System.Runtime.Serialization.EnumMember]
         Local,
+        [System.Runtime.Serialization.EnumMember]
         LocalGroup,
     }
 }

@@ -18,12 +18,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Released,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         Complete,
+        [System.Runtime.Serialization.EnumMember]
         CheckedOut,
+        [System.Runtime.Serialization.EnumMember]
         Disabled,
+        [System.Runtime.Serialization.EnumMember]
         Locked,
+        [System.Runtime.Serialization.EnumMember]
         New,
+        [System.Runtime.Serialization.EnumMember]
         Published,
+        [System.Runtime.Serialization.EnumMember]
         Temporary,
     }
 }

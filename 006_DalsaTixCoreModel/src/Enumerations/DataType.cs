@@ -65,21 +65,37 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Summary,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         Boolean,
+        [System.Runtime.Serialization.EnumMember]
         Currency,
+        [System.Runtime.Serialization.EnumMember]
         Date,
+        [System.Runtime.Serialization.EnumMember]
         DateTime,
+        [System.Runtime.Serialization.EnumMember]
         Decimal,
+        [System.Runtime.Serialization.EnumMember]
         File,
+        [System.Runtime.Serialization.EnumMember]
         Integer,
+        [System.Runtime.Serialization.EnumMember]
         Keyword,
+        [System.Runtime.Serialization.EnumMember]
         Locale,
+        [System.Runtime.Serialization.EnumMember]
         LongInteger,
+        [System.Runtime.Serialization.EnumMember]
         Table,
+        [System.Runtime.Serialization.EnumMember]
         Text,
+        [System.Runtime.Serialization.EnumMember]
         Xml,
+        [System.Runtime.Serialization.EnumMember]
         AdvancedJobs,
+        [System.Runtime.Serialization.EnumMember]
         JobActivities,
+        [System.Runtime.Serialization.EnumMember]
         Jobs,
     }
 }

@@ -17,9 +17,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         DateAndTime,
+        [System.Runtime.Serialization.EnumMember]
         DateTimePattern,
+        [System.Runtime.Serialization.EnumMember]
         LongForm,
+        [System.Runtime.Serialization.EnumMember]
         NotSet,
+        [System.Runtime.Serialization.EnumMember]
         dddd_d_MMMM_yyyy,
     }
 }

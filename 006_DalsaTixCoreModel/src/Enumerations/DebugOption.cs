@@ -35,9 +35,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         ExecuteAll,
+        [System.Runtime.Serialization.EnumMember]
         NextActivity,
+        [System.Runtime.Serialization.EnumMember]
         NextActivityInNewJob,
+        [System.Runtime.Serialization.EnumMember]
         SkipToActivity,
+        [System.Runtime.Serialization.EnumMember]
         SkipToActivityInNewJob,
     }
 }

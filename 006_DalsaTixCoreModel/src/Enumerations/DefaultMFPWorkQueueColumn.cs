@@ -90,11 +90,17 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Actions = 13,
+        [System.Runtime.Serialization.EnumMember]
         AlternateSelect = 14,
+        [System.Runtime.Serialization.EnumMember]
         Check = 15,
+        [System.Runtime.Serialization.EnumMember]
         Currentuser = 16,
+        [System.Runtime.Serialization.EnumMember]
         LastModifiedBy = 17,
+        [System.Runtime.Serialization.EnumMember]
         LockedBy = 18,
+        [System.Runtime.Serialization.EnumMember]
         Status = 19,
     }
 }

@@ -89,6 +89,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         CaseReference = 13,
+        [System.Runtime.Serialization.EnumMember]
         Epc = 14,
     }
 }

@@ -17,7 +17,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Debug,
+        [System.Runtime.Serialization.EnumMember]
         Default = 2,
+        [System.Runtime.Serialization.EnumMember]
         Preview = 3,
     }
 }

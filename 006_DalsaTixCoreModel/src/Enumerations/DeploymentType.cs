@@ -18,9 +18,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Additional,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         SaaS,
+        [System.Runtime.Serialization.EnumMember]
         SingleDeployment,
         // Member 007's TenantService names: the deployment of a tenant's live environment.
+        [System.Runtime.Serialization.EnumMember]
         Live,
     }
 }

@@ -59,6 +59,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Aria,
+        [System.Runtime.Serialization.EnumMember]
         Bootstrap = 9
     }
 }

@@ -17,9 +17,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         ValueAndText,
+        [System.Runtime.Serialization.EnumMember]
         Columns = ValueAndText,
+        [System.Runtime.Serialization.EnumMember]
         Dual = ValueAndText,
+        [System.Runtime.Serialization.EnumMember]
         SeparateText = ValueAndText,
+        [System.Runtime.Serialization.EnumMember]
         TextAndValue = ValueAndText,
         [System.Runtime.Serialization.EnumMember]
         Description = 6,

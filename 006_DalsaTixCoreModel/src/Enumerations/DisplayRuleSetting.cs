@@ -59,23 +59,31 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Collapse,
+        [System.Runtime.Serialization.EnumMember]
         Disable = Disabled,
         [System.Runtime.Serialization.EnumMember]
         Enable = 10,
+        [System.Runtime.Serialization.EnumMember]
         EnableMandatory = 11,
         [System.Runtime.Serialization.EnumMember]
         Show = 12,
+        [System.Runtime.Serialization.EnumMember]
         ToggleCollapse = 13,
+        [System.Runtime.Serialization.EnumMember]
         ToggleExpand = 14,
         [System.Runtime.Serialization.EnumMember]
         Hide = 15,
+        [System.Runtime.Serialization.EnumMember]
         Locked = 16,
         [System.Runtime.Serialization.EnumMember]
         OpposingSwitch = 17,
+        [System.Runtime.Serialization.EnumMember]
         Readonly = ReadOnly,
         [System.Runtime.Serialization.EnumMember]
         Required = 18,
+        [System.Runtime.Serialization.EnumMember]
         ViewOnly = 19,
+        [System.Runtime.Serialization.EnumMember]
         VisibleDisabled = 20,
 
         /// <summary>

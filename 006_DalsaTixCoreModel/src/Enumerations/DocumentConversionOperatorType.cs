@@ -11,6 +11,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [System.Runtime.Serialization.EnumMember]
         LessThan,
+        [System.Runtime.Serialization.EnumMember]
         EQUALS,
     }
 }

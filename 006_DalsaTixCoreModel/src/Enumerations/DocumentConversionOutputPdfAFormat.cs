@@ -59,13 +59,21 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         PdfA3u,
+        [System.Runtime.Serialization.EnumMember]
         Pdfa1a = PdfA1a,
+        [System.Runtime.Serialization.EnumMember]
         Pdfa1b = PdfA1b,
+        [System.Runtime.Serialization.EnumMember]
         Pdfa2a = PdfA2a,
+        [System.Runtime.Serialization.EnumMember]
         Pdfa2b = PdfA2b,
+        [System.Runtime.Serialization.EnumMember]
         Pdfa2u = PdfA2u,
+        [System.Runtime.Serialization.EnumMember]
         Pdfa3a = PdfA3a,
+        [System.Runtime.Serialization.EnumMember]
         Pdfa3b = PdfA3b,
+        [System.Runtime.Serialization.EnumMember]
         Pdfa3u = PdfA3u,
     }
 }

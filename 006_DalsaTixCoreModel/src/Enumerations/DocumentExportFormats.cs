@@ -32,6 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         GeneratedPdf = 4,
 
         /// <summary>The generated PDF under the name export callers use; serialized as GeneratedPdf.</summary>
+        [System.Runtime.Serialization.EnumMember]
         Pdf = GeneratedPdf
     }
 }

@@ -23,6 +23,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         DocumentRepository = 1,
+        [System.Runtime.Serialization.EnumMember]
         File = 2,
     }
 }

@@ -23,6 +23,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Full,
+        [System.Runtime.Serialization.EnumMember]
         Scanning,
     }
 }

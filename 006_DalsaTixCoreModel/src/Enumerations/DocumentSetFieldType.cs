@@ -38,8 +38,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Date,
+        [System.Runtime.Serialization.EnumMember]
         Boolean = Bool,
+        [System.Runtime.Serialization.EnumMember]
         DateTime = Date,
+        [System.Runtime.Serialization.EnumMember]
         Unknown = 4,
     }
 }

@@ -25,7 +25,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Pdf,
 
         // Names the document generation callers use for the Word and PDF outputs.
+        [System.Runtime.Serialization.EnumMember]
         Word = Document,
+        [System.Runtime.Serialization.EnumMember]
         PDF = Pdf,
     }
 }

@@ -25,12 +25,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ThisYear,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         InvalidDueDateFilter = 11,
+        [EnumMember]
         Future = 14,
+        [EnumMember]
         Last7Days = 15,
+        [EnumMember]
         MonthToDate = 16,
+        [EnumMember]
         None = 17,
+        [EnumMember]
         Past = 18,
+        [EnumMember]
         YearToDate = 19,
         [EnumMember]
         OnOrBefore = 20,

@@ -13,6 +13,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GroupMemberAddress,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         LSA,
     }
 }

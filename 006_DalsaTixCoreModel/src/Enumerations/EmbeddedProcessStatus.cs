@@ -16,8 +16,11 @@ namespace DalsaTix.Core.Model.Enumerations
         EmbeddedProcessPendingCompletion = 1,
         [EnumMember]
         EmbeddedProcessRemoved = 3,
+        [EnumMember]
         Start = EmbeddedProcessActive,
+        [EnumMember]
         Cancel = EmbeddedProcessPendingCompletion,
+        [EnumMember]
         Exit = EmbeddedProcessRemoved,
         [EnumMember]
         Cancelled = 5,

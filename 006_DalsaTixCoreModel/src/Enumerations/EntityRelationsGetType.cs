@@ -27,10 +27,15 @@ namespace DalsaTix.Core.Model.Enumerations
         UsedInEntitiesExceptSelf,
 
         // The names the entity repository gives them; GetRelationsNotInDb reads every relation.
+        [EnumMember]
         Both = All,
+        [EnumMember]
         FromEntity = UsedByEntity,
+        [EnumMember]
         ToEntity = UsedInEntities,
+        [EnumMember]
         UsedInEntity = UsedInEntitiesExceptSelf,
+        [EnumMember]
         GetRelationsNotInDb
     }
 }

@@ -16,7 +16,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Collection,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         FieldToEntity = 2,
+        [EnumMember]
         FieldToEntityList = 3,
     }
 }

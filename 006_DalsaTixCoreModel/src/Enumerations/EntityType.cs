@@ -17,7 +17,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Image = 3,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         DecisionActivity = 4,
+        [EnumMember]
         LoopActivity = 5,
         [EnumMember]
         ResourceExtension = 6,

@@ -56,6 +56,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         OAuth,
+        [EnumMember]
         ApiKey = APIKey,
         [EnumMember]
         OAuth2 = OAuth,
@@ -81,7 +82,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TungstenAI,
+        [EnumMember]
         GenerativeAI,
+        [EnumMember]
         HardCoded,
         [EnumMember]
         AIProxyServiceRagDocumentChunker = TungstenAI,
@@ -107,7 +110,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TungstenAI,
+        [EnumMember]
         AzureOpenAIChatExtensionSearch,
+        [EnumMember]
         Sitecore,
         [EnumMember]
         AIProxyService = TungstenAI,
@@ -137,7 +142,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TungstenAI,
+        [EnumMember]
         AIContentAnalyzer,
+        [EnumMember]
         AzureAISearchIndexInCIS,
         [EnumMember]
         AIProxyService = TungstenAI,

@@ -25,9 +25,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StopExportForErrorDocumentOnly,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ErrorCode = 3,
+        [EnumMember]
         ExceptionHandler = 4,
+        [EnumMember]
         Skip = 5,
+        [EnumMember]
         Stop = 6,
     }
 }

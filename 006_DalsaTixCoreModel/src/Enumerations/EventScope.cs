@@ -17,16 +17,19 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// Not an event: what RuleFormatter.GetEventScope gives for a rule input without an event marker.
         /// </summary>
+        [EnumMember]
         NotEvent = -1,
 
         /// <summary>
         /// An event of the same job (the instance marker of RuleFormatter, ObjectScope.Instance).
         /// </summary>
+        [EnumMember]
         SameJob = 1,
 
         /// <summary>
         /// An event of the parent and the same job (the package marker of RuleFormatter, ObjectScope.Package).
         /// </summary>
+        [EnumMember]
         ParentAndSameJob = 0,
     }
 }

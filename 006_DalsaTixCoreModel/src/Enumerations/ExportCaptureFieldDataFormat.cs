@@ -21,8 +21,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Json = 4,
         [EnumMember]
         Xml = 5,
+        [EnumMember]
         JSON = JSONMerged,
+        [EnumMember]
         JSONWide = JSONSeparate,
+        [EnumMember]
         JSONWithCoordinates = JSONSeparate,
     }
 }

@@ -19,9 +19,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RESTApi = 3,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ImageFile = Download,
+        [EnumMember]
         Scan = None,
+        [EnumMember]
         ExportBlobStorage = BlobStorage,
+        [EnumMember]
         ExportZIP = Download,
         [EnumMember]
         Classic = Download,

@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Pcx = 4,
         [EnumMember]
         Jpg = 5,
+        [EnumMember]
         PDF = Pdf,
     }
 }

@@ -19,7 +19,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Standard,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         DateRange = 4,
+        [EnumMember]
         NumberRange = 5,
     }
 }

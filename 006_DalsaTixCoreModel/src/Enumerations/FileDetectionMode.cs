@@ -21,6 +21,7 @@ namespace DalsaTix.Core.Model.Enumerations
         UseTrigger,
         [EnumMember]
         FileArrived = FileNotModified,
+        [EnumMember]
         ExtensionBased = FileNotModified,
     }
 }

@@ -17,8 +17,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Rules = 2, 
         [EnumMember]
         Forms = 3,
+        [EnumMember]
         AssociatedFormatters = Formatters,
+        [EnumMember]
         AssociatedFormattersRules = All,
+        [EnumMember]
         AssociatedRules = Rules,
     }
 }

@@ -165,9 +165,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] SetWebScanMode = 94,
         [EnumMember] ValidateForm = 97,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         CallCustomCode = 98,
+        [EnumMember]
         CallWCFService = 99,
+        [EnumMember]
         GoToForm = 103,
+        [EnumMember]
         Rest = 106,
         [EnumMember]
         Code = 110,
@@ -183,6 +187,7 @@ namespace DalsaTix.Core.Model.Enumerations
         External = DotNet,
         [EnumMember]
         FormConfirmed = 122,
+        [EnumMember]
         Fuzzysearch = FuzzySearch,
         [EnumMember]
         GenerateBarcode = 123,

@@ -16,9 +16,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Vertical,
+        [System.Runtime.Serialization.EnumMember]
         Height,
+        [System.Runtime.Serialization.EnumMember]
         Left,
+        [System.Runtime.Serialization.EnumMember]
         Right,
+        [System.Runtime.Serialization.EnumMember]
         Width,
     }
 }

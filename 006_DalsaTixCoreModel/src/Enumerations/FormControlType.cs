@@ -645,7 +645,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TouchCheckBoxControl = TouchCheckBox,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         CaptureMultipleCNJUtility = 210,
+        [EnumMember]
         GenerativeAIChatControl = GenerativeAIChat,
         [EnumMember]
         ActivitiesList = 212,
@@ -653,7 +655,9 @@ namespace DalsaTix.Core.Model.Enumerations
         ActivityScanControl = CaptureCreateNewActivityScan,
         [EnumMember]
         ButtonControl = Button,
+        [EnumMember]
         CREATENEWACTIVITYSCANCAPTURECONTROL = CreateNewActivityScanCaptureControl,
+        [EnumMember]
         CREATENEWJOBSCANCAPTURECONTROL = CreateNewJobScanCaptureControl,
         [EnumMember]
         CalendarControl = Calendar,
@@ -665,6 +669,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Chart = ChartControl,
         [EnumMember]
         CheckBoxControl = CheckBox,
+        [EnumMember]
         Checkbox = CheckBox,
         [EnumMember]
         CheckboxList = 220,
@@ -682,6 +687,7 @@ namespace DalsaTix.Core.Model.Enumerations
         CreateScanProfile = CaptureCreateNewJobScan,
         [EnumMember]
         CurrencyControl = 227,
+        [EnumMember]
         DOCUMENTREVIEWCAPTURECONTROL = DocumentReviewCaptureControl,
         [EnumMember]
         DataTable = 228,
@@ -705,6 +711,7 @@ namespace DalsaTix.Core.Model.Enumerations
         DordalixText = DeviceTextField,
         [EnumMember]
         DordalixTextFieldControl = DeviceTextField,
+        [EnumMember]
         Dropdown = DropDown,
         [EnumMember]
         EntityInstanceDisplay = EntityInstance,
@@ -766,6 +773,7 @@ namespace DalsaTix.Core.Model.Enumerations
         TimeControl = 267,
         [EnumMember]
         ToolStrip = 268,
+        [EnumMember]
         TouchDropdownList = TouchDropDownList,
         [EnumMember]
         TouchListControl = TouchList,
@@ -783,7 +791,9 @@ namespace DalsaTix.Core.Model.Enumerations
         User = 275,
         [EnumMember]
         UserGroup = 276,
+        [EnumMember]
         VALIDATIONCAPTURECONTROL = ValidationCaptureControl,
+        [EnumMember]
         VERIFICATIONCAPTURECONTROL = VerificationCaptureControl,
         [EnumMember]
         Validation = CaptureValidation,
@@ -795,11 +805,13 @@ namespace DalsaTix.Core.Model.Enumerations
         VerificationCapture = CaptureVerification,
         [EnumMember]
         VerificationDropDownList = CaptureVerification,
+        [EnumMember]
         WORKLOADCONTROL = WorkloadControl,
         [EnumMember]
         WebImage = Image,
         [EnumMember]
         WebToolBar = 283,
+        [EnumMember]
         Web_Capture = WebCapture,
         [EnumMember]
         WordCloud = WordCloudControl,

@@ -16,7 +16,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Portrait,
+        [System.Runtime.Serialization.EnumMember]
         WebMobileB = 2,
+        [System.Runtime.Serialization.EnumMember]
         WebMobileC = 3
     }
 }

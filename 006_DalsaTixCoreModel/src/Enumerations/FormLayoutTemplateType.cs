@@ -36,12 +36,19 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         TwoColumnCellLayoutA = 5,
+        [System.Runtime.Serialization.EnumMember]
         Advanced = OneColumn,
+        [System.Runtime.Serialization.EnumMember]
         None = 7,
+        [System.Runtime.Serialization.EnumMember]
         OneByOne = OneColumn,
+        [System.Runtime.Serialization.EnumMember]
         ThreeColumnsByThreeRows = TwoColumns,
+        [System.Runtime.Serialization.EnumMember]
         ThreeRows = OneColumnCellLayoutA,
+        [System.Runtime.Serialization.EnumMember]
         TwoColumnTwoCellsWithAccordion = TwoColumnCellLayoutA,
+        [System.Runtime.Serialization.EnumMember]
         TwoRows = OneColumnCellLayoutB,
     }
 }

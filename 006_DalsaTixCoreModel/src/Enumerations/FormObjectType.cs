@@ -17,6 +17,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         SPPEntity,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         TextByEmail,
     }
 }

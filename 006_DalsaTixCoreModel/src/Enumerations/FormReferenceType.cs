@@ -170,25 +170,45 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MCPServer = 37,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AIIntegration = 38,
+        [EnumMember]
         AIRagIntegration = 39,
+        [EnumMember]
         Assembly = 40,
+        [EnumMember]
         CaptureControl = CaptureLayout,
+        [EnumMember]
         CaptureControlLayout = CaptureLayout,
+        [EnumMember]
         ExternalWebService = 43,
+        [EnumMember]
         Form = Redirect,
+        [EnumMember]
         FormGenerationSetting = 45,
+        [EnumMember]
         FormLevelParameters = 46,
+        [EnumMember]
         GenerativeAI = 47,
+        [EnumMember]
         GenerativeAIProvider = 48,
+        [EnumMember]
         KapowChannelIntegrationSite = 49,
+        [EnumMember]
         Layout = 50,
+        [EnumMember]
         LinkedToProcess = 51,
+        [EnumMember]
         NavigationMenu = 52,
+        [EnumMember]
         QueryGenerationSetting = 53,
+        [EnumMember]
         RedirectForm = Redirect,
+        [EnumMember]
         Schema = 55,
+        [EnumMember]
         SessionVariable = 56,
+        [EnumMember]
         SharePointConnectionReference = 57,
     }
 }

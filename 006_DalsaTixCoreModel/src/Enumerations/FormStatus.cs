@@ -16,16 +16,26 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         Released,
+        [System.Runtime.Serialization.EnumMember]
         Active = Released,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         Approved = Released,
+        [System.Runtime.Serialization.EnumMember]
         Ready = Released,
+        [System.Runtime.Serialization.EnumMember]
         Assigned = Released,
+        [System.Runtime.Serialization.EnumMember]
         CheckedOut = Saved,
+        [System.Runtime.Serialization.EnumMember]
         Draft = Saved,
+        [System.Runtime.Serialization.EnumMember]
         Editing = Saved,
+        [System.Runtime.Serialization.EnumMember]
         New = Saved,
+        [System.Runtime.Serialization.EnumMember]
         UnReleased = Saved,
+        [System.Runtime.Serialization.EnumMember]
         UnderConstruction = Saved,
 
         /// <summary>

@@ -343,18 +343,24 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] WebFormUploadMessageBuilder = 180,
         // Members the repositories (017, 037, 054) name.
         [EnumMember] DocumentTypeReviewForm = 256,
+        [EnumMember]
         DocumentTypeScanForm = DocumentScan,
         [EnumMember] FormTemplate = 1024,
         [EnumMember] MFPScanActivity = 2048,
+        [EnumMember]
         MFPScanCNJ = MFPScanCNJForm,
+        [EnumMember]
         MFPTakeActivity = MFPTakeActivityForm,
+        [EnumMember]
         MFPWorkQueue = MFPWorkQueueForm,
         [EnumMember] MultiviewDocumentReview = 181,
+        [EnumMember]
         MultiviewScanActivity = ScanActivityMultiviewForm,
         [EnumMember] MultiviewValidation = 182,
         [EnumMember] MultiviewVerification = 183,
         [EnumMember] ProcessDataTemplate = 184,
         [EnumMember] ScanCNJ = 185,
+        [EnumMember]
         TakeActivityForm = TakeActivity,
         [EnumMember] Validation = 186,
         [EnumMember] ValidationForm = 187,
@@ -369,6 +375,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] TabletFormsBase = 196,
         [EnumMember] Acquisition = 197,
         [EnumMember] Query = 198,
+        [EnumMember]
         Multiview = MultiviewForm,
         [EnumMember] Indexing = 199,
         [EnumMember] DataVerification = 200,

@@ -41,16 +41,26 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [System.Runtime.Serialization.EnumMember]
         DataObject = 6,
+        [System.Runtime.Serialization.EnumMember]
         Table = 7,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         DataModel = 8,
+        [System.Runtime.Serialization.EnumMember]
         CEDataModel = 9,
+        [System.Runtime.Serialization.EnumMember]
         Context = 10,
+        [System.Runtime.Serialization.EnumMember]
         DataField = 11,
+        [System.Runtime.Serialization.EnumMember]
         GlobalDataModel = 12,
+        [System.Runtime.Serialization.EnumMember]
         Integer = 13,
+        [System.Runtime.Serialization.EnumMember]
         Qualification = 14,
+        [System.Runtime.Serialization.EnumMember]
         Text = 15,
+        [System.Runtime.Serialization.EnumMember]
         Number = 16,
     }
 }

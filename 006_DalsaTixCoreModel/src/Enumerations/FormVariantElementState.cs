@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Optional,
         [EnumMember]
         ReadOnly,
+        [EnumMember]
         NotSpecified = None
     }
 }

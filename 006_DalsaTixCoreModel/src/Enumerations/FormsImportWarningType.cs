@@ -61,7 +61,9 @@ namespace DalsaTix.Core.Model.Enumerations
         DuplicateDataModel,
         [EnumMember]
         DuplicateOAuthServers,
+        [EnumMember]
         EmbeddedFormImagesNotImported,
+        [EnumMember]
         FormRulesMissingCases,
         [EnumMember]
         ActionButtonNotSupported,

@@ -13,6 +13,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Remote,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         FileBased,
     }
 }

@@ -25,7 +25,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// Garrotix template (the names other callers use)
         /// </summary>
+        [EnumMember]
         GarrotixTemplate = Garrotix,
+        [EnumMember]
         GarroTix = Garrotix
     }
 }

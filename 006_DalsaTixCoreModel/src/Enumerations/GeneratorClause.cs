@@ -15,9 +15,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PendingTime,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Column,
+        [EnumMember]
         OrderByColumn,
+        [EnumMember]
         Orderby,
+        [EnumMember]
         Select,
     }
 }

@@ -23,15 +23,25 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GroupByFields,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         BeforeOrderBy = 4,
+        [EnumMember]
         Both = 5,
+        [EnumMember]
         BothInSelectClauseAndHiddenField = 6,
+        [EnumMember]
         End = 7,
+        [EnumMember]
         HiddenFieldInsideGroup = 8,
+        [EnumMember]
         InSelectClause = 9,
+        [EnumMember]
         InsideGroup = 10,
+        [EnumMember]
         OutsideGroup = 11,
+        [EnumMember]
         Value = 12,
+        [EnumMember]
         WithCount = 13,
     }
 }

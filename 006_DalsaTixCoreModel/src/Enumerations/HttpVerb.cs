@@ -16,9 +16,13 @@ namespace DalsaTix.Core.Model.Enumerations
         Put = 2,
         [EnumMember]
         Delete = 3,
+        [EnumMember]
         DELETE = Delete,
+        [EnumMember]
         GET = Get,
+        [EnumMember]
         POST = Post,
+        [EnumMember]
         PUT = Put,
     }
 }

@@ -13,6 +13,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         InvalidTenant = 1,
+        [EnumMember]
         Licensing_quota_provision = 2,
     }
 }

@@ -12,8 +12,11 @@ namespace DalsaTix.Core.Model.Enumerations
         StorageMode = 0,
         [EnumMember]
         DirectMode,
+        [EnumMember]
         ConnectViaApplicationService = 2,
+        [EnumMember]
         MessageConnectorDaemon = 3,
+        [EnumMember]
         MessageConnectorDirect = 4,
     }
 }

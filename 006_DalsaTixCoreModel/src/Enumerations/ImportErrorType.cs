@@ -14,7 +14,9 @@ namespace DalsaTix.Core.Model.Enumerations
         ClashingTypeVariables,
         [EnumMember]
         ClashingVariables,
+        [EnumMember]
         Conflict = 3,
+        [EnumMember]
         Duplicate = 4,
         [EnumMember]
         Process = 5,

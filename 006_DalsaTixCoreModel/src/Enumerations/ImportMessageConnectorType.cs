@@ -12,6 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Local,
         [EnumMember]
         Shared,
+        [EnumMember]
         MessageConnectorPool,
         [EnumMember]
         DatabaseConnector,

@@ -15,9 +15,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Error,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ExistsInDatabase,
+        [EnumMember]
         ProjectNameCollision,
+        [EnumMember]
         FailToImport,
+        [EnumMember]
         SuccessfulWithWarnings,
         [EnumMember]
         Failed,

@@ -56,9 +56,13 @@ namespace DalsaTix.Core.Model.Enumerations
         AmazonS3,
         [EnumMember]
         ODBCClient,
+        [EnumMember]
         EmailOffice365,
+        [EnumMember]
         Exchange,
+        [EnumMember]
         FileShare,
+        [EnumMember]
         MicrosoftTeams,
         [EnumMember]
         CloudStorage,

@@ -68,9 +68,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ImportLocalAssembliesOnMultitenant,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         PackagedServerVariableNameConflict,
+        [EnumMember]
         ImagesReferencedByPackageAreNotImported,
+        [EnumMember]
         MultitenancyLoadDLLFromLocation,
+        [EnumMember]
         VariableNameAlreadyExists,
         [EnumMember]
         BrNameAndVersionExists,

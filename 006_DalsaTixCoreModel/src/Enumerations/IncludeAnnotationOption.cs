@@ -14,14 +14,18 @@ namespace DalsaTix.Core.Model.Enumerations
         AnnotationsOnly = 1,
         [EnumMember]
         AnnotationsAndMasks = 2,
+        [EnumMember]
         FlattenImage = 3,
+        [EnumMember]
         NoAnnotationOutput = 4,
 
         /// <summary>
         /// The choice of a yes/no flag: with annotations (and masks) or without any annotation output.
         /// </summary>
+        [EnumMember]
         IncludeWithAnnotations = AnnotationsAndMasks,
 
+        [EnumMember]
         IncludeWithoutAnnotations = NoAnnotationOutput,
     }
 }

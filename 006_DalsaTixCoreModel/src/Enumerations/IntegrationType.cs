@@ -59,16 +59,27 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MCPServer = 37,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         CrmListener = 38,
+        [EnumMember]
         GITIntegration = GIT,
+        [EnumMember]
         GenericListener = 41,
+        [EnumMember]
         ImportConnection = ImportSettings,
+        [EnumMember]
         OpenIDProvider = 43,
+        [EnumMember]
         PubSubListener = Exchange,
+        [EnumMember]
         Repository = SharePoint,
+        [EnumMember]
         OutProcess = 46,
+        [EnumMember]
         OutProcessRecognition = 47,
+        [EnumMember]
         OutProcessRecognitionUpdateMetadata = 48,
+        [EnumMember]
         OutProcessUpdateMetadata = 49,
         [EnumMember]
         AIRagIntegrationSetting = 50,

@@ -45,25 +45,45 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JobCriteriaTerminating,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Aborted = 17,
+        [EnumMember]
         Blocked = 19,
+        [EnumMember]
         Cancelled = 20,
+        [EnumMember]
         Current = 22,
+        [EnumMember]
         Expired = 23,
+        [EnumMember]
         Faulted = 24,
+        [EnumMember]
         Interruptable = 26,
+        [EnumMember]
         IsOver = 27,
+        [EnumMember]
         Locked = 29,
+        [EnumMember]
         LockedOrNotStarted = 30,
+        [EnumMember]
         PendingInterrupt = 31,
+        [EnumMember]
         Queued = 32,
+        [EnumMember]
         Retrieved = 33,
+        [EnumMember]
         RunLater = 34,
+        [EnumMember]
         Running = JobCriteriaActive,
+        [EnumMember]
         Suspending = 37,
+        [EnumMember]
         WaitForInterrupt = 39,
+        [EnumMember]
         Active = 40,
+        [EnumMember]
         Pending = 41,
+        [EnumMember]
         SuspendedByUser = JobCriteriaSuspended,
     }
 }

@@ -17,9 +17,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JobTypeCriteriaAllExcludingSubJob,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         All = 4,
+        [EnumMember]
         Fragment = 5,
+        [EnumMember]
         Model = 6,
+        [EnumMember]
         Standard = 7,
     }
 }

@@ -18,11 +18,17 @@ namespace DalsaTix.Core.Model.Enumerations
         EvaluateSynchronously,
         [EnumMember]
         Initialization,
+        [EnumMember]
         Client = 4,
+        [EnumMember]
         Full = 5,
+        [EnumMember]
         JobQueue = 6,
+        [EnumMember]
         Normal = 7,
+        [EnumMember]
         Server = 8,
+        [EnumMember]
         UsePollingEvaluationForLocalStepsAndEventEvaluationForLongRunningSteps = 10,
         [EnumMember]
         BackupWorkerProcess = EvaluateAsynchronously,

@@ -50,11 +50,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NewBusinessRule,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AutomaticExceptionHandled = 17,
+        [EnumMember]
         DoJobProcedure = 19,
+        [EnumMember]
         ExistingWorkItem,
+        [EnumMember]
         ManualExceptionHandled = 22,
+        [EnumMember]
         Paused,
+        [EnumMember]
         TransitionToUser = 27,
         [EnumMember]
         ActivityNormalCompletion = Performed,

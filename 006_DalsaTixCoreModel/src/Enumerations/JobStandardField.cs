@@ -73,30 +73,55 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JobDueDateField = 23,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ActiveUserName = 24,
+        [EnumMember]
         CustomerData = 27,
+        [EnumMember]
         DeploymentPackageName = 28,
+        [EnumMember]
         HumanWorker = JobCreatorField,
+        [EnumMember]
         Metadata = 36,
+        [EnumMember]
         MileStone = StateField,
+        [EnumMember]
         OwnerResource = 40,
+        [EnumMember]
         OwnerUserName = JobOwnerField,
+        [EnumMember]
         Process = JobProcessNameField,
+        [EnumMember]
         ProcessCompletionPercentage = StatePercentage,
+        [EnumMember]
         ProcessState = 46,
+        [EnumMember]
         Resource = JobCreatorField,
+        [EnumMember]
         ResourceName = 48,
+        [EnumMember]
         WorkQueue = 54,
+        [EnumMember]
         WorkQueueField = 55,
+        [EnumMember]
         WorkQueueMetaData = 56,
+        [EnumMember]
         WorkTypeIcon = WorkType,
+        [EnumMember]
         ActivityScoreField = Score,
+        [EnumMember]
         CreatorResourceId = JobCreatorField,
+        [EnumMember]
         CurrentNodeName = StateField,
+        [EnumMember]
         MetadataValues = 63,
+        [EnumMember]
         OwnerResourceId = JobOwnerField,
+        [EnumMember]
         SlaColor = SlaField,
+        [EnumMember]
         Type = JobType,
+        [EnumMember]
         WorkTypeName = WorkType,
         [EnumMember]
         HasFailed = 74,

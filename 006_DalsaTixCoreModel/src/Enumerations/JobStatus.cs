@@ -98,74 +98,143 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ArchiveReady = 17,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Aborted = 18,
+        [EnumMember]
         Any = 19,
+        [EnumMember]
         Assigned = 20,
+        [EnumMember]
         AwaitingCasecompletionSuspended = 24,
+        [EnumMember]
         AwaitingCompletionSuspended = 26,
+        [EnumMember]
         AwaitingReview = 28,
+        [EnumMember]
         AwaitingReview_Empty = 29,
+        [EnumMember]
         AwaitingReview_NoAction = 30,
+        [EnumMember]
         AwaitingTermination = 31,
+        [EnumMember]
         Began = 32,
+        [EnumMember]
         Blocked = 33,
+        [EnumMember]
         Canceled = 35,
+        [EnumMember]
         Cancelled = 36,
+        [EnumMember]
         Closed = 37,
+        [EnumMember]
         CompletedScheduled = 39,
+        [EnumMember]
         CompletedWithError = 40,
+        [EnumMember]
         CompletedWithWarning = 41,
+        [EnumMember]
         Created = 42,
+        [EnumMember]
         Deferred = 44,
+        [EnumMember]
         Delegated = 45,
+        [EnumMember]
         Deleted = 46,
+        [EnumMember]
         Destroyed = 47,
+        [EnumMember]
         Destroying = 48,
+        [EnumMember]
         Enabled = 49,
+        [EnumMember]
         Exception = 50,
+        [EnumMember]
         Expired = 51,
+        [EnumMember]
         Failed = 52,
+        [EnumMember]
         Faulted = 53,
+        [EnumMember]
         Finished = 54,
+        [EnumMember]
         FinishedCompleted = 55,
+        [EnumMember]
         FinishedIncomplete = 56,
+        [EnumMember]
         Held = 57,
+        [EnumMember]
         InProcess = 58,
+        [EnumMember]
         InProgress = 59,
+        [EnumMember]
         InProgressScheduled = 60,
+        [EnumMember]
         Interruptable = 61,
+        [EnumMember]
         Interrupted = 62,
+        [EnumMember]
         New = 63,
+        [EnumMember]
         None = 64,
+        [EnumMember]
         NotReady = 65,
+        [EnumMember]
         Open = 66,
+        [EnumMember]
         Pause = 67,
+        [EnumMember]
         Paused = 68,
+        [EnumMember]
         Pending = 69,
+        [EnumMember]
         PendingInterrupt = 70,
+        [EnumMember]
         PendingSuspension = 71,
+        [EnumMember]
         PendingTermination = 72,
+        [EnumMember]
         Processing = 73,
+        [EnumMember]
         Purged = 74,
+        [EnumMember]
         Queued = 75,
+        [EnumMember]
         Ready = 76,
+        [EnumMember]
         ReadyForNextStep = 77,
+        [EnumMember]
         Received = 78,
+        [EnumMember]
         Rejected = 79,
+        [EnumMember]
         Retained = 80,
+        [EnumMember]
         Retrieved = 81,
+        [EnumMember]
         RetrievingFromArchive = 82,
+        [EnumMember]
         Returned = 83,
+        [EnumMember]
         Routed = 84,
+        [EnumMember]
         RunLater = 85,
+        [EnumMember]
         Runnable = 86,
+        [EnumMember]
         Running = Active,
+        [EnumMember]
         RunningWithErrors = 88,
+        [EnumMember]
         Scheduled = 89,
+        [EnumMember]
         Sleeping = 90,
+        [EnumMember]
         Suspending = 91,
+        [EnumMember]
         Unknown = 93,
+        [EnumMember]
         WaitForInterrupt = 94,
+        [EnumMember]
         Waiting = 95,
         [EnumMember]
         AddInProgress = 96,

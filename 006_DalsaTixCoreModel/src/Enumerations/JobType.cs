@@ -28,34 +28,63 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Business Rule")]
         BusinessRule = 4,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         BOJob = 5,
+        [EnumMember]
         BUSINESSPROCESS = 6,
+        [EnumMember]
         BusinessException = 7,
+        [EnumMember]
         BusinessRuleJob = 8,
+        [EnumMember]
         CASE = 9,
+        [EnumMember]
         Case = CaseInstance,
+        [EnumMember]
         CaseJob = CaseInstance,
+        [EnumMember]
         Child = 12,
+        [EnumMember]
         ChildOfEmbeddedProcess = 13,
+        [EnumMember]
         CustomActivity = 14,
+        [EnumMember]
         Escalation = 15,
+        [EnumMember]
         FailOverride = 16,
+        [EnumMember]
         Fragment = 17,
+        [EnumMember]
         Helper = 18,
+        [EnumMember]
         Job = 19,
+        [EnumMember]
         Live = 20,
+        [EnumMember]
         ManualJob = 21,
+        [EnumMember]
         Map = 22,
+        [EnumMember]
         Model = 23,
+        [EnumMember]
         Normal = 24,
+        [EnumMember]
         Parallel = 25,
+        [EnumMember]
         Parent = 26,
+        [EnumMember]
         Phantom = 27,
+        [EnumMember]
         Special = 28,
+        [EnumMember]
         Stage = 29,
+        [EnumMember]
         Standard = 30,
+        [EnumMember]
         Subprocess = 32,
+        [EnumMember]
         TestCase = 33,
+        [EnumMember]
         XPath = 34,
         [EnumMember]
         Advanced = 35,

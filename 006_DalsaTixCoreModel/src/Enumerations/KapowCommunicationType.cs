@@ -17,9 +17,11 @@ namespace DalsaTix.Core.Model.Enumerations
         DotNet,
         [EnumMember]
         ActiveXQuick,
+        [EnumMember]
         REST = Rest,
         [EnumMember]
         Soap = 3,
+        [EnumMember]
         SOAP = Soap,
     }
 }

@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Horizontal,
         [EnumMember]
         Vertical,
+        [EnumMember]
         BottomToTop,
     }
 }

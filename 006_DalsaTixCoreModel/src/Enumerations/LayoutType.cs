@@ -51,6 +51,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SizeByDuration,
+        [EnumMember]
         Auto,
 
     }

@@ -87,44 +87,77 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("Completed")]
         Completed,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Aborted = 133,
+        [EnumMember]
         All = 142,
+        [EnumMember]
         Allocated = 143,
+        [EnumMember]
         Cancelled = 144,
+        [EnumMember]
         Done = 146,
+        [EnumMember]
         Executing = 147,
+        [EnumMember]
         [System.ComponentModel.Description("On Hold")]
         Held = OnHold,
+        [EnumMember]
         InCompleted = 149,
+        [EnumMember]
         InProgress = 150,
+        [EnumMember]
         [System.ComponentModel.Description("Pending")]
         New = Pending,
+        [EnumMember]
         Open = 152,
+        [EnumMember]
         Queued = 154,
+        [EnumMember]
         Started = 156,
+        [EnumMember]
         [System.ComponentModel.Description("Taken")]
         Taken = Active,
+        [EnumMember]
         TakenForProcessing = 158,
+        [EnumMember]
         TimedOut = 159,
+        [EnumMember]
         Undefined = 160,
+        [EnumMember]
         Unknown = 161,
+        [EnumMember]
         [System.ComponentModel.Description("Pending")]
         Available = Pending,
+        [EnumMember]
         AvailableForPlanning = 163,
+        [EnumMember]
         AvailableForPreSchedule = 164,
+        [EnumMember]
         Dispatched = 165,
+        [EnumMember]
         Dispatching = 166,
+        [EnumMember]
         Exception = 167,
+        [EnumMember]
         PreScheduled = 168,
+        [EnumMember]
         ReadyForArrival = 169,
+        [EnumMember]
         Disabled = 171,
+        [EnumMember]
         Error = 172,
+        [EnumMember]
         [System.ComponentModel.Description("Pending")]
         Free = Pending,
+        [EnumMember]
         NotSet = 175,
+        [EnumMember]
         [System.ComponentModel.Description("Locked")]
         Paused = Locked,
+        [EnumMember]
         SYSTEM_SUSPENDED_HISTORICAL = 177,
+        [EnumMember]
         Untouched = 178,
         [EnumMember]
         AcceptedNotTaken = 179,
@@ -150,6 +183,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Retasked = 189,
         [EnumMember]
         Test = 190,
+        [EnumMember]
         Timedout = TimedOut,
         [EnumMember]
         UnprocessedSavedActivity = 191,

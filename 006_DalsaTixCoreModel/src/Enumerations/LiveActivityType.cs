@@ -262,74 +262,139 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Alert Task")]
         AlertTask = 1048576,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         [Description("Manual Adhoc")]
         AdhocTask = ManualAdhoc,
+        [EnumMember]
         AneTransport = 4194304,
+        [EnumMember]
         ApprovalActivity = 8388608,
+        [EnumMember]
         Arrival = 16777216,
+        [EnumMember]
         AtoDeparture = 33554432,
+        [EnumMember]
         AtoLoad = 67108864,
+        [EnumMember]
         AtoMove = 134217728,
+        [EnumMember]
         [Description("Auto Design")]
         AutoDesignASP = AutoDesign,
+        [EnumMember]
         Automatic = 1073741825,
+        [EnumMember]
         AutomaticActivity = 1073741826,
+        [EnumMember]
         AutomaticPoolBased = 1073741827,
+        [EnumMember]
         Calculation = 1073741828,
+        [EnumMember]
         DatLoadUnload = 1073741829,
+        [EnumMember]
         DatMove = 1073741830,
+        [EnumMember]
         Data = 1073741831,
+        [EnumMember]
         DataChange = 1073741832,
+        [EnumMember]
         Decision = 1073741833,
+        [EnumMember]
         Delay = 1073741834,
+        [EnumMember]
         Depart = 1073741835,
+        [EnumMember]
         Dispatch = 1073741836,
+        [EnumMember]
         DocumentAutomationActivity = 1073741837,
+        [EnumMember]
         DocumentDeliveryActivity = 1073741838,
+        [EnumMember]
         EmbeddedProcess = 1073741839,
+        [EnumMember]
         Equipment = 1073741840,
+        [EnumMember]
         EquipmentReturn = 1073741841,
+        [EnumMember]
         Event = 1073741842,
+        [EnumMember]
         ExchangeIntegrationActivity = 1073741843,
+        [EnumMember]
         ExternalEvent = 1073741844,
+        [EnumMember]
         FormsProcessingActivity = 1073741845,
+        [EnumMember]
         InboundArrive = 1073741846,
+        [EnumMember]
         InboundDepart = 1073741847,
+        [EnumMember]
         InboundDispatch = 1073741848,
+        [EnumMember]
         InboundLoad = 1073741849,
+        [EnumMember]
         InboundMove = 1073741850,
+        [EnumMember]
         InboundUnload = 1073741851,
+        [EnumMember]
         Load = 1073741852,
+        [EnumMember]
         Manual = 1073741853,
+        [EnumMember]
         ManualActivity = 1073741854,
+        [EnumMember]
         Move = 1073741855,
+        [EnumMember]
         Notification = 1073741856,
+        [EnumMember]
         PDFActionActivity = 1073741857,
+        [EnumMember]
         PDFGenerationActivity = 1073741858,
+        [EnumMember]
         PostProcessingTriggerActivity = 1073741859,
+        [EnumMember]
         ProcessingActivity = 1073741860,
+        [EnumMember]
         RenderingActivity = 1073741861,
+        [EnumMember]
         ReportingActivity = 1073741862,
+        [EnumMember]
         Route = 1073741863,
+        [EnumMember]
         RouteToBusinessAppDataGroup = 1073741864,
+        [EnumMember]
         RouteToContentSourceGroup = 1073741865,
+        [EnumMember]
         RouteToPatternGroup = 1073741866,
+        [EnumMember]
         RouteToUserGroup = 1073741867,
+        [EnumMember]
         Script = 1073741868,
+        [EnumMember]
         ServerTask = 1073741869,
+        [EnumMember]
         TugTransport = 1073741870,
+        [EnumMember]
         Undefined = 1073741871,
+        [EnumMember]
         Unload = 1073741872,
+        [EnumMember]
         WebServiceActivity = 1073741873,
+        [EnumMember]
         WorkAssignmentActivity = 1073741874,
+        [EnumMember]
         WorkPoolBased = 1073741875,
+        [EnumMember]
         WorkbasketRouteToUser = 1073741876,
+        [EnumMember]
         ALL_CURRENT_ACTIVITIES = 1073741877,
+        [EnumMember]
         [Description("Manual Adhoc")]
         AdhocActivity = ManualAdhoc,
+        [EnumMember]
         [Description("Alert Task")]
         AlertActivity = AlertTask,
+        [EnumMember]
         BlockStart = 1073741880,
+        [EnumMember]
         Unknown = 1073741881,
         [EnumMember]
         Default = 1073741882,

@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         WindowsAuthentication=2,
         [EnumMember]
         FederatedSecurity=3,
+        [EnumMember]
         Default = NotSet,
         [EnumMember]
         SystemAccount = WindowsAuthentication,

@@ -47,14 +47,23 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Device")]
         Device,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Basic,
+        [EnumMember]
         JWT,
+        [EnumMember]
         KCD,
+        [EnumMember]
         Kerberos,
+        [EnumMember]
         LWA,
+        [EnumMember]
         NTLM,
+        [EnumMember]
         OAuth,
+        [EnumMember]
         OpenId,
+        [EnumMember]
         Token,
         [EnumMember]
         Default,

@@ -29,7 +29,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         LockedOut,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Active = LoggedOn,
+        [EnumMember]
         ForgotPasswordState = AwaitingChangeForgottenPassword,
         [EnumMember]
         Valid = LoggedOn,

@@ -41,6 +41,7 @@ namespace DalsaTix.Core.Model.Enumerations
         CustomAuth,
         [EnumMember]
         SecureCredentials,
+        [EnumMember]
         ApiKey = APIKey,
         [EnumMember]
         OAuthClientCredentials,

@@ -24,7 +24,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MFPOnlyNoPasswordRequired,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ItemsInRetry,
+        [EnumMember]
         ItemsReadyForCompletion,
     }
 

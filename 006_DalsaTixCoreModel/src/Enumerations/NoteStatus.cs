@@ -16,6 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember, Description("Read")]
         Read,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Active,
     }
 }

@@ -13,7 +13,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         External,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AgilityCMS,
+        [EnumMember]
         ExternalIdP,
     }
 }

@@ -30,20 +30,35 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         CustomService,
         // Members the repositories (017, 037, 054) name.
+        [System.Runtime.Serialization.EnumMember]
         AllExceptROI,
+        [System.Runtime.Serialization.EnumMember]
         AllProcessesGlobalAndLocal,
+        [System.Runtime.Serialization.EnumMember]
         CasesOnly,
+        [System.Runtime.Serialization.EnumMember]
         CustomServicesOnly,
+        [System.Runtime.Serialization.EnumMember]
         DialogsOnly,
+        [System.Runtime.Serialization.EnumMember]
         GlobalProcessesOnly,
+        [System.Runtime.Serialization.EnumMember]
         LinkedCases,
+        [System.Runtime.Serialization.EnumMember]
         LocalProcessesOnly,
+        [System.Runtime.Serialization.EnumMember]
         OpenAndHold,
+        [System.Runtime.Serialization.EnumMember]
         PendingTasks,
+        [System.Runtime.Serialization.EnumMember]
         PendingTasksAssignedToProcess,
+        [System.Runtime.Serialization.EnumMember]
         ProcedureByProcessPhase,
+        [System.Runtime.Serialization.EnumMember]
         TaskProcessesByAssociatedCaseId,
+        [System.Runtime.Serialization.EnumMember]
         TaskProcessesByProcessId,
+        [System.Runtime.Serialization.EnumMember]
         WithUnitTestsOnly,
     }
 }

@@ -28,6 +28,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NotLike,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ValueQuery = 16,
 
         /// <summary>

@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Condition,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         CustomOutcome,
     }
 }

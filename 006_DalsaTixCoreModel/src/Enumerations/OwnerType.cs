@@ -34,6 +34,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ErrorCodes,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         WORKQUEUEDEFINITIONS = WorkType,
         [EnumMember]
         ADSAdmin = 14,
@@ -87,6 +88,7 @@ namespace DalsaTix.Core.Model.Enumerations
         UserRole = 39,
         [EnumMember]
         WorkQueueDefinition = WorkType,
+        [EnumMember]
         WorkQueueDefinitions = WORKQUEUEDEFINITIONS,
         [EnumMember]
         CustomMenu = 41,

@@ -78,10 +78,15 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [EnumMember]
         TestSuite,
+        [EnumMember]
         LegacyAssetsFolder,
+        [EnumMember]
         LegacyAssetsPackage,
+        [EnumMember]
         Normal,
+        [EnumMember]
         Spa,
+        [EnumMember]
         Unknown,
         [EnumMember]
         ProcessAndForm,

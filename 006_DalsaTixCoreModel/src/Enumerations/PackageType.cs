@@ -80,7 +80,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         CustomServiceGroups = 13,
+        [EnumMember]
         Any = 14,
+        [EnumMember]
         None = 15,
         [EnumMember]
         Business_Events = BusinessMonitoring,

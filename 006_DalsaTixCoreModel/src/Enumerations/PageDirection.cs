@@ -20,7 +20,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Previous,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Down,
+        [EnumMember]
         Up,
     }
 }

@@ -60,6 +60,7 @@ namespace DalsaTix.Core.Model.Enumerations
         SystemValue = 32,
         [EnumMember]
         Variable = 33,
+        [EnumMember]
         FormContext = 34,
 
         /// <summary>

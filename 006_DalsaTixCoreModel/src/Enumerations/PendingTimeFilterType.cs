@@ -48,22 +48,39 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MoreThanThirtyDays,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         NotPendingLessThan15Minutes,
+        [EnumMember]
         NotPendingLessThan1Day,
+        [EnumMember]
         NotPendingLessThan1Hour,
+        [EnumMember]
         NotPendingLessThan30Days,
+        [EnumMember]
         NotPendingLessThan30Minutes,
+        [EnumMember]
         NotPendingLessThan5Minutes,
+        [EnumMember]
         NotPendingLessThan7Days,
+        [EnumMember]
         NotPendingOver15Minutes,
+        [EnumMember]
         NotPendingOver1Day,
+        [EnumMember]
         NotPendingOver1Hour,
+        [EnumMember]
         NotPendingOver30Days,
+        [EnumMember]
         NotPendingOver30Minutes,
+        [EnumMember]
         NotPendingOver5Minutes,
+        [EnumMember]
         NotPendingOver7Days,
+        [EnumMember]
         NotSet,
+        [EnumMember]
         Unspecified,
+        [EnumMember]
         Any,
     }
 }

@@ -14,9 +14,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Job,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         JobAttributes,
+        [EnumMember]
         WorkItemField,
+        [EnumMember]
         WorktypeAttributes,
+        [EnumMember]
         Escalated,
         [EnumMember]
         Extended,

@@ -30,6 +30,7 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentSet,
         [EnumMember]
         Node,
+        [EnumMember]
         VariableBusinessData = BusinessData,
     }
 }

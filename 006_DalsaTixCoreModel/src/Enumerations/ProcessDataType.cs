@@ -37,24 +37,43 @@ namespace DalsaTix.Core.Model.Enumerations
         Currency,
         [EnumMember] EntityCollection = 13,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Enhanced = 14,
+        [EnumMember]
         EntityArray = 15,
+        [EnumMember]
         EntityListField = 16,
+        [EnumMember]
         MultichoiceComboBox = 17,
+        [EnumMember]
         MultipleEnhanced = 18,
+        [EnumMember]
         Numeric = 19,
+        [EnumMember]
         NumericField = 20,
+        [EnumMember]
         StaticData = 21,
+        [EnumMember]
         StructuredDoton = 22,
+        [EnumMember]
         Array = 23,
+        [EnumMember]
         Boolean = 24,
+        [EnumMember]
         Decimal = 25,
+        [EnumMember]
         Dropdownlist = 26,
+        [EnumMember]
         ExternalMetadata = 28,
+        [EnumMember]
         Link = 29,
+        [EnumMember]
         MultilineText = 30,
+        [EnumMember]
         StaticList = 31,
+        [EnumMember]
         Text = 32,
+        [EnumMember]
         Unknown = 33,
         [EnumMember]
         Binary = 34,

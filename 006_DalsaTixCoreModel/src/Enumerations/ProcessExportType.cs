@@ -28,7 +28,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         IndividualAssociatedMaps = 2,
+        [EnumMember]
         MapCaseDefinition = IndividualAssociatedMaps,
+        [EnumMember]
         Web = IndividualAssociatedMaps,
         [EnumMember]
         AllFragments = CombineAssociatedMaps,

@@ -47,6 +47,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DataModel = 5,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         MapVariable = Variable,
     }
 }

@@ -155,29 +155,53 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PdfGerenerationProfile = PdfGenerationProfile,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AIProviderIntegration = AIProvider,
+        [EnumMember]
         AIRagIntegration = AIRag,
+        [EnumMember]
         AutoStoreProcess = AutoStore,
+        [EnumMember]
         CcmProcess = CCM,
+        [EnumMember]
         CmisProcess = Cmis,
+        [EnumMember]
         CustomActivityGroup = CustomServiceGroup,
+        [EnumMember]
         DBDotNetAssembly = StoreDotNetAssembly,
+        [EnumMember]
         DBScriptAssembly = StoreScriptAssembly,
+        [EnumMember]
         DigitalAssistant = DigitalAssistantRule,
+        [EnumMember]
         DynamicFormTemplate = DataModel,
+        [EnumMember]
         DynamicsCRMProcess = DynamicsCRM,
+        [EnumMember]
         Eam = CustomServiceGroup,
+        [EnumMember]
         ExchangeProcess = Exchange,
+        [EnumMember]
         KBIndexFieldLink = 86,
+        [EnumMember]
         KapowProcess = Kapow,
+        [EnumMember]
         ProcessVersionPropertyLookupReferenceName = DocumentSetVariables,
+        [EnumMember]
         SharepointProcess = Sharepoint,
+        [EnumMember]
         SignDocProcess = SignDoc,
+        [EnumMember]
         SkinProcessReference = 91,
+        [EnumMember]
         Skin_ClassificationGroup = SkinProcessReference,
+        [EnumMember]
         Test = TestSuite,
+        [EnumMember]
         TrimProcess = Trim,
+        [EnumMember]
         WebServicesIntegration = WebService,
+        [EnumMember]
         Action = 96,
         [EnumMember]
         CaptureBarcodePatchcodeProfile = BarcodePatchcodeProfile,

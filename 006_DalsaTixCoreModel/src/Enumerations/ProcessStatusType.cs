@@ -47,50 +47,95 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         New = 4,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Active = 5,
+        [EnumMember]
         All = 6,
+        [EnumMember]
         Available = 7,
+        [EnumMember]
         AwaitingApproval = Awaiting,
+        [EnumMember]
         Baseline = 9,
+        [EnumMember]
         CheckedIn = 10,
+        [EnumMember]
         Checkin = 11,
+        [EnumMember]
         Checkout = 12,
+        [EnumMember]
         Completed = 13,
+        [EnumMember]
         Created = 14,
+        [EnumMember]
         Current = 15,
+        [EnumMember]
         Deployed = 16,
+        [EnumMember]
         Designer = 17,
+        [EnumMember]
         Development = 18,
+        [EnumMember]
         Disabled = 19,
+        [EnumMember]
         Edited = 20,
+        [EnumMember]
         Enabled = 21,
+        [EnumMember]
         Exported = 22,
+        [EnumMember]
         Finalized = 23,
+        [EnumMember]
         InDevelopment = 24,
+        [EnumMember]
         InEdit = 25,
+        [EnumMember]
         InProgress = 26,
+        [EnumMember]
         Latest = 27,
+        [EnumMember]
         Live = 28,
+        [EnumMember]
         Ongoing = 30,
+        [EnumMember]
         Pending = 31,
+        [EnumMember]
         Prod = 32,
+        [EnumMember]
         ProdActive = 33,
+        [EnumMember]
         Production = 34,
+        [EnumMember]
         Published = 35,
+        [EnumMember]
         Ready = 36,
+        [EnumMember]
         Realtime = 37,
+        [EnumMember]
         Saved_Or_Released = 39,
+        [EnumMember]
         Unknown = 40,
+        [EnumMember]
         Unreleased = 41,
+        [EnumMember]
         WorkInProgress = 42,
+        [EnumMember]
         Both = 43,
+        [EnumMember]
         Invalid = 44,
+        [EnumMember]
         Modified = 45,
+        [EnumMember]
         NeedsUpdating = 46,
+        [EnumMember]
         Official = 47,
+        [EnumMember]
         Open = 48,
+        [EnumMember]
         Publish = 49,
+        [EnumMember]
         Working = 50,
+        [EnumMember]
         ACTIVE = Active,
         [EnumMember]
         Any = 51,

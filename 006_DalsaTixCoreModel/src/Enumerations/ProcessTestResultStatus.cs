@@ -43,8 +43,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Cancelled = 4,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         InProgress = 5,
+        [EnumMember]
         Error = 6,
+        [EnumMember]
         Ready = 7,
     }
 }

@@ -73,63 +73,121 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Job = 10,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Activity = 11,
+        [EnumMember]
         ActivityInitialized = 12,
+        [EnumMember]
         Associated = 13,
+        [EnumMember]
         Async = 14,
+        [EnumMember]
         AutoAuto = 15,
+        [EnumMember]
         AutoHuman = 16,
+        [EnumMember]
         BPM_DA_RULE = 17,
+        [EnumMember]
         BPM_DT_PROCESS = 18,
+        [EnumMember]
         BPM_DT_RULE = 19,
+        [EnumMember]
         BPM_FLOW_RULE = 20,
+        [EnumMember]
         BpmDecisionTree = 21,
+        [EnumMember]
         Case = CaseDefinition,
+        [EnumMember]
         CaseEscalation = 23,
+        [EnumMember]
         CaseMap = 24,
+        [EnumMember]
         CaseProcess = 25,
+        [EnumMember]
         CaseSynchronous = 26,
+        [EnumMember]
         CreateNewJob = 27,
+        [EnumMember]
         DT = 28,
+        [EnumMember]
         DTBusinessRule = 29,
+        [EnumMember]
         DatabaseRule = 30,
+        [EnumMember]
         Decision = 31,
+        [EnumMember]
         DecisionFlow = 32,
+        [EnumMember]
         DecisionMatrix = 33,
+        [EnumMember]
         DecisionTableRule = 34,
+        [EnumMember]
         ExecutableDecisionTable = 35,
+        [EnumMember]
         Floater = 36,
+        [EnumMember]
         Form = 37,
+        [EnumMember]
         Generic = 38,
+        [EnumMember]
         GlobalProcedure = 39,
+        [EnumMember]
         GlobalProcess = 40,
+        [EnumMember]
         HumanAuto = 41,
+        [EnumMember]
         InitialProcess = 42,
+        [EnumMember]
         Library = 43,
+        [EnumMember]
         LocalProcedure = 44,
+        [EnumMember]
         MainProcess = 45,
+        [EnumMember]
         MultiEntry = 46,
+        [EnumMember]
         NestedCaseDefinition = 47,
+        [EnumMember]
         NoProcess = 48,
+        [EnumMember]
         None = 49,
+        [EnumMember]
         Normal = 50,
+        [EnumMember]
         Object = 51,
+        [EnumMember]
         ObjectSynchronous = 52,
+        [EnumMember]
         Partial = 53,
+        [EnumMember]
         Procedure = 54,
+        [EnumMember]
         Process = BusinessProcess,
+        [EnumMember]
         Regular = 56,
+        [EnumMember]
         ReintiatedProcess = 57,
+        [EnumMember]
         Rule = 58,
+        [EnumMember]
         SLA = 59,
+        [EnumMember]
         SampleCase = 60,
+        [EnumMember]
         Service = 61,
+        [EnumMember]
         ServiceProcess = 62,
+        [EnumMember]
         Standard = 63,
+        [EnumMember]
         Template = 64,
+        [EnumMember]
         Test = 65,
+        [EnumMember]
         TransitionRule = 66,
+        [EnumMember]
         UserInterfaceView = 67,
+        [EnumMember]
         Utility = 68,
         [EnumMember]
         AdaptiveCaseMangement = 69,
@@ -137,6 +195,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Ancestor = 70,
         [EnumMember]
         BusinessRuleDecisionTable = 71,
+        [EnumMember]
         CUSTOM_SERVICE = CustomService,
         [EnumMember]
         Calculation = 72,
@@ -168,6 +227,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Maps = 85,
         [EnumMember]
         New = 86,
+        [EnumMember]
         PROCESS = Process,
         [EnumMember]
         Parent = 87,
@@ -177,6 +237,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Production = 89,
         [EnumMember]
         QuickCapture = 90,
+        [EnumMember]
         RULE = Rule,
         [EnumMember]
         Reference = 91,

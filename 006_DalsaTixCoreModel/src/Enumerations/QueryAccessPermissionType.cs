@@ -23,9 +23,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FunctionalAccess = 1,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         DataAccess = MaintenanceAccess,
+        [EnumMember]
         Functional = FunctionalAccess,
+        [EnumMember]
         Execute = FunctionalAccess,
+        [EnumMember]
         ViewQuery = FunctionalAccess,
         [EnumMember]
         ModifyDeleteAllowed = MaintenanceAccess,

@@ -35,16 +35,27 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         System = 3,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         PlainQuery = All,
+        [EnumMember]
         CASE_QUERY = 5,
+        [EnumMember]
         CaseWorkType = 6,
+        [EnumMember]
         Job = JobList,
+        [EnumMember]
         JobQuery = JobList,
+        [EnumMember]
         PERSONAL = 9,
+        [EnumMember]
         Queue = WorkQueue,
+        [EnumMember]
         QueueType = WorkQueue,
+        [EnumMember]
         Server = 12,
+        [EnumMember]
         Sql = All,
+        [EnumMember]
         Work = WorkQueue,
         [EnumMember]
         Flat = 15,

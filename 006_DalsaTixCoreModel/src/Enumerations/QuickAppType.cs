@@ -41,16 +41,27 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         QuickAIAgent = 3,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         BPMMaxApp = 4,
+        [EnumMember]
         CaptureSolutionApp = 5,
+        [EnumMember]
         ClassicQuickApp = 6,
+        [EnumMember]
         QuickApp = QuickWorkflow,
+        [EnumMember]
         QuickProcess = QuickRpa,
+        [EnumMember]
         CaptureSolution = 12,
+        [EnumMember]
         CreateNewJob = 13,
+        [EnumMember]
         GenerativeAI = QuickAIAgent,
+        [EnumMember]
         IntelligentAutomation = QuickRpa,
+        [EnumMember]
         SideDeck = QuickWorkflow,
+        [EnumMember]
         Unknown = All,
         [EnumMember]
         CaptureBasedWorkflow = 20,

@@ -28,6 +28,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TaskCompletionRatio = 2,
+        [EnumMember]
         QualityChecking = CheckingRatio,
     }
 }

@@ -101,10 +101,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         QuickCaptureSolution = 13,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Any = All,
+        [EnumMember]
         CaptureSolution = QuickCaptureSolution,
+        [EnumMember]
         Capture_DocumentGroup = ExtractionGroup,
+        [EnumMember]
         Capture_FolderType = FolderType,
+        [EnumMember]
         SpaPackage = Package,
         [EnumMember]
         Capture = Form,

@@ -24,8 +24,11 @@ namespace DalsaTix.Core.Model.Enumerations
         CaseId = 1,
         // Members the repositories (017, 037, 054) name.
         // The PROCESS_REFERENCE type numbers of ProcessReferenceType.DigitalAssistantRule and ReportingServer.
+        [EnumMember]
         DigitalAssistant = 29,
+        [EnumMember]
         Rule = 3,
+        [EnumMember]
         Variable = 32,
     }
 }

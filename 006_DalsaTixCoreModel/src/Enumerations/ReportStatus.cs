@@ -27,6 +27,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Update = 2,
+        [EnumMember]
         Design = Save,
     }
 }

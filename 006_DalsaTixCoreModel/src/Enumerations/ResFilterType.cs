@@ -35,11 +35,17 @@ namespace DalsaTix.Core.Model.Enumerations
 		[EnumMember]
 		HumanWorker = 3,
 		// Members the repositories (017, 037, 054) name.
+		[EnumMember]
 		Machines = Nonhuman,
+		[EnumMember]
 		Roles = 6,
+		[EnumMember]
 		eResFilterCasUnavailable = 7,
+		[EnumMember]
 		eResFilterManual = 8,
+		[EnumMember]
 		eResFilterSkill = 9,
+		[EnumMember]
 		eResFilterSupervised = 10,
 	}
 }

@@ -33,11 +33,13 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The internal id (the resource info activity's name).
         /// </summary>
+        [EnumMember]
         Id = InternalID,
 
         /// <summary>
         /// The email id (the resource info activity's name).
         /// </summary>
+        [EnumMember]
         Email = EmailAddress
     }
 }

@@ -29,10 +29,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ExcludeResource = 2,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Anyone = 4,
+        [EnumMember]
         NoFilter = 6,
+        [EnumMember]
         AnyUsers = 8,
+        [EnumMember]
         HumanUsers = 9,
+        [EnumMember]
         SystemUsers = 10,
         [EnumMember]
         AllUsers = 11,

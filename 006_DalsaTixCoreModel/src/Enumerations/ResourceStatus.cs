@@ -29,12 +29,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Inactive = 2,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Assigned = Active,
+        [EnumMember]
         Completed = 4,
+        [EnumMember]
         Delegated = 5,
+        [EnumMember]
         Disabled = 6,
+        [EnumMember]
         Enabled = 7,
+        [EnumMember]
         Loan = 9,
+        [EnumMember]
         Queued = 10,
     }
 }

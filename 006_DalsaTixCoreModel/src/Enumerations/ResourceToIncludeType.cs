@@ -29,11 +29,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Both = 2,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AssignedResources = 3,
+        [EnumMember]
         AssignedResourcesAndUser = 4,
+        [EnumMember]
         CurrentResource = 5,
+        [EnumMember]
         SeperateDynamicRoles = 6,
+        [EnumMember]
         Resource = 7,
+        [EnumMember]
         ResourceIdTypeProcessTitle = 8,
     }
 }

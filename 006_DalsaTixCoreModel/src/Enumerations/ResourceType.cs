@@ -97,62 +97,119 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         User = 2097,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AdminManager = 2098,
+        [EnumMember]
         Administrator = 2099,
+        [EnumMember]
         AllResourceTypes = 2100,
+        [EnumMember]
         Any = 2101,
+        [EnumMember]
         AnyGroup = 2102,
+        [EnumMember]
         ApplicationComputerGroup = 2103,
+        [EnumMember]
         ApplicationGroup = 2104,
+        [EnumMember]
         Auditor = 2105,
+        [EnumMember]
         ClientLWSWorker = 2106,
+        [EnumMember]
         ClientWorker = 2107,
+        [EnumMember]
         ComputerGroup = 2108,
+        [EnumMember]
         DataView = 2109,
+        [EnumMember]
         Debug = 2110,
+        [EnumMember]
         DesktopClient = 2111,
+        [EnumMember]
         EveryoneWorkgroup = 2112,
+        [EnumMember]
         ExternalResource = 2113,
+        [EnumMember]
         ExternalResourceRemoteUser = 2114,
+        [EnumMember]
         ExternalWorker = 2115,
+        [EnumMember]
         FloatingRole = RoleFloating,
+        [EnumMember]
         Group = GroupOfWorkers,
+        [EnumMember]
         HumanResource = 2118,
+        [EnumMember]
         HumanResourceRemoteUser = 2119,
+        [EnumMember]
         JobRole = 2120,
+        [EnumMember]
         LWSWorker = 2121,
+        [EnumMember]
         LocalServerAdministratorGroup = 2122,
+        [EnumMember]
         Machine = 2123,
+        [EnumMember]
         MachineResource = 2124,
+        [EnumMember]
         MachineResourceRemoteUser = 2125,
+        [EnumMember]
         Manager = 2126,
+        [EnumMember]
         None = 2127,
+        [EnumMember]
         Person = 2128,
+        [EnumMember]
         Process = 2129,
+        [EnumMember]
         Project = 2130,
+        [EnumMember]
         Referrable = 2131,
+        [EnumMember]
         ReferrableAndSG = 2132,
+        [EnumMember]
         Report = 2133,
+        [EnumMember]
         Resource = 2134,
+        [EnumMember]
         ResourceGroup = 2135,
+        [EnumMember]
         ResourceServerAdministratorGroup = 2136,
+        [EnumMember]
         RobotLWSWorker = 2137,
+        [EnumMember]
         RobotWorker = 2138,
+        [EnumMember]
         RoleType = Role,
+        [EnumMember]
         SecurityGroup = 2140,
+        [EnumMember]
         ServerGroup = 2141,
+        [EnumMember]
         Session = 2142,
+        [EnumMember]
         SimpleResource = 2143,
+        [EnumMember]
         SiteAdministratorGroup = 2144,
+        [EnumMember]
         Supervisor = 2145,
+        [EnumMember]
         Undefined = 2146,
+        [EnumMember]
         Unknown = 2147,
+        [EnumMember]
         UserWorkgroup = 2148,
+        [EnumMember]
         WorkQueue = 2149,
+        [EnumMember]
         WorkerGroup = 2150,
+        [EnumMember]
         WorkerResource = 2151,
+        [EnumMember]
         WorkerWinNtGroup = 2152,
+        [EnumMember]
         WorldGroup = 2153,
+        [EnumMember]
         InternalUser = 2154,
         [EnumMember]
         AccessRole = 2155,

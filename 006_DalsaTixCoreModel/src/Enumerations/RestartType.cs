@@ -24,8 +24,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1650:ElementDocumentationMustBeSpelledCorrectly", Justification = "Reviewed.")]
         [EnumMember]
         RestartAfter = 1,
+        [EnumMember]
         AnyParent = 2,
+        [EnumMember]
         Default = 3,
+        [EnumMember]
         RestartCase = 4,
         [EnumMember]
         RestartCurrentStage = 5,

@@ -23,13 +23,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Floating = 1,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Administrator = 2,
+        [EnumMember]
         Automatic = 3,
+        [EnumMember]
         DeveloperRole = 4,
+        [EnumMember]
         Dynamic = Floating,
+        [EnumMember]
         DynamicRole = Floating,
+        [EnumMember]
         OnTheFlyRole = Floating,
+        [EnumMember]
         Standard = 8,
+        [EnumMember]
         StaticRole = Fixed,
         [EnumMember]
         General = Fixed,

@@ -145,54 +145,103 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Condition = Decision,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Activity = 29,
+        [EnumMember]
         AdvanceEditor = 30,
+        [EnumMember]
         Approval = 31,
+        [EnumMember]
         AutomatedStep = 32,
+        [EnumMember]
         Branching = BranchingRule,
+        [EnumMember]
         BusinessProcessScoringScript = 34,
+        [EnumMember]
         CalculationNode = Expression,
+        [EnumMember]
         CmisToAgilityActivity = 36,
+        [EnumMember]
         Constraint = 37,
+        [EnumMember]
         CssSetting = 38,
+        [EnumMember]
         CustomActivity = Expression,
+        [EnumMember]
         DecisionActivity = Decision,
+        [EnumMember]
         DecisionNode = 41,
+        [EnumMember]
         DecisionRules = 42,
+        [EnumMember]
         DigitalAssistant = 43,
+        [EnumMember]
         DocumentNameScript = 44,
+        [EnumMember]
         DotNetActivity = 45,
+        [EnumMember]
         ExecuteCalcuationNodeSetting = 46,
+        [EnumMember]
         ExecuteRestfulWebService = 47,
+        [EnumMember]
         ExecuteScriptActivity = 48,
+        [EnumMember]
         ExitActivityNode = 49,
+        [EnumMember]
         ExitConditionRule = 50,
+        [EnumMember]
         Message = 51,
+        [EnumMember]
         NodeConnector = 52,
+        [EnumMember]
         Notification = SkinRule,
+        [EnumMember]
         PreConditionRule = 55,
+        [EnumMember]
         ProcessScoreRules = 56,
+        [EnumMember]
         ProcessSkinRule = 57,
+        [EnumMember]
         ScoreRuleEditor = Score,
+        [EnumMember]
         ScoringNode = Score,
+        [EnumMember]
         ScriptTaskActivity = 60,
+        [EnumMember]
         ScriptTaskActivityCode = 61,
+        [EnumMember]
         ScriptTaskInitialScript = 62,
+        [EnumMember]
         ScriptTaskInitialScriptCode = 63,
+        [EnumMember]
         SendEmail = 64,
+        [EnumMember]
         SendEmailActivity = 65,
+        [EnumMember]
         SkinRule = 66,
+        [EnumMember]
         StarterActivity = Precondition,
+        [EnumMember]
         SubFlowPreConditionScript = 68,
+        [EnumMember]
         TaskEventsSetting = 69,
+        [EnumMember]
         UpdateJobCustomerDataActivity = 70,
+        [EnumMember]
         WebServiceActivity = 71,
+        [EnumMember]
         ActivityCompletionRule = 72,
+        [EnumMember]
         ActivityStartRule = 73,
+        [EnumMember]
         Brms = 74,
+        [EnumMember]
         CaseMilestoneRule = 75,
+        [EnumMember]
         CollectionModifierActivityRule = 76,
+        [EnumMember]
         DecisionRule = 77,
+        [EnumMember]
         General = 78,
         [EnumMember]
         AdvanceWorkflowRuleEditor = 79,
@@ -242,6 +291,7 @@ namespace DalsaTix.Core.Model.Enumerations
         OnDependentAction = 102,
         [EnumMember]
         PrecondEventActionCondition = 103,
+        [EnumMember]
         PreconditionRule = PreConditionRule,
         [EnumMember]
         PredictiveModelRule = 104,

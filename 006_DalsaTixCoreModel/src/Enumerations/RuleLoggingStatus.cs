@@ -29,6 +29,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AsynchronousLogging = 2,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Disabled = None,
         [EnumMember]
         EnableLogging = 4,

@@ -23,6 +23,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WorkInProgress = 1,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         CheckedIn = Released,
     }
 }

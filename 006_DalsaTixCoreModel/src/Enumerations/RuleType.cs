@@ -41,8 +41,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DigitalAssistant = 4,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         BusinessRule = 5,
+        [EnumMember]
         Logic = 6,
+        [EnumMember]
         RulesSet = 7,
         [EnumMember]
         None = 8,

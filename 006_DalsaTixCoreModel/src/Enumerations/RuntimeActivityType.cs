@@ -32,6 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         AutomaticAndSTNode = 3,
+        [EnumMember]
         CASE = 4,
     }
 }

@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         DeploymentSchedule,
+        [EnumMember]
         BusinessProcess = JobSchedule,
         [EnumMember]
         OnEvent = 6,

@@ -26,9 +26,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         VBScript,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Dotnetexpress,
+        [EnumMember]
         EcmaScript,
         // The engine's own VBScript dialect (the core's scripting wrapper, 025).
+        [EnumMember]
         Boo = 6,
     }
 }

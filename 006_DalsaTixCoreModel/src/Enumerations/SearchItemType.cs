@@ -110,13 +110,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Package,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         CaptureDocumentType,
+        [EnumMember]
         CaptureForm,
+        [EnumMember]
         DocVariant,
+        [EnumMember]
         Document,
+        [EnumMember]
         DocumentVariant,
+        [EnumMember]
         Process,
+        [EnumMember]
         Variant,
+        [EnumMember]
         WebSite,
         [EnumMember]
         Extraction,

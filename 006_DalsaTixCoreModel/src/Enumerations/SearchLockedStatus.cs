@@ -26,6 +26,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Unlocked,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         LockedByAnyResource = 5,
     }
 }

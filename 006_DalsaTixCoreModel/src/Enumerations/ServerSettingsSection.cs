@@ -242,10 +242,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AIProviderRegionSettings,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         PdfGeneration = PdfGenerationProfile,
+        [EnumMember]
         Separation = SeparationProfile,
+        [EnumMember]
         QuickApps = QuickAppsSettings,
+        [EnumMember]
         Server_ActivityResetLimit = 43,
+        [EnumMember]
         Server_MaximumLoopCount_Activities = 44,
         [EnumMember]
         AIProvierRegionSettings = AIProviderRegionSettings,
@@ -289,7 +294,9 @@ namespace DalsaTix.Core.Model.Enumerations
         Mfa = MultifactorAuthentication,
         [EnumMember]
         Miscellaneous = RetentionPolicy,
+        [EnumMember]
         MultiFactorAuthentication = MultifactorAuthentication,
+        [EnumMember]
         PasswordLogon = PasswordLogOn,
         [EnumMember]
         PasswordLogonSettings = PasswordLogOn,
@@ -313,11 +320,13 @@ namespace DalsaTix.Core.Model.Enumerations
         ScanFormsSettings = ScanForms,
         [EnumMember]
         ScanLogin = ScanForms,
+        [EnumMember]
         ScanVRSProfile = ScanVrsProfile,
         [EnumMember]
         SplitProfile = SeparationProfile,
         [EnumMember]
         TiffConversionProfile = ScanVrsProfile,
+        [EnumMember]
         WhiteList = Whitelist,
         [EnumMember]
         WhitelistSettings = Whitelist,

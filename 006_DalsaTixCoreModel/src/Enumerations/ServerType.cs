@@ -26,7 +26,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DeploymentServer,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         LocalNetwork,
+        [EnumMember]
         PartnerAms,
     }
 }

@@ -37,10 +37,15 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("Transformation")]
         TransformationService,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ALL,
+        [EnumMember]
         Basic,
+        [EnumMember]
         Integration = 8,
+        [EnumMember]
         Interactive,
+        [EnumMember]
         Internal,
         [EnumMember]
         None = 12,

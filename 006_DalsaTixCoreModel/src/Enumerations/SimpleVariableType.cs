@@ -193,27 +193,49 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CURRENCY = Currency,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Attachment = 32768,
+        [EnumMember]
         Attachment_List = 32769,
+        [EnumMember]
         Blob = 32770,
+        [EnumMember]
         Boolean = Bool,
+        [EnumMember]
         ComplexDefinition = 32772,
+        [EnumMember]
         DateAndTime = 32773,
+        [EnumMember]
         DateTime = 32774,
+        [EnumMember]
         HtmlVariable = 32775,
+        [EnumMember]
         IntelligentDate = 32776,
+        [EnumMember]
         IntelligentTime = 32777,
+        [EnumMember]
         JSONString = 32778,
+        [EnumMember]
         LargeStringType = 32779,
+        [EnumMember]
         List = 32780,
+        [EnumMember]
         LocalDate = 32781,
+        [EnumMember]
         None = 32782,
+        [EnumMember]
         Report = 32783,
+        [EnumMember]
         TimeZoneDate = 32784,
+        [EnumMember]
         XmlDocument = 32786,
+        [EnumMember]
         XmlSchemaDocument = 32787,
+        [EnumMember]
         Authentication = 32767,
+        [EnumMember]
         Form = 32788,
+        [EnumMember]
         HttpRequest = 32789,
         [EnumMember]
         CurrencyAmount = Currency,
@@ -226,7 +248,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ShortcutSelected = 32794,
         // The names the digital assistant gives the data object and string types.
+        [EnumMember]
         VariableTypeObject = DataObject,
+        [EnumMember]
         VariableTypeString = String,
         [EnumMember]
         [Description("Document Type Id")]

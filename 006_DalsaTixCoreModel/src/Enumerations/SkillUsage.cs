@@ -26,13 +26,21 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NotUsed,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AnyResource,
+        [EnumMember]
         Basic = ServerLevel,
+        [EnumMember]
         ByCompetency = ServerLevel,
+        [EnumMember]
         Enhanced = ProcessLevel,
+        [EnumMember]
         ProcessWorkload = ProcessLevel,
+        [EnumMember]
         Runtime = NotUsed,
+        [EnumMember]
         SpecificResource = ProcessLevel,
+        [EnumMember]
         WorkType = ProcessLevel,
     }
 }

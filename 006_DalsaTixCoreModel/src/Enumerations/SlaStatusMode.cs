@@ -37,6 +37,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         SlaStatus5,
+        [EnumMember]
         NONE,
     }
 }

@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         GIT,
         [EnumMember]
         Files,
+        [EnumMember]
         Git = GIT,
     }
 }

@@ -25,8 +25,11 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         CheckedOut,
+        [EnumMember]
         CheckedIn = InSourceControl,
+        [EnumMember]
         ForCheckOut = 5,
+        [EnumMember]
         Local = 6,
     }
 }

@@ -122,27 +122,49 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CaptureProjectSharedGroup,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AllExports = 18,
+        [EnumMember]
         DataModel = 19,
+        [EnumMember]
         DefaultClassificationGroup = 20,
+        [EnumMember]
         ExtractionProject = 21,
+        [EnumMember]
         ExtractionScript = 22,
+        [EnumMember]
         FolderType = Folder,
+        [EnumMember]
         FormModule = 24,
+        [EnumMember]
         SecurityDomain = 25,
+        [EnumMember]
         SharedCaptureProject = 26,
+        [EnumMember]
         SharedExtractionProject = 27,
+        [EnumMember]
         SpaPackage = Package,
+        [EnumMember]
         TransformationContainer = 29,
+        [EnumMember]
         Activity = 30,
+        [EnumMember]
         BusinessRuleFragment = 31,
+        [EnumMember]
         Case = 32,
+        [EnumMember]
         DocumentGroup = 33,
+        [EnumMember]
         ExtractionLayout = 34,
+        [EnumMember]
         FolderLayout = 35,
+        [EnumMember]
         Process = BusinessProcess,
+        [EnumMember]
         ProcessMap = 37,
+        [EnumMember]
         SharedClassificationGroup = 38,
+        [EnumMember]
         SharedExtractionGroup = 39,
         [EnumMember]
         Clf = 40,

@@ -193,20 +193,35 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [System.ComponentModel.Description("AIProvider")]
         AIProvider,
+        [EnumMember]
         Connector,
+        [EnumMember]
         DataModelExtension = 60,
+        [EnumMember]
         DeviceSetting,
+        [EnumMember]
         DocConversionProfile,
+        [EnumMember]
         DocumentGroup,
+        [EnumMember]
         DotNetReferences,
+        [EnumMember]
         FieldFormatter,
+        [EnumMember]
         FolderType = Folder,
+        [EnumMember]
         GlobalFieldValidation = 67,
+        [EnumMember]
         HotKeyMapping,
+        [EnumMember]
         Localisation,
+        [EnumMember]
         PdfProfiles,
+        [EnumMember]
         SeparationBarcodePatchcodeProfile,
+        [EnumMember]
         Unknown,
+        [EnumMember]
         Variable,
         [EnumMember]
         DocumentTypeVariant = 76,

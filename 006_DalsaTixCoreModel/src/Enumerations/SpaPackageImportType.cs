@@ -13,8 +13,11 @@ namespace DalsaTix.Core.Model.Enumerations
         AllItemsAndPackageDefinition = 0,
         [EnumMember]
         ItemsOnly = 1,
+        [EnumMember]
         Configuration = 2,
+        [EnumMember]
         FullImport = AllItemsAndPackageDefinition,
+        [EnumMember]
         ImportData = ItemsOnly,
     }
 }

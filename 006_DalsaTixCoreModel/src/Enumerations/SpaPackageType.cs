@@ -15,12 +15,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All = 2,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         NotSet = 4,
+        [EnumMember]
         Application = 5,
+        [EnumMember]
         CaptureProjectSetupPackage = 6,
+        [EnumMember]
         MergePackage = 7,
+        [EnumMember]
         Migration = 8,
+        [EnumMember]
         Preconfigured = 9,
+        [EnumMember]
         Snapshot = 12,
         [EnumMember]
         BPMContent = 13,
@@ -34,6 +41,7 @@ namespace DalsaTix.Core.Model.Enumerations
         SolutionProject = 17,
         [EnumMember]
         Spa3x = 18,
+        [EnumMember]
         Process = 20,
     }
 }

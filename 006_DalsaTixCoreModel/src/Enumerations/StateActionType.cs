@@ -21,7 +21,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Event = 4,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Abort = 8,
+        [EnumMember]
         Cancel = 16,
     }
 }

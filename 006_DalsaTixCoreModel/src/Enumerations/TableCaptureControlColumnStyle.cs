@@ -28,10 +28,15 @@ namespace DalsaTix.Core.Model.Enumerations
         ComboBox = 10,
         [EnumMember]
         Memo = 11,
+        [EnumMember]
         TextColumn = Text,
+        [EnumMember]
         DateColumn = Date,
+        [EnumMember]
         CheckBoxColumn = Boolean,
+        [EnumMember]
         ChoiceColumn = Choice,
+        [EnumMember]
         NumberColumn = Number,
     }
 }

@@ -12,6 +12,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Pending = 0,
         [EnumMember]
         Failed = 1,
+        [EnumMember]
         Running = 2,
     }
 }

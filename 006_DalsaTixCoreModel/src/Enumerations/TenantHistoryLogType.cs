@@ -19,12 +19,18 @@ namespace DalsaTix.Core.Model.Enumerations
         UserLog = 4,
         [EnumMember]
         DocumentVolumeLog = 8,
+        [EnumMember]
         All = WorkerTaskLog | AutoActivityLog | UserLog | DocumentVolumeLog,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         None = 0,
+        [EnumMember]
         TenantActivityLog = 64,
+        [EnumMember]
         Activity = AutoActivityLog,
+        [EnumMember]
         LoggedOnUserCount = UserLog,
+        [EnumMember]
         SystemMonitor = WorkerTaskLog,
     }
 }

@@ -68,41 +68,77 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Inaccessible = 22,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Provisioned = 23,
+        [EnumMember]
         ReScheduled = 24,
+        [EnumMember]
         TimedOut = 25,
+        [EnumMember]
         Unknown = 26,
+        [EnumMember]
         Available = 27,
+        [EnumMember]
         CoolTenantNotReady = 28,
+        [EnumMember]
         CreationConfirmed = 29,
+        [EnumMember]
         Disabled = 30,
+        [EnumMember]
         Enabled = 31,
+        [EnumMember]
         Initializing = 33,
+        [EnumMember]
         Live = 34,
+        [EnumMember]
         Locked = 35,
+        [EnumMember]
         New = 36,
+        [EnumMember]
         NewCoolTenantRequested = 37,
+        [EnumMember]
         NewTenantRequested = 38,
+        [EnumMember]
         Offline = 39,
+        [EnumMember]
         OnHold = 40,
+        [EnumMember]
         Pending = 41,
+        [EnumMember]
         Preload = 42,
+        [EnumMember]
         Succeeded = 43,
+        [EnumMember]
         SucceededForStarter = 44,
+        [EnumMember]
         TenantCreated = 45,
+        [EnumMember]
         TenantCreating = 46,
+        [EnumMember]
         TenantCreationFailed = 47,
+        [EnumMember]
         TenantNotReady = 48,
+        [EnumMember]
         Test = 49,
+        [EnumMember]
         Upgrade = Upgrading,
+        [EnumMember]
         UpgradeError = UpgradeFailed,
+        [EnumMember]
         UpgradeForStarterQueued = 52,
+        [EnumMember]
         UpgradeInProgress = Upgrading,
+        [EnumMember]
         UpgradeQueued = 54,
+        [EnumMember]
         Valid = 55,
+        [EnumMember]
         ZipComponentConnected = 56,
+        [EnumMember]
         ZipComponentConnecting = 57,
+        [EnumMember]
         ZipComponentConnectionFailure = 58,
+        [EnumMember]
         ZipComponentFailure = 59,
     }
 }

@@ -14,8 +14,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Production = 1,
         [EnumMember]
         Development = 2,
+        [EnumMember]
         DevCanBeUpgradedWithWarnings = 3,
+        [EnumMember]
         LiveCanBeUpgradedWithWarnings = 4,
+        [EnumMember]
         UpgradeNotPossible = 5,
     }
 }

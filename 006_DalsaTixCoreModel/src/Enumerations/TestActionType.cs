@@ -36,11 +36,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         VariableValue = 10,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Activity = 11,
+        [EnumMember]
         EventAssertion = 12,
+        [EnumMember]
         ManualStep = 13,
+        [EnumMember]
         VariableAssertion = 14,
+        [EnumMember]
         Create_Node = RunTo,
+        [EnumMember]
         Execute_Process = JobCreation,
     }
 }

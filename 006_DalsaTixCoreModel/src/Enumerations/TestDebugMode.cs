@@ -40,19 +40,31 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NotSet = Normal,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         NONE = Normal,
+        [EnumMember]
         None = Normal,
+        [EnumMember]
         Playback = 8,
+        [EnumMember]
         Recording = 9,
+        [EnumMember]
         Debug = 10,
+        [EnumMember]
         Process_Instance = 11,
+        [EnumMember]
         Test = 12,
+        [EnumMember]
         TestAndDebug = 13,
+        [EnumMember]
         TestEnabled = 14,
+        [EnumMember]
         Test_Framework = 15,
         [EnumMember]
         CreateCaseTest = 16,
+        [EnumMember]
         none = NONE,
+        [EnumMember]
         Intermittent = 17,
     }
 }

@@ -23,14 +23,23 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CaptureProjectBuilder,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Capture,
+        [EnumMember]
         Cebpm,
+        [EnumMember]
         Config,
+        [EnumMember]
         ConfigurationServer,
+        [EnumMember]
         NULL = None,
+        [EnumMember]
         RestApi = 9,
+        [EnumMember]
         Unknown = None,
+        [EnumMember]
         ViewEditor = 11,
+        [EnumMember]
         External = 12,
         [EnumMember]
         CaptureSolution = 13,

@@ -26,8 +26,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         QuickApps,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         CAPTURE_DESIGN,
+        [EnumMember]
         CaptureDesign,
+        [EnumMember]
         PULL,
         [EnumMember]
         Distributed,

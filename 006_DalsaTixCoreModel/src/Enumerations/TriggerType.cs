@@ -19,9 +19,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         JobDuration,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ActivityDueDateTrigger,
+        [EnumMember]
         MapDuration,
+        [EnumMember]
         TargetTime,
+        [EnumMember]
         Time,
     }
 }

@@ -19,12 +19,19 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         PendingExecPostUpgradeScripts,
+        [EnumMember]
         CompleteScript,
+        [EnumMember]
         Default,
+        [EnumMember]
         PostScripts,
+        [EnumMember]
         PreScripts,
+        [EnumMember]
         RollingUpgrades,
+        [EnumMember]
         PreUpgrade,
+        [EnumMember]
         PostUpgrade
     }
 }

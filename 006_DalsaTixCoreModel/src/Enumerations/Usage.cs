@@ -441,121 +441,237 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("Embedded override process")]
         EmbeddedDynamicProcess,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ASSOCIATED_CASE_EVENTS,
+        [EnumMember]
         ActivityDynamicResourceExclusionServerVariable,
+        [EnumMember]
         ActivityInputSource,
+        [EnumMember]
         ActivityNotificationEmailContents,
+        [EnumMember]
         ActivityNotificationEmailSubject,
+        [EnumMember]
         ActivityNotificationFilterContent,
+        [EnumMember]
         ActivityNotificationFilterSubject,
+        [EnumMember]
         ActivityNotificationFilterTaskOpenUrl,
+        [EnumMember]
         ActivityNotificationUrl,
+        [EnumMember]
         ActivityNotification_Content,
+        [EnumMember]
         ActivityNotification_Subject,
+        [EnumMember]
         ActivityNotification_Url,
+        [EnumMember]
         ActivityOutputSource,
+        [EnumMember]
         ActivityRule,
+        [EnumMember]
         ActivityServerVariableInit,
+        [EnumMember]
         ActivityServerVariableInput,
+        [EnumMember]
         ActivityServerVariableMappedOutput,
+        [EnumMember]
         ActivityServerVariableOutput,
+        [EnumMember]
         AdvancedWorkflowRule,
+        [EnumMember]
         AdvancedWorkflowRuleExcluded,
+        [EnumMember]
         AdvancedWorkflowRuleNoOfUsableResUsed,
+        [EnumMember]
         AdvancedWorkflowRule_ExcludedRes,
+        [EnumMember]
         AdvancedWorkflowRule_NoOfUsableResources,
+        [EnumMember]
         AutoCaptureProfile,
+        [EnumMember]
         AutomatedActivityStepRule,
+        [EnumMember]
         BusinessEventDetailInputSource,
+        [EnumMember]
         BusinessEventStateIdInputSource,
+        [EnumMember]
         CSJClientCaseIdentifier,
+        [EnumMember]
         ComplexVariableMember,
+        [EnumMember]
         ConditionalActivityRule,
+        [EnumMember]
         CustomCodeActivityInput,
+        [EnumMember]
         CustomCodeActivityOutput,
+        [EnumMember]
         DATA_MAPPING_XMLEXPRESSIONCONDITION,
+        [EnumMember]
         DEFINE_EP_PROCESS_ID,
+        [EnumMember]
         DEFINE_PROCESS_ID,
+        [EnumMember]
         DEFINE_PROCESS_NAME,
+        [EnumMember]
         DSJDynamicCSJClientProcessDefinitionID,
+        [EnumMember]
         DecisionServerVariableInput,
+        [EnumMember]
         DecisionVariable,
+        [EnumMember]
         DependencyFromRelativeMilestoneMaps,
+        [EnumMember]
         DependencyFromTargetDueDate,
+        [EnumMember]
         DynamicAssignmentRule,
+        [EnumMember]
         Email,
+        [EnumMember]
         EmailContent,
+        [EnumMember]
         EmailContents,
+        [EnumMember]
         EmailSubject,
+        [EnumMember]
         EmailUrl,
+        [EnumMember]
         EventActivityOnCompleteVariableAssociationMatchesEventCompleteVarId,
+        [EnumMember]
         EventActivityOnPendVariableAssociationMatchesEventPendingVarId,
+        [EnumMember]
         Exclude,
+        [EnumMember]
         ExpectedDuration,
+        [EnumMember]
         FinishTime,
+        [EnumMember]
         Include,
+        [EnumMember]
         InputOutput,
+        [EnumMember]
         InputOutputTrigger,
+        [EnumMember]
         LineActivity,
+        [EnumMember]
         MAPPED_INPUT_VARIABLE,
+        [EnumMember]
         MAPPED_OUTPUT_VARIABLE,
+        [EnumMember]
         MAPPED_XML,
+        [EnumMember]
         MAPPED_XML_SCHEMA,
+        [EnumMember]
         MAPPED_XML_VALUES,
+        [EnumMember]
         MailBody,
+        [EnumMember]
         MailSubject,
+        [EnumMember]
         MailUrl,
+        [EnumMember]
         MapFinishDateVariable,
+        [EnumMember]
         MapInitialization,
+        [EnumMember]
         MapNotificationContent,
+        [EnumMember]
         MapNotificationSubject,
+        [EnumMember]
         MapNotificationURL,
+        [EnumMember]
         MapTotalDynamicBudget,
+        [EnumMember]
         MemberVariable,
+        [EnumMember]
         MessageRule,
+        [EnumMember]
         MilestoneNodeAvaliable,
+        [EnumMember]
         MinimumSkilledResourceForSLA,
+        [EnumMember]
         NewJob_CaseIdentifier,
+        [EnumMember]
         NewJob_MappedInput,
+        [EnumMember]
         NewJob_ProcessName,
+        [EnumMember]
         New_Job_AutomaticOutput,
+        [EnumMember]
         NodeDynamicDueDate,
+        [EnumMember]
         NodeDynamicResource,
+        [EnumMember]
         OUTBOUND_EVENTS,
+        [EnumMember]
         OrgActivityAssignmentVariable,
+        [EnumMember]
         Ouput,
+        [EnumMember]
         ProcessCancelTimelimit,
+        [EnumMember]
         ProcessDoneTimeMapInput,
+        [EnumMember]
         RuleInput,
+        [EnumMember]
         ScoreRule,
+        [EnumMember]
         ScoreRuleInput,
+        [EnumMember]
         Subject,
+        [EnumMember]
         SuspendReasonExpressionVariable,
+        [EnumMember]
         TaskEventsSettings,
+        [EnumMember]
         Url,
+        [EnumMember]
         VARIABLE_DEFAULTVALUE,
+        [EnumMember]
         XMLActivityExpressionVariable,
+        [EnumMember]
         XMLActivityNodeVariable,
+        [EnumMember]
         XMLActivityVariableAssociationMatchesSchemaVarId,
+        [EnumMember]
         XMLActivityVariableAssociationMatchesValueVarId,
+        [EnumMember]
         XMLActivityVariableAssociationMatchesXMLVarId,
+        [EnumMember]
         XMLActivityXMLVariable,
+        [EnumMember]
         XMLActivityXSDVariable,
+        [EnumMember]
         XMLDocSource,
+        [EnumMember]
         XMLExpressionSchemaVariable,
+        [EnumMember]
         XMLExpressionVariableInLineActivity,
+        [EnumMember]
         XMLSchemaSource,
+        [EnumMember]
         XMLValueDocSource,
+        [EnumMember]
         XMLValueNodeSource,
+        [EnumMember]
         XMLValueSource,
+        [EnumMember]
         XmlExpressionMemberVar,
+        [EnumMember]
         XmlExpressionSchemaVar,
+        [EnumMember]
         XmlExpressionVariable,
+        [EnumMember]
         XmlExpressionXSD,
+        [EnumMember]
         XmlScriptSchemaVariable,
+        [EnumMember]
         XmlScriptVariable,
+        [EnumMember]
         ofCompletingNode,
+        [EnumMember]
         ofDecisionNode,
+        [EnumMember]
         Reference,
     }
 }

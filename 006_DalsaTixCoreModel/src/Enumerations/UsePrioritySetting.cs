@@ -31,9 +31,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UsingSpecificPriority = 3,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         MANUAL = 4,
+        [EnumMember]
         SetPriority = 6,
+        [EnumMember]
         SortPriority = 7,
+        [EnumMember]
         RemovePriority = 11,
         [EnumMember]
         Equal = 12,

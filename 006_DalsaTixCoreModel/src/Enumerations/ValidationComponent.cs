@@ -31,7 +31,9 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         TransformationDesigner,
+        [EnumMember]
         BatchClass,
+        [EnumMember]
         None,
     }
 }

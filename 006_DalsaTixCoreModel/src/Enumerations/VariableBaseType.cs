@@ -26,8 +26,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         XmlExpression,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         NormalVariable,
+        [EnumMember]
         StringVariable,
+        [EnumMember]
         XmlDocVariable,
         [EnumMember]
         Parameter,

@@ -32,12 +32,19 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         VariableNotFound,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Automation,
+        [EnumMember]
         Case,
+        [EnumMember]
         None,
+        [EnumMember]
         Normal,
+        [EnumMember]
         Other,
+        [EnumMember]
         Process,
+        [EnumMember]
         Reference,
         [EnumMember]
         Found,

@@ -75,25 +75,45 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Standard = 10,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         DBLocaleSpecific = 11,
+        [EnumMember]
         DDMonYYHHMMSSAMPM = 12,
+        [EnumMember]
         DatabaseUTCTime = 13,
+        [EnumMember]
         Date = UniversalSortableDateFormat,
+        [EnumMember]
         DateOnly = 15,
+        [EnumMember]
         DateTime = 16,
+        [EnumMember]
         DateTimeFormat24Hr = 17,
+        [EnumMember]
         DateTimeUsingShortDatePattern = 18,
+        [EnumMember]
         DayMonthYearHoursMinutesSeconds = 19,
+        [EnumMember]
         DbDateTime = UniversalSortableDateFormat,
+        [EnumMember]
         Enterprise = 21,
+        [EnumMember]
         GMT = 22,
+        [EnumMember]
         ISO8601 = UniversalSortableDateFormat,
+        [EnumMember]
         ProfiledTime = 24,
+        [EnumMember]
         System = 25,
+        [EnumMember]
         UI = 26,
+        [EnumMember]
         UTC = UniversalSortableDateFormat,
+        [EnumMember]
         UTCDate = 28,
+        [EnumMember]
         UTCFormat = 29,
+        [EnumMember]
         UserDefined = 30,
         [EnumMember]
         DotNetFormat = 31,

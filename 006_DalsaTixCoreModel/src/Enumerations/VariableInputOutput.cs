@@ -26,8 +26,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InputOutput,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         InputVariables = 5,
+        [EnumMember]
         None,
+        [EnumMember]
         Undefined = 9,
     }
 }

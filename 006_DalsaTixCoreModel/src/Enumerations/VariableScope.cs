@@ -23,9 +23,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Case,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Public = 5,
+        [EnumMember]
         User = 7,
+        [EnumMember]
         View,
+        [EnumMember]
         Project = 11,
     }
 }

@@ -31,6 +31,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Speed,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Heuristic,
     }
 }

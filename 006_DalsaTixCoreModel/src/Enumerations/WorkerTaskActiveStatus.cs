@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// </summary>
         [EnumMember]
         Active,
+        [EnumMember]
         ReadyToRun = 3,
     }
 }

@@ -38,16 +38,27 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember, System.ComponentModel.Description("Completed")]
         Completed = 4,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         Due = 6,
+        [EnumMember]
         Executing = 8,
+        [EnumMember]
         New = 10,
+        [EnumMember]
         None = 11,
+        [EnumMember]
         NotStarted = 12,
+        [EnumMember]
         Pending = 13,
+        [EnumMember]
         Queued = 14,
+        [EnumMember]
         Running = 15,
+        [EnumMember]
         Suspended = 16,
+        [EnumMember]
         Waiting = 18,
+        [EnumMember]
         ReadyToRun = 19,
         [EnumMember]
         EntryAdded = 20,

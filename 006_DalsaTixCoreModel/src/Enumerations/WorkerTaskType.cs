@@ -445,41 +445,77 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FetchMfpLogFiles = 67,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         AnalyzeStatus = 68,
+        [EnumMember]
         AutoDeleteActivityLogs = 69,
+        [EnumMember]
         BrowseWorkerTaskOnSite = 70,
+        [EnumMember]
         CheckDatabaseStatus = 71,
+        [EnumMember]
         CheckTableSpaceForQuarterLock = 72,
+        [EnumMember]
         CleanWorkFile = 73,
+        [EnumMember]
         CleanupRequestLogTable = 74,
+        [EnumMember]
         CollectMonitorReportingData = 75,
+        [EnumMember]
         DefragmentIndex = 76,
+        [EnumMember]
         DeprecateAllComponents = 77,
+        [EnumMember]
         DeprecateAllInstances = 78,
+        [EnumMember]
         IndexDocument = 79,
+        [EnumMember]
         KeysForSnapshotCollectionsUpdate = 81,
+        [EnumMember]
         MarkDeletedAssetsForFullTextSearch = 82,
+        [EnumMember]
         MarkUnchangedAssetsForReindexingFullTextSearch = 83,
+        [EnumMember]
         PollBatchPerformance = 84,
+        [EnumMember]
         PopulateSpecializationInstanceTables = 85,
+        [EnumMember]
         ProcessContentViewQueries = 86,
+        [EnumMember]
         ProcessDeployedInstances = 87,
+        [EnumMember]
         ProcessUndeployedComponents = 89,
+        [EnumMember]
         ProcessUndeployedInstances = 90,
+        [EnumMember]
         ReadWorkFile = 91,
+        [EnumMember]
         RebuildAssetPublications = 92,
+        [EnumMember]
         RemoveExpiredWorkFile = 93,
+        [EnumMember]
         RemoveExpiredWorkTemp = 94,
+        [EnumMember]
         RemoveOrphanedAttachmentRelatedFilesForFile = 95,
+        [EnumMember]
         RemoveRecentlyDeletedAttachmentRelatedFilesForFile = 96,
+        [EnumMember]
         RemoveStaleDesignJobs = 97,
+        [EnumMember]
         RepeatingBackup = 98,
+        [EnumMember]
         ServerRegistryChannelScheduledRebuild = 99,
+        [EnumMember]
         TenancyActivation = 102,
+        [EnumMember]
         TransformExecutedTasks = 103,
+        [EnumMember]
         UpdateAlanextAssetSync = 104,
+        [EnumMember]
         UpdateContentViewActiveProcesses = 105,
+        [EnumMember]
         UpdateIndexStatistics = 106,
+        [EnumMember]
         UpdateStatistics = 107,
         [EnumMember]
         CaptureBatchExpiration = 110,

@@ -30,16 +30,19 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The current node (the activity's name).
         /// </summary>
+        [EnumMember]
         CurrentNode = Node,
 
         /// <summary>
         /// The attribute value (the activity's name).
         /// </summary>
+        [EnumMember]
         AttributeValue = Attribute,
 
         /// <summary>
         /// The source value as XML (the activity's name).
         /// </summary>
+        [EnumMember]
         SourceValueAsXml = XMLString
     }
 }

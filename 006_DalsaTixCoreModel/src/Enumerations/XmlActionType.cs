@@ -29,16 +29,19 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The add action (the executor's name).
         /// </summary>
+        [EnumMember]
         Add = AddAction,
 
         /// <summary>
         /// The delete action (the executor's name).
         /// </summary>
+        [EnumMember]
         Delete = DeleteAction,
 
         /// <summary>
         /// The modify action (the executor's name).
         /// </summary>
+        [EnumMember]
         Modify = ModifyAction
     }
 }

@@ -30,28 +30,51 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MFPOnlyNoPasswordRequired,
         // Members the repositories (017, 037, 054) name.
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Completions,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentFailure,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentFatalFailure,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EnterUntilValid,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Entire,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         None,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotReady,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Phone,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Ready,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Resume,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Start,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SupportsNone,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Suspend,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Tablet,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         UI,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ValidateUntilExit,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Watch,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WatchAndWait,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Assigned,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Completed,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Definition,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PartiallyReady,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Yes,
     }
 
@@ -75,6 +98,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.ComponentModel.Description("Removed")]
         Removed,
         // Members the repositories (017, 037, 054) name.
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         [System.ComponentModel.Description("Active")]
         Running = Active,
     }
@@ -109,8 +133,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         UseVariable,
         // Members the repositories (017, 037, 054) name.
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Category = UseClassificationGroup,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ServerVariable = UseVariable,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ProcessData = UseVariable,
     }
 
@@ -176,6 +203,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Confirmation = 2,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Toast = 3,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Confirm = Confirmation,
     }
 
@@ -278,6 +306,7 @@ namespace DalsaTix.Core.Model.Enumerations
         UseHttpVerb,
 
         // The name the OpenAPI integrator gives the operation id mode.
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         APIType = UseOperationID,
     }
 
@@ -291,7 +320,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Job = Process,
         // Members the repositories (017, 037, 054) name.
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Global = Case,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Local = Process,
     }
 
@@ -343,10 +374,15 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Below,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MiniViewerBottomLabelLeft = Below,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MiniViewerLeftLabelLeft = Left,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MiniViewerRightLabelLeft = Right,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MiniViewerTopLabelLeft = Above,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TopLeft = MiniViewerTopLabelLeft,
     }
 
@@ -543,8 +579,11 @@ namespace DalsaTix.Core.Model.Enumerations
         DesignActivity = 20,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DotNetActivity = 21,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Applications = 22,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         _4_STEP_NODE = 23,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         migrated = 24,
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -552,6 +591,7 @@ namespace DalsaTix.Core.Model.Enumerations
 
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Production = 26,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Automatic = AutomaticCapture,
     }
 
@@ -586,17 +626,29 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BranchingRuleXorType = 16,
         // Members the repositories (017, 037, 054) name.
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AVAILABLE_EVENT_PROCESSED = 32,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BRANCHING_RULE_XOR = BranchingRuleXorType,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BranchEvalXOR = BranchingRuleXorType,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Logging = 256,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MULTIPLE_STATE_NODE = HasStateOrigins,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NodeVisitLog = HasStateOrigins,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SCORING_EVALUATION_AVAILABLE = EvaluateScoreWhenActivityBecomesAvailable,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SCORING_EVALUATION_COMPLETED = EvaluateScoreWhenActivityIsCompleted,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ShouldEvaluateScoreWhenAvailable = EvaluateScoreWhenActivityBecomesAvailable,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ShouldEvaluateScoreWhenCompleted = EvaluateScoreWhenActivityIsCompleted,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         evaulateScoreWhenAvailable = EvaluateScoreWhenActivityBecomesAvailable,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         evaulateScoreWhenCompleted = EvaluateScoreWhenActivityIsCompleted,
     }
 
@@ -1020,271 +1072,537 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Start = 177,
         // Members the repositories (017, 037, 054) name.
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Activity = 178,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ActivityType = 179,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ApprovalActivity = 180,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ApprovalActivityView = 181,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AutoEndActivity = 182,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AutoStartActivity = 183,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CSharpScriptActivity = 184,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Call = 185,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CaseActivityBegin = 186,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CaseActivityBeginOrEnd = 187,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CaseActivityEnd = 188,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Chat = 189,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ChatBotActivity = 190,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Custom = 191,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CustomServiceType = 192,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CustomUserExtension3 = 193,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DataCaptureActivity = 194,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DecisionEndorsementDecision = 195,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentCaptureActivity = 196,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentReview = DocumentReviewCaptureActivity,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Dummy = 198,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Email = 200,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Embedded = 201,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EmbeddedProcessNode = 202,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EndActivity = 203,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EndorsementDecision = 204,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EscalationActivity = 205,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EscalationActivityView = 206,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Fax = 207,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormActivityBegin = 208,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormActivityBeginOrEnd = 209,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormActivityEnd = 210,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormCaptureActivity = 211,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormWrapUpReview = 212,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormWrapUpReviewView = 213,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Group = 214,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         IDPIntegration = 215,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         IntermediateActivityBegin = 216,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         IntermediateActivityBeginOrEnd = 217,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         IntermediateActivityEnd = 218,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         IntermediateMessage = 219,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Invalid = 220,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         JobOwner = 221,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         LinkSendState = 224,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         LinkSendStateEnd = 225,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         LinkWaitState = 226,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         LinkWaitStateEnd = 227,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         LinkedProcess = 228,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MapStart = 229,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Message = 230,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Milestone = 231,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NormalData = ValidationCaptureActivity,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotificationActivity = 233,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotificationActivityView = 234,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Open = 235,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ParallelGateway = 236,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Process = 237,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Research = 238,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ReviewActivity = 239,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ReviewActivityView = 240,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         RoutingMerge = 241,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SUBPROC = 242,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Scan = ScanCaptureActivity,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SendAndReceiveNode = 244,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ServiceActivity = 245,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ServiceActivityView = 246,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Sms = 247,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Social = 248,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StartActivity = 249,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StopActivity = 250,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StopActivityView = 251,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StoredProcedureNode = 252,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SubProcess = 253,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Subflow = 254,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SurveyActivity = 255,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SurveyActivityView = 256,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TimerActivity = 257,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TopLevelLink = 258,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Undefined = 259,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Unknown = 260,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         VBDotNetScriptActivity = 261,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Voice = 262,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WIPCustomExtended = 263,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Web = 264,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Work = 265,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WorkQueue = 266,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WorkStart = 267,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BatchLog = 268,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CreateMessage = 269,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DispatchMessage = 270,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ExportProcess = 271,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ImportProcess = 272,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         KCMFetch = 273,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         KCMInsert = 274,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         KCMUpdate = 275,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         NotifyMessage = 276,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SetTargetProcess = 277,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SetTargetProcessInstance = 278,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SetTargetProcessWork = 279,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SignDataUpdate = 280,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SignExecuteAction = 281,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SignReleaseApproval = 282,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WebServiceCall = 283,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WebServiceWithEndPointCall = 284,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WorkBasketCleanUpByDataLabel = 285,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WorkBasketCleanUpByDataObject = 286,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WorkBasketReset = 287,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WorkBasketSave = 288,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WorkBasketSaveByDataLabel = 289,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WorkBasketSaveByDataObject = 290,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BusinessRule = 291,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ANC = 292,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ActionItem = 293,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ActiveDirectory = 294,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ActivityNode = 295,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AgilityRobot = 296,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AssignSchedule = 297,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Auto = 298,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AutoIndexing = 299,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AutoRecognize = 300,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AutoTrain = 301,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AzureFunction = 302,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BDI = 303,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BarcodeDetection = 304,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BarcodePatchcodeDetectionActivity = 305,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BarcodeRecognition = 306,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Binarization = 307,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         BusinessRuleSync = 308,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CancelActivity = 309,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Capture = 310,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Capture2 = 311,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Capture3 = 312,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CaptureActivity = 313,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Classification = 314,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ComObjectNode = 315,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CompleteActivity = 316,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CompleteJob = 317,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CompositeActivity = 318,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CompositeCapture = 319,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ContentModel = 320,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ContentVerifier = 321,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ContrastAndNoiseRemoval = 322,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CreateNewJob = 323,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         CreateSubJob = 324,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DataAccess = 325,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DecisionNode = 326,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Delay = 327,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Design = 328,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DigitalSignatureValidator = 329,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentConversionActivity = 330,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentConverter = 331,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentCreation = 332,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentFormNode = 333,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentLanguageDetector = 334,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentSeparationClassification = 335,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Docverifier = 336,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DotNet = 337,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DotNetScriptCS = 338,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DotNetScriptVB = 339,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Edit = 340,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         End = 341,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EndNode = 342,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Excel = 343,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ExportService = 344,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Extraction = 345,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ExtractionActivity = 346,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormGeneration = 347,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormModuleNode = 348,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormNode = 349,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         FormSet = 350,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         HITNotification = 351,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         HITRouting = 352,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         HITSelection = 353,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         IfElse = 354,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ImageCaptureActivity = 355,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ImageProcessingActivity = 356,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ImportData = 357,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Index = 358,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Job = 359,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         JobOwnerInfoActivity = 360,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         JoinSchedule = 361,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         KEL = 362,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         KTM = 363,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         LearningActivity = 364,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         LivsReader = 365,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         LivsVision = 366,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MIEvaluation = 367,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Machine = 368,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ManualDocumentation = 369,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Microservice = 370,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         MilestoneTask = 371,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         OCR = 372,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Office = 373,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Office365Auth = 374,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Ordinary = OrdinaryActivity,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         OrientationAndScaling = 376,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PDFGeneration = 377,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PDFGenerationCaptureActivity = 378,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PDFMerge = 379,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Parallel = 380,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PasswordChecker = 381,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Payment = 382,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Pdf = 383,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PdfMetadataExtractor = 384,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PdfUpdater = 385,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PdfWatermarking = 386,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Prediction = 387,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ProcessInternal = 388,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ProcessWeb = 389,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Repository = 390,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         RestfulService = RESTfulService,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ResumeOtherActivity = 391,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ReviewCaptureDocumentActivity = DocumentReviewCaptureActivity,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ReviewValidation = 393,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         RobotAdapter = 394,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         RoboticProcessAutomation = 395,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         RwfInvokeProcess = 396,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SQLLookup = 397,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ScanActivity = 398,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Script = 399,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ScriptTask = 400,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SignDocuments = 401,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Spider = 402,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Splitter = 403,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StartNode = 404,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StartTimedEvent = 405,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StickyNote = 406,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StopEvent = 407,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SubJobActivity = 408,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Subsequence = 409,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SurfaceNode = 410,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SuspendActivity = 411,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SuspendJob = 412,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Switch = 413,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         SyncActivity = 414,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Synchronize = 415,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TOC = 416,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TakeActivity = 417,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Task = 418,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Telegram = 419,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TextAnalysis = 420,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TransformationActivity = 421,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         User = 422,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Validation = ValidationCaptureActivity,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ValidationActivity = 424,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Validator = 425,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         VerbalIdentity = 426,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Verification = VerificationCaptureActivity,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         VerificationActivity = 428,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         VerificationForm = 429,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         VrsExtractionActivity = 430,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Wait = 431,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WebForm = 432,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         WebService = 433,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         While = 434,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         XML = 435,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         XSLT = 436,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AssignNode = 437,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ClassificationActivityNode = 438,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DocumentReviewStepNode = 439,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DotNetMethodNode = 440,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ExtractionActivityNode = 441,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ImageProcessingActivityNode = 442,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PDFGenerationActivityNode = 443,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ValidationStepNode = 444,
+        [global::System.Runtime.Serialization.EnumMemberAttribute()]
         VerificationStepNode = 445,
         [EnumMember]
         AttachmentNode = 446,

@@ -26,15 +26,25 @@ namespace DalsaTix.Core.Model.Capture.Projects
 		[EnumMember]
 		DocumentGroup,
 		// Members the repositories (017, 037, 054) name.
+		[EnumMember]
 		Classification,
+		[EnumMember]
 		ClassificationAndExtraction,
+		[EnumMember]
 		ClassificationSingleDocType,
+		[EnumMember]
 		Dependent,
+		[EnumMember]
 		Distribution,
+		[EnumMember]
 		Extraction,
+		[EnumMember]
 		Group,
+		[EnumMember]
 		Interactive,
+		[EnumMember]
 		Unknown,
+		[EnumMember]
 		Union,
 		[EnumMember]
 		Capture,

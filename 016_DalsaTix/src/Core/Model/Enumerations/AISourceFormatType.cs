@@ -22,8 +22,11 @@ namespace DalsaTix.Core.Model.Enumerations
         UnKnown = None,
         [EnumMember]
         Document = 5,
+        [EnumMember]
         Unknown = UnKnown,
+        [EnumMember]
         DocumentId = 6,
+        [EnumMember]
         Text = Narration,
         [EnumMember]
         DocumentVersionBinaryDataId = 8,

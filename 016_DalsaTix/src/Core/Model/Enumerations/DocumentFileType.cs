@@ -71,16 +71,23 @@ namespace DalsaTix.Core.Model.Enumerations
         xps = 26,
         [EnumMember]
         json = 27,
+        [EnumMember]
         GIF = gif,
+        [EnumMember]
         JPEG = jpeg,
+        [EnumMember]
         PNG = png,
         [EnumMember]
         Undetermined = 31,
         [EnumMember]
         UnKnown = 32,
+        [EnumMember]
         INVALID_DOCUMENT_TYPE = 33,
+        [EnumMember]
         Invalid = 34,
+        [EnumMember]
         OriginalFormat = 35,
+        [EnumMember]
         Unknown = 36,
         [EnumMember]
         ElectronicOrOCR = 37,

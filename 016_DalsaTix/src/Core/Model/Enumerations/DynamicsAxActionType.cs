@@ -19,6 +19,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Search,
         [EnumMember]
         QueryEntity,
+        [EnumMember]
         Merge,
     }
 }

@@ -82,8 +82,11 @@ namespace DalsaTix.Core.Model.Enumerations
         Folder = 10002,
         [EnumMember]
         Document = 10003,
+        [EnumMember]
         DocumentAttachments = 10004,
+        [EnumMember]
         IndexingConstant = 10005,
+        [EnumMember]
         Repository = 10006,
     }
 }

@@ -45,14 +45,18 @@ namespace DalsaTix.Core.Model.Enumerations
         MCPServer = 17,
         [EnumMember]
         AIRag = 18,
+        [EnumMember]
         ImportSettingConnections = ImportSettings,
+        [EnumMember]
         WebServices = WebService,
+        [EnumMember]
         Git = GIT,
         [EnumMember]
         Kapow = 22,
         [EnumMember]
         WebServiceReference = 23,
         // A member the repositories name.
+        [EnumMember]
         Resource = 28,
     }
 }

@@ -17,6 +17,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MCPReference = 3,
         // Members the repositories (017, 037, 054) name.
+        [EnumMember]
         ProcessAIProvider = 5,
     }
 }

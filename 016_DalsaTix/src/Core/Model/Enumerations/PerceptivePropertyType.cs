@@ -27,9 +27,13 @@ namespace DalsaTix.Core.Model.Enumerations
         COMPOSITE,
         [EnumMember]
         ARRAY,
+        [EnumMember]
         DateRange,
+        [EnumMember]
         DateTime,
+        [EnumMember]
         Image,
+        [EnumMember]
         Text,
     }
 }

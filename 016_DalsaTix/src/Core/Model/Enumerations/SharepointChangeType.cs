@@ -14,8 +14,11 @@ namespace DalsaTix.Core.Model.Enumerations
         ItemDeleted = 1,
         [EnumMember]
         ItemUpdated = 2,
+        [EnumMember]
         Add = ItemAdded,
+        [EnumMember]
         Delete = ItemDeleted,
+        [EnumMember]
         Update = ItemUpdated,
     }
 }

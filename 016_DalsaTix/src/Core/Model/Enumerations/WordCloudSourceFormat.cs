@@ -16,6 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Undetermined,
         [EnumMember]
         PlainText,
+        [EnumMember]
         DocumentId,
         [EnumMember]
         DocumentVersionBinaryDataId,
