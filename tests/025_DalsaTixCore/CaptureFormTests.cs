@@ -65,7 +65,7 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void ADocumentTypesScanValidationVerificationAndReviewFormsAreSavedWithTheControlOfEachFieldsType()
+        public void ADocumentTypesScanValidationVerificationAndReviewFormsAreSavedAndStoredWithTheControlOfEachFieldsType()
         {
             Repositories.Register<IFormRepository>();
             var invoice = new DocumentType { ParentDocumentType = new DocumentTypeIdentity { Id = "D0" } };
@@ -86,7 +86,8 @@ namespace Tests.Core
 
                 var saved = session.Saved;
                 Assert.Equal(new[] { FormType.ManagedDocument, FormType.ValidationForm, FormType.VerificationForm, FormType.DocumentReviewForm }, saved.Select(f => f.FormType).ToArray());
-                foreach (var form in saved)
+                // Each form as the store keeps and reads it (017 AddForm / GetForm).
+                foreach (var form in saved.Select(f => Assert.IsType<DocumentForm>(FormFactory.CreateFormBasedOnTypeAndData(f.FormType, FormFactory.ConvertFormToXml(f)))))
                 {
                     Assert.IsType<TextFieldCaptureControl>(form.GetFormControlUsingId("F1"));
                     Assert.IsType<CheckBoxCaptureControl>(form.GetFormControlUsingId("F2"));
@@ -98,7 +99,7 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void AFolderTypesScanValidationVerificationAndReviewFormsAreSavedWithTheCaptureControlOfEachFieldsType()
+        public void AFolderTypesScanValidationVerificationAndReviewFormsAreSavedAndStoredWithTheCaptureControlOfEachFieldsType()
         {
             Repositories.Register<IFormRepository>();
             Repositories.Register<ITransConfigRepository>();
@@ -127,7 +128,7 @@ namespace Tests.Core
 
                 var saved = session.Saved;
                 Assert.Equal(new[] { FormType.ScanForm, FormType.ValidationForm, FormType.VerificationForm, FormType.DocumentReviewForm }, saved.Select(f => f.FormType).ToArray());
-                foreach (var form in saved)
+                foreach (var form in saved.Select(f => Assert.IsType<FolderForm>(FormFactory.CreateFormBasedOnTypeAndData(f.FormType, FormFactory.ConvertFormToXml(f)))))
                 {
                     Assert.IsType<TextFieldCaptureControl>(form.GetFormControlUsingId("F1"));
                     Assert.IsType<CheckBoxCaptureControl>(form.GetFormControlUsingId("F2"));

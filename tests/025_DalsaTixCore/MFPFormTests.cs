@@ -61,7 +61,35 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void TheMFPScanCreateNewJobFormIsSavedThroughTheFormServiceWithItsLoadEventAndStartPauseAndClearKeysWired()
+        public void TheMFPTakeActivityFormOfAStepWithBoolDateDoubleStringAndCurrencyVariablesIsSavedWithAControlForEach()
+        {
+            Repositories.Register<IActivityRepository>();
+            // The step's process, read from the store: no nodes, no variables of its own.
+            Repositories.Register<IProcessRepository>();
+            Repositories.Register<INodeRepository>().On("GetNodes", a => new NodeSummaryCollection());
+            Repositories.Register<IVariableRepository>().On("GetVariables2", a => new VariableCollection());
+            var step = Approve(false);
+            // The codes a process's variables carry.
+            foreach (var v in new[] { ("Paid", VariableType.Bool), ("Due", VariableType.Date), ("Rate", VariableType.Double), ("Note", VariableType.String), ("Fee", VariableType.Currency) })
+            {
+                step.Activities[0].InputVariables.Add(new Variable { Identity = new VariableIdentity { Id = v.Item1, Name = v.Item1, DisplayName = v.Item1 }, VariableType = v.Item2 });
+            }
+
+            using (var session = new FormServiceSession())
+            {
+                FormBuilderFactory.CreateFormBuilder(FormType.MFPTakeActivity, step).GenerateForm(FormServiceSession.Id);
+
+                var tablet = Assert.IsType<MFPTakeActivityForm>(Assert.Single(session.Saved).TabletForm);
+                Assert.IsType<TouchCheckBoxControl>(tablet.GetFormControl("Paid_input"));
+                Assert.IsType<TouchCalendarControl>(tablet.GetFormControl("Due_input"));
+                Assert.Equal(FieldTypesTextBox.Decimal, Assert.IsType<TouchTextBoxControl>(tablet.GetFormControl("Rate_input")).FieldType);
+                Assert.Equal(FieldTypesTextBox.Unstructured, Assert.IsType<TouchTextBoxControl>(tablet.GetFormControl("Note_input")).FieldType);
+                Assert.Equal(FieldTypesTextBox.Amount, Assert.IsType<TouchTextBoxControl>(tablet.GetFormControl("Fee_input")).FieldType);
+            }
+        }
+
+        [Fact]
+        public void TheMFPScanCreateNewJobFormIsSavedThroughTheFormServiceWithABoolVariablesCheckBoxItsLoadEventAndStartPauseAndClearKeysWired()
         {
             var data = new BuildCNJFormData
             {
@@ -71,12 +99,14 @@ namespace Tests.Core
 
             using (var session = new FormServiceSession())
             {
-                session.Services.Host<IProcessService>("ProcessService").On("GetProcessInitialization2", a => new ProcessInitialization())
+                var paid = new JobVariable { Id = "PAID", DisplayName = "Paid", VariableType = VariableType.Bool, Value = "False" };
+                session.Services.Host<IProcessService>("ProcessService").On("GetProcessInitialization2", a => new ProcessInitialization { InputVariables = new JobVariableCollection { paid } })
                     .On("GetProcessCaptureSettings", a => new ProcessCaptureSettings { ClassificationGroup = new ClassificationGroupIdentity() });
                 FormBuilderFactory.CreateFormBuilder(FormType.MFPScanCreateNewJob, data).GenerateForm(FormServiceSession.Id);
 
                 var tablet = Assert.IsType<MFPScanCNJForm>(Assert.Single(session.Saved).TabletForm);
                 Assert.Contains(tablet.GetAllControlsOfForm(), c => c.Name == "buttonScan");
+                Assert.IsType<TouchCheckBoxControl>(tablet.GetFormControl("PAID"));
                 Assert.Equal(2, tablet.FormEvents.Find(e => e.EventType == FormEventType.MFPStartButtonPressed).Actions.Count);
                 Assert.Single(tablet.FormEvents.Find(e => e.EventType == FormEventType.MFPClearButtonPressed).Actions);
                 Assert.Equal("GetScanVrsProfile", Assert.Single(tablet.FormEvents.Find(e => e.EventType == FormEventType.Loaded).Actions).Identity.Name);

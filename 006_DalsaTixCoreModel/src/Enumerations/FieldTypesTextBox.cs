@@ -61,12 +61,12 @@ namespace DalsaTix.Core.Model.Enumerations
         Text = 24,
         [EnumMember]
         Uri = 25,
-        Unstructured = 26,
-        Amount = 27,
-        ynDate = 29,
-        ynDecimal = 30,
-        ynNumeric = 31,
-        ynText = 32,
+        [EnumMember] Unstructured = 26,
+        [EnumMember] Amount = 27,
+        [EnumMember] ynDate = 29,
+        [EnumMember] ynDecimal = 30,
+        [EnumMember] ynNumeric = 31,
+        [EnumMember] ynText = 32,
 
         /// <summary>
         /// Bool (name of the legacy form upgrade).

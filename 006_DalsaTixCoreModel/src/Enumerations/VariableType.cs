@@ -222,7 +222,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Reference = 28682,
         [EnumMember]
-        Boolean = 28683,
+        Boolean = Bool,
         [EnumMember]
         Int = 28684,
         [EnumMember]
@@ -240,7 +240,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DataField = 28691,
         [EnumMember]
-        DateTime = 28692,
+        DateTime = Date,
         [EnumMember]
         EntityDateTime = 28693,
         [EnumMember]
@@ -250,95 +250,95 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CapturePage = 0x7ff6,
         // Members the repositories (017, 037, 054) name. Their values fit the Int16 VAR_TYPE column.
-        AssetData = 28696,
-        Attachment = 28697,
-        BooleanType = 28698,
-        BusinessData = 28699,
-        CCMDataBackboneVariable = 28700,
-        CSharpCaseBasedAssignmentVariable = 28701,
-        CaptureDataSynchronization = 28702,
-        CaptureDocumentData = 28703,
-        CaptureObject = 28704,
-        CaptureVerificationResults = 28705,
-        CaseData = 28706,
-        ChecklistItemVariable = 28707,
-        ChecklistQueryVariable = 28708,
-        ChecklistVariable = 28709,
-        ComplexAsXml = 28710,
-        ComplexDefinition = 28711,
-        ComplexValue = 28712,
-        ComplexVariable = 28713,
-        CustomVariable = 28714,
-        DataObjectVariable = 28715,
-        DataSet = 28716,
-        DateTimeFixed = 28717,
-        DateTimeGMT = 28718,
-        DateTimeGMTRounded = 28719,
-        DesignTimeText = 28720,
-        DocumentClassification = 28721,
-        DocumentData = 28722,
-        DocumentFolder = 28723,
-        DocumentScanning = 28724,
-        DocumentSystemField = 28725,
-        DocumentVariable = 28726,
-        Dynamic = 28727,
-        EntityAttribute = 28728,
-        EntityList = 28729,
-        EntityVariable = 28730,
-        ErrorCodes = 28731,
-        Expression = 28732,
-        ExternalProcessVariableId = 28733,
-        Fax = 28734,
-        File = 28735,
-        FolderData = 28736,
-        FolderSystemField = 28737,
-        FolderVariable = 28738,
-        Form = 28739,
-        GlobalCaptureVar = 28740,
-        GlobalDateTime = 28741,
-        GlobalText = 28742,
-        Group = 28743,
-        InternalRegex = 28744,
-        InternalRegexList = 28745,
-        JSONDocument = 28746,
-        JobCriticalData = 28747,
-        JobVarEvent = 28748,
-        JobVariable = 28749,
-        Json = 28750,
-        JsonExpressionVariable = 28751,
-        LegacyDateTime = 28752,
-        ListLong = 28753,
-        ListString = 28754,
-        ListTable = 28755,
-        LongDate = 28756,
-        MultipleChoice = 28757,
-        Outcome = 28758,
-        PendingCapture = 28759,
-        ProcessCaptureVar = 28760,
-        ProcessHeader_DO_NOT_USE = 28761,
-        ProcessVariable = 28762,
-        Regex = 28763,
-        RegexList = 28764,
-        ResourceSettings = 28765,
-        SharedAssetData = 28766,
-        SqlDateTime = 28767,
-        StringFixed = 28768,
-        StringVariable = 28769,
-        SystemDynamicComplex = 28770,
-        TextArea = 28771,
-        Time = 28772,
-        TorrovioXmlExpression = 28773,
-        VarBytesLongString = 28774,
-        VarDate = 28775,
-        VarDateTime = 28776,
-        VariableDefinition = 28777,
-        XMLDocumentVariable = 28778,
-        XmlDocument = 28780,
-        XmlExpressionVariable = 28781,
-        XmlMemory = 28782,
-        XmlVariable = 28783,
-        XmlVariablePathElement = 28784,
-        XmlVariables = 28785,
+        [EnumMember] AssetData = 28696,
+        [EnumMember] Attachment = 28697,
+        [EnumMember] BooleanType = 28698,
+        [EnumMember] BusinessData = 28699,
+        [EnumMember] CCMDataBackboneVariable = 28700,
+        [EnumMember] CSharpCaseBasedAssignmentVariable = 28701,
+        [EnumMember] CaptureDataSynchronization = 28702,
+        [EnumMember] CaptureDocumentData = 28703,
+        [EnumMember] CaptureObject = 28704,
+        [EnumMember] CaptureVerificationResults = 28705,
+        [EnumMember] CaseData = 28706,
+        [EnumMember] ChecklistItemVariable = 28707,
+        [EnumMember] ChecklistQueryVariable = 28708,
+        [EnumMember] ChecklistVariable = 28709,
+        [EnumMember] ComplexAsXml = 28710,
+        [EnumMember] ComplexDefinition = 28711,
+        [EnumMember] ComplexValue = 28712,
+        [EnumMember] ComplexVariable = 28713,
+        [EnumMember] CustomVariable = 28714,
+        [EnumMember] DataObjectVariable = 28715,
+        [EnumMember] DataSet = 28716,
+        [EnumMember] DateTimeFixed = 28717,
+        [EnumMember] DateTimeGMT = 28718,
+        [EnumMember] DateTimeGMTRounded = 28719,
+        [EnumMember] DesignTimeText = 28720,
+        [EnumMember] DocumentClassification = 28721,
+        [EnumMember] DocumentData = 28722,
+        [EnumMember] DocumentFolder = 28723,
+        [EnumMember] DocumentScanning = 28724,
+        [EnumMember] DocumentSystemField = 28725,
+        [EnumMember] DocumentVariable = 28726,
+        [EnumMember] Dynamic = 28727,
+        [EnumMember] EntityAttribute = 28728,
+        [EnumMember] EntityList = 28729,
+        [EnumMember] EntityVariable = 28730,
+        [EnumMember] ErrorCodes = 28731,
+        [EnumMember] Expression = 28732,
+        [EnumMember] ExternalProcessVariableId = 28733,
+        [EnumMember] Fax = 28734,
+        [EnumMember] File = 28735,
+        [EnumMember] FolderData = 28736,
+        [EnumMember] FolderSystemField = 28737,
+        [EnumMember] FolderVariable = 28738,
+        [EnumMember] Form = 28739,
+        [EnumMember] GlobalCaptureVar = 28740,
+        [EnumMember] GlobalDateTime = 28741,
+        [EnumMember] GlobalText = 28742,
+        [EnumMember] Group = 28743,
+        [EnumMember] InternalRegex = 28744,
+        [EnumMember] InternalRegexList = 28745,
+        [EnumMember] JSONDocument = 28746,
+        [EnumMember] JobCriticalData = 28747,
+        [EnumMember] JobVarEvent = 28748,
+        [EnumMember] JobVariable = 28749,
+        [EnumMember] Json = 28750,
+        [EnumMember] JsonExpressionVariable = 28751,
+        [EnumMember] LegacyDateTime = 28752,
+        [EnumMember] ListLong = 28753,
+        [EnumMember] ListString = 28754,
+        [EnumMember] ListTable = 28755,
+        [EnumMember] LongDate = 28756,
+        [EnumMember] MultipleChoice = 28757,
+        [EnumMember] Outcome = 28758,
+        [EnumMember] PendingCapture = 28759,
+        [EnumMember] ProcessCaptureVar = 28760,
+        [EnumMember] ProcessHeader_DO_NOT_USE = 28761,
+        [EnumMember] ProcessVariable = 28762,
+        [EnumMember] Regex = 28763,
+        [EnumMember] RegexList = 28764,
+        [EnumMember] ResourceSettings = 28765,
+        [EnumMember] SharedAssetData = 28766,
+        [EnumMember] SqlDateTime = 28767,
+        [EnumMember] StringFixed = 28768,
+        [EnumMember] StringVariable = 28769,
+        [EnumMember] SystemDynamicComplex = 28770,
+        [EnumMember] TextArea = 28771,
+        [EnumMember] Time = 28772,
+        [EnumMember] TorrovioXmlExpression = 28773,
+        [EnumMember] VarBytesLongString = 28774,
+        [EnumMember] VarDate = 28775,
+        [EnumMember] VarDateTime = 28776,
+        [EnumMember] VariableDefinition = 28777,
+        [EnumMember] XMLDocumentVariable = 28778,
+        [EnumMember] XmlDocument = 28780,
+        [EnumMember] XmlExpressionVariable = 28781,
+        [EnumMember] XmlMemory = 28782,
+        [EnumMember] XmlVariable = 28783,
+        [EnumMember] XmlVariablePathElement = 28784,
+        [EnumMember] XmlVariables = 28785,
         [EnumMember]
         ASDateTime = 28787,
         [EnumMember]
@@ -347,7 +347,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ArrayVariableType = 28789,
         [EnumMember]
         Asset = 28790,
-        BOOLEAN = 28791,
+        [EnumMember] BOOLEAN = 28791,
         [EnumMember]
         Batch = 28792,
         [EnumMember]
@@ -380,7 +380,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ContinousInteger = 28806,
         [EnumMember]
         Custom = 28807,
-        DATETIME = 28808,
+        [EnumMember] DATETIME = 28808,
         [EnumMember]
         DCMDocument = 28809,
         [EnumMember]
@@ -444,7 +444,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Fixed = 28841,
         [EnumMember]
-        FixedDecimal = 28842,
+        FixedDecimal = Decimal,
         [EnumMember]
         FolderFilter = 28843,
         [EnumMember]
@@ -474,11 +474,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Instructions = 28856,
         [EnumMember]
-        Int16 = 28857,
+        Int16 = Short,
         [EnumMember]
-        Int32 = 28858,
+        Int32 = Long,
         [EnumMember]
-        Integer = 28859,
+        Integer = Short,
         [EnumMember]
         Java = 28860,
         [EnumMember]
@@ -508,7 +508,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ListSimpleText = 28873,
         [EnumMember]
-        LongInteger = 28874,
+        LongInteger = Long,
         [EnumMember]
         LongNumber = 28875,
         [EnumMember]
@@ -522,14 +522,14 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MixedMediaAttachment = 28880,
         [EnumMember]
-        Money = 28881,
+        Money = Currency,
         [EnumMember]
         MultiLineText = 28882,
         [EnumMember]
         MultiPicklistArray = 28883,
         [EnumMember]
         MultiTier = 28884,
-        NUMBER = 28885,
+        [EnumMember] NUMBER = 28885,
         [EnumMember]
         NotSpecified = 28886,
         [EnumMember]
@@ -553,7 +553,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RatingNumber = 28896,
         [EnumMember]
-        Real = 28897,
+        Real = Double,
         [EnumMember]
         Realtime = 28898,
         [EnumMember]
@@ -607,7 +607,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Undefined = 28924,
         [EnumMember]
-        Unstructured = 28925,
+        Unstructured = String,
         [EnumMember]
         Url = 28926,
         [EnumMember]
@@ -632,10 +632,10 @@ namespace DalsaTix.Core.Model.Enumerations
         DocumentID = 28937,
         [EnumMember]
         FolderID = 28938,
-        CompositeJson = 28939,
-        XmlType = 28940,
-        CaptureDocumentVariableDataTypeId = 28941,
-        Choice = 28942,
+        [EnumMember] CompositeJson = 28939,
+        [EnumMember] XmlType = 28940,
+        [EnumMember] CaptureDocumentVariableDataTypeId = 28941,
+        [EnumMember] Choice = 28942,
         [EnumMember]
         TextVariable = 29500,
         [EnumMember]
@@ -678,7 +678,7 @@ namespace DalsaTix.Core.Model.Enumerations
         World = 32774,
         [EnumMember]
         Data = 29513,
-        Password = 32775,
+        [EnumMember] Password = 32775,
         [EnumMember]
         EncryptedString = 29514,
         [EnumMember]

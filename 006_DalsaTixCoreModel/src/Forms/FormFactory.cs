@@ -298,10 +298,12 @@ namespace DalsaTix.Core.Model.Forms
                     form = new MFPTakeActivityForm();
                     form = (Form)XmlConverter.ConvertFromXml(xml, typeof(MFPTakeActivityForm));
                     break;
-                // Unlisted types convert as SimpleForm, matching the fallback in CreateForm.
+                // Unlisted types convert as the class the XML holds: a document or folder form
+                // (stored under types such as ManagedDocument or ScanForm), else a SimpleForm,
+                // matching the fallback in CreateForm.
                 default:
                     form = new SimpleForm();
-                    form = (Form)XmlConverter.ConvertFromXml(xml, typeof(SimpleForm));
+                    form = (Form)XmlConverter.ConvertFromXml(xml, xml.Contains("<DocumentForm ") ? typeof(DocumentForm) : xml.Contains("<FolderForm ") ? typeof(FolderForm) : typeof(SimpleForm));
                     break;
             }
             return form;
@@ -430,10 +432,10 @@ namespace DalsaTix.Core.Model.Forms
                     case FormType.MFPTakeActivityForm:
                         xml = XmlConverter.ConvertToXml(form as MFPTakeActivityForm);
                         break;
-                    // For an unlisted type that is not a SimpleForm, the "as" cast passes null to
-                    // the converter.
+                    // An unlisted type is written as the form's own class, so a document or folder
+                    // form keeps its data.
                     default:
-                        xml = XmlConverter.ConvertToXml(form as SimpleForm);
+                        xml = XmlConverter.ConvertToXml(form);
                         break;
                 }
             }

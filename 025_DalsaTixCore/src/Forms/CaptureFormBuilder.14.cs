@@ -115,7 +115,6 @@ namespace DalsaTix.Core.Forms
                             }
                             tabIndex += 1;
                             break;
-                        case VariableType.DateTime:
                         case (VariableType)CustomVariableType.CaptureDate:
                             subControl = form.GetFormControl(variable.Identity.Id + variablePostFix);
                             if (subControl == null)

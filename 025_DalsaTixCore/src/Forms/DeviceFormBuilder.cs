@@ -770,7 +770,6 @@ namespace DalsaTix.Core.Forms
         case VariableType.Decimal:
         case VariableType.Money:
           // Long, Decimal and Money are all bounded by the decimal range and entered as Decimal.
-          // Integer uses the Int64 range.
           fieldControl.MinValue = Decimal.MinValue.ToString(CultureInfo.InvariantCulture);
           fieldControl.MaxValue = Decimal.MaxValue.ToString(CultureInfo.InvariantCulture);
           fieldControl.FieldType = FieldTypesTextBox.Decimal;
@@ -785,12 +784,6 @@ namespace DalsaTix.Core.Forms
         case VariableType.Short:
           fieldControl.MinValue = Int16.MinValue.ToString(CultureInfo.InvariantCulture);
           fieldControl.MaxValue = Int16.MaxValue.ToString(CultureInfo.InvariantCulture);
-          fieldControl.FieldType = FieldTypesTextBox.Numeric;
-          break;
-
-        case VariableType.Integer:
-          fieldControl.MinValue = Int64.MinValue.ToString(CultureInfo.InvariantCulture);
-          fieldControl.MaxValue = Int64.MaxValue.ToString(CultureInfo.InvariantCulture);
           fieldControl.FieldType = FieldTypesTextBox.Numeric;
           break;
 

@@ -330,11 +330,9 @@ namespace DalsaTix.Core.Forms
         case VariableType.Boolean:
           return FormControlType.CheckBox;
         case VariableType.Int16:
-        case VariableType.Int32:
         case VariableType.String:
         case VariableType.Double:
         case VariableType.Long:
-        case VariableType.Integer:
         case VariableType.Decimal:
         case VariableType.Currency:
         case VariableType.GlobalVariable:
@@ -1087,10 +1085,8 @@ namespace DalsaTix.Core.Forms
       switch (variable.VariableType)
       {
         case VariableType.Int16:
-        case VariableType.Int32:
         case VariableType.Double:
         case VariableType.Long:
-        case VariableType.Integer:
         case VariableType.Decimal:
         case VariableType.Currency:
           {

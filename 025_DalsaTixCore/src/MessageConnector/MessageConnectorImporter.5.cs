@@ -480,10 +480,6 @@ namespace DalsaTix.Core.MessageConnector
                         convertedValue = short.Parse(value, CultureInfo.InvariantCulture);
                         break;
 
-                    case VariableType.Integer:
-                        convertedValue = int.Parse(value, CultureInfo.InvariantCulture);
-                        break;
-
                     case VariableType.Float:
                         convertedValue = float.Parse(value, CultureInfo.InvariantCulture);
                         break;

@@ -42,11 +42,7 @@ namespace DalsaTix.Core.ProcessAssembly
             this.CodeGenerator.StartIf("variableValue != null", IndentLevel.Level5);
             this.CodeGenerator.AddCodeStatement("try {", IndentLevel.Level6);
             this.CodeGenerator.AddNewLine();
-            if (processVariableWeight.VariableType == (int)VariableType.DateTime)
-            {
-                this.CodeGenerator.AddCodeStatement(variableName + " = (DateTime)variableValue;", IndentLevel.Level6);
-            }
-            else if (processVariableWeight.VariableType == (int)VariableType.Date)
+            if (processVariableWeight.VariableType == (int)VariableType.Date)
             {
                 this.CodeGenerator.AddCodeStatement(variableName + " = GetDateValueFromVariableValue(variableValue);", IndentLevel.Level6);
             }
@@ -73,18 +69,6 @@ namespace DalsaTix.Core.ProcessAssembly
             {
                 case VariableType.Date:
                     code += " " + variableName + " " + weightOperator + " DateTime.Parse(\"" + EscapeStringLiteral(value) + "\")";
-                    break;
-
-                case VariableType.DateTime:
-                    if (string.IsNullOrEmpty(value))
-                    {
-                        code += " " + variableName + " " + weightOperator + " null";
-                    }
-                    else
-                    {
-                        code += " " + variableName + " " + weightOperator + " DateTime.Parse(\"" + EscapeStringLiteral(value) + "\")";
-                    }
-
                     break;
 
                 case VariableType.String:

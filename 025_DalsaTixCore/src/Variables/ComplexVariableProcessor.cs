@@ -624,7 +624,6 @@ namespace DalsaTix.Core.Variables
                 case VariableType.Decimal:
                     return Convert.ToDouble(cell.ExplicitValue, CultureInfo.InvariantCulture) == Convert.ToDouble(column.Value, CultureInfo.InvariantCulture);
                 case VariableType.Date:
-                case VariableType.DateTime:
                     // Dates and date-times are compared by calendar day only, so 10:00 and 18:00
                     // on the same day match.
                     return Convert.ToDateTime(cell.ExplicitValue, CultureInfo.InvariantCulture).Date == Convert.ToDateTime(column.Value, CultureInfo.InvariantCulture).Date;
