@@ -117,6 +117,19 @@ namespace Tests.DocumentServices
             Assert.Equal(RotationType.Left90, _repository.GetDocumentById(_document.Id).Pages[0].Rotation);
         }
 
+        [Fact]
+        public void UnloadingACommittedBatchKeepsItsEditsAndUnlocksIt()
+        {
+            var total = new FieldIdentity(TestRepository.Field(_document, "Total").Id);
+            _services.SetDocumentFieldAsInvalid(Info, _document.Id, total, "Total is missing");
+
+            _services.UnloadBatch(Info, SessionState.Committed);
+
+            var root = _repository.GetFolderById(_loaded.Folder.Id);
+            Assert.Null(root.LockedBy);
+            Assert.Equal("Total is missing", TestRepository.Field(root.Documents.Single(), "Total").ErrorDescription);
+        }
+
         private static ConfigurationManager Configuration()
         {
             var file = Path.Combine(Path.GetTempPath(), "documentservices-test-" + Guid.NewGuid().ToString("N") + ".config");

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.DataLayer.Exceptions;
 using Galtarix.CEBPM.ThinClient.DocumentServices;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization;
@@ -42,6 +43,28 @@ namespace Tests.DocumentServices
             target = TestRepository.Open();
             var folderId = Fill(services, target, services.ExportFolder(_info, folder.Id), (t, info) => t.ImportFolder(_info, info));
             Assert.Equal(images, target.GetFolderById(folderId).Documents[0].Pages.Select(p => Bytes(p.SourceFile)));
+        }
+
+        [Fact]
+        public void TheSourceCleanUpDeletesTheTransferredDocumentAndFolderAndLeavesTheTargetCopies()
+        {
+            var source = TestRepository.Open();
+            var document = TestRepository.NewDocument(source);
+            var image = Bytes(document.Pages[0].SourceFile);
+            var services = DocumentServicesFactory.GetService("transfer", source, ConfigurationManager.GetInstance());
+            var target = TestRepository.Open();
+            var copyId = Fill(services, target, services.ExportDocument(_info, document.Id), (t, info) => t.ImportDocument(_info, info));
+
+            var folder = TestRepository.NewDocument(source).ParentFolder;
+            var folderCopyId = Fill(services, target, services.ExportFolder(_info, folder.Id), (t, info) => t.ImportFolder(_info, info));
+
+            services.CleanUpTransferredDocument(_info, document.Id);
+            services.CleanUpTransferredFolder(_info, folder.Id);
+
+            Assert.Throws<RepositoryException>(() => source.GetDocumentById(document.Id));
+            Assert.Throws<RepositoryException>(() => source.GetFolderById(folder.Id));
+            Assert.Equal(image, Bytes(target.GetDocumentById(copyId).Pages[0].SourceFile));
+            Assert.Equal(image, Bytes(target.GetFolderById(folderCopyId).Documents[0].Pages[0].SourceFile));
         }
 
         public void Dispose()

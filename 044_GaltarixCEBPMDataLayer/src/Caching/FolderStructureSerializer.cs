@@ -41,6 +41,14 @@ namespace Galtarix.CEBPM.DataLayer.Caching
 
         internal protected override IFolder DeserializeObject(Repository repository, IFolder folder, Stream stream, ISessionScope session, ITransactionScope transaction)
         {
+            // An in-memory repository keeps the folder itself, so it is taken from there (with no
+            // session or transaction to reload through), locked as it was when written.
+            if (repository.InMemory)
+            {
+                var entity = (FolderEntity)Model.Deserialize(stream, null, typeof(FolderEntity));
+                return repository.GetFolderById(entity.GetIdAsString(), entity.Context.FolderLock, entity.Context.LockId);
+            }
+
             var folderObj = (Folder)base.DeserializeObject(repository, folder, stream, session, transaction);
             folderObj.FolderEntity.Context.DocumentStreamRetriever = _docStreamRetriever;
 
