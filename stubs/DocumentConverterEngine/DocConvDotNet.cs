@@ -167,7 +167,8 @@ namespace galtarix.tna
         }
 
         /// <summary>
-        /// Writes the lines on A4 pages in the standard Helvetica font, which a PDF reader always has.
+        /// Writes the lines on A4 pages in the standard Helvetica font, which a PDF reader always has,
+        /// in its Windows ANSI encoding (umlauts, euro sign).
         /// </summary>
         private static void WriteTextPdf(string[] lines, string path)
         {
@@ -178,6 +179,7 @@ namespace galtarix.tna
                 font.Elements["/Type"] = new PdfName("/Font");
                 font.Elements["/Subtype"] = new PdfName("/Type1");
                 font.Elements["/BaseFont"] = new PdfName("/Helvetica");
+                font.Elements["/Encoding"] = new PdfName("/WinAnsiEncoding");
                 document.Internals.AddObject(font);
 
                 for (var first = 0; first == 0 || first < lines.Length; first += linesPerPage)
@@ -191,7 +193,7 @@ namespace galtarix.tna
                     foreach (var line in lines.Skip(first).Take(linesPerPage))
                         content.Append('(').Append(line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") '\n");
                     content.Append("ET");
-                    page.Contents.AppendContent().CreateStream(Encoding.ASCII.GetBytes(content.ToString()));
+                    page.Contents.AppendContent().CreateStream(Encoding.GetEncoding(1252).GetBytes(content.ToString()));
                 }
 
                 document.Save(path);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DalsaTix.Common.Caching;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
@@ -41,6 +42,28 @@ namespace Tests.CoreWorker
                     Assert.Contains(written, filter.TaskType);
                     object systemLevel = filter.SystemLevel;
                     Assert.True(systemLevel == null || (bool)systemLevel == task.SystemLevel, "the worker asks for tasks of another system level");
+                }
+            }
+            finally
+            {
+                CoreWorkerSettings.ServiceProfile = null;
+            }
+        }
+
+        [Fact]
+        public void TheCloudOcrWorkerAsksTheCoreForTheOutstandingOcrTasks()
+        {
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            var pool = new JobThreadPoolSettings { Id = "1", Size = 1, WorkerTasks = string.Join(",", CoreWorkerConstants.JobWorkerTasks) };
+            CoreWorkerSettings.ServiceProfile = new CoreWorkerServiceProfile { CustomJobThreadPools = new JobThreadPoolSettingsCollection { pool } };
+            try
+            {
+                using (var server = new CoreServiceListener().Host<IServerService>("ServerService").On("TakeWorkerTasks", a => new WorkerTaskCollection()).On("GetOutstandingOcrWorkerTasks", a => 3))
+                using (var threadPools = new CoreWorkerThreadPools())
+                {
+                    WorkerFactory.CreateTaskWorker(new WorkerTask(WorkerTaskType.CloudOCRSystemTask), threadPools).DoWork(TimeSpan.Zero, null, null);
+
+                    Assert.Contains("GetOutstandingOcrWorkerTasks", server.Calls.Select(c => c.Key));
                 }
             }
             finally

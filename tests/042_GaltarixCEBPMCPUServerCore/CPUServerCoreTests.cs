@@ -42,7 +42,7 @@ namespace Tests.CPUServerCore
     /// The transformation server's engine (042) as its host (043) builds it. The workflow server's
     /// services are stand-ins of the contracts the engine is handed.
     /// </summary>
-    public class CPUServerCoreTests : IDisposable
+    public partial class CPUServerCoreTests : IDisposable
     {
         private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "042_" + Path.GetRandomFileName())).FullName;
         private const string Settings = "<CEBPM_Settings><Common_Settings><DataLayerConfiguration RepositoryDBConnectionString='Server=db' /></Common_Settings></CEBPM_Settings>";

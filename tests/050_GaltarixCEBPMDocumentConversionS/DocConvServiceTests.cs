@@ -58,6 +58,13 @@ namespace Tests.DocumentConversionService
         }
 
         [Fact]
+        public void ConvertKeepsTheUmlautsAndTheEuroSignOfAText()
+        {
+            using (var pdf = UglyToad.PdfPig.PdfDocument.Open(ConvertText("Müller, Größen, 1.234,56 €")))
+                Assert.Contains("Müller, Größen, 1.234,56 €", pdf.GetPage(1).Text);
+        }
+
+        [Fact]
         public void ExtractMovesEachFileOfTheArchiveOut()
         {
             var zip = Path.Combine(_folder, "in.zip");

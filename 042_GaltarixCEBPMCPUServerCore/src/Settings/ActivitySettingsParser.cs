@@ -9,7 +9,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.Settings
     /// Reads the settings of one capture action from its configuration XML: each setting is the
     /// element named like the setting (the PDF text extraction mode is PdfTextExtractionMode, as the
     /// core writes it), wherever it stands in the action; a setting that is missing or unreadable
-    /// keeps its default.
+    /// keeps its default. The enhancement profile is the ScanVrsProfile element's XML, and its
+    /// ImageEnhancementSettings switches the enhancement on.
     /// </summary>
     public static class ActivitySettingsParser
     {
@@ -25,9 +26,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.Settings
         {
             XElement action = XElement.Parse(xml);
             var settings = new ImageProcessingSettings(
-                ReadBool(action, "ImageEnhancementEnabled", false),
+                ReadBool(action, "ImageEnhancementSettings", false),
                 ReadBool(action, "DiscardBlankPages", false),
-                ReadText(action, "ScanVrsProfile") ?? string.Empty);
+                action.DescendantsAndSelf("ScanVrsProfile").Select(e => e.ToString()).FirstOrDefault() ?? string.Empty);
 
             settings.ConvertPageImages = ReadBool(action, "ConvertPageImages", settings.ConvertPageImages);
             settings.ForceGenerateImageThumbnails = ReadBool(action, "ForceGenerateImageThumbnails", settings.ForceGenerateImageThumbnails);

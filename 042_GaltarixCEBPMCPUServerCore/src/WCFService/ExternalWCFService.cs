@@ -297,9 +297,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.WCFService
 
             var settings = (ImageProcessingRuntimeActivitySettings)XmlConverter.ConvertFromXml(imageProcessingSettings.Replace(QcNodeMark, string.Empty), typeof(ImageProcessingRuntimeActivitySettings));
             return CaptureAction("ImageProcessingCapture", "ImageProcessing",
-                new XElement("ImageEnhancementEnabled", settings.ScanVrsProfile.ImageEnhancementSettings),
                 new XElement("DiscardBlankPages", settings.ScanVrsProfile.DiscardBlankPages),
-                new XElement("ScanVrsProfile", XmlConverter.ConvertToXml(settings.ScanVrsProfile)),
+                XElement.Parse(XmlConverter.ConvertToXml(settings.ScanVrsProfile)),
                 new XElement("ConvertPageImages", settings.ConvertPageImagesToTiff),
                 new XElement("ForceGenerateImageThumbnails", settings.GenerateImageThumbnails),
                 new XElement("PdfTextExtractionMode", settings.PdfTextExtractionMode == ExtractionBehaviorType.Disable ? "Disabled" : "Native"));

@@ -18,9 +18,15 @@ namespace Galtarix.CEBPM.ProcessingService.Interfaces
         [DataMember]
         public string FilePath { get; set; }
 
-        /// <summary>The image itself, where the caller sends it rather than a path.</summary>
-        [DataMember]
+        /// <summary>The image itself, where the caller sends it rather than a path; its bytes travel as Data.</summary>
         public Stream Data { get; set; }
+
+        [DataMember(Name = "Data")]
+        private byte[] DataBytes
+        {
+            get { var bytes = new MemoryStream(); Data?.CopyTo(bytes); return Data == null ? null : bytes.ToArray(); }
+            set { Data = value == null ? null : new MemoryStream(value); }
+        }
 
         [DataMember]
         public bool DetectPatchcode { get; set; }
@@ -58,9 +64,15 @@ namespace Galtarix.CEBPM.ProcessingService.Interfaces
         [DataMember]
         public string FilePath { get; set; }
 
-        /// <summary>The document itself, where the caller sends it rather than a path.</summary>
-        [DataMember]
+        /// <summary>The document itself, where the caller sends it rather than a path; its bytes travel as Data.</summary>
         public Stream Data { get; set; }
+
+        [DataMember(Name = "Data")]
+        private byte[] DataBytes
+        {
+            get { var bytes = new MemoryStream(); Data?.CopyTo(bytes); return Data == null ? null : bytes.ToArray(); }
+            set { Data = value == null ? null : new MemoryStream(value); }
+        }
 
         [DataMember]
         public ProcessingDataType DataType { get; set; }

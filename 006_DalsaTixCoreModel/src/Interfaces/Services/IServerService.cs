@@ -4248,6 +4248,8 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <remarks>Revision History
         /// Name    Date         Description
         /// </remarks>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
         int GetOutstandingOcrWorkerTasks(string sessionId);
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
                             {
                                 EnhancementType = ImageEnhancementType.SingleImageResize,
                                 Data = image,
-                                EnhancementProfile = settings.ImageEnhancementEnabled ? settings.ScanVrsProfile : string.Empty,
+                                EnhancementProfile = settings.ImageEnhancementEnabled ? settings.ScanVrsProfile : null,
                                 DetectPatchcode = settings.DetectPatchcodes,
                                 BarcodeTypes = settings.AdditionallyDetectBarcodes && settings.BarcodeTypesToDetect != null
                                     ? settings.BarcodeTypesToDetect.ToList() : new List<ProcessingService.Interfaces.BarcodeType>(),
