@@ -7,6 +7,7 @@ using Galtarix.CEBPM.CPUServer.Common.Diagnostics;
 using Galtarix.CEBPM.DataLayer.Common.Diagnostics;
 using Galtarix.CEBPM.ProcessingService.Core;
 using Galtarix.CEBPM.ProcessingService.Interfaces;
+using Galtarix.CEBPM.ProcessingService.Interfaces.ErrorHandling;
 
 namespace Galtarix.CEBPM.ProcessingService.Host
 {
@@ -60,6 +61,10 @@ namespace Galtarix.CEBPM.ProcessingService.Host
 					using (CsppService service = new CsppService(waithandle, args[1]))
 					{
 						var host = new ServiceHost(service);
+						// Mono's ServiceHost takes no behaviour from the service's attributes but ServiceBehavior; .NET takes
+						// them all, so the fault behaviour is added where it is missing.
+						if (!host.Description.Behaviors.Contains(typeof(ErrorHandlingBehaviorAttribute)))
+							host.Description.Behaviors.Add((ErrorHandlingBehaviorAttribute)Attribute.GetCustomAttribute(typeof(CsppService), typeof(ErrorHandlingBehaviorAttribute)));
 						var binding = new NetNamedPipeBinding("processingServiceBinding");
 						host.AddServiceEndpoint(typeof(ICSPPService), binding, new Uri(args[0]));
 						host.Open();

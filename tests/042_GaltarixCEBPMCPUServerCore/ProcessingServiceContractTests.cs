@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -7,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.ServiceModel;
 using System.Threading;
 using DalsaTix.Common.Xml;
@@ -18,10 +20,12 @@ using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
 using Galtarix.CEBPM.CPUServer.Core.Settings;
 using Galtarix.CEBPM.ProcessingService.Core;
 using Galtarix.CEBPM.ProcessingService.Interfaces;
+using Galtarix.CEBPM.ProcessingService.Interfaces.ErrorHandling;
 using HarmonyLib;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using Xunit;
+using ZXing;
 
 namespace Tests.CPUServerCore
 {
@@ -47,6 +51,14 @@ namespace Tests.CPUServerCore
         }
 
         [Fact]
+        public void AFileThatIsNoPdfIsRefusedAsInvalidData()
+        {
+            // CSPPPrepareDocumentForExecution rejects the document or marks it invalid on this fault.
+            var fault = Assert.Throws<FaultException<InvalidDataTypeFault>>(() => Processed(new EnhanceImageTask { EnhancementType = ImageEnhancementType.PdfTextExtraction, Data = new MemoryStream(Encoding.ASCII.GetBytes("no PDF")) }));
+            Assert.Contains("%PDF", fault.Message);
+        }
+
+        [Fact]
         public void ScansGoThroughImageProcessingWithEnhancementOffAndOnAndComeBackSized()
         {
             var blank = Sheet(false);
@@ -55,12 +67,16 @@ namespace Tests.CPUServerCore
                 // The profile as 025 writes it into the action; the task as CSPPImageEnhancementDocumentExecution builds it after its licence check.
                 var settings = ActivitySettingsParser.ParseImageProcessingSettings(XmlConverter.ConvertToXml(new ScanVrsProfile { ImageEnhancementSettings = enhancement, DiscardBlankPages = true }));
                 Assert.Equal(enhancement, settings.ImageEnhancementEnabled);
+                // As CompositeActivityExecution.EnableBarcodeDetection sets them for a separation on Code 128.
+                settings.AdditionallyDetectBarcodes = true;
+                settings.BarcodeTypesToDetect = new Collection<BarcodeType> { BarcodeType.Code128 };
                 foreach (var image in new[] { Sheet(true), blank })
                 {
                     var page = Processed(new EnhanceImageTask { EnhancementType = ImageEnhancementType.SingleImageResize, Data = new MemoryStream(image), EnhancementProfile = settings.ImageEnhancementEnabled ? settings.ScanVrsProfile : null,
-                        BarcodeTypes = new List<BarcodeType>(), InputPageHorizontalResolution = 100, InputPageVerticalResolution = 100, PdfTextExtractionMode = settings.PdfTextExtractionMode }).Pages.Single();
+                        BarcodeTypes = settings.AdditionallyDetectBarcodes && settings.BarcodeTypesToDetect != null ? settings.BarcodeTypesToDetect.ToList() : new List<BarcodeType>(), InputPageHorizontalResolution = 100, InputPageVerticalResolution = 100, PdfTextExtractionMode = settings.PdfTextExtractionMode }).Pages.Single();
                     Assert.Equal(new[] { 400, 200, 100 }, new[] { page.Width, page.Height, (int)page.HorizontalResolution });
                     Assert.Equal(enhancement && image == blank, page.IsBlankPage);
+                    Assert.Equal(image == blank ? new string[0] : new[] { "CSPP-0042" }, (page.Barcodes ?? new BarcodeInfo[0]).Select(b => b.Value));
                 }
             }
         }
@@ -87,7 +103,7 @@ namespace Tests.CPUServerCore
             }
         }
 
-        /// <summary>A scanned page of 4 x 2 inches at 100 dpi, blank or with a mark.</summary>
+        /// <summary>A scanned page of 4 x 2 inches at 100 dpi, blank or with a Code 128 barcode.</summary>
         private static byte[] Sheet(bool marked)
         {
             using (var bitmap = new Bitmap(400, 200))
@@ -97,7 +113,7 @@ namespace Tests.CPUServerCore
                 {
                     g.Clear(Color.White);
                     if (marked)
-                        g.FillRectangle(Brushes.Black, 20, 20, 60, 40);
+                        g.DrawImage(new BarcodeWriter { Format = BarcodeFormat.CODE_128, Options = { Width = 360, Height = 120, Margin = 10 } }.Write("CSPP-0042"), 20, 40);
                 }
 
                 var stream = new MemoryStream();
@@ -147,6 +163,9 @@ namespace Tests.CPUServerCore
                 listener.Stop();
                 var address = new Uri("net.tcp://localhost:" + port + "/processingService-" + name.Substring(PipePrefix.Length));
                 var host = new ServiceHost(new CsppService(new EventWaitHandle(false, EventResetMode.AutoReset), Singleton<TenantFileSystem>.Instance.TempCSPPFolder));
+                // The fault behaviour, as 036's host adds it.
+                if (!host.Description.Behaviors.Contains(typeof(ErrorHandlingBehaviorAttribute)))
+                    host.Description.Behaviors.Add((ErrorHandlingBehaviorAttribute)Attribute.GetCustomAttribute(typeof(CsppService), typeof(ErrorHandlingBehaviorAttribute)));
                 host.AddServiceEndpoint(typeof(ICSPPService), Binding, address);
                 host.Open();
                 lock (Addresses)
