@@ -36,6 +36,9 @@ namespace Galtarix.TaldeRo.Install
                 if (contentPanel.Enabled && !started)
                 {
                     started = true;
+                    // The run handles the window's messages: its buttons can't leave the page, from
+                    // the moment it is shown until the run ends.
+                    EnableButtons(false);
                     contentPanel.BeginInvoke(new MethodInvoker(RunInstaller));
                 }
             };
@@ -62,15 +65,18 @@ namespace Galtarix.TaldeRo.Install
             Application.DoEvents();
         }
 
+        private void EnableButtons(bool enabled)
+        {
+            foreach (string name in new[] { Constants.BackButton, Constants.NextButton, "CancelButton" })
+                contentPanel.Parent.Controls[name].Enabled = enabled;
+        }
+
         /// <summary>
         /// Runs the installer of the edition (as the silent modes pick it) for the wizard's action,
         /// reporting to this page; then moves on (to the finish page, which shows the run's log).
         /// </summary>
         private void RunInstaller()
         {
-            // The run handles the window's messages: its buttons can't leave the page until it ends.
-            Control[] buttons = { contentPanel.Parent.Controls[Constants.BackButton], contentPanel.Parent.Controls[Constants.NextButton], contentPanel.Parent.Controls["CancelButton"] };
-            Array.ForEach(buttons, button => button.Enabled = false);
             // The run holds the window's thread until it ends: the page is drawn before it starts.
             Application.DoEvents();
             IInstaller installer = installData.IsMultiTenancy ? new MultiTenancyInstaller(installData)
@@ -116,7 +122,7 @@ namespace Galtarix.TaldeRo.Install
                 installLog.Messages.Add(ResourceHelper.GetText(Constants.ResourceFileName, "INSTALL_ERROR") + ": " + ex.Message);
             }
 
-            Array.ForEach(buttons, button => button.Enabled = true);
+            EnableButtons(true);
             ((Button)contentPanel.Parent.Controls[Constants.NextButton]).PerformClick();
         }
 
