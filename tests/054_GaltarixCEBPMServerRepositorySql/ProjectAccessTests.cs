@@ -44,23 +44,61 @@ namespace Tests.ServerRepositorySql
         [Fact]
         public void AProjectSavedWithItsDefaultTokenIsSavedOverByWhoMayWriteIt()
         {
-            const string Everyone = "7DF43CCDF24611D2804B00104B71BD15";
             string member = new string('1', 32), fullControl = new string('2', 32), readOnly = new string('3', 32);
+            var repository = new ProjectCommonRepository();
+            string projectId;
+            var rows = SavedProject(repository, member, fullControl, readOnly, out projectId);
+            using (new RecordingDatabase { Rows = rows, Changed = Changed })
+            {
+                var user = new ResourceIdentity { Id = member };
+                Assert.False(repository.GetProjectInformationCollection(user, false).Cast<ProjectInfo>().Single().IsReadOnly);
+                Assert.False(repository.GetProjectInformation(user, new ProjectIdentity { Id = projectId, Version = 1.0 }).IsReadOnly);
+                repository.SaveProject(user, Project(projectId), CaptureItemStatus.Modeling);
+                repository.SaveProject(new ResourceIdentity { Id = fullControl }, Project(projectId), CaptureItemStatus.Modeling);
+                var refused = Assert.Throws<UserException>(() => repository.SaveProject(new ResourceIdentity { Id = readOnly }, Project(projectId), CaptureItemStatus.Modeling));
+                Assert.Equal(ErrorCode.NoEditAccesToProject, ((UserException)refused.InnerException).ErrorCode);
+            }
+        }
+
+        [Fact]
+        public void AProjectSavedWithItsDefaultTokenIsListedReadOnlyToWhoMayOnlyReadIt()
+        {
+            string member = new string('1', 32), fullControl = new string('2', 32), readOnly = new string('3', 32);
+            var repository = new ProjectCommonRepository();
+            string projectId;
+            var rows = SavedProject(repository, member, fullControl, readOnly, out projectId);
+            using (new RecordingDatabase { Rows = rows, Changed = Changed })
+            {
+                Assert.True(repository.GetProjectInformationCollection(new ResourceIdentity { Id = readOnly }, false).Cast<ProjectInfo>().Single().IsReadOnly);
+                Assert.False(repository.GetProjectInformationCollection(new ResourceIdentity { Id = fullControl }, false).Cast<ProjectInfo>().Single().IsReadOnly);
+            }
+        }
+
+        // A project version is written to CAPTURE_OBJECT and CAPTURE_PROJECT in one command.
+        static readonly Func<DbCommand, int> Changed = command => command.CommandText.Contains("CAPTURE_PROJECT") ? 2 : 1;
+
+        static ProjectDefinition Project(string id)
+        {
             var zip = new MemoryStream();
             using (new GZipStream(zip, CompressionMode.Compress)) { }
-            Func<string, ProjectDefinition> project = id => new ProjectDefinition { ProjectFile = zip.ToArray(), Info = { Identity = { Id = id, Name = "Invoices" }, ProjectType = ProjectType.ClassificationGroup, Category = { Id = new string('C', 32) } } };
+            return new ProjectDefinition { ProjectFile = zip.ToArray(), Info = { Identity = { Id = id, Name = "Invoices" }, ProjectType = ProjectType.ClassificationGroup, Category = { Id = new string('C', 32) } } };
+        }
+
+        /// <summary>
+        /// Saves a new project as the member on the recording database, with the token the save gives it, adds a
+        /// full-control and a read-only user's tokens of its access type, and gives back the rows the database then answers.
+        /// </summary>
+        static Func<DbCommand, DataTable> SavedProject(ProjectCommonRepository repository, string member, string fullControl, string readOnly, out string projectId)
+        {
+            const string Everyone = "7DF43CCDF24611D2804B00104B71BD15";
             Func<DbCommand, string, object> parameter = (command, name) => command.Parameters.Cast<DbParameter>().Single(p => string.Equals(p.ParameterName, name, StringComparison.OrdinalIgnoreCase)).Value;
             Func<object, string> hex = id => BitConverter.ToString((byte[])id).Replace("-", "");
-            var repository = new ProjectCommonRepository();
 
             // ACCESS_TOKEN: the token the project is saved with, and a full-control and a read-only user's of its access type.
-            string projectId;
             List<Tuple<short, string, short>> tokens;
-            // A project version is written to CAPTURE_OBJECT and CAPTURE_PROJECT in one command.
-            Func<DbCommand, int> changed = command => command.CommandText.Contains("CAPTURE_PROJECT") ? 2 : 1;
-            using (var database = new RecordingDatabase { Changed = changed })
+            using (var database = new RecordingDatabase { Changed = Changed })
             {
-                var saved = project(null);
+                var saved = Project(null);
                 repository.SaveProject(new ResourceIdentity { Id = member }, saved, CaptureItemStatus.Modeling);
                 projectId = saved.Identity.Id;
                 tokens = database.Commands.Where(c => c.CommandText.Contains("INSERT INTO ACCESS_TOKEN")).Select(c => Tuple.Create(Convert.ToInt16(parameter(c, "@AccessType")), hex(parameter(c, "@ResourceId")), Convert.ToInt16(parameter(c, "@PermissionType")))).ToList();
@@ -76,8 +114,9 @@ namespace Tests.ServerRepositorySql
                 return permissions.Count == 0 ? (object)DBNull.Value : permissions.Max();
             };
             object n = DBNull.Value;
-            Func<DbCommand, DataTable> rows = command =>
-                command.CommandText.Contains("O.OBJECT_TYPE <> @CaptureFolderType") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(projectId), 1.0m, "Invoices", "", (short)0, new byte[16], (short)CaptureObjectType.ClassificationGroup, DateTime.Now, new byte[16], n, n, n, n, n, n, held(command, true, true))
+            string id = projectId;
+            return command =>
+                command.CommandText.Contains("O.OBJECT_TYPE <> @CaptureFolderType") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(id), 1.0m, "Invoices", "", (short)0, new byte[16], (short)CaptureObjectType.ClassificationGroup, DateTime.Now, new byte[16], n, n, n, n, n, n, held(command, true, true))
                 : command.CommandText.Contains("AS MAX_PERMISSION") ? RecordingDatabase.Row(1.0m, "Invoices", "", (short)0, new byte[16], (short)CaptureObjectType.ClassificationGroup, DateTime.Now, new byte[16], n, n, n, n, n, n, held(command, true, true))
                 : command.CommandText.Contains("CAPTURE_OBJECT G1") ? RecordingDatabase.Row(1.0m, (short)CaptureItemStatus.Modeling, n, n, (short)CaptureObjectType.ClassificationGroup, "Invoices")
                 : command.CommandText.Contains("SELECT DISTINCT(CO.[VERSION])") ? RecordingDatabase.Row(1.0m)
@@ -85,16 +124,6 @@ namespace Tests.ServerRepositorySql
                 : command.CommandText.Contains("SELECT PERMISSION_TYPE") ? (held(command, true, false) is short own ? RecordingDatabase.Row(own) : new DataTable())
                 : command.CommandText.Contains("SELECT MAX(PERMISSION_TYPE)") ? RecordingDatabase.Row(held(command, false, true))
                 : new DataTable();
-            using (new RecordingDatabase { Rows = rows, Changed = changed })
-            {
-                var user = new ResourceIdentity { Id = member };
-                Assert.False(repository.GetProjectInformationCollection(user, false).Cast<ProjectInfo>().Single().IsReadOnly);
-                Assert.False(repository.GetProjectInformation(user, new ProjectIdentity { Id = projectId, Version = 1.0 }).IsReadOnly);
-                repository.SaveProject(user, project(projectId), CaptureItemStatus.Modeling);
-                repository.SaveProject(new ResourceIdentity { Id = fullControl }, project(projectId), CaptureItemStatus.Modeling);
-                var refused = Assert.Throws<UserException>(() => repository.SaveProject(new ResourceIdentity { Id = readOnly }, project(projectId), CaptureItemStatus.Modeling));
-                Assert.Equal(ErrorCode.NoEditAccesToProject, ((UserException)refused.InnerException).ErrorCode);
-            }
         }
     }
 }

@@ -54,7 +54,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         InformallyShared = 13,
         [EnumMember]
-        List = 14,
+        List = ReadOnly,
         [EnumMember]
         ModifyAny = 15,
         [EnumMember]
