@@ -91,7 +91,6 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionD
                             barcode.Top = found.Top;
                             barcode.Width = found.Width;
                             barcode.Height = found.Height;
-                            page.Barcodes.Add(barcode);
                         }
                     }
 
