@@ -67,6 +67,15 @@ namespace Tests.DocumentServices
             Assert.Equal(image, Bytes(target.GetFolderById(folderCopyId).Documents[0].Pages[0].SourceFile));
         }
 
+        [Fact]
+        public void TheCleanUpOfAFolderThatIsNotThereSaysItCannotDeleteTheFolder()
+        {
+            var services = DocumentServicesFactory.GetService("transfer", TestRepository.Open(), ConfigurationManager.GetInstance());
+
+            var error = Assert.Throws<DocumentServicesException>(() => services.CleanUpTransferredFolder(_info, Guid.NewGuid().ToString()));
+            Assert.Equal(DSErrorCode.CANNOT_DELETE_FOLDER, error.ErrorCode);
+        }
+
         public void Dispose()
         {
             AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);

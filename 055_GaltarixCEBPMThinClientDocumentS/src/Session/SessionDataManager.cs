@@ -163,7 +163,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
     
     internal static void ClearCachedDocuments( InternalSessionData sessionData )
     {
-      sessionData.CachedDocIds.Clear();
+      sessionData.CachedDocIds?.Clear();
       sessionData.DocIdsToBeCommitted.Clear();
       sessionData.DocIdsChangedInSession.Clear();
     }
