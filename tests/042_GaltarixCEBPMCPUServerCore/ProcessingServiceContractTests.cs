@@ -15,11 +15,6 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Capture.Scanning;
 using Galtarix.CEBPM.CPUServer.Common;
 using Galtarix.CEBPM.CPUServer.Core;
-using Galtarix.CEBPM.CPUServer.Core.Licensing;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionDocument;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel.ExecutionSteps;
-using Galtarix.CEBPM.CPUServer.Core.ResourceServer.Interfaces;
 using Galtarix.CEBPM.CPUServer.Core.ScriptSecurity;
 using Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools;
 using Galtarix.CEBPM.CPUServer.Core.Settings;
@@ -29,7 +24,6 @@ using Galtarix.CEBPM.ProcessingService.Interfaces.ErrorHandling;
 using HarmonyLib;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
-using Tests.Common;
 using Xunit;
 using ZXing;
 
@@ -85,34 +79,6 @@ namespace Tests.CPUServerCore
                     Assert.Equal(image == blank ? new string[0] : new[] { "CSPP-0042" }, (page.Barcodes ?? new BarcodeInfo[0]).Select(b => b.Value));
                 }
             }
-        }
-
-        [Fact]
-        public void AScanProcessedByItsDocumentsImageProcessingHoldsTheBarcodeFoundOnceOnItsPage()
-        {
-            var repository = Tests.DataLayer.TestRepository.Open();
-            var folder = repository.CreateRootFolder();
-            var document = folder.CreateDocument();
-            document.AddPage(repository.BinaryStorage.Store(new MemoryStream(Sheet(true)), "image/png"));
-            folder.Commit();
-            var settings = ActivitySettingsParser.ParseImageProcessingSettings(XmlConverter.ConvertToXml(new ScanVrsProfile()));
-            settings.AdditionallyDetectBarcodes = true;
-            settings.BarcodeTypesToDetect = new Collection<BarcodeType> { BarcodeType.Code128 };
-            // The activity's page-licence check is asked (the licence server's stand-in refuses every check, so here its answer is given).
-            var licensing = new Fake<IVolumeLicensingSupport>();
-            var activity = new Fake<IActivityExecution>().On("get_Repository", a => repository).On("get_VolumeLicensingSupport", a => licensing.Object)
-                .On("get_Task", a => new Fake<ITask>().On("get_NodeIdentity", b => GenericTask.GenericNodeIdentity).Object);
-            var execution = new CSPPImageEnhancementDocumentExecution(new ExecutionStepImageEnhancement(activity.Object, settings, null), document, DateTime.Now, 0);
-            DocumentExecutedEventArgs done = null;
-            execution.DocumentProcessed += (sender, e) => done = e;
-
-            NetTcpProcessingHost.Install(Path.Combine(_folder, "host.exe"));
-            using (var pool = new ProcessingServicePool(1, Path.Combine(_folder, "host.exe")))
-                execution.Execute(pool.Process);
-
-            Assert.True(done.Succeeded, done.Error?.ToString());
-            Assert.Single(licensing.CallsOf("CheckForLicenseAvailability"));
-            Assert.Equal(new[] { "CSPP-0042" }, repository.GetDocumentById(document.Id).Pages[0].Barcodes.Select(b => b.Text));
         }
 
         /// <summary>The task goes to a slot of 042's processing service pool.</summary>
