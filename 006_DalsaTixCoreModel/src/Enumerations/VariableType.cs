@@ -344,7 +344,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ASString = 28788,
         [EnumMember]
-        ArrayVariableType = 28789,
+        ArrayVariableType = Array,
         [EnumMember]
         Asset = 28790,
         [EnumMember] BOOLEAN = 28791,
@@ -359,11 +359,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Char = 28796,
         [EnumMember]
-        Checkbox = 28797,
+        Checkbox = Bool,
         [EnumMember]
         ChecklistData = 28798,
         [EnumMember]
-        ChecklistVariableType = 28799,
+        ChecklistVariableType = Checklist,
         [EnumMember]
         ClassificationSystem = 28800,
         [EnumMember]
@@ -375,7 +375,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ComplexJson = 28804,
         [EnumMember]
-        ComplexVariableType = 28805,
+        ComplexVariableType = Complex,
         [EnumMember]
         ContinousInteger = 28806,
         [EnumMember]
@@ -396,7 +396,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DataObjectListView = 28816,
         [EnumMember]
-        DataObjectVariableType = 28817,
+        DataObjectVariableType = DataObject,
         [EnumMember]
         DataRuleTable = 28818,
         [EnumMember]
@@ -410,7 +410,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DateTimeOffset = 28823,
         [EnumMember]
-        DocumentCollectionVariableType = 28824,
+        DocumentCollectionVariableType = Folder,
         [EnumMember]
         DocumentDataComposite = 28825,
         [EnumMember]
@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DocumentType = Document,
         [EnumMember]
-        DocumentVariableType = 28830,
+        DocumentVariableType = Document,
         [EnumMember]
         EmailAddress = 28831,
         [EnumMember]
@@ -430,7 +430,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EncryptedText = 28833,
         [EnumMember]
-        EntityVariableType = 28834,
+        EntityVariableType = Entity,
         [EnumMember]
         Epc = 28835,
         [EnumMember]
@@ -621,7 +621,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         XmlAsString = 28932,
         [EnumMember]
-        XmlVariableType = 28933,
+        XmlVariableType = Xml,
         [EnumMember]
         YesNo = 28934,
         [EnumMember]
