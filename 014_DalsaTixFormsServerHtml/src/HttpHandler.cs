@@ -1392,7 +1392,7 @@ namespace DalsaTix.FormsServer.Html
         {
             string physicalPath = string.Empty;
 
-            string relativePath = filename.Substring(filename.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase) + 1);
+            string relativePath = filename.Substring(filename.LastIndexOfAny(new[] { '\\', '/' }) + 1);
 
             string path = FileAccessor.GetOutputFolder + "Deployed" + "\\";
             if (!Directory.Exists(path))
@@ -1442,7 +1442,7 @@ namespace DalsaTix.FormsServer.Html
             isLocalisedForm = false;
 
             string folderName = string.Empty;
-            string path = uri.AbsolutePath.ToLowerInvariant();
+            string path = uri.AbsolutePath;
 
             // Ignoring all the parameters after the original file extension to check if that files exists or not
             if (path.Contains("?"))
@@ -1456,12 +1456,12 @@ namespace DalsaTix.FormsServer.Html
 
                 if (pathParts[pathParts.Length - 2].ToLowerInvariant().Contains("Loc".ToLowerInvariant()))
                 {
-                    folderName = pathParts[pathParts.Length - 3].ToLowerInvariant();
+                    folderName = pathParts[pathParts.Length - 3];
                     isLocalisedForm = true;
                 }
                 else
                 {
-                    folderName = pathParts[pathParts.Length - 2].ToLowerInvariant();
+                    folderName = pathParts[pathParts.Length - 2];
                 }
             }
 
