@@ -71,11 +71,21 @@ namespace Tests.FormsServerHtml
                     // The page at /forms/NAME.form, then the form's scripts that it names beside it (Deployed/SITE/NAME.formjs).
                     string page = browser.Get("forms/Orders.form", string.Empty);
                     Assert.Contains("<title>", page);
-                    var scripts = Regex.Matches(page, "src='(Deployed/[^/']*/[^/']*\\.formjs)\\?([^']*)'").Cast<Match>()
+                    Func<string, List<string>> get = path => Regex.Matches(page, "src='(Deployed/[^/']*/" + path + "[^/']*\\.formjs)\\?([^']*)'").Cast<Match>()
                         .Select(script => browser.Get("forms/" + script.Groups[1].Value, script.Groups[2].Value)).ToList();
+                    var scripts = get(string.Empty);
                     Assert.Equal(2, scripts.Count);
                     Assert.All(new[] { "txtName", "ddlKind", "btnSend" }, name => Assert.Contains(name, scripts[0]));
-                    Assert.StartsWith("Ext.Loader", scripts[1]);
+                    Assert.StartsWith("Ext.Loader.setConfig({enabled:!0,paths:{Forms:\"Forms\"", scripts[1]);
+
+                    // The localisation script it names (Deployed/SITE/Loc/NAME.formjs): the core has no strings for this form, so
+                    // none was written, the request redeploys the form and is answered "not found" (the page's Lang.Init names no
+                    // locale); the redeploy rewrote the form's scripts for the same site, and they are answered as before.
+                    Assert.Equal(string.Empty, Assert.Single(get("Loc/")));
+                    Assert.Equal(404, browser.StatusCode);
+                    scripts = get(string.Empty);
+                    Assert.All(new[] { "txtName", "ddlKind", "btnSend" }, name => Assert.Contains(name, scripts[0]));
+                    Assert.StartsWith("Ext.Loader.setConfig({enabled:!0,paths:{Forms:\"Forms\"", scripts[1]);
                 }
             }
             finally
@@ -112,7 +122,7 @@ namespace Tests.FormsServerHtml
         {
             return new CoreServiceListener().Host<IFormService>("FormService").Host<IServerService>("ServerService")
                 .On("GetRuntimeFormSummary", a => !string.Equals(((RuntimeFormIdentity)a[1]).FormIdentity.Name, "Orders", StringComparison.OrdinalIgnoreCase) ? new RuntimeFormSummary()
-                    : new RuntimeFormSummary { FormSummary = new FormSummary { FormIdentity = form.FormIdentity, FormType = FormType.SimpleForm } })
+                    : new RuntimeFormSummary { FormSummary = new FormSummary { FormIdentity = form.FormIdentity, FormType = FormType.SimpleForm }, SiteSummary = new SiteSummary { SiteIdentity = new SiteIdentity { Name = "TaldeRoWorkspace" } } })
                 .On("GetForm", a => form).On("GetLocalisationStrings", a => new LocalisationStringsCollection()).On("CompileAssembly", a => new List<ErrorInfo>());
         }
 
@@ -124,12 +134,15 @@ namespace Tests.FormsServerHtml
                 ServerSettingsCache.AddItem(new ServerSettings());
             }
 
+            public int StatusCode { get; private set; }
+
             public string Get(string page, string query)
             {
                 var output = new StringWriter();
                 HttpContext.Current = new HttpContext(new Request(page, query, output));
                 new HttpHandler().ProcessRequest(HttpContext.Current);
                 HttpContext.Current.Response.Flush();
+                this.StatusCode = HttpContext.Current.Response.StatusCode;
                 return output.ToString();
             }
 

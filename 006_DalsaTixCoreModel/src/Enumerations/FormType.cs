@@ -244,7 +244,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] CreateNewActivityVerificationActivity = 80,
         [EnumMember] CreateNewJobCnJ = 81,
         [EnumMember] CreateNewJobScanActivity = 82,
-        [EnumMember] CustomerProcessStartEnd = 83,
+        [EnumMember] CustomerProcessStartEnd = None,
         [EnumMember] DeviceForm = 84,
         [EnumMember] DocReview = 85,
         [EnumMember] DocumentCreationCapture = 86,
