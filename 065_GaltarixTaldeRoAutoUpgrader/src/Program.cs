@@ -99,7 +99,7 @@ namespace Galtarix.TaldeRo.AutoUpgrader
             catch (Exception ex)
             {
                 Logger.LogMessage("Error getting Pending upgrade details : " + ex.ToString(), LogCategory.Error);
-                ValidationManager.RaiseError(ResourceHelper.GetText(Constants.ResourceFileName, "ERROR_GETTING_UPGRADE_CONFIGURATION"));
+                ValidationManager.RaiseError(string.Format(System.Globalization.CultureInfo.InvariantCulture, ResourceHelper.GetText(Constants.ResourceFileName, "ERROR_GETTING_UPGRADE_CONFIGURATION"), ex.Message));
                 throw;
             }
         }
@@ -191,7 +191,7 @@ namespace Galtarix.TaldeRo.AutoUpgrader
             catch (Exception ex)
             {
                 Logger.LogMessage("Error getting Pending upgrade details : " + ex.ToString(), LogCategory.Error);
-                ValidationManager.RaiseError(ResourceHelper.GetText(Constants.ResourceFileName, "ERROR_GETTING_UPGRADE_CONFIGURATION"));
+                ValidationManager.RaiseError(string.Format(System.Globalization.CultureInfo.InvariantCulture, ResourceHelper.GetText(Constants.ResourceFileName, "ERROR_GETTING_UPGRADE_CONFIGURATION"), ex.Message));
                 throw;
             }
         }

@@ -21,7 +21,7 @@ namespace Tests.CoreWorker
             // defaults, the worker tasks a session time-out task (a 20 minutes time-out), any other call gets an empty answer.
             var calls = new BlockingCollection<string>();
             var coreServices = new HttpListener();
-            coreServices.Prefixes.Add("http://localhost:80/TotalAgility/Services/Core/");
+            coreServices.Prefixes.Add("http://localhost:80/TaldeRo/Services/Core/");
             coreServices.Start();
             Task.Run(() => Answer(coreServices, calls));
             var worker = ProgramRunner.Start(ProgramRunner.Exe("008_DalsaTixCoreWorker/Service", "DalsaTix.Core.Worker.Service"), "-console");

@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Text;
 using System.ServiceModel;
 using System.Threading;
+using System.Transactions;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Capture.Scanning;
 using Galtarix.CEBPM.CPUServer.Common;
@@ -167,7 +168,11 @@ namespace Tests.CPUServerCore
                 if (!host.Description.Behaviors.Contains(typeof(ErrorHandlingBehaviorAttribute)))
                     host.Description.Behaviors.Add((ErrorHandlingBehaviorAttribute)Attribute.GetCustomAttribute(typeof(CsppService), typeof(ErrorHandlingBehaviorAttribute)));
                 host.AddServiceEndpoint(typeof(ICSPPService), Binding, address);
+                // Mono's WCF leaves the opening thread a transaction of its own as the ambient one (a TransactionScope
+                // it never disposes, opened when a net.tcp host or channel factory opens); the thread keeps its own.
+                var ambient = Transaction.Current;
                 host.Open();
+                Transaction.Current = ambient;
                 lock (Addresses)
                     Addresses[name] = address;
                 __result.Set();
@@ -175,8 +180,10 @@ namespace Tests.CPUServerCore
 
             private static bool Connect(ProcessInformation<ICSPPService> procInfo, ref ICSPPService __result)
             {
+                var ambient = Transaction.Current;
                 lock (Addresses)
                     __result = new ChannelFactory<ICSPPService>(Binding, new EndpointAddress(Addresses[procInfo.ConnectionPipeUrl])).CreateChannel();
+                Transaction.Current = ambient;
                 return false;
             }
         }

@@ -61,16 +61,20 @@ namespace Tests.ServerRepositorySql
         }
 
         [Fact]
-        public void AProjectSavedWithItsDefaultTokenIsListedReadOnlyToWhoMayOnlyReadIt()
+        public void AProjectSavedWithItsDefaultTokenIsListedAndOpenedReadOnlyToWhoMayNotWriteIt()
         {
-            string member = new string('1', 32), fullControl = new string('2', 32), readOnly = new string('3', 32);
+            string member = new string('1', 32), fullControl = new string('2', 32), readOnly = new string('3', 32), noAccess = new string('4', 32);
             var repository = new ProjectCommonRepository();
             string projectId;
-            var rows = SavedProject(repository, member, fullControl, readOnly, out projectId);
+            var rows = SavedProject(repository, member, fullControl, readOnly, out projectId, noAccess);
             using (new RecordingDatabase { Rows = rows, Changed = Changed })
             {
+                var project = new ProjectIdentity { Id = projectId, Version = 1.0 };
                 Assert.True(repository.GetProjectInformationCollection(new ResourceIdentity { Id = readOnly }, false).Cast<ProjectInfo>().Single().IsReadOnly);
+                Assert.True(repository.GetProjectInformationCollection(new ResourceIdentity { Id = noAccess }, false).Cast<ProjectInfo>().Single().IsReadOnly);
+                Assert.True(repository.GetProjectInformation(new ResourceIdentity { Id = noAccess }, project).IsReadOnly);
                 Assert.False(repository.GetProjectInformationCollection(new ResourceIdentity { Id = fullControl }, false).Cast<ProjectInfo>().Single().IsReadOnly);
+                Assert.False(repository.GetProjectInformation(new ResourceIdentity { Id = fullControl }, project).IsReadOnly);
             }
         }
 
@@ -86,15 +90,15 @@ namespace Tests.ServerRepositorySql
 
         /// <summary>
         /// Saves a new project as the member on the recording database, with the token the save gives it, adds a
-        /// full-control and a read-only user's tokens of its access type, and gives back the rows the database then answers.
+        /// full-control, a read-only and (if named) a no-access user's tokens of its access type, and gives back the rows the database then answers.
         /// </summary>
-        static Func<DbCommand, DataTable> SavedProject(ProjectCommonRepository repository, string member, string fullControl, string readOnly, out string projectId)
+        static Func<DbCommand, DataTable> SavedProject(ProjectCommonRepository repository, string member, string fullControl, string readOnly, out string projectId, string noAccess = null)
         {
             const string Everyone = "7DF43CCDF24611D2804B00104B71BD15";
             Func<DbCommand, string, object> parameter = (command, name) => command.Parameters.Cast<DbParameter>().Single(p => string.Equals(p.ParameterName, name, StringComparison.OrdinalIgnoreCase)).Value;
             Func<object, string> hex = id => BitConverter.ToString((byte[])id).Replace("-", "");
 
-            // ACCESS_TOKEN: the token the project is saved with, and a full-control and a read-only user's of its access type.
+            // ACCESS_TOKEN: the token the project is saved with, and a full-control, a read-only and a no-access user's of its access type.
             List<Tuple<short, string, short>> tokens;
             using (var database = new RecordingDatabase { Changed = Changed })
             {
@@ -107,6 +111,7 @@ namespace Tests.ServerRepositorySql
             short accessType = tokens.Single().Item1;
             tokens.Add(Tuple.Create(accessType, fullControl, (short)PermissionType.FullControl));
             tokens.Add(Tuple.Create(accessType, readOnly, (short)PermissionType.ReadOnly));
+            tokens.Add(Tuple.Create(accessType, noAccess, (short)PermissionType.NoAccess));
             // Every user is a member of Everyone; the highest permission of the user's and the group's tokens of the asked access type.
             Func<DbCommand, bool, bool, object> held = (command, own, group) =>
             {

@@ -24,5 +24,20 @@ namespace Tests.AutoUpgrader
                 Assert.Contains("GetPendingUpgradeConfigurationForTD", log);
             }
         }
+
+        [Fact]
+        public void IntegrationServerSilentUpgradeWithoutTheWorkerServiceConfigurationLogsWhyAndEnds()
+        {
+            // No worker service is installed beside the upgrader: the error the box shows in interactive mode, with
+            // the failure's message, goes to the silent log on the desktop, and the upgrader ends.
+            string exe = ProgramRunner.Exe("065_GaltarixTaldeRoAutoUpgrader", "Galtarix.TaldeRo.AutoUpgrader");
+            using (var program = new ScreenProgram(exe, "IntegrationServer /SILENT"))
+            {
+                program.WaitForWindow("OK");
+
+                Assert.True(program.HasExited);
+                Assert.Contains("Error: Error getting upgrade configuration: Error getting SystemSessionId from ", program.DesktopFile("TungstenAutoUpgradeSilentLog.txt"));
+            }
+        }
     }
 }

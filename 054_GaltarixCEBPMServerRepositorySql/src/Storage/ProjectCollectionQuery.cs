@@ -265,7 +265,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                         if (!dataReader.IsDBNull(15))
                         {
                             PermissionType permissionType = (PermissionType)Convert.ToInt16(dataReader.GetColumnValue(15));
-                            projectInfo.IsReadOnly = permissionType == PermissionType.List;
+                            projectInfo.IsReadOnly = !AccessToken.IsWriteAllowed(permissionType);
                             projectInfo.IsLimitedToOnlineLearning = permissionType == PermissionType.OnlineLearning;
 
                             if (permissionType != PermissionType.None)

@@ -200,7 +200,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 					if (!reader.IsDBNull(14))
 					{
 						PermissionType permission = (PermissionType)Convert.ToInt16(reader.GetColumnValue(14));
-						projectInfo.IsReadOnly = (permission == PermissionType.ReadOnly);
+						projectInfo.IsReadOnly = !AccessToken.IsWriteAllowed(permission);
 						projectInfo.IsLimitedToOnlineLearning = (permission == PermissionType.LimitedToOnlineLearning);
 					}
 
