@@ -50,9 +50,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         LongString,
         [System.Runtime.Serialization.EnumMember]
-        String,
+        String = Text,
         [System.Runtime.Serialization.EnumMember]
-        Table,
+        Table = 11,
         [System.Runtime.Serialization.EnumMember]
         UnknownType,
         [System.Runtime.Serialization.EnumMember]

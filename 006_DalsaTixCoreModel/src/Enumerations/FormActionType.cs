@@ -194,7 +194,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GetEntities = 124,
         [EnumMember]
-        GetFormVariableAction = 125,
+        GetFormVariableAction = DataObjectAction,
         [EnumMember]
         Internal = DotNet,
         [EnumMember]

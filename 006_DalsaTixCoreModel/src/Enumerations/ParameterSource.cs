@@ -32,7 +32,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ScanVrsProfile,
         [EnumMember]
-        Control,
+        Control = Form,
         [EnumMember] Class = 12,
         [EnumMember] Client = 13,
         [EnumMember] Constant = 14,
@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Manual = 21,
         [EnumMember] Mapped = 22,
         [EnumMember] Path = 23,
-        [EnumMember] Server = 24,
+        [EnumMember] Server = Session,
         [EnumMember] Static = 25,
         [EnumMember] Undefined = 26,
         [EnumMember] eLocal = 27,

@@ -26,17 +26,17 @@ namespace DalsaTix.FormsServer.Html.Constants
         /// <summary>
         /// Where the callback name of the next batch of an event goes.
         /// </summary>
-        public const string NextBatchMethodCallBackPlaceholder = "@NextBatchMethodCallBack@";
+        public const string NextBatchMethodCallBackPlaceholder = "@NEXT_BATCH_REF@";
 
         /// <summary>
         /// Where the name of the batch method goes.
         /// </summary>
-        public const string BatchMethodNamePlaceholder = "@BatchMethodName@";
+        public const string BatchMethodNamePlaceholder = "@BATCH_NAME@";
 
         /// <summary>
-        /// Where the call of the If branch of condition {0} goes.
+        /// Where the call of the batch that runs when condition {0} is false goes.
         /// </summary>
-        public const string BeginConditionIdeaholder = "@BeginCondition{0}@";
+        public const string BeginConditionIdeaholder = "@ALTERNATE_BATCH_NAME_{0}@";
 
         /// <summary>
         /// Where the call of the Else branch of condition {0} goes.
@@ -51,7 +51,7 @@ namespace DalsaTix.FormsServer.Html.Constants
         /// <summary>
         /// Where the layouts of condition {0} are resumed.
         /// </summary>
-        public const string ResumeLayouIdeaholder = "@ResumeLayout{0}@";
+        public const string ResumeLayouIdeaholder = "@BATCH_RESUME_LAYOUT_{0}@";
 
         /// <summary>
         /// The language of the strings that have no translation.
@@ -174,7 +174,6 @@ namespace DalsaTix.FormsServer.Html.Constants
             switch (source)
             {
                 case ParameterSource.Form:
-                case ParameterSource.Control:
                     return "CONTROL";
                 case ParameterSource.FormVariable:
                     return "FORM_VARIABLE";

@@ -220,6 +220,12 @@ namespace DalsaTix.FormsServer.Html.Events
                     // target device.
                     eventDeployerToReturn = new MessageBoxEventDeployer(formEvent, formControl, form, formTargetDevice, eventDeployer);
                     break;
+                case FormActionType.CompositeAction:
+                    eventDeployerToReturn = new CompositeActionDeployer(formEvent, formControl);
+                    break;
+                case FormActionType.DataObjectAction:
+                    eventDeployerToReturn = new DataObjectEventDeployer(formEvent, formControl);
+                    break;
                 case FormActionType.ApplyValidation:
                     eventDeployerToReturn = new ApplyValidationEventDeployer(formEvent, formControl, form);
                     break;

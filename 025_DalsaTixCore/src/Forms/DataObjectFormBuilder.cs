@@ -1569,7 +1569,7 @@ namespace DalsaTix.Core.Forms
             {
                Name = dataObjectVariableName + "¬" + field.Id + "¬" + field.Name
             },
-            VariableType = FormVariableType.DataObject
+            VariableType = FormVariableType.DataObject.ToString()
          };
 
          createNewJobForm.MappedFormVariables.AddOrUpdateFormVariable(mappedVariable);

@@ -34,8 +34,8 @@ namespace DalsaTix.Core.Forms
         [SuppressMessage("Microsoft.Globalization", "CA1305", Justification = "This is needed for us")]
         protected Member CreateEventMember(string variableId, VariableType variableType, string controlId, bool excludeDocumentOrFolderVariableValue = false)
         {
-            // Folder and document values are read from the form variable, not from the control.
-            bool excludeValue = variableType == VariableType.Folder || variableType == VariableType.Document;
+            // Folder, document and data object values are read from the form variable, not from the control.
+            bool excludeValue = variableType == VariableType.Folder || variableType == VariableType.Document || variableType == VariableType.DataObject;
             Member dataObjectVariableMember = new Member();
             
             dataObjectVariableMember.MemberType = "Agility.Sdk.Model.Variables.InputVariable";

@@ -464,7 +464,8 @@ namespace DalsaTix.Core.Forms
         /// <summary>
         /// Inline attachment, MIME inline attachment and inline XML types are always excluded. Scan
         /// forms also exclude both compound work-queue types and the ScannedEventUsed variable,
-        /// whose id is compared case-insensitively.
+        /// whose id is compared case-insensitively; other forms also array, XML, complex and record
+        /// types.
         /// </summary>
         private bool IncludeVariable(JobVariable variable, bool scanCNJForm)
         {
@@ -481,7 +482,9 @@ namespace DalsaTix.Core.Forms
             }
             else
             {
-                if (variable.VariableType != (VariableType)KnownVariableTypes.MimeInlineAttachment && variable.VariableType != (VariableType)KnownVariableTypes.InlineAttachment && variable.VariableType != (VariableType)KnownVariableTypes.InlineXml)
+                if (variable.VariableType != (VariableType)KnownVariableTypes.MimeInlineAttachment && variable.VariableType != (VariableType)KnownVariableTypes.InlineAttachment && variable.VariableType != (VariableType)KnownVariableTypes.InlineXml
+                    && variable.VariableType != VariableType.ArrayVariableType && variable.VariableType != VariableType.XmlVariableType
+                    && variable.VariableType != VariableType.ComplexVariableType && variable.VariableType != VariableType.RecordVariableType)
                 {
                     shouldInclude = true;
                 }

@@ -210,10 +210,10 @@ namespace DalsaTix.Core.Forms
             var returnDocumentIdParameter = new Parameter()
             {
                 Direction = "in",
-                Source = ParameterSource.Form.ToString(),
+                Source = nameof(ParameterSource.Form),
                 Field = folderVariable.Identity.Id + "_webCapture_input" + ".DocumentId",
                 Value = "value",
-                SubfieldSource = ParameterSource.Form.ToString(),
+                SubfieldSource = nameof(ParameterSource.Form),
                 Subfield = folderVariable.Identity.Id + "_table_input" + ".Column1",
                 Selection = false
             };

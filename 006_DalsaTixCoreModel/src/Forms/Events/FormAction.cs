@@ -465,7 +465,7 @@ namespace DalsaTix.Core.Model.Forms.Events
 						// Only a Form-sourced field is cleared, so a session variable with the
 						// same name is kept. The field is set to empty instead of removing the
 						// parameter, which keeps parameter order and count unchanged.
-						if (string.Compare(parameter.Source, ParameterSource.Form.ToString(), StringComparison.OrdinalIgnoreCase) == 0)
+						if (string.Compare(parameter.Source, nameof(ParameterSource.Form), StringComparison.OrdinalIgnoreCase) == 0)
 						{
 							parameter.Field = String.Empty;
 							b_isCleared = true;
@@ -475,7 +475,7 @@ namespace DalsaTix.Core.Model.Forms.Events
 					//Clear the controls used for subfield
 					if (IsControlUsed(parameter.Subfield, controlName))
 					{
-						if (string.Compare(parameter.SubfieldSource, ParameterSource.Form.ToString(), StringComparison.OrdinalIgnoreCase) == 0)
+						if (string.Compare(parameter.SubfieldSource, nameof(ParameterSource.Form), StringComparison.OrdinalIgnoreCase) == 0)
 						{
 							parameter.Subfield = String.Empty;
 							b_isCleared = true;
@@ -513,7 +513,7 @@ namespace DalsaTix.Core.Model.Forms.Events
 					else //Clear the controls used for subfield
 					if (IsControlUsed(member.Field, controlName))
 					{
-						if (string.Compare(member.Source, ParameterSource.Form.ToString(), StringComparison.OrdinalIgnoreCase) == 0)
+						if (string.Compare(member.Source, nameof(ParameterSource.Form), StringComparison.OrdinalIgnoreCase) == 0)
 						{
 							members[index].Field = String.Empty;
 							cleared = true;

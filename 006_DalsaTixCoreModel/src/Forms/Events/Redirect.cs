@@ -127,7 +127,9 @@ namespace DalsaTix.Core.Model.Forms.Events
                     case "Dynamic":
                         return RedirectEventType.Dynamic;
                     default:
-                        return RedirectEventType.Internal;
+                        // The other names of the type (Back, which Origin is written as, among them).
+                        RedirectEventType redirectEventType;
+                        return Enum.TryParse(RedirectType, out redirectEventType) ? redirectEventType : RedirectEventType.Internal;
                 }
             }
 

@@ -1846,10 +1846,10 @@ namespace DalsaTix.Core.Upgrade.Forms
                     return ParameterSource.CustomSession.ToString();
 
                 case "session":
-                    return ParameterSource.Session.ToString();
+                    return nameof(ParameterSource.Session);
 
                 case "form":
-                    return ParameterSource.Form.ToString();
+                    return nameof(ParameterSource.Form);
 
                 case "":
                     return ParameterSource.NotSet.ToString();
