@@ -599,7 +599,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TriState = 28920,
         [EnumMember]
-        TrueFalse = 28921,
+        TrueFalse = Bool,
         [EnumMember]
         TypeEncryptedString = 28922,
         [EnumMember]

@@ -500,6 +500,7 @@ namespace DalsaTix.Core.Forms
                 variable.VariableType == VariableType.Currency ||
                 variable.VariableType == VariableType.DateTime ||
                 variable.VariableType == VariableType.Decimal ||
+                variable.VariableType == VariableType.Double ||
                 variable.VariableType == VariableType.Document ||
                 variable.VariableType == VariableType.EmailAddress ||
                 variable.VariableType == VariableType.Fixed ||
@@ -509,6 +510,7 @@ namespace DalsaTix.Core.Forms
                 variable.VariableType == VariableType.Integer ||
                 variable.VariableType == VariableType.Long ||
                 variable.VariableType == VariableType.Text ||
+                variable.VariableType == VariableType.String ||
                 variable.VariableType == VariableType.Instructions ||
                 (VariableType)ServerSettings.VariableType.EntityVariableType == variable.VariableType ||
                 (VariableType)ServerSettings.VariableType.EntityListVariableType == variable.VariableType ||
@@ -549,6 +551,7 @@ namespace DalsaTix.Core.Forms
                 variable.VariableType == VariableType.Currency ||
                 variable.VariableType == VariableType.DateTime ||
                 variable.VariableType == VariableType.Decimal ||
+                variable.VariableType == VariableType.Double ||
                 variable.VariableType == VariableType.EmailAddress ||
                 variable.VariableType == VariableType.Fixed ||
                 variable.VariableType == VariableType.FolderList ||
@@ -556,6 +559,7 @@ namespace DalsaTix.Core.Forms
                 variable.VariableType == VariableType.Integer ||
                 variable.VariableType == VariableType.Long ||
                 variable.VariableType == VariableType.Text ||
+                variable.VariableType == VariableType.String ||
                 variable.VariableType == VariableType.Instructions ||
                 (VariableType)ServerSettings.VariableType.EntityVariableType == variable.VariableType ||
                 (VariableType)ServerSettings.VariableType.EntityListVariableType == variable.VariableType ||
@@ -596,6 +600,7 @@ namespace DalsaTix.Core.Forms
                 variable.VariableType == VariableType.Currency ||
                 variable.VariableType == VariableType.DateTime ||
                 variable.VariableType == VariableType.Decimal ||
+                variable.VariableType == VariableType.Double ||
                 variable.VariableType == VariableType.EmailAddress ||
                 variable.VariableType == VariableType.Fixed ||
                 variable.VariableType == VariableType.FolderList ||
@@ -603,6 +608,7 @@ namespace DalsaTix.Core.Forms
                 variable.VariableType == VariableType.Integer ||
                 variable.VariableType == VariableType.Long ||
                 variable.VariableType == VariableType.Text ||
+                variable.VariableType == VariableType.String ||
                 variable.VariableType == VariableType.Instructions ||
                 (VariableType)ServerSettings.VariableType.EntityVariableType == variable.VariableType
                )

@@ -551,14 +551,15 @@ namespace DalsaTix.Core.Forms
                     var variableIdMember = this.CreateMember("Id", "inline", "System.String", variable.Identity.Id, string.Empty);
                     variableMember.SubMember.Add(variableIdMember);
 
-                    // Number and Date both bind to a form variable named by the bare variable Id.
-                    // Unlike the input list in the fetch call, Number gets no InputPostfix here.
+                    // Number, and a Date with no control of its own, bind to a form variable named
+                    // by the bare variable Id. Unlike the input list in the fetch call, Number gets
+                    // no InputPostfix here.
                     if (variable.VariableType == VariableType.Number)
                     {
                         var variableValueMember = this.CreateMember("Value", "formvariable", "System.Object", string.Empty, variable.Identity.Id);
                         variableMember.SubMember.Add(variableValueMember);
                     }
-                    else if (variable.VariableType == VariableType.Date)
+                    else if (variable.VariableType == VariableType.Date && !this.ControlAvailableForMapping(variable))
                     {
                         var variableValueMember = this.CreateMember("Value", "formvariable", "System.Object", string.Empty, variable.Identity.Id);
                         variableMember.SubMember.Add(variableValueMember);

@@ -348,9 +348,13 @@ namespace DalsaTix.Core.Forms
 				string actionName = "fileUpload_for_" + GetControlNameFromDictonary(variable.Identity, OutputPostfix);
 				var fileUploadAction = takeActivityForm.Actions.FirstOrDefault(item => item.Identity.Name == actionName);
 
-				// FirstOrDefault returns null when the form has no fileUpload_for_ action for this
-				// variable, and the Identity access then throws. The form's actions must already
-				// hold one for every array and text array output.
+				// An output with no fileUpload_for_ action on the form is skipped: only Document and
+				// DocumentClassification outputs get one.
+				if (fileUploadAction == null)
+				{
+					continue;
+				}
+
 				FormActionIdentity actionIdentity = fileUploadAction.Identity;
 
 				FormActionSummary actionSummary = new FormActionSummary();

@@ -468,7 +468,7 @@ namespace DalsaTix.Core.Forms
                         }
                     }
 
-                    else if (variable.VariableType == VariableType.MultiTier || variable.VariableType == VariableType.Text || variable.VariableType == VariableType.DataObjectFieldText || variable.VariableType == VariableType.Combo || variable.VariableType == VariableType.DataObjectFieldFreeText || variable.VariableType == VariableType.DataObjectFormContainer)
+                    else if (variable.VariableType == VariableType.MultiTier || variable.VariableType == VariableType.Text || variable.VariableType == VariableType.String || variable.VariableType == VariableType.DataObjectFieldText || variable.VariableType == VariableType.Combo || variable.VariableType == VariableType.DataObjectFieldFreeText || variable.VariableType == VariableType.DataObjectFormContainer)
                     {
                         controlsNamesList.Add(controlName, variable.Identity.Id);
                         FormControl textBoxControl = takeActivityForm.GetFormControl(controlName);
@@ -477,7 +477,7 @@ namespace DalsaTix.Core.Forms
                             // Text and data object text variables set up as ComboBox get a
                             // drop-down. Every other type in this branch gets a text box, whatever
                             // its control type.
-                            if ((variable.VariableType != VariableType.Text && variable.VariableType != VariableType.DataObjectFieldText) || variable.VariableDisplayProperties.StringVariableDisplayProperties.VariableControlType != VariableControlType.ComboBox)
+                            if ((variable.VariableType != VariableType.Text && variable.VariableType != VariableType.String && variable.VariableType != VariableType.DataObjectFieldText) || variable.VariableDisplayProperties.StringVariableDisplayProperties.VariableControlType != VariableControlType.ComboBox)
                             {
                                 control = (TextBoxControl)FormControlFactory.CreateControl(takeActivityForm.FormIdentity, (short)FormsDispatcherCodes.TextBoxControl, true);
                                 control.Name = controlName;
@@ -515,7 +515,7 @@ namespace DalsaTix.Core.Forms
                                         textControl.Label.Text = Convert.ToString(variable.VariableDisplayProperties.LabelText, CultureInfo.InvariantCulture);
                                     }
                                 }
-                                if (variable.VariableType == VariableType.Text
+                                if (variable.VariableType == VariableType.Text || variable.VariableType == VariableType.String
                                     || variable.VariableType == VariableType.DataObjectFieldText)
                                 {
                                     if (variable.VariableDisplayProperties.StringVariableDisplayProperties.VariableControlType != VariableControlType.ComboBox)
