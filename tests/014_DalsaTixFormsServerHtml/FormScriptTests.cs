@@ -39,7 +39,7 @@ namespace Tests.FormsServerHtml
     {
         /// <summary>
         /// The script the forms server deploys for the form (as HtmlFormsServer.DeployStandardForm does, with the deployer of
-        /// a simple form, the class of each of these forms), checked by a JavaScript parser (node --check).
+        /// the form's type), checked by a JavaScript parser (node --check).
         /// </summary>
         private static string DeployedScript(Form form, FormTargetDevice device)
         {
@@ -54,7 +54,7 @@ namespace Tests.FormsServerHtml
                 using (new CoreServiceListener().Host<IServerService>("ServerService").Host<IFormService>("FormService").On("GetSessionVariables", a => sessionVariables)
                     .On("GetFormName", a => "Work queue").On("CompileAssembly", a => new List<ErrorInfo>()))
                 {
-                    FormDeployer deployer = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, device) ?? FormDeployerFactory.CreateFormDeployer(FormType.SimpleForm, form, null, device);
+                    FormDeployer deployer = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, device);
                     deployer.SaveLocation = folder;
                     FormDeployerOutput output = deployer.Deploy(form.FormIdentity.Name, DeployMode.Default, sessionVariables, false, false, new LocalisationStringsCollection());
                     output.FormIdentity = form.FormIdentity;

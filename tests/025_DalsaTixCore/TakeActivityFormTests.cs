@@ -120,8 +120,7 @@ namespace Tests.Core
                 using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetSessionVariables", a => sessionVariables)
                     .Host<IFormService>("FormService").On("GetFormName", a => "AutomationRequest"))
                 {
-                    // 014's factory has no deployer for the form's FormType (Task) yet: it is deployed as the SimpleForm it is.
-                    string code = FormDeployerFactory.CreateFormDeployer(FormType.SimpleForm, form, null, FormTargetDevice.Desktop)
+                    string code = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Desktop)
                         .Deploy("Loans", DeployMode.Default, sessionVariables, false, false, new LocalisationStringsCollection()).ClientSideCode.Template;
                     Assert.Contains("NOTE_output", code);
                 }

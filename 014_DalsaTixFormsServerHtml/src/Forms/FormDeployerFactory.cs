@@ -53,6 +53,9 @@ namespace DalsaTix.FormsServer.Html.Forms
 				case FormType.MonitorEventActionable:
 				case FormType.MonitorEventInformation:
 				case FormType.MonitorEventSummary:
+				case FormType.CreateNewJob:
+				case FormType.Task:
+				case FormType.MFPTakeActivityForm:
 					// Forms that are touch enabled get the touch deployer, and all others get the
 					// simple one; a null form falls back to the simple deployer.
 					if (form != null && form.TouchEnabled)
