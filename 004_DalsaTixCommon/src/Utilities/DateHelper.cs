@@ -138,8 +138,8 @@ namespace DalsaTix.Common.Utilities
 
         /// <summary>
         /// Converts a value to a date variable's value: a date expression is evaluated at job
-        /// run time and kept as text otherwise; other text is read in the current culture, then
-        /// the invariant one, as a local date.
+        /// run time and kept as text otherwise; empty or blank text gives null (no date); other
+        /// text is read in the current culture, then the invariant one, as a local date.
         /// </summary>
         public static object ConvertValueToDateTimeFormat(object value, bool isJobRuntime)
         {
@@ -149,6 +149,11 @@ namespace DalsaTix.Common.Utilities
             }
 
             string text = Convert.ToString(value, CultureInfo.InvariantCulture);
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                return null;
+            }
+
             if (text.Trim().StartsWith(TodayExpression, StringComparison.OrdinalIgnoreCase))
             {
                 return isJobRuntime ? EvaluateDateExpression(text, false) : text;

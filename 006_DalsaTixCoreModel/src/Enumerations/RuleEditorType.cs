@@ -240,7 +240,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CollectionModifierActivityRule = 76,
         [EnumMember]
-        DecisionRule = 77,
+        DecisionRule = Decision,
         [EnumMember]
         General = 78,
         [EnumMember]

@@ -1070,7 +1070,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ImageQualityAnalysisActivity = ImageQualityAnalysis,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Start = 177,
+        Start = StartPoint,
         // Members the repositories (017, 037, 054) name.
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Activity = 178,

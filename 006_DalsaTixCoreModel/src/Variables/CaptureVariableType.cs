@@ -30,9 +30,9 @@ namespace DalsaTix.Core.Model.Variables
         SynchronizationModule,
         Unknown,
         VerificationResults,
-        DocumentType,
         FolderIdentity,
-        FolderType,
         InstanceId,
+        DocumentType = Document,
+        FolderType = Folder,
     }
 }

@@ -8,6 +8,7 @@ using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.BusinessEvents;
+using DalsaTix.Core.BusinessRules;
 using DalsaTix.Core.Exception;
 using DalsaTix.Core.Jobs;
 using DalsaTix.Core.JobEvaluation;
@@ -1009,6 +1010,44 @@ namespace DalsaTix.Core.Activities
             }
 
             this.ProcessActivityHistory(businessRuleLoggingData, jobHistory);
+        }
+
+        /// <summary>
+        /// Records a node that a synchronous job has performed, as AddHistoryForActivityComplete does
+        /// for an activity of a job: its history, with its cost (on the job's cost) and the time it
+        /// took, goes into the job's history collection, which is saved with the job; under
+        /// asynchronous rule logging the rule job's history is written as well.
+        /// </summary>
+        /// <param name="completeSyncActivityInput">The node's history and the synchronous job's data.</param>
+        public void HandleArchivingCostingAndTiming(CompleteSyncActivityInput completeSyncActivityInput)
+        {
+            ArgumentValidator.ValidateForNotNull("completeSyncActivityInput", completeSyncActivityInput);
+            JobActivityHistory activityHistory = completeSyncActivityInput.JobActivityHistory;
+            SubJobMapping subJobMapping = completeSyncActivityInput.SubJobMapping ?? new SubJobMapping();
+            string startedSubJobId = subJobMapping.StartedSubJobId;
+            string subJobId = string.IsNullOrEmpty(subJobMapping.SubJobId) ? activityHistory.SubJobId : subJobMapping.SubJobId;
+            string targetProcessId = null;
+            this.UpdateLastExecutedItem(activityHistory, completeSyncActivityInput.HistoryCollection, ref startedSubJobId, ref subJobId, ref targetProcessId);
+
+            JobHistory jobHistory = new JobHistory(new JobNodeIdentity(activityHistory.JobId, activityHistory.EmbeddedProcessCount, activityHistory.NodeIdentity.Id, activityHistory.NodeIdentity.Name), activityHistory.ProcessIdentity, activityHistory.JobHistoryStatus, new ResourceIdentity { Id = GlobalSettings.SystemResourceId });
+            jobHistory.NodeType = (short)activityHistory.NodeIdentity.NodeType;
+            jobHistory.ActivityType = Enums.GetLiveActivityTypeFromNodeType(jobHistory.NodeType, false, false, false, false, false, false, false, false);
+            jobHistory.NodeIdAfterDecision = completeSyncActivityInput.NodeIdAfterDecision;
+            jobHistory.Cost = completeSyncActivityInput.JobCost + activityHistory.FixedCost;
+            jobHistory.ExpectedCost = activityHistory.ExpectedCost;
+            jobHistory.TimeSpentInSeconds = activityHistory.TimeSpentInSeconds;
+            jobHistory.WorkingTimeSpentInSeconds = activityHistory.WorkingTimeSpentInSeconds;
+            jobHistory.TargetTimeInSeconds = activityHistory.ExpectedDurationInSeconds;
+            jobHistory.AutomaticType = activityHistory.AutomaticType;
+            jobHistory.SubJobId = subJobId;
+            jobHistory.StartedSubJobId = startedSubJobId;
+            jobHistory.TargetProcessId = targetProcessId;
+            completeSyncActivityInput.HistoryCollection.AddItem(jobHistory);
+
+            if (completeSyncActivityInput.BusinessRuleLoggingData != null && completeSyncActivityInput.BusinessRuleLoggingData.LoggingStatus == RuleLoggingStatus.AsynchronousLogging)
+            {
+                new BusinessRuleLoggingProcessor().AddRuleJobHistory(jobHistory, completeSyncActivityInput);
+            }
         }
         
         /// <summary>
