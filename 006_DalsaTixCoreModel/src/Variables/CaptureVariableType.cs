@@ -30,9 +30,9 @@ namespace DalsaTix.Core.Model.Variables
         SynchronizationModule,
         Unknown,
         VerificationResults,
-        FolderIdentity,
-        InstanceId,
         DocumentType = Document,
+        FolderIdentity = 14,
         FolderType = Folder,
+        InstanceId = 16,
     }
 }
