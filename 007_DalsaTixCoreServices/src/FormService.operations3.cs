@@ -289,8 +289,10 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("runtimeFormIdentity", runtimeFormIdentity);
                 SetDefaultSite(runtimeFormIdentity);
 
-                // The generic form is deployed on first request; its script path is returned.
-                string filePath = new HtmlFormsServer().GetGenericDocumentOrFolderTypeForm(formType, captureReferenceId, runtimeFormIdentity.FormIdentity.Name, version, runtimeFormIdentity.SiteIdentity.Name, FormTargetDevice.Browser, false);
+                // The generic form is deployed on first request; its script path is returned. A
+                // caller that gives no name has it named after the capture type.
+                string formName = string.IsNullOrEmpty(runtimeFormIdentity.FormIdentity.Name) ? System.Enum.GetName(typeof(FormType), formType) : runtimeFormIdentity.FormIdentity.Name;
+                string filePath = new HtmlFormsServer { IsGenericDocumentOrFolderForm = true }.GetGenericDocumentOrFolderTypeForm(formType, captureReferenceId, formName, version, runtimeFormIdentity.SiteIdentity.Name, FormTargetDevice.Browser, false);
                 return new CaptureFormInfo { FilePath = filePath, ClassName = Path.GetFileNameWithoutExtension(filePath) };
             }
             catch (System.Exception exception)
@@ -357,16 +359,18 @@ namespace DalsaTix.Core.Services
             try
             {
                 SessionValidator.Validate(ref sessionId);
-                switch (formType)
+                bool isFolderType;
+                FormType builtFormType = GetCaptureFormType(formType, out isFolderType);
+                Form form = isFolderType
+                    ? new FolderTypeFormBuilder(new BuildFolderFormData()).GetFolderTypeForm(sessionId, captureReferenceId, version, builtFormType)
+                    : new DocumentTypeFormBuilder(new BuildDocumentTypeFormData()).GetDocumentTypeForm(sessionId, captureReferenceId, version, builtFormType);
+                if (form != null)
                 {
-                    case FormType.CaptureFolder:
-                    case FormType.ValidationFolderActivity:
-                    case FormType.VerificationFolderActivity:
-                    case FormType.DocumentReviewFolderActivity:
-                        return new FolderTypeFormBuilder(null).GetFolderTypeForm(sessionId, captureReferenceId, version, formType);
-                    default:
-                        return new DocumentTypeFormBuilder(null).GetDocumentTypeForm(sessionId, captureReferenceId, version, formType);
+                    // The forms server deploys it as the document or folder form it is.
+                    form.FormType = isFolderType ? FormType.FolderForm : FormType.DocumentForm;
                 }
+
+                return form;
             }
             catch (System.Exception exception)
             {
@@ -704,6 +708,51 @@ namespace DalsaTix.Core.Services
             Form form = new FormReader().GetForm(formIdentity);
             FormBuilder formBuilder = FormBuilderFactory.CreateFormBuilder(form.FormType, null, true);
             return formBuilder.RegenerateForm(sessionId, form, regenerateFormOptions);
+        }
+
+        /// <summary>
+        /// The form type that the document and folder type builders build for the capture kind
+        /// that a start names: the forms site's script names (DocumentScan, ...) or the events
+        /// assembly's form names (CaptureDocument, ...). Any other type goes to the document type
+        /// builder unchanged.
+        /// </summary>
+        private static FormType GetCaptureFormType(FormType formType, out bool isFolderType)
+        {
+            isFolderType = true;
+            switch (formType)
+            {
+                case FormType.FolderScan:
+                case FormType.CaptureFolder:
+                    return FormType.ScanForm;
+                case FormType.FolderValidation:
+                case FormType.ValidationFolderActivity:
+                    return FormType.ValidationForm;
+                case FormType.FolderVerification:
+                case FormType.VerificationFolderActivity:
+                    return FormType.VerificationForm;
+                case FormType.FolderDocumentReview:
+                case FormType.DocumentReviewFolderActivity:
+                    return FormType.DocumentReviewForm;
+            }
+
+            isFolderType = false;
+            switch (formType)
+            {
+                case FormType.DocumentScan:
+                case FormType.CaptureDocument:
+                    return FormType.ManagedDocument;
+                case FormType.DocumentValidation:
+                case FormType.ValidationDocumentActivity:
+                    return FormType.ValidationForm;
+                case FormType.DocumentVerification:
+                case FormType.VerificationDocumentActivity:
+                    return FormType.VerificationForm;
+                case FormType.DocumentDocumentReview:
+                case FormType.DocumentReviewDocumentActivity:
+                    return FormType.DocumentReviewForm;
+                default:
+                    return formType;
+            }
         }
 
         /// <summary>

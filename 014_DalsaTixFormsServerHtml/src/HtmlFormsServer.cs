@@ -867,6 +867,9 @@ namespace DalsaTix.FormsServer.Html
                 form.FormIdentity.Id = captureReferenceId;
                 form.FormIdentity.Version = version;
 
+                // Its files are named as asked for: the caller's name, then the form's capture kind.
+                form.FormIdentity.Name = captureReferenceName + form.FormIdentity.Name.Substring(form.FormIdentity.Name.LastIndexOf("_", StringComparison.Ordinal));
+
                 DeployOptions deployOptions = new DeployOptions();
                 deployOptions.GenericForm = true;
                 deployOptions.UseVersion = false;

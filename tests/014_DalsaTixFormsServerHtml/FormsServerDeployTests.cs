@@ -56,16 +56,10 @@ namespace Tests.FormsServerHtml
             ServerSettingsCache.AddItem(new ServerSettings());
             Form form = OrdersForm();
 
-            // The forms site as an ASP.NET application of its own, the tests' assemblies as its bin; its Web.config is the
-            // tests' configuration (the core services' addresses) with the site's settings that the handler reads.
-            string site = Path.Combine(Path.GetTempPath(), "forms-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(site);
-            string settings = "<add key='FormsRootFolder' value='forms' /><add key='TenantManagementUrl' value='TenantManagement' /><add key='ProcessDocumentsRootFolder' value='/taldero/documents/process' />";
-            File.WriteAllText(Path.Combine(site, "Web.config"), File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("<appSettings>", "<appSettings>" + settings));
-            Process.Start("ln", "-s \"" + AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "\" \"" + Path.Combine(site, "bin") + "\"").WaitForExit();
+            string site;
+            var browser = OpenSite(out site);
             try
             {
-                var browser = (Browser)ApplicationHost.CreateApplicationHost(typeof(Browser), "/", site);
                 using (CoreServices(form))
                 {
                     // The page at /forms/NAME.form, then the form's scripts that it names beside it (Deployed/SITE/NAME.formjs).
@@ -95,7 +89,21 @@ namespace Tests.FormsServerHtml
             }
         }
 
-        private static Form OrdersForm()
+        /// <summary>
+        /// The forms site as an ASP.NET application of its own, the tests' assemblies as its bin; its Web.config is the
+        /// tests' configuration (the core services' addresses) with the site's settings that the handler reads.
+        /// </summary>
+        internal static Browser OpenSite(out string site)
+        {
+            site = Path.Combine(Path.GetTempPath(), "forms-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(site);
+            string settings = "<add key='FormsRootFolder' value='forms' /><add key='TenantManagementUrl' value='TenantManagement' /><add key='ProcessDocumentsRootFolder' value='/taldero/documents/process' />";
+            File.WriteAllText(Path.Combine(site, "Web.config"), File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("<appSettings>", "<appSettings>" + settings));
+            Process.Start("ln", "-s \"" + AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "\" \"" + Path.Combine(site, "bin") + "\"").WaitForExit();
+            return (Browser)ApplicationHost.CreateApplicationHost(typeof(Browser), "/", site);
+        }
+
+        internal static Form OrdersForm()
         {
             Form form = FormFactory.CreateForm(FormType.SimpleForm, "Orders");
             form.FormIdentity.Id = "7E1C2D7A9B";
@@ -118,7 +126,7 @@ namespace Tests.FormsServerHtml
             return form;
         }
 
-        private static CoreServiceListener CoreServices(Form form)
+        internal static CoreServiceListener CoreServices(Form form)
         {
             return new CoreServiceListener().Host<IFormService>("FormService").Host<IServerService>("ServerService")
                 .On("GetRuntimeFormSummary", a => !string.Equals(((RuntimeFormIdentity)a[1]).FormIdentity.Name, "Orders", StringComparison.OrdinalIgnoreCase) ? new RuntimeFormSummary()
@@ -131,7 +139,7 @@ namespace Tests.FormsServerHtml
         {
             public Browser()
             {
-                ServerSettingsCache.AddItem(new ServerSettings());
+                ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = Tests.Core.FormServiceSession.Id });
             }
 
             public int StatusCode { get; private set; }

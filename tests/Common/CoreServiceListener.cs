@@ -1,21 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
+using System.Text;
 using System.Xml;
+using DalsaTix.Common.ErrorHandling;
 
 namespace Tests.Common
 {
     /// <summary>
     /// A local listener for the program's WCF service contracts (at http://localhost:18441/core/NAME.svc,
     /// the addresses of the tests' App.config): reads each call with the contract's own serializers,
-    /// records it, and answers with what it is told to (else the default of the return type).
+    /// records it, and answers with what it is told to (else the default of the return type). Each call is
+    /// served on a thread of its own, so an answer may itself call a service here (as the core calls itself).
     /// </summary>
     public sealed class CoreServiceListener : IDisposable
     {
-        private readonly List<ServiceHost> hosts = new List<ServiceHost>();
+        private readonly HttpListener http = new HttpListener();
+        private readonly Dictionary<string, Operations> services = new Dictionary<string, Operations>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Func<object[], object>> answers = new Dictionary<string, Func<object[], object>>();
 
         /// <summary>The calls received, in order: operation name and arguments.</summary>
@@ -23,11 +28,16 @@ namespace Tests.Common
 
         public CoreServiceListener Host<TContract>(string name)
         {
-            var host = new ServiceHost(new Operations(this, ContractDescription.GetContract(typeof(TContract))));
-            var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue, ReaderQuotas = XmlDictionaryReaderQuotas.Max };
-            host.AddServiceEndpoint(typeof(IAnyOperation), binding, "http://localhost:18441/core/" + name + ".svc");
-            host.Open();
-            hosts.Add(host);
+            services["/core/" + name + ".svc"] = new Operations(this, ContractDescription.GetContract(typeof(TContract)));
+            if (!http.IsListening)
+            {
+                // A call that an answer makes while its caller waits needs a connection of its own.
+                ServicePointManager.DefaultConnectionLimit = 16;
+                http.Prefixes.Add("http://localhost:18441/core/");
+                http.Start();
+                http.BeginGetContext(Serve, null);
+            }
+
             return this;
         }
 
@@ -38,22 +48,64 @@ namespace Tests.Common
         }
 
         /// <summary>The arguments of every call of the operation.</summary>
-        public IList<object[]> CallsOf(string operation) => Calls.Where(c => c.Key == operation).Select(c => c.Value).ToList();
+        public IList<object[]> CallsOf(string operation)
+        {
+            lock (Calls)
+            {
+                return Calls.Where(c => c.Key == operation).Select(c => c.Value).ToList();
+            }
+        }
 
         public void Dispose()
         {
-            hosts.ForEach(h => h.Close());
+            http.Close();
         }
 
-        [ServiceContract]
-        public interface IAnyOperation
+        /// <summary>A SOAP 1.1 call (basicHttpBinding): the action in the SOAPAction header, the reply or fault in the body.</summary>
+        private void Serve(IAsyncResult result)
         {
-            [OperationContract(Action = "*", ReplyAction = "*")]
-            Message Handle(Message request);
+            HttpListenerContext context;
+            try
+            {
+                context = http.EndGetContext(result);
+                http.BeginGetContext(Serve, null);
+            }
+            catch (Exception)
+            {
+                return; // closed
+            }
+
+            Operations service;
+            if (!services.TryGetValue(context.Request.Url.AbsolutePath, out service))
+            {
+                context.Response.StatusCode = 404;
+                context.Response.Close();
+                return;
+            }
+
+            Message reply;
+            try
+            {
+                var request = Message.CreateMessage(XmlReader.Create(context.Request.InputStream), int.MaxValue, MessageVersion.Soap11);
+                request.Headers.Action = context.Request.Headers["SOAPAction"].Trim('"');
+                reply = service.Handle(request);
+            }
+            catch (Exception e)
+            {
+                reply = Message.CreateMessage(MessageVersion.Soap11, MessageFault.CreateFault(new FaultCode("Server"), e.Message), null);
+            }
+
+            context.Response.StatusCode = reply.IsFault ? 500 : 200;
+            context.Response.ContentType = "text/xml; charset=utf-8";
+            using (var writer = XmlWriter.Create(context.Response.OutputStream, new XmlWriterSettings { Encoding = new UTF8Encoding(false) }))
+            {
+                reply.WriteMessage(writer);
+            }
+
+            context.Response.Close();
         }
 
-        [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, AddressFilterMode = AddressFilterMode.Any)]
-        private class Operations : IAnyOperation
+        private class Operations
         {
             private readonly CoreServiceListener listener;
             private readonly ContractDescription contract;
@@ -72,10 +124,26 @@ namespace Tests.Common
                 body.ReadStartElement();
                 var args = operation.Messages[0].Body.Parts.Select(p => body.IsStartElement(p.Name, p.Namespace)
                     ? serializers.CreateSerializer(p.Type, p.Name, p.Namespace, operation.KnownTypes).ReadObject(body) : null).ToArray();
-                listener.Calls.Add(new KeyValuePair<string, object[]>(operation.Name, args));
+                lock (listener.Calls)
+                {
+                    listener.Calls.Add(new KeyValuePair<string, object[]>(operation.Name, args));
+                }
 
                 Func<object[], object> answer;
-                object result = listener.answers.TryGetValue(operation.Name, out answer) ? answer(args) : null;
+                object result;
+                try
+                {
+                    result = listener.answers.TryGetValue(operation.Name, out answer) ? answer(args) : null;
+                }
+                catch (FaultException fault)
+                {
+                    // A fault of the program's own service goes back with its code; the code's number is no XML name, so the
+                    // error's name is sent (ExceptionHandler.GetFaultExceptionCode reads either).
+                    int number;
+                    var code = int.TryParse(fault.Code.Name, out number) ? new FaultCode(((ErrorCode)number).ToString()) : fault.Code;
+                    return Message.CreateMessage(request.Version, MessageFault.CreateFault(code, fault.Reason), fault.Action);
+                }
+
                 var reply = operation.Messages[1].Body;
                 return Message.CreateMessage(request.Version, operation.Messages[1].Action, new Reply(reply, result, serializers, operation));
             }

@@ -137,6 +137,15 @@ namespace DalsaTix.FormsServer.Html.Deployer
             // A null type name passes through truncation unchanged and then throws on .Length
             // below, so a name is required here.
             var deployedFileName = DeployerHelper.GetTruncatedFormNameForFormDeployment(documentOrFolderTypeName);
+
+            // A capture form of the forms site's form types (DocumentScan, ...) is named as the
+            // site asks for it, TYPEID_ID_VERSION_NAME, so that each kind has files of its own.
+            string formTypeId = DalsaTix.Core.Model.Constants.FormConstants.GetFormTypeIdBasedOnFormType(formType);
+            if (formTypeId != null)
+            {
+                return formTypeId + "_" + documentOrFolderTypeId + "_" + version.ToString(CultureInfo.InvariantCulture) + "_" + deployedFileName;
+            }
+
             const short FileNameLimit = 20;
             string suffixForCaptureActivityForms = string.Empty;
             switch (formType)
@@ -598,10 +607,9 @@ namespace DalsaTix.FormsServer.Html.Deployer
                 // The name is built with the generic flag set, so the pattern carries the same
                 // "_Scan", "_Val", "_Ver" or "_Doc" suffix that was used at deployment.
                 string deployedFormName = DeployerHelper.GetDeployedFileNamePartForForm(formIdentity, formType, true);
-                // This strips the trailing "_version" part, so one pattern covers every version.
-                // The id is never followed by an underscore and the version is formatted with the
-                // invariant culture, so the last "_" is always the one before the version.
-                var deployedFileNameWithoutVersion = deployedFormName.Substring(0, deployedFormName.LastIndexOf("_", StringComparison.Ordinal));
+                // This strips what follows the id ("_version", or "_version_name" of a capture
+                // form named TYPEID_ID_VERSION_NAME), so one pattern covers every version.
+                var deployedFileNameWithoutVersion = deployedFormName.Substring(0, deployedFormName.IndexOf("_" + formIdentity.Id + "_", StringComparison.Ordinal) + formIdentity.Id.Length + 1);
 
                 searchPattern = deployedFileNameWithoutVersion + "_*.*";
             }
@@ -793,6 +801,15 @@ namespace DalsaTix.FormsServer.Html.Deployer
             // throws. Everything from the last "_" onward is dropped, so "Invoice_Scan" becomes
             // "Invoice".
             var fromName = formIdentity.Name.Substring(0, formIdentity.Name.LastIndexOf("_", StringComparison.Ordinal));
+
+            // The dropped part of a document or folder form's name is its capture kind, which
+            // gives the forms site's form type: "Invoice_Scan" of a document form is DocumentScan.
+            FormType captureFormType;
+            if ((formType == FormType.DocumentForm || formType == FormType.FolderForm)
+                && Enum.TryParse((formType == FormType.FolderForm ? "Folder" : "Document") + formIdentity.Name.Substring(fromName.Length + 1), out captureFormType))
+            {
+                formType = captureFormType;
+            }
 
             return DeployerHelper.GetDeployedFileNamePartForGenericDocumentOrFolderForm(fromName, formIdentity.Id, formIdentity.Version, formType);
         }
