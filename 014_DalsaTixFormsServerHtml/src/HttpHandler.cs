@@ -1404,14 +1404,8 @@ namespace DalsaTix.FormsServer.Html
             bool isTranslatedForm = false;
 
             ////for form.js request, site name will not be on the url or on form type filename request siteFolder will not be there.
-            if (HttpUtilities.DoesUrlHaveFormJSTarget(requestUrl))
-            {
-                siteFolderName = this.GetSiteFolderName(requestUrl, ref isTranslatedForm);
-            }
-            else
-            {
-                siteFolderName = HttpUtilities.GetSiteNameFromUrl(requestUrl, true);
-            }
+            //// The site folder keeps the case the deployer wrote it in, for a .formjs and for the page's .formcss.
+            siteFolderName = this.GetSiteFolderName(requestUrl, ref isTranslatedForm);
 
             if (string.IsNullOrEmpty(siteFolderName))
             {
