@@ -31,8 +31,10 @@ namespace Tests.Common
             services["/core/" + name + ".svc"] = new Operations(this, ContractDescription.GetContract(typeof(TContract)));
             if (!http.IsListening)
             {
-                // A call that an answer makes while its caller waits needs a connection of its own.
+                // A call that an answer makes while its caller waits needs a connection of its own (an earlier test's
+                // service point for the address keeps the limit it was made with).
                 ServicePointManager.DefaultConnectionLimit = 16;
+                ServicePointManager.FindServicePoint(new Uri("http://localhost:18441/core/")).ConnectionLimit = 16;
                 http.Prefixes.Add("http://localhost:18441/core/");
                 http.Start();
                 http.BeginGetContext(Serve, null);
