@@ -127,6 +127,11 @@ namespace Tests.DalsaTixWeb
             public Site()
             {
                 int corePort = FreePort();
+                while (corePort == this.port)
+                {
+                    corePort = FreePort(); // the system may hand out the port it just gave; the host could then not listen
+                }
+
                 string web = Path.Combine(ProgramRunner.Root, "019_DalsaTixWeb", "web");
                 this.Folder = Path.Combine(Path.GetTempPath(), "web-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(this.Folder);
