@@ -23,8 +23,10 @@ namespace Tests.Common
         {
             Home = Path.Combine(Path.GetTempPath(), "screen-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Home, "Desktop"));
-            // The shell prints the display xvfb-run chose, then becomes the program.
-            var info = new ProcessStartInfo("xvfb-run", "-a -n " + Interlocked.Increment(ref nextServer) + " sh -c \"echo $DISPLAY $XAUTHORITY; exec mono \\\"$0\\\" \\\"$@\\\"\" \"" + exe + "\" " + arguments)
+            // The shell prints the display xvfb-run chose, then becomes the program. Xvfb runs with
+            // -noreset: by default it resets when its last client leaves, and a program connecting
+            // while WaitForWindow's xwininfo leaves is refused the display and ends.
+            var info = new ProcessStartInfo("xvfb-run", "-a -n " + Interlocked.Increment(ref nextServer) + " -s \"-screen 0 1280x1024x24 -noreset\" sh -c \"echo $DISPLAY $XAUTHORITY; exec mono \\\"$0\\\" \\\"$@\\\"\" \"" + exe + "\" " + arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
