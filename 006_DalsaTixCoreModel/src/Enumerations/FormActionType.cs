@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] ClientBatchRedirect = 70,
         [EnumMember] CrossSearch = 72,
         [EnumMember] DataAccess = 73,
-        [EnumMember] DisplayLogic = 74,
+        [EnumMember] DisplayLogic = DisplayRule,
         [EnumMember] ExecuteStoredProcedure = 79,
         [EnumMember] ExtendedProperty = 80,
         [EnumMember] FilterItems = 81,

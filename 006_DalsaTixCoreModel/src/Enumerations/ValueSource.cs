@@ -33,7 +33,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         SiteVariable,
         [EnumMember] Control = Form,
-        [EnumMember] Given = 6,
+        [EnumMember] Given = Inline,
         [EnumMember] String = 7,
         [EnumMember]
         Field = 8,

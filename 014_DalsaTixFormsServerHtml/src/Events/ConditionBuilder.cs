@@ -291,6 +291,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
                 case SourceDataType.String:
                 case SourceDataType.Text:
+                case SourceDataType.DateTimeOffset:
                     conditionStatementFormatter = isValueById ? " Forms.Common.Common.ConvertToString({0}) {1} '{2}'" : " Forms.Common.Common.ConvertToString({0}) {1} Forms.Common.Common.ConvertToString({2})";
                     break;
 
@@ -319,12 +320,12 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (condition.FieldType == SourceDataType.String)
                 {
-                    // The check box's element is quoted as a literal string on the left side.
-                    conditionStatementFormatter = isValueById ? " '{0}' {1} '{2}'" : " '{0}' {1} Forms.Common.Common.ConvertToString({2})";
+                    // The check box's element is compared as text on the left side.
+                    conditionStatementFormatter = isValueById ? " Forms.Common.Common.ConvertToString({0}) {1} '{2}'" : " Forms.Common.Common.ConvertToString({0}) {1} Forms.Common.Common.ConvertToString({2})";
                 }
                 else
                 {
-                    conditionStatementFormatter = isValueById ? " '{0}' {1} '{2}'" : " '{0}' {1} {2}";
+                    conditionStatementFormatter = isValueById ? " Forms.Common.Common.ConvertToString({0}) {1} '{2}'" : " Forms.Common.Common.ConvertToString({0}) {1} {2}";
                 }
             }
             

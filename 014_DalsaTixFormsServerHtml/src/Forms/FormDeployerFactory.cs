@@ -73,6 +73,10 @@ namespace DalsaTix.FormsServer.Html.Forms
 					formDeployer = FormHeaderDeployerFactory.CreateFormHeaderDeployer(form, theme, formTargetDevice);
 					break;
 
+				case FormType.WorkQueueForm:
+					formDeployer = new WorkQueueFormDeployer(form, theme, formTargetDevice);
+					break;
+
 				case FormType.CustomForm:
 					formDeployer = new CustomFormDeployer(form, theme, formTargetDevice);
 					break;

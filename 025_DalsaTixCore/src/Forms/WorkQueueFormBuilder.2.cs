@@ -332,7 +332,7 @@ namespace DalsaTix.Core.Forms
                 Id = "chkShowSearch",
                 Operator = "EQUALS",
                 Value = "true",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.CheckBox,
                 FieldType = SourceDataType.Text
             });
@@ -421,7 +421,7 @@ namespace DalsaTix.Core.Forms
                 Id = "ddlPriorityType",
                 Operator = "EQUALS",
                 Value = "0",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.DropDownList,
                 FieldType = SourceDataType.Text
             });
@@ -450,7 +450,7 @@ namespace DalsaTix.Core.Forms
                 Id = "ddlPriorityType",
                 Operator = "EQUALS",
                 Value = "0",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.DropDownList,
                 FieldType = SourceDataType.Text
             });
@@ -492,7 +492,7 @@ namespace DalsaTix.Core.Forms
                 Id = "ddlPriorityType",
                 Operator = "EQUALS",
                 Value = "1",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.DropDownList,
                 FieldType = SourceDataType.Text
             });
@@ -586,7 +586,7 @@ namespace DalsaTix.Core.Forms
                 Id = "chkShowSearch",
                 Operator = "EQUALS",
                 Value = "true",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.CheckBox,
                 FieldType = SourceDataType.Text
             });
@@ -626,7 +626,7 @@ namespace DalsaTix.Core.Forms
                 Id = "chkShowSearch",
                 Operator = "EQUALS",
                 Value = "false",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.CheckBox,
                 FieldType = SourceDataType.Text
             });
@@ -671,7 +671,7 @@ namespace DalsaTix.Core.Forms
                 Id = "ddlPriority",
                 Operator = "EQUALS",
                 Value = "101",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.DropDownList,
                 FieldType = SourceDataType.Text
             });
@@ -710,7 +710,7 @@ namespace DalsaTix.Core.Forms
                 Id = "ddlPriority",
                 Operator = "NOT EQUALS",
                 Value = "101",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.DropDownList,
                 FieldType = SourceDataType.Text
             });
@@ -752,7 +752,7 @@ namespace DalsaTix.Core.Forms
                 Id = "ddlJobPriority",
                 Operator = "EQUALS",
                 Value = "101",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.DropDownList,
                 FieldType = SourceDataType.Text
             });
@@ -792,7 +792,7 @@ namespace DalsaTix.Core.Forms
                 Id = "ddlJobPriority",
                 Operator = "NOT EQUALS",
                 Value = "101",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.DropDownList,
                 FieldType = SourceDataType.Text
             });
@@ -994,7 +994,7 @@ namespace DalsaTix.Core.Forms
                 Id = "txtStartDueDate",
                 Operator = "EQUALS",
                 Value = "null",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 LogicalOperator = "OR",
                 ControlType = SourceControlType.Calendar,
                 FieldType = SourceDataType.Date
@@ -1042,7 +1042,7 @@ namespace DalsaTix.Core.Forms
                 Id = "txtStartDueDate",
                 Operator = "EQUALS",
                 Value = "null",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 LogicalOperator = "OR",
                 ControlType = SourceControlType.Calendar,
                 FieldType = SourceDataType.Date
@@ -1089,7 +1089,7 @@ namespace DalsaTix.Core.Forms
                 Id = "WQFieldType",
                 Operator = "EQUALS",
                 Value = "7",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 LogicalOperator = "OR",
                 ControlType = SourceControlType.Label,
                 FieldType = SourceDataType.DateTimeOffset
@@ -1103,7 +1103,7 @@ namespace DalsaTix.Core.Forms
                 Id = "WQFieldType",
                 Operator = "EQUALS",
                 Value = "32763",
-                Source = ValueSource.Control,
+                Source = ValueSource.Inline,
                 ControlType = SourceControlType.Label,
                 FieldType = SourceDataType.DateTimeOffset
             });

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DalsaTix.Common;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Forms;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Factories;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.BuildForms;
+using DalsaTix.Core.Model.Forms.Controls;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Nodes;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Variables;
+using DalsaTix.Core.Model.WorkQueueDefinitions;
+using DalsaTix.FormsServer.Html.Forms;
+using DalsaTix.FormsServer.Html.Forms.Deployer;
+using Newtonsoft.Json;
+using Tests.Common;
+using Tests.Core;
+using Xunit;
+
+namespace Tests.FormsServerHtml
+{
+    /// <summary>
+    /// Forms built by the form builders, saved through the form service, stored and read back, then deployed by the forms
+    /// server (as FormScriptTests): their load actions run in the function that runs when the form loads, and the desktop
+    /// work-queue form deploys.
+    /// </summary>
+    [Collection("Repositories")]
+    public class FormLoadAndDisplayRuleTests
+    {
+        /// <summary>The form's deployed script (before minifying), which node --check parses.</summary>
+        private static string DeployedScript(Form form, FormTargetDevice device)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "formload-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            ServerSettingsCache.AddItem(new ServerSettings());
+            try
+            {
+                var sessionVariables = new SessionVariableCollection();
+                sessionVariables.AddRange(new[] { "SESSION_ID", "RESOURCE_ID", "RESOURCE_NAME", "WORKQUEUE_FORM" }.Select(name => new SessionVariable { Identity = new SessionVariableIdentity { Name = name } }));
+                FormDeployerOutput output;
+                using (new CoreServiceListener().Host<IServerService>("ServerService").Host<IFormService>("FormService").On("GetSessionVariables", a => sessionVariables)
+                    .On("GetFormName", a => "Work queue").On("CompileAssembly", a => new List<ErrorInfo>()))
+                {
+                    FormDeployer deployer = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, device);
+                    deployer.SaveLocation = folder;
+                    output = deployer.Deploy(form.FormIdentity.Name, DeployMode.Default, sessionVariables, false, false, new LocalisationStringsCollection());
+                    output.FormIdentity = form.FormIdentity;
+                    output.Save(folder, true);
+                }
+
+                string path = Directory.GetFiles(folder, "*.js").Single(f => !f.EndsWith(".main.js", StringComparison.Ordinal));
+                var node = System.Diagnostics.Process.Start(new ProcessStartInfo("node", "--check \"" + path + "\"") { UseShellExecute = false, RedirectStandardError = true });
+                string errors = node.StandardError.ReadToEnd();
+                node.WaitForExit();
+                Assert.True(node.ExitCode == 0, errors);
+                return output.ClientSideCode.Template;
+            }
+            finally
+            {
+                ServerSettingsCache.RemoveItem();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>What runs when the form loads: its onFormLoad_ function and the batches it calls.</summary>
+        private static string OnFormLoad(string script)
+        {
+            return Regex.Match(script, @"var onFormLoad_\w+ = function[\s\S]*?thisForm\.on\('form_updated'").Value;
+        }
+
+        /// <summary>The form as 017's AddForm stores it (with its string mappings) and GetForm reads it back.</summary>
+        private static Form Stored(Form form)
+        {
+            form.EnsureFieldIdsAndStringMappings(FormTargetDevice.Desktop);
+            return FormFactory.CreateFormBasedOnTypeAndData(form.FormType, FormFactory.ConvertFormToXml(form));
+        }
+
+        [Fact]
+        public void TheCreateNewJobAndTakeActivityFormsRunTheirLoadActionsWhenTheyLoad()
+        {
+            var model = new DataModel { Identity = new DataModelIdentity { Id = "M1", Name = "Order" }, OwnerId = "elsewhere" };
+            model.Data.Fields.Add(new DataModelField { Identity = new DataModelFieldIdentity { Id = "F1", Name = "FieldF1", DisplayName = "Field F1" }, Type = DataModelFieldType.Text });
+            Repositories.Register<IDataModelRepository>().On("GetDataModel", a => model);
+            Repositories.Register<IActivityRepository>();
+            Repositories.Register<IProcessRepository>();
+            Repositories.Register<INodeRepository>().On("GetNodes", a => new NodeSummaryCollection());
+            Repositories.Register<IVariableRepository>().On("GetVariables2", a => new VariableCollection());
+            var inputs = new JobVariableCollection { new JobVariable { Id = "ORDER", DisplayName = "ORDER", VariableType = VariableType.DataObject, Value = JsonConvert.SerializeObject(new DataObject { ModelIdentity = model.Identity }) } };
+            var approve = new TakeActivityProcessActivityHelper
+            {
+                ProcessIdentity = new ProcessIdentity { Id = "5A1C6E0F2B3D4A5B8C9D0E1F2A3B4C5D", Name = "Loans" },
+                Activity = new NodeIdentity { Id = 3, Name = "Approve" },
+                InputVariables = new VariableCollection(),
+                OutputVariables = new VariableCollection(),
+            };
+            var take = new BuildTakeActivityFormData { Activities = new ObservableCollection<TakeActivityProcessActivityHelper> { approve } };
+
+            List<Form> saved;
+            using (var session = new FormServiceSession())
+            using (new RecordingDatabase())
+            {
+                session.Services.Host<IProcessService>("ProcessService").On("GetProcessInitialization2", a => new ProcessInitialization { InputVariables = inputs });
+                FormBuilderFactory.CreateFormBuilder(FormType.NewJob, new BuildCNJFormData { Processes = new ProcessSummaryCollection { new ProcessSummary { Identity = new ProcessIdentity { Id = "0123456789ABCDEF0123456789ABCDEF", Name = "Claims" } } } }).GenerateForm(FormServiceSession.Id);
+                FormBuilderFactory.CreateFormBuilder(FormType.NewActivity, take).GenerateForm(FormServiceSession.Id);
+                FormBuilderFactory.CreateFormBuilder(FormType.MFPTakeActivity, take).GenerateForm(FormServiceSession.Id);
+                saved = session.Saved.Select(Stored).ToList();
+            }
+
+            // The create-new-job form asks for its initial values (the data object with its fields), then fills the data object's controls.
+            string load = OnFormLoad(DeployedScript(saved[0], FormTargetDevice.Browser));
+            Assert.InRange(load.IndexOf("serverEvent_getinitvarlist()", StringComparison.Ordinal), 0, load.IndexOf("dataObjectEvent_getfields_for_ORDER()", StringComparison.Ordinal));
+            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(DeployedScript(saved[1], FormTargetDevice.Browser)));
+            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(DeployedScript(saved[2].TabletForm, FormTargetDevice.MFP)));
+        }
+
+        [Fact]
+        public void TheDesktopWorkQueueFormDeploysWithItsDisplayRulesComparingWithTheirLiteralsAndAsksForItsWorkWhenItLoads()
+        {
+            var data = new BuildWorkQueueFormData
+            {
+                WorkType = new WorkQueueDefinitionIdentity { Id = "W1", Name = "Orders" },
+                WorkQueueColumns = new WorkQueueColumnIdentityCollection { new WorkQueueColumnIdentity { Name = "JobId", DisplayName = "Job", UseColumn = true, IsDefaultColumn = true, ColumnType = "1" } },
+            };
+            Form form;
+            using (var session = new FormServiceSession())
+            {
+                FormBuilderFactory.CreateFormBuilder(FormType.WorkQueue, data).GenerateForm(FormServiceSession.Id);
+                form = Stored(Assert.Single(session.Saved));
+            }
+
+            string script = DeployedScript(form, FormTargetDevice.Browser);
+            Assert.Contains("var displayRule_showHideSearch", script);
+            Assert.Contains("getControlByName('chkShowSearch').getControlData()) == 'true'", script);
+            Assert.Contains("serverEvent_getWorkQueue()", OnFormLoad(script));
+        }
+    }
+}
