@@ -71,8 +71,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DateTimeOffset = 15,
         [EnumMember]
-        System_Boolean = 16,
+        System_Boolean = Boolean,
         [EnumMember]
-        System_String = 17,
+        System_String = String,
     }
 }

@@ -892,6 +892,9 @@ namespace DalsaTix.Core.Forms
 			ruleInput.Scope = Model.Enumerations.SourceControlType.FormVariable;
 			ruleInput.VariableType = Model.Enumerations.VariableType.FormVariable;
 			beginConditionAction.RuleData.RuleInputs.Add(ruleInput);
+			// The forms server builds the test from the firing condition, as the other builders write it.
+			beginConditionAction.FiringCondition = new ConditionCollection { new Condition { Id = ruleInput.Id, Operator = "EQUALS", Value = "false", Source = Model.Enumerations.ValueSource.Given,
+				ControlType = Model.Enumerations.SourceControlType.FormVariable, FieldType = Model.Enumerations.SourceDataType.Boolean } };
 			return beginConditionAction;
 		}
         /// <summary>

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using DalsaTix.Common;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Core.Forms;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Factories;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.BuildForms;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Nodes;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Variables;
+using DalsaTix.FormsServer.Html.Forms;
+using Tests.Common;
+using Tests.Core;
+using Xunit;
+
+namespace Tests.FormsServerHtml
+{
+    /// <summary>
+    /// The ManualLogOn log-on form and a take-activity form with the complete-and-next button, built by the form
+    /// builders, saved through the form service and read back as the store keeps them, then deployed and saved by the
+    /// forms server: the script parses (node --check).
+    /// </summary>
+    [Collection("Repositories")]
+    public class LogOnAndCompleteNextFormTests
+    {
+        private static Form BuiltAndStored(FormType type, BuildFormData data)
+        {
+            using (var session = new FormServiceSession())
+            {
+                FormBuilderFactory.CreateFormBuilder(type, data).GenerateForm(FormServiceSession.Id);
+                Form form = session.Saved.First();
+                return FormFactory.CreateFormBasedOnTypeAndData(form.FormType, FormFactory.ConvertFormToXml(form));
+            }
+        }
+
+        // Deployed and saved as HtmlFormsServer.DeployStandardForm does; the form's script checked by node.
+        private static string DeployedScript(Form form)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "formscript-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            ServerSettingsCache.AddItem(new ServerSettings());
+            try
+            {
+                var sessionVariables = new SessionVariableCollection();
+                sessionVariables.AddRange(new[] { "SESSION_ID", "RESOURCE_ID", "RESOURCE_NAME", "WORKQUEUE_FORM" }.Select(name => new SessionVariable { Identity = new SessionVariableIdentity { Name = name } }));
+                using (new CoreServiceListener().Host<IServerService>("ServerService").Host<IFormService>("FormService").On("GetSessionVariables", a => sessionVariables)
+                    .On("GetFormName", a => "Work queue").On("CompileAssembly", a => new List<ErrorInfo>()))
+                {
+                    var deployer = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Browser);
+                    deployer.SaveLocation = folder;
+                    FormDeployerOutput output = deployer.Deploy(form.FormIdentity.Name, DeployMode.Default, sessionVariables, false, false, new LocalisationStringsCollection());
+                    output.FormIdentity = form.FormIdentity;
+                    output.Save(folder, true);
+                }
+
+                string path = Directory.GetFiles(folder, "*.js").Single(f => !f.EndsWith(".main.js", StringComparison.Ordinal));
+                var node = System.Diagnostics.Process.Start(new ProcessStartInfo("node", "--check \"" + path + "\"") { UseShellExecute = false, RedirectStandardError = true });
+                string errors = node.StandardError.ReadToEnd();
+                node.WaitForExit();
+                Assert.True(node.ExitCode == 0, errors);
+                return File.ReadAllText(path);
+            }
+            finally
+            {
+                ServerSettingsCache.RemoveItem();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheManualLogOnFormIsSavedWithAScriptThatStoresTheSessionAsACookieOnlyWhenNotStoredYet()
+        {
+            Form form = BuiltAndStored(FormType.LogOn, new BuildLogOnFormData { LogOnFormType = LogOnFormType.ManualLogOn, UsePassword = true });
+
+            Assert.Matches("getFormVariableByName\\(.SessionIdStoredAsCookie.\\)\\.value\\) ?== ?GetBoolValue\\(.false.\\)", DeployedScript(form));
+        }
+
+        [Fact]
+        public void ATakeActivityFormWithTheCompleteAndNextButtonIsBuiltAndDeployed()
+        {
+            Repositories.Register<IActivityRepository>();
+            Repositories.Register<IProcessRepository>();
+            Repositories.Register<INodeRepository>().On("GetNodes", a => new NodeSummaryCollection());
+            Repositories.Register<IVariableRepository>().On("GetVariables2", a => new VariableCollection());
+            var data = new BuildTakeActivityFormData
+            {
+                AddCompleteAndNextButton = true,
+                Activities = new ObservableCollection<TakeActivityProcessActivityHelper>
+                {
+                    new TakeActivityProcessActivityHelper
+                    {
+                        ProcessIdentity = new ProcessIdentity { Id = "5A1C6E0F2B3D4A5B8C9D0E1F2A3B4C5D", Name = "Loans" }, Activity = new NodeIdentity { Id = 3, Name = "Approve" },
+                        InputVariables = new VariableCollection(), OutputVariables = new VariableCollection(),
+                    },
+                },
+            };
+
+            Form form = BuiltAndStored(FormType.NewActivity, data);
+
+            Assert.Contains("buttonCompleteNext", DeployedScript(form));
+        }
+    }
+}
