@@ -58,10 +58,22 @@ namespace Tests.FormsServerHtml
 
         private static void AssertNamesTheFields(string script, string quote) => Assert.All(new[] { "Number", "Total", "Paid" }, field => Assert.Contains(quote + field, script));
 
+        /// <summary>The form's script parses as JavaScript (node --check).</summary>
+        private static void AssertParses(string script)
+        {
+            var node = Process.Start(new ProcessStartInfo("node", "--check") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true });
+            node.StandardInput.Write(script);
+            node.StandardInput.Close();
+            string errors = node.StandardError.ReadToEnd();
+            node.WaitForExit();
+            Assert.True(node.ExitCode == 0, errors);
+        }
+
         [Fact]
         public void EachCaptureFormOfADocumentAndAFolderTypeIsAnsweredFromEachStartWithItsOwnScript()
         {
-            Repositories.Register<IFormRepository>().On("GetFormIdentity", a => { throw ExceptionHandler.CreateUserException(ErrorCode.FormNotFound, null); });
+            // The store answers a name it lacks as 017 FormCommonRepository.GetFormIdentity does.
+            Repositories.Register<IFormRepository>().On("GetFormIdentity", a => { throw ExceptionHandler.CreateUserException(ErrorCode.FormNameNotFound, null, ((FormIdentity)a[0]).Name); });
             Repositories.Register<ITransConfigRepository>();
             var invoice = new DocumentType { ParentDocumentType = new DocumentTypeIdentity { Id = "D0" } };
             invoice.Identity = new DocumentTypeIdentity { Id = InvoiceId, Name = "Invoice", Version = 1 };
@@ -102,13 +114,15 @@ namespace Tests.FormsServerHtml
 
                             // The forms site, asked for the script a page names (TYPEID_ID_VERSION_NAME.formjs).
                             string script = browser.Get(folder + fileName + name + ".formjs", string.Empty);
-                            AssertNamesTheFields(script, "'");
+                            AssertParses(script);
+                            AssertNamesTheFields(script, "\"");
                             scripts.Add(script);
 
                             // The SDK (084 through 002), which names no form.
                             var info = new SdkFormService().GetCaptureFormJSFileName((short)kind, id, 1, new SdkSiteIdentity { Name = "TaldeRoWorkspace" });
                             Assert.StartsWith(fileName, info.ClassName);
-                            AssertNamesTheFields(File.ReadAllText(info.FilePath), "'");
+                            AssertParses(File.ReadAllText(info.FilePath));
+                            AssertNamesTheFields(File.ReadAllText(info.FilePath), "\"");
 
                             // The core running an event of the form (name TYPE_KIND): the forms server builds the form's events assembly
                             // (the stand-in compiler writes none, so the event itself is not run).

@@ -41,7 +41,7 @@ namespace Tests.FormsServerHtml
         /// The script the forms server deploys for the form (as HtmlFormsServer.DeployStandardForm does, with the deployer of
         /// the form's type), checked by a JavaScript parser (node --check).
         /// </summary>
-        private static string DeployedScript(Form form, FormTargetDevice device)
+        internal static string DeployedScript(Form form, FormTargetDevice device)
         {
             string folder = Path.Combine(Path.GetTempPath(), "formscript-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -93,7 +93,7 @@ namespace Tests.FormsServerHtml
         }
 
         /// <summary>The form as the store keeps it and the form service's GetForm reads it back (017 AddForm / GetForm).</summary>
-        private static Form Stored(Form form)
+        internal static Form Stored(Form form)
         {
             return FormFactory.CreateFormBasedOnTypeAndData(form.FormType, FormFactory.ConvertFormToXml(form));
         }

@@ -17,12 +17,12 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Vertical,
         [System.Runtime.Serialization.EnumMember]
-        Height,
+        Height = Vertical,
         [System.Runtime.Serialization.EnumMember]
-        Left,
+        Left = Horizontal,
         [System.Runtime.Serialization.EnumMember]
-        Right,
+        Right = Horizontal,
         [System.Runtime.Serialization.EnumMember]
-        Width,
+        Width = Horizontal,
     }
 }

@@ -615,7 +615,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         TaskProperty = 309,
         [EnumMember]
-        TemplateForm = 310,
+        TemplateForm = SimpleForm,
         [EnumMember]
         TouchDocumentViewerScanControl = 311,
         [EnumMember]

@@ -314,8 +314,8 @@ namespace DalsaTix.FormsServer.Html.Constants
     /// </summary>
     public static class CellOrientation
     {
-        public const short Vertical = 0;
-        public const short Horizontal = 1;
+        public const short Vertical = (short)FormCellOrientation.Vertical;
+        public const short Horizontal = (short)FormCellOrientation.Horizontal;
     }
 
     /// <summary>

@@ -3647,7 +3647,7 @@ namespace DalsaTix.Common.ErrorHandling
 		FormLockingFailed = -2147196433,
 		FormModifiedPriorCheckIn = -2147196432,
 		FormModuleUnlockUnselectedItemError = -2147196431,
-		FormNameNotFound = -2147196429,
+		FormNameNotFound = FormNotFound,
 		FormNameNotSpecific = -2147196428,
 		FormObjectReferencesNonExistentCaptureControlLayout = -2147196427,
 		FormReferenceFailed = -2147196426,
