@@ -49,9 +49,6 @@ namespace Tests.FormsServerHtml
                 entityForm = FormScriptTests.Stored(Assert.Single(session.Saved));
             }
 
-            // The builder types its Cancel redirect FormActionType.ValueList, a number of its own that no event deployer takes (left to that enum's owner).
-            entityForm.Actions.OfType<RedirectAction>().ToList().ForEach(action => action.Identity.ActionType = FormActionType.Redirect);
-
             string script = FormScriptTests.DeployedScript(entityForm, FormTargetDevice.Browser);
             Assert.Matches("name:\"EntityVariablesCell\",[^;]*layout:{type:\"vbox\"", script);
 

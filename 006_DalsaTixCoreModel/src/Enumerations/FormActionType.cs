@@ -206,7 +206,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Method = DotNet,
         [EnumMember]
-        ModifyEntityInstance = 135,
+        ModifyEntityInstance = SetEntityAttributes,
         [EnumMember]
         NamedFormAction = 136,
         [EnumMember]
@@ -238,7 +238,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Unbind = 152,
         [EnumMember]
-        ValueList = 153,
+        ValueList = Redirect,
         [EnumMember]
         OnClick = DotNet,
         [EnumMember]
