@@ -769,7 +769,11 @@ namespace DalsaTix.Core.Services
             FormIdentity storedFormIdentity = this.GetRuntimeFormIdentity(runtimeFormIdentity, formTargetDevice);
 
             string suffix = formTargetDevice == FormTargetDevice.Tablet ? "_mobile" : formTargetDevice == FormTargetDevice.HTML5 ? "_tablet" : string.Empty;
-            string formName = DeployerHelper.GetTruncatedFormNameForGeneratedFormAssembly(storedFormIdentity.Name);
+            // A document or folder type's capture form is no form of the store: 014 names its
+            // events assembly after the form's kind (scan_, val_, ver_, doc_).
+            RuntimeFormSummary runtimeFormSummary = new FormReader().GetRuntimeFormSummary(runtimeFormIdentity, formTargetDevice);
+            bool isCaptureForm = runtimeFormSummary == null || string.IsNullOrEmpty(runtimeFormSummary.FormSummary.FormIdentity.Id);
+            string formName = DeployerHelper.GetTruncatedFormNameForGeneratedFormAssembly(storedFormIdentity.Name, isCaptureForm);
             string assemblyPath = Path.Combine(FileAccessor.GetFormAssembliesOutputFolder, AssemblyNameGenerator.GetFormAssemblyName(storedFormIdentity.Id, formName, storedFormIdentity.Version, suffix, isDebug));
             if (isDebug && !File.Exists(assemblyPath))
             {
@@ -783,6 +787,16 @@ namespace DalsaTix.Core.Services
             }
 
             Assembly eventsAssembly = Assembly.LoadFrom(assemblyPath);
+
+            // An event's own method (Method_NAME) runs on its event's input data and gives its
+            // output; a batch method, as the forms site calls it, runs on all the batch's events.
+            MethodInfo eventMethod = eventsAssembly.GetType(EventsExecutorClassName).GetMethod(methodName, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(EventInputData) }, null);
+            if (eventMethod != null)
+            {
+                EventInputData eventInput = eventsToExecute != null && eventsToExecute.Count > 0 ? eventsToExecute[0] : new EventInputData();
+                return new EventOutputDataCollection { (EventOutputData)eventMethod.Invoke(eventsAssembly.CreateInstance(EventsExecutorClassName), new object[] { eventInput }) };
+            }
+
             return (EventOutputDataCollection)new CompileHelper().RunInstanceMethod(eventsAssembly, EventsExecutorClassName, methodName, eventsToExecute, locale, locale2);
         }
     }

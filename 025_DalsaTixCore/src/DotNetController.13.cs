@@ -545,6 +545,11 @@ namespace DalsaTix.Core
                 methodParameters.ProcessedVariables.Assembly = this.LoadAssembly((CompleteReferenceType)methodParameters.ClrCompRefType, methodParameters.ClrCompId);
                 methodParameters.ProcessedVariables.AssemblyTypes = methodParameters.ProcessedVariables.Assembly.GetTypes();
             }
+            catch (ReflectionTypeLoadException excep) when (excep.Types.Any(type => type != null && type.FullName == methodParameters.ClrTypeId))
+            {
+                // The class to run loaded (the library holds types that Mono can't load): its types that load serve.
+                methodParameters.ProcessedVariables.AssemblyTypes = excep.Types.Where(type => type != null).ToArray();
+            }
             catch (System.Exception excep)
             {
                 // Load failures are passed to the executor for handling. Execution then continues

@@ -22,20 +22,27 @@ namespace Tests.Common
         private readonly HttpListener http = new HttpListener();
         private readonly Dictionary<string, Operations> services = new Dictionary<string, Operations>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Func<object[], object>> answers = new Dictionary<string, Func<object[], object>>();
+        private readonly Uri address;
+
+        /// <summary>A listener at another address of the tests' App.config (the SDK services' at http://localhost:18484/sdk/).</summary>
+        public CoreServiceListener(string address = "http://localhost:18441/core/")
+        {
+            this.address = new Uri(address);
+        }
 
         /// <summary>The calls received, in order: operation name and arguments.</summary>
         public List<KeyValuePair<string, object[]>> Calls { get; } = new List<KeyValuePair<string, object[]>>();
 
         public CoreServiceListener Host<TContract>(string name)
         {
-            services["/core/" + name + ".svc"] = new Operations(this, ContractDescription.GetContract(typeof(TContract)));
+            services[address.AbsolutePath + name + ".svc"] = new Operations(this, ContractDescription.GetContract(typeof(TContract)));
             if (!http.IsListening)
             {
                 // A call that an answer makes while its caller waits needs a connection of its own (an earlier test's
                 // service point for the address keeps the limit it was made with).
                 ServicePointManager.DefaultConnectionLimit = 16;
-                ServicePointManager.FindServicePoint(new Uri("http://localhost:18441/core/")).ConnectionLimit = 16;
-                http.Prefixes.Add("http://localhost:18441/core/");
+                ServicePointManager.FindServicePoint(address).ConnectionLimit = 16;
+                http.Prefixes.Add(address.AbsoluteUri);
                 http.Start();
                 http.BeginGetContext(Serve, null);
             }

@@ -26,10 +26,12 @@ namespace DalsaTix.Common.CodeGenerators
         private readonly string newLine = "\"\\n\"";
 
         /// <summary>
-        /// A composite format string; the "{0}" is filled with the action name in CatchBlock.
+        /// A composite format string; the "{0}" is filled with the action name in CatchBlock. The
+        /// error text is formatted by ErrorStrings, which gives it unfilled where its placeholders
+        /// ask for more values, so the event's own error is thrown.
         /// </summary>
         private readonly string errorMessage = "throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateException" +
-                                                  "(ex, customMessage + string.Format(System.Globalization.CultureInfo.InvariantCulture,ErrorStrings.GetErrorString(ErrorCode.DataTypeConversionErrorMessage)," +
+                                                  "(ex, customMessage + ErrorStrings.GetErrorString(ErrorCode.DataTypeConversionErrorMessage," +
                                                    "\"{0}\"));";
 
         #region Public Methods

@@ -1,6 +1,7 @@
 namespace DalsaTix.Core.Forms.CodeCompilation {
     using Agility.Common.Validation;
     using DalsaTix.Common.Constants;
+    using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Constants;
     using DalsaTix.Core.Model.Forms;
     using DalsaTix.Core.AssemblyGeneration;
@@ -42,13 +43,13 @@ namespace DalsaTix.Core.Forms.CodeCompilation {
                 // list produced by the getter's lazy default is replaced rather than reused.
                 this.defaultReferencedAgilityAssemblies =
                     new List<string>() {
-                        "system.dll",
+                        "System.dll",
                         "System.Runtime.Serialization.dll",
-                        this.agilityRootFolder + @"\\DalsaTix.Integration.Common.dll",
-                        this.agilityRootFolder + @"\\DalsaTix.Common.dll",
-                        this.agilityRootFolder + @"\\DalsaTix.Core.dll",
-                        this.agilityRootFolder + @"\\DalsaTix.FormsServer.Html.dll",
-                        this.agilityRootFolder + @"\\DalsaTix.Core.Model.dll"
+                        this.Reference("DalsaTix.Integration.Common.dll"),
+                        this.Reference("DalsaTix.Common.dll"),
+                        this.Reference("DalsaTix.Core.dll"),
+                        this.Reference("DalsaTix.FormsServer.Html.dll"),
+                        this.Reference("DalsaTix.Core.Model.dll")
                     };
             }
         }
@@ -64,13 +65,13 @@ namespace DalsaTix.Core.Forms.CodeCompilation {
                 if (this.defaultReferencedAgilityAssemblies == null) {
                     this.defaultReferencedAgilityAssemblies =
                         new List<string>() {
-                            "system.dll",
+                            "System.dll",
                             "System.Runtime.Serialization.dll",
-                            this.agilityRootFolder + @"\\DalsaTix.Integration.Common.dll",
-                            this.agilityRootFolder + @"\\DalsaTix.Common.dll",
-                            this.agilityRootFolder + @"\\DalsaTix.Core.dll",
-                            this.agilityRootFolder + @"\\DalsaTix.FormsServer.Html.dll",
-                            this.agilityRootFolder + @"\\DalsaTix.Core.Model.dll"
+                            this.Reference("DalsaTix.Integration.Common.dll"),
+                            this.Reference("DalsaTix.Common.dll"),
+                            this.Reference("DalsaTix.Core.dll"),
+                            this.Reference("DalsaTix.FormsServer.Html.dll"),
+                            this.Reference("DalsaTix.Core.Model.dll")
                         };
                 }
 
@@ -151,7 +152,8 @@ namespace DalsaTix.Core.Forms.CodeCompilation {
             // A null list is rejected; an empty list is passed on as no references.
             ArgumentValidator.ValidateForNotNull("referencedAssemblies", referencedAssemblies);
 
-            var results = AssemblyGenerator.Instance.CompileWithRetries(new System.Text.StringBuilder(text), outputAssemblyFileName, true, temporaryFileName,
+            // Without a temporary file the assembly is compiled straight into its output file.
+            var results = AssemblyGenerator.Instance.CompileWithRetries(new System.Text.StringBuilder(text), outputAssemblyFileName, !string.IsNullOrEmpty(temporaryFileName), temporaryFileName,
                 referencedAssemblies.ToArray());
 
             // Capacity matches the raw compiler error count, which is an upper bound, since
@@ -213,6 +215,14 @@ namespace DalsaTix.Core.Forms.CodeCompilation {
                     instance,
                     args,
                     CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// The assembly of that name in the root folder; the parts' own assemblies are built into
+        /// one library, which FileAccessor gives where the folder has none.
+        /// </summary>
+        private string Reference(string assemblyFileName) {
+            return FileAccessor.GetAssemblyReferencePath(Path.Combine(this.agilityRootFolder, assemblyFileName));
         }
 
         private string GetReferencedAssembliesPath() {
