@@ -142,6 +142,8 @@ namespace Tests.FormsServerHtml
             string script = DeployedScript(form, FormTargetDevice.Browser);
             Assert.Contains("var displayRule_showHideSearch", script);
             Assert.Contains("getControlByName('chkShowSearch').getControlData()) == 'true'", script);
+            foreach (string priorityRule in new[] { "ddlPriorityType').getControlData().toString()) == '0'", "ddlPriority').getControlData().toString()) == '101'", "ddlJobPriority').getControlData().toString()) != '101'" })
+                Assert.Contains("getControlByName('" + priorityRule, script);
             Assert.Contains("serverEvent_getWorkQueue()", OnFormLoad(script));
         }
     }

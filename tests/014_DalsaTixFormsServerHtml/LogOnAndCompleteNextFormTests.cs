@@ -107,7 +107,11 @@ namespace Tests.FormsServerHtml
 
             Form form = BuiltAndStored(FormType.NewActivity, data);
 
-            Assert.Contains("buttonCompleteNext", DeployedScript(form));
+            string script = DeployedScript(form);
+            Assert.Contains("buttonCompleteNext", script);
+            // The found and not-found branches compare the form variables that the completion's return fills with their literals.
+            foreach (string comparison in new[] { "FoundActivity.\\)\\.value\\)==GetBoolValue\\(.true.\\)", "FoundActivity.\\)\\.value\\)==GetBoolValue\\(.false.\\)", "AssociatedFile.\\)\\.value\\)!=\"\"", "AssociatedFile.\\)\\.value\\)==\"\"" })
+                Assert.Matches("getFormVariableByName\\(." + comparison, script);
         }
     }
 }

@@ -162,9 +162,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Activity = 32,
         [EnumMember]
-        CaptureControl = 33,
+        CaptureControl = FormVariable,
         [EnumMember]
-        DropDownList = 34,
+        DropDownList = DropDown,
         [EnumMember]
         EnvironmentVariable = 35,
         [EnumMember]
@@ -174,7 +174,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Variable = 39,
         [EnumMember]
-        String = 40,
+        String = FormVariable,
 
         /// <summary>
         /// Checkbox (name of the legacy form upgrade).

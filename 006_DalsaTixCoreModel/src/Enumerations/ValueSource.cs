@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Given = Inline,
         [EnumMember] String = 7,
         [EnumMember]
-        Field = 8,
+        Field = Inline,
         [EnumMember]
         Variable = 9,
 
