@@ -38,52 +38,10 @@ namespace Tests.FormsServerHtml
     [Collection("Repositories")]
     public class FormLoadAndDisplayRuleTests
     {
-        /// <summary>The form's deployed script (before minifying), which node --check parses.</summary>
-        private static string DeployedScript(Form form, FormTargetDevice device)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "formload-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            ServerSettingsCache.AddItem(new ServerSettings());
-            try
-            {
-                var sessionVariables = new SessionVariableCollection();
-                sessionVariables.AddRange(new[] { "SESSION_ID", "RESOURCE_ID", "RESOURCE_NAME", "WORKQUEUE_FORM" }.Select(name => new SessionVariable { Identity = new SessionVariableIdentity { Name = name } }));
-                FormDeployerOutput output;
-                using (new CoreServiceListener().Host<IServerService>("ServerService").Host<IFormService>("FormService").On("GetSessionVariables", a => sessionVariables)
-                    .On("GetFormName", a => "Work queue").On("CompileAssembly", a => new List<ErrorInfo>()))
-                {
-                    FormDeployer deployer = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, device);
-                    deployer.SaveLocation = folder;
-                    output = deployer.Deploy(form.FormIdentity.Name, DeployMode.Default, sessionVariables, false, false, new LocalisationStringsCollection());
-                    output.FormIdentity = form.FormIdentity;
-                    output.Save(folder, true);
-                }
-
-                string path = Directory.GetFiles(folder, "*.js").Single(f => !f.EndsWith(".main.js", StringComparison.Ordinal));
-                var node = System.Diagnostics.Process.Start(new ProcessStartInfo("node", "--check \"" + path + "\"") { UseShellExecute = false, RedirectStandardError = true });
-                string errors = node.StandardError.ReadToEnd();
-                node.WaitForExit();
-                Assert.True(node.ExitCode == 0, errors);
-                return output.ClientSideCode.Template;
-            }
-            finally
-            {
-                ServerSettingsCache.RemoveItem();
-                Directory.Delete(folder, true);
-            }
-        }
-
         /// <summary>What runs when the form loads: its onFormLoad_ function and the batches it calls.</summary>
         private static string OnFormLoad(string script)
         {
             return Regex.Match(script, @"var onFormLoad_\w+ = function[\s\S]*?thisForm\.on\('form_updated'").Value;
-        }
-
-        /// <summary>The form as 017's AddForm stores it (with its string mappings) and GetForm reads it back.</summary>
-        private static Form Stored(Form form)
-        {
-            form.EnsureFieldIdsAndStringMappings(FormTargetDevice.Desktop);
-            return FormFactory.CreateFormBasedOnTypeAndData(form.FormType, FormFactory.ConvertFormToXml(form));
         }
 
         [Fact]
@@ -114,14 +72,14 @@ namespace Tests.FormsServerHtml
                 FormBuilderFactory.CreateFormBuilder(FormType.NewJob, new BuildCNJFormData { Processes = new ProcessSummaryCollection { new ProcessSummary { Identity = new ProcessIdentity { Id = "0123456789ABCDEF0123456789ABCDEF", Name = "Claims" } } } }).GenerateForm(FormServiceSession.Id);
                 FormBuilderFactory.CreateFormBuilder(FormType.NewActivity, take).GenerateForm(FormServiceSession.Id);
                 FormBuilderFactory.CreateFormBuilder(FormType.MFPTakeActivity, take).GenerateForm(FormServiceSession.Id);
-                saved = session.Saved.Select(Stored).ToList();
+                saved = session.Saved.Select(FormScriptTests.Stored).ToList();
             }
 
             // The create-new-job form asks for its initial values (the data object with its fields), then fills the data object's controls.
-            string load = OnFormLoad(DeployedScript(saved[0], FormTargetDevice.Browser));
+            string load = OnFormLoad(FormScriptTests.DeployedScript(saved[0], FormTargetDevice.Browser, true));
             Assert.InRange(load.IndexOf("serverEvent_getinitvarlist()", StringComparison.Ordinal), 0, load.IndexOf("dataObjectEvent_getfields_for_ORDER()", StringComparison.Ordinal));
-            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(DeployedScript(saved[1], FormTargetDevice.Browser)));
-            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(DeployedScript(saved[2].TabletForm, FormTargetDevice.MFP)));
+            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(FormScriptTests.DeployedScript(saved[1], FormTargetDevice.Browser, true)));
+            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(FormScriptTests.DeployedScript(saved[2].TabletForm, FormTargetDevice.MFP, true)));
         }
 
         [Fact]
@@ -136,10 +94,10 @@ namespace Tests.FormsServerHtml
             using (var session = new FormServiceSession())
             {
                 FormBuilderFactory.CreateFormBuilder(FormType.WorkQueue, data).GenerateForm(FormServiceSession.Id);
-                form = Stored(Assert.Single(session.Saved));
+                form = FormScriptTests.Stored(Assert.Single(session.Saved));
             }
 
-            string script = DeployedScript(form, FormTargetDevice.Browser);
+            string script = FormScriptTests.DeployedScript(form, FormTargetDevice.Browser, true);
             Assert.Contains("var displayRule_showHideSearch", script);
             Assert.Contains("getControlByName('chkShowSearch').getControlData()) == 'true'", script);
             foreach (string priorityRule in new[] { "ddlPriorityType').getControlData().toString()) == '0'", "ddlPriority').getControlData().toString()) == '101'", "ddlJobPriority').getControlData().toString()) != '101'" })

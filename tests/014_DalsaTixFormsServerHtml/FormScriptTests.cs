@@ -39,9 +39,9 @@ namespace Tests.FormsServerHtml
     {
         /// <summary>
         /// The script the forms server deploys for the form (as HtmlFormsServer.DeployStandardForm does, with the deployer of
-        /// the form's type), checked by a JavaScript parser (node --check).
+        /// the form's type), checked by a JavaScript parser (node --check); minified as saved, or as deployed before that.
         /// </summary>
-        internal static string DeployedScript(Form form, FormTargetDevice device)
+        internal static string DeployedScript(Form form, FormTargetDevice device, bool unminified = false)
         {
             string folder = Path.Combine(Path.GetTempPath(), "formscript-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -51,12 +51,13 @@ namespace Tests.FormsServerHtml
                 // The core's session variables that the forms' actions read.
                 var sessionVariables = new SessionVariableCollection();
                 sessionVariables.AddRange(new[] { "SESSION_ID", "RESOURCE_ID", "RESOURCE_NAME", "WORKQUEUE_FORM" }.Select(name => new SessionVariable { Identity = new SessionVariableIdentity { Name = name } }));
+                FormDeployerOutput output;
                 using (new CoreServiceListener().Host<IServerService>("ServerService").Host<IFormService>("FormService").On("GetSessionVariables", a => sessionVariables)
                     .On("GetFormName", a => "Work queue").On("CompileAssembly", a => new List<ErrorInfo>()))
                 {
                     FormDeployer deployer = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, device);
                     deployer.SaveLocation = folder;
-                    FormDeployerOutput output = deployer.Deploy(form.FormIdentity.Name, DeployMode.Default, sessionVariables, false, false, new LocalisationStringsCollection());
+                    output = deployer.Deploy(form.FormIdentity.Name, DeployMode.Default, sessionVariables, false, false, new LocalisationStringsCollection());
                     output.FormIdentity = form.FormIdentity;
                     output.Save(folder, true);
                 }
@@ -68,7 +69,7 @@ namespace Tests.FormsServerHtml
                 Assert.True(node.ExitCode == 0, errors);
                 string script = File.ReadAllText(path);
                 Assert.DoesNotMatch("@[\\w{}]+@", script);
-                return script;
+                return unminified ? output.ClientSideCode.Template : script;
             }
             finally
             {
@@ -92,9 +93,10 @@ namespace Tests.FormsServerHtml
             }
         }
 
-        /// <summary>The form as the store keeps it and the form service's GetForm reads it back (017 AddForm / GetForm).</summary>
+        /// <summary>The form as the store keeps it (with its string mappings) and the form service's GetForm reads it back (017 AddForm / GetForm).</summary>
         internal static Form Stored(Form form)
         {
+            form.EnsureFieldIdsAndStringMappings(FormTargetDevice.Desktop);
             return FormFactory.CreateFormBasedOnTypeAndData(form.FormType, FormFactory.ConvertFormToXml(form));
         }
 

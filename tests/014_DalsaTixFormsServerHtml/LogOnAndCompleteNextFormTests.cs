@@ -38,42 +38,7 @@ namespace Tests.FormsServerHtml
             using (var session = new FormServiceSession())
             {
                 FormBuilderFactory.CreateFormBuilder(type, data).GenerateForm(FormServiceSession.Id);
-                Form form = session.Saved.First();
-                return FormFactory.CreateFormBasedOnTypeAndData(form.FormType, FormFactory.ConvertFormToXml(form));
-            }
-        }
-
-        // Deployed and saved as HtmlFormsServer.DeployStandardForm does; the form's script checked by node.
-        private static string DeployedScript(Form form)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "formscript-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            ServerSettingsCache.AddItem(new ServerSettings());
-            try
-            {
-                var sessionVariables = new SessionVariableCollection();
-                sessionVariables.AddRange(new[] { "SESSION_ID", "RESOURCE_ID", "RESOURCE_NAME", "WORKQUEUE_FORM" }.Select(name => new SessionVariable { Identity = new SessionVariableIdentity { Name = name } }));
-                using (new CoreServiceListener().Host<IServerService>("ServerService").Host<IFormService>("FormService").On("GetSessionVariables", a => sessionVariables)
-                    .On("GetFormName", a => "Work queue").On("CompileAssembly", a => new List<ErrorInfo>()))
-                {
-                    var deployer = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Browser);
-                    deployer.SaveLocation = folder;
-                    FormDeployerOutput output = deployer.Deploy(form.FormIdentity.Name, DeployMode.Default, sessionVariables, false, false, new LocalisationStringsCollection());
-                    output.FormIdentity = form.FormIdentity;
-                    output.Save(folder, true);
-                }
-
-                string path = Directory.GetFiles(folder, "*.js").Single(f => !f.EndsWith(".main.js", StringComparison.Ordinal));
-                var node = System.Diagnostics.Process.Start(new ProcessStartInfo("node", "--check \"" + path + "\"") { UseShellExecute = false, RedirectStandardError = true });
-                string errors = node.StandardError.ReadToEnd();
-                node.WaitForExit();
-                Assert.True(node.ExitCode == 0, errors);
-                return File.ReadAllText(path);
-            }
-            finally
-            {
-                ServerSettingsCache.RemoveItem();
-                Directory.Delete(folder, true);
+                return FormScriptTests.Stored(session.Saved.First());
             }
         }
 
@@ -82,7 +47,7 @@ namespace Tests.FormsServerHtml
         {
             Form form = BuiltAndStored(FormType.LogOn, new BuildLogOnFormData { LogOnFormType = LogOnFormType.ManualLogOn, UsePassword = true });
 
-            Assert.Matches("getFormVariableByName\\(.SessionIdStoredAsCookie.\\)\\.value\\) ?== ?GetBoolValue\\(.false.\\)", DeployedScript(form));
+            Assert.Matches("getFormVariableByName\\(.SessionIdStoredAsCookie.\\)\\.value\\) ?== ?GetBoolValue\\(.false.\\)", FormScriptTests.DeployedScript(form, FormTargetDevice.Browser));
         }
 
         [Fact]
@@ -107,7 +72,7 @@ namespace Tests.FormsServerHtml
 
             Form form = BuiltAndStored(FormType.NewActivity, data);
 
-            string script = DeployedScript(form);
+            string script = FormScriptTests.DeployedScript(form, FormTargetDevice.Browser);
             Assert.Contains("buttonCompleteNext", script);
             // The found and not-found branches compare the form variables that the completion's return fills with their literals.
             foreach (string comparison in new[] { "FoundActivity.\\)\\.value\\)==GetBoolValue\\(.true.\\)", "FoundActivity.\\)\\.value\\)==GetBoolValue\\(.false.\\)", "AssociatedFile.\\)\\.value\\)!=\"\"", "AssociatedFile.\\)\\.value\\)==\"\"" })
