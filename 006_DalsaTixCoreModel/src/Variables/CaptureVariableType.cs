@@ -31,8 +31,8 @@ namespace DalsaTix.Core.Model.Variables
         Unknown,
         VerificationResults,
         DocumentType = Document,
-        FolderIdentity = 14,
+        FolderIdentity = Folder,
         FolderType = Folder,
-        InstanceId = 16,
+        InstanceId = Document,
     }
 }
