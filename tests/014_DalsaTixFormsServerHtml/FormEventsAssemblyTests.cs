@@ -51,7 +51,7 @@ namespace Tests.FormsServerHtml
             ServerSettingsCache.RemoveItem();
             form.FormIdentity.Id = NewId();
             form.FormIdentity.Version = 1;
-            var action = new DotNetAction { Identity = new FormActionIdentity { Id = "A1", Name = "Shout", ActionType = FormActionType.DotNet }, ReturnOutputsWithoutProcessing = true };
+            var action = new DotNetAction { Identity = new FormActionIdentity { Id = "A1", Name = "Shout", ActionType = FormActionType.DotNet } };
             action.Languages = new EventLanguageCollection { new EventLanguage { Id = "Default", Language = "Default" } };
             action.Method = new Method { AssemblyName = "Tests.dll", AssemblyLoadType = "File", ClassName = typeof(Shouter).FullName, Name = "Upper", DupMethodNo = 1, Parameters = new ParameterCollection() };
             action.Method.Parameters.Add(new Parameter { Direction = "in", Source = "form", Field = "txtName", DataType = "System.String", Name = "text" });

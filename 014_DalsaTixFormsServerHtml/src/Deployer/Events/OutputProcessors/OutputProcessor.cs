@@ -85,9 +85,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.OutputProcessors
             ArgumentValidator.ValidateForNotNull("member", member);
 
             // Same three sources as IsMapped; this is the member-based form of that check.
-            if (member.MemberSource == ParameterSource.Mapped || 
-                member.MemberSource == ParameterSource.Literal ||
-                member.MemberSource == ParameterSource.CurrentContextValue)
+            if (member.MemberSource == ParameterSource.Control || 
+                member.MemberSource == ParameterSource.FormVariable ||
+                member.MemberSource == ParameterSource.Server)
             {
                 return true;
             }
@@ -102,13 +102,13 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.OutputProcessors
         /// <returns>True if the source is mapped.</returns>
         protected bool IsMapped(ParameterSource source)
         {
-            // Kept the same as MappingConverter.IsMapped so output handling agrees with how inputs
-            // were converted.
+            // Kept the same as MappingConverter.IsMapped and TypeDeployer.IsMapped so output handling
+            // agrees with how inputs were converted and deployed.
             switch (source)
             {
-                case ParameterSource.Mapped:
-                case ParameterSource.Literal:
-                case ParameterSource.CurrentContextValue:
+                case ParameterSource.Control:
+                case ParameterSource.FormVariable:
+                case ParameterSource.Server:
                     // We dont need to convert in this case.
                     return true;
 
