@@ -55,10 +55,13 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.MappingConverters
         /// <returns>True if the source is mapped.</returns>
         protected bool IsMapped(ParameterSource source)
         {
-            // The same three sources count as mapped in OutputProcessor.IsMapped and
+            // The same sources count as mapped in OutputProcessor.IsMapped and
             // TypeDeployer.IsMapped; change them together or the input and output sides will disagree.
             switch (source)
             {
+                case ParameterSource.Mapped:
+                case ParameterSource.Literal:
+                case ParameterSource.CurrentContextValue:
                 case ParameterSource.Control:
                 case ParameterSource.FormVariable:
                 case ParameterSource.Server:

@@ -84,8 +84,11 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.OutputProcessors
             // Throws on a null member before its source is read.
             ArgumentValidator.ValidateForNotNull("member", member);
 
-            // Same three sources as IsMapped; this is the member-based form of that check.
-            if (member.MemberSource == ParameterSource.Control || 
+            // Same sources as IsMapped; this is the member-based form of that check.
+            if (member.MemberSource == ParameterSource.Mapped || 
+                member.MemberSource == ParameterSource.Literal ||
+                member.MemberSource == ParameterSource.CurrentContextValue ||
+                member.MemberSource == ParameterSource.Control ||
                 member.MemberSource == ParameterSource.FormVariable ||
                 member.MemberSource == ParameterSource.Server)
             {
@@ -106,6 +109,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.OutputProcessors
             // agrees with how inputs were converted and deployed.
             switch (source)
             {
+                case ParameterSource.Mapped:
+                case ParameterSource.Literal:
+                case ParameterSource.CurrentContextValue:
                 case ParameterSource.Control:
                 case ParameterSource.FormVariable:
                 case ParameterSource.Server:
