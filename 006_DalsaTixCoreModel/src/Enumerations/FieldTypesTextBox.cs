@@ -42,7 +42,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Integer = 12,
         [EnumMember] Number = 13,
         [EnumMember] Percentage = 14,
-        [EnumMember] TextBox = 15,
+        [EnumMember] TextBox = String,
         [EnumMember]
         Alphanumeric = 17,
         [EnumMember]

@@ -612,8 +612,8 @@ namespace DalsaTix.FormsServer.Html.Controls
                 return;
             }
 
-            // Number, Currency and Percentage
-            if (control.FieldType == FieldTypesTextBox.Number || control.FieldType == FieldTypesTextBox.Currency || control.FieldType == FieldTypesTextBox.Percentage)
+            // Number (Integer), Currency and Percentage
+            if (control.FieldType == FieldTypesTextBox.Number || control.FieldType == FieldTypesTextBox.Integer || control.FieldType == FieldTypesTextBox.Currency || control.FieldType == FieldTypesTextBox.Percentage)
             {
                 // We are dealing with numeric fields
                 formOutput.ClientSideCode.LoadFromTemplate(this.NumericTextBoxJS);
@@ -648,7 +648,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                         IndentLevel.Three);
                 }
 
-                if (control.FieldType == FieldTypesTextBox.Number)
+                if (control.FieldType == FieldTypesTextBox.Number || control.FieldType == FieldTypesTextBox.Integer)
                 {
                     formOutput.ClientSideCode.AddInitializationCommentStatement("// Set TextBox allow decimal", IndentLevel.Three);
                     formOutput.ClientSideCode.AddInitializeStatement(
