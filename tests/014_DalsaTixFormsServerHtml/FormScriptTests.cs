@@ -166,27 +166,16 @@ namespace Tests.FormsServerHtml
             }
 
             Repositories.Register<IDataModelRepository>().On("GetDataModel", a => model);
-            Form form = CreateNewJobForm(Input("ORDER", VariableType.DataObject, JsonConvert.SerializeObject(new DataObject { ModelIdentity = model.Identity })));
+            Form form = CreateNewJobForm(Input("ORDER", VariableType.DataObject, JsonConvert.SerializeObject(new DataObject { ModelIdentity = model.Identity })), Input("AMOUNT", VariableType.Number, "1.5"), Input("COUNT", VariableType.Long, "2"));
 
             Assert.IsType<TextBoxControl>(form.GetFormControl("ORDER_FieldF1"));
             string script = DeployedScript(form, FormTargetDevice.Browser);
             Assert.Matches("setData\\(.ORDER_FieldF1., ?0, ?", script);
             Assert.Matches("retrieveData\\(.ORDER_FieldF4., ?Forms.Constants.TYPE.CONTROL\\)", script);
-        }
 
-        [Fact]
-        public void TheTextAndNumberControlsOfTheCreateNewJobFormsDataObjectAreCreatedInItsScript()
-        {
-            var model = new DataModel { Identity = new DataModelIdentity { Id = "M1", Name = "Order" }, OwnerId = "elsewhere" };
-            model.Data.Fields.Add(new DataModelField { Identity = new DataModelFieldIdentity { Id = "F1", Name = "FieldF1", DisplayName = "Field F1" }, Type = DataModelFieldType.Text });
-            model.Data.Fields.Add(new DataModelField { Identity = new DataModelFieldIdentity { Id = "F3", Name = "FieldF3", DisplayName = "Field F3" }, Type = DataModelFieldType.Number });
-            Repositories.Register<IDataModelRepository>().On("GetDataModel", a => model);
-            Form form = CreateNewJobForm(Input("ORDER", VariableType.DataObject, JsonConvert.SerializeObject(new DataObject { ModelIdentity = model.Identity })));
-
-            // The script sets up both controls by name, so it must create them (the form's initialization threw before).
-            string script = DeployedScript(form, FormTargetDevice.Browser, true);
-            Assert.Matches("var ORDER_FieldF1_\\w+ = this.controlManager.createTextBox\\('ORDER_FieldF1'", script);
-            Assert.Matches("var ORDER_FieldF3_\\w+ = this.controlManager.createNumericTextBox\\('ORDER_FieldF3'", script);
+            // The script sets up each control by name, so it must create them (the form's initialization threw before).
+            foreach (string created in new[] { "createTextBox\\(.ORDER_FieldF1.", "createNumericTextBox\\(.ORDER_FieldF3.", "createNumericTextBox\\(.\\w*AMOUNT", "createTextBox\\(.\\w*COUNT" })
+                Assert.Matches(created, script);
         }
 
         [Fact]

@@ -56,9 +56,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         None = 22,
         [EnumMember]
-        PlainText = 23,
+        PlainText = String,
         [EnumMember]
-        Text = 24,
+        Text = String,
         [EnumMember]
         Uri = 25,
         [EnumMember] Unstructured = 26,

@@ -612,8 +612,8 @@ namespace DalsaTix.FormsServer.Html.Controls
                 return;
             }
 
-            // Number (Integer), Currency and Percentage
-            if (control.FieldType == FieldTypesTextBox.Number || control.FieldType == FieldTypesTextBox.Integer || control.FieldType == FieldTypesTextBox.Currency || control.FieldType == FieldTypesTextBox.Percentage)
+            // Number (Integer), Currency, Percentage and Decimal
+            if (control.FieldType == FieldTypesTextBox.Number || control.FieldType == FieldTypesTextBox.Integer || control.FieldType == FieldTypesTextBox.Currency || control.FieldType == FieldTypesTextBox.Percentage || control.FieldType == FieldTypesTextBox.Decimal)
             {
                 // We are dealing with numeric fields
                 formOutput.ClientSideCode.LoadFromTemplate(this.NumericTextBoxJS);
@@ -655,7 +655,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                         string.Format(CultureInfo.InvariantCulture, this.setAllowDecimalJS, this.ControlVariableName, "false"), IndentLevel.Three);
                 }
 
-                if (control.FieldType == FieldTypesTextBox.Currency || control.FieldType == FieldTypesTextBox.Percentage)
+                if (control.FieldType == FieldTypesTextBox.Currency || control.FieldType == FieldTypesTextBox.Percentage || control.FieldType == FieldTypesTextBox.Decimal)
                 {
                     formOutput.ClientSideCode.AddInitializationCommentStatement("// Set TextBox allow decimal", IndentLevel.Three);
                     formOutput.ClientSideCode.AddInitializeStatement(
