@@ -166,12 +166,16 @@ namespace Tests.FormsServerHtml
             }
 
             Repositories.Register<IDataModelRepository>().On("GetDataModel", a => model);
-            Form form = CreateNewJobForm(Input("ORDER", VariableType.DataObject, JsonConvert.SerializeObject(new DataObject { ModelIdentity = model.Identity })));
+            Form form = CreateNewJobForm(Input("ORDER", VariableType.DataObject, JsonConvert.SerializeObject(new DataObject { ModelIdentity = model.Identity })), Input("AMOUNT", VariableType.Number, "1.5"), Input("COUNT", VariableType.Long, "2"));
 
             Assert.IsType<TextBoxControl>(form.GetFormControl("ORDER_FieldF1"));
             string script = DeployedScript(form, FormTargetDevice.Browser);
             Assert.Matches("setData\\(.ORDER_FieldF1., ?0, ?", script);
             Assert.Matches("retrieveData\\(.ORDER_FieldF4., ?Forms.Constants.TYPE.CONTROL\\)", script);
+
+            // The script sets up each control by name, so it must create them (the form's initialization threw before).
+            foreach (string created in new[] { "createTextBox\\(.ORDER_FieldF1.", "createNumericTextBox\\(.ORDER_FieldF3.", "createNumericTextBox\\(.\\w*AMOUNT", "createTextBox\\(.\\w*COUNT" })
+                Assert.Matches(created, script);
         }
 
         [Fact]

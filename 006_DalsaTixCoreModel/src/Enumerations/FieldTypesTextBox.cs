@@ -42,7 +42,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Integer = 12,
         [EnumMember] Number = 13,
         [EnumMember] Percentage = 14,
-        [EnumMember] TextBox = 15,
+        [EnumMember] TextBox = String,
         [EnumMember]
         Alphanumeric = 17,
         [EnumMember]
@@ -56,9 +56,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         None = 22,
         [EnumMember]
-        PlainText = 23,
+        PlainText = String,
         [EnumMember]
-        Text = 24,
+        Text = String,
         [EnumMember]
         Uri = 25,
         [EnumMember] Unstructured = 26,
