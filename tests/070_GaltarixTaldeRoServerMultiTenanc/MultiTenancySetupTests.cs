@@ -83,8 +83,11 @@ static class Driver {
 
             using (var program = new ScreenProgram(driver, "\"" + exe + "\"", Path.Combine(root, "registry")))
             {
-                string windows = program.WaitForWindow("&Finish");
+                // The finish page names its button &Finish and sets the completion banner before it
+                // reads the run's log and sets the error banner: the test waits for that banner.
+                string windows = program.WaitForWindow("The setup ended with errors. See the log below.");
 
+                Assert.Contains("\"&Finish\"", windows);
                 Assert.Contains("\"The setup ended with errors. See the log below.\"", windows);
                 Assert.Single(Regex.Matches(program.DesktopFile("GaltarixTaldeRoMultitenancyInstallErrorLog.txt"), "Started HotFixInstall"));
             }

@@ -54,9 +54,10 @@ namespace Tests.TenantManagementSetup
             using (var program = new ScreenProgram(driver, "\"" + exe + "\" 5", Path.Combine(root, "registry")))
             {
                 // The upgrade stops where this machine lacks the release's site files; the finish page
-                // shows the installer's error.
-                string windows = program.WaitForWindow("&Finish");
+                // shows the installer's error (its banner set after the &Finish button's name).
+                string windows = program.WaitForWindow("The setup ended with errors. See the log below.");
 
+                Assert.Contains("\"&Finish\"", windows);
                 Assert.Contains("\"The setup ended with errors. See the log below.\"", windows);
                 // The summary page passed on the way names the install type by 069's text.
                 Assert.Contains("\"Install type: Web server", windows);
