@@ -157,6 +157,38 @@ namespace Tests.FormsServerHtml
         }
 
         [Fact]
+        public void ACaptureFieldsConfirmAndForcedValidEventsCallItsActionsInTheDeployedScriptOfADocumentAndAFolderTypesForm()
+        {
+            Repositories.Register<IFormRepository>().On("GetFormIdentity", a => { throw ExceptionHandler.CreateUserException(ErrorCode.FormNameNotFound, null, ((FormIdentity)a[0]).Name); });
+            Repositories.Register<ITransConfigRepository>();
+            var group = new FieldGroup { Name = "Main", Identity = new FieldGroupIdentity { Id = "G1" } };
+            group.Fields.Add(new SimpleField { Identity = new FieldIdentity { Id = "F1", Name = "Number" }, Name = "Number", FieldType = CaptureFieldType.Text });
+            var invoice = new DocumentType { ParentDocumentType = new DocumentTypeIdentity { Id = "D0" }, Identity = new DocumentTypeIdentity { Id = "D1", Name = "Invoice", Version = 1 } };
+            var claim = new FolderType { Name = "Claim", Identity = new FolderTypeIdentity { Id = "C1", Name = "Claim", Version = 1 } };
+            invoice.FieldGroups.Add(group);
+            claim.FieldGroups.Add(group);
+            var core = new FormService();
+            var forms = new List<Form>();
+            using (var session = new FormServiceSession())
+            {
+                session.Services.Host<ICaptureConfigurationService>("CaptureConfigurationService").On("GetFolderType", a => claim)
+                    .On("GetDocumentType", a => ((DocumentTypeIdentity)a[1]).Id == "D1" ? invoice : throw ExceptionHandler.ProcessExceptionAsFault(ExceptionHandler.CreateUserException(ErrorCode.DocumentTypeDoesNotExist, null), true));
+                session.Services.On("GetFormIdentity", a => core.GetFormIdentity((string)a[0], (FormIdentity)a[1]));
+                forms.Add(core.GetGenericDocumentOrFolderTypeForm(FormServiceSession.Id, "D1", 1, FormType.DocumentValidation));
+                forms.Add(core.GetGenericDocumentOrFolderTypeForm(FormServiceSession.Id, "C1", 1, FormType.FolderValidation));
+            }
+
+            // The field control's confirmed and forced-valid events, as the capture runtime fires them, run the field's actions.
+            Assert.All(forms.Select(form => FormScriptTests.DeployedScript(form, FormTargetDevice.Browser, true)), script =>
+            {
+                Assert.Contains("Number_F1.on('field_confirmed', onFieldConfirmed_Number, this);", script);
+                Assert.Matches("var onFieldConfirmed_Number_Batch1 = function((?!// method)[\\s\\S])*serverEvent_NumberConfirmFieldAction\\(\\)", script);
+                Assert.Contains("Number_F1.on('field_forced_valid', onFieldForcedValid_Number, this);", script);
+                Assert.Matches("var onFieldForcedValid_Number_Batch1 = function((?!// method)[\\s\\S])*serverEvent_NumberFieldForcedValidAction\\(\\)", script);
+            });
+        }
+
+        [Fact]
         public void AButtonsDotNetActionRunsThroughTheBatchTheDeployedScriptCallsAndGivesItsResult()
         {
             Form form = OrdersForm();

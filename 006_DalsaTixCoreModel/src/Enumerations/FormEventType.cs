@@ -692,7 +692,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember] EB_StartButtonClick = MFPStartButtonPressed,
         [System.Runtime.Serialization.EnumMember] EB_TipsAndTricksPress = MFPTipsButtonPressed,
         [System.Runtime.Serialization.EnumMember] FieldChanged = 157,
-        [System.Runtime.Serialization.EnumMember] ForceFieldValid = 158,
+        // The forms server deploys the capture text field's forced-valid and confirmed events under these names.
+        [System.Runtime.Serialization.EnumMember] ForceFieldValid = OnFieldForcedValid,
         [System.Runtime.Serialization.EnumMember] ForceTableCellValid = 159,
         [System.Runtime.Serialization.EnumMember] FormOnHidden = 160,
         [System.Runtime.Serialization.EnumMember] FormOnLoad = Loaded,
@@ -701,7 +702,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember] ImageProcessed = 164,
         [System.Runtime.Serialization.EnumMember] ImageUploaded = 165,
         [System.Runtime.Serialization.EnumMember] IndexingConfirmDocumentType = 166,
-        [System.Runtime.Serialization.EnumMember] IndexingFieldConfirmed = 167,
+        [System.Runtime.Serialization.EnumMember] IndexingFieldConfirmed = OnFieldConfirmed,
         [System.Runtime.Serialization.EnumMember] InsertRow = 168,
         [System.Runtime.Serialization.EnumMember] LoadEvent = 169,
         [System.Runtime.Serialization.EnumMember] LoadScannedDocument = 170,
@@ -881,7 +882,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember] ChangeThumbnailDisplayMode = 340,
         [System.Runtime.Serialization.EnumMember] CheckBoxChecked = CheckChanged,
         [System.Runtime.Serialization.EnumMember] ClearRow = 342,
-        [System.Runtime.Serialization.EnumMember] Confirm = 343,
+        // The folder-type form builder hangs a field's confirm and forced-valid actions on these names.
+        [System.Runtime.Serialization.EnumMember] Confirm = OnFieldConfirmed,
         [System.Runtime.Serialization.EnumMember] ControlClicked = Tap,
         [System.Runtime.Serialization.EnumMember] ControlDataChanged = FieldValidate,
         // The MFP scan create-new-job builder fetches the scan profile on the form's load event under this name.
@@ -903,7 +905,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember] DocumentSelectedRejected = 360,
         [System.Runtime.Serialization.EnumMember] DocumentSelectedUnrejected = 361,
         [System.Runtime.Serialization.EnumMember] DropDownSelectionChanged = SelectionChanged,
-        [System.Runtime.Serialization.EnumMember] Forced = 363,
+        [System.Runtime.Serialization.EnumMember] Forced = OnFieldForcedValid,
         // The device form builder hangs the create-new-job action on the device form's create-new-job event under this name.
         [System.Runtime.Serialization.EnumMember] FormOkClick = ScanCreateNewJob,
         [System.Runtime.Serialization.EnumMember] Form_OnLoad = Loaded,
@@ -937,7 +939,8 @@ namespace DalsaTix.Core.Model.Enumerations
         // The MFP scan create-new-job builder wires the device's Pause key (discard the work and start over) under this name.
         [System.Runtime.Serialization.EnumMember] TimerTicked = MFPPauseButtonPressed,
         [System.Runtime.Serialization.EnumMember] UnrejectPages = 394,
-        [System.Runtime.Serialization.EnumMember] Validating = 395,
+        // The document-type form builder hangs a field's forced-valid action on this name.
+        [System.Runtime.Serialization.EnumMember] Validating = OnFieldForcedValid,
         [System.Runtime.Serialization.EnumMember] ValueChanged = 396,
         [System.Runtime.Serialization.EnumMember] ValueConfirmed = 397,
         [System.Runtime.Serialization.EnumMember] VerificationCapture_OnRejectDocuments = 398,

@@ -1308,9 +1308,9 @@ namespace DalsaTix.Core.Forms
             FormActionSummary getPahUpdatesForControlsActionSummary = new FormActionSummary { Identity = getPahUpdatesForControlsAction.Identity };
             foreach (FormEvent formEvent in textBox.FormControlEvents)
             {
-                if (formEvent.EventType == FormEventType.LostFocus)
+                if (formEvent.EventType == FormEventType.OnFieldConfirmed)
                 {
-                    // AddOrReplace keeps a single confirmed-action entry on LostFocus. Any
+                    // AddOrReplace keeps a single confirmed-action entry on the confirm event. Any
                     // post-validation update entry is removed from both events.
                     formEvent.Actions.AddOrReplace(formEvent, fieldConfirmedActionSummary);
                     formEvent.Actions.Remove(formEvent, getPahUpdatesForControlsActionSummary);
@@ -1434,7 +1434,7 @@ namespace DalsaTix.Core.Forms
             FormActionSummary getPahUpdatesForControlsActionSummary = new FormActionSummary { Identity = getPahUpdatesForControlsAction.Identity };
             foreach (FormEvent formEvent in comboBox.FormControlEvents)
             {
-                if (formEvent.EventType == FormEventType.LostFocus)
+                if (formEvent.EventType == FormEventType.OnFieldConfirmed)
                 {
                     formEvent.Actions.AddOrReplace(formEvent, fieldConfirmedActionSummary);
                     formEvent.Actions.Remove(formEvent, getPahUpdatesForControlsActionSummary);
@@ -1541,7 +1541,7 @@ namespace DalsaTix.Core.Forms
             FormActionSummary getPahUpdatesForControlsActionSummary = new FormActionSummary { Identity = getPahUpdatesForControlsAction.Identity };
             foreach (FormEvent formEvent in checkBox.FormControlEvents)
             {
-                if (formEvent.EventType == FormEventType.LostFocus)
+                if (formEvent.EventType == FormEventType.OnFieldConfirmed)
                 {
                     formEvent.Actions.AddOrReplace(formEvent, fieldConfirmedActionSummary);
                     formEvent.Actions.Remove(formEvent, getPahUpdatesForControlsActionSummary);
