@@ -32,8 +32,8 @@ namespace Tests.FormsServerHtml
 {
     /// <summary>
     /// Forms built by the form builders, saved through the form service, stored and read back, then deployed by the forms
-    /// server (as FormScriptTests): their load actions run in the function that runs when the form loads, and the desktop
-    /// work-queue form deploys.
+    /// server (as FormScriptTests): their load actions run in the function that runs when the form loads, their buttons run
+    /// their actions, and the desktop work-queue form deploys.
     /// </summary>
     [Collection("Repositories")]
     public class FormLoadAndDisplayRuleTests
@@ -42,6 +42,12 @@ namespace Tests.FormsServerHtml
         private static string OnFormLoad(string script)
         {
             return Regex.Match(script, @"var onFormLoad_\w+ = function[\s\S]*?thisForm\.on\('form_updated'").Value;
+        }
+
+        /// <summary>What the button's click (tap on a touch form) runs: its handler and batches, up to where the script hooks it to the button.</summary>
+        private static string OnButton(string script, string button)
+        {
+            return Regex.Match(script, @"var onButton(Click|Tap)_" + button + @"_\w+ = function[\s\S]*?\.on\('(click|tap)', onButton(Click|Tap)_" + button).Value;
         }
 
         [Fact]
@@ -78,8 +84,13 @@ namespace Tests.FormsServerHtml
             // The create-new-job form asks for its initial values (the data object with its fields), then fills the data object's controls.
             string load = OnFormLoad(FormScriptTests.DeployedScript(saved[0], FormTargetDevice.Browser, true));
             Assert.InRange(load.IndexOf("serverEvent_getinitvarlist()", StringComparison.Ordinal), 0, load.IndexOf("dataObjectEvent_getfields_for_ORDER()", StringComparison.Ordinal));
-            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(FormScriptTests.DeployedScript(saved[1], FormTargetDevice.Browser, true)));
-            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(FormScriptTests.DeployedScript(saved[2].TabletForm, FormTargetDevice.MFP, true)));
+            // The take-activity forms take the activity when they load; their Complete and Cancel buttons (touch buttons on the MFP) complete and cancel it.
+            string desktop = FormScriptTests.DeployedScript(saved[1], FormTargetDevice.Browser, true), mfp = FormScriptTests.DeployedScript(saved[2].TabletForm, FormTargetDevice.MFP, true);
+            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(desktop));
+            Assert.Contains("serverEvent_takependingactivity()", OnFormLoad(mfp));
+            Assert.Contains("serverEvent_activitycomplete()", OnButton(desktop, "buttonComplete"));
+            Assert.Contains("serverEvent_activitycomplete()", OnButton(mfp, "buttonComplete"));
+            Assert.Contains("serverEvent_cancelactivity()", OnButton(mfp, "buttonCancel"));
         }
 
         [Fact]
@@ -103,6 +114,8 @@ namespace Tests.FormsServerHtml
             foreach (string priorityRule in new[] { "ddlPriorityType').getControlData().toString()) == '0'", "ddlPriority').getControlData().toString()) == '101'", "ddlJobPriority').getControlData().toString()) != '101'" })
                 Assert.Contains("getControlByName('" + priorityRule, script);
             Assert.Contains("serverEvent_getWorkQueue()", OnFormLoad(script));
+            foreach (string button in new[] { "butRefresh", "butWorkQueueBack", "butWorkQueueNext" })
+                Assert.Contains("serverEvent_getWorkQueue()", OnButton(script, button));
         }
     }
 }

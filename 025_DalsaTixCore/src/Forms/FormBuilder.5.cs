@@ -233,7 +233,7 @@ namespace DalsaTix.Core.Forms
                 newForm.DesignWidth = newForm.Width = 360;
                 this.SetDefaultTouchFormProperties(newForm);
             }
-            else if (target == FormTargetDevice.Portrait)
+            else if (target == FormTargetDevice.Portrait || target == FormTargetDevice.MFP)
             {
                 newForm.DesignWidth = newForm.Width = 1024;
                 newForm.Height = 545;

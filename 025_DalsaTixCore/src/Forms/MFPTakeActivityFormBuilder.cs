@@ -797,7 +797,7 @@ namespace DalsaTix.Core.Forms
                         // AddOrReplace keeps one entry per action on rebuilds.
                         foreach (FormEvent fEvent in buttonScan.FormControlEvents)
                         {
-                            if (fEvent.EventType == FormEventType.Clicked)
+                            if (fEvent.EventType == FormEventType.Tap)
                             {
                                 fEvent.Actions.AddOrReplace(fEvent, scanSummary);
                             }
@@ -812,7 +812,7 @@ namespace DalsaTix.Core.Forms
                         scanSummary.Identity = scanIdentity;
                         foreach (FormEvent fEvent in buttonScan.FormControlEvents)
                         {
-                            if (fEvent.EventType == FormEventType.Clicked)
+                            if (fEvent.EventType == FormEventType.Tap)
                             {
                                 fEvent.Actions.AddOrReplace(fEvent, scanSummary);
                             }
@@ -827,7 +827,7 @@ namespace DalsaTix.Core.Forms
                         scanSummary.Identity = scanIdentity;
                         foreach (FormEvent fEvent in buttonScan.FormControlEvents)
                         {
-                            if (fEvent.EventType == FormEventType.Clicked)
+                            if (fEvent.EventType == FormEventType.Tap)
                             {
                                 fEvent.Actions.AddOrReplace(fEvent, scanSummary);
                             }
@@ -862,7 +862,7 @@ namespace DalsaTix.Core.Forms
                         openSettingsSummary.Identity = openSettingsIdentity;
                         foreach (FormEvent fEvent in buttonScanSettings.FormControlEvents)
                         {
-                            if (fEvent.EventType == FormEventType.Clicked)
+                            if (fEvent.EventType == FormEventType.Tap)
                             {
                                 fEvent.Actions.AddOrReplace(fEvent, openSettingsSummary);
                             }
@@ -893,7 +893,7 @@ namespace DalsaTix.Core.Forms
                         scanSummary.Identity = scanIdentity;
                         foreach (FormEvent fEvent in buttonComplete.FormControlEvents)
                         {
-                            if (fEvent.EventType == FormEventType.Clicked)
+                            if (fEvent.EventType == FormEventType.Tap)
                             {
                                 fEvent.Actions.AddOrReplace(fEvent, scanSummary);
                             }
@@ -908,7 +908,7 @@ namespace DalsaTix.Core.Forms
                         scanSummary.Identity = scanIdentity;
                         foreach (FormEvent fEvent in buttonComplete.FormControlEvents)
                         {
-                            if (fEvent.EventType == FormEventType.Clicked)
+                            if (fEvent.EventType == FormEventType.Tap)
                             {
                                 // Complete and cancel append the redirect only if it is absent, so
                                 // it stays after the DotNet action and is never duplicated on
@@ -957,7 +957,7 @@ namespace DalsaTix.Core.Forms
                     scanSummary.Identity = scanIdentity;
                     foreach (FormEvent fEvent in buttonCancel.FormControlEvents)
                     {
-                        if (fEvent.EventType == FormEventType.Clicked)
+                        if (fEvent.EventType == FormEventType.Tap)
                         {
                             if (fEvent.GetFormAction(cancelactivity.Identity.Name, cancelactivity.Identity.ActionType) == null)
                             {
@@ -975,7 +975,7 @@ namespace DalsaTix.Core.Forms
                     scanSummary.Identity = scanIdentity;
                     foreach (FormEvent fEvent in buttonCancel.FormControlEvents)
                     {
-                        if (fEvent.EventType == FormEventType.Clicked)
+                        if (fEvent.EventType == FormEventType.Tap)
                         {
                             if (fEvent.GetFormAction(redirectToOriginCancelAct.Identity.Name, redirectToOriginCancelAct.Identity.ActionType) == null)
                             {
@@ -1129,7 +1129,7 @@ namespace DalsaTix.Core.Forms
                 scanSummary.Identity = scanIdentity;
                 foreach (FormEvent fEvent in buttonComplete.FormControlEvents)
                 {
-                    if (fEvent.EventType == FormEventType.Clicked)
+                    if (fEvent.EventType == FormEventType.Tap)
                     {
                         fEvent.Actions.AddOrReplace(fEvent, scanSummary);
                     }
@@ -1144,7 +1144,7 @@ namespace DalsaTix.Core.Forms
                 scanSummary.Identity = scanIdentity;
                 foreach (FormEvent fEvent in buttonComplete.FormControlEvents)
                 {
-                    if (fEvent.EventType == FormEventType.Clicked)
+                    if (fEvent.EventType == FormEventType.Tap)
                     {
                         if (fEvent.GetFormAction(redirectToOrigin.Identity.Name, redirectToOrigin.Identity.ActionType) == null)
                         {

@@ -34,9 +34,10 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                 // the end, or it will keep returning null.
                 switch (formControlType)
                     {
-                        // The three button kinds share one deployer; it receives the control
+                        // The button kinds (a touch button among them) share one deployer; it receives the control
                         // itself, so anything that differs between them has to be read from
                         // formControl.
+                        case FormControlType.TouchButton:
                         case FormControlType.ActionButton:
                         case FormControlType.CommandButton:
                         case FormControlType.DeployButton:
@@ -103,6 +104,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
+                        case FormControlType.TouchLabel:
                         case FormControlType.Label:
                             {
                                 d = new LabelControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
