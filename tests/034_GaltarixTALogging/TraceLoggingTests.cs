@@ -25,7 +25,8 @@ namespace Tests.GaltarixTALogging
                 }
 
                 // The entries are written by a background task; wait for the last one before closing.
-                for (int wait = 0; wait < 300 && !Directory.GetFiles(folder).Select(File.ReadAllText).Any(text => text.Contains("line 79")); wait++)
+                // A file listed here may be renamed by a rollover before it is read.
+                for (int wait = 0; wait < 300 && !Directory.GetFiles(folder).Select(ReadUnlessRolledOver).Any(text => text.Contains("line 79")); wait++)
                 {
                     System.Threading.Thread.Sleep(100);
                 }
@@ -34,6 +35,18 @@ namespace Tests.GaltarixTALogging
             string[] files = Directory.GetFiles(folder);
             Assert.Equal(3, files.Length);
             Assert.Contains(files.Select(File.ReadAllText), text => text.Contains("line 39"));
+        }
+
+        private static string ReadUnlessRolledOver(string path)
+        {
+            try
+            {
+                return File.ReadAllText(path);
+            }
+            catch (FileNotFoundException)
+            {
+                return string.Empty;
+            }
         }
 
         [Fact]
