@@ -38,7 +38,7 @@ namespace Tests.FormsServerHtml
         }
 
         /// <summary>What the button's click (tap on a touch form) runs: its handler and batches, up to where the script hooks it to the button.</summary>
-        private static string OnButton(string script, string button)
+        internal static string OnButton(string script, string button)
         {
             return Regex.Match(script, @"var onButton(Click|Tap)_" + button + @"_\w+ = function[\s\S]*?\.on\('(click|tap)', onButton(Click|Tap)_" + button).Value;
         }

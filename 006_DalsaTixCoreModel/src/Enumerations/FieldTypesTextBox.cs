@@ -37,18 +37,18 @@ namespace DalsaTix.Core.Model.Enumerations
         Email = 8,
         [EnumMember]
         Url = 9,
-        [EnumMember] Anything = 10,
+        [EnumMember] Anything = String,
         [EnumMember] DateTime = 11,
         [EnumMember] Integer = 12,
         [EnumMember] Number = 13,
         [EnumMember] Percentage = 14,
         [EnumMember] TextBox = String,
         [EnumMember]
-        Alphanumeric = 17,
+        Alphanumeric = String,
         [EnumMember]
         EmailAddress = 18,
         [EnumMember]
-        Float = 19,
+        Float = Decimal,
         [EnumMember]
         Latin1 = 20,
         [EnumMember]
@@ -61,8 +61,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Text = String,
         [EnumMember]
         Uri = 25,
-        [EnumMember] Unstructured = 26,
-        [EnumMember] Amount = 27,
+        [EnumMember] Unstructured = String,
+        [EnumMember] Amount = Currency,
         [EnumMember] ynDate = 29,
         [EnumMember] ynDecimal = 30,
         [EnumMember] ynNumeric = 31,

@@ -930,7 +930,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember] SelectedPagesRejected = 385,
         [System.Runtime.Serialization.EnumMember] SelectedPagesUnrejected = 386,
         [System.Runtime.Serialization.EnumMember] Selection = 387,
-        [System.Runtime.Serialization.EnumMember] SubmitButton_StateChanged = 388,
+        [System.Runtime.Serialization.EnumMember] SubmitButton_StateChanged = CheckChanged,
         [System.Runtime.Serialization.EnumMember] TableLayoutInterpolate = 389,
         [System.Runtime.Serialization.EnumMember] TableModified = 390,
         [System.Runtime.Serialization.EnumMember] TextBoxChanged = TextChanged,
@@ -941,7 +941,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember] UnrejectPages = 394,
         // The document-type form builder hangs a field's forced-valid action on this name.
         [System.Runtime.Serialization.EnumMember] Validating = OnFieldForcedValid,
-        [System.Runtime.Serialization.EnumMember] ValueChanged = 396,
+        [System.Runtime.Serialization.EnumMember] ValueChanged = SelectionChanged,
         [System.Runtime.Serialization.EnumMember] ValueConfirmed = 397,
         [System.Runtime.Serialization.EnumMember] VerificationCapture_OnRejectDocuments = 398,
         [System.Runtime.Serialization.EnumMember] VerificationCapture_OnRejectPages = 399,

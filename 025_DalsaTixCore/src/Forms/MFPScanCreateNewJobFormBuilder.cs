@@ -597,7 +597,7 @@ namespace DalsaTix.Core.Forms
         // Ensure that no 'scan button' forms actions are associated from the default SP.
         this.RemoveScanButtonActionsAssociations(buttonScan);
 
-        // Each Click wiring below uses AddOrReplace and stops at the first Click event; the call
+        // Each Tap wiring below uses AddOrReplace and stops at the first Tap event; the call
         // order defines the execution order, with Scan placed between the begin and end conditions
         // so it only runs when all fields are valid.
         FormAction validateFieldsCompositeAction = createNewJobForm.Actions.FirstOrDefault(item => item.Identity.Name == ValidateFieldsCompositeAction);
@@ -608,7 +608,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Clicked)
+            if (evt.EventType == FormEventType.Tap)
             {
               evt.Actions.AddOrReplace(evt, validateFieldsSummary);
               break;
@@ -624,7 +624,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Clicked)
+            if (evt.EventType == FormEventType.Tap)
             {
               evt.Actions.AddOrReplace(evt, ifFieldsValidCondition);
               break;
@@ -642,7 +642,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Clicked)
+            if (evt.EventType == FormEventType.Tap)
             {
               evt.Actions.AddOrReplace(evt, createNewJobSummary);
               break;
@@ -660,7 +660,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Clicked)
+            if (evt.EventType == FormEventType.Tap)
             {
               evt.Actions.AddOrReplace(evt, scanActionSummary);
               break;
@@ -676,7 +676,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Clicked)
+            if (evt.EventType == FormEventType.Tap)
             {
               evt.Actions.AddOrReplace(evt, ifFieldsValidSummary);
               break;
@@ -692,7 +692,7 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonScan.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Clicked)
+            if (evt.EventType == FormEventType.Tap)
             {
               evt.Actions.AddOrReplace(evt, applyFieldsValidSummary);
               break;
@@ -730,11 +730,11 @@ namespace DalsaTix.Core.Forms
           FormActionSummary scanSettingsActSummary = new FormActionSummary();
           scanSettingsActSummary.Identity = scanSettingsActionIdentity;
 
-          // Without a break every Click event gets the summary; AddOrReplace keeps this from
+          // Without a break every Tap event gets the summary; AddOrReplace keeps this from
           // duplicating on regenerate.
           foreach (FormEvent evt in buttonScanSettings.FormControlEvents)
           {
-            if (evt.EventType == FormEventType.Clicked)
+            if (evt.EventType == FormEventType.Tap)
             {
               evt.Actions.AddOrReplace(evt, scanSettingsActSummary);
             }
@@ -767,9 +767,9 @@ namespace DalsaTix.Core.Forms
 
           foreach (FormEvent evt in buttonCancel.FormControlEvents)
           {
-            // The lookup prevents adding RedirectToOrigin to Cancel's Click again when the form is
+            // The lookup prevents adding RedirectToOrigin to Cancel's Tap again when the form is
             // regenerated.
-            if (evt.EventType == FormEventType.Clicked
+            if (evt.EventType == FormEventType.Tap
                 && evt.GetFormAction(redirectToOriginAct.Identity.Name, redirectToOriginAct.Identity.ActionType) == null)
             {
               evt.Actions.Add(redirectToOriginActSummary);
@@ -789,10 +789,10 @@ namespace DalsaTix.Core.Forms
     private void RemoveScanButtonActionsAssociations(TouchButtonControl scanButton)
     {
       // Remove all possible actions associations (events) 
-      // from the scanButton's Click event before correcting them.
+      // from the scanButton's Tap event before correcting them.
       foreach (FormEvent evt in scanButton.FormControlEvents)
       {
-        if (evt.EventType == FormEventType.Clicked)
+        if (evt.EventType == FormEventType.Tap)
         {
           evt.Actions.Remove(ValidateFieldsCompositeAction);
           evt.Actions.Remove(IfFieldsValidBeginCondition);
@@ -1192,7 +1192,7 @@ namespace DalsaTix.Core.Forms
 
       this.AddColumn(scanModuleForm, FormTargetDevice.Desktop);
 
-      scanModuleForm.TabletForm = (MFPScanCNJForm)this.CreateDefaultForm(formIdentity, FormType.MFPScanCNJ, FormTargetDevice.Tablet);
+      scanModuleForm.TabletForm = (MFPScanCNJForm)this.CreateDefaultForm(formIdentity, FormType.MFPScanCNJ, FormTargetDevice.MFP);
 
       scanModuleForm.TabletForm.PrimaryForm = FormTargetDevice.Tablet;
       // The tablet form starts with ScanStatus set to Started.

@@ -47,6 +47,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
+                        case FormControlType.TouchCalendar:
                         case FormControlType.Calendar:
                             {
                                 d = new CalendarControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
@@ -54,6 +55,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
+                        case FormControlType.TouchCheckBox:
                         case FormControlType.CheckBox:
                             {
                                 d = new CheckBoxControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
@@ -61,6 +63,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
+                        case FormControlType.TouchDropDown:
                         case FormControlType.DropDownList:
                             {
                                 d = new DropDownListControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
@@ -142,6 +145,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                                 break;
                             }
 
+                        case FormControlType.TouchTextBox:
                         case FormControlType.TextBox:
                             {
                                 d = new TextBoxControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
