@@ -247,6 +247,9 @@ namespace DalsaTix.Common.ErrorHandling
                     break;
             }
 
+            // A type with no policy gets none: its callers then run the action once.
+            if (retryPolicy == null) return null;
+
             // Raised before each wait, so the log records the retry number, the delay about to be
             // taken and the exception that caused it. The final failure is not logged here.
             retryPolicy.Retrying += (sender, args) =>
