@@ -791,13 +791,21 @@ namespace DalsaTix.Core.Services
             // An event's own method (Method_NAME) runs on its event's input data and gives its
             // output; a batch method, as the forms site calls it, runs on all the batch's events.
             MethodInfo eventMethod = eventsAssembly.GetType(EventsExecutorClassName).GetMethod(methodName, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(EventInputData) }, null);
-            if (eventMethod != null)
+            try
             {
-                EventInputData eventInput = eventsToExecute != null && eventsToExecute.Count > 0 ? eventsToExecute[0] : new EventInputData();
-                return new EventOutputDataCollection { (EventOutputData)eventMethod.Invoke(eventsAssembly.CreateInstance(EventsExecutorClassName), new object[] { eventInput }) };
-            }
+                if (eventMethod != null)
+                {
+                    EventInputData eventInput = eventsToExecute != null && eventsToExecute.Count > 0 ? eventsToExecute[0] : new EventInputData();
+                    return new EventOutputDataCollection { (EventOutputData)eventMethod.Invoke(eventsAssembly.CreateInstance(EventsExecutorClassName), new object[] { eventInput }) };
+                }
 
-            return (EventOutputDataCollection)new CompileHelper().RunInstanceMethod(eventsAssembly, EventsExecutorClassName, methodName, eventsToExecute, locale, locale2);
+                return (EventOutputDataCollection)new CompileHelper().RunInstanceMethod(eventsAssembly, EventsExecutorClassName, methodName, eventsToExecute, locale, locale2);
+            }
+            catch (TargetInvocationException ex)
+            {
+                // Reflection wraps what the event throws; the caller gets the event's own error.
+                throw ex.InnerException;
+            }
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Tests.FormsServerHtml
         private static string NewId() => Guid.NewGuid().ToString("N").ToUpperInvariant();
 
         /// <summary>The Orders form, its button's click running the Shouter on the name text box, into it.</summary>
-        private static Form OrdersForm()
+        internal static Form OrdersForm()
         {
             ServerSettingsCache.AddItem(new ServerSettings());
             Form form = FormsServerDeployTests.OrdersForm();
@@ -62,7 +62,7 @@ namespace Tests.FormsServerHtml
         }
 
         /// <summary>The core's form service at the tests' listener, compiling with 007's own CompileAssembly.</summary>
-        private static FormServiceSession CoreSession(FormService core)
+        internal static FormServiceSession CoreSession(FormService core)
         {
             var session = new FormServiceSession();
             GlobalSettings.ServerSettings.SystemSessionId = FormServiceSession.Id;
@@ -73,7 +73,7 @@ namespace Tests.FormsServerHtml
         }
 
         /// <summary>The form's script, as 014 deploys it (its events assembly is built with it).</summary>
-        private static string Deploy(Form form)
+        internal static string Deploy(Form form)
         {
             string folder = Path.Combine(Path.GetTempPath(), "formevents-" + NewId());
             Directory.CreateDirectory(folder);
