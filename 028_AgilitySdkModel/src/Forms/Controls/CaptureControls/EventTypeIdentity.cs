@@ -3,43 +3,43 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
     using FormEventType = DalsaTix.Core.Model.Enumerations.FormEventType;
 
     /// <summary>
-    /// The events a capture control raises, as the event types its form events carry: an event the
-    /// core form event types have takes the core value, the others follow the last core value.
+    /// The events a capture control raises, as the event types its form events carry: each takes the
+    /// core form event type of that event.
     /// </summary>
     public enum EventTypeIdentity
     {
-        ActivityMenuClicked = 270,
-        Changed = 271,
-        Check = 272,
+        ActivityMenuClicked = (int)FormEventType.ActivityMenuClicked,
+        Changed = (int)FormEventType.Changed,
+        Check = (int)FormEventType.Check,
         Clicked = (int)FormEventType.Clicked,
-        Completed = 274,
-        Completing = 275,
-        ControlInitialization = 276,
-        DocumentExportClicked = 277,
-        DocumentRefreshed = 278,
-        DocumentRetrieved = 279,
-        DoubleClicked = 280,
-        Entering = 281,
-        FirstPage = 282,
-        FormInitialization = 283,
-        GotFocus = 284,
-        HotSpotClick = 285,
-        LastPage = 286,
-        Leaving = 287,
-        Loading = 288,
+        Completed = (int)FormEventType.Completed,
+        Completing = (int)FormEventType.Completing,
+        ControlInitialization = (int)FormEventType.ControlInitialization,
+        DocumentExportClicked = (int)FormEventType.DocumentExportClicked,
+        DocumentRefreshed = (int)FormEventType.DocumentRefreshed,
+        DocumentRetrieved = (int)FormEventType.DocumentRetrieved,
+        DoubleClicked = (int)FormEventType.DoubleClicked,
+        Entering = (int)FormEventType.Entering,
+        FirstPage = (int)FormEventType.FirstPage,
+        FormInitialization = (int)FormEventType.FormInitialization,
+        GotFocus = (int)FormEventType.GotFocus,
+        HotSpotClick = (int)FormEventType.HotSpotClick,
+        LastPage = (int)FormEventType.LastPage,
+        Leaving = (int)FormEventType.Leaving,
+        Loading = (int)FormEventType.Loading,
         LostFocus = (int)FormEventType.LostFocus,
         MouseDown = (int)FormEventType.MouseDown,
-        MouseEnter = 290,
-        MouseHover = 291,
-        MouseLeave = 292,
+        MouseEnter = (int)FormEventType.MouseEnter,
+        MouseHover = (int)FormEventType.MouseHover,
+        MouseLeave = (int)FormEventType.MouseLeave,
         MouseMove = (int)FormEventType.MouseMove,
         MouseUp = (int)FormEventType.MouseUp,
-        MouseWheel = 295,
-        NextPage = 296,
-        PreClicked = 297,
-        PreviousPage = 298,
-        SelectedThumbnailChanged = 299,
+        MouseWheel = (int)FormEventType.MouseWheel,
+        NextPage = (int)FormEventType.NextPage,
+        PreClicked = (int)FormEventType.PreClicked,
+        PreviousPage = (int)FormEventType.PreviousPage,
+        SelectedThumbnailChanged = (int)FormEventType.SelectedThumbnailChanged,
         ValueChanged = (int)FormEventType.ValueChanged,
-        Zoom = 301
+        Zoom = (int)FormEventType.Zoom
     }
 }
