@@ -224,10 +224,10 @@ namespace DalsaTix.Core.Services
         }
 
         /// <summary>
-        /// Allocates the untouched activities of the caller's work queue that fall between the
-        /// filter's dates to the caller's team: the team members able to take them (by skill, with
-        /// their working time in the period) take them in turn, the member with the most time
-        /// available first. Presence (Lync) is not consulted.
+        /// Allocates the caller's activities awaiting allocation (the only state AllocateActivity
+        /// takes an activity from) to the caller's team: the team members able to take them (by
+        /// skill, with their working time between the filter's dates) take them in turn, the
+        /// member with the most time available first. Presence (Lync) is not consulted.
         /// </summary>
         private void InternalPerformAutoWorkAllocation(string sessionId, AutoWorkAllocationFilter filter)
         {
@@ -237,33 +237,8 @@ namespace DalsaTix.Core.Services
             {
                 ResourceIdentity caller = SessionValidator.Validate(ref sessionId);
 
-                JobActivityFilter activityFilter = new JobActivityFilter();
-                activityFilter.UseStartDate = true;
-                activityFilter.StartDateTime = filter.StartDate;
-                activityFilter.UseEndDate = true;
-                activityFilter.EndDateTime = filter.EndDate;
-                JobActivities queue = new ActivityReader().GetActivities(caller, activityFilter);
-                if (queue == null || queue.JobActivitySummaryCollection == null)
-                {
-                    return;
-                }
-
                 ActivityDataCollection activities = new ActivityDataCollection();
-                foreach (JobActivitySummary summary in queue.JobActivitySummaryCollection)
-                {
-                    if (summary.LiveActivityStatus == LiveActivityStatus.Untouched)
-                    {
-                        activities.Add(new ActivityData
-                        {
-                            JobId = summary.JobId,
-                            NodeId = summary.NodeId,
-                            EmbeddedProcessCount = summary.EmbeddedProcessCount,
-                            ProcessId = summary.ProcessId,
-                            ProcessVersion = summary.Version
-                        });
-                    }
-                }
-
+                activities.ConvertToActivityData(new ActivityReader().GetAllActivitiesWithStatusForUser(caller, LiveActivityStatus.AwaitingAllocation));
                 if (activities.Count == 0)
                 {
                     return;

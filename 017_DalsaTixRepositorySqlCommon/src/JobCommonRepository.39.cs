@@ -122,7 +122,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				// A non-null empty result stops activation; a null result lets it go on to the
 				// update.
-				LiveActivitySummaryCollection activityIdentityCollection = activityCommonRepository.GetActivityIdsInJob(jobActivityIdentity, LiveActivityStatus.Completed);
+				LiveActivitySummaryCollection activityIdentityCollection = activityCommonRepository.GetActivityIdsInJob(jobActivityIdentity, LiveActivityStatus.Suspended);
 				if (activityIdentityCollection != null && activityIdentityCollection.Count == 0)
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.JobHasNoActivities, null);

@@ -112,20 +112,23 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Open = 152,
         [EnumMember]
-        Queued = 154,
+        [System.ComponentModel.Description("Pending")]
+        Queued = Pending,
         [EnumMember]
-        Started = 156,
+        [System.ComponentModel.Description("Completed")]
+        Started = Completed,
         [EnumMember]
         [System.ComponentModel.Description("Taken")]
         Taken = Active,
         [EnumMember]
-        TakenForProcessing = 158,
+        [System.ComponentModel.Description("Taken")]
+        TakenForProcessing = Active,
         [EnumMember]
         TimedOut = 159,
         [EnumMember]
         Undefined = 160,
         [EnumMember]
-        Unknown = 161,
+        Unknown = Undefined,
         [EnumMember]
         [System.ComponentModel.Description("Pending")]
         Available = Pending,
@@ -144,7 +147,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ReadyForArrival = 169,
         [EnumMember]
-        Disabled = 171,
+        [System.ComponentModel.Description("Awaiting Event")]
+        Disabled = AwaitingEvent,
         [EnumMember]
         Error = 172,
         [EnumMember]
@@ -158,7 +162,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         SYSTEM_SUSPENDED_HISTORICAL = 177,
         [EnumMember]
-        Untouched = 178,
+        [System.ComponentModel.Description("Pending")]
+        Untouched = Pending,
         [EnumMember]
         AcceptedNotTaken = 179,
         [EnumMember]
@@ -166,7 +171,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AcceptedTakenOffered = 181,
         [EnumMember]
-        Assigned = 182,
+        [System.ComponentModel.Description("Awaiting Allocation")]
+        Assigned = AwaitingAllocation,
         [EnumMember]
         Faulted = 183,
         [EnumMember]
@@ -178,7 +184,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Processing = 187,
         [EnumMember]
-        Ready = 188,
+        [System.ComponentModel.Description("Pending")]
+        Ready = Pending,
         [EnumMember]
         Retasked = 189,
         [EnumMember]
