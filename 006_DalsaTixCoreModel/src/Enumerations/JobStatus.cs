@@ -117,7 +117,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AwaitingTermination = 31,
         [EnumMember]
-        Began = 32,
+        Began = ReadyForEvaluation,
         [EnumMember]
         Blocked = 33,
         [EnumMember]
@@ -237,7 +237,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Waiting = 95,
         [EnumMember]
-        AddInProgress = 96,
+        AddInProgress = ReadyForEvaluation,
         [EnumMember]
         Archived = 97,
         [EnumMember]
@@ -273,9 +273,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MovedToPast = 113,
         [EnumMember]
-        NotStarted = 114,
+        NotStarted = ReadyForEvaluation,
         [EnumMember]
-        Ongoing = 115,
+        Ongoing = Active,
         [EnumMember]
         ParseRule = 116,
         [EnumMember]

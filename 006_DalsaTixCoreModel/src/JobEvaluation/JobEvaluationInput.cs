@@ -438,11 +438,8 @@ namespace DalsaTix.Core.Model.JobEvaluation
                 job = new Job();
             }
 
-            if (this.lastExecutedActivity == null)
-            {
-                lastExecutedActivity = new JobActivityIdentity();
-            }
-
+            // A missing last executed activity stays null: the evaluator reads null as no activity
+            // (a new job starts at its own process's start node).
             if (this.resource == null)
             {
                 resource = new ResourceIdentity();

@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.JobEvaluation;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Services;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.CoreServices
+{
+    /// <summary>
+    /// A job's life through 007's own operations on 017's repositories over the recording database. The process "Flow" is
+    /// stored as the designer stores it (017 NodeCommonRepository.11: every activity kind as OrdinaryActivity in BP_NODE, the
+    /// nodes after the start marked START_NODE_STATUS 1, the activity's own row in ACTIVITY): start 1, ordinary activity
+    /// "Review" 2, end 3. The job's JOB and LIVE_ACTIVITY rows are kept as SQL Server keeps them.
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class JobLifecycleTests : IDisposable
+    {
+        private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
+        private readonly string processId = Guid.NewGuid().ToString("N").ToUpperInvariant();
+        private readonly Dictionary<short, NodeType> nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.EndPoint } };
+        private readonly List<Tuple<short, short>> links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3) };
+
+        internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY");
+
+        internal RecordingDatabase Recording { get; private set; }
+
+        public JobLifecycleTests()
+        {
+            DependencyInjector.Uninitialize();
+            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = "7DF43CCDF24611D2804B00104B71BD10" });
+            ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
+        }
+
+        public void Dispose()
+        {
+            ServerSettingsCache.RemoveItem();
+            DependencyInjector.Uninitialize();
+        }
+
+        [Fact]
+        public void ANewJobOfAnOrdinaryProcessReachesItsFirstActivity()
+        {
+            this.Run(this.CreateJob);
+
+            var activity = Assert.Single(this.Database["LIVE_ACTIVITY"]);
+            Assert.Equal((short)2, Convert.ToInt16(activity["NODE_ID"]));
+            Assert.Equal(LiveActivityStatus.AwaitingAllocation, (LiveActivityStatus)Convert.ToInt32(activity["ACTIVITY_STATUS"]));
+        }
+
+        [Fact]
+        public void ANewJobIsActiveAfterItsFirstEvaluation()
+        {
+            this.Run(this.CreateJob);
+
+            Assert.Equal(JobStatus.Active, (JobStatus)Convert.ToInt16(Assert.Single(this.Database["JOB"])["JOB_STATUS"]));
+        }
+
+        /// <summary>Creates a job of the process through 007 with the default evaluation.</summary>
+        internal void CreateJob()
+        {
+            new JobService().CreateJob(Session, new ProcessIdentity { Id = this.processId, Version = 1 }, new ProcessInitialization(), DataFormat.Default);
+        }
+
+        /// <summary>
+        /// Runs the action with the core's services at hand (it evaluates a job by calling its own EvaluateAndProcessJob, which
+        /// 007's JobService answers here) and 017's repositories on the recording database, whose JOB and LIVE_ACTIVITY rows
+        /// the store keeps and whose process rows are the process's.
+        /// </summary>
+        internal void Run(Action action)
+        {
+            using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
+                .Host<IJobService>("JobService").On("EvaluateAndProcessJob", a => { new JobService().EvaluateAndProcessJob((string)a[0], (JobEvaluationInput)a[1]); return null; }))
+            using (this.Recording = new RecordingDatabase { Rows = c => this.Database.TableOf(c) != null ? this.Database.Read(c) : this.Answer(c), Changed = c => this.Database.TableOf(c) != null ? this.Database.Write(c) : 1 })
+            {
+                action();
+            }
+        }
+
+        /// <summary>
+        /// The rows the program's own writes leave in the tables named, kept as SQL Server would keep them: INSERT adds a row of
+        /// its columns, UPDATE and DELETE change the rows their WHERE matches (on the columns' values; other conditions hold),
+        /// SELECT answers with the columns it lists; a parameter that the text names and the command does not bind fails as on
+        /// SQL Server.
+        /// </summary>
+        internal sealed class Store
+        {
+            private readonly Dictionary<string, List<Dictionary<string, object>>> tables = new Dictionary<string, List<Dictionary<string, object>>>(StringComparer.OrdinalIgnoreCase);
+
+            public Store(params string[] names)
+            {
+                foreach (string name in names)
+                {
+                    tables[name] = new List<Dictionary<string, object>>();
+                }
+            }
+
+            public List<Dictionary<string, object>> this[string table] => tables[table];
+
+            /// <summary>The table a command works on, when it is one of the store's.</summary>
+            public string TableOf(DbCommand command)
+            {
+                Match m = Regex.Match(command.CommandText, @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE\s+FROM|DELETE|SELECT\s.*?\sFROM)\s+(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                return m.Success && tables.ContainsKey(m.Groups[1].Value) ? m.Groups[1].Value : null;
+            }
+
+            public int Write(DbCommand command)
+            {
+                string sql = command.CommandText;
+                string table = TableOf(command);
+                Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+\w+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (insert.Success)
+                {
+                    string[] columns = Split(insert.Groups[1].Value);
+                    string[] values = Split(insert.Groups[2].Value);
+                    tables[table].Add(columns.Select((c, i) => new { c, v = Value(command, values[i]) }).ToDictionary(x => x.c, x => x.v, StringComparer.OrdinalIgnoreCase));
+                    return 1;
+                }
+
+                var rows = tables[table].Where(r => Matches(command, r, Where(sql))).ToList();
+                Match update = Regex.Match(sql, @"SET\s+(.*?)\s+(?:OUTPUT\s.*?\s)?WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (update.Success)
+                {
+                    foreach (string assignment in Split(update.Groups[1].Value))
+                    {
+                        string[] parts = assignment.Split(new[] { '=' }, 2);
+                        object value = Value(command, parts[1]);
+                        rows.ForEach(r => { if (value != null) r[parts[0].Trim()] = value; });
+                    }
+                }
+                else
+                {
+                    rows.ForEach(r => tables[table].Remove(r));
+                }
+
+                return rows.Count;
+            }
+
+            public DataTable Read(DbCommand command)
+            {
+                string sql = command.CommandText;
+                string[] columns = Split(Regex.Match(sql, @"SELECT\s+(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value)
+                    .Select(c => Regex.Replace(c, @"\s+AS\s+\w+$|^.*\.", string.Empty, RegexOptions.IgnoreCase).Trim()).ToArray();
+                var result = new DataTable();
+                foreach (var row in tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))))
+                {
+                    object[] values = columns.Select(c => row.TryGetValue(c, out object v) ? v : DBNull.Value).ToArray();
+                    if (result.Columns.Count == 0)
+                    {
+                        foreach (object v in values)
+                        {
+                            result.Columns.Add(string.Empty, v == DBNull.Value ? typeof(object) : v.GetType());
+                        }
+                    }
+
+                    result.Rows.Add(values);
+                }
+
+                return result;
+            }
+
+            private static string Where(string sql)
+            {
+                Match m = Regex.Match(sql, @"\sWHERE\s(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                return m.Success ? m.Groups[1].Value : string.Empty;
+            }
+
+            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL [NOT] IN (...)).</summary>
+            private static bool Matches(DbCommand command, Dictionary<string, object> row, string where)
+            {
+                foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s*(=|<>|NOT\s+IN|IN)\s*(\([^)]*\)|@\w+|-?\d+)", RegexOptions.IgnoreCase))
+                {
+                    if (!row.TryGetValue(m.Groups[1].Value, out object actual) || m.Groups[3].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
+                    {
+                        continue;
+                    }
+
+                    string op = Regex.Replace(m.Groups[2].Value.ToUpperInvariant(), @"\s+", " ");
+                    bool any = Split(m.Groups[3].Value.Trim('(', ')')).Any(v => Same(actual, Value(command, v)));
+                    if ((op == "=" || op == "IN") != any)
+                    {
+                        return false;
+                    }
+                }
+
+                return true;
+            }
+
+            /// <summary>The value of a parameter, a number or getDate(); null for an expression that keeps the column's value.</summary>
+            private static object Value(DbCommand command, string text)
+            {
+                text = text.Trim();
+                foreach (Match m in Regex.Matches(text, @"@\w+"))
+                {
+                    if (!command.Parameters.Contains(m.Value))
+                    {
+                        throw new InvalidOperationException("Must declare the scalar variable \"" + m.Value + "\": " + command.CommandText);
+                    }
+                }
+
+                return text.StartsWith("@") && !text.Contains(" ") ? command.Parameters[text].Value ?? DBNull.Value
+                    : Regex.IsMatch(text, @"^-?\d+$") ? (object)int.Parse(text)
+                    : text.Equals("getDate()", StringComparison.OrdinalIgnoreCase) ? (object)DateTime.Now
+                    : text.Equals("NULL", StringComparison.OrdinalIgnoreCase) ? DBNull.Value
+                    : null;
+            }
+
+            private static bool Same(object a, object b) => Key(a) == Key(b);
+
+            private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
+
+            /// <summary>The items of a comma separated list, outside parentheses.</summary>
+            private static string[] Split(string list)
+            {
+                var items = new List<string>();
+                int depth = 0, start = 0;
+                for (int i = 0; i < list.Length; i++)
+                {
+                    depth += list[i] == '(' ? 1 : list[i] == ')' ? -1 : 0;
+                    if (list[i] == ',' && depth == 0)
+                    {
+                        items.Add(list.Substring(start, i - start).Trim());
+                        start = i + 1;
+                    }
+                }
+
+                items.Add(list.Substring(start).Trim());
+                return items.ToArray();
+            }
+        }
+
+        private DataTable Answer(DbCommand command)
+        {
+            string sql = command.CommandText;
+            short node = command.Parameters.Cast<DbParameter>().Where(p => string.Equals(p.ParameterName.Replace("_", string.Empty), "@NodeId", StringComparison.OrdinalIgnoreCase)).Select(p => Convert.ToInt16(p.Value)).FirstOrDefault();
+            return sql.StartsWith("SELECT MAX(VERSION) AS VER, VALID_FROM, VALID_TO") ? RecordingDatabase.Row(1.0, DBNull.Value, DBNull.Value, "Flow")
+                : sql.Contains("CAPTURE_ENABLED, BP1.SETTINGS_XML") ? Row(38, 0, BinaryConverter.ConvertStringToByte(this.processId), 1, "Flow", 2, 0.0, 3, 0, 4, false, 5, (short)ProcessType.BusinessProcess, 8, new byte[16], 10, (short)0, 12, 0.0, 13, 0, 14, 0, 15, 0, 16, 0, 17, (short)1, 20, false, 22, (short)0, 24, false, 25, false, 26, false, 27, false)
+                : sql.Contains("hasdocumentset)[1]', 'nvarchar(5)') FROM BUSINESS_PROCESS") ? RecordingDatabase.Row(false, false, false, (short)0, DBNull.Value, (short)1, (short)ProcessType.BusinessProcess, DBNull.Value, false, false, false, false, false, false, "Flow", DBNull.Value)
+                : sql.Contains("START_NODE_STATUS = 1") ? Rows(this.links.Where(l => l.Item1 == 1).Select(l => new object[] { (short)this.nodes[l.Item2], l.Item2 }))
+                : sql.Contains("SELECT NODE_TYPE, NODE_ID") && sql.Contains("AND NODE_ID = @NODE_ID") ? RecordingDatabase.Row((short)this.nodes[node], node)
+                : sql.Contains("SELECT NODE_TYPE, DESTINATION_ID") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { (short)this.nodes[l.Item2], l.Item2 }))
+                : sql.Contains("SELECT START_NODE_STATUS, STATE") ? RecordingDatabase.Row((short)(this.links.Contains(Tuple.Create((short)1, node)) ? 1 : 0), DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)0, (short)100, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)this.nodes[node], (short)0, (short)0)
+                : sql.Contains("SELECT DESTINATION_ID, NODE_TYPE") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { l.Item2, (short)this.nodes[l.Item2] }))
+                : sql.Contains("SELECT NODE_ID, NODE_TYPE") && sql.Contains("FROM DESTINATION") ? Rows(this.links.Where(l => l.Item2 == node).Select(l => new object[] { l.Item1, (short)this.nodes[l.Item1] }))
+                : sql.Contains("Select ACTIVITY_NAME,ACTIVITY_TYPE,CREATION_DATE") ? Row(44, 0, "Review", 1, (short)ActivityType.OrdinaryActivity, 2, DateTime.Now, 3, (short)0, 4, (short)0, 5, (short)0, 6, 0, 11, (short)1, 12, (short)0, 13, 0, 14, 0.0, 15, 0.0, 16, (short)0, 18, (short)0, 21, (short)0, 22, (short)0, 23, 0, 24, (short)0, 27, (short)0, 29, (short)0, 31, 0, 32, 0, 33, 0, 34, 0, 35, (short)ActivityType.OrdinaryActivity, 36, (short)-1, 37, (short)0, 43, 0)
+                : new DataTable();
+        }
+
+        private static DataTable Rows(IEnumerable<object[]> rows)
+        {
+            var table = new DataTable();
+            foreach (object[] row in rows)
+            {
+                if (table.Columns.Count == 0)
+                {
+                    table = RecordingDatabase.Row(row);
+                }
+                else
+                {
+                    table.Rows.Add(row);
+                }
+            }
+
+            return table;
+        }
+
+        /// <summary>A row of the given number of columns, null but where an index and its value follow.</summary>
+        private static DataTable Row(int columns, params object[] values)
+        {
+            object[] row = Enumerable.Repeat<object>(DBNull.Value, columns).ToArray();
+            for (int i = 0; i < values.Length; i += 2)
+            {
+                row[(int)values[i]] = values[i + 1];
+            }
+
+            return RecordingDatabase.Row(row);
+        }
+    }
+}
