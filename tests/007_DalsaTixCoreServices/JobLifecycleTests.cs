@@ -6,41 +6,52 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Common.Xml;
+using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.JobEvaluation;
 using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Services;
 using Tests.Common;
 using Xunit;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
 
 namespace Tests.CoreServices
 {
     /// <summary>
-    /// A job's life through 007's own operations on 017's repositories over the recording database. The process "Flow" is
-    /// stored as the designer stores it (017 NodeCommonRepository.11: every activity kind as OrdinaryActivity in BP_NODE, the
-    /// nodes after the start marked START_NODE_STATUS 1, the activity's own row in ACTIVITY): start 1, ordinary activity
-    /// "Review" 2, end 3. The job's JOB and LIVE_ACTIVITY rows are kept as SQL Server keeps them.
+    /// A job's life through 007's own operations on 017's repositories over the recording database. The processes are
+    /// stored as the designer stores them (017 NodeCommonRepository.11: every activity kind as OrdinaryActivity in BP_NODE,
+    /// the nodes after the start marked START_NODE_STATUS 1, an activity's own row in ACTIVITY): "Flow", start 1, ordinary
+    /// activity "Review" 2, end 3; "Branch", start 1, decision 2, end 3 or end 4. The jobs' JOB, LIVE_ACTIVITY, JOB_HISTORY
+    /// and WORKER_TASK rows are kept as SQL Server keeps them.
     /// </summary>
     [Collection("Repositories")]
     public sealed class JobLifecycleTests : IDisposable
     {
         private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
+        private const string User = "7DF43CCDF24611D2804B00104B71BD10";
         private readonly string processId = Guid.NewGuid().ToString("N").ToUpperInvariant();
-        private readonly Dictionary<short, NodeType> nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.EndPoint } };
-        private readonly List<Tuple<short, short>> links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3) };
+        private Dictionary<short, NodeType> nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.EndPoint } };
+        private List<Tuple<short, short>> links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3) };
 
-        internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY");
+        internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "WORKER_TASK");
 
         internal RecordingDatabase Recording { get; private set; }
 
         public JobLifecycleTests()
         {
+            this.Database.Joined["ARCHIVE_TO_PI"] = (short)0;
+            this.Database.Joined["MACHINE_NAME"] = "M";
+            this.Database.Joined["PROCESS_TYPE"] = (short)ProcessType.BusinessProcess;
+            this.Database.Joined["CATEGORY_ID"] = new byte[16];
             DependencyInjector.Uninitialize();
-            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = "7DF43CCDF24611D2804B00104B71BD10" });
+            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = User });
             ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
         }
 
@@ -68,10 +79,72 @@ namespace Tests.CoreServices
             Assert.Equal(JobStatus.Active, (JobStatus)Convert.ToInt16(Assert.Single(this.Database["JOB"])["JOB_STATUS"]));
         }
 
+        [Fact]
+        public void ADecisionProcesssJobEndsAtTheEndItsDecisionPicks()
+        {
+            this.Branch();
+            this.Run(() =>
+            {
+                this.CreateJob(true);
+                this.CreateJob(false);
+            });
+
+            Assert.Equal(new[] { "Completed Approved? End 3", "Completed Approved? End 4" }, this.Database["JOB"].Select(job => (JobStatus)Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
+        }
+
+        [Fact]
+        public void AJobEndsAtItsEndNodeWhenTheWorkerEvaluatesItAfterItsActivityIsCompleted()
+        {
+            this.Run(() =>
+            {
+                this.CreateJob();
+                this.CompleteActivity();
+                var evaluation = new JobEvaluationInput();
+                evaluation.Deserialize((string)Assert.Single(this.Database["WORKER_TASK"])["DATA_XML"]);
+                new JobService().EvaluateAndProcessJob(Session, evaluation);
+            });
+
+            var job = Assert.Single(this.Database["JOB"]);
+            Assert.Equal(JobStatus.Completed, (JobStatus)Convert.ToInt16(job["JOB_STATUS"]));
+            Assert.True((DateTime)job["FINISH_TIME"] >= (DateTime)job["START_TIME"]);
+            Assert.Equal(new[] { "Review", "End" }, this.HistoryOf(job));
+            Assert.Empty(this.Database["LIVE_ACTIVITY"]);
+        }
+
+        /// <summary>The names of the nodes in a job's history, in order.</summary>
+        private IEnumerable<string> HistoryOf(Dictionary<string, object> job) =>
+            this.Database["JOB_HISTORY"].Where(h => ((byte[])h["JOB_ID"]).SequenceEqual((byte[])job["JOB_ID"])).Select(h => (string)h["NODE_NAME"]);
+
+        /// <summary>
+        /// The user completes the job's live activity through 007. Before that, the row is as 007's AllocateActivity and
+        /// TakePendingActivity leave it (active, taken by the user; issue 75 items 6-7).
+        /// </summary>
+        private void CompleteActivity()
+        {
+            var activity = Assert.Single(this.Database["LIVE_ACTIVITY"]);
+            activity["ACTIVITY_STATUS"] = (short)LiveActivityStatus.Active;
+            activity["TAKEN_TIME"] = DateTime.Now;
+            activity["PERFORMING_RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(User);
+            var identity = new JobActivityIdentity { JobId = BinaryConverter.ConvertByteToString((byte[])activity["JOB_ID"]), NodeId = 2, NodeName = "Review", ProcessId = this.processId, ProcessVersion = 1, ProcessName = "Flow" };
+            new ActivityService().CompleteActivity(Session, identity, new JobActivityOutput(), DataFormat.Default);
+        }
+
         /// <summary>Creates a job of the process through 007 with the default evaluation.</summary>
         internal void CreateJob()
         {
             new JobService().CreateJob(Session, new ProcessIdentity { Id = this.processId, Version = 1 }, new ProcessInitialization(), DataFormat.Default);
+        }
+
+        /// <summary>The process "Branch": start 1, decision 2 on the Bool input APPROVED, end 3 when true, end 4 when false.</summary>
+        internal void Branch()
+        {
+            this.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.Decision }, { 3, NodeType.EndPoint }, { 4, NodeType.EndPoint } };
+            this.links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3), Tuple.Create((short)2, (short)4) };
+        }
+
+        internal void CreateJob(bool approved)
+        {
+            new JobService().CreateJob(Session, new ProcessIdentity { Id = this.processId, Version = 1 }, new ProcessInitialization { InputVariables = new JobVariableCollection { new JobVariable("APPROVED", VariableType.Bool, approved) } }, DataFormat.Default);
         }
 
         /// <summary>
@@ -108,6 +181,9 @@ namespace Tests.CoreServices
             }
 
             public List<Dictionary<string, object>> this[string table] => tables[table];
+
+            /// <summary>The values of the columns that a query joins from other tables (the process's).</summary>
+            public Dictionary<string, object> Joined { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
             /// <summary>The table a command works on, when it is one of the store's.</summary>
             public string TableOf(DbCommand command)
@@ -151,12 +227,12 @@ namespace Tests.CoreServices
             public DataTable Read(DbCommand command)
             {
                 string sql = command.CommandText;
-                string[] columns = Split(Regex.Match(sql, @"SELECT\s+(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value)
+                string[] columns = Split(Regex.Match(sql, @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value)
                     .Select(c => Regex.Replace(c, @"\s+AS\s+\w+$|^.*\.", string.Empty, RegexOptions.IgnoreCase).Trim()).ToArray();
                 var result = new DataTable();
                 foreach (var row in tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))))
                 {
-                    object[] values = columns.Select(c => row.TryGetValue(c, out object v) ? v : DBNull.Value).ToArray();
+                    object[] values = columns.Select(c => row.TryGetValue(c, out object v) || this.Joined.TryGetValue(c, out v) ? v : DBNull.Value).ToArray();
                     if (result.Columns.Count == 0)
                     {
                         foreach (object v in values)
@@ -177,9 +253,19 @@ namespace Tests.CoreServices
                 return m.Success ? m.Groups[1].Value : string.Empty;
             }
 
-            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL [NOT] IN (...)).</summary>
+            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL [NOT] IN (...), (... OR ...)).</summary>
             private static bool Matches(DbCommand command, Dictionary<string, object> row, string where)
             {
+                foreach (Match group in Regex.Matches(where, @"\(([^()]*\sOR\s[^()]*)\)", RegexOptions.IgnoreCase))
+                {
+                    if (!Regex.Split(group.Groups[1].Value, @"\sOR\s", RegexOptions.IgnoreCase).Any(part => Matches(command, row, part)))
+                    {
+                        return false;
+                    }
+
+                    where = where.Replace(group.Value, string.Empty);
+                }
+
                 foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s*(=|<>|NOT\s+IN|IN)\s*(\([^)]*\)|@\w+|-?\d+)", RegexOptions.IgnoreCase))
                 {
                     if (!row.TryGetValue(m.Groups[1].Value, out object actual) || m.Groups[3].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
@@ -244,6 +330,10 @@ namespace Tests.CoreServices
         private DataTable Answer(DbCommand command)
         {
             string sql = command.CommandText;
+            var rule = new Rule { Script = "¬APPROVED¬ = true" };
+            rule.RuleInputs.Add(new RuleInput { Id = "APPROVED", VariableType = VariableType.Bool });
+            byte[] owner = BinaryConverter.ConvertStringToByte(this.processId);
+            Func<string, VariableType, object, object[]> variable = (id, type, value) => new object[] { id, (short)type, false, id, DBNull.Value, DBNull.Value, DBNull.Value, owner, false, DBNull.Value, value, DBNull.Value };
             short node = command.Parameters.Cast<DbParameter>().Where(p => string.Equals(p.ParameterName.Replace("_", string.Empty), "@NodeId", StringComparison.OrdinalIgnoreCase)).Select(p => Convert.ToInt16(p.Value)).FirstOrDefault();
             return sql.StartsWith("SELECT MAX(VERSION) AS VER, VALID_FROM, VALID_TO") ? RecordingDatabase.Row(1.0, DBNull.Value, DBNull.Value, "Flow")
                 : sql.Contains("CAPTURE_ENABLED, BP1.SETTINGS_XML") ? Row(38, 0, BinaryConverter.ConvertStringToByte(this.processId), 1, "Flow", 2, 0.0, 3, 0, 4, false, 5, (short)ProcessType.BusinessProcess, 8, new byte[16], 10, (short)0, 12, 0.0, 13, 0, 14, 0, 15, 0, 16, 0, 17, (short)1, 20, false, 22, (short)0, 24, false, 25, false, 26, false, 27, false)
@@ -251,10 +341,20 @@ namespace Tests.CoreServices
                 : sql.Contains("START_NODE_STATUS = 1") ? Rows(this.links.Where(l => l.Item1 == 1).Select(l => new object[] { (short)this.nodes[l.Item2], l.Item2 }))
                 : sql.Contains("SELECT NODE_TYPE, NODE_ID") && sql.Contains("AND NODE_ID = @NODE_ID") ? RecordingDatabase.Row((short)this.nodes[node], node)
                 : sql.Contains("SELECT NODE_TYPE, DESTINATION_ID") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { (short)this.nodes[l.Item2], l.Item2 }))
-                : sql.Contains("SELECT START_NODE_STATUS, STATE") ? RecordingDatabase.Row((short)(this.links.Contains(Tuple.Create((short)1, node)) ? 1 : 0), DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)0, (short)100, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)this.nodes[node], (short)0, (short)0)
+                : sql.Contains("SELECT START_NODE_STATUS, STATE") ? RecordingDatabase.Row((short)(this.links.Contains(Tuple.Create((short)1, node)) ? 1 : 0), DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)0, (short)100, "<designtimesettings><name>" + (this.nodes[node] != NodeType.EndPoint ? "Review" : this.nodes.Count > 3 ? "End " + node : "End") + "</name></designtimesettings>", DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)this.nodes[node], (short)0, (short)0)
+                : sql.Contains("SELECT DESTINATION.DESTINATION_ID, BP_NODE.NODE_TYPE, BP_NODE.COMBINED_ACTIVITY_TYPE ") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { l.Item2, (short)this.nodes[l.Item2], this.nodes[l.Item2] == NodeType.OrdinaryActivity ? (int)LiveActivityType.ManualOrdinary : 0 }))
                 : sql.Contains("SELECT DESTINATION_ID, NODE_TYPE") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { l.Item2, (short)this.nodes[l.Item2] }))
                 : sql.Contains("SELECT NODE_ID, NODE_TYPE") && sql.Contains("FROM DESTINATION") ? Rows(this.links.Where(l => l.Item2 == node).Select(l => new object[] { l.Item1, (short)this.nodes[l.Item1] }))
                 : sql.Contains("Select ACTIVITY_NAME,ACTIVITY_TYPE,CREATION_DATE") ? Row(44, 0, "Review", 1, (short)ActivityType.OrdinaryActivity, 2, DateTime.Now, 3, (short)0, 4, (short)0, 5, (short)0, 6, 0, 11, (short)1, 12, (short)0, 13, 0, 14, 0.0, 15, 0.0, 16, (short)0, 18, (short)0, 21, (short)0, 22, (short)0, 23, 0, 24, (short)0, 27, (short)0, 29, (short)0, 31, 0, 32, 0, 33, 0, 34, 0, 35, (short)ActivityType.OrdinaryActivity, 36, (short)-1, 37, (short)0, 43, 0)
+                : sql.Contains("SELECT NODE_ID, DECISION_NAME , CASE_SENSITIVE,  DECISION_TEXT") ? RecordingDatabase.Row((short)2, "Approved?", false, rule.ConvertToXml(), 0)
+                : sql.Contains("SELECT DECISION_NAME, STORE_VARIABLE_HISTORY") ? RecordingDatabase.Row("Approved?", 0, "", (short)3, rule.ConvertToXml(), false)
+                : sql.Contains("FROM VARIABLE  LEFT OUTER JOIN ENTITY") && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row(variable("APPROVED", VariableType.Bool, DBNull.Value))
+                : sql.Contains("VARIABLE.VAR_TYPE ,VARIABLE.DYNAMIC, VARIABLE.DISPLAY_NAME,VARIABLE.VAR_VALUE") && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row("APPROVED", (short)VariableType.Bool, false, "APPROVED", DBNull.Value)
+                : sql.Contains("VARIABLE.VAR_TYPE ,VARIABLE.VAR_VALUE,VARIABLE.DISPLAY_NAME,ACTIVITY_VARIABLE.BASE_VARIABLE_TYPE") && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row("APPROVED", (short)VariableType.Bool, DBNull.Value, "APPROVED", (short)VariableType.Bool)
+                : sql.Contains("AV.INPUT_OUTPUT = @InputVars") && node == 2 && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row("APPROVED", (short)VariableType.Bool, "APPROVED", owner, (short)1)
+                : sql.Contains("SELECT SETTINGS_XML") ? RecordingDatabase.Row(new BusinessProcessSettings().ConvertToXml())
+                : sql.Contains("ASSOCIATED_CASE_PROCESS_ID FROM") ? RecordingDatabase.Row(DBNull.Value)
+                : sql.Contains("FROM DATA_MODEL") ? RecordingDatabase.Row(new byte[16], 1.0, 0, DBNull.Value, "Set", "", new DataModelData().ConvertToXml(), DateTime.Now, new byte[16], DBNull.Value, DBNull.Value)
                 : new DataTable();
         }
 

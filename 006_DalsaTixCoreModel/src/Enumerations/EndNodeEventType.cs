@@ -29,6 +29,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Multiple,
         [EnumMember]
-        CompleteJob,
+        CompleteJob = Default,
     }
 }

@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BusinessException = 7,
         [EnumMember]
-        BusinessRuleJob = 8,
+        BusinessRuleJob = BusinessRule,
         [EnumMember]
         CASE = 9,
         [EnumMember]
@@ -89,11 +89,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Advanced = 35,
         [EnumMember]
-        Associated = 36,
+        Associated = CaseInstance,
         [EnumMember]
         AutomaticJob = 37,
         [EnumMember]
-        CaseFragment = 38,
+        CaseFragment = AssociatedJob,
         [EnumMember]
         CaseProcess = 39,
         [EnumMember]
@@ -101,7 +101,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EmbeddedProcess = 41,
         [EnumMember]
-        Primary = 42,
+        Primary = NormalJob,
         [EnumMember]
         PrimaryProcess = 43,
         [EnumMember]

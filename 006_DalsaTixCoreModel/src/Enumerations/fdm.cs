@@ -1393,7 +1393,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Edit = 340,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        End = 341,
+        End = EndPoint,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EndNode = 342,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1429,7 +1429,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Index = 358,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Job = 359,
+        Job = CreateSubJobActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         JobOwnerInfoActivity = 360,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]

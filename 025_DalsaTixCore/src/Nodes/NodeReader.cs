@@ -381,7 +381,8 @@ namespace DalsaTix.Core.Nodes
                         nodeRepository.GetDecisionNode(nodeRuntimeData.DecisionNode);
                         break;
                         
-                    // Payment and subsequence nodes need no runtime data beyond the load above.
+                    // End, payment and subsequence nodes need no runtime data beyond the load above.
+                    case NodeType.EndPoint:
                     case NodeType.Payment:
                     case NodeType.Subsequence:
                         break;
