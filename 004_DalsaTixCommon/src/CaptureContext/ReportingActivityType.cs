@@ -104,7 +104,7 @@ namespace DalsaTix.Common.CaptureContext
     QuestionnaireIndexing = 40,
     Script = 41,
     Suspended = 42,
-    Validation = 43,
+    Validation = ValidationActivity,
     ScanCreateNewJob = 44,
   }
 }

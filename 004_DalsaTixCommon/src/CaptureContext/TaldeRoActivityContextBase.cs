@@ -34,6 +34,6 @@ namespace DalsaTix.Common.CaptureContext
         public ReportingActivityType ActivityType
         {
             get; set;
-        }
+        } = ReportingActivityType.NoActivity;
     }
 }

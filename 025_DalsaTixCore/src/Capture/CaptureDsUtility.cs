@@ -396,6 +396,12 @@ namespace DalsaTix.Core.Capture
                     return Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.DocumentScanTask;
                 case ReportingActivityType.KTM:
                     return Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.KTM;
+                case ReportingActivityType.NoActivity:
+                    return Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.NoActivity;
+                case ReportingActivityType.CreateDoc:
+                    return Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.CreateDoc;
+                case ReportingActivityType.CreateFolder:
+                    return Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.CreateFolder;
                 default:
                     throw new ArgumentOutOfRangeException("activityType", activityType, null);
             }
