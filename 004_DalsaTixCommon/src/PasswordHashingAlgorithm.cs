@@ -14,10 +14,10 @@ namespace DalsaTix.Common
         /// An implementation of the scrypt hashing algorithm.
         /// </summary>
         Scrypt,
-        FiveHundredKRounds,
-        NotAssigned,
+        FiveHundredKRounds = Scrypt,
+        NotAssigned = 3,
         PBKDF2,
         SHA256Ex,
-        kSHA256,
+        kSHA256 = Scrypt,
     }
 }
