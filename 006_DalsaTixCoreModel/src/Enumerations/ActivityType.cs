@@ -566,7 +566,7 @@ namespace DalsaTix.Core.Model.Enumerations
         FilterAllManualActivities = 1 << 15,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        AllActivities = 65536,
+        AllActivities = None,
         [EnumMember]
         AllManual = 131072,
         [EnumMember]

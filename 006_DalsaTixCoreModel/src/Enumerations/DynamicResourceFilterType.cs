@@ -115,7 +115,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MyPasses = 48,
         [EnumMember]
-        NA = 49,
+        NA = None,
         [EnumMember]
         OfferedToResource = 50,
         [EnumMember]

@@ -15,16 +15,16 @@ namespace DalsaTix.Core.Model.Enumerations
         Job,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        JobAttributes,
+        JobAttributes = Job,
         [EnumMember]
-        WorkItemField,
+        WorkItemField = Job,
         [EnumMember]
-        WorktypeAttributes,
+        WorktypeAttributes = Activity,
         [EnumMember]
-        Escalated,
+        Escalated = 5,
         [EnumMember]
-        Extended,
+        Extended = Job,
         [EnumMember]
-        Standard,
+        Standard = Activity,
     }
 }
