@@ -11,6 +11,7 @@ using Xunit;
 using CoreForm = DalsaTix.Core.Model.Forms.Form;
 using CoreFormFactory = DalsaTix.Core.Model.Forms.FormFactory;
 using CoreFormService = DalsaTix.Core.Services.FormService;
+using CoreFormEventType = DalsaTix.Core.Model.Enumerations.FormEventType;
 using CoreFormType = DalsaTix.Core.Model.Enumerations.FormType;
 using SdkFormService = Agility.Sdk.Services.FormService;
 
@@ -44,7 +45,7 @@ namespace Tests.SdkModel
 
                     string xml = (string)database.Parameter("UPDATE FORM SET FORM_DATA", "@FormData");
                     var written = XDocument.Parse(xml).Descendants("FormControl").Single(c => (string)c.Element("Name") == "review");
-                    Assert.Equal(control.FormControlEvents.Select(e => ((EventTypeIdentity)e.EventType).ToString()), written.Element("FormControlEvents").Elements("FormEvent").Select(e => (string)e.Element("EventType")));
+                    Assert.Equal(control.FormControlEvents.Select(e => (int)e.EventType), written.Element("FormControlEvents").Elements("FormEvent").Select(e => (int)System.Enum.Parse(typeof(CoreFormEventType), (string)e.Element("EventType"))));
                     var readBack = CoreFormFactory.CreateFormBasedOnTypeAndData(CoreFormType.CaptureDocumentReviewActivityForm, xml).GetFormControl("review");
                     Assert.Equal(control.FormControlEvents.Select(e => (int)e.EventType), readBack.FormControlEvents.Select(e => (int)e.EventType));
                 }
