@@ -193,10 +193,10 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        // Final pass: the job ends Suspended unless its previous status was
+                        // Final pass: the job ends Terminated unless its previous status was
                         // Completed, CompletedWithWarning or Waiting, in which case it ends
                         // Waiting.
-                        JobStatus updateJobStatus = JobStatus.Suspended;
+                        JobStatus updateJobStatus = JobStatus.Terminated;
                         var overridePreviousJobStatus = previousJobStatus;
                         // For type 2 the status read from the database now is used instead of the
                         // caller's previousJobStatus.

@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
@@ -12,6 +13,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.JobEvaluation;
+using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Server;
@@ -40,7 +42,7 @@ namespace Tests.CoreServices
         private Dictionary<short, NodeType> nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.EndPoint } };
         private List<Tuple<short, short>> links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3) };
 
-        internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "WORKER_TASK");
+        internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK");
 
         internal RecordingDatabase Recording { get; private set; }
 
@@ -89,7 +91,7 @@ namespace Tests.CoreServices
                 this.CreateJob(false);
             });
 
-            Assert.Equal(new[] { "Completed Approved? End 3", "Completed Approved? End 4" }, this.Database["JOB"].Select(job => (JobStatus)Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
+            Assert.Equal(new[] { $"{(short)JobStatus.Completed} Approved? End 3", $"{(short)JobStatus.Completed} Approved? End 4" }, this.Database["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
         }
 
         [Fact]
@@ -109,6 +111,30 @@ namespace Tests.CoreServices
             Assert.True((DateTime)job["FINISH_TIME"] >= (DateTime)job["START_TIME"]);
             Assert.Equal(new[] { "Review", "End" }, this.HistoryOf(job));
             Assert.Empty(this.Database["LIVE_ACTIVITY"]);
+        }
+
+        [Fact]
+        public void AJobSuspendedAndTerminatedShowsEachStateInItsRowsAndHistoryAndIsDeleted()
+        {
+            var states = new List<string>();
+            this.Run(() =>
+            {
+                this.CreateJob();
+                var job = new JobIdentity { Id = BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.Database["JOB"])["JOB_ID"]) };
+                Action state = () => states.Add(string.Join(" ", this.Database["JOB"].Select(r => Convert.ToInt16(r["JOB_STATUS"]).ToString())
+                    .Concat(this.Database["LIVE_ACTIVITY"].Select(r => Convert.ToInt16(r["ACTIVITY_STATUS"]).ToString()))
+                    .Concat(this.Database["JOB_HISTORY"].Select(r => (string)r["NODE_NAME"]))));
+
+                new JobService().SuspendJob(Session, new SuspendJobInfo { JobIdentity = job });
+                state();
+                new JobService().PerformAction(Session, job, AccessType.Abort);
+                state();
+                Assert.True(Task.Run(() => new JobService().DeleteJob(Session, job)).Wait(TimeSpan.FromMinutes(1)));
+                state();
+            });
+
+            // JOB and LIVE_ACTIVITY statuses, then the history.
+            Assert.Equal(new[] { $"{(short)JobStatus.Suspended} {(short)LiveActivityStatus.Suspended} Job Suspended", $"{(short)JobStatus.Terminated} Job Suspended Job Terminated", string.Empty }, states);
         }
 
         /// <summary>The names of the nodes in a job's history, in order.</summary>
@@ -188,7 +214,7 @@ namespace Tests.CoreServices
             /// <summary>The table a command works on, when it is one of the store's.</summary>
             public string TableOf(DbCommand command)
             {
-                Match m = Regex.Match(command.CommandText, @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE\s+FROM|DELETE|SELECT\s.*?\sFROM)\s+(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match m = Regex.Match(command.CommandText, @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 return m.Success && tables.ContainsKey(m.Groups[1].Value) ? m.Groups[1].Value : null;
             }
 
@@ -227,17 +253,31 @@ namespace Tests.CoreServices
             public DataTable Read(DbCommand command)
             {
                 string sql = command.CommandText;
-                string[] columns = Split(Regex.Match(sql, @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value)
-                    .Select(c => Regex.Replace(c, @"\s+AS\s+\w+$|^.*\.", string.Empty, RegexOptions.IgnoreCase).Trim()).ToArray();
+                Match output = Regex.Match(sql, @"^\s*UPDATE\s.*\sOUTPUT\s+(.*?)\s+WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (output.Success)
+                {
+                    // An UPDATE ... OUTPUT INSERTED.* answers with the changed rows as they are after it.
+                    var changed = tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))).ToList();
+                    this.Write(command);
+                    return Project(Split(output.Groups[1].Value), changed);
+                }
+
+                string[] columns = Split(Regex.Match(sql, @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value);
+                return Project(columns, tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))));
+            }
+
+            private DataTable Project(IEnumerable<string> items, IEnumerable<Dictionary<string, object>> rows)
+            {
+                string[] columns = items.Select(c => Regex.Replace(c, @"\s+AS\s+\w+$|^.*\.", string.Empty, RegexOptions.IgnoreCase).Trim()).ToArray();
                 var result = new DataTable();
-                foreach (var row in tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))))
+                foreach (var row in rows)
                 {
                     object[] values = columns.Select(c => row.TryGetValue(c, out object v) || this.Joined.TryGetValue(c, out v) ? v : DBNull.Value).ToArray();
                     if (result.Columns.Count == 0)
                     {
-                        foreach (object v in values)
+                        for (int i = 0; i < values.Length; i++)
                         {
-                            result.Columns.Add(string.Empty, v == DBNull.Value ? typeof(object) : v.GetType());
+                            result.Columns.Add(result.Columns.Contains(columns[i]) ? string.Empty : columns[i], values[i] == DBNull.Value ? typeof(object) : values[i].GetType());
                         }
                     }
 
@@ -266,7 +306,7 @@ namespace Tests.CoreServices
                     where = where.Replace(group.Value, string.Empty);
                 }
 
-                foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s*(=|<>|NOT\s+IN|IN)\s*(\([^)]*\)|@\w+|-?\d+)", RegexOptions.IgnoreCase))
+                foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s*(=|<>|NOT\s+IN|IN)\s*(\([^)]*\)|@\w+|0x[0-9A-F]+|-?\d+)", RegexOptions.IgnoreCase))
                 {
                     if (!row.TryGetValue(m.Groups[1].Value, out object actual) || m.Groups[3].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
                     {
@@ -284,7 +324,7 @@ namespace Tests.CoreServices
                 return true;
             }
 
-            /// <summary>The value of a parameter, a number or getDate(); null for an expression that keeps the column's value.</summary>
+            /// <summary>The value of a parameter, a number, a binary literal or getDate(); null for an expression that keeps the column's value.</summary>
             private static object Value(DbCommand command, string text)
             {
                 text = text.Trim();
@@ -297,6 +337,7 @@ namespace Tests.CoreServices
                 }
 
                 return text.StartsWith("@") && !text.Contains(" ") ? command.Parameters[text].Value ?? DBNull.Value
+                    : Regex.IsMatch(text, @"^0x[0-9A-F]+$", RegexOptions.IgnoreCase) ? BinaryConverter.ConvertStringToByte(text.Substring(2))
                     : Regex.IsMatch(text, @"^-?\d+$") ? (object)int.Parse(text)
                     : text.Equals("getDate()", StringComparison.OrdinalIgnoreCase) ? (object)DateTime.Now
                     : text.Equals("NULL", StringComparison.OrdinalIgnoreCase) ? DBNull.Value

@@ -189,7 +189,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PendingInterrupt = 70,
         [EnumMember]
-        PendingSuspension = 71,
+        PendingSuspension = Suspended,
         [EnumMember]
         PendingTermination = 72,
         [EnumMember]
