@@ -261,7 +261,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Escalated = 107,
         [EnumMember]
-        Executing = 108,
+        Executing = Ready,
         [EnumMember]
         Failing = 109,
         [EnumMember]
