@@ -99,7 +99,7 @@ namespace DalsaTix.Core.Model.Enumerations
         ArchiveReady = 17,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        Aborted = 18,
+        Aborted = Terminated,
         [EnumMember]
         Any = 19,
         [EnumMember]
@@ -133,7 +133,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CompletedWithWarning = 41,
         [EnumMember]
-        Created = 42,
+        Created = ReadyForEvaluation,
         [EnumMember]
         Deferred = 44,
         [EnumMember]
@@ -151,7 +151,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Expired = 51,
         [EnumMember]
-        Failed = 52,
+        Failed = EvaluationFailed,
         [EnumMember]
         Faulted = 53,
         [EnumMember]
@@ -161,7 +161,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FinishedIncomplete = 56,
         [EnumMember]
-        Held = 57,
+        Held = OnHold,
         [EnumMember]
         InProcess = 58,
         [EnumMember]
@@ -173,9 +173,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Interrupted = 62,
         [EnumMember]
-        New = 63,
+        New = Active,
         [EnumMember]
-        None = 64,
+        None = Active,
         [EnumMember]
         NotReady = 65,
         [EnumMember]
@@ -255,7 +255,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Cloned = 104,
         [EnumMember]
-        CompletedSynchronously = 105,
+        CompletedSynchronously = Completed,
         [EnumMember]
         Completing = 106,
         [EnumMember]
@@ -279,7 +279,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ParseRule = 116,
         [EnumMember]
-        Restarted = 117,
+        Restarted = ReadyForEvaluation,
         [EnumMember]
         StartSubJob = 118,
         [EnumMember]
@@ -295,9 +295,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NotSet = 124,
         [EnumMember]
-        Success = 125,
+        Success = Completed,
         [EnumMember]
-        Evaluating = 126,
+        Evaluating = ReadyForEvaluation,
         [EnumMember]
         SYSTEM_SUSPENDED = 127,
         [EnumMember]

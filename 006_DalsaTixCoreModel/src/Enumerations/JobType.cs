@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Model = 23,
         [EnumMember]
-        Normal = 24,
+        Normal = NormalJob,
         [EnumMember]
         Parallel = 25,
         [EnumMember]
@@ -81,7 +81,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Standard = 30,
         [EnumMember]
-        Subprocess = 32,
+        Subprocess = SubJob,
         [EnumMember]
         TestCase = 33,
         [EnumMember]
@@ -109,7 +109,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StandardJob = 45,
         [EnumMember]
-        UserJob = 46,
+        UserJob = NormalJob,
         [EnumMember]
         WorkflowJobInCaseProcess = 47,
         [EnumMember]

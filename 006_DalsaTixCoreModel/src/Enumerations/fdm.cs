@@ -1073,7 +1073,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Start = StartPoint,
         // Members the repositories (017, 037, 054) name.
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Activity = 178,
+        Activity = OrdinaryActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ActivityType = 179,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1117,9 +1117,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Email = 200,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Embedded = 201,
+        Embedded = EmbeddedProcess,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        EmbeddedProcessNode = 202,
+        EmbeddedProcessNode = EmbeddedProcess,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         EndActivity = 203,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1229,9 +1229,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TopLevelLink = 258,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Undefined = 259,
+        Undefined = None,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Unknown = 260,
+        Unknown = None,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         VBDotNetScriptActivity = 261,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1301,7 +1301,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ActiveDirectory = 294,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        ActivityNode = 295,
+        ActivityNode = OrdinaryActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         AgilityRobot = 296,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1357,13 +1357,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ContrastAndNoiseRemoval = 322,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        CreateNewJob = 323,
+        CreateNewJob = CreateNewJobActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        CreateSubJob = 324,
+        CreateSubJob = CreateSubJobActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DataAccess = 325,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        DecisionNode = 326,
+        DecisionNode = Decision,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Delay = 327,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1395,7 +1395,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         End = EndPoint,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        EndNode = 342,
+        EndNode = EndPoint,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Excel = 343,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1521,7 +1521,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Splitter = 403,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        StartNode = 404,
+        StartNode = StartPoint,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StartTimedEvent = 405,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1529,7 +1529,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         StopEvent = 407,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        SubJobActivity = 408,
+        SubJobActivity = CreateSubJobActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Subsequence = 409,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
@@ -1549,7 +1549,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         TakeActivity = 417,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Task = 418,
+        Task = OrdinaryActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Telegram = 419,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
