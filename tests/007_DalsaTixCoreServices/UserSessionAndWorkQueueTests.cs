@@ -2,12 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using System.ServiceModel;
+using System.Threading.Tasks;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Security;
@@ -25,27 +28,32 @@ namespace Tests.CoreServices
     /// The user Ann through 007's own operations on the 017 repositories over the recording
     /// database: her AW_RESOURCE row with the password the program hashed for her, her sessions in
     /// AW_LOGGEDON_USER as SQL Server keeps them (an INSERT adds one; UPDATE/DELETE ... OUTPUT
-    /// answer it while it is there), full control on every ACL; a server whose stored settings have
-    /// its resource passwords use its security key and the default hashing algorithm.
+    /// answer it while it is there), no ACL entry of her own; a server whose stored settings have
+    /// its resource passwords use its security key and the default hashing algorithm. Her work queue
+    /// is read from the live activities a job of <see cref="JobLifecycleTests"/> leaves.
     /// </summary>
     [Collection("Repositories")]
     public sealed class UserSessionAndWorkQueueTests : IDisposable
     {
         private const string Ann = "1F2E3D4C5B6A79880706F5E4D3C2B1A0";
+        private const string Supervisor = "6D1E2F3A4B5C46E8A9B7C6D5E4F30276";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private const string StoredSettings = "<ServerSettingsServerEntity><ServerSettingsServerEntity><UseSecurityKeyForResourcePasswords>true</UseSecurityKeyForResourcePasswords><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>";
         private static bool patched;
         private static bool active;
 
-        private readonly RecordingDatabase database = new RecordingDatabase();
+        private readonly JobLifecycleTests.Store allocated = new JobLifecycleTests.Store("LIVE_ACTIVITY_RESOURCE");
+        private RecordingDatabase database;
+
+        /// <summary>The JOB and LIVE_ACTIVITY rows the work queue is read from.</summary>
+        private JobLifecycleTests.Store live;
         private readonly Dictionary<string, short> sessions = new Dictionary<string, short>();
         private readonly UserService users = new UserService();
         private string password;
 
         public UserSessionAndWorkQueueTests()
         {
-            DependencyInjector.Uninitialize();
-            ServerSettingsCache.UpdateItem(new ServerSettings { ServerEntity = new ServerSettingsServerEntity { UseSecurityKeyForResourcePasswords = true, SecurityKey = Key }, CaptureSettings = "<CEBPM_Settings/>" });
+            this.Open();
             // The capture document store (SQL Server through the data layer in a deployment) is an
             // in-memory repository under the name the document services give it here, and holds
             // no batch of the session.
@@ -57,9 +65,15 @@ namespace Tests.CoreServices
             }
 
             active = true;
-            database.Rows = Read;
-            database.Changed = Write;
             password = new SecurityReader().HashPassword("secret", Ann);
+        }
+
+        /// <summary>The server's settings, its repositories and the recording database, as the tests start with them.</summary>
+        private void Open()
+        {
+            DependencyInjector.Uninitialize();
+            ServerSettingsCache.UpdateItem(new ServerSettings { ServerEntity = new ServerSettingsServerEntity { UseSecurityKeyForResourcePasswords = true, SecurityKey = Key }, CaptureSettings = "<CEBPM_Settings/>" });
+            database = new RecordingDatabase { Rows = Read, Changed = Write };
         }
 
         public static bool NoBatches(ref IEnumerable<string> __result)
@@ -99,15 +113,71 @@ namespace Tests.CoreServices
         }
 
         [Fact]
-        public void TheWorkQueueIsReadForTheUserWithTheDefaultFilter()
+        public void TheWorkQueueListsTheUsersLiveActivityWithTheDefaultFilter()
         {
-            var queue = new ActivityService().GetWorkQueue(LogOn("secret"), new JobActivityFilter());
+            // A job of the ordinary process "Flow" reaches its activity "Review" (node 2), which a supervisor (the system
+            // resource there) allocates to Ann.
+            var flow = new JobLifecycleTests();
+            flow.Run(() =>
+            {
+                flow.CreateJob();
+                var rows = flow.Recording.Rows;
+                var changed = flow.Recording.Changed;
+                flow.Recording.Rows = c => c.CommandText.StartsWith("SELECT RES1.RESOURCE_TYPE, RES1.SKILL_LEVEL_MAX") ? Row((short)ResourceType.User, 1, 10, 1, "ann", 0.0, 0.0, (short)0, DBNull.Value, new byte[16], (short)0, DBNull.Value, DBNull.Value, DBNull.Value, DateTime.Now, DBNull.Value, 3600.0, 3600.0, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value)
+                    : c.CommandText.StartsWith("SELECT RESOURCE_NAME from AW_RESOURCE") ? Row("ann") : rows(c);
+                flow.Recording.Changed = c => c.CommandText.StartsWith("INSERT INTO LIVE_ACTIVITY_RESOURCE") ? this.allocated.Write(c) : changed(c);
+                string job = BinaryConverter.ConvertByteToString((byte[])Assert.Single(flow.Database["JOB"])["JOB_ID"]);
+                new ActivityService().AllocateActivity(Supervisor, new ResourceIdentity { Id = Ann }, new JobActivityIdentity { JobId = job, NodeId = 2 });
+            });
+            flow.Dispose();
+            this.live = flow.Database;
+            this.Open();
 
-            Assert.Empty(queue.JobActivitySummaryCollection);
-            Assert.Equal(Ann, BinaryConverter.ConvertByteToString((byte[])database.Parameter("LIVE_ACTIVITY_RESOURCE.RESOURCE_ID IN", "@DBParam0@")));
+            // The filter as constructed, with the page size a caller gives (its constructor's 0 asks for no row).
+            string session = LogOn("secret");
+            var queue = new ActivityService().GetWorkQueue(session, new JobActivityFilter { MaxActivitiesCount = 10 });
+
+            var listed = Assert.Single(queue.JobActivitySummaryCollection);
+            Assert.Equal("Review", listed.NodeName);
+            Assert.Equal(LiveActivityStatus.Pending, listed.LiveActivityStatus);
+
+            // The queue filtered on the listed activity's type, as a work queue field of that type asks it (007 ActivityService.6).
+            var typed = Task.Run(() => new ActivityService().GetWorkQueue(session, new JobActivityFilter { MaxActivitiesCount = 10, ActivityTypeFilters = Enums.GetActivityTypeFilterFromLiveActivityType(listed.LiveActivityType) }));
+            Assert.True(typed.Wait(TimeSpan.FromMinutes(1)));
+            Assert.Equal("Review", Assert.Single(typed.Result.JobActivitySummaryCollection).NodeName);
         }
 
         private string LogOn(string withPassword) => users.LogOnWithPassword(new UserIdentityWithPassword { UserId = "ann", Password = withPassword }).SessionId;
+
+        /// <summary>
+        /// The work queue's query as SQL Server answers it: each live activity joined with its job and with its
+        /// LIVE_ACTIVITY_RESOURCE rows of the resource the query names, kept where the query's conditions on their columns hold.
+        /// </summary>
+        private DataTable Queue(DbCommand command)
+        {
+            var queue = new JobLifecycleTests.Store("LIVE_ACTIVITY");
+            queue.Joined["RESOURCE_NAME"] = "ann";
+            queue.Joined["RESOURCE_TYPE"] = (short)ResourceType.User;
+            queue.Joined["PENDING_TIME,GETDATE())"] = 0; // DATEDIFF(SECOND, LIVE_ACTIVITY.PENDING_TIME, GETDATE()) of an activity just pending
+            string asked = BinaryConverter.ConvertByteToString((byte[])command.Parameters["@DBParam0@"].Value);
+            foreach (var activity in this.live["LIVE_ACTIVITY"])
+            {
+                foreach (var resource in this.allocated["LIVE_ACTIVITY_RESOURCE"].Where(r => Same(r, activity, "JOB_ID") && Same(r, activity, "NODE_ID") && BinaryConverter.ConvertByteToString((byte[])r["RESOURCE_ID"]) == asked))
+                {
+                    var row = new Dictionary<string, object>(activity, StringComparer.OrdinalIgnoreCase);
+                    foreach (var column in resource.Concat(this.live["JOB"].First(j => Same(j, activity, "JOB_ID"))).Where(c => !row.ContainsKey(c.Key) && c.Key != "RESOURCE_ID"))
+                    {
+                        row[column.Key] = column.Value;
+                    }
+
+                    queue["LIVE_ACTIVITY"].Add(row);
+                }
+            }
+
+            return queue.Read(command);
+        }
+
+        private static bool Same(Dictionary<string, object> a, Dictionary<string, object> b, string column) => Convert.ToString(a[column] is byte[] x ? BinaryConverter.ConvertByteToString(x) : a[column]) == Convert.ToString(b[column] is byte[] y ? BinaryConverter.ConvertByteToString(y) : b[column]);
 
         private int Write(DbCommand command)
         {
@@ -165,14 +235,14 @@ namespace Tests.CoreServices
                 return Row(password);
             }
 
+            if (sql.Contains("LIVE_ACTIVITY_RESOURCE.RESOURCE_ID IN (@DBParam0@)"))
+            {
+                return Queue(command);
+            }
+
             if (sql.Contains("SELECT RESOURCE_NAME FROM AW_RESOURCE"))
             {
                 return Row("ann");
-            }
-
-            if (sql.Contains("FROM ACCESS_CONTROL_ENTRY"))
-            {
-                return Row(command.Parameters["@AclType"].Value, (short)PermissionType.FullControl);
             }
 
             return new DataTable();

@@ -301,7 +301,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ADMIN = 57,
         [EnumMember]
-        ANY = 58,
+        ANY = None,
         [EnumMember]
         AccessAll = 59,
         [EnumMember]
@@ -329,7 +329,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Alterable = 72,
         [EnumMember]
-        Any = 73,
+        Any = None,
         [EnumMember]
         ApplicationAdministration = 74,
         [EnumMember]
@@ -603,7 +603,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WriteCaptureData = 234,
         [EnumMember]
-        __AnyAclType = 235,
+        __AnyAclType = None,
         [EnumMember]
         startJob = 236,
         [EnumMember]

@@ -568,13 +568,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AllActivities = None,
         [EnumMember]
-        AllManual = 131072,
+        AllManual = FilterAllManualActivities,
         [EnumMember]
-        ApprovalActivity = 262144,
+        ApprovalActivity = FilterManualCSharp,
         [EnumMember]
         Automatic = 524288,
         [EnumMember]
-        AutomaticActivity = 1048576,
+        AutomaticActivity = FilterManualOrdinary,
         [EnumMember]
         Calculation = 2097152,
         [EnumMember]
@@ -586,31 +586,31 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Delay = 33554432,
         [EnumMember]
-        DocumentAutomationActivity = 67108864,
+        DocumentAutomationActivity = FilterManualAdhoc,
         [EnumMember]
-        DocumentDeliveryActivity = 134217728,
+        DocumentDeliveryActivity = FilterManualMobile,
         [EnumMember]
         Event = 268435456,
         [EnumMember]
-        ExchangeIntegrationActivity = 536870912,
+        ExchangeIntegrationActivity = FiltersManualValidationCapture,
         [EnumMember]
         ExternalEvent = 1073741824,
         [EnumMember]
-        FormsProcessingActivity = 1073741825,
+        FormsProcessingActivity = FiltersManualAlertTask,
         [EnumMember]
-        ManualActivity = 1073741826,
+        ManualActivity = FilterManualCom,
         [EnumMember]
-        PdfActionActivity = 1073741827,
+        PdfActionActivity = FiltersManualScanCapture,
         [EnumMember]
-        PdfGenerationActivity = 1073741828,
+        PdfGenerationActivity = FiltersManualVerificationCapture,
         [EnumMember]
-        PostProcessingTriggerActivity = 1073741829,
+        PostProcessingTriggerActivity = FilterManualCreateNewJob,
         [EnumMember]
-        ProcessingActivity = 1073741830,
+        ProcessingActivity = FilterManualWebService,
         [EnumMember]
-        RenderingActivity = 1073741831,
+        RenderingActivity = FilterManualDotNet,
         [EnumMember]
-        ReportingActivity = 1073741832,
+        ReportingActivity = FilterManualVBNet,
         [EnumMember]
         Route = 1073741833,
         [EnumMember]
@@ -624,9 +624,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Script = 1073741838,
         [EnumMember]
-        WebServiceActivity = 1073741839,
+        WebServiceActivity = FiltersManualDocumentReviewCapture,
         [EnumMember]
-        WorkAssignmentActivity = 1073741840,
+        WorkAssignmentActivity = FilterManualScript,
         [EnumMember]
         WorkbasketRouteToUser = 1073741841,
         [EnumMember]

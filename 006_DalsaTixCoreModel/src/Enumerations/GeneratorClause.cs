@@ -16,12 +16,12 @@ namespace DalsaTix.Core.Model.Enumerations
         PendingTime,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        Column,
+        Column = DueDate,
         [EnumMember]
-        OrderByColumn,
+        OrderByColumn = Priority,
         [EnumMember]
-        Orderby,
+        Orderby = DueDate,
         [EnumMember]
-        Select,
+        Select = Priority,
     }
 }

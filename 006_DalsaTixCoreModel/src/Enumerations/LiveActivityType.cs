@@ -268,7 +268,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AneTransport = 4194304,
         [EnumMember]
-        ApprovalActivity = 8388608,
+        [Description("Manual CSharp")]
+        ApprovalActivity = ManualCSharp,
         [EnumMember]
         Arrival = 16777216,
         [EnumMember]
@@ -283,7 +284,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Automatic = 1073741825,
         [EnumMember]
-        AutomaticActivity = 1073741826,
+        [Description("Manual Ordinary")]
+        AutomaticActivity = ManualOrdinary,
         [EnumMember]
         AutomaticPoolBased = 1073741827,
         [EnumMember]
@@ -305,9 +307,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Dispatch = 1073741836,
         [EnumMember]
-        DocumentAutomationActivity = 1073741837,
+        [Description("Manual Adhoc")]
+        DocumentAutomationActivity = ManualAdhoc,
         [EnumMember]
-        DocumentDeliveryActivity = 1073741838,
+        [Description("Manual Mobile")]
+        DocumentDeliveryActivity = ManualMobile,
         [EnumMember]
         EmbeddedProcess = 1073741839,
         [EnumMember]
@@ -317,11 +321,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Event = 1073741842,
         [EnumMember]
-        ExchangeIntegrationActivity = 1073741843,
+        [Description("Manual Validation Capture")]
+        ExchangeIntegrationActivity = ManualValidationCapture,
         [EnumMember]
         ExternalEvent = 1073741844,
         [EnumMember]
-        FormsProcessingActivity = 1073741845,
+        [Description("Alert Task")]
+        FormsProcessingActivity = AlertTask,
         [EnumMember]
         InboundArrive = 1073741846,
         [EnumMember]
@@ -339,23 +345,30 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Manual = 1073741853,
         [EnumMember]
-        ManualActivity = 1073741854,
+        [Description("Manual Com")]
+        ManualActivity = ManualCom,
         [EnumMember]
         Move = 1073741855,
         [EnumMember]
         Notification = 1073741856,
         [EnumMember]
-        PDFActionActivity = 1073741857,
+        [Description("Manual Scan Capture")]
+        PDFActionActivity = ManualScanCapture,
         [EnumMember]
-        PDFGenerationActivity = 1073741858,
+        [Description("Manual Verification Capture")]
+        PDFGenerationActivity = ManualVerificationCapture,
         [EnumMember]
-        PostProcessingTriggerActivity = 1073741859,
+        [Description("Manual Create New Job")]
+        PostProcessingTriggerActivity = ManualCreateNewJob,
         [EnumMember]
-        ProcessingActivity = 1073741860,
+        [Description("Manual WebService")]
+        ProcessingActivity = ManualWebService,
         [EnumMember]
-        RenderingActivity = 1073741861,
+        [Description("Manual DotNet")]
+        RenderingActivity = ManualDotNet,
         [EnumMember]
-        ReportingActivity = 1073741862,
+        [Description("Manual VBNet")]
+        ReportingActivity = ManualVBNet,
         [EnumMember]
         Route = 1073741863,
         [EnumMember]
@@ -377,9 +390,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Unload = 1073741872,
         [EnumMember]
-        WebServiceActivity = 1073741873,
+        [Description("Manual Document Review Capture")]
+        WebServiceActivity = ManualDocumentReviewCapture,
         [EnumMember]
-        WorkAssignmentActivity = 1073741874,
+        [Description("Manual Script")]
+        WorkAssignmentActivity = ManualScript,
         [EnumMember]
         WorkPoolBased = 1073741875,
         [EnumMember]

@@ -25,9 +25,9 @@ namespace DalsaTix.Core.Model.Enumerations
         MFPOnlyNoPasswordRequired,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        ItemsInRetry,
+        ItemsInRetry = MFPOnlyNoPasswordRequired,
         [EnumMember]
-        ItemsReadyForCompletion,
+        ItemsReadyForCompletion = MFPFriendlyAndMFPOnly,
     }
 
 }

@@ -36,11 +36,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Delegated = 5,
         [EnumMember]
-        Disabled = 6,
+        Disabled = Inactive,
         [EnumMember]
-        Enabled = 7,
+        Enabled = Active,
         [EnumMember]
-        Loan = 9,
+        Loan = Excluded,
         [EnumMember]
         Queued = 10,
     }

@@ -31,47 +31,47 @@ namespace DalsaTix.Core.Model.Enumerations
         MFPOnlyNoPasswordRequired,
         // Members the repositories (017, 037, 054) name.
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Completions,
+        Completions = MFPFriendly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        DocumentFailure,
+        DocumentFailure = MFPOnly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        DocumentFatalFailure,
+        DocumentFatalFailure = MFPOnlyNoPasswordRequired,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        EnterUntilValid,
+        EnterUntilValid = MFPFriendly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Entire,
+        Entire = MFPOnly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        None,
+        None = No,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        NotReady,
+        NotReady = No,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Phone,
+        Phone = MFPFriendly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Ready,
+        Ready = MFPFriendly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Resume,
+        Resume = MFPOnly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Start,
+        Start = MFPFriendly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        SupportsNone,
+        SupportsNone = No,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Suspend,
+        Suspend = MFPOnlyNoPasswordRequired,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Tablet,
+        Tablet = MFPOnly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        UI,
+        UI = MFPOnlyNoPasswordRequired,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        ValidateUntilExit,
+        ValidateUntilExit = MFPOnly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Watch,
+        Watch = MFPOnlyNoPasswordRequired,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        WatchAndWait,
+        WatchAndWait = MFPOnlyNoPasswordRequired,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Assigned,
+        Assigned = MFPFriendly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Completed,
+        Completed = MFPOnly,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Definition,
+        Definition = MFPOnlyNoPasswordRequired,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         PartiallyReady,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]

@@ -217,9 +217,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 sbWhere.Append(PriorityDueDatePendingTimeSqlGenerator.GeneratePriorityFilterSqlWithDatabaseParameter(activityFilter.UsePrioritySetting, activityFilter.Priority, activityFilter.PriorityType, ref parameters, ref isFirstClause));
             }
 
-            // Items ready for completion include Ready, DocumentFailure and DocumentFatalFailure.
-            // When no criteria are set, only Ready and NotReady rows pass, so failed items never
-            // appear in the default view.
+            // The MFP work queue (MFPFriendlyAndMFPOnly) takes every MFP friendly and MFP only
+            // activity. By default (ExcludeMFPOnly) only activities that are not MFP ready or are
+            // MFP friendly pass, so those only an MFP can work never appear in the default view.
             if (activityFilter != null && activityFilter.MFPFilterCriteria == MFPFilterCriteriaType.ItemsReadyForCompletion)
             {
                 if (isFirstClause)
