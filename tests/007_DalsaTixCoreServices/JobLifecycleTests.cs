@@ -15,6 +15,7 @@ using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.JobEvaluation;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Rules;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
@@ -30,8 +31,8 @@ namespace Tests.CoreServices
     /// A job's life through 007's own operations on 017's repositories over the recording database. The processes are
     /// stored as the designer stores them (017 NodeCommonRepository.11: every activity kind as OrdinaryActivity in BP_NODE,
     /// the nodes after the start marked START_NODE_STATUS 1, an activity's own row in ACTIVITY): "Flow", start 1, ordinary
-    /// activity "Review" 2, end 3; "Branch", start 1, decision 2, end 3 or end 4. The jobs' JOB, LIVE_ACTIVITY, JOB_HISTORY
-    /// and WORKER_TASK rows are kept as SQL Server keeps them.
+    /// activity "Review" 2, end 3 (or "Review" 2, "Approve" 3, end 4); "Branch", start 1, decision 2, end 3 or end 4. The
+    /// jobs' JOB, LIVE_ACTIVITY, JOB_HISTORY and WORKER_TASK rows are kept as SQL Server keeps them.
     /// </summary>
     [Collection("Repositories")]
     public sealed class JobLifecycleTests : IDisposable
@@ -114,6 +115,32 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void AJobOfTwoActivitiesInARowGoesThroughBothAndEnds()
+        {
+            this.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.OrdinaryActivity }, { 4, NodeType.EndPoint } };
+            this.links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3), Tuple.Create((short)3, (short)4) };
+            var live = new List<string>();
+            this.Run(() =>
+            {
+                this.CreateJob();
+                for (int i = 0; i < 2; i++)
+                {
+                    live.Add(string.Join(" ", this.Database["LIVE_ACTIVITY"].Select(r => Convert.ToInt16(r["NODE_ID"]) + ":" + Convert.ToInt16(r["ACTIVITY_STATUS"]))) + " " + Convert.ToInt16(Assert.Single(this.Database["JOB"])["JOB_STATUS"]));
+                    this.CompleteActivity();
+                    var evaluation = new JobEvaluationInput();
+                    evaluation.Deserialize((string)this.Database["WORKER_TASK"].Last()["DATA_XML"]);
+                    new JobService().EvaluateAndProcessJob(Session, evaluation);
+                }
+            });
+
+            var job = Assert.Single(this.Database["JOB"]);
+            Assert.Equal(new[] { $"2:{(short)LiveActivityStatus.AwaitingAllocation} {(short)JobStatus.Active}", $"3:{(short)LiveActivityStatus.AwaitingAllocation} {(short)JobStatus.Active}" }, live);
+            Assert.Equal(JobStatus.Completed, (JobStatus)Convert.ToInt16(job["JOB_STATUS"]));
+            Assert.Equal(new[] { "Review", "Approve", "End" }, this.HistoryOf(job));
+            Assert.Empty(this.Database["LIVE_ACTIVITY"]);
+        }
+
+        [Fact]
         public void AJobSuspendedAndTerminatedShowsEachStateInItsRowsAndHistoryAndIsDeleted()
         {
             var states = new List<string>();
@@ -141,18 +168,16 @@ namespace Tests.CoreServices
         private IEnumerable<string> HistoryOf(Dictionary<string, object> job) =>
             this.Database["JOB_HISTORY"].Where(h => ((byte[])h["JOB_ID"]).SequenceEqual((byte[])job["JOB_ID"])).Select(h => (string)h["NODE_NAME"]);
 
-        /// <summary>
-        /// The user completes the job's live activity through 007. Before that, the row is as 007's AllocateActivity and
-        /// TakePendingActivity leave it (active, taken by the user; issue 75 items 6-7).
-        /// </summary>
+        /// <summary>The job's live activity is allocated to the user, who takes it and completes it, each through 007.</summary>
         private void CompleteActivity()
         {
             var activity = Assert.Single(this.Database["LIVE_ACTIVITY"]);
-            activity["ACTIVITY_STATUS"] = (short)LiveActivityStatus.Active;
-            activity["TAKEN_TIME"] = DateTime.Now;
-            activity["PERFORMING_RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(User);
-            var identity = new JobActivityIdentity { JobId = BinaryConverter.ConvertByteToString((byte[])activity["JOB_ID"]), NodeId = 2, NodeName = "Review", ProcessId = this.processId, ProcessVersion = 1, ProcessName = "Flow" };
-            new ActivityService().CompleteActivity(Session, identity, new JobActivityOutput(), DataFormat.Default);
+            short node = Convert.ToInt16(activity["NODE_ID"]);
+            var identity = new JobActivityIdentity { JobId = BinaryConverter.ConvertByteToString((byte[])activity["JOB_ID"]), NodeId = node, NodeName = this.NameOf(node), ProcessId = this.processId, ProcessVersion = 1, ProcessName = "Flow" };
+            var service = new ActivityService();
+            service.AllocateActivity(Session, new ResourceIdentity { Id = User }, identity);
+            service.TakePendingActivity(Session, identity, DataFormat.Default);
+            service.CompleteActivity(Session, identity, new JobActivityOutput(), DataFormat.Default);
         }
 
         /// <summary>Creates a job of the process through 007 with the default evaluation.</summary>
@@ -191,8 +216,7 @@ namespace Tests.CoreServices
         /// <summary>
         /// The rows the program's own writes leave in the tables named, kept as SQL Server would keep them: INSERT adds a row of
         /// its columns, UPDATE and DELETE change the rows their WHERE matches (on the columns' values; other conditions hold),
-        /// SELECT answers with the columns it lists; a parameter that the text names and the command does not bind fails as on
-        /// SQL Server.
+        /// SELECT answers with the columns it lists; a command naming a parameter that it does not bind fails as on SQL Server.
         /// </summary>
         internal sealed class Store
         {
@@ -220,7 +244,7 @@ namespace Tests.CoreServices
 
             public int Write(DbCommand command)
             {
-                string sql = command.CommandText;
+                string sql = Bound(command);
                 string table = TableOf(command);
                 Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+\w+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (insert.Success)
@@ -235,11 +259,12 @@ namespace Tests.CoreServices
                 Match update = Regex.Match(sql, @"SET\s+(.*?)\s+(?:OUTPUT\s.*?\s)?WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (update.Success)
                 {
+                    // As on SQL Server, every right-hand side reads the row as it was before the UPDATE.
+                    var before = rows.ToDictionary(r => r, r => new Dictionary<string, object>(r, StringComparer.OrdinalIgnoreCase));
                     foreach (string assignment in Split(update.Groups[1].Value))
                     {
                         string[] parts = assignment.Split(new[] { '=' }, 2);
-                        object value = Value(command, parts[1]);
-                        rows.ForEach(r => { if (value != null) r[parts[0].Trim()] = value; });
+                        rows.ForEach(r => { object value = Value(command, parts[1], before[r]); if (value != null) r[Regex.Replace(parts[0], @"^\s*\w+\.|\s", string.Empty)] = value; });
                     }
                 }
                 else
@@ -252,7 +277,7 @@ namespace Tests.CoreServices
 
             public DataTable Read(DbCommand command)
             {
-                string sql = command.CommandText;
+                string sql = Bound(command);
                 Match output = Regex.Match(sql, @"^\s*UPDATE\s.*\sOUTPUT\s+(.*?)\s+WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (output.Success)
                 {
@@ -324,11 +349,35 @@ namespace Tests.CoreServices
                 return true;
             }
 
-            /// <summary>The value of a parameter, a number, a binary literal or getDate(); null for an expression that keeps the column's value.</summary>
-            private static object Value(DbCommand command, string text)
+            /// <summary>
+            /// The value of a parameter, a number, a binary literal, getDate(), or (in an UPDATE's SET, given the row) another
+            /// column of the row or a CASE WHEN ... THEN ... [ELSE ...] END; null for an expression that keeps the column's value.
+            /// </summary>
+            private static object Value(DbCommand command, string text, Dictionary<string, object> row = null)
             {
                 text = text.Trim();
-                foreach (Match m in Regex.Matches(text, @"@\w+"))
+                Match choice = Regex.Match(text, @"^CASE\s+(.*)\s+END$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (row != null && choice.Success)
+                {
+                    Match when = Regex.Matches(choice.Groups[1].Value, @"WHEN\s+(.*?)\s+THEN\s+(\S+)", RegexOptions.IgnoreCase | RegexOptions.Singleline).Cast<Match>().FirstOrDefault(w => Matches(command, row, w.Groups[1].Value));
+                    Match otherwise = Regex.Match(choice.Groups[1].Value, @"\sELSE\s+(\S+)$", RegexOptions.IgnoreCase);
+                    return when != null ? Value(command, when.Groups[2].Value, row) : otherwise.Success ? Value(command, otherwise.Groups[1].Value, row) : DBNull.Value;
+                }
+
+                string column = Regex.Replace(text, @"^\w+\.", string.Empty);
+                return row != null && Regex.IsMatch(column, @"^[A-Z_]+$", RegexOptions.IgnoreCase) && row.ContainsKey(column) ? row[column]
+                    : text.StartsWith("@") && !text.Contains(" ") ? command.Parameters[text].Value ?? DBNull.Value
+                    : Regex.IsMatch(text, @"^0x[0-9A-F]+$", RegexOptions.IgnoreCase) ? BinaryConverter.ConvertStringToByte(text.Substring(2))
+                    : Regex.IsMatch(text, @"^-?\d+$") ? (object)int.Parse(text)
+                    : text.Equals("getDate()", StringComparison.OrdinalIgnoreCase) ? (object)DateTime.Now
+                    : text.Equals("NULL", StringComparison.OrdinalIgnoreCase) ? DBNull.Value
+                    : null;
+            }
+
+            /// <summary>The command's text, once each parameter it names is bound.</summary>
+            private static string Bound(DbCommand command)
+            {
+                foreach (Match m in Regex.Matches(command.CommandText, @"@\w+"))
                 {
                     if (!command.Parameters.Contains(m.Value))
                     {
@@ -336,12 +385,7 @@ namespace Tests.CoreServices
                     }
                 }
 
-                return text.StartsWith("@") && !text.Contains(" ") ? command.Parameters[text].Value ?? DBNull.Value
-                    : Regex.IsMatch(text, @"^0x[0-9A-F]+$", RegexOptions.IgnoreCase) ? BinaryConverter.ConvertStringToByte(text.Substring(2))
-                    : Regex.IsMatch(text, @"^-?\d+$") ? (object)int.Parse(text)
-                    : text.Equals("getDate()", StringComparison.OrdinalIgnoreCase) ? (object)DateTime.Now
-                    : text.Equals("NULL", StringComparison.OrdinalIgnoreCase) ? DBNull.Value
-                    : null;
+                return command.CommandText;
             }
 
             private static bool Same(object a, object b) => Key(a) == Key(b);
@@ -382,22 +426,26 @@ namespace Tests.CoreServices
                 : sql.Contains("START_NODE_STATUS = 1") ? Rows(this.links.Where(l => l.Item1 == 1).Select(l => new object[] { (short)this.nodes[l.Item2], l.Item2 }))
                 : sql.Contains("SELECT NODE_TYPE, NODE_ID") && sql.Contains("AND NODE_ID = @NODE_ID") ? RecordingDatabase.Row((short)this.nodes[node], node)
                 : sql.Contains("SELECT NODE_TYPE, DESTINATION_ID") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { (short)this.nodes[l.Item2], l.Item2 }))
-                : sql.Contains("SELECT START_NODE_STATUS, STATE") ? RecordingDatabase.Row((short)(this.links.Contains(Tuple.Create((short)1, node)) ? 1 : 0), DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)0, (short)100, "<designtimesettings><name>" + (this.nodes[node] != NodeType.EndPoint ? "Review" : this.nodes.Count > 3 ? "End " + node : "End") + "</name></designtimesettings>", DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)this.nodes[node], (short)0, (short)0)
+                : sql.Contains("SELECT START_NODE_STATUS, STATE") ? RecordingDatabase.Row((short)(this.links.Contains(Tuple.Create((short)1, node)) ? 1 : 0), DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)0, (short)100, "<designtimesettings><name>" + this.NameOf(node) + "</name></designtimesettings>", DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, (short)this.nodes[node], (short)0, (short)0)
                 : sql.Contains("SELECT DESTINATION.DESTINATION_ID, BP_NODE.NODE_TYPE, BP_NODE.COMBINED_ACTIVITY_TYPE ") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { l.Item2, (short)this.nodes[l.Item2], this.nodes[l.Item2] == NodeType.OrdinaryActivity ? (int)LiveActivityType.ManualOrdinary : 0 }))
                 : sql.Contains("SELECT DESTINATION_ID, NODE_TYPE") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { l.Item2, (short)this.nodes[l.Item2] }))
                 : sql.Contains("SELECT NODE_ID, NODE_TYPE") && sql.Contains("FROM DESTINATION") ? Rows(this.links.Where(l => l.Item2 == node).Select(l => new object[] { l.Item1, (short)this.nodes[l.Item1] }))
-                : sql.Contains("Select ACTIVITY_NAME,ACTIVITY_TYPE,CREATION_DATE") ? Row(44, 0, "Review", 1, (short)ActivityType.OrdinaryActivity, 2, DateTime.Now, 3, (short)0, 4, (short)0, 5, (short)0, 6, 0, 11, (short)1, 12, (short)0, 13, 0, 14, 0.0, 15, 0.0, 16, (short)0, 18, (short)0, 21, (short)0, 22, (short)0, 23, 0, 24, (short)0, 27, (short)0, 29, (short)0, 31, 0, 32, 0, 33, 0, 34, 0, 35, (short)ActivityType.OrdinaryActivity, 36, (short)-1, 37, (short)0, 43, 0)
+                : sql.Contains("Select ACTIVITY_NAME,ACTIVITY_TYPE,CREATION_DATE") ? Row(44, 0, this.NameOf(node), 1, (short)ActivityType.OrdinaryActivity, 2, DateTime.Now, 3, (short)0, 4, (short)0, 5, (short)0, 6, 0, 11, (short)1, 12, (short)0, 13, 0, 14, 0.0, 15, 0.0, 16, (short)0, 18, (short)0, 21, (short)0, 22, (short)0, 23, 0, 24, (short)0, 27, (short)0, 29, (short)0, 31, 0, 32, 0, 33, 0, 34, 0, 35, (short)ActivityType.OrdinaryActivity, 36, (short)-1, 37, (short)0, 43, 0)
                 : sql.Contains("SELECT NODE_ID, DECISION_NAME , CASE_SENSITIVE,  DECISION_TEXT") ? RecordingDatabase.Row((short)2, "Approved?", false, rule.ConvertToXml(), 0)
                 : sql.Contains("SELECT DECISION_NAME, STORE_VARIABLE_HISTORY") ? RecordingDatabase.Row("Approved?", 0, "", (short)3, rule.ConvertToXml(), false)
                 : sql.Contains("FROM VARIABLE  LEFT OUTER JOIN ENTITY") && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row(variable("APPROVED", VariableType.Bool, DBNull.Value))
                 : sql.Contains("VARIABLE.VAR_TYPE ,VARIABLE.DYNAMIC, VARIABLE.DISPLAY_NAME,VARIABLE.VAR_VALUE") && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row("APPROVED", (short)VariableType.Bool, false, "APPROVED", DBNull.Value)
                 : sql.Contains("VARIABLE.VAR_TYPE ,VARIABLE.VAR_VALUE,VARIABLE.DISPLAY_NAME,ACTIVITY_VARIABLE.BASE_VARIABLE_TYPE") && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row("APPROVED", (short)VariableType.Bool, DBNull.Value, "APPROVED", (short)VariableType.Bool)
                 : sql.Contains("AV.INPUT_OUTPUT = @InputVars") && node == 2 && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row("APPROVED", (short)VariableType.Bool, "APPROVED", owner, (short)1)
+                : sql.StartsWith("SELECT RESOURCE_NAME from AW_RESOURCE") ? RecordingDatabase.Row("Ann")
                 : sql.Contains("SELECT SETTINGS_XML") ? RecordingDatabase.Row(new BusinessProcessSettings().ConvertToXml())
                 : sql.Contains("ASSOCIATED_CASE_PROCESS_ID FROM") ? RecordingDatabase.Row(DBNull.Value)
                 : sql.Contains("FROM DATA_MODEL") ? RecordingDatabase.Row(new byte[16], 1.0, 0, DBNull.Value, "Set", "", new DataModelData().ConvertToXml(), DateTime.Now, new byte[16], DBNull.Value, DBNull.Value)
                 : new DataTable();
         }
+
+        /// <summary>A node's name: "Review" (node 3: "Approve") for an activity or decision, "End" (beside another end "End n") for an end.</summary>
+        private string NameOf(short node) => this.nodes[node] != NodeType.EndPoint ? (node == 3 ? "Approve" : "Review") : this.nodes.Values.Count(t => t == NodeType.EndPoint) > 1 ? "End " + node : "End";
 
         private static DataTable Rows(IEnumerable<object[]> rows)
         {

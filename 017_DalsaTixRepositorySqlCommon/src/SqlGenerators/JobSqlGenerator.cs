@@ -272,9 +272,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     sql = string.Format(CultureInfo.InvariantCulture, sql, suspend);
                     break;
 
-                case JobStatus.Active:
-                    // Activation happens only from the active or pending-completion statuses. Any
-                    // other current status makes this a no-op.
+                case JobStatus.ReadyForEvaluation:
+                    // A job becomes ready for evaluation only from the active or
+                    // pending-completion statuses. Any other current status makes this a no-op.
                     sql = @"UPDATE JOB SET JOB_STATUS = @JobStatus,LAST_MODIFIED_DATE = getDate(), 
                             SPEND_SO_FAR = (SPEND_SO_FAR + @Cost) {0} 
                             WHERE JOB_ID = @JodId AND JOB_STATUS IN (@active, @pendingCompletion)";

@@ -78,9 +78,10 @@ namespace DalsaTix.Core.Activities
             JobIdentity jobIdentity = new JobIdentity(jobActivityIdentity.JobId, jobActivityIdentity.SubJobId, jobActivityIdentity.EmbeddedProcessCount);
             JobSummary summary = jobWriter.GetJobInformation(jobActivityIdentity.JobId);
 
-            // Saving is allowed only on jobs that are active, escalated or completed. Any other
-            // status is reported as an abnormal termination.
-            if (summary.JobStatus != JobStatus.Active && summary.JobStatus != JobStatus.Escalated && summary.JobStatus != JobStatus.Completed)
+            // Saving is allowed only on jobs that are active, escalated or awaiting the evaluation
+            // after another activity's completion. Any other status is reported as an abnormal
+            // termination.
+            if (summary.JobStatus != JobStatus.Active && summary.JobStatus != JobStatus.Escalated && summary.JobStatus != JobStatus.ReadyForEvaluation)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.JobTerminatedAbnormally);
             }
@@ -209,8 +210,9 @@ namespace DalsaTix.Core.Activities
             // escalations below use this same owner.
             string jobVariableOwnerId = string.IsNullOrEmpty(completeActivityInput.Job.VariableOwnerId) ? completeActivityInput.Job.JobIdentity.Id : completeActivityInput.Job.VariableOwnerId;
 
-            // The job status is updated first. If another writer already completed the job, this
-            // throws the resource-stalled error, and nothing below runs for this attempt.
+            // The job status is updated first. If another completion already made the job ready
+            // for evaluation, this throws the resource-stalled error, and nothing below runs for
+            // this attempt.
             UpdateJobStatusForActivityComplete(completeActivityInput.Job.JobIdentity, completeActivityInput.LiveActivitySummary.TotalCost, completeActivityInput.LiveActivitySummary.ActivityType, ref jobStatus);
             completeActivityInput.Job.Status = jobStatus;
 
@@ -1263,9 +1265,9 @@ namespace DalsaTix.Core.Activities
                 activityEvaluationData.JobPreviousStatus = completeActivityInput.PreviousJobStatus;
 
                 // An evaluation input is built only when evaluation is requested, the job reached
-                // Completed in this call, and the activity is not a split. Otherwise null is
-                // returned and no evaluation runs.
-                if (completeActivityInput.Job.Status == JobStatus.Completed && completeActivityInput.LiveActivitySummary.ActivityType != LiveActivityType.ParallelSplit
+                // ReadyForEvaluation in this call, and the activity is not a split. Otherwise null
+                // is returned and no evaluation runs.
+                if (completeActivityInput.Job.Status == JobStatus.ReadyForEvaluation && completeActivityInput.LiveActivitySummary.ActivityType != LiveActivityType.ParallelSplit
                     && completeActivityInput.LiveActivitySummary.ActivityType != LiveActivityType.SplitActivity)
                 {
                     completeActivityInput.JobActivityIdentity.ActivityStatus = completeActivityInput.LiveActivitySummary.ActivityStatus;
@@ -1546,19 +1548,20 @@ namespace DalsaTix.Core.Activities
             JobWriter jobWriter = new JobWriter();
 
             // Split activities always suspend the job without checking the row count. Every other
-            // activity type tries to mark the job Completed.
+            // activity type tries to mark the job ready for evaluation (from Active or
+            // PendingCompletion; the evaluation's commit moves it on from there).
             if (activityType == LiveActivityType.SplitActivity || activityType == LiveActivityType.ParallelSplit)
             {
                 jobWriter.UpdateJobStatus(jobIdentity, JobStatus.Suspended, cost);
             }
             else
             {
-                // A positive row count means this call moved the job to Completed. Zero means
-                // another writer had already changed the status, so the current status is read
-                // back to decide what to do.
-                if (jobWriter.UpdateJobStatus(jobIdentity, JobStatus.Completed, cost) > 0)
+                // A positive row count means this call moved the job to ReadyForEvaluation. Zero
+                // means another writer had already changed the status, so the current status is
+                // read back to decide what to do.
+                if (jobWriter.UpdateJobStatus(jobIdentity, JobStatus.ReadyForEvaluation, cost) > 0)
                 {
-                    jobStatus = JobStatus.Completed;
+                    jobStatus = JobStatus.ReadyForEvaluation;
                 }
                 else
                 {
@@ -1571,11 +1574,11 @@ namespace DalsaTix.Core.Activities
                         // completed, so the completing activity does not finish it.
                         jobWriter.UpdateJobStatus(jobIdentity, JobStatus.Suspended, cost);
                     }
-                    else if (jobStatus == JobStatus.Completed)
+                    else if (jobStatus == JobStatus.ReadyForEvaluation)
                     {
                         // The spend is still recorded before throwing, so the cost of this
-                        // activity is kept even though another completion already finished the
-                        // job. The thrown code is the one the retry loop in
+                        // activity is kept even though another completion already awaits the
+                        // job's evaluation. The thrown code is the one the retry loop in
                         // CompleteActivityWithRetries waits on.
                         jobWriter.UpdateSpend(jobIdentity, cost);
                         throw ExceptionHandler.CreateUserException(ErrorCode.ResourceStalled);
