@@ -109,9 +109,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 				else if ( status == JobStatus.EvaluationFailed )
 				{
-					databaseAccessor.AddInParameter( dbCommand, "@completed", DbType.Int16, JobStatus.Completed );
-					databaseAccessor.AddInParameter( dbCommand, "@terminated", DbType.Int16, JobStatus.Terminated );
-					databaseAccessor.AddInParameter( dbCommand, "@terminating", DbType.Int16, JobStatus.Terminating );
+					databaseAccessor.AddInParameter( dbCommand, "@evaluationFailed", DbType.Int16, JobStatus.EvaluationFailed );
 				}
                 else if (status == JobStatus.Terminating)
                 {

@@ -141,6 +141,22 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void AJobWhoseEvaluationFailsReadsEvaluationFailed()
+        {
+            this.Run(() =>
+            {
+                this.CreateJob();
+                this.CompleteActivity();
+                var evaluation = new JobEvaluationInput();
+                evaluation.Deserialize((string)Assert.Single(this.Database["WORKER_TASK"])["DATA_XML"]);
+                this.nodes.Remove(3); // the worker finds no end node to evaluate
+                Assert.ThrowsAny<Exception>(() => new JobService().EvaluateAndProcessJob(Session, evaluation));
+            });
+
+            Assert.Equal(JobStatus.EvaluationFailed, (JobStatus)Convert.ToInt16(Assert.Single(this.Database["JOB"])["JOB_STATUS"]));
+        }
+
+        [Fact]
         public void AJobSuspendedAndTerminatedShowsEachStateInItsRowsAndHistoryAndIsDeleted()
         {
             var states = new List<string>();
