@@ -170,6 +170,10 @@ namespace Tests.CoreServices
 
                 new JobService().SuspendJob(Session, new SuspendJobInfo { JobIdentity = job });
                 state();
+                new JobService().PerformAction(Session, job, AccessType.Resume);
+                state();
+                new JobService().SuspendJob(Session, new SuspendJobInfo { JobIdentity = job });
+                state();
                 new JobService().PerformAction(Session, job, AccessType.Abort);
                 state();
                 Assert.True(Task.Run(() => new JobService().DeleteJob(Session, job)).Wait(TimeSpan.FromMinutes(1)));
@@ -177,7 +181,14 @@ namespace Tests.CoreServices
             });
 
             // JOB and LIVE_ACTIVITY statuses, then the history.
-            Assert.Equal(new[] { $"{(short)JobStatus.Suspended} {(short)LiveActivityStatus.Suspended} Job Suspended", $"{(short)JobStatus.Terminated} Job Suspended Job Terminated", string.Empty }, states);
+            Assert.Equal(new[]
+            {
+                $"{(short)JobStatus.Suspended} {(short)LiveActivityStatus.Suspended} Job Suspended",
+                $"{(short)JobStatus.Active} {(short)LiveActivityStatus.AwaitingAllocation} Job Suspended",
+                $"{(short)JobStatus.Suspended} {(short)LiveActivityStatus.Suspended} Job Suspended Job Suspended",
+                $"{(short)JobStatus.Terminated} Job Suspended Job Suspended Job Terminated",
+                string.Empty,
+            }, states);
         }
 
         /// <summary>The names of the nodes in a job's history, in order.</summary>

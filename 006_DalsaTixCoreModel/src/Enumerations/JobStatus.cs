@@ -199,7 +199,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Queued = 75,
         [EnumMember]
-        Ready = 76,
+        Ready = Active,
         [EnumMember]
         ReadyForNextStep = 77,
         [EnumMember]
