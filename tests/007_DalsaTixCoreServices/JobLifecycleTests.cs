@@ -404,7 +404,7 @@ namespace Tests.CoreServices
             /// <summary>The command's text, once each parameter it names is bound.</summary>
             private static string Bound(DbCommand command)
             {
-                foreach (Match m in Regex.Matches(command.CommandText, @"@\w+"))
+                foreach (Match m in Regex.Matches(command.CommandText, @"@[\w@]+"))
                 {
                     if (!command.Parameters.Contains(m.Value))
                     {
