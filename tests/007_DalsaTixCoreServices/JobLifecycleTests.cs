@@ -112,6 +112,7 @@ namespace Tests.CoreServices
             Assert.True((DateTime)job["FINISH_TIME"] >= (DateTime)job["START_TIME"]);
             Assert.Equal(new[] { "Review", "End" }, this.HistoryOf(job));
             Assert.Empty(this.Database["LIVE_ACTIVITY"]);
+            Assert.Equal(WorkerTaskType.ArchiveJobTask, (WorkerTaskType)Convert.ToInt32(this.Database["WORKER_TASK"].Last()["TASK_TYPE"]));
         }
 
         [Fact]
