@@ -62,8 +62,12 @@ namespace Tests.AgilityConfiguration
                 bool exited = process.WaitForExit(10000);
                 if (!exited)
                 {
+                    // The program and Xvfb are xvfb-run's children; xvfb-run then cleans up and ends.
                     Process.Start("pkill", "-P " + process.Id).WaitForExit();
-                    process.Kill();
+                    if (!process.WaitForExit(10000))
+                    {
+                        process.Kill();
+                    }
                 }
 
                 // The form read every role's file: those of the roles not installed here (the worker
