@@ -109,13 +109,16 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 				else if ( status == JobStatus.EvaluationFailed )
 				{
+					databaseAccessor.AddInParameter( dbCommand, "@completed", DbType.Int16, JobStatus.Completed );
+					databaseAccessor.AddInParameter( dbCommand, "@terminated", DbType.Int16, JobStatus.Terminated );
+					databaseAccessor.AddInParameter( dbCommand, "@terminating", DbType.Int16, JobStatus.Terminating );
 					databaseAccessor.AddInParameter( dbCommand, "@evaluationFailed", DbType.Int16, JobStatus.EvaluationFailed );
 				}
                 else if (status == JobStatus.Terminating)
                 {
                     databaseAccessor.AddInParameter(dbCommand, "@terminating", DbType.Int16, JobStatus.Terminating);
                 }
-				else if ( status == JobStatus.Active || status == JobStatus.Ready || status == JobStatus.PendingCompletion || status == JobStatus.AwaitingCompletion || status == JobStatus.AwaitingCaseCompletion || status == JobStatus.AwaitingCompletionTerminated || status == JobStatus.AwaitingCaseCompletionTerminated)
+				else if ( status == JobStatus.Active || status == JobStatus.PendingCompletion || status == JobStatus.AwaitingCompletion || status == JobStatus.AwaitingCaseCompletion || status == JobStatus.AwaitingCompletionTerminated || status == JobStatus.AwaitingCaseCompletionTerminated)
 				{
 					databaseAccessor.AddInParameter( dbCommand, "@completed", DbType.Int16, JobStatus.Completed );
 					databaseAccessor.AddInParameter( dbCommand, "@terminated", DbType.Int16, JobStatus.Terminated );

@@ -125,24 +125,6 @@ namespace Tests.CoreServices
 
         private static short Node(DbCommand command) => Convert.ToInt16(command.Parameters[command.Parameters.Contains("@NodeId") ? "@NodeId" : "@nodeId"].Value);
 
-        private static DataTable Rows(IEnumerable<object[]> rows)
-        {
-            DataTable table = null;
-            foreach (var row in rows)
-            {
-                if (table == null)
-                {
-                    table = RecordingDatabase.Row(row);
-                }
-                else
-                {
-                    table.Rows.Add(row);
-                }
-            }
-
-            return table ?? new DataTable();
-        }
-
         private void Live(short node, LiveActivityStatus status, LiveActivityStatus previous = LiveActivityStatus.None)
         {
             this.live[node] = new object[] { (short)status, (short)previous, DBNull.Value };
@@ -196,7 +178,7 @@ namespace Tests.CoreServices
                     this.Set(row, command.Parameters.Contains("@NewStatus") ? command.Parameters["@NewStatus"].Value : row[1]);
                 }
 
-                DataTable table = Rows(this.live.Select(l => new object[] { Bytes(Job), (short)0, l.Key, "Review", (int)LiveActivityType.Manual, (short)NodeType.Activity, DBNull.Value, (short)0, DateTime.Now.AddDays(1), DateTime.Now, l.Value[0] }));
+                DataTable table = JobLifecycleTests.Rows(this.live.Select(l => new object[] { Bytes(Job), (short)0, l.Key, "Review", (int)LiveActivityType.Manual, (short)NodeType.Activity, DBNull.Value, (short)0, DateTime.Now.AddDays(1), DateTime.Now, l.Value[0] }));
                 string[] names = { "JOB_ID", "EMBEDDED_PROCESS_COUNT", "NODE_ID", "NODE_NAME", "TYPE", "DESIGN_TIME_TYPE", "TAKEN_TIME", "AUTOMATIC", "DUE_DATE", "PENDING_TIME", "ACTIVITY_STATUS" };
                 for (int i = 0; i < names.Length; i++)
                 {
@@ -215,11 +197,11 @@ namespace Tests.CoreServices
             object[] resource = { (short)ResourceType.Worker, 1, 10, 1, "Ann", 0.0, 0.0, (short)0, DBNull.Value, new byte[16], (short)0, DBNull.Value, DBNull.Value, DBNull.Value, DateTime.Now, DBNull.Value, 3600.0, 3600.0, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value };
             return sql.StartsWith("SELECT RESOURCE_NAME from AW_RESOURCE") ? RecordingDatabase.Row("Name")
                 : sql.StartsWith("SELECT RES1.RESOURCE_TYPE, RES1.SKILL_LEVEL_MAX") ? RecordingDatabase.Row(resource)
-                : sql.Contains("AW_RESOURCE.SUPERVISOR_ID = @ResourceID") ? Rows(new[] { new object[] { Bytes(Ann), "Ann", new byte[16], "S", (short)0, DBNull.Value }, new object[] { Bytes(Bob), "Bob", new byte[16], "S", (short)0, DBNull.Value } })
+                : sql.Contains("AW_RESOURCE.SUPERVISOR_ID = @ResourceID") ? JobLifecycleTests.Rows(new[] { new object[] { Bytes(Ann), "Ann", new byte[16], "S", (short)0, DBNull.Value }, new object[] { Bytes(Bob), "Bob", new byte[16], "S", (short)0, DBNull.Value } })
                 : sql.StartsWith("SELECT JOB.PROCESS_ID, JOB.VERSION, JOB.TYPE,") ? RecordingDatabase.Row(Bytes(Process), 1.0, (short)0, DBNull.Value, DBNull.Value, new byte[16])
                 : sql.StartsWith("SELECT JOB.PROCESS_ID, JOB.VERSION, JOB.JOB_STATUS") ? RecordingDatabase.Row(Bytes(Process), 1.0, (short)JobStatus.Active, Bytes(Process), 1.0, (short)0, DBNull.Value, new byte[16], DBNull.Value, DBNull.Value, "Flow", (short)0, (short)1, (short)0, (short)0, (short)1, (short)0, DBNull.Value)
-                : sql.Contains("SELECT DISTINCT TOP (@MaxActivities) LA.JOB_ID") ? Rows(this.live.Where(l => l.Value[0].Equals(status("@ActivityStatus"))).Select(l => new object[] { Bytes(Job), (short)0, l.Key }))
-                : sql.StartsWith("SELECT LIVE_ACTIVITY.EMBEDDED_PROCESS_COUNT, LIVE_ACTIVITY.NODE_ID, LIVE_ACTIVITY.TYPE FROM LIVE_ACTIVITY WHERE ACTIVITY_STATUS = @ActivityStatus") ? Rows(this.live.Where(l => l.Value[0].Equals(status("@ActivityStatus"))).Select(l => new object[] { (short)0, l.Key, (int)LiveActivityType.Manual }))
+                : sql.Contains("SELECT DISTINCT TOP (@MaxActivities) LA.JOB_ID") ? JobLifecycleTests.Rows(this.live.Where(l => l.Value[0].Equals(status("@ActivityStatus"))).Select(l => new object[] { Bytes(Job), (short)0, l.Key }))
+                : sql.StartsWith("SELECT LIVE_ACTIVITY.EMBEDDED_PROCESS_COUNT, LIVE_ACTIVITY.NODE_ID, LIVE_ACTIVITY.TYPE FROM LIVE_ACTIVITY WHERE ACTIVITY_STATUS = @ActivityStatus") ? JobLifecycleTests.Rows(this.live.Where(l => l.Value[0].Equals(status("@ActivityStatus"))).Select(l => new object[] { (short)0, l.Key, (int)LiveActivityType.Manual }))
                 : activity == null ? new DataTable()
                 : sql.StartsWith("SELECT LIBRARY , NODE_NAME, TYPE, USE_ADV_WORKFLOW_RULES FROM LIVE_ACTIVITY") ? RecordingDatabase.Row((short)0, "Review", (int)LiveActivityType.Manual, (short)0)
                 : sql.StartsWith("SELECT EXPECTED_DURATION_IN_SECONDS, SKILL, SECURITY,DATA_PROCESS_ID,PROCESS_ID,VERSION FROM LIVE_ACTIVITY") ? RecordingDatabase.Row(3600.0, (short)1, (short)1, Bytes(Process), Bytes(Process), 1.0)

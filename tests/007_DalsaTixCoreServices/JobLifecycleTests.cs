@@ -475,7 +475,7 @@ namespace Tests.CoreServices
         /// <summary>A node's name: "Review" (node 3: "Approve") for an activity or decision, "End" (beside another end "End n") for an end.</summary>
         private string NameOf(short node) => this.nodes[node] != NodeType.EndPoint ? (node == 3 ? "Approve" : "Review") : this.nodes.Values.Count(t => t == NodeType.EndPoint) > 1 ? "End " + node : "End";
 
-        private static DataTable Rows(IEnumerable<object[]> rows)
+        internal static DataTable Rows(IEnumerable<object[]> rows)
         {
             var table = new DataTable();
             foreach (object[] row in rows)
