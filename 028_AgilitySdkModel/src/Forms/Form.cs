@@ -8,6 +8,30 @@ namespace Agility.Sdk.Model.Forms
     /// <summary>
     /// The SDK form of <see cref="DalsaTix.Core.Model.Forms.Form"/>, converted to and from it member by member.
     /// </summary>
+    [KnownType(typeof(CaptureDocumentReviewActivityForm))]
+    [KnownType(typeof(CaptureDORDALIXScanCNJForm))]
+    [KnownType(typeof(CaptureForm))]
+    [KnownType(typeof(CaptureScanActivityForm))]
+    [KnownType(typeof(CaptureScanCNJForm))]
+    [KnownType(typeof(CaptureValidationActivityForm))]
+    [KnownType(typeof(CaptureVerificationActivityForm))]
+    [KnownType(typeof(DocumentForm))]
+    [KnownType(typeof(DocumentReviewActivityMultiviewForm))]
+    [KnownType(typeof(EntityForm))]
+    [KnownType(typeof(FolderForm))]
+    [KnownType(typeof(LogOnForm))]
+    [KnownType(typeof(MFPForm))]
+    [KnownType(typeof(MFPScanCNJForm))]
+    [KnownType(typeof(MFPScanTakeActivityForm))]
+    [KnownType(typeof(MFPTakeActivityForm))]
+    [KnownType(typeof(MFPWorkQueueForm))]
+    [KnownType(typeof(MultiviewForm))]
+    [KnownType(typeof(ScanActivityMultiviewForm))]
+    [KnownType(typeof(SimpleForm))]
+    [KnownType(typeof(SimpleMFPForm))]
+    [KnownType(typeof(ValidationActivityMultiviewForm))]
+    [KnownType(typeof(VerificationActivityMultiviewForm))]
+    [KnownType(typeof(WorkQueueForm))]
     [DataContract(Name = "Form", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class Form : IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Forms.Form>
     {
