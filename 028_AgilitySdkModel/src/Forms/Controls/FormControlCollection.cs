@@ -6,7 +6,8 @@ namespace Agility.Sdk.Model.Forms.Controls
 
     /// <summary>
     /// The controls of a form cell. The SDK control base is abstract, so each core control is read
-    /// into the SDK control that the control factory makes for its type.
+    /// into the SDK control that the control factory makes for its type; a control of a type for which
+    /// the factory makes none (a capture control, for one) is left out.
     /// </summary>
     [CollectionDataContract(Name = "FormControlCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class FormControlCollection : List<FormControl>
@@ -26,8 +27,11 @@ namespace Agility.Sdk.Model.Forms.Controls
                     formIdentity.ConvertFromCoreModel(coreControl.FormIdentity);
                 }
                 var control = FormControlFactory.CreateControl(formIdentity, (short)coreControl.ControlType);
-                control.ConvertFromCoreModel(coreControl);
-                this.Add(control);
+                if (control != null)
+                {
+                    control.ConvertFromCoreModel(coreControl);
+                    this.Add(control);
+                }
             }
         }
     }
