@@ -59,16 +59,16 @@ namespace DalsaTix.Core.Model.Dashboards
         public double Bottom { get; set; }
 
         /// <summary>
-        /// Width
+        /// Width (computed; the data contract needs a setter, and a value read in is not kept)
         /// </summary>
         [DataMember]
-        public double Width => Right-Left;
+        public double Width { get => Right-Left; private set { } }
 
         /// <summary>
-        /// Height
+        /// Height (computed, as Width)
         /// </summary>
         [DataMember]
-        public double Height => Bottom-Top;
+        public double Height { get => Bottom-Top; private set { } }
 
         /// <summary>
         /// Merge layoutRectA and layoutRectB
