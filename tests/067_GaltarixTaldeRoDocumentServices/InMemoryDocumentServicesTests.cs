@@ -38,6 +38,25 @@ namespace Tests.TaldeRoDocumentServices
             Assert.All(created, identity => Assert.Equal(identity.DocumentId, sdk.GetDocument(identity.DocumentId).Id));
         }
 
+        /// <summary>
+        /// CreateFolder without a parent (as 025's CaptureDocumentProcessor calls it, the folder type in the property of
+        /// the fixed id), on the document server's repository (in memory here), makes a root folder of that type and a
+        /// subfolder in it, which takes a document.
+        /// </summary>
+        [Fact]
+        public void CreateFolderWithoutAParentMakesARootFolderWhoseNewFolderTakesADocument()
+        {
+            var sdk = DocumentServicesFactory.GetSdkDocumentService(new CommonInfo { UserId = "user", ActivityType = ActivityType.ValidationActivity }, Configuration());
+            string rootType = "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000021</Id><Name>Mail</Name><Version>1</Version></Identity>" +
+                "<ChildFolderTypes>" + FolderTypeXml + "</ChildFolderTypes></FolderType>";
+
+            string folderId = sdk.CreateFolder(null, new[] { new FieldIdentityValuePair(new FieldIdentity("87CD1C8417224896876BC80C77D21A01", -1, -1), rootType, null) });
+            var document = sdk.CreateDocuments(folderId, null, null, new[] { new DocumentDataInput() }).Single();
+
+            Assert.Equal(folderId, document.FolderId);
+            Assert.Equal(folderId, sdk.GetDocument(document.DocumentId).ParentId);
+        }
+
         public void Dispose()
         {
             AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);
@@ -52,6 +71,7 @@ namespace Tests.TaldeRoDocumentServices
             File.WriteAllText(file, "<?xml version=\"1.0\"?><configuration><appSettings>" +
                 "<add key=\"DeploymentType\" value=\"test-" + Guid.NewGuid().ToString("N") + "\" />" +
                 "<add key=\"InMemoryDocumentServerConnection\" value=\"" + SecurityElement.Escape(dataLayer) + "\" />" +
+                "<add key=\"DocumentServerConnection\" value=\"" + SecurityElement.Escape(dataLayer) + "\" />" +
                 "</appSettings></configuration>");
             return new ConfigurationManager(file);
         }

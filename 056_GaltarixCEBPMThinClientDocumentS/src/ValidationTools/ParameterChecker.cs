@@ -110,11 +110,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools
             return this;
         }
 
-        /// <summary>Fails unless the value is the id of a repository object (a Guid).</summary>
+        /// <summary>Fails unless the value is the id of a repository object (a Guid); a null id passes (IsNotNull refuses it).</summary>
         public ParameterChecker<T> IsValidId()
         {
             Guid id;
-            if (_failure == null && !Guid.TryParse(_value as string, out id))
+            if (_failure == null && _value != null && !Guid.TryParse(_value as string, out id))
             {
                 Fail(new ArgumentException(string.Format(CultureInfo.InvariantCulture, "{0} is not a valid id: {1}.", _name, _value), _name));
             }
