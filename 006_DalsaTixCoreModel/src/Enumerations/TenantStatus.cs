@@ -110,12 +110,14 @@ namespace DalsaTix.Core.Model.Enumerations
         Succeeded = 43,
         [EnumMember]
         SucceededForStarter = 44,
+        // The states that 007's tenant creation leaves a tenant in (TenantConfigurationService.8, .4): Creating while
+        // its create action runs, Active once created, InActive when the creation failed.
         [EnumMember]
-        TenantCreated = 45,
+        TenantCreated = Active,
         [EnumMember]
-        TenantCreating = 46,
+        TenantCreating = Creating,
         [EnumMember]
-        TenantCreationFailed = 47,
+        TenantCreationFailed = InActive,
         [EnumMember]
         TenantNotReady = 48,
         [EnumMember]
