@@ -576,6 +576,7 @@ namespace DalsaTix.Core.Services
                     filter.VariableIdentity = new VariableIdentity();
                     filter.VariableIdentity.OwnerId = jobIdentity.Id;
                     filter.VariableIdentity.Version= 0.0;
+                    filter.JobIdentity = jobIdentity;
 
                     if (!string.IsNullOrEmpty(summary.AssociatedCaseId))
                     {
