@@ -27,6 +27,9 @@ namespace DalsaTix.Core.Model.Interfaces.Services
             this.InitializationParameters = initializationParameters;
             this.DataFormat = dataFormat;
             this.LogOnUser = logOnUser;
+            // A caller that gives no evaluation type starts the job as 007 JobService.CreateJob does when given none
+            // (NoEvaluation, the unset 0, would leave the new job unevaluated).
+            this.EvaluationType = JobEvaluationType.UsePollingEvaluationForLocalStepsAndEventEvaluationForLongRunningSteps;
         }
 
         public CreateJobInput(ProcessIdentity processIdentity, ProcessInitialization initializationParameters, DataFormat dataFormat, ResourceIdentity logOnUser, JobEvaluationType evaluationType)
