@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.ServiceModel;
+using System.Transactions;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Services;
+using DalsaTix.Integration.Common.ErrorHandling;
 using Tests.Common;
 using Xunit;
 
@@ -13,8 +17,8 @@ namespace Tests.CoreServices
     /// <summary>
     /// Cases through 007's own job and case operations on the 017 repositories over the recording database: the process
     /// and the JOB, LIVE_ACTIVITY and JOB_HISTORY rows of <see cref="JobLifecycleTests"/>, beside them the CASE_INSTANCE
-    /// rows kept as SQL Server keeps them; the process is a case process (BUSINESS_PROCESS.PROCESS_TYPE CaseDefinition)
-    /// while a case is created, an ordinary one while a job is started in it.
+    /// rows kept as SQL Server keeps them (a transaction that rolls back undoes its writes); the process is a case process
+    /// (BUSINESS_PROCESS.PROCESS_TYPE CaseDefinition) while a case is created, an ordinary one while a job is started in it.
     /// </summary>
     [Collection("Repositories")]
     public sealed class CaseTests : IDisposable
@@ -22,6 +26,7 @@ namespace Tests.CoreServices
         private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
         private readonly JobLifecycleTests flow = new JobLifecycleTests();
         private readonly JobLifecycleTests.Store cases = new JobLifecycleTests.Store("CASE_INSTANCE");
+        private readonly HashSet<Transaction> transactions = new HashSet<Transaction>();
         private ProcessType type = ProcessType.CaseDefinition;
 
         public void Dispose() => this.flow.Dispose();
@@ -29,14 +34,13 @@ namespace Tests.CoreServices
         [Fact]
         public void EachJobACaseStartsReachesItsFirstActivity()
         {
-            Func<ProcessIdentity> process = () => new ProcessIdentity { Id = "5A5B5C5D5E5F60616263646566676880", Version = 1 };
             this.Run(() =>
             {
                 var service = new JobService();
-                string caseId = service.CreateNewCase(Session, process(), "C-1", new ProcessInitialization(), DataFormat.Default).Id;
-                service.CreateCaseWithDocuments(Session, process(), "C-2", new ProcessWithDocumentsInitialization());
+                string caseId = service.CreateNewCase(Session, Process(), "C-1", new ProcessInitialization(), DataFormat.Default).Id;
+                service.CreateCaseWithDocuments(Session, Process(), "C-2", new ProcessWithDocumentsInitialization());
                 this.type = ProcessType.BusinessProcess;
-                service.CreateJobInCase(Session, process(), new CaseIdentity { CaseId = caseId }, new ProcessInitialization(), DataFormat.Default);
+                service.CreateJobInCase(Session, Process(), new CaseIdentity { CaseId = caseId }, new ProcessInitialization(), DataFormat.Default);
             });
 
             // The case jobs and the job in the case: each Active, with its live activity at its first activity (node 2).
@@ -45,6 +49,28 @@ namespace Tests.CoreServices
             Assert.All(jobs, job => Assert.Equal(JobStatus.Active, (JobStatus)Convert.ToInt16(job["JOB_STATUS"])));
             Assert.Equal(jobs.Select(job => BinaryConverter.ConvertByteToString((byte[])job["JOB_ID"]) + " 2"), this.flow.Database["LIVE_ACTIVITY"].Select(a => BinaryConverter.ConvertByteToString((byte[])a["JOB_ID"]) + " " + a["NODE_ID"]));
         }
+
+        [Fact]
+        public void ACaseClosedAgainIsRefusedAndKeepsItsRows()
+        {
+            string closed = null;
+            this.Run(() =>
+            {
+                var caseIdentity = new CaseIdentity { CaseId = new JobService().CreateNewCase(Session, Process(), "C-1", new ProcessInitialization(), DataFormat.Default).Id };
+                new CaseService().CloseCase(Session, caseIdentity);
+                Assert.Equal(JobStatus.Terminated, (JobStatus)Convert.ToInt16(Assert.Single(this.flow.Database["JOB"])["JOB_STATUS"]));
+                closed = this.Rows();
+                Assert.Equal("CannotTerminateTerminatedOrCompletedJobs", Assert.Throws<FaultException<CustomExceptionDetail>>(() => new CaseService().CloseCase(Session, caseIdentity)).Message);
+            });
+
+            Assert.Equal(closed, this.Rows());
+        }
+
+        private static ProcessIdentity Process() => new ProcessIdentity { Id = "5A5B5C5D5E5F60616263646566676880", Version = 1 };
+
+        /// <summary>The JOB, LIVE_ACTIVITY and JOB_HISTORY rows, each column's value (a time to its tick).</summary>
+        private string Rows() => string.Join("\n", new[] { "JOB", "LIVE_ACTIVITY", "JOB_HISTORY" }.SelectMany(t => this.flow.Database[t])
+            .Select(r => string.Join(",", r.Select(c => c.Key + "=" + (c.Value is DateTime d ? d.Ticks.ToString() : c.Value is byte[] b ? BitConverter.ToString(b) : Convert.ToString(c.Value))))));
 
         /// <summary>Runs the action as <see cref="JobLifecycleTests.Run"/> does, the process of the type set, the CASE_INSTANCE rows kept.</summary>
         private void Run(Action action)
@@ -55,6 +81,7 @@ namespace Tests.CoreServices
                 var changed = this.flow.Recording.Changed;
                 this.flow.Recording.Rows = c =>
                 {
+                    this.Enlist();
                     if (this.cases.TableOf(c) != null)
                     {
                         return this.cases.Read(c);
@@ -75,9 +102,51 @@ namespace Tests.CoreServices
 
                     return table;
                 };
-                this.flow.Recording.Changed = c => this.cases.TableOf(c) != null ? this.cases.Write(c) : changed(c);
+                this.flow.Recording.Changed = c =>
+                {
+                    this.Enlist();
+                    return this.cases.TableOf(c) != null ? this.cases.Write(c) : changed(c);
+                };
                 action();
             });
+        }
+
+        /// <summary>
+        /// As SQL Server does, a transaction that rolls back undoes its writes: the rows are again as they were before its
+        /// first command.
+        /// </summary>
+        private void Enlist()
+        {
+            Transaction transaction = Transaction.Current;
+            if (transaction != null && this.transactions.Add(transaction))
+            {
+                var tables = new[] { "JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK" }.Select(t => this.flow.Database[t]).Concat(new[] { this.cases["CASE_INSTANCE"] });
+                transaction.EnlistVolatile(new Undo(tables.ToDictionary(t => t, t => t.Select(r => new Dictionary<string, object>(r)).ToList())), EnlistmentOptions.None);
+            }
+        }
+
+        private sealed class Undo : IEnlistmentNotification
+        {
+            private readonly Dictionary<List<Dictionary<string, object>>, List<Dictionary<string, object>>> before;
+
+            public Undo(Dictionary<List<Dictionary<string, object>>, List<Dictionary<string, object>>> before) => this.before = before;
+
+            public void Rollback(Enlistment enlistment)
+            {
+                foreach (var table in this.before)
+                {
+                    table.Key.Clear();
+                    table.Key.AddRange(table.Value);
+                }
+
+                enlistment.Done();
+            }
+
+            public void Prepare(PreparingEnlistment preparingEnlistment) => preparingEnlistment.Prepared();
+
+            public void Commit(Enlistment enlistment) => enlistment.Done();
+
+            public void InDoubt(Enlistment enlistment) => enlistment.Done();
         }
     }
 }

@@ -76,7 +76,14 @@ namespace DalsaTix.Core.Jobs
                         short jobType = this.GetJobType(jobIdentity);
                         JobSummary jobSummary = new JobReader().GetMinJobInfo(jobIdentity.Id, DatabaseConnectionType.Live, false);
                         JobStatus previousStatus = jobSummary == null ? JobStatus.Active : jobSummary.JobStatus;
-                        this.TerminateJob(jobIdentity.Id, resourceAccess.ResourceIdentity.Id, jobType, 0, previousStatus, true);
+                        TerminateJobOutput terminated = this.TerminateJob(jobIdentity.Id, resourceAccess.ResourceIdentity.Id, jobType, 0, previousStatus, true);
+                        // A job already completed or terminated is refused; what the repository wrote before it said so
+                        // is undone with this transaction.
+                        if (terminated.ErrorString == ErrorCode.CannotTerminateTerminatedOrCompletedJobs.ToString())
+                        {
+                            throw ExceptionHandler.CreateUserException(ErrorCode.CannotTerminateTerminatedOrCompletedJobs, null);
+                        }
+
                         results.IsCaseTerminated = jobType == (short)JobType.CaseInstance;
                         break;
 
