@@ -56,7 +56,50 @@ namespace Tests.CoreWorker
             }
         }
 
-        private static void Answer(HttpListener listener, BlockingCollection<string> calls)
+        [Fact]
+        public void TheWorkerStartedWithItsShippedConfigurationLogsACompletionTheCoreRefuses()
+        {
+            // The core services of the first test, which refuse the completion of the session time-out task with a fault.
+            var calls = new BlockingCollection<string>();
+            var coreServices = new HttpListener();
+            coreServices.Prefixes.Add("http://localhost:80/TaldeRo/Services/Core/");
+            coreServices.Start();
+            Task.Run(() => Answer(coreServices, calls, "CompleteWorkerTaskWithHistory"));
+            var lines = new BlockingCollection<string>();
+            var worker = ProgramRunner.Start(ProgramRunner.Exe("008_DalsaTixCoreWorker/Service", "DalsaTix.Core.Worker.Service"), "-console", true);
+            worker.OutputDataReceived += (sender, e) => lines.Add(e.Data ?? string.Empty);
+            worker.BeginOutputReadLine();
+            try
+            {
+                string call;
+                do
+                {
+                    Assert.True(calls.TryTake(out call, TimeSpan.FromSeconds(120)), "the worker completed no worker task");
+                }
+                while (call != "ServerService.svc IServerService/CompleteWorkerTaskWithHistory");
+
+                string line;
+                do
+                {
+                    Assert.True(lines.TryTake(out line, TimeSpan.FromSeconds(20)), "the worker wrote no line of the completion the core refused");
+                }
+                while (!line.Contains(Refusal));
+            }
+            finally
+            {
+                if (!worker.HasExited)
+                {
+                    worker.Kill();
+                }
+
+                coreServices.Stop();
+            }
+        }
+
+        private const string Refusal = "The worker task is not taken by this worker";
+
+        /// <summary>Answers the calls as the core services do, the operation refused (if any) with a fault.</summary>
+        private static void Answer(HttpListener listener, BlockingCollection<string> calls, string refused = null)
         {
             while (true)
             {
@@ -76,6 +119,19 @@ namespace Tests.CoreWorker
                 var body = new MemoryStream();
                 using (var writer = new StreamWriter(body, new UTF8Encoding(false), 1024, true))
                 {
+                    if (operation == refused)
+                    {
+                        // A fault as a WCF service sends one: HTTP 500, a SOAP 1.1 Fault.
+                        context.Response.StatusCode = 500;
+                        writer.Write("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><s:Fault><faultcode>s:Client</faultcode><faultstring>" + Refusal + "</faultstring></s:Fault></s:Body></s:Envelope>");
+                        writer.Flush();
+                        context.Response.ContentType = "text/xml; charset=utf-8";
+                        body.WriteTo(context.Response.OutputStream);
+                        context.Response.Close();
+                        calls.Add(Path.GetFileName(context.Request.Url.AbsolutePath) + " " + action.Substring("http://tempuri.org/".Length));
+                        continue;
+                    }
+
                     writer.Write("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" + operation + "Response xmlns=\"http://tempuri.org/\">");
                     writer.Flush();
                     if (operation == "GetServerSettings")
