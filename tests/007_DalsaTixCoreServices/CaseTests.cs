@@ -92,7 +92,6 @@ namespace Tests.CoreServices
                         return RecordingDatabase.Row(1.0, DBNull.Value, (short)this.type);
                     }
 
-                    this.flow.Database.Joined["PROCESS_TYPE"] = (short)this.type;
                     var table = rows(c);
                     int column = c.CommandText.Contains("CAPTURE_ENABLED, BP1.SETTINGS_XML") ? 5 : c.CommandText.Contains("hasdocumentset") ? 6 : -1;
                     if (column >= 0)
