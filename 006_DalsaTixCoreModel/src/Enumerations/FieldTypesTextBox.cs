@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Url = 9,
         [EnumMember] Anything = String,
         [EnumMember] DateTime = 11,
-        [EnumMember] Integer = 12,
+        [EnumMember] Integer = Numeric,
         [EnumMember] Number = 13,
         [EnumMember] Percentage = 14,
         [EnumMember] TextBox = String,
