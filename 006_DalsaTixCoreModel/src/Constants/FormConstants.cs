@@ -1017,6 +1017,7 @@ namespace DalsaTix.Core.Model.Constants
                 case SourceControlType.Verification:
                 case SourceControlType.Validation:
                 case SourceControlType.DocumentReview:
+                case SourceControlType.Text:
                     return ValueSource.Form;
 
                 case SourceControlType.FormVariable:

@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] Long = 12,
         [EnumMember] Text = 13,
         [EnumMember]
-        BooleanVariable = 14,
+        BooleanVariable = Boolean,
         [EnumMember]
         DateTimeOffset = 15,
         [EnumMember]

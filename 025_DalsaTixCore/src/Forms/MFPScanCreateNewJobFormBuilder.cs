@@ -1352,12 +1352,13 @@ namespace DalsaTix.Core.Forms
           for (int counter = 0; counter < formControlNames.Count; counter++)
           {
             condition = new Condition();
-            condition.ControlType = SourceControlType.FormVariable;
+            condition.ControlType = SourceControlType.Text;
             condition.Source = ValueSource.Inline;
             condition.Operator = "EQUALS";
             condition.Value = "True";
             condition.FieldType = SourceDataType.BooleanVariable;
-            // Each condition checks the control's IsValid form variable equals "True".
+            // Each condition checks that the control's IsValid, which the return of its Validate_
+            // action sets (a form field, Number.IsValid), equals "True".
             condition.Id = formControlNames[counter] + ".IsValid";
 
             if (formControlNames[counter] != lastElementInList)
