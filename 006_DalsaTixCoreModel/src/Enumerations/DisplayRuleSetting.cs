@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         ToggleExpand = 14,
         [System.Runtime.Serialization.EnumMember]
-        Hide = 15,
+        Hide = Hidden,
         [System.Runtime.Serialization.EnumMember]
         Locked = 16,
         [System.Runtime.Serialization.EnumMember]

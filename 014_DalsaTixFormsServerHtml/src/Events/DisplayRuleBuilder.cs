@@ -220,11 +220,26 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 foreach (DisplaySetting setting in displayRule.DisplaySettingsFalse)
                 {
-                    this.ApplySetting(settingBuilder, setting);
+                    this.ApplySetting(settingBuilder, setting.Setting == DisplayRuleSetting.OpposingSwitch ? OpposingSetting(displayRule, setting) : setting);
                 }
             }
 
             return settingBuilder.ToString();
+        }
+
+        /// <summary>
+        /// The setting that OpposingSwitch stands for: the opposite of what the rule's true settings give the same
+        /// control (Show and Hidden switch over). A control that they neither show nor hide keeps its state.
+        /// </summary>
+        private static DisplaySetting OpposingSetting(DisplayRule displayRule, DisplaySetting setting)
+        {
+            DisplaySetting whenTrue = displayRule.DisplaySettings == null ? null : displayRule.DisplaySettings.Find(s => s.Id == setting.Id);
+            if (whenTrue == null || (whenTrue.Setting != DisplayRuleSetting.Show && whenTrue.Setting != DisplayRuleSetting.Hidden))
+            {
+                return setting;
+            }
+
+            return new DisplaySetting { Id = setting.Id, ControlType = setting.ControlType, Setting = whenTrue.Setting == DisplayRuleSetting.Show ? DisplayRuleSetting.Hidden : DisplayRuleSetting.Show };
         }
 
         /// <summary>

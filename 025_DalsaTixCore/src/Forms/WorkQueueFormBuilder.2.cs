@@ -1091,20 +1091,20 @@ namespace DalsaTix.Core.Forms
                 Value = "7",
                 Source = ValueSource.Inline,
                 LogicalOperator = "OR",
-                ControlType = SourceControlType.Label,
+                ControlType = SourceControlType.FormVariable,
                 FieldType = SourceDataType.DateTimeOffset
             });
             // Either of the two WQFieldType values satisfies this rule, because the first
             // condition carries the "OR" joiner. Both values are compared as text against the
-            // label's content, so they must match the field type text that SetWorkQueueFieldType
-            // writes into WQFieldType.
+            // WQFieldType form variable, so they must match the field type text that
+            // SetWorkQueueFieldType writes into it.
             showHideTimeFormatLabel.Rule.Conditions.Add(new Condition()
             {
                 Id = "WQFieldType",
                 Operator = "EQUALS",
                 Value = "32763",
                 Source = ValueSource.Inline,
-                ControlType = SourceControlType.Label,
+                ControlType = SourceControlType.FormVariable,
                 FieldType = SourceDataType.DateTimeOffset
             });
             showHideTimeFormatLabel.Rule.DisplaySettings = new DisplaySettingCollection();
