@@ -57,6 +57,7 @@ namespace DalsaTix.FormsServer.Html.Forms
 				case FormType.Task:
 				case FormType.MFPTakeActivityForm:
 				case FormType.MFPScanCNJForm:
+				case FormType.MFPWorkQueueForm:
 				case FormType.Entity:
 					// Forms that are touch enabled get the touch deployer, and all others get the
 					// simple one; a null form falls back to the simple deployer.

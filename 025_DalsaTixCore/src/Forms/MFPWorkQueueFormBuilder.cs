@@ -959,9 +959,9 @@ namespace DalsaTix.Core.Forms
             {
                 foreach (FormEvent formEvent in butConfigure.FormControlEvents)
                 {
-                    if (formEvent.EventType == FormEventType.Clicked)
+                    if (formEvent.EventType == FormEventType.Tap)
                     {
-                        // Existing clear and getWorkQueue entries on the Click event are removed
+                        // Existing clear and getWorkQueue entries on the Tap event are removed
                         // and re-added, so they point at the current identities and clear runs
                         // before reload. This only happens when the button already has events; a
                         // new button gets no click actions here.

@@ -139,6 +139,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             }
 
 
+                        case FormControlType.TouchTable:
                         case FormControlType.Table:
                             {
                                 d = new TableControlDeployer (cellOrientation, formControl, events, form, theme, formTargetDevice);
