@@ -199,8 +199,8 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     sb.Append("SELECT MAX(VERSION) AS VER, VALID_FROM, VALID_TO FROM BUSINESS_PROCESS WHERE PROCESS_ID = @ProcessId  ");
                 }
-                // Created and All apply no status filter. Any other value adds a STATUS condition,
-                // but the @Status parameter is added only for Checkout.
+                // Created and All apply no status filter. Any other value adds a STATUS condition
+                // on @Status.
                 if (status == ProcessStatusType.Created || status == ProcessStatusType.All)
                 {
                     sb.Append(" GROUP BY PROCESS_ID, VALID_FROM, VALID_TO ");
@@ -222,7 +222,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand command = database.GetSqlStringCommand(sb.ToString());
                 database.AddInParameter(command, "@ProcessId", DbType.Binary,
                                         BinaryConverter.ConvertStringToByte(identity.Id));
-                if (status == ProcessStatusType.Checkout)
+                if (status != ProcessStatusType.Created && status != ProcessStatusType.All)
                 {
                     database.AddInParameter(command, "@Status", DbType.Int16, (int)status);
                 }

@@ -48,37 +48,37 @@ namespace DalsaTix.Core.Model.Enumerations
         New = 4,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        Active = 5,
+        Active = Released,
         [EnumMember]
-        All = 6,
+        All = None,
         [EnumMember]
-        Available = 7,
+        Available = Released,
         [EnumMember]
         AwaitingApproval = Awaiting,
         [EnumMember]
         Baseline = 9,
         [EnumMember]
-        CheckedIn = 10,
+        CheckedIn = Saved,
         [EnumMember]
-        Checkin = 11,
+        Checkin = Saved,
         [EnumMember]
-        Checkout = 12,
+        Checkout = Released,
         [EnumMember]
         Completed = 13,
         [EnumMember]
-        Created = 14,
+        Created = None,
         [EnumMember]
         Current = 15,
         [EnumMember]
         Deployed = 16,
         [EnumMember]
-        Designer = 17,
+        Designer = Saved,
         [EnumMember]
-        Development = 18,
+        Development = Saved,
         [EnumMember]
         Disabled = 19,
         [EnumMember]
-        Edited = 20,
+        Edited = Saved,
         [EnumMember]
         Enabled = 21,
         [EnumMember]
@@ -86,41 +86,41 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Finalized = 23,
         [EnumMember]
-        InDevelopment = 24,
+        InDevelopment = Saved,
         [EnumMember]
         InEdit = 25,
         [EnumMember]
-        InProgress = 26,
+        InProgress = Saved,
         [EnumMember]
         Latest = 27,
         [EnumMember]
-        Live = 28,
+        Live = None,
         [EnumMember]
         Ongoing = 30,
         [EnumMember]
         Pending = 31,
         [EnumMember]
-        Prod = 32,
+        Prod = Released,
         [EnumMember]
-        ProdActive = 33,
+        ProdActive = Released,
         [EnumMember]
-        Production = 34,
+        Production = Released,
         [EnumMember]
-        Published = 35,
+        Published = Released,
         [EnumMember]
         Ready = 36,
         [EnumMember]
         Realtime = 37,
         [EnumMember]
-        Saved_Or_Released = 39,
+        Saved_Or_Released = None,
         [EnumMember]
-        Unknown = 40,
+        Unknown = None,
         [EnumMember]
-        Unreleased = 41,
+        Unreleased = Saved,
         [EnumMember]
-        WorkInProgress = 42,
+        WorkInProgress = Saved,
         [EnumMember]
-        Both = 43,
+        Both = None,
         [EnumMember]
         Invalid = 44,
         [EnumMember]
@@ -128,13 +128,13 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NeedsUpdating = 46,
         [EnumMember]
-        Official = 47,
+        Official = Released,
         [EnumMember]
         Open = 48,
         [EnumMember]
-        Publish = 49,
+        Publish = Released,
         [EnumMember]
-        Working = 50,
+        Working = Saved,
         [EnumMember]
         ACTIVE = Active,
         [EnumMember]
@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Test = 57,
         [EnumMember]
-        Undefined = 58,
+        Undefined = None,
         [EnumMember]
         UnderConstruction = 59,
         [EnumMember]
