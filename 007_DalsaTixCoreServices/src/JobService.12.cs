@@ -295,7 +295,7 @@ namespace DalsaTix.Core.Services
                 catch (UserException ex)
                 {
                     // Case not found with case reference number
-                    if (ex.ErrorCode != ErrorCode.JSInvalidCaseReference)
+                    if (ex.ErrorCode != ErrorCode.JSInvalidCaseReference && ex.ErrorCode != ErrorCode.PmCaseNotExists)
                         throw;
                 }
                 if (caseJobId != null)

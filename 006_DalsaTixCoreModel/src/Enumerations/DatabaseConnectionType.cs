@@ -29,23 +29,23 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         AllDatabases = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
-        ArchiveFallback = 64,
+        ArchiveFallback = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
-        CONSTANT_ARCHIVED_COMPLETED = 2048,
+        CONSTANT_ARCHIVED_COMPLETED = Archive,
         [System.Runtime.Serialization.EnumMember]
         ConnectAll = 8192,
         [System.Runtime.Serialization.EnumMember]
-        Default = 16384,
+        Default = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
         History = Archive,
         [System.Runtime.Serialization.EnumMember]
         LiveAndHistory = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
-        LiveDBHoldJob = 131072,
+        LiveDBHoldJob = Live,
         [System.Runtime.Serialization.EnumMember]
         Local = Live,
         [System.Runtime.Serialization.EnumMember]
-        MainArchive = 8388608,
+        MainArchive = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
         None = 33554432,
         [System.Runtime.Serialization.EnumMember]
@@ -53,46 +53,46 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         Auto = 67108865,
         [System.Runtime.Serialization.EnumMember]
-        Backup = 67108866,
+        Backup = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
-        HistoryConnection = 67108867,
+        HistoryConnection = Archive,
         [System.Runtime.Serialization.EnumMember]
-        HistoryDB = 67108868,
+        HistoryDB = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
         ReadOnly = 67108871,
         [System.Runtime.Serialization.EnumMember]
-        Session = 67108872,
+        Session = Live,
         [System.Runtime.Serialization.EnumMember]
-        All = 67108873,
+        All = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
-        Business = 67108874,
+        Business = Live,
         [System.Runtime.Serialization.EnumMember]
-        Commit = 67108875,
+        Commit = Live,
         [System.Runtime.Serialization.EnumMember]
-        Current = 67108876,
+        Current = Live,
         [System.Runtime.Serialization.EnumMember]
-        LiveAndHistoryViews = 67108877,
+        LiveAndHistoryViews = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
-        LiveViews = 67108878,
+        LiveViews = Live,
         [System.Runtime.Serialization.EnumMember]
-        NonTransactional = 67108879,
+        NonTransactional = Live,
         [System.Runtime.Serialization.EnumMember]
         NormalConnection = 67108880,
         [System.Runtime.Serialization.EnumMember]
-        PersistAndHistory = 67108881,
+        PersistAndHistory = LiveAndArchive,
         [System.Runtime.Serialization.EnumMember]
-        ReadWrite = 67108882,
+        ReadWrite = Live,
         [System.Runtime.Serialization.EnumMember]
         Reporting = 67108883,
         [System.Runtime.Serialization.EnumMember]
         Runtime = 67108884,
         [System.Runtime.Serialization.EnumMember]
-        Shared = 67108885,
+        Shared = Live,
         [System.Runtime.Serialization.EnumMember]
         Started = 67108886,
         [System.Runtime.Serialization.EnumMember]
-        Transactional = 67108887,
+        Transactional = Live,
         [System.Runtime.Serialization.EnumMember]
-        Workflow = 67108888,
+        Workflow = Live,
     }
 }
