@@ -53,7 +53,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AllActiveGroups = 17,
         [EnumMember]
-        AllAssigned = 18,
+        AllAssigned = CombinedWorkQueue,
         [EnumMember]
         AllAvailableUsers = 19,
         [EnumMember]
@@ -69,7 +69,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         App = 25,
         [EnumMember]
-        AssignedResources = 26,
+        AssignedResources = AssignedResource,
         [EnumMember]
         AssignedToResource = 27,
         [EnumMember]

@@ -76,7 +76,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 			// These fields are overwritten on every call and are read by the helpers that build
 			// this query, so each call resets the shared state before generating.
 			activityStatuses = string.Format( CultureInfo.InvariantCulture, "({0} , {1} , {2})", ( short ) ResourceStatus.Enabled, ( short ) ResourceStatus.Loan, ( short ) ResourceStatus.Disabled );
-			activeJobStatus = string.Format( CultureInfo.InvariantCulture, "({0})", ( short ) LiveActivityStatus.Active );
+			activeJobStatus = string.Format( CultureInfo.InvariantCulture, "({0})", ( short ) JobStatus.Active );
 
 			StringBuilder sql = new StringBuilder();
 			// The work queue always applies skill usage, whatever the caller passed in. This
@@ -139,7 +139,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 			ArgumentValidator.ValidateForNotNull( "activityFilter", activityFilter );
 
 			activityStatuses = string.Format( CultureInfo.InvariantCulture, "({0} , {1} , {2})", ( short ) ResourceStatus.Enabled, ( short ) ResourceStatus.Loan, ( short ) ResourceStatus.Disabled );
-			activeJobStatus = string.Format( CultureInfo.InvariantCulture, "({0})", ( short ) LiveActivityStatus.Active );
+			activeJobStatus = string.Format( CultureInfo.InvariantCulture, "({0})", ( short ) JobStatus.Active );
 			inactiveResource = string.Format( CultureInfo.InvariantCulture, "{0}", ( short ) ResourceStatus.Disabled );
 
 			// The skill mode, security flag and resource set are stored in fields so the clause
