@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using System.ServiceModel;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Interfaces.Services;
@@ -21,6 +24,7 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Services;
+using DalsaTix.Integration.Common.ErrorHandling;
 using Tests.Common;
 using Xunit;
 using Rule = DalsaTix.Core.Model.Rules.Rule;
@@ -43,7 +47,10 @@ namespace Tests.CoreServices
         private Dictionary<short, NodeType> nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.EndPoint } };
         private List<Tuple<short, short>> links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3) };
 
-        internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK");
+        internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK", "CASE_INSTANCE");
+
+        /// <summary>The process's type: an ordinary process, or the case definition of the case tests.</summary>
+        private ProcessType processType = ProcessType.BusinessProcess;
 
         internal RecordingDatabase Recording { get; private set; }
 
@@ -51,11 +58,11 @@ namespace Tests.CoreServices
         {
             this.Database.Joined["ARCHIVE_TO_PI"] = (short)0;
             this.Database.Joined["MACHINE_NAME"] = "M";
-            this.Database.Joined["PROCESS_TYPE"] = (short)ProcessType.BusinessProcess;
             this.Database.Joined["CATEGORY_ID"] = new byte[16];
             DependencyInjector.Uninitialize();
             Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = User });
-            ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
+            // The server's SLA indicators as it is installed with them: level 0 (on time) at least.
+            ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975", ServerEntity = new ServerSettingsServerEntity { SLA = new SLAStatusCollection { new SLAStatus { Level = 0, IsIncluded = true } } } });
         }
 
         public void Dispose()
@@ -192,6 +199,41 @@ namespace Tests.CoreServices
             }, states);
         }
 
+        [Fact]
+        public void AJobOfAProcessGivenWithoutAVersionStartsOnItsReleasedVersion()
+        {
+            this.Run(() => new JobService().CreateJob(Session, new ProcessIdentity { Id = this.processId }, new ProcessInitialization(), DataFormat.Default));
+
+            Assert.Equal(1.0, Convert.ToDouble(Assert.Single(this.Database["JOB"])["VERSION"]));
+        }
+
+        [Fact]
+        public void ARunningCasesPropertiesAndSummaryAreFound()
+        {
+            this.processType = ProcessType.CaseDefinition;
+            this.Run(() =>
+            {
+                JobIdentity job = new JobService().CreateNewCase(Session, new ProcessIdentity { Id = this.processId }, "C-1", new ProcessInitialization(), DataFormat.Default);
+                Assert.Equal(job.Id, new JobService().GetJobProperties(Session, job, null, DataFormat.Default).JobIdentity.Id);
+                Assert.Equal((JobStatus)Convert.ToInt16(Assert.Single(this.Database["JOB"])["JOB_STATUS"]), new CaseService().GetCaseSummary(Session, new CaseIdentity { CaseId = job.Id }).Status);
+            });
+        }
+
+        [Fact]
+        public void ACaseReferenceInUseIsRefusedAndANewOneTaken()
+        {
+            this.processType = ProcessType.CaseDefinition;
+            this.Run(() =>
+            {
+                new JobService().CreateNewCase(Session, new ProcessIdentity { Id = this.processId }, "C-1", new ProcessInitialization(), DataFormat.Default);
+                Assert.Equal(ErrorCode.CreateCaseRefExists.ToString(), Assert.ThrowsAny<FaultException<CustomExceptionDetail>>(() => new JobService().CreateNewCase(Session, new ProcessIdentity { Id = this.processId }, "C-1", new ProcessInitialization(), DataFormat.Default)).Message);
+                new JobService().CreateNewCase(Session, new ProcessIdentity { Id = this.processId }, "C-2", new ProcessInitialization(), DataFormat.Default);
+            });
+
+            Assert.Equal(new[] { "C-1", "C-2" }, this.Database["CASE_INSTANCE"].Select(r => (string)r["CASE_REFERENCE"]));
+            Assert.Equal(2, this.Database["JOB"].Count);
+        }
+
         /// <summary>The names of the nodes in a job's history, in order.</summary>
         private IEnumerable<string> HistoryOf(Dictionary<string, object> job) =>
             this.Database["JOB_HISTORY"].Where(h => ((byte[])h["JOB_ID"]).SequenceEqual((byte[])job["JOB_ID"])).Select(h => (string)h["NODE_NAME"]);
@@ -233,6 +275,7 @@ namespace Tests.CoreServices
         /// </summary>
         internal void Run(Action action)
         {
+            this.Database.Joined["PROCESS_TYPE"] = (short)this.processType;
             using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
                 .Host<IJobService>("JobService").On("EvaluateAndProcessJob", a => { new JobService().EvaluateAndProcessJob((string)a[0], (JobEvaluationInput)a[1]); return null; }))
             using (this.Recording = new RecordingDatabase { Rows = c => this.Database.TableOf(c) != null ? this.Database.Read(c) : this.Answer(c), Changed = c => this.Database.TableOf(c) != null ? this.Database.Write(c) : 1 })
@@ -244,7 +287,8 @@ namespace Tests.CoreServices
         /// <summary>
         /// The rows the program's own writes leave in the tables named, kept as SQL Server would keep them: INSERT adds a row of
         /// its columns, UPDATE and DELETE change the rows their WHERE matches (on the columns' values; other conditions hold),
-        /// SELECT answers with the columns it lists; a command naming a parameter that it does not bind fails as on SQL Server.
+        /// SELECT answers with the columns it lists (aggregates without GROUP BY with one row); a command naming a parameter that
+        /// it does not bind fails as on SQL Server, and so do the reads the tests answer (Answer).
         /// </summary>
         internal sealed class Store
         {
@@ -266,7 +310,7 @@ namespace Tests.CoreServices
             /// <summary>The table a command works on, when it is one of the store's.</summary>
             public string TableOf(DbCommand command)
             {
-                Match m = Regex.Match(command.CommandText, @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match m = Regex.Match(command.CommandText, @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(?:\{OJ\s+)?(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 return m.Success && tables.ContainsKey(m.Groups[1].Value) ? m.Groups[1].Value : null;
             }
 
@@ -316,7 +360,25 @@ namespace Tests.CoreServices
                 }
 
                 string[] columns = Split(Regex.Match(sql, @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value);
-                return Project(columns, tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))));
+                var matched = tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))).ToList();
+                if (columns.All(c => Regex.IsMatch(c, @"^(SUM|MAX|MIN|COUNT)\s*\(", RegexOptions.IgnoreCase)) && !Regex.IsMatch(sql, @"\sGROUP\s+BY\s", RegexOptions.IgnoreCase))
+                {
+                    // Aggregates without GROUP BY answer one row, over no rows too (NULL, COUNT 0).
+                    return RecordingDatabase.Row(columns.Select(c => Aggregate(c, matched)).ToArray());
+                }
+
+                return Project(columns, matched);
+            }
+
+            private static object Aggregate(string item, List<Dictionary<string, object>> rows)
+            {
+                Match m = Regex.Match(item, @"^(\w+)\s*\(\s*(?:\w+\.)?([\w*]+)\s*\)", RegexOptions.IgnoreCase);
+                var values = rows.Select(r => r.TryGetValue(m.Groups[2].Value, out object v) ? v : DBNull.Value).Where(v => v != DBNull.Value).ToList();
+                string function = m.Groups[1].Value.ToUpperInvariant();
+                return function == "COUNT" ? (m.Groups[2].Value == "*" ? rows.Count : values.Count)
+                    : values.Count == 0 ? DBNull.Value
+                    : function == "SUM" ? values.Sum(v => Convert.ToDouble(v))
+                    : function == "MAX" ? values.OrderBy(v => v).Last() : values.OrderBy(v => v).First();
             }
 
             private DataTable Project(IEnumerable<string> items, IEnumerable<Dictionary<string, object>> rows)
@@ -403,7 +465,7 @@ namespace Tests.CoreServices
             }
 
             /// <summary>The command's text, once each parameter it names is bound.</summary>
-            private static string Bound(DbCommand command)
+            internal static string Bound(DbCommand command)
             {
                 foreach (Match m in Regex.Matches(command.CommandText, @"@[\w@]+"))
                 {
@@ -442,15 +504,16 @@ namespace Tests.CoreServices
 
         private DataTable Answer(DbCommand command)
         {
-            string sql = command.CommandText;
+            string sql = Store.Bound(command);
             var rule = new Rule { Script = "¬APPROVED¬ = true" };
             rule.RuleInputs.Add(new RuleInput { Id = "APPROVED", VariableType = VariableType.Bool });
             byte[] owner = BinaryConverter.ConvertStringToByte(this.processId);
             Func<string, VariableType, object, object[]> variable = (id, type, value) => new object[] { id, (short)type, false, id, DBNull.Value, DBNull.Value, DBNull.Value, owner, false, DBNull.Value, value, DBNull.Value };
             short node = command.Parameters.Cast<DbParameter>().Where(p => string.Equals(p.ParameterName.Replace("_", string.Empty), "@NodeId", StringComparison.OrdinalIgnoreCase)).Select(p => Convert.ToInt16(p.Value)).FirstOrDefault();
-            return sql.StartsWith("SELECT MAX(VERSION) AS VER, VALID_FROM, VALID_TO") ? RecordingDatabase.Row(1.0, DBNull.Value, DBNull.Value, "Flow")
-                : sql.Contains("CAPTURE_ENABLED, BP1.SETTINGS_XML") ? Row(38, 0, BinaryConverter.ConvertStringToByte(this.processId), 1, "Flow", 2, 0.0, 3, 0, 4, false, 5, (short)ProcessType.BusinessProcess, 8, new byte[16], 10, (short)0, 12, 0.0, 13, 0, 14, 0, 15, 0, 16, 0, 17, (short)1, 20, false, 22, (short)0, 24, false, 25, false, 26, false, 27, false)
-                : sql.Contains("hasdocumentset)[1]', 'nvarchar(5)') FROM BUSINESS_PROCESS") ? RecordingDatabase.Row(false, false, false, (short)0, DBNull.Value, (short)1, (short)ProcessType.BusinessProcess, DBNull.Value, false, false, false, false, false, false, "Flow", DBNull.Value)
+            // The process's one version (1) is released.
+            return sql.StartsWith("SELECT MAX(VERSION) AS VER, VALID_FROM, VALID_TO") ? (!command.Parameters.Contains("@Status") || Convert.ToInt16(command.Parameters["@Status"].Value) == (short)ProcessStatusType.Released ? RecordingDatabase.Row(1.0, DBNull.Value, DBNull.Value, "Flow") : new DataTable())
+                : sql.Contains("CAPTURE_ENABLED, BP1.SETTINGS_XML") ? Row(38, 0, BinaryConverter.ConvertStringToByte(this.processId), 1, "Flow", 2, 0.0, 3, 0, 4, false, 5, (short)this.processType, 8, new byte[16], 10, (short)0, 12, 0.0, 13, 0, 14, 0, 15, 0, 16, 0, 17, (short)1, 20, false, 22, (short)0, 24, false, 25, false, 26, false, 27, false)
+                : sql.Contains("hasdocumentset)[1]', 'nvarchar(5)') FROM BUSINESS_PROCESS") ? RecordingDatabase.Row(false, false, false, (short)0, DBNull.Value, (short)1, (short)this.processType, DBNull.Value, false, false, false, false, false, false, "Flow", DBNull.Value)
                 : sql.Contains("START_NODE_STATUS = 1") ? Rows(this.links.Where(l => l.Item1 == 1).Select(l => new object[] { (short)this.nodes[l.Item2], l.Item2 }))
                 : sql.Contains("SELECT NODE_TYPE, NODE_ID") && sql.Contains("AND NODE_ID = @NODE_ID") ? RecordingDatabase.Row((short)this.nodes[node], node)
                 : sql.Contains("SELECT NODE_TYPE, DESTINATION_ID") ? Rows(this.links.Where(l => l.Item1 == node).Select(l => new object[] { (short)this.nodes[l.Item2], l.Item2 }))
@@ -466,6 +529,7 @@ namespace Tests.CoreServices
                 : sql.Contains("VARIABLE.VAR_TYPE ,VARIABLE.VAR_VALUE,VARIABLE.DISPLAY_NAME,ACTIVITY_VARIABLE.BASE_VARIABLE_TYPE") && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row("APPROVED", (short)VariableType.Bool, DBNull.Value, "APPROVED", (short)VariableType.Bool)
                 : sql.Contains("AV.INPUT_OUTPUT = @InputVars") && node == 2 && this.nodes.ContainsValue(NodeType.Decision) ? RecordingDatabase.Row("APPROVED", (short)VariableType.Bool, "APPROVED", owner, (short)1)
                 : sql.StartsWith("SELECT RESOURCE_NAME from AW_RESOURCE") ? RecordingDatabase.Row("Ann")
+                : sql.Contains("SELECT TARGET_DURATION_IN_SECONDS, FORM, FORM_SECTIONS") ? RecordingDatabase.Row(0, string.Empty, string.Empty)
                 : sql.Contains("SELECT SETTINGS_XML") ? RecordingDatabase.Row(new BusinessProcessSettings().ConvertToXml())
                 : sql.Contains("ASSOCIATED_CASE_PROCESS_ID FROM") ? RecordingDatabase.Row(DBNull.Value)
                 : sql.Contains("FROM DATA_MODEL") ? RecordingDatabase.Row(new byte[16], 1.0, 0, DBNull.Value, "Set", "", new DataModelData().ConvertToXml(), DateTime.Now, new byte[16], DBNull.Value, DBNull.Value)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using DalsaTix.Common.Caching;
@@ -72,7 +73,7 @@ namespace Tests.CoreServices
         private void Open()
         {
             DependencyInjector.Uninitialize();
-            ServerSettingsCache.UpdateItem(new ServerSettings { ServerEntity = new ServerSettingsServerEntity { UseSecurityKeyForResourcePasswords = true, SecurityKey = Key }, CaptureSettings = "<CEBPM_Settings/>" });
+            ServerSettingsCache.UpdateItem(new ServerSettings { ServerEntity = new ServerSettingsServerEntity { UseSecurityKeyForResourcePasswords = true, SecurityKey = Key, SLA = new SLAStatusCollection { new SLAStatus { Level = 0, IsIncluded = true } } }, CaptureSettings = "<CEBPM_Settings/>" });
             database = new RecordingDatabase { Rows = Read, Changed = Write };
         }
 
@@ -115,23 +116,7 @@ namespace Tests.CoreServices
         [Fact]
         public void TheWorkQueueListsTheUsersLiveActivityWithTheDefaultFilter()
         {
-            // A job of the ordinary process "Flow" reaches its activity "Review" (node 2), which a supervisor (the system
-            // resource there) allocates to Ann.
-            var flow = new JobLifecycleTests();
-            flow.Run(() =>
-            {
-                flow.CreateJob();
-                var rows = flow.Recording.Rows;
-                var changed = flow.Recording.Changed;
-                flow.Recording.Rows = c => c.CommandText.StartsWith("SELECT RES1.RESOURCE_TYPE, RES1.SKILL_LEVEL_MAX") ? Row((short)ResourceType.User, 1, 10, 1, "ann", 0.0, 0.0, (short)0, DBNull.Value, new byte[16], (short)0, DBNull.Value, DBNull.Value, DBNull.Value, DateTime.Now, DBNull.Value, 3600.0, 3600.0, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value)
-                    : c.CommandText.StartsWith("SELECT RESOURCE_NAME from AW_RESOURCE") ? Row("ann") : rows(c);
-                flow.Recording.Changed = c => c.CommandText.StartsWith("INSERT INTO LIVE_ACTIVITY_RESOURCE") ? this.allocated.Write(c) : changed(c);
-                string job = BinaryConverter.ConvertByteToString((byte[])Assert.Single(flow.Database["JOB"])["JOB_ID"]);
-                new ActivityService().AllocateActivity(Supervisor, new ResourceIdentity { Id = Ann }, new JobActivityIdentity { JobId = job, NodeId = 2 });
-            });
-            flow.Dispose();
-            this.live = flow.Database;
-            this.Open();
+            this.AllocateReviewToAnn();
 
             // The filter as constructed, with the page size a caller gives (its constructor's 0 asks for no row).
             string session = LogOn("secret");
@@ -147,6 +132,54 @@ namespace Tests.CoreServices
             Assert.Equal("Review", Assert.Single(typed.Result.JobActivitySummaryCollection).NodeName);
         }
 
+        [Fact]
+        public void AUsersCombinedWorkQueueListsHerMfpReadyActivity()
+        {
+            this.AllocateReviewToAnn();
+            this.live["LIVE_ACTIVITY"].ForEach(a => a["MFP_READY"] = (short)MFPReady.Ready);
+
+            // As the device's scan list asks it (060 TaldeRoScanActivityDestination): Ann is a user, not a manager.
+            var queue = new ActivityService().GetWorkQueue(LogOn("secret"), new JobActivityFilter { MaxActivitiesCount = 10, UseCombinedWorkQueue = true, MFPFilterCriteria = MFPFilterCriteriaType.ItemsReadyForCompletion });
+
+            Assert.Equal("Review", Assert.Single(queue.JobActivitySummaryCollection).NodeName);
+        }
+
+        [Fact]
+        public void TheWorkQueueOverviewCountsTheRunningJobsActivity()
+        {
+            this.AllocateReviewToAnn();
+
+            // Ann's individual workload as 025 ResourceSkillProcessor asks it of the work queue reader.
+            var filter = new JobActivityFilter { GetWorkloadData = true, UseResourceId = true, GetIndividualWorkQueue = true, UseStartDate = true, StartDateTime = DateTime.Today };
+            filter.ResourceId.Id = Ann;
+            var overview = new DalsaTix.Core.WorkQueue.WorkQueueReader().GetWorkQueueOverview(new ResourceIdentity { Id = Ann }, filter);
+
+            Assert.Equal(1, overview.IndividualActivityCount);
+        }
+
+        /// <summary>
+        /// A job of the ordinary process "Flow" reaches its activity "Review" (node 2), which a supervisor (the system resource
+        /// there) allocates to Ann; the tests' server and database as they start then.
+        /// </summary>
+        private void AllocateReviewToAnn()
+        {
+            var flow = new JobLifecycleTests();
+            flow.Run(() =>
+            {
+                flow.CreateJob();
+                var rows = flow.Recording.Rows;
+                var changed = flow.Recording.Changed;
+                flow.Recording.Rows = c => c.CommandText.StartsWith("SELECT RES1.RESOURCE_TYPE, RES1.SKILL_LEVEL_MAX") ? Row((short)ResourceType.User, 1, 10, 1, "ann", 0.0, 0.0, (short)0, DBNull.Value, new byte[16], (short)0, DBNull.Value, DBNull.Value, DBNull.Value, DateTime.Now, DBNull.Value, 3600.0, 3600.0, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value)
+                    : c.CommandText.StartsWith("SELECT RESOURCE_NAME from AW_RESOURCE") ? Row("ann") : rows(c);
+                flow.Recording.Changed = c => c.CommandText.StartsWith("INSERT INTO LIVE_ACTIVITY_RESOURCE") ? this.allocated.Write(c) : changed(c);
+                string job = BinaryConverter.ConvertByteToString((byte[])Assert.Single(flow.Database["JOB"])["JOB_ID"]);
+                new ActivityService().AllocateActivity(Supervisor, new ResourceIdentity { Id = Ann }, new JobActivityIdentity { JobId = job, NodeId = 2 });
+            });
+            flow.Dispose();
+            this.live = flow.Database;
+            this.Open();
+        }
+
         private string LogOn(string withPassword) => users.LogOnWithPassword(new UserIdentityWithPassword { UserId = "ann", Password = withPassword }).SessionId;
 
         /// <summary>
@@ -159,7 +192,9 @@ namespace Tests.CoreServices
             queue.Joined["RESOURCE_NAME"] = "ann";
             queue.Joined["RESOURCE_TYPE"] = (short)ResourceType.User;
             queue.Joined["PENDING_TIME,GETDATE())"] = 0; // DATEDIFF(SECOND, LIVE_ACTIVITY.PENDING_TIME, GETDATE()) of an activity just pending
-            string asked = BinaryConverter.ConvertByteToString((byte[])command.Parameters["@DBParam0@"].Value);
+            // The resource asked for, bound (the work queue) or written into the query (the overview).
+            string asked = command.Parameters.Contains("@DBParam0@") ? BinaryConverter.ConvertByteToString((byte[])command.Parameters["@DBParam0@"].Value)
+                : Regex.Match(command.CommandText, @"LIVE_ACTIVITY_RESOURCE\.RESOURCE_ID IN \(0x(\w+)\)").Groups[1].Value;
             foreach (var activity in this.live["LIVE_ACTIVITY"])
             {
                 foreach (var resource in this.allocated["LIVE_ACTIVITY_RESOURCE"].Where(r => Same(r, activity, "JOB_ID") && Same(r, activity, "NODE_ID") && BinaryConverter.ConvertByteToString((byte[])r["RESOURCE_ID"]) == asked))
@@ -235,7 +270,7 @@ namespace Tests.CoreServices
                 return Row(password);
             }
 
-            if (sql.Contains("LIVE_ACTIVITY_RESOURCE.RESOURCE_ID IN (@DBParam0@)"))
+            if (sql.Contains("LIVE_ACTIVITY_RESOURCE.RESOURCE_ID IN (@DBParam0@)") || Regex.IsMatch(sql, @"LIVE_ACTIVITY_RESOURCE\.RESOURCE_ID IN \(0x\w+\)"))
             {
                 return Queue(command);
             }
