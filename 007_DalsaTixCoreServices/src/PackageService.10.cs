@@ -400,7 +400,7 @@ namespace DalsaTix.Core.Services
 			var exportedItems = new SpaExportedItemCollection();
 			foreach (KeyValuePair<string, string> file in new SpaPackageReader().GetDetailsFromPackage(streamData, folderName))
 			{
-				exportedItems.Add(new SpaExportedItem { FileName = "/" + folderName + "/" + file.Key, Xml = file.Value });
+				exportedItems.Add(new SpaExportedItem { FileName = file.Key, Xml = file.Value });
 			}
 
 			return exportedItems;

@@ -225,10 +225,10 @@ namespace DalsaTix.Core.SpaPackage
         #region GetDetailsFromPackage
         public Dictionary<string, string> GetDetailsFromPackage(Stream package, string folderName)
         {
-            // Reads entries of the given folder from the package stream into a name-to-content
-            // dictionary. The stream is passed as is, so its position and disposal stay with the
-            // caller.
-            return new PackageHelper().ExtractPackageToStringCollection(package, folderName);
+            // Reads the package's file at the given path (or each file under that folder) into a
+            // path-to-content dictionary. The stream is passed as is, so its position and disposal
+            // stay with the caller.
+            return new PackageHelper().ExtractFileToStringCollection(package, folderName);
         }
         #endregion
 
