@@ -224,7 +224,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Main = 84,
         [EnumMember]
-        Maps = 85,
+        Maps = BusinessProcess,
         [EnumMember]
         New = 86,
         [EnumMember]
