@@ -228,7 +228,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         EntityDefinition,
         [EnumMember]
-        ProcessDefinition = 79,
+        ProcessDefinition = Process,
         [EnumMember]
         WebServiceReference = 82,
         [EnumMember]
