@@ -403,6 +403,131 @@ namespace DalsaTix.Core.Model.Nodes
 
         #region Public members
 
+        /// <summary>
+        /// Writes the node (nodedata) and then its activitydata, in the order of 025's ActivityDataXml, with what
+        /// ConvertFromXml and NodeCollection.ConvertFromXml read back; a derived activity hands its own part (script,
+        /// .NET, web service, new job, XML, data access ... settings) over in the export options before it calls this.
+        /// </summary>
+        public override XmlData ConvertToXml(XmlData existingXmlData, object options)
+        {
+            base.ConvertToXml(existingXmlData, options);
+            ProcessExportOptions exportOptions = (ProcessExportOptions)options;
+            XmlDocument document = existingXmlData.Document;
+            XmlElement activityData = document.CreateElement("activitydata");
+            Func<string, string, XmlElement> add = (name, text) =>
+            {
+                XmlElement element = document.CreateElement(name);
+                element.InnerText = text ?? string.Empty;
+                activityData.AppendChild(element);
+                return element;
+            };
+            Func<object, string> text = value => value is bool ? ((bool)value ? "1" : "0") : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            Func<Duration, string> seconds = duration => text(duration != null ? Duration.ConvertIntoSeconds(duration) : 0);
+            Action<string, string> part = (name, xml) =>
+            {
+                if (string.IsNullOrEmpty(xml))
+                {
+                    add(name, null);
+                }
+                else
+                {
+                    XmlDocumentFragment fragment = document.CreateDocumentFragment();
+                    fragment.InnerXml = xml;
+                    activityData.AppendChild(fragment);
+                }
+            };
+            SameAsResource sameAs = this.UseSameAsPrevious ? this.Resources.SameAsResource : null;
+
+            this.GetInputOutputIdsAsXml(document, activityData, exportOptions);
+            add("requiredresources", null);
+            this.GetUsableResources(existingXmlData, activityData, exportOptions);
+            XmlElement dynamicResources = add("dynamicresourcesdata", null);
+            dynamicResources.AppendChild(document.CreateElement("overwriteusableresources")).InnerText = text(this.Resources.DynamicResourcesOverwriteStatic);
+            XmlNode dynamicVariables = dynamicResources.AppendChild(document.CreateElement("dynamicresourcesvariables"));
+            foreach (ActivityResource resource in this.Resources.UsableResources)
+            {
+                if (resource.Dynamic && resource.DynamicResourceVariable != null)
+                {
+                    XmlNode variable = dynamicVariables.AppendChild(document.CreateElement("dynamicresourcesvariable"));
+                    variable.AppendChild(document.CreateElement("varid")).InnerText = resource.DynamicResourceVariable.Id;
+                    variable.AppendChild(document.CreateElement("seqassignorder")).InnerText = text(resource.SequentialOrder);
+                    variable.AppendChild(document.CreateElement("excluded")).InnerText = text(resource.Excluded);
+                }
+            }
+
+            add("targettime", seconds(this.TargetDuration));
+            add("dyntargetdurationvar", this.TargetDuration?.DynamicVariable?.Id);
+            add("delaytime", seconds(this.LagDuration));
+            add("pendingdelayduration", seconds(this.PendingDelayDuration));
+            add("expectedcost", this.ExpectedCost.ToString("0.000000", System.Globalization.CultureInfo.InvariantCulture));
+            add("securitylevel", text(this.SecurityLevel));
+            add("skilllevel", text(this.SkillLevel));
+            add("useprevioususer", text(this.UsePreviousUser));
+            add("tasktype", text((short)Enums.GetActivityTypeFromNodeType((short)this.NodeType)));
+            add("priority", text(this.Priority));
+            add("automatic", text(this.Automatic));
+            add("trackstorejvh", text(this.TrackVariableChanges));
+            add("usesameasprevious", text(sameAs != null ? Convert.ToInt32(sameAs.SameAsType) : 0));
+            add("taskid", text(sameAs != null && sameAs.SpecificActivity != null ? sameAs.SpecificActivity.Id : this.TaskId));
+            add("usesameasprevioustype", sameAs != null ? text(Convert.ToInt32(sameAs.SpecificActivityResourceType)) : text(this.UseSameAsPreviousType));
+            add("fixedcost", this.FixedCost.ToString("0.000000", System.Globalization.CultureInfo.InvariantCulture));
+            add("taskname", this.Identity.Name);
+            add("purpose", this.Purpose);
+            add("description", this.Description);
+            add("script", exportOptions.Script);
+            add("creationdate", XmlConvert.ToString(this.CreationDate, XmlDateTimeSerializationMode.RoundtripKind));
+            part("createnewjobinfo", exportOptions.CreateNewJobActivityXml);
+            add("scriptprogid", exportOptions.ScriptProgId);
+            add("preloadscript", exportOptions.PreloadScript);
+            add("assocfile", this.AssociatedFile);
+            add("designinfo", this.DesignInfo);
+            add("sleepinfo", exportOptions.SleepDuration);
+            add("jobowneridinfo", exportOptions.JobOwnerIdInfo);
+            add("jobownervaridinfo", exportOptions.JobOwnerVariableIdInfo);
+            add("dynduedatevar", this.LagDuration?.DynamicVariable?.Id);
+            this.GetActivityNotification(existingXmlData, activityData);
+            add("dotnet", null).InnerXml = exportOptions.DotNetActivityXml ?? string.Empty;
+            add("webservice", null).InnerXml = exportOptions.WebServiceActivityXml ?? string.Empty;
+            AdvancedWorkflowRules rules = this.Resources.AdvanceWorkflowRules ?? new AdvancedWorkflowRules();
+            XmlElement activityInfo = add(XmlTags.ActivityInfoTag, null);
+            activityInfo.AppendChild(document.CreateElement(XmlTags.UseAdvWorkflowRulesTag)).InnerText = text(rules.UseAdvanceWorkflowRules);
+            activityInfo.AppendChild(document.CreateElement(XmlTags.SeqActivityAssignmentTag)).InnerText = text(rules.SequentialActivityAssignment);
+            activityInfo.AppendChild(document.CreateElement(XmlTags.ConcurrentActivityAccessTag)).InnerText = text(rules.ConcurrentActivityAccess);
+            activityInfo.AppendChild(document.CreateElement(XmlTags.NoOfUsableResourcesReqTag)).InnerText = text(rules.NoOfResourcesRequired);
+            activityInfo.AppendChild(document.CreateElement(XmlTags.ExitConditionTag)).InnerText = rules.ExitCondition ?? string.Empty;
+            activityInfo.AppendChild(document.CreateElement(XmlTags.ExpandGroupsTag)).InnerText = text(rules.ExpandGroupResources);
+            activityInfo.AppendChild(document.CreateElement(XmlTags.NoOfUsableResourcesReqVarIdTag)).InnerText = rules.NoOfResourcesRequiredVariable?.Id ?? string.Empty;
+            add("poolid", text(this.ThreadPool?.Id ?? 0));
+            part("xmldata", exportOptions.XmlActivityXml);
+            part("dataaccess", exportOptions.DataAccessActivityXml);
+            part("jobvariableinfo", exportOptions.JobVariableInfoActivityXml);
+            part("getresourceinfo", exportOptions.ResourceActivityXml);
+            add("startmethod", exportOptions.StartMethod);
+            add("classnamespace", exportOptions.ClassNamespace);
+            add(XmlTags.SettingsXmlTag, this.ActivitySettings != null ? XmlConverter.ConvertToXml(this.ActivitySettings) : null);
+            add(XmlTags.ActivityRuntimeSettingsTag, text((short)this.RuntimeSetting));
+            add(XmlTags.PreconditionTextTag, this.PreconditionText);
+            add("resetlimit", text(this.ResetLimit));
+            add("activitytimedoutaction", text((short)this.ActivityTimedOutAction));
+            add("suspendreasontext", this.SuspendReasonText);
+            if (this.SuspendReasonVarId != null)
+            {
+                add("suspendreasonvarid", this.SuspendReasonVarId);
+            }
+
+            XmlElement escalations = add("bpescalations", null);
+            foreach (Trigger trigger in this.DueDateTriggers)
+            {
+                XmlNode escalation = escalations.AppendChild(document.CreateElement("bpescalation"));
+                escalation.AppendChild(document.CreateElement("bpescalationmapid")).InnerText = trigger.ExceptionMap?.Id ?? string.Empty;
+                escalation.AppendChild(document.CreateElement("bpescalationmapname")).InnerText = trigger.ExceptionMap?.Name ?? string.Empty;
+                escalation.AppendChild(document.CreateElement("bpescalationtime")).InnerText = seconds(trigger.TargetDuration);
+            }
+
+            existingXmlData.Xml += activityData.OuterXml;
+            return existingXmlData;
+        }
+
         public override object ConvertFromXml(XmlData xmlData, object converterFilter)
         {
             // Base conversion runs first, so any NodeDescription or HelpText it sets can be
