@@ -244,7 +244,8 @@ namespace Tests.CoreServices
         /// <summary>
         /// The rows the program's own writes leave in the tables named, kept as SQL Server would keep them: INSERT adds a row of
         /// its columns, UPDATE and DELETE change the rows their WHERE matches (on the columns' values; other conditions hold),
-        /// SELECT answers with the columns it lists; a command naming a parameter that it does not bind fails as on SQL Server.
+        /// SELECT answers with the columns it lists (SELECT MAX(COL) with one row); a command naming a parameter that it does not
+        /// bind fails as on SQL Server.
         /// </summary>
         internal sealed class Store
         {
@@ -266,7 +267,7 @@ namespace Tests.CoreServices
             /// <summary>The table a command works on, when it is one of the store's.</summary>
             public string TableOf(DbCommand command)
             {
-                Match m = Regex.Match(command.CommandText, @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match m = Regex.Match(Masked(command.CommandText), @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 return m.Success && tables.ContainsKey(m.Groups[1].Value) ? m.Groups[1].Value : null;
             }
 
@@ -315,8 +316,17 @@ namespace Tests.CoreServices
                     return Project(Split(output.Groups[1].Value), changed);
                 }
 
-                string[] columns = Split(Regex.Match(sql, @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value);
-                return Project(columns, tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))));
+                Group list = Regex.Match(Masked(sql), @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1];
+                string[] columns = Split(sql.Substring(list.Index, list.Length));
+                var found = tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))).ToList();
+                Match max = Regex.Match(columns[0], @"^MAX\s*\(\s*(\w+)\s*\)$", RegexOptions.IgnoreCase);
+                if (columns.Length == 1 && max.Success)
+                {
+                    // An aggregate answers one row, NULL when no row is found.
+                    return RecordingDatabase.Row(found.Select(r => r.TryGetValue(max.Groups[1].Value, out object v) ? v : null).Where(v => v != null && v != DBNull.Value).OrderByDescending(v => Convert.ToDecimal(v)).DefaultIfEmpty(DBNull.Value).First());
+                }
+
+                return Project(columns, found);
             }
 
             private DataTable Project(IEnumerable<string> items, IEnumerable<Dictionary<string, object>> rows)
@@ -342,11 +352,18 @@ namespace Tests.CoreServices
 
             private static string Where(string sql)
             {
-                Match m = Regex.Match(sql, @"\sWHERE\s(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                return m.Success ? m.Groups[1].Value : string.Empty;
+                Match m = Regex.Match(Masked(sql), @"\sWHERE\s(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                return m.Success ? sql.Substring(m.Groups[1].Index) : string.Empty;
             }
 
-            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL [NOT] IN (...), (... OR ...)).</summary>
+            /// <summary>The command's text with what stands in parentheses (a subquery's FROM and WHERE) blanked out.</summary>
+            private static string Masked(string sql)
+            {
+                int depth = 0;
+                return new string(sql.Select(c => (depth += c == '(' ? 1 : c == ')' ? -1 : 0) > 0 && c != '(' ? '_' : c).ToArray());
+            }
+
+            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL != x, {fn F(COL)} = x, COL [NOT] IN (...), (... OR ...)).</summary>
             private static bool Matches(DbCommand command, Dictionary<string, object> row, string where)
             {
                 foreach (Match group in Regex.Matches(where, @"\(([^()]*\sOR\s[^()]*)\)", RegexOptions.IgnoreCase))
@@ -359,7 +376,7 @@ namespace Tests.CoreServices
                     where = where.Replace(group.Value, string.Empty);
                 }
 
-                foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s*(=|<>|NOT\s+IN|IN)\s*(\([^)]*\)|@\w+|0x[0-9A-F]+|-?\d+)", RegexOptions.IgnoreCase))
+                foreach (Match m in Regex.Matches(where, @"(?:\{fn\s+\w+\()?(?:\w+\.)?(\w+)(?:\)\})?\s*(=|<>|!=|NOT\s+IN|IN)\s*(\([^)]*\)|@\w+|0x[0-9A-F]+|-?\d+)", RegexOptions.IgnoreCase))
                 {
                     if (!row.TryGetValue(m.Groups[1].Value, out object actual) || m.Groups[3].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
                     {
@@ -416,7 +433,8 @@ namespace Tests.CoreServices
                 return command.CommandText;
             }
 
-            private static bool Same(object a, object b) => Key(a) == Key(b);
+            /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does).</summary>
+            private static bool Same(object a, object b) => string.Equals(Key(a), Key(b), StringComparison.OrdinalIgnoreCase);
 
             private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
 
