@@ -1167,6 +1167,12 @@ namespace DalsaTix.Core.Services
                 {
                     GetWorkQueueDefinitionWorkloads = activityFilter.GetWorkQueueDefinitionWorkloads,
                     ReturnActivitiesByRagCount = activityFilter.GetActivitiesByRagCount,
+                    ResourceId = resource,
+                    UseCombinedWorkQueue = activityFilter.GetCombinedWorkload,
+                    GetIndividualWorkQueue = activityFilter.GetIndividualWorkload,
+                    StartDateTime = activityFilter.StartDate,
+                    EndDateTime = activityFilter.EndDate,
+                    Category = activityFilter.CategoryIdentity,
                 };
                 return new DalsaTix.Core.WorkQueue.WorkQueueReader().GetWorkQueueOverview(resource, filter);
             }

@@ -10,6 +10,7 @@ using DalsaTix.Common.Caching;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
@@ -18,6 +19,9 @@ using DalsaTix.Core.Security;
 using DalsaTix.Core.Services;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.CEBPM.DataLayer;
+using Galtarix.DORDALIX.DataModel.Common.Setup;
+using Galtarix.DORDALIX.Destinations;
+using Galtarix.DORDALIX.Destinations.TaldeRo;
 using HarmonyLib;
 using Tests.Common;
 using Xunit;
@@ -133,15 +137,26 @@ namespace Tests.CoreServices
         }
 
         [Fact]
-        public void AUsersCombinedWorkQueueListsHerMfpReadyActivity()
+        public void TheDevicesScanListNamesTheUsersMfpReadyActivityFromHerCombinedWorkQueue()
         {
             this.AllocateReviewToAnn();
             this.live["LIVE_ACTIVITY"].ForEach(a => a["MFP_READY"] = (short)MFPReady.Ready);
+            DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.DisableLogOnWithoutPassword = false; // as a server of devices is set
 
-            // As the device's scan list asks it (060 TaldeRoScanActivityDestination): Ann is a user, not a manager.
-            var queue = new ActivityService().GetWorkQueue(LogOn("secret"), new JobActivityFilter { MaxActivitiesCount = 10, UseCombinedWorkQueue = true, MFPFilterCriteria = MFPFilterCriteriaType.ItemsReadyForCompletion });
+            // 060 asks the SDK client (084) for Ann's session and combined work queue (she is a user, not a manager); the SDK
+            // services (002) answer at their address and call the core's (007) at theirs.
+            using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IUserService>("UserService").Host<Agility.Sdk.Model.Interfaces.Services.IActivityService>("ActivityService")
+                .On("GetSession", a => new Agility.Sdk.Services.UserService().GetSession((Agility.Sdk.Model.Users.UserIdentity2)a[0]))
+                .On("GetWorkQueue", a => new Agility.Sdk.Services.ActivityService().GetWorkQueue((string)a[0], (Agility.Sdk.Model.Activities.JobActivityFilter)a[1])))
+            using (new CoreServiceListener().Host<IServerService>("ServerService").Host<IUserService>("UserService").Host<IActivityService>("ActivityService")
+                .On("GetSessionId", a => new ServerService().GetSessionId((string)a[0], (short)a[1], null))
+                .On("LogOn", a => users.LogOn((UserIdentity)a[0]))
+                .On("GetWorkQueue", a => new ActivityService().GetWorkQueue((string)a[0], (JobActivityFilter)a[1])))
+            {
+                var shortcuts = new TaldeRoScanActivityDestination(new DordalixDestinationContext { UserID = "ann" }).GetShortcutsForUserOrderByName(new ClientDevice { DeviceVendor = "HP" });
 
-            Assert.Equal("Review", Assert.Single(queue.JobActivitySummaryCollection).NodeName);
+                Assert.Equal("Review", Assert.Single(shortcuts).Name);
+            }
         }
 
         [Fact]
@@ -149,10 +164,8 @@ namespace Tests.CoreServices
         {
             this.AllocateReviewToAnn();
 
-            // Ann's individual workload as 025 ResourceSkillProcessor asks it of the work queue reader.
-            var filter = new JobActivityFilter { GetWorkloadData = true, UseResourceId = true, GetIndividualWorkQueue = true, UseStartDate = true, StartDateTime = DateTime.Today };
-            filter.ResourceId.Id = Ann;
-            var overview = new DalsaTix.Core.WorkQueue.WorkQueueReader().GetWorkQueueOverview(new ResourceIdentity { Id = Ann }, filter);
+            // Ann's individual workload from today, as the SDK's work queue overview asks it of 007.
+            var overview = new ServerService().GetWorkQueueOverview(LogOn("secret"), new ResourceIdentity { Id = Ann }, new WorkQueueOverviewFilter { GetIndividualWorkload = true, StartDate = DateTime.Today });
 
             Assert.Equal(1, overview.IndividualActivityCount);
         }
