@@ -87,6 +87,7 @@ namespace DalsaTix.Core.Services
                         filter.ResourceId = item.Resource;
                         filter.GetWorkloadData = true;
                         filter.UseCombinedWorkQueue = false;
+                        filter.GetIndividualWorkQueue = true;
                         filter.GetWorkQueueDefinitionWorkloads = true;
                         filter.UseStartDate = false;
                         filter.StartDateTime = null;
@@ -164,6 +165,7 @@ namespace DalsaTix.Core.Services
                         filter.ResourceId = item.Resource;
                         filter.GetWorkloadData = true;
                         filter.UseCombinedWorkQueue = false;
+                        filter.GetIndividualWorkQueue = true;
                         filter.GetWorkQueueDefinitionWorkloads = true;
                         filter.UseStartDate = false;
                         filter.StartDateTime = null;

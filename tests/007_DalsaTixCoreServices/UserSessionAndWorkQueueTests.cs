@@ -41,6 +41,7 @@ namespace Tests.CoreServices
     public sealed class UserSessionAndWorkQueueTests : IDisposable
     {
         private const string Ann = "1F2E3D4C5B6A79880706F5E4D3C2B1A0";
+        private const string Team = "6D1E2F3A4B5C46E8A9B7C6D5E4F30277";
         private const string Supervisor = "6D1E2F3A4B5C46E8A9B7C6D5E4F30276";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private const string StoredSettings = "<ServerSettingsServerEntity><ServerSettingsServerEntity><UseSecurityKeyForResourcePasswords>true</UseSecurityKeyForResourcePasswords><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>";
@@ -170,6 +171,18 @@ namespace Tests.CoreServices
             Assert.Equal(1, overview.IndividualActivityCount);
         }
 
+        [Fact]
+        public void TheTeamOverviewCountsTheRunningJobsActivityInItsMembersWorkload()
+        {
+            this.AllocateReviewToAnn();
+            this.live["LIVE_ACTIVITY"].ForEach(a => a["EXPECTED_DURATION_IN_SECONDS"] = 3600);
+
+            // The team's one member is Ann (its GROUP_MEMBERS row); her activity is expected to take an hour.
+            var team = new ResourceService().GetProductivityForTeamResources(LogOn("secret"), new ResourceIdentity { Id = Team });
+
+            Assert.Equal("01:00", Assert.Single(team.TeamResourcesInfo).TotalActivitiesDuration.FormattedAsString);
+        }
+
         /// <summary>
         /// A job of the ordinary process "Flow" reaches its activity "Review" (node 2), which a supervisor (the system resource
         /// there) allocates to Ann; the tests' server and database as they start then.
@@ -276,6 +289,11 @@ namespace Tests.CoreServices
             if (sql.Contains("FROM AW_RESOURCE,"))
             {
                 return Row(ann, "ann", password, (short)ResourceType.User, false, (short)0, DBNull.Value, DBNull.Value, DBNull.Value, false, DBNull.Value);
+            }
+
+            if (sql.Contains("GROUP_RESOURCE_ID = @ResourceId"))
+            {
+                return Row(ann, "ann", (short)ResourceType.User, DBNull.Value, DBNull.Value, DBNull.Value, 10, 1, 100, DBNull.Value);
             }
 
             if (sql.Contains("SELECT PASSWORD FROM AW_RESOURCE"))
