@@ -10,6 +10,7 @@ using DalsaTix.Common.Caching;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
@@ -18,6 +19,9 @@ using DalsaTix.Core.Security;
 using DalsaTix.Core.Services;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.CEBPM.DataLayer;
+using Galtarix.DORDALIX.DataModel.Common.Setup;
+using Galtarix.DORDALIX.Destinations;
+using Galtarix.DORDALIX.Destinations.TaldeRo;
 using HarmonyLib;
 using Tests.Common;
 using Xunit;
@@ -37,6 +41,7 @@ namespace Tests.CoreServices
     public sealed class UserSessionAndWorkQueueTests : IDisposable
     {
         private const string Ann = "1F2E3D4C5B6A79880706F5E4D3C2B1A0";
+        private const string Team = "6D1E2F3A4B5C46E8A9B7C6D5E4F30277";
         private const string Supervisor = "6D1E2F3A4B5C46E8A9B7C6D5E4F30276";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private const string StoredSettings = "<ServerSettingsServerEntity><ServerSettingsServerEntity><UseSecurityKeyForResourcePasswords>true</UseSecurityKeyForResourcePasswords><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>";
@@ -133,15 +138,26 @@ namespace Tests.CoreServices
         }
 
         [Fact]
-        public void AUsersCombinedWorkQueueListsHerMfpReadyActivity()
+        public void TheDevicesScanListNamesTheUsersMfpReadyActivityFromHerCombinedWorkQueue()
         {
             this.AllocateReviewToAnn();
             this.live["LIVE_ACTIVITY"].ForEach(a => a["MFP_READY"] = (short)MFPReady.Ready);
+            DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.DisableLogOnWithoutPassword = false; // as a server of devices is set
 
-            // As the device's scan list asks it (060 TaldeRoScanActivityDestination): Ann is a user, not a manager.
-            var queue = new ActivityService().GetWorkQueue(LogOn("secret"), new JobActivityFilter { MaxActivitiesCount = 10, UseCombinedWorkQueue = true, MFPFilterCriteria = MFPFilterCriteriaType.ItemsReadyForCompletion });
+            // 060 asks the SDK client (084) for Ann's session and combined work queue (she is a user, not a manager); the SDK
+            // services (002) answer at their address and call the core's (007) at theirs.
+            using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IUserService>("UserService").Host<Agility.Sdk.Model.Interfaces.Services.IActivityService>("ActivityService")
+                .On("GetSession", a => new Agility.Sdk.Services.UserService().GetSession((Agility.Sdk.Model.Users.UserIdentity2)a[0]))
+                .On("GetWorkQueue", a => new Agility.Sdk.Services.ActivityService().GetWorkQueue((string)a[0], (Agility.Sdk.Model.Activities.JobActivityFilter)a[1])))
+            using (new CoreServiceListener().Host<IServerService>("ServerService").Host<IUserService>("UserService").Host<IActivityService>("ActivityService")
+                .On("GetSessionId", a => new ServerService().GetSessionId((string)a[0], (short)a[1], null))
+                .On("LogOn", a => users.LogOn((UserIdentity)a[0]))
+                .On("GetWorkQueue", a => new ActivityService().GetWorkQueue((string)a[0], (JobActivityFilter)a[1])))
+            {
+                var shortcuts = new TaldeRoScanActivityDestination(new DordalixDestinationContext { UserID = "ann" }).GetShortcutsForUserOrderByName(new ClientDevice { DeviceVendor = "HP" });
 
-            Assert.Equal("Review", Assert.Single(queue.JobActivitySummaryCollection).NodeName);
+                Assert.Equal("Review", Assert.Single(shortcuts).Name);
+            }
         }
 
         [Fact]
@@ -149,12 +165,22 @@ namespace Tests.CoreServices
         {
             this.AllocateReviewToAnn();
 
-            // Ann's individual workload as 025 ResourceSkillProcessor asks it of the work queue reader.
-            var filter = new JobActivityFilter { GetWorkloadData = true, UseResourceId = true, GetIndividualWorkQueue = true, UseStartDate = true, StartDateTime = DateTime.Today };
-            filter.ResourceId.Id = Ann;
-            var overview = new DalsaTix.Core.WorkQueue.WorkQueueReader().GetWorkQueueOverview(new ResourceIdentity { Id = Ann }, filter);
+            // Ann's individual workload from today, as the SDK's work queue overview asks it of 007.
+            var overview = new ServerService().GetWorkQueueOverview(LogOn("secret"), new ResourceIdentity { Id = Ann }, new WorkQueueOverviewFilter { GetIndividualWorkload = true, StartDate = DateTime.Today });
 
             Assert.Equal(1, overview.IndividualActivityCount);
+        }
+
+        [Fact]
+        public void TheTeamOverviewCountsTheRunningJobsActivityInItsMembersWorkload()
+        {
+            this.AllocateReviewToAnn();
+            this.live["LIVE_ACTIVITY"].ForEach(a => a["EXPECTED_DURATION_IN_SECONDS"] = 3600);
+
+            // The team's one member is Ann (its GROUP_MEMBERS row); her activity is expected to take an hour.
+            var team = new ResourceService().GetProductivityForTeamResources(LogOn("secret"), new ResourceIdentity { Id = Team });
+
+            Assert.Equal("01:00", Assert.Single(team.TeamResourcesInfo).TotalActivitiesDuration.FormattedAsString);
         }
 
         /// <summary>
@@ -263,6 +289,11 @@ namespace Tests.CoreServices
             if (sql.Contains("FROM AW_RESOURCE,"))
             {
                 return Row(ann, "ann", password, (short)ResourceType.User, false, (short)0, DBNull.Value, DBNull.Value, DBNull.Value, false, DBNull.Value);
+            }
+
+            if (sql.Contains("GROUP_RESOURCE_ID = @ResourceId"))
+            {
+                return Row(ann, "ann", (short)ResourceType.User, DBNull.Value, DBNull.Value, DBNull.Value, 10, 1, 100, DBNull.Value);
             }
 
             if (sql.Contains("SELECT PASSWORD FROM AW_RESOURCE"))
