@@ -256,8 +256,6 @@ namespace DalsaTix.Core.Resource
                     jobActivityFilter.EndDateTime = endDate;
                     jobActivityFilter.ResourceId.Id = resourceId;
                     jobActivityFilter.UseResourceId = true;
-                    // Only the team query asks for the individual work queue. The on-loan query
-                    // below leaves this flag unset.
                     jobActivityFilter.GetIndividualWorkQueue = true;
                     var workQueueOverview = workQueueReader.GetWorkQueueOverview(resourceProcessSkillLevel.Identity, jobActivityFilter);
 
@@ -333,6 +331,7 @@ namespace DalsaTix.Core.Resource
                     jobActivityFilter.EndDateTime = endDate;
                     jobActivityFilter.ResourceId.Id = resourceId;
                     jobActivityFilter.UseResourceId = true;
+                    jobActivityFilter.GetIndividualWorkQueue = true;
                     var workQueueOverview = workQueueReader.GetWorkQueueOverview(resourceOnLoan.Identity, jobActivityFilter);
 
                     long resourceIndividualWorkload = 0;
