@@ -210,7 +210,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StringCollection = 28676,
         [EnumMember]
-        None = 28677,
+        None = Empty,
         [EnumMember]
         NullableInt32 = 28678,
         [EnumMember]
@@ -261,9 +261,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] CaptureObject = 28704,
         [EnumMember] CaptureVerificationResults = 28705,
         [EnumMember] CaseData = 28706,
-        [EnumMember] ChecklistItemVariable = 28707,
-        [EnumMember] ChecklistQueryVariable = 28708,
-        [EnumMember] ChecklistVariable = 28709,
+        [EnumMember] ChecklistItemVariable = Checklist,
+        [EnumMember] ChecklistQueryVariable = Checklist,
+        [EnumMember] ChecklistVariable = Checklist,
         [EnumMember] ComplexAsXml = 28710,
         [EnumMember] ComplexDefinition = 28711,
         [EnumMember] ComplexValue = 28712,
@@ -361,7 +361,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Checkbox = Bool,
         [EnumMember]
-        ChecklistData = 28798,
+        ChecklistData = Checklist,
         [EnumMember]
         ChecklistVariableType = Checklist,
         [EnumMember]
@@ -690,7 +690,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RecognizedDocument = 29518,
         [EnumMember]
-        ChecklistValue = 29519,
+        ChecklistValue = Checklist,
         [EnumMember]
         DataModelData = 32776,
         [EnumMember]
