@@ -100,10 +100,10 @@ namespace DalsaTix.Repository.SqlCommon
 
             VariableValidator.ValidateVariableType(updateVariableValue.SimpleVariable);
 
-            // Structured, capture, group, case, entity and nullable types keep their declared
+            // Structured, capture, group, case, entity, checklist and nullable types keep their declared
             // type. Every other type is retyped from the runtime type of the value being assigned.
             if (updateVariableValue.SimpleVariable.VariableType != VariableType.CaptureVerificationResults && updateVariableValue.SimpleVariable.VariableType != VariableType.CaptureDocumentData &&
-                updateVariableValue.SimpleVariable.VariableType != VariableType.Group && updateVariableValue.SimpleVariable.VariableType != VariableType.Entity &&
+                updateVariableValue.SimpleVariable.VariableType != VariableType.Group && updateVariableValue.SimpleVariable.VariableType != VariableType.Entity && updateVariableValue.SimpleVariable.VariableType != VariableType.Checklist &&
                 updateVariableValue.SimpleVariable.VariableType != VariableType.CaseData && !VariableValidator.IsNullableVariableType(updateVariableValue.SimpleVariable.VariableType))
             {
                 updateVariableValue.SimpleVariable.VariableType = updateVariableValue.SimpleVariable.TypeOfValue;
