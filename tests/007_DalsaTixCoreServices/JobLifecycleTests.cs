@@ -39,7 +39,7 @@ namespace Tests.CoreServices
     {
         private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
         private const string User = "7DF43CCDF24611D2804B00104B71BD10";
-        private readonly string processId = Guid.NewGuid().ToString("N").ToUpperInvariant();
+        internal readonly string processId = Guid.NewGuid().ToString("N").ToUpperInvariant();
         private Dictionary<short, NodeType> nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.EndPoint } };
         private List<Tuple<short, short>> links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3) };
 
@@ -346,9 +346,19 @@ namespace Tests.CoreServices
                 return m.Success ? m.Groups[1].Value : string.Empty;
             }
 
-            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL [NOT] IN (...), (... OR ...)).</summary>
+            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL [NOT] IN (...), (... OR ...), NOT (...)).</summary>
             private static bool Matches(DbCommand command, Dictionary<string, object> row, string where)
             {
+                foreach (Match negated in Regex.Matches(where, @"NOT\s*\(((?:[^()]|\([^()]*\))*)\)", RegexOptions.IgnoreCase))
+                {
+                    if (Matches(command, row, negated.Groups[1].Value))
+                    {
+                        return false;
+                    }
+
+                    where = where.Replace(negated.Value, string.Empty);
+                }
+
                 foreach (Match group in Regex.Matches(where, @"\(([^()]*\sOR\s[^()]*)\)", RegexOptions.IgnoreCase))
                 {
                     if (!Regex.Split(group.Groups[1].Value, @"\sOR\s", RegexOptions.IgnoreCase).Any(part => Matches(command, row, part)))
@@ -359,7 +369,7 @@ namespace Tests.CoreServices
                     where = where.Replace(group.Value, string.Empty);
                 }
 
-                foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s*(=|<>|NOT\s+IN|IN)\s*(\([^)]*\)|@\w+|0x[0-9A-F]+|-?\d+)", RegexOptions.IgnoreCase))
+                foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s*(=|<>|NOT\s+IN|IN)\s*(\([^)]*\)|@[\w@]+|0x[0-9A-F]+|-?\d+)", RegexOptions.IgnoreCase))
                 {
                     if (!row.TryGetValue(m.Groups[1].Value, out object actual) || m.Groups[3].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
                     {
@@ -394,7 +404,7 @@ namespace Tests.CoreServices
 
                 string column = Regex.Replace(text, @"^\w+\.", string.Empty);
                 return row != null && Regex.IsMatch(column, @"^[A-Z_]+$", RegexOptions.IgnoreCase) && row.ContainsKey(column) ? row[column]
-                    : text.StartsWith("@") && !text.Contains(" ") ? command.Parameters[text].Value ?? DBNull.Value
+                    : text.StartsWith("@") && !text.Contains(" ") ? (command.Parameters[text].DbType == DbType.Boolean && command.Parameters[text].Value is int or short ? Convert.ToBoolean(command.Parameters[text].Value) : command.Parameters[text].Value) ?? DBNull.Value
                     : Regex.IsMatch(text, @"^0x[0-9A-F]+$", RegexOptions.IgnoreCase) ? BinaryConverter.ConvertStringToByte(text.Substring(2))
                     : Regex.IsMatch(text, @"^-?\d+$") ? (object)int.Parse(text)
                     : text.Equals("getDate()", StringComparison.OrdinalIgnoreCase) ? (object)DateTime.Now
