@@ -16,19 +16,21 @@ namespace DalsaTix.Core.Model.Enumerations
         Modified,
         [EnumMember]
         Removed,
-        // Members the repositories (017, 037, 054) name.
+        // Members the repositories (017, 037, 054) name. An embedded process that 025 creates
+        // (Allow) is inserted, and one it cancels (UpdateOnly) or completes (AutomaticallySet)
+        // has its status updated, by 017 JobCommonRepository.UpdateEmbeddedProcess.
         [EnumMember]
-        Allow = 7,
+        Allow = New,
         [EnumMember]
-        AutomaticallySet,
+        AutomaticallySet = Modified,
         [EnumMember]
-        Enable,
+        Enable = 9,
         [EnumMember]
         Ignore,
         [EnumMember]
         JobVariableReadOnly = 12,
         [EnumMember]
-        UpdateOnly,
+        UpdateOnly = Modified,
         [EnumMember]
         Variable = 15,
     }

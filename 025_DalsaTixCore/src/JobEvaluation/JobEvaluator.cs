@@ -2998,7 +2998,7 @@ namespace DalsaTix.Core.JobEvaluation
 			subJobNode.IsDynamicProcess = createJobActivity != null && createJobActivity.IsDynamicProcess;
 
 			CreateNewEmbeddedProcess(subJobNode, node, this.jobEvaluationOutcome, subJobResource, true,
-					this.evaluationSkinIdentity != null ? this.evaluationSkinIdentity.Id : string.Empty,
+					this.evaluationSkinIdentity?.Id ?? string.Empty,
 					DalsaTix.Common.Utilities.BinaryConverter.GenerateGuid(), processSettings);
 		}
 
