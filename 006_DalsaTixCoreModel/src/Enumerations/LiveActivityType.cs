@@ -417,12 +417,15 @@ namespace DalsaTix.Core.Model.Enumerations
         ActionActivity = 1073741883,
         [EnumMember]
         Associate = 1073741884,
+        // A create-sub-job activity under advanced workflow rules: 025 JobEvaluator tests a
+        // combined activity type for these bits (all of them in UpdateNodeList, any of them for
+        // an origin in ProcessOriginNode).
         [EnumMember]
-        AwrCreateSubJob = 1073741885,
+        AwrCreateSubJob = AdvWorkflowRulesOn | AutoCreateNewSubJob,
         [EnumMember]
         ParallelSplit = 1073741886,
         [EnumMember]
-        SparseAwrCreateSubJob = 1073741887,
+        SparseAwrCreateSubJob = AwrCreateSubJob,
         [EnumMember]
         SplitActivity = 1073741888,
         [EnumMember]
