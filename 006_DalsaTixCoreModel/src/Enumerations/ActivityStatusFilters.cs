@@ -118,7 +118,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Dispatching = 524288,
         [EnumMember]
-        Event = 1048576,
+        Event = AwaitingEvents,
         [EnumMember]
         Exception = 2097152,
         [EnumMember]

@@ -41,8 +41,8 @@ namespace DalsaTix.Core.Model.Enumerations
         Max,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        None,
+        None = Count,
         [EnumMember]
-        Undefined,
+        Undefined = 6,
     }
 }

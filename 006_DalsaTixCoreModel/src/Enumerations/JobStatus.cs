@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Failed = EvaluationFailed,
         [EnumMember]
-        Faulted = 53,
+        Faulted = EvaluationFailed,
         [EnumMember]
         Finished = 54,
         [EnumMember]

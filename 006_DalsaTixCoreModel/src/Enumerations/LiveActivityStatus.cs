@@ -96,7 +96,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Cancelled = 144,
         [EnumMember]
-        Done = 146,
+        [System.ComponentModel.Description("Completed")]
+        Done = Completed,
         [EnumMember]
         Executing = 147,
         [EnumMember]

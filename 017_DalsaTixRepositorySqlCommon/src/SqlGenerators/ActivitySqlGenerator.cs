@@ -10,6 +10,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
     using DalsaTix.Common;
     using DalsaTix.Common.ErrorHandling;
     using System;
+    using System.Linq;
 
     #endregion
 
@@ -130,6 +131,18 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             // still parses.
             if (activityStatusFilters != ActivityStatusFilters.Unknown)
             {
+                // The first commit's own flags ask for the live statuses that
+                // Enums.GetActivityStatusFiltersFromLiveActivityStatus pairs them with.
+                foreach (LiveActivityStatus status in Enum.GetValues(typeof(LiveActivityStatus)).Cast<LiveActivityStatus>().Distinct())
+                {
+                    ActivityStatusFilters flag = Enums.GetActivityStatusFiltersFromLiveActivityStatus(status);
+                    if (flag != ActivityStatusFilters.None && (activityStatusFilters & flag) == flag)
+                    {
+                        strActivityStatusFilter += (doesFilterExist ? ", " : string.Empty) + ((short)status).ToString(CultureInfo.InvariantCulture);
+                        doesFilterExist = true;
+                    }
+                }
+
                 // Each set flag appends one or two stored statuses; flags are checked in a fixed
                 // order, so the list order does not follow bit order.
                 if ((activityStatusFilters & ActivityStatusFilters.AvailableForAssignment) ==
