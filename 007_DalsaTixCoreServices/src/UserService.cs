@@ -582,7 +582,7 @@ namespace DalsaTix.Core.Services
 
         /// <summary>
         /// The user of the identity, once it is known, its password (when one is given) matches and
-        /// it is not locked out.
+        /// it is not locked out, and it is active.
         /// </summary>
         private UserSummary CheckUser(UserIdentity userIdentity, string password, bool checkIsLogOnWithoutPasswordDisabled)
         {
@@ -607,6 +607,11 @@ namespace DalsaTix.Core.Services
             if (userSummary.IsLockedOut)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.UserLockedOut, null);
+            }
+
+            if (!userSummary.IsActive)
+            {
+                throw ExceptionHandler.CreateUserException(ErrorCode.ResourceNotActive, null);
             }
 
             return userSummary;

@@ -26,7 +26,8 @@ namespace Tests.CoreServices
 {
     /// <summary>
     /// The user Ann through 007's own operations on the 017 repositories over the recording
-    /// database: her AW_RESOURCE row with the password the program hashed for her, her sessions in
+    /// database: her AW_RESOURCE row with the password the program hashed for her (and the end date a
+    /// deactivation writes), her sessions in
     /// AW_LOGGEDON_USER as SQL Server keeps them (an INSERT adds one; UPDATE/DELETE ... OUTPUT
     /// answer it while it is there), no ACL entry of her own; a server whose stored settings have
     /// its resource passwords use its security key and the default hashing algorithm. Her work queue
@@ -50,6 +51,7 @@ namespace Tests.CoreServices
         private readonly Dictionary<string, short> sessions = new Dictionary<string, short>();
         private readonly UserService users = new UserService();
         private string password;
+        private object endDate = DBNull.Value;
 
         public UserSessionAndWorkQueueTests()
         {
@@ -110,6 +112,14 @@ namespace Tests.CoreServices
             Assert.True(PasswordEncryption.ValidateHashedPassword("N3w-password", password, Ann, new ServerSettingsServerEntity().PasswordHashingAlgorithm, Key));
             LogOn("N3w-password");
             Assert.Equal("InvalidNameAndPassword", Assert.Throws<FaultException<CustomExceptionDetail>>(() => LogOn("secret")).Message);
+        }
+
+        [Fact]
+        public void ADeactivatedUserIsRefusedLogOn()
+        {
+            new ResourceService().DeactivateResource(LogOn("secret"), Ann, new ResourceIdentity { Id = Ann });
+
+            Assert.Equal(DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.ResourceNotActive), Assert.Throws<FaultException<CustomExceptionDetail>>(() => LogOn("secret")).Message);
         }
 
         [Fact]
@@ -186,6 +196,11 @@ namespace Tests.CoreServices
                 sessions[BinaryConverter.ConvertByteToString((byte[])command.Parameters["@SessionId"].Value)] = Convert.ToInt16(command.Parameters["@LogonProtocol"].Value);
             }
 
+            if (command.CommandText.Contains("UPDATE AW_RESOURCE SET END_DATE"))
+            {
+                endDate = command.Parameters["@DeactivatedDate"].Value;
+            }
+
             return 1;
         }
 
@@ -227,7 +242,7 @@ namespace Tests.CoreServices
 
             if (sql.Contains("FROM AW_RESOURCE,"))
             {
-                return Row(ann, "ann", password, (short)ResourceType.User, false, (short)0, DBNull.Value, DBNull.Value, DBNull.Value, false, DBNull.Value);
+                return Row(ann, "ann", password, (short)ResourceType.User, false, (short)0, DBNull.Value, DBNull.Value, endDate, false, DBNull.Value);
             }
 
             if (sql.Contains("SELECT PASSWORD FROM AW_RESOURCE"))

@@ -321,7 +321,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Administration_SaveSettings = 68,
         [EnumMember]
-        Administrator = 69,
+        Administrator = 6,
         [EnumMember]
         All = 70,
         [EnumMember]
@@ -417,7 +417,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DeleteData = 121,
         [EnumMember]
-        Design = 122,
+        Design = 0,
         [EnumMember]
         Designer = 123,
         [EnumMember]
@@ -611,11 +611,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AccessCapture = 238,
         [EnumMember]
-        AccessRead = 239,
+        AccessRead = 1,
         [EnumMember]
-        AccessReadWrite = 240,
+        AccessReadWrite = 2,
         [EnumMember]
-        AccessReadWriteAdmin = 241,
+        AccessReadWriteAdmin = 3,
         [EnumMember]
         Active = 242,
         [EnumMember]
@@ -663,7 +663,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DeleteClassificationGroup = 264,
         [EnumMember]
-        Execute = 265,
+        Execute = 4,
         [EnumMember]
         PdfRedaction = 266,
         [EnumMember]
@@ -673,7 +673,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Queue = 269,
         [EnumMember]
-        Release = 270,
+        Release = 5,
         [EnumMember]
         OAuthServers = 272,
         [EnumMember]

@@ -46,7 +46,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Allow = 9,
         [EnumMember]
-        Deny = 10,
+        Deny = NoAccess,
         [EnumMember]
         Full = FullControl,
         [EnumMember]
@@ -156,9 +156,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Update = 67,
         [EnumMember]
-        View = 68,
+        View = ReadOnly,
         [EnumMember]
-        Write = 69,
+        Write = ReadWrite,
         [EnumMember]
         WritePermission = 70,
         [EnumMember]

@@ -100,7 +100,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CaseEscalation = 23,
         [EnumMember]
-        CaseMap = 24,
+        CaseMap = CaseDefinition,
         [EnumMember]
         CaseProcess = 25,
         [EnumMember]

@@ -200,9 +200,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         UserWorkgroup = 2148,
         [EnumMember]
-        WorkQueue = 2149,
+        WorkQueue = GroupOfWorkers,
         [EnumMember]
-        WorkerGroup = 2150,
+        WorkerGroup = GroupOfWorkers,
         [EnumMember]
         WorkerResource = 2151,
         [EnumMember]

@@ -565,7 +565,7 @@ namespace DalsaTix.Core.Processes
 
 			var latestVersion = processReader.GetProcessLatestVersion(processIdentity);
 
-			if (permissionType.Equals(PermissionType.Write) || permissionType.Equals(PermissionType.ReadWrite))
+			if (permissionType.Equals(PermissionType.FullControl) || permissionType.Equals(PermissionType.ReadWrite))
 			{
 				ResourceIdentity processLockedBy = processReader.IsProcessLocked(processIdentity);
 
@@ -771,7 +771,7 @@ namespace DalsaTix.Core.Processes
 				lockGranted = true;
 				lockAux = false;
 
-				if (permissionType == PermissionType.Write || permissionType == PermissionType.ReadWrite)
+				if (permissionType == PermissionType.FullControl || permissionType == PermissionType.ReadWrite)
 				{
 					try
 					{

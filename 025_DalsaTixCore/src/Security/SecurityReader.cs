@@ -177,6 +177,7 @@ namespace DalsaTix.Core.Security
 
             // create an acl object
             ACLSecurityToken acl;
+            PermissionType permission;
 
             // Each GetACLPermission call below opens its own Suppress scope inside this one. The
             // Administrator identifier short-circuit applies to every check, so that identifier
@@ -184,79 +185,79 @@ namespace DalsaTix.Core.Security
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
                 // check to see if the user has rights to design
-                if (PermissionType.Deny != GetACLPermission(resourceIdentity, AclType.Design))
+                if (PermissionType.Deny != (permission = GetACLPermission(resourceIdentity, AclType.Design)))
                 {
                     acl = new ACLSecurityToken();
                     // OwnerId carries the ACL type number cast to short, not a resource owner.
                     // Design is stored as 0.
                     acl.OwnerId = (short)AclType.Design;
-                    acl.AccessType = PermissionType.Deny;
+                    acl.AccessType = permission;
                     acl.ResourceIdentity = resourceIdentity;
 
                     acls.Add(acl);
                 }
 
                 // check to see if the user has rights to access a read
-                if (PermissionType.Deny != GetACLPermission(resourceIdentity, AclType.AccessRead))
+                if (PermissionType.Deny != (permission = GetACLPermission(resourceIdentity, AclType.AccessRead)))
                 {
                     acl = new ACLSecurityToken();
                     acl.OwnerId = (short)AclType.AccessRead;
-                    acl.AccessType = PermissionType.Deny;
+                    acl.AccessType = permission;
                     acl.ResourceIdentity = resourceIdentity;
 
                     acls.Add(acl);
                 }
 
                 // check to see if the user has rights to access a read/write
-                if (PermissionType.Deny != GetACLPermission(resourceIdentity, AclType.AccessReadWrite))
+                if (PermissionType.Deny != (permission = GetACLPermission(resourceIdentity, AclType.AccessReadWrite)))
                 {
                     acl = new ACLSecurityToken();
                     acl.OwnerId = (short)AclType.AccessReadWrite;
-                    acl.AccessType = PermissionType.Deny;
+                    acl.AccessType = permission;
                     acl.ResourceIdentity = resourceIdentity;
 
                     acls.Add(acl);
                 }
 
                 // check to see if the user has rights to access a read/write/admin
-                if (PermissionType.Deny != GetACLPermission(resourceIdentity, AclType.AccessReadWriteAdmin))
+                if (PermissionType.Deny != (permission = GetACLPermission(resourceIdentity, AclType.AccessReadWriteAdmin)))
                 {
                     acl = new ACLSecurityToken();
                     acl.OwnerId = (short)AclType.AccessReadWriteAdmin;
-                    acl.AccessType = PermissionType.Deny;
+                    acl.AccessType = permission;
                     acl.ResourceIdentity = resourceIdentity;
 
                     acls.Add(acl);
                 }
 
                 // check to see if the user has rights to execute an object
-                if (PermissionType.Deny != GetACLPermission(resourceIdentity, AclType.Execute))
+                if (PermissionType.Deny != (permission = GetACLPermission(resourceIdentity, AclType.Execute)))
                 {
                     acl = new ACLSecurityToken();
                     acl.OwnerId = (short)AclType.Execute;
-                    acl.AccessType = PermissionType.Deny;
+                    acl.AccessType = permission;
                     acl.ResourceIdentity = resourceIdentity;
 
                     acls.Add(acl);
                 }
 
                 // check to see if the user has rights to release a resource
-                if (PermissionType.Deny != GetACLPermission(resourceIdentity, AclType.Release))
+                if (PermissionType.Deny != (permission = GetACLPermission(resourceIdentity, AclType.Release)))
                 {
                     acl = new ACLSecurityToken();
                     acl.OwnerId = (short)AclType.Release;
-                    acl.AccessType = PermissionType.Deny;
+                    acl.AccessType = permission;
                     acl.ResourceIdentity = resourceIdentity;
 
                     acls.Add(acl);
                 }
 
                 // check to see if the user has administrator access to the resource
-                if (PermissionType.Deny != GetACLPermission(resourceIdentity, AclType.Administrator))
+                if (PermissionType.Deny != (permission = GetACLPermission(resourceIdentity, AclType.Administrator)))
                 {
                     acl = new ACLSecurityToken();
                     acl.OwnerId = (short)AclType.Administrator;
-                    acl.AccessType = PermissionType.Deny;
+                    acl.AccessType = permission;
                     acl.ResourceIdentity = resourceIdentity;
 
                     acls.Add(acl);

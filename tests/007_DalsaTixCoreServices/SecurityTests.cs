@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.ServiceModel;
+using System.Text.RegularExpressions;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Common.Xml;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Security;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Security;
+using DalsaTix.Core.Services;
+using DalsaTix.Integration.Common.ErrorHandling;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.CoreServices
+{
+    /// <summary>
+    /// Who may do what, through 007's services on 017's repositories over the recording database, whose rows
+    /// <see cref="JobLifecycleTests.Store"/> keeps as SQL Server does: groups, users, ACL entries and a process's access
+    /// tokens written through the program's own services and writers; the process "Flow" (version 1) as saved. A
+    /// session's id is its resource's id here.
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class SecurityTests : IDisposable
+    {
+        private const string SystemResource = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string Owner = "0A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Ann = "1A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Stranger = "2A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Clerks = "3A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Auditors = "4A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Flow = "5A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Settings = "<ServerSettingsServerEntity><ServerSettingsServerEntity/></ServerSettingsServerEntity>";
+
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("AW_RESOURCE", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_TOKEN", "ACCESS_CONTROL_ENTRY", "BUSINESS_PROCESS", "JOB");
+
+        public SecurityTests()
+        {
+            DependencyInjector.Uninitialize();
+            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = ((SessionSummary)a[0]).SessionId, ResourceId = ((SessionSummary)a[0]).SessionId });
+            ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = SystemResource, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
+            var flow = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Flow), ["VERSION"] = 1.0m, ["PROCESS_NAME"] = "Flow", ["STATUS"] = (short)0, ["PROCESS_TYPE"] = (short)ProcessType.BusinessProcess, ["SETTINGS_XML"] = new BusinessProcessSettings().ConvertToXml(), ["LOCKED_BY"] = DBNull.Value, ["COMPLETION_EVENT_MAP_ID"] = DBNull.Value };
+            this.store["BUSINESS_PROCESS"].Add(flow);
+        }
+
+        public void Dispose()
+        {
+            ServerSettingsCache.RemoveItem();
+            DependencyInjector.Uninitialize();
+        }
+
+        [Fact]
+        public void AReaderAndTheSystemSessionPassAProcesssViewCheckAndOneWithNoTokenIsRefused()
+        {
+            // A process of which no version is stored: a caller that the access check lets through learns that.
+            var process = new ProcessIdentity { Id = "6A1B2C3D4E5F60718293A4B5C6D7E885", Version = 1 };
+            this.Run(() =>
+            {
+                new SecurityWriter().AddResourceAccessTokens(process.Id, 1, new ResourceAccessCollection { new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = AccessType.Update, PermissionType = PermissionType.ReadOnly } });
+
+                Assert.Equal("ERRID_PROCESS_NOT_DEFINED", Fault(() => new ProcessService().GetProcess(Ann, process)));
+                Assert.Equal("ERRID_PROCESS_NOT_DEFINED", Fault(() => new ProcessService().GetProcess(SystemResource, process)));
+                Assert.StartsWith("AccessDeniedExceptionCode6", Fault(() => new ProcessService().GetProcess(Stranger, process)));
+            });
+        }
+
+        [Fact]
+        public void TheOwnerDeletesAProcessWithNoJobAndOneWithALiveJobIsRefused()
+        {
+            var flow = new ProcessIdentity { Id = Flow, Version = 1 };
+            this.Run(() =>
+            {
+                new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Owner }, AccessType = PermissionType.FullControl } }, (short)AclType.Workflow);
+                new SecurityWriter().AddResourceAccessTokens(Flow, 1, new ResourceAccessCollection { new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Owner }, AccessType = AccessType.Public, PermissionType = PermissionType.FullControl } });
+                this.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = new byte[16], ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Flow), ["VERSION"] = 1.0m, ["TEST_DEBUG_MODE"] = (short)0 });
+
+                Assert.Equal("CaseExistsPreventingMapDeletion", Fault(() => new ProcessService().DeleteMap(Owner, flow, false, null)));
+                this.store["JOB"].Clear();
+                new ProcessService().DeleteMap(Owner, flow, false, null);
+            });
+
+            Assert.Empty(this.store["BUSINESS_PROCESS"]);
+        }
+
+        [Fact]
+        public void AUsersGroupsAreListed()
+        {
+            this.Run(() =>
+            {
+                var service = new ResourceService();
+                var category = new CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" };
+                service.AddGroupResource(SystemResource, new WorkerGroupResource(new ResourceIdentity { Id = Clerks, Name = "Clerks" }) { Category = category }, false);
+                service.AddGroupResource(SystemResource, new WorkerGroupResource(new ResourceIdentity { Id = Auditors, Name = "Auditors" }) { Category = category }, false);
+                service.AddWorkerResource(SystemResource, new WorkerResource(new ResourceIdentity { Id = Ann, Name = "ann" }) { NTName = "ann", Category = category }, new ResourceIdentityCollection { new ResourceIdentity { Id = Clerks }, new ResourceIdentity { Id = Auditors } });
+
+                Assert.Equal(new[] { "Auditors", "Clerks" }, service.GetGroupsForResource(SystemResource, new ResourceIdentity { Id = Ann }).Select(g => g.Name).OrderBy(n => n));
+            });
+        }
+
+        [Fact]
+        public void AResourcesAclListsItsStoredEntriesWithTheirPermissions()
+        {
+            this.Run(() =>
+            {
+                // The group Clerks may read and write: ACL type 2, as SecurityReader.GetACLForResource numbers them.
+                new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Clerks }, AccessType = PermissionType.ReadWrite } }, 2);
+
+                var entry = Assert.Single(new SecurityService().GetACLForResource(SystemResource, new ResourceIdentity { Id = Clerks }));
+                Assert.Equal(2, entry.OwnerId);
+                Assert.Equal(PermissionType.ReadWrite, entry.AccessType);
+                Assert.Empty(new SecurityService().GetACLForResource(SystemResource, new ResourceIdentity { Id = Stranger }));
+            });
+        }
+
+        private static string Fault(Action call) => Assert.Throws<FaultException<CustomExceptionDetail>>(call).Message;
+
+        private void Run(Action action)
+        {
+            using (new RecordingDatabase { Rows = c => this.Answer(c) ?? (this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable()), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                action();
+            }
+        }
+
+        /// <summary>
+        /// What the store leaves to SQL Server: the server's settings; a process's latest version of each status, and its
+        /// version of a status it has no version of; the groups a GROUP_MEMBERS subquery names, and the highest permission of
+        /// those groups' rows.
+        /// </summary>
+        private DataTable Answer(DbCommand command)
+        {
+            string sql = command.CommandText;
+            var versions = this.store["BUSINESS_PROCESS"].Where(r => command.Parameters.Contains("@ProcessId") && ((byte[])r["PROCESS_ID"]).SequenceEqual((byte[])command.Parameters["@ProcessId"].Value));
+            Match groups = Regex.Match(sql, @"\(\s*SELECT\s+GROUP_RESOURCE_ID\s+FROM\s+GROUP_MEMBERS(?:\s+WITH\s*\(NOLOCK\))?\s+WHERE\s+MEMBER_RESOURCE_ID\s*=\s*@ResourceId\s*\)", RegexOptions.IgnoreCase);
+            if (groups.Success)
+            {
+                var member = (byte[])command.Parameters["@ResourceId"].Value;
+                var ids = this.store["GROUP_MEMBERS"].Where(r => ((byte[])r["MEMBER_RESOURCE_ID"]).SequenceEqual(member)).Select(r => "0x" + BinaryConverter.ConvertByteToString((byte[])r["GROUP_RESOURCE_ID"])).Distinct().ToList();
+                Match highest = Regex.Match(sql, @"MAX\((\w+)\)");
+                command.CommandText = sql.Replace(groups.Value, "(" + (ids.Count > 0 ? string.Join(", ", ids) : "NULL") + ")").Replace(highest.Success ? highest.Value : "MAX()", highest.Groups[1].Value);
+                try
+                {
+                    DataTable rows = this.store.Read(command);
+                    if (!highest.Success || rows.Rows.Count < 2)
+                    {
+                        return rows;
+                    }
+
+                    object[] top = rows.Rows[0].ItemArray;
+                    top[top.Length - 1] = rows.Rows.Cast<DataRow>().Max(r => Convert.ToInt16(r[top.Length - 1]));
+                    return RecordingDatabase.Row(top);
+                }
+                finally
+                {
+                    command.CommandText = sql;
+                }
+            }
+
+            return sql.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(Settings)
+                : sql.Contains("FROM SERVER_DATA  WITH (NOLOCK)  INNER JOIN KNOWN_SERVERS") ? RecordingDatabase.Row((short)0, (short)0, (short)0, (short)0, (short)0, DateTime.Now, false, (short)0, false, new byte[16], (short)0, (short)0, 0, 0, new byte[16], (short)0, (short)0, (short)0, (short)0, false, false, false, false, false, string.Empty, new byte[16], (short)0, new byte[16], string.Empty, false, (short)0, (short)0, false, false, Settings, "Server", DBNull.Value, DBNull.Value)
+                : sql.StartsWith("SELECT STATUS,MAX(VERSION) FROM BUSINESS_PROCESS") ? JobLifecycleTests.Rows(versions.GroupBy(r => r["STATUS"]).Select(g => new object[] { g.Key, g.Max(r => (decimal)r["VERSION"]) }))
+                : Regex.IsMatch(sql, @"\(SELECT MAX\(VERSION\) FROM BUSINESS_PROCESS[^)]*STATUS = @Status\s*\)", RegexOptions.IgnoreCase) && !versions.Any(r => Convert.ToInt16(r["STATUS"]) == Convert.ToInt16(command.Parameters["@Status"].Value)) ? new DataTable()
+                : null;
+        }
+    }
+}
