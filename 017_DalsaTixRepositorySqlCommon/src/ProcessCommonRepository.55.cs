@@ -259,6 +259,12 @@ namespace DalsaTix.Repository.SqlCommon
                 // Example: version 1 has the status and version 2 does not, so version 1's type is
                 // read.
                 string queryString = @"SELECT PROCESS_TYPE FROM BUSINESS_PROCESS WHERE PROCESS_ID = @ProcessId AND VERSION = (SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID = @ProcessId and STATUS = @Status) ";
+                // All applies no status filter: the latest version, whatever its status.
+                if (status == ProcessStatusType.All)
+                {
+                    queryString = queryString.Replace(" and STATUS = @Status", string.Empty);
+                }
+
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryString);
                 databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
                 // The status is sent as Int16, so the enum's values must fit that range.

@@ -40,6 +40,8 @@ namespace Tests.CoreServices
         private const string Clerks = "3A1B2C3D4E5F60718293A4B5C6D7E885";
         private const string Auditors = "4A1B2C3D4E5F60718293A4B5C6D7E885";
         private const string Flow = "5A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Case = "7A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Fragment = "8A1B2C3D4E5F60718293A4B5C6D7E885";
         private const string Settings = "<ServerSettingsServerEntity><ServerSettingsServerEntity/></ServerSettingsServerEntity>";
 
         private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("AW_RESOURCE", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_TOKEN", "ACCESS_CONTROL_ENTRY", "BUSINESS_PROCESS", "JOB");
@@ -49,8 +51,7 @@ namespace Tests.CoreServices
             DependencyInjector.Uninitialize();
             Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = ((SessionSummary)a[0]).SessionId, ResourceId = ((SessionSummary)a[0]).SessionId });
             ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = SystemResource, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
-            var flow = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Flow), ["VERSION"] = 1.0m, ["PROCESS_NAME"] = "Flow", ["STATUS"] = (short)0, ["PROCESS_TYPE"] = (short)ProcessType.BusinessProcess, ["SETTINGS_XML"] = new BusinessProcessSettings().ConvertToXml(), ["LOCKED_BY"] = DBNull.Value, ["COMPLETION_EVENT_MAP_ID"] = DBNull.Value };
-            this.store["BUSINESS_PROCESS"].Add(flow);
+            this.Saved(Flow, ProcessType.BusinessProcess, ProcessStatusType.Saved);
         }
 
         public void Dispose()
@@ -75,18 +76,25 @@ namespace Tests.CoreServices
         }
 
         [Fact]
-        public void TheOwnerDeletesAProcessWithNoJobAndOneWithALiveJobIsRefused()
+        public void TheOwnerDeletesAProcessWithNoJobAndACaseMapWithItsFragmentAndOneWithALiveJobIsRefused()
         {
             var flow = new ProcessIdentity { Id = Flow, Version = 1 };
+            this.Saved(Case, ProcessType.CaseDefinition, ProcessStatusType.Released);
+            this.Saved(Fragment, ProcessType.CaseFragment, ProcessStatusType.Released)["ASSOCIATED_CASE_PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Case);
             this.Run(() =>
             {
                 new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Owner }, AccessType = PermissionType.FullControl } }, (short)AclType.Workflow);
-                new SecurityWriter().AddResourceAccessTokens(Flow, 1, new ResourceAccessCollection { new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Owner }, AccessType = AccessType.Public, PermissionType = PermissionType.FullControl } });
+                foreach (string map in new[] { Flow, Case })
+                {
+                    new SecurityWriter().AddResourceAccessTokens(map, 1, new ResourceAccessCollection { new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Owner }, AccessType = AccessType.Public, PermissionType = PermissionType.FullControl } });
+                }
+
                 this.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = new byte[16], ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Flow), ["VERSION"] = 1.0m, ["TEST_DEBUG_MODE"] = (short)0 });
 
                 Assert.Equal("CaseExistsPreventingMapDeletion", Fault(() => new ProcessService().DeleteMap(Owner, flow, false, null)));
                 this.store["JOB"].Clear();
                 new ProcessService().DeleteMap(Owner, flow, false, null);
+                new ProcessService().DeleteMap(Owner, new ProcessIdentity { Id = Case, Version = 1 }, false, null);
             });
 
             Assert.Empty(this.store["BUSINESS_PROCESS"]);
@@ -122,6 +130,14 @@ namespace Tests.CoreServices
             });
         }
 
+        /// <summary>Version 1 of a process as saved (with the status given).</summary>
+        private Dictionary<string, object> Saved(string id, ProcessType type, ProcessStatusType status)
+        {
+            var version = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(id), ["VERSION"] = 1.0m, ["PROCESS_NAME"] = "Map", ["STATUS"] = (short)status, ["PROCESS_TYPE"] = (short)type, ["SETTINGS_XML"] = new BusinessProcessSettings().ConvertToXml(), ["LOCKED_BY"] = DBNull.Value, ["COMPLETION_EVENT_MAP_ID"] = DBNull.Value, ["ASSOCIATED_CASE_PROCESS_ID"] = DBNull.Value, ["CATEGORY_ID"] = new byte[16] };
+            this.store["BUSINESS_PROCESS"].Add(version);
+            return version;
+        }
+
         private static string Fault(Action call) => Assert.Throws<FaultException<CustomExceptionDetail>>(call).Message;
 
         private void Run(Action action)
@@ -133,9 +149,10 @@ namespace Tests.CoreServices
         }
 
         /// <summary>
-        /// What the store leaves to SQL Server: the server's settings; a process's latest version of each status, and its
-        /// version of a status it has no version of; the groups a GROUP_MEMBERS subquery names, and the highest permission of
-        /// those groups' rows.
+        /// What the store leaves to SQL Server: the server's settings; a process's versions joined with a table that holds no
+        /// row; a process's latest version of each status, its version of a status it has no version of, and the latest
+        /// versions of a case's fragments; the groups a GROUP_MEMBERS subquery names, and the highest permission of those
+        /// groups' rows.
         /// </summary>
         private DataTable Answer(DbCommand command)
         {
@@ -167,8 +184,10 @@ namespace Tests.CoreServices
             }
 
             return sql.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(Settings)
+                : Regex.IsMatch(sql, @"FROM BUSINESS_PROCESS, \w+ WHERE") ? new DataTable() // a join with a table that holds no row here
                 : sql.Contains("FROM SERVER_DATA  WITH (NOLOCK)  INNER JOIN KNOWN_SERVERS") ? RecordingDatabase.Row((short)0, (short)0, (short)0, (short)0, (short)0, DateTime.Now, false, (short)0, false, new byte[16], (short)0, (short)0, 0, 0, new byte[16], (short)0, (short)0, (short)0, (short)0, false, false, false, false, false, string.Empty, new byte[16], (short)0, new byte[16], string.Empty, false, (short)0, (short)0, false, false, Settings, "Server", DBNull.Value, DBNull.Value)
                 : sql.StartsWith("SELECT STATUS,MAX(VERSION) FROM BUSINESS_PROCESS") ? JobLifecycleTests.Rows(versions.GroupBy(r => r["STATUS"]).Select(g => new object[] { g.Key, g.Max(r => (decimal)r["VERSION"]) }))
+                : sql.StartsWith("SELECT PROCESS_ID , MAX (VERSION) FROM BUSINESS_PROCESS") ? JobLifecycleTests.Rows(this.store["BUSINESS_PROCESS"].Where(r => r["ASSOCIATED_CASE_PROCESS_ID"] is byte[] c && c.SequenceEqual((byte[])command.Parameters["@ProcessId"].Value)).GroupBy(r => BinaryConverter.ConvertByteToString((byte[])r["PROCESS_ID"])).Select(g => new object[] { BinaryConverter.ConvertStringToByte(g.Key), g.Max(r => (decimal)r["VERSION"]) }))
                 : Regex.IsMatch(sql, @"\(SELECT MAX\(VERSION\) FROM BUSINESS_PROCESS[^)]*STATUS = @Status\s*\)", RegexOptions.IgnoreCase) && !versions.Any(r => Convert.ToInt16(r["STATUS"]) == Convert.ToInt16(command.Parameters["@Status"].Value)) ? new DataTable()
                 : null;
         }
