@@ -429,7 +429,7 @@ namespace Tests.CoreServices
                     where = where.Replace(negated.Value, string.Empty);
                 }
 
-                foreach (Match group in Regex.Matches(where, @"\(([^()]*\sOR\s[^()]*)\)", RegexOptions.IgnoreCase))
+                foreach (Match group in Regex.Matches(where, @"\(((?:[^()]|\([^()]*\))*\sOR\s(?:[^()]|\([^()]*\))*)\)", RegexOptions.IgnoreCase))
                 {
                     if (!Regex.Split(group.Groups[1].Value, @"\sOR\s", RegexOptions.IgnoreCase).Any(part => Matches(command, row, part)))
                     {

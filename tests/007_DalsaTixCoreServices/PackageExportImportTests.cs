@@ -41,7 +41,7 @@ namespace Tests.CoreServices
         private const string Designer = "9F3A4B5C6D7E48F9B0C1D2E3F4A50627";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
         private const string PackageId = "2B1C0D9E8F7A46B5A4C3D2E1F0A9B801";
-        private const string Flow = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C902";
+        internal const string Flow = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C902";
         private const string Branch = "4D3E2F1A0B9C48D7C6E5F4A3B2C1D003";
         private static byte[] exported;
         private JobLifecycleTests.Store store = EmptyStore();
@@ -113,11 +113,11 @@ namespace Tests.CoreServices
                 test.store = EmptyStore();
                 test.Run(() =>
                 {
-                    Release(Map(Flow, "Flow", NodeType.StartPoint, NodeType.OrdinaryActivity, NodeType.EndPoint), 1, 2, 2, 3);
+                    ReleaseFlow(Session);
                     Process branch = Map(Branch, "Branch", NodeType.StartPoint, NodeType.Decision, NodeType.EndPoint, NodeType.EndPoint);
                     ((DecisionNode)branch.Nodes[1]).DecisionText = new Rule { Script = "1 = 1" }.ConvertToXml();
                     ((DecisionNode)branch.Nodes[1]).TruePath = branch.Nodes[2].Identity;
-                    Release(branch, 1, 2, 2, 3, 2, 4);
+                    Release(Session, branch, 1, 2, 2, 3, 2, 4);
                     exported = new PackageService().ExportPackage(Session, new SpaPackageIdentity { Id = PackageId, Version = 1 }, null);
                 });
                 test.store = target;
@@ -133,6 +133,9 @@ namespace Tests.CoreServices
             this.Run(() => result = new PackageService().ImportPackageFromBytes(Session, package, new SpaPackageImportOptions3()));
             return result;
         }
+
+        /// <summary>Saves "Flow" released through 007 in the session given, as the designer does.</summary>
+        internal static void ReleaseFlow(string session) => Release(session, Map(Flow, "Flow", NodeType.StartPoint, NodeType.OrdinaryActivity, NodeType.EndPoint), 1, 2, 2, 3);
 
         /// <summary>A new map (version 0.01) of nodes 1, 2, ... of the given types, by the designer's hand.</summary>
         private static Process Map(string id, string name, params NodeType[] types)
@@ -160,7 +163,7 @@ namespace Tests.CoreServices
         }
 
         /// <summary>Links the map's nodes (from, to, ...; a node after the start is marked so) and saves it released through 007, as the designer does.</summary>
-        private static void Release(Process process, params short[] links)
+        private static void Release(string session, Process process, params short[] links)
         {
             Node[] nodes = process.Nodes.Cast<Node>().ToArray();
             for (int i = 0; i < links.Length; i += 2)
@@ -170,7 +173,7 @@ namespace Tests.CoreServices
                 nodes[links[i + 1] - 1].IsAfterStartNode |= nodes[links[i] - 1] is StartNode;
             }
 
-            new ProcessService().SaveProcess(Session, process, new SaveProcessOptions { Release = true }, false);
+            new ProcessService().SaveProcess(session, process, new SaveProcessOptions { Release = true }, false);
         }
 
         /// <summary>A store of a new installation: its default category, to which (and to both processes) the designer has access.</summary>
@@ -189,12 +192,15 @@ namespace Tests.CoreServices
         /// <summary>Runs the action on 017's repositories over the store, with the core's server service at hand.</summary>
         private void Run(Action action)
         {
-            using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetPageRenditions", a => new DalsaTix.Core.Model.Capture.PageRenditionCollection()))
+            using (ServerService())
             using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
             {
                 action();
             }
         }
+
+        /// <summary>The core's server service, which a process's validation asks for the page renditions.</summary>
+        internal static CoreServiceListener ServerService() => new CoreServiceListener().Host<IServerService>("ServerService").On("GetPageRenditions", a => new DalsaTix.Core.Model.Capture.PageRenditionCollection());
 
         /// <summary>The package (both processes), the database version, the server's settings and the designer's category access.</summary>
         private static DataTable Answer(DbCommand command)

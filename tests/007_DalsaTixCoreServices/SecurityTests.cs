@@ -11,6 +11,7 @@ using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
@@ -27,8 +28,9 @@ namespace Tests.CoreServices
     /// <summary>
     /// Who may do what, through 007's services on 017's repositories over the recording database, whose rows
     /// <see cref="JobLifecycleTests.Store"/> keeps as SQL Server does: groups, users, ACL entries and a process's access
-    /// tokens written through the program's own services and writers; the process "Flow" (version 1) as saved. A
-    /// session's id is its resource's id here.
+    /// tokens written through the program's own services and writers; the process "Flow" (version 1) as saved, and
+    /// PackageExportImportTests' "Flow" as the designer saves and releases it through 007. A session's id is its
+    /// resource's id here.
     /// </summary>
     [Collection("Repositories")]
     public sealed class SecurityTests : IDisposable
@@ -44,7 +46,7 @@ namespace Tests.CoreServices
         private const string Fragment = "8A1B2C3D4E5F60718293A4B5C6D7E885";
         private const string Settings = "<ServerSettingsServerEntity><ServerSettingsServerEntity/></ServerSettingsServerEntity>";
 
-        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("AW_RESOURCE", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_TOKEN", "ACCESS_CONTROL_ENTRY", "BUSINESS_PROCESS", "JOB");
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("AW_RESOURCE", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_TOKEN", "ACCESS_CONTROL_ENTRY", "BUSINESS_PROCESS", "JOB", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "CATEGORY_ACCESS");
 
         public SecurityTests()
         {
@@ -61,17 +63,27 @@ namespace Tests.CoreServices
         }
 
         [Fact]
-        public void AReaderAndTheSystemSessionPassAProcesssViewCheckAndOneWithNoTokenIsRefused()
+        public void AReaderAndTheSystemSessionReadAProcessAndOneWithNoTokenIsRefused()
         {
-            // A process of which no version is stored: a caller that the access check lets through learns that.
-            var process = new ProcessIdentity { Id = "6A1B2C3D4E5F60718293A4B5C6D7E885", Version = 1 };
+            var flow = new ProcessIdentity { Id = PackageExportImportTests.Flow, Version = 1 };
             this.Run(() =>
             {
-                new SecurityWriter().AddResourceAccessTokens(process.Id, 1, new ResourceAccessCollection { new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = AccessType.Update, PermissionType = PermissionType.ReadOnly } });
+                using (PackageExportImportTests.ServerService())
+                {
+                    PackageExportImportTests.ReleaseFlow(SystemResource);
+                }
 
-                Assert.Equal("ERRID_PROCESS_NOT_DEFINED", Fault(() => new ProcessService().GetProcess(Ann, process)));
-                Assert.Equal("ERRID_PROCESS_NOT_DEFINED", Fault(() => new ProcessService().GetProcess(SystemResource, process)));
-                Assert.StartsWith("AccessDeniedExceptionCode6", Fault(() => new ProcessService().GetProcess(Stranger, process)));
+                new SecurityWriter().AddResourceAccessTokens(flow.Id, 1, new ResourceAccessCollection { new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = AccessType.Update, PermissionType = PermissionType.ReadOnly } });
+                // Ann may use the default category, in which the process was saved.
+                this.store["CATEGORY_ACCESS"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["CATEGORY_ID"] = BinaryConverter.ConvertStringToByte("201F370CA5164F76ADDD8EEEFF666AF7"), ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(Ann) });
+
+                foreach (string reader in new[] { Ann, SystemResource })
+                {
+                    Process process = new ProcessService().GetProcess(reader, flow);
+                    Assert.Equal("Flow: StartNode, OrdinaryActivity, EndNode", process.ProcessIdentity.Name + ": " + string.Join(", ", process.Nodes.Cast<Node>().Select(n => n.GetType().Name)));
+                }
+
+                Assert.StartsWith("AccessDeniedExceptionCode6", Fault(() => new ProcessService().GetProcess(Stranger, flow)));
             });
         }
 
