@@ -142,7 +142,7 @@ namespace Tests.CoreServices
         /// <summary>The LIVE_ACTIVITY updates: a status change from a given status, a take, and the job-wide change that OUTPUT INSERTED reads back.</summary>
         private int Change(DbCommand command)
         {
-            string sql = command.CommandText;
+            string sql = JobLifecycleTests.Store.Bound(command);
             if (sql.StartsWith("UPDATE LIVE_ACTIVITY SET PREVIOUS_STATUS") && command.Parameters.Contains("@OriginalStatus"))
             {
                 object[] row = this.live[Node(command)];
@@ -169,7 +169,7 @@ namespace Tests.CoreServices
 
         private DataTable Answer(DbCommand command)
         {
-            string sql = command.CommandText;
+            string sql = JobLifecycleTests.Store.Bound(command);
             Func<string, short> status = name => Convert.ToInt16(command.Parameters[name].Value);
             if (sql.StartsWith("UPDATE LIVE_ACTIVITY SET") && sql.Contains("OUTPUT INSERTED.JOB_ID"))
             {

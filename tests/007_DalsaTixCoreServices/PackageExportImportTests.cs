@@ -205,7 +205,7 @@ namespace Tests.CoreServices
         /// <summary>The package (both processes), the database version, the server's settings and the designer's category access.</summary>
         private static DataTable Answer(DbCommand command)
         {
-            string sql = command.CommandText;
+            string sql = JobLifecycleTests.Store.Bound(command);
             var data = new SpaPackageData();
             data.Processes.Add(new ProcessIdentity { Id = Flow, Version = 1, Name = "Flow" });
             data.Processes.Add(new ProcessIdentity { Id = Branch, Version = 1, Name = "Branch" });

@@ -168,7 +168,7 @@ namespace Tests.CoreServices
         /// </summary>
         private DataTable Answer(DbCommand command)
         {
-            string sql = command.CommandText;
+            string sql = JobLifecycleTests.Store.Bound(command);
             var versions = this.store["BUSINESS_PROCESS"].Where(r => command.Parameters.Contains("@ProcessId") && ((byte[])r["PROCESS_ID"]).SequenceEqual((byte[])command.Parameters["@ProcessId"].Value));
             Match groups = Regex.Match(sql, @"\(\s*SELECT\s+GROUP_RESOURCE_ID\s+FROM\s+GROUP_MEMBERS(?:\s+WITH\s*\(NOLOCK\))?\s+WHERE\s+MEMBER_RESOURCE_ID\s*=\s*@ResourceId\s*\)", RegexOptions.IgnoreCase);
             if (groups.Success)

@@ -267,7 +267,7 @@ namespace Tests.CoreServices
 
         private DataTable Read(DbCommand command)
         {
-            string sql = command.CommandText;
+            string sql = JobLifecycleTests.Store.Bound(command);
             string session = command.Parameters.Contains("@SessionId") ? BinaryConverter.ConvertByteToString((byte[])command.Parameters["@SessionId"].Value) : null;
             bool open = session != null && sessions.ContainsKey(session);
             byte[] ann = BinaryConverter.ConvertStringToByte(Ann);
