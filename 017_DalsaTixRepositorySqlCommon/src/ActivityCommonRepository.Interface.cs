@@ -209,7 +209,7 @@ namespace DalsaTix.Repository.SqlCommon
                         lockedActivity.Priority = Convert.ToInt16(reader.GetColumnValue(7), CultureInfo.InvariantCulture);
                         lockedActivity.DueDate = reader.IsDBNull(8) ? (DateTime?)null : (DateTime)reader.GetColumnValue(8);
                         lockedActivity.PendingDateTime = reader.IsDBNull(9) ? (DateTime?)null : (DateTime)reader.GetColumnValue(9);
-                        lockedActivity.ActivityType = (ActivityType)Convert.ToInt32(reader.GetColumnValue(10), CultureInfo.InvariantCulture);
+                        lockedActivity.ActivityType = Enums.GetActivityTypeFromLiveActivityType((LiveActivityType)Convert.ToInt32(reader.GetColumnValue(10), CultureInfo.InvariantCulture));
                         lockedActivity.LockedDateTime = lockedTime;
                         lockedActivity.OrderBy = activityFilter.Order;
                         lockedActivities.Add(lockedActivity);
