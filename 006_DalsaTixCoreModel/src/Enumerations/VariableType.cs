@@ -335,7 +335,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] XMLDocumentVariable = 28778,
         [EnumMember] XmlDocument = 28780,
         [EnumMember] XmlExpressionVariable = 28781,
-        [EnumMember] XmlMemory = 28782,
+        [EnumMember] XmlMemory = Xml,
         [EnumMember] XmlVariable = 28783,
         [EnumMember] XmlVariablePathElement = 28784,
         [EnumMember] XmlVariables = 28785,
