@@ -68,6 +68,15 @@ namespace DalsaTix.Core.Services
             JobReader jobReader = new JobReader();
             ActivityReader activityReader = new ActivityReader();
 
+            // The worker completes the identity it locked, and an SDK client's identity has no
+            // process either: the process is the live activity's.
+            if (string.IsNullOrEmpty(jobActivityIdentity.ProcessId))
+            {
+                LiveActivity liveActivity = activityReader.GetLiveActivity(jobActivityIdentity);
+                jobActivityIdentity.ProcessId = liveActivity.ProcessId;
+                jobActivityIdentity.ProcessVersion = liveActivity.Version;
+            }
+
             JobSummary jobSummary = jobReader.GetProcessDetails(jobIdentity, false);
             LiveActivitySummary liveActivitySummary = activityReader.GetLiveActivitySummaryForResource(jobActivityIdentity, resourceIdentity);
 
