@@ -1444,14 +1444,54 @@ namespace DalsaTix.Core.Activities
                 VariableConverter.ConvertDynamicComplexValueToRespectiveArray(jobActivity.InputOutputVariables.InputVariables, dataFormat);
             }
 
+            // The job's own process (the parent of an embedded one) and its case: a job in no case
+            // is its own (JOB.ASSOCIATED_CASE_ID).
+            JobSummary jobSummary = new JobReader().GetProcessDetails(new JobIdentity { Id = liveActivity.Identity.JobId, EmbeddedProcessCount = liveActivity.Identity.EmbeddedProcessCount }, false);
+            jobActivity.ParentProcess = new ProcessIdentity { Id = jobSummary.ParentProcessId, Version = jobSummary.ParentProcessVersion, Name = string.IsNullOrEmpty(jobSummary.ParentProcessName) ? jobSummary.ProcessName : jobSummary.ParentProcessName };
+            jobActivity.Process.Name = jobSummary.ProcessName;
+            jobActivity.AssociatedCaseId = jobSummary.AssociatedCaseId;
+
             ProcessReader processReader = new ProcessReader();
             ProcessIdentity process = jobActivity.Process;
             short nodeId = jobActivity.NodeId;
+            ProcessSummary processSummary = new ProcessSummary(process);
+            // An activity's settings are read by its node id and name.
+            T OfNode<T>(T node) where T : Node
+            {
+                node.Identity.Id = nodeId;
+                node.Identity.Name = jobActivity.ActivityName;
+                return node;
+            }
+
             switch (liveActivity.ActivityType)
             {
                 case LiveActivityType.AutoDotNet:
                 case LiveActivityType.ManualDotNet:
                     jobActivity.DotNetActivity = processReader.GetDotNetInfo(process.Id, process.Version, nodeId);
+                    // A .NET activity's variables are all stored as outputs (017
+                    // AddNonStandardActivityVariables); its method reads them as inputs too.
+                    jobActivity.InputOutputVariables.InputVariables.AddRange(jobActivity.InputOutputVariables.OutputVariables.Where(v => jobActivity.InputOutputVariables.InputVariables.FindVariable(v.Identity.Id) == null).ToList());
+                    break;
+                case LiveActivityType.AutoScript:
+                case LiveActivityType.ManualScript:
+                    jobActivity.ScriptActivity = OfNode(new ScriptActivity(processSummary));
+                    RepositoryFactory.CreateActivityRepository().GetScriptActivity(jobActivity.ScriptActivity);
+                    break;
+                case LiveActivityType.AutoCSharp:
+                case LiveActivityType.ManualCSharp:
+                    jobActivity.CSharpScriptActivity = OfNode(new CSharpScriptActivity(processSummary));
+                    RepositoryFactory.CreateActivityRepository().GetCSharpScriptActivity(jobActivity.CSharpScriptActivity);
+                    break;
+                case LiveActivityType.AutoVBNet:
+                case LiveActivityType.ManualVBNet:
+                    jobActivity.VBDotNetScriptActivity = OfNode(new VBDotNetScriptActivity(processSummary));
+                    RepositoryFactory.CreateActivityRepository().GetVBDotNetScriptActivity(jobActivity.VBDotNetScriptActivity);
+                    break;
+                case LiveActivityType.AutoXml:
+                case LiveActivityType.ManualXml:
+                    jobActivity.XmlActivity = OfNode(new DalsaTix.Core.Model.Activities.XmlActivity(processSummary));
+                    jobActivity.XmlActivity.AssociatedCaseId = jobActivity.AssociatedCaseId;
+                    processReader.GetXmlActivity(jobActivity.XmlActivity, true);
                     break;
                 case LiveActivityType.AutoWebService:
                 case LiveActivityType.ManualWebService:
