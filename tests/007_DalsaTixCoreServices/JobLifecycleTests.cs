@@ -310,13 +310,13 @@ namespace Tests.CoreServices
             /// <summary>The table a command works on, when it is one of the store's.</summary>
             public string TableOf(DbCommand command)
             {
-                Match m = Regex.Match(Masked(command.CommandText), @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(?:\{OJ\s+)?(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match m = Regex.Match(Masked(Unwrapped(command.CommandText)), @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(?:\{OJ\s+)?(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 return m.Success && tables.ContainsKey(m.Groups[1].Value) ? m.Groups[1].Value : null;
             }
 
             public int Write(DbCommand command)
             {
-                string sql = Bound(command);
+                string sql = Unwrapped(Bound(command));
                 string table = TableOf(command);
                 Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+\w+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (insert.Success)
@@ -349,7 +349,7 @@ namespace Tests.CoreServices
 
             public DataTable Read(DbCommand command)
             {
-                string sql = Bound(command);
+                string sql = Unwrapped(Bound(command));
                 Match output = Regex.Match(sql, @"^\s*UPDATE\s.*\sOUTPUT\s+(.*?)\s+WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (output.Success)
                 {
@@ -361,14 +361,82 @@ namespace Tests.CoreServices
 
                 Group list = Regex.Match(Masked(sql), @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1];
                 string[] columns = Split(sql.Substring(list.Index, list.Length));
-                var matched = tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))).ToList();
+                var matched = this.From(command, sql).Where(r => Matches(command, r, Where(sql))).ToList();
                 if (columns.All(c => Regex.IsMatch(c, @"^(SUM|MAX|MIN|COUNT)\s*\(", RegexOptions.IgnoreCase)) && !Regex.IsMatch(sql, @"\sGROUP\s+BY\s", RegexOptions.IgnoreCase))
                 {
                     // Aggregates without GROUP BY answer one row, over no rows too (NULL, COUNT 0).
                     return RecordingDatabase.Row(columns.Select(c => Aggregate(c, matched)).ToArray());
                 }
 
+                Match groupBy = Regex.Match(Masked(sql), @"\sGROUP\s+BY\s+(.*?)(?:\s+ORDER\s+BY\s.*)?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (groupBy.Success)
+                {
+                    // GROUP BY: a row for each group, its aggregates over the group's rows.
+                    string[] keys = Split(groupBy.Groups[1].Value).Select(k => Regex.Replace(k, @"^\w+\.", string.Empty)).ToArray();
+                    matched = matched.GroupBy(r => string.Join("|", keys.Select(k => Key(r.TryGetValue(k, out object v) ? v : null)))).Select(g =>
+                    {
+                        var row = new Dictionary<string, object>(g.First(), StringComparer.OrdinalIgnoreCase);
+                        foreach (string aggregate in columns.Where(c => Regex.IsMatch(c, @"^(SUM|MAX|MIN|COUNT)\s*\(", RegexOptions.IgnoreCase)))
+                        {
+                            row[Regex.Replace(aggregate, @"\s+AS\s+\w+$", string.Empty, RegexOptions.IgnoreCase)] = Aggregate(aggregate, g.ToList());
+                        }
+
+                        return row;
+                    }).ToList();
+                }
+
                 return Project(columns, matched);
+            }
+
+            /// <summary>
+            /// The rows a SELECT reads: its table's, or, when the store holds each table it joins (T1, T2 or T1 [INNER|LEFT
+            /// [OUTER]] JOIN T2 ON ...), the joined rows, each column under its name (the first table's first) and under
+            /// TABLE.COL and ALIAS.COL.
+            /// </summary>
+            private IEnumerable<Dictionary<string, object>> From(DbCommand command, string sql)
+            {
+                string masked = Masked(sql);
+                Match from = Regex.Match(masked, @"\sFROM\s+(.*?)(?=\sWHERE\s|\sGROUP\s+BY\s|\sORDER\s+BY\s|$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                var parts = new List<string>();
+                int start = from.Groups[1].Index;
+                foreach (Match cut in Regex.Matches(masked.Substring(0, from.Groups[1].Index + from.Groups[1].Length), @",|(?<!\b(?:INNER|LEFT|OUTER)\s*)\s+(?=(?:INNER\s+|LEFT\s+(?:OUTER\s+)?)?JOIN\s)", RegexOptions.IgnoreCase).Cast<Match>().Where(c => c.Index > start))
+                {
+                    parts.Add(sql.Substring(start, cut.Index - start).Trim());
+                    start = cut.Index + cut.Length;
+                }
+
+                parts.Add(sql.Substring(start, from.Groups[1].Index + from.Groups[1].Length - start).Trim());
+                var joins = parts.Select(part => Regex.Match(part, @"^(?:(INNER|LEFT(?:\s+OUTER)?)\s+)?(?:JOIN\s+)?(?:\{OJ\s+)?(\w+)(?:\s+(?:AS\s+)?(?!ON\b|WITH\b)(\w+))?(?:\s+WITH\s*\([^)]*\))?(?:\s+ON\s+(.*))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline)).ToList();
+                if (joins.Count < 2 || joins.Any(j => !j.Success || !tables.ContainsKey(j.Groups[2].Value)))
+                {
+                    return tables[TableOf(command)];
+                }
+
+                IEnumerable<Dictionary<string, object>> rows = new[] { new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) };
+                foreach (Match join in joins)
+                {
+                    rows = rows.SelectMany(left =>
+                    {
+                        var joined = tables[join.Groups[2].Value].Select(right =>
+                        {
+                            var row = new Dictionary<string, object>(left, StringComparer.OrdinalIgnoreCase);
+                            foreach (var column in right)
+                            {
+                                row[column.Key] = row.TryGetValue(column.Key, out object first) ? first : column.Value;
+                                row[join.Groups[2].Value + "." + column.Key] = column.Value;
+                                if (join.Groups[3].Success)
+                                {
+                                    row[join.Groups[3].Value + "." + column.Key] = column.Value;
+                                }
+                            }
+
+                            return row;
+                        }).Where(row => !join.Groups[4].Success || Matches(command, row, join.Groups[4].Value)).ToList();
+                        return joined.Count == 0 && join.Groups[1].Value.StartsWith("LEFT", StringComparison.OrdinalIgnoreCase) ? new List<Dictionary<string, object>> { left } : joined;
+                    }).ToList();
+                }
+
+                return rows;
             }
 
             private static object Aggregate(string item, List<Dictionary<string, object>> rows)
@@ -384,11 +452,13 @@ namespace Tests.CoreServices
 
             private DataTable Project(IEnumerable<string> items, IEnumerable<Dictionary<string, object>> rows)
             {
-                string[] columns = items.Select(c => Regex.Replace(c, @"\s+AS\s+\w+$|^.*\.", string.Empty, RegexOptions.IgnoreCase).Trim()).ToArray();
+                string[] qualified = items.Select(c => Regex.Replace(c, @"\s+AS\s+\w+$", string.Empty, RegexOptions.IgnoreCase).Trim()).ToArray();
+                string[] columns = qualified.Select(c => Regex.Replace(c, @"^.*\.", string.Empty).Trim()).ToArray();
                 var result = new DataTable();
                 foreach (var row in rows)
                 {
-                    object[] values = columns.Select(c => row.TryGetValue(c, out object v) || this.Joined.TryGetValue(c, out v) ? v : DBNull.Value).ToArray();
+                    // A column that is a number is that number on each row.
+                    object[] values = columns.Select((c, i) => Regex.IsMatch(c, @"^-?\d+$") ? int.Parse(c) : row.TryGetValue(qualified[i], out object v) || row.TryGetValue(c, out v) || this.Joined.TryGetValue(c, out v) ? v : DBNull.Value).ToArray();
                     if (result.Columns.Count == 0)
                     {
                         for (int i = 0; i < values.Length; i++)
@@ -439,15 +509,26 @@ namespace Tests.CoreServices
                     where = where.Replace(group.Value, string.Empty);
                 }
 
-                foreach (Match m in Regex.Matches(where, @"(?:\{fn\s+\w+\()?(?:\w+\.)?(\w+)(?:\)\})?\s*(=|<>|!=|NOT\s+IN|IN)\s*(\([^)]*\)|@[\w@]+|0x[0-9A-F]+|-?\d+)", RegexOptions.IgnoreCase))
+                foreach (Match m in Regex.Matches(where, @"(?:\{fn\s+\w+\()?(\w+\.)?(\w+)(?:\)\})?\s*(=|<>|!=|NOT\s+IN|IN)\s*(\([^)]*\)|@[\w@]+|0x[0-9A-F]+|-?\d+|\w+\.\w+)", RegexOptions.IgnoreCase))
                 {
-                    if (!row.TryGetValue(m.Groups[1].Value, out object actual) || m.Groups[3].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
+                    if ((!row.TryGetValue(m.Groups[1].Value + m.Groups[2].Value, out object actual) && !row.TryGetValue(m.Groups[2].Value, out actual)) || m.Groups[4].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
 
-                    string op = Regex.Replace(m.Groups[2].Value.ToUpperInvariant(), @"\s+", " ");
-                    bool any = Split(m.Groups[3].Value.Trim('(', ')')).Any(v => Same(actual, Value(command, v)));
+                    if (Regex.IsMatch(m.Groups[4].Value, @"^[A-Z_]\w*\.\w+$", RegexOptions.IgnoreCase))
+                    {
+                        // TABLE.COL = OTHER.COL holds on a joined row whose both columns are there by their tables.
+                        if (row.TryGetValue(m.Groups[1].Value + m.Groups[2].Value, out actual) && row.TryGetValue(m.Groups[4].Value, out object other) && !Same(actual, other))
+                        {
+                            return false;
+                        }
+
+                        continue;
+                    }
+
+                    string op = Regex.Replace(m.Groups[3].Value.ToUpperInvariant(), @"\s+", " ");
+                    bool any = Split(m.Groups[4].Value.Trim('(', ')')).Any(v => Same(actual, Value(command, v)));
                     if ((op == "=" || op == "IN") != any)
                     {
                         return false;
@@ -482,6 +563,16 @@ namespace Tests.CoreServices
                     : null;
             }
 
+            /// <summary>
+            /// The command's text; an UPDATE of the rows a common table expression picks (WITH N AS (SELECT TOP (...) * FROM T
+            /// ... WHERE ... ORDER BY ...) UPDATE N SET ... OUTPUT ...) as the UPDATE of T's rows that the WHERE picks.
+            /// </summary>
+            private static string Unwrapped(string sql)
+            {
+                Match cte = Regex.Match(sql, @"^\s*WITH\s+(\w+)\s+AS\s*\(\s*SELECT\s+TOP\s*\([^)]*\)\s*\*\s+FROM\s+(\w+)(?:\s+WITH\s*\([^)]*\))?(.*?)(?:\s+ORDER\s+BY\s+[^)]*)?\)\s*UPDATE\s+\1\s+SET\s+(.*?)\s+OUTPUT\s+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                return cte.Success ? "UPDATE " + cte.Groups[2].Value + " SET " + cte.Groups[4].Value + " OUTPUT " + cte.Groups[5].Value + " " + cte.Groups[3].Value.Trim() : sql;
+            }
+
             /// <summary>The command's text, once each parameter it names is bound.</summary>
             internal static string Bound(DbCommand command)
             {
@@ -496,10 +587,10 @@ namespace Tests.CoreServices
                 return command.CommandText;
             }
 
-            /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does).</summary>
+            /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does), a bit as 1 or 0.</summary>
             private static bool Same(object a, object b) => string.Equals(Key(a), Key(b), StringComparison.OrdinalIgnoreCase);
 
-            private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
+            private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is bool bit ? (bit ? "1" : "0") : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
 
             /// <summary>The items of a comma separated list, outside parentheses.</summary>
             private static string[] Split(string list)

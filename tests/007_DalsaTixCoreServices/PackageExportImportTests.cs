@@ -138,7 +138,7 @@ namespace Tests.CoreServices
         internal static void ReleaseFlow(string session) => Release(session, Map(Flow, "Flow", NodeType.StartPoint, NodeType.OrdinaryActivity, NodeType.EndPoint), 1, 2, 2, 3);
 
         /// <summary>A new map (version 0.01) of nodes 1, 2, ... of the given types, by the designer's hand.</summary>
-        private static Process Map(string id, string name, params NodeType[] types)
+        internal static Process Map(string id, string name, params NodeType[] types)
         {
             var process = new Process();
             process.Data.Identity.Id = id;
@@ -163,7 +163,7 @@ namespace Tests.CoreServices
         }
 
         /// <summary>Links the map's nodes (from, to, ...; a node after the start is marked so) and saves it released through 007, as the designer does.</summary>
-        private static void Release(string session, Process process, params short[] links)
+        internal static void Release(string session, Process process, params short[] links)
         {
             Node[] nodes = process.Nodes.Cast<Node>().ToArray();
             for (int i = 0; i < links.Length; i += 2)

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.Threading;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Common.Xml;
+using DalsaTix.Core.Model;
+using DalsaTix.Core.Model.CustomException;
+using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.JobEvaluation;
+using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Management;
+using DalsaTix.Core.Model.Nodes;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Model.Variables;
+using DalsaTix.Core.Services;
+using DalsaTix.Core.Worker;
+using DalsaTix.Core.Worker.ThreadPools;
+using DalsaTix.Core.Worker.WorkerThreads;
+using Tests.Common;
+using Tests.CoreServices;
+using Xunit;
+using Rule = DalsaTix.Core.Model.Rules.Rule;
+using RuleInput = DalsaTix.Core.Model.Rules.RuleInput;
+
+namespace Tests.CoreWorker
+{
+    /// <summary>
+    /// A process with an automatic step, saved and released through 007 ProcessService as the designer saves it, whose
+    /// jobs are created through 007 JobService; the step is locked through the SDK and core activity services (002 and 007,
+    /// hosted here) as 008's PerformAutoActivitiesWorker locks it, an AutoActivityThread takes, runs and completes it, and the job's
+    /// queued evaluation is run through 007. All on 017's repositories over JobLifecycleTests' store, which keeps the
+    /// process's and the jobs' rows as SQL Server keeps them.
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class AutomaticStepTests : IDisposable
+    {
+        private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
+        private const string User = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string Grade = "5E4F3A2B1C0D49E8A7B6C5D4E3F20311";
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store(
+            "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "NET_SCRIPT_ACTIVITY_DETAIL", "REFERENCE", "XML_EXPRESSION", "EMBEDDED_PROCESS",
+            "JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK");
+
+        /// <summary>The server's settings, with its SLA indicators as it is installed with them: level 0 (on time) at least.</summary>
+        private readonly ServerSettings settings = new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975", ServerEntity = new ServerSettingsServerEntity { SLA = new SLAStatusCollection { new SLAStatus { Level = 0, IsIncluded = true } } } };
+
+        public AutomaticStepTests()
+        {
+            this.store.Joined["ARCHIVE_TO_PI"] = (short)0;
+            this.store.Joined["MACHINE_NAME"] = "M";
+            // The server's script references: the framework's and the scripting library's.
+            foreach (string reference in new[] { "System.dll", typeof(DalsaTix.Scripting.ScriptAssembly.ScriptParameters).Assembly.Location })
+            {
+                this.store["REFERENCE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["REFERENCE"] = reference, ["SERVER_REF"] = (short)1 });
+            }
+
+            DependencyInjector.Uninitialize();
+            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = User });
+            ServerSettingsCache.AddItem(this.settings);
+        }
+
+        public void Dispose()
+        {
+            ServerSettingsCache.RemoveItem();
+            DependencyInjector.Uninitialize();
+        }
+
+        [Fact]
+        public void ACSharpScriptStepWritesItsVariableAndTheDecisionOnItTakesEachBranch()
+        {
+            this.Run(() =>
+            {
+                // start 1 -> C# script 2 (GRADE = AMOUNT > 1000 ? 2 : 1) -> decision 3 (GRADE = 2) -> end 4 when true, end 5 when false.
+                Process process = PackageExportImportTests.Map(Grade, "Grade", NodeType.StartPoint, NodeType.CSharpActivity, NodeType.Decision, NodeType.EndPoint, NodeType.EndPoint);
+                process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = "AMOUNT" }, VariableType = VariableType.Int32, Value = 0 });
+                process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = "GRADE" }, VariableType = VariableType.Int32, Value = 0 });
+                process.Data.InputVariables.Add(new VariableIdentity { Id = "AMOUNT" });
+                var script = (CSharpScriptActivity)process.Nodes[1];
+                // The designer saves an automatic step's runtime settings without Allocate (0 reads as every setting on).
+                script.MobileFriendly = true;
+                script.ClassNamespace = "Grading";
+                script.StartMethod = "Run";
+                script.Script = "using DalsaTix.Scripting.ScriptAssembly; public class Grading { [StartMethod] public void Run(ScriptParameters p) { p.OutputVariables[\"GRADE\"] = (int)p.InputVariables[\"AMOUNT\"] > 1000 ? 2 : 1; } }";
+                script.InputVariables.Add(new Variable { Identity = new VariableIdentity { Id = "AMOUNT" }, VariableType = VariableType.Int32 });
+                script.OutputVariables.Add(new Variable { Identity = new VariableIdentity { Id = "GRADE" }, VariableType = VariableType.Int32 });
+                var rule = new Rule { Script = "¬GRADE¬ = 2" };
+                rule.RuleInputs.Add(new RuleInput { Id = "GRADE", VariableType = VariableType.Int32 });
+                ((DecisionNode)process.Nodes[2]).DecisionText = rule.ConvertToXml();
+                ((DecisionNode)process.Nodes[2]).TruePath = process.Nodes[3].Identity;
+                PackageExportImportTests.Release(Session, process, 1, 2, 2, 3, 3, 4, 3, 5);
+                foreach (int amount in new[] { 1200, 10 })
+                {
+                    new JobService().CreateJob(Session, new ProcessIdentity { Id = Grade, Version = 1 }, new ProcessInitialization { InputVariables = new JobVariableCollection { new JobVariable("AMOUNT", VariableType.Int32, amount) } }, DataFormat.Default);
+                }
+
+                PerformAutomaticSteps();
+                this.Evaluate();
+            });
+
+            Assert.Equal(new[] { $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 EndPoint4", $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 EndPoint5" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
+        }
+
+        /// <summary>
+        /// The automatic steps, locked through the SDK activity service as 008's PerformAutoActivitiesWorker locks them, each
+        /// handed to an AutoActivityThread as the worker's pool hands it on, which takes, runs and completes it.
+        /// </summary>
+        private static void PerformAutomaticSteps()
+        {
+            var filter = new LockActivitiesFilter { ActivityType = (short)AutomaticType.On, MaxNumberOfActivities = 10, ExcludedPoolId = -1 };
+            var sdkFilter = new Agility.Sdk.Model.Activities.LockActivitiesFilter();
+            sdkFilter.ConvertFromCoreModel(filter);
+            var locked = new LockedActivityCollection();
+            using (var factory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkActivityServiceChannelFactory())
+            {
+                factory.CreateChannel().LockActivities(Session, sdkFilter).ConvertCollectionToCoreModel(locked);
+            }
+
+            foreach (LockedActivity activity in locked)
+            {
+                var thread = new AutoActivityThread("Default");
+                thread.SetData(new AutoActivityInfo(activity), null, null);
+                thread.Run();
+            }
+        }
+
+        /// <summary>The evaluations the completions queued, run through 007 as the worker's job thread runs them.</summary>
+        private void Evaluate()
+        {
+            foreach (var task in this.store["WORKER_TASK"].Where(t => (WorkerTaskType)Convert.ToInt32(t["TASK_TYPE"]) == WorkerTaskType.EvaluateJobTask).ToList())
+            {
+                var evaluation = new JobEvaluationInput();
+                evaluation.Deserialize((string)task["DATA_XML"]);
+                new JobService().EvaluateAndProcessJob(Session, evaluation);
+            }
+        }
+
+        private IEnumerable<string> HistoryOf(Dictionary<string, object> job) =>
+            this.store["JOB_HISTORY"].Where(h => ((byte[])h["JOB_ID"]).SequenceEqual((byte[])job["JOB_ID"])).Select(h => (string)h["NODE_NAME"]);
+
+        /// <summary>
+        /// Runs the action on 017's repositories over the store, with the core services (007) and the SDK activity
+        /// service (002) that the worker calls hosted here.
+        /// </summary>
+        private void Run(Action action)
+        {
+            using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" }).On("GetServerSettings", a => this.settings).On("GetReferences", a => new ServerService().GetReferences((string)a[0], (bool)a[1]))
+                .Host<IJobService>("JobService").On("EvaluateAndProcessJob", a => { new JobService().EvaluateAndProcessJob((string)a[0], (JobEvaluationInput)a[1]); return null; })
+                .Host<IActivityService>("ActivityService")
+                .On("LockActivities", a => new ActivityService().LockActivities((string)a[0], (LockActivitiesFilter)a[1]))
+                .On("TakePendingActivity", a => new ActivityService().TakePendingActivity((string)a[0], (JobActivityIdentity)a[1], (DataFormat)a[2]))
+                .On("CompleteActivity", a => { new ActivityService().CompleteActivity((string)a[0], (JobActivityIdentity)a[1], (JobActivityOutput)a[2], (DataFormat)a[3]); return null; })
+                .On("HandleAutomaticActivityFailure", a => { new ActivityService().HandleAutomaticActivityFailure((string)a[0], (AutomaticActivityErrorInfo)a[1], (ActivityType)a[2]); return null; })
+                .Host<IProcessService>("ProcessService").On("GetProcessDotNetAssemblies", a => new ProcessService().GetProcessDotNetAssemblies((string)a[0], (ProcessIdentity)a[1]))
+                .Host<IDotNetIntegrationService>("DotNetIntegrationService").On("ValidateDotNetScript", a => new DalsaTix.Core.DotNetController().ValidateDotNetScript((DalsaTix.Core.Model.DotNetController.DotNetScript)a[1])))
+            using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IActivityService>("ActivityService")
+                .On("LockActivities", a => new Agility.Sdk.Services.ActivityService().LockActivities((string)a[0], (Agility.Sdk.Model.Activities.LockActivitiesFilter)a[1])))
+            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                action();
+            }
+        }
+
+        /// <summary>The database's version, the category's access token; other tables hold no rows for these processes.</summary>
+        private static DataTable Answer(DbCommand command)
+        {
+            string sql = JobLifecycleTests.Store.Bound(command);
+            return sql.Contains("FROM DB_VERSION") ? RecordingDatabase.Row("8.1.0.12")
+                : sql.Contains("FROM CATEGORY_ACCESS") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte("201F370CA5164F76ADDD8EEEFF666AF7"))
+                : new DataTable();
+        }
+    }
+}
