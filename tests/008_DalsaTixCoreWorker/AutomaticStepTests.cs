@@ -46,7 +46,10 @@ namespace Tests.CoreWorker
     {
         private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
         private const string User = "7DF43CCDF24611D2804B00104B71BD10";
-        private const string Grade = "5E4F3A2B1C0D49E8A7B6C5D4E3F20311";
+
+        /// <summary>A new process each run: the worker keeps a released process's compiled scripts and conditions on disk by its id.</summary>
+        private readonly string grade = Guid.NewGuid().ToString("N").ToUpperInvariant();
+
         private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store(
             "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "NET_SCRIPT_ACTIVITY_DETAIL", "REFERENCE", "XML_EXPRESSION", "EMBEDDED_PROCESS",
             "JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK");
@@ -81,7 +84,7 @@ namespace Tests.CoreWorker
             this.Run(() =>
             {
                 // start 1 -> C# script 2 (GRADE = AMOUNT > 1000 ? 2 : 1) -> decision 3 (GRADE = 2) -> end 4 when true, end 5 when false.
-                Process process = PackageExportImportTests.Map(Grade, "Grade", NodeType.StartPoint, NodeType.CSharpActivity, NodeType.Decision, NodeType.EndPoint, NodeType.EndPoint);
+                Process process = PackageExportImportTests.Map(this.grade, "Grade", NodeType.StartPoint, NodeType.CSharpActivity, NodeType.Decision, NodeType.EndPoint, NodeType.EndPoint);
                 process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = "AMOUNT" }, VariableType = VariableType.Int32, Value = 0 });
                 process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = "GRADE" }, VariableType = VariableType.Int32, Value = 0 });
                 process.Data.InputVariables.Add(new VariableIdentity { Id = "AMOUNT" });
@@ -100,7 +103,7 @@ namespace Tests.CoreWorker
                 PackageExportImportTests.Release(Session, process, 1, 2, 2, 3, 3, 4, 3, 5);
                 foreach (int amount in new[] { 1200, 10 })
                 {
-                    new JobService().CreateJob(Session, new ProcessIdentity { Id = Grade, Version = 1 }, new ProcessInitialization { InputVariables = new JobVariableCollection { new JobVariable("AMOUNT", VariableType.Int32, amount) } }, DataFormat.Default);
+                    new JobService().CreateJob(Session, new ProcessIdentity { Id = this.grade, Version = 1 }, new ProcessInitialization { InputVariables = new JobVariableCollection { new JobVariable("AMOUNT", VariableType.Int32, amount) } }, DataFormat.Default);
                 }
 
                 PerformAutomaticSteps();
