@@ -63,9 +63,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [System.Runtime.Serialization.EnumMember]
         File,
         [System.Runtime.Serialization.EnumMember]
-        JSONObject,
+        JSONObject = Json,
         [System.Runtime.Serialization.EnumMember]
-        JsonEncoded,
+        JsonEncoded = 25,
         [System.Runtime.Serialization.EnumMember]
         JsonString,
         [System.Runtime.Serialization.EnumMember]
