@@ -416,7 +416,7 @@ namespace Tests.CoreServices
                 return new string(sql.Select(c => (depth += c == '(' ? 1 : c == ')' ? -1 : 0) > 0 && c != '(' ? '_' : c).ToArray());
             }
 
-            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL != x, {fn F(COL)} = x, COL [NOT] IN (...), (... OR ...), NOT (...)).</summary>
+            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL != x, {fn F(COL)} = x, COL [NOT] IN (...), COL IS [NOT] NULL, (... OR ...), NOT (...)).</summary>
             private static bool Matches(DbCommand command, Dictionary<string, object> row, string where)
             {
                 foreach (Match negated in Regex.Matches(where, @"NOT\s*\(((?:[^()]|\([^()]*\))*)\)", RegexOptions.IgnoreCase))
@@ -437,6 +437,14 @@ namespace Tests.CoreServices
                     }
 
                     where = where.Replace(group.Value, string.Empty);
+                }
+
+                foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s+IS\s+(NOT\s+)?NULL\b", RegexOptions.IgnoreCase))
+                {
+                    if (row.TryGetValue(m.Groups[1].Value, out object actual) && (actual == null || actual == DBNull.Value) == m.Groups[2].Success)
+                    {
+                        return false;
+                    }
                 }
 
                 foreach (Match m in Regex.Matches(where, @"(?:\{fn\s+\w+\()?(?:\w+\.)?(\w+)(?:\)\})?\s*(=|<>|!=|NOT\s+IN|IN)\s*(\([^)]*\)|@[\w@]+|0x[0-9A-F]+|-?\d+)", RegexOptions.IgnoreCase))

@@ -113,6 +113,21 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void DeletingAProcessAnotherUserHoldsLockedAnswersMapLockedCannotDelete()
+        {
+            this.store["BUSINESS_PROCESS"].Single()["LOCKED_BY"] = BinaryConverter.ConvertStringToByte(Ann);
+            this.Run(() =>
+            {
+                new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Owner }, AccessType = PermissionType.FullControl } }, (short)AclType.Workflow);
+                new SecurityWriter().AddResourceAccessTokens(Flow, 1, new ResourceAccessCollection { new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Owner }, AccessType = AccessType.Public, PermissionType = PermissionType.FullControl } });
+
+                Assert.Equal("MapLockedCannotDelete", Fault(() => new ProcessService().DeleteMap(Owner, new ProcessIdentity { Id = Flow, Version = 1 }, false, null)));
+            });
+
+            Assert.Single(this.store["BUSINESS_PROCESS"]);
+        }
+
+        [Fact]
         public void AUsersGroupsAreListed()
         {
             this.Run(() =>
