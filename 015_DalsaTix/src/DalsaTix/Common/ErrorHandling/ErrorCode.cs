@@ -4612,7 +4612,7 @@ namespace DalsaTix.Common.ErrorHandling
 		ResourceIsUsedInACLs = -2147195463,
 		ResourceListRequired = -2147195462,
 		ResourceNTIdAlreadyExits = -2147195461,
-		ResourceNTNameUnknown = -2147195460,
+		ResourceNTNameUnknown = InvalidResourceId,
 		ResourceNotFoundInDatabase = -2147195459,
 		ResourceNotFoundLogonFailedWithDetail = -2147195458,
 		ResourceNotFoundOrNotActive = -2147195457,
