@@ -849,7 +849,7 @@ namespace DalsaTix.Core.Services
                     }
                     catch (UserException ue)
                     {
-                        if (ue.ErrorCode != ErrorCode.WorkTypeDoesNotExist)
+                        if (ue.ErrorCode != ErrorCode.NoQueryExists)
                         {
                             throw;
                         }
@@ -867,7 +867,7 @@ namespace DalsaTix.Core.Services
                     }
                     catch (UserException ue)
                     {
-                        if (ue.ErrorCode != ErrorCode.WorkTypeDoesNotExist)
+                        if (ue.ErrorCode != ErrorCode.NoQueryExists)
                         {
                             throw;
                         }
