@@ -62,7 +62,7 @@ namespace Tests.TaldeRoDocumentServices
             AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);
         }
 
-        private static ConfigurationManager Configuration()
+        internal static ConfigurationManager Configuration()
         {
             var dataLayer = "<?xml version=\"1.0\"?><configuration><configSections>" +
                 "<section name=\"DataLayer\" type=\"Galtarix.CEBPM.DataLayer.Configuration.DataLayerConfiguration, Enterprise\" />" +

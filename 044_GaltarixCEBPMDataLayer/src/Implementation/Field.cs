@@ -36,9 +36,13 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
             set { _entity = value; }
         }
 
+        /// <summary>
+        /// Gets the id of the field in its folder or document type, by which the services and the capture code find it;
+        /// a field its type gives no id is known by its own.
+        /// </summary>
         public string Id
         {
-            get { return _sync.Read(() => _entity.GetIdAsString()); }
+            get { return _sync.Read(() => _entity.FieldId ?? _entity.GetIdAsString()); }
         }
 
         public string Name

@@ -564,7 +564,18 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
       var dlDoc = insertIndex < 0 ? folder.CreateDocument() : folder.CreateDocument(insertIndex);
       // Deferred, so the report reads the created document's pages when the reports run later.
       delayedReports.Add((r) => { r.ReportCreateDocument(dlDoc.Id, dlDoc.Pages.Select(page => page.Id)); });
-      dlDoc = DataLayerManager.UpdateDataLayerDocument(isDataLayer, repository, sessionData, dlDoc, document, delayedReports);
+      try
+      {
+        dlDoc = DataLayerManager.UpdateDataLayerDocument(isDataLayer, repository, sessionData, dlDoc, document, delayedReports);
+      }
+      catch
+      {
+        // A document whose data cannot be set (a field its type lacks) is taken out of the folder
+        // again, so a failed create leaves no document behind.
+        folder.Documents.Remove(dlDoc);
+        throw;
+      }
+
       LogicalLayerApi.EnsureConsistency(dlDoc);
       return Tuple.Create(dlDoc, invalid);
     }

@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using DalsaTix.Common.Xml;
+using DalsaTix.Core.Model.Capture;
+using Galtarix.CEBPM.ThinClient.DocumentServices;
+using Galtarix.TaldeRo.DocumentServices.Api;
+using Xunit;
+using DocumentServicesFactory = Galtarix.TaldeRo.DocumentServices.Api.DocumentServicesFactory;
+using ActivityType = Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType;
+using CaptureFieldType = DalsaTix.Core.Model.Enumerations.CaptureFieldType;
+using CommonInfo = Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo;
+using DocumentDataInput = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentDataInput;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using FieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+
+namespace Tests.TaldeRoDocumentServices
+{
+    [Collection("LicenseProvider")]
+    public class TypedDocumentTests : IDisposable
+    {
+        private const string Vendor = "6F1C00000000000000000000000000A1";
+        private const string Total = "6F1C00000000000000000000000000A2";
+        private static readonly FieldIdentity TypeXml = new FieldIdentity("87CD1C8417224896876BC80C77D21A01", -1, -1);
+
+        /// <summary>
+        /// A document of the type Invoice (fields Vendor and Total), created in a folder with its field values as 025's
+        /// CaptureDocumentProcessor creates one (the type's XML in its property, each value under the type's id of the field
+        /// named), has its Vendor updated and read back; a field the type lacks is refused and leaves no document behind.
+        /// </summary>
+        [Fact]
+        public void ATypedDocumentsFieldsAreSetUpdatedAndReadByTheTypesFieldIds()
+        {
+            var invoice = new DocumentType();
+            invoice.Identity = new DocumentTypeIdentity { Id = "6F1C0000000000000000000000000D01", Name = "Invoice", Version = 1 };
+            var fields = new FieldGroup { Name = "Main" };
+            fields.Fields.Add(new SimpleField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Vendor, Name = "Vendor" }, Name = "Vendor", FieldType = CaptureFieldType.Text });
+            fields.Fields.Add(new SimpleField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Total, Name = "Total" }, Name = "Total", FieldType = CaptureFieldType.Number });
+            invoice.FieldGroups.Add(fields);
+            string type = XmlConverter.ConvertToXml(invoice);
+            var sdk = DocumentServicesFactory.GetSdkDocumentService(new CommonInfo { UserId = "user", ActivityType = ActivityType.ValidationActivity }, InMemoryDocumentServicesTests.Configuration());
+            string rootType = "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000021</Id><Name>Mail</Name><Version>1</Version></Identity>" +
+                "<ChildFolderTypes><FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000020</Id><Name>Batch</Name><Version>1</Version></Identity></FolderType></ChildFolderTypes></FolderType>";
+            string folderId = sdk.CreateFolder(null, new[] { new FieldIdentityValuePair(TypeXml, rootType, null) });
+
+            var created = sdk.CreateDocuments(folderId, null, null, new[] { new DocumentDataInput { Properties = new[] { new FieldIdentityValuePair(TypeXml, type, null), Value(Vendor, "Acme"), Value(Total, 12.5) } } }).Single();
+            sdk.UpdateDocumentPropertyValues(created.DocumentId, new[] { Value(Vendor, "Globex") });
+
+            var read = sdk.GetDocument(created.DocumentId).Fields;
+            Assert.Equal("Globex", read.Single(f => f.Id == Vendor).Value);
+            Assert.Equal(12.5, read.Single(f => f.Id == Total).DoubleValue);
+            Assert.ThrowsAny<DocumentServicesException>(() => sdk.CreateDocuments(folderId, null, null, new[] { new DocumentDataInput { Properties = new[] { new FieldIdentityValuePair(TypeXml, type, null), Value("6F1C00000000000000000000000000A9", "x") } } }));
+            Assert.Equal(new[] { created.DocumentId }, sdk.GetFolder(folderId).Documents.Select(d => d.Id));
+        }
+
+        public void Dispose()
+        {
+            AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);
+        }
+
+        private static FieldIdentityValuePair Value(string fieldId, object value) => new FieldIdentityValuePair(new FieldIdentity(fieldId, -1, -1), value, null);
+    }
+}
