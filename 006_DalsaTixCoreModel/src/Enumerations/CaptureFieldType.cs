@@ -59,9 +59,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Currency = 13,
         [EnumMember]
-        DateTime = 14,
+        DateTime = Date,
         [EnumMember]
-        DateTimeWithCalendar = 15,
+        DateTimeWithCalendar = Date,
         [EnumMember]
         Decimal = 16,
         [EnumMember]

@@ -38,7 +38,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Url = 9,
         [EnumMember] Anything = String,
-        [EnumMember] DateTime = 11,
+        [EnumMember] DateTime = Date,
         [EnumMember] Integer = Numeric,
         [EnumMember] Number = 13,
         [EnumMember] Percentage = 14,
