@@ -23,6 +23,9 @@ namespace Galtarix.CEBPM.DataLayer
         private const string DeleteBlobCommand = "Delete from [dbo].[BlobStorage] where BlobId = @id";
         private const string DefaultContainerName = "documents";
 
+        /// <summary>The id of the storage that the settings give no id: the documents database's, as the OCR blobs name it.</summary>
+        private const ushort DefaultStorageId = 1;
+
         private readonly ushort storageId;
         private readonly string accountConnectionString;
         private readonly string containerName;
@@ -33,6 +36,7 @@ namespace Galtarix.CEBPM.DataLayer
         {
             this.databaseConnectionString = connectionString;
             this.containerName = containerName;
+            this.storageId = DefaultStorageId;
             var node = GetStorageNode(captureGlobalSettings);
             if (node != null)
             {
@@ -95,7 +99,7 @@ namespace Galtarix.CEBPM.DataLayer
                 return new BlobIdentity(this.storageId, this.GetAzureStorage().CreateBlob(blobDataStream));
             }
 
-            var blobId = Guid.NewGuid().ToString();
+            var blobId = string.IsNullOrEmpty(blobName) ? Guid.NewGuid().ToString() : blobName;
             this.ExecuteSql(InsertBlobCommand, blobId, ReadAll(blobDataStream));
             return new BlobIdentity(this.storageId, blobId);
         }

@@ -310,7 +310,7 @@ namespace Tests.CoreServices
             /// <summary>The table a command works on, when it is one of the store's.</summary>
             public string TableOf(DbCommand command)
             {
-                Match m = Regex.Match(Masked(command.CommandText), @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(?:\{OJ\s+)?(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match m = Regex.Match(Masked(command.CommandText), @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(?:\{OJ\s+)?(?:\[dbo\]\.\[)?(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 return m.Success && tables.ContainsKey(m.Groups[1].Value) ? m.Groups[1].Value : null;
             }
 
@@ -318,7 +318,7 @@ namespace Tests.CoreServices
             {
                 string sql = Bound(command);
                 string table = TableOf(command);
-                Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+\w+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+[\w\[\].]+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (insert.Success)
                 {
                     string[] columns = Split(insert.Groups[1].Value);
@@ -328,7 +328,7 @@ namespace Tests.CoreServices
                 }
 
                 var rows = tables[table].Where(r => Matches(command, r, Where(sql))).ToList();
-                Match update = Regex.Match(sql, @"SET\s+(.*?)\s+(?:OUTPUT\s.*?\s)?WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match update = Regex.Match(sql, @"\bSET\s+(.*?)\s+(?:OUTPUT\s.*?\s)?WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (update.Success)
                 {
                     // As on SQL Server, every right-hand side reads the row as it was before the UPDATE.
@@ -350,10 +350,10 @@ namespace Tests.CoreServices
             public DataTable Read(DbCommand command)
             {
                 string sql = Bound(command);
-                Match output = Regex.Match(sql, @"^\s*UPDATE\s.*\sOUTPUT\s+(.*?)\s+WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match output = Regex.Match(sql, @"^\s*UPDATE\s.*\sOUTPUT\s+(.*?)\s+(?:FROM\s+\w+(?:\s+WITH\s*\([^)]*\))?\s+)?WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (output.Success)
                 {
-                    // An UPDATE ... OUTPUT INSERTED.* answers with the changed rows as they are after it.
+                    // An UPDATE ... OUTPUT INSERTED.* [FROM TABLE WITH (hints)] answers with the changed rows as they are after it.
                     var changed = tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))).ToList();
                     this.Write(command);
                     return Project(Split(output.Groups[1].Value), changed);
@@ -496,10 +496,10 @@ namespace Tests.CoreServices
                 return command.CommandText;
             }
 
-            /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does).</summary>
+            /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does), a bit as 1 or 0.</summary>
             private static bool Same(object a, object b) => string.Equals(Key(a), Key(b), StringComparison.OrdinalIgnoreCase);
 
-            private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
+            private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is bool bit ? (bit ? "1" : "0") : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
 
             /// <summary>The items of a comma separated list, outside parentheses.</summary>
             private static string[] Split(string list)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Data.SqlClient;
 using System.Linq;
 using HarmonyLib;
 using Microsoft.Practices.EnterpriseLibrary.Data;
@@ -27,6 +28,11 @@ namespace Tests.Common
                 {
                     harmony.Patch(typeof(Database).GetMethod(name, new[] { typeof(DbCommand) }), new HarmonyMethod(typeof(RecordingDatabase).GetMethod(name + "Prefix")));
                 }
+
+                // 044's blob storage in the documents database speaks to SQL Server through SqlClient itself.
+                harmony.Patch(typeof(SqlConnection).GetMethod("Open", Type.EmptyTypes), new HarmonyMethod(typeof(RecordingDatabase).GetMethod("OpenPrefix")));
+                harmony.Patch(typeof(SqlCommand).GetMethod("ExecuteNonQuery", Type.EmptyTypes), new HarmonyMethod(typeof(RecordingDatabase).GetMethod("SqlExecuteNonQueryPrefix")));
+                harmony.Patch(typeof(SqlCommand).GetMethod("ExecuteScalar", Type.EmptyTypes), new HarmonyMethod(typeof(RecordingDatabase).GetMethod("SqlExecuteScalarPrefix")));
 
                 patched = true;
             }
@@ -94,6 +100,24 @@ namespace Tests.Common
 
             current.Commands.Add(command);
             __result = null;
+            return false;
+        }
+
+        public static bool OpenPrefix() => current == null;
+
+        public static bool SqlExecuteNonQueryPrefix(SqlCommand __instance, ref int __result) => ExecuteNonQueryPrefix(__instance, ref __result);
+
+        /// <summary>A SqlClient scalar: the first value of the rows given for it, or null.</summary>
+        public static bool SqlExecuteScalarPrefix(SqlCommand __instance, ref object __result)
+        {
+            if (current == null)
+            {
+                return true;
+            }
+
+            current.Commands.Add(__instance);
+            DataTable rows = current.Rows(__instance);
+            __result = rows.Rows.Count > 0 ? rows.Rows[0][0] : null;
             return false;
         }
 
