@@ -43,7 +43,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Executing = 8,
         [EnumMember]
-        New = 10,
+        New = Active,
         [EnumMember]
         None = 11,
         [EnumMember]
@@ -57,7 +57,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Suspended = 16,
         [EnumMember]
-        Waiting = 18,
+        Waiting = Active,
         [EnumMember]
         ReadyToRun = 19,
         [EnumMember]
