@@ -531,7 +531,7 @@ namespace DalsaTix.Core.Model.Enumerations
         MultiTier = 28884,
         [EnumMember] NUMBER = 28885,
         [EnumMember]
-        NotSpecified = 28886,
+        NotSpecified = Empty,
         [EnumMember]
         Null = 28887,
         [EnumMember]
