@@ -323,7 +323,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Administrator = 6,
         [EnumMember]
-        All = 70,
+        All = None,
         [EnumMember]
         AllPermissions = 71,
         [EnumMember]
