@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Change = 33,
         [EnumMember]
-        CheckedOut = 34,
+        CheckedOut = FullControl,
         [EnumMember]
         Checkin = 35,
         [EnumMember]
