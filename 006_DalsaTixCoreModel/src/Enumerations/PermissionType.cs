@@ -44,7 +44,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         All = 8,
         [EnumMember]
-        Allow = 9,
+        Allow = FullControl,
         [EnumMember]
         Deny = NoAccess,
         [EnumMember]
@@ -134,7 +134,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Minimum = 54,
         [EnumMember]
-        Modify = 55,
+        Modify = ReadWrite,
         [EnumMember]
         NONE = 56,
         [EnumMember]
