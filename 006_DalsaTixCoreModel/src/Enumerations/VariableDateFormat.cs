@@ -88,7 +88,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DateTime = 16,
         [EnumMember]
-        DateTimeFormat24Hr = 17,
+        DateTimeFormat24Hr = ISO8601DateTimeFormat,
         [EnumMember]
         DateTimeUsingShortDatePattern = 18,
         [EnumMember]
