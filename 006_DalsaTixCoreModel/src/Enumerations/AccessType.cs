@@ -151,9 +151,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Map,
         [EnumMember]
-        Modify,
+        Modify = MaintenanceAccess,
         [EnumMember]
-        Normal,
+        Normal = 41,
         [EnumMember]
         Resume,
         [EnumMember]
