@@ -316,7 +316,22 @@ namespace Tests.CoreServices
 
             public int Write(DbCommand command)
             {
-                string sql = Bound(command);
+                string sql = Unquoted(command);
+                string[] statements = Split(sql, ';').Where(s => s.Length > 0).ToArray();
+                if (statements.Length > 1 && statements.All(s => Regex.IsMatch(s, @"^(INSERT|UPDATE|DELETE)\s", RegexOptions.IgnoreCase)))
+                {
+                    // Writes run one after another; the rows each changes are counted together.
+                    string text = command.CommandText;
+                    try
+                    {
+                        return statements.Sum(statement => { command.CommandText = statement; return this.Write(command); });
+                    }
+                    finally
+                    {
+                        command.CommandText = text;
+                    }
+                }
+
                 string table = TableOf(command);
                 Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+\w+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (insert.Success)
@@ -349,7 +364,7 @@ namespace Tests.CoreServices
 
             public DataTable Read(DbCommand command)
             {
-                string sql = Bound(command);
+                string sql = Unquoted(command);
                 Match output = Regex.Match(sql, @"^\s*UPDATE\s.*\sOUTPUT\s+(.*?)\s+WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (output.Success)
                 {
@@ -496,20 +511,23 @@ namespace Tests.CoreServices
                 return command.CommandText;
             }
 
+            /// <summary>The command's bound text, with names quoted in brackets ([ID]) as plain names.</summary>
+            private static string Unquoted(DbCommand command) => Regex.Replace(Bound(command), @"\[(\w+)\]", "$1");
+
             /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does).</summary>
             private static bool Same(object a, object b) => string.Equals(Key(a), Key(b), StringComparison.OrdinalIgnoreCase);
 
             private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
 
-            /// <summary>The items of a comma separated list, outside parentheses.</summary>
-            private static string[] Split(string list)
+            /// <summary>The items of a list separated by commas (or another separator), outside parentheses.</summary>
+            private static string[] Split(string list, char separator = ',')
             {
                 var items = new List<string>();
                 int depth = 0, start = 0;
                 for (int i = 0; i < list.Length; i++)
                 {
                     depth += list[i] == '(' ? 1 : list[i] == ')' ? -1 : 0;
-                    if (list[i] == ',' && depth == 0)
+                    if (list[i] == separator && depth == 0)
                     {
                         items.Add(list.Substring(start, i - start).Trim());
                         start = i + 1;

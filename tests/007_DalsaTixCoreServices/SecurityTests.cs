@@ -170,16 +170,38 @@ namespace Tests.CoreServices
         {
             string sql = JobLifecycleTests.Store.Bound(command);
             var versions = this.store["BUSINESS_PROCESS"].Where(r => command.Parameters.Contains("@ProcessId") && ((byte[])r["PROCESS_ID"]).SequenceEqual((byte[])command.Parameters["@ProcessId"].Value));
+            DataTable ofGroups = OfGroups(this.store, command);
+            if (ofGroups != null)
+            {
+                return ofGroups;
+            }
+
+            return sql.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(Settings)
+                : Regex.IsMatch(sql, @"FROM BUSINESS_PROCESS, \w+ WHERE") ? new DataTable() // a join with a table that holds no row here
+                : sql.Contains("FROM SERVER_DATA  WITH (NOLOCK)  INNER JOIN KNOWN_SERVERS") ? RecordingDatabase.Row((short)0, (short)0, (short)0, (short)0, (short)0, DateTime.Now, false, (short)0, false, new byte[16], (short)0, (short)0, 0, 0, new byte[16], (short)0, (short)0, (short)0, (short)0, false, false, false, false, false, string.Empty, new byte[16], (short)0, new byte[16], string.Empty, false, (short)0, (short)0, false, false, Settings, "Server", DBNull.Value, DBNull.Value)
+                : sql.StartsWith("SELECT STATUS,MAX(VERSION) FROM BUSINESS_PROCESS") ? JobLifecycleTests.Rows(versions.GroupBy(r => r["STATUS"]).Select(g => new object[] { g.Key, g.Max(r => (decimal)r["VERSION"]) }))
+                : sql.StartsWith("SELECT PROCESS_ID , MAX (VERSION) FROM BUSINESS_PROCESS") ? JobLifecycleTests.Rows(this.store["BUSINESS_PROCESS"].Where(r => r["ASSOCIATED_CASE_PROCESS_ID"] is byte[] c && c.SequenceEqual((byte[])command.Parameters["@ProcessId"].Value)).GroupBy(r => BinaryConverter.ConvertByteToString((byte[])r["PROCESS_ID"])).Select(g => new object[] { BinaryConverter.ConvertStringToByte(g.Key), g.Max(r => (decimal)r["VERSION"]) }))
+                : Regex.IsMatch(sql, @"\(SELECT MAX\(VERSION\) FROM BUSINESS_PROCESS[^)]*STATUS = @Status\s*\)", RegexOptions.IgnoreCase) && !versions.Any(r => Convert.ToInt16(r["STATUS"]) == Convert.ToInt16(command.Parameters["@Status"].Value)) ? new DataTable()
+                : null;
+        }
+
+        /// <summary>
+        /// A read of the store that names a member's groups (a GROUP_MEMBERS subquery), as SQL Server answers it: the groups
+        /// the store holds for the member, and the highest value of MAX(COL) over the rows found; null for another read.
+        /// </summary>
+        internal static DataTable OfGroups(JobLifecycleTests.Store store, DbCommand command)
+        {
+            string sql = JobLifecycleTests.Store.Bound(command);
             Match groups = Regex.Match(sql, @"\(\s*SELECT\s+GROUP_RESOURCE_ID\s+FROM\s+GROUP_MEMBERS(?:\s+WITH\s*\(NOLOCK\))?\s+WHERE\s+MEMBER_RESOURCE_ID\s*=\s*@ResourceId\s*\)", RegexOptions.IgnoreCase);
             if (groups.Success)
             {
                 var member = (byte[])command.Parameters["@ResourceId"].Value;
-                var ids = this.store["GROUP_MEMBERS"].Where(r => ((byte[])r["MEMBER_RESOURCE_ID"]).SequenceEqual(member)).Select(r => "0x" + BinaryConverter.ConvertByteToString((byte[])r["GROUP_RESOURCE_ID"])).Distinct().ToList();
+                var ids = store["GROUP_MEMBERS"].Where(r => ((byte[])r["MEMBER_RESOURCE_ID"]).SequenceEqual(member)).Select(r => "0x" + BinaryConverter.ConvertByteToString((byte[])r["GROUP_RESOURCE_ID"])).Distinct().ToList();
                 Match highest = Regex.Match(sql, @"MAX\((\w+)\)");
                 command.CommandText = sql.Replace(groups.Value, "(" + (ids.Count > 0 ? string.Join(", ", ids) : "NULL") + ")").Replace(highest.Success ? highest.Value : "MAX()", highest.Groups[1].Value);
                 try
                 {
-                    DataTable rows = this.store.Read(command);
+                    DataTable rows = store.Read(command);
                     if (!highest.Success || rows.Rows.Count < 2)
                     {
                         return rows;
@@ -195,13 +217,7 @@ namespace Tests.CoreServices
                 }
             }
 
-            return sql.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(Settings)
-                : Regex.IsMatch(sql, @"FROM BUSINESS_PROCESS, \w+ WHERE") ? new DataTable() // a join with a table that holds no row here
-                : sql.Contains("FROM SERVER_DATA  WITH (NOLOCK)  INNER JOIN KNOWN_SERVERS") ? RecordingDatabase.Row((short)0, (short)0, (short)0, (short)0, (short)0, DateTime.Now, false, (short)0, false, new byte[16], (short)0, (short)0, 0, 0, new byte[16], (short)0, (short)0, (short)0, (short)0, false, false, false, false, false, string.Empty, new byte[16], (short)0, new byte[16], string.Empty, false, (short)0, (short)0, false, false, Settings, "Server", DBNull.Value, DBNull.Value)
-                : sql.StartsWith("SELECT STATUS,MAX(VERSION) FROM BUSINESS_PROCESS") ? JobLifecycleTests.Rows(versions.GroupBy(r => r["STATUS"]).Select(g => new object[] { g.Key, g.Max(r => (decimal)r["VERSION"]) }))
-                : sql.StartsWith("SELECT PROCESS_ID , MAX (VERSION) FROM BUSINESS_PROCESS") ? JobLifecycleTests.Rows(this.store["BUSINESS_PROCESS"].Where(r => r["ASSOCIATED_CASE_PROCESS_ID"] is byte[] c && c.SequenceEqual((byte[])command.Parameters["@ProcessId"].Value)).GroupBy(r => BinaryConverter.ConvertByteToString((byte[])r["PROCESS_ID"])).Select(g => new object[] { BinaryConverter.ConvertStringToByte(g.Key), g.Max(r => (decimal)r["VERSION"]) }))
-                : Regex.IsMatch(sql, @"\(SELECT MAX\(VERSION\) FROM BUSINESS_PROCESS[^)]*STATUS = @Status\s*\)", RegexOptions.IgnoreCase) && !versions.Any(r => Convert.ToInt16(r["STATUS"]) == Convert.ToInt16(command.Parameters["@Status"].Value)) ? new DataTable()
-                : null;
+            return null;
         }
     }
 }

@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.ServiceModel;
+using System.Text.RegularExpressions;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.CaptureDesign;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Queries;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Security;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Services;
+using DalsaTix.Integration.Common.ErrorHandling;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.CoreServices
+{
+    /// <summary>
+    /// 025's session and access checks as users meet them through 007's services, on 017's repositories over the recording
+    /// database, whose rows <see cref="JobLifecycleTests.Store"/> keeps as SQL Server does: Ann (who holds an ACL entry), Bob
+    /// (who holds none) and the built-in administrator, added through 007's ResourceService and logged on through its
+    /// UserService (their sessions in AW_LOGGEDON_USER), Ann's entry written through 007's SecurityService.
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class AccessCheckTests : IDisposable
+    {
+        private const string SystemSession = "0F1E2D3C4B5A69788796A5B4C3D2E1F0";
+        private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
+        private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
+        private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
+
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("AW_RESOURCE", "NT_RESOURCE", "AW_LOGGEDON_USER", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_CONTROL_ENTRY", "CATEGORY_ACCESS", "JOB", "QUERY", "QUERY_ACCESS", "CALENDAR", "CALENDAR_NONWORKDAY", "CALENDAR_WORKDAY", "CALENDAR_WORKHOURS", "CALENDAR_OVERRIDEWP_DATE", "CALENDAR_WORK_PATTERN", "CALENDAR_WORK_PATTERN_DAY", "CALENDAR_DEBIT_CREDIT_DAY", "CALENDAR_DEBIT_CREDIT_DATE", "CALENDAR_AUDIT_LOG", "CALENDAR_WP_AUDIT_LOG", "CAPTURE_OBJECT", "CAPTURE_PROJECT", "ACCESS_TOKEN");
+        private readonly UserService users = new UserService();
+
+        public AccessCheckTests()
+        {
+            DependencyInjector.Uninitialize();
+            ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = SystemSession, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
+        }
+
+        public void Dispose()
+        {
+            ServerSettingsCache.RemoveItem();
+            DependencyInjector.Uninitialize();
+        }
+
+        [Fact]
+        public void AUserWithAnAclEntryAndOneWithoutPassTheChecksThatAskForNoAclAndAnUnknownSessionIsRefused()
+        {
+            // A job's row as job creation writes it.
+            var job = new JobIdentity { Id = "C1B2C3D4E5F60718293A4B5C6D7E8F90" };
+            this.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = BinaryConverter.ConvertStringToByte(job.Id), ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte("D1B2C3D4E5F60718293A4B5C6D7E8F90"), ["VERSION"] = 1.0m, ["EMBEDDED_PROCESS_COUNT"] = (short)0 });
+            this.Run(() =>
+            {
+                this.AddUsers();
+                new SecurityService().AddACLData(SystemSession, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = PermissionType.FullControl } }, (short)AclType.Workflow);
+
+                // The SDK (002) asks 007's UserService at its address.
+                using (new CoreServiceListener().Host<IUserService>("UserService").On("ValidateSession", a => this.users.ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4], (bool)a[5])))
+                {
+                    foreach (var user in new[] { Tuple.Create("ann", Ann), Tuple.Create("bob", Bob) })
+                    {
+                        string session = this.LogOn(user.Item1);
+                        Assert.Equal(user.Item2, new Agility.Sdk.Services.UserService().ValidateSession(session).ResourceId);
+                        Assert.Equal("D1B2C3D4E5F60718293A4B5C6D7E8F90", new JobService().GetJobProcessIdentity(session, job).Id);
+                    }
+
+                    Assert.Equal("InvalidSessionId", Fault(() => new JobService().GetJobProcessIdentity("E1B2C3D4E5F60718293A4B5C6D7E8F90", job)));
+                }
+            });
+        }
+
+        [Fact]
+        public void AQuerysOwnerDeletesIt()
+        {
+            this.Run(() =>
+            {
+                this.AddUsers();
+                string session = this.LogOn("ann");
+                var query = new Query { QueryType = QueryType.JobList, Category = new CategoryIdentity { Id = DefaultCategory } };
+                query.Identity.Name = "Mine";
+                new QueryService().AddQuery(session, query, false);
+
+                new QueryService().DeleteQuery(session, query.Identity);
+            });
+
+            Assert.Empty(this.store["QUERY"]);
+        }
+
+        [Fact]
+        public void TheBuiltInAdministratorUpdatesTheBusinessCalendarAndReadsItBack()
+        {
+            var administrator = new ResourceIdentity { Id = Administrator };
+            this.Run(() =>
+            {
+                this.AddUsers();
+                string session = this.LogOn("administrator");
+                var calendars = new BusinessCalendarService();
+                string xml = calendars.GetBusinessCalendarDataAsXmlForResource(session, administrator, 2031, DataFormat.Default);
+
+                calendars.UpdateBusinessCalendarDataFromXmlForResource(session, administrator, 2031, true, DateTime.Now, xml.Replace("<nonworkingdays />", "<nonworkingdays><nwd><nwdd>2031-12-25T00:00:00</nwdd><comment>Christmas</comment></nwd></nonworkingdays>"), DataFormat.Default);
+
+                Assert.Contains("<nonworkingdays><nwd><nwdd>2031-12-25T00:00:00</nwdd><debitscredits /><comment>Christmas</comment></nwd></nonworkingdays>", calendars.GetBusinessCalendarDataAsXmlForResource(session, administrator, 2031, DataFormat.Default));
+            });
+        }
+
+        [Fact]
+        public void TwoSavedDocumentGroupsAreListedAndOneOpenedForEditing()
+        {
+            this.Run(() =>
+            {
+                this.AddUsers();
+                new SecurityService().AddACLData(SystemSession, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = PermissionType.FullControl } }, (short)AclType.CaptureManager);
+                string session = this.LogOn("ann");
+                var design = new CaptureDesignService();
+                design.SaveBasicDocumentGroup(session, new BasicDocumentGroup { Name = "Invoices" });
+                design.SaveBasicDocumentGroup(session, new BasicDocumentGroup { Name = "Orders" });
+
+                Assert.Equal(new[] { "Invoices", "Orders" }, design.GetBasicDocumentGroupNames(session).Cast<string>().OrderBy(n => n));
+                Assert.Equal("Orders", design.GetBasicDocumentGroupForEditing(session, "Orders").Name);
+            });
+        }
+
+        /// <summary>Ann and Bob (and the built-in administrator, as the server is installed with him), who may use the default category.</summary>
+        private void AddUsers()
+        {
+            var service = new ResourceService();
+            var category = new CategoryIdentity { Id = DefaultCategory };
+            foreach (var user in new[] { Tuple.Create(Ann, "ann"), Tuple.Create(Bob, "bob"), Tuple.Create(Administrator, "administrator") })
+            {
+                service.AddWorkerResource(SystemSession, new WorkerResource(new ResourceIdentity { Id = user.Item1, Name = user.Item2 }) { NTName = user.Item2, Category = category }, new ResourceIdentityCollection());
+                this.store["CATEGORY_ACCESS"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["CATEGORY_ID"] = BinaryConverter.ConvertStringToByte(DefaultCategory), ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(user.Item1) });
+            }
+        }
+
+        private string LogOn(string user) => this.users.LogOn(new UserIdentity { UserId = user }).SessionId;
+
+        private static string Fault(Action call) => Assert.Throws<FaultException<CustomExceptionDetail>>(call).Message;
+
+        private void Run(Action action)
+        {
+            using (new RecordingDatabase { Rows = c => this.Answer(c) ?? (this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable()), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                action();
+            }
+        }
+
+        /// <summary>
+        /// What the store leaves to SQL Server: a user found by the name of his NT_RESOURCE row; a resource's calendar row
+        /// (an outer join); 054's list of document groups; the reads that name a member's groups.
+        /// </summary>
+        private DataTable Answer(DbCommand command)
+        {
+            string sql = JobLifecycleTests.Store.Bound(command);
+            Match named = Regex.Match(sql, @",\s*NT_RESOURCE\s+WHERE\s+AW_RESOURCE\.RESOURCE_ID\s*=\s*NT_RESOURCE\.RESOURCE_ID\s+AND\s+NT_RESOURCE\.NT_NAME\s*=\s*@NTNAME", RegexOptions.IgnoreCase);
+            if (named.Success)
+            {
+                var ids = this.store["NT_RESOURCE"].Where(r => string.Equals((string)r["NT_NAME"], (string)command.Parameters["@NTNAME"].Value, StringComparison.OrdinalIgnoreCase)).Select(r => "0x" + BinaryConverter.ConvertByteToString((byte[])r["RESOURCE_ID"])).ToList();
+                command.CommandText = sql.Replace(named.Value, " WHERE RESOURCE_ID IN (" + (ids.Count > 0 ? string.Join(", ", ids) : "NULL") + ")");
+                try
+                {
+                    return this.store.Read(command);
+                }
+                finally
+                {
+                    command.CommandText = sql;
+                }
+            }
+
+            if (Regex.IsMatch(sql, @"FROM\s+AW_RESOURCE\s+LEFT OUTER JOIN CALENDAR\s+ON CALENDAR.RESOURCE_ID\s*=\s*AW_RESOURCE.RESOURCE_ID\s+WHERE AW_RESOURCE.RESOURCE_ID = @ResourceId\s*$"))
+            {
+                var id = (byte[])command.Parameters["@ResourceId"].Value;
+                var calendar = this.store["CALENDAR"].FirstOrDefault(r => ((byte[])r["RESOURCE_ID"]).SequenceEqual(id));
+                return JobLifecycleTests.Rows(this.store["AW_RESOURCE"].Where(r => ((byte[])r["RESOURCE_ID"]).SequenceEqual(id)).Select(r => new[] { calendar?["LAST_MODIFIED_DATE"] ?? DBNull.Value, r.TryGetValue("START_DATE", out object start) ? start : DBNull.Value, r.TryGetValue("END_DATE", out object end) ? end : DBNull.Value }));
+            }
+
+            if (sql.Contains("FROM CAPTURE_OBJECT CO") && sql.Contains("ACCESS_TOKEN.ACCESS_TYPE = @AccessType"))
+            {
+                return this.DocumentGroups(command);
+            }
+
+            return SecurityTests.OfGroups(this.store, command);
+        }
+
+        /// <summary>
+        /// 054's list of document groups as SQL Server answers it: the latest version of each group of the category that the
+        /// caller (or a group of his) may use the category of and holds an ACCESS_TOKEN row of the access type asked for.
+        /// </summary>
+        private DataTable DocumentGroups(DbCommand command)
+        {
+            Func<string, object> parameter = name => command.Parameters[name].Value;
+            Func<object, object, bool> same = (a, b) => a is byte[] x && b is byte[] y ? x.SequenceEqual(y) : Convert.ToDecimal(a) == Convert.ToDecimal(b);
+            var holders = this.store["GROUP_MEMBERS"].Where(r => same(r["MEMBER_RESOURCE_ID"], parameter("@ResourceID"))).Select(r => r["GROUP_RESOURCE_ID"]).Concat(new[] { parameter("@ResourceID") }).ToList();
+            Func<object, string, object> resource = (id, column) => this.store["AW_RESOURCE"].Where(r => id is byte[] && same(r["RESOURCE_ID"], id)).Select(r => r[column]).DefaultIfEmpty(DBNull.Value).First();
+            var groups = this.store["CAPTURE_OBJECT"].GroupBy(r => BinaryConverter.ConvertByteToString((byte[])r["ID"])).Select(g => g.OrderBy(r => Convert.ToDecimal(r["VERSION"])).Last())
+                .Where(co => same(co["CATEGORY_ID"], parameter("@CategoryId")) && (same(co["OBJECT_TYPE"], parameter("@ObjectTypeDocGroup")) || same(co["OBJECT_TYPE"], parameter("@ObjectTypeShared")))
+                    && this.store["CATEGORY_ACCESS"].Any(a => same(a["CATEGORY_ID"], co["CATEGORY_ID"]) && holders.Any(h => same(h, a["RESOURCE_ID"])))
+                    && this.store["ACCESS_TOKEN"].Any(t => same(t["OWNER_ID"], co["ID"]) && same(t["VERSION"], co["VERSION"]) && same(t["ACCESS_TYPE"], parameter("@AccessType")) && holders.Any(h => same(h, t["RESOURCE_ID"]))));
+            return JobLifecycleTests.Rows(groups.Select(co => new[] { co["ID"], co["VERSION"], co["NAME"], co["LOCKED_BY_USER"], co["LOCKED_BY_MODULE"], co["STATUS"], co["OBJECT_TYPE"], co["LAST_MODIFIED_DATE"], co["LAST_MODIFIED_USER"], resource(co["LOCKED_BY_USER"], "RESOURCE_NAME"), resource(co["LOCKED_BY_USER"], "RESOURCE_TYPE"), resource(co["LAST_MODIFIED_USER"], "RESOURCE_NAME"), resource(co["LAST_MODIFIED_USER"], "RESOURCE_TYPE") }));
+        }
+    }
+}
