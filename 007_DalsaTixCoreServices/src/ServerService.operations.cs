@@ -618,7 +618,12 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                if (entityFilter != null)
+                {
+                    entityFilter.ResourceIdentity = resourceIdentity;
+                }
+
                 return new ServerReader().GetEntityDefinitions(entityFilter);
             }
             catch (System.Exception ex)

@@ -11,6 +11,7 @@ namespace DalsaTix.Core.Model.Entities
         public SPPEntityDefinition()
         {
             this.Identity = new SPPEntityDefinitionIdentity();
+            this.Category = new CategoryIdentity();
             this.EventProcess = new ProcessIdentity();
         }
 

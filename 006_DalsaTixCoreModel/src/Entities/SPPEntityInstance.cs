@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Resources;
 
 namespace DalsaTix.Core.Model.Entities
@@ -7,6 +8,16 @@ namespace DalsaTix.Core.Model.Entities
     [DataContract]
     public class SPPEntityInstance
     {
+        /// <summary>
+        /// A new instance carries a new id of its own and an empty definition identity, which the
+        /// instance writers and readers fill.
+        /// </summary>
+        public SPPEntityInstance()
+        {
+            this.Identity = new SPPEntityInstanceIdentity { Id = BinaryConverter.GenerateGuid() };
+            this.EntityDefinitionIdentity = new SPPEntityDefinitionIdentity();
+        }
+
         [DataMember]
         public SPPEntityInstanceIdentity Identity { get; set; }
 

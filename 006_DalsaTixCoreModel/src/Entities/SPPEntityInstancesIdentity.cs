@@ -8,6 +8,7 @@ namespace DalsaTix.Core.Model.Entities
     {
         public SPPEntityInstancesIdentity()
         {
+            this.Identity = new SPPEntityDefinitionIdentity();
             this.SPPEntityInstanceIdentity = new SPPEntityInstanceIdentity();
         }
 
