@@ -7,6 +7,16 @@ namespace DalsaTix.Core.Model.Integration
     [DataContract]
     public class IntegrationSite
     {
+        /// <summary>
+        /// A new site has an identity (with its add-in identity) and an empty settings list, which
+        /// the SDK conversions and the site readers fill.
+        /// </summary>
+        public IntegrationSite()
+        {
+            this.Identity = new IntegrationSiteIdentity();
+            this.IntegrationSiteSettings = new IntegrationSiteSettingCollection();
+        }
+
         [DataMember]
         public IntegrationSiteIdentity Identity { get; set; }
 

@@ -5,6 +5,14 @@ namespace DalsaTix.Core.Model.Integration
     [DataContract]
     public class IntegrationSiteIdentity
     {
+        /// <summary>
+        /// A new identity has an add-in identity, whose id the site readers and callers set.
+        /// </summary>
+        public IntegrationSiteIdentity()
+        {
+            this.AddInId = new IntegrationAddInIdentity();
+        }
+
         [DataMember]
         public string Id { get; set; }
 

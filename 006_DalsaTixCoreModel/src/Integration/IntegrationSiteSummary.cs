@@ -5,6 +5,15 @@ namespace DalsaTix.Core.Model.Integration
     [DataContract]
     public class IntegrationSiteSummary
     {
+        /// <summary>
+        /// A new summary has an identity and an empty settings list, which the SDK conversion fills.
+        /// </summary>
+        public IntegrationSiteSummary()
+        {
+            this.Identity = new IntegrationSiteIdentity();
+            this.IntegrationSiteSettings = new IntegrationSiteSettingCollection();
+        }
+
         [DataMember]
         public IntegrationSiteIdentity Identity { get; set; }
 

@@ -1041,7 +1041,7 @@ namespace DalsaTix.Core.Integration.GIT
         {
             get
             {
-                return FileAccessor.GetOutputFolder + @"\GIT\";
+                return Path.Combine(FileAccessor.GetOutputFolder, "GIT") + Path.DirectorySeparatorChar;
             }
         }
 
