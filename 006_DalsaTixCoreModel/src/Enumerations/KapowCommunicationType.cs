@@ -17,8 +17,12 @@ namespace DalsaTix.Core.Model.Enumerations
         DotNet,
         [EnumMember]
         ActiveXQuick,
+        /// <summary>
+        /// The communicator that the REST communicator hands its robot server calls (projects,
+        /// robots, signatures, execution) to: the robot server's .NET client.
+        /// </summary>
         [EnumMember]
-        REST = Rest,
+        REST = DotNet,
         [EnumMember]
         Soap = 3,
         [EnumMember]
