@@ -550,7 +550,7 @@ namespace DalsaTix.Core.Services
         #region Private Helpers
 
         /// <summary>
-        /// The client session of a session: the client's modules and the server's deployment.
+        /// The client session of a session: the session's resource, the client's modules and the server's deployment.
         /// </summary>
         private ClientSession PopulateClientSession(Session session, ClientIdentity clientIdentity, bool recoveryMode)
         {
@@ -559,6 +559,7 @@ namespace DalsaTix.Core.Services
                 return new ClientSession
                 {
                     Session = session,
+                    Resource = new ResourceReader().GetWorkerResource(new ResourceIdentity { Id = session.ResourceId }),
                     Modules = new ClientReader().RetrieveModules(clientIdentity.ClientPlatform),
                     IsAzure = ApplicationSettings.UsingAzureDeployment,
                     IsMultitenantDeployment = ApplicationSettings.IsMultitenantDeployment,

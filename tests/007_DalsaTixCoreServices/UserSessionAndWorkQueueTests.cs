@@ -10,6 +10,7 @@ using DalsaTix.Common.Caching;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Client;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Resources;
@@ -44,6 +45,7 @@ namespace Tests.CoreServices
         private const string Ann = "1F2E3D4C5B6A79880706F5E4D3C2B1A0";
         private const string Team = "6D1E2F3A4B5C46E8A9B7C6D5E4F30277";
         private const string Supervisor = "6D1E2F3A4B5C46E8A9B7C6D5E4F30276";
+        private const string WorkingCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private const string StoredSettings = "<ServerSettingsServerEntity><ServerSettingsServerEntity><UseSecurityKeyForResourcePasswords>true</UseSecurityKeyForResourcePasswords><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>";
         private static bool patched;
@@ -126,6 +128,21 @@ namespace Tests.CoreServices
             new ResourceService().DeactivateResource(LogOn("secret"), Ann, new ResourceIdentity { Id = Ann });
 
             Assert.Equal(DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.ResourceNotActive), Assert.Throws<FaultException<CustomExceptionDetail>>(() => LogOn("secret")).Message);
+        }
+
+        [Fact]
+        public void TheWebClientsLogOnWithAPasswordReturnsHerSessionWithHerResource()
+        {
+            // The web client (007's NgClientService) logs on through the core's client service at its address, and reads the
+            // licence tier from the core's server service, which answers for a server of the medium tier (as its licence server
+            // tells it; the tests begin behind the licence check).
+            using (new CoreServiceListener().Host<IClientService>("ClientService").On("LogOnWithPassword", a => new ClientService().LogOnWithPassword((ClientIdentity)a[0]))
+                .Host<IServerService>("ServerService").On("GetLicenseTier", a => "BF3AD84646EA48A7BED9017CD8830949"))
+            {
+                var session = new NgClientService().LogOnWithPassword(new UserIdentityWithPassword { UserId = "ann", Password = "secret" });
+
+                Assert.Equal(Ann + " " + WorkingCategory, session.ResourceProfile.Identity.Id + " " + session.ResourceProfile.WorkingCategory.Id);
+            }
         }
 
         [Fact]
@@ -304,6 +321,22 @@ namespace Tests.CoreServices
             if (sql.Contains("FROM AW_RESOURCE,"))
             {
                 return Row(ann, "ann", password, (short)ResourceType.User, false, (short)0, DBNull.Value, DBNull.Value, endDate, false, DBNull.Value);
+            }
+
+            if (sql.Contains("RES1.PROFILE_PICTURE_FILENAME") && sql.Contains("RES1.RESOURCE_ID = @ResourceId"))
+            {
+                // Her AW_RESOURCE row as the resource reader selects it: a user of the default category, working in it.
+                object[] row = Enumerable.Repeat<object>(DBNull.Value, 40).ToArray();
+                row[0] = (short)ResourceType.User;
+                row[1] = row[2] = row[3] = 1;
+                row[4] = "ann";
+                row[5] = row[6] = 0.0;
+                row[7] = row[10] = (short)0;
+                row[9] = new byte[16];
+                row[12] = row[13] = BinaryConverter.ConvertStringToByte(WorkingCategory);
+                row[14] = DateTime.Now;
+                row[33] = row[34] = false;
+                return Row(row);
             }
 
             if (sql.Contains("GROUP_RESOURCE_ID = @ResourceId"))
