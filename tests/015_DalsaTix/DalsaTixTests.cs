@@ -35,8 +35,8 @@ namespace Tests.DalsaTixIntegration
         [Fact]
         public void DuplicateNamesAreNumberedAndCut()
         {
-            Assert.Equal("Report (2)", StringHelper.GetDuplicateName("Report", 2, 50));
-            Assert.Equal("Rep", StringHelper.GetDuplicateName("Report", 2, 3));
+            Assert.Equal("Copy 2 of Report", StringHelper.GetDuplicateName("Report", 2, 50));
+            Assert.Equal("Copy 2 of Rep", StringHelper.GetDuplicateName("Report", 2, 13));
             Assert.Equal("0x" + "0123456789ABCDEF0123456789ABCDEF".ToLowerInvariant(), StringHelper.FormatGuidForAnyFormat("{01234567-89AB-CDEF-0123-456789ABCDEF}"));
         }
 
