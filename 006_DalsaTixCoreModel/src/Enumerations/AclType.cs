@@ -303,7 +303,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ANY = None,
         [EnumMember]
-        AccessAll = 59,
+        AccessAll = None,
         [EnumMember]
         AddRemovePages = 61,
         [EnumMember]
