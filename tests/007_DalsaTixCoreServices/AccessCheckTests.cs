@@ -6,6 +6,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.Text.RegularExpressions;
 using DalsaTix.Common.Caching;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.CaptureDesign;
 using DalsaTix.Core.Model.Categories;
@@ -77,6 +78,19 @@ namespace Tests.CoreServices
 
                     Assert.Equal("InvalidSessionId", Fault(() => new JobService().GetJobProcessIdentity("E1B2C3D4E5F60718293A4B5C6D7E8F90", job)));
                 }
+            });
+        }
+
+        [Fact]
+        public void AUserWithoutAnAclEntryListsJobsAndAnUnknownSessionIsRefused()
+        {
+            this.Run(() =>
+            {
+                this.AddUsers();
+                string session = this.LogOn("bob");
+
+                Assert.NotNull(new JobService().GetJobsWithQueryAndFilter(session, null, null));
+                Assert.Equal("InvalidSessionId", Assert.Throws<UserException>(() => new JobService().GetJobsWithQueryAndFilter("E1B2C3D4E5F60718293A4B5C6D7E8F90", null, null)).Message);
             });
         }
 
