@@ -58,7 +58,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Array = 23,
         [EnumMember]
-        Boolean = 24,
+        Boolean = YesNo,
         [EnumMember]
         Decimal = 25,
         [EnumMember]
@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StaticList = 31,
         [EnumMember]
-        Text = 32,
+        Text = SingleLineOfText,
         [EnumMember]
         Unknown = 33,
         [EnumMember]

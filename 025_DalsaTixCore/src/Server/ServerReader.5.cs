@@ -325,6 +325,7 @@ namespace DalsaTix.Core.Server
                     // invariant culture, so "2020-01-31" converts, while a day-first local format
                     // such as "31/01/2020" throws and is reported as invalid.
                     case ProcessDataType.Date:
+                    case ProcessDataType.DateTime:
                         if (value != null && !string.IsNullOrEmpty(value.ToString()))
                         {
                             newValue = Convert.ToDateTime(value, CultureInfo.InvariantCulture);
@@ -334,6 +335,7 @@ namespace DalsaTix.Core.Server
                     // Null stays null instead of becoming an empty string.
                     case ProcessDataType.String:
                     case ProcessDataType.Text:
+                    case ProcessDataType.MultipleLinesOfText:
 
                         if (value != null)
                         {
