@@ -52,6 +52,55 @@ namespace Tests.CoreServices
         [Fact]
         public void TwoDefinitionsAreListedReadUpdatedAndReadBackAndAnInstanceIsAddedListedAndDeleted()
         {
+            this.Run(client =>
+            {
+                client.AddEntityDefinition(Ann, Definition("5B1C2D3E4F5061728394A5B6C7D8E901", "Customer", "Number"));
+                client.AddEntityDefinition(Ann, Definition("5B1C2D3E4F5061728394A5B6C7D8E902", "Supplier", "Name"));
+
+                var listed = client.GetEntityDefinitions(Ann, new EntityFilter());
+                Assert.Equal(new[] { "Customer", "Supplier" }, listed.Select(d => d.Name));
+                foreach (EntityDefinitionIdentity identity in listed)
+                {
+                    EntityDefinition read = client.GetEntityDefinition(Ann, identity, null);
+                    read.Description = read.EntityDefinitionIdentity.Name + " records";
+                    client.UpdateEntityDefinition(Ann, read, true);
+                    Assert.Equal(identity.Name + " records " + Category, client.GetEntityDefinition(Ann, identity, null).Description + " " + read.Category.Id);
+                }
+
+                var customer = listed.First();
+                var key = new EntityInstanceFieldCollection { new EntityInstanceField { Id = "Number", Value = "17" } };
+                string instance = client.AddEntityInstance2(Ann, customer, key, null).Id;
+                var filter = new EntityInstanceFilter { EntityDefinitionIdentity = customer, EntityInstanceIdentity = new EntityInstanceIdentity() };
+                Assert.Equal(instance + " 17", string.Join(" ", client.GetEntityInstances(Ann, filter).Select(i => i.Identity.Id + " " + i.KeyField1)));
+                client.DeleteEntityInstance(Ann, new EntityInstanceIdentity { Id = instance });
+                Assert.Empty(client.GetEntityInstances(Ann, filter));
+            });
+        }
+
+        /// <summary>
+        /// The designer's text, date and yes/no fields (the first commit's SingleLineOfText, DateTime, YesNo) keep the values
+        /// AddEntityInstance2 is given: 025 ServerReader.EnsureDataTypeCompatibility converts them under its own names.
+        /// </summary>
+        [Fact]
+        public void AnInstanceWithATextKeyADateAndAYesNoFieldKeepsItsValues()
+        {
+            this.Run(client =>
+            {
+                EntityDefinition definition = Definition("5B1C2D3E4F5061728394A5B6C7D8E903", "Vendor", "Code", ProcessDataType.SingleLineOfText);
+                definition.Entity.DataFieldsEntity.Fields.Add(new ProcessDataField { Field = new DataField { Id = "Since", Name = "Since", DataType = (short)ProcessDataType.DateTime } });
+                definition.Entity.DataFieldsEntity.Fields.Add(new ProcessDataField { Field = new DataField { Id = "Active", Name = "Active", DataType = (short)ProcessDataType.YesNo } });
+                EntityDefinitionIdentity vendor = client.AddEntityDefinition(Ann, definition);
+
+                client.AddEntityInstance2(Ann, vendor, new EntityInstanceFieldCollection { new EntityInstanceField { Id = "Code", Value = "ACME" }, new EntityInstanceField { Id = "Since", Value = "2020-01-31" }, new EntityInstanceField { Id = "Active", Value = "true" } }, null);
+                EntityInstance read = client.GetEntityInstances(Ann, new EntityInstanceFilter { EntityDefinitionIdentity = vendor, EntityInstanceIdentity = new EntityInstanceIdentity() }).Single();
+                Assert.Equal("ACME", read.KeyField1);
+                Assert.Equal(new object[] { "ACME", new DateTime(2020, 1, 31), true }, read.Entity.DataFieldsEntity.Fields.Select(f => f.Field.Value));
+            });
+        }
+
+        /// <summary>Runs <paramref name="job"/> with the SDK client on 002 and 007 over the listeners, as Ann with her ACL rows.</summary>
+        private void Run(Action<TaldeRo.Sdk.EntityService> job)
+        {
             var sdk = new Agility.Sdk.Services.EntityService();
             var server = new ServerService();
             using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable(), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
@@ -77,38 +126,18 @@ namespace Tests.CoreServices
                     new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = PermissionType.FullControl } }, (short)acl);
                 }
 
-                var client = new TaldeRo.Sdk.EntityService(new BasicHttpBinding());
-                client.AddEntityDefinition(Ann, Definition("5B1C2D3E4F5061728394A5B6C7D8E901", "Customer", "Number"));
-                client.AddEntityDefinition(Ann, Definition("5B1C2D3E4F5061728394A5B6C7D8E902", "Supplier", "Name"));
-
-                var listed = client.GetEntityDefinitions(Ann, new EntityFilter());
-                Assert.Equal(new[] { "Customer", "Supplier" }, listed.Select(d => d.Name));
-                foreach (EntityDefinitionIdentity identity in listed)
-                {
-                    EntityDefinition read = client.GetEntityDefinition(Ann, identity, null);
-                    read.Description = read.EntityDefinitionIdentity.Name + " records";
-                    client.UpdateEntityDefinition(Ann, read, true);
-                    Assert.Equal(identity.Name + " records " + Category, client.GetEntityDefinition(Ann, identity, null).Description + " " + read.Category.Id);
-                }
-
-                var customer = listed.First();
-                var key = new EntityInstanceFieldCollection { new EntityInstanceField { Id = "Number", Value = "17" } };
-                string instance = client.AddEntityInstance2(Ann, customer, key, null).Id;
-                var filter = new EntityInstanceFilter { EntityDefinitionIdentity = customer, EntityInstanceIdentity = new EntityInstanceIdentity() };
-                Assert.Equal(instance + " 17", string.Join(" ", client.GetEntityInstances(Ann, filter).Select(i => i.Identity.Id + " " + i.KeyField1)));
-                client.DeleteEntityInstance(Ann, new EntityInstanceIdentity { Id = instance });
-                Assert.Empty(client.GetEntityInstances(Ann, filter));
+                job(new TaldeRo.Sdk.EntityService(new BasicHttpBinding()));
             }
         }
 
-        /// <summary>A definition of the default category with one (numeric) key field, as the designer saves it.</summary>
-        private static EntityDefinition Definition(string id, string name, string keyField)
+        /// <summary>A definition of the default category with one key field (numeric unless given), as the designer saves it.</summary>
+        private static EntityDefinition Definition(string id, string name, string keyField, ProcessDataType keyType = ProcessDataType.Number)
         {
             var definition = new EntityDefinition { Name = name };
             definition.EntityDefinitionIdentity.EntityDefinitionId = id;
             definition.EntityDefinitionIdentity.Name = name;
             definition.Category.Id = Category;
-            var field = new DataField { Id = keyField, Name = keyField, DataType = (short)ProcessDataType.Number, Constraints = new FieldConstraint { IsKeyField = true, IsUnique = true, MaxLength = 40 } };
+            var field = new DataField { Id = keyField, Name = keyField, DataType = (short)keyType, Constraints = new FieldConstraint { IsKeyField = true, IsUnique = true, MaxLength = 40 } };
             definition.Entity.DataFieldsEntity.Fields.Add(new ProcessDataField { Field = field });
             return definition;
         }
