@@ -239,7 +239,7 @@ namespace Tests.CoreServices
             this.Database["JOB_HISTORY"].Where(h => ((byte[])h["JOB_ID"]).SequenceEqual((byte[])job["JOB_ID"])).Select(h => (string)h["NODE_NAME"]);
 
         /// <summary>The job's live activity is allocated to the user, who takes it and completes it, each through 007.</summary>
-        private void CompleteActivity()
+        internal void CompleteActivity()
         {
             var activity = Assert.Single(this.Database["LIVE_ACTIVITY"]);
             short node = Convert.ToInt16(activity["NODE_ID"]);

@@ -232,9 +232,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders
 								jobActivity.PendingTime = jobActivity.CompletedDate.AddSeconds(-expectedDuration);
 
 								// This is the first optional trailing column. Its position depends
-								// on the layout: 20 or 18 for archived rows and 23 or 20 for the
+								// on the layout: 20 or 18 for archived rows and 22 or 19 for the
 								// others, with the smaller value used when resource data is not
-								// returned.
+								// returned; the completed select puts the custom data first where
+								// it is asked for.
 								int digitalAssistantIndex = 0;
 
 								if (sql.ToString().Contains("FINISHED"))
@@ -248,11 +249,17 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders
 								}
 								else
 								{
-									digitalAssistantIndex = 23;
+									digitalAssistantIndex = 22;
 
 									if (sqlGeneratorResources.DoNotReturnResourceData(activityFilter, useActivityDesignType))
 									{
-										digitalAssistantIndex = 20;
+										digitalAssistantIndex = 19;
+									}
+
+									if (activityFilter.ReturnCustomData)
+									{
+										jobActivity.CustomData = Convert.ToString(databaseReader.GetColumnValue(digitalAssistantIndex), CultureInfo.InvariantCulture);
+										digitalAssistantIndex++;
 									}
 								}
 
