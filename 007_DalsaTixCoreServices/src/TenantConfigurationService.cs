@@ -478,7 +478,7 @@ namespace DalsaTix.Core.Services
                         }
                         catch (Exception e)
                         {
-                            configurationWriter.UpdateTenantEnvironmentStatus(tenant.Identity, previousTenantStatus, environmentName, resourceIdentity);
+                            configurationWriter.UpdateTenantEnvironmentStatus(tenant.Identity, previousTenantStatus, "live", resourceIdentity);
                             throw ExceptionHandler.SafeProcessExceptionAsFault(e);
                         }
                     }
