@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Services
                 using (var serverServiceChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
                     var serverServiceClient = serverServiceChannelFactory.CreateChannel();
-                    serverServiceClient.AddImportConnection(sessionId, importConnection);
+                    importConnectionIdentity = serverServiceClient.AddImportConnection(sessionId, importConnection);
                 }
 
                 // This runs after the server has stored the connection. Any sync failure is
@@ -101,7 +101,6 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
 
-            // This is always null, because the identity returned by the server is not captured.
             return importConnectionIdentity;
         }
 

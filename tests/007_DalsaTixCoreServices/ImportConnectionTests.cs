@@ -1,0 +1,62 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Capture.Import;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Services;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.CoreServices
+{
+    /// <summary>
+    /// Import connections through 007's ImportIntegrationService for the system session, which asks the core's user
+    /// service for the session and the core's server service to store the connection (both hosted here, answering
+    /// through 007), on 017's server repository over the recording database, whose IMPORT_CONNECTION rows the store keeps.
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class ImportConnectionTests : IDisposable
+    {
+        private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
+        private const string User = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("IMPORT_CONNECTION");
+
+        public ImportConnectionTests()
+        {
+            DependencyInjector.Uninitialize();
+            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = User });
+            ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = Session });
+        }
+
+        public void Dispose()
+        {
+            ServerSettingsCache.RemoveItem();
+            DependencyInjector.Uninitialize();
+        }
+
+        [Fact]
+        public void ANewImportConnectionsIdIsReturned()
+        {
+            ImportConnectionIdentity added;
+            // The server's stored settings hold the security key that the connection's passwords are stored with.
+            Func<DbCommand, DataTable> server = c => c.CommandText.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], "<ServerSettingsServerEntity><ServerSettingsServerEntity><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>") : new DataTable();
+            using (new CoreServiceListener().Host<IUserService>("UserService").Host<IServerService>("ServerService")
+                .On("ValidateSession", a => new UserService().ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4]))
+                .On("AddImportConnection", a => new ServerService().AddImportConnection((string)a[0], (ImportConnection)a[1])))
+            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : server(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                added = new ImportIntegrationService().AddImportConnection(Session, new ImportConnection { Identity = new ImportConnectionIdentity { Name = "Mail" }, LastModifiedResource = new ResourceIdentity { Id = User } });
+            }
+
+            Assert.Equal(BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.store["IMPORT_CONNECTION"])["ID"]), added?.Id);
+        }
+    }
+}
