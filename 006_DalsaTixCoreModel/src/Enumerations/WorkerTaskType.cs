@@ -432,8 +432,10 @@ namespace DalsaTix.Core.Model.Enumerations
         ProcessTMSDocumentVolumeUsedTask = 60,
         [EnumMember]
         SkypeWorker = 61,
+        // The items 008's retention policy worker has the core delete (ServerService.DeleteItems) run as delete item
+        // tasks, so it asks for the room of their job thread pool.
         [EnumMember]
-        Case = 62,
+        Case = DeleteItemTask,
         [EnumMember]
         ImportPassiveInput = IngestSystemTask,
         [EnumMember]
