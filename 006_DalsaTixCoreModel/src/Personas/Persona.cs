@@ -15,6 +15,7 @@ namespace DalsaTix.Core.Model.Personas
         public Persona()
         {
             this.Identity = new PersonaIdentity();
+            this.LandingPage = new LandingPageData();
         }
 
         [DataMember]
