@@ -49,9 +49,10 @@ namespace Tests.CoreWorker
 
         /// <summary>A new process each run: the worker keeps a released process's compiled scripts and conditions on disk by its id.</summary>
         private readonly string grade = Guid.NewGuid().ToString("N").ToUpperInvariant();
+        private readonly string order = Guid.NewGuid().ToString("N").ToUpperInvariant();
 
         private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store(
-            "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "NET_SCRIPT_ACTIVITY_DETAIL", "REFERENCE", "XML_EXPRESSION", "EMBEDDED_PROCESS",
+            "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "NET_SCRIPT_ACTIVITY_DETAIL", "XML_ACTIVITY_DETAILS", "REFERENCE", "XML_EXPRESSION", "EMBEDDED_PROCESS",
             "JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK");
 
         /// <summary>The server's settings, with its SLA indicators as it is installed with them: level 0 (on time) at least.</summary>
@@ -112,6 +113,39 @@ namespace Tests.CoreWorker
 
             Assert.Equal(new[] { $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 EndPoint4", $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 EndPoint5" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
         }
+
+        [Fact]
+        public void AnXmlStepWritesTheJobsXmlVariable()
+        {
+            this.Run(() =>
+            {
+                // start 1 -> XML step 2 (adds <amount>5</amount> to /order of the XML variable ORDER) -> end 3.
+                Process process = PackageExportImportTests.Map(this.order, "Order", NodeType.StartPoint, NodeType.XmlActivity, NodeType.EndPoint);
+                process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = "ORDER" }, VariableType = VariableType.Xml, Value = "<order/>" });
+                var step = (XmlActivity)process.Nodes[1];
+                // An automatic step, as the designer saves it (see the C# script step).
+                step.MobileFriendly = true;
+                step.Priority = 1;
+                step.Automatic = true;
+                step.ActionType = (short)XmlActionType.Add;
+                step.ValueType = (short)XmlActionOn.Node;
+                step.ExplicitExpression.ExpressionText = "/order";
+                step.ExplicitExpression.SourceVariable = new VariableIdentity { Id = "ORDER" };
+                step.ValueName = "amount";
+                step.ValueText = "5";
+                PackageExportImportTests.Release(Session, process, 1, 2, 2, 3);
+                new JobService().CreateJob(Session, new ProcessIdentity { Id = this.order, Version = 1 }, new ProcessInitialization(), DataFormat.Default);
+
+                PerformAutomaticSteps();
+                this.Evaluate();
+            });
+
+            var job = Assert.Single(this.store["JOB"]);
+            Assert.Equal($"{(short)JobStatus.Completed} XmlActivity2 EndPoint3", Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job)));
+            var order = Assert.Single(this.store["VARIABLE"], v => ((byte[])v["OWNER_ID"]).SequenceEqual((byte[])job["JOB_ID"]) && (string)v["VAR_ID"] == "ORDER");
+            Assert.Contains("<amount>5</amount>", (string)order["VAR_VALUE"]);
+        }
+
 
         /// <summary>
         /// The automatic steps, locked through the SDK activity service as 008's PerformAutoActivitiesWorker locks them, each
