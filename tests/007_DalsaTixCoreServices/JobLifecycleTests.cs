@@ -286,7 +286,7 @@ namespace Tests.CoreServices
 
         /// <summary>
         /// The rows the program's own writes leave in the tables named, kept as SQL Server would keep them: INSERT adds a row of
-        /// its columns, UPDATE and DELETE change the rows their WHERE matches (on the columns' values; other conditions hold),
+        /// its columns (VALUES, or a SELECT of values alone), UPDATE and DELETE change the rows their WHERE matches (on the columns' values; other conditions hold),
         /// SELECT answers with the columns it lists (aggregates without GROUP BY with one row); a command naming a parameter that
         /// it does not bind fails as on SQL Server, and so do the reads the tests answer (Answer).
         /// </summary>
@@ -318,11 +318,11 @@ namespace Tests.CoreServices
             {
                 string sql = Bound(command);
                 string table = TableOf(command);
-                Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+[\w\[\].]+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+[\w\[\].]+\s*\(([^)]*)\)\s*(?:VALUES\s*\((.*)\)|SELECT\s+([^()]*)$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (insert.Success)
                 {
                     string[] columns = Split(insert.Groups[1].Value);
-                    string[] values = Split(insert.Groups[2].Value);
+                    string[] values = Split(insert.Groups[2].Success ? insert.Groups[2].Value : insert.Groups[3].Value);
                     tables[table].Add(columns.Select((c, i) => new { c, v = Value(command, values[i]) }).ToDictionary(x => x.c, x => x.v, StringComparer.OrdinalIgnoreCase));
                     return 1;
                 }

@@ -7,13 +7,15 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Text;
 using System.Xml;
+using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
 
 namespace Tests.Common
 {
     /// <summary>
     /// A local listener for the program's WCF service contracts (at http://localhost:18441/core/NAME.svc,
-    /// the addresses of the tests' App.config): reads each call with the contract's own serializers,
+    /// the addresses of the tests' App.config): reads each call with the contract's own serializers (preserving
+    /// references for an operation marked so),
     /// records it, and answers with what it is told to (else the default of the return type). Each call is
     /// served on a thread of its own, so an answer may itself call a service here (as the core calls itself).
     /// </summary>
@@ -128,7 +130,7 @@ namespace Tests.Common
             public Message Handle(Message request)
             {
                 var operation = contract.Operations.First(o => o.Messages[0].Action == request.Headers.Action);
-                var serializers = new DataContractSerializerOperationBehavior(operation);
+                var serializers = operation.Behaviors.Find<PreserveReferencesAttribute>() != null ? new PreserveReferencesOperationBehavior(operation) : new DataContractSerializerOperationBehavior(operation);
                 var body = request.GetReaderAtBodyContents();
                 body.ReadStartElement();
                 var args = operation.Messages[0].Body.Parts.Select(p => body.IsStartElement(p.Name, p.Namespace)

@@ -12,7 +12,8 @@ namespace Tests.Common
     /// <summary>
     /// While one is open, the commands that the repositories (017, 054) hand to the database layer
     /// are recorded instead of sent to SQL Server: a query answers with the rows given for it (by
-    /// default none), a write with the rows changed given for it (by default one), a scalar with null.
+    /// default none), a write with the rows changed given for it (by default one), a scalar with the value given for it
+    /// (by default null).
     /// </summary>
     public sealed class RecordingDatabase : IDisposable
     {
@@ -48,6 +49,9 @@ namespace Tests.Common
 
         /// <summary>The rows a write changes.</summary>
         public Func<DbCommand, int> Changed { get; set; } = command => 1;
+
+        /// <summary>The value a scalar query returns (by default null).</summary>
+        public Func<DbCommand, object> Scalar { get; set; } = command => null;
 
         /// <summary>The value of a parameter of the last command whose text holds the given text.</summary>
         public object Parameter(string sqlPart, string name) => Commands.Last(c => c.CommandText.Contains(sqlPart)).Parameters[name].Value;
@@ -99,7 +103,7 @@ namespace Tests.Common
             }
 
             current.Commands.Add(command);
-            __result = null;
+            __result = current.Scalar(command);
             return false;
         }
 

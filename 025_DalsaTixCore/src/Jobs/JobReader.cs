@@ -450,15 +450,15 @@ namespace DalsaTix.Core.Jobs
             return subJobInfo;
         }
 
-        public JobSummary GetJobInfo(string jobId)
+        public JobSummary GetJobInfo(string jobId, bool isMapDelete = false)
         {
             var jobDetails = new JobSummary();
 
             using (var transaction = TransactionFactory.CreateTransaction())
             {
                 //bool isLive is false .when retrieveIncludeInAnalytics  is true
-                jobDetails = RepositoryFactory.CreateJobRepository().GetJobInfo(jobId, false, true);
-                // The flags passed are false for isLive and true for retrieveIncludeInAnalytics.
+                jobDetails = RepositoryFactory.CreateJobRepository().GetJobInfo(jobId, isMapDelete, true);
+                // The live and archive databases are read; with isMapDelete a missing job reads as null, not JobObjNotExists.
                 transaction.Complete();
             }
 

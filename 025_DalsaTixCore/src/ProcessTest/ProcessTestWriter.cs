@@ -131,7 +131,8 @@ namespace DalsaTix.Core.ProcessTest
 
             // Job info is read before this method's scope opens. When DeleteTestCase calls this
             // method, the read still runs inside the caller's transaction.
-            JobSummary jobSummary = new JobReader().GetJobInfo(testCaseIdentity.Id);
+            // A case never run has no job: it reads as null, which the repository takes as nothing to clean up.
+            JobSummary jobSummary = new JobReader().GetJobInfo(testCaseIdentity.Id, true);
 
             using (TransactionScope transactionScope = Database.TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
             {

@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Model.Interfaces.Services
             this.InitializationParameters = initializationParameters;
             this.DataFormat = dataFormat;
             this.LogOnUser = logOnUser;
+            // The job identity the initialization names (a process test case's, an imported message's job) is the new job's id.
+            this.JobId = initializationParameters?.JobIdentity?.Id;
             // A caller that gives no evaluation type starts the job as 007 JobService.CreateJob does when given none
             // (NoEvaluation, the unset 0, would leave the new job unevaluated).
             this.EvaluationType = JobEvaluationType.UsePollingEvaluationForLocalStepsAndEventEvaluationForLongRunningSteps;

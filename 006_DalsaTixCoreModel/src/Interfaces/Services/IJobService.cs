@@ -933,6 +933,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
+        [DalsaTix.Common.CustomAttributes.PreserveReferences] // an evaluated activity node's runtime data refers back to the node
         DalsaTix.Core.Jobs.JobEvaluationResults EvaluateJob(string sessionId, JobEvaluationInput evaluationInput, bool convertException, bool recoverJob);
 
         /// <summary>
