@@ -287,7 +287,7 @@ namespace Tests.CoreServices
         /// <summary>
         /// The rows the program's own writes leave in the tables named, kept as SQL Server would keep them: INSERT adds a row of
         /// its columns (VALUES, or a SELECT of values alone), UPDATE and DELETE change the rows their WHERE matches (on the columns' values; other conditions hold),
-        /// SELECT answers with the columns it lists (aggregates without GROUP BY with one row); a command naming a parameter that
+        /// SELECT answers with the columns it lists (aggregates without GROUP BY with one row, with GROUP BY with one a group); a command naming a parameter that
         /// it does not bind fails as on SQL Server, and so do the reads the tests answer (Answer).
         /// </summary>
         internal sealed class Store
@@ -368,6 +368,15 @@ namespace Tests.CoreServices
                     return RecordingDatabase.Row(columns.Select(c => Aggregate(c, matched)).ToArray());
                 }
 
+                Match groupBy = Regex.Match(sql, @"\sGROUP\s+BY\s+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (groupBy.Success)
+                {
+                    // A row a group: its columns from the group's first row, each aggregate over the group.
+                    string[] keys = Split(groupBy.Groups[1].Value);
+                    return Project(columns, matched.GroupBy(r => string.Join("|", keys.Select(k => Key(r.TryGetValue(k, out object v) ? v : null))))
+                        .Select(g => columns.Where(c => c.Contains("(")).Aggregate(new Dictionary<string, object>(g.First(), StringComparer.OrdinalIgnoreCase), (row, c) => { row[c] = Aggregate(c, g.ToList()); return row; })));
+                }
+
                 return Project(columns, matched);
             }
 
@@ -379,6 +388,7 @@ namespace Tests.CoreServices
                 return function == "COUNT" ? (m.Groups[2].Value == "*" ? rows.Count : values.Count)
                     : values.Count == 0 ? DBNull.Value
                     : function == "SUM" ? values.Sum(v => Convert.ToDouble(v))
+                    : function == "AVG" ? values.Average(v => Convert.ToDouble(v))
                     : function == "MAX" ? values.OrderBy(v => v).Last() : values.OrderBy(v => v).First();
             }
 
@@ -416,7 +426,7 @@ namespace Tests.CoreServices
                 return new string(sql.Select(c => (depth += c == '(' ? 1 : c == ')' ? -1 : 0) > 0 && c != '(' ? '_' : c).ToArray());
             }
 
-            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL != x, {fn F(COL)} = x, COL [NOT] IN (...), (... OR ...), NOT (...)).</summary>
+            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL != x, {fn F(COL)} = x, COL [NOT] IN (...), COL IS [NOT] NULL, (... OR ...), NOT (...)).</summary>
             private static bool Matches(DbCommand command, Dictionary<string, object> row, string where)
             {
                 foreach (Match negated in Regex.Matches(where, @"NOT\s*\(((?:[^()]|\([^()]*\))*)\)", RegexOptions.IgnoreCase))
@@ -437,6 +447,14 @@ namespace Tests.CoreServices
                     }
 
                     where = where.Replace(group.Value, string.Empty);
+                }
+
+                foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s+IS\s+(NOT\s+)?NULL\b", RegexOptions.IgnoreCase))
+                {
+                    if (row.TryGetValue(m.Groups[1].Value, out object value) && (value == null || value == DBNull.Value) == m.Groups[2].Success)
+                    {
+                        return false;
+                    }
                 }
 
                 foreach (Match m in Regex.Matches(where, @"(?:\{fn\s+\w+\()?(?:\w+\.)?(\w+)(?:\)\})?\s*(=|<>|!=|NOT\s+IN|IN)\s*(\([^)]*\)|@[\w@]+|0x[0-9A-F]+|-?\d+)", RegexOptions.IgnoreCase))

@@ -16,7 +16,8 @@ namespace Tests.Common
     /// A local listener for the program's WCF service contracts (at http://localhost:18441/core/NAME.svc,
     /// the addresses of the tests' App.config): reads each call with the contract's own serializers (preserving
     /// references for an operation marked so),
-    /// records it, and answers with what it is told to (else the default of the return type). Each call is
+    /// records it, and answers with what it is told to (else the default of the return type), and with the ref arguments as the
+    /// answer leaves them. Each call is
     /// served on a thread of its own, so an answer may itself call a service here (as the core calls itself).
     /// </summary>
     public sealed class CoreServiceListener : IDisposable
@@ -156,7 +157,8 @@ namespace Tests.Common
                 }
 
                 var reply = operation.Messages[1].Body;
-                return Message.CreateMessage(request.Version, operation.Messages[1].Action, new Reply(reply, result, serializers, operation));
+                var refs = reply.Parts.Select(p => args[operation.Messages[0].Body.Parts.IndexOf(operation.Messages[0].Body.Parts.First(q => q.Name == p.Name))]).ToArray();
+                return Message.CreateMessage(request.Version, operation.Messages[1].Action, new Reply(reply, result, refs, serializers, operation));
             }
         }
 
@@ -164,13 +166,15 @@ namespace Tests.Common
         {
             private readonly MessageBodyDescription body;
             private readonly object result;
+            private readonly object[] refs;
             private readonly DataContractSerializerOperationBehavior serializers;
             private readonly OperationDescription operation;
 
-            public Reply(MessageBodyDescription body, object result, DataContractSerializerOperationBehavior serializers, OperationDescription operation) : base(true)
+            public Reply(MessageBodyDescription body, object result, object[] refs, DataContractSerializerOperationBehavior serializers, OperationDescription operation) : base(true)
             {
                 this.body = body;
                 this.result = result;
+                this.refs = refs;
                 this.serializers = serializers;
                 this.operation = operation;
             }
@@ -182,6 +186,12 @@ namespace Tests.Common
                 if (value != null && value.Type != typeof(void))
                 {
                     serializers.CreateSerializer(value.Type, value.Name, value.Namespace, operation.KnownTypes).WriteObject(writer, result);
+                }
+
+                for (int i = 0; i < refs.Length; i++)
+                {
+                    var part = body.Parts[i];
+                    serializers.CreateSerializer(part.Type, part.Name, part.Namespace, operation.KnownTypes).WriteObject(writer, refs[i]);
                 }
 
                 writer.WriteEndElement();

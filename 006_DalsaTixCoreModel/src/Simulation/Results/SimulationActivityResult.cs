@@ -6,6 +6,12 @@ namespace DalsaTix.Core.Model.Simulation.Results
     [DataContract]
     public class SimulationActivityResult
     {
+        // The identities are made here, as the SDK twin makes them: the simulation and its repository fill their members.
+        public SimulationActivityResult()
+        {
+            this.Identity = new ProcessActivityIdentity();
+        }
+
         [DataMember]
         public ProcessActivityIdentity Identity { get; set; }
 

@@ -7,6 +7,13 @@ namespace DalsaTix.Core.Model.Simulation.Results
     [DataContract]
     public class SimulationAssociatedProcessResult
     {
+        // The identities are made here, as the SDK twin makes them: the simulation and its repository fill their members.
+        public SimulationAssociatedProcessResult()
+        {
+            this.ParentProcess = new ProcessIdentity();
+            this.AssociatedProcess = new ProcessIdentity();
+        }
+
         [DataMember]
         public ProcessIdentity ParentProcess { get; set; }
 

@@ -6,6 +6,13 @@ namespace DalsaTix.Core.Model.Simulation.Results
     [DataContract]
     public class SimulationProcessResult
     {
+        // The identities are made here, as the SDK twin makes them: the simulation and its repository fill their members.
+        public SimulationProcessResult()
+        {
+            this.Identity = new ProcessIdentity();
+            this.SimulationIdentity = new SimulationIdentity();
+        }
+
         [DataMember]
         public ProcessIdentity Identity { get; set; }
 

@@ -7,6 +7,13 @@ namespace DalsaTix.Core.Model.Simulation.Results
     [DataContract]
     public class SimulationResourceActivityResult
     {
+        // The identities are made here, as the SDK twin makes them: the simulation and its repository fill their members.
+        public SimulationResourceActivityResult()
+        {
+            this.ResourceIdentity = new ResourceIdentity();
+            this.ActivityIdentity = new ProcessActivityIdentity();
+        }
+
         [DataMember]
         public ResourceIdentity ResourceIdentity { get; set; }
 
