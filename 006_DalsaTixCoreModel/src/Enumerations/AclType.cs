@@ -303,7 +303,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ANY = None,
         [EnumMember]
-        AccessAll = 59,
+        AccessAll = None,
         [EnumMember]
         AddRemovePages = 61,
         [EnumMember]
@@ -323,7 +323,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Administrator = 6,
         [EnumMember]
-        All = 70,
+        All = None,
         [EnumMember]
         AllPermissions = 71,
         [EnumMember]
