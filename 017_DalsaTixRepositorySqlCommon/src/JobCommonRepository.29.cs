@@ -263,7 +263,8 @@ namespace DalsaTix.Repository.SqlCommon
                             jobSummary.WorkQueueDefinitionId = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(6));
                         }
 
-                        jobSummary.AssociatedCaseId = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(7));
+                        // NULL for a job of no case, as 017's CreateJob writes it.
+                        jobSummary.AssociatedCaseId = BinaryConverter.ConvertByteToString(databaseReader.GetColumnValue(7) as byte[]);
                         if (!databaseReader.IsDBNull(8))
                         {
                             jobSummary.CustomData = Convert.ToString(databaseReader.GetColumnValue(8), CultureInfo.InvariantCulture);
