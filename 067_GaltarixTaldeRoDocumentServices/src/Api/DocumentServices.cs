@@ -247,15 +247,13 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 		}
 
 		/// <summary>
-		/// Gets the thin client service for a batch being initialized, from its session data.
+		/// Gets the thin client service for a batch being initialized, from its session data. The
+		/// batch's accessor reads the session that LoadBatch stores, so the service makes it then.
 		/// </summary>
 		public static IThinClientService GetThinClientServiceForBatchInitialization(ContextData contextData, SessionData sessionData,
 				ConfigurationManager configMgr)
 		{
-			CommonInfo contextInfo = sessionData.CommonInfo;
-			contextInfo.BatchId = sessionData.BatchId;
-			BatchDataAccessor accessor = new BatchDataAccessor(contextInfo, configMgr);
-			return DocumentServicesContextExtensions.WithContext<IThinClientService>(new Implementation.ThinClientServiceImpl(accessor) { InitializationSessionData = sessionData }, contextData);
+			return DocumentServicesContextExtensions.WithContext<IThinClientService>(new Implementation.ThinClientServiceImpl(sessionData, configMgr), contextData);
 		}
 	}	
 
@@ -426,6 +424,19 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 				BatchDataAccessor = (BatchDataAccessor)accessor;
 			}
 
+			/// <summary>
+			/// A service for a batch that is not loaded yet: it has its accessor once LoadBatch has
+			/// stored the batch's session.
+			/// </summary>
+			internal ThinClientServiceImpl(SessionData initializationSessionData, ConfigurationManager configMgr)
+				: base(null)
+			{
+				InitializationSessionData = initializationSessionData;
+				initializationConfigManager = configMgr;
+			}
+
+			private readonly ConfigurationManager initializationConfigManager;
+
 			#region Implementation of services
 
 			#region IThinClientService Members
@@ -552,10 +563,10 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 
 			private IDocumentServices BatchServices
 			{
-				get { return batchServices ?? (batchServices = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServicesFactory.GetService(BatchId, BatchDataAccessor.ConfigManager)); }
+				get { return batchServices ?? (batchServices = Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServicesFactory.GetService(BatchId, BatchDataAccessor?.ConfigManager ?? initializationConfigManager)); }
 			}
 
-			private string BatchId { get { return BatchDataAccessor.ContextInfo.BatchId; } }
+			private string BatchId { get { return BatchDataAccessor != null ? BatchDataAccessor.ContextInfo.BatchId : InitializationSessionData.BatchId; } }
 
 			private CommonInfo Info { get { return BatchDataAccessor.ContextInfo; } }
 
@@ -744,7 +755,15 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
 					sessionData.FolderTypeXml = data.FolderTypeXml;
 				}
 
-				return BatchServices.LoadBatch(sessionData, unloadBatchJson);
+				SessionInitResult result = BatchServices.LoadBatch(sessionData, unloadBatchJson);
+				if (BatchDataAccessor == null)
+				{
+					CommonInfo contextInfo = sessionData.CommonInfo;
+					contextInfo.BatchId = sessionData.BatchId;
+					DataAccessor = BatchDataAccessor = new BatchDataAccessor(contextInfo, initializationConfigManager);
+				}
+
+				return result;
 			}
 
 			#region Capture runtime REST operations

@@ -13,7 +13,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
   /// </summary>
   internal abstract class DocumentServicesBase : IDocumentServicesBase, IDisposable
   {
-    internal IDataAccessor DataAccessor { get; private set; }
+    internal IDataAccessor DataAccessor { get; private protected set; }
 
     /// <summary>
     /// The caller's context (reporting and activity data); null when none was given.
