@@ -79,8 +79,8 @@ namespace DalsaTix.Core.Capture
 			CaptureConfigurationReader captureConfigurationReader = new();
 			// Validate takes sessionId by ref and may rewrite it. Everything below, including the
 			// SessionId stored in sessionData, uses the validated value, so this call must come
-			// before sessionData is built.
-			ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+			// before sessionData is built. The user's name is the batch's lock id (UserId below).
+			ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, null, Model.Enumerations.PermissionType.None, true);
 
 			// batchSettings is dereferenced here without a null check, although the check above
 			// allows null. So in practice batchSettings must be non-null from this point on.
