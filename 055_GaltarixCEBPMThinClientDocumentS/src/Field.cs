@@ -29,15 +29,20 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             { SystemField.TagGUID, (f, v) => f.Tag = Convert.ToInt32(v) }
         };
 
+        /// <summary>
+        /// A field of no table has an empty table (no rows, no changed cells), which the statistics
+        /// (ActivityStatisticsManager.MapField) read for every field.
+        /// </summary>
         public Field()
         {
             Alternatives = new List<FieldAlternative>();
+            Table = new TableField();
         }
 
         /// <summary>
         /// Copies a stored field. A table field gets the given table, or its whole table when none
-        /// is given; with <paramref name="resetDirty"/> the stored field is no longer reported as
-        /// changed.
+        /// is given, any other field an empty table; with <paramref name="resetDirty"/> the stored
+        /// field is no longer reported as changed.
         /// </summary>
         public Field(IField dlField, bool isFolder = false, bool resetDirty = false, TableField tableField = null)
             : base(dlField.Text, dlField.DateValue, dlField.DoubleValue, dlField.PageIndex, dlField.ErrorDescription, dlField.Valid, dlField.ForcedValid,
@@ -53,10 +58,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             isReadOnly = dlField.IsReadOnly;
             ValidValue = dlField.Valid || dlField.ForcedValid;
             Alternatives = dlField.Alternatives.Select(a => new FieldAlternative(a)).ToList();
-            if (dlField.FieldType == FieldType.Table && dlField.Table != null)
-            {
-                Table = tableField ?? new TableField(dlField.Table, resetDirty);
-            }
+            Table = dlField.FieldType == FieldType.Table && dlField.Table != null ? tableField ?? new TableField(dlField.Table, resetDirty) : new TableField();
 
             if (resetDirty)
             {
