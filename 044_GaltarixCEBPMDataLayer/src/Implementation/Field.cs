@@ -36,9 +36,13 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
             set { _entity = value; }
         }
 
+        /// <summary>
+        /// The id the field has in its document or folder type (the type XML's field id), which the
+        /// callers look fields up by; a field of no type id is known by its own.
+        /// </summary>
         public string Id
         {
-            get { return _sync.Read(() => _entity.GetIdAsString()); }
+            get { return _sync.Read(() => _entity.FieldId ?? _entity.GetIdAsString()); }
         }
 
         public string Name
