@@ -48,7 +48,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
          */
         public IDictionary<string, object> Get(ICollection<string> keys)
         {
-            return keys.ToDictionary(key => key, Get);
+            return keys.Where(Exists).ToDictionary(key => key, Get);
         }
 
         /*
