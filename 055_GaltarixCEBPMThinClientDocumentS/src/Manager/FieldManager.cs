@@ -309,6 +309,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         break;
                     }
                 case FieldType.String:
+                case FieldType.Text:
                 case FieldType.Image:
                     {
                         if (parseValue)
@@ -401,6 +402,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         break;
                     }
                 case FieldType.String:
+                case FieldType.Text:
                 case FieldType.Image:
                     {
                         field.Value = textValue ?? (value != null
