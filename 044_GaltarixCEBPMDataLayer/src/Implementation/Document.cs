@@ -301,13 +301,18 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             }
         }
 
+        /// <summary>
+        /// Without a definition the document keeps its type and fields: 055's
+        /// DocumentManager.UpdateDocumentType confirms a document's own type so (025's
+        /// ConfirmDocumentType gives it none).
+        /// </summary>
         public void SetDocumentTypeFromXml(string xmlDefinition)
         {
             using (Logger.StartNewActivity("[{0}] IDocument.SetDocumentTypeFromXml", Id))
             {
                 if (string.IsNullOrEmpty(xmlDefinition))
                 {
-                    throw new ArgumentException(Resources.ArgumentShouldNotBeEmpty, "xmlDefinition");
+                    return;
                 }
 
                 SynchronizationScope.Write(() =>
