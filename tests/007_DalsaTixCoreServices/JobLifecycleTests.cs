@@ -239,7 +239,7 @@ namespace Tests.CoreServices
             this.Database["JOB_HISTORY"].Where(h => ((byte[])h["JOB_ID"]).SequenceEqual((byte[])job["JOB_ID"])).Select(h => (string)h["NODE_NAME"]);
 
         /// <summary>The job's live activity is allocated to the user, who takes it and completes it, each through 007.</summary>
-        private void CompleteActivity()
+        internal void CompleteActivity()
         {
             var activity = Assert.Single(this.Database["LIVE_ACTIVITY"]);
             short node = Convert.ToInt16(activity["NODE_ID"]);
@@ -310,15 +310,30 @@ namespace Tests.CoreServices
             /// <summary>The table a command works on, when it is one of the store's.</summary>
             public string TableOf(DbCommand command)
             {
-                Match m = Regex.Match(Masked(command.CommandText), @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(?:\{OJ\s+)?(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match m = Regex.Match(Masked(command.CommandText), @"^\s*(?:INSERT\s+INTO|UPDATE|DELETE(?:\s+TOP\s*\([^)]*\))?(?:\s+FROM)?|SELECT\s.*?\sFROM)\s+(?:\{OJ\s+)?(?:\[dbo\]\.\[)?(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 return m.Success && tables.ContainsKey(m.Groups[1].Value) ? m.Groups[1].Value : null;
             }
 
             public int Write(DbCommand command)
             {
-                string sql = Bound(command);
+                string sql = Unquoted(command);
+                string[] statements = Split(sql, ';').Where(s => s.Length > 0).ToArray();
+                if (statements.Length > 1 && statements.All(s => Regex.IsMatch(s, @"^(INSERT|UPDATE|DELETE)\s", RegexOptions.IgnoreCase)))
+                {
+                    // Writes run one after another; the rows each changes are counted together.
+                    string text = command.CommandText;
+                    try
+                    {
+                        return statements.Sum(statement => { command.CommandText = statement; return this.Write(command); });
+                    }
+                    finally
+                    {
+                        command.CommandText = text;
+                    }
+                }
+
                 string table = TableOf(command);
-                Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+\w+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match insert = Regex.Match(sql, @"INSERT\s+INTO\s+[\w\[\].]+\s*\(([^)]*)\)\s*VALUES\s*\((.*)\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (insert.Success)
                 {
                     string[] columns = Split(insert.Groups[1].Value);
@@ -328,7 +343,7 @@ namespace Tests.CoreServices
                 }
 
                 var rows = tables[table].Where(r => Matches(command, r, Where(sql))).ToList();
-                Match update = Regex.Match(sql, @"SET\s+(.*?)\s+(?:OUTPUT\s.*?\s)?WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match update = Regex.Match(sql, @"\bSET\s+(.*?)\s+(?:OUTPUT\s.*?\s)?WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (update.Success)
                 {
                     // As on SQL Server, every right-hand side reads the row as it was before the UPDATE.
@@ -349,11 +364,11 @@ namespace Tests.CoreServices
 
             public DataTable Read(DbCommand command)
             {
-                string sql = Bound(command);
-                Match output = Regex.Match(sql, @"^\s*UPDATE\s.*\sOUTPUT\s+(.*?)\s+WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                string sql = Unquoted(command);
+                Match output = Regex.Match(sql, @"^\s*UPDATE\s.*\sOUTPUT\s+(.*?)\s+(?:FROM\s+[\w\[\].]+(?:\s+WITH\s*\([^)]*\))?\s+)?WHERE\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (output.Success)
                 {
-                    // An UPDATE ... OUTPUT INSERTED.* answers with the changed rows as they are after it.
+                    // An UPDATE ... OUTPUT INSERTED.* [FROM TABLE WITH (hints)] answers with the changed rows as they are after it.
                     var changed = tables[TableOf(command)].Where(r => Matches(command, r, Where(sql))).ToList();
                     this.Write(command);
                     return Project(Split(output.Groups[1].Value), changed);
@@ -496,20 +511,23 @@ namespace Tests.CoreServices
                 return command.CommandText;
             }
 
-            /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does).</summary>
+            /// <summary>The command's bound text, with names quoted in brackets ([ID]) as plain names.</summary>
+            private static string Unquoted(DbCommand command) => Regex.Replace(Bound(command), @"\[(\w+)\]", "$1");
+
+            /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does), a bit as 1 or 0.</summary>
             private static bool Same(object a, object b) => string.Equals(Key(a), Key(b), StringComparison.OrdinalIgnoreCase);
 
-            private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
+            private static string Key(object v) => v is byte[] bytes ? BitConverter.ToString(bytes) : v is bool bit ? (bit ? "1" : "0") : v is Enum || v is short || v is int || v is long || v is decimal ? Convert.ToInt64(v).ToString() : Convert.ToString(v);
 
-            /// <summary>The items of a comma separated list, outside parentheses.</summary>
-            private static string[] Split(string list)
+            /// <summary>The items of a list separated by commas (or another separator), outside parentheses.</summary>
+            private static string[] Split(string list, char separator = ',')
             {
                 var items = new List<string>();
                 int depth = 0, start = 0;
                 for (int i = 0; i < list.Length; i++)
                 {
                     depth += list[i] == '(' ? 1 : list[i] == ')' ? -1 : 0;
-                    if (list[i] == ',' && depth == 0)
+                    if (list[i] == separator && depth == 0)
                     {
                         items.Add(list.Substring(start, i - start).Trim());
                         start = i + 1;

@@ -37,8 +37,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
         }
 
         /// <summary>
-        /// The id the field has in its document or folder type (the type XML's field id), which the
-        /// callers look fields up by; a field of no type id is known by its own.
+        /// Gets the id of the field in its folder or document type, by which the services and the capture code find it;
+        /// a field its type gives no id is known by its own.
         /// </summary>
         public string Id
         {
