@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using System.Text.RegularExpressions;
@@ -474,12 +475,22 @@ namespace Tests.CoreServices
 
                 string column = Regex.Replace(text, @"^\w+\.", string.Empty);
                 return row != null && Regex.IsMatch(column, @"^[A-Z_]+$", RegexOptions.IgnoreCase) && row.ContainsKey(column) ? row[column]
-                    : text.StartsWith("@") && !text.Contains(" ") ? (command.Parameters[text].DbType == DbType.Boolean && command.Parameters[text].Value is int or short ? Convert.ToBoolean(command.Parameters[text].Value) : command.Parameters[text].Value) ?? DBNull.Value
+                    : text.StartsWith("@") && !text.Contains(" ") ? (command.Parameters[text].DbType == DbType.Boolean && command.Parameters[text].Value is int or short ? Convert.ToBoolean(command.Parameters[text].Value)
+                        : command.Parameters[text].Value is Stream stream ? Bytes(stream) : command.Parameters[text].Value) ?? DBNull.Value
                     : Regex.IsMatch(text, @"^0x[0-9A-F]+$", RegexOptions.IgnoreCase) ? BinaryConverter.ConvertStringToByte(text.Substring(2))
                     : Regex.IsMatch(text, @"^-?\d+$") ? (object)int.Parse(text)
                     : text.Equals("getDate()", StringComparison.OrdinalIgnoreCase) ? (object)DateTime.Now
                     : text.Equals("NULL", StringComparison.OrdinalIgnoreCase) ? DBNull.Value
                     : null;
+            }
+
+            /// <summary>The bytes of a stream a parameter gives, which SQL Server reads for a binary column.</summary>
+            private static byte[] Bytes(Stream stream)
+            {
+                var bytes = new MemoryStream();
+                stream.Position = 0;
+                stream.CopyTo(bytes);
+                return bytes.ToArray();
             }
 
             /// <summary>The command's text, once each parameter it names is bound.</summary>

@@ -35,12 +35,12 @@ namespace Tests.CoreServices
     [Collection("Repositories")]
     public sealed class PackageExportImportTests : IDisposable
     {
-        private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
-        private const string SystemUser = "7DF43CCDF24611D2804B00104B71BD10";
+        internal const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
+        internal const string SystemUser = "7DF43CCDF24611D2804B00104B71BD10";
         private const string DesignerSession = "8E2F3A4B5C6D47E8A9B0C1D2E3F40516";
         private const string Designer = "9F3A4B5C6D7E48F9B0C1D2E3F4A50627";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
-        private const string PackageId = "2B1C0D9E8F7A46B5A4C3D2E1F0A9B801";
+        internal const string PackageId = "2B1C0D9E8F7A46B5A4C3D2E1F0A9B801";
         internal const string Flow = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C902";
         private const string Branch = "4D3E2F1A0B9C48D7C6E5F4A3B2C1D003";
         private static byte[] exported;
@@ -113,11 +113,7 @@ namespace Tests.CoreServices
                 test.store = EmptyStore();
                 test.Run(() =>
                 {
-                    ReleaseFlow(Session);
-                    Process branch = Map(Branch, "Branch", NodeType.StartPoint, NodeType.Decision, NodeType.EndPoint, NodeType.EndPoint);
-                    ((DecisionNode)branch.Nodes[1]).DecisionText = new Rule { Script = "1 = 1" }.ConvertToXml();
-                    ((DecisionNode)branch.Nodes[1]).TruePath = branch.Nodes[2].Identity;
-                    Release(Session, branch, 1, 2, 2, 3, 2, 4);
+                    ReleaseBoth();
                     exported = new PackageService().ExportPackage(Session, new SpaPackageIdentity { Id = PackageId, Version = 1 }, null);
                 });
                 test.store = target;
@@ -132,6 +128,16 @@ namespace Tests.CoreServices
             SpaPackageImportResult result = null;
             this.Run(() => result = new PackageService().ImportPackageFromBytes(Session, package, new SpaPackageImportOptions3()));
             return result;
+        }
+
+        /// <summary>Saves both processes of the package released through 007 in the system's session, as the designer does.</summary>
+        internal static void ReleaseBoth()
+        {
+            ReleaseFlow(Session);
+            Process branch = Map(Branch, "Branch", NodeType.StartPoint, NodeType.Decision, NodeType.EndPoint, NodeType.EndPoint);
+            ((DecisionNode)branch.Nodes[1]).DecisionText = new Rule { Script = "1 = 1" }.ConvertToXml();
+            ((DecisionNode)branch.Nodes[1]).TruePath = branch.Nodes[2].Identity;
+            Release(Session, branch, 1, 2, 2, 3, 2, 4);
         }
 
         /// <summary>Saves "Flow" released through 007 in the session given, as the designer does.</summary>
@@ -177,7 +183,7 @@ namespace Tests.CoreServices
         }
 
         /// <summary>A store of a new installation: its default category, to which (and to both processes) the designer has access.</summary>
-        private static JobLifecycleTests.Store EmptyStore()
+        internal static JobLifecycleTests.Store EmptyStore()
         {
             var store = new JobLifecycleTests.Store("BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY");
             store["CATEGORY"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { { "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory) }, { "NAME", "Default" } });
@@ -203,7 +209,7 @@ namespace Tests.CoreServices
         internal static CoreServiceListener ServerService() => new CoreServiceListener().Host<IServerService>("ServerService").On("GetPageRenditions", a => new DalsaTix.Core.Model.Capture.PageRenditionCollection());
 
         /// <summary>The package (both processes), the database version, the server's settings and the designer's category access.</summary>
-        private static DataTable Answer(DbCommand command)
+        internal static DataTable Answer(DbCommand command)
         {
             string sql = JobLifecycleTests.Store.Bound(command);
             var data = new SpaPackageData();
