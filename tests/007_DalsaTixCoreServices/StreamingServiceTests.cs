@@ -51,7 +51,7 @@ namespace Tests.CoreServices
         private const string Unknown = "0F0E0D0C0B0A49887766554433221100";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
 
-        /// <summary>The server's capture settings: reporting off, the document database (its blob store) on SQL Server, which does not run here (a closed port of this machine).</summary>
+        /// <summary>The server's capture settings: reporting off, the documents database (its blob store) at a port of this machine, whose commands the recording database answers.</summary>
         private const string CaptureSettings = "<CEBPM_Settings><Common_Settings><DataLayerConfiguration RepositoryDBConnectionString=\"Data Source=127.0.0.1,1;Connect Timeout=2;Integrated Security=false;User ID=x;Password=y\" />"
             + "<ReportingSettings><Disabled>true</Disabled></ReportingSettings></Common_Settings></CEBPM_Settings>";
 
@@ -126,27 +126,25 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "Flow", "Branch" }, summary.Processes.Select(p => p.LeftItem.Name));
         }
 
-        /// <summary>
-        /// The asset reaches the core's asset service, which writes its row and hands its data on to the blob store of the
-        /// document database, on SQL Server, which does not run here.
-        /// </summary>
+        /// <summary>The asset's row and its data, the blob of the documents database that the store keeps as SQL Server does.</summary>
         [Fact]
-        public void AnAssetIsAddedUpToTheDocumentDatabase()
+        public void AnAssetIsAdded()
         {
             var asset = new Asset { Identity = new AssetIdentity { Name = "logo.png", AssetType = (short)AssetType.Image }, Category = new CategoryIdentity { Id = DefaultCategory } };
-
-            this.store = new JobLifecycleTests.Store("CUSTOMER_ASSET");
+            this.store = new JobLifecycleTests.Store("CUSTOMER_ASSET", "BlobStorage");
+            AssetIdentity added = null;
 
             // A new asset's identity asks the core's asset service for the id of an asset of its name (none yet).
             this.Run(() =>
             {
                 using (new CoreServiceListener().Host<ICoreAssetService>("AssetService").On("GetAssetIdentity", a => new AssetService().GetAssetIdentity((string)a[0], (CoreAssetIdentity)a[1])))
                 {
-                    Assert.ThrowsAny<FaultException>(() => this.Sdk((IStreamingService s) => s.AddAsset(new MemoryStream(Picture)), "asset", JsonConvert.SerializeObject(asset), "overwriteAsset", "false"));
+                    added = this.Sdk((IStreamingService s) => s.AddAsset(new MemoryStream(Picture)), "asset", JsonConvert.SerializeObject(asset), "overwriteAsset", "false");
                 }
             }, false);
 
-            Assert.Equal("logo.png " + DefaultCategory, this.database.Parameter("INSERT INTO CUSTOMER_ASSET", "@Name") + " " + BinaryConverter.ConvertByteToString((byte[])this.database.Parameter("INSERT INTO CUSTOMER_ASSET", "@CategoryId")));
+            Assert.Equal("logo.png " + DefaultCategory, this.store["CUSTOMER_ASSET"].Single()["NAME"] + " " + BinaryConverter.ConvertByteToString((byte[])this.store["CUSTOMER_ASSET"].Single()["CATEGORY_ID"]));
+            Assert.Equal(Picture, this.store["BlobStorage"].Single(r => (string)r["BlobId"] == added.Id)["Contents"]);
         }
 
         /// <summary>The binary goes through the SDK's capture streaming service to the core's chunk storage of the document services (in memory here) and is read back.</summary>
