@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Configuration;
 using System.Text;
+using System.Threading;
 using System.Xml.Linq;
 using Agility.Sdk.Model.Assets;
 using Agility.Sdk.Model.Categories;
@@ -288,11 +290,27 @@ namespace Tests.CoreServices
                 + "<add key=\"DocumentServerConnection\" value=\"" + System.Security.SecurityElement.Escape(dataLayer) + "\" /></appSettings></configuration>");
             try
             {
-                this.Run(() =>
+                // On a thread of its own, as the web host serves a request: the document services' data layer can leave a
+                // completed transaction scope current on the thread it ran on (under Mono), which would fail the next test's.
+                Exception error = null;
+                var thread = new Thread(() => this.Run(() =>
                 {
-                    CaptureDsUtility.GetSdkDocumentServices(CaptureDsUtility.BuildContextInfo(PackageExportImportTests.Session, new CommonInfo(), null, true)).Dispose();
-                    action(RepositoryCache.OpenConfiguredRepository("-" + deployment, Environment.MachineName));
-                }, false);
+                    try
+                    {
+                        CaptureDsUtility.GetSdkDocumentServices(CaptureDsUtility.BuildContextInfo(PackageExportImportTests.Session, new CommonInfo(), null, true)).Dispose();
+                        action(RepositoryCache.OpenConfiguredRepository("-" + deployment, Environment.MachineName));
+                    }
+                    catch (Exception exception)
+                    {
+                        error = exception;
+                    }
+                }, false));
+                thread.Start();
+                thread.Join();
+                if (error != null)
+                {
+                    ExceptionDispatchInfo.Capture(error).Throw();
+                }
             }
             finally
             {
