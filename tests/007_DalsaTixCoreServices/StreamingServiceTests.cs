@@ -7,6 +7,8 @@ using System.Runtime.ExceptionServices;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Configuration;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
@@ -40,8 +42,8 @@ namespace Tests.CoreServices
 {
     /// <summary>
     /// The streamed transfers as a client of the SDK's streaming services (002) makes them: each SDK service hosted over
-    /// WCF (as the web host's basicHttpBinding hosts it), the core streaming service (007) hosted at the address and on
-    /// the streamed binding of tests/App.config's CoreStreamingServiceEndpoint, through which the SDK's calls reach it,
+    /// WCF (as the web host's basicHttpBinding hosts it), the core streaming service (007) hosted as 019's Web.config hosts
+    /// it, at the address and on the streamed binding of tests/App.config's CoreStreamingServiceEndpoint, through which the SDK's calls reach it,
     /// and the core services behind it on 017's repositories over <see cref="JobLifecycleTests.Store"/>. Sessions pass
     /// 025's real check: the system user's session, and an unknown one that the session store does not hold.
     /// </summary>
@@ -62,7 +64,6 @@ namespace Tests.CoreServices
 
         private readonly List<ServiceHost> hosts = new List<ServiceHost>();
         private readonly Fake<IUserRepository> users;
-        private RecordingDatabase database;
         private JobLifecycleTests.Store store = PackageExportImportTests.EmptyStore();
 
         public StreamingServiceTests()
@@ -259,9 +260,73 @@ namespace Tests.CoreServices
         private void Host(Type service, Type contract, Uri address, Binding binding)
         {
             var host = new ServiceHost(service, address);
-            host.AddServiceEndpoint(contract, binding, string.Empty);
+            host.AddServiceEndpoint(contract, binding, string.Empty).Behaviors.Add(new OwnThread());
             host.Open();
             this.hosts.Add(host);
+        }
+
+        /// <summary>
+        /// Serves each call on a thread of its own, as <see cref="CoreServiceListener"/> does: under Mono a transaction scope that
+        /// a service completes can stay current on the pool thread that served it, and fail the test that runs there next.
+        /// </summary>
+        private sealed class OwnThread : IEndpointBehavior, IOperationInvoker
+        {
+            private readonly IOperationInvoker invoker;
+
+            public OwnThread(IOperationInvoker invoker = null) => this.invoker = invoker;
+
+            public bool IsSynchronous => true;
+
+            public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters) { }
+
+            public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime) { }
+
+            public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
+            {
+                foreach (DispatchOperation operation in endpointDispatcher.DispatchRuntime.Operations)
+                {
+                    operation.Invoker = new OwnThread(operation.Invoker);
+                }
+            }
+
+            public void Validate(ServiceEndpoint endpoint) { }
+
+            public object[] AllocateInputs() => this.invoker.AllocateInputs();
+
+            public object Invoke(object instance, object[] inputs, out object[] outputs)
+            {
+                object result = null;
+                object[] results = null;
+                Exception error = null;
+                var context = OperationContext.Current;
+                var thread = new Thread(() =>
+                {
+                    using (new OperationContextScope(context))
+                    {
+                        try
+                        {
+                            result = this.invoker.Invoke(instance, inputs, out results);
+                        }
+                        catch (Exception exception)
+                        {
+                            error = exception;
+                        }
+                    }
+                });
+                thread.Start();
+                thread.Join();
+                if (error != null)
+                {
+                    ExceptionDispatchInfo.Capture(error).Throw();
+                }
+
+                outputs = results;
+                return result;
+            }
+
+            public IAsyncResult InvokeBegin(object instance, object[] inputs, AsyncCallback callback, object state) => throw new NotSupportedException();
+
+            public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result) => throw new NotSupportedException();
         }
 
         private static BasicHttpBinding Buffered() => new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
@@ -322,7 +387,7 @@ namespace Tests.CoreServices
         private void Run(Action action, bool processes = true)
         {
             using (processes ? PackageExportImportTests.ServerService() : null)
-            using (this.database = new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : PackageExportImportTests.Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : PackageExportImportTests.Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
             {
                 action();
             }
