@@ -355,27 +355,11 @@ namespace Tests.CoreServices
                 + "<add key=\"DocumentServerConnection\" value=\"" + System.Security.SecurityElement.Escape(dataLayer) + "\" /></appSettings></configuration>");
             try
             {
-                // On a thread of its own, as the web host serves a request: the document services' data layer can leave a
-                // completed transaction scope current on the thread it ran on (under Mono), which would fail the next test's.
-                Exception error = null;
-                var thread = new Thread(() => this.Run(() =>
+                this.Run(() =>
                 {
-                    try
-                    {
-                        CaptureDsUtility.GetSdkDocumentServices(CaptureDsUtility.BuildContextInfo(PackageExportImportTests.Session, new CommonInfo(), null, true)).Dispose();
-                        action(RepositoryCache.OpenConfiguredRepository("-" + deployment, Environment.MachineName));
-                    }
-                    catch (Exception exception)
-                    {
-                        error = exception;
-                    }
-                }, false));
-                thread.Start();
-                thread.Join();
-                if (error != null)
-                {
-                    ExceptionDispatchInfo.Capture(error).Throw();
-                }
+                    CaptureDsUtility.GetSdkDocumentServices(CaptureDsUtility.BuildContextInfo(PackageExportImportTests.Session, new CommonInfo(), null, true)).Dispose();
+                    action(RepositoryCache.OpenConfiguredRepository("-" + deployment, Environment.MachineName));
+                }, false);
             }
             finally
             {
@@ -383,13 +367,34 @@ namespace Tests.CoreServices
             }
         }
 
-        /// <summary>Runs the action on 017's repositories over the store (and what PackageExportImportTests answers), with the core's server service at hand.</summary>
+        /// <summary>
+        /// Runs the action on 017's repositories over the store (and what PackageExportImportTests answers), with the core's server
+        /// service at hand, on a thread of its own: under Mono a transaction scope that the core or the document services' data
+        /// layer completes can stay current on the thread it ran on, and would fail the next test run there.
+        /// </summary>
         private void Run(Action action, bool processes = true)
         {
-            using (processes ? PackageExportImportTests.ServerService() : null)
-            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : PackageExportImportTests.Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            Exception error = null;
+            var thread = new Thread(() =>
             {
-                action();
+                try
+                {
+                    using (processes ? PackageExportImportTests.ServerService() : null)
+                    using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : PackageExportImportTests.Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+                    {
+                        action();
+                    }
+                }
+                catch (Exception exception)
+                {
+                    error = exception;
+                }
+            });
+            thread.Start();
+            thread.Join();
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Capture(error).Throw();
             }
         }
     }
