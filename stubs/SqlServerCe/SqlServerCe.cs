@@ -4,6 +4,7 @@
 using System;
 using System.Data;
 using System.Data.SqlTypes;
+using System.Runtime.InteropServices;
 using Microsoft.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
@@ -14,6 +15,59 @@ namespace System.Data.SqlServerCe
     public class SqlCeException : Common.DbException
     {
         public SqlCeException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Off Windows, points SQLitePCL at the system's SQLite (libsqlite3.so.0) instead of the bundled e_sqlite3:
+    /// Mono.Data.Sqlite (the DORDALIX tests' provider) loads the system's library into the process with its symbols
+    /// global, and e_sqlite3, loaded after it, then calls into it from within its own functions, which crashes.
+    /// One SQLite in the process serves both.
+    /// </summary>
+    internal static class SqliteLibrary
+    {
+        private const int RTLD_NOW = 2;
+
+        [DllImport("libdl.so.2")]
+        private static extern IntPtr dlopen(string fileName, int flags);
+
+        [DllImport("libdl.so.2")]
+        private static extern IntPtr dlsym(IntPtr handle, string name);
+
+        private sealed class Exports : SQLitePCL.IGetFunctionPointer
+        {
+            private readonly IntPtr _library;
+
+            public Exports(IntPtr library)
+            {
+                _library = library;
+            }
+
+            public IntPtr GetFunctionPointer(string name)
+            {
+                return dlsym(_library, name);
+            }
+        }
+
+        static SqliteLibrary()
+        {
+            // Lets Microsoft.Data.Sqlite set up its bundled provider first, so that it is replaced, not replacing.
+            Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(SqliteConnection).TypeHandle);
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+            {
+                return;
+            }
+            IntPtr library = dlopen("libsqlite3.so.0", RTLD_NOW);
+            if (library == IntPtr.Zero)
+            {
+                return;
+            }
+            SQLitePCL.SQLite3Provider_dynamic_cdecl.Setup("sqlite3", new Exports(library));
+            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_dynamic_cdecl());
+        }
+
+        internal static void EnsureLoaded()
         {
         }
     }
@@ -30,6 +84,7 @@ namespace System.Data.SqlServerCe
         /// </summary>
         public void CreateDatabase()
         {
+            SqliteLibrary.EnsureLoaded();
             var builder = new SqliteConnectionStringBuilder(SqlCeConnection.ToSqliteConnectionString(LocalConnectionString));
             if (IO.File.Exists(builder.DataSource))
             {
@@ -52,6 +107,7 @@ namespace System.Data.SqlServerCe
 
         public SqlCeConnection(string connectionString)
         {
+            SqliteLibrary.EnsureLoaded();
             _connection = new SqliteConnection(ToSqliteConnectionString(connectionString));
         }
 

@@ -1,0 +1,303 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.ServiceModel;
+using DalsaTix.Common.CaptureContext;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Common.Xml;
+using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Activities.CaptureActivities;
+using DalsaTix.Core.Model.Capture;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Model.Variables;
+using DalsaTix.Core.Security;
+using DalsaTix.Core.Services;
+using DalsaTix.Integration.Common.ErrorHandling;
+using Galtarix.CEBPM.DataLayer;
+using Galtarix.CEBPM.DataLayer.Api;
+using Galtarix.CEBPM.ThinClient.DocumentServices.Session;
+using Newtonsoft.Json;
+using Tests.Common;
+using Tests.DataLayer;
+using Xunit;
+using static Tests.Common.RecordingDatabase;
+using ActivityService = DalsaTix.Core.Services.ActivityService;
+using ChangeContainer = Galtarix.CEBPM.ThinClient.DocumentServices.ChangeContainer;
+using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using DsField = Galtarix.CEBPM.ThinClient.DocumentServices.Field;
+using DsFieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
+
+namespace Tests.CoreServices
+{
+    /// <summary>
+    /// A capture client (validation) on 007's CaptureRuntimeService, with the administrator logged on through 007's
+    /// UserService, on the 017/054 repositories over the recording database (JobLifecycleTests' store keeps the job of
+    /// "Flow", its Validation activity 2 with the input folder variable BATCH, the document type Invoice of the group
+    /// Invoices, the administrator's ACL entries and the worker tasks) and the document services on the in-memory
+    /// document store: the job's capture folder holds two Invoices of two pages each (text field Vendor, number field
+    /// Total), the second classified with no confidence. The core services the runtime asks over WCF (activity, security
+    /// and process services) answer at the listener through 007's own services. The client names its batch in each
+    /// request's BatchId header (CaptureContextData).
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class CaptureRuntimeTests : IDisposable
+    {
+        private const string Admin = "2F2E3D4C5B6A79880706F5E4D3C2B1A0";
+        private const string Flow = "5A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string Job = "6A1B2C3D4E5F60718293A4B5C6D7E885";
+        private const string InvoiceType = "6F1C0000000000000000000000000001";
+        private const string Vendor = "6F1C0000000000000000000000000002";
+        private const string Total = "6F1C0000000000000000000000000003";
+        private const string Invoices = "6F1C0000000000000000000000000004";
+        private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
+        private const string StoredSettings = "<ServerSettingsServerEntity><ServerSettingsServerEntity><UseSecurityKeyForResourcePasswords>true</UseSecurityKeyForResourcePasswords><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>";
+
+        /// <summary>The document type Invoice as the designer saves it.</summary>
+        private static readonly string InvoiceXml = XmlConverter.ConvertToXml(new DocumentType
+        {
+            Identity = new DocumentTypeIdentity { Id = InvoiceType, Name = "Invoice", Version = 1 },
+            FieldGroups = new FieldGroupCollection
+            {
+                new FieldGroup
+                {
+                    Fields = new CaptureFieldCollection
+                    {
+                        new CaptureField { Identity = new FieldIdentity { Id = Vendor, Name = "Vendor" }, Name = "Vendor", FieldType = CaptureFieldType.Text },
+                        new CaptureField { Identity = new FieldIdentity { Id = Total, Name = "Total" }, Name = "Total", FieldType = CaptureFieldType.Number },
+                    },
+                },
+            },
+        });
+
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("JOB", "BUSINESS_PROCESS", "ACTIVITY", "ACTIVITY_VARIABLE", "VARIABLE", "WORKER_TASK", "CAPTURE_DOCUMENT_TYPE", "ACCESS_CONTROL_ENTRY");
+        private readonly Dictionary<string, short> sessions = new Dictionary<string, short>();
+        private readonly RecordingDatabase database;
+        private readonly CoreServiceListener services;
+        private readonly IRepository documents;
+        private readonly IRootFolder folder;
+        private readonly string password;
+        private readonly string session;
+        private readonly CaptureRuntimeService runtime = new CaptureRuntimeService();
+
+        public CaptureRuntimeTests()
+        {
+            DependencyInjector.Uninitialize();
+            ServerSettingsCache.UpdateItem(new ServerSettings { ServerEntity = new ServerSettingsServerEntity { UseSecurityKeyForResourcePasswords = true, SecurityKey = Key }, CaptureSettings = "<CEBPM_Settings/>" });
+            RepositoryCache.ConfigureRepository("-", TestRepository.ConfigPath, "Memory");
+            documents = RepositoryCache.OpenConfiguredRepository("-", "tests");
+            folder = documents.CreateRootFolder();
+            for (int i = 0; i < 2; i++)
+            {
+                IDocument document = folder.CreateDocument();
+                document.SetDocumentTypeFromXml(InvoiceXml);
+                document.ClassificationUnconfident = i == 1;
+                document.AddPage(documents.BinaryStorage.Store(TestRepository.Image(), "image/png"));
+                document.AddPage(documents.BinaryStorage.Store(TestRepository.Image(), "image/png"));
+            }
+
+            folder.Commit();
+
+            byte[] flow = BinaryConverter.ConvertStringToByte(Flow);
+            Add("BUSINESS_PROCESS", "PROCESS_ID", flow, "VERSION", 1.0m, "PROCESS_NAME", "Flow", "SETTINGS_XML", new BusinessProcessSettings().ConvertToXml(), "CATEGORY_ID", new byte[16]);
+            Add("ACTIVITY", "PROCESS_ID", flow, "VERSION", 1.0m, "NODE_ID", (short)2, "ACTIVITY_TYPE", (int)DalsaTix.Core.Model.Enumerations.ActivityType.ValidationCaptureActivity, "SETTINGS_XML", new ValidationCaptureActivitySettings().ConvertToXml());
+            Add("ACTIVITY_VARIABLE", "PROCESS_ID", flow, "VERSION", 1.0m, "NODE_ID", (short)2, "VAR_ID", "BATCH", "INPUT_OUTPUT", (short)VariableInputOutput.Input, "BASE_VARIABLE_TYPE", (short)VariableType.Folder, "VARIABLE_ORDER", (short)0);
+            Add("VARIABLE", "OWNER_ID", BinaryConverter.ConvertStringToByte(Job), "VAR_ID", "BATCH", "VERSION", 0.0m, "VAR_TYPE", (short)VariableType.Folder, "DYNAMIC", (short)0, "VAR_VALUE", XmlConverter.ConvertToXml(new FolderVariableValue { InstanceId = folder.Id, FolderName = "Batch" }), "DISPLAY_NAME", "Batch", "IS_SECURE", false);
+            Add("JOB", "JOB_ID", BinaryConverter.ConvertStringToByte(Job), "PROCESS_ID", flow, "VERSION", 1.0m, "PROCESS_NAME", "Flow", "JOB_STATUS", (short)JobStatus.Active, "ARCHIVE_FINISHED_JOB", (short)0, "WORK_QUEUE_DEFINITION_ID", DBNull.Value, "ASSOCIATED_CASE_ID", DBNull.Value, "CUST_DATA", DBNull.Value, "SKIN_ID", DBNull.Value, "EMBEDDED_PROCESS_COUNT", (short)0, "PRIORITY", (short)1, "TYPE", (short)0, "TEST_DEBUG_MODE", (short)0);
+            store.Joined["ARCHIVE_TO_PI"] = (short)0; // the job's process, joined
+            store.Joined["PROCESS_TYPE"] = (short)ProcessType.BusinessProcess;
+            store.Joined["CATEGORY_ID"] = new byte[16];
+            Add("CAPTURE_DOCUMENT_TYPE", "ID", BinaryConverter.ConvertStringToByte(InvoiceType), "VERSION", 1.0m, "NAME", "Invoice", "DOCUMENT_GROUP_ID", BinaryConverter.ConvertStringToByte(Invoices), "DATA_XML", InvoiceXml, "STATUS", (short)CaptureItemStatus.Released);
+            foreach (AclType acl in new[] { AclType.All, AclType.OverrideProblems, AclType.SplitDocument, AclType.MergeDocuments, AclType.RotatePages, AclType.RejectPages, AclType.ChangeDocumentClass })
+            {
+                Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)(acl == AclType.All ? PermissionType.FullControl : PermissionType.Allowed));
+            }
+
+            services = new CoreServiceListener()
+                .Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
+                .Host<IActivityService>("ActivityService").On("GetCaptureActivitySettings", a => new ActivityService().GetCaptureActivitySettings((string)a[0], (ProcessActivityIdentity)a[1]))
+                .Host<ISecurityService>("SecurityService").On("GetCaptureResourceACLs", a => new SecurityService().GetCaptureResourceACLs((string)a[0], (ResourceIdentity)a[1]))
+                .Host<IProcessService>("ProcessService").On("GetProcessAccessPermission", a => new ProcessService().GetProcessAccessPermission((string)a[0], (ProcessIdentity)a[1], (short)a[2]));
+            database = new RecordingDatabase { Rows = c => Read(c) ?? (store.TableOf(c) != null ? store.Read(c) : new DataTable()), Changed = c => store.TableOf(c) != null ? store.Write(c) : Write(c) };
+            password = new SecurityReader().HashPassword("secret", Admin);
+            session = new UserService().LogOnWithPassword(new UserIdentityWithPassword { UserId = "admin", Password = "secret" }).SessionId;
+        }
+
+        public void Dispose()
+        {
+            CaptureContextData.Current.DeactivateBatchCache();
+            services.Dispose();
+            database.Dispose();
+            ServerSettingsCache.RemoveItem();
+            DependencyInjector.Uninitialize();
+            AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);
+        }
+
+        [Fact]
+        public void LoadBatchLoadsTheJobsCaptureFolderLockedByTheUser()
+        {
+            SessionInitResult loaded = Load();
+
+            Assert.Equal(folder.Id, loaded.Folder.Id);
+            Assert.Equal(new[] { "Invoice", "Invoice" }, loaded.Folder.Documents.Select(d => d.TypeName));
+            Assert.Equal("admin", documents.GetFolderById(folder.Id).LockedBy);
+        }
+
+        [Fact]
+        public void LoadBatchOfAJobWithNoCaptureFolderMakesANewOneLockedByTheUser()
+        {
+            store["VARIABLE"].Single()["VAR_VALUE"] = string.Empty;
+
+            SessionInitResult loaded = Load();
+
+            Assert.NotEqual(folder.Id, loaded.Folder.Id);
+            Assert.Equal("admin", documents.GetFolderById(loaded.Folder.Id).LockedBy);
+        }
+
+        [Fact]
+        public void GetDocumentReadsADocumentWithItsPagesAndFields()
+        {
+            string id = Load().Folder.Documents[0].Id;
+
+            Document document = runtime.GetDocument(session, id, Info());
+
+            Assert.Equal(2, document.Pages.Count);
+            Assert.Equal(new[] { Vendor + " Vendor", Total + " Total" }, document.Fields.Cast<RuntimeFieldData>().Select(f => f.Id + " " + f.Name));
+        }
+
+        [Fact]
+        public void FieldOperationsChangeATextAndANumberFieldAndTheUnloadStoresThem()
+        {
+            string id = Load().Folder.Documents[0].Id;
+
+            runtime.SaveChanges2(session, Info(), Changes(id, Vendor, "ACME"));
+            runtime.SaveChanges(session, Info(), Changes(id, Total, 12.5));
+            runtime.ConfirmField2(session, Info(), id, false, Identity(Vendor), Value("ACME"), Changes(id, Vendor, "ACME"));
+            runtime.ForceValidField(session, Info(), id, false, Identity(Total), Value(12.5), Changes(id, Total, 12.5));
+            runtime.VerifyField2(session, Info(), id, false, true, Identity(Vendor), Value("ACME"), Changes(id, Vendor, "ACME"));
+            Unload();
+
+            IFieldCollection fields = documents.GetDocumentById(id).Fields;
+            Assert.Equal(new[] { "Vendor ACME valid verified", "Total 12.5 forced" }, fields.Select(f => f.Name + " " + f.Text + (f.ForcedValid ? " forced" : f.Valid ? " valid" : string.Empty) + (f.Verified ? " verified" : string.Empty)));
+        }
+
+        [Fact]
+        public void ConfirmDocumentTypeConfirmsTheTypeOfADocumentClassifiedWithNoConfidenceAndKeepsItsFields()
+        {
+            string id = Load().Folder.Documents[1].Id;
+            runtime.SaveChanges2(session, Info(), Changes(id, Vendor, "Initech"));
+
+            runtime.ConfirmDocumentType(session, id, Changes(id, Total, 7), Info(), null);
+            Unload();
+
+            IDocument stored = documents.GetDocumentById(id);
+            Assert.False(stored.ClassificationUnconfident);
+            Assert.Equal("Invoice Initech 7", stored.DocumentType.Name + " " + string.Join(" ", stored.Fields.Select(f => f.Text)));
+        }
+
+        [Fact]
+        public void ADocumentIsSplitAndTwoAreMerged()
+        {
+            IList<Galtarix.CEBPM.ThinClient.DocumentServices.Document> loaded = Load().Folder.Documents;
+
+            runtime.SplitDocument(session, null, Info(), loaded[1].Id, 1, Changes(loaded[1].Id));
+            runtime.MergeDocuments(session, Info(), null, new object[] { loaded[0].Id, loaded[1].Id }, Changes(loaded[0].Id));
+            Unload();
+
+            Assert.Equal(new[] { 3, 1 }, documents.GetFolderById(folder.Id).Documents.Select(d => d.Pages.Count));
+            Assert.Equal(loaded[0].Id, documents.GetFolderById(folder.Id).Documents[0].Id);
+        }
+
+        [Fact]
+        public void APageIsRotatedAndOneRejected()
+        {
+            string id = Load().Folder.Documents[0].Id;
+
+            runtime.RotatePages(session, id, Info(), new object[] { "{\"index\":0}" }, (short)RotationType.Right90, Changes(id));
+            runtime.RejectPages(session, Info(), id, new object[] { 1 }, "Blurred", Changes(id));
+            Unload();
+
+            Assert.Equal(new[] { "Right90 False", "Unknown True" }, documents.GetDocumentById(id).Pages.Select(p => p.Rotation + " " + p.Rejected));
+        }
+
+        [Fact]
+        public void ABatchNeverLoadedIsRefused()
+        {
+            CaptureContextData.Current.BatchId = "5F5F0000000000000000000000000001"; // the client's BatchId header
+
+            var refused = Assert.Throws<FaultException<CustomExceptionDetail>>(() => runtime.GetDocument(session, folder.Documents[0].Id, new CommonInfo { BatchId = CaptureContextData.Current.BatchId, ActivityType = 2 }));
+            Assert.EndsWith("DocumentServicesException", refused.Detail.ExceptionDetail.Type);
+        }
+
+        /// <summary>The job's Validation activity loaded as the client loads it; its later requests name the batch.</summary>
+        private SessionInitResult Load()
+        {
+            CaptureInitializationData loaded = runtime.LoadBatch(session, (short)Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.Validation, new JobActivityIdentity { JobId = Job, NodeId = 2 }, new ProcessIdentity(), null);
+            CaptureContextData.Current.BatchId = loaded.BatchId;
+            return (SessionInitResult)loaded.SessionInitResult;
+        }
+
+        private void Unload() => runtime.UnloadBatch(session, CaptureContextData.Current.BatchId, null, (short)SessionState.Committed);
+
+        private CommonInfo Info() => new CommonInfo { BatchId = CaptureContextData.Current.BatchId, ActivityType = 2, JobId = Job, NodeId = 2 };
+
+        private static string Changes(string documentId, string field = null, object value = null) => JsonConvert.SerializeObject(new ChangeContainer
+        {
+            DocumentId = documentId,
+            DocumentFields = field == null ? new List<DsField>() : new List<DsField> { new DsField { Id = field, Value = value } },
+        });
+
+        private static string Identity(string field) => JsonConvert.SerializeObject(new DsFieldIdentity(field));
+
+        private static string Value(object value) => JsonConvert.SerializeObject(new DsField { Value = value });
+
+        private void Add(string table, params object[] columns)
+        {
+            store[table].Add(Enumerable.Range(0, columns.Length / 2).ToDictionary(i => (string)columns[2 * i], i => columns[2 * i + 1], StringComparer.OrdinalIgnoreCase));
+        }
+
+        private int Write(DbCommand command)
+        {
+            if (command.CommandText.Contains("INSERT INTO AW_LOGGEDON_USER"))
+            {
+                sessions[BinaryConverter.ConvertByteToString((byte[])command.Parameters["@SessionId"].Value)] = Convert.ToInt16(command.Parameters["@LogonProtocol"].Value);
+            }
+
+            return 1;
+        }
+
+        /// <summary>
+        /// What the store leaves to SQL Server: the server's settings; the administrator's account and sessions (as
+        /// UserSessionAndWorkQueueTests keeps them), in no group; the document type's group joined with it and the group
+        /// itself; a document type read by its bracketed columns.
+        /// </summary>
+        private DataTable Read(DbCommand command)
+        {
+            string sql = JobLifecycleTests.Store.Bound(command);
+            byte[] admin = BinaryConverter.ConvertStringToByte(Admin);
+            string id = command.Parameters.Contains("@SessionId") ? BinaryConverter.ConvertByteToString((byte[])command.Parameters["@SessionId"].Value) : null;
+            bool open = id != null && sessions.ContainsKey(id);
+            if (sql.Contains("[DATA_XML]"))
+            {
+                command.CommandText = command.CommandText.Replace("[", string.Empty).Replace("]", string.Empty);
+                return store.Read(command);
+            }
+
+            return sql.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? Row(BinaryConverter.ConvertStringToByte("0123456789ABCDEF0123456789ABCDEF"), StoredSettings)
+                : sql.Contains("OUTPUT INSERTED") && sql.Contains("AW_LOGGEDON_USER") ? (open ? Row(admin, sessions[id], (short)LogonStateType.LoggedOn, "admin") : new DataTable())
+                : sql.Contains("SELECT RESOURCE_ID, STATE FROM AW_LOGGEDON_USER") ? (open ? Row(admin, (short)LogonStateType.LoggedOn) : new DataTable())
+                : sql.Contains("FROM AW_RESOURCE,") ? Row(admin, "admin", password, (short)ResourceType.User, false, (short)0, DBNull.Value, DBNull.Value, DBNull.Value, false, DBNull.Value)
+                : sql.Contains("GROUP_MEMBERS") ? new DataTable()
+                : sql.Contains("DG.ID") ? Row(BinaryConverter.ConvertStringToByte(Invoices), 1.0m, "Invoices", new byte[16], "Default", BinaryConverter.ConvertStringToByte(InvoiceType), "Invoice")
+                : sql.Contains("CAPTURE_OBJECT D1") ? Row("Invoices", (short)CaptureItemStatus.Released, (short)1, new byte[16], DateTime.Now, admin, DBNull.Value, DBNull.Value, 1.0m, string.Empty, DBNull.Value, "admin", "Default", DBNull.Value, DBNull.Value)
+                : null;
+        }
+    }
+}
