@@ -6,7 +6,6 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Text;
-using System.Threading;
 using System.Xml;
 using DalsaTix.Common.CustomAttributes;
 using DalsaTix.Common.ErrorHandling;
@@ -96,24 +95,17 @@ namespace Tests.Common
                 return;
             }
 
-            // Each call is served on a thread of its own, as a service host starts each call without an ambient transaction:
-            // under Mono a transaction scope that a service completes can stay current on the thread that ran it.
-            Message reply = null;
-            var call = new Thread(() =>
+            Message reply;
+            try
             {
-                try
-                {
-                    var request = Message.CreateMessage(XmlReader.Create(context.Request.InputStream), int.MaxValue, MessageVersion.Soap11);
-                    request.Headers.Action = context.Request.Headers["SOAPAction"].Trim('"');
-                    reply = service.Handle(request);
-                }
-                catch (Exception e)
-                {
-                    reply = Message.CreateMessage(MessageVersion.Soap11, MessageFault.CreateFault(new FaultCode("Server"), e.Message), null);
-                }
-            });
-            call.Start();
-            call.Join();
+                var request = Message.CreateMessage(XmlReader.Create(context.Request.InputStream), int.MaxValue, MessageVersion.Soap11);
+                request.Headers.Action = context.Request.Headers["SOAPAction"].Trim('"');
+                reply = service.Handle(request);
+            }
+            catch (Exception e)
+            {
+                reply = Message.CreateMessage(MessageVersion.Soap11, MessageFault.CreateFault(new FaultCode("Server"), e.Message), null);
+            }
 
             context.Response.StatusCode = reply.IsFault ? 500 : 200;
             context.Response.ContentType = "text/xml; charset=utf-8";
