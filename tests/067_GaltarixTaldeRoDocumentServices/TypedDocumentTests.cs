@@ -30,17 +30,8 @@ namespace Tests.TaldeRoDocumentServices
         [Fact]
         public void ATypedDocumentsFieldsAreSetUpdatedAndReadByTheTypesFieldIds()
         {
-            var invoice = new DocumentType();
-            invoice.Identity = new DocumentTypeIdentity { Id = "6F1C0000000000000000000000000D01", Name = "Invoice", Version = 1 };
-            var fields = new FieldGroup { Name = "Main" };
-            fields.Fields.Add(new SimpleField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Vendor, Name = "Vendor" }, Name = "Vendor", FieldType = CaptureFieldType.Text });
-            fields.Fields.Add(new SimpleField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Total, Name = "Total" }, Name = "Total", FieldType = CaptureFieldType.Number });
-            invoice.FieldGroups.Add(fields);
-            string type = XmlConverter.ConvertToXml(invoice);
-            var sdk = DocumentServicesFactory.GetSdkDocumentService(new CommonInfo { UserId = "user", ActivityType = ActivityType.ValidationActivity }, InMemoryDocumentServicesTests.Configuration());
-            string rootType = "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000021</Id><Name>Mail</Name><Version>1</Version></Identity>" +
-                "<ChildFolderTypes><FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000020</Id><Name>Batch</Name><Version>1</Version></Identity></FolderType></ChildFolderTypes></FolderType>";
-            string folderId = sdk.CreateFolder(null, new[] { new FieldIdentityValuePair(TypeXml, rootType, null) });
+            var sdk = Sdk(out string folderId);
+            string type = InvoiceXml;
 
             var created = sdk.CreateDocuments(folderId, null, null, new[] { new DocumentDataInput { Properties = new[] { new FieldIdentityValuePair(TypeXml, type, null), Value(Vendor, "Acme"), Value(Total, 12.5) } } }).Single();
             sdk.UpdateDocumentPropertyValues(created.DocumentId, new[] { Value(Vendor, "Globex") });
@@ -52,9 +43,46 @@ namespace Tests.TaldeRoDocumentServices
             Assert.Equal(new[] { created.DocumentId }, sdk.GetFolder(folderId).Documents.Select(d => d.Id));
         }
 
+        /// <summary>
+        /// An Invoice's Text field Vendor and Number field Total, read back by the type's field ids through
+        /// GetDocumentPropertyValues as 025's CaptureDocumentProcessor reads a document's values, answer their values.
+        /// </summary>
+        [Fact]
+        public void ATypedDocumentsFieldValuesAreReadByTheTypesFieldIds()
+        {
+            var sdk = Sdk(out string folderId);
+            var created = sdk.CreateDocuments(folderId, null, null, new[] { new DocumentDataInput { Properties = new[] { new FieldIdentityValuePair(TypeXml, InvoiceXml, null), Value(Vendor, "Acme"), Value(Total, 12.5) } } }).Single();
+
+            Assert.Equal(new object[] { "Acme", 12.5 }, sdk.GetDocumentPropertyValues(created.DocumentId, new[] { new FieldIdentity(Vendor, -1, -1), new FieldIdentity(Total, -1, -1) }));
+        }
+
         public void Dispose()
         {
             AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);
+        }
+
+        private static string InvoiceXml
+        {
+            get
+            {
+                var invoice = new DocumentType();
+                invoice.Identity = new DocumentTypeIdentity { Id = "6F1C0000000000000000000000000D01", Name = "Invoice", Version = 1 };
+                var fields = new FieldGroup { Name = "Main" };
+                fields.Fields.Add(new SimpleField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Vendor, Name = "Vendor" }, Name = "Vendor", FieldType = CaptureFieldType.Text });
+                fields.Fields.Add(new SimpleField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Total, Name = "Total" }, Name = "Total", FieldType = CaptureFieldType.Number });
+                invoice.FieldGroups.Add(fields);
+                return XmlConverter.ConvertToXml(invoice);
+            }
+        }
+
+        /// <summary>The document services, with a folder of the type Mail made in them.</summary>
+        private static ISdkService Sdk(out string folderId)
+        {
+            var sdk = DocumentServicesFactory.GetSdkDocumentService(new CommonInfo { UserId = "user", ActivityType = ActivityType.ValidationActivity }, InMemoryDocumentServicesTests.Configuration());
+            string rootType = "<FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000021</Id><Name>Mail</Name><Version>1</Version></Identity>" +
+                "<ChildFolderTypes><FolderType><Identity><Id>6f1c0000-0000-0000-0000-000000000020</Id><Name>Batch</Name><Version>1</Version></Identity></FolderType></ChildFolderTypes></FolderType>";
+            folderId = sdk.CreateFolder(null, new[] { new FieldIdentityValuePair(TypeXml, rootType, null) });
+            return sdk;
         }
 
         private static FieldIdentityValuePair Value(string fieldId, object value) => new FieldIdentityValuePair(new FieldIdentity(fieldId, -1, -1), value, null);

@@ -6,7 +6,7 @@ namespace Galtarix.CEBPM.DataLayer.Api
 {
     /// <summary>
     /// Loads the parts of a document, folder or page that its information object does not hold
-    /// itself: fields, documents, pages, text lines, renditions and extensions. The information
+    /// itself: fields, documents, pages, text lines, renditions and extensions. Most information
     /// objects handed out here are the full objects, so the parts are read from them; an object of
     /// another kind has none.
     /// </summary>
@@ -14,7 +14,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
     {
         public static IReadOnlyCollection<IField> LoadFields(this IDocumentInfo documentInfo)
         {
-            var document = documentInfo as IDocument;
+            // The repository's document information (DocumentInfo) holds no fields: they are read from its document.
+            var info = documentInfo as Implementation.DocumentInfo;
+            var document = documentInfo as IDocument ?? (info != null ? info.Context.Repository.GetDocumentById(info.Id) : null);
             return new ReadOnlyCollection<IField>(document != null ? document.Fields : Enumerable.Empty<IField>());
         }
 
