@@ -19,6 +19,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         {
             { SystemField.TypeIdGUID, f => Convert.ToInt16(f.FieldType) },
             { SystemField.NameGUID, f => f.Name },
+            { SystemField.ConfidenceGUID, f => f.Confidence },
             { SystemField.StringTagGUID, f => f.StringTag },
             { SystemField.TagGUID, f => f.Tag }
         };

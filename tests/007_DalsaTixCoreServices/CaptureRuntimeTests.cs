@@ -236,6 +236,27 @@ namespace Tests.CoreServices
             Assert.EndsWith("DocumentServicesException", refused.Detail.ExceptionDetail.Type);
         }
 
+        /// <summary>
+        /// The document's field properties, asked through 007's CaptureDocumentService (with the administrator's ACL
+        /// entries for capture documents and classification), read each field of its type with its value; the properties asked hold the
+        /// field's confidence.
+        /// </summary>
+        [Fact]
+        public void GetDocumentFieldsPropertiesReadsTheFieldsOfATypedDocument()
+        {
+            foreach (AclType acl in new[] { AclType.CaptureDocument, AclType.DocumentClassification })
+            {
+                Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)PermissionType.FullControl);
+            }
+
+            string id = Load().Folder.Documents[0].Id;
+            runtime.SaveChanges2(session, Info(), Changes(id, Vendor, "ACME"));
+
+            RuntimeField2Collection read = new CaptureDocumentService().GetDocumentFieldsProperties(session, new CaptureObject { DocumentId = id }, new RuntimeFieldIdentityCollection());
+
+            Assert.Equal(new[] { "Vendor ACME", "Total " }, read.Select(f => f.Name + " " + f.Value));
+        }
+
         /// <summary>The job's Validation activity loaded as the client loads it; its later requests name the batch.</summary>
         private SessionInitResult Load()
         {
