@@ -6,7 +6,6 @@ using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Configuration;
-using System.ServiceModel.Description;
 using System.Text;
 using System.Transactions;
 using System.Xml.Linq;

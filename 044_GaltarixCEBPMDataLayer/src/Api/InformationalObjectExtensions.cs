@@ -7,8 +7,8 @@ namespace Galtarix.CEBPM.DataLayer.Api
     /// <summary>
     /// Loads the parts of a document, folder or page that its information object does not hold
     /// itself: fields, documents, pages, text lines, renditions and extensions. Most information
-    /// objects handed out here are the full objects, so the parts are read from them; an object of
-    /// another kind has none.
+    /// objects handed out here are the full objects, so the parts are read from them; the fields of the
+    /// repository's document information are read from its document; an object of another kind has none.
     /// </summary>
     public static class InformationalObjectExtensions
     {
