@@ -60,7 +60,7 @@ namespace Tests.CoreServices
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private const string StoredSettings = "<ServerSettingsServerEntity><ServerSettingsServerEntity><UseSecurityKeyForResourcePasswords>true</UseSecurityKeyForResourcePasswords><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>";
 
-        /// <summary>The document type Invoice as the designer saves it.</summary>
+        /// <summary>The document type Invoice as the designer saves it, its fields' group open to the administrator.</summary>
         private static readonly string InvoiceXml = XmlConverter.ConvertToXml(new DocumentType
         {
             Identity = new DocumentTypeIdentity { Id = InvoiceType, Name = "Invoice", Version = 1 },
@@ -68,6 +68,7 @@ namespace Tests.CoreServices
             {
                 new FieldGroup
                 {
+                    ResourceACL = new ResourceIdentityCollection { new ResourceIdentity { Id = Admin } },
                     Fields = new CaptureFieldCollection
                     {
                         new CaptureField { Identity = new FieldIdentity { Id = Vendor, Name = "Vendor" }, Name = "Vendor", FieldType = CaptureFieldType.Text },
@@ -244,17 +245,49 @@ namespace Tests.CoreServices
         [Fact]
         public void GetDocumentFieldsPropertiesReadsTheFieldsOfATypedDocument()
         {
-            foreach (AclType acl in new[] { AclType.CaptureDocument, AclType.DocumentClassification })
-            {
-                Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)PermissionType.FullControl);
-            }
-
+            CaptureDocuments();
             string id = Load().Folder.Documents[0].Id;
             runtime.SaveChanges2(session, Info(), Changes(id, Vendor, "ACME"));
 
             RuntimeField2Collection read = new CaptureDocumentService().GetDocumentFieldsProperties(session, new CaptureObject { DocumentId = id }, new RuntimeFieldIdentityCollection());
 
             Assert.Equal(new[] { "Vendor ACME", "Total " }, read.Select(f => f.Name + " " + f.Value));
+        }
+
+        /// <summary>
+        /// An Invoice's text field changed by its name and its number field by the type's field id through 007's
+        /// CaptureDocumentService.UpdateDocumentFieldValues read back with their new values.
+        /// </summary>
+        [Fact]
+        public void UpdateDocumentFieldValuesChangesATypedDocumentsFields()
+        {
+            var document = new CaptureObject { DocumentId = CaptureDocuments().Documents[0].Id };
+
+            new CaptureDocumentService().UpdateDocumentFieldValues(session, null, document, new RuntimeFieldCollection { new RuntimeField { Name = "Vendor", Value = "ACME" }, new RuntimeField(Total) { Value = 100.25 } }, null, null);
+
+            Assert.Equal(new object[] { "ACME", 100.25 }, new CaptureDocumentService().GetDocumentFieldValues(session, null, document, new RuntimeFieldIdentityCollection { new RuntimeFieldIdentity { Name = "Vendor" }, new RuntimeFieldIdentity(Total) }, null, null).Select(v => v.Value));
+        }
+
+        /// <summary>A change refused for a bad value leaves the document unlocked: its job's batch is loaded after it.</summary>
+        [Fact]
+        public void AChangeRefusedForABadValueLeavesTheBatchLoadable()
+        {
+            var document = new CaptureObject { DocumentId = CaptureDocuments().Documents[0].Id };
+
+            Assert.Throws<FaultException<CustomExceptionDetail>>(() => new CaptureDocumentService().UpdateDocumentFieldValues(session, null, document, new RuntimeFieldCollection { new RuntimeField(Total) { Value = "not a number" } }, null, null));
+
+            Assert.Equal(folder.Id, Load().Folder.Id);
+        }
+
+        /// <summary>The administrator's ACL entries for capture documents and classification; the job's capture folder.</summary>
+        private IRootFolder CaptureDocuments()
+        {
+            foreach (AclType acl in new[] { AclType.CaptureDocument, AclType.DocumentClassification })
+            {
+                Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)PermissionType.FullControl);
+            }
+
+            return folder;
         }
 
         /// <summary>The job's Validation activity loaded as the client loads it; its later requests name the batch.</summary>

@@ -8,16 +8,16 @@ namespace Galtarix.CEBPM.DataLayer.Api
     /// Loads the parts of a document, folder or page that its information object does not hold
     /// itself: fields, documents, pages, text lines, renditions and extensions. Most information
     /// objects handed out here are the full objects, so the parts are read from them; the fields of the
-    /// repository's document information are read from its document; an object of another kind has none.
+    /// repository's document information are read from its repository; an object of another kind has none.
     /// </summary>
     public static class InformationalObjectExtensions
     {
         public static IReadOnlyCollection<IField> LoadFields(this IDocumentInfo documentInfo)
         {
-            // The repository's document information (DocumentInfo) holds no fields: they are read from its document.
+            // The repository's document information (DocumentInfo) holds no fields: they are read from its repository.
             var info = documentInfo as Implementation.DocumentInfo;
-            var document = documentInfo as IDocument ?? (info != null ? info.Context.Repository.GetDocumentById(info.Id) : null);
-            return new ReadOnlyCollection<IField>(document != null ? document.Fields : Enumerable.Empty<IField>());
+            var document = documentInfo as IDocument;
+            return new ReadOnlyCollection<IField>(document != null ? document.Fields : info != null ? info.Context.Repository.GetDocumentFields(info.Id) : Enumerable.Empty<IField>());
         }
 
         public static IReadOnlyCollection<IField> LoadFields(this IFolderInfo folderInfo)

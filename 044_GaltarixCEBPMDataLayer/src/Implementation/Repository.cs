@@ -488,6 +488,22 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             return RetryHandler.ExecuteTransactionless(this, (session, scope) => scope.DocumentDao.LoadField(id, fieldId));
         }
 
+        /// <summary>
+        /// The fields of a document, read as GetDocumentField reads one: the in-memory document is not reopened, so a
+        /// caller that holds it locked keeps it writable.
+        /// </summary>
+        internal IEnumerable<IField> GetDocumentFields(string documentId)
+        {
+            var id = ParseId(documentId, "documentId");
+            Touch();
+            if (InMemory)
+            {
+                return FindInMemory<DocumentEntity>(id).Fields.Select(f => (IField)new Field(f)).ToList();
+            }
+
+            return RetryHandler.ExecuteTransactionless(this, (session, scope) => scope.DocumentDao.LoadFields(id));
+        }
+
         #endregion
 
         #region IRepository: bulk operations

@@ -311,6 +311,13 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
                         wasException = true;
                         LogTool.LogExceptionError(e);
 
+                        // Only the save releases the lock that the load took in the repository, so a refused action
+                        // releases it here (a batch's accessor keeps its locks for the batch).
+                        if (RequiresLock && Accessor is DataLayerAccessor)
+                        {
+                            Accessor.GetRepository().UnlockDocument(doc);
+                        }
+
                         if (ErrorHandling != null)
                             ExceptionHandler.HandleGenericException(e, ErrorHandling.ErrorCode, ErrorHandling.UIMessage,
                                 ErrorHandling.MessageArgs);
