@@ -13,10 +13,12 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Tags;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Services;
 using DalsaTix.Integration.Common.ErrorHandling;
@@ -40,7 +42,7 @@ namespace Tests.CoreServices
         private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
 
-        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("AW_RESOURCE", "NT_RESOURCE", "AW_LOGGEDON_USER", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_CONTROL_ENTRY", "CATEGORY_ACCESS", "JOB", "QUERY", "QUERY_ACCESS", "CALENDAR", "CALENDAR_NONWORKDAY", "CALENDAR_WORKDAY", "CALENDAR_WORKHOURS", "CALENDAR_OVERRIDEWP_DATE", "CALENDAR_WORK_PATTERN", "CALENDAR_WORK_PATTERN_DAY", "CALENDAR_DEBIT_CREDIT_DAY", "CALENDAR_DEBIT_CREDIT_DATE", "CALENDAR_AUDIT_LOG", "CALENDAR_WP_AUDIT_LOG", "CAPTURE_OBJECT", "CAPTURE_PROJECT", "ACCESS_TOKEN");
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("AW_RESOURCE", "NT_RESOURCE", "AW_LOGGEDON_USER", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_CONTROL_ENTRY", "CATEGORY_ACCESS", "JOB", "QUERY", "QUERY_ACCESS", "CALENDAR", "CALENDAR_NONWORKDAY", "CALENDAR_WORKDAY", "CALENDAR_WORKHOURS", "CALENDAR_OVERRIDEWP_DATE", "CALENDAR_WORK_PATTERN", "CALENDAR_WORK_PATTERN_DAY", "CALENDAR_DEBIT_CREDIT_DAY", "CALENDAR_DEBIT_CREDIT_DATE", "CALENDAR_AUDIT_LOG", "CALENDAR_WP_AUDIT_LOG", "CAPTURE_OBJECT", "CAPTURE_PROJECT", "ACCESS_TOKEN", "BUSINESS_PROCESS", "TAGGED_ITEM");
         private readonly UserService users = new UserService();
 
         public AccessCheckTests()
@@ -126,6 +128,28 @@ namespace Tests.CoreServices
 
                 Assert.Contains("<nonworkingdays><nwd><nwdd>2031-12-25T00:00:00</nwdd><debitscredits /><comment>Christmas</comment></nwd></nonworkingdays>", calendars.GetBusinessCalendarDataAsXmlForResource(session, administrator, 2031, DataFormat.Default));
             });
+        }
+
+        [Fact]
+        public void TheBuiltInAdministratorTagsAndUntagsAProcessAndLocksIt()
+        {
+            const string Flow = "F1B2C3D4E5F60718293A4B5C6D7E8F90";
+            this.store["BUSINESS_PROCESS"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Flow), ["VERSION"] = 1.0m, ["PROCESS_TYPE"] = (short)ProcessType.BusinessProcess, ["LOCKED_BY"] = DBNull.Value });
+            this.Run(() =>
+            {
+                this.AddUsers();
+                string session = this.LogOn("administrator");
+                var tagged = new TaggedItem { ItemIdentity = new TagItemIdentity { Id = Flow, ItemType = TagItemType.Process } };
+                tagged.Tags.Add(new TagIdentity { Name = "Finance" });
+
+                new TagService().TagItem(session, tagged);
+                Assert.Equal("Finance", Assert.Single(this.store["TAGGED_ITEM"])["TAG_NAME"]);
+                new TagService().UnTagItem(session, tagged);
+                Assert.Empty(this.store["TAGGED_ITEM"]);
+                new ProcessService().LockProcess(session, new ProcessIdentity { Id = Flow, Version = 1 });
+            });
+
+            Assert.Equal(Administrator, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.store["BUSINESS_PROCESS"])["LOCKED_BY"]));
         }
 
         [Fact]

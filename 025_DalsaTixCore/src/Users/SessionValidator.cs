@@ -278,7 +278,8 @@ namespace DalsaTix.Core.Users
         public static void ValidateArtifactAccess(ResourceIdentity resourceIdentity, AccessType accessType, PermissionType permissionToCheck, string artifactToCheck, double versionToCheck = 0)
         {
             PermissionType granted = GetArtifactAccess(resourceIdentity, accessType, artifactToCheck, versionToCheck);
-            if (!IsPermissionAllowed(granted, permissionToCheck))
+            // The system resource's Execute stands for full rights (see GetArtifactAccess).
+            if (resourceIdentity.Id != SystemResourceId && !IsPermissionAllowed(granted, permissionToCheck))
             {
                 AuditExecutor.AddAccessCheckAuditLog(AuditEntryType.AccessDenied, resourceIdentity, Enums.GetEnumDescription(accessType), permissionToCheck.GetDescription());
                 throw ExceptionHandler.CreateUserException(ErrorCode.AccessDeniedExceptionCode6, null, new object[] { Enums.GetEnumDescription(permissionToCheck), Enums.GetEnumDescription(accessType) });
