@@ -125,6 +125,18 @@ namespace Tests.DalsaTixCommon
         }
 
         [Fact]
+        public void ACodeWhoseValueOtherMembersShareAnswersItsTextWhicheverNameIsPrinted()
+        {
+            Assert.Equal("No released version of the process Flow (P1) exists.", ExceptionHandler.CreateUserException(ErrorCode.NoReleasedVersionExistForIdentity, null, "Flow", "P1").Message);
+            Assert.Equal("The form Form1 does not exist.", ExceptionHandler.CreateUserException(ErrorCode.FormNameNotFound, null, "Form1").Message);
+            Assert.Equal("Data not found.", ExceptionHandler.CreateUserException(ErrorCode.FailedToGetDataModelNotExist, null, "DM1").Message);
+            foreach (string name in new[] { nameof(ErrorCode.InvalidChangeJobState), nameof(ErrorCode.QueryNotFound), nameof(ErrorCode.AIProviderDoesNotExist), nameof(ErrorCode.CannotLockObject), nameof(ErrorCode.DataModelWithSameNameAlreadyExists), nameof(ErrorCode.DuplicateRecordError), nameof(ErrorCode.FETCH_FAILED_VAR), nameof(ErrorCode.LockFormsFailedInAccessor), nameof(ErrorCode.NoSuchVariantExists), nameof(ErrorCode.NoVersionForCaseFragment), nameof(ErrorCode.OpenAIRequestTooLarge), nameof(ErrorCode.RepositoryPersonaIdTaken), nameof(ErrorCode.ServerRepositoryObjectNotFound), nameof(ErrorCode.DuplicatedWorkerTaskException) })
+            {
+                Assert.Equal(ErrorStringResources.ResourceManager.GetString(name), ExceptionHandler.CreateUserException((ErrorCode)Enum.Parse(typeof(ErrorCode), name), null).Message);
+            }
+        }
+
+        [Fact]
         public void UnexpectedErrorIsFaultedAsServerSystemError()
         {
             FaultException fault = ExceptionHandler.ProcessExceptionAsFault(new InvalidOperationException("internal detail"));

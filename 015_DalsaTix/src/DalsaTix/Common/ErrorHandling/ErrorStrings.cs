@@ -1,5 +1,7 @@
 using System;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using DalsaTix.Integration.Common.ErrorHandling;
 
 namespace DalsaTix.Common.ErrorHandling
@@ -13,7 +15,10 @@ namespace DalsaTix.Common.ErrorHandling
         public static string GetErrorString(ErrorCode errorCode, params object[] messageParameters)
         {
             string name = errorCode.ToString();
-            string text = ErrorStringResources.ResourceManager.GetString(name, ErrorStringResources.Culture);
+            // Members that share a value are one code, and Mono prints any of their names: the text is looked up under each.
+            string text = ErrorStringResources.ResourceManager.GetString(name, ErrorStringResources.Culture)
+                ?? typeof(ErrorCode).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => errorCode.Equals(f.GetValue(null)))
+                    .Select(f => ErrorStringResources.ResourceManager.GetString(f.Name, ErrorStringResources.Culture)).FirstOrDefault(t => t != null);
 
             if (messageParameters == null || messageParameters.Length == 0)
             {
