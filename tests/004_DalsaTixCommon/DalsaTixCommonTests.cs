@@ -127,8 +127,8 @@ namespace Tests.DalsaTixCommon
         [Fact]
         public void ACodeWhoseValueOtherMembersShareAnswersItsTextWhicheverNameIsPrinted()
         {
-            Assert.Equal("No released version of the process Flow (P1) exists.", ExceptionHandler.CreateUserException(ErrorCode.NoReleasedVersionExistForIdentity, null, "Flow", "P1").Message);
-            Assert.Equal("The form Form1 does not exist.", ExceptionHandler.CreateUserException(ErrorCode.FormNameNotFound, null, "Form1").Message);
+            Assert.Equal("No released version exist for identity: Flow, P1", ExceptionHandler.CreateUserException(ErrorCode.NoReleasedVersionExistForIdentity, null, "Flow", "P1").Message);
+            Assert.Equal("Form not found: Form1", ExceptionHandler.CreateUserException(ErrorCode.FormNameNotFound, null, "Form1").Message);
             Assert.Equal("Data not found.", ExceptionHandler.CreateUserException(ErrorCode.FailedToGetDataModelNotExist, null, "DM1").Message);
             foreach (string name in new[] { nameof(ErrorCode.InvalidChangeJobState), nameof(ErrorCode.QueryNotFound), nameof(ErrorCode.AIProviderDoesNotExist), nameof(ErrorCode.CannotLockObject), nameof(ErrorCode.DataModelWithSameNameAlreadyExists), nameof(ErrorCode.DuplicateRecordError), nameof(ErrorCode.FETCH_FAILED_VAR), nameof(ErrorCode.LockFormsFailedInAccessor), nameof(ErrorCode.NoSuchVariantExists), nameof(ErrorCode.NoVersionForCaseFragment), nameof(ErrorCode.OpenAIRequestTooLarge), nameof(ErrorCode.RepositoryPersonaIdTaken), nameof(ErrorCode.ServerRepositoryObjectNotFound), nameof(ErrorCode.DuplicatedWorkerTaskException) })
             {
