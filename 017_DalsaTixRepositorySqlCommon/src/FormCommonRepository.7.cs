@@ -216,9 +216,9 @@ public partial class FormCommonRepository
                     preparedQuery);
             if (formFilter.ResourceIdentity.Id != "7DF43CCDF24611D2804B00104B71BD10") {
                 if (!formFilter.ApplyRuntimeSecurity) {
-                    // Read access plus @ResourceID is used when runtime security is off. View
-                    // access with no resource filter is used when it is on; in that case the token
-                    // checks happen later in ProcessFormSecurity.
+                    // Read access plus @ResourceID is used when runtime security is off. The form's
+                    // rows (the ACCESS_TYPE the form writer stores) with no resource filter are used
+                    // when it is on; in that case the token checks happen later in ProcessFormSecurity.
                     databaseAccessor.AddInParameter(command, "@AccessType", DbType.Int16, AccessType.Read);
                     databaseAccessor.AddInParameter(
                         command,
@@ -227,7 +227,7 @@ public partial class FormCommonRepository
                         BinaryConverter.ConvertStringToByte(formFilter.ResourceIdentity.Id));
                 }
                 else {
-                    databaseAccessor.AddInParameter(command, "@AccessType", DbType.Int16, AccessType.ViewAccess);
+                    databaseAccessor.AddInParameter(command, "@AccessType", DbType.Int16, (short)PermissionTargetType.Form);
                 }
             }
 

@@ -1,11 +1,31 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
 using System.ServiceModel;
+using Agility.Sdk.Model.Users;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Services;
 using Galtarix.DORDALIX.DataModel.WCF.Administrative;
 using Galtarix.DORDALIX.DataModel.WCF.Client;
 using Galtarix.DORDALIX.Destinations;
 using Galtarix.DORDALIX.Destinations.TaldeRo;
 using Galtarix.DORDALIX.Services.Implementation.Administrative;
+using Tests.Common;
+using Tests.CoreServices;
 using Xunit;
+using static Tests.Common.RecordingDatabase;
+using Sdk = Agility.Sdk.Model.Interfaces.Services;
+using Session = DalsaTix.Core.Model.Users.Session;
+using SessionSummary = DalsaTix.Core.Model.Users.SessionSummary;
 
 namespace Tests.GaltarixDORDALIXServicesImplementation
 {
@@ -39,6 +59,71 @@ namespace Tests.GaltarixDORDALIXServicesImplementation
             var e = Assert.Throws<EndpointNotFoundException>(() => destination.GetShortcutsForUserOrderByName(null));
             Assert.Contains("TaldeRo.Sdk.UserService.GetSession", e.StackTrace);
         }
+
+        [Fact]
+        public void UsersShortcutsAreTheFormsTheirAccessRowsAllowAndTheirCategoriesUnderAPathItsSubcategories()
+        {
+            const string Ann = "1A1B2C3D4E5F60718293A4B5C6D7E801", Bob = "1A1B2C3D4E5F60718293A4B5C6D7E802", Clerks = "1A1B2C3D4E5F60718293A4B5C6D7E803";
+            const string Everyone = "7DF43CCDF24611D2804B00104B71BD15", Finance = "2A1B2C3D4E5F60718293A4B5C6D7E801", Invoices = "2A1B2C3D4E5F60718293A4B5C6D7E802";
+            var forms = new Dictionary<string, string> { ["Clerks"] = "3A1B2C3D4E5F60718293A4B5C6D7E801", ["Most"] = "3A1B2C3D4E5F60718293A4B5C6D7E802", ["Open"] = "3A1B2C3D4E5F60718293A4B5C6D7E803" };
+            // The forms' ACCESS_TOKEN rows as 017's form writer stores them: Open allowed to anyone, Most allowed by default
+            // with Bob denied, Clerks allowed to the group Clerks (Ann is its member) only; all in Finance, which both may see.
+            var tokens = new[] { ("Clerks", Everyone, PermissionType.Deny), ("Clerks", Clerks, PermissionType.Allow), ("Most", Everyone, PermissionType.Allow), ("Most", Bob, PermissionType.Deny), ("Open", Everyone, PermissionType.Allow) };
+            var store = new JobLifecycleTests.Store("CATEGORY", "CATEGORY_ACCESS");
+            store["CATEGORY"].Add(new Dictionary<string, object> { ["CATEGORY_ID"] = Bytes(Finance), ["NAME"] = "Finance", ["DESCRIPTION"] = DBNull.Value, ["PARENT_CATEGORY_ID"] = DBNull.Value });
+            store["CATEGORY"].Add(new Dictionary<string, object> { ["CATEGORY_ID"] = Bytes(Invoices), ["NAME"] = "Invoices", ["DESCRIPTION"] = DBNull.Value, ["PARENT_CATEGORY_ID"] = Bytes(Finance) });
+            foreach (var access in new[] { (Finance, Ann), (Finance, Bob), (Invoices, Ann) })
+            {
+                store["CATEGORY_ACCESS"].Add(new Dictionary<string, object> { ["CATEGORY_ID"] = Bytes(access.Item1), ["RESOURCE_ID"] = Bytes(access.Item2) });
+            }
+
+            DataTable Answer(DbCommand c)
+            {
+                string sql = JobLifecycleTests.Store.Bound(c);
+                var rows = new DataTable();
+                if (sql.Contains("JOIN ACCESS_TOKEN ACCESS") && Convert.ToInt16(c.Parameters["@AccessType"].Value) == (short)PermissionTargetType.Form && store["CATEGORY_ACCESS"].Any(r => ((byte[])r["RESOURCE_ID"]).SequenceEqual((byte[])c.Parameters["@CategoryResourceId"].Value)))
+                {
+                    foreach (var (form, resource, permission) in tokens)
+                    {
+                        rows.Merge(Row(Bytes(forms[form]), form, 1.0, DBNull.Value, DBNull.Value, (short)1, Bytes(Finance), "Finance", DBNull.Value, DBNull.Value, "Ann", DateTime.Now, DBNull.Value, (short)FormStatus.Released, Bytes(resource), (short)permission));
+                    }
+                }
+
+                return sql.Contains("FROM GROUP_MEMBERS WITH (NOLOCK) WHERE MEMBER_RESOURCE_ID = @ResourceId") && ((byte[])c.Parameters["@ResourceId"].Value).SequenceEqual(Bytes(Ann))
+                    ? Row(Bytes(Clerks), "Clerks", (short)ResourceType.GroupOfWorkers, 0, 0, 0, DBNull.Value, (short)0, DBNull.Value, DBNull.Value)
+                    : store.TableOf(c) != null ? store.Read(c) : rows;
+            }
+
+            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = ((SessionSummary)a[0]).SessionId, ResourceId = ((SessionSummary)a[0]).SessionId });
+            ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = "7DF43CCDF24611D2804B00104B71BD10", ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
+            // 060 asks the SDK client (084) for the user's session, forms and categories; the SDK services (002) answer at their
+            // address and call the core's (007) at theirs, which read them over the recording database. A session's id is its
+            // resource's id here.
+            try
+            {
+                using (new RecordingDatabase { Rows = Answer })
+                using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Sdk.IUserService>("UserService").Host<Sdk.IFormService>("FormService").Host<Sdk.ICategoryService>("CategoryService")
+                    .On("GetSession", a => new Agility.Sdk.Model.Users.Session { SessionId = ((UserIdentity2)a[0]).UserId == "ann" ? Ann : Bob, ResourceId = ((UserIdentity2)a[0]).UserId == "ann" ? Ann : Bob })
+                    .On("GetForms", a => new Agility.Sdk.Services.FormService().GetForms((string)a[0], (Agility.Sdk.Model.Forms.FormFilter)a[1]))
+                    .On("GetCategories", a => new Agility.Sdk.Services.CategoryService().GetCategories((string)a[0], (Agility.Sdk.Model.Categories.CategoryFilter)a[1])))
+                using (new CoreServiceListener().Host<IFormService>("FormService").Host<ICategoryService>("CategoryService")
+                    .On("GetForms", a => new FormService().GetForms((string)a[0], (FormFilter)a[1]))
+                    .On("GetCategories", a => new CategoryService().GetCategories((string)a[0], (CategoryFilter)a[1])))
+                {
+                    var ann = new TaldeRoDestination(new DordalixDestinationContext { UserID = "ann" });
+                    Assert.Equal(new[] { "Clerks", "Most", "Open" }, ann.GetShortcutsForUserOrderByName(null).Select(f => f.Name));
+                    Assert.Equal(new[] { "Open" }, new TaldeRoDestination(new DordalixDestinationContext { UserID = "bob" }).GetShortcutsForUserOrderByName(null).Select(f => f.Name));
+                    Assert.Equal("Invoices", Assert.Single(ann.GetCategoriesForUserOrderByName(new[] { Finance })).DisplayName);
+                }
+            }
+            finally
+            {
+                ServerSettingsCache.RemoveItem();
+                DependencyInjector.Uninitialize();
+            }
+        }
+
+        private static byte[] Bytes(string id) => BinaryConverter.ConvertStringToByte(id);
 
         [Fact]
         public void ScanActivityIsTakenThroughTheSdkActivityService()

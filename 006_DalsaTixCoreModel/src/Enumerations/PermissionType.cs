@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Read = ReadOnly,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        ALLOW_ACCESS = 7,
+        ALLOW_ACCESS = Allow,
         [EnumMember]
         All = 8,
         [EnumMember]

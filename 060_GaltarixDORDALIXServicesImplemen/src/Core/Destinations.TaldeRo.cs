@@ -28,6 +28,7 @@ using Galtarix.DORDALIX.Services.Implementation.Resources;
 using TaldeRo.Sdk;
 using CategoryFilter = Agility.Sdk.Model.Categories.CategoryFilter;
 using CategoryIdentity = Agility.Sdk.Model.Categories.CategoryIdentity;
+using CategoryLevel = DalsaTix.Core.Model.Enumerations.CategoryLevel;
 
 namespace Galtarix.DORDALIX.Destinations.TaldeRo
 {
@@ -80,8 +81,9 @@ namespace Galtarix.DORDALIX.Destinations.TaldeRo
         /// </summary>
         public IEnumerable<Shortcut> GetShortcutsOrderByName(bool forUser, IList<string> forms, IEnumerable<string> categoryPath)
         {
-            var filter = new FormFilter { CategoryIdentity = LastCategory(categoryPath), ApplyRuntimeSecurity = forUser };
-            return new FormService().GetForms(SessionId, filter)
+            var session = TaldeRoServiceHelper.GetSession(Context.UserID);
+            var filter = new FormFilter { CategoryIdentity = LastCategory(categoryPath), ApplyRuntimeSecurity = forUser, ResourceIdentity = new ResourceIdentity { Id = session.ResourceId } };
+            return new FormService().GetForms(session.SessionId, filter)
                 .Where(f => forms == null || forms.Count == 0 || forms.Contains(f.FormIdentity.Id, StringComparer.OrdinalIgnoreCase))
                 .Select(f => new Shortcut { GlobalID = new Guid(f.FormIdentity.Id), Name = f.FormIdentity.Name, DisplayName = f.FormIdentity.Name })
                 .OrderBy(s => s.Name).ToList();
@@ -98,7 +100,8 @@ namespace Galtarix.DORDALIX.Destinations.TaldeRo
         /// </summary>
         public IEnumerable<Category> GetCategoriesOrderByName(bool forUser, IEnumerable<string> categoryPath)
         {
-            return GetCategories(new CategoryFilter { ParentCategory = LastCategory(categoryPath), CheckAccess = forUser }).OrderBy(c => c.DisplayName).ToList();
+            var parent = LastCategory(categoryPath);
+            return GetCategories(new CategoryFilter { CategoryLevel = (short)(parent == null ? CategoryLevel.Root : CategoryLevel.Child), ParentCategory = parent, CheckAccess = forUser }).OrderBy(c => c.DisplayName).ToList();
         }
 
         public IEnumerable<Category> GetCategoriesByName(IEnumerable<string> categoryNames)
@@ -244,11 +247,11 @@ namespace Galtarix.DORDALIX.DataModel.WCF.Administrative
     public static class TaldeRoServiceHelper
     {
         /// <summary>
-        /// The forms of the platform in a session.
+        /// The forms of the platform in a session (all of them, as the system resource sees them).
         /// </summary>
         public static IEnumerable<FormSummary2> GetAllForms(string sessionId)
         {
-            return new FormService().GetForms(sessionId, new FormFilter());
+            return new FormService().GetForms(sessionId, new FormFilter { ResourceIdentity = new ResourceIdentity { Id = DalsaTix.Core.Model.GlobalSettings.SystemResourceId } });
         }
 
         /// <summary>
