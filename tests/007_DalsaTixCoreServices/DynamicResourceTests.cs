@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.ServiceModel;
 using DalsaTix.Common.Caching;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -55,6 +57,18 @@ namespace Tests.CoreServices
 
             Assert.Contains(Clerks, xml);
             Assert.Equal(1, count);
+        }
+
+        [Fact]
+        public void ANameNoResourceHasIsRefusedAsAnInvalidResourceId()
+        {
+            var store = new JobLifecycleTests.Store("AW_RESOURCE", "NT_RESOURCE", "ACCESS_CONTROL_ENTRY");
+            store["ACCESS_CONTROL_ENTRY"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(Ann), ["ACL_TYPE"] = (short)AclType.Administration, ["ACCESS_PERMISSION"] = (short)PermissionType.FullControl });
+            using (new RecordingDatabase { Rows = c => store.TableOf(c) != null ? store.Read(c) : new DataTable(), Changed = c => store.TableOf(c) != null ? store.Write(c) : 1 })
+            {
+                var fault = Assert.ThrowsAny<FaultException>(() => new DynamicResourceService().AddResources(Ann, new ResourceIdentityCollection { new ResourceIdentity { Name = "nobody" } }, null));
+                Assert.Equal(((int)ErrorCode.InvalidResourceId).ToString(), fault.Code.Name);
+            }
         }
     }
 }

@@ -83,7 +83,8 @@ namespace Tests.CoreServices
                     Assert.Equal("Flow: StartNode, OrdinaryActivity, EndNode", process.ProcessIdentity.Name + ": " + string.Join(", ", process.Nodes.Cast<Node>().Select(n => n.GetType().Name)));
                 }
 
-                Assert.StartsWith("AccessDeniedExceptionCode6", Fault(() => new ProcessService().GetProcess(Stranger, flow)));
+                // The code by its number: Mono prints it under either of its names (NoPermissionToAccess is its alias).
+                Assert.Equal(((int)DalsaTix.Common.ErrorHandling.ErrorCode.AccessDeniedExceptionCode6).ToString(), Assert.Throws<FaultException<CustomExceptionDetail>>(() => new ProcessService().GetProcess(Stranger, flow)).Code.Name);
             });
         }
 
