@@ -68,8 +68,11 @@ namespace DalsaTix.Repository.SqlCommon
                 string columns = string.Empty;
                 string values = string.Empty;
 
-                columns = ", UNIQUE_ID, POOLID, TIME_OUT_ACTION_TYPE";
-                values = ", @UniqueId, @PoolId, @ActivityTimedOutAction";
+                // The activity of a job a simulation creates names its simulation (SIM_ID).
+                bool simulated = !string.IsNullOrEmpty(liveActivity.Identity.SimulationId);
+                var activitySqlGenerator = new SqlGenerators.ActivitySqlGenerator();
+                columns = ", UNIQUE_ID, POOLID, TIME_OUT_ACTION_TYPE" + activitySqlGenerator.GetSimulationIdColumnName(simulated);
+                values = ", @UniqueId, @PoolId, @ActivityTimedOutAction" + activitySqlGenerator.GetSimulationIdVariableName(simulated);
 
                 // InvariantCulture keeps the formatted SQL text independent of the server's
                 // regional settings.
@@ -143,6 +146,11 @@ namespace DalsaTix.Repository.SqlCommon
                 database.AddInParameter(cmd, "@JobExpectedFinishTime", DbType.DateTime, liveActivity.JobExpectedFinishTime);
                 //Multi function printer
                 database.AddInParameter(cmd, "@mfpReady", DbType.Int16, liveActivity.MFPReady);
+                if (simulated)
+                {
+                    database.AddInParameter(cmd, "@SimulationId", DbType.Binary, BinaryConverter.ConvertStringToByte(liveActivity.Identity.SimulationId));
+                }
+
                 // If this fails with a duplicate key the method returns false instead of throwing,
                 // so callers can treat a repeated add of the same running instance as a normal
                 // outcome.

@@ -253,7 +253,7 @@ namespace DalsaTix.Repository.SqlCommon
                              JOB_SOURCE,
                              CAPTURE_ENABLED,
                              DOCUMENT_SET_RULES,
-                             TEST_DEBUG_MODE)
+                             TEST_DEBUG_MODE{0})
 									VALUES(@JOB_ID, 
 									@EMBEDDED_PROCESS_COUNT, 
 									@CREATION_TIME, 
@@ -300,7 +300,10 @@ namespace DalsaTix.Repository.SqlCommon
                              @JOBSOURCE,
                              @CaptureEnabled,
                              @DocumentSetRules,
-                             0)";
+                             0{1})";
+                // A simulated job's row names its simulation (SIM_ID); any other job's stays NULL.
+                var activitySqlGenerator = new SqlGenerators.ActivitySqlGenerator();
+                sqlStatement = string.Format(CultureInfo.InvariantCulture, sqlStatement, activitySqlGenerator.GetSimulationIdColumnName(job.SimInfo != null), activitySqlGenerator.GetSimulationIdVariableName(job.SimInfo != null));
 
                 DatabaseCommand sqlCommand = databaseAccessor.GetSqlStringCommand(sqlStatement);
                 // The job id, creator id and process id are converted without the empty check used
@@ -436,6 +439,10 @@ namespace DalsaTix.Repository.SqlCommon
                 else
                 {
                     databaseAccessor.AddInParameter(sqlCommand, "@DocumentSetRules", DbType.String, System.DBNull.Value);
+                }
+                if (job.SimInfo != null)
+                {
+                    databaseAccessor.AddInParameter(sqlCommand, "@SimulationId", DbType.Binary, BinaryConverter.ConvertStringToByte(job.SimInfo.SimulationId));
                 }
                 databaseAccessor.ExecuteNonQuery(sqlCommand);
             }

@@ -393,7 +393,8 @@ namespace DalsaTix.Repository.SqlCommon
             string sqlStr;
             // The SQL text depends on addHistory, useJobHistoryStatus and status. The parameters
             // added below have to cover every placeholder that the chosen text uses.
-            sqlStr = jobSqlGenerator.GenerateJobHistorySql(addHistory, useJobHistoryStatus, status);
+            bool simulated = addHistory && !string.IsNullOrEmpty(jobHistory.SimulationId);
+            sqlStr = jobSqlGenerator.GenerateJobHistorySql(addHistory, useJobHistoryStatus, status, simulated);
 
 
             DatabaseCommand dbCommand = dataAccessor.GetSqlStringCommand(sqlStr);
@@ -489,6 +490,11 @@ namespace DalsaTix.Repository.SqlCommon
             else
             {
                 dataAccessor.AddInParameter(dbCommand, "@targetProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobHistory.TargetProcessId));
+            }
+
+            if (simulated)
+            {
+                dataAccessor.AddInParameter(dbCommand, "@SimulationId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobHistory.SimulationId));
             }
 
             dataAccessor.ExecuteNonQuery(dbCommand);

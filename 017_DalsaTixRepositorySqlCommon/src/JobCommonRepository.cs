@@ -73,15 +73,16 @@ namespace DalsaTix.Repository.SqlCommon
                 string testDebugModeValueParameter = ", " + Convert.ToInt16(job.TestDebugMode, CultureInfo.InvariantCulture) ;
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(mainDbConnectionString, DatabaseType.SqlServer);
 
-                // Both category slots stay empty, so {0} and {2} vanish and CATEGORY_ID is written
-                // only through @CategoryId.
-                string categoryColumnParameter = string.Empty;
-                string categoryValueParameter = string.Empty;
+                // {0} and {2} name the simulation of a job a simulation creates (SIM_ID); for any
+                // other job they stay empty and its SIM_ID NULL.
+                var activitySqlGenerator = new SqlGenerators.ActivitySqlGenerator();
+                string simulationColumnParameter = activitySqlGenerator.GetSimulationIdColumnName(job.SimInfo != null);
+                string simulationValueParameter = activitySqlGenerator.GetSimulationIdVariableName(job.SimInfo != null);
 
                 // Worked example: when the debug flag converts to 1, the text ends "SCORE ,
                 // CAPTURE_ENABLED , TEST_DEBUG_MODE)" and "@Score , @CaptureEnabled , 1)". {0} and
                 // {2} must stay in step with {1} and {3}.
-                sqlString = string.Format(CultureInfo.InvariantCulture, sqlString, categoryColumnParameter, testDebugModeColumnParameter, categoryValueParameter, testDebugModeValueParameter);
+                sqlString = string.Format(CultureInfo.InvariantCulture, sqlString, simulationColumnParameter, testDebugModeColumnParameter, simulationValueParameter, testDebugModeValueParameter);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(sqlString);
 
                 databaseAccessor.AddInParameter(databaseCommand, "@CreatorId", DbType.Binary, BinaryConverter.ConvertStringToByte(resource.Id));
@@ -175,6 +176,10 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(databaseCommand, "@SelectedForChecking", DbType.Int16, job.ActualDurationInSeconds);
                 databaseAccessor.AddInParameter(databaseCommand, "@Score", DbType.Int32, job.Score);
                 databaseAccessor.AddInParameter(databaseCommand, "@CaptureEnabled", DbType.Int16, job.CaptureEnabled);
+                if (job.SimInfo != null)
+                {
+                    databaseAccessor.AddInParameter(databaseCommand, "@SimulationId", DbType.Binary, BinaryConverter.ConvertStringToByte(job.SimInfo.SimulationId));
+                }
 
                 databaseAccessor.ExecuteNonQuery(databaseCommand);
 

@@ -528,7 +528,8 @@ namespace Tests.CoreServices
 
                 foreach (Match m in Regex.Matches(where, @"(?:\w+\.)?(\w+)\s+IS\s+(NOT\s+)?NULL\b", RegexOptions.IgnoreCase))
                 {
-                    if (row.TryGetValue(m.Groups[1].Value, out object actual) && (actual == null || actual == DBNull.Value) == m.Groups[2].Success)
+                    // A column the row lacks is NULL, as a column no insert names is on SQL Server (a subquery's own conditions aside).
+                    if ((row.TryGetValue(m.Groups[1].Value, out object actual) || !Nested(where, m.Index)) && (actual == null || actual == DBNull.Value) == m.Groups[2].Success)
                     {
                         return false;
                     }
@@ -536,9 +537,16 @@ namespace Tests.CoreServices
 
                 foreach (Match m in Regex.Matches(where, @"(?:\{fn\s+\w+\()?(\w+\.)?(\w+)(?:\)\})?\s*(=|<>|!=|NOT\s+IN|IN)\s*(\([^)]*\)|@[\w@]+|0x[0-9A-F]+|-?\d+|\w+\.\w+)", RegexOptions.IgnoreCase))
                 {
-                    if ((!row.TryGetValue(m.Groups[1].Value + m.Groups[2].Value, out object actual) && !row.TryGetValue(m.Groups[2].Value, out actual)) || m.Groups[4].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
+                    bool present = row.TryGetValue(m.Groups[1].Value + m.Groups[2].Value, out object actual) || row.TryGetValue(m.Groups[2].Value, out actual);
+                    if ((!present && (Nested(where, m.Index) || Regex.IsMatch(m.Groups[2].Value, @"^\d+$") || Regex.IsMatch(m.Groups[4].Value, @"^[A-Z_]\w*\.\w+$", RegexOptions.IgnoreCase))) || m.Groups[4].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
+                    }
+
+                    if (!present)
+                    {
+                        // The row lacks the column: NULL, which no comparison holds for.
+                        return false;
                     }
 
                     if (Regex.IsMatch(m.Groups[4].Value, @"^[A-Z_]\w*\.\w+$", RegexOptions.IgnoreCase))
@@ -562,6 +570,9 @@ namespace Tests.CoreServices
 
                 return true;
             }
+
+            /// <summary>Whether a place in a condition's text stands inside parentheses (a subquery's or a group's).</summary>
+            private static bool Nested(string where, int index) => where.Take(index).Count(c => c == '(') > where.Take(index).Count(c => c == ')');
 
             /// <summary>
             /// The value of a parameter, a number, a binary literal, getDate(), or (in an UPDATE's SET, given the row) another

@@ -44,7 +44,7 @@ namespace Tests.CoreServices
         public void Dispose() => this.flow.Dispose();
 
         [Fact]
-        public void ASimulationOfAWorkloadRunsAndItsResultsAreReadBackAndOneWithoutResourcesIsRefused()
+        public void ASimulationOfAWorkloadRunsItsResultsCountTheJobsItCreatedItsCleanUpRemovesThemAndOneWithoutResourcesIsRefused()
         {
             var simulation = new Simulation { SimSummary = new SimSummary("Two jobs", string.Empty, Category, Guid.NewGuid().ToString("N").ToUpperInvariant()), Timeframe = new SimTimeframe { DurationInMins = 30 } };
             simulation.SimSummary.LastModifiedBy.Id = User;
@@ -59,13 +59,14 @@ namespace Tests.CoreServices
                 Assert.Contains("SimNoResources", Assert.ThrowsAny<Exception>(() => service.RunSimulation(Session, simulation.SimSummary.Identity, false)).Message);
                 simulation.Resources.Add(new SimResource { Identity = new ResourceIdentity { Id = User }, Productivity = 100 });
                 service.SaveSimulation(Session, simulation);
-                service.RunSimulation(Session, simulation.SimSummary.Identity, false);
+                service.RunSimulation(Session, simulation.SimSummary.Identity, true);
                 results = service.GetSimulationResults(Session, simulation.SimSummary.Identity);
             });
 
             var process = Assert.Single(results.ProcessResults);
-            Assert.Equal("Flow 2", process.Identity.Name + " " + process.JobsExpectedToCreate);
-            Assert.Equal(2, this.flow.Database["JOB"].Count);
+            Assert.Equal("Flow 2 2 2", process.Identity.Name + " " + process.JobsExpectedToCreate + " " + process.TotalJobsCreated + " " + results.Summary.NumberOfJobsCreated);
+            // The run's clean-up removed the simulated jobs and their activities.
+            Assert.Equal("0 0", this.flow.Database["JOB"].Count + " " + this.flow.Database["LIVE_ACTIVITY"].Count);
         }
 
         /// <summary>Runs the action on "Flow"'s store with the simulation's tables, and the core's simulation service at hand.</summary>

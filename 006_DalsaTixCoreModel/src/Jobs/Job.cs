@@ -626,6 +626,7 @@ namespace DalsaTix.Core.Model.Jobs
         /// <summary>
         /// Gets or sets the simulation data of a job created by a simulation (null for a real job).
         /// </summary>
+        [DataMember]
         public DalsaTix.Core.Model.Simulation.SimulationData SimInfo { get; set; }
 
         /// <summary>

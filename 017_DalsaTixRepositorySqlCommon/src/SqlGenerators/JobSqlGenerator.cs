@@ -342,10 +342,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         /// <param name="useJobHistoryStatus">Indicates whether this method should generate where clause
         /// for status column. If this is false, properties will be ignored</param>
         /// <param name="status">jobHistoryStatus indicates that status of the activity.</param>
+        /// <param name="simulated">if set to <c>true</c>, the added row names its job's simulation (SIM_ID, @SimulationId).</param>
         /// <returns>
         /// The SQL statement to execute.
         /// </returns>
-        public string GenerateJobHistorySql(bool addHistory, bool useJobHistoryStatus, JobHistoryStatus status)
+        public string GenerateJobHistorySql(bool addHistory, bool useJobHistoryStatus, JobHistoryStatus status, bool simulated = false)
         {
             string sql = String.Empty;
 
@@ -357,14 +358,16 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                     NODE_ID_AFTER_DECISION, OVERRUN_EXCEPTION, MACHINE_ID, WORKING_TIME_SPENT_IN_SECONDS,
                                     DEPENDENCY_INCLUDE, USE_ADV_WORKFLOW_RULES, PERF_RES_INCLUDE, TIME_PENDING_IN_SECS,
                                     WORKING_TIME_PENDING_IN_SECS, DUE_DATE, SUB_JOB_ID, STARTED_SUB_JOB_ID,
-                                    MONITORING_DUE_DATE, TARGET_TIME_IN_SECONDS, ACTIVITY_TYPE, DESIGN_TIME_TYPE, AUTOMATIC, DOCUMENT_COUNT, PAGE_COUNT, COMPLETED_BY_DA, TARGET_PROCESS_ID) 
+                                    MONITORING_DUE_DATE, TARGET_TIME_IN_SECONDS, ACTIVITY_TYPE, DESIGN_TIME_TYPE, AUTOMATIC, DOCUMENT_COUNT, PAGE_COUNT, COMPLETED_BY_DA, TARGET_PROCESS_ID{0}) 
                                     VALUES (@JobId, @EmbeddedProcessCount, @NodeId, @SetTime, @SetTimeMillisecs,
                                     @Version, @Performed, @Overrun, @ProcessId, @ProcessName,
                                     @NodeName, @ResourceId, @Cost, @ExpectedCost, @TimeSpentInSeconds,
                                     @NodeIdAfterDecision, @OverrunException, @MachineId, @WorkingTimeSpentInSeconds,
                                     @DependencyInclude, @UseAdvWorkflowRules, @PerfResInclude, @TimePendingInSecs,
                                     @WorkingTimePendingInSecs, @DueDate, @SubJobId, @StartedSubJobId,
-                                    @MonitoringDueDate, @TargetTimeInSeconds, @ActivityType, @DesignTimeType, @Automatic, @DocumentCount, @PageCount, @CompletedByDA, @targetProcessId) ";
+                                    @MonitoringDueDate, @TargetTimeInSeconds, @ActivityType, @DesignTimeType, @Automatic, @DocumentCount, @PageCount, @CompletedByDA, @targetProcessId{1}) ";
+                var activitySqlGenerator = new ActivitySqlGenerator();
+                sql = string.Format(CultureInfo.InvariantCulture, sql, activitySqlGenerator.GetSimulationIdColumnName(simulated), activitySqlGenerator.GetSimulationIdVariableName(simulated));
             }
             else
             {

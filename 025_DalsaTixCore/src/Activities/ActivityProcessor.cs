@@ -937,6 +937,7 @@ namespace DalsaTix.Core.Activities
             }
 
             JobHistory jobHistory = new JobHistory(new JobNodeIdentity(jobActivityIdentity.JobId, jobActivityIdentity.EmbeddedProcessCount, jobActivityIdentity.NodeId, liveActivitySummary.NodeName), job.ProcessIdentity, historyStatus, job.ResourceIdentity);
+            jobHistory.SimulationId = jobActivityIdentity.SimulationId;
 
             if (jobActivityIdentity.EmbeddedProcessCount > 0)
             {

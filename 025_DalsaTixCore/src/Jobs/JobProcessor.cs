@@ -158,6 +158,18 @@ namespace DalsaTix.Core.Jobs
                 job.Creator = input.JobOwner;
             }
 
+            // A job a simulation creates carries the simulation it belongs to, which its row names (SIM_ID).
+            if (!string.IsNullOrEmpty(input.SimulationId))
+            {
+                job.SimInfo = new DalsaTix.Core.Model.Simulation.SimulationData
+                {
+                    SimulationId = input.SimulationId,
+                    SimulationTime = input.SimulationTime,
+                    SimulationInitNodeWorkload = input.SimulationInitNodeWorkload,
+                    SimulationUseBusCal = input.SimulationUseBusCal
+                };
+            }
+
             //Create Case and Job records
             JobWriter jobWriter = new JobWriter();
             // The job is persisted last, after triggers and escalations have been attached, so
@@ -505,6 +517,7 @@ namespace DalsaTix.Core.Jobs
 
                 LiveActivity liveActivity = new LiveActivity(activityNode, job.VariableOwnerId, job);
                 liveActivity.TestDebugMode = job.TestDebugMode;
+                liveActivity.Identity.SimulationId = job.SimInfo?.SimulationId ?? string.Empty;
                 liveActivity.DocumentCount = docCount;
                 liveActivity.PageCount = pageCount;
                 if (processIdentity != null && !string.IsNullOrEmpty(processIdentity.Id) && processIdentity.Id != liveActivity.ProcessId)

@@ -164,17 +164,6 @@ namespace DalsaTix.Core.Jobs
                 // written inside the scope.
                 JobProcessor jobProcessor = new JobProcessor();
                 job = jobProcessor.CreateJob(input, processSummary, processData);
-                // A job a simulation creates carries the simulation it belongs to.
-                if (!string.IsNullOrEmpty(input.SimulationId))
-                {
-                    job.SimInfo = new DalsaTix.Core.Model.Simulation.SimulationData
-                    {
-                        SimulationId = input.SimulationId,
-                        SimulationTime = input.SimulationTime,
-                        SimulationInitNodeWorkload = input.SimulationInitNodeWorkload,
-                        SimulationUseBusCal = input.SimulationUseBusCal
-                    };
-                }
 
                 // Asynchronous jobs and test/debug jobs keep their initial status here; only a
                 // synchronous, non-test job is moved straight to Ongoing in the else branch.
