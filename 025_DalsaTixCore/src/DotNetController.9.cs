@@ -4,6 +4,7 @@ namespace DalsaTix.Core
     using System.Collections;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
+    using System.Linq;
     using System.Reflection;
     using DalsaTix.Core.Das;
     using DalsaTix.Core.Model;
@@ -300,7 +301,16 @@ namespace DalsaTix.Core
             // not cached here.
             Assembly assembly = this.LoadAssembly((CompleteReferenceType)clrCompleteReferenceType, clrCompId);
             Type[] exportedTypes;
-            exportedTypes = assembly.GetTypes();
+            try
+            {
+                exportedTypes = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException excep) when (excep.Types.Any(loaded => loaded != null && loaded.FullName == clrTypeId))
+            {
+                // The class loaded (the library holds types that Mono can't load): its types that load serve.
+                exportedTypes = excep.Types.Where(loaded => loaded != null).ToArray();
+            }
+
             Type type = null;
             // Any overload is picked by clrMethodId plus duplicateMethodNo, so both must match the
             // persisted method identity.

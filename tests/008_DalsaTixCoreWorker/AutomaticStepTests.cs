@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
@@ -50,9 +53,10 @@ namespace Tests.CoreWorker
         /// <summary>A new process each run: the worker keeps a released process's compiled scripts and conditions on disk by its id.</summary>
         private readonly string grade = Guid.NewGuid().ToString("N").ToUpperInvariant();
         private readonly string order = Guid.NewGuid().ToString("N").ToUpperInvariant();
+        private readonly string mail = Guid.NewGuid().ToString("N").ToUpperInvariant();
 
         private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store(
-            "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "NET_SCRIPT_ACTIVITY_DETAIL", "XML_ACTIVITY_DETAILS", "REFERENCE", "XML_EXPRESSION", "EMBEDDED_PROCESS",
+            "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "NET_SCRIPT_ACTIVITY_DETAIL", "XML_ACTIVITY_DETAILS", "DOTNET_ACTIVITY_DETAIL", "REFERENCE", "XML_EXPRESSION", "EMBEDDED_PROCESS",
             "JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK");
 
         /// <summary>The server's settings, with its SLA indicators as it is installed with them: level 0 (on time) at least.</summary>
@@ -146,6 +150,105 @@ namespace Tests.CoreWorker
             Assert.Contains("<amount>5</amount>", (string)order["VAR_VALUE"]);
         }
 
+        [Fact]
+        public void AnEmailStepMailsEachJobsRecipientThroughTheSmtpServerAndABadAddressIsRefused()
+        {
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            List<string> mails = ServeSmtp(server);
+            // The server's variable naming the SMTP server (this machine's) of its e-mail steps.
+            this.store["VARIABLE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["OWNER_ID"] = BinaryConverter.ConvertStringToByte(this.settings.ServerId), ["VAR_ID"] = "SPP_SMTP_SERVER", ["VERSION"] = 0m, ["VAR_TYPE"] = (short)VariableType.String, ["DYNAMIC"] = (short)0, ["VAR_VALUE"] = "127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port, ["DISPLAY_NAME"] = "SPP_SMTP_SERVER", ["IS_SECURE"] = false });
+
+            try
+            {
+                this.Run(() =>
+                {
+                    // start 1 -> the designer's e-mail step 2 (SDK ServerService.SendEmail, to the job's TO, on the server SPP_SMTP_SERVER names) -> end 3.
+                    Process process = PackageExportImportTests.Map(this.mail, "Mail", NodeType.StartPoint, NodeType.DotNetActivity, NodeType.EndPoint);
+                    process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = "TO" }, VariableType = VariableType.String, Value = string.Empty });
+                    process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = "SPP_SYSTEM_SESSION_ID" }, VariableType = VariableType.Custom });
+                    process.Data.InputVariables.Add(new VariableIdentity { Id = "TO" });
+                    var step = (DotNetActivity)process.Nodes[1];
+                    step.MobileFriendly = true;
+                    step.Priority = 1;
+                    step.Automatic = true;
+                    step.AssemblyName = step.AssemblyId = "TaldeRo.Sdk.dll";
+                    step.ClassName = "TaldeRo.Sdk.ServerService";
+                    step.MethodName = "SendEmail";
+                    step.DuplicateMethodNo = 1;
+                    step.ParamsMappingXML = new DalsaTix.Core.Upgrade.EmailNodeConvertor().GetEmailNodeParameterMappingsXmlForSendEmail(
+                        "<parameters><param><member source=\"inline\" value=\"server@example.test\"/><member source=\"TO\" field=\"TO\" value=\"TO\"/><member source=\"inline\" value=\"Claim\"/><member source=\"inline\" value=\"Approved\"/><member value=\"Normal\"/><member value=\"Text\"/></param><param/></parameters>");
+                    foreach (string id in new[] { "SPP_SYSTEM_SESSION_ID", "TO", "SPP_SMTP_SERVER" })
+                    {
+                        step.InputVariables.Add(new Variable { Identity = new VariableIdentity { Id = id }, VariableType = VariableType.String });
+                    }
+
+                    PackageExportImportTests.Release(Session, process, 1, 2, 2, 3);
+                    foreach (string to in new[] { "alice@example.test", "bob@example.test", "nobody" })
+                    {
+                        new JobService().CreateJob(Session, new ProcessIdentity { Id = this.mail, Version = 1 }, new ProcessInitialization { InputVariables = new JobVariableCollection { new JobVariable("TO", VariableType.String, to) } }, DataFormat.Default);
+                    }
+
+                    PerformAutomaticSteps();
+                });
+            }
+            finally
+            {
+                server.Stop();
+            }
+
+            Assert.Equal(new[] { "alice@example.test", "bob@example.test" }, mails);
+        }
+
+        /// <summary>A local SMTP server on the listener: the recipients of each mail it receives.</summary>
+        private static List<string> ServeSmtp(TcpListener server)
+        {
+            var mails = new List<string>();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        using (TcpClient client = server.AcceptTcpClient())
+                        using (var reader = new StreamReader(client.GetStream()))
+                        using (var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                        {
+                            var to = new List<string>();
+                            writer.WriteLine("220 localhost");
+                            for (string line = reader.ReadLine(); line != null && !line.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase); line = reader.ReadLine())
+                            {
+                                if (line.StartsWith("RCPT TO:", StringComparison.OrdinalIgnoreCase))
+                                {
+                                    to.Add(line.Substring(8).Trim(' ', '<', '>'));
+                                }
+                                else if (line.Equals("DATA", StringComparison.OrdinalIgnoreCase))
+                                {
+                                    writer.WriteLine("354 go on");
+                                    while (reader.ReadLine() != ".")
+                                    {
+                                    }
+
+                                    lock (mails)
+                                    {
+                                        mails.Add(string.Join(" ", to));
+                                    }
+                                }
+
+                                writer.WriteLine("250 ok");
+                            }
+
+                            writer.WriteLine("221 bye");
+                        }
+                    }
+                }
+                catch (SocketException)
+                {
+                    // The listener is stopped.
+                }
+            }) { IsBackground = true }.Start();
+            return mails;
+        }
 
         /// <summary>
         /// The automatic steps, locked through the SDK activity service as 008's PerformAutoActivitiesWorker locks them, each
@@ -198,9 +301,14 @@ namespace Tests.CoreWorker
                 .On("CompleteActivity", a => { new ActivityService().CompleteActivity((string)a[0], (JobActivityIdentity)a[1], (JobActivityOutput)a[2], (DataFormat)a[3]); return null; })
                 .On("HandleAutomaticActivityFailure", a => { new ActivityService().HandleAutomaticActivityFailure((string)a[0], (AutomaticActivityErrorInfo)a[1], (ActivityType)a[2]); return null; })
                 .Host<IProcessService>("ProcessService").On("GetProcessDotNetAssemblies", a => new ProcessService().GetProcessDotNetAssemblies((string)a[0], (ProcessIdentity)a[1]))
-                .Host<IDotNetIntegrationService>("DotNetIntegrationService").On("ValidateDotNetScript", a => new DalsaTix.Core.DotNetController().ValidateDotNetScript((DalsaTix.Core.Model.DotNetController.DotNetScript)a[1])))
+                .Host<IDotNetIntegrationService>("DotNetIntegrationService").On("ValidateDotNetScript", a => new DalsaTix.Core.DotNetController().ValidateDotNetScript((DalsaTix.Core.Model.DotNetController.DotNetScript)a[1]))
+                .Host<IUserService>("UserService").On("ValidateSession", a => new UserService().ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4], (bool)a[5]))
+                .Host<IServerIntegrationService>("ServerIntegrationService").On("SendEmail", a => { new ServerIntegrationService().SendEmail((string)a[0], (DalsaTix.Core.Model.Email.EmailInfo)a[1], (string)a[2]); return null; }))
             using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IActivityService>("ActivityService")
-                .On("LockActivities", a => new Agility.Sdk.Services.ActivityService().LockActivities((string)a[0], (Agility.Sdk.Model.Activities.LockActivitiesFilter)a[1])))
+                .On("LockActivities", a => new Agility.Sdk.Services.ActivityService().LockActivities((string)a[0], (Agility.Sdk.Model.Activities.LockActivitiesFilter)a[1]))
+                .On("TakeActivity", a => new Agility.Sdk.Services.ActivityService().TakeActivity((string)a[0], (Agility.Sdk.Model.Activities.JobActivityIdentity)a[1]))
+                .Host<Agility.Sdk.Model.Interfaces.Services.IServerService>("ServerService")
+                .On("SendEmail3", a => { new Agility.Sdk.Services.ServerService().SendEmail3((string)a[0], (Agility.Sdk.Model.Email.EmailInfo3)a[1], (string)a[2], (Agility.Sdk.Model.Variables.InputVariableCollection)a[3]); return null; }))
             using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
             {
                 action();
