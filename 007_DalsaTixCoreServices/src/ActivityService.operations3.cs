@@ -35,8 +35,7 @@ namespace DalsaTix.Core.Services
     public partial class ActivityService
     {
         /// <summary>
-        /// Completes the activity for the session's resource. The job's evaluation that follows
-        /// is queued by the activity writer.
+        /// Completes the activity for the session's resource and evaluates the job.
         /// </summary>
         private void InternalCompleteActivity(string sessionId, JobActivityIdentity jobActivityIdentity, JobActivityOutput jobActivityOutput, DataFormat dataFormat)
         {
@@ -55,8 +54,8 @@ namespace DalsaTix.Core.Services
         }
 
         /// <summary>
-        /// Completes the activity as the resource (its outputs become the job's variables and the
-        /// job's evaluation is queued), and returns the job's status with the activities of the job
+        /// Completes the activity as the resource (its outputs become the job's variables),
+        /// evaluates the job, and returns the job's status with the activities of the job
         /// still pending.
         /// </summary>
         private JobProgressOutput InternalCompleteActivityAndProgress(ResourceIdentity resourceIdentity, JobActivityIdentity jobActivityIdentity, JobActivityOutput jobActivityOutput, DataFormat dataFormat)
@@ -94,11 +93,13 @@ namespace DalsaTix.Core.Services
             completeActivityInput.PreviousJobStatus = job.Status;
             completeActivityInput.Evaluate = true;
 
-            RetryHandler.ExecuteAction(() => new ActivityWriter().CompleteActivity(completeActivityInput), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+            ActivityEvaluationData activityEvaluationData = RetryHandler.ExecuteFunction(() => new ActivityWriter().CompleteActivity(completeActivityInput), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
+            new ActivityProcessor().EvaluateJobOnActivityComplete(completeActivityInput, activityEvaluationData);
 
             JobProgressOutput progressOutput = new JobProgressOutput();
             progressOutput.JobIdentity = jobIdentity;
-            progressOutput.JobStatus = jobReader.GetProcessDetails(jobIdentity, false).JobStatus;
+            // The job's status, read at its top level: the evaluation may have ended the embedded process.
+            progressOutput.JobStatus = jobReader.GetProcessDetails(new JobIdentity { Id = jobIdentity.Id }, false).JobStatus;
             progressOutput.ManualPendingActivities = activityReader.GetPendingActivitiesForJob(jobIdentity, ActivityTypeFilters.None);
             return progressOutput;
         }

@@ -104,15 +104,12 @@ namespace Tests.CoreServices
         }
 
         [Fact]
-        public void AJobEndsAtItsEndNodeWhenTheWorkerEvaluatesItAfterItsActivityIsCompleted()
+        public void AJobEndsAtItsEndNodeWhenItsActivityIsCompleted()
         {
             this.Run(() =>
             {
                 this.CreateJob();
                 this.CompleteActivity();
-                var evaluation = new JobEvaluationInput();
-                evaluation.Deserialize((string)Assert.Single(this.Database["WORKER_TASK"])["DATA_XML"]);
-                new JobService().EvaluateAndProcessJob(Session, evaluation);
             });
 
             var job = Assert.Single(this.Database["JOB"]);
@@ -136,9 +133,6 @@ namespace Tests.CoreServices
                 {
                     live.Add(string.Join(" ", this.Database["LIVE_ACTIVITY"].Select(r => Convert.ToInt16(r["NODE_ID"]) + ":" + Convert.ToInt16(r["ACTIVITY_STATUS"]))) + " " + Convert.ToInt16(Assert.Single(this.Database["JOB"])["JOB_STATUS"]));
                     this.CompleteActivity();
-                    var evaluation = new JobEvaluationInput();
-                    evaluation.Deserialize((string)this.Database["WORKER_TASK"].Last()["DATA_XML"]);
-                    new JobService().EvaluateAndProcessJob(Session, evaluation);
                 }
             });
 
@@ -155,11 +149,8 @@ namespace Tests.CoreServices
             this.Run(() =>
             {
                 this.CreateJob();
+                this.nodes.Remove(3); // the completion's evaluation finds no end node
                 this.CompleteActivity();
-                var evaluation = new JobEvaluationInput();
-                evaluation.Deserialize((string)Assert.Single(this.Database["WORKER_TASK"])["DATA_XML"]);
-                this.nodes.Remove(3); // the worker finds no end node to evaluate
-                Assert.ThrowsAny<Exception>(() => new JobService().EvaluateAndProcessJob(Session, evaluation));
             });
 
             Assert.Equal(JobStatus.EvaluationFailed, (JobStatus)Convert.ToInt16(Assert.Single(this.Database["JOB"])["JOB_STATUS"]));

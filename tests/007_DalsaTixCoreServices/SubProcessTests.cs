@@ -8,7 +8,6 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
-using DalsaTix.Core.Model.JobEvaluation;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Services;
@@ -59,15 +58,12 @@ namespace Tests.CoreServices
                 var activity = Assert.Single(this.flow.Database["LIVE_ACTIVITY"]);
                 started = string.Join(" ", process["EMBEDDED_PROCESS_COUNT"], process["NODE_ID"], Id(process["PROCESS_ID"]) == this.sub.processId, process["SUB_JOB_ID"] is byte[], activity["EMBEDDED_PROCESS_COUNT"], activity["NODE_ID"]);
 
-                // The user takes and completes "Review" of "Sub", and the worker evaluates the job.
+                // The user takes and completes "Review" of "Sub", which evaluates the job.
                 var identity = new JobActivityIdentity { JobId = Id(activity["JOB_ID"]), EmbeddedProcessCount = Convert.ToInt16(activity["EMBEDDED_PROCESS_COUNT"]), NodeId = 2, NodeName = "Review", ProcessId = this.sub.processId, ProcessVersion = 1, ProcessName = "Sub" };
                 var service = new ActivityService();
                 service.AllocateActivity(Session, new ResourceIdentity { Id = User }, identity);
                 service.TakePendingActivity(Session, identity, DataFormat.Default);
                 service.CompleteActivity(Session, identity, new JobActivityOutput(), DataFormat.Default);
-                var evaluation = new JobEvaluationInput();
-                evaluation.Deserialize((string)this.flow.Database["WORKER_TASK"].Last()["DATA_XML"]);
-                new JobService().EvaluateAndProcessJob(Session, evaluation);
             });
 
             // The child's row (count 1 at node 2, of "Sub", with a sub-job id for a sub-job) and its activity at count 1.

@@ -37,8 +37,8 @@ namespace Tests.CoreWorker
     /// <summary>
     /// A process with an automatic step, saved and released through 007 ProcessService as the designer saves it, whose
     /// jobs are created through 007 JobService; the step is locked through the SDK and core activity services (002 and 007,
-    /// hosted here) as 008's PerformAutoActivitiesWorker locks it, an AutoActivityThread takes, runs and completes it, and the job's
-    /// queued evaluation is run through 007. All on 017's repositories over JobLifecycleTests' store, which keeps the
+    /// hosted here) as 008's PerformAutoActivitiesWorker locks it, an AutoActivityThread takes, runs and completes it, and the
+    /// completion through 007 evaluates the job. All on 017's repositories over JobLifecycleTests' store, which keeps the
     /// process's and the jobs' rows as SQL Server keeps them.
     /// </summary>
     [Collection("Repositories")]
@@ -108,7 +108,6 @@ namespace Tests.CoreWorker
                 }
 
                 PerformAutomaticSteps();
-                this.Evaluate();
             });
 
             Assert.Equal(new[] { $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 EndPoint4", $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 EndPoint5" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
@@ -137,7 +136,6 @@ namespace Tests.CoreWorker
                 new JobService().CreateJob(Session, new ProcessIdentity { Id = this.order, Version = 1 }, new ProcessInitialization(), DataFormat.Default);
 
                 PerformAutomaticSteps();
-                this.Evaluate();
             });
 
             var job = Assert.Single(this.store["JOB"]);
@@ -146,6 +144,29 @@ namespace Tests.CoreWorker
             Assert.Contains("<amount>5</amount>", (string)order["VAR_VALUE"]);
         }
 
+        [Fact]
+        public void TwoJobsPastASleepStepReachTheirEnd()
+        {
+            this.Run(() =>
+            {
+                // start 1 -> sleep 2 -> end 3; the sleep's 0 seconds let the worker's thread, which doesn't wait for a sleep, complete it at once.
+                Process process = PackageExportImportTests.Map(this.grade, "Nap", NodeType.StartPoint, NodeType.SleepActivity, NodeType.EndPoint);
+                // An automatic step, as the designer saves it (see the XML step).
+                var sleep = (SleepActivity)process.Nodes[1];
+                sleep.MobileFriendly = true;
+                sleep.Priority = 1;
+                sleep.Automatic = true;
+                PackageExportImportTests.Release(Session, process, 1, 2, 2, 3);
+                for (int i = 0; i < 2; i++)
+                {
+                    new JobService().CreateJob(Session, new ProcessIdentity { Id = this.grade, Version = 1 }, new ProcessInitialization(), DataFormat.Default);
+                }
+
+                PerformAutomaticSteps();
+            });
+
+            Assert.Equal(new[] { $"{(short)JobStatus.Completed} SleepActivity2 EndPoint3", $"{(short)JobStatus.Completed} SleepActivity2 EndPoint3" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
+        }
 
         /// <summary>
         /// The automatic steps, locked through the SDK activity service as 008's PerformAutoActivitiesWorker locks them, each
@@ -167,17 +188,6 @@ namespace Tests.CoreWorker
                 var thread = new AutoActivityThread("Default");
                 thread.SetData(new AutoActivityInfo(activity), null, null);
                 thread.Run();
-            }
-        }
-
-        /// <summary>The evaluations the completions queued, run through 007 as the worker's job thread runs them.</summary>
-        private void Evaluate()
-        {
-            foreach (var task in this.store["WORKER_TASK"].Where(t => (WorkerTaskType)Convert.ToInt32(t["TASK_TYPE"]) == WorkerTaskType.EvaluateJobTask).ToList())
-            {
-                var evaluation = new JobEvaluationInput();
-                evaluation.Deserialize((string)task["DATA_XML"]);
-                new JobService().EvaluateAndProcessJob(Session, evaluation);
             }
         }
 
