@@ -82,7 +82,7 @@ namespace Galtarix.DORDALIX.Destinations.TaldeRo
         public IEnumerable<Shortcut> GetShortcutsOrderByName(bool forUser, IList<string> forms, IEnumerable<string> categoryPath)
         {
             var session = TaldeRoServiceHelper.GetSession(Context.UserID);
-            var filter = new FormFilter { CategoryIdentity = LastCategory(categoryPath), ApplyRuntimeSecurity = forUser, ResourceIdentity = new ResourceIdentity { Id = session.ResourceId } };
+            var filter = new FormFilter { CategoryIdentity = LastCategory(categoryPath), ApplyRuntimeSecurity = forUser, ResourceIdentity = new ResourceIdentity { Id = forUser ? session.ResourceId : DalsaTix.Core.Model.GlobalSettings.SystemResourceId } };
             return new FormService().GetForms(session.SessionId, filter)
                 .Where(f => forms == null || forms.Count == 0 || forms.Contains(f.FormIdentity.Id, StringComparer.OrdinalIgnoreCase))
                 .Select(f => new Shortcut { GlobalID = new Guid(f.FormIdentity.Id), Name = f.FormIdentity.Name, DisplayName = f.FormIdentity.Name })
