@@ -153,6 +153,34 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void TheAdministratorAndAUserWithFullControlUnlockWhatTheyLockedAndAUserWithoutRightsIsRefused()
+        {
+            var flow = new ProcessIdentity { Id = "F2B2C3D4E5F60718293A4B5C6D7E8F90", Version = 1 };
+            this.store["BUSINESS_PROCESS"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(flow.Id), ["VERSION"] = 1.0m, ["PROCESS_TYPE"] = (short)ProcessType.BusinessProcess, ["LOCKED_BY"] = DBNull.Value });
+            foreach (var access in new[] { AccessType.Update, AccessType.Read, AccessType.MaintenanceAccess })
+            {
+                this.store["ACCESS_TOKEN"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["OWNER_ID"] = BinaryConverter.ConvertStringToByte(flow.Id), ["VERSION"] = 1.0m, ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(Ann), ["ACCESS_TYPE"] = (short)access, ["PERMISSION_TYPE"] = (short)PermissionType.FullControl });
+            }
+
+            Func<object> lockedBy = () => Assert.Single(this.store["BUSINESS_PROCESS"])["LOCKED_BY"];
+            this.Run(() =>
+            {
+                this.AddUsers();
+                new SecurityService().AddACLData(SystemSession, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = PermissionType.FullControl }, new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Bob }, AccessType = PermissionType.FullControl } }, (short)AclType.Process);
+                foreach (var user in new[] { Tuple.Create("administrator", Administrator), Tuple.Create("ann", Ann) })
+                {
+                    string session = this.LogOn(user.Item1);
+                    new ProcessService().LockProcess(session, flow);
+                    Assert.Equal("EUSH_OBJ_CHG_PERM_ERROR", Fault(() => new ProcessService().UnlockProcess(this.LogOn("bob"), flow, new ResourceIdentity { Id = Bob })));
+                    Assert.Equal(user.Item2, BinaryConverter.ConvertByteToString((byte[])lockedBy()));
+
+                    new ProcessService().UnlockProcess(session, flow, new ResourceIdentity { Id = user.Item2 });
+                    Assert.Equal(DBNull.Value, lockedBy());
+                }
+            });
+        }
+
+        [Fact]
         public void TwoSavedDocumentGroupsAreListedAndOneOpenedForEditing()
         {
             this.Run(() =>

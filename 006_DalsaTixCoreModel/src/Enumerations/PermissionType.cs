@@ -42,7 +42,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ALLOW_ACCESS = Allow,
         [EnumMember]
-        All = 8,
+        All = FullControl,
         [EnumMember]
         Allow = FullControl,
         [EnumMember]
@@ -90,7 +90,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BrowseContent = 32,
         [EnumMember]
-        Change = 33,
+        Change = ReadWrite,
         [EnumMember]
         CheckedOut = FullControl,
         [EnumMember]
@@ -106,7 +106,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Default = 40,
         [EnumMember]
-        Delete = 41,
+        Delete = FullControl,
         [EnumMember]
         Designer = 42,
         [EnumMember]
