@@ -32,6 +32,7 @@ using static Tests.Common.RecordingDatabase;
 using ActivityService = DalsaTix.Core.Services.ActivityService;
 using ChangeContainer = Galtarix.CEBPM.ThinClient.DocumentServices.ChangeContainer;
 using DocumentType = DalsaTix.Core.Model.Capture.DocumentType;
+using FolderType = DalsaTix.Core.Model.Capture.FolderType;
 using DsField = Galtarix.CEBPM.ThinClient.DocumentServices.Field;
 using DsFieldIdentity = Galtarix.CEBPM.ThinClient.DocumentServices.FieldIdentity;
 
@@ -42,8 +43,8 @@ namespace Tests.CoreServices
     /// UserService, on the 017/054 repositories over the recording database (JobLifecycleTests' store keeps the job of
     /// "Flow", its Validation activity 2 with the input folder variable BATCH, the document type Invoice of the group
     /// Invoices, the administrator's ACL entries and the worker tasks) and the document services on the in-memory
-    /// document store: the job's capture folder holds two Invoices of two pages each (text field Vendor, number field
-    /// Total), the second classified with no confidence. The core services the runtime asks over WCF (activity, security
+    /// document store: the job's capture folder, a Claim (its type read from the recording database), holds two Invoices
+    /// of two pages each (text field Vendor, number field Total), the second classified with no confidence. The core services the runtime asks over WCF (activity, security
     /// and process services) answer at the listener through 007's own services. The client names its batch in each
     /// request's BatchId header (CaptureContextData).
     /// </summary>
@@ -57,6 +58,8 @@ namespace Tests.CoreServices
         private const string Vendor = "6F1C0000000000000000000000000002";
         private const string Total = "6F1C0000000000000000000000000003";
         private const string Invoices = "6F1C0000000000000000000000000004";
+        private const string ClaimType = "6F1C0000000000000000000000000005";
+        private const string Amount = "6F1C0000000000000000000000000006";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private const string StoredSettings = "<ServerSettingsServerEntity><ServerSettingsServerEntity><UseSecurityKeyForResourcePasswords>true</UseSecurityKeyForResourcePasswords><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>";
 
@@ -73,6 +76,24 @@ namespace Tests.CoreServices
                     {
                         new CaptureField { Identity = new FieldIdentity { Id = Vendor, Name = "Vendor" }, Name = "Vendor", FieldType = CaptureFieldType.Text },
                         new CaptureField { Identity = new FieldIdentity { Id = Total, Name = "Total" }, Name = "Total", FieldType = CaptureFieldType.Number },
+                    },
+                },
+            },
+        });
+
+        /// <summary>The folder type Claim as the designer saves it (number field Amount, text field ClaimNo), open to the administrator.</summary>
+        private static readonly string ClaimXml = XmlConverter.ConvertToXml(new FolderType
+        {
+            Identity = new FolderTypeIdentity { Id = ClaimType, Name = "Claim", Version = 1 },
+            FieldGroups = new FieldGroupCollection
+            {
+                new FieldGroup
+                {
+                    ResourceACL = new ResourceIdentityCollection { new ResourceIdentity { Id = Admin } },
+                    Fields = new CaptureFieldCollection
+                    {
+                        new CaptureField { Identity = new FieldIdentity { Id = Amount, Name = "Amount" }, Name = "Amount", FieldType = CaptureFieldType.Number },
+                        new CaptureField { Identity = new FieldIdentity { Id = "6F1C0000000000000000000000000007", Name = "ClaimNo" }, Name = "ClaimNo", FieldType = CaptureFieldType.Text },
                     },
                 },
             },
@@ -95,6 +116,7 @@ namespace Tests.CoreServices
             RepositoryCache.ConfigureRepository("-", TestRepository.ConfigPath, "Memory");
             documents = RepositoryCache.OpenConfiguredRepository("-", "tests");
             folder = documents.CreateRootFolder();
+            folder.SetFolderTypeFromXml(ClaimXml);
             for (int i = 0; i < 2; i++)
             {
                 IDocument document = folder.CreateDocument();
@@ -279,10 +301,32 @@ namespace Tests.CoreServices
             Assert.Equal(folder.Id, Load().Folder.Id);
         }
 
-        /// <summary>The administrator's ACL entries for capture documents and classification; the job's capture folder.</summary>
+        /// <summary>A Claim's number field changed by the type's field id and its text field by its name through 007's CaptureDocumentService.UpdateFolderFieldValues read back with their new values.</summary>
+        [Fact]
+        public void UpdateFolderFieldValuesChangesATypedFoldersFields()
+        {
+            var claim = new CaptureObject { FolderId = CaptureDocuments().Id };
+
+            new CaptureDocumentService().UpdateFolderFieldValues(session, null, claim, new RuntimeFieldCollection { new RuntimeField(Amount) { Value = 15.5 }, new RuntimeField { Name = "ClaimNo", Value = "CL-1" } }, null, null);
+
+            Assert.Equal(new object[] { 15.5, "CL-1" }, new CaptureDocumentService().GetFolderFieldValues(session, null, claim, new RuntimeFieldIdentityCollection { new RuntimeFieldIdentity(Amount), new RuntimeFieldIdentity { Name = "ClaimNo" } }, null, null).Select(v => v.Value));
+        }
+
+        /// <summary>A folder change refused for a bad value leaves the folder unlocked: its job's batch is loaded after it.</summary>
+        [Fact]
+        public void AFolderChangeRefusedForABadValueLeavesTheBatchLoadable()
+        {
+            var claim = new CaptureObject { FolderId = CaptureDocuments().Id };
+
+            Assert.Throws<FaultException<CustomExceptionDetail>>(() => new CaptureDocumentService().UpdateFolderFieldValues(session, null, claim, new RuntimeFieldCollection { new RuntimeField(Amount) { Value = "abc" } }, null, null));
+
+            Assert.Equal(folder.Id, Load().Folder.Id);
+        }
+
+        /// <summary>The administrator's ACL entries for capture documents, classification and capture changes; the job's capture folder.</summary>
         private IRootFolder CaptureDocuments()
         {
-            foreach (AclType acl in new[] { AclType.CaptureDocument, AclType.DocumentClassification })
+            foreach (AclType acl in new[] { AclType.CaptureDocument, AclType.DocumentClassification, AclType.CaptureModify })
             {
                 Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)PermissionType.FullControl);
             }
@@ -338,6 +382,12 @@ namespace Tests.CoreServices
             byte[] admin = BinaryConverter.ConvertStringToByte(Admin);
             string id = command.Parameters.Contains("@SessionId") ? BinaryConverter.ConvertByteToString((byte[])command.Parameters["@SessionId"].Value) : null;
             bool open = id != null && sessions.ContainsKey(id);
+            if (sql.Contains("LEFT JOIN CAPTURE_FOLDER_TYPE F"))
+            {
+                // A root folder type's version joined with its object and the users that changed and locked it: Claim's.
+                return ((byte[])command.Parameters["@RootFolderId"].Value).SequenceEqual(BinaryConverter.ConvertStringToByte(ClaimType)) ? Row("Claim", (short)CaptureItemStatus.Released, ClaimXml, new byte[16], DateTime.Now, admin, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, "admin", (short)ResourceType.User) : new DataTable();
+            }
+
             if (sql.Contains("[DATA_XML]"))
             {
                 command.CommandText = command.CommandText.Replace("[", string.Empty).Replace("]", string.Empty);

@@ -445,6 +445,13 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
         public IFolderInfo GetFolderInformation(string folderId)
         {
+            if (InMemory)
+            {
+                // Not reopened (that gives the shared folder, which a caller may hold locked, a read-only context).
+                Touch();
+                return WrapFolder(FindInMemory<FolderEntity>(ParseId(folderId, "folderId")));
+            }
+
             return GetFolderById(folderId);
         }
 

@@ -690,6 +690,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api
                         wasException = true;
                         LogTool.LogExceptionError(e);
 
+                        // As in RunDocumentAction: only the save releases the lock that the load took.
+                        if (RequiresLock && Accessor is DataLayerAccessor)
+                        {
+                            Accessor.GetRepository().UnlockFolder(folder);
+                        }
+
                         if (ErrorHandling != null)
                             ExceptionHandler.HandleGenericException(e, ErrorHandling.ErrorCode);
                         else
