@@ -2680,7 +2680,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 SessionValidator.Validate(ref sessionId);
-                return new DalsaTix.Core.CalculationNode.CalculationNodeExecutor().ExecuteCalculationNode(calculationNode, true);
+                return new DalsaTix.Core.CalculationNode.CalculationNodeExecutor().ExecuteCalculationNode(calculationNode, false);
             }
             catch (System.Exception ex)
             {

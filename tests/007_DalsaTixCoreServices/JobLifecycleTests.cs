@@ -366,6 +366,30 @@ namespace Tests.CoreServices
                     return Project(Split(output.Groups[1].Value), changed);
                 }
 
+                Match union = Regex.Match(Masked(sql), @"\sUNION\s+ALL\s", RegexOptions.IgnoreCase);
+                if (union.Success)
+                {
+                    // UNION ALL: the first SELECT's rows, then the next's (a table the store lacks holds none).
+                    string text = command.CommandText;
+                    try
+                    {
+                        command.CommandText = sql.Substring(0, union.Index);
+                        DataTable first = this.Read(command);
+                        command.CommandText = sql.Substring(union.Index + union.Length);
+                        DataTable rest = this.TableOf(command) != null ? this.Read(command) : new DataTable();
+                        foreach (DataRow row in first.Columns.Count == 0 ? new DataRow[0] : rest.Rows.Cast<DataRow>().ToArray())
+                        {
+                            first.Rows.Add(row.ItemArray);
+                        }
+
+                        return first.Columns.Count == 0 ? rest : first;
+                    }
+                    finally
+                    {
+                        command.CommandText = text;
+                    }
+                }
+
                 Group list = Regex.Match(Masked(sql), @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1];
                 string[] columns = Split(sql.Substring(list.Index, list.Length));
                 var matched = this.From(command, sql).Where(r => Matches(command, r, Where(sql))).ToList();

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml.Linq;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
@@ -222,6 +223,48 @@ namespace Tests.CoreWorker
             Assert.Equal(new[] { "alice@example.test", "bob@example.test" }, mails);
         }
 
+        [Fact]
+        public void AnExpressionNodeSetsItsOutputFromItsInputsAndEachJobReachesItsEnd()
+        {
+            this.Run(() =>
+            {
+                // start 1 -> the designer's expression node 2 (SDK ServerService.ExecuteCalculationNode: TOTAL = AMOUNT * 2) -> end 3.
+                Process process = PackageExportImportTests.Map(this.grade, "Sum", NodeType.StartPoint, NodeType.DotNetActivity, NodeType.EndPoint);
+                foreach (string id in new[] { "AMOUNT", "TOTAL" })
+                {
+                    process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = id }, VariableType = VariableType.Double, Value = 0d });
+                }
+
+                process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = "SPP_SYSTEM_SESSION_ID" }, VariableType = VariableType.Custom });
+                process.Data.InputVariables.Add(new VariableIdentity { Id = "AMOUNT" });
+                var step = new DotNetActivity(process.ProcessSummary, true, false) { Identity = process.Nodes[1].Identity, MobileFriendly = true };
+                process.Nodes[1] = step;
+                foreach (string id in new[] { "SPP_SYSTEM_SESSION_ID", "TOTAL", "AMOUNT" })
+                {
+                    step.InputVariables.Add(new Variable { Identity = new VariableIdentity { Id = id }, VariableType = id == "SPP_SYSTEM_SESSION_ID" ? VariableType.String : VariableType.Double });
+                }
+
+                var row = new DalsaTix.Core.Model.BusinessRules.DecisionTableCondition();
+                row.ConditionOutputs.Add(new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput { Name = "TOTAL", Value = "0" });
+                DalsaTix.Core.CalculationNode.CalculationNodeParameterXmlGenerator.GenerateParameterMapXmlForExpressionNode(process, row, step, 1);
+                // The script as the designer's expression editor writes it: the rule, with the variables it reads.
+                var rule = new Rule { Script = "¬AMOUNT¬ * 2", RuleType = RuleEditorType.Expression };
+                rule.RuleInputs.Add(new RuleInput { Id = "AMOUNT", VariableType = VariableType.Double });
+                var map = XDocument.Parse(step.ParamsMappingXML);
+                map.Descendants("member").Single(m => (string)m.Attribute("name") == "Script").SetAttributeValue("value", rule.ConvertToXml());
+                step.ParamsMappingXML = map.ToString(SaveOptions.DisableFormatting);
+                PackageExportImportTests.Release(Session, process, 1, 2, 2, 3);
+                foreach (double amount in new[] { 1500, 7.5 })
+                {
+                    new JobService().CreateJob(Session, new ProcessIdentity { Id = this.grade, Version = 1 }, new ProcessInitialization { InputVariables = new JobVariableCollection { new JobVariable("AMOUNT", VariableType.Double, amount) } }, DataFormat.Default);
+                }
+
+                PerformAutomaticSteps();
+            });
+
+            Assert.Equal(new[] { $"{(short)JobStatus.Completed} DotNetActivity2 EndPoint3 3000", $"{(short)JobStatus.Completed} DotNetActivity2 EndPoint3 15" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job)) + " " + this.store["VARIABLE"].Single(v => ((byte[])v["OWNER_ID"]).SequenceEqual((byte[])job["JOB_ID"]) && (string)v["VAR_ID"] == "TOTAL")["VAR_VALUE"]));
+        }
+
         /// <summary>A local SMTP server on the listener: the recipients of each mail it receives.</summary>
         private static List<string> ServeSmtp(TcpListener server)
         {
@@ -304,7 +347,7 @@ namespace Tests.CoreWorker
         /// </summary>
         private void Run(Action action)
         {
-            using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" }).On("GetServerSettings", a => this.settings).On("GetReferences", a => new ServerService().GetReferences((string)a[0], (bool)a[1]))
+            using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" }).On("GetServerSettings", a => this.settings).On("GetReferences", a => new ServerService().GetReferences((string)a[0], (bool)a[1])).On("ExecuteCalculationNode", a => new ServerService().ExecuteCalculationNode((string)a[0], (DalsaTix.Core.Model.Calculations.CalculationNode)a[1]))
                 .Host<IJobService>("JobService").On("EvaluateAndProcessJob", a => { new JobService().EvaluateAndProcessJob((string)a[0], (JobEvaluationInput)a[1]); return null; })
                 .Host<IActivityService>("ActivityService")
                 .On("LockActivities", a => new ActivityService().LockActivities((string)a[0], (LockActivitiesFilter)a[1]))
@@ -318,8 +361,10 @@ namespace Tests.CoreWorker
             using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IActivityService>("ActivityService")
                 .On("LockActivities", a => new Agility.Sdk.Services.ActivityService().LockActivities((string)a[0], (Agility.Sdk.Model.Activities.LockActivitiesFilter)a[1]))
                 .On("TakeActivity", a => new Agility.Sdk.Services.ActivityService().TakeActivity((string)a[0], (Agility.Sdk.Model.Activities.JobActivityIdentity)a[1]))
+                .On("CompleteActivity", a => { new Agility.Sdk.Services.ActivityService().CompleteActivity((string)a[0], (Agility.Sdk.Model.Activities.JobActivityIdentity)a[1], (Agility.Sdk.Model.Activities.JobActivityOutput)a[2]); return null; })
                 .Host<Agility.Sdk.Model.Interfaces.Services.IServerService>("ServerService")
-                .On("SendEmail3", a => { new Agility.Sdk.Services.ServerService().SendEmail3((string)a[0], (Agility.Sdk.Model.Email.EmailInfo3)a[1], (string)a[2], (Agility.Sdk.Model.Variables.InputVariableCollection)a[3]); return null; }))
+                .On("SendEmail3", a => { new Agility.Sdk.Services.ServerService().SendEmail3((string)a[0], (Agility.Sdk.Model.Email.EmailInfo3)a[1], (string)a[2], (Agility.Sdk.Model.Variables.InputVariableCollection)a[3]); return null; })
+                .On("ExecuteCalculationNode", a => new Agility.Sdk.Services.ServerService().ExecuteCalculationNode((string)a[0], (Agility.Sdk.Model.Calculations.CalculationNode)a[1])))
             using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
             {
                 action();

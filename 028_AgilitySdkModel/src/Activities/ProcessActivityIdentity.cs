@@ -48,11 +48,12 @@ namespace Agility.Sdk.Model.Activities
         public string SkinId { get; set; }
 
         /// <summary>
-        /// Gets the process of the activity, built from ProcessId, ProcessName and Version.
+        /// Gets or sets the process of the activity, read from and written to ProcessId, ProcessName and Version.
         /// </summary>
         public Agility.Sdk.Model.Processes.ProcessIdentity ProcessIdentity
         {
             get { return new Agility.Sdk.Model.Processes.ProcessIdentity { Id = ProcessId, Name = ProcessName, Version = Version }; }
+            set { ProcessId = value.Id; ProcessName = value.Name; Version = value.Version; }
         }
 
         /// <summary>
