@@ -45,6 +45,8 @@ namespace DalsaTix.Core.Services
             try
             {
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                // A simulation completes the activity as the simulated resource that took it (SimulationService.SysActivityComplete).
+                if (!string.IsNullOrEmpty(jobActivityIdentity.PerformingResourceId)) resourceIdentity = new ResourceIdentity { Id = jobActivityIdentity.PerformingResourceId };
                 this.InternalCompleteActivityAndProgress(resourceIdentity, jobActivityIdentity, jobActivityOutput, dataFormat);
             }
             catch (Exception ex)
@@ -80,6 +82,8 @@ namespace DalsaTix.Core.Services
             LiveActivitySummary liveActivitySummary = activityReader.GetLiveActivitySummaryForResource(jobActivityIdentity, resourceIdentity);
 
             Job job = new Job(jobSummary);
+            // A simulated job's next activities name its simulation, as its first ones do (JobProcessor.SetupLiveActivities).
+            if (!string.IsNullOrEmpty(jobActivityIdentity.SimulationId)) job.SimInfo = new Model.Simulation.SimulationData { SimulationId = jobActivityIdentity.SimulationId, SimulationTime = jobActivityIdentity.SimulationTime, SimulationUseBusCal = jobActivityIdentity.SimulationUseBusCal };
             job.Creator = resourceIdentity;
             job.ResourceIdentity = new ResourceIdentity();
             job.ResourceIdentity.Id = resourceIdentity.Id;

@@ -434,11 +434,12 @@ namespace DalsaTix.Repository.SqlCommon
                 string sqlQuery = @"INSERT INTO LIVE_ACTIVITY_RESOURCE (JOB_ID,EMBEDDED_PROCESS_COUNT,NODE_ID,
                              RESOURCE_ID,SERVER_ID,SUB_NODE_ID,STATUS,ASSIGNED_RESOURCE_ID {0}) VALUES (@JobId,@Epc,@NodeId,@ResourceId,
                              @ServerId,@SubJobNodeId,@Status,@assignedResourceId {1})";
-                var processAttrCol = string.Empty;
-                var processAttrVal = string.Empty;
+                // A simulated job's row names its simulation (SIM_ID), by which the simulation's
+                // clean-up deletes it; any other job's row lists only the fixed columns.
+                bool simulated = !string.IsNullOrEmpty(jobActivity.SimulationId);
+                var processAttrCol = new SqlGenerators.ActivitySqlGenerator().GetSimulationIdColumnName(simulated);
+                var processAttrVal = new SqlGenerators.ActivitySqlGenerator().GetSimulationIdVariableName(simulated);
 
-                // Both optional column fragments are empty, so the formatted statement only lists
-                // the fixed columns.
                 sqlQuery = string.Format(CultureInfo.InvariantCulture, sqlQuery, processAttrCol, processAttrVal);
 
                 var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
@@ -469,6 +470,11 @@ namespace DalsaTix.Repository.SqlCommon
                 else
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.NoResourceAssignedForTask, null);
+                }
+
+                if (simulated)
+                {
+                    databaseAccessor.AddInParameter(databaseCommand, "@SimulationId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobActivity.SimulationId));
                 }
 
                 databaseAccessor.ExecuteNonQuery(databaseCommand);

@@ -54,6 +54,9 @@ public void HistoryAddItemToDB(JobHistory jobHistory)
 	try
 	{
 		DatabaseAccessor db = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.SqlServer);
+		// A simulated job's row names its simulation (SIM_ID), by which the simulation's clean-up deletes it.
+		bool simulated = !string.IsNullOrEmpty(jobHistory.SimulationId);
+		var activitySqlGenerator = new SqlGenerators.ActivitySqlGenerator();
 
 		// Due dates are inserted only when both are set. Otherwise the second statement leaves
 		// DUE_DATE and MONITORING_DUE_DATE out of the column list, so those columns get their
@@ -63,17 +66,17 @@ public void HistoryAddItemToDB(JobHistory jobHistory)
 			jobHistory.MonitoringDueDate != null)
 		{
 			
-			sqlStatement.Append(@"Insert into JOB_HISTORY 
+			sqlStatement.AppendFormat(@"Insert into JOB_HISTORY 
 				         (NODE_ID,EMBEDDED_PROCESS_COUNT, NODE_NAME,RESOURCE_ID,SET_TIME,JOB_ID,PROCESS_ID,VERSION,PERFORMED,OVERRUN,
 				         COST,TIME_SPENT_IN_SECONDS,WORKING_TIME_SPENT_IN_SECONDS,NODE_ID_AFTER_DECISION, OVERRUN_EXCEPTION, 
 				         SET_TIME_MILLISECS, MACHINE_ID,DUE_DATE,MONITORING_DUE_DATE, DEPENDENCY_INCLUDE, PERF_RES_INCLUDE, 
 				         USE_ADV_WORKFLOW_RULES, SUB_JOB_ID, STARTED_SUB_JOB_ID, TIME_PENDING_IN_SECS, TARGET_TIME_IN_SECONDS, 
-                         WORKING_TIME_PENDING_IN_SECS, PROCESS_NAME, EXPECTED_COST, ACTIVITY_TYPE,DESIGN_TIME_TYPE, AUTOMATIC, DOCUMENT_COUNT, PAGE_COUNT, COMPLETED_BY_DA, TARGET_PROCESS_ID)
+                         WORKING_TIME_PENDING_IN_SECS, PROCESS_NAME, EXPECTED_COST, ACTIVITY_TYPE,DESIGN_TIME_TYPE, AUTOMATIC, DOCUMENT_COUNT, PAGE_COUNT, COMPLETED_BY_DA, TARGET_PROCESS_ID{0})
                          Values (@NODE_ID,@EMBEDDED_PROCESS_COUNT, @NODE_NAME,@RESOURCE_ID,@SET_TIME,@JOB_ID,@PROCESS_ID,@VERSION,@PERFORMED,@OVERRUN,
 				         @COST,@TIME_SPENT_IN_SECONDS,@WORKING_TIME_SPENT_IN_SECONDS,@NODE_ID_AFTER_DECISION, @OVERRUN_EXCEPTION, 
 				         @SET_TIME_MILLISECS, @MACHINE_ID,@DUE_DATE,@MONITORING_DUE_DATE, @DEPENDENCY_INCLUDE, @PERF_RES_INCLUDE, 
 				         @USE_ADV_WORKFLOW_RULES, @SUB_JOB_ID, @STARTED_SUB_JOB_ID, @TIME_PENDING_IN_SECS, @TARGET_TIME_IN_SECONDS, 
-				         @WORKING_TIME_PENDING_IN_SECS, @PROCESS_NAME, @EXPECTED_COST, @ACTIVITY_TYPE, @DESIGN_TIME_TYPE, @Automatic, @DocumentCount, @PageCount,@CompletedByDA,@targetProcessId)" );
+				         @WORKING_TIME_PENDING_IN_SECS, @PROCESS_NAME, @EXPECTED_COST, @ACTIVITY_TYPE, @DESIGN_TIME_TYPE, @Automatic, @DocumentCount, @PageCount,@CompletedByDA,@targetProcessId{1})", activitySqlGenerator.GetSimulationIdColumnName(simulated), activitySqlGenerator.GetSimulationIdVariableName(simulated));
 			
 
 			dbCommand = db.GetSqlStringCommand(sqlStatement.ToString());
@@ -134,17 +137,17 @@ public void HistoryAddItemToDB(JobHistory jobHistory)
 		}
 		else
 		{
-			sqlStatement.Append(@"Insert into JOB_HISTORY 
+			sqlStatement.AppendFormat(@"Insert into JOB_HISTORY 
 				      (NODE_ID,EMBEDDED_PROCESS_COUNT,	NODE_NAME,RESOURCE_ID,SET_TIME,JOB_ID,PROCESS_ID,VERSION,PERFORMED,	OVERRUN,
 				      COST,	TIME_SPENT_IN_SECONDS, WORKING_TIME_SPENT_IN_SECONDS, NODE_ID_AFTER_DECISION, OVERRUN_EXCEPTION, 
 				      SET_TIME_MILLISECS, MACHINE_ID, DEPENDENCY_INCLUDE, PERF_RES_INCLUDE, USE_ADV_WORKFLOW_RULES, SUB_JOB_ID, 
 				      STARTED_SUB_JOB_ID, TIME_PENDING_IN_SECS, TARGET_TIME_IN_SECONDS, WORKING_TIME_PENDING_IN_SECS, PROCESS_NAME, EXPECTED_COST,
-                      ACTIVITY_TYPE,DESIGN_TIME_TYPE, AUTOMATIC, DOCUMENT_COUNT, PAGE_COUNT, COMPLETED_BY_DA, TARGET_PROCESS_ID) 
+                      ACTIVITY_TYPE,DESIGN_TIME_TYPE, AUTOMATIC, DOCUMENT_COUNT, PAGE_COUNT, COMPLETED_BY_DA, TARGET_PROCESS_ID{0}) 
                       Values(@NODE_ID,@EMBEDDED_PROCESS_COUNT,@NODE_NAME,@RESOURCE_ID,@SET_TIME,@JOB_ID,@PROCESS_ID,@VERSION,@PERFORMED,@OVERRUN,
 				      @COST,@TIME_SPENT_IN_SECONDS, @WORKING_TIME_SPENT_IN_SECONDS, @NODE_ID_AFTER_DECISION, @OVERRUN_EXCEPTION, 
 				      @SET_TIME_MILLISECS, @MACHINE_ID, @DEPENDENCY_INCLUDE, @PERF_RES_INCLUDE, @USE_ADV_WORKFLOW_RULES, @SUB_JOB_ID, 
 				      @STARTED_SUB_JOB_ID, @TIME_PENDING_IN_SECS, @TARGET_TIME_IN_SECONDS, @WORKING_TIME_PENDING_IN_SECS, @PROCESS_NAME, @EXPECTED_COST, @ACTIVITY_TYPE,@DESIGN_TIME_TYPE, 
-                      @Automatic, @DocumentCount, @PageCount, @CompletedByDA, @targetProcessId)");
+                      @Automatic, @DocumentCount, @PageCount, @CompletedByDA, @targetProcessId{1})", activitySqlGenerator.GetSimulationIdColumnName(simulated), activitySqlGenerator.GetSimulationIdVariableName(simulated));
 
 			dbCommand = db.GetSqlStringCommand(sqlStatement.ToString());
 
@@ -209,6 +212,11 @@ public void HistoryAddItemToDB(JobHistory jobHistory)
 		// raised no exception.
 		if(dbCommand != null)
 		{
+			if (simulated)
+			{
+				db.AddInParameter(dbCommand, "@SimulationId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobHistory.SimulationId));
+			}
+
 			db.ExecuteNonQuery(dbCommand);
 		}
 	}

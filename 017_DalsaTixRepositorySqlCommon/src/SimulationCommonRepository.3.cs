@@ -445,8 +445,8 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 DatabaseAccessor databaseAccessor2 = new DatabaseAccessor(SimulatorDBConnectionString, DatabaseType.SimulatorDB);
-                // Completed means the status is Closed and the job started in the simulation
-                // window, so closed jobs that began before the start time are left out.
+                // Completed means the status is Completed and the job started in the simulation
+                // window, so completed jobs that began before the start time are left out.
                 string sqlStatement2 = @"SELECT COUNT(JOB_ID) FROM JOB WHERE START_TIME >= @StartTime 
 					                      AND SIM_ID = @SimId
 					                      AND JOB_STATUS = @JobStatus AND PROCESS_ID = @ProcessId";
@@ -454,7 +454,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand databaseCommand2 = databaseAccessor2.GetSqlStringCommand(sqlStatement2);
                 databaseAccessor2.AddInParameter(databaseCommand2, "@SimId", DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
                 databaseAccessor2.AddInParameter(databaseCommand2, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processId));
-                databaseAccessor2.AddInParameter(databaseCommand2, "@JobStatus", DbType.Int16, (short)Tracking.JobStatus.Closed);
+                databaseAccessor2.AddInParameter(databaseCommand2, "@JobStatus", DbType.Int16, (short)Tracking.JobStatus.Completed);
                 databaseAccessor2.AddInParameter(databaseCommand2, "@StartTime", DbType.DateTime, simulationStartTime);
 
                 using (DatabaseReader reader2 = databaseAccessor2.ExecuteReader(databaseCommand2))
@@ -470,8 +470,8 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 DatabaseAccessor databaseAccessor5 = new DatabaseAccessor(SimulatorDBConnectionString, DatabaseType.SimulatorDB);
-                // This count has no start-time filter, so it includes every closed job of the
-                // process. It is always at least numberOfJobsCompleted; for example, 7 closed jobs
+                // This count has no start-time filter, so it includes every completed job of the
+                // process. It is always at least numberOfJobsCompleted; for example, 7 completed jobs
                 // with 2 started early give 7 here and 5 above.
                 string sqlStatement5 = @"SELECT COUNT(JOB_ID) FROM JOB WHERE SIM_ID = @SimId
 					                      AND JOB_STATUS = @JobStatus AND PROCESS_ID = @ProcessId";
@@ -479,7 +479,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand databaseCommand5 = databaseAccessor5.GetSqlStringCommand(sqlStatement5);
                 databaseAccessor5.AddInParameter(databaseCommand5, "@SimId", DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
                 databaseAccessor5.AddInParameter(databaseCommand5, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processId));
-                databaseAccessor5.AddInParameter(databaseCommand5, "@JobStatus", DbType.Int16, (short)Tracking.JobStatus.Closed);
+                databaseAccessor5.AddInParameter(databaseCommand5, "@JobStatus", DbType.Int16, (short)Tracking.JobStatus.Completed);
 
                 using (DatabaseReader reader2 = databaseAccessor5.ExecuteReader(databaseCommand5))
                 {
@@ -521,7 +521,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 DatabaseAccessor databaseAccessor4 = new DatabaseAccessor(SimulatorDBConnectionString, DatabaseType.SimulatorDB);
-                // Cost and working time are summed over every history row of each matching closed
+                // Cost and working time are summed over every history row of each matching completed
                 // job. A job with three history rows adds all three rows. The time total is in
                 // seconds.
                 string sqlStatement4 = @"SELECT SUM(JOB_HISTORY.COST), SUM(JOB_HISTORY.WORKING_TIME_SPENT_IN_SECONDS) 
@@ -534,7 +534,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor4.AddInParameter(databaseCommand4, "@SimId", DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
                 databaseAccessor4.AddInParameter(databaseCommand4, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processId));
                 databaseAccessor4.AddInParameter(databaseCommand4, "@StartTime", DbType.DateTime, simulationStartTime);
-                databaseAccessor4.AddInParameter(databaseCommand4, "@JobStatus", DbType.Int16, (short)Tracking.JobStatus.Closed);
+                databaseAccessor4.AddInParameter(databaseCommand4, "@JobStatus", DbType.Int16, (short)Tracking.JobStatus.Completed);
 
                 using (DatabaseReader reader4 = databaseAccessor4.ExecuteReader(databaseCommand4))
                 {

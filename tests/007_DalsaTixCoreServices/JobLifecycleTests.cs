@@ -369,7 +369,7 @@ namespace Tests.CoreServices
                 Group list = Regex.Match(Masked(sql), @"SELECT\s+(?:DISTINCT\s+)?(?:TOP\s+\d+\s+)?(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1];
                 string[] columns = Split(sql.Substring(list.Index, list.Length));
                 var matched = this.From(command, sql).Where(r => Matches(command, r, Where(sql))).ToList();
-                if (columns.All(c => Regex.IsMatch(c, @"^(SUM|MAX|MIN|COUNT)\s*\(", RegexOptions.IgnoreCase)) && !Regex.IsMatch(sql, @"\sGROUP\s+BY\s", RegexOptions.IgnoreCase))
+                if (columns.All(c => Regex.IsMatch(c, @"^(SUM|AVG|MAX|MIN|COUNT)\s*\(", RegexOptions.IgnoreCase)) && !Regex.IsMatch(sql, @"\sGROUP\s+BY\s", RegexOptions.IgnoreCase))
                 {
                     // Aggregates without GROUP BY answer one row, over no rows too (NULL, COUNT 0).
                     return RecordingDatabase.Row(columns.Select(c => Aggregate(c, matched)).ToArray());
@@ -383,7 +383,7 @@ namespace Tests.CoreServices
                     matched = matched.GroupBy(r => string.Join("|", keys.Select(k => Key(r.TryGetValue(k, out object v) ? v : null)))).Select(g =>
                     {
                         var row = new Dictionary<string, object>(g.First(), StringComparer.OrdinalIgnoreCase);
-                        foreach (string aggregate in columns.Where(c => Regex.IsMatch(c, @"^(SUM|MAX|MIN|COUNT)\s*\(", RegexOptions.IgnoreCase)))
+                        foreach (string aggregate in columns.Where(c => Regex.IsMatch(c, @"^(SUM|AVG|MAX|MIN|COUNT)\s*\(", RegexOptions.IgnoreCase)))
                         {
                             row[Regex.Replace(aggregate, @"\s+AS\s+\w+$", string.Empty, RegexOptions.IgnoreCase)] = Aggregate(aggregate, g.ToList());
                         }

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
 using System.Linq;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
@@ -26,19 +29,26 @@ namespace Tests.CoreServices
     {
         private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
         private const string User = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string Reader = "5B0B5B0B5B0B4B0B8B0B5B0B5B0B5B0B";
         private const string Category = "5E3A2B1C0D9F48E7A6B5C4D3E2F10987";
         private readonly JobLifecycleTests flow = new JobLifecycleTests();
         private readonly JobLifecycleTests.Store sims = new JobLifecycleTests.Store("SIMULATION", "SIM_PROCESS", "SIM_PROCESS_WORKLOAD", "SIM_RESOURCE", "SIM_RESOURCE_SCHEDULE", "SIM_RESOURCE_DELEGATION", "SIM_DYN_RESOURCE", "SIM_SERVICE_STANDARD", "SIM_ACTIVATION_PROB", "SIM_INIT_NODE_WORKLOAD",
-            "SIM_RESULTS_SUMMARY", "SIM_RESULTS_PROCESS_MAP", "SIM_RESULTS_ASSOCIATED_MAP", "SIM_RESULTS_RESOURCE_JOB", "SIM_RESULTS_RESOURCE", "SIM_RESULTS_RESOURCE_ACTIVITY", "SIM_RESULTS_ACTIVITY", "AW_RESOURCE", "NT_RESOURCE", "CATEGORY");
+            "SIM_RESULTS_SUMMARY", "SIM_RESULTS_PROCESS_MAP", "SIM_RESULTS_ASSOCIATED_MAP", "SIM_RESULTS_RESOURCE_JOB", "SIM_RESULTS_RESOURCE", "SIM_RESULTS_RESOURCE_ACTIVITY", "SIM_RESULTS_ACTIVITY", "AW_RESOURCE", "NT_RESOURCE", "CATEGORY", "ACTIVITY_RESOURCE", "LIVE_ACTIVITY_RESOURCE");
 
         public SimulationTests()
         {
             // The server's resource monitor as it is installed: idle after 30 minutes.
             DalsaTix.Core.Model.GlobalSettings.ServerSettings.MonitorSetting = new MonitorSettings { ResourceIdlePeriod = 2, ResourceIdleTime = 30, RaisePriorityTimeInHours = 1 };
             this.sims["CATEGORY"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["CATEGORY_ID"] = BinaryConverter.ConvertStringToByte(Category), ["NAME"] = "Simulations", ["DESCRIPTION"] = string.Empty });
-            // The user who works the simulated jobs, a worker of the server.
-            this.sims["AW_RESOURCE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(User), ["RESOURCE_TYPE"] = (short)ResourceType.Worker, ["SKILL_LEVEL_MAX"] = 10, ["SKILL_LEVEL_MIN"] = 0, ["SECURITY_LEVEL"] = 0, ["RESOURCE_NAME"] = "Ann", ["CHARGE_FIXED_RATE"] = 0.0, ["UNIT_CHARGE_RATE"] = 0.0, ["UNIT_TYPE"] = (short)0, ["SERVER_ID"] = new byte[16], ["MANAGERIAL_LEVEL"] = (short)0, ["LAST_MODIFIED_DATE"] = DateTime.Now });
-            this.sims["NT_RESOURCE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(User), ["NT_NAME"] = @"DOMAIN\ann" });
+            // The users who work the simulated jobs (the session's, and a reader), workers of the server to whom "Review" is
+            // assigned, as the designer assigns it.
+            foreach (var user in new[] { Tuple.Create(User, "Ann"), Tuple.Create(Reader, "Bob") })
+            {
+                byte[] id = BinaryConverter.ConvertStringToByte(user.Item1);
+                this.sims["AW_RESOURCE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = id, ["RESOURCE_TYPE"] = (short)ResourceType.Worker, ["SKILL_LEVEL_MAX"] = 10, ["SKILL_LEVEL_MIN"] = 0, ["SECURITY_LEVEL"] = 0, ["RESOURCE_NAME"] = user.Item2, ["CHARGE_FIXED_RATE"] = 0.0, ["UNIT_CHARGE_RATE"] = 0.0, ["UNIT_TYPE"] = (short)0, ["SERVER_ID"] = new byte[16], ["MANAGERIAL_LEVEL"] = (short)0, ["LAST_MODIFIED_DATE"] = DateTime.Now });
+                this.sims["NT_RESOURCE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = id, ["NT_NAME"] = @"DOMAIN\" + user.Item2 });
+                this.sims["ACTIVITY_RESOURCE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(this.flow.processId), ["VERSION"] = 1.0, ["NODE_ID"] = (short)2, ["USABLE_REQUIRED"] = "U", ["RESOURCE_ID"] = id, ["SEQ_ASSIGN_ORDER"] = (short)0, ["EXCLUDED"] = (short)0, ["SERVER_ID"] = new byte[16] });
+            }
         }
 
         public void Dispose() => this.flow.Dispose();
@@ -69,6 +79,53 @@ namespace Tests.CoreServices
             Assert.Equal("0 0", this.flow.Database["JOB"].Count + " " + this.flow.Database["LIVE_ACTIVITY"].Count);
         }
 
+        [Fact]
+        public void ASimulationsResourceCompletesItsJobsAloneItsResultsCountThemAndItsCleanUpLeavesOnlyTheOrdinaryJobBeside()
+        {
+            var simulation = new Simulation { SimSummary = new SimSummary("Four jobs", string.Empty, Category, Guid.NewGuid().ToString("N").ToUpperInvariant()), Timeframe = new SimTimeframe { DurationInMins = 120 } };
+            simulation.SimSummary.LastModifiedBy.Id = User;
+            var map = new SimProcessMap { Identity = new ProcessIdentity { Id = this.flow.processId, Version = 1, Name = "Flow" } };
+            map.ProcessWorkloads.Add(new SimProcessMapWorkload { ProcessIdentity = map.Identity, NoOfJobsToCreate = 4, NoOfOccurrences = 1 });
+            simulation.Processes.Add(map);
+            simulation.Resources.Add(new SimResource { Identity = new ResourceIdentity { Id = Reader }, Productivity = 80 });
+            SimulationResults results = null;
+            this.Run(() =>
+            {
+                this.flow.CreateJob(); // an ordinary job of "Flow", its "Review" theirs too
+                var service = new SimulationService();
+                service.SaveSimulation(Session, simulation);
+                service.RunSimulation(Session, simulation.SimSummary.Identity, true);
+                results = service.GetSimulationResults(Session, simulation.SimSummary.Identity);
+            });
+
+            // "Review" takes Bob 38 minutes (30 at 80 %), not the session's resource: he completes three jobs in the two hours and
+            // holds the fourth's "Review" at the end.
+            var process = Assert.Single(results.ProcessResults);
+            Assert.Equal("4 3 4 3", results.Summary.NumberOfJobsCreated + " " + results.Summary.NumberOfJobsCompleted + " " + process.TotalJobsCreated + " " + process.TotalJobsCompleted);
+            Assert.Equal("Review 3, Bob 3", string.Join(" ", results.ActivityResults.Select(a => a.Identity.ActivityName + " " + a.NumberOfTimesPerformed)) + ", " + string.Join(" ", results.ResourceResults.Select(r => r.Identity.Name + " " + r.TotalActivitiesPerformed)));
+            // The clean-up leaves only the ordinary job's rows, as they were: active at "Review" (Ann's and Bob's), no history.
+            Assert.Equal($"{(short)JobStatus.Active} 2 0 2", Convert.ToInt16(Assert.Single(this.flow.Database["JOB"])["JOB_STATUS"]) + " " + Convert.ToInt16(Assert.Single(this.flow.Database["LIVE_ACTIVITY"])["NODE_ID"]) + " " + this.flow.Database["JOB_HISTORY"].Count + " " + this.sims["LIVE_ACTIVITY_RESOURCE"].Count);
+        }
+
+        [Fact]
+        public void ASimulationsWorkQueueListsOnlyItsJobsActivityAndTheUsersOwnNoSimulatedJobs()
+        {
+            string simulationId = Guid.NewGuid().ToString("N").ToUpperInvariant();
+            var simulated = new JobActivitySummaryCollection();
+            JobActivitySummaryCollection own = null;
+            string ordinary = null, inSimulation = null;
+            // An ordinary job and one of the simulation, each pending at "Review" for Ann (the session's resource) and Bob.
+            this.Run(() =>
+            {
+                ordinary = new JobService().CreateJob(Session, new ProcessIdentity { Id = this.flow.processId, Version = 1 }, new ProcessInitialization(), DataFormat.Default).Id;
+                inSimulation = new SimulationService().SimCreateNewJob(Session, this.flow.processId, 1, User, simulationId, false, new SimDelegationCollection(), DateTime.Now, 0, this.flow.processId).Id;
+                new SimulationService().SimGetRuntimeWorkqueue(Session, User, 10, simulationId, DateTime.Now, 0, ref simulated);
+                own = new ActivityService().GetWorkQueue(Session, new JobActivityFilter { MaxActivitiesCount = 10 }).JobActivitySummaryCollection;
+            });
+
+            Assert.Equal(inSimulation + ", " + ordinary, Assert.Single(simulated).JobId + ", " + Assert.Single(own).JobId);
+        }
+
         /// <summary>Runs the action on "Flow"'s store with the simulation's tables, and the core's simulation service at hand.</summary>
         private void Run(Action action)
         {
@@ -88,7 +145,7 @@ namespace Tests.CoreServices
             using (var recording = new RecordingDatabase())
             {
                 this.flow.Database.Joined["PROCESS_TYPE"] = (short)DalsaTix.Core.Model.Enumerations.ProcessType.BusinessProcess;
-                recording.Rows = c => this.sims.TableOf(c) != null ? this.sims.Read(c) : this.flow.Database.TableOf(c) != null ? this.flow.Database.Read(c) : this.flow.Answer(c);
+                recording.Rows = this.Read;
                 recording.Changed = c =>
                 {
                     int changed = this.sims.TableOf(c) != null ? this.sims.Write(c) : this.flow.Database.TableOf(c) != null ? this.flow.Database.Write(c) : 1;
@@ -98,6 +155,35 @@ namespace Tests.CoreServices
                 };
                 action();
             }
+        }
+
+        /// <summary>
+        /// The stores' rows; a work queue's query over the live activities, their LIVE_ACTIVITY_RESOURCE rows and their jobs; the server's
+        /// work queue limit; "Review" as the designer leaves it for its resource (not one to allocate: RUNTIME_SETTINGS MobileFriendly),
+        /// 30 minutes' work.
+        /// </summary>
+        private DataTable Read(DbCommand command)
+        {
+            if (command.CommandText.Contains("LIVE_ACTIVITY_RESOURCE.RESOURCE_ID IN"))
+            {
+                var joined = new JobLifecycleTests.Store("LIVE_ACTIVITY", "LIVE_ACTIVITY_RESOURCE", "JOB", "AW_RESOURCE", "LIVE_WORK_QUEUE_DEFINITION", "MACHINE_NAMES", "CASE_INSTANCE");
+                joined["LIVE_ACTIVITY"].AddRange(this.flow.Database["LIVE_ACTIVITY"]);
+                joined["JOB"].AddRange(this.flow.Database["JOB"]);
+                joined["LIVE_ACTIVITY_RESOURCE"].AddRange(this.sims["LIVE_ACTIVITY_RESOURCE"]);
+                joined["AW_RESOURCE"].AddRange(this.sims["AW_RESOURCE"]);
+                joined.Joined["PENDING_TIME,GETDATE())"] = 0; // DATEDIFF(SECOND, LIVE_ACTIVITY.PENDING_TIME, GETDATE()) of an activity just pending
+                return joined.Read(command);
+            }
+
+            DataTable rows = this.sims.TableOf(command) != null ? this.sims.Read(command) : this.flow.Database.TableOf(command) != null ? this.flow.Database.Read(command)
+                : command.CommandText.Contains("MAX_ACTIVITY_ROWS_TO_RETRIEVE FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], (short)0, (short)0, (short)24, (short)48, (short)100)
+                : command.CommandText.StartsWith("SELECT DELAY_TIME_IN_SECONDS") ? RecordingDatabase.Row(0, 1800) : this.flow.Answer(command);
+            if (command.CommandText.StartsWith("Select ACTIVITY_NAME,ACTIVITY_TYPE"))
+            {
+                rows.Rows[0][29] = (short)ActivityRuntimeSetting.MobileFriendly;
+            }
+
+            return rows;
         }
     }
 }

@@ -861,6 +861,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders
 				ArgumentValidator.ValidateForNotNull("activityFilter", activityFilter);
 				ArgumentValidator.ValidateForNotNull("sql", sql);
 				DatabaseCommand databaseCommand = mainDatabaseAccessor.GetSqlStringCommand(sql);
+				if (!string.IsNullOrEmpty(activityFilter.SimulationId))
+				{
+					mainDatabaseAccessor.AddInParameter(databaseCommand, "@SimulationId", DbType.Binary, BinaryConverter.ConvertStringToByte(activityFilter.SimulationId));
+				}
 
 				string previousJobId = string.Empty;
 				Int16 previousNodeId = 0;

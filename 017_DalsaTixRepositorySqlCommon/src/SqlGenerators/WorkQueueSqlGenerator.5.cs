@@ -246,6 +246,17 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 sbWhere.Append(" AND LIVE_ACTIVITY.MFP_READY IN (" + Convert.ToInt16(MFPReady.Ready, System.Globalization.CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + "," + Convert.ToInt16(MFPReady.NotReady, System.Globalization.CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + ")");
             }
 
+            // A simulation's resources list only its jobs' activities; no other queue lists a simulated job's.
+            if (activityFilter != null && !string.IsNullOrEmpty(activityFilter.SimulationId))
+            {
+                sbWhere.Append(" AND LIVE_ACTIVITY.SIM_ID = @SimulationId ");
+                parameters.Add(new DatabaseParameterInfo { ParameterName = "@SimulationId", ParameterType = DbType.Binary, ParameterValue = activityFilter.SimulationId });
+            }
+            else
+            {
+                sbWhere.Append(" AND LIVE_ACTIVITY.SIM_ID IS NULL ");
+            }
+
             // The skill level filter only applies when resource data is returned. It is checked
             // without the owned-only restriction, unlike the resource filter above.
             if (activityFilter == null || (activityFilter != null && sqlGenHelper.ReturnResourceData(activityFilter, isFilterOnPool, false) == true))

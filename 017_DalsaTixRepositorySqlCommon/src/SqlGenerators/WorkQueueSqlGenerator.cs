@@ -178,6 +178,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 				builder.Append( "LIVE_ACTIVITY.SECURITY >= " + authenticatedResource.SecurityLevel.ToString() + ")) " );
 			}
 
+			// A simulation's resources take only its jobs' activities (@SimulationId, bound by WorkQueueSqlBinder.ReadWorkQueueOverview); no other queue lists a simulated job's.
+			builder.Append( string.IsNullOrEmpty( activityFilter.SimulationId ) ? " AND LIVE_ACTIVITY.SIM_ID IS NULL " : " AND LIVE_ACTIVITY.SIM_ID = @SimulationId " );
+
 			builder.Append( PriorityDueDatePendingTimeSqlGenerator.GetStartDueDateFilterSql( activityFilter ) );
 			builder.Append( PriorityDueDatePendingTimeSqlGenerator.GetEndDueDateFilterSql( activityFilter ) );
 

@@ -1079,6 +1079,7 @@ namespace DalsaTix.Core.JobEvaluation
 			}
 
 			historyData.JobId = currentJob.JobIdentity.Id;
+			historyData.SimulationId = currentJob.SimInfo?.SimulationId ?? string.Empty;
 			historyData.Resource = new ResourceIdentity
 			{
 				Id = this.resourceIdentity.Id,

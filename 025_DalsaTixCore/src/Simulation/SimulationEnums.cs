@@ -8,7 +8,7 @@ namespace DalsaTix.Core.Simulation
         Resource_CreatingJob = 0,
         Resource_Busy = 1,
         Resource_Inactive = 2,
-        Resource_Active = 3,
+        Resource_Active = Resource_Inactive, // idle, free to take work: SimResource's "InActive" (2)
         Resource_UnavailableScheduled = 4,
     }
 
