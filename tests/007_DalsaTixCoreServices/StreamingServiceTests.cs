@@ -159,7 +159,8 @@ namespace Tests.CoreServices
                 read = Read(this.Sdk((ICaptureStreamingService s) => s.GetCaptureBinaryDataStream(id)));
             });
 
-            Assert.Equal(Picture, read);
+            // A download that fails is answered with the text of its error, shown if it differs.
+            Assert.True(Picture.SequenceEqual(read), Encoding.UTF8.GetString(read));
         }
 
         /// <summary>A document imported from a PDF, stored in the document services' repository, is read as a PDF as 025's release asks the core streaming service for it.</summary>
