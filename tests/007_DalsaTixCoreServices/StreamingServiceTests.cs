@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Configuration;
@@ -61,6 +62,7 @@ namespace Tests.CoreServices
 
         private readonly List<ServiceHost> hosts = new List<ServiceHost>();
         private readonly Fake<IUserRepository> users;
+        private Uri core;
         private JobLifecycleTests.Store store = PackageExportImportTests.EmptyStore();
 
         public StreamingServiceTests()
@@ -223,6 +225,10 @@ namespace Tests.CoreServices
         private T Sdk<TService, T>(Func<TService, T> call, params string[] headers)
         {
             string name = typeof(TService).Name.Substring(1);
+
+            // Mono's listener can lose a request sent on a connection right after a streamed (chunked) one, and closes
+            // that connection 15 s later unanswered: the SDK's calls to the core service go on connections of their own.
+            ServicePointManager.FindServicePoint(this.core).CloseConnectionGroup(string.Empty);
             using (var factory = new ChannelFactory<TService>(Buffered(), SdkAddress + name + ".svc"))
             {
                 TService channel = factory.CreateChannel();
@@ -252,6 +258,7 @@ namespace Tests.CoreServices
             XElement endpoint = web.Descendants("service").Single(s => (string)s.Attribute("name") == name).Element("endpoint");
             var client = ((ClientSection)ConfigurationManager.GetSection("system.serviceModel/client")).Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == "CoreStreamingServiceEndpoint");
             Assert.Equal(endpoint.Attribute("bindingConfiguration").Value, client.BindingConfiguration);
+            this.core = client.Address;
             this.Host(typeof(AssetService).Assembly.GetType(name, true), typeof(ICoreStreamingService), client.Address, new BasicHttpBinding(client.BindingConfiguration));
         }
 
