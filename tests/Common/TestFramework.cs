@@ -12,8 +12,8 @@ namespace Tests.Common
     /// links) looks its encoder up in the web configuration, which switches the whole process to the
     /// web configuration system and empties appSettings for every later test. An encoder set first
     /// keeps the tests' App.config in force. And Mono's HTTP listener closes a kept-alive connection
-    /// after 15 s idle, while a client keeps one for 100 s: a call sent on it as it closes fails
-    /// (a streaming test's call from the SDK to the core service). Clients let theirs go after 10 s.
+    /// after 15 s idle, while a client keeps one for 100 s: a WCF call sent on it as it closes fails.
+    /// Clients let theirs go after 10 s.
     /// </summary>
     public class TestFramework : XunitTestFramework
     {
