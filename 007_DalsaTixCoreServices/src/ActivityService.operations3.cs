@@ -45,8 +45,8 @@ namespace DalsaTix.Core.Services
             try
             {
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
-                // A simulation completes the activity as the simulated resource that took it (SimulationService.SysActivityComplete).
-                if (!string.IsNullOrEmpty(jobActivityIdentity.PerformingResourceId)) resourceIdentity = new ResourceIdentity { Id = jobActivityIdentity.PerformingResourceId };
+                // A simulation completes the activity as the simulated resource that took it, on the system session (SimulationService.SysActivityComplete); any other session as its own resource.
+                if (SessionValidator.IsSystemSession(sessionId) && !string.IsNullOrEmpty(jobActivityIdentity.PerformingResourceId)) resourceIdentity = new ResourceIdentity { Id = jobActivityIdentity.PerformingResourceId };
                 this.InternalCompleteActivityAndProgress(resourceIdentity, jobActivityIdentity, jobActivityOutput, dataFormat);
             }
             catch (Exception ex)

@@ -61,7 +61,7 @@ namespace Tests.CoreServices
         }
 
         [Fact]
-        public void AnActivityAllocatedToAUserIsTakenByThemAloneAndCompletedAndOneAllocatedToAGroupWaitsForIt()
+        public void AnActivityAllocatedToAUserIsTakenAndCompletedByThemAloneAndOneAllocatedToAGroupWaitsForIt()
         {
             this.Live(2, LiveActivityStatus.AwaitingAllocation);
             this.Live(3, LiveActivityStatus.AwaitingAllocation);
@@ -82,6 +82,11 @@ namespace Tests.CoreServices
                 Assert.Equal(LiveActivityStatus.Active, this.Status(2));
                 Assert.Equal(Ann, Show(this.live[2][2]));
                 Assert.Equal((int)ErrorCode.ErrorTakenByAlreadyOccurred, int.Parse(refused.Code.Name));
+
+                // Bob cannot complete Ann's activity, whomever his call names as performing it.
+                var notHis = Assert.ThrowsAny<FaultException>(() => service.CompleteActivity(BobSession, new JobActivityIdentity { JobId = Job, NodeId = 2, ProcessId = Process, ProcessVersion = 1, PerformingResourceId = Ann }, new JobActivityOutput(), DataFormat.Default));
+                Assert.Equal((int)ErrorCode.NoRecordFound + " " + LiveActivityStatus.Active, int.Parse(notHis.Code.Name) + " " + this.Status(2));
+                Assert.DoesNotContain(database.Commands, c => c.CommandText.StartsWith("DELETE FROM LIVE_ACTIVITY WHERE JOB_ID = @JobId"));
 
                 service.CompleteActivity(AnnSession, review, new JobActivityOutput(), DataFormat.Default);
                 Assert.Contains(database.Commands, c => c.CommandText.StartsWith("DELETE FROM LIVE_ACTIVITY WHERE JOB_ID = @JobId"));

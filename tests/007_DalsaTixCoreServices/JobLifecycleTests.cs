@@ -46,7 +46,7 @@ namespace Tests.CoreServices
         private const string User = "7DF43CCDF24611D2804B00104B71BD10";
         internal readonly string processId = Guid.NewGuid().ToString("N").ToUpperInvariant();
         internal Dictionary<short, NodeType> nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.EndPoint } };
-        private List<Tuple<short, short>> links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3) };
+        internal List<Tuple<short, short>> links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3) };
 
         internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK", "CASE_INSTANCE");
 

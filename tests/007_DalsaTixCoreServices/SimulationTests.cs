@@ -107,6 +107,36 @@ namespace Tests.CoreServices
             Assert.Equal($"{(short)JobStatus.Active} 2 0 2", Convert.ToInt16(Assert.Single(this.flow.Database["JOB"])["JOB_STATUS"]) + " " + Convert.ToInt16(Assert.Single(this.flow.Database["LIVE_ACTIVITY"])["NODE_ID"]) + " " + this.flow.Database["JOB_HISTORY"].Count + " " + this.sims["LIVE_ACTIVITY_RESOURCE"].Count);
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ASimulationOfTwoResourcesAndTwoTimedActivitiesCompletesItsJobsAndCountsThemPerNodeAndResource(bool cleanUp)
+        {
+            // "Pair": "Review" (30 minutes) then "Approve" (20 minutes), each Ann's and Bob's; Ann works at 100 %, Bob at 80 %.
+            this.flow.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.OrdinaryActivity }, { 4, NodeType.EndPoint } };
+            this.flow.links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3), Tuple.Create((short)3, (short)4) };
+            this.sims["ACTIVITY_RESOURCE"].AddRange(this.sims["ACTIVITY_RESOURCE"].Select(r => new Dictionary<string, object>(r, StringComparer.OrdinalIgnoreCase) { ["NODE_ID"] = (short)3 }).ToList());
+            var simulation = new Simulation { SimSummary = new SimSummary("Pair", string.Empty, Category, Guid.NewGuid().ToString("N").ToUpperInvariant()), Timeframe = new SimTimeframe { DurationInMins = 120 } };
+            simulation.SimSummary.LastModifiedBy.Id = User;
+            var map = new SimProcessMap { Identity = new ProcessIdentity { Id = this.flow.processId, Version = 1, Name = "Pair" } };
+            map.ProcessWorkloads.Add(new SimProcessMapWorkload { ProcessIdentity = map.Identity, NoOfJobsToCreate = 4, NoOfOccurrences = 1 });
+            simulation.Processes.Add(map);
+            simulation.Resources.Add(new SimResource { Identity = new ResourceIdentity { Id = User }, Productivity = 100 });
+            simulation.Resources.Add(new SimResource { Identity = new ResourceIdentity { Id = Reader }, Productivity = 80 });
+            SimulationResults results = null;
+            this.Run(() =>
+            {
+                var service = new SimulationService();
+                service.SaveSimulation(Session, simulation);
+                service.RunSimulation(Session, simulation.SimSummary.Identity, cleanUp);
+                results = service.GetSimulationResults(Session, simulation.SimSummary.Identity);
+            });
+
+            Assert.Equal("4 4", results.Summary.NumberOfJobsCreated + " " + results.Summary.NumberOfJobsCompleted);
+            Assert.Equal("Review 4 Approve 4, Ann 5 Bob 3", string.Join(" ", results.ActivityResults.Select(a => a.Identity.ActivityName + " " + a.NumberOfTimesPerformed)) + ", " + string.Join(" ", results.ResourceResults.Select(r => r.Identity.Name + " " + r.TotalActivitiesPerformed)));
+            Assert.Equal(cleanUp ? "0 0 0 0" : "4 0 12 0", this.flow.Database["JOB"].Count + " " + this.flow.Database["LIVE_ACTIVITY"].Count + " " + this.flow.Database["JOB_HISTORY"].Count + " " + this.sims["LIVE_ACTIVITY_RESOURCE"].Count);
+        }
+
         [Fact]
         public void ASimulationsWorkQueueListsOnlyItsJobsActivityAndTheUsersOwnNoSimulatedJobs()
         {
@@ -158,13 +188,14 @@ namespace Tests.CoreServices
         }
 
         /// <summary>
-        /// The stores' rows; a work queue's query over the live activities, their LIVE_ACTIVITY_RESOURCE rows and their jobs; the server's
-        /// work queue limit; "Review" as the designer leaves it for its resource (not one to allocate: RUNTIME_SETTINGS MobileFriendly),
-        /// 30 minutes' work.
+        /// The stores' rows; a work queue's query (and a take's look-up of who holds the activity) over the live activities, their
+        /// LIVE_ACTIVITY_RESOURCE rows, their jobs and the resources; the server's
+        /// work queue limit; "Review" (and "Approve") as the designer leaves it for its resource (not one to allocate: RUNTIME_SETTINGS
+        /// MobileFriendly), 30 minutes' work ("Approve" 20).
         /// </summary>
         private DataTable Read(DbCommand command)
         {
-            if (command.CommandText.Contains("LIVE_ACTIVITY_RESOURCE.RESOURCE_ID IN"))
+            if (command.CommandText.Contains("LIVE_ACTIVITY_RESOURCE.RESOURCE_ID IN") || command.CommandText.Contains("FROM LIVE_ACTIVITY, AW_RESOURCE"))
             {
                 var joined = new JobLifecycleTests.Store("LIVE_ACTIVITY", "LIVE_ACTIVITY_RESOURCE", "JOB", "AW_RESOURCE", "LIVE_WORK_QUEUE_DEFINITION", "MACHINE_NAMES", "CASE_INSTANCE");
                 joined["LIVE_ACTIVITY"].AddRange(this.flow.Database["LIVE_ACTIVITY"]);
@@ -177,7 +208,7 @@ namespace Tests.CoreServices
 
             DataTable rows = this.sims.TableOf(command) != null ? this.sims.Read(command) : this.flow.Database.TableOf(command) != null ? this.flow.Database.Read(command)
                 : command.CommandText.Contains("MAX_ACTIVITY_ROWS_TO_RETRIEVE FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], (short)0, (short)0, (short)24, (short)48, (short)100)
-                : command.CommandText.StartsWith("SELECT DELAY_TIME_IN_SECONDS") ? RecordingDatabase.Row(0, 1800) : this.flow.Answer(command);
+                : command.CommandText.StartsWith("SELECT DELAY_TIME_IN_SECONDS") ? RecordingDatabase.Row(0, Convert.ToInt16(command.Parameters["@NodeId"].Value) == 3 ? 1200 : 1800) : this.flow.Answer(command);
             if (command.CommandText.StartsWith("Select ACTIVITY_NAME,ACTIVITY_TYPE"))
             {
                 rows.Rows[0][29] = (short)ActivityRuntimeSetting.MobileFriendly;
