@@ -180,9 +180,12 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
 			// A simulation's resources take only its jobs' activities (@SimulationId, bound by WorkQueueSqlBinder.ReadWorkQueueOverview); no other queue lists a simulated job's.
 			builder.Append( string.IsNullOrEmpty( activityFilter.SimulationId ) ? " AND LIVE_ACTIVITY.SIM_ID IS NULL " : " AND LIVE_ACTIVITY.SIM_ID = @SimulationId " );
-			// Of activityStatuses, a taken (Active) activity is the queue's only where the resource (or a group of its) took it; another's is not its work, and its take
-			// is refused (a simulated resource takes the first activity listed: SimulationHelper.ProcessActivityWorkAllocations).
-			builder.Append( " AND (LIVE_ACTIVITY.ACTIVITY_STATUS <> " + ( short ) LiveActivityStatus.Active + " OR LIVE_ACTIVITY.PERFORMING_RESOURCE_ID IN " + resources.Resources + ") " );
+			// A simulated resource takes the first activity listed (SimulationHelper.ProcessActivityWorkAllocations), so its queue lists of activityStatuses a taken (Active)
+			// activity only where the resource (or a group of its) took it; another's take is refused. A user's overview lists them all.
+			if( !string.IsNullOrEmpty( activityFilter.SimulationId ) )
+			{
+				builder.Append( " AND (LIVE_ACTIVITY.ACTIVITY_STATUS <> " + ( short ) LiveActivityStatus.Active + " OR LIVE_ACTIVITY.PERFORMING_RESOURCE_ID IN " + resources.Resources + ") " );
+			}
 
 			builder.Append( PriorityDueDatePendingTimeSqlGenerator.GetStartDueDateFilterSql( activityFilter ) );
 			builder.Append( PriorityDueDatePendingTimeSqlGenerator.GetEndDueDateFilterSql( activityFilter ) );
