@@ -342,7 +342,12 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("linkedCase", linkedCase);
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
-                linkedCase.LinkedBy = linkedCase.LinkedBy ?? resourceIdentity;
+                // The SDK's link comes with an empty LinkedBy (LinkedCase's constructor makes one): the caller links.
+                if (linkedCase.LinkedBy == null || string.IsNullOrEmpty(linkedCase.LinkedBy.Id))
+                {
+                    linkedCase.LinkedBy = resourceIdentity;
+                }
+
                 new JobWriter().AddLinkedCase(linkedCase);
             }
             catch (Exception ex)
@@ -378,7 +383,19 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                ArgumentValidator.ValidateForNotNull("oldLinkedCase", oldLinkedCase);
+                ArgumentValidator.ValidateForNotNull("newLinkedCase", newLinkedCase);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+
+                // The SDK sends the new link with only its target and description: it links the old link's source case, and the
+                // caller links it.
+                newLinkedCase.SourceCaseId = newLinkedCase.SourceCaseId ?? oldLinkedCase.SourceCaseId;
+                newLinkedCase.SourceCaseReference = newLinkedCase.SourceCaseReference ?? oldLinkedCase.SourceCaseReference;
+                if (newLinkedCase.LinkedBy == null || string.IsNullOrEmpty(newLinkedCase.LinkedBy.Id))
+                {
+                    newLinkedCase.LinkedBy = resourceIdentity;
+                }
+
                 new JobWriter().ModifyLinkedCase(newLinkedCase, oldLinkedCase);
             }
             catch (Exception ex)

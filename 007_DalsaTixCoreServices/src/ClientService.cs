@@ -412,7 +412,7 @@ namespace DalsaTix.Core.Services
                     treeData.Subordinates = new ResourceReader().GetSubordinates(resourceIdentity, resourceTreeFilter.SubordinateFilter);
                 }
 
-                if (resourceTreeFilter.ShowRoles && resourceTreeFilter.ProcessIdentity != null)
+                if (resourceTreeFilter.ShowRoles && resourceTreeFilter.ProcessIdentity != null && !string.IsNullOrEmpty(resourceTreeFilter.ProcessIdentity.Id))
                 {
                     treeData.Roles = new ProcessReader().GetProcessRoles(resourceTreeFilter.ProcessIdentity, resourceTreeFilter.RoleFilter);
                 }

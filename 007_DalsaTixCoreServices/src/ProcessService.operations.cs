@@ -225,6 +225,8 @@ namespace DalsaTix.Core.Services
                 var processTemplate = new ProcessTemplate();
                 processTemplate.Id = processIdentity.Id;
                 processTemplate.Name = processIdentity.Name;
+                // The process's summary, as GetSkinRuleVariables' other callers give it (it names the case whose skin variables are added).
+                processTemplate.ProcessSummary = new ProcessReader().GetProcessSummary(processIdentity);
                 return new VariableReader().GetSkinRuleVariables(processTemplate);
             }
             catch (System.Exception ex)

@@ -1,5 +1,9 @@
 using System;
+using Agility.Common.Validation;
+using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Common.Security;
+using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
@@ -87,7 +91,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                TenantSessionValidator.Validate(sessionId);
+                ValidateAdministrator(sessionId);
                 new TenantConfigurationWriter().DeleteDBServer(tenantDBServerIdentity);
             }
             catch (System.Exception ex)
@@ -100,12 +104,43 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                TenantSessionValidator.Validate(sessionId);
+                ArgumentValidator.ValidateForNotNull("tenantDBServer", tenantDBServer);
+                ValidateAdministrator(sessionId);
+
+                // Stored as UpdateDBServer stores them (and GetDBServer's readers decrypt them): both passwords encrypted with the
+                // server's id, which a new server is given here.
+                if (string.IsNullOrEmpty(tenantDBServer.TenantServerIdentity.Id))
+                {
+                    tenantDBServer.TenantServerIdentity.Id = BinaryConverter.GenerateGuid();
+                }
+
+                if (!string.IsNullOrEmpty(tenantDBServer.DBCreatorPassword))
+                {
+                    tenantDBServer.DBCreatorPassword = PasswordEncryption.Encrypt(tenantDBServer.DBCreatorPassword, tenantDBServer.TenantServerIdentity.Id, ApplicationSettings.AesKey);
+                }
+
+                if (!string.IsNullOrEmpty(tenantDBServer.LoginCreatorPassword))
+                {
+                    tenantDBServer.LoginCreatorPassword = PasswordEncryption.Encrypt(tenantDBServer.LoginCreatorPassword, tenantDBServer.TenantServerIdentity.Id, ApplicationSettings.AesKey);
+                }
+
                 new TenantConfigurationWriter().AddDBServer(tenantDBServer);
             }
             catch (System.Exception ex)
             {
                 throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
+        }
+
+        /// <summary>
+        /// Validates the session, whose user must be a tenant management administrator (as UpdateDBServer and GetDBServer
+        /// require).
+        /// </summary>
+        private static void ValidateAdministrator(string sessionId)
+        {
+            if (!new TenantConfigurationReader().IsAdminUser(TenantSessionValidator.Validate(sessionId).Id))
+            {
+                throw ExceptionHandler.CreateUserException(ErrorCode.SystemManagement_InvalidOperationForCurrentUser, null);
             }
         }
 

@@ -268,17 +268,27 @@ namespace DalsaTix.Core.Services
                     }
 
                     Tenant tenant = tenantConfigurationReader.GetTenant(tenantSummary.Identity);
-                    if (updateLive)
+                    try
                     {
-                        this.InternalUpdateTenantEnvironmentStatus(tenant, TenantHelper.LiveEnvironment, (short)newTenantStatus, true, lastModifiedResource);
-                    }
-
-                    if (updateAdditional && tenant.TenantData.AdditionalEnvironments != null)
-                    {
-                        foreach (TenantEnvironment environment in tenant.TenantData.AdditionalEnvironments)
+                        if (updateLive)
                         {
-                            this.InternalUpdateTenantEnvironmentStatus(tenant, environment.EnvironmentIdentity.Name, (short)newTenantStatus, true, lastModifiedResource);
+                            this.InternalUpdateTenantEnvironmentStatus(tenant, TenantHelper.LiveEnvironment, (short)newTenantStatus, true, lastModifiedResource);
                         }
+
+                        if (updateAdditional && tenant.TenantData.AdditionalEnvironments != null)
+                        {
+                            foreach (TenantEnvironment environment in tenant.TenantData.AdditionalEnvironments)
+                            {
+                                this.InternalUpdateTenantEnvironmentStatus(tenant, environment.EnvironmentIdentity.Name, (short)newTenantStatus, true, lastModifiedResource);
+                            }
+                        }
+                    }
+                    catch (Exception exception)
+                    {
+                        // As UpdateTenantEnvironmentStatus does, a tenant whose deployment does not take the status (one still being
+                        // created is known only here) keeps the statuses it had; it does not stop the other tenants.
+                        new TenantConfigurationWriter().UpdateTenantStatuses(tenant, tenantSummary.TenantStatuses, lastModifiedResource);
+                        ExceptionHandler.ProcessException(exception);
                     }
                 }
             }

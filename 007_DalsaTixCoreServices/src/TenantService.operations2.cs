@@ -83,7 +83,12 @@ namespace DalsaTix.Core.Services
             try
             {
                 ResourceIdentity resource = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
-                // The data center sends the tenant as it keeps it; this deployment stores it.
+                // The data center sends the tenant as it keeps it, without what only this deployment holds: its administrator and
+                // licence stay this deployment's (as the data center's own callers copy them before UpdateTenant).
+                Tenant deploymentTenant = new TenantReader().GetTenant(tenant.Identity);
+                tenant.AdministratorUserID = deploymentTenant.AdministratorUserID;
+                tenant.Administrator = deploymentTenant.Administrator;
+                tenant.License = deploymentTenant.License;
                 new TenantWriter().UpdateTenant(tenant, resource);
             }
             catch (System.Exception ex)

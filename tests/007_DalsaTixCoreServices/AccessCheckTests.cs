@@ -42,11 +42,18 @@ namespace Tests.CoreServices
         private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
 
-        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("AW_RESOURCE", "NT_RESOURCE", "AW_LOGGEDON_USER", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_CONTROL_ENTRY", "CATEGORY_ACCESS", "JOB", "QUERY", "QUERY_ACCESS", "CALENDAR", "CALENDAR_NONWORKDAY", "CALENDAR_WORKDAY", "CALENDAR_WORKHOURS", "CALENDAR_OVERRIDEWP_DATE", "CALENDAR_WORK_PATTERN", "CALENDAR_WORK_PATTERN_DAY", "CALENDAR_DEBIT_CREDIT_DAY", "CALENDAR_DEBIT_CREDIT_DATE", "CALENDAR_AUDIT_LOG", "CALENDAR_WP_AUDIT_LOG", "CAPTURE_OBJECT", "CAPTURE_PROJECT", "ACCESS_TOKEN", "BUSINESS_PROCESS", "TAGGED_ITEM");
+        internal readonly JobLifecycleTests.Store store;
         private readonly UserService users = new UserService();
 
         public AccessCheckTests()
+            : this(new string[0])
         {
+        }
+
+        /// <summary>The users of these tests, their store keeping the further tables that another class's tests name.</summary>
+        internal AccessCheckTests(params string[] tables)
+        {
+            this.store = new JobLifecycleTests.Store(new[] { "AW_RESOURCE", "NT_RESOURCE", "AW_LOGGEDON_USER", "GROUP_MEMBERS", "GROUP_MEMBERS_DESIGN", "ACCESS_CONTROL_ENTRY", "CATEGORY_ACCESS", "JOB", "QUERY", "QUERY_ACCESS", "CALENDAR", "CALENDAR_NONWORKDAY", "CALENDAR_WORKDAY", "CALENDAR_WORKHOURS", "CALENDAR_OVERRIDEWP_DATE", "CALENDAR_WORK_PATTERN", "CALENDAR_WORK_PATTERN_DAY", "CALENDAR_DEBIT_CREDIT_DAY", "CALENDAR_DEBIT_CREDIT_DATE", "CALENDAR_AUDIT_LOG", "CALENDAR_WP_AUDIT_LOG", "CAPTURE_OBJECT", "CAPTURE_PROJECT", "ACCESS_TOKEN", "BUSINESS_PROCESS", "TAGGED_ITEM" }.Concat(tables).ToArray());
             DependencyInjector.Uninitialize();
             ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = SystemSession, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
         }
@@ -198,7 +205,7 @@ namespace Tests.CoreServices
         }
 
         /// <summary>Ann and Bob (and the built-in administrator, as the server is installed with him), who may use the default category.</summary>
-        private void AddUsers()
+        internal void AddUsers()
         {
             var service = new ResourceService();
             var category = new CategoryIdentity { Id = DefaultCategory };
@@ -209,13 +216,16 @@ namespace Tests.CoreServices
             }
         }
 
-        private string LogOn(string user) => this.users.LogOn(new UserIdentity { UserId = user }).SessionId;
+        internal string LogOn(string user) => this.users.LogOn(new UserIdentity { UserId = user }).SessionId;
 
         private static string Fault(Action call) => Assert.Throws<FaultException<CustomExceptionDetail>>(call).Message;
 
-        private void Run(Action action)
+        /// <summary>The rows that a test of another class answers a query with, before the store (by default none).</summary>
+        internal Func<DbCommand, DataTable> Answers { get; set; } = c => null;
+
+        internal void Run(Action action)
         {
-            using (new RecordingDatabase { Rows = c => this.Answer(c) ?? (this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable()), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            using (new RecordingDatabase { Rows = c => this.Answers(c) ?? this.Answer(c) ?? (this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable()), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1, Scalar = c => this.store.TableOf(c) != null ? this.store.Read(c).Rows.Cast<DataRow>().Select(r => r[0]).FirstOrDefault() : null })
             {
                 action();
             }

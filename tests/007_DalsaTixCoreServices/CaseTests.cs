@@ -6,6 +6,7 @@ using System.Transactions;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.CaseProcesses;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Services;
 using DalsaTix.Integration.Common.ErrorHandling;
@@ -19,11 +20,13 @@ namespace Tests.CoreServices
     /// and the JOB, LIVE_ACTIVITY and JOB_HISTORY rows of <see cref="JobLifecycleTests"/>, beside them the CASE_INSTANCE
     /// rows kept as SQL Server keeps them (a transaction that rolls back undoes its writes); the process is a case process
     /// (BUSINESS_PROCESS.PROCESS_TYPE CaseDefinition) while a case is created, an ordinary one while a job is started in it.
+    /// Cases' links through the SDK (002), by a user of <see cref="AccessCheckTests"/>, whose store keeps the LINKED_CASE rows.
     /// </summary>
     [Collection("Repositories")]
     public sealed class CaseTests : IDisposable
     {
         private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
+        private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
         private readonly JobLifecycleTests flow = new JobLifecycleTests();
         private readonly JobLifecycleTests.Store cases = new JobLifecycleTests.Store("CASE_INSTANCE");
         private readonly HashSet<Transaction> transactions = new HashSet<Transaction>();
@@ -64,6 +67,46 @@ namespace Tests.CoreServices
             });
 
             Assert.Equal(closed, this.Rows());
+        }
+
+        [Fact]
+        public void ACasesLinksAreListedFromBothSidesWithWhoLinkedThemAndAreMovedAndDeleted()
+        {
+            // The cases CLM-001 to CLM-004, linked by Ann through the SDK, which calls 007 at its address.
+            Func<int, Agility.Sdk.Model.CaseProcesses.CaseIdentity> clm = n => new Agility.Sdk.Model.CaseProcesses.CaseIdentity { CaseId = "C" + n + "C2C3D4E5F60718293A4B5C6D7E8F91", CaseReference = "CLM-00" + n };
+            var listed = new List<string>();
+            using (var users = new AccessCheckTests("LINKED_CASE"))
+            {
+                users.Run(() =>
+                {
+                    users.AddUsers();
+                    string ann = users.LogOn("ann");
+                    var core = new CaseService();
+                    using (new CoreServiceListener().Host<ICaseService>("CaseService")
+                        .On("AddLinkedCase", a => { core.AddLinkedCase((string)a[0], (LinkedCase)a[1]); return null; })
+                        .On("GetLinkedCasesForCaseUsingRef", a => core.GetLinkedCasesForCaseUsingRef((string)a[0], (CaseIdentity)a[1]))
+                        .On("ModifyLinkedCase", a => { core.ModifyLinkedCase((string)a[0], (LinkedCase)a[1], (LinkedCase)a[2]); return null; })
+                        .On("DeleteLinkedCase", a => { core.DeleteLinkedCase((string)a[0], (LinkedCase)a[1]); return null; }))
+                    {
+                        var sdk = new Agility.Sdk.Services.CaseService();
+                        Action<int[]> list = cases => listed.Add(string.Join("; ", cases.Select(n => string.Join(", ", sdk.GetLinkedCasesForCase(ann, clm(n)).Select(l => l.SourceCase.CaseReference + ">" + l.TargetCase.CaseReference + " " + (l.LinkedBy.Id == Ann ? "ann" : l.LinkedBy.Id))))));
+                        sdk.AddLinkedCase(ann, clm(1), clm(2), "Same claimant");
+                        sdk.AddLinkedCase(ann, clm(1), clm(3), "Same vehicle");
+                        list(new[] { 1, 2, 3 });
+                        sdk.UpdateLinkedCase(ann, clm(1), clm(2), clm(4), "Same claimant");
+                        list(new[] { 1, 2, 4 });
+                        sdk.DeleteLinkedCase(ann, clm(1), clm(3));
+                        list(new[] { 1, 3 });
+                    }
+                });
+            }
+
+            Assert.Equal(new[]
+            {
+                "CLM-001>CLM-002 ann, CLM-001>CLM-003 ann; CLM-002>CLM-001 ann; CLM-003>CLM-001 ann",
+                "CLM-001>CLM-003 ann, CLM-001>CLM-004 ann; ; CLM-004>CLM-001 ann",
+                "CLM-001>CLM-004 ann; ",
+            }, listed);
         }
 
         private static ProcessIdentity Process() => new ProcessIdentity { Id = "5A5B5C5D5E5F60616263646566676880", Version = 1 };

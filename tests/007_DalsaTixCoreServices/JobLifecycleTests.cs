@@ -416,7 +416,9 @@ namespace Tests.CoreServices
                     }).ToList();
                 }
 
-                return Project(columns, matched);
+                // SELECT DISTINCT answers each row once.
+                DataTable table = Project(columns, matched);
+                return Regex.IsMatch(sql, @"^\s*SELECT\s+DISTINCT\s", RegexOptions.IgnoreCase) ? table.DefaultView.ToTable(true) : table;
             }
 
             /// <summary>

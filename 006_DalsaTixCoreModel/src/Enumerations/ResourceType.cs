@@ -95,7 +95,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AllResources = 0x0830,
         [EnumMember]
-        User = 2097,
+        User = Worker,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
         AdminManager = 2098,
@@ -116,7 +116,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ClientLWSWorker = 2106,
         [EnumMember]
-        ClientWorker = 2107,
+        ClientWorker = Worker,
         [EnumMember]
         ComputerGroup = 2108,
         [EnumMember]

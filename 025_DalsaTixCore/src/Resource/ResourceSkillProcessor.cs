@@ -838,8 +838,8 @@ namespace DalsaTix.Core.Resource
     {
         /// <summary>
         /// Gets the resources rated at or above the skill level for the process, with their
-        /// workload and their working time between the dates, using the on-loan group for the
-        /// calendars.
+        /// workload and their working time between the dates, using the on-loan group, when one is
+        /// given, for the calendars.
         /// </summary>
         public static ResourceAvailabilityCollection GetAvailableResourcesWithSkillLevelForProcess(this ResourceReader resourceReader, ResourceIdentity onLoanGroupResourceIdentity, ProcessIdentity processIdentity, short skillLevel, DateTime startDate, DateTime endDate)
         {
@@ -851,7 +851,7 @@ namespace DalsaTix.Core.Resource
                 transaction.Complete();
             }
 
-            return new ResourceSkillProcessor().GetAvailableResources(true, onLoanGroupResourceIdentity, skilledResources ?? new ResourceProcessSkillLevelCollection(), startDate, endDate);
+            return new ResourceSkillProcessor().GetAvailableResources(onLoanGroupResourceIdentity != null, onLoanGroupResourceIdentity, skilledResources ?? new ResourceProcessSkillLevelCollection(), startDate, endDate);
         }
     }
 }
