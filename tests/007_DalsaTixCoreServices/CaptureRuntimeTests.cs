@@ -323,10 +323,136 @@ namespace Tests.CoreServices
             Assert.Equal(folder.Id, Load().Folder.Id);
         }
 
-        /// <summary>The administrator's ACL entries for capture documents, classification and capture changes; the job's capture folder.</summary>
+        /// <summary>A document's text extensions saved through the SDK are read back by their names, one after the other is deleted.</summary>
+        [Fact]
+        public void TextExtensionsAreSavedReadBackAndOneDeletedThroughTheSdk()
+        {
+            string id = CaptureDocuments().Documents[0].Id;
+            var sdk = Sdk();
+
+            sdk.SaveTextExtension(session, null, id, "tn", "one");
+            sdk.SaveTextExtension(session, null, id, "tm", "two");
+            Assert.Equal(new[] { "one", "two" }, sdk.GetTextExtensions(session, null, id, new[] { "tn", "tm" }));
+            sdk.DeleteExtension(session, null, id, "tm");
+
+            Assert.Equal(new[] { "one" }, sdk.GetTextExtensions(session, null, id, new[] { "tn", "tm" }));
+        }
+
+        /// <summary>A document deleted through the SDK leaves its root unlocked: the root is validated after it.</summary>
+        [Fact]
+        public void ADocumentDeletedThroughTheSdkLeavesItsRootToBeValidated()
+        {
+            string id = CaptureDocuments().Documents[1].Id;
+            var sdk = Sdk();
+
+            Assert.True(sdk.DeleteDocument2(session, id, null, true, false).Succeeded);
+
+            sdk.ValidateFolder(session, folder.Id);
+            Assert.Single(documents.GetFolderById(folder.Id).Documents);
+        }
+
+        /// <summary>
+        /// Three folders of a root, one holding a document, another holding one and an empty one, deleted through the SDK;
+        /// the root is validated after them.
+        /// </summary>
+        [Fact]
+        public void FoldersDeletedThroughTheSdkLeaveTheirRootToBeValidated()
+        {
+            CaptureDocuments();
+            IRootFolder root = documents.CreateRootFolder();
+            var claim = (FolderType)XmlConverter.ConvertFromXml(ClaimXml, typeof(FolderType));
+            claim.ChildFolderTypes.Add(new FolderType { Identity = new FolderTypeIdentity { Id = "6F1C0000000000000000000000000008", Name = "Section", Version = 1 } });
+            root.SetFolderTypeFromXml(XmlConverter.ConvertToXml(claim));
+            IFolder[] subfolders = { root.CreateSubfolder(), root.CreateSubfolder(), root.CreateSubfolder() };
+            subfolders[0].CreateDocument().AddPage(documents.BinaryStorage.Store(TestRepository.Image(), "image/png"));
+            subfolders[1].CreateDocument().AddPage(documents.BinaryStorage.Store(TestRepository.Image(), "image/png"));
+            root.Commit();
+            var sdk = Sdk();
+
+            Assert.Equal(new[] { true, true, true }, subfolders.Select(f => sdk.DeleteFolder2(session, f.Id, null, true, false).Succeeded));
+
+            sdk.ValidateFolder(session, root.Id);
+            Assert.Empty(documents.GetFolderById(root.Id).Subfolders);
+        }
+
+        /// <summary>Bookmarks appended through the SDK to a document's generated PDF follow the one it had.</summary>
+        [Fact]
+        public void BookmarksAreAppendedToAGeneratedPdfThroughTheSdk()
+        {
+            string id = CaptureDocuments().Documents[0].Id;
+            var sdk = Sdk();
+            using (var pdf = new PdfSharp.Pdf.PdfDocument())
+            using (var stream = new System.IO.MemoryStream())
+            {
+                pdf.AddPage();
+                pdf.AddPage();
+                pdf.Outlines.Add("Cover", pdf.Pages[0]);
+                pdf.Save(stream, false);
+                sdk.UpdateGeneratedPdf(session, null, id, stream.ToArray(), null);
+            }
+
+            sdk.AddPdfBookmarks(session, id, new Agility.Sdk.Model.Capture.Pdf.PdfBookmarkCollection { new Agility.Sdk.Model.Capture.Pdf.PdfBookmark { Text = "Total", PageIndex = 1 }, new Agility.Sdk.Model.Capture.Pdf.PdfBookmark { Text = "Notes", PageIndex = 1 } }, 0, new Agility.Sdk.Model.Capture.Pdf.PdfBookmarksOptions { InsertIndex = -1 });
+
+            using (var stored = new System.IO.MemoryStream())
+            {
+                documents.GetDocumentById(id).GetBinaryDataExtension("Galtarix.CEBPM.PdfRepresentation").DownloadTo(stored);
+                stored.Position = 0;
+                Assert.Equal(new[] { "Cover", "Total", "Notes" }, PdfSharp.Pdf.IO.PdfReader.Open(stored, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).Outlines.Select(o => o.Title));
+            }
+        }
+
+        /// <summary>The batch's documents read through the SDK sorted by their Vendor.</summary>
+        [Fact]
+        public void AFoldersDocumentsAreReadSortedByAFieldThroughTheSdk()
+        {
+            IList<IDocument> invoices = CaptureDocuments().Documents.ToList();
+            string[] vendors = { "Initech", "ACME" };
+            for (int i = 0; i < 2; i++)
+            {
+                new CaptureDocumentService().UpdateDocumentFieldValues(session, null, new CaptureObject { DocumentId = invoices[i].Id }, new RuntimeFieldCollection { new RuntimeField { Name = "Vendor", Value = vendors[i] } }, null, null);
+            }
+
+            Agility.Sdk.Model.Capture.DocumentSortResult sorted = Sdk().GetDocumentsInOrder(session, folder.Id, "Vendor", null, null, true);
+
+            Assert.Equal(new[] { invoices[1].Id + " ACME", invoices[0].Id + " Initech" }, sorted.SortedDocuments.Select(d => d.InstanceId + " " + d.Field1Value));
+        }
+
+        /// <summary>
+        /// The second Invoice of the loaded batch merged into the first through 007's MergeDocument2 with the folder as the parent:
+        /// the call answers with the updates of the Invoice kept and of the folder, and the unload stores one Invoice of four pages.
+        /// </summary>
+        [Fact]
+        public void TwoDocumentsOfALoadedBatchAreMergedAndTheCallAnswersWithTheBatchsUpdates()
+        {
+            IList<Galtarix.CEBPM.ThinClient.DocumentServices.Document> loaded = Load().Folder.Documents;
+
+            var results = (Galtarix.CEBPM.ThinClient.DocumentServices.BatchEditResults)runtime.MergeDocument2(session, Info(), null, loaded[1].Id, loaded[0].Id, folder.Id, Changes(loaded[0].Id));
+            Unload();
+
+            Assert.Equal(loaded[0].Id + " " + folder.Id, results.Updates.sourceValidationResult.Id + " " + results.Updates.destinationValidationResult.Id);
+            Assert.Equal(new[] { loaded[0].Id + " 4" }, documents.GetFolderById(folder.Id).Documents.Select(d => d.Id + " " + d.Pages.Count));
+        }
+
+        /// <summary>
+        /// The SDK's capture document service, its core channel answered at the listener by 007's service; the administrator's
+        /// ACL entries for what its operations ask.
+        /// </summary>
+        private Agility.Sdk.Services.CaptureDocumentService Sdk()
+        {
+            foreach (AclType acl in new[] { AclType.DocumentExtensions, AclType.ApplicationAdministration, AclType.Read, AclType.CaptureAdminCanUpdate, AclType.DeleteData, AclType.CaptureDeleteDocument })
+            {
+                Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)PermissionType.FullControl);
+            }
+
+            services.Host<ICaptureDocumentService>("CaptureDocumentService", new CaptureDocumentService());
+            services.Host<IResourceService>("ResourceService").On("GetResourceName", a => ((ResourceIdentity)a[1]).Id == Admin ? "admin" : string.Empty); // the audit's
+            return new Agility.Sdk.Services.CaptureDocumentService();
+        }
+
+        /// <summary>The administrator's ACL entries for capture documents, classification, capture and capture changes; the job's capture folder.</summary>
         private IRootFolder CaptureDocuments()
         {
-            foreach (AclType acl in new[] { AclType.CaptureDocument, AclType.DocumentClassification, AclType.CaptureModify })
+            foreach (AclType acl in new[] { AclType.CaptureDocument, AclType.DocumentClassification, AclType.Capture, AclType.CaptureModify })
             {
                 Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)PermissionType.FullControl);
             }

@@ -59,6 +59,30 @@ namespace Tests.Common
             return this;
         }
 
+        /// <summary>The service hosted under its contract, each operation answered by the service itself (its fault as it throws it).</summary>
+        public CoreServiceListener Host<TContract>(string name, TContract service)
+        {
+            Host<TContract>(name);
+            foreach (OperationDescription operation in ContractDescription.GetContract(typeof(TContract)).Operations)
+            {
+                System.Reflection.MethodInfo method = operation.SyncMethod;
+                On(operation.Name, a =>
+                {
+                    try
+                    {
+                        return method.Invoke(service, a);
+                    }
+                    catch (System.Reflection.TargetInvocationException e)
+                    {
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                        throw;
+                    }
+                });
+            }
+
+            return this;
+        }
+
         /// <summary>The arguments of every call of the operation.</summary>
         public IList<object[]> CallsOf(string operation)
         {

@@ -282,11 +282,12 @@ namespace DalsaTix.Core.Capture
         }
 
         /// <summary>
-        /// Post-edit updates after a document was merged into another one of the same parent folder.
+        /// Post-edit updates after a document was merged into another: those of the document kept and of its parent folder,
+        /// if one is given (the merged document is gone).
         /// </summary>
         private PostProcessUpdates GetPostBatchEditUpdates(string sourceDocumentId, string parentFolderId, string destinationDocId, IThinClientService thinClient)
         {
-            return GetPostBatchEditUpdates(sourceDocumentId, null, destinationDocId, null, parentFolderId, thinClient);
+            return GetPostBatchEditUpdates(destinationDocId, null, null, parentFolderId, null, thinClient);
         }
 
         private PostProcessUpdates GetPostBatchEditUpdates(string sourceDocumentId, string sourceFolderId,

@@ -18,6 +18,12 @@ namespace Agility.Sdk.Model.Capture
         public bool AllFieldsFound { get; set; }
 
         /// <summary>
+        /// Gets or sets the sorted documents.
+        /// </summary>
+        [DataMember(Name = "SortedDocuments", Order = 2, IsRequired = false)]
+        public DocumentSummaryCollection SortedDocuments { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -29,6 +35,10 @@ namespace Agility.Sdk.Model.Capture
         {
             var coreModelObject = new DalsaTix.Core.Model.Capture.DocumentSortResult();
             coreModelObject.AllFieldsFound = this.AllFieldsFound;
+            if (this.SortedDocuments != null)
+            {
+                coreModelObject.SortedDocuments = this.SortedDocuments.ConvertToCoreModel<DalsaTix.Core.Model.Capture.DocumentSummaryCollection>();
+            }
             return coreModelObject;
         }
 
@@ -39,6 +49,11 @@ namespace Agility.Sdk.Model.Capture
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.AllFieldsFound = coreModelObject.AllFieldsFound;
+            if (coreModelObject.SortedDocuments != null)
+            {
+                this.SortedDocuments = new DocumentSummaryCollection();
+                this.SortedDocuments.ConvertFromCoreModel(coreModelObject.SortedDocuments);
+            }
         }
     }
 }

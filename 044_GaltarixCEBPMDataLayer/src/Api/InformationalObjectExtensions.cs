@@ -7,8 +7,8 @@ namespace Galtarix.CEBPM.DataLayer.Api
     /// <summary>
     /// Loads the parts of a document, folder or page that its information object does not hold
     /// itself: fields, documents, pages, text lines, renditions and extensions. Most information
-    /// objects handed out here are the full objects, so the parts are read from them; the fields of the
-    /// repository's document information are read from its repository; an object of another kind has none.
+    /// objects handed out here are the full objects, so the parts are read from them; the fields and text extensions
+    /// of the repository's document information are read from its repository; an object of another kind has none.
     /// </summary>
     public static class InformationalObjectExtensions
     {
@@ -58,7 +58,9 @@ namespace Galtarix.CEBPM.DataLayer.Api
 
         public static string LoadTextExtension(this IDocumentInfo documentInfo, string name)
         {
-            return LoadTextExtension(documentInfo as IExtendedData, name);
+            // The repository's document information (DocumentInfo) holds no extensions: they are read from its repository.
+            var info = documentInfo as Implementation.DocumentInfo;
+            return info != null ? info.Context.Repository.GetDocumentTextExtension(info.Id, name) : LoadTextExtension(documentInfo as IExtendedData, name);
         }
 
         public static string LoadTextExtension(this IFolderInfo folderInfo, string name)

@@ -511,6 +511,17 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             return RetryHandler.ExecuteTransactionless(this, (session, scope) => scope.DocumentDao.LoadFields(id));
         }
 
+        /// <summary>
+        /// A text extension of a document, read as GetDocumentFields reads its fields; null when it has none of that name.
+        /// </summary>
+        internal string GetDocumentTextExtension(string documentId, string name)
+        {
+            var id = ParseId(documentId, "documentId");
+            Touch();
+            var extensions = InMemory ? FindInMemory<DocumentEntity>(id).Extensions : RetryHandler.ExecuteTransactionless(this, (session, scope) => scope.DocumentDao.LoadExtensions(id));
+            return extensions.Where(e => e.Name == name).Select(e => e.Text).FirstOrDefault();
+        }
+
         #endregion
 
         #region IRepository: bulk operations
@@ -665,7 +676,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                     first.Merge(document);
                 }
 
-                root.Commit(CommitBehavior.DontReleaseLock);
+                root.Commit(CommitBehavior.ReleaseLock);
                 return first.ParentFolder;
             }
         }
@@ -680,7 +691,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                     document.ParentFolder.Documents.Remove(document);
                 }
 
-                root.Commit(CommitBehavior.DontReleaseLock);
+                root.Commit(CommitBehavior.ReleaseLock);
             }
         }
 
@@ -1010,7 +1021,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                     document.RejectionReason = reason;
                 }
 
-                root.Commit(CommitBehavior.DontReleaseLock);
+                root.Commit(CommitBehavior.ReleaseLock);
             }
         }
 

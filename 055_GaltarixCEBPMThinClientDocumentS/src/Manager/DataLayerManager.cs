@@ -1248,7 +1248,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         : CommitBehavior.DontReleaseLock);
                 }
             }
-
+            else if (IsAtomicOperation(sessionData.BatchId) && !preserveDataLayerLock)
+            {
+                // A folder in memory needs no commit, but an atomic operation releases its lock as the commit above does.
+                dlFolder.Commit(CommitBehavior.ReleaseLock);
+            }
         }
 
         public void SaveSessionDocument(InternalSessionData sessionData, IDocument dlDoc, bool commitToRepository = false,

@@ -793,7 +793,17 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                                         outline.TextColor = PdfSharp.Drawing.XColor.FromArgb(bookmark.Color.ToArgb());
                                     }
 
-                                    outlines.Insert(index++, outline);
+                                    // PDFsharp inserts only before an existing outline: one at the end is added.
+                                    if (index == outlines.Count)
+                                    {
+                                        outlines.Add(outline);
+                                    }
+                                    else
+                                    {
+                                        outlines.Insert(index, outline);
+                                    }
+
+                                    index++;
                                 }
 
                                 pdfDocument.Save(output, false);

@@ -49,9 +49,17 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
             }
         }
 
+        /// <summary>
+        /// Outside a batch, built as DocumentServicesFactory.GetAtomicService builds them: on a configuration of their own with no
+        /// serialization, session store or cache (the general one has the cache that the transfers below use).
+        /// </summary>
         private DocumentServicesAtomic Atomic
         {
-            get { return _atomic ?? (_atomic = new DocumentServicesAtomic(Services)); }
+            get
+            {
+                return _atomic ?? (_atomic = new DocumentServicesAtomic(DataAccessor is BatchDataAccessor ? Services : new ThinClientDocumentServices(Info.BatchId, DataAccessor.GetRepository(),
+                    Galtarix.CEBPM.ThinClient.DocumentServices.DocumentServicesFactory.ConfigureAtomicService(new ConfigurationManager(null)), false)));
+            }
         }
 
         #region Folder and document editing
