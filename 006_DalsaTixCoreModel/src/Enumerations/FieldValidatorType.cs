@@ -18,10 +18,10 @@ namespace DalsaTix.Core.Model.Enumerations
         Date, 
         [EnumMember]
         Standard,
-        // Members the repositories (017, 037, 054) name.
+        // Names the repositories (017, 037, 054) give the date and the standard (number range) validator.
         [EnumMember]
-        DateRange = 4,
+        DateRange = Date,
         [EnumMember]
-        NumberRange = 5,
+        NumberRange = Standard,
     }
 }

@@ -107,7 +107,26 @@ namespace Agility.Sdk.Model.Capture.Formatting
             }
             if (coreModelObject.Formatter != null)
             {
-                this.Formatter = new Agility.Sdk.Model.Capture.Formatting.Formatter();
+                // The SDK formatter of the core one's kind, so that its own conversion runs (as GlobalFieldValidator picks its validator).
+                switch (coreModelObject.FormatterType)
+                {
+                    case DalsaTix.Core.Model.Enumerations.FieldFormatterType.Date:
+                        this.Formatter = new DateFormatter();
+                        break;
+                    case DalsaTix.Core.Model.Enumerations.FieldFormatterType.Amount:
+                        this.Formatter = new AmountFormatter();
+                        break;
+                    case DalsaTix.Core.Model.Enumerations.FieldFormatterType.Percentage:
+                        this.Formatter = new PercentageFormatter();
+                        break;
+                    case DalsaTix.Core.Model.Enumerations.FieldFormatterType.BusinessRule:
+                        this.Formatter = new BusinessRuleFormatter();
+                        break;
+                    default:
+                        this.Formatter = new Agility.Sdk.Model.Capture.Formatting.Formatter();
+                        break;
+                }
+
                 this.Formatter.ConvertFromCoreModel(coreModelObject.Formatter);
             }
             if (coreModelObject.Category != null)
