@@ -553,10 +553,10 @@ namespace DalsaTix.Repository.SqlCommon
                 JobStatus jobStatus = (JobStatus)NullState;
                 JobVariableHistoryCollection jobVariableHistories = this.InternalGetJobVariableHistoryValues(job, jobStatus, useLatestHistory, setTime, setMilliseconds);
                 string serverId = GlobalSettings.ServerId;
-                SubJobInfo subJobInfo = new SubJobInfo();
-                // subJobInfo starts as an empty instance, so its ProcessIdentity is whatever a new
-                // SubJobInfo holds unless it is replaced here.
-                if (string.IsNullOrEmpty(subJobId.Id))
+                SubJobInfo subJobInfo = new SubJobInfo { ProcessIdentity = job.Process };
+                // The job's own process is used unless a sub job is named, whose process is looked
+                // up here.
+                if (!string.IsNullOrEmpty(subJobId.Id))
                 {
                     subJobInfo = this.GetSubJobInfo(job.JobId, subJobId.Id);
                 }
@@ -587,6 +587,7 @@ namespace DalsaTix.Repository.SqlCommon
                             }
                             else
                             {
+                                variableValueBefore = variableHistory.VariableValueBefore.ToString();
                                 if (variableHistory.VariableType.Equals(VariableType.Outcome) && variableHistory.VariableValueBefore.ToString() == "-1")
                                 {
                                     variableValueAfter = "True";
@@ -617,7 +618,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 resetJobFilter.JobIdentity = resetJobIdentity;
                                 resetJobFilter.ServerId = serverId;
                                 // Version 0 is set on the filter for every reset variable.
-                                resetJobFilter.VariableIdentity.Version = 0;
+                                resetJobFilter.VariableIdentity = new VariableIdentity { Version = 0 };
                                 variableRepository.UpdateVariable(resetJobFilter, variable);
                             }
                         }

@@ -55,6 +55,9 @@ namespace Tests.CoreServices
 
         internal RecordingDatabase Recording { get; private set; }
 
+        /// <summary>The core's services that <see cref="Run"/> hosts, which a test may answer more operations of.</summary>
+        internal CoreServiceListener Listener { get; private set; }
+
         public JobLifecycleTests()
         {
             this.Database.Joined["ARCHIVE_TO_PI"] = (short)0;
@@ -268,7 +271,7 @@ namespace Tests.CoreServices
         internal void Run(Action action)
         {
             this.Database.Joined["PROCESS_TYPE"] = (short)this.processType;
-            using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
+            using (this.Listener = new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
                 .Host<IJobService>("JobService").On("EvaluateAndProcessJob", a => { new JobService().EvaluateAndProcessJob((string)a[0], (JobEvaluationInput)a[1]); return null; }))
             using (this.Recording = new RecordingDatabase { Rows = c => this.Database.TableOf(c) != null ? this.Database.Read(c) : this.Answer(c), Changed = c => this.Database.TableOf(c) != null ? this.Database.Write(c) : 1 })
             {

@@ -47,17 +47,17 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Worklist,
         [EnumMember]
-        AggregateByCapability,
+        AggregateByCapability = CountAggregate,
         [EnumMember]
-        AggregateByDepartment,
+        AggregateByDepartment = SumAggregate,
         [EnumMember]
-        AggregateByResource,
+        AggregateByResource = AverageAggregate,
         [EnumMember]
-        AggregateByRole,
+        AggregateByRole = MinAggregate,
         [EnumMember]
-        AggregateBySystem,
+        AggregateBySystem = MaxAggregate,
         // Member 007's JobService names: no aggregate.
         [EnumMember]
-        None,
+        None = 14,
     }
 }

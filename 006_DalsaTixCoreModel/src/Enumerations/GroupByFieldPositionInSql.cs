@@ -30,7 +30,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BothInSelectClauseAndHiddenField = 6,
         [EnumMember]
-        End = 7,
+        End = BothInSelectClauseAndHiddenField,
         [EnumMember]
         HiddenFieldInsideGroup = 8,
         [EnumMember]

@@ -18,12 +18,12 @@ namespace DalsaTix.Core.Model.Enumerations
         JobTypeCriteriaAllExcludingSubJob,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        All = 4,
+        All = JobTypeCriteriaAllExcludingSubJob,
         [EnumMember]
-        Fragment = 5,
+        Fragment = JobTypeCriteriaAssociatedJob,
         [EnumMember]
-        Model = 6,
+        Model = JobTypeCriteriaCase,
         [EnumMember]
-        Standard = 7,
+        Standard = JobTypeCriteriaNormalJob,
     }
 }

@@ -53,7 +53,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FailOverride = 16,
         [EnumMember]
-        Fragment = 17,
+        Fragment = AssociatedJob,
         [EnumMember]
         Helper = 18,
         [EnumMember]
@@ -65,7 +65,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Map = 22,
         [EnumMember]
-        Model = 23,
+        Model = CaseInstance,
         [EnumMember]
         Normal = NormalJob,
         [EnumMember]
@@ -79,7 +79,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Stage = 29,
         [EnumMember]
-        Standard = 30,
+        Standard = NormalJob,
         [EnumMember]
         Subprocess = SubJob,
         [EnumMember]

@@ -266,7 +266,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] ChecklistVariable = Checklist,
         [EnumMember] ComplexAsXml = 28710,
         [EnumMember] ComplexDefinition = 28711,
-        [EnumMember] ComplexValue = 28712,
+        [EnumMember] ComplexValue = Complex,
         [EnumMember] ComplexVariable = 28713,
         [EnumMember] CustomVariable = 28714,
         [EnumMember] DataObjectVariable = 28715,
@@ -281,7 +281,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember] DocumentScanning = 28724,
         [EnumMember] DocumentSystemField = 28725,
         [EnumMember] DocumentVariable = 28726,
-        [EnumMember] Dynamic = 28727,
+        [EnumMember] Dynamic = Complex,
         [EnumMember] EntityAttribute = 28728,
         [EnumMember] EntityList = 28729,
         [EnumMember] EntityVariable = 28730,
@@ -373,7 +373,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ComplexDynamic = 28803,
         [EnumMember]
-        ComplexJson = 28804,
+        ComplexJson = Complex,
         [EnumMember]
         ComplexVariableType = Complex,
         [EnumMember]

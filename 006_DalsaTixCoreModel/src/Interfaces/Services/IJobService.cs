@@ -1104,13 +1104,14 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         Job ValidateAndCreateJob(CreateJobInput input, bool createNewJobAndProgress, bool createJobIncase, bool useReleasedVersion, DataFormat dataFormat);
 
         /// <summary>
-        /// Applies an UpdateComplexVariableAction to a job's complex variable. The return type is
-        /// object, so the reply's concrete type is not fixed by this signature. For a non-primitive
-        /// return over WCF, the runtime type must be one the serializer knows about, either through
-        /// known types or because it is a primitive.
+        /// Applies an UpdateComplexVariableAction to a job's complex variable. The table travels
+        /// both ways as the array form that 025's VariableConverter reads and writes (object[]
+        /// for one column, object[][] otherwise), which the serializer knows as known types.
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
+        [ServiceKnownType(typeof(object[]))]
+        [ServiceKnownType(typeof(object[][]))]
         object UpdateJobComplexVariable(string sessionId, UpdateComplexVariableAction updateComplexVariableAction, DataFormat dataFormat);
 
         /// <summary>
