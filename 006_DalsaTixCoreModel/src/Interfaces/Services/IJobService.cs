@@ -1105,7 +1105,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
 
         /// <summary>
         /// Applies an UpdateComplexVariableAction to a job's complex variable. The table travels
-        /// both ways as the array form that 025's VariableConverter reads and writes (object[]
+        /// both ways as the array form that 006's VariableConverter reads and writes (object[]
         /// for one column, object[][] otherwise), which the serializer knows as known types.
         /// </summary>
         [OperationContract]
