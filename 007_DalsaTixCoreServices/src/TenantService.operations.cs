@@ -422,17 +422,53 @@ namespace DalsaTix.Core.Services
 
         public void ActivateTenantLicense(string sessionId, DalsaTix.Core.Model.Licensing.ProductLicenseSettings productLicenseSettings, DalsaTix.Core.Model.Tenants.TenantIdentity tenantIdentity, string environmentName)
         {
-            new TenantConfigurationService().ActivateTenantLicense(sessionId, productLicenseSettings, tenantIdentity, environmentName);
+            try
+            {
+                InternalActivateTenantLicense(sessionId, productLicenseSettings, tenantIdentity, environmentName, true);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
         public DalsaTix.Core.Model.Management.ServiceProfileIdentity AddServiceProfile(string sessionId, DalsaTix.Core.Model.Tenants.MultiTenantServiceProfile profile)
         {
-            return new TenantConfigurationService().AddServiceProfile(sessionId, profile);
+            try
+            {
+                DalsaTix.Core.Model.Resources.ResourceIdentity resource = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                // The profile of its service type, as GetServiceProfile reads it.
+                if (profile.ServiceType == DalsaTix.Core.Model.Enumerations.ServiceType.TransformationService)
+                {
+                    return new DalsaTix.Core.Management.ManagementWriter().AddTransServerServiceProfile(profile.TransServerServiceProfile, resource);
+                }
+
+                return new DalsaTix.Core.Management.ManagementWriter().AddCoreWorkerServiceProfile(profile.CoreWorkerServiceProfile, resource);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
         public void UpdateServiceProfile(string sessionId, DalsaTix.Core.Model.Tenants.MultiTenantServiceProfile profile)
         {
-            new TenantConfigurationService().UpdateServiceProfile(sessionId, profile);
+            try
+            {
+                DalsaTix.Core.Model.Resources.ResourceIdentity resource = TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                if (profile.ServiceType == DalsaTix.Core.Model.Enumerations.ServiceType.TransformationService)
+                {
+                    new DalsaTix.Core.Management.ManagementWriter().UpdateTransServerServiceProfile(profile.TransServerServiceProfile, resource);
+                }
+                else
+                {
+                    new DalsaTix.Core.Management.ManagementWriter().UpdateCoreWorkerServiceProfile(profile.CoreWorkerServiceProfile, resource);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
         public void DeleteServiceProfile(string sessionId, DalsaTix.Core.Model.Management.ServiceProfileIdentity identity)
@@ -442,7 +478,16 @@ namespace DalsaTix.Core.Services
 
         public void DeleteTenantHistory(string sessionId, DalsaTix.Core.Model.Tenants.TenantHistorySettings tenantHistorySettings, DalsaTix.Core.Model.Enumerations.TenantHistoryLogType tenantHistoryLogType, int deleteTenantHistoryLogs)
         {
-            new TenantConfigurationService().DeleteTenantHistory(sessionId, tenantHistorySettings, tenantHistoryLogType, deleteTenantHistoryLogs);
+            try
+            {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+                // Rows older than their retention period from now (SET_TIME is the server's local time).
+                new TenantWriter().DeleteTenantHistory(tenantHistorySettings, tenantHistoryLogType, deleteTenantHistoryLogs, System.DateTime.Now);
+            }
+            catch (System.Exception ex)
+            {
+                throw ExceptionHandler.SafeProcessExceptionAsFault(ex);
+            }
         }
 
         public void CompleteWorkerTask(string sessionId, DalsaTix.Core.Model.Server.WorkerTaskIdentity workerTaskToComplete, DalsaTix.Core.Model.Server.WorkerTask newWorkerTask)

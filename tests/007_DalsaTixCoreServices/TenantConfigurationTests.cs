@@ -27,7 +27,8 @@ namespace Tests.CoreServices
     /// repository over the recording database (the TENANT row of one tenant, its live status kept as written), the
     /// deployment's tenant service hosted here. Through the SDK (002) as its clients call it, on rows that the store keeps as
     /// SQL Server does: database servers and all tenants' statuses for the management service's administrator and a user who
-    /// is not one, a deployment's tenant data for the deployment's system session.
+    /// is not one, a deployment's tenant data for the deployment's system session; the data center's deployment's service
+    /// profiles, licence, history, environments and trace logging as the management service asks for them; the worker task types.
     /// </summary>
     [Collection("Repositories")]
     public sealed class TenantConfigurationTests : IDisposable
@@ -200,6 +201,89 @@ namespace Tests.CoreServices
             Assert.Equal("Claims and recoveries " + Administrator + " admin@t86 T86-LICENCE", read.Description + " " + read.Administrator.Id + " " + read.AdministratorUserID + " " + read.License);
         }
 
+        [Fact]
+        public void TheDeploymentAddsAndUpdatesAServiceProfileTriesALicenceAndDeletesHistoryWhenTheManagementServiceAsks()
+        {
+            var master = Master("SERVICE_PROFILE", "TENANT_ACTIVITY_HISTORY", "LOGGEDON_USER_COUNT");
+            var core = new TenantConfigurationService();
+            var history = new TenantHistorySettings { AutoActivityHistoryRetentionPeriodInSeconds = 3600 };
+            history.LoggedOnUserCountSettings.RetentionPeriodInSeconds = 7200;
+            System.Collections.IDictionary licence = null;
+            using (Deployment())
+            using (var db = Run(master))
+            {
+                var workers = new DalsaTix.Core.Model.Management.CoreWorkerServiceProfile { Identity = new DalsaTix.Core.Model.Management.ServiceProfileIdentity { Name = "DC1 workers" } };
+                var transformation = new DalsaTix.Core.Model.Management.TransServerServiceProfile { Identity = new DalsaTix.Core.Model.Management.ServiceProfileIdentity { Name = "DC1 transformation" } };
+                var profiles = new[] { new MultiTenantServiceProfile { ServiceType = ServiceType.CoreWorkerService, CoreWorkerServiceProfile = workers }, new MultiTenantServiceProfile { ServiceType = ServiceType.TransformationService, TransServerServiceProfile = transformation } };
+                foreach (MultiTenantServiceProfile profile in profiles)
+                {
+                    // As the management service asks the deployment to add it (its own AddServiceProfile first reads the
+                    // deployment's licences, which no licence server answers here).
+                    profile.DataCenterIdentity = new DataCenterIdentity { Id = DataCenter };
+                    var sent = new Agility.Sdk.Model.Tenants.MultiTenantServiceProfile();
+                    sent.ConvertFromCoreModel(profile);
+                    (profile.CoreWorkerServiceProfile?.Identity ?? transformation.Identity).Id = new Agility.Sdk.Services.TenantService().AddServiceProfile(DataCenter, sent).ConvertToCoreModel().Id;
+                }
+
+                workers.CoreWorkerWorkQueueSize = 40;
+                transformation.MaxProcessingSlotsNumber = 6;
+                Array.ForEach(profiles, profile => core.UpdateServiceProfile(AdministratorSession, profile));
+
+                // The deployment activates the tenant environment's licence in its request (tenant and environment), up to the
+                // licence server, whose stand-in refuses it.
+                Fault(() => InRequest(() => { core.ActivateTenantLicense(AdministratorSession, new DalsaTix.Core.Model.Licensing.ProductLicenseSettings { AutomaticActivation = true, SerialNumber = "SN-86", ProductCode = "PC-86" }, new TenantIdentity { Id = Tenant, Code = "T86" }, "live"); return null; }));
+                licence = deploymentRequest.Items;
+
+                // Rows older than their retention period (the tables hold none now, as the loop's end asks).
+                DateTime asked = DateTime.Now;
+                core.DeleteTenantHistory(Session, history, TenantHistoryLogType.AutoActivityLog | TenantHistoryLogType.UserLog, 0);
+                Assert.InRange((asked - (DateTime)db.Parameter("TENANT_ACTIVITY_HISTORY", "@RetentionPeriodDateTime")).TotalSeconds, 3590, 3600);
+                Assert.InRange((asked - (DateTime)db.Parameter("LOGGEDON_USER_COUNT", "@RetentionPeriodDateTime")).TotalSeconds, 7190, 7200);
+            }
+
+            Assert.Equal(new[] { "DC1 workers 40", "DC1 transformation 6" }, master["SERVICE_PROFILE"].Select(r => r["NAME"] + " " + System.Text.RegularExpressions.Regex.Match((string)r["SETTINGS_XML"], "<(?:CoreWorkerWorkQueueSize|MaxProcessingSlotsNumber)>(\\d+)<").Groups[1].Value));
+            Assert.Equal("T86 live", licence["Tenant Code"] + " " + licence["Environment Name"]);
+        }
+
+        [Fact]
+        public void TraceLoggingAddedForTwoEnvironmentsIsListedWithItsSourcesAndTheLiveEnvironmentDeletedTakesItsOwn()
+        {
+            var master = Master("TENANT_LOGGING", "WORKER_TASK");
+            var core = new TenantConfigurationService();
+            using (Deployment())
+            using (var db = Run(master))
+            {
+                foreach (string environment in new[] { "live", "dev" })
+                {
+                    core.AddTenantTraceLoggingSettings(AdministratorSession, new DalsaTix.Core.Model.Logging.TenantTraceLogging { TenantIdentity = new TenantIdentity { Id = Tenant, Code = "T86" }, EnvironmentIdentity = new EnvironmentIdentity { Name = environment }, Sources = new DalsaTix.Core.Model.StringCollection { "Workflow", environment } });
+                }
+
+                Assert.Equal(new[] { "T86 live: Workflow live", "T86 dev: Workflow dev" }, core.GetTenantTraceLoggingSettings(AdministratorSession).Select(t => t.TenantIdentity.Code + " " + t.EnvironmentIdentity.Name + ": " + string.Join(" ", t.Sources)));
+
+                // The data center's deployment deletes the live environment, as the management service asks it (its system
+                // session): the environment's trace logging goes and its database is dropped (the storage and licence steps after
+                // that have no storage account and licence server here).
+                var tenant = new Agility.Sdk.Model.Tenants.Tenant();
+                tenant.ConvertFromCoreModel(new Tenant { Identity = new TenantIdentity { Id = Tenant, Code = "T86" }, StorageAccount = new StorageAccount { ConnectionString = string.Empty }, TenantStatuses = new TenantStatuses() });
+                Fault(() => new Agility.Sdk.Services.TenantService().DeleteTenantEnvironment(DataCenter, tenant, new Agility.Sdk.Model.Tenants.TenantDBServer { AzureDBServer = "db1.local", DBCreator = "creator", DBCreatorPassword = "Cr3ator!", LoginCreator = "login", LoginCreatorPassword = "L0gin!" }, "live"));
+                Assert.Equal("TaldeRo_T86", db.Parameter("DROP DATABASE", "@name"));
+            }
+
+            Assert.Equal("dev", Assert.Single(master["TENANT_LOGGING"])["ENVIRONMENT_NAME"]);
+        }
+
+        [Fact]
+        public void TheWorkerTaskTypesAreListedOnceEach()
+        {
+            using (new CoreServiceListener().Host<ITenantConfigurationService>("TenantConfigurationService", new TenantConfigurationService()))
+            using (Run(Master()))
+            {
+                var types = new Agility.Sdk.Services.TenantConfigurationService().GetWorkerTaskTypes(AdministratorSession).Select(t => t.TaskType).ToList();
+                Assert.Contains((short)WorkerTaskType.ProcessActivityTask, types);
+                Assert.Equal(types.Distinct(), types);
+            }
+        }
+
         /// <summary>The settings read so far (ApplicationSettings'), which a test gives a value it reads.</summary>
         private static ConcurrentDictionary<string, string> Settings => (ConcurrentDictionary<string, string>)typeof(ApplicationSettings).GetField("settingValues", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
@@ -212,11 +296,11 @@ namespace Tests.CoreServices
         /// <summary>
         /// The management service's database, its rows kept as SQL Server keeps them: its administrator and a user who is not
         /// one (a standard user), each logged on; the tenant T86 on the database server DB0 and in the storage account of the
-        /// data center whose live host answers here.
+        /// data center whose live host answers here; the data center's deployment's tables given (its tenant is the same row).
         /// </summary>
-        private static JobLifecycleTests.Store Master()
+        private static JobLifecycleTests.Store Master(params string[] deployment)
         {
-            var master = new JobLifecycleTests.Store("AW_RESOURCE", "AW_LOGGEDON_USER", "TENANT", "TENANT_DB_SERVER", "DATA_CENTER", "STORAGE_ACCOUNT");
+            var master = new JobLifecycleTests.Store(new[] { "AW_RESOURCE", "AW_LOGGEDON_USER", "TENANT", "TENANT_DB_SERVER", "DATA_CENTER", "STORAGE_ACCOUNT" }.Concat(deployment).ToArray());
             foreach (var user in new[] { Tuple.Create(Administrator, "admin", TenantResourceType.Administrator, AdministratorSession), Tuple.Create(Clerk, "clerk", TenantResourceType.Standard, ClerkSession) })
             {
                 master["AW_RESOURCE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(user.Item1), ["RESOURCE_NAME"] = user.Item2, ["RESOURCE_TYPE"] = (short)user.Item3 });
@@ -235,6 +319,60 @@ namespace Tests.CoreServices
             ["ID"] = BinaryConverter.ConvertStringToByte(id), ["CODE"] = code, ["DESCRIPTION"] = string.Empty, ["DATA_XML"] = XmlConverter.ConvertToXml(new TenantData()), ["LIVE_STATUS"] = (short)status, ["DATE_STARTED"] = DBNull.Value,
             ["LAST_MODIFIED_DATE"] = DateTime.Now, ["LAST_MODIFIED_USER"] = "admin", ["DB_SERVER_ID"] = BinaryConverter.ConvertStringToByte(Server), ["EXPIRY_DATE"] = DBNull.Value, ["DATA_CENTER_ID"] = BinaryConverter.ConvertStringToByte(DataCenter), ["STORAGE_ACCOUNT_ID"] = BinaryConverter.ConvertStringToByte(DataCenter),
         };
+
+        /// <summary>
+        /// The data center's deployment at its live host: the SDK's tenant service handing on to 007's, which knows the data
+        /// center's system session. Its summary names it as the SDK does from its settings and the ASP.NET request's port
+        /// (localhost:18486, site t86, 14.1); the steps of 007 that keep the tenant and environment in the request's items run in
+        /// a request of their own (a bare context: building a System.Web request would have the process read the web host's
+        /// configuration in place of the tests' App.config).
+        /// </summary>
+        private static IDisposable Deployment()
+        {
+            SystemSession = DataCenter;
+            var sdk = new CoreServiceListener("http://localhost:18486/t86/Services/Sdk/").Host<ITenantService>("TenantService", new Agility.Sdk.Services.TenantService())
+                .On("GetDeploymentSummary", a => new Agility.Sdk.Model.Tenants.DeploymentSummary { HostName = "localhost:18486", WebsiteBaseName = "t86", ProductVersion = "14.1.0.3" });
+            var service = new TenantService();
+            var core = new CoreServiceListener().Host<DalsaTix.Core.Model.Interfaces.Services.ITenantService>("TenantService", service);
+            foreach (string operation in new[] { "ActivateTenantLicense", "DeleteTenantEnvironment" })
+            {
+                MethodInfo method = typeof(TenantService).GetMethod(operation);
+                core.On(operation, a => InRequest(() => method.Invoke(service, a), true));
+            }
+
+            return new Disposer(() => { core.Dispose(); sdk.Dispose(); SystemSession = null; });
+        }
+
+        /// <summary>The request of the deployment's last call.</summary>
+        private static System.Web.HttpContext deploymentRequest;
+
+        private static object InRequest(Func<object> call, bool deployment = false)
+        {
+            System.Web.HttpContext.Current = (System.Web.HttpContext)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(System.Web.HttpContext));
+            deploymentRequest = deployment ? System.Web.HttpContext.Current : deploymentRequest;
+            try
+            {
+                return call();
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = null;
+            }
+        }
+
+        private sealed class Disposer : IDisposable
+        {
+            private readonly Action dispose;
+
+            public Disposer(Action dispose) => this.dispose = dispose;
+
+            public void Dispose() => dispose();
+        }
 
         /// <summary>The recording database answering from the store's rows (SQL Server's answers).</summary>
         private static RecordingDatabase Run(JobLifecycleTests.Store store) => new RecordingDatabase { Rows = c => store.TableOf(c) != null ? store.Read(c) : new DataTable(), Changed = c => store.TableOf(c) != null ? store.Write(c) : 1, Scalar = c => store.TableOf(c) != null ? store.Read(c).Rows.Cast<DataRow>().Select(r => r[0]).FirstOrDefault() : null };

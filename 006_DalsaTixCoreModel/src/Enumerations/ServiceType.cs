@@ -51,8 +51,10 @@ namespace DalsaTix.Core.Model.Enumerations
         None = 12,
         [EnumMember]
         RuntimeService,
+        // The transformation server's profiles (ManagementWriter.UpdateTransServerServiceProfile), which the repository adds
+        // and reads as TransformationService.
         [EnumMember]
-        TransactionServer,
+        TransactionServer = TransformationService,
         [EnumMember]
         UpgradeService = 16,
 

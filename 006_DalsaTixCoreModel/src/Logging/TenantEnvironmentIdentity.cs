@@ -9,6 +9,11 @@ namespace DalsaTix.Core.Model.Logging
     [DataContract]
     public class TenantEnvironmentIdentity
     {
+        public TenantEnvironmentIdentity()
+        {
+            this.EnvironmentIdentity = new EnvironmentIdentity();
+        }
+
         [DataMember]
         public TenantIdentity TenantIdentity { get; set; }
 

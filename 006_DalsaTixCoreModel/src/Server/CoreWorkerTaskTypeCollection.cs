@@ -69,8 +69,9 @@ namespace DalsaTix.Core.Model.Server
             {
                 CoreWorkerTaskType workerTask = new CoreWorkerTaskType();
                 workerTask.TaskType = ws;
-                // A type is kept only if it is not a system task and is not in the excluded list.
-                if (!ws.IsSystemWorkerTask() && !(temp.Exists(wrk => wrk.TaskType == workerTask.TaskType)))
+                // A type is kept only if it is not a system task and is not in the excluded list, once
+                // (an alias gives its member's value again).
+                if (!ws.IsSystemWorkerTask() && !(temp.Exists(wrk => wrk.TaskType == workerTask.TaskType)) && !newCollection.Exists(wrk => wrk.TaskType == ws))
                 {
                     newCollection.Add(workerTask);
                 }

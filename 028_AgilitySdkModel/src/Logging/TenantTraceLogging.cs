@@ -24,6 +24,12 @@ namespace Agility.Sdk.Model.Logging
         public Agility.Sdk.Model.Tenants.EnvironmentIdentity EnvironmentIdentity { get; set; }
 
         /// <summary>
+        /// Gets or sets the trace sources logged.
+        /// </summary>
+        [DataMember(Name = "Sources", Order = 3, IsRequired = false)]
+        public Agility.Sdk.Model.Server.StringCollection Sources { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -41,6 +47,10 @@ namespace Agility.Sdk.Model.Logging
             if (this.EnvironmentIdentity != null)
             {
                 coreModelObject.EnvironmentIdentity = this.EnvironmentIdentity.ConvertToCoreModel();
+            }
+            if (this.Sources != null)
+            {
+                coreModelObject.Sources = this.Sources.ConvertToCoreModel();
             }
             return coreModelObject;
         }
@@ -60,6 +70,11 @@ namespace Agility.Sdk.Model.Logging
             {
                 this.EnvironmentIdentity = new Agility.Sdk.Model.Tenants.EnvironmentIdentity();
                 this.EnvironmentIdentity.ConvertFromCoreModel(coreModelObject.EnvironmentIdentity);
+            }
+            if (coreModelObject.Sources != null)
+            {
+                this.Sources = new Agility.Sdk.Model.Server.StringCollection();
+                this.Sources.AddRange(coreModelObject.Sources);
             }
         }
     }
