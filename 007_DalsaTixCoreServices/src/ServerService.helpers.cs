@@ -293,13 +293,14 @@ namespace DalsaTix.Core.Services
             return GetLocalisationStringsInformationFromPackage(packageData);
         }
         /// <summary>
-        /// Reads the row at startIndex of a table value into the mapped variables and moves the
+        /// Reads the row at startIndex of a table value (columns first, as VariableConverter's
+        /// ConvertJaggedArrayTo2DArray lays it out) into the mapped variables and moves the
         /// index on by one; past the last row no row is found and the variables keep their values.
         /// </summary>
         private LoopOutput ProcessTwoDimentionArray(object[,] inputArray, int startIndex, ComplexVarColumnMappingCollection varMembers)
         {
             var outputs = new LoopOutput();
-            if (startIndex < 0 || startIndex >= inputArray.GetLength(0))
+            if (startIndex < 0 || startIndex >= inputArray.GetLength(1))
             {
                 outputs.UpdatedIndex = startIndex;
                 UpdateColumnMappingsWithDoNotUpdateValue(startIndex, varMembers, outputs, false);
@@ -308,7 +309,7 @@ namespace DalsaTix.Core.Services
 
             foreach (ComplexVarColumnMapping member in varMembers)
             {
-                object value = member.ColumnIndex >= 0 && member.ColumnIndex < inputArray.GetLength(1) ? inputArray[startIndex, member.ColumnIndex] : null;
+                object value = member.ColumnIndex >= 0 && member.ColumnIndex < inputArray.GetLength(0) ? inputArray[member.ColumnIndex, startIndex] : null;
                 outputs.VariableMappings.Add(new ComplexVarColumnMapping { ColumnIndex = member.ColumnIndex, VariableId = member.VariableId, FieldId = member.FieldId, Value = value });
             }
 

@@ -594,10 +594,10 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     accessor.AddInParameter(command, "@ActionedBy", DbType.Binary, BinaryConverter.ConvertStringToByte(processNote.ActionedByResource.Id));
                     accessor.AddInParameter(command, "@ActionedText", DbType.String, processNote.ActionedText);
-                    // An unset ActionedDate is default(DateTime), year 0001, which is earlier than
-                    // the SQL datetime minimum of 1753-01-01. In that case the server's local
+                    // An unset ActionedDate is null or default(DateTime), year 0001, which is earlier
+                    // than the SQL datetime minimum of 1753-01-01. In that case the server's local
                     // current time is written instead.
-                    if (processNote.ActionedDate == default(DateTime))
+                    if (processNote.ActionedDate.GetValueOrDefault() == default(DateTime))
                     {
                         accessor.AddInParameter(command, "@ActionedDate", DbType.DateTime, DateTime.Now);
                     }

@@ -117,6 +117,10 @@ namespace DalsaTix.Repository.SqlCommon
                 // The status is bound as a 16-bit value taken from the JobStatus enumeration, so
                 // the column and the enumeration value must stay in step.
                 databaseAccessor.AddInParameter(dbCommand, "@JobStatus", DbType.Int16, (short)JobStatus.InProcess);
+                if (hasVersion)
+                {
+                    databaseAccessor.AddInParameter(dbCommand, "@Version", DbType.Double, process.Version);
+                }
 
                 using (DatabaseReader processReader = databaseAccessor.ExecuteReader(dbCommand))
                 {

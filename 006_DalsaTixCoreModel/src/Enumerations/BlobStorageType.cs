@@ -41,9 +41,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         FileSystem = 6,
         [EnumMember]
-        None = 7,
+        None = SQLServer,
         [EnumMember]
-        SqlServer = 8,
+        SqlServer = SQLServer,
         [EnumMember]
         AzureBlob = 9,
         [EnumMember]
@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Generic = 13,
         [EnumMember]
-        Local = 14,
+        Local = SQLServer,
         [EnumMember]
         Quick = 15,
         [EnumMember]

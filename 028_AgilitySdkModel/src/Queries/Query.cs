@@ -66,6 +66,18 @@ namespace Agility.Sdk.Model.Queries
         public Int16 ResourcePermissionType { get; set; }
 
         /// <summary>
+        /// Gets or sets the resources' permissions on the query's data, which the core keeps as the query's access.
+        /// </summary>
+        [DataMember(Name = "ResourcePermissions", Order = 10, IsRequired = false)]
+        public Agility.Sdk.Model.Resources.ResourcePermissionCollection ResourcePermissions { get; set; }
+
+        /// <summary>
+        /// Gets or sets the resources' functional access to the query.
+        /// </summary>
+        [DataMember(Name = "FunctionalAccess", Order = 11, IsRequired = false)]
+        public Agility.Sdk.Model.Resources.ResourcePermissionCollection FunctionalAccess { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -104,6 +116,8 @@ namespace Agility.Sdk.Model.Queries
             }
             coreModelObject.LastModifiedDate = this.LastModifiedDate;
             coreModelObject.ResourcePermissionType = (DalsaTix.Core.Model.Enumerations.PermissionType)this.ResourcePermissionType;
+            this.ResourcePermissions?.ConvertCollectionToCoreModel(coreModelObject.ResourcePermissions);
+            this.FunctionalAccess?.ConvertCollectionToCoreModel(coreModelObject.FunctionalAccess);
             return coreModelObject;
         }
 
@@ -146,6 +160,16 @@ namespace Agility.Sdk.Model.Queries
             }
             this.LastModifiedDate = coreModelObject.LastModifiedDate;
             this.ResourcePermissionType = (Int16)coreModelObject.ResourcePermissionType;
+            if (coreModelObject.ResourcePermissions != null)
+            {
+                this.ResourcePermissions = new Agility.Sdk.Model.Resources.ResourcePermissionCollection();
+                this.ResourcePermissions.ConvertFromCoreModel(coreModelObject.ResourcePermissions);
+            }
+            if (coreModelObject.FunctionalAccess != null)
+            {
+                this.FunctionalAccess = new Agility.Sdk.Model.Resources.ResourcePermissionCollection();
+                this.FunctionalAccess.ConvertFromCoreModel(coreModelObject.FunctionalAccess);
+            }
         }
     }
 }

@@ -24,6 +24,12 @@ namespace Agility.Sdk.Model.SpaPackages
         public string URL { get; set; }
 
         /// <summary>
+        /// Gets or sets the server's settings (user name, password, ...), which the core reads by position and name.
+        /// </summary>
+        [DataMember(Name = "DeployServerSettings", Order = 3, IsRequired = false)]
+        public Agility.Sdk.Model.SpaPackages.DeployServerSettingCollection DeployServerSettings { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -39,6 +45,7 @@ namespace Agility.Sdk.Model.SpaPackages
                 coreModelObject.ServerIdentity = this.ServerIdentity.ConvertToCoreModel();
             }
             coreModelObject.URL = this.URL;
+            this.DeployServerSettings?.ConvertCollectionToCoreModel(coreModelObject.DeployServerSettings);
             return coreModelObject;
         }
 
@@ -54,6 +61,8 @@ namespace Agility.Sdk.Model.SpaPackages
                 this.ServerIdentity.ConvertFromCoreModel(coreModelObject.ServerIdentity);
             }
             this.URL = coreModelObject.URL;
+            this.DeployServerSettings = new Agility.Sdk.Model.SpaPackages.DeployServerSettingCollection();
+            this.DeployServerSettings.ConvertFromCoreModel(coreModelObject.DeployServerSettings);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", MessageId = "2#", Justification = "This is required")]
         public static void EncryptAIProviderApiKeys(string providerId, dynamic settings, ref string apiKey, ref string visionApiKey, bool isUpgrade)
         {
-            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(settings, "settings");
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("settings", settings);
 
             string salt = null;
 
@@ -58,7 +58,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", MessageId = "2#", Justification = "This is required")]
         public static void DecryptAIProviderApiKeys(string providerId, dynamic settings, ref string apiKey, ref string visionApiKey)
         {
-            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(settings, "settings");
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("settings", settings);
 
             string salt = null;
 
@@ -78,7 +78,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", MessageId = "2#", Justification = "This is required")]
         public static void MaskAIProviderApiKeys(string providerId, dynamic settings, ref string apiKey, ref string visionApiKey)
         {
-            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull(settings, "settings");
+            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("settings", settings);
 
             // Masking works on the decrypted keys, so the visible tail is the last five characters
             // of the plain key.

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Services;
+using Tests.Common;
+using Tests.CoreServices;
+using Xunit;
+using Sdk = Agility.Sdk.Model;
+
+namespace Tests.AgilitySdkServices
+{
+    /// <summary>
+    /// Assets, historical workloads, deployment servers, shared queries, loops, process notes, AI providers and document sets
+    /// through the SDK's (002) services as their clients call them, handing on to 007's at their address, on 025 and 017 over
+    /// the recording database: the users of <see cref="AccessCheckTests"/> (Ann, Bob and the built-in administrator, logged on
+    /// through 007's UserService), whose store keeps the further tables named here as SQL Server keeps them.
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class SdkDesignServicesTests : IDisposable
+    {
+        private const string Category = "201F370CA5164F76ADDD8EEEFF666AF7";
+        private const string Claim = "C1C2C3D4E5F60718293A4B5C6D7E8F90";
+        private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
+        private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
+        private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
+        private readonly AccessCheckTests users = new AccessCheckTests("CUSTOMER_ASSET", "FINISHED_JOB", "KNOWN_SERVERS", "BUSINESS_PROCESS_NOTE", "CATEGORY", "AI_PROVIDER");
+
+        public SdkDesignServicesTests()
+        {
+            // The server's security key, in its cached settings and in SERVER_DATA, as the installer leaves it.
+            DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.SecurityKey = Key;
+            this.users.store["CATEGORY"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["CATEGORY_ID"] = BinaryConverter.ConvertStringToByte(Category), ["NAME"] = "Default", ["DESCRIPTION"] = string.Empty });
+            this.users.Answers = c => c.CommandText.StartsWith("SELECT BAM_SYSTEM_SESSION_ID, SERVER_SETTINGS FROM SERVER_DATA")
+                ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte("0123456789ABCDEF0123456789ABCDEF"), "<ServerSettingsServerEntity><ServerSettingsServerEntity><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>") : null;
+        }
+
+        public void Dispose() => this.users.Dispose();
+
+        /// <summary>Two assets added on a server whose storage is the default (no capture configuration) read back with their data.</summary>
+        [Fact]
+        public void TwoAssetsAddedOnTheDefaultStorageAreReadBackWithTheirData()
+        {
+            byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEklEQVR4nGP4z8DAwMDAwMAAAAwHAQHmXw0xAAAAAElFTkSuQmCC");
+            byte[] text = System.Text.Encoding.UTF8.GetBytes("terms");
+            Sdk.Assets.AssetCollection read = null;
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("administrator");
+                using (new CoreServiceListener().Host<IAssetService>("AssetService", new AssetService()))
+                {
+                    var sdk = new Agility.Sdk.Services.AssetService();
+                    sdk.AddAssets(session, new Sdk.Assets.AssetCollection { Asset("logo.png", png), Asset("terms.txt", text) });
+                    read = sdk.GetAssets(session, new Sdk.Categories.CategoryIdentity { Id = Category }, 1);
+                }
+            });
+
+            Assert.Equal(new[] { "logo.png " + png.Length, "terms.txt " + text.Length }, read.Select(a => a.Identity.Name + " " + a.AssetData?.Length).OrderBy(n => n));
+            Assert.Equal(png, read.Single(a => a.Identity.Name == "logo.png").AssetData);
+        }
+
+        /// <summary>The historical workloads of a process's version: its jobs started in the period, in the archive and running.</summary>
+        [Fact]
+        public void TheHistoricalWorkloadsOfAProcessAndVersionAreRead()
+        {
+            DateTime start = new DateTime(2031, 3, 3, 9, 0, 0);
+            this.users.store["FINISHED_JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["PROCESS_VERSION"] = 0.0, ["START_TIME"] = start.AddHours(1) });
+            this.users.store["FINISHED_JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["PROCESS_VERSION"] = 1.0, ["START_TIME"] = start.AddHours(1) });
+            this.users.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = BinaryConverter.ConvertStringToByte(Guid.NewGuid().ToString("N")), ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["PROCESS_VERSION"] = 0.0, ["START_TIME"] = start.AddHours(2), ["JOB_STATUS"] = (short)DalsaTix.Core.Model.Enumerations.JobStatus.InProcess });
+            Sdk.Simulation.SimulationProcessWorkloadCollection workloads = null;
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("ann");
+                using (new CoreServiceListener().Host<ISimulationService>("SimulationService", new SimulationService()))
+                {
+                    workloads = new Agility.Sdk.Services.SimulationService().GetHistoricalWorkloads(session, new Sdk.Simulation.SimulationTimeframe { DurationInMins = 60 * 24 }, new Sdk.Processes.ProcessIdentity { Id = Claim, Name = "Claim", Version = 0 }, start, start.AddDays(1), 100);
+                }
+            });
+
+            // The version's archived job of 10:00 and running one of 11:00, not the other version's.
+            Assert.Equal(2, workloads.Sum(w => w.NumberOfJobsToCreate));
+        }
+
+        /// <summary>A deployment server added with its user name and password, its address and user changed, and read back.</summary>
+        [Fact]
+        public void ADeploymentServerIsAddedUpdatedAndReadBack()
+        {
+            Sdk.SpaPackages.DeploymentServer read = null;
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("administrator");
+                using (new CoreServiceListener().Host<IPackageService>("PackageService", new PackageService()))
+                {
+                    var sdk = new Agility.Sdk.Services.PackageService();
+                    var server = new Sdk.SpaPackages.DeploymentServer { ServerIdentity = new Sdk.SpaPackages.DeploymentServerIdentity { Name = "Live" }, URL = "http://live:8080", DeployServerSettings = Settings("deployer", "secret") };
+                    server.ServerIdentity = sdk.AddDeploymentServer(session, server);
+                    server.URL = "http://live:9090";
+                    server.DeployServerSettings = Settings("release", "secret2");
+                    sdk.UpdateDeploymentServer(session, server);
+                    read = sdk.GetDeploymentServer(session, server.ServerIdentity);
+                }
+            });
+
+            Assert.Equal("Live http://live:9090 Username=release EncryptedPassword=***************", read.ServerIdentity.Name + " " + read.URL + " " + string.Join(" ", read.DeployServerSettings.Select(s => s.Name + "=" + s.Value)));
+        }
+
+        /// <summary>A query that its owner (Ann, no administrator) shares with Bob, renamed by her twice through the SDK: it stays shared with him.</summary>
+        [Fact]
+        public void ASharedQueryUpdatedByItsOwnerStaysSharedWithItsUsers()
+        {
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("ann");
+                // The query as the designer saves it: Ann's, Bob may read it.
+                var query = new DalsaTix.Core.Model.Queries.Query { QueryType = DalsaTix.Core.Model.Enumerations.QueryType.JobList, Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = Category } };
+                query.Identity.Name = "Claims";
+                query.ResourcePermissions.Add(new DalsaTix.Core.Model.Resources.ResourcePermission { ResourceIdentity = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = Ann }, PermissionType = DalsaTix.Core.Model.Enumerations.PermissionType.FullControl });
+                query.ResourcePermissions.Add(new DalsaTix.Core.Model.Resources.ResourcePermission { ResourceIdentity = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = Bob }, PermissionType = DalsaTix.Core.Model.Enumerations.PermissionType.ReadOnly });
+                new QueryService().AddQuery(session, query, false);
+                using (new CoreServiceListener().Host<IQueryService>("QueryService", new QueryService()))
+                {
+                    var sdk = new Agility.Sdk.Services.QueryService();
+                    foreach (string name in new[] { "Open claims", "My claims" })
+                    {
+                        Sdk.Queries.Query read = sdk.GetQuery(session, new Sdk.Queries.QueryIdentity { Id = query.Identity.Id });
+                        read.Identity.Name = name;
+                        sdk.UpdateQuery(session, read);
+                    }
+                }
+            });
+
+            Assert.Equal("My claims True", Assert.Single(this.users.store["QUERY"]) is var row ? row["NAME"] + " " + row["IS_SHARED"] : null);
+            Assert.Equal(new[] { Ann + " 0", Bob + " 2" }, this.users.store["QUERY_ACCESS"].Select(r => BinaryConverter.ConvertByteToString((byte[])r["RESOURCE_ID"]) + " " + Convert.ToInt16(r["PERMISSION_TYPE"])).OrderBy(r => r));
+        }
+
+        /// <summary>
+        /// A loop over a table of three rows (NAME, AMOUNT) gives each row in turn, and no row past the last: 007's ExecuteLoop,
+        /// the core operation that the SDK's hands the table on to (Mono's WCF client sends no value of an operation's known
+        /// types, object[][] here).
+        /// </summary>
+        [Fact]
+        public void ALoopOverAThreeRowTableGivesEachRowInTurn()
+        {
+            var rows = new List<string>();
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("administrator");
+                var table = new object[][] { new object[] { "ACME", 10 }, new object[] { "Other", 20 }, new object[] { "Third", 30 } };
+                var members = new Sdk.Variables.ComplexVarColumnMappingCollection { new Sdk.Variables.ComplexVarColumnMapping { ColumnIndex = 0, VariableId = "NAME" }, new Sdk.Variables.ComplexVarColumnMapping { ColumnIndex = 1, VariableId = "AMOUNT" } };
+                for (int start = 0; start <= 3; start++)
+                {
+                    var output = new ServerService().ExecuteLoop(session, table, 2, start, members.ConvertToCoreModel<DalsaTix.Core.Model.Variables.ComplexVarColumnMappingCollection>());
+                    rows.Add(output.RowFound ? string.Join(" ", output.VariableMappings.Select(m => m.VariableId + "=" + m.Value)) + " next " + output.UpdatedIndex : "none");
+                }
+            });
+
+            Assert.Equal(new[] { "NAME=ACME AMOUNT=10 next 1", "NAME=Other AMOUNT=20 next 2", "NAME=Third AMOUNT=30 next 3", "none" }, rows);
+        }
+
+        /// <summary>A process note, as the notes are read, marked actioned without a date: it reads back actioned, with its date.</summary>
+        [Fact]
+        public void AProcessNoteMarkedActionedReadsBackWithItsDate()
+        {
+            this.users.store["BUSINESS_PROCESS_NOTE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["UNIQUE_ID"] = BinaryConverter.ConvertStringToByte("D1D2C3D4E5F60718293A4B5C6D7E8F90"), ["CREATOR_ID"] = BinaryConverter.ConvertStringToByte(Bob), ["CREATION_DATE"] = DateTime.Today, ["CREATION_DATE_MILLISECS"] = 0, ["PROCESS_NOTE"] = "check the limits", ["ACTIONED"] = (short)0, ["ACTIONED_BY"] = DBNull.Value, ["ACTIONED_DATE"] = DBNull.Value, ["ACTIONED_TEXT"] = DBNull.Value });
+            Sdk.Processes.ProcessNote note = null;
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("administrator");
+                using (new CoreServiceListener().Host<IProcessService>("ProcessService", new ProcessService()))
+                {
+                    var sdk = new Agility.Sdk.Services.ProcessService();
+                    var flow = new Sdk.Processes.ProcessIdentity { Id = Claim, Version = 1 };
+                    note = Assert.Single(sdk.GetProcessNotes(session, flow));
+                    note.Actioned = 1;
+                    note.ActionedText = "done";
+                    sdk.UpdateProcessNote(session, flow, note);
+                    note = Assert.Single(sdk.GetProcessNotes(session, flow));
+                }
+            });
+
+            Assert.Equal("1 done administrator", note.Actioned + " " + note.ActionedText + " " + note.ActionedByResource.Name);
+            Assert.True(note.ActionedDate > DateTime.Today);
+        }
+
+        /// <summary>A ChatGPT provider added with its key and address, read back with its key masked, renamed and deleted.</summary>
+        [Fact]
+        public void AnAIProviderIsAddedReadBackWithItsKeyMaskedUpdatedAndDeleted()
+        {
+            var read = new List<string>();
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("administrator");
+                using (new CoreServiceListener().Host<IAIService>("AIService", new AIService()))
+                {
+                    var sdk = new Agility.Sdk.Services.AIService();
+                    var provider = new Sdk.Integration.GenerativeAI.AIProvider
+                    {
+                        Summary = new Sdk.Integration.GenerativeAI.AIProviderSummary { Identity = new Sdk.Integration.GenerativeAI.AIProviderIdentity { Name = "Gpt" }, DisplayName = "Gpt", AIProviderType = (short)DalsaTix.Core.Model.Enumerations.AIProviderType.ChatGPT },
+                        Settings = new Sdk.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings { ApiUrl = "https://api.openai.example/v1", ApiKey = "sk-0123456789abcdef", ApiKeyChanged = true, Model = "gpt" },
+                    };
+                    provider.Summary.Identity = sdk.AddAIProvider(session, provider);
+                    Func<string> get = () => sdk.GetAIProvider(session, provider.Summary.Identity) is var p ? p.Summary.DisplayName + " " + ((Sdk.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings)p.Settings).ApiKey : null;
+                    read.Add(get());
+                    provider.Summary.DisplayName = "GPT";
+                    ((Sdk.Integration.GenerativeAI.ChatGPTOpenAIProviderSettings)provider.Settings).ApiKeyChanged = false;
+                    sdk.UpdateAIProvider(session, provider);
+                    read.Add(get());
+                    sdk.DeleteAIProvider(session, provider.Summary.Identity);
+                }
+            });
+
+            Assert.Equal(new[] { "Gpt ***************bcdef", "GPT ***************bcdef" }, read);
+            Assert.Empty(this.users.store["AI_PROVIDER"]);
+        }
+
+        private static Sdk.SpaPackages.DeployServerSettingCollection Settings(string user, string password) => new Sdk.SpaPackages.DeployServerSettingCollection { new Sdk.SpaPackages.DeployServerSetting { Name = "Username", Value = user }, new Sdk.SpaPackages.DeployServerSetting { Name = "Password", Value = password } };
+
+        private static Sdk.Assets.Asset Asset(string name, byte[] data) => new Sdk.Assets.Asset { Identity = new Sdk.Assets.AssetIdentity { Name = name, AssetType = 1 }, Description = name, AssetData = data, Category = new Sdk.Categories.CategoryIdentity { Id = Category } };
+    }
+}
