@@ -25,7 +25,7 @@ namespace Tests.AgilitySdkServices
         private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
-        private readonly AccessCheckTests users = new AccessCheckTests("CUSTOMER_ASSET", "FINISHED_JOB", "KNOWN_SERVERS", "BUSINESS_PROCESS_NOTE", "CATEGORY", "AI_PROVIDER");
+        private readonly AccessCheckTests users = new AccessCheckTests("CUSTOMER_ASSET", "FINISHED_JOB", "KNOWN_SERVERS", "BUSINESS_PROCESS_NOTE", "CATEGORY", "AI_PROVIDER", "JOB_DOCUMENT_SET");
 
         public SdkDesignServicesTests()
         {
@@ -219,6 +219,46 @@ namespace Tests.AgilitySdkServices
 
             Assert.Equal(new[] { "Gpt ***************bcdef", "GPT ***************bcdef" }, read);
             Assert.Empty(this.users.store["AI_PROVIDER"]);
+        }
+
+        /// <summary>
+        /// The document set of a job of DocFlow, whose map has a document set (DOCSET_ data model: type Invoice with field Amount),
+        /// read with the invoice stored for it (Amount 100).
+        /// </summary>
+        [Fact]
+        public void AJobsDocumentSetIsReadWithItsDocument()
+        {
+            const string DocFlow = "F1D2C3D4E5F60718293A4B5C6D7E8F90";
+            const string Job = "E1D2C3D4E5F60718293A4B5C6D7E8F90";
+            this.users.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = BinaryConverter.ConvertStringToByte(Job), ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(DocFlow), ["PROCESS_NAME"] = "DocFlow", ["VERSION"] = 1.0m, ["SKIN_ID"] = DBNull.Value, ["EMBEDDED_PROCESS_COUNT"] = (short)0, ["DOCUMENT_SET_RULES"] = DBNull.Value });
+            var amount = new DalsaTix.Core.Model.DocumentSet.DocumentSetDocTypeFieldCollection { new DalsaTix.Core.Model.DocumentSet.DocumentSetDocTypeField { Name = "Amount", FieldType = DalsaTix.Core.Model.Enumerations.DocumentSetFieldType.Number, Value = "100" } };
+            this.users.store["JOB_DOCUMENT_SET"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["INSTANCE_ID"] = BinaryConverter.ConvertStringToByte("C0D2C3D4E5F60718293A4B5C6D7E8F90"), ["DOCUMENT_NAME"] = "inv-100.pdf", ["JOB_ID"] = BinaryConverter.ConvertStringToByte(Job), ["DOCUMENT_TYPE_ID"] = BinaryConverter.ConvertStringToByte("0A1B2C3D4E5F60718293A4B5C6D7E8F9"), ["FIELDS"] = DalsaTix.Common.Xml.XmlConverter.ConvertToXml(amount), ["URL"] = DBNull.Value, ["DOCUMENT_ID"] = DBNull.Value });
+            var invoice = new DalsaTix.Core.Model.Server.DataModelField { Scope = DalsaTix.Core.Model.Enumerations.DataModelScope.LocalGroup };
+            invoice.Identity.Name = invoice.Identity.DisplayName = "Invoice";
+            foreach (var sub in new[] { Tuple.Create("DOCTYPEID", DalsaTix.Core.Model.Enumerations.DataModelScope.Local, (object)"0A1B2C3D4E5F60718293A4B5C6D7E8F9"), Tuple.Create("DESCRIPTION", DalsaTix.Core.Model.Enumerations.DataModelScope.Local, (object)"Invoices"), Tuple.Create("Amount", DalsaTix.Core.Model.Enumerations.DataModelScope.LocalGroup, (object)null) })
+            {
+                var field = new DalsaTix.Core.Model.Server.DataModelField { Scope = sub.Item2, DefaultValue = sub.Item3, Type = DalsaTix.Core.Model.Enumerations.DataModelFieldType.Number };
+                field.Identity.Name = field.Identity.DisplayName = sub.Item1;
+                invoice.SubFields.Add(field);
+            }
+
+            var model = new DalsaTix.Core.Model.Server.DataModelData();
+            model.Fields.Add(invoice);
+            string xml = DalsaTix.Common.Xml.XmlConverter.ConvertToXml(model);
+            var answers = this.users.Answers;
+            this.users.Answers = c => c.CommandText.Contains("FROM DATA_MODEL DM") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte("D0D2C3D4E5F60718293A4B5C6D7E8F90"), 1.0m, BinaryConverter.ConvertStringToByte(Category), "DOCSET_" + DocFlow, DateTime.Today, BinaryConverter.ConvertStringToByte(Ann), DBNull.Value, string.Empty, xml, BinaryConverter.ConvertStringToByte(DocFlow), "ann", DBNull.Value, (short)0) : answers(c);
+            Sdk.DocumentSet.JobDocumentSet set = null;
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("ann");
+                using (new CoreServiceListener().Host<IDocumentSetService>("DocumentSetService", new DocumentSetService()))
+                {
+                    set = new Agility.Sdk.Services.DocumentSetService().GetJobDocumentSet(session, new Sdk.Jobs.JobIdentity { Id = Job });
+                }
+            });
+
+            Assert.Equal("Amount=100", Assert.Single(Assert.Single(set.JobDocuments).Fields) is var f ? f.Name + "=" + f.Value : null);
         }
 
         private static Sdk.SpaPackages.DeployServerSettingCollection Settings(string user, string password) => new Sdk.SpaPackages.DeployServerSettingCollection { new Sdk.SpaPackages.DeployServerSetting { Name = "Username", Value = user }, new Sdk.SpaPackages.DeployServerSetting { Name = "Password", Value = password } };

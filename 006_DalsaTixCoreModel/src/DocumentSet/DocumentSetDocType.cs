@@ -5,6 +5,11 @@ namespace DalsaTix.Core.Model.DocumentSet
     [DataContract]
     public class DocumentSetDocType
     {
+        public DocumentSetDocType()
+        {
+            Initialize();
+        }
+
         [DataMember]
         public DocumentSetDocTypeIdentity DocumentSetDocTypeIdentity { get; set; }
 
@@ -13,5 +18,18 @@ namespace DalsaTix.Core.Model.DocumentSet
 
         [DataMember]
         public DocumentSetDocTypeFieldCollection Fields { get; set; }
+
+        private void Initialize()
+        {
+            // The first commit's document set code sets the identity's and the fields' members on a new type.
+            DocumentSetDocTypeIdentity = new DocumentSetDocTypeIdentity();
+            Fields = new DocumentSetDocTypeFieldCollection();
+        }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            Initialize();
+        }
     }
 }

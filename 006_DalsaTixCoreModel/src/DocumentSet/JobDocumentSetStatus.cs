@@ -6,6 +6,11 @@ namespace DalsaTix.Core.Model.DocumentSet
     [DataContract]
     public class JobDocumentSetStatus
     {
+        public JobDocumentSetStatus()
+        {
+            Initialize();
+        }
+
         [DataMember]
         public bool Valid { get; set; }
 
@@ -20,5 +25,17 @@ namespace DalsaTix.Core.Model.DocumentSet
 
         [DataMember]
         public string DocumentRulesStatus { get; set; }
+
+        private void Initialize()
+        {
+            // The evaluation adds each rule's result to a new status's rules.
+            Rules = new JobDocumentRuleCollection();
+        }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            Initialize();
+        }
     }
 }

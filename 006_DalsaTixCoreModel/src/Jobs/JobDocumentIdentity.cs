@@ -55,10 +55,11 @@ namespace DalsaTix.Core.Model.Jobs {
         }
 
         /// <summary>
-        /// Only jobIdentity gets a default. documentId stays null until it is set.
+        /// jobIdentity and the document set type's identity get a default. documentId stays null until it is set.
         /// </summary>
         private void Initialize() {
             jobIdentity = new JobIdentity();
+            DocumentSetDocTypeIdentity = new DalsaTix.Core.Model.DocumentSet.DocumentSetDocTypeIdentity();
         }
 
         #region Serialization
