@@ -292,7 +292,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
+                processTemplateFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
                 return new ProcessReader().GetProcessTemplates(processTemplateFilter);
             }
             catch (System.Exception ex)

@@ -566,7 +566,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                dotNetReferenceFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
                 return new ServerReader().GetDotNetReferences(dotNetReferenceFilter);
             }
             catch (System.Exception ex)
@@ -883,7 +883,12 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                if (navigationMenuFilter != null)
+                {
+                    navigationMenuFilter.ResourceIdentity = resourceIdentity;
+                }
+
                 return new ServerReader().GetNavigationMenus(navigationMenuFilter);
             }
             catch (System.Exception ex)
@@ -1325,7 +1330,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                webServiceReferenceFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
                 return new ServerReader().GetWebServiceReferences(webServiceReferenceFilter);
             }
             catch (System.Exception ex)
@@ -1494,8 +1499,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
-                new ServerWriter().LockSchedule(resourceId, scheduleId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().LockSchedule(string.IsNullOrEmpty(resourceId) ? resourceIdentity.Id : resourceId, scheduleId);
             }
             catch (System.Exception ex)
             {
@@ -1559,8 +1564,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
-                new ServerWriter().UnlockSchedule(resourceId, scheduleId, force);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                new ServerWriter().UnlockSchedule(string.IsNullOrEmpty(resourceId) ? resourceIdentity.Id : resourceId, scheduleId, force);
             }
             catch (System.Exception ex)
             {
@@ -1898,7 +1903,12 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                if (sessionVariableFilter != null)
+                {
+                    sessionVariableFilter.ResourceIdentity = resourceIdentity;
+                }
+
                 return new DalsaTix.Core.Variables.VariableReader().GetSessionVariables(sessionVariableFilter);
             }
             catch (System.Exception ex)
@@ -2588,6 +2598,8 @@ namespace DalsaTix.Core.Services
             {
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
                 ImportConnection currentImportConnection = null;
+                importConnection.LastModifiedResource = resourceIdentity;
+                importConnection.ImportSources?.ForEach(importSource => importSource.LastModifiedResource = resourceIdentity);
                 return new ServerWriter().AddImportConnection(importConnection, resourceIdentity, false, false, ref currentImportConnection);
             }
             catch (System.Exception ex)

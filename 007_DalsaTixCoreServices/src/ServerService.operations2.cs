@@ -63,6 +63,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                serverSettings.LastModifiedBy = resourceIdentity.Id;
                 new ServerWriter().UpdateServerSettings(serverSettings, resourceIdentity, false);
             }
             catch (System.Exception ex)
@@ -544,7 +545,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId);
                 Asset asset = new Asset();
                 asset.Identity = new AssetIdentity { Name = assetName, AssetType = assetType };
-                asset.Category = categoryIdentity ?? new CategoryIdentity();
+                asset.Category = categoryIdentity ?? new CategoryIdentity { Id = DalsaTix.Core.Model.Constants.CategoryConstants.DefaultCategoryId };
                 asset.AssetData = assetData;
                 using (CoreServiceChannelFactory<IAssetService> channelFactory = CoreServicesCommunicator.CreateCoreAssetServiceChannelFactory())
                 {
@@ -1353,7 +1354,9 @@ namespace DalsaTix.Core.Services
             try
             {
                 SessionValidator.Validate(ref sessionId);
-                return InternalValidateRule(new Rule { Script = conditionText, RuleType = RuleEditorType.DecisionRule });
+                Rule rule = new Rule { Script = conditionText, RuleType = RuleEditorType.DecisionRule };
+                rule.RuleInputs.AddRange((variables ?? new JobVariableCollection()).Select(variable => new RuleInput { Id = variable.Id, Scope = SourceControlType.Variable, VariableType = variable.VariableType, BaseVariableType = variable.BaseVariableType }));
+                return InternalValidateRule(rule);
             }
             catch (System.Exception ex)
             {

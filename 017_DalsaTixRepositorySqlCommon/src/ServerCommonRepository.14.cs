@@ -132,7 +132,10 @@ namespace DalsaTix.Repository.SqlCommon
             importSource.ImportSourceType = Convert.ToInt16(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
             if (!dataReader.IsDBNull(4))
             {
-                importSource.Settings = (ImportSourceSettings)XmlConverter.ConvertFromXml(Convert.ToString(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture), typeof(ImportSourceSettings));
+                // The writer stores the concrete settings' own element (<FileSourceSettings>), which is read as that type.
+                string settings = Convert.ToString(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                Type settingsType = typeof(ImportSourceSettings).Assembly.GetType(typeof(ImportSourceSettings).Namespace + "." + System.Xml.Linq.XDocument.Parse(settings).Root.Name.LocalName, true);
+                importSource.Settings = (ImportSourceSettings)XmlConverter.ConvertFromXml(settings, settingsType);
             }
             if (!dataReader.IsDBNull(5))
             {

@@ -346,7 +346,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				string getTextCode = @"SELECT UNIQUE_ID, TEXT_CODE_ID, TEXT_CODE_NAME, DESCRIPTION, LAST_MODIFIED_DATE, LAST_MODIFIED_BY FROM TEXT_CODE WHERE UNIQUE_ID = @Id";
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(getTextCode);
-				databaseAccessor.AddInParameter(dbCommand, "@Id", DbType.String, textCodeId);
+				databaseAccessor.AddInParameter(dbCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(textCodeId));
 				using (DatabaseReader reader = databaseAccessor.ExecuteReader(dbCommand))
 				{
 					// Only the first matching row is used. When no row matches, the method returns

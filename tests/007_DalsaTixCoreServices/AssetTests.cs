@@ -69,6 +69,23 @@ namespace Tests.CoreServices
             }
         }
 
+        /// <summary>An asset added through the SDK's server service without a category goes to the default category, its data to the blob store.</summary>
+        [Fact]
+        public void AnAssetAddedThroughTheServerServiceReadsBack()
+        {
+            byte[] data = { 1, 2, 3 };
+            var assets = new AssetService();
+            using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IAssetService>("AssetService", assets))
+            using (new RecordingDatabase { Rows = c => this.Answer(c) ?? (this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable()), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Designer }, AccessType = PermissionType.FullControl } }, (short)AclType.Asset);
+
+                string id = new Agility.Sdk.Services.ServerService().AddAssetData(Designer, "Logo.png", data);
+
+                Assert.Equal(data, assets.GetAsset(Designer, new AssetIdentity { Id = id }).AssetData);
+            }
+        }
+
         /// <summary>What the store leaves to SQL Server: the server's settings.</summary>
         private DataTable Answer(DbCommand command)
         {

@@ -27,7 +27,7 @@ namespace Tests.CoreServices
         private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
         private const string User = "7DF43CCDF24611D2804B00104B71BD10";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
-        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("IMPORT_CONNECTION");
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("IMPORT_CONNECTION", "IMPORT_SOURCE");
 
         public ImportConnectionTests()
         {
@@ -57,6 +57,27 @@ namespace Tests.CoreServices
             }
 
             Assert.Equal(BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.store["IMPORT_CONNECTION"])["ID"]), added?.Id);
+        }
+
+        /// <summary>A connection with a file source, given without a last modifier, is stored in the caller's name and read back with the source's settings.</summary>
+        [Fact]
+        public void AnImportConnectionWithAFileSourceIsReadBack()
+        {
+            var connection = new ImportConnection { Identity = new ImportConnectionIdentity { Name = "Scans" } };
+            connection.ImportSources.Add(new ImportSource { Identity = new ImportSourceIdentity { Name = "Folder" }, ImportSourceType = (short)ImportSourceType.File, Settings = new FileSourceSettings { WatchedFolder = "/scans" } });
+            Func<DbCommand, DataTable> server = c => c.CommandText.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], "<ServerSettingsServerEntity><ServerSettingsServerEntity><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>") : new DataTable();
+            using (new CoreServiceListener().Host<IUserService>("UserService").Host<IServerService>("ServerService")
+                .On("ValidateSession", a => new UserService().ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4]))
+                .On("AddImportConnection", a => new ServerService().AddImportConnection((string)a[0], (ImportConnection)a[1])))
+            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : server(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                new ImportIntegrationService().AddImportConnection(Session, connection);
+                ImportSource source = Assert.Single(Assert.Single(new ServerService().GetImportConnections2(Session, true)).ImportSources);
+
+                Assert.Equal("/scans", Assert.IsType<FileSourceSettings>(source.Settings).WatchedFolder);
+            }
+
+            Assert.Equal(User, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.store["IMPORT_CONNECTION"])["LAST_MODIFIED_RESOURCE_ID"]));
         }
     }
 }

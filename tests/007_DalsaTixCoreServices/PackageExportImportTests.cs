@@ -104,6 +104,21 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "Flow: start>2 OrdinaryActivity>3, 3 EndNode>", "Branch: start>2 DecisionNode>3>4, 3 EndNode>, 4 EndNode>" }, read);
         }
 
+        /// <summary>The package's processes, imported through 007's process service as the package reader gives them, are written.</summary>
+        [Fact]
+        public void ThePackagesProcessesImportedThroughTheProcessServiceAreWritten()
+        {
+            var data = new ExportedProcessData();
+            foreach (KeyValuePair<string, string> map in new ServerReader().GetProcessMapsFromPackage(new MemoryStream(Exported(this))))
+            {
+                data.ExportedProcessCollection.Add(new ExportedProcess { FileName = map.Key, Xml = map.Value });
+            }
+
+            this.Run(() => new ProcessService().ImportProcesses(Session, data, new ProcessImportOptions()));
+
+            Assert.Equal(new[] { "Flow", "Branch" }, this.store["BUSINESS_PROCESS"].Select(r => (string)r["PROCESS_NAME"]));
+        }
+
         /// <summary>The package, exported once from a store of its own where the designer saved and released both processes.</summary>
         private static byte[] Exported(PackageExportImportTests test)
         {

@@ -230,7 +230,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PROCESS = Process,
         [EnumMember]
-        Parent = 87,
+        Parent = BusinessProcess,
         [EnumMember]
         Primary = 88,
         [EnumMember]

@@ -130,8 +130,11 @@ namespace DalsaTix.Core.Model.Navigation
         private void Initialize()
         {
             this.Identity = new NavigationMenuIdentity();
+            this.Category = new CategoryIdentity();
             this.Control = new NavigationControlIdentity();
+            this.LastModifiedUser = new ResourceIdentity();
             this.NavigationData = new treenodeentity();
+            this.StringMappings = new StringMappingEntityCollection();
         }
 
         [OnDeserializing]

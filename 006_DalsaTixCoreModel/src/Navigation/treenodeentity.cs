@@ -30,6 +30,7 @@ namespace DalsaTix.Core.Model.Navigation
         {
             this.treenode = new treenodecollection();
             this.StringMappings = new StringMappingEntityCollection();
+            this.properties = new menuproperties();
         }
 
         [OnDeserializing]

@@ -10,6 +10,16 @@ namespace DalsaTix.Core.Model.Package
     [DataContract]
     public class ImportPackageResult
     {
+        public ImportPackageResult()
+        {
+            this.ProcessImportErrors = new ProcessImportErrorCollection();
+            this.FormImportErrors = new FormImportErrorCollection();
+            this.DashboardImportErrors = new StringCollection();
+            this.WorkAllocationRuleImportErrors = new WorkAllocationRuleImportErrorCollection();
+            this.ReportImportErrors = new ReportImportErrorCollection();
+            this.LocalisationStringsImportErrors = new LocalisationStringsImportErrorCollection();
+        }
+
         [DataMember]
         public ProcessImportErrorCollection ProcessImportErrors { get; set; }
 

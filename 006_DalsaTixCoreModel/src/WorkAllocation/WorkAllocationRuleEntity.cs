@@ -11,17 +11,18 @@ namespace DalsaTix.Core.Model.WorkAllocation
     {
         public WorkAllocationRuleEntity()
         {
+            this.Identity = new WorkAllocationRuleIdentity();
             this.RuleData = new WorkAllocationRuleDataCollection();
         }
 
         [DataMember]
         public WorkAllocationRuleIdentity Identity { get; set; }
 
-        [DataMember]
-        public string Id { get; set; }
+        /// <summary>The rule's id, as its identity holds it.</summary>
+        public string Id { get => this.Identity.Id; set => this.Identity.Id = value; }
 
-        [DataMember]
-        public string Name { get; set; }
+        /// <summary>The rule's name, as its identity holds it.</summary>
+        public string Name { get => this.Identity.Name; set => this.Identity.Name = value; }
 
         [DataMember]
         public string Description { get; set; }

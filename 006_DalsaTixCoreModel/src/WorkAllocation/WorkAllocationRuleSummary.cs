@@ -8,6 +8,13 @@ namespace DalsaTix.Core.Model.WorkAllocation
     [DataContract]
     public class WorkAllocationRuleSummary
     {
+        public WorkAllocationRuleSummary()
+        {
+            this.Category = new CategoryIdentity();
+            this.Identity = new WorkAllocationRuleIdentity();
+            this.LastModifiedResource = new ResourceIdentity();
+        }
+
         [DataMember]
         public CategoryIdentity Category { get; set; }
 

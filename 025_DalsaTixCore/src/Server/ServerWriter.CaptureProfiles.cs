@@ -18,6 +18,7 @@ namespace DalsaTix.Core.Server
             ArgumentValidator.ValidateForNotNull("separationProfile", separationProfile);
             ServerSettings serverSettings = new ServerReader().GetServerSettings();
             serverSettings.ServerEntity.CaptureProfiles.SeparationProfiles.AddUniqueProfile(separationProfile);
+            serverSettings.LastModifiedBy = callerResource.Id;
             UpdateServerSettings(serverSettings, callerResource, false);
         }
 
@@ -33,6 +34,7 @@ namespace DalsaTix.Core.Server
             }
 
             profiles[profiles.IndexOf(existingProfile)] = separationProfile;
+            serverSettings.LastModifiedBy = callerResource.Id;
             UpdateServerSettings(serverSettings, callerResource, false);
         }
 
@@ -41,6 +43,7 @@ namespace DalsaTix.Core.Server
             ArgumentValidator.ValidateForNotNull("barcodePatchcodeProfile", barcodePatchcodeProfile);
             ServerSettings serverSettings = new ServerReader().GetServerSettings();
             serverSettings.ServerEntity.CaptureProfiles.BarcodePatchcodeProfiles.AddUniqueProfile(barcodePatchcodeProfile);
+            serverSettings.LastModifiedBy = callerResource.Id;
             UpdateServerSettings(serverSettings, callerResource, false);
         }
 
@@ -56,6 +59,7 @@ namespace DalsaTix.Core.Server
             }
 
             profiles[profiles.IndexOf(existingProfile)] = barcodePatchcodeProfile;
+            serverSettings.LastModifiedBy = callerResource.Id;
             UpdateServerSettings(serverSettings, callerResource, false);
         }
     }

@@ -1,0 +1,144 @@
+using System;
+using System.Linq;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Services;
+using Tests.Common;
+using Tests.CoreServices;
+using Xunit;
+using Sdk = Agility.Sdk.Model;
+
+namespace Tests.AgilitySdkServices
+{
+    /// <summary>
+    /// Server administration through the SDK's (002) server and process services as their clients call them, handing on to
+    /// 007's at their address, on 025 and 017 over the recording database: the built-in administrator of
+    /// <see cref="AccessCheckTests"/> (added through 007 and logged on through its UserService), whose store keeps the
+    /// further tables named here as SQL Server keeps them.
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class ServerAdministrationTests : IDisposable
+    {
+        private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
+        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE");
+        private readonly Agility.Sdk.Services.ServerService sdk = new Agility.Sdk.Services.ServerService();
+
+        public void Dispose() => this.users.Dispose();
+
+        /// <summary>The lists that hand a search filter to 017 answer the administrator, who named no resource in them.</summary>
+        [Fact]
+        public void ListsWithASearchFilterAnswerTheAdministrator()
+        {
+            var category = new Sdk.Categories.CategoryIdentity { Id = DefaultCategory };
+            this.Add("NAVIGATION", "NAV_ID", BinaryConverter.ConvertStringToByte("C1C2C3D4E5F60718293A4B5C6D7E8F90"), "NAME", "Main", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory));
+            this.Add("SESSION_VARIABLE", "ID", "COMPANY", "DESCRIPTION", "Company", "DEFAULT_VALUE", "Acme", "UNIQUE_ID", BinaryConverter.ConvertStringToByte("D1C2C3D4E5F60718293A4B5C6D7E8F90"), "ISLOCALIZABLE", false, "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "LAST_MODIFIED_DATE", DateTime.Now, "IS_SECURE", false);
+            this.Run(session =>
+            {
+                Assert.Equal("Main", Assert.Single(this.sdk.GetNavigationMenus(session, new Sdk.Forms.NavigationMenuFilter { CategoryIdentity = category })).Name);
+                Assert.Equal("COMPANY", Assert.Single(this.sdk.GetSessionVariables(session, new Sdk.Variables.SessionVariableFilter { Category = category })).Identity.Name);
+                Assert.Empty(this.sdk.GetDotNetReferences(session, new Sdk.References.DotNet.DotNetReferenceFilter { Category = category }));
+                Assert.Empty(this.sdk.GetWebServiceReferences(session, new Sdk.References.WebServices.WebServiceReferenceFilter { CategoryIdentity = category }));
+                Assert.Empty(new Agility.Sdk.Services.ProcessService().GetProcessTemplates(session, new Sdk.Processes.ProcessTemplateFilter { Category = category }));
+            });
+        }
+
+        /// <summary>A navigation menu is added, read back and renamed, and its node's string exported.</summary>
+        [Fact]
+        public void ANavigationMenuIsAddedReadBackChangedAndItsStringsExported()
+        {
+            this.Add("CATEGORY", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "NAME", "Default");
+            this.Run(session =>
+            {
+                var menu = new Sdk.Navigation.NavigationMenu2 { Identity = new Sdk.Navigation.NavigationMenuIdentity { Name = "Main" } };
+                menu.NavigationData.TreeNode.Add(new Sdk.Navigation.TreeNode2 { Id = "N1", Name = "Home" });
+                Sdk.Navigation.NavigationMenuIdentity added = this.sdk.AddNavigationMenu2(session, menu);
+                Sdk.Navigation.NavigationMenu2 read = this.sdk.GetNavigationMenu2(session, added);
+                read.Identity.Name = "Start";
+                this.sdk.UpdateNavigationMenu2(session, read, null);
+                Assert.Equal("Start", this.sdk.GetNavigationMenu2(session, added).Identity.Name);
+                Assert.Contains("<value>Home</value>", Assert.Single(this.sdk.ExportLocalisationStrings(session, new Sdk.Server.LocalisationIdentityCollection { new Sdk.Server.LocalisationIdentity { Id = added.Id, Language = "base" } })).Xml);
+            });
+        }
+
+        /// <summary>A text code just added is read back by its id.</summary>
+        [Fact]
+        public void ATextCodeIsReadBackByItsId()
+        {
+            this.Run(session =>
+            {
+                this.sdk.AddTextCode(session, new Sdk.Server.TextCodes.TextCode { ID = "E100", Name = "Late", Description = "Paid late" });
+
+                string id = BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.users.store["TEXT_CODE"])["UNIQUE_ID"]);
+                Assert.Equal("Late", this.sdk.GetTextCode(session, id).Name);
+            });
+        }
+
+        /// <summary>A job schedule locked by the administrator reads as locked by him, and is unlocked.</summary>
+        [Fact]
+        public void AJobScheduleIsLockedAndUnlocked()
+        {
+            var schedule = new Sdk.JobSchedulers.JobScheduleIdentity { ScheduleId = "E1C2C3D4E5F60718293A4B5C6D7E8F90" };
+            this.Add("JOB_CREATION_SCHEDULE", "UNIQUE_ID", BinaryConverter.ConvertStringToByte(schedule.ScheduleId), "SCHEDULE_ID", 1, "SCHEDULE_NAME", "Nightly", "LOCKED_BY", DBNull.Value);
+            this.Run(session =>
+            {
+                this.sdk.LockJobSchedule(session, schedule);
+                Assert.Equal(Administrator, this.sdk.IsJobScheduleLocked(session, schedule)?.Id);
+
+                this.sdk.UnlockJobSchedule(session, schedule, false);
+                Assert.Null(this.sdk.IsJobScheduleLocked(session, schedule));
+            });
+        }
+
+        /// <summary>A category's work allocation rules are listed, exported, deleted and imported back from their export.</summary>
+        [Fact]
+        public void WorkAllocationRulesAreListedExportedDeletedAndImportedBack()
+        {
+            this.Add("WORK_ALLOCATION_RULE", "RULE_ID", BinaryConverter.ConvertStringToByte("F1C2C3D4E5F60718293A4B5C6D7E8F90"), "RULE_NAME", "Round robin", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "RULE_DESCRIPTION", "Each in turn", "RULE_DATA", DalsaTix.Common.Xml.XmlConverter.ConvertToXml(new DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleDataCollection()), "LAST_MODIFIED_DATE", new DateTime(2031, 1, 2), "LAST_MODIFIED_RESOURCE", BinaryConverter.ConvertStringToByte(Administrator));
+            this.Run(session =>
+            {
+                Sdk.WorkAllocation.WorkAllocationRuleSummary rule = Assert.Single(this.sdk.GetWorkAllocationRules(session, new Sdk.WorkAllocation.WorkAllocationRuleFilter { CategoryIdentity = new Sdk.Categories.CategoryIdentity { Id = DefaultCategory } }));
+                Assert.Equal("Round robin administrator", rule.Identity.Name + " " + rule.LastModifiedResource.Name);
+                var exported = this.sdk.ExportWorkAllocationRules(session, new Sdk.WorkAllocation.WorkAllocationRuleIdentityCollection { rule.Identity });
+                this.sdk.DeleteWorkAllocationRule(session, rule.Identity);
+                Assert.Empty(this.users.store["WORK_ALLOCATION_RULE"]);
+
+                Assert.Null(this.sdk.ImportWorkAllocationRules(session, exported, false));
+            });
+
+            Assert.Equal("F1C2C3D4E5F60718293A4B5C6D7E8F90 Round robin", Assert.Single(this.users.store["WORK_ALLOCATION_RULE"]) is var r ? BinaryConverter.ConvertByteToString((byte[])r["RULE_ID"]) + " " + r["RULE_NAME"] : null);
+        }
+
+        /// <summary>A condition on a variable given is valid, one on a variable not given is refused.</summary>
+        [Fact]
+        public void AConditionOnAGivenVariableIsCheckedWithIt()
+        {
+            var variables = new Sdk.Variables.InputVariableCollection { new Sdk.Variables.InputVariable("AMOUNT", 1500) };
+            this.Run(session =>
+            {
+                Sdk.Variables.ConditionValidationResult valid = this.sdk.ValidateConditionText(session, "¬AMOUNT¬ > 1000", variables);
+                Assert.True(valid.IsValid, valid.ErrorMessage);
+                Assert.False(this.sdk.ValidateConditionText(session, "¬AMOUNT¬ > ¬LIMIT¬", variables).IsValid);
+            });
+        }
+
+        /// <summary>The administrator logged on, the calls at the core's address answered by 007's server and process services.</summary>
+        private void Run(Action<string> action)
+        {
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("administrator");
+                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()))
+                {
+                    action(session);
+                }
+            });
+        }
+
+        private void Add(string table, params object[] columns)
+        {
+            this.users.store[table].Add(Enumerable.Range(0, columns.Length / 2).ToDictionary(i => (string)columns[2 * i], i => columns[2 * i + 1], StringComparer.OrdinalIgnoreCase));
+        }
+    }
+}
