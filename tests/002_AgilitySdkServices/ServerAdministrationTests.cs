@@ -21,7 +21,7 @@ namespace Tests.AgilitySdkServices
     {
         private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
-        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE");
+        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE", "SERVER_DATA");
         private readonly Agility.Sdk.Services.ServerService sdk = new Agility.Sdk.Services.ServerService();
 
         public void Dispose() => this.users.Dispose();
@@ -74,6 +74,25 @@ namespace Tests.AgilitySdkServices
             });
         }
 
+        /// <summary>A separation profile added through the SDK is saved with the server's settings in the caller's name and read back.</summary>
+        [Fact]
+        public void ASeparationProfileIsAddedAndReadBack()
+        {
+            byte[] server = BinaryConverter.ConvertStringToByte("4B2D1C0E9F8A47B6A5C4D3E2F1A0B975");
+            this.Add("SERVER_DATA", "RES_SKILL_LEVEL_USAGE", (short)0, "DATABASE_RETRY_COUNT", (short)3, "JOB_THREADPOOL_SIZE", (short)1, "PROC_ACTS_THRDPOOL_SIZE", (short)1, "PUSH_ACTS_THRDPOOL_SIZE", (short)1, "LAST_MODIFIED_DATE", new DateTime(2031, 1, 2), "ARCHIVE_FINISHED_JOBS", false, "APPLY_REPORT_DATA_ACL", (short)0, "REPORT_AUDIT_LOG_FLAG", false, "SERVER_ID", server,
+                "WORK_ALLOCATION_PROTOCOL", (short)0, "ALLOCATION_ALGORITHM", (short)0, "RES_IDLE_TIME", 0, "RES_IDLE_PERIOD", 0, "BAM_SYSTEM_SESSION_ID", new byte[16], "AUTO_ACTIVITY_RETRY_COUNT", (short)0, "DOWNLOAD_INTERVAL_IN_MINUTES", (short)0, "AUTO_UPDATE_INTERVAL", (short)0, "SESSION_TIMEOUT_INTERVAL", (short)0, "PUSH_FLAG", false, "PUSH_ASSIGN_FLAG", false,
+                "REQUIRED_RESOURCES_FLAG", false, "AUDIT_LOG_FLAG", false, "USE_BUSINESS_CALENDAR", false, "PASSWORD_ENC_VAL_PROGID", string.Empty, "SYSTEM_SESSION_ID", BinaryConverter.ConvertStringToByte("0F1E2D3C4B5A69788796A5B4C3D2E1F0"), "MAX_ACTIVITY_ROWS_TO_RETRIEVE", (short)100, "LAST_MODIFIED_BY", BinaryConverter.ConvertStringToByte(Administrator),
+                "DEFAULT_SCRIPT_ENGINE_NAME", string.Empty, "USE_DEFAULT_PRELOAD_SCRIPT", false, "REPORT_DATA_ACL_SUBORDINATE", (short)0, "PI_JOB_CATEGORY_USAGE", (short)0, "JOB_ACCESS_FLAG", false, "MULTIPLE_LOGON", false, "SERVER_SETTINGS", "<ServerSettingsServerEntity><ServerSettingsServerEntity/></ServerSettingsServerEntity>", "SERVER_NAME", "Server", "CEBPM_SETTINGS", DBNull.Value, "USE_FEDERATED_AUTHENTICATION", false, "MONITOR_PRIORITY_TIMEFRAME", (short)0, "MONITOR_LAST_RUN_TIME", new DateTime(2031, 1, 2), "DUEDATE_INTERVAL_IN_HOURS", (short)0, "MAX_DUEDATE_INTERVAL_IN_HOURS", (short)0);
+            this.Run(session =>
+            {
+                this.sdk.AddSeparationProfile(session, new Sdk.Capture.Separation.SeparationProfile { Identity = new Sdk.Capture.Separation.SeparationProfileIdentity { Name = "Patch code" } });
+
+                Assert.Equal("Patch code", Assert.Single(this.sdk.GetSeparationProfiles(session)).Name);
+            });
+
+            Assert.Equal(Administrator, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.users.store["SERVER_DATA"])["LAST_MODIFIED_BY"]));
+        }
+
         /// <summary>A job schedule locked by the administrator reads as locked by him, and is unlocked.</summary>
         [Fact]
         public void AJobScheduleIsLockedAndUnlocked()
@@ -122,14 +141,14 @@ namespace Tests.AgilitySdkServices
             });
         }
 
-        /// <summary>The administrator logged on, the calls at the core's address answered by 007's server and process services.</summary>
+        /// <summary>The administrator logged on, the calls at the core's address answered by 007's server, process and asset services.</summary>
         private void Run(Action<string> action)
         {
             this.users.Run(() =>
             {
                 this.users.AddUsers();
                 string session = this.users.LogOn("administrator");
-                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()))
+                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()).Host<IAssetService>("AssetService", new AssetService()))
                 {
                     action(session);
                 }
