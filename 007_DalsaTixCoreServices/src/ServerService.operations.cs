@@ -488,7 +488,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                businessRuleFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
                 return new ServerReader().GetBusinessRulesByCategory(businessRuleFilter);
             }
             catch (System.Exception ex)

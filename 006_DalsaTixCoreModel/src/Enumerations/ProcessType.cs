@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CUSTOM_SERVICE = CustomService,
         [EnumMember]
-        Calculation = 72,
+        Calculation = BusinessRule,
         [EnumMember]
         CaseAssessment = 73,
         [EnumMember]

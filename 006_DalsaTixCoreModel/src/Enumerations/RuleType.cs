@@ -48,7 +48,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RulesSet = 7,
         [EnumMember]
-        None = 8,
+        None = Logic,
         [EnumMember]
         Validation = 9,
         [EnumMember]

@@ -1367,7 +1367,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Delay = 327,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Design = 328,
+        Design = DesignActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DigitalSignatureValidator = 329,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]

@@ -207,14 +207,8 @@ namespace DalsaTix.Core.Server
 
 
             ArgumentValidator.ValidateForNotNull("businessRule", businessRule);
-            ProcessImportItemValidationData validationData = new ProcessImportItemValidationData();
-            using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
-            {
-
-                validationData = RepositoryFactory.CreateServerRepository().AddBusinessRule(businessRule, isFromImport, overwrite);
-                transaction.Complete();
-            }
-            return validationData;
+            // A logic rule is converted into its process, as the collection path converts it.
+            return this.AddBusinessRules(new BusinessRuleCollection { businessRule }, overwrite, isFromImport, new ResourceIdentity { Id = businessRule.LastModifiedUser });
         }
 
         public SavedProcess SaveBusinessRuleProcess(Process process, ResourceIdentity resource, SaveProcessOptions saveProcessOptions)

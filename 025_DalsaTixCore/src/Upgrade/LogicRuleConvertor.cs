@@ -117,10 +117,11 @@ namespace DalsaTix.Core.Upgrade
         [SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", Justification = "we need to port old code as it is, Hence no chnages are required.")]
         public ProcessIdentity SaveProcess()
         {
-            // Built but not passed on. The author on the saved process comes from resource.Id
-            // below, so resource must be non-null before saving.
+            // The rule's process is saved as an import, which keeps its last modifier: the
+            // resource, as it is the author below.
             ResourceIdentity user = new ResourceIdentity();
             user.Id = resource.Id;
+            this.Process.Data.LastModifiedBy = user;
 
             SaveProcessOptions options = new SaveProcessOptions();
             // Marks the process as imported. options.IsImport below sets the same flag on the save
@@ -890,6 +891,7 @@ namespace DalsaTix.Core.Upgrade
         private void PopulateSyncNode(ref DesignActivity node)
         {
             node.Identity.NodeType = NodeType.Design;
+            node.Resources.AdvanceWorkflowRules = new AdvancedWorkflowRules();
             node.Identity.Name = "Sync Node";
             node.Priority = (short)1;
             node.Automatic = true;
@@ -904,6 +906,7 @@ namespace DalsaTix.Core.Upgrade
         private void PopulateCalculationNode(ref DotNetActivity node, BusinessRuleCalculation calculation)
         {
             node.Identity.NodeType = NodeType.DotNetActivity;
+            node.Resources.AdvanceWorkflowRules = new AdvancedWorkflowRules();
 
             VariableCollection inputVariables = new VariableCollection();
             // Called before the rule variables are registered below. It fills inputVariables and,

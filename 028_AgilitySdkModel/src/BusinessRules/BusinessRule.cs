@@ -104,6 +104,8 @@ namespace Agility.Sdk.Model.BusinessRules
             if (this.Identity != null)
             {
                 result.Identity = this.Identity.ConvertToCoreModel();
+                // The core keeps the rule's version on the rule as on its identity (017's readers set both).
+                result.Version = result.Identity.Version;
             }
 
             if (this.ReleaseRuleData != null)

@@ -124,6 +124,11 @@ namespace Agility.Sdk.Model.BusinessRules
 
             }
 
+            if (this.BusinessRuleCalculations != null)
+            {
+                result.BusinessRuleCalculations = this.BusinessRuleCalculations.ConvertToCoreModel<DalsaTix.Core.Model.BusinessRules.BusinessRuleCalculationCollection>();
+            }
+
             // Passed on as the same object reference, without conversion.
             if (this.DefaultOutcome != null)
             {

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.BusinessRules;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Users;
+using DalsaTix.Core.Services;
+using Tests.Common;
+using Tests.CoreServices;
+using Xunit;
+using Sdk = Agility.Sdk.Model.BusinessRules;
+
+namespace Tests.AgilitySdkServices
+{
+    /// <summary>
+    /// The SDK's BusinessRuleService as its clients call it, handing on to 007's server and process services at the listener
+    /// (where the SDK's and 025's core channels call them), on 017's repositories over JobLifecycleTests' store, which keeps the
+    /// rule's and its process's rows as SQL Server keeps them.
+    /// </summary>
+    [Collection("Repositories")]
+    public sealed class BusinessRuleServiceTests : IDisposable
+    {
+        private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30276";
+        private const string User = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string Category = "201F370CA5164F76ADDD8EEEFF666AF7";
+
+        private readonly string rule = Guid.NewGuid().ToString("N").ToUpperInvariant();
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store(
+            "BUSINESS_RULE", "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "DOTNET_ACTIVITY_DETAIL", "XML_EXPRESSION", "EMBEDDED_PROCESS");
+
+        private readonly ServerSettings settings = new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B976", ServerEntity = new ServerSettingsServerEntity() };
+
+        public BusinessRuleServiceTests()
+        {
+            DependencyInjector.Uninitialize();
+            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = User });
+            ServerSettingsCache.AddItem(this.settings);
+        }
+
+        public void Dispose()
+        {
+            ServerSettingsCache.RemoveItem();
+            DependencyInjector.Uninitialize();
+        }
+
+        /// <summary>
+        /// A logic rule (input AMOUNT, output DISCOUNT; AMOUNT &gt; 1000 sets DISCOUNT 10, else 0) added through the SDK is
+        /// converted into its synchronous process with its rule row: it exists, is listed by a filter on its category and
+        /// name, and its process's nodes are stored with their types (the sync node a DesignActivity).
+        /// </summary>
+        [Fact]
+        public void ALogicRuleIsAddedAsItsProcessAndListedByAFilter()
+        {
+            var sdk = new Agility.Sdk.Services.BusinessRuleService();
+            var added = new Sdk.BusinessRule { RuleType = (short)RuleType.Logic, Description = "Discount" };
+            added.Identity.Id = this.rule;
+            added.Identity.Name = "Discount";
+            added.Identity.Version = 1;
+            added.LastModifiedUser.Id = User;
+            added.CategoryIdentity.Id = Category;
+            added.ReleaseRuleData.Inputs = new Sdk.ParameterDetailsCollection { new Sdk.ParameterDetails { Name = "AMOUNT", ParameterDetailsType = (short)VariableType.Int32 } };
+            added.ReleaseRuleData.Outputs = new Sdk.ParameterDetailsCollection { new Sdk.ParameterDetails { Name = "DISCOUNT", ParameterDetailsType = (short)VariableType.Int32 } };
+            added.ReleaseRuleData.BusinessRuleCalculations = new Sdk.BusinessRuleCalculationCollection();
+            added.ReleaseRuleData.Variables = new Sdk.VariableDetailsCollection();
+            added.ReleaseRuleData.Outcomes = new Sdk.OutcomeCollection
+            {
+                new Sdk.Outcome
+                {
+                    Name = "Big",
+                    Conditions = new Sdk.RuleConditionCollection { new Sdk.RuleCondition { Id = "AMOUNT", Operator = ">", Value = 1000 } },
+                    EmbeddedCalculations = new Sdk.BusinessRuleCalculationCollection { Calculation("DISCOUNT", 10) },
+                    EmbeddedElseCalculations = new Sdk.BusinessRuleCalculationCollection { Calculation("DISCOUNT", 0) },
+                    FallThrough = true,
+                    ElseFallThrough = true,
+                },
+            };
+
+            bool exists = false;
+            Sdk.BusinessRuleSummaryCollection listed = null;
+            this.Run(() =>
+            {
+                sdk.AddBusinessRule(Session, added);
+                exists = sdk.DoesBusinessRuleExist(Session, new Sdk.BusinessRuleIdentity { Id = this.rule });
+                listed = sdk.GetBusinessRules(Session, new Sdk.BusinessRuleFilter { SearchText = "Disc", CategoryIdentity = new Agility.Sdk.Model.Categories.CategoryIdentity { Id = Category } });
+            });
+
+            Assert.True(exists);
+            Assert.Equal(this.rule, Assert.Single(listed).RuleIdentity.Id);
+            // Start 0 -> decision 1 -> DISCOUNT 10 (2) / DISCOUNT 0 (3) -> sync node 4 -> end 5: the sync node stored as the designer's automatic steps are.
+            Assert.Equal((short)Enums.GetTaldeRoNodeTypeFromNodeType(NodeType.DesignActivity), Convert.ToInt16(this.store["BP_NODE"].Single(n => Convert.ToInt16(n["NODE_ID"]) == 4)["NODE_TYPE"]));
+        }
+
+        private static Sdk.BusinessRuleCalculation Calculation(string variable, int value) => new Sdk.BusinessRuleCalculation
+        {
+            VariableName = variable,
+            Description = variable + " " + value,
+            CalculationElements = new Sdk.BusinessRuleCalculationElementCollection { new Sdk.BusinessRuleCalculationElement { Source = "inline", Value = value, Operator = string.Empty, ConditionOperator = string.Empty } },
+        };
+
+        /// <summary>Runs the action on 017's repositories over the store, with the core's server and process services hosted.</summary>
+        private void Run(Action action)
+        {
+            using (new CoreServiceListener().Host<IServerService>("ServerService")
+                .On("AddBusinessRule", a => new ServerService().AddBusinessRule((string)a[0], (BusinessRule)a[1], (bool)a[2], (bool)a[3]))
+                .On("DoesBusinessRuleExist", a => new ServerService().DoesBusinessRuleExist((string)a[0], (BusinessRuleIdentity)a[1]))
+                .On("GetBusinessRulesByCategory", a => new ServerService().GetBusinessRulesByCategory((string)a[0], (BusinessRuleFilter)a[1]))
+                .Host<IProcessService>("ProcessService").On("SaveProcess", a => new ProcessService().SaveProcess((string)a[0], (Process)a[1], (SaveProcessOptions)a[2], (bool)a[3])))
+            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : this.Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                action();
+            }
+        }
+
+        /// <summary>
+        /// The database's version, the category's access token and the rule list (its columns in the order the query selects
+        /// them: the rules' rows whose name holds the search text); other tables hold no rows for this rule.
+        /// </summary>
+        private DataTable Answer(DbCommand command)
+        {
+            string sql = JobLifecycleTests.Store.Bound(command);
+            if (sql.Contains("FROM BUSINESS_RULE  BR"))
+            {
+                var table = new DataTable();
+                foreach (string column in new[] { "UNIQUE_ID", "NAME", "DESCRIPTION", "RULE_DATA", "LAST_MODIFIED_DATE", "LAST_MODIFIED_BY_USER", "CATEGORY_ID", "RULE_TYPE", "PROCESS_ID", "VERSION", "LOCKED_BY", "RESOURCE_NAME", "R1_RESOURCE_NAME", "ITEM_STATUS" })
+                {
+                    table.Columns.Add(column, typeof(object));
+                }
+
+                foreach (var row in this.store["BUSINESS_RULE"].Where(r => ((string)r["NAME"]).Contains((string)command.Parameters.Cast<DbParameter>().Single(p => p.Value is string s && s.Contains("Disc")).Value.ToString().Trim('%'))))
+                {
+                    table.Rows.Add(row["UNIQUE_ID"], row["NAME"], DBNull.Value, DBNull.Value, DateTime.Now, row["LAST_MODIFIED_BY_USER"], row["CATEGORY_ID"], row["RULE_TYPE"], row["PROCESS_ID"], row["VERSION"], DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value);
+                }
+
+                return table;
+            }
+
+            return sql.Contains("FROM DB_VERSION") ? RecordingDatabase.Row("8.1.0.12")
+                : sql.Contains("FROM CATEGORY_ACCESS") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(Category))
+                : new DataTable();
+        }
+    }
+}
