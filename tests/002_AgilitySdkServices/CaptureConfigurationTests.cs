@@ -106,13 +106,20 @@ namespace Tests.AgilitySdkServices
             Assert.Equal("A-Z", ((Sdk.Validation.StandardValidator)sdk.GetFieldValidator(session, new Sdk.Validation.ValidatorIdentity { Id = standard }).Validator).AllowedCharacterSet);
         }
 
-        /// <summary>A name that no capture solution, process, form, classification or extraction group has is valid for a new capture solution.</summary>
+        /// <summary>
+        /// A name that no capture solution, process, form, classification or extraction group has is valid for a new capture
+        /// solution, which is saved under it.
+        /// </summary>
         [Fact]
-        public void ANewCaptureSolutionsNameIsValid()
+        public void ANewCaptureSolutionIsNamedAndSaved()
         {
-            var result = new Agility.Sdk.Services.CaptureSolutionService().ValidateCaptureSolutionName(session, "Sol1", "5C1A0000000000000000000000000001", new Sdk.ClassificationGroupIdentity());
+            var sdk = new Agility.Sdk.Services.CaptureSolutionService();
+            var result = sdk.ValidateCaptureSolutionName(session, "Sol1", "5C1A0000000000000000000000000001", new Sdk.ClassificationGroupIdentity());
+
+            Agility.Sdk.Model.CaptureSolutions.CaptureSolutionSummary saved = sdk.SaveCaptureSolution(session, new Agility.Sdk.Model.CaptureSolutions.CaptureSolution { Name = "Sol1" });
 
             Assert.True(result.IsValid);
+            Assert.Equal("Sol1 Sol1", saved.Id.Name + " " + database.Parameter("INSERT INTO CAPTURE_SOLUTION", "@Name"));
         }
 
         private string Formatter(FieldFormatterType type, Formatter formatter)
@@ -155,6 +162,7 @@ namespace Tests.AgilitySdkServices
             return sql.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? Row(BinaryConverter.ConvertStringToByte("0123456789ABCDEF0123456789ABCDEF"), StoredSettings)
                 : sql.Contains("OUTPUT INSERTED") && sql.Contains("AW_LOGGEDON_USER") ? (open ? Row(admin, sessions[id], (short)LogonStateType.LoggedOn, "admin") : new DataTable())
                 : sql.Contains("SELECT RESOURCE_ID, STATE FROM AW_LOGGEDON_USER") ? (open ? Row(admin, (short)LogonStateType.LoggedOn) : new DataTable())
+                : sql.Contains("SELECT WORKING_CATEGORY_ID") ? (((byte[])command.Parameters["@ResourceId"].Value).SequenceEqual(admin) ? Row(BinaryConverter.ConvertStringToByte(Category), "Capture") : new DataTable())
                 : sql.Contains("FROM AW_RESOURCE,") ? Row(admin, "admin", password, (short)ResourceType.User, false, (short)0, DBNull.Value, DBNull.Value, DBNull.Value, false, DBNull.Value)
                 : sql.Contains("GROUP_MEMBERS") ? new DataTable()
                 : null;
