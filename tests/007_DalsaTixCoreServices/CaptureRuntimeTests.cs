@@ -375,6 +375,20 @@ namespace Tests.CoreServices
             Assert.Empty(documents.GetFolderById(root.Id).Subfolders);
         }
 
+        /// <summary>
+        /// The new capture folder, a Claim of two Invoices, validated through the SDK as a hierarchy: it answers as the folder and
+        /// its documents validated one by one do, and leaves the folder unlocked.
+        /// </summary>
+        [Fact]
+        public void ANewFoldersHierarchyIsValidatedThroughTheSdk()
+        {
+            var sdk = Sdk();
+            bool each = sdk.ValidateFolder(session, folder.Id) & CaptureDocuments().Documents.All(d => sdk.ValidateDocument(session, d.Id));
+
+            Assert.Equal(each, sdk.ValidateHierarchy(session, folder.Id));
+            Assert.False(documents.GetFolderById(folder.Id).Locked);
+        }
+
         /// <summary>Bookmarks appended through the SDK to a document's generated PDF follow the one it had.</summary>
         [Fact]
         public void BookmarksAreAppendedToAGeneratedPdfThroughTheSdk()

@@ -246,7 +246,9 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
                 if (commitBehavior == CommitBehavior.ReleaseLock)
                 {
-                    Entity.Unlock();
+                    // In memory the folder and its context are those of every scope over it, so the release leaves the context
+                    // writable for the scope that opened this one, as ForceUnlockFolder's does.
+                    Entity.Unlock(!Entity.Context.Repository.InMemory);
                 }
             }
         }
