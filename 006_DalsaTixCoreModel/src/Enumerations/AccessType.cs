@@ -135,9 +135,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Abort,
         [EnumMember]
-        Activate,
+        Activate = Resume,
         [EnumMember]
-        All,
+        All = 33,
         [EnumMember]
         Allow,
         [EnumMember]
@@ -161,9 +161,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         START,
         [EnumMember]
-        Stop,
+        Stop = Abort,
         [EnumMember]
-        Update,
+        Update = 46,
         [EnumMember]
         Write,
         [EnumMember]
@@ -199,6 +199,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Version,
         [EnumMember]
-        Terminate,
+        Terminate = Abort,
     }
 }

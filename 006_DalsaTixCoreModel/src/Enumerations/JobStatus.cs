@@ -193,7 +193,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         PendingTermination = 72,
         [EnumMember]
-        Processing = 73,
+        Processing = Active,
         [EnumMember]
         Purged = 74,
         [EnumMember]

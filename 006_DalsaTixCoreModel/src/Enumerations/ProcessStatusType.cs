@@ -84,7 +84,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Exported = 22,
         [EnumMember]
-        Finalized = 23,
+        Finalized = Awaiting,
         [EnumMember]
         InDevelopment = Saved,
         [EnumMember]
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Ongoing = 30,
         [EnumMember]
-        Pending = 31,
+        Pending = None,
         [EnumMember]
         Prod = Released,
         [EnumMember]

@@ -34,11 +34,11 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         NoFilter = 6,
         [EnumMember]
-        AnyUsers = 8,
+        AnyUsers = AllResource,
         [EnumMember]
-        HumanUsers = 9,
+        HumanUsers = IncludeResource,
         [EnumMember]
-        SystemUsers = 10,
+        SystemUsers = ExcludeResource,
         [EnumMember]
         AllUsers = 11,
         [EnumMember]

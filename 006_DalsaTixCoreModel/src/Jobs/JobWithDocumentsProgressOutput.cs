@@ -11,7 +11,7 @@ namespace DalsaTix.Core.Model.Jobs
         public JobIdentity JobIdentity { get; set; }
 
         [DataMember]
-        public JobActivitySummaryCollection ManualPendingActivities { get; set; }
+        public JobActivitySummaryCollection ManualPendingActivities { get; set; } = new JobActivitySummaryCollection();
 
         [DataMember]
         public JobStatus JobStatus { get; set; }

@@ -17,8 +17,8 @@ namespace DalsaTix.Core.Jobs
     public partial class JobWriter
     {
         /// <summary>
-        /// Carries out a resource's action on a job, in one transaction: start or resume activates
-        /// it, suspend (also by a job operator) suspends it, hold puts it on hold until
+        /// Carries out a resource's action on a job, in one transaction: start takes it off hold, resume
+        /// activates it, suspend (also by a job operator) suspends it, hold puts it on hold until
         /// activationDate, abort terminates it. The job note, when it has text, is added to the job.
         /// The access rights of the resource are checked first, except for an action raised by an
         /// automatic activity (fromAutoActivity), which runs under the rights of its map.
@@ -54,6 +54,10 @@ namespace DalsaTix.Core.Jobs
                 {
                     case AccessType.Start:
                     case AccessType.START:
+                        // Start takes a held job off hold (002's UnHoldJob), whose activities are on hold, not suspended.
+                        changedActivities = this.ActivateOnHoldJob(jobIdentity.Id);
+                        break;
+
                     case AccessType.Resume:
                         changedActivities = this.ActivateJob(jobIdentity);
                         break;
@@ -101,6 +105,12 @@ namespace DalsaTix.Core.Jobs
                     if (string.IsNullOrEmpty(jobNote.JobId))
                     {
                         jobNote.JobId = jobIdentity.Id;
+                    }
+
+                    if (string.IsNullOrEmpty(jobNote.ResourceId))
+                    {
+                        jobNote.ResourceId = resourceAccess.ResourceIdentity.Id;
+                        jobNote.ResourceName = resourceAccess.ResourceIdentity.Name;
                     }
 
                     RepositoryFactory.CreateJobRepository().AddNote(jobNote, true);

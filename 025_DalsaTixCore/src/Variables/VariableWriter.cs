@@ -334,10 +334,10 @@ namespace DalsaTix.Core.Variables
                         // The converted increment is added to the stored value under checked
                         // arithmetic, so an integral sum past the target type's range throws
                         // OverflowException and the transaction rolls back instead of wrapping.
-                        // Both operands already have the target variable's type, so dynamic
-                        // dispatch picks that type's addition. For an integer variable holding 5
+                        // Both operands already have the target variable's type and both are
+                        // dynamic, so dispatch picks that type's addition. For an integer variable holding 5
                         // with "3" passed in, "3" is converted to 3 and 8 is stored.
-                        targetVariableValueToAdd.Value = checked(((dynamic)variableValue) + targetOldValue);
+                        targetVariableValueToAdd.Value = checked(((dynamic)variableValue) + (dynamic)targetOldValue);
                         var variableOwnerJobIdentity = new JobIdentity { Id = ownerId };
 
                         WorkQueueDefinitionIdentity workQueueDefinitionIdentity = null;

@@ -12,6 +12,17 @@ namespace Agility.Sdk.Model.Processes
     public class RagStatus : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.RagStatus>
     {
         /// <summary>
+        /// Initializes a RAG status of zero thresholds, which 028's SkinPropertyData converts and fills in place.
+        /// </summary>
+        public RagStatus()
+        {
+            this.SlaStatus2Threshold = new Agility.Sdk.Model.Targets.Duration();
+            this.SlaStatus3Threshold = new Agility.Sdk.Model.Targets.Duration();
+            this.SlaStatus4Threshold = new Agility.Sdk.Model.Targets.Duration();
+            this.SlaStatus5Threshold = new Agility.Sdk.Model.Targets.Duration();
+        }
+
+        /// <summary>
         /// Gets or sets the sla status2 threshold.
         /// </summary>
         [DataMember(Name = "SlaStatus2Threshold", Order = 1, IsRequired = false)]

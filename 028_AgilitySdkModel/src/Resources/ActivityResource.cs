@@ -82,6 +82,9 @@ namespace Agility.Sdk.Model.Resources
         public DalsaTix.Core.Model.Resources.ActivityResource ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Resources.ActivityResource();
+            // The core Id and Name are the static resource's: they are set first, a static resource given replaces them.
+            coreModelObject.Id = this.Id;
+            coreModelObject.Name = this.Name;
             if (this.StaticResource != null)
             {
                 coreModelObject.StaticResource = this.StaticResource.ConvertToCoreModel();
@@ -93,8 +96,6 @@ namespace Agility.Sdk.Model.Resources
             {
                 coreModelObject.DynamicResourceVariable = this.DynamicResourceVariable.ConvertToCoreModel();
             }
-            coreModelObject.Id = this.Id;
-            coreModelObject.Name = this.Name;
             if (this.DelegatorResourceId != null)
             {
                 coreModelObject.DelegatorResourceId = this.DelegatorResourceId.ConvertToCoreModel();
