@@ -158,6 +158,17 @@ namespace Tests.CoreServices
             return this.flow.Database["JOB"].Select(r => new Sdk.Jobs.JobIdentity { Id = BinaryConverter.ConvertByteToString((byte[])r["JOB_ID"]) }).ToList();
         }
 
+        [Fact]
+        public void AJobIsStartedAtANamedNode()
+        {
+            Sdk.Jobs.JobIdentity job = null;
+            this.Run(sdk => job = sdk.CreateJobAndStartAt(Session, new Sdk.Processes.ProcessIdentity { Id = this.flow.processId, Version = 1 }, null, new Sdk.Activities.ProcessActivityIdentity { NodeId = 2, ActivityName = "Review" }));
+
+            Assert.Equal(BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.flow.Database["JOB"])["JOB_ID"]), job.Id);
+            // The restart at node 2 is in the job's history, by the user who started the job there.
+            Assert.Equal(new[] { "2 " + User }, this.flow.Database["JOB_HISTORY"].Where(h => Convert.ToInt16(h["PERFORMED"]) == (short)JobHistoryStatus.RestartAt).Select(h => h["NODE_ID"] + " " + BinaryConverter.ConvertByteToString((byte[])h["RESOURCE_ID"])));
+        }
+
         /// <summary>
         /// Runs the action as <see cref="JobLifecycleTests.Run"/> does, every operation of 007's JobService answered by the
         /// service, JOB_NOTE rows kept.
@@ -169,9 +180,12 @@ namespace Tests.CoreServices
                 var rows = this.flow.Recording.Rows;
                 var changed = this.flow.Recording.Changed;
                 this.flow.Recording.Changed = c => this.notes.TableOf(c) != null ? this.notes.Write(c) : this.maps.TableOf(c) != null ? this.maps.Write(c) : changed(c);
-                // The activity's SLA thresholds as the designer stores them (none), its node found by its name, the process's durations.
+                // As the designer stores them: the activity's SLA thresholds (none), its node found by its name and type, the
+                // released version's settings, the process's durations.
                 this.flow.Recording.Rows = c => this.notes.TableOf(c) != null ? this.notes.Read(c) : this.maps.TableOf(c) != null ? this.maps.Read(c) : c.CommandText.StartsWith("SELECT SLA_STATUS2_THRES_IN_SECS") ? RecordingDatabase.Row(0, 0, 0, 0)
                     : c.CommandText.StartsWith("SELECT NODE_ID FROM BP_NODE WHERE") && c.CommandText.Contains("EMBEDDED_ITEM = @NodeName") ? (Equals(c.Parameters["@NodeName"].Value, "Review") ? RecordingDatabase.Row((short)2) : new System.Data.DataTable())
+                    : c.CommandText.StartsWith("SELECT NODE_TYPE  FROM BP_NODE WHERE") ? RecordingDatabase.Row((short)this.flow.nodes[Convert.ToInt16(c.Parameters["@NodeId"].Value)])
+                    : c.CommandText.StartsWith("SELECT TRANSACTIONAL, STRAIGHT_THROUGH, ARCHIVE_FINISHED_JOBS") && c.CommandText.Contains("VALID_FROM <= @ValidFromDate") ? RecordingDatabase.Row(false, false, false, (short)0, (short)1, DBNull.Value, false, false, false, false, false, (short)ProcessType.BusinessProcess, DBNull.Value, false, "Flow", (short)0)
                     : c.CommandText.Contains("DYNAMIC_BUDGET ,PROCESS_NAME") ? RecordingDatabase.Row(0, 0, 0, 0, 0, DBNull.Value, 0.0, DBNull.Value, "Flow", (short)ProcessType.BusinessProcess, new byte[16], 0.0, DBNull.Value, DBNull.Value) : rows(c);
                 // A job's status read alone (017's IsJobInLiveDB) as SQL Server answers a scalar.
                 this.flow.Recording.Scalar = c => this.flow.Database.TableOf(c) == "JOB" ? this.flow.Database.Read(c).Rows.Cast<System.Data.DataRow>().Select(r => r[0]).FirstOrDefault() : null;

@@ -297,7 +297,7 @@ namespace DalsaTix.Core.Jobs
 
         /// <summary>
         /// Records the restart in the job's history: the node the job restarts at (or after), in
-        /// the process and embedded process count it is evaluated in.
+        /// the process and embedded process count it is evaluated in, by the resource restarting it.
         /// </summary>
         private static void WriteRestartJobHistory(Job job, JobRestartInfo restartJobInfo, JobRestartInput jobRestartInput)
         {
@@ -305,7 +305,7 @@ namespace DalsaTix.Core.Jobs
                 new JobNodeIdentity { JobId = job.Id, NodeId = jobRestartInput.NodeId, EmbeddedProcessCount = restartJobInfo.EvaluationEmbeddedProcessCount },
                 restartJobInfo.ProcessIdentity,
                 jobRestartInput.RestartType == RestartType.RestartAfter ? JobHistoryStatus.RestartAfter : JobHistoryStatus.RestartAt,
-                null);
+                job.ResourceIdentity);
             jobHistory.SubJobId = job.SubJobId;
             jobHistory.SetTime = DateTime.Now;
             jobHistory.MachineName = Environment.MachineName;
