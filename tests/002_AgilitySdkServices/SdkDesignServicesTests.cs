@@ -223,19 +223,20 @@ namespace Tests.AgilitySdkServices
 
         /// <summary>
         /// The document set of a job of DocFlow, whose map has a document set (DOCSET_ data model: type Invoice with field Amount),
-        /// read with the invoice stored for it (Amount 100).
+        /// takes two invoices (Amount 100 and 7), is read back and evaluated, has the second's amount changed and loses the first.
         /// </summary>
         [Fact]
-        public void AJobsDocumentSetIsReadWithItsDocument()
+        public void AJobsDocumentSetTakesTwoDocumentsIsReadEvaluatedUpdatedAndLosesOne()
         {
             const string DocFlow = "F1D2C3D4E5F60718293A4B5C6D7E8F90";
             const string Job = "E1D2C3D4E5F60718293A4B5C6D7E8F90";
-            this.users.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = BinaryConverter.ConvertStringToByte(Job), ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(DocFlow), ["PROCESS_NAME"] = "DocFlow", ["VERSION"] = 1.0m, ["SKIN_ID"] = DBNull.Value, ["EMBEDDED_PROCESS_COUNT"] = (short)0, ["DOCUMENT_SET_RULES"] = DBNull.Value });
-            var amount = new DalsaTix.Core.Model.DocumentSet.DocumentSetDocTypeFieldCollection { new DalsaTix.Core.Model.DocumentSet.DocumentSetDocTypeField { Name = "Amount", FieldType = DalsaTix.Core.Model.Enumerations.DocumentSetFieldType.Number, Value = "100" } };
-            this.users.store["JOB_DOCUMENT_SET"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["INSTANCE_ID"] = BinaryConverter.ConvertStringToByte("C0D2C3D4E5F60718293A4B5C6D7E8F90"), ["DOCUMENT_NAME"] = "inv-100.pdf", ["JOB_ID"] = BinaryConverter.ConvertStringToByte(Job), ["DOCUMENT_TYPE_ID"] = BinaryConverter.ConvertStringToByte("0A1B2C3D4E5F60718293A4B5C6D7E8F9"), ["FIELDS"] = DalsaTix.Common.Xml.XmlConverter.ConvertToXml(amount), ["URL"] = DBNull.Value, ["DOCUMENT_ID"] = DBNull.Value });
+            const string Invoice = "0A1B2C3D4E5F60718293A4B5C6D7E8F9";
+            // The job's row as job creation writes it: a normal job in process, its own root and case.
+            byte[] job = BinaryConverter.ConvertStringToByte(Job);
+            this.users.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = job, ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(DocFlow), ["PROCESS_NAME"] = "DocFlow", ["VERSION"] = 1.0m, ["JOB_STATUS"] = (short)DalsaTix.Core.Model.Enumerations.JobStatus.InProcess, ["TYPE"] = (short)DalsaTix.Core.Model.Enumerations.JobType.NormalJob, ["SKIN_ID"] = DBNull.Value, ["EMBEDDED_PROCESS_COUNT"] = (short)0, ["TEST_DEBUG_MODE"] = DBNull.Value, ["CREATION_TIME"] = DateTime.Today, ["START_TIME"] = DateTime.Today, ["FINISH_TIME"] = DateTime.Today, ["EXPECTED_FINISH_TIME"] = DateTime.Today.AddDays(1), ["ROOT_JOB_ID"] = job, ["ASSOCIATED_CASE_ID"] = job, ["WORK_QUEUE_DEFINITION_ID"] = DBNull.Value, ["SPEND_SO_FAR"] = 0.0, ["EXPECTED_COST"] = 0.0, ["COST_OVERRUN"] = (short)0, ["DURATION_OVERRUN"] = (short)0, ["DOCUMENT_SET_RULES"] = DBNull.Value });
             var invoice = new DalsaTix.Core.Model.Server.DataModelField { Scope = DalsaTix.Core.Model.Enumerations.DataModelScope.LocalGroup };
             invoice.Identity.Name = invoice.Identity.DisplayName = "Invoice";
-            foreach (var sub in new[] { Tuple.Create("DOCTYPEID", DalsaTix.Core.Model.Enumerations.DataModelScope.Local, (object)"0A1B2C3D4E5F60718293A4B5C6D7E8F9"), Tuple.Create("DESCRIPTION", DalsaTix.Core.Model.Enumerations.DataModelScope.Local, (object)"Invoices"), Tuple.Create("Amount", DalsaTix.Core.Model.Enumerations.DataModelScope.LocalGroup, (object)null) })
+            foreach (var sub in new[] { Tuple.Create("DOCTYPEID", DalsaTix.Core.Model.Enumerations.DataModelScope.Local, (object)Invoice), Tuple.Create("DESCRIPTION", DalsaTix.Core.Model.Enumerations.DataModelScope.Local, (object)"Invoices"), Tuple.Create("Amount", DalsaTix.Core.Model.Enumerations.DataModelScope.LocalGroup, (object)null) })
             {
                 var field = new DalsaTix.Core.Model.Server.DataModelField { Scope = sub.Item2, DefaultValue = sub.Item3, Type = DalsaTix.Core.Model.Enumerations.DataModelFieldType.Number };
                 field.Identity.Name = field.Identity.DisplayName = sub.Item1;
@@ -247,18 +248,32 @@ namespace Tests.AgilitySdkServices
             string xml = DalsaTix.Common.Xml.XmlConverter.ConvertToXml(model);
             var answers = this.users.Answers;
             this.users.Answers = c => c.CommandText.Contains("FROM DATA_MODEL DM") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte("D0D2C3D4E5F60718293A4B5C6D7E8F90"), 1.0m, BinaryConverter.ConvertStringToByte(Category), "DOCSET_" + DocFlow, DateTime.Today, BinaryConverter.ConvertStringToByte(Ann), DBNull.Value, string.Empty, xml, BinaryConverter.ConvertStringToByte(DocFlow), "ann", DBNull.Value, (short)0) : answers(c);
-            Sdk.DocumentSet.JobDocumentSet set = null;
+            var read = new List<string>();
             this.users.Run(() =>
             {
                 this.users.AddUsers();
                 string session = this.users.LogOn("ann");
                 using (new CoreServiceListener().Host<IDocumentSetService>("DocumentSetService", new DocumentSetService()))
                 {
-                    set = new Agility.Sdk.Services.DocumentSetService().GetJobDocumentSet(session, new Sdk.Jobs.JobIdentity { Id = Job });
+                    var sdk = new Agility.Sdk.Services.DocumentSetService();
+                    var job = new Sdk.Jobs.JobIdentity { Id = Job };
+                    Func<string> get = () => string.Join(" ", sdk.GetJobDocumentSet(session, job).JobDocuments.Select(d => d.JobDocumentIdentity.DocumentSetDocTypeIdentity.Name + ":" + string.Join(",", d.Fields.Select(f => f.Name + "=" + f.Value))));
+                    // The SDK names a type and its fields by their names in the map (its Id), and their display names.
+                    foreach (int amount in new[] { 100, 7 })
+                    {
+                        sdk.AddDocumentToDocumentSet(session, job, new Sdk.DocumentSet.DocumentSetDocument { DocumentSetDocumentIdentity = new Sdk.DocumentSet.DocumentSetDocumentIdentity { DocumentSetDocumentTypeIdentity = new Sdk.DocumentSet.DocumentSetDocumentTypeIdentity { Id = "Invoice", Name = "Invoice" } }, Fields = new Sdk.DocumentSet.DocumentSetDocumentFieldCollection { new Sdk.DocumentSet.DocumentSetDocumentField { Id = "Amount", Name = "Amount", Value = amount } } });
+                    }
+
+                    read.Add(get());
+                    sdk.EvaluateJobDocumentSet(session, job);
+                    var documents = sdk.GetJobDocumentSet(session, job).JobDocuments.OrderBy(d => d.Fields.Single().Value).ToList();
+                    sdk.UpdateJobDocumentFields(session, job, documents[1].JobDocumentIdentity, new Sdk.DocumentSet.DocumentSetDocTypeFieldCollection { new Sdk.DocumentSet.DocumentSetDocTypeField { Name = "Amount", Value = "70" } });
+                    sdk.RemoveJobDocument(session, job, documents[0].JobDocumentIdentity);
+                    read.Add(get());
                 }
             });
 
-            Assert.Equal("Amount=100", Assert.Single(Assert.Single(set.JobDocuments).Fields) is var f ? f.Name + "=" + f.Value : null);
+            Assert.Equal(new[] { "Invoice:Amount=100 Invoice:Amount=7", "Invoice:Amount=70" }, read);
         }
 
         private static Sdk.SpaPackages.DeployServerSettingCollection Settings(string user, string password) => new Sdk.SpaPackages.DeployServerSettingCollection { new Sdk.SpaPackages.DeployServerSetting { Name = "Username", Value = user }, new Sdk.SpaPackages.DeployServerSetting { Name = "Password", Value = password } };
