@@ -59,22 +59,26 @@ namespace Tests.CoreServices
             Assert.Equal(BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.store["IMPORT_CONNECTION"])["ID"]), added?.Id);
         }
 
-        /// <summary>A connection with a file source, given without a last modifier, is stored in the caller's name and read back with the source's settings.</summary>
+        /// <summary>A connection with a file source, added through the SDK's (002) server service without a last modifier, is stored in the caller's name and read back through it with the source's settings.</summary>
         [Fact]
         public void AnImportConnectionWithAFileSourceIsReadBack()
         {
-            var connection = new ImportConnection { Identity = new ImportConnectionIdentity { Name = "Scans" } };
-            connection.ImportSources.Add(new ImportSource { Identity = new ImportSourceIdentity { Name = "Folder" }, ImportSourceType = (short)ImportSourceType.File, Settings = new FileSourceSettings { WatchedFolder = "/scans" } });
+            var connection = new Agility.Sdk.Model.Capture.Import.ImportConnection { Identity = new Agility.Sdk.Model.Capture.Import.ImportConnectionIdentity { Name = "Scans" } };
+            connection.ImportSources.Add(new Agility.Sdk.Model.Capture.Import.ImportSource { Identity = new Agility.Sdk.Model.Capture.Import.ImportSourceIdentity { Name = "Folder" }, ImportSourceType = (short)ImportSourceType.File, Settings = new Agility.Sdk.Model.Capture.Import.FileSourceSettings { WatchedFolder = "/scans" } });
             Func<DbCommand, DataTable> server = c => c.CommandText.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], "<ServerSettingsServerEntity><ServerSettingsServerEntity><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>") : new DataTable();
-            using (new CoreServiceListener().Host<IUserService>("UserService").Host<IServerService>("ServerService")
+            // The SDK's AddImportConnection is answered by 007's import integration service, and its own call of the server
+            // service's operation of the same name by 007's server service.
+            bool integration = false;
+            using (new CoreServiceListener().Host<IUserService>("UserService").Host<IServerService>("ServerService", new ServerService()).Host<IImportIntegrationService>("ImportIntegrationService")
                 .On("ValidateSession", a => new UserService().ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4]))
-                .On("AddImportConnection", a => new ServerService().AddImportConnection((string)a[0], (ImportConnection)a[1])))
+                .On("AddImportConnection", a => (integration = !integration) ? new ImportIntegrationService().AddImportConnection((string)a[0], (ImportConnection)a[1]) : new ServerService().AddImportConnection((string)a[0], (ImportConnection)a[1])))
             using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : server(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
             {
-                new ImportIntegrationService().AddImportConnection(Session, connection);
-                ImportSource source = Assert.Single(Assert.Single(new ServerService().GetImportConnections2(Session, true)).ImportSources);
+                var sdk = new Agility.Sdk.Services.ServerService();
+                sdk.AddImportConnection(Session, connection);
+                var source = Assert.Single(Assert.Single(sdk.GetImportConnections2(Session)).ImportSources);
 
-                Assert.Equal("/scans", Assert.IsType<FileSourceSettings>(source.Settings).WatchedFolder);
+                Assert.Equal("/scans", Assert.IsType<Agility.Sdk.Model.Capture.Import.FileSourceSettings>(source.Settings).WatchedFolder);
             }
 
             Assert.Equal(User, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.store["IMPORT_CONNECTION"])["LAST_MODIFIED_RESOURCE_ID"]));

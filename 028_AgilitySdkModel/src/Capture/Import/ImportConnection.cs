@@ -12,6 +12,14 @@ namespace Agility.Sdk.Model.Capture.Import
     public class ImportConnection : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportConnection>
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="ImportConnection"/> class with no sources, as its core twin.
+        /// </summary>
+        public ImportConnection()
+        {
+            this.ImportSources = new Agility.Sdk.Model.Capture.Import.ImportSourceCollection();
+        }
+
+        /// <summary>
         /// Gets or sets the identity.
         /// </summary>
         [DataMember(Name = "Identity", Order = 1, IsRequired = false)]
@@ -36,6 +44,12 @@ namespace Agility.Sdk.Model.Capture.Import
         public Agility.Sdk.Model.Resources.ResourceIdentity LastModifiedResource { get; set; }
 
         /// <summary>
+        /// Gets or sets the import sources.
+        /// </summary>
+        [DataMember(Name = "ImportSources", Order = 5, IsRequired = false)]
+        public Agility.Sdk.Model.Capture.Import.ImportSourceCollection ImportSources { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -56,6 +70,7 @@ namespace Agility.Sdk.Model.Capture.Import
             {
                 coreModelObject.LastModifiedResource = this.LastModifiedResource.ConvertToCoreModel();
             }
+            this.ImportSources?.ConvertCollectionToCoreModel(coreModelObject.ImportSources);
             return coreModelObject;
         }
 
@@ -76,6 +91,11 @@ namespace Agility.Sdk.Model.Capture.Import
             {
                 this.LastModifiedResource = new Agility.Sdk.Model.Resources.ResourceIdentity();
                 this.LastModifiedResource.ConvertFromCoreModel(coreModelObject.LastModifiedResource);
+            }
+            if (coreModelObject.ImportSources != null)
+            {
+                this.ImportSources = new Agility.Sdk.Model.Capture.Import.ImportSourceCollection();
+                this.ImportSources.ConvertFromCoreModel(coreModelObject.ImportSources);
             }
         }
     }

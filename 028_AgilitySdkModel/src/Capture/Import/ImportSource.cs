@@ -155,7 +155,9 @@ namespace Agility.Sdk.Model.Capture.Import
             this.Active = coreModelObject.Active;
             if (coreModelObject.Settings != null)
             {
-                this.Settings = new Agility.Sdk.Model.Capture.Import.ImportSourceSettings();
+                // The settings of the SDK type named as the core settings' type (a file source's FileSourceSettings).
+                Type settingsType = typeof(ImportSourceSettings).Assembly.GetType(typeof(ImportSourceSettings).Namespace + "." + coreModelObject.Settings.GetType().Name);
+                this.Settings = settingsType != null && typeof(ImportSourceSettings).IsAssignableFrom(settingsType) ? (ImportSourceSettings)Activator.CreateInstance(settingsType) : new Agility.Sdk.Model.Capture.Import.ImportSourceSettings();
                 this.Settings.ConvertFromCoreModel(coreModelObject.Settings);
             }
             this.ImportSourceType = coreModelObject.ImportSourceType;
