@@ -74,7 +74,7 @@ namespace Tests.AgilitySdkServices
             });
         }
 
-        /// <summary>A separation profile added through the SDK is saved with the server's settings in the caller's name and read back.</summary>
+        /// <summary>A separation profile added through the SDK is saved with the server's settings in the caller's name and read back, and a PDF profile saved through the server settings reads back beside it.</summary>
         [Fact]
         public void ASeparationProfileIsAddedAndReadBack()
         {
@@ -86,8 +86,12 @@ namespace Tests.AgilitySdkServices
             this.Run(session =>
             {
                 this.sdk.AddSeparationProfile(session, new Sdk.Capture.Separation.SeparationProfile { Identity = new Sdk.Capture.Separation.SeparationProfileIdentity { Name = "Patch code" } });
+                Sdk.Server.ServerSettings settings = this.sdk.GetServerSettings(session);
+                settings.ServerEntity.CaptureProfiles.PdfGenerationProfiles = new Sdk.Capture.PdfGeneration.PdfGenerationProfileCollection { new Sdk.Capture.PdfGeneration.PdfGenerationProfile { Identity = new Sdk.Capture.PdfGeneration.PdfGenerationProfileIdentity { Id = "A1B2C3D4E5F60718293A4B5C6D7E8F90", Name = "Searchable" }, PdfVersion = (short)DalsaTix.Core.Model.Enumerations.CapturePdfVersion.Auto } };
+                this.sdk.UpdateServerSettings(session, settings);
 
                 Assert.Equal("Patch code", Assert.Single(this.sdk.GetSeparationProfiles(session)).Name);
+                Assert.Equal("Searchable", Assert.Single(this.sdk.GetServerSettings(session).ServerEntity.CaptureProfiles.PdfGenerationProfiles).Identity.Name);
             });
 
             Assert.Equal(Administrator, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.users.store["SERVER_DATA"])["LAST_MODIFIED_BY"]));

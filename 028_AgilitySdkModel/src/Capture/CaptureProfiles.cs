@@ -30,6 +30,18 @@ namespace Agility.Sdk.Model.Capture
         public Agility.Sdk.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfileCollection BarcodePatchcodeProfiles { get; set; }
 
         /// <summary>
+        /// Gets or sets the pdf generation profiles.
+        /// </summary>
+        [DataMember(Name = "PdfGenerationProfiles", Order = 4, IsRequired = false)]
+        public Agility.Sdk.Model.Capture.PdfGeneration.PdfGenerationProfileCollection PdfGenerationProfiles { get; set; }
+
+        /// <summary>
+        /// Gets or sets the document conversion profiles.
+        /// </summary>
+        [DataMember(Name = "DocConversionProfiles", Order = 5, IsRequired = false)]
+        public Agility.Sdk.Model.Capture.Import.DocConversionProfileCollection DocConversionProfiles { get; set; }
+
+        /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
@@ -55,6 +67,16 @@ namespace Agility.Sdk.Model.Capture
                 coreModelObject.BarcodePatchcodeProfiles = new DalsaTix.Core.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfileCollection();
                 this.BarcodePatchcodeProfiles.ConvertCollectionToCoreModel(coreModelObject.BarcodePatchcodeProfiles);
             }
+            if (this.PdfGenerationProfiles != null)
+            {
+                coreModelObject.PdfGenerationProfiles = new DalsaTix.Core.Model.Capture.PdfGeneration.PdfGenerationProfileCollection();
+                this.PdfGenerationProfiles.ConvertCollectionToCoreModel(coreModelObject.PdfGenerationProfiles);
+            }
+            if (this.DocConversionProfiles != null)
+            {
+                coreModelObject.DocConversionProfiles = new DalsaTix.Core.Model.Capture.Import.DocConversionProfileCollection();
+                this.DocConversionProfiles.ConvertCollectionToCoreModel(coreModelObject.DocConversionProfiles);
+            }
             return coreModelObject;
         }
 
@@ -78,6 +100,16 @@ namespace Agility.Sdk.Model.Capture
             {
                 this.BarcodePatchcodeProfiles = new Agility.Sdk.Model.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfileCollection();
                 this.BarcodePatchcodeProfiles.ConvertFromCoreModel(coreModelObject.BarcodePatchcodeProfiles);
+            }
+            if (coreModelObject.PdfGenerationProfiles != null)
+            {
+                this.PdfGenerationProfiles = new Agility.Sdk.Model.Capture.PdfGeneration.PdfGenerationProfileCollection();
+                this.PdfGenerationProfiles.ConvertFromCoreModel(coreModelObject.PdfGenerationProfiles);
+            }
+            if (coreModelObject.DocConversionProfiles != null)
+            {
+                this.DocConversionProfiles = new Agility.Sdk.Model.Capture.Import.DocConversionProfileCollection();
+                this.DocConversionProfiles.ConvertFromCoreModel(coreModelObject.DocConversionProfiles);
             }
         }
     }
