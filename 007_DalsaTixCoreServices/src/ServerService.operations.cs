@@ -85,7 +85,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                businessRule.LastModifiedUser = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write).Id;
                 return new ServerWriter().AddBusinessRule(businessRule, isFromImport, overwrite);
             }
             catch (System.Exception ex)

@@ -11,6 +11,8 @@ using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Services;
 using Tests.Common;
@@ -28,28 +30,16 @@ namespace Tests.AgilitySdkServices
     [Collection("Repositories")]
     public sealed class BusinessRuleServiceTests : IDisposable
     {
-        private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30276";
-        private const string User = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
+        private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Category = "201F370CA5164F76ADDD8EEEFF666AF7";
 
         private readonly string rule = Guid.NewGuid().ToString("N").ToUpperInvariant();
-        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store(
-            "BUSINESS_RULE", "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "DOTNET_ACTIVITY_DETAIL", "XML_EXPRESSION", "EMBEDDED_PROCESS");
+        private readonly AccessCheckTests users = new AccessCheckTests("BUSINESS_RULE", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "DOTNET_ACTIVITY_DETAIL", "XML_EXPRESSION", "EMBEDDED_PROCESS");
 
-        private readonly ServerSettings settings = new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B976", ServerEntity = new ServerSettingsServerEntity() };
+        public BusinessRuleServiceTests() => ServerSettingsCache.GetItem<ServerSettings>().ServerEntity = new ServerSettingsServerEntity();
 
-        public BusinessRuleServiceTests()
-        {
-            DependencyInjector.Uninitialize();
-            Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = User });
-            ServerSettingsCache.AddItem(this.settings);
-        }
-
-        public void Dispose()
-        {
-            ServerSettingsCache.RemoveItem();
-            DependencyInjector.Uninitialize();
-        }
+        public void Dispose() => this.users.Dispose();
 
         /// <summary>
         /// A logic rule (input AMOUNT, output DISCOUNT; AMOUNT &gt; 1000 sets DISCOUNT 10, else 0) added through the SDK is
@@ -64,7 +54,6 @@ namespace Tests.AgilitySdkServices
             added.Identity.Id = this.rule;
             added.Identity.Name = "Discount";
             added.Identity.Version = 1;
-            added.LastModifiedUser.Id = User;
             added.CategoryIdentity.Id = Category;
             added.ReleaseRuleData.Inputs = new Sdk.ParameterDetailsCollection { new Sdk.ParameterDetails { Name = "AMOUNT", ParameterDetailsType = (short)VariableType.Int32 } };
             added.ReleaseRuleData.Outputs = new Sdk.ParameterDetailsCollection { new Sdk.ParameterDetails { Name = "DISCOUNT", ParameterDetailsType = (short)VariableType.Int32 } };
@@ -85,17 +74,19 @@ namespace Tests.AgilitySdkServices
 
             bool exists = false;
             Sdk.BusinessRuleSummaryCollection listed = null;
-            this.Run(() =>
+            this.Run(session =>
             {
-                sdk.AddBusinessRule(Session, added);
-                exists = sdk.DoesBusinessRuleExist(Session, new Sdk.BusinessRuleIdentity { Id = this.rule });
-                listed = sdk.GetBusinessRules(Session, new Sdk.BusinessRuleFilter { SearchText = "Disc", CategoryIdentity = new Agility.Sdk.Model.Categories.CategoryIdentity { Id = Category } });
+                Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => sdk.AddBusinessRule(this.users.LogOn("ann"), added)).Message);
+                sdk.AddBusinessRule(session, added);
+                exists = sdk.DoesBusinessRuleExist(session, new Sdk.BusinessRuleIdentity { Id = this.rule });
+                listed = sdk.GetBusinessRules(session, new Sdk.BusinessRuleFilter { SearchText = "Disc", CategoryIdentity = new Agility.Sdk.Model.Categories.CategoryIdentity { Id = Category } });
             });
 
             Assert.True(exists);
+            Assert.Equal(Administrator, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.users.store["BUSINESS_RULE"])["LAST_MODIFIED_BY_USER"]));
             Assert.Equal(this.rule, Assert.Single(listed).RuleIdentity.Id);
             // Start 0 -> decision 1 -> DISCOUNT 10 (2) / DISCOUNT 0 (3) -> sync node 4 -> end 5: the sync node stored as the designer's automatic steps are.
-            Assert.Equal((short)Enums.GetTaldeRoNodeTypeFromNodeType(NodeType.DesignActivity), Convert.ToInt16(this.store["BP_NODE"].Single(n => Convert.ToInt16(n["NODE_ID"]) == 4)["NODE_TYPE"]));
+            Assert.Equal((short)Enums.GetTaldeRoNodeTypeFromNodeType(NodeType.DesignActivity), Convert.ToInt16(this.users.store["BP_NODE"].Single(n => Convert.ToInt16(n["NODE_ID"]) == 4)["NODE_TYPE"]));
         }
 
         private static Sdk.BusinessRuleCalculation Calculation(string variable, int value) => new Sdk.BusinessRuleCalculation
@@ -105,23 +96,31 @@ namespace Tests.AgilitySdkServices
             CalculationElements = new Sdk.BusinessRuleCalculationElementCollection { new Sdk.BusinessRuleCalculationElement { Source = "inline", Value = value, Operator = string.Empty, ConditionOperator = string.Empty } },
         };
 
-        /// <summary>Runs the action on 017's repositories over the store, with the core's server and process services hosted.</summary>
-        private void Run(Action action)
+        /// <summary>
+        /// The administrator logged on (Ann holding only read rights on the system), the calls at the core's address answered
+        /// by 007's server and process services.
+        /// </summary>
+        private void Run(Action<string> action)
         {
-            using (new CoreServiceListener().Host<IServerService>("ServerService")
-                .On("AddBusinessRule", a => new ServerService().AddBusinessRule((string)a[0], (BusinessRule)a[1], (bool)a[2], (bool)a[3]))
-                .On("DoesBusinessRuleExist", a => new ServerService().DoesBusinessRuleExist((string)a[0], (BusinessRuleIdentity)a[1]))
-                .On("GetBusinessRulesByCategory", a => new ServerService().GetBusinessRulesByCategory((string)a[0], (BusinessRuleFilter)a[1]))
-                .Host<IProcessService>("ProcessService").On("SaveProcess", a => new ProcessService().SaveProcess((string)a[0], (Process)a[1], (SaveProcessOptions)a[2], (bool)a[3])))
-            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : this.Answer(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            this.users.Answers = this.Answer;
+            this.users.Run(() =>
             {
-                action();
-            }
+                this.users.AddUsers();
+                new SecurityService().AddACLData("0F1E2D3C4B5A69788796A5B4C3D2E1F0", new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = PermissionType.Read } }, (short)AclType.System);
+                using (new CoreServiceListener().Host<IServerService>("ServerService")
+                    .On("AddBusinessRule", a => new ServerService().AddBusinessRule((string)a[0], (BusinessRule)a[1], (bool)a[2], (bool)a[3]))
+                    .On("DoesBusinessRuleExist", a => new ServerService().DoesBusinessRuleExist((string)a[0], (BusinessRuleIdentity)a[1]))
+                    .On("GetBusinessRulesByCategory", a => new ServerService().GetBusinessRulesByCategory((string)a[0], (BusinessRuleFilter)a[1]))
+                    .Host<IProcessService>("ProcessService").On("SaveProcess", a => new ProcessService().SaveProcess((string)a[0], (Process)a[1], (SaveProcessOptions)a[2], (bool)a[3])))
+                {
+                    action(this.users.LogOn("administrator"));
+                }
+            });
         }
 
         /// <summary>
-        /// The database's version, the category's access token and the rule list (its columns in the order the query selects
-        /// them: the rules' rows whose name holds the search text); other tables hold no rows for this rule.
+        /// The database's version, the rule list (its columns in the order the query selects them: the rules' rows whose
+        /// name holds the search text) and the category's subcategories (none); other reads are the users' store's.
         /// </summary>
         private DataTable Answer(DbCommand command)
         {
@@ -134,7 +133,7 @@ namespace Tests.AgilitySdkServices
                     table.Columns.Add(column, typeof(object));
                 }
 
-                foreach (var row in this.store["BUSINESS_RULE"].Where(r => ((string)r["NAME"]).Contains((string)command.Parameters.Cast<DbParameter>().Single(p => p.Value is string s && s.Contains("Disc")).Value.ToString().Trim('%'))))
+                foreach (var row in this.users.store["BUSINESS_RULE"].Where(r => ((string)r["NAME"]).Contains((string)command.Parameters.Cast<DbParameter>().Single(p => p.Value is string s && s.Contains("Disc")).Value.ToString().Trim('%'))))
                 {
                     table.Rows.Add(row["UNIQUE_ID"], row["NAME"], DBNull.Value, DBNull.Value, DateTime.Now, row["LAST_MODIFIED_BY_USER"], row["CATEGORY_ID"], row["RULE_TYPE"], row["PROCESS_ID"], row["VERSION"], DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value);
                 }
@@ -142,9 +141,7 @@ namespace Tests.AgilitySdkServices
                 return table;
             }
 
-            return sql.Contains("FROM DB_VERSION") ? RecordingDatabase.Row("8.1.0.12")
-                : sql.Contains("FROM CATEGORY_ACCESS") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(Category))
-                : new DataTable();
+            return sql.Contains("FROM DB_VERSION") ? RecordingDatabase.Row("8.1.0.12") : sql.StartsWith("WITH Cat(") ? new DataTable() : null;
         }
     }
 }
