@@ -20,8 +20,8 @@ namespace Tests.CoreServices
 {
     /// <summary>
     /// An asset through 007's AssetService on 017's repositories, with the server's default storage settings (no blob storage
-    /// named): its CUSTOMER_ASSET row and its blob in the documents database's BlobStorage table kept by
-    /// <see cref="JobLifecycleTests.Store"/> as SQL Server keeps them.
+    /// named): its CUSTOMER_ASSET row, which holds its data on that default storage (SQL Server), kept by
+    /// <see cref="JobLifecycleTests.Store"/> as SQL Server keeps it.
     /// </summary>
     [Collection("Repositories")]
     public sealed class AssetTests : IDisposable
@@ -69,7 +69,7 @@ namespace Tests.CoreServices
             }
         }
 
-        /// <summary>An asset added through the SDK's server service without a category goes to the default category, its data to the blob store.</summary>
+        /// <summary>An asset added through the SDK's server service without a category goes to the default category.</summary>
         [Fact]
         public void AnAssetAddedThroughTheServerServiceReadsBack()
         {

@@ -128,7 +128,7 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "Flow", "Branch" }, summary.Processes.Select(p => p.LeftItem.Name));
         }
 
-        /// <summary>The asset's row and its data, the blob of the documents database that the store keeps as SQL Server does.</summary>
+        /// <summary>The asset's row, which holds its data on the server's default storage (SQL Server), kept by the store as SQL Server keeps it.</summary>
         [Fact]
         public void AnAssetIsAdded()
         {
@@ -146,7 +146,7 @@ namespace Tests.CoreServices
             }, false);
 
             Assert.Equal("logo.png " + DefaultCategory, this.store["CUSTOMER_ASSET"].Single()["NAME"] + " " + BinaryConverter.ConvertByteToString((byte[])this.store["CUSTOMER_ASSET"].Single()["CATEGORY_ID"]));
-            Assert.Equal(Picture, this.store["BlobStorage"].Single(r => (string)r["BlobId"] == added.Id)["Contents"]);
+            Assert.Equal(added.Id + " " + Convert.ToBase64String(Picture), BinaryConverter.ConvertByteToString((byte[])this.store["CUSTOMER_ASSET"].Single()["UNIQUE_ID"]) + " " + Convert.ToBase64String((byte[])this.store["CUSTOMER_ASSET"].Single()["ASSET_DATA"]));
         }
 
         /// <summary>The binary goes through the SDK's capture streaming service to the core's chunk storage of the document services (in memory here) and is read back.</summary>
