@@ -115,7 +115,7 @@ namespace Tests.CoreWorker
                 PerformAutomaticSteps();
             });
 
-            Assert.Equal(new[] { $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 EndPoint4", $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 EndPoint5" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
+            Assert.Equal(new[] { $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 {NodeType.EndPoint}4", $"{(short)JobStatus.Completed} CSharpActivity2 DecisionNode3 {NodeType.EndPoint}5" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
         }
 
         [Fact]
@@ -144,7 +144,7 @@ namespace Tests.CoreWorker
             });
 
             var job = Assert.Single(this.store["JOB"]);
-            Assert.Equal($"{(short)JobStatus.Completed} XmlActivity2 EndPoint3", Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job)));
+            Assert.Equal($"{(short)JobStatus.Completed} XmlActivity2 {NodeType.EndPoint}3", Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job)));
             var order = Assert.Single(this.store["VARIABLE"], v => ((byte[])v["OWNER_ID"]).SequenceEqual((byte[])job["JOB_ID"]) && (string)v["VAR_ID"] == "ORDER");
             Assert.Contains("<amount>5</amount>", (string)order["VAR_VALUE"]);
         }
@@ -170,7 +170,7 @@ namespace Tests.CoreWorker
                 PerformAutomaticSteps();
             });
 
-            Assert.Equal(new[] { $"{(short)JobStatus.Completed} SleepActivity2 EndPoint3", $"{(short)JobStatus.Completed} SleepActivity2 EndPoint3" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
+            Assert.Equal(new[] { $"{(short)JobStatus.Completed} SleepActivity2 {NodeType.EndPoint}3", $"{(short)JobStatus.Completed} SleepActivity2 {NodeType.EndPoint}3" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job))));
         }
 
         [Fact]
@@ -262,7 +262,7 @@ namespace Tests.CoreWorker
                 PerformAutomaticSteps();
             });
 
-            Assert.Equal(new[] { $"{(short)JobStatus.Completed} DotNetActivity2 EndPoint3 3000", $"{(short)JobStatus.Completed} DotNetActivity2 EndPoint3 15" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job)) + " " + this.store["VARIABLE"].Single(v => ((byte[])v["OWNER_ID"]).SequenceEqual((byte[])job["JOB_ID"]) && (string)v["VAR_ID"] == "TOTAL")["VAR_VALUE"]));
+            Assert.Equal(new[] { $"{(short)JobStatus.Completed} DotNetActivity2 {NodeType.EndPoint}3 3000", $"{(short)JobStatus.Completed} DotNetActivity2 {NodeType.EndPoint}3 15" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job)) + " " + this.store["VARIABLE"].Single(v => ((byte[])v["OWNER_ID"]).SequenceEqual((byte[])job["JOB_ID"]) && (string)v["VAR_ID"] == "TOTAL")["VAR_VALUE"]));
         }
 
         /// <summary>A local SMTP server on the listener: the recipients of each mail it receives.</summary>
