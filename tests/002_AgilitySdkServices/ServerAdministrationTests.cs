@@ -43,9 +43,9 @@ namespace Tests.AgilitySdkServices
             });
         }
 
-        /// <summary>A navigation menu is added, read back and renamed, and its node's string exported.</summary>
+        /// <summary>A navigation menu is added, read back and renamed, and its node's string exported and imported back as a French translation, read back beside the base one.</summary>
         [Fact]
-        public void ANavigationMenuIsAddedReadBackChangedAndItsStringsExported()
+        public void ANavigationMenuIsAddedReadBackChangedAndItsStringsExportedAndImported()
         {
             this.Add("CATEGORY", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "NAME", "Default");
             this.Run(session =>
@@ -57,7 +57,14 @@ namespace Tests.AgilitySdkServices
                 read.Identity.Name = "Start";
                 this.sdk.UpdateNavigationMenu2(session, read, null);
                 Assert.Equal("Start", this.sdk.GetNavigationMenu2(session, added).Identity.Name);
-                Assert.Contains("<value>Home</value>", Assert.Single(this.sdk.ExportLocalisationStrings(session, new Sdk.Server.LocalisationIdentityCollection { new Sdk.Server.LocalisationIdentity { Id = added.Id, Language = "base" } })).Xml);
+                Sdk.Server.ExportedLocalisationStringsCollection exported = this.sdk.ExportLocalisationStrings(session, new Sdk.Server.LocalisationIdentityCollection { new Sdk.Server.LocalisationIdentity { Id = added.Id, Language = "base" } });
+                Assert.Contains("<value>Home</value>", Assert.Single(exported).Xml);
+
+                exported[0].FileName = exported[0].FileName.Replace("_base.", "_fr.");
+                exported[0].Xml = exported[0].Xml.Replace("<value>Home</value>", "<value>Accueil</value>");
+                Assert.Null(this.sdk.ImportLocalisationStrings(session, exported));
+                Assert.Equal("Start", this.sdk.GetNavigationMenu2(session, added).Identity.Name);
+                Assert.Equal("base Home, fr Accueil", string.Join(", ", this.sdk.GetLocalisationStrings(session, new Sdk.Server.LocalisationIdentity { Id = added.Id }).OrderBy(l => l.Language).Select(l => l.Language + " " + Assert.Single(l.LocalisedStrings).Value)));
             });
         }
 

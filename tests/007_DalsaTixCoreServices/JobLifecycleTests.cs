@@ -612,7 +612,7 @@ namespace Tests.CoreServices
                 string column = Regex.Replace(text, @"^\w+\.", string.Empty);
                 return row != null && Regex.IsMatch(column, @"^[A-Z_]+$", RegexOptions.IgnoreCase) && row.ContainsKey(column) ? row[column]
                     : text.StartsWith("@") && !text.Contains(" ") ? (command.Parameters[text].DbType == DbType.Boolean && command.Parameters[text].Value is int or short ? Convert.ToBoolean(command.Parameters[text].Value)
-                        : command.Parameters[text].Value is Stream stream ? Bytes(stream) : command.Parameters[text].Value) ?? DBNull.Value
+                        : command.Parameters[text].Value is Stream stream ? Bytes(stream) : command.Parameters[text].Value is System.Data.SqlTypes.SqlXml xml ? xml.Value : command.Parameters[text].Value) ?? DBNull.Value
                     : Regex.IsMatch(text, @"^0x[0-9A-F]+$", RegexOptions.IgnoreCase) ? BinaryConverter.ConvertStringToByte(text.Substring(2))
                     : Regex.IsMatch(text, @"^-?\d+$") ? (object)int.Parse(text)
                     : text.Equals("getDate()", StringComparison.OrdinalIgnoreCase) ? (object)DateTime.Now
