@@ -21,7 +21,7 @@ namespace Tests.AgilitySdkServices
     {
         private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
-        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE", "SERVER_DATA");
+        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE", "SERVER_DATA", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "VARIABLE", "DB_VERSION");
         private readonly Agility.Sdk.Services.ServerService sdk = new Agility.Sdk.Services.ServerService();
 
         public void Dispose() => this.users.Dispose();
@@ -78,11 +78,7 @@ namespace Tests.AgilitySdkServices
         [Fact]
         public void ASeparationProfileIsAddedAndReadBack()
         {
-            byte[] server = BinaryConverter.ConvertStringToByte("4B2D1C0E9F8A47B6A5C4D3E2F1A0B975");
-            this.Add("SERVER_DATA", "RES_SKILL_LEVEL_USAGE", (short)0, "DATABASE_RETRY_COUNT", (short)3, "JOB_THREADPOOL_SIZE", (short)1, "PROC_ACTS_THRDPOOL_SIZE", (short)1, "PUSH_ACTS_THRDPOOL_SIZE", (short)1, "LAST_MODIFIED_DATE", new DateTime(2031, 1, 2), "ARCHIVE_FINISHED_JOBS", false, "APPLY_REPORT_DATA_ACL", (short)0, "REPORT_AUDIT_LOG_FLAG", false, "SERVER_ID", server,
-                "WORK_ALLOCATION_PROTOCOL", (short)0, "ALLOCATION_ALGORITHM", (short)0, "RES_IDLE_TIME", 0, "RES_IDLE_PERIOD", 0, "BAM_SYSTEM_SESSION_ID", new byte[16], "AUTO_ACTIVITY_RETRY_COUNT", (short)0, "DOWNLOAD_INTERVAL_IN_MINUTES", (short)0, "AUTO_UPDATE_INTERVAL", (short)0, "SESSION_TIMEOUT_INTERVAL", (short)0, "PUSH_FLAG", false, "PUSH_ASSIGN_FLAG", false,
-                "REQUIRED_RESOURCES_FLAG", false, "AUDIT_LOG_FLAG", false, "USE_BUSINESS_CALENDAR", false, "PASSWORD_ENC_VAL_PROGID", string.Empty, "SYSTEM_SESSION_ID", BinaryConverter.ConvertStringToByte("0F1E2D3C4B5A69788796A5B4C3D2E1F0"), "MAX_ACTIVITY_ROWS_TO_RETRIEVE", (short)100, "LAST_MODIFIED_BY", BinaryConverter.ConvertStringToByte(Administrator),
-                "DEFAULT_SCRIPT_ENGINE_NAME", string.Empty, "USE_DEFAULT_PRELOAD_SCRIPT", false, "REPORT_DATA_ACL_SUBORDINATE", (short)0, "PI_JOB_CATEGORY_USAGE", (short)0, "JOB_ACCESS_FLAG", false, "MULTIPLE_LOGON", false, "SERVER_SETTINGS", "<ServerSettingsServerEntity><ServerSettingsServerEntity/></ServerSettingsServerEntity>", "SERVER_NAME", "Server", "CEBPM_SETTINGS", DBNull.Value, "USE_FEDERATED_AUTHENTICATION", false, "MONITOR_PRIORITY_TIMEFRAME", (short)0, "MONITOR_LAST_RUN_TIME", new DateTime(2031, 1, 2), "DUEDATE_INTERVAL_IN_HOURS", (short)0, "MAX_DUEDATE_INTERVAL_IN_HOURS", (short)0);
+            this.AddServerData();
             this.Run(session =>
             {
                 this.sdk.AddSeparationProfile(session, new Sdk.Capture.Separation.SeparationProfile { Identity = new Sdk.Capture.Separation.SeparationProfileIdentity { Name = "Patch code" } });
@@ -145,6 +141,37 @@ namespace Tests.AgilitySdkServices
             });
         }
 
+        /// <summary>A package of a released process with a variable, exported through the SDK, is imported through ImportPackage2 and ImportPackage3 with its nodes and variable, each into a store without it.</summary>
+        [Fact]
+        public void APackageOfAReleasedProcessImportsItWithItsNodesAndVariables()
+        {
+            const string Flow = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C902";
+            string[] tables = { "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "VARIABLE" };
+            this.Add("CATEGORY", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "NAME", "Default");
+            this.Add("DB_VERSION", "VERSION", "8.1.0.12");
+            this.AddServerData();
+            Func<string> written = () => string.Join(", ", tables.Select(t => t + ": " + string.Join(" ", this.users.store[t].Select(r => r.TryGetValue("PROCESS_NAME", out object name) ? name : r.TryGetValue("VAR_ID", out object variable) ? variable : r.TryGetValue("NODE_ID", out object node) ? node : "row"))));
+            var imported = new System.Collections.Generic.List<string>();
+            this.Run(session =>
+            {
+                var process = PackageExportImportTests.Map(Flow, "Flow", DalsaTix.Core.Model.Enumerations.NodeType.StartPoint, DalsaTix.Core.Model.Enumerations.NodeType.OrdinaryActivity, DalsaTix.Core.Model.Enumerations.NodeType.EndPoint);
+                process.Variables.Add(new DalsaTix.Core.Model.Variables.Variable { Identity = new DalsaTix.Core.Model.Variables.VariableIdentity { Id = "CUSTOMER" }, VariableType = DalsaTix.Core.Model.Enumerations.VariableType.String, Value = "Acme" });
+                PackageExportImportTests.Release(session, process, 1, 2, 2, 3);
+                imported.Add(written());
+                byte[] package = this.sdk.ExportPackage(session, new Sdk.Package.PackageExportOptions { ProcessExportOption = new Sdk.Processes.ProcessExportOptions(), Processes = new Sdk.Processes.ProcessIdentityCollection { new Sdk.Processes.ProcessIdentity { Id = Flow, Version = 1 } } });
+                foreach (Func<Sdk.Package.ImportPackageResult> import in new Func<Sdk.Package.ImportPackageResult>[] { () => this.sdk.ImportPackage2(session, package, new Sdk.Package.PackageImportOptions2()), () => this.sdk.ImportPackage3(session, package, new Sdk.Package.PackageImportOptions3(), (short)DalsaTix.Core.Model.Enumerations.PackageImportType.Process) })
+                {
+                    Array.ForEach(tables, t => this.users.store[t].Clear());
+                    Sdk.Processes.ProcessImportError result = Assert.Single(import().ProcessImportErrors);
+                    Assert.True(result.ProcessIdentity.Name == "Flow" && result.Errors.Count == 0, result.ProcessIdentity.Name + string.Join(" ", result.Errors.Select(e => e.FailedReason)));
+                    imported.Add(written());
+                }
+            });
+
+            Assert.Equal("BUSINESS_PROCESS: Flow, BP_NODE: 2 3, ACTIVITY: 2, ACTIVITY_INFO: 2, DESTINATION: 2, VARIABLE: CUSTOMER", imported[0]);
+            Assert.Equal(new[] { imported[0], imported[0] }, imported.Skip(1));
+        }
+
         /// <summary>The administrator logged on, the calls at the core's address answered by 007's server, process and asset services.</summary>
         private void Run(Action<string> action)
         {
@@ -157,6 +184,16 @@ namespace Tests.AgilitySdkServices
                     action(session);
                 }
             });
+        }
+
+        /// <summary>The server's SERVER_DATA row, as the server is installed with it.</summary>
+        private void AddServerData()
+        {
+            byte[] server = BinaryConverter.ConvertStringToByte("4B2D1C0E9F8A47B6A5C4D3E2F1A0B975");
+            this.Add("SERVER_DATA", "RES_SKILL_LEVEL_USAGE", (short)0, "DATABASE_RETRY_COUNT", (short)3, "JOB_THREADPOOL_SIZE", (short)1, "PROC_ACTS_THRDPOOL_SIZE", (short)1, "PUSH_ACTS_THRDPOOL_SIZE", (short)1, "LAST_MODIFIED_DATE", new DateTime(2031, 1, 2), "ARCHIVE_FINISHED_JOBS", false, "APPLY_REPORT_DATA_ACL", (short)0, "REPORT_AUDIT_LOG_FLAG", false, "SERVER_ID", server,
+                "WORK_ALLOCATION_PROTOCOL", (short)0, "ALLOCATION_ALGORITHM", (short)0, "RES_IDLE_TIME", 0, "RES_IDLE_PERIOD", 0, "BAM_SYSTEM_SESSION_ID", new byte[16], "AUTO_ACTIVITY_RETRY_COUNT", (short)0, "DOWNLOAD_INTERVAL_IN_MINUTES", (short)0, "AUTO_UPDATE_INTERVAL", (short)0, "SESSION_TIMEOUT_INTERVAL", (short)0, "PUSH_FLAG", false, "PUSH_ASSIGN_FLAG", false,
+                "REQUIRED_RESOURCES_FLAG", false, "AUDIT_LOG_FLAG", false, "USE_BUSINESS_CALENDAR", false, "PASSWORD_ENC_VAL_PROGID", string.Empty, "SYSTEM_SESSION_ID", BinaryConverter.ConvertStringToByte("0F1E2D3C4B5A69788796A5B4C3D2E1F0"), "MAX_ACTIVITY_ROWS_TO_RETRIEVE", (short)100, "LAST_MODIFIED_BY", BinaryConverter.ConvertStringToByte(Administrator),
+                "DEFAULT_SCRIPT_ENGINE_NAME", string.Empty, "USE_DEFAULT_PRELOAD_SCRIPT", false, "REPORT_DATA_ACL_SUBORDINATE", (short)0, "PI_JOB_CATEGORY_USAGE", (short)0, "JOB_ACCESS_FLAG", false, "MULTIPLE_LOGON", false, "SERVER_SETTINGS", "<ServerSettingsServerEntity><ServerSettingsServerEntity/></ServerSettingsServerEntity>", "SERVER_NAME", "Server", "CEBPM_SETTINGS", DBNull.Value, "USE_FEDERATED_AUTHENTICATION", false, "MONITOR_PRIORITY_TIMEFRAME", (short)0, "MONITOR_LAST_RUN_TIME", new DateTime(2031, 1, 2), "DUEDATE_INTERVAL_IN_HOURS", (short)0, "MAX_DUEDATE_INTERVAL_IN_HOURS", (short)0);
         }
 
         private void Add(string table, params object[] columns)
