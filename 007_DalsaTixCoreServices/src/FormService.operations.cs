@@ -196,7 +196,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                formTemplateFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetFormTemplates(formTemplateFilter);
             }
             catch (System.Exception exception)
@@ -248,7 +248,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                formFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
                 return new FormReader().GetForms(formFilter);
             }
             catch (System.Exception exception)
@@ -326,7 +326,12 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
+                if (filter != null)
+                {
+                    filter.ResourceIdentity = resourceIdentity;
+                }
+
                 return new FormReader().GetSites(filter);
             }
             catch (System.Exception exception)

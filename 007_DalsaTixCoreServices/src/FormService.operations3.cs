@@ -571,7 +571,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Read);
+                formFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Read);
                 return new FormReader().SearchFormVariants(formFilter);
             }
             catch (System.Exception exception)

@@ -449,7 +449,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                serverVariablesFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
                 ServerIdentity serverIdentity = serverVariablesFilter.ServerIdentity ?? new ServerIdentity { Id = DalsaTix.Core.Model.GlobalSettings.ServerId };
                 VariableSummaryCollection variableSummaries = new VariableSummaryCollection();
                 foreach (Variable variable in new ServerReader().GetServerVariables(serverIdentity, serverVariablesFilter))

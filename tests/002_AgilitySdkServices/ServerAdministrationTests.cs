@@ -40,6 +40,7 @@ namespace Tests.AgilitySdkServices
                 Assert.Empty(this.sdk.GetDotNetReferences(session, new Sdk.References.DotNet.DotNetReferenceFilter { Category = category }));
                 Assert.Empty(this.sdk.GetWebServiceReferences(session, new Sdk.References.WebServices.WebServiceReferenceFilter { CategoryIdentity = category }));
                 Assert.Empty(new Agility.Sdk.Services.ProcessService().GetProcessTemplates(session, new Sdk.Processes.ProcessTemplateFilter { Category = category }));
+                Assert.Empty(new Agility.Sdk.Services.FormService().GetSites(session, new Sdk.Forms.SiteFilter { Category = category }));
             });
         }
 
@@ -74,7 +75,7 @@ namespace Tests.AgilitySdkServices
             });
         }
 
-        /// <summary>A separation profile added through the SDK is saved with the server's settings in the caller's name and read back, and a PDF profile saved through the server settings reads back beside it.</summary>
+        /// <summary>A separation profile added through the SDK is saved with the server's settings in the caller's name and read back, a barcode profile is added, changed and deleted, and PDF, conversion and scan VRS profiles saved through the server settings read back beside them.</summary>
         [Fact]
         public void ASeparationProfileIsAddedAndReadBack()
         {
@@ -88,10 +89,21 @@ namespace Tests.AgilitySdkServices
                 this.sdk.AddSeparationProfile(session, new Sdk.Capture.Separation.SeparationProfile { Identity = new Sdk.Capture.Separation.SeparationProfileIdentity { Name = "Patch code" } });
                 Sdk.Server.ServerSettings settings = this.sdk.GetServerSettings(session);
                 settings.ServerEntity.CaptureProfiles.PdfGenerationProfiles = new Sdk.Capture.PdfGeneration.PdfGenerationProfileCollection { new Sdk.Capture.PdfGeneration.PdfGenerationProfile { Identity = new Sdk.Capture.PdfGeneration.PdfGenerationProfileIdentity { Id = "A1B2C3D4E5F60718293A4B5C6D7E8F90", Name = "Searchable" }, PdfVersion = (short)DalsaTix.Core.Model.Enumerations.CapturePdfVersion.Auto } };
+                settings.ServerEntity.CaptureProfiles.DocConversionProfiles = new Sdk.Capture.Import.DocConversionProfileCollection { new Sdk.Capture.Import.DocumentConversionProfile { Identity = new Sdk.Capture.Import.DocumentConversionProfileIdentity { Id = "C1B2C3D4E5F60718293A4B5C6D7E8F90", Name = "To TIFF" } } };
+                settings.ServerEntity.CaptureProfiles.ScanVrsProfiles = new Sdk.Capture.Scanning.ScanVrsProfileCollection { new Sdk.Capture.Scanning.ScanVrsProfile { Identity = new Sdk.Capture.Scanning.ScanVrsProfileIdentity { Id = "D1B2C3D4E5F60718293A4B5C6D7E8F90", Name = "Colour" }, PaperSize = (short)DalsaTix.Core.Model.Enumerations.CapturePaperSize.Inches85X11 } };
                 this.sdk.UpdateServerSettings(session, settings);
+                var codes = new Sdk.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfile { Identity = new Sdk.Capture.BarcodePatchcodeProfiles.BarcodePatchcodeProfileIdentity { Id = "B1B2C3D4E5F60718293A4B5C6D7E8F90", Name = "Codes" } };
+                this.sdk.AddBarcodePatchcodeProfile(session, codes);
+                codes.Identity.Name = "Patch codes";
+                this.sdk.UpdateBarcodePatchcodeProfile(session, codes);
 
                 Assert.Equal("Patch code", Assert.Single(this.sdk.GetSeparationProfiles(session)).Name);
+                Assert.Equal("Patch codes", Assert.Single(this.sdk.GetBarcodePatchcodeProfileSummaries(session)).Identity.Name);
                 Assert.Equal("Searchable", Assert.Single(this.sdk.GetServerSettings(session).ServerEntity.CaptureProfiles.PdfGenerationProfiles).Identity.Name);
+                Assert.Equal("To TIFF", Assert.Single(this.sdk.GetDocConversionProfiles(session)).Name);
+                Assert.Equal("Colour", Assert.Single(this.sdk.GetScanVrsProfiles(session)).Name);
+                this.sdk.DeleteBarcodePatchcodeProfile(session, codes.Identity);
+                Assert.Empty(this.sdk.GetBarcodePatchcodeProfileSummaries(session));
             });
 
             Assert.Equal(Administrator, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.users.store["SERVER_DATA"])["LAST_MODIFIED_BY"]));
@@ -152,7 +164,7 @@ namespace Tests.AgilitySdkServices
             {
                 this.users.AddUsers();
                 string session = this.users.LogOn("administrator");
-                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()).Host<IAssetService>("AssetService", new AssetService()))
+                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()).Host<IAssetService>("AssetService", new AssetService()).Host<IFormService>("FormService", new FormService()))
                 {
                     action(session);
                 }
