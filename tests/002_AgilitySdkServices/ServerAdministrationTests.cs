@@ -75,7 +75,7 @@ namespace Tests.AgilitySdkServices
             });
         }
 
-        /// <summary>A separation profile added through the SDK is saved with the server's settings in the caller's name and read back, a barcode profile is added, changed and deleted, and PDF, conversion and scan VRS profiles saved through the server settings read back beside them.</summary>
+        /// <summary>A separation and a barcode profile added through the SDK are saved with the server's settings in the caller's name, read back, changed and deleted, and PDF, conversion and scan VRS profiles saved through the server settings read back beside them.</summary>
         [Fact]
         public void ASeparationProfileIsAddedAndReadBack()
         {
@@ -97,13 +97,19 @@ namespace Tests.AgilitySdkServices
                 codes.Identity.Name = "Patch codes";
                 this.sdk.UpdateBarcodePatchcodeProfile(session, codes);
 
-                Assert.Equal("Patch code", Assert.Single(this.sdk.GetSeparationProfiles(session)).Name);
+                Sdk.Capture.Separation.SeparationProfileIdentity separation = Assert.Single(this.sdk.GetSeparationProfiles(session));
+                Assert.Equal("Patch code", separation.Name);
+                separation.Name = "Patch sheet";
+                this.sdk.UpdateSeparationProfile(session, new Sdk.Capture.Separation.SeparationProfile { Identity = separation });
+                Assert.Equal("Patch sheet", Assert.Single(this.sdk.GetSeparationProfiles(session)).Name);
                 Assert.Equal("Patch codes", Assert.Single(this.sdk.GetBarcodePatchcodeProfileSummaries(session)).Identity.Name);
                 Assert.Equal("Searchable", Assert.Single(this.sdk.GetServerSettings(session).ServerEntity.CaptureProfiles.PdfGenerationProfiles).Identity.Name);
                 Assert.Equal("To TIFF", Assert.Single(this.sdk.GetDocConversionProfiles(session)).Name);
                 Assert.Equal("Colour", Assert.Single(this.sdk.GetScanVrsProfiles(session)).Name);
                 this.sdk.DeleteBarcodePatchcodeProfile(session, codes.Identity);
                 Assert.Empty(this.sdk.GetBarcodePatchcodeProfileSummaries(session));
+                this.sdk.DeleteSeparationProfile(session, separation);
+                Assert.Empty(this.sdk.GetSeparationProfiles(session));
             });
 
             Assert.Equal(Administrator, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.users.store["SERVER_DATA"])["LAST_MODIFIED_BY"]));
