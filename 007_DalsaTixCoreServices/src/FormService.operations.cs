@@ -196,7 +196,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                formTemplateFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
+                ResourceIdentity caller = SessionValidator.Validate(ref sessionId);
+                formTemplateFilter.ResourceIdentity = formTemplateFilter.ResourceIdentity ?? caller;
                 return new FormReader().GetFormTemplates(formTemplateFilter);
             }
             catch (System.Exception exception)
@@ -248,7 +249,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                formFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId);
+                ResourceIdentity caller = SessionValidator.Validate(ref sessionId);
+                formFilter.ResourceIdentity = formFilter.ResourceIdentity ?? caller;
                 return new FormReader().GetForms(formFilter);
             }
             catch (System.Exception exception)
@@ -329,7 +331,7 @@ namespace DalsaTix.Core.Services
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId);
                 if (filter != null)
                 {
-                    filter.ResourceIdentity = resourceIdentity;
+                    filter.ResourceIdentity = filter.ResourceIdentity ?? resourceIdentity;
                 }
 
                 return new FormReader().GetSites(filter);

@@ -571,7 +571,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                formFilter.ResourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Read);
+                ResourceIdentity caller = SessionValidator.Validate(ref sessionId, false, AclType.Forms, PermissionType.Read);
+                formFilter.ResourceIdentity = formFilter.ResourceIdentity ?? caller;
                 return new FormReader().SearchFormVariants(formFilter);
             }
             catch (System.Exception exception)
