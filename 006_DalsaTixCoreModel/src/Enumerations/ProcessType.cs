@@ -118,9 +118,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DecisionFlow = 32,
         [EnumMember]
-        DecisionMatrix = 33,
+        DecisionMatrix = DecisionTable,
         [EnumMember]
-        DecisionTableRule = 34,
+        DecisionTableRule = DecisionTable,
         [EnumMember]
         ExecutableDecisionTable = 35,
         [EnumMember]
@@ -218,7 +218,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         GenericUpload = 81,
         [EnumMember]
-        IntelligentAutomationAiRuleEditor = 82,
+        IntelligentAutomationAiRuleEditor = DigitalAssistant,
         [EnumMember]
         Invoice = 83,
         [EnumMember]
@@ -273,7 +273,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DecisionTableProcess = 106,
         [EnumMember]
-        DigitalAssistantRule = 107,
+        DigitalAssistantRule = DigitalAssistant,
         [EnumMember]
         ExternalDataRetrieval = 108,
         [EnumMember]

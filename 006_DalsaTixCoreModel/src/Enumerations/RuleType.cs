@@ -46,7 +46,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Logic = 6,
         [EnumMember]
-        RulesSet = 7,
+        RulesSet = DigitalAssistant,
         [EnumMember]
         None = Logic,
         [EnumMember]

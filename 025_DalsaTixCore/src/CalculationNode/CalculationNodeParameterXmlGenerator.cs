@@ -84,10 +84,10 @@ namespace DalsaTix.Core.CalculationNode
                 calculationScripts.Add(calculationScript);
             });
 
-            // Decision-table processes get one extra script that writes the row number into the
-            // fixed ExecutionResult variable. Example: rowNumber 3 produces the expression script
-            // "3".
-            if (process.ProcessSummary.ProcessType == ProcessType.DecisionTable)
+            // Digital-assistant rule processes (whose ExecutionResult variable DecisionTableProcessBuilder
+            // adds) get one extra script that writes the row number into it. Example: rowNumber 3
+            // produces the expression script "3".
+            if (process.ProcessSummary.ProcessType == ProcessType.DigitalAssistant)
             {
                 calculationScript = new CalculationScript();
                 calculationScript.TargetVariable = new OutputVariable();
