@@ -34,7 +34,8 @@ namespace Tests.AgilitySdkServices
 
         /// <summary>
         /// A decision table (inputs AMOUNT and RATE, output DISCOUNT; AMOUNT &gt; 1000 gives 10, AMOUNT &gt; 100 gives the
-        /// value of RATE) saved through the SDK gets its rule row, reads back with its rows as saved, and is saved again and released.
+        /// value of RATE) saved through the SDK gets its rule row, reads back with its rows as saved, is saved again and released,
+        /// and passes 007's validation for its release, which compiles the row reading RATE.
         /// </summary>
         [Fact]
         public void ADecisionTableIsSavedWithItsRuleRowAndReadBackAsSaved()
@@ -54,6 +55,9 @@ namespace Tests.AgilitySdkServices
                 read.DecisionTableConditions.ForEach(r => r.ConditionOutputs.ForEach(o => o.Type = (short)SimpleVariableType.Short));
                 identity = sdk.SaveDecisionTableRule(session, identity, read, new Agility.Sdk.Model.Processes.SaveProcessOptions { Release = true });
                 reread = sdk.GetDecisionTableRule(session, identity);
+
+                // The designer has 007 validate the table's process for its release: each row's output scripts are compiled.
+                new ProcessService().ValidateProcess(session, new ProcessService().GetProcess(session, new ProcessIdentity { Id = identity.Id, Version = identity.Version }), new SaveProcessOptions { Release = true });
             });
 
             // A rule row for each saved version, of the table's rule type.

@@ -80,6 +80,13 @@ namespace DalsaTix.Core.CalculationNode
                 Rule scriptRule = new Rule();
                 scriptRule.RuleType = (short)RuleEditorType.Expression;
                 scriptRule.Script = Convert.ToString(conditionItem.Value, System.Globalization.CultureInfo.InvariantCulture);
+                // A value wrapped in ¬ marks reads that variable, which the compile declares only as a rule input
+                // (as the rows' conditions do): "¬RATE¬" gives the input RATE.
+                if (scriptRule.Script.StartsWith("¬", StringComparison.Ordinal))
+                {
+                    scriptRule.RuleInputs.Add(new RuleInput { Id = scriptRule.Script.Substring(1, scriptRule.Script.Length - 2), Scope = (short)SourceControlType.Variable });
+                }
+
                 calculationScript.Script = scriptRule.SerializeRuleToNewFormat(scriptRule);
                 calculationScripts.Add(calculationScript);
             });
