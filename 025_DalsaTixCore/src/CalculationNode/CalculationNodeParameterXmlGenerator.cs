@@ -80,14 +80,21 @@ namespace DalsaTix.Core.CalculationNode
                 Rule scriptRule = new Rule();
                 scriptRule.RuleType = (short)RuleEditorType.Expression;
                 scriptRule.Script = Convert.ToString(conditionItem.Value, System.Globalization.CultureInfo.InvariantCulture);
+                // A value wrapped in ¬ marks reads that variable, which the compile declares only as a rule input
+                // (as the rows' conditions do): "¬RATE¬" gives the input RATE.
+                if (scriptRule.Script.StartsWith("¬", StringComparison.Ordinal))
+                {
+                    scriptRule.RuleInputs.Add(new RuleInput { Id = scriptRule.Script.Substring(1, scriptRule.Script.Length - 2), Scope = (short)SourceControlType.Variable });
+                }
+
                 calculationScript.Script = scriptRule.SerializeRuleToNewFormat(scriptRule);
                 calculationScripts.Add(calculationScript);
             });
 
-            // Decision-table processes get one extra script that writes the row number into the
-            // fixed ExecutionResult variable. Example: rowNumber 3 produces the expression script
-            // "3".
-            if (process.ProcessSummary.ProcessType == ProcessType.DecisionTable)
+            // Digital-assistant rule processes (whose ExecutionResult variable DecisionTableProcessBuilder
+            // adds) get one extra script that writes the row number into it. Example: rowNumber 3
+            // produces the expression script "3".
+            if (process.ProcessSummary.ProcessType == ProcessType.DigitalAssistant)
             {
                 calculationScript = new CalculationScript();
                 calculationScript.TargetVariable = new OutputVariable();
