@@ -2626,6 +2626,10 @@ namespace DalsaTix.Core.Services
             try
             {
                 ResourceIdentity resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                // The delete needs the rule's process and version, looked up as the solution rollback does.
+                ProcessIdentity process = new ServerReader().GetProcessIdentityForBusinessRule(businessRuleIdentity);
+                businessRuleIdentity.ProcessId = process.Id;
+                businessRuleIdentity.Version = process.Version;
                 new ServerWriter().DeleteBusinessRule(businessRuleIdentity, resourceIdentity, false, null);
             }
             catch (System.Exception ex)

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
@@ -33,6 +36,7 @@ namespace Tests.AgilitySdkServices
         private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
         private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Category = "201F370CA5164F76ADDD8EEEFF666AF7";
+        private const string Settings = "<ServerSettingsServerEntity><ServerSettingsServerEntity/></ServerSettingsServerEntity>";
 
         private readonly string rule = Guid.NewGuid().ToString("N").ToUpperInvariant();
         private readonly AccessCheckTests users = new AccessCheckTests("BUSINESS_RULE", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "DOTNET_ACTIVITY_DETAIL", "XML_EXPRESSION", "EMBEDDED_PROCESS");
@@ -50,6 +54,64 @@ namespace Tests.AgilitySdkServices
         public void ALogicRuleIsAddedAsItsProcessAndListedByAFilter()
         {
             var sdk = new Agility.Sdk.Services.BusinessRuleService();
+            var added = this.Discount();
+            bool exists = false;
+            Sdk.BusinessRuleSummaryCollection listed = null;
+            this.Run(session =>
+            {
+                Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => sdk.AddBusinessRule(this.users.LogOn("ann"), added)).Message);
+                sdk.AddBusinessRule(session, added);
+                exists = sdk.DoesBusinessRuleExist(session, new Sdk.BusinessRuleIdentity { Id = this.rule });
+                listed = sdk.GetBusinessRules(session, new Sdk.BusinessRuleFilter { SearchText = "Disc", CategoryIdentity = new Agility.Sdk.Model.Categories.CategoryIdentity { Id = Category } });
+            });
+
+            Assert.True(exists);
+            Assert.Equal(Administrator, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.users.store["BUSINESS_RULE"])["LAST_MODIFIED_BY_USER"]));
+            Assert.Equal(this.rule, Assert.Single(listed).RuleIdentity.Id);
+            // Start 0 -> decision 1 -> DISCOUNT 10 (2) / DISCOUNT 0 (3) -> sync node 4 -> end 5: the sync node stored as the designer's automatic steps are.
+            Assert.Equal((short)Enums.GetTaldeRoNodeTypeFromNodeType(NodeType.DesignActivity), Convert.ToInt16(this.users.store["BP_NODE"].Single(n => Convert.ToInt16(n["NODE_ID"]) == 4)["NODE_TYPE"]));
+        }
+
+        /// <summary>
+        /// A logic rule (input AMOUNT, output DISCOUNT) read back as its process's rule, its description updated, evaluated
+        /// for an AMOUNT above 1000 and one below it, and deleted: Ann, who may only read, is refused the update and the delete.
+        /// </summary>
+        [Fact]
+        public void ALogicRuleIsReadBackUpdatedEvaluatedAndDeleted()
+        {
+            var sdk = new Agility.Sdk.Services.BusinessRuleService();
+            var identity = new Sdk.BusinessRuleIdentity { Id = this.rule };
+            Sdk.BusinessRule read = null;
+            Func<string, int, object> evaluate = (session, amount) => Assert.Single(sdk.EvaluateBusinessRule(session, identity, new Sdk.BusinessRuleInputCollection { new Sdk.BusinessRuleInput { Name = "AMOUNT", Type = (short)SimpleVariableType.Long, Value = amount } }, false)).Value;
+            object big = null, small = null;
+            string updated = null;
+            bool exists = true;
+            this.Run(session =>
+            {
+                sdk.AddBusinessRule(session, this.Discount());
+                read = sdk.GetBusinessRule(session, identity);
+                big = evaluate(session, 1500);
+                small = evaluate(session, 500);
+                read.Description = "Discount of big orders";
+                Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => sdk.UpdateBusinessRule(this.users.LogOn("ann"), false, read)).Message);
+                sdk.UpdateBusinessRule(session, false, read);
+                updated = sdk.GetBusinessRule(session, identity).Description;
+                Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => sdk.DeleteBusinessRule(this.users.LogOn("ann"), identity)).Message);
+                sdk.DeleteBusinessRule(session, identity);
+                exists = sdk.DoesBusinessRuleExist(session, identity);
+            });
+
+            Assert.Equal("Discount", read.Identity.Name);
+            Assert.Equal("AMOUNT", Assert.Single(read.ReleaseRuleData.Inputs).Name);
+            Assert.Equal("Discount of big orders", updated);
+            Assert.Equal("10", big?.ToString());
+            Assert.Equal("0", small?.ToString());
+            Assert.False(exists);
+        }
+
+        /// <summary>The rule: input AMOUNT, output DISCOUNT; AMOUNT &gt; 1000 sets DISCOUNT 10, else 0.</summary>
+        private Sdk.BusinessRule Discount()
+        {
             var added = new Sdk.BusinessRule { RuleType = (short)RuleType.Logic, Description = "Discount" };
             added.Identity.Id = this.rule;
             added.Identity.Name = "Discount";
@@ -72,21 +134,7 @@ namespace Tests.AgilitySdkServices
                 },
             };
 
-            bool exists = false;
-            Sdk.BusinessRuleSummaryCollection listed = null;
-            this.Run(session =>
-            {
-                Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => sdk.AddBusinessRule(this.users.LogOn("ann"), added)).Message);
-                sdk.AddBusinessRule(session, added);
-                exists = sdk.DoesBusinessRuleExist(session, new Sdk.BusinessRuleIdentity { Id = this.rule });
-                listed = sdk.GetBusinessRules(session, new Sdk.BusinessRuleFilter { SearchText = "Disc", CategoryIdentity = new Agility.Sdk.Model.Categories.CategoryIdentity { Id = Category } });
-            });
-
-            Assert.True(exists);
-            Assert.Equal(Administrator, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.users.store["BUSINESS_RULE"])["LAST_MODIFIED_BY_USER"]));
-            Assert.Equal(this.rule, Assert.Single(listed).RuleIdentity.Id);
-            // Start 0 -> decision 1 -> DISCOUNT 10 (2) / DISCOUNT 0 (3) -> sync node 4 -> end 5: the sync node stored as the designer's automatic steps are.
-            Assert.Equal((short)Enums.GetTaldeRoNodeTypeFromNodeType(NodeType.DesignActivity), Convert.ToInt16(this.users.store["BP_NODE"].Single(n => Convert.ToInt16(n["NODE_ID"]) == 4)["NODE_TYPE"]));
+            return added;
         }
 
         private static Sdk.BusinessRuleCalculation Calculation(string variable, int value) => new Sdk.BusinessRuleCalculation
@@ -111,7 +159,16 @@ namespace Tests.AgilitySdkServices
                     .On("AddBusinessRule", a => new ServerService().AddBusinessRule((string)a[0], (BusinessRule)a[1], (bool)a[2], (bool)a[3]))
                     .On("DoesBusinessRuleExist", a => new ServerService().DoesBusinessRuleExist((string)a[0], (BusinessRuleIdentity)a[1]))
                     .On("GetBusinessRulesByCategory", a => new ServerService().GetBusinessRulesByCategory((string)a[0], (BusinessRuleFilter)a[1]))
-                    .Host<IProcessService>("ProcessService").On("SaveProcess", a => new ProcessService().SaveProcess((string)a[0], (Process)a[1], (SaveProcessOptions)a[2], (bool)a[3])))
+                    .On("GetBusinessRule", a => new ServerService().GetBusinessRule((string)a[0], (BusinessRuleIdentity)a[1], (bool)a[2]))
+                    .On("UpdateBusinessRule", a => new ServerService().UpdateBusinessRule((string)a[0], (bool)a[1], (BusinessRule)a[2]))
+                    .On("DeleteBusinessRule", a => { new ServerService().DeleteBusinessRule((string)a[0], (BusinessRuleIdentity)a[1]); return null; })
+                    .On("EvaluateBusinessRule", a => new ServerService().EvaluateBusinessRule((string)a[0], (BusinessRuleIdentity)a[1], (BusinessRuleInputCollection)a[2], (bool)a[3], (DataFormat)a[4], (bool)a[5]))
+                    .On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
+                    .On("ExecuteCalculationNode", a => new ServerService().ExecuteCalculationNode((string)a[0], (DalsaTix.Core.Model.Calculations.CalculationNode)a[1]))
+                    .Host<IProcessService>("ProcessService").On("SaveProcess", a => new ProcessService().SaveProcess((string)a[0], (Process)a[1], (SaveProcessOptions)a[2], (bool)a[3]))
+                    .Host<IJobService>("JobService").On("CreateJobSync", a => new JobService().CreateJobSync((string)a[0], (DalsaTix.Core.Model.Synchronous.CreateJobSyncInput)a[1], (DataFormat)a[2])))
+                using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IServerService>("ServerService")
+                    .On("ExecuteCalculationNode", a => new Agility.Sdk.Services.ServerService().ExecuteCalculationNode((string)a[0], (Agility.Sdk.Model.Calculations.CalculationNode)a[1])))
                 {
                     action(this.users.LogOn("administrator"));
                 }
@@ -141,7 +198,25 @@ namespace Tests.AgilitySdkServices
                 return table;
             }
 
-            return sql.Contains("FROM DB_VERSION") ? RecordingDatabase.Row("8.1.0.12") : sql.StartsWith("WITH Cat(") ? new DataTable() : null;
+            Match latest = Regex.Match(sql, @"\(SELECT MAX\(VERSION\) FROM BUSINESS_RULE WHERE [^)]*\)");
+            if (latest.Success && command.Parameters.Contains("@BusinessRuleID"))
+            {
+                // The rule's latest version, which the store reads as a literal.
+                byte[] id = (byte[])command.Parameters["@BusinessRuleID"].Value;
+                command.CommandText = sql.Replace(latest.Value, this.users.store["BUSINESS_RULE"].Where(r => id.SequenceEqual((byte[])r["UNIQUE_ID"]) || (latest.Value.Contains("PROCESS_ID") && r["PROCESS_ID"] is byte[] p && id.SequenceEqual(p))).Select(r => Convert.ToDecimal(r["VERSION"])).DefaultIfEmpty(-1).Max().ToString(CultureInfo.InvariantCulture));
+                try
+                {
+                    return this.users.store.Read(command);
+                }
+                finally
+                {
+                    command.CommandText = sql;
+                }
+            }
+
+            return sql.Contains("FROM DB_VERSION") ? RecordingDatabase.Row("8.1.0.12") : sql == "SELECT SERVER_DATA.SERVER_SETTINGS FROM SERVER_DATA" ? RecordingDatabase.Row(Settings)
+                : sql.Contains("FROM SERVER_DATA  WITH (NOLOCK)  INNER JOIN KNOWN_SERVERS") ? RecordingDatabase.Row((short)0, (short)0, (short)0, (short)0, (short)0, DateTime.Now, false, (short)0, false, new byte[16], (short)0, (short)0, 0, 0, new byte[16], (short)0, (short)0, (short)0, (short)0, false, false, false, false, false, string.Empty, new byte[16], (short)0, new byte[16], string.Empty, false, (short)0, (short)0, false, false, Settings, "Server", DBNull.Value, DBNull.Value)
+                : sql.StartsWith("WITH Cat(") || (sql.Contains("FROM CAPTURE_OBJECT CO") && !command.Parameters.Contains("@ResourceID")) ? new DataTable() : null;
         }
     }
 }

@@ -1385,7 +1385,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Docverifier = 336,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        DotNet = 337,
+        DotNet = DotNetActivity,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         DotNetScriptCS = 338,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]

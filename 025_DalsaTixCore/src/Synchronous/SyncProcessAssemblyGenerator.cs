@@ -2476,14 +2476,23 @@ namespace DalsaTix.Core.Synchronous
             this.CodeGenerator.AddCodeStatement("VariableCollection inputParameters = new VariableCollection();", IndentLevel.ThreeTabs);
             this.CodeGenerator.AddCodeStatement("VariableCollection outputParameters = new VariableCollection();", IndentLevel.ThreeTabs);
             this.CodeGenerator.AddCodeStatement("VariableCollection actualOutputVariables = new VariableCollection();", IndentLevel.ThreeTabs);
-            int count = 0;
-            foreach (Variable variable in inputVariables)
+            if (node.NodeType == NodeType.Decision)
             {
-                // Inputs without a job variable are looked up among the server variables.
-                string inputName = "inputVariable" + (count++).ToString(CultureInfo.InvariantCulture);
-                this.CodeGenerator.AddCodeStatement("Variable " + inputName + " = currentVariables.FindVariable(@\"" + variable.Identity.Id + "\") ?? this.allServerVariables.FindVariable(@\"" + variable.Identity.Id + "\");", IndentLevel.ThreeTabs);
-                this.CodeGenerator.AddCodeStatement("if (" + inputName + " != null) inputParameters.Add(" + inputName + ");", IndentLevel.ThreeTabs);
+                // A decision has no activity variables: its rule's inputs are read among the job's variables, as branching rules read theirs.
+                this.CodeGenerator.AddCodeStatement("inputParameters.AddRange(currentVariables);", IndentLevel.ThreeTabs);
             }
+
+            int count = 0;
+            // 017 stores the variables of a node other than a script under the Output direction (ActivityCommonRepository.5.cs): they are its inputs too.
+            foreach (Variable variable in System.Linq.Enumerable.Concat(inputVariables, outputVariables))
+            {
+                // Inputs without a job variable are looked up among the server variables, else they are system variables (as JobVariableProcessor fills a calculation's inputs).
+                string inputName = "inputVariable" + (count++).ToString(CultureInfo.InvariantCulture);
+                this.CodeGenerator.AddCodeStatement("Variable " + inputName + " = currentVariables.FindVariable(@\"" + variable.Identity.Id + "\") ?? this.allServerVariables.FindVariable(@\"" + variable.Identity.Id + "\") ?? new Variable { Identity = new VariableIdentity { Id = @\"" + variable.Identity.Id + "\" } };", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("inputParameters.Add(" + inputName + ");", IndentLevel.ThreeTabs);
+            }
+
+            this.CodeGenerator.AddCodeStatement("new SystemVariableProcessor().ProcessAnySystemVariables(this.synchronousJobInitData.SyncJob.EmbeddedProcessCount, inputParameters);", IndentLevel.ThreeTabs);
 
             foreach (Variable variable in outputVariables)
             {
