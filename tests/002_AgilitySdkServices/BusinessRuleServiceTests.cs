@@ -75,6 +75,7 @@ namespace Tests.AgilitySdkServices
         /// <summary>
         /// A logic rule (input AMOUNT, output DISCOUNT) read back as its process's rule, its description updated, evaluated
         /// for an AMOUNT above 1000 and one below it, and deleted: Ann, who may only read, is refused the update and the delete.
+        /// The same outcome with no else, evaluated for an AMOUNT below 1000, matches no outcome and returns DISCOUNT unset.
         /// </summary>
         [Fact]
         public void ALogicRuleIsReadBackUpdatedEvaluatedAndDeleted()
@@ -84,6 +85,7 @@ namespace Tests.AgilitySdkServices
             Sdk.BusinessRule read = null;
             Func<string, int, object> evaluate = (session, amount) => Assert.Single(sdk.EvaluateBusinessRule(session, identity, new Sdk.BusinessRuleInputCollection { new Sdk.BusinessRuleInput { Name = "AMOUNT", Type = (short)SimpleVariableType.Long, Value = amount } }, false)).Value;
             object big = null, small = null;
+            Sdk.BusinessRuleOutputCollection none = null;
             string updated = null;
             bool exists = true;
             this.Run(session =>
@@ -92,6 +94,13 @@ namespace Tests.AgilitySdkServices
                 read = sdk.GetBusinessRule(session, identity);
                 big = evaluate(session, 1500);
                 small = evaluate(session, 500);
+
+                // The same outcome with no else: an AMOUNT below 1000 matches no outcome.
+                var bigOnly = this.Discount();
+                bigOnly.Identity.Id = Guid.NewGuid().ToString("N").ToUpperInvariant();
+                bigOnly.ReleaseRuleData.Outcomes[0].EmbeddedElseCalculations.Clear();
+                sdk.AddBusinessRule(session, bigOnly);
+                none = sdk.EvaluateBusinessRule(session, new Sdk.BusinessRuleIdentity { Id = bigOnly.Identity.Id }, new Sdk.BusinessRuleInputCollection { new Sdk.BusinessRuleInput { Name = "AMOUNT", Type = (short)SimpleVariableType.Long, Value = 500 } }, false);
                 read.Description = "Discount of big orders";
                 Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => sdk.UpdateBusinessRule(this.users.LogOn("ann"), false, read)).Message);
                 sdk.UpdateBusinessRule(session, false, read);
@@ -106,6 +115,8 @@ namespace Tests.AgilitySdkServices
             Assert.Equal("Discount of big orders", updated);
             Assert.Equal("10", big?.ToString());
             Assert.Equal("0", small?.ToString());
+            // No outcome set DISCOUNT: it is returned with no value.
+            Assert.Equal("DISCOUNT=", string.Join(" ", none.Select(o => o.Name + "=" + o.Value)));
             Assert.False(exists);
         }
 

@@ -573,7 +573,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         StandardDouble = 28907,
         [EnumMember]
-        Static = 28908,
+        Static = System,
         [EnumMember]
         StringId = 28909,
         [EnumMember]
