@@ -35,7 +35,9 @@ namespace Tests.AgilitySdkServices
         /// <summary>
         /// A decision table (inputs AMOUNT and RATE, output DISCOUNT; AMOUNT &gt; 1000 gives 10, AMOUNT &gt; 100 gives the
         /// value of RATE) saved through the SDK gets its rule row, reads back with its rows as saved, is saved again and released,
-        /// and passes 007's validation for its release, which compiles the row reading RATE.
+        /// and passes 007's validation for its release, which compiles the row reading RATE; evaluated through the SDK (007's
+        /// job service running its synchronous job, whose rows' calculation nodes call the SDK's and 007's server services) for
+        /// AMOUNT 1500 (first row: 10), 500 (second row: RATE's 7) and 50 (no row: DISCOUNT keeps its initial 0).
         /// </summary>
         [Fact]
         public void ADecisionTableIsSavedWithItsRuleRowAndReadBackAsSaved()
@@ -46,6 +48,7 @@ namespace Tests.AgilitySdkServices
 
             Sdk.DecisionTable read = null;
             Sdk.DecisionTable reread = null;
+            var evaluated = new List<string>();
             this.Run(session =>
             {
                 identity = sdk.SaveDecisionTableRule(session, identity, table, new Agility.Sdk.Model.Processes.SaveProcessOptions());
@@ -58,6 +61,13 @@ namespace Tests.AgilitySdkServices
 
                 // The designer has 007 validate the table's process for its release: each row's output scripts are compiled.
                 new ProcessService().ValidateProcess(session, new ProcessService().GetProcess(session, new ProcessIdentity { Id = identity.Id, Version = identity.Version }), new SaveProcessOptions { Release = true });
+
+                // Evaluated for an AMOUNT hitting the first row, one hitting the second (DISCOUNT reads RATE) and one hitting none.
+                foreach (int amount in new[] { 1500, 500, 50 })
+                {
+                    var inputs = new Sdk.BusinessRuleInputCollection { new Sdk.BusinessRuleInput { Name = "AMOUNT", Type = (short)SimpleVariableType.Long, Value = amount }, new Sdk.BusinessRuleInput { Name = "RATE", Type = (short)SimpleVariableType.Long, Value = 7 } };
+                    evaluated.Add(string.Join(" ", sdk.EvaluateBusinessRule(session, new Sdk.BusinessRuleIdentity { Id = identity.Id }, inputs, true).Select(o => o.Name + "=" + o.Value)));
+                }
             });
 
             // A rule row for each saved version, of the table's rule type.
@@ -67,6 +77,8 @@ namespace Tests.AgilitySdkServices
                 Assert.Equal(new[] { "AMOUNT>1000", "AMOUNT>100" }, back.DecisionTableConditions.Select(r => string.Join(" ", r.ConditionParts.Select(p => p.Source + p.Operator + p.Value))));
                 Assert.Equal(new[] { "DISCOUNT=10", "DISCOUNT=¬RATE¬" }, back.DecisionTableConditions.Select(r => string.Join(" ", r.ConditionOutputs.Select(o => o.Name + "=" + o.Value))));
             }
+
+            Assert.Equal(new[] { "DISCOUNT=10", "DISCOUNT=7", "DISCOUNT=0" }, evaluated);
         }
 
         /// <summary>
@@ -138,7 +150,12 @@ namespace Tests.AgilitySdkServices
                     .On("SaveDecisionTableRule", a => new ProcessService().SaveDecisionTableRule((string)a[0], (BusinessRuleIdentity)a[1], (DecisionTable)a[2], (SaveProcessOptions)a[3]))
                     .On("SaveDigitalAssistantRule", a => new ProcessService().SaveDigitalAssistantRule((string)a[0], (DigitalAssistantRule)a[1], (SaveProcessOptions)a[2]))
                     .On("GetDecisionTableRule", a => new ProcessService().GetDecisionTableRule((string)a[0], (BusinessRuleIdentity)a[1]))
-                    .Host<IServerService>("ServerService").On("EvaluateBusinessRule", a => new ServerService().EvaluateBusinessRule((string)a[0], (BusinessRuleIdentity)a[1], (BusinessRuleInputCollection)a[2], (bool)a[3], (DataFormat)a[4], (bool)a[5])))
+                    .Host<IServerService>("ServerService").On("EvaluateBusinessRule", a => new ServerService().EvaluateBusinessRule((string)a[0], (BusinessRuleIdentity)a[1], (BusinessRuleInputCollection)a[2], (bool)a[3], (DataFormat)a[4], (bool)a[5]))
+                    .On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
+                    .On("ExecuteCalculationNode", a => new ServerService().ExecuteCalculationNode((string)a[0], (DalsaTix.Core.Model.Calculations.CalculationNode)a[1]))
+                    .Host<IJobService>("JobService").On("CreateJobSync", a => new JobService().CreateJobSync((string)a[0], (DalsaTix.Core.Model.Synchronous.CreateJobSyncInput)a[1], (DataFormat)a[2])))
+                using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IServerService>("ServerService")
+                    .On("ExecuteCalculationNode", a => new Agility.Sdk.Services.ServerService().ExecuteCalculationNode((string)a[0], (Agility.Sdk.Model.Calculations.CalculationNode)a[1])))
                 {
                     action(this.users.LogOn("administrator"));
                 }
