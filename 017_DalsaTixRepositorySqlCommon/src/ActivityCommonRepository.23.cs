@@ -281,6 +281,7 @@ namespace DalsaTix.Repository.SqlCommon
 						runtimeData.ActivityNode.Rag.SlaStatus4Threshold = new Duration(Convert.ToInt32(reader.GetColumnValue(33), CultureInfo.InvariantCulture));
 						runtimeData.ActivityNode.Rag.SlaStatus5Threshold = new Duration(Convert.ToInt32(reader.GetColumnValue(34), CultureInfo.InvariantCulture));
 						runtimeData.DesignTimeType = Convert.ToInt16(reader.GetColumnValue(35), CultureInfo.InvariantCulture);
+						runtimeData.ActivityNode.DesignTimeType = runtimeData.DesignTimeType;
 						runtimeData.ActivityNode.ResetLimit = Convert.ToInt16(reader.GetColumnValue(36), CultureInfo.InvariantCulture);
 						runtimeData.ActivityNode.ActivityTimedOutAction = (ActivityTimedOutAction)Convert.ToInt16(reader.GetColumnValue(37), CultureInfo.InvariantCulture);
 

@@ -319,7 +319,7 @@ namespace Tests.CoreWorker
         /// The automatic steps, locked through the SDK activity service as 008's PerformAutoActivitiesWorker locks them, each
         /// handed to an AutoActivityThread as the worker's pool hands it on, which takes, runs and completes it.
         /// </summary>
-        private static void PerformAutomaticSteps()
+        internal static void PerformAutomaticSteps(string session = Session)
         {
             var filter = new LockActivitiesFilter { ActivityType = (short)AutomaticType.On, MaxNumberOfActivities = 10, ExcludedPoolId = -1 };
             var sdkFilter = new Agility.Sdk.Model.Activities.LockActivitiesFilter();
@@ -327,7 +327,7 @@ namespace Tests.CoreWorker
             var locked = new LockedActivityCollection();
             using (var factory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkActivityServiceChannelFactory())
             {
-                factory.CreateChannel().LockActivities(Session, sdkFilter).ConvertCollectionToCoreModel(locked);
+                factory.CreateChannel().LockActivities(session, sdkFilter).ConvertCollectionToCoreModel(locked);
             }
 
             foreach (LockedActivity activity in locked)

@@ -115,6 +115,8 @@ namespace DalsaTix.Core.Model.Activities
             }
 
             Priority = activityNodeToBecomePending.Priority;
+            // The node's design-time type, which the lock reads as the activity's node type and the take hands the worker.
+            DesignTimeType = activityNodeToBecomePending.DesignTimeType;
             // Placeholder only. SetDueDate replaces it with the computed due date.
             DueDate = DateTime.Now;
 

@@ -1465,7 +1465,7 @@ namespace DalsaTix.Core.Activities
                 {
                     if (businessRuleLoggingData != null)
                     {
-                        // Every create-new-job call gets a fresh rule logging job id before the
+                        // Every business-rule call gets a fresh rule logging job id before the
                         // logging data is serialised into the inputs.
                         businessRuleLoggingData.BusinessRuleJobId = BinaryConverter.GenerateGuid();
                         businessRuleLoggingData.AddSerializedLoggingDataAsInput(inputParameters);

@@ -1427,6 +1427,9 @@ namespace DalsaTix.Core.Activities
                 throw ExceptionHandler.CreateUserException(ErrorCode.DBFailureNoAvailableActivities);
             }
 
+            // The live row's design-time type, which GetLiveActivity does not read.
+            liveActivity.DesignTimeType = RepositoryFactory.CreateActivityRepository().GetActivityDetails(jobActivityIdentity, false).DesignTimeType;
+
             // The repository claims the row for the resource; it throws when another resource
             // holds it or the resource's security level does not reach it.
             liveActivity.PerformingResource = resourceIdentity;

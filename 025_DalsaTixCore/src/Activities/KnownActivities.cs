@@ -8,9 +8,10 @@ namespace DalsaTix.Core.Activities
     public enum KnownActivities : short
     {
         /// <summary>
-        /// The create new job activity.
+        /// The business-rule node, whose rule runs as a new synchronous job: it gets the rule logging data and timeout inputs
+        /// that DotNetController binds for BusinessRuleService.EvaluateBusinessRule.
         /// </summary>
-        CNJ = (short)NodeType.CreateNewJobActivity,
+        CNJ = (short)NodeType.BusinessRuleActivity,
 
         /// <summary>
         /// The linked server transfer activity.
