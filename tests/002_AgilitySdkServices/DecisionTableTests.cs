@@ -82,31 +82,57 @@ namespace Tests.AgilitySdkServices
         }
 
         /// <summary>
-        /// A digital-assistant rule (the same rows) saved through the SDK gets its rule row as a digital-assistant rule, reads back,
-        /// and is refused to the SDK's evaluation, which does not allow digital-assistant rules.
+        /// A digital-assistant rule (the same rows) saved through the SDK gets its rule row as a digital-assistant rule, reads back
+        /// with its rows as saved, saved again and read back the same; it is refused to the SDK's evaluation, which does not allow
+        /// digital-assistant rules, and evaluated as the digital assistant's executor evaluates it (007's ServerService, digital-
+        /// assistant rules allowed, the usable resources as input): AMOUNT 1500 gives the first row (DISCOUNT 10, ExecutionResult 1),
+        /// 500 the second (RATE's 7, ExecutionResult 2), 50 no row (ExecutionResult 0).
         /// </summary>
         [Fact]
-        public void ADigitalAssistantRuleIsSavedReadBackAndRefusedToTheSdksEvaluation()
+        public void ADigitalAssistantRuleIsReadBackAsSavedAndEvaluatedOnlyWhereAssistantRulesAreAllowed()
         {
             var sdk = new Agility.Sdk.Services.BusinessRuleService();
             var identity = new Sdk.BusinessRuleIdentity { Id = Guid.NewGuid().ToString("N").ToUpperInvariant(), Name = "Assign", Version = 1 };
             var rule = new Sdk.DigitalAssistantRule { RuleIdentity = identity, DecisionTable = Table(identity) };
 
             Sdk.DigitalAssistantRule read = null;
+            Sdk.DigitalAssistantRule reread = null;
             string refused = null;
+            var evaluated = new List<string>();
             this.Run(session =>
             {
                 identity = sdk.SaveDigitalAssistantRule(session, rule, new Agility.Sdk.Model.Processes.SaveProcessOptions { Release = true });
                 read = sdk.GetDigitalAssistantRule(session, identity);
+                // The designer resaves it under its identity (GetDigitalAssistantRule reads back the table only), outputs typed as above.
+                read.RuleIdentity = identity;
+                read.DecisionTable.ProcessData.Identity.Version = identity.Version;
+                read.DecisionTable.DecisionTableConditions.ForEach(r => r.ConditionOutputs.ForEach(o => o.Type = (short)SimpleVariableType.Short));
+                identity = sdk.SaveDigitalAssistantRule(session, read, new Agility.Sdk.Model.Processes.SaveProcessOptions { Release = true });
+                reread = sdk.GetDigitalAssistantRule(session, identity);
                 refused = Assert.ThrowsAny<Exception>(() => sdk.EvaluateBusinessRule(session, new Sdk.BusinessRuleIdentity { Id = identity.Id }, new Sdk.BusinessRuleInputCollection(), true)).Message;
+
+                // As DigitalAssistantExecutor evaluates it: the activity's users as the usable resources, released version, assistant rules allowed.
+                foreach (int amount in new[] { 1500, 500, 50 })
+                {
+                    var inputs = new BusinessRuleInputCollection { new BusinessRuleInput { Name = "AMOUNT", Type = SimpleVariableType.Long, Value = amount }, new BusinessRuleInput { Name = "RATE", Type = SimpleVariableType.Long, Value = 7 }, new BusinessRuleInput { Name = "Usbres1247F70C509943ED86087FDF8406D06C", Type = SimpleVariableType.VariableTypeString, Value = Administrator } };
+                    using (var factory = DalsaTix.Core.Model.CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
+                    {
+                        evaluated.Add(string.Join(" ", factory.CreateChannel().EvaluateBusinessRule(session, new BusinessRuleIdentity { Id = identity.Id, Version = 0 }, inputs, true, DataFormat.Default, true).OrderBy(o => o.Name).Select(o => o.Name + "=" + o.Value)));
+                    }
+                }
             });
 
-            Assert.Equal((short)RuleType.DigitalAssistant, Convert.ToInt16(Assert.Single(this.users.store["BUSINESS_RULE"])["RULE_TYPE"]));
-            // Each row also tests the usable resources for the row's user, read back as a part with no source (DecisionTableProcessBuilder.ConvertRuleToConditionParts).
-            Assert.Equal(new[] { "AMOUNT>1000 ?", "AMOUNT>100 ?" }, read.DecisionTable.DecisionTableConditions.Select(r => string.Join(" ", r.ConditionParts.Select(p => p.Source == null ? "?" : p.Source + p.Operator + p.Value))));
-            // Each row also sets the ExecutionResult variable to its number, as the digital assistant's executor reads it.
-            Assert.Equal(new[] { "DISCOUNT=10 Exeres8B85205EDE8D4F799C27B483224B3D63=1", "DISCOUNT=¬RATE¬ Exeres8B85205EDE8D4F799C27B483224B3D63=2" }, read.DecisionTable.DecisionTableConditions.Select(r => string.Join(" ", r.ConditionOutputs.Select(o => o.Name + "=" + o.Value))));
+            Assert.Equal(new[] { (short)RuleType.DigitalAssistant, (short)RuleType.DigitalAssistant }, this.users.store["BUSINESS_RULE"].Select(r => Convert.ToInt16(r["RULE_TYPE"])));
+            foreach (Sdk.DigitalAssistantRule back in new[] { read, reread })
+            {
+                // Each row also tests the usable resources for the row's user, read back as a part with no source (DecisionTableProcessBuilder.ConvertRuleToConditionParts).
+                Assert.Equal(new[] { "AMOUNT>1000 ?", "AMOUNT>100 ?" }, back.DecisionTable.DecisionTableConditions.Select(r => string.Join(" ", r.ConditionParts.Select(p => p.Source == null ? "?" : p.Source + p.Operator + p.Value))));
+                Assert.Equal(new[] { "DISCOUNT=10", "DISCOUNT=¬RATE¬" }, back.DecisionTable.DecisionTableConditions.Select(r => string.Join(" ", r.ConditionOutputs.Select(o => o.Name + "=" + o.Value))));
+            }
+
             Assert.StartsWith("ExternalCannotExecuteDAHProcess", refused);
+            // Each row also sets the ExecutionResult variable to its number, which the digital assistant's executor reads.
+            Assert.Equal(new[] { "DISCOUNT=10 Exeres8B85205EDE8D4F799C27B483224B3D63=1", "DISCOUNT=7 Exeres8B85205EDE8D4F799C27B483224B3D63=2", "DISCOUNT=0 Exeres8B85205EDE8D4F799C27B483224B3D63=0" }, evaluated);
         }
 
         private static Sdk.DecisionTable Table(Sdk.BusinessRuleIdentity identity)

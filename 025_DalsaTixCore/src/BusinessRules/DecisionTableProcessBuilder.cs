@@ -708,7 +708,11 @@ namespace DalsaTix.Core.BusinessRules
                                 var rule = (Rule)XmlConverter.ConvertFromXml(sub.SubMember.Find(x => x.Name == "Script").Value, typeof(Rule));
                                 output.Value = rule.Script;
                                 output.Name = sub.SubMember.Find(x => x.Name == "TargetVariable").SubMember.Find(x => x.Name == "Id").Value;
-                                outputs.Add(output);
+                                // The ExecutionResult script that the generator adds to a digital-assistant row is no output of the table.
+                                if (output.Name != "Exeres8B85205EDE8D4F799C27B483224B3D63")
+                                {
+                                    outputs.Add(output);
+                                }
                             });
 
                             rowCondition.ConditionOutputs = outputs;

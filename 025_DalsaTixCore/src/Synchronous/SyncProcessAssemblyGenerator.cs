@@ -465,6 +465,7 @@ namespace DalsaTix.Core.Synchronous
                 case Enums.VariableType.HtmlString:
                 case Enums.VariableType.Text:
                 case Enums.VariableType.JsonSchemaString:
+                case Enums.VariableType.ListSimpleText:
                     // Verbatim literals only need doubled quotes. For example, the value a"b
                     // becomes @"a""b".
                     string variableValueStrings = variableValueString.Replace("\"", "\"\"");
