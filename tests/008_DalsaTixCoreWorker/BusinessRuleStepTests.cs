@@ -15,7 +15,6 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.JobEvaluation;
 using DalsaTix.Core.Model.Jobs;
-using DalsaTix.Core.Model.Management;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
