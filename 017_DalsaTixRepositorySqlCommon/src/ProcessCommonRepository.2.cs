@@ -407,9 +407,9 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseAccessor.AddInParameter(dbCommand, "@ActionedBy", DbType.Binary,
                                      BinaryConverter.ConvertStringToByte(processNote.ActionedByResource.Id));
                     databaseAccessor.AddInParameter(dbCommand, "@ActionedText", DbType.String, processNote.ActionedText);
-                    // A missing ActionedDate defaults to the current time with its milliseconds
-                    // kept, unlike the creation date.
-                    if (processNote.ActionedDate == default(DateTime))
+                    // A missing (null or default) ActionedDate defaults to the current time with its
+                    // milliseconds kept, unlike the creation date.
+                    if (processNote.ActionedDate.GetValueOrDefault() == default(DateTime))
                     {
                         databaseAccessor.AddInParameter(dbCommand, "@ActionedDate", DbType.DateTime, DateTime.Now);
                     }

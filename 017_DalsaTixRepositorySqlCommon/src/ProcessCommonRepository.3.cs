@@ -154,9 +154,9 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         da_notes.AddInParameter(cmd_notes, "@ActionedBy", DbType.Binary, BinaryConverter.ConvertStringToByte(note.ActionedByResource.Id));
                         da_notes.AddInParameter(cmd_notes, "@ActionedText", DbType.String, note.ActionedText);
-                        // An actioned note with no date takes the current time, full precision
-                        // included.
-                        if (note.ActionedDate == default(DateTime))
+                        // An actioned note with no date (null or default) takes the current time,
+                        // full precision included.
+                        if (note.ActionedDate.GetValueOrDefault() == default(DateTime))
                         {
                             da_notes.AddInParameter(cmd_notes, "@ActionedDate", DbType.DateTime, DateTime.Now);
                         }

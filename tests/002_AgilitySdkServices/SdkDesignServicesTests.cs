@@ -68,7 +68,7 @@ namespace Tests.AgilitySdkServices
             DateTime start = new DateTime(2031, 3, 3, 9, 0, 0);
             this.users.store["FINISHED_JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["PROCESS_VERSION"] = 0.0, ["START_TIME"] = start.AddHours(1) });
             this.users.store["FINISHED_JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["PROCESS_VERSION"] = 1.0, ["START_TIME"] = start.AddHours(1) });
-            this.users.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = BinaryConverter.ConvertStringToByte(Guid.NewGuid().ToString("N")), ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["PROCESS_VERSION"] = 0.0, ["START_TIME"] = start.AddHours(2), ["JOB_STATUS"] = (short)DalsaTix.Core.Model.Enumerations.JobStatus.InProcess });
+            this.users.store["JOB"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["JOB_ID"] = BinaryConverter.ConvertStringToByte(Guid.NewGuid().ToString("N")), ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["PROCESS_VERSION"] = 0.0, ["START_TIME"] = start.AddHours(2), ["JOB_STATUS"] = (short)DalsaTix.Core.Model.Enumerations.JobStatus.Active });
             Sdk.Simulation.SimulationProcessWorkloadCollection workloads = null;
             this.users.Run(() =>
             {
@@ -163,12 +163,13 @@ namespace Tests.AgilitySdkServices
             Assert.Equal(new[] { "NAME=ACME AMOUNT=10 next 1", "NAME=Other AMOUNT=20 next 2", "NAME=Third AMOUNT=30 next 3", "none" }, rows);
         }
 
-        /// <summary>A process note, as the notes are read, marked actioned without a date: it reads back actioned, with its date.</summary>
+        /// <summary>A process note, as the notes are read, marked actioned without a date, and a note added as actioned with no date: they read back actioned, with their dates.</summary>
         [Fact]
         public void AProcessNoteMarkedActionedReadsBackWithItsDate()
         {
             this.users.store["BUSINESS_PROCESS_NOTE"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(Claim), ["UNIQUE_ID"] = BinaryConverter.ConvertStringToByte("D1D2C3D4E5F60718293A4B5C6D7E8F90"), ["CREATOR_ID"] = BinaryConverter.ConvertStringToByte(Bob), ["CREATION_DATE"] = DateTime.Today, ["CREATION_DATE_MILLISECS"] = 0, ["PROCESS_NOTE"] = "check the limits", ["ACTIONED"] = (short)0, ["ACTIONED_BY"] = DBNull.Value, ["ACTIONED_DATE"] = DBNull.Value, ["ACTIONED_TEXT"] = DBNull.Value });
             Sdk.Processes.ProcessNote note = null;
+            Sdk.Processes.ProcessNoteCollection notes = null;
             this.users.Run(() =>
             {
                 this.users.AddUsers();
@@ -181,12 +182,13 @@ namespace Tests.AgilitySdkServices
                     note.Actioned = 1;
                     note.ActionedText = "done";
                     sdk.UpdateProcessNote(session, flow, note);
-                    note = Assert.Single(sdk.GetProcessNotes(session, flow));
+                    sdk.AddProcessNote(session, flow, new Sdk.Processes.ProcessNote { Notes = "raise them", Actioned = 1, ActionedText = "raised", ActionedByResource = new Sdk.Resources.ResourceIdentity { Id = "7DF43CCDF24611D2804B00104B71BD10" }, ActionedDate = null });
+                    notes = sdk.GetProcessNotes(session, flow);
                 }
             });
 
-            Assert.Equal("1 done administrator", note.Actioned + " " + note.ActionedText + " " + note.ActionedByResource.Name);
-            Assert.True(note.ActionedDate > DateTime.Today);
+            Assert.Equal(new[] { "1 done administrator", "1 raised administrator" }, notes.Select(n => n.Actioned + " " + n.ActionedText + " " + n.ActionedByResource.Name).OrderBy(n => n));
+            Assert.All(notes, n => Assert.True(n.ActionedDate > DateTime.Today));
         }
 
         /// <summary>A ChatGPT provider added with its key and address, read back with its key masked, renamed and deleted.</summary>

@@ -197,6 +197,43 @@ namespace Tests.AgilitySdkServices
             Assert.Equal(new[] { imported[0], imported[0] }, imported.Skip(1));
         }
 
+        /// <summary>A package of "Parent" (start, embedded process node on "Child" v1, activity, end), both released, exported with and without "Child" (the SDK's default, all fragments) and imported through ImportPackage2 and ImportPackage3 into a store without them, writes each process's rows once.</summary>
+        [Fact]
+        public void APackageOfAMapWithASubProcessIsExportedWithAndWithoutItAndImportsEachProcessOnce()
+        {
+            const string Parent = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C903", Child = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C904";
+            string[] tables = { "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY" };
+            this.Add("CATEGORY", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "NAME", "Default");
+            this.Add("DB_VERSION", "VERSION", "8.1.0.12");
+            this.AddServerData();
+            Func<string> written = () => string.Join(", ", tables.Select(t => t + ": " + string.Join(" ", this.users.store[t].Select(r => BinaryConverter.ConvertByteToString((byte[])r["PROCESS_ID"]).Substring(31) + (r.TryGetValue("NODE_ID", out object node) ? "." + node : string.Empty)).OrderBy(n => n))));
+            var imported = new System.Collections.Generic.List<string>();
+            this.Run(session =>
+            {
+                PackageExportImportTests.Release(session, PackageExportImportTests.Map(Child, "Child", DalsaTix.Core.Model.Enumerations.NodeType.StartPoint, DalsaTix.Core.Model.Enumerations.NodeType.OrdinaryActivity, DalsaTix.Core.Model.Enumerations.NodeType.EndPoint), 1, 2, 2, 3);
+                var parent = PackageExportImportTests.Map(Parent, "Parent", DalsaTix.Core.Model.Enumerations.NodeType.StartPoint, DalsaTix.Core.Model.Enumerations.NodeType.EmbeddedProcess, DalsaTix.Core.Model.Enumerations.NodeType.OrdinaryActivity, DalsaTix.Core.Model.Enumerations.NodeType.EndPoint);
+                ((DalsaTix.Core.Model.Nodes.EmbeddedProcessNode)parent.Nodes[1]).ProcessIdentity = new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = Child, Name = "Child", Version = 1 };
+                PackageExportImportTests.Release(session, parent, 1, 2, 2, 3, 3, 4);
+                imported.Add(written());
+                foreach (string[] processes in new[] { new[] { Parent }, new[] { Parent, Child } })
+                {
+                    var identities = new Sdk.Processes.ProcessIdentityCollection();
+                    Array.ForEach(processes, p => identities.Add(new Sdk.Processes.ProcessIdentity { Id = p, Version = 1 }));
+                    byte[] package = this.sdk.ExportPackage(session, new Sdk.Package.PackageExportOptions { ProcessExportOption = new Sdk.Processes.ProcessExportOptions(), Processes = identities });
+                    foreach (Func<Sdk.Package.ImportPackageResult> import in new Func<Sdk.Package.ImportPackageResult>[] { () => this.sdk.ImportPackage2(session, package, new Sdk.Package.PackageImportOptions2()), () => this.sdk.ImportPackage3(session, package, new Sdk.Package.PackageImportOptions3(), (short)DalsaTix.Core.Model.Enumerations.PackageImportType.Process) })
+                    {
+                        Array.ForEach(tables, t => this.users.store[t].Clear());
+                        Sdk.Package.ImportPackageResult result = import();
+                        Assert.True(result.ProcessImportErrors.All(e => e.Errors.Count == 0), string.Join(" ", result.ProcessImportErrors.SelectMany(e => e.Errors).Select(e => e.FailedReason)));
+                        imported.Add(written());
+                    }
+                }
+            });
+
+            Assert.Equal("BUSINESS_PROCESS: 3 4, BP_NODE: 3.2 3.3 3.4 4.2 4.3, ACTIVITY: 3.3 4.2", imported[0]);
+            Assert.Equal(Enumerable.Repeat(imported[0], 4), imported.Skip(1));
+        }
+
         /// <summary>The administrator logged on, the calls at the core's address answered by 007's server, process and asset services.</summary>
         private void Run(Action<string> action)
         {

@@ -163,7 +163,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Held = OnHold,
         [EnumMember]
-        InProcess = 58,
+        InProcess = Active,
         [EnumMember]
         InProgress = 59,
         [EnumMember]

@@ -140,7 +140,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Any = 51,
         [EnumMember]
-        Authored = 52,
+        Authored = Latest,
         [EnumMember]
         CheckedOut = 53,
         [EnumMember]
