@@ -377,13 +377,16 @@ namespace Tests.CoreServices
 
         /// <summary>
         /// The new capture folder, a Claim of two Invoices, validated through the SDK as a hierarchy: it answers as the folder and
-        /// its documents validated one by one do, and leaves the folder unlocked.
+        /// its documents validated one by one do, and leaves the folder unlocked; while another holder has the folder it is refused.
         /// </summary>
         [Fact]
         public void ANewFoldersHierarchyIsValidatedThroughTheSdk()
         {
             var sdk = Sdk();
             bool each = sdk.ValidateFolder(session, folder.Id) & CaptureDocuments().Documents.All(d => sdk.ValidateDocument(session, d.Id));
+            var held = documents.GetFolderById(folder.Id, FolderLockType.Exclusive, "another holder");
+            Assert.ThrowsAny<Exception>(() => sdk.ValidateHierarchy(session, folder.Id));
+            held.Commit();
 
             Assert.Equal(each, sdk.ValidateHierarchy(session, folder.Id));
             Assert.False(documents.GetFolderById(folder.Id).Locked);

@@ -65,6 +65,34 @@ namespace Tests.DataLayer
             Assert.NotNull(repository.GetDocumentById(document.Id, DocumentLockType.Exclusive, "second"));
         }
 
+        /// <summary>A folder that one locker holds is refused to another, whichever lock it asks for; the holder then commits.</summary>
+        [Fact]
+        public void AHeldFolderIsRefusedToAnotherLocker()
+        {
+            var repository = TestRepository.Open();
+            var folderId = TestRepository.NewDocument(repository).ParentFolder.Id;
+            var held = repository.GetFolderById(folderId, FolderLockType.Exclusive, "first");
+
+            Assert.ThrowsAny<RepositoryException>(() => repository.GetFolderById(folderId, FolderLockType.Exclusive, "second"));
+            Assert.ThrowsAny<RepositoryException>(() => repository.GetFolderById(folderId, FolderLockType.Structure, "second"));
+            held.Commit();
+            Assert.False(repository.GetFolderById(folderId).Locked);
+        }
+
+        /// <summary>A document and a folder committed with their locks released are read-only again.</summary>
+        [Fact]
+        public void ReleasedObjectsAreReadOnly()
+        {
+            var repository = TestRepository.Open();
+            var document = repository.GetDocumentById(TestRepository.NewDocument(repository).Id, DocumentLockType.Exclusive, "editor");
+            document.Commit();
+            Assert.ThrowsAny<RepositoryException>(() => TestRepository.Field(document, "Total").Text = "13");
+
+            var folder = repository.GetFolderById(document.ParentFolder.Id, FolderLockType.Exclusive, "editor");
+            folder.Commit();
+            Assert.ThrowsAny<RepositoryException>(() => folder.CreateDocument());
+        }
+
         /// <summary>An export imported into its own repository keeps its binaries.</summary>
         private static T InPlace<T>(T information) where T : RepositoryObjectInformation
         {

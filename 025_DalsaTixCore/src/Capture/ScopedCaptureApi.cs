@@ -164,8 +164,16 @@ namespace DalsaTix.Core.Capture
                 var scope = new ScopedCaptureApi(false);
                 scope.SafeCall(() =>
                 {
-                    scope.InitializeService(commonInfo, true, false, null);
-                    if (scope.localSdkService != null)
+                    // Inside a scope over the object or a folder above it (ValidateHierarchy validates the folder and each of
+                    // its documents so), the scope attaches to the enclosing one as CreateOrAttach does: it works under that
+                    // scope's lock, and the enclosing scope commits and ends the local changes.
+                    bool enclosed = IsEnclosedInScope(commonInfo, objectId, isFolder);
+                    scope.InitializeService(commonInfo, !enclosed, false, null);
+                    if (enclosed)
+                    {
+                        scope.localSdkService = null;
+                    }
+                    else if (scope.localSdkService != null)
                     {
                         scope.localSdkService.BeginLocalChangesOverData(objectId, isFolder);
                         // Set only after local changes have begun. ObjectOwned stays false when
@@ -174,6 +182,33 @@ namespace DalsaTix.Core.Capture
                     }
                 });
                 return scope;
+            }
+        }
+
+        private static bool IsEnclosedInScope(CommonInfo commonInfo, string objectId, bool isFolder)
+        {
+            string key = CaptureContextData.Current.ContextStorageKey;
+            if (!string.IsNullOrEmpty(CaptureContextData.Current.BatchId) || string.IsNullOrEmpty(key))
+            {
+                return false;
+            }
+
+            using (var enclosing = DocumentServicesFactory.GetLocalSdkDocumentService(commonInfo, CaptureDsUtility.GetConfigurationManager(), ref key))
+            {
+                var local = enclosing as ILocalSdkService;
+                try
+                {
+                    var folder = local != null ? local.GetLocalContextFolder() : null;
+                    var document = folder == null && local != null ? local.GetLocalContextDocument() : null;
+                    return folder != null
+                        ? folder.Id == objectId || (isFolder ? (object)folder.FindSubfolder(objectId) : folder.FindDocument(objectId)) != null
+                        : document != null && !isFolder && document.Id == objectId;
+                }
+                catch (InvalidOperationException)
+                {
+                    // An in-process storage that holds no object yet (an in-memory service's) encloses nothing.
+                    return false;
+                }
             }
         }
 

@@ -296,9 +296,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
                 if (commitBehavior == CommitBehavior.ReleaseLock)
                 {
-                    // In memory the document's context is its folder's too (its wrapper gives it to the parent), so the release
-                    // leaves it writable for the scope over the folder, as ForceUnlockDocument's does.
-                    Entity.Unlock(!Entity.Context.Repository.InMemory);
+                    Entity.Unlock();
                 }
             }
         }

@@ -246,9 +246,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
                 if (commitBehavior == CommitBehavior.ReleaseLock)
                 {
-                    // In memory the folder and its context are those of every scope over it, so the release leaves the context
-                    // writable for the scope that opened this one, as ForceUnlockFolder's does.
-                    Entity.Unlock(!Entity.Context.Repository.InMemory);
+                    Entity.Unlock();
                 }
             }
         }

@@ -926,9 +926,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                 return;
             }
 
-            // As the first commit's FolderDao.IsHierarchyAvailable: a folder's ancestors and descendants are checked, not the folder
-            // itself, whose write lock a scope over it shares with the scopes it opens over it (025 ValidateHierarchy).
-            var locked = (entity is FolderEntity ? ((FolderEntity)entity).GetAllDescendants() : new[] { entity }).Concat(entity.Ancestors);
+            var locked = new[] { entity }.Concat(entity.Ancestors).Concat(entity is FolderEntity ? ((FolderEntity)entity).GetAllDescendants() : Enumerable.Empty<RepositoryObjectEntity>());
             if (locked.Any(e => e.IsLockedWithDifferentIdentifier(lockId)))
             {
                 throw new RepositoryObjectLockException(string.Format(CultureInfo.InvariantCulture, Resources.HierarhyContainsLockedObjects, entity.Id));
