@@ -58,10 +58,6 @@ namespace DalsaTix.Repository.SqlCommon
 					value = Convert.ToString((Int16)ResourceType.ServerGroup, CultureInfo.InvariantCulture);
 					break;
 
-				case ResourceType.User:
-					value = Convert.ToString((Int16)ResourceType.User, CultureInfo.InvariantCulture);
-					break;
-
 				default:
 					value = Convert.ToString(type, CultureInfo.InvariantCulture); 
 					break;

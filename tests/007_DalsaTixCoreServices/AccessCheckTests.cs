@@ -188,6 +188,26 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void AUsersMapsOfACategoryListTheOrdinaryMapsSheMayStart()
+        {
+            // Orders and CaseWork, ordinary maps released in the default category, and the case Claims; Ann may start each.
+            foreach (var map in new[] { Tuple.Create("F3B2C3D4E5F60718293A4B5C6D7E8F90", "Orders", ProcessType.BusinessProcess), Tuple.Create("F4B2C3D4E5F60718293A4B5C6D7E8F90", "CaseWork", ProcessType.BusinessProcess), Tuple.Create("F5B2C3D4E5F60718293A4B5C6D7E8F90", "Claims", ProcessType.CaseDefinition) })
+            {
+                this.store["BUSINESS_PROCESS"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte(map.Item1), ["VERSION"] = 1.0m, ["PROCESS_NAME"] = map.Item2, ["PROCESS_TYPE"] = (short)map.Item3, ["STATUS"] = (short)ProcessStatusType.Released, ["STRAIGHT_THROUGH"] = false, ["CATEGORY_ID"] = BinaryConverter.ConvertStringToByte(DefaultCategory) });
+                this.store["ACCESS_TOKEN"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["OWNER_ID"] = BinaryConverter.ConvertStringToByte(map.Item1), ["VERSION"] = 1.0m, ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(Ann), ["ACCESS_TYPE"] = (short)AccessType.Start, ["PERMISSION_TYPE"] = (short)PermissionType.FullControl });
+            }
+
+            string maps = null;
+            this.Run(() =>
+            {
+                this.AddUsers();
+                maps = string.Join(", ", this.users.GetMinMapsForUserUsingCategory(this.LogOn("ann"), ProcessType.BusinessProcess, new CategoryIdentity { Id = DefaultCategory }).Select(p => p.Name).OrderBy(n => n));
+            });
+
+            Assert.Equal("CaseWork, Orders", maps);
+        }
+
+        [Fact]
         public void TwoSavedDocumentGroupsAreListedAndOneOpenedForEditing()
         {
             this.Run(() =>

@@ -132,6 +132,27 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void AResourceTreeAndAResourceListWhoseFilterNamesNoTypeListTheWorkersAndTheirGroups()
+        {
+            string tree = null, list = null;
+            this.users.Run(() =>
+            {
+                this.AddUsers();
+                // Clerks, a group of workers beside Ann and Bob.
+                this.users.store["AW_RESOURCE"].Add(new Dictionary<string, object>(this.users.store["AW_RESOURCE"][0], StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte("E1C2C3D4E5F60718293A4B5C6D7E8F90"), ["RESOURCE_NAME"] = "clerks", ["RESOURCE_TYPE"] = (short)ResourceType.GroupOfWorkers });
+                string session = this.users.LogOn("ann");
+                using (new CoreServiceListener().Host<IClientService>("ClientService", new ClientService()).Host<IResourceService>("ResourceService", new ResourceService()))
+                {
+                    tree = string.Join(", ", new Agility.Sdk.Services.ClientService().GetResourceTreeData(session, new Sdk.ResourceTreeFilter { ShowResources = true, ResourceFilter = new Sdk.ResourceFilter() }).Resources.Select(r => r.Identity.Name).OrderBy(n => n));
+                    list = string.Join(", ", new Agility.Sdk.Services.ResourceService().GetResourceIdentities(session, new Sdk.ResourceFilter()).Select(r => r.Name).OrderBy(n => n));
+                }
+            });
+
+            Assert.Equal("ann, bob, clerks", tree);
+            Assert.Equal("ann, bob, clerks", list);
+        }
+
+        [Fact]
         public void ASkinnableProcesssSkinRuleVariablesAreReadWithThoseOfItsCase()
         {
             const string Claim = "C1C2C3D4E5F60718293A4B5C6D7E8F90";

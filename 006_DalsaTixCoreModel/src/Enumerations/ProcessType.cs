@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         None = 49,
         [EnumMember]
-        Normal = 50,
+        Normal = BusinessProcess,
         [EnumMember]
         Object = 51,
         [EnumMember]

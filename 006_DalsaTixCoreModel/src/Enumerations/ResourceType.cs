@@ -104,7 +104,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         AllResourceTypes = 2100,
         [EnumMember]
-        Any = 2101,
+        Any = -1,
         [EnumMember]
         AnyGroup = 2102,
         [EnumMember]
@@ -170,7 +170,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Report = 2133,
         [EnumMember]
-        Resource = 2134,
+        Resource = Worker,
         [EnumMember]
         ResourceGroup = 2135,
         [EnumMember]
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         SecurityGroup = 2140,
         [EnumMember]
-        ServerGroup = 2141,
+        ServerGroup = GroupOfWorkers,
         [EnumMember]
         Session = 2142,
         [EnumMember]

@@ -274,7 +274,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 					resourcesType = Convert.ToString(Convert.ToInt16(ResourceType.User, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 					break;
 				default:
-					resourcesType = Convert.ToString(resourceType, CultureInfo.InvariantCulture);
+					resourcesType = Convert.ToString(Convert.ToInt16(resourceType, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 					break;
 			}
 			return resourcesType;
