@@ -99,7 +99,7 @@ namespace Tests.CoreServices
             },
         });
 
-        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("JOB", "BUSINESS_PROCESS", "ACTIVITY", "ACTIVITY_VARIABLE", "VARIABLE", "WORKER_TASK", "CAPTURE_DOCUMENT_TYPE", "ACCESS_CONTROL_ENTRY");
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("JOB", "BUSINESS_PROCESS", "ACTIVITY", "ACTIVITY_VARIABLE", "VARIABLE", "WORKER_TASK", "CAPTURE_DOCUMENT_TYPE", "ACCESS_CONTROL_ENTRY", "OAUTH_CLIENT", "OAUTH_CLIENT_TOKEN");
         private readonly Dictionary<string, short> sessions = new Dictionary<string, short>();
         private readonly RecordingDatabase database;
         private readonly CoreServiceListener services;
@@ -447,6 +447,105 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { loaded[0].Id + " 4" }, documents.GetFolderById(folder.Id).Documents.Select(d => d.Id + " " + d.Pages.Count));
         }
 
+        /// <summary>A page never annotated and one with only a note (saved with no mask) have their annotations deleted.</summary>
+        [Fact]
+        public void AnnotationsAreDeletedFromPagesWithNoMasks()
+        {
+            string id = CaptureDocuments().Documents[0].Id;
+            Allow(AclType.PdfRedaction);
+            var service = new CaptureDocumentService();
+
+            service.DeleteAnnotationEntities(session, id);
+            service.SaveAnnotationEntitiesAndRedactImages(session, id, Layers(Note("first")));
+            service.DeleteAnnotationEntities(session, id);
+
+            Assert.Empty(service.GetAnnotationEntities(session, id));
+        }
+
+        /// <summary>A page's note and mask saved together read back once each.</summary>
+        [Fact]
+        public void ANoteSavedWithAMaskIsReadBackOnce()
+        {
+            string id = CaptureDocuments().Documents[0].Id;
+            Allow(AclType.PdfRedaction);
+            var service = new CaptureDocumentService();
+
+            service.SaveAnnotationEntitiesAndRedactImages(session, id, Layers(Note("first"), Mask()));
+
+            Galtarix.CEBPM.ThinClient.DocumentServices.PageAnnotationEntities page = service.GetAnnotationEntities(session, id)[0];
+            Assert.Equal(new[] { "first 1" }, page.StickyNotes.Select(n => n.Text + " " + page.Masks.Count));
+        }
+
+        /// <summary>A page with a mask read masked by the format names "png" and "jpeg".</summary>
+        [Fact]
+        public void AMaskedPageIsReadByItsFormatName()
+        {
+            IDocument document = CaptureDocuments().Documents[0];
+            Allow(AclType.PdfRedaction, AclType.ViewDocumentImages);
+            var service = new CaptureDocumentService();
+            service.SaveAnnotationEntitiesAndRedactImages(session, document.Id, Layers(Mask()));
+
+            Assert.Equal(new[] { "image/png", "image/jpeg" }, new[] { "png", "jpeg" }.Select(f => service.GetMaskedPageImage(session, null, document.Id, document.Pages[0].Id, 0, 0, f).MimeType));
+        }
+
+        /// <summary>
+        /// The loaded batch's first Invoice copied through 007's CopyDocument with its fields and without them: the unload stores
+        /// the two copies, typed (a copy takes no pages), and no other document.
+        /// </summary>
+        [Fact]
+        public void TheDocumentsOfALoadedBatchAreCopied()
+        {
+            CaptureDocuments();
+            Allow(AclType.DocumentCopy);
+            IList<Galtarix.CEBPM.ThinClient.DocumentServices.Document> loaded = Load().Folder.Documents;
+            runtime.SaveChanges2(session, Info(), Changes(loaded[0].Id, Vendor, "P1 Ltd"));
+
+            new CaptureDocumentService().CopyDocument(session, loaded[0].Id, null, null, CopyDocumentOptions.DocumentAndFields);
+            new CaptureDocumentService().CopyDocument(session, loaded[0].Id, null, null, CopyDocumentOptions.DocumentOnly);
+            Unload();
+
+            Assert.Equal(new[] { "Invoice 2 P1 Ltd", "Invoice 2 ", "Invoice 0 P1 Ltd", "Invoice 0 " }, documents.GetFolderById(folder.Id).Documents.Select(d => d.DocumentType.Name + " " + d.Pages.Count + " " + d.Fields.First().Text));
+        }
+
+        /// <summary>A transferred folder and document force-deleted as a sending linked server asks, naming the transfer's batch.</summary>
+        [Fact]
+        public void ATransferredFolderAndDocumentAreForceDeleted()
+        {
+            CaptureDocuments();
+            IRootFolder transferred = documents.CreateRootFolder();
+            transferred.CreateDocument().AddPage(documents.BinaryStorage.Store(TestRepository.Image(), "image/png"));
+            transferred.Commit();
+            var linked = new LinkedServerService();
+
+            linked.ForceDeleteTransferredDocumentOrFolder(new DalsaTix.Core.Model.LinkedServers.UserCredentials { UserName = "admin" }, folder.Documents[1].Id, false, "5F5F0000000000000000000000000002", Job);
+            linked.ForceDeleteTransferredDocumentOrFolder(new DalsaTix.Core.Model.LinkedServers.UserCredentials { UserName = "admin" }, transferred.Id, true, "5F5F0000000000000000000000000002", Job);
+
+            Assert.Throws<Galtarix.CEBPM.DataLayer.Exceptions.RepositoryException>(() => documents.GetFolderById(transferred.Id));
+            Assert.Single(documents.GetFolderById(folder.Id).Documents);
+        }
+
+        /// <summary>
+        /// Access tokens of two clients stored through 007's OAuthServerService and validated as 025's session check validates
+        /// them: each to its client's resource; an expired and an unknown token refused.
+        /// </summary>
+        [Fact]
+        public void ClientAccessTokensAreStoredAndValidatedToTheirClientsResources()
+        {
+            string[] clients = { "9A000000000000000000000000000001", "9A000000000000000000000000000002" }, resources = { Admin, "9B000000000000000000000000000002" };
+            Allow(AclType.AllPermissions);
+            for (int i = 0; i < 2; i++)
+            {
+                Add("OAUTH_CLIENT", "CLIENT_ID", BinaryConverter.ConvertStringToByte(clients[i]), "ACCESS_CONTROL_RESOURCE_ID", BinaryConverter.ConvertStringToByte(resources[i]), "SETTINGS_XML", DBNull.Value);
+                new OAuthServerService().AddClientAccessToken(session, "token" + i, DateTime.Now.AddHours(1), clients[i], null);
+            }
+
+            new OAuthServerService().AddClientAccessToken(session, "expired", DateTime.Now.AddHours(-1), clients[0], null);
+
+            var reader = new DalsaTix.Core.OAuthServer.OAuthServerReader();
+            Assert.Equal(resources, new[] { "token0", "token1" }.Select(t => reader.ValidateClientAccessToken(t, null).Id));
+            Assert.All(new[] { "expired", "unknown" }, t => Assert.ThrowsAny<Exception>(() => reader.ValidateClientAccessToken(t, null)));
+        }
+
         /// <summary>
         /// The SDK's capture document service, its core channel answered at the listener by 007's service; the administrator's
         /// ACL entries for what its operations ask.
@@ -496,6 +595,40 @@ namespace Tests.CoreServices
 
         private static string Value(object value) => JsonConvert.SerializeObject(new DsField { Value = value });
 
+        private void Allow(params AclType[] acls)
+        {
+            foreach (AclType acl in acls)
+            {
+                Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)PermissionType.FullControl);
+            }
+        }
+
+        private static string Layers(params Atalasoft.Annotate.AnnotationData[] items)
+        {
+            var layer = new Atalasoft.Annotate.LayerData();
+            items.ToList().ForEach(layer.Items.Add);
+            using (var stream = new System.IO.MemoryStream())
+            {
+                new Atalasoft.Annotate.XmpFormatter().Serialize(stream, new[] { layer });
+                return System.Text.Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF');
+            }
+        }
+
+        private static Atalasoft.Annotate.AnnotationData Note(string text) => Role(new Atalasoft.Annotate.TextData(), "StickyNote", "author", "admin", "text", text);
+
+        private static Atalasoft.Annotate.AnnotationData Mask() => Role(new Atalasoft.Annotate.RectangleData(new System.Drawing.RectangleF(1, 1, 4, 4), new Atalasoft.Annotate.AnnotationBrush(System.Drawing.Color.Black)), "Mask");
+
+        private static Atalasoft.Annotate.AnnotationData Role(Atalasoft.Annotate.AnnotationData item, string role, params string[] properties)
+        {
+            item.SetExtraProperty("KTARole", role);
+            for (int i = 0; i < properties.Length; i += 2)
+            {
+                item.SetExtraProperty(properties[i], properties[i + 1]);
+            }
+
+            return item;
+        }
+
         private void Add(string table, params object[] columns)
         {
             store[table].Add(Enumerable.Range(0, columns.Length / 2).ToDictionary(i => (string)columns[2 * i], i => columns[2 * i + 1], StringComparer.OrdinalIgnoreCase));
@@ -526,6 +659,18 @@ namespace Tests.CoreServices
             {
                 // A root folder type's version joined with its object and the users that changed and locked it: Claim's.
                 return ((byte[])command.Parameters["@RootFolderId"].Value).SequenceEqual(BinaryConverter.ConvertStringToByte(ClaimType)) ? Row("Claim", (short)CaptureItemStatus.Released, ClaimXml, new byte[16], DateTime.Now, admin, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, "admin", (short)ResourceType.User) : new DataTable();
+            }
+
+            if (sql.Contains("AND ACCESS_TOKEN_EXPIRY > GETDATE()"))
+            {
+                // The tokens not expired by SQL Server's clock.
+                List<Dictionary<string, object>> tokens = store["OAUTH_CLIENT_TOKEN"].ToList();
+                store["OAUTH_CLIENT_TOKEN"].RemoveAll(t => (DateTime)t["ACCESS_TOKEN_EXPIRY"] <= DateTime.Now);
+                command.CommandText = command.CommandText.Replace("AND ACCESS_TOKEN_EXPIRY > GETDATE()", string.Empty);
+                DataTable valid = store.Read(command);
+                store["OAUTH_CLIENT_TOKEN"].Clear();
+                store["OAUTH_CLIENT_TOKEN"].AddRange(tokens);
+                return valid;
             }
 
             if (sql.Contains("[DATA_XML]"))

@@ -138,6 +138,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 
         public string CopyDocument(string srcDocId, string targetDocId, IEnumerable<string> fieldNames, CopyOptions copyOptions)
         {
+            // In a batch, the caller's type XML map, which the batch accessor put on the session, not the one cached at LoadBatch.
+            Info.DocumentTypeXmlMap = (DataAccessor as Galtarix.TaldeRo.DocumentServices.Context.Implementation.BatchDataAccessor)?.Session.DocumentTypeXmlMap ?? Info.DocumentTypeXmlMap;
             return Atomic.CopyDocument(Info, srcDocId, ref targetDocId, fieldNames, copyOptions);
         }
 
@@ -460,7 +462,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
             if (desiredWidth > 0 || desiredHeight > 0 || !string.IsNullOrEmpty(desiredFormat))
             {
                 string sourceMimeType = mimeType;
-                mimeType = string.IsNullOrEmpty(desiredFormat) ? sourceMimeType : desiredFormat;
+                mimeType = string.IsNullOrEmpty(desiredFormat) ? sourceMimeType : Utils.ToMimeType(desiredFormat);
                 return Atomic.ConvertImage(output, mimeType, false, desiredWidth > 0 && desiredHeight > 0 ? new Size(desiredWidth, desiredHeight) : (Size?)null);
             }
 
@@ -529,7 +531,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         {
             if (masks.Count == 0)
             {
-                page.DeleteExtension(PageMasksExtensionName);
+                page.SetTextExtension(PageMasksExtensionName, null);
                 return;
             }
 
@@ -885,7 +887,6 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
             annotation.Left = left;
             annotation.Top = top;
             annotation.Timestamp = timestamp;
-            page.Annotations.Add(annotation);
         }
 
         /// <summary>

@@ -96,7 +96,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         {
             var deleted = new DeletedObjectsInfo();
             var folders = new Stack<Folder>();
-            folders.Push(Atomic.GetFolder(Info, folderId));
+
+            // Outside a batch the atomic services keep no session (a transfer's batch id names none): the folder is read and
+            // deleted under an atomic batch, as GetAtomicService's are.
+            CommonInfo info = DataAccessor is BatchDataAccessor ? Info : new CommonInfo(Info.ActivityType, Info.JobId, null, Info.ActivityNodeId, Info.ActivityEmbeddedProcessCount,
+                Info.ActivityInstanceId, Info.UserId, Info.StationId, Info.ResourceId, Info.ProcessId, Info.ProcessVersion) { ReportingDisabled = Info.ReportingDisabled };
+            folders.Push(Atomic.GetFolder(info, folderId));
             while (folders.Count > 0)
             {
                 Folder folder = folders.Pop();
@@ -108,7 +113,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                 }
             }
 
-            Atomic.DeleteFolder(Info, folderId);
+            Atomic.DeleteFolder(info, folderId);
             return deleted;
         }
 
