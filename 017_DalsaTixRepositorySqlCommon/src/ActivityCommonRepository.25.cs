@@ -654,7 +654,8 @@ namespace DalsaTix.Repository.SqlCommon
 
         /// <summary>
         /// The identities of at most maxActivities live activities with the given status that
-        /// are assigned to the resource (LIVE_ACTIVITY_RESOURCE).
+        /// the resource performs (LIVE_ACTIVITY.PERFORMING_RESOURCE_ID) or, when nobody
+        /// performs them, that are assigned to the resource (LIVE_ACTIVITY_RESOURCE).
         /// </summary>
         private JobActivityIdentityCollection ReadActivitiesWithStatus(ResourceIdentity resourceIdentity, LiveActivityStatus status, int maxActivities)
         {
@@ -664,7 +665,7 @@ namespace DalsaTix.Repository.SqlCommon
                                       FROM LIVE_ACTIVITY LA WITH (NOLOCK)
                                      INNER JOIN LIVE_ACTIVITY_RESOURCE LAR WITH (NOLOCK) ON LA.JOB_ID = LAR.JOB_ID
                                            AND LA.EMBEDDED_PROCESS_COUNT = LAR.EMBEDDED_PROCESS_COUNT AND LA.NODE_ID = LAR.NODE_ID
-                                     WHERE LAR.RESOURCE_ID = @ResourceId AND LA.ACTIVITY_STATUS = @ActivityStatus";
+                                     WHERE (LA.PERFORMING_RESOURCE_ID = @ResourceId OR (LA.PERFORMING_RESOURCE_ID IS NULL AND LAR.RESOURCE_ID = @ResourceId)) AND LA.ACTIVITY_STATUS = @ActivityStatus";
             DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlStatement);
             dbAccessor.AddInParameter(dbCommand, "@MaxActivities", DbType.Int32, maxActivities);
             dbAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));

@@ -148,10 +148,10 @@ namespace DalsaTix.Repository.SqlCommon
 				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Normal);
 				DatabaseCommand databaseCommand = null;
 
-				// The activity returns to Active unless the whole job is suspended, in which case
+				// The activity returns to Pending unless the whole job is suspended, in which case
 				// it is parked as Suspended. The caller's activityStatus does not affect the new
 				// status. It only controls the resource clean-up below.
-				LiveActivityStatus status = LiveActivityStatus.Active;
+				LiveActivityStatus status = LiveActivityStatus.Pending;
 				if (jobStatus == JobStatus.Suspended)
 				{
 					status = LiveActivityStatus.Suspended;
