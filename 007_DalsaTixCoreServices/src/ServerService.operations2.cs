@@ -1376,7 +1376,8 @@ namespace DalsaTix.Core.Services
                 foreach (SPPEntityDefinitionIdentity identity in entityDefinitionIdentityCollection)
                 {
                     SPPEntityDefinition definition = serverReader.GetEntityDefinition(identity, DataFormat.Xml);
-                    if (definition == null)
+                    // 025/017 answer an empty definition (no id) for an unknown one.
+                    if (definition == null || string.IsNullOrEmpty(definition.Identity.ID))
                     {
                         throw ExceptionHandler.CreateUserException(
                             string.Format(System.Globalization.CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.ImportExportObjectNotFound), "Entity", identity.Name));

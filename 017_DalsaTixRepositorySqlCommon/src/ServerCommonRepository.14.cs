@@ -130,7 +130,8 @@ namespace DalsaTix.Repository.SqlCommon
             importSource.Identity.Name = Convert.ToString(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture);
             importSource.Active = Convert.ToInt16(dataReader.GetColumnValue(2), CultureInfo.InvariantCulture) == 1;
             importSource.ImportSourceType = Convert.ToInt16(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
-            if (!dataReader.IsDBNull(4))
+            // The writer stores a source without settings as '' (XmlConverter.ConvertToXml of null), read as no settings.
+            if (!dataReader.IsDBNull(4) && Convert.ToString(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture).Length > 0)
             {
                 // The writer stores the concrete settings' own element (<FileSourceSettings>), which is read as that type.
                 string settings = Convert.ToString(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture);

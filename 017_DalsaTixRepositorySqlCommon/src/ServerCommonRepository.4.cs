@@ -152,7 +152,7 @@ namespace DalsaTix.Repository.SqlCommon
                 dbAccessor.AddInParameter(dbCommand, "@Description", DbType.String,
                                           taldeRoEntityDefinition.Description);
                 dbAccessor.AddInParameter(dbCommand, "@EntityData", DbType.String,
-                                          taldeRoEntityDefinition.Entity);
+                                          XmlConverter.ConvertToXml(taldeRoEntityDefinition.Entity));
                 dbAccessor.AddInParameter(dbCommand, "@AuditLogFlag", DbType.Int16,
                                           taldeRoEntityDefinition.AuditLog);
 

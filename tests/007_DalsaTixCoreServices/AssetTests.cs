@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Assets;
@@ -84,6 +85,34 @@ namespace Tests.CoreServices
 
                 Assert.Equal(data, assets.GetAsset(Designer, new AssetIdentity { Id = id }).AssetData);
             }
+        }
+
+        /// <summary>
+        /// Two assets added through the SDK's server service on the default storage keep their data in the row: they are
+        /// listed with a blob storage then set, and each is deleted (its row gone, the call answering success).
+        /// </summary>
+        [Fact]
+        public void TwoAssetsKeptInTheirRowsAreListedWithABlobStorageSetAndDeleted()
+        {
+            const string Category = "201F370CA5164F76ADDD8EEEFF666AF7";
+            var assets = new AssetService();
+            using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IAssetService>("AssetService", assets))
+            using (new RecordingDatabase { Rows = c => this.Answer(c) ?? (this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable()), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Designer }, AccessType = PermissionType.FullControl } }, (short)AclType.Asset);
+                var sdk = new Agility.Sdk.Services.ServerService();
+                var category = new Agility.Sdk.Model.Categories.CategoryIdentity { Id = Category };
+                string[] ids = { sdk.AddAssetData2(Designer, "Logo.png", new byte[] { 1, 2 }, (short)AssetType.Image, category), sdk.AddAssetData2(Designer, "Terms.txt", new byte[] { 3 }, (short)AssetType.Image, category) };
+
+                ServerSettingsCache.GetItem<ServerSettings>().ServerEntity.CaptureStorageSettings.BlobStorageSettings.Add(new DalsaTix.Core.Model.Capture.BlobStorageSettings { Id = "1", StorageType = BlobStorageType.Azure });
+                Assert.Equal(new[] { "Logo.png 1,2", "Terms.txt 3" }, assets.GetAssets(Designer, new CategoryIdentity { Id = Category }, AssetType.Image).Cast<Asset>().Select(a => a.Identity.Name + " " + string.Join(",", a.AssetData)).OrderBy(a => a));
+                foreach (string id in ids)
+                {
+                    sdk.DeleteAssetData(Designer, id);
+                }
+            }
+
+            Assert.Empty(this.store["CUSTOMER_ASSET"]);
         }
 
         /// <summary>What the store leaves to SQL Server: the server's settings.</summary>

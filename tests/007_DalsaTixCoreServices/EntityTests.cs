@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Linq;
 using System.ServiceModel;
@@ -98,6 +99,42 @@ namespace Tests.CoreServices
             });
         }
 
+        /// <summary>
+        /// Customer and Supplier added through 007's AddTAEntityDefinition are answered as stored and read back with their key
+        /// fields; exported, and imported back into a server that lacks them, they read back the same.
+        /// </summary>
+        [Fact]
+        public void TwoDefinitionsAddedThroughAddTAEntityDefinitionAreReadBackExportedAndImported()
+        {
+            this.Run(_ =>
+            {
+                var server = new ServerService();
+                var identities = new SPPEntityDefinitionIdentityCollection();
+                foreach (string name in new[] { "Customer", "Supplier" })
+                {
+                    identities.Add(server.AddTAEntityDefinition(Ann, Definition("5B1C2D3E4F5061728394A5B6C7D8E9" + (identities.Count + 10), name, name + "No").ConvertToCoreModel()).Identity);
+                }
+
+                Func<string[]> read = () => identities.Cast<SPPEntityDefinitionIdentity>().Select(i => server.GetEntityDefinition(Ann, i, DataFormat.Xml, null)).Select(d => d.Identity.Name + " " + d.Entity.DataFieldsEntity.Fields[0].Field.ID).ToArray();
+                Assert.Equal(new[] { "Customer CustomerNo", "Supplier SupplierNo" }, read());
+                ArrayList exported = server.ExportEntities(Ann, identities, null, null);
+                this.store["ENTITY_DEFINITION"].Clear();
+                Assert.Empty(server.ImportEntities(Ann, exported, null, null));
+                Assert.Equal(new[] { "Customer CustomerNo", "Supplier SupplierNo" }, read());
+            });
+        }
+
+        /// <summary>The export of an entity definition that isn't stored is refused.</summary>
+        [Fact]
+        public void TheExportOfAnUnknownDefinitionIsRefused()
+        {
+            this.Run(_ =>
+            {
+                var unknown = new SPPEntityDefinitionIdentity { ID = "5B1C2D3E4F5061728394A5B6C7D8E9FF", Name = "Nobody" };
+                Assert.ThrowsAny<FaultException>(() => new ServerService().ExportEntities(Ann, new SPPEntityDefinitionIdentityCollection { unknown }, null, null));
+            });
+        }
+
         /// <summary>Runs <paramref name="job"/> with the SDK client on 002 and 007 over the listeners, as Ann with her ACL rows.</summary>
         private void Run(Action<TaldeRo.Sdk.EntityService> job)
         {
@@ -121,7 +158,7 @@ namespace Tests.CoreServices
                 .On("GetEntityInstances", a => server.GetEntityInstances((string)a[0], (SPPEntityInstancesIdentity)a[1], (DataFormat)a[2]))
                 .On("DeleteEntityInstance", a => { server.DeleteEntityInstance((string)a[0], (SPPEntityInstanceIdentity)a[1]); return null; }))
             {
-                foreach (AclType acl in new[] { AclType.SystemCategory, AclType.Admin })
+                foreach (AclType acl in new[] { AclType.SystemCategory, AclType.Admin, AclType.System })
                 {
                     new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = PermissionType.FullControl } }, (short)acl);
                 }

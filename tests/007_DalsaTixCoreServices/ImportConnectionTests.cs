@@ -63,25 +63,77 @@ namespace Tests.CoreServices
         [Fact]
         public void AnImportConnectionWithAFileSourceIsReadBack()
         {
-            var connection = new Agility.Sdk.Model.Capture.Import.ImportConnection { Identity = new Agility.Sdk.Model.Capture.Import.ImportConnectionIdentity { Name = "Scans" } };
-            connection.ImportSources.Add(new Agility.Sdk.Model.Capture.Import.ImportSource { Identity = new Agility.Sdk.Model.Capture.Import.ImportSourceIdentity { Name = "Folder" }, ImportSourceType = (short)ImportSourceType.File, Settings = new Agility.Sdk.Model.Capture.Import.FileSourceSettings { WatchedFolder = "/scans" } });
-            Func<DbCommand, DataTable> server = c => c.CommandText.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], "<ServerSettingsServerEntity><ServerSettingsServerEntity><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>") : new DataTable();
-            // The SDK's AddImportConnection is answered by 007's import integration service, and its own call of the server
-            // service's operation of the same name by 007's server service.
-            bool integration = false;
-            using (new CoreServiceListener().Host<IUserService>("UserService").Host<IServerService>("ServerService", new ServerService()).Host<IImportIntegrationService>("ImportIntegrationService")
-                .On("ValidateSession", a => new UserService().ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4]))
-                .On("AddImportConnection", a => (integration = !integration) ? new ImportIntegrationService().AddImportConnection((string)a[0], (ImportConnection)a[1]) : new ServerService().AddImportConnection((string)a[0], (ImportConnection)a[1])))
-            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : server(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            this.Run(() =>
             {
                 var sdk = new Agility.Sdk.Services.ServerService();
-                sdk.AddImportConnection(Session, connection);
+                sdk.AddImportConnection(Session, Connection("Scans", new Agility.Sdk.Model.Capture.Import.FileSourceSettings { WatchedFolder = "/scans" }));
                 var source = Assert.Single(Assert.Single(sdk.GetImportConnections2(Session)).ImportSources);
 
                 Assert.Equal("/scans", Assert.IsType<Agility.Sdk.Model.Capture.Import.FileSourceSettings>(source.Settings).WatchedFolder);
-            }
+            });
 
             Assert.Equal(User, BinaryConverter.ConvertByteToString((byte[])Assert.Single(this.store["IMPORT_CONNECTION"])["LAST_MODIFIED_RESOURCE_ID"]));
+        }
+
+        /// <summary>A connection whose source has no settings (stored as '') is read back without settings, in the list and alone.</summary>
+        [Fact]
+        public void AnImportConnectionWithASourceWithoutSettingsIsReadBack()
+        {
+            this.Run(() =>
+            {
+                var sdk = new Agility.Sdk.Services.ServerService();
+                var added = sdk.AddImportConnection(Session, Connection("Mail", null));
+
+                Assert.Null(Assert.Single(Assert.Single(sdk.GetImportConnections2(Session)).ImportSources).Settings);
+                Assert.Null(Assert.Single(sdk.GetImportConnection(Session, added).ImportSources).Settings);
+            });
+        }
+
+        /// <summary>The SDK's client (084) over WCF adds a Mailroom connection with a file source polling 10 subfolder levels and reads it back with its settings.</summary>
+        [Fact]
+        public void AnImportConnectionWithAFileSourceCrossesTheWireFromTheSdksClient()
+        {
+            this.Run(() =>
+            {
+                var sdk = new Agility.Sdk.Services.ServerService();
+                using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IServerService>("ServerService")
+                    .On("AddImportConnection", a => sdk.AddImportConnection((string)a[0], (Agility.Sdk.Model.Capture.Import.ImportConnection)a[1]))
+                    .On("GetImportConnection", a => sdk.GetImportConnection((string)a[0], (Agility.Sdk.Model.Capture.Import.ImportConnectionIdentity)a[1])))
+                {
+                    var client = new TaldeRo.Sdk.ServerService(new System.ServiceModel.BasicHttpBinding());
+                    var added = client.AddImportConnection(Session, Connection("Mailroom", new Agility.Sdk.Model.Capture.Import.FileSourceSettings { WatchedFolder = "/mailroom", ProcessSubfolders = true, MaximumSubfolderLevelToPoll = 10 }));
+                    var settings = Assert.IsType<Agility.Sdk.Model.Capture.Import.FileSourceSettings>(Assert.Single(client.GetImportConnection(Session, added).ImportSources).Settings);
+
+                    Assert.Equal("/mailroom True 10", settings.WatchedFolder + " " + settings.ProcessSubfolders + " " + settings.MaximumSubfolderLevelToPoll);
+                }
+            });
+        }
+
+        /// <summary>An SDK connection of one file source with the settings given.</summary>
+        private static Agility.Sdk.Model.Capture.Import.ImportConnection Connection(string name, Agility.Sdk.Model.Capture.Import.ImportSourceSettings settings)
+        {
+            var connection = new Agility.Sdk.Model.Capture.Import.ImportConnection { Identity = new Agility.Sdk.Model.Capture.Import.ImportConnectionIdentity { Name = name } };
+            connection.ImportSources.Add(new Agility.Sdk.Model.Capture.Import.ImportSource { Identity = new Agility.Sdk.Model.Capture.Import.ImportSourceIdentity { Name = "Folder" }, ImportSourceType = (short)ImportSourceType.File, Settings = settings });
+            return connection;
+        }
+
+        /// <summary>
+        /// Runs <paramref name="job"/> with the core's services at the listener: the SDK's Add/GetImportConnection answered by
+        /// 007's import integration service, and its own call of the server service's operation of the same name by 007's
+        /// server service.
+        /// </summary>
+        private void Run(Action job)
+        {
+            Func<DbCommand, DataTable> server = c => c.CommandText.Contains("SERVER_SETTINGS FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], "<ServerSettingsServerEntity><ServerSettingsServerEntity><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>") : new DataTable();
+            bool add = false, get = false;
+            using (new CoreServiceListener().Host<IUserService>("UserService").Host<IServerService>("ServerService", new ServerService()).Host<IImportIntegrationService>("ImportIntegrationService")
+                .On("ValidateSession", a => new UserService().ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4]))
+                .On("AddImportConnection", a => (add = !add) ? new ImportIntegrationService().AddImportConnection((string)a[0], (ImportConnection)a[1]) : new ServerService().AddImportConnection((string)a[0], (ImportConnection)a[1]))
+                .On("GetImportConnection", a => (get = !get) ? new ImportIntegrationService().GetImportConnection((string)a[0], (ImportConnectionIdentity)a[1], (bool)a[2]) : new ServerService().GetImportConnection((string)a[0], (ImportConnectionIdentity)a[1], (bool)a[2])))
+            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : server(c), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                job();
+            }
         }
     }
 }

@@ -42,8 +42,9 @@ namespace DalsaTix.Core.Model.Enumerations
         FileSystem = 6,
         [EnumMember]
         None = SQLServer,
+        // As a CUSTOMER_ASSET storage id (017 AssetCommonRepository): 0, the data kept in the row, as 025 AssetWriter and AssetReader read it.
         [EnumMember]
-        SqlServer = SQLServer,
+        SqlServer = 0,
         [EnumMember]
         AzureBlob = 9,
         [EnumMember]

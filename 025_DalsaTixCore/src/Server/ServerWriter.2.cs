@@ -254,15 +254,13 @@ namespace DalsaTix.Core.Server
         {
             ArgumentValidator.ValidateForNotNull("taldeRoEntityDefinition", taldeRoEntityDefinition);
 
-            // A new empty definition is returned, not the stored one; the result of
-            // AddTAEntityDefinition is not captured.
             SPPEntityDefinition entityDefinition = new SPPEntityDefinition();
 
             using (TransactionScope transaction = TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
             {
                 // sessionId is not validated here and is passed on as given, including null or
                 // empty.
-                RepositoryFactory.CreateServerRepository().AddTAEntityDefinition(sessionId, taldeRoEntityDefinition);
+                entityDefinition = RepositoryFactory.CreateServerRepository().AddTAEntityDefinition(sessionId, taldeRoEntityDefinition);
                 transaction.Complete();
             }
 

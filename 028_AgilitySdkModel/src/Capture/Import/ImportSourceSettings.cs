@@ -8,6 +8,8 @@ namespace Agility.Sdk.Model.Capture.Import
     /// <summary>
     /// The SDK form of <see cref="DalsaTix.Core.Model.Capture.Import.ImportSourceSettings"/>, converted to and from it member by member.
     /// </summary>
+    [KnownType(typeof(PassiveImportSourceSettings))]
+    [KnownType(typeof(ActiveImportSourceSettings))]
     [DataContract(Name = "ImportSourceSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ImportSourceSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportSourceSettings>
     {

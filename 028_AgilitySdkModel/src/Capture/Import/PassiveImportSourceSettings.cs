@@ -8,6 +8,8 @@ namespace Agility.Sdk.Model.Capture.Import
     /// <summary>
     /// The SDK form of <see cref="DalsaTix.Core.Model.Capture.Import.PassiveImportSourceSettings"/>, converted to and from it member by member.
     /// </summary>
+    [KnownType(typeof(FileSourceSettings))]
+    [KnownType(typeof(CloudFileImportSourceSettings))]
     [DataContract(Name = "PassiveImportSourceSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class PassiveImportSourceSettings : ImportSourceSettings, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.Import.ImportSourceSettings>
     {
