@@ -443,7 +443,7 @@ namespace DalsaTix.Core.Services
                     dataModels.AddRange(form.FormDataModels);
                 }
 
-                dataModels.AddRange(new DataModelReader().GetLocalDataModels(new DataModelFilter()) ?? new DataModelCollection());
+                dataModels.AddRange(new DataModelReader().GetLocalDataModels(new DataModelFilter { OwnerId = DalsaTix.Core.Model.GlobalSettings.ServerId }) ?? new DataModelCollection());
                 return dataModels;
             }
             catch (Exception ex)

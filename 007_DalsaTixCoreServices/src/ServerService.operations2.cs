@@ -1291,10 +1291,20 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
                 var serverWriter = new ServerWriter();
                 var serverReader = new ServerReader();
-                // Variables already on the server are updated, the others added.
+                // Variables already on the server are updated, the others (which 017 answers VariableNotExists) added.
                 foreach (VariableSummary variable in variableSummaryCollection)
                 {
-                    if (serverReader.GetServerVariable(variable.Identity.Id) != null)
+                    bool exists;
+                    try
+                    {
+                        exists = serverReader.GetServerVariable(variable.Identity.Id) != null;
+                    }
+                    catch (UserException e) when (e.ErrorCode == ErrorCode.VariableNotExists)
+                    {
+                        exists = false;
+                    }
+
+                    if (exists)
                     {
                         serverWriter.UpdateServerVariable(variable);
                     }

@@ -37,7 +37,7 @@ namespace DalsaTix.Repository.SqlCommon
             // The formatted ids are substituted straight into the SQL text rather than passed as
             // parameters. The empty check below uses this formatted value, not the raw argument.
             string id = db.FormatGuid(resourceId);
-           string categoryGuid = db.FormatGuid(categoryId);
+           string categoryGuid = useCategory ? db.FormatGuid(categoryId) : string.Empty;
 
             string categoryFilter = string.Empty;
             string acctable = string.Empty;

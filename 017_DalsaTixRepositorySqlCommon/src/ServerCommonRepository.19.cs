@@ -598,13 +598,12 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand sqlStringCommand = databaseAccessor.GetSqlStringCommand(sqlString);
-                System.Text.ASCIIEncoding asciiEncoding = new System.Text.ASCIIEncoding();
                 databaseAccessor.AddInParameter(sqlStringCommand, "@NAME", System.Data.DbType.String, webServiceName);
                 // This must test the same condition that chose the SQL text above, or the
                 // @CATEGORY_ID parameter and the query would disagree.
                 if (webServiceCategory.Trim().Length > 0)
                 {
-                    databaseAccessor.AddInParameter(sqlStringCommand, "@CATEGORY_ID", System.Data.DbType.Binary, asciiEncoding.GetBytes(webServiceCategory));
+                    databaseAccessor.AddInParameter(sqlStringCommand, "@CATEGORY_ID", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(webServiceCategory));
                 }
 
                 using (DatabaseReader dbReader = databaseAccessor.ExecuteReader(sqlStringCommand))

@@ -21,7 +21,8 @@ namespace Tests.AgilitySdkServices
     {
         private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
-        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE", "SERVER_DATA", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "VARIABLE", "DB_VERSION");
+        private const string Server = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975";
+        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE", "SERVER_DATA", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "VARIABLE", "DB_VERSION", "ENTITY", "WEBSERVICE", "DATA_MODEL");
         private readonly Agility.Sdk.Services.ServerService sdk = new Agility.Sdk.Services.ServerService();
 
         public void Dispose() => this.users.Dispose();
@@ -197,14 +198,73 @@ namespace Tests.AgilitySdkServices
             Assert.Equal(new[] { imported[0], imported[0] }, imported.Skip(1));
         }
 
-        /// <summary>The administrator logged on, the calls at the core's address answered by 007's server, process and asset services.</summary>
+        /// <summary>The server's groups are listed for a category given by name and for one given by neither name nor id: its stored group, and its ungrouped variables' group under the default category.</summary>
+        [Fact]
+        public void ServerGroupsAreListedForACategoryGivenByNameOrWithoutAnId()
+        {
+            this.Add("CATEGORY", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "NAME", "Default");
+            this.Add("ENTITY", "ENTITY_ID", BinaryConverter.ConvertStringToByte("E3C2C3D4E5F60718293A4B5C6D7E8F90"), "NAME", "Customer", "DESCRIPTION", "Who orders", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "OWNER_ID", BinaryConverter.ConvertStringToByte(Server), "VERSION", 0m);
+            this.Run(session =>
+            {
+                foreach (var category in new[] { new DalsaTix.Core.Model.Categories.CategoryIdentity { Name = "Default" }, new DalsaTix.Core.Model.Categories.CategoryIdentity() })
+                {
+                    var server = new DalsaTix.Core.Model.Server.ServerIdentity { Id = Server, CategoryIdentity = category };
+                    Assert.Equal("Customer, 4FEE4E069417475DAC5D2C2E5C95CA49 " + DefaultCategory, string.Join(", ", new ServerService().GetServerEntities(session, server).Select(g => g.Identity.Name ?? g.Identity.Id + " " + g.Category.Id)));
+                }
+            });
+        }
+
+        /// <summary>A stored web service is found by its name and its category, and not under another category.</summary>
+        [Fact]
+        public void AStoredWebServiceIsFoundByItsNameAndCategory()
+        {
+            const string Quotes = "E4C2C3D4E5F60718293A4B5C6D7E8F90";
+            this.Add("WEBSERVICE", "WEBSERVICE_ID", BinaryConverter.ConvertStringToByte(Quotes), "NAME", "Quotes", "URL", "http://quotes.example/quotes.asmx", "LATEST_PROXY_DLL", "Quotes.dll", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory));
+            this.Run(session =>
+            {
+                DalsaTix.Core.Model.References.WebServices.WebService found = new ServerService().GetWebServiceDetailsUsingNameAndCategory(session, "Quotes", DefaultCategory);
+                Assert.Equal(Quotes + " Quotes.dll", found?.WebServiceIdentity.Id + " " + found?.ProxyDllName);
+                Assert.Null(new ServerService().GetWebServiceDetailsUsingNameAndCategory(session, "Quotes", "E5C2C3D4E5F60718293A4B5C6D7E8F90"));
+            });
+        }
+
+        /// <summary>Two new server variables are saved beside a changed one, and each is read back with its value.</summary>
+        [Fact]
+        public void TwoNewServerVariablesAreSavedBesideAChangedOneAndReadBack()
+        {
+            this.Add("VARIABLE", "VAR_ID", "SV_RATE", "OWNER_ID", BinaryConverter.ConvertStringToByte(Server), "VERSION", 0m, "VAR_TYPE", (short)DalsaTix.Core.Model.Enumerations.VariableType.String, "VAR_VALUE", "7", "IS_SECURE", false, "DISPLAY_NAME", "SV_RATE", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory));
+            Func<string, string, DalsaTix.Core.Model.Variables.VariableSummary> variable = (id, value) => new DalsaTix.Core.Model.Variables.VariableSummary { Identity = new DalsaTix.Core.Model.Variables.VariableIdentity { Id = id, DisplayName = id, OwnerId = Server }, VariableType = DalsaTix.Core.Model.Enumerations.VariableType.String, SimpleVariableType = DalsaTix.Core.Model.Enumerations.SimpleVariableType.String, Value = value, ValueChanged = true, Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = DefaultCategory }, Grouping = new DalsaTix.Core.Model.Groupings.Grouping() };
+            this.Run(session =>
+            {
+                var service = new ServerService();
+                service.SaveServerVariables(session, new DalsaTix.Core.Model.Variables.VariableSummaryCollection { variable("SV_RATE", "8"), variable("SV_TAX", "20"), variable("SV_MAX", "100") });
+                Assert.Equal("SV_RATE 8, SV_TAX 20, SV_MAX 100", string.Join(", ", new[] { "SV_RATE", "SV_TAX", "SV_MAX" }.Select(id => id + " " + service.GetServerVariableValue(session, id).Value)));
+            });
+        }
+
+        /// <summary>A map's data models (the Claim map's own, no form) are read beside the server's, not another map's.</summary>
+        [Fact]
+        public void AMapsDataModelsAreReadBesideTheServers()
+        {
+            foreach (var model in new[] { Tuple.Create("Policy", Server), Tuple.Create("Invoice", "E6C2C3D4E5F60718293A4B5C6D7E8F90") })
+            {
+                this.Add("DATA_MODEL", "UNIQUE_ID", BinaryConverter.ConvertStringToByte(model.Item2.Substring(0, 31) + model.Item1.Length), "VERSION", 1.0m, "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "NAME", model.Item1, "LAST_MODIFIED_DATE", new DateTime(2031, 1, 2), "LAST_MODIFIED_RESOURCE_ID", BinaryConverter.ConvertStringToByte(Administrator), "LOCKED_BY", DBNull.Value, "DESCRIPTION", model.Item1,
+                    "CONVERT(NVARCHAR(MAX), DATA_XML, 1)", DalsaTix.Common.Xml.XmlConverter.ConvertToXml(new DalsaTix.Core.Model.Server.DataModelData()), "OWNER_ID", BinaryConverter.ConvertStringToByte(model.Item2), "STATUS", (short)0);
+            }
+
+            var claim = new DalsaTix.Core.Model.Processes.Process(new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = "E7C2C3D4E5F60718293A4B5C6D7E8F90", Name = "Claim", Version = 1 });
+            claim.Data.ProcessDataModels = new DalsaTix.Core.Model.Server.DataModelCollection { new DalsaTix.Core.Model.Server.DataModel { Identity = new DalsaTix.Core.Model.Server.DataModelIdentity { Name = "Claimant" } } };
+            this.Run(session => Assert.Equal("Claimant, Policy", string.Join(", ", new ClientService().GetLocalAndServerDataModels(claim, null).Select(m => m.Identity.Name))));
+        }
+
+        /// <summary>The administrator logged on, the calls at the core's address answered by 007's server, process, asset, form and category services.</summary>
         private void Run(Action<string> action)
         {
             this.users.Run(() =>
             {
                 this.users.AddUsers();
                 string session = this.users.LogOn("administrator");
-                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()).Host<IAssetService>("AssetService", new AssetService()).Host<IFormService>("FormService", new FormService()))
+                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()).Host<IAssetService>("AssetService", new AssetService()).Host<IFormService>("FormService", new FormService()).Host<ICategoryService>("CategoryService", new CategoryService()))
                 {
                     action(session);
                 }

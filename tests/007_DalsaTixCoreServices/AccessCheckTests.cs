@@ -204,6 +204,52 @@ namespace Tests.CoreServices
             });
         }
 
+        /// <summary>A user's maps and cases are listed for the administrator (who may read both maps) and for Bob, who may only read the case map.</summary>
+        [Fact]
+        public void AUsersMapsAndCasesAreListedForTheAdministratorAndAReadOnlyUser()
+        {
+            foreach (var map in new[] { Tuple.Create("F3B2C3D4E5F60718293A4B5C6D7E8F90", "Orders", ProcessType.BusinessProcess), Tuple.Create("F4B2C3D4E5F60718293A4B5C6D7E8F90", "Claims", ProcessType.CaseMap) })
+            {
+                byte[] id = BinaryConverter.ConvertStringToByte(map.Item1);
+                this.store["BUSINESS_PROCESS"].Add(new object[] { "PROCESS_ID", id, "PROCESS_NAME", map.Item2, "CREATION_DATE", new DateTime(2031, 1, 2), "CREATOR", BinaryConverter.ConvertStringToByte(Administrator), "LAST_MODIFY_RESOURCE", BinaryConverter.ConvertStringToByte(Administrator), "TARGET_DURATION_IN_SECONDS", 0, "DESCRIPTION", DBNull.Value, "HELP_TEXT", DBNull.Value, "VERSION", 1.0m, "CHANGE_DATE", new DateTime(2031, 1, 2),
+                    "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "SERVER_ID", new byte[16], "STATUS", (short)ProcessStatusType.Released, "EXPECTED_COST", 0.0, "PRIORITY", (short)0, "TRANSACTIONAL", false, "ALLOCATION_ALGORITHM", (short)0, "STRAIGHT_THROUGH", false, "DEFINITION_ID", DBNull.Value, "BUDGET", 0.0, "DYNAMIC_BUDGET", DBNull.Value, "PROCESS_TYPE", (short)map.Item3, "ASSOCIATED_CASE_PROCESS_ID", DBNull.Value, "PREFIX_VARIABLE_NAME", false }
+                    .Select((v, i) => new { v, i }).GroupBy(x => x.i / 2).ToDictionary(g => (string)g.First().v, g => g.Last().v, StringComparer.OrdinalIgnoreCase));
+                foreach (string user in map.Item3 == ProcessType.CaseMap ? new[] { Administrator, Bob } : new[] { Administrator })
+                {
+                    this.store["ACCESS_TOKEN"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["OWNER_ID"] = id, ["VERSION"] = 1.0m, ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(user), ["ACCESS_TYPE"] = (short)AccessType.Read, ["PERMISSION_TYPE"] = (short)PermissionType.FullControl });
+                }
+            }
+
+            // The maps' query names the user's groups by a subquery on his id, which the store leaves to SQL Server: he belongs to none.
+            this.Answers = c => Regex.Match(c.CommandText, @"IN\s*\(SELECT GROUP_RESOURCE_ID FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = 0x\w+\)") is var groups && groups.Success && c.CommandText.Contains("BUSINESS_PROCESS BP1") ? this.Read(c, c.CommandText.Replace(groups.Value, "IN (NULL)")) : null;
+            var listed = new List<string>();
+            this.Run(() =>
+            {
+                this.AddUsers();
+                foreach (string session in new[] { this.LogOn("administrator"), this.LogOn("bob") })
+                {
+                    listed.Add(string.Join(" ", this.users.GetMapsForUser(session, AccessType.Read, false).Select(p => p.Identity.Name).OrderBy(n => n)) + " / " + string.Join(" ", new CaseService().GetCasesForUser(session, AccessType.Read, false, null).Select(p => p.Identity.Name)));
+                }
+            });
+
+            Assert.Equal(new[] { "Claims Orders / Claims", "Claims / Claims" }, listed);
+        }
+
+        /// <summary>The store's rows for the command with the given text.</summary>
+        private DataTable Read(DbCommand command, string sql)
+        {
+            string given = command.CommandText;
+            command.CommandText = sql;
+            try
+            {
+                return this.store.Read(command);
+            }
+            finally
+            {
+                command.CommandText = given;
+            }
+        }
+
         /// <summary>Ann and Bob (and the built-in administrator, as the server is installed with him), who may use the default category.</summary>
         internal void AddUsers()
         {

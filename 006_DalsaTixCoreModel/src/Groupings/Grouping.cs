@@ -16,6 +16,7 @@ namespace DalsaTix.Core.Model.Groupings
         public Grouping()
         {
             this.Identity = new GroupingIdentity();
+            this.Category = new CategoryIdentity();
         }
 
         [DataMember]
@@ -41,7 +42,7 @@ namespace DalsaTix.Core.Model.Groupings
             AppendElement(entityElement, "entityid", this.Identity.Id);
             AppendElement(entityElement, "entityname", this.Identity.Name);
             AppendElement(entityElement, "entitydescription", this.Description);
-            if (this.Category != null)
+            if (!string.IsNullOrEmpty(this.Category?.Id))
             {
                 AppendElement(entityElement, "categoryid", this.Category.Id);
             }
