@@ -1577,7 +1577,26 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+                ResourceIdentity resource = SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Write);
+
+                // The SDK's rule always carries WIP data (028 BusinessRule makes it empty, and a read fills it only from a rule's WIP
+                // data), which 017 stores in place of the release data: empty WIP data is none, as 017's own caller hands null for it.
+                if (businessRule.WIPRuleData != null && (businessRule.WIPRuleData.Inputs?.Count ?? 0) == 0 && (businessRule.WIPRuleData.Outcomes?.Count ?? 0) == 0)
+                {
+                    businessRule.WIPRuleData = null;
+                }
+
+                // A logic rule (its outcomes) is the process that LogicRuleConvertor builds when it is added or imported: an update
+                // builds it again as the rule's next released version, whose save writes the rule's row.
+                BusinessRuleData data = businessRule.WIPRuleData ?? businessRule.ReleaseRuleData;
+                if ((data?.Outcomes?.Count ?? 0) > 0)
+                {
+                    businessRule.ReleaseRuleData = data;
+                    businessRule.Version = businessRule.Identity.Version = Math.Floor(businessRule.Identity.Version) + 1;
+                    new DalsaTix.Core.Upgrade.LogicRuleConvertor(businessRule, resource).ConvertLogicRule();
+                    return businessRule;
+                }
+
                 return new ServerWriter().UpdateBusinessRule(revert, businessRule);
             }
             catch (System.Exception ex)

@@ -93,6 +93,21 @@ namespace DalsaTix.Core.Services
                 () =>
                 {
                     JobWriter writer = new JobWriter();
+                    ProcessSummary summary = new ProcessSummary()
+                                {
+                                    ProcessType = ProcessType.Static,
+                                    ArchiveFinishedJob = 0,
+                                    ExpectedDuration = new Duration(0)
+                                };
+                    ProcessData data = new ProcessData()
+                                {
+                                    ArchiveFinishedJobs = archiveFinishedJob,
+                                    ExpectedDuration = new Duration(0)
+                                };
+
+                    // The map's details (its identity, type and RAG thresholds), as JobService and SimulationHelper read them
+                    // before a job is made; an unknown map is refused (ProcessNotFound).
+                    new ProcessReader().GetProcessDetails(processIdentity, summary, data, new MilestoneSummary());
                     job = writer.CreateJob(
                             new CreateJobInput(
                                 processIdentity,
@@ -104,17 +119,8 @@ namespace DalsaTix.Core.Services
                                     MilestoneSummary = new MilestoneSummary(),
                                     SimulationId = simulationId
                                 },
-                              new ProcessSummary()
-                                {
-                                    ProcessType = ProcessType.Static,
-                                    ArchiveFinishedJob = 0,
-                                    ExpectedDuration = new Duration(0)
-                                },
-                              new ProcessData()
-                                {
-                                    ArchiveFinishedJobs = archiveFinishedJob,
-                                    ExpectedDuration = new Duration(0)
-                                });
+                              summary,
+                              data);
                 },
              RetryType.Database,
              ApplicationSettings.DatabaseRetryCount);

@@ -87,6 +87,7 @@ namespace Tests.AgilitySdkServices
             object big = null, small = null;
             Sdk.BusinessRuleOutputCollection none = null;
             string updated = null;
+            object changed = null;
             bool exists = true;
             this.Run(session =>
             {
@@ -104,7 +105,14 @@ namespace Tests.AgilitySdkServices
                 read.Description = "Discount of big orders";
                 Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => sdk.UpdateBusinessRule(this.users.LogOn("ann"), false, read)).Message);
                 sdk.UpdateBusinessRule(session, false, read);
-                updated = sdk.GetBusinessRule(session, identity).Description;
+                var again = sdk.GetBusinessRule(session, identity);
+                updated = again.Description + ": " + string.Join(" ", again.ReleaseRuleData.Inputs.Concat(again.ReleaseRuleData.Outputs).Select(p => p.Name));
+
+                // Its outcome given again as the client's WIP data, a big AMOUNT now giving DISCOUNT 25.
+                again.WorkInProgressRuleData = this.Discount().ReleaseRuleData;
+                again.WorkInProgressRuleData.Outcomes[0].EmbeddedCalculations[0] = Calculation("DISCOUNT", 25);
+                sdk.UpdateBusinessRule(session, false, again);
+                changed = evaluate(session, 1500);
                 Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => sdk.DeleteBusinessRule(this.users.LogOn("ann"), identity)).Message);
                 sdk.DeleteBusinessRule(session, identity);
                 exists = sdk.DoesBusinessRuleExist(session, identity);
@@ -112,7 +120,8 @@ namespace Tests.AgilitySdkServices
 
             Assert.Equal("Discount", read.Identity.Name);
             Assert.Equal("AMOUNT", Assert.Single(read.ReleaseRuleData.Inputs).Name);
-            Assert.Equal("Discount of big orders", updated);
+            Assert.Equal("Discount of big orders: AMOUNT DISCOUNT", updated);
+            Assert.Equal("25", changed?.ToString());
             Assert.Equal("10", big?.ToString());
             Assert.Equal("0", small?.ToString());
             // No outcome set DISCOUNT: it is returned with no value.

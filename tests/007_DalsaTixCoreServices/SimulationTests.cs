@@ -156,6 +156,23 @@ namespace Tests.CoreServices
             Assert.Equal(inSimulation + ", " + ordinary, Assert.Single(simulated).JobId + ", " + Assert.Single(own).JobId);
         }
 
+        /// <summary>
+        /// A simulation's initial workload at "Review" (node 2) of a map that does not exist, made as 025 SimulationHelper makes
+        /// it: refused as the map's details are read, and no job is made.
+        /// </summary>
+        [Fact]
+        public void AnInitialWorkloadOfAnUnknownMapIsRefused()
+        {
+            Exception unknown = null;
+            this.Run(() =>
+            {
+                string job = null;
+                unknown = Assert.ThrowsAny<Exception>(() => new SimulationService().SimCreateInitialNodeWorkload(Session, Guid.NewGuid().ToString("N").ToUpperInvariant(), 1, 2, Guid.NewGuid().ToString("N").ToUpperInvariant(), new SimDelegationCollection(), DateTime.Now, ref job));
+            });
+
+            Assert.Equal("ProcessNotFound 0", unknown.Message + " " + this.flow.Database["JOB"].Count);
+        }
+
         /// <summary>Runs the action on "Flow"'s store with the simulation's tables, and the core's simulation service at hand.</summary>
         private void Run(Action action)
         {
