@@ -109,7 +109,7 @@ namespace Tests.CoreServices
             }, listed);
         }
 
-        private static ProcessIdentity Process() => new ProcessIdentity { Id = "5A5B5C5D5E5F60616263646566676880", Version = 1 };
+        private ProcessIdentity Process() => new ProcessIdentity { Id = this.flow.processId, Version = 1 };
 
         /// <summary>The JOB, LIVE_ACTIVITY and JOB_HISTORY rows, each column's value (a time to its tick).</summary>
         private string Rows() => string.Join("\n", new[] { "JOB", "LIVE_ACTIVITY", "JOB_HISTORY" }.SelectMany(t => this.flow.Database[t])
