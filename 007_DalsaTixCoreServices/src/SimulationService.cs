@@ -117,7 +117,8 @@ namespace DalsaTix.Core.Services
                                 {
                                     CaseJobIdentity = new CaseIdentity { CaseId = null, CaseReference = null },
                                     MilestoneSummary = new MilestoneSummary(),
-                                    SimulationId = simulationId
+                                    SimulationId = simulationId,
+                                    EvaluationType = JobEvaluationType.NoEvaluation // restarted at the node below, not evaluated from the start
                                 },
                               summary,
                               data);

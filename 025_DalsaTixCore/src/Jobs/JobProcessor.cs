@@ -515,6 +515,10 @@ namespace DalsaTix.Core.Jobs
                     continue;
                 }
 
+                // A node no evaluation has read (a restart's, a re-skin's) reads its activity's data as the evaluation does.
+                if (node.RuntimeData == null)
+                    node.RuntimeData = new Nodes.NodeReader().GetNodeDataForEvaluation(job, node, newJobVariables, false, job.SkinId);
+
                 LiveActivity liveActivity = new LiveActivity(activityNode, job.VariableOwnerId, job);
                 liveActivity.TestDebugMode = job.TestDebugMode;
                 liveActivity.Identity.SimulationId = job.SimInfo?.SimulationId ?? string.Empty;
