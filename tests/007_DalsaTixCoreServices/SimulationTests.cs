@@ -173,6 +173,26 @@ namespace Tests.CoreServices
             Assert.Equal("ProcessNotFound 0", unknown.Message + " " + this.flow.Database["JOB"].Count);
         }
 
+        /// <summary>
+        /// An initial workload of two pending items at "Review" (node 2), made as 025 SimulationHelper makes it: two jobs of the
+        /// simulation's map, each restarted at that node.
+        /// </summary>
+        [Fact]
+        public void AnInitialWorkloadOfTwoItemsAtANodeMakesTwoJobsOfTheMap()
+        {
+            string simulationId = Guid.NewGuid().ToString("N").ToUpperInvariant();
+            this.Run(() =>
+            {
+                for (int item = 0; item < 2; item++)
+                {
+                    string job = null;
+                    new SimulationService().SimCreateInitialNodeWorkload(Session, this.flow.processId, 1, 2, simulationId, new SimDelegationCollection(), DateTime.Now, ref job);
+                }
+            });
+
+            Assert.Equal(new[] { this.flow.processId, this.flow.processId }, this.flow.Database["JOB"].Select(r => BinaryConverter.ConvertByteToString((byte[])r["PROCESS_ID"])));
+        }
+
         /// <summary>Runs the action on "Flow"'s store with the simulation's tables, and the core's simulation service at hand.</summary>
         private void Run(Action action)
         {
