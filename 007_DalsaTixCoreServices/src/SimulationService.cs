@@ -160,6 +160,9 @@ namespace DalsaTix.Core.Services
                 jobActivityIdentity.SimulationTime = simulationTime;
                 jobActivityIdentity.SimulationUseBusCal = job.SimInfo.SimulationUseBusCal;
                 jobActivityIdentity.Cost = (double)job.ActualCost;
+                // The node's activity is live and not done: the evaluation settles the job's status without moving it past the node,
+                // where its item waits for a resource to pick it up (025 SimulationHelper.ProcessInitNodeWorkloads).
+                jobActivityIdentity.ActivityStatus = LiveActivityStatus.ActiveActivityPendingCompletion;
 
                 JobIdentity jobIdentity = new JobIdentity();
                 jobIdentity.Id = jobId;

@@ -521,6 +521,9 @@ namespace DalsaTix.Repository.SqlCommon
                         // Initial workloads are appended to the existing collection without any
                         // duplicate check.
                         simulation.InitWorkloads.Add(snw);
+
+                        // The run reads a map's initial workloads from its work profile, as GetMapWorkloadData fills its workloads.
+                        simulation.Processes.Find(p => p.Identity.Id == snw.Node.ProcessId && p.Identity.Version == snw.Node.Version)?.SimProcessMapWorkProfile.SimInitNodeWorkloadCollection.Add(snw);
                     }
                 }
             }

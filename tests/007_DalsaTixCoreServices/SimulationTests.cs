@@ -174,23 +174,31 @@ namespace Tests.CoreServices
         }
 
         /// <summary>
-        /// An initial workload of two pending items at "Review" (node 2), made as 025 SimulationHelper makes it: two jobs of the
-        /// simulation's map, each restarted at that node.
+        /// A simulation whose only work is an initial workload of two items pending at "Review" (node 2), saved, run and read
+        /// through 002 as its clients call it: its two jobs wait at that node for Ann, who takes and completes each, and the
+        /// results count them.
         /// </summary>
         [Fact]
-        public void AnInitialWorkloadOfTwoItemsAtANodeMakesTwoJobsOfTheMap()
+        public void AnInitialWorkloadOfTwoItemsAtANodeRunsToItsResults()
         {
-            string simulationId = Guid.NewGuid().ToString("N").ToUpperInvariant();
+            var simulation = new Agility.Sdk.Model.Simulation.Simulation { Timeframe = { DurationInMins = 120 } };
+            simulation.SimulationSummary.Identity = new Agility.Sdk.Model.Simulation.SimulationIdentity { Id = Guid.NewGuid().ToString("N").ToUpperInvariant(), Name = "Two at Review" };
+            simulation.SimulationSummary.Category.Id = Category;
+            simulation.SimulationSummary.LastModifiedBy.Id = User;
+            simulation.Processes.Add(new Agility.Sdk.Model.Simulation.SimulationProcess { Identity = new Agility.Sdk.Model.Processes.ProcessIdentity { Id = this.flow.processId, Version = 1, Name = "Flow" } });
+            simulation.InitWorkloads.Add(new Agility.Sdk.Model.Simulation.SimulationInitWorkload { Node = { ProcessId = this.flow.processId, Version = 1, NodeId = 2 }, NoPending = 2 });
+            simulation.Resources.Add(new Agility.Sdk.Model.Simulation.SimulationResource { Identity = new Agility.Sdk.Model.Resources.ResourceIdentity { Id = User }, Productivity = 100 });
+            Agility.Sdk.Model.Simulation.Results.SimulationResults results = null;
             this.Run(() =>
             {
-                for (int item = 0; item < 2; item++)
-                {
-                    string job = null;
-                    new SimulationService().SimCreateInitialNodeWorkload(Session, this.flow.processId, 1, 2, simulationId, new SimDelegationCollection(), DateTime.Now, ref job);
-                }
+                var service = new Agility.Sdk.Services.SimulationService();
+                service.SaveSimulation(Session, simulation);
+                service.RunSimulation(Session, simulation.SimulationSummary.Identity, false);
+                results = service.GetSimulationResults(Session, simulation.SimulationSummary.Identity);
             });
 
-            Assert.Equal(new[] { this.flow.processId, this.flow.processId }, this.flow.Database["JOB"].Select(r => BinaryConverter.ConvertByteToString((byte[])r["PROCESS_ID"])));
+            Assert.Equal("2 2, Review 2, Ann 2, 1 1, 0 2 -1 2 -1", results.Summary.NumberOfJobsCreated + " " + results.Summary.NumberOfJobsCompleted + ", " + string.Join(" ", results.ActivityResults.Select(a => a.Identity.ActivityName + " " + a.NumberOfTimesPerformed)) + ", " + string.Join(" ", results.ResourceResults.Select(r => r.Identity.Name + " " + r.TotalActivitiesPerformed))
+                + ", " + string.Join(" ", this.flow.Database["JOB"].Select(r => Convert.ToInt16(r["JOB_STATUS"]))) + ", " + this.flow.Database["LIVE_ACTIVITY"].Count + " " + string.Join(" ", this.flow.Database["JOB_HISTORY"].Select(r => Convert.ToInt16(r["NODE_ID"]))));
         }
 
         /// <summary>Runs the action on "Flow"'s store with the simulation's tables, and the core's simulation service at hand.</summary>
@@ -198,17 +206,7 @@ namespace Tests.CoreServices
         {
             using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
                 .Host<IJobService>("JobService").On("EvaluateAndProcessJob", a => { new JobService().EvaluateAndProcessJob((string)a[0], (DalsaTix.Core.Model.JobEvaluation.JobEvaluationInput)a[1]); return null; })
-                .Host<ISimulationService>("SimulationService")
-                .On("SimCreateNewJob", a => new SimulationService().SimCreateNewJob((string)a[0], (string)a[1], (double)a[2], (string)a[3], (string)a[4], (bool)a[5], (SimDelegationCollection)a[6], (DateTime)a[7], (long)a[8], (string)a[9]))
-                .On("SimTakePendingActivity", a => new SimulationService().SimTakePendingActivity((string)a[0], (string)a[1], (short)a[2], (short)a[3], (string)a[4], (string)a[5], (DateTime)a[6]))
-                .On("SimActivityComplete", a => { new SimulationService().SimActivityComplete((string)a[0], (string)a[1], (short)a[2], (short)a[3], (string)a[4], (string)a[5], (bool)a[6], (SimDelegationCollection)a[7], (DateTime)a[8], (long)a[9]); return null; })
-                .On("SimGetRuntimeWorkqueue", a =>
-                {
-                    var activities = (JobActivitySummaryCollection)a[6];
-                    new SimulationService().SimGetRuntimeWorkqueue((string)a[0], (string)a[1], (long)a[2], (string)a[3], (DateTime)a[4], (short)a[5], ref activities);
-                    a[6] = activities;
-                    return null;
-                }))
+                .Host<ISimulationService>("SimulationService", new SimulationService()).Host<IProcessService>("ProcessService", new ProcessService()))
             using (var recording = new RecordingDatabase())
             {
                 this.flow.Database.Joined["PROCESS_TYPE"] = (short)DalsaTix.Core.Model.Enumerations.ProcessType.BusinessProcess;
@@ -245,6 +243,7 @@ namespace Tests.CoreServices
 
             DataTable rows = this.sims.TableOf(command) != null ? this.sims.Read(command) : this.flow.Database.TableOf(command) != null ? this.flow.Database.Read(command)
                 : command.CommandText.Contains("MAX_ACTIVITY_ROWS_TO_RETRIEVE FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], (short)0, (short)0, (short)24, (short)48, (short)100)
+                : command.CommandText.StartsWith("SELECT PROCESS_ID, VERSION FROM BUSINESS_PROCESS WHERE PROCESS_NAME") ? ((string)command.Parameters["@ProcessName"].Value == "Flow" ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(this.flow.processId), 1.0) : new DataTable())
                 : command.CommandText.StartsWith("SELECT DELAY_TIME_IN_SECONDS") ? RecordingDatabase.Row(0, Convert.ToInt16(command.Parameters["@NodeId"].Value) == 3 ? 1200 : 1800) : this.flow.Answer(command);
             if (command.CommandText.StartsWith("Select ACTIVITY_NAME,ACTIVITY_TYPE"))
             {
