@@ -491,6 +491,25 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "image/png", "image/jpeg" }, new[] { "png", "jpeg" }.Select(f => service.GetMaskedPageImage(session, null, document.Id, document.Pages[0].Id, 0, 0, f).MimeType));
         }
 
+        /// <summary>A masked page exported as PNG carries its mask (the pixel inside it black) with masks asked for, and only then.</summary>
+        [Fact]
+        public void AMaskedPageIsExportedWithItsMaskOnlyWhenMasksAreAsked()
+        {
+            string id = CaptureDocuments().Documents[0].Id;
+            Allow(AclType.PdfRedaction);
+            var service = new CaptureDocumentService();
+            service.SaveAnnotationEntitiesAndRedactImages(session, id, Layers(Mask()));
+
+            Assert.Equal(new[] { true, true, false }, new[] { IncludeAnnotationOption.AnnotationsAndMasks, IncludeAnnotationOption.FlattenImage, IncludeAnnotationOption.None }.Select(o =>
+            {
+                var options = new FileRetrievingOptions { FileType = "png", ExportFormats = DocumentExportFormats.PageImages, IncludeAnnotations = o };
+                using (var page = new System.Drawing.Bitmap(service.GetDocumentFilesForExport(session, null, id, 0, options).First().Stream))
+                {
+                    return page.GetPixel(2, 2).GetBrightness() < 0.5f;
+                }
+            }));
+        }
+
         /// <summary>
         /// The loaded batch's first Invoice copied through 007's CopyDocument with its fields and without them: the unload stores
         /// the two copies, typed (a copy takes no pages), and no other document.

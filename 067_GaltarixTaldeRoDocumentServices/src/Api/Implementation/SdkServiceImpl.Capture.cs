@@ -1082,7 +1082,43 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
 
         public IList<DocumentFileData> GetDocumentFilesForExport(IStreamProvider streamProvider, string docId, string renditionName, FileRetrievingOptions options)
         {
-            return Atomic.GetDocumentFilesForExport(Info, streamProvider, docId, renditionName, options).ToList();
+            if ((options.IncludeAnnotations != IncludeAnnotationOption.AnnotationsAndMasks && options.IncludeAnnotations != IncludeAnnotationOption.FlattenImage) || !options.ExportFormats.HasFlag(DocumentExportFormats.PageImages))
+            {
+                return Atomic.GetDocumentFilesForExport(Info, streamProvider, docId, renditionName, options).ToList();
+            }
+
+            // The page images carry their masks, rendered as GetDocumentPagesAsImage renders them; the other files are exported as they are.
+            options.ExportFormats &= ~DocumentExportFormats.PageImages;
+            List<DocumentFileData> files = Atomic.GetDocumentFilesForExport(Info, streamProvider, docId, renditionName, options).ToList();
+            options.ExportFormats |= DocumentExportFormats.PageImages;
+            string name = null;
+            IList<string> pageTypes = DataAccessor.DefineDocumentOperation<IList<string>>(DSErrorCode.GetPageProperties, "GetDocumentFilesForExport for doc id ='{0}'.", docId)
+                .AsReadOnly()
+                .ProcessDocument(docId, doc => { name = doc.DisplayName; return (IList<string>)doc.Pages.Select(p => p.SourceFile != null ? p.SourceFile.MimeType : null).ToList(); })
+                .Run();
+            List<int> numbers = Enumerable.Range(1, pageTypes.Count).Skip(options.SkipFirstPage ? 1 : 0).ToList();
+            bool combine = options.CombinePages && pageTypes.Count > 1;
+            foreach (List<int> part in combine ? new[] { numbers } : numbers.Select(n => new List<int> { n }))
+            {
+                Stream stream = streamProvider != null ? streamProvider.GetNextStream(false) : new MemoryStream();
+                using (Stream image = GetDocumentPagesAsImage(docId, renditionName, part, options.IncludeAnnotations, options.FileType, DalsaTix.Core.Model.Capture.AutorotationType.None))
+                {
+                    image.CopyTo(stream);
+                }
+
+                if (streamProvider != null)
+                {
+                    streamProvider.CompleteStream(stream);
+                }
+                else
+                {
+                    stream.Position = 0;
+                }
+
+                files.Add(new DocumentFileData { DisplayName = combine ? name : name + "_" + part[0], Stream = stream, MimeType = options.FileType != null ? options.FileType.ToMimeType() : pageTypes[part[0] - 1] });
+            }
+
+            return files;
         }
 
         public void DeleteChunks(string chunkGroupId)
