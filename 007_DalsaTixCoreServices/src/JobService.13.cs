@@ -622,10 +622,10 @@ namespace DalsaTix.Core.Services
             JobEvaluationResults jobEvaluationResults = new JobEvaluationResults();
             jobEvaluationResults.LiveActivitiesToBecomePending = jobRestartProcessInfo.Activities;
 
-            // Only a case restart re-evaluates the job. A plain restart progresses only the
-            // activities the restart made pending. If evaluation raises a user error, it is
-            // handled and progression still runs with the restart's pending activities.
-            if (restartType == RestartType.RestartCase)
+            // A restart that made no activity at its node (RestartAfter, a case restart, a restart from the start node)
+            // re-evaluates the job. A restart at a node progresses only the activities it made pending. If evaluation
+            // raises a user error, it is handled and progression still runs with the restart's pending activities.
+            if (jobRestartProcessInfo.Activities == null)
             {
                 try
                 {

@@ -169,6 +169,41 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "2 " + User }, this.flow.Database["JOB_HISTORY"].Where(h => Convert.ToInt16(h["PERFORMED"]) == (short)JobHistoryStatus.RestartAt).Select(h => h["NODE_ID"] + " " + BinaryConverter.ConvertByteToString((byte[])h["RESOURCE_ID"])));
         }
 
+        [Fact]
+        public void AJobRestartedWithEachRestartTypeOrStartedAtANodeGoesOnToItsEnd()
+        {
+            this.flow.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.OrdinaryActivity }, { 4, NodeType.EndPoint } };
+            this.flow.links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3), Tuple.Create((short)3, (short)4) };
+            Action toTheEnd = () => { for (int i = 0; i < 3 && this.flow.Database["LIVE_ACTIVITY"].Count > 0; i++) this.flow.CompleteActivity(); };
+            var ended = new List<string>();
+            this.Run(sdk =>
+            {
+                // Each job restarted once Review is done and Approve live: at Review through 002, from the beginning (node -1) through 007.
+                foreach (RestartType type in Enum.GetValues(typeof(RestartType)))
+                {
+                    var job = this.CreateJobs(1).Last();
+                    this.flow.CompleteActivity();
+                    if (type == RestartType.RestartFromBeginning)
+                    {
+                        new JobService().RestartJob(Session, new DalsaTix.Core.Model.Activities.JobActivityIdentity { JobId = job.Id, NodeId = -1 }, new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection(), (short)type);
+                    }
+                    else
+                    {
+                        sdk.RestartJob(Session, new Sdk.Activities.JobActivityIdentity { JobId = job.Id, NodeId = 2 }, null, (short)type, null);
+                    }
+
+                    toTheEnd();
+                }
+
+                sdk.CreateJobAndStartAt(Session, new Sdk.Processes.ProcessIdentity { Id = this.flow.processId, Version = 1 }, null, new Sdk.Activities.ProcessActivityIdentity { NodeId = 2, ActivityName = "Review" });
+                toTheEnd();
+                ended.Add(Assert.ThrowsAny<Exception>(() => sdk.RestartJob(Session, new Sdk.Activities.JobActivityIdentity { JobId = this.CreateJobs(0)[0].Id, NodeId = 2 }, null, 0, null)).Message);
+            });
+
+            Assert.Equal(Enum.GetValues(typeof(RestartType)).Length + 1, this.flow.Database["JOB"].Count(r => Convert.ToInt16(r["JOB_STATUS"]) == (short)JobStatus.Completed));
+            Assert.Contains(DalsaTix.Common.ErrorHandling.ErrorCode.RestartJobCompletedJob.ToString(), ended.Single());
+        }
+
         /// <summary>
         /// Runs the action as <see cref="JobLifecycleTests.Run"/> does, every operation of 007's JobService answered by the
         /// service, JOB_NOTE rows kept.

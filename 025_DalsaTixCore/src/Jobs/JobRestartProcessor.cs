@@ -64,10 +64,11 @@ namespace DalsaTix.Core.Jobs
             // RestartAt needs the resulting collection.
             EmbeddedProcessCollection epList = PrepareForRestart(job, confirmedRestartJobInfo, jobRestartInput);
                
-            // Only a task-only restart creates activities here. For other restart types,
-            // Activities is left unset on the returned info.
-            if (jobRestartInput.RestartType == RestartType.TaskOnly)
+            // A restart at a node (every type but RestartAfter, a case restart and a restart from the start node -1) makes
+            // the node's activity and leaves the job Active; for the others Activities is left unset and the job is evaluated.
+            if (jobRestartInput.NodeId != -1 && jobRestartInput.RestartType != RestartType.RestartAfter && jobRestartInput.RestartType != RestartType.RestartCase)
             {
+                jobWriter.ChangeStatusTo(job.JobIdentity, (short)JobStatus.Active);
                 ProcessSummary processSummary = new ProcessSummary(confirmedRestartJobInfo.ProcessIdentity);
                 SkinIdentity skinIdentity = null;
                 if (!string.IsNullOrEmpty(job.SkinId))

@@ -59,11 +59,10 @@ namespace DalsaTix.Core.Jobs
                     jobRepository.ChangeStatusTo(job.JobIdentity, (short)JobStatus.Created);
                 }
 
-                // This step expects the job to be in Created already, so it must follow the status
-                // reset above; a restart from the beginning then moves it on to Restarted.
+                // A restart from the beginning leaves the job Restarted, any other Created (both await the evaluation).
                 if (jobRestartInput.RestartType == RestartType.RestartFromBeginning)
                 {
-                    jobRepository.ChangeStatusFromTo(job.JobIdentity.Id, JobStatus.Created, JobStatus.Restarted);
+                    jobRepository.ChangeStatusTo(job.JobIdentity, (short)JobStatus.Restarted);
                 }
                 else
                 {
