@@ -323,6 +323,22 @@ namespace Tests.CoreServices
             Assert.Equal(folder.Id, Load().Folder.Id);
         }
 
+        /// <summary>
+        /// While another holder has the folder, the administrator's read of it through 007's GetFolder and his LoadBatch of its job
+        /// (refused) leave the holder's commit working and the folder unlocked after it.
+        /// </summary>
+        [Fact]
+        public void AnotherUsersReadOfAHeldFolderLeavesTheHoldersCommitWorking()
+        {
+            var held = documents.GetFolderById(folder.Id, FolderLockType.Exclusive, "another holder");
+
+            Assert.Equal(folder.Id, new CaptureDocumentService().GetFolder(session, null, new CaptureObject { FolderId = CaptureDocuments().Id }).Id);
+            Assert.ThrowsAny<Exception>(() => Load());
+            held.Commit();
+
+            Assert.False(documents.GetFolderById(folder.Id).Locked);
+        }
+
         /// <summary>A document's text extensions saved through the SDK are read back by their names, one after the other is deleted.</summary>
         [Fact]
         public void TextExtensionsAreSavedReadBackAndOneDeletedThroughTheSdk()

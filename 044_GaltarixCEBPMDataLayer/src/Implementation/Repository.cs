@@ -880,6 +880,12 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             if (InMemory)
             {
                 entity = FindInMemory<FolderEntity>(id);
+                if (lockType == FolderLockType.None)
+                {
+                    // Not reopened (that gives the shared folder, which another may hold locked, a read-only context), as GetFolderInformation.
+                    return entity;
+                }
+
                 LockInMemory(entity, lockType != FolderLockType.None, lockId, () => entity.Lock(lockType, lockId));
                 SetContext(entity, CreateContext(null, lockId, lockType));
             }
