@@ -99,8 +99,23 @@ namespace DalsaTix.Core.Services
 
         private ExportedProcessCollection GetProcessInformationFromPackage(Stream packageData)
         {
-            return ToExportedProcesses(new ServerReader().GetProcessMapsFromPackage(packageData));
+            ExportedProcessCollection processes = ToExportedProcesses(new ServerReader().GetProcessMapsFromPackage(packageData));
+            // A file whose map another file of the package carries (a sub-process exported beside the map naming it) is a
+            // reference map, which the import takes after the parent maps, so only when no parent's file has brought it.
+            foreach (ExportedProcess process in processes)
+            {
+                string mapId = MapValues(process, "processmaps/@parentprocessmapid").FirstOrDefault();
+                if (processes.Any(other => other != process && MapValues(other, "processmaps/processmap/procdata/mapid").Contains(mapId)))
+                {
+                    process.ProcessType = DalsaTix.Core.Model.Enumerations.ProcessType.Reference;
+                }
+            }
+
+            return processes;
         }
+
+        private static IEnumerable<string> MapValues(ExportedProcess process, string xpath) =>
+            new System.Xml.XPath.XPathDocument(new StringReader(process.Xml)).CreateNavigator().Select(xpath).Cast<System.Xml.XPath.XPathNavigator>().Select(n => n.Value);
 
         private ExportedProcessCollection GetSkinInformationFromPackage(Stream packageData)
         {

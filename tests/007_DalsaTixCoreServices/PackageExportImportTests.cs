@@ -119,6 +119,35 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "Flow", "Branch" }, this.store["BUSINESS_PROCESS"].Select(r => (string)r["PROCESS_NAME"]));
         }
 
+        /// <summary>
+        /// A package of "Parent", whose sub-job node names "Flow", exported through the designer's server service with and
+        /// without "Flow" (listed first), imports each map once.
+        /// </summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void APackageOfAMapWithASubProcessImportsEachMapOnce(bool withSubProcess)
+        {
+            byte[] package = null;
+            JobLifecycleTests.Store target = this.store;
+            this.store = EmptyStore();
+            this.Run(() =>
+            {
+                ReleaseFlow(Session);
+                Process parent = Map(Branch, "Parent", NodeType.StartPoint, NodeType.CreateSubJobActivity, NodeType.EndPoint);
+                ((DalsaTix.Core.Model.Activities.CreateSubJobActivity)parent.Nodes[1]).CreateSubJobProcess = new ProcessIdentity { Id = Flow, Version = 1, Name = "Flow" };
+                Release(Session, parent, 1, 2, 2, 3);
+                var processes = new ProcessIdentityCollection();
+                processes.AddRange((withSubProcess ? new[] { Flow, Branch } : new[] { Branch }).Select(id => new ProcessIdentity { Id = id, Version = 1 }));
+                package = new ServerService().ExportPackage(Session, new DalsaTix.Core.Model.Package.PackageExportOptions { Processes = processes, ProcessExportOption = new ProcessExportOptions() });
+            });
+            this.store = target;
+
+            this.Run(() => new ServerService().ImportPackage2(Session, package, new DalsaTix.Core.Model.Package.PackageImportOptions()));
+
+            Assert.Equal(new[] { "Flow", "Parent" }, this.store["BUSINESS_PROCESS"].Select(r => (string)r["PROCESS_NAME"]));
+        }
+
         /// <summary>The package, exported once from a store of its own where the designer saved and released both processes.</summary>
         private static byte[] Exported(PackageExportImportTests test)
         {
@@ -200,7 +229,7 @@ namespace Tests.CoreServices
         /// <summary>A store of a new installation: its default category, to which (and to both processes) the designer has access.</summary>
         internal static JobLifecycleTests.Store EmptyStore()
         {
-            var store = new JobLifecycleTests.Store("BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY");
+            var store = new JobLifecycleTests.Store("BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "ACTIVITY_NEW_JOB");
             store["CATEGORY"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { { "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory) }, { "NAME", "Default" } });
             foreach (string id in new[] { Flow, Branch })
             {
