@@ -60,6 +60,7 @@ namespace Tests.CoreServices
         private const string Invoices = "6F1C0000000000000000000000000004";
         private const string ClaimType = "6F1C0000000000000000000000000005";
         private const string Amount = "6F1C0000000000000000000000000006";
+        private const string Section = "6F1C0000000000000000000000000008";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private const string StoredSettings = "<ServerSettingsServerEntity><ServerSettingsServerEntity><UseSecurityKeyForResourcePasswords>true</UseSecurityKeyForResourcePasswords><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>";
 
@@ -81,10 +82,11 @@ namespace Tests.CoreServices
             },
         });
 
-        /// <summary>The folder type Claim as the designer saves it (number field Amount, text field ClaimNo), open to the administrator.</summary>
+        /// <summary>The folder type Claim as the designer saves it (number field Amount, text field ClaimNo, child folder type Section), open to the administrator.</summary>
         private static readonly string ClaimXml = XmlConverter.ConvertToXml(new FolderType
         {
             Identity = new FolderTypeIdentity { Id = ClaimType, Name = "Claim", Version = 1 },
+            ChildFolderTypes = new FolderTypeCollection { new FolderType { Identity = new FolderTypeIdentity { Id = Section, Name = "Section", Version = 1 }, ParentFolderType = new FolderTypeIdentity { Id = ClaimType } } },
             FieldGroups = new FieldGroupCollection
             {
                 new FieldGroup
@@ -99,7 +101,7 @@ namespace Tests.CoreServices
             },
         });
 
-        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("JOB", "BUSINESS_PROCESS", "ACTIVITY", "ACTIVITY_VARIABLE", "VARIABLE", "WORKER_TASK", "CAPTURE_DOCUMENT_TYPE", "ACCESS_CONTROL_ENTRY", "OAUTH_CLIENT", "OAUTH_CLIENT_TOKEN");
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("JOB", "BUSINESS_PROCESS", "ACTIVITY", "ACTIVITY_VARIABLE", "VARIABLE", "WORKER_TASK", "CAPTURE_DOCUMENT_TYPE", "ACCESS_CONTROL_ENTRY", "OAUTH_CLIENT", "OAUTH_CLIENT_TOKEN", "CAPTURE_FOLDER_TYPE_MEMBERS");
         private readonly Dictionary<string, short> sessions = new Dictionary<string, short>();
         private readonly RecordingDatabase database;
         private readonly CoreServiceListener services;
@@ -137,6 +139,7 @@ namespace Tests.CoreServices
             store.Joined["ARCHIVE_TO_PI"] = (short)0; // the job's process, joined
             store.Joined["PROCESS_TYPE"] = (short)ProcessType.BusinessProcess;
             store.Joined["CATEGORY_ID"] = new byte[16];
+            Add("CAPTURE_FOLDER_TYPE_MEMBERS", "ROOT_FOLDER_TYPE_ID", BinaryConverter.ConvertStringToByte(ClaimType), "ROOT_FOLDER_TYPE_VERSION", 1.0m, "CHILD_FOLDER_TYPE_ID", BinaryConverter.ConvertStringToByte(Section));
             Add("CAPTURE_DOCUMENT_TYPE", "ID", BinaryConverter.ConvertStringToByte(InvoiceType), "VERSION", 1.0m, "NAME", "Invoice", "DOCUMENT_GROUP_ID", BinaryConverter.ConvertStringToByte(Invoices), "DATA_XML", InvoiceXml, "STATUS", (short)CaptureItemStatus.Released);
             foreach (AclType acl in new[] { AclType.All, AclType.OverrideProblems, AclType.SplitDocument, AclType.MergeDocuments, AclType.RotatePages, AclType.RejectPages, AclType.ChangeDocumentClass })
             {
@@ -360,9 +363,7 @@ namespace Tests.CoreServices
         {
             CaptureDocuments();
             IRootFolder root = documents.CreateRootFolder();
-            var claim = (FolderType)XmlConverter.ConvertFromXml(ClaimXml, typeof(FolderType));
-            claim.ChildFolderTypes.Add(new FolderType { Identity = new FolderTypeIdentity { Id = "6F1C0000000000000000000000000008", Name = "Section", Version = 1 } });
-            root.SetFolderTypeFromXml(XmlConverter.ConvertToXml(claim));
+            root.SetFolderTypeFromXml(ClaimXml);
             IFolder[] subfolders = { root.CreateSubfolder(), root.CreateSubfolder(), root.CreateSubfolder() };
             subfolders[0].CreateDocument().AddPage(documents.BinaryStorage.Store(TestRepository.Image(), "image/png"));
             subfolders[1].CreateDocument().AddPage(documents.BinaryStorage.Store(TestRepository.Image(), "image/png"));
@@ -376,20 +377,44 @@ namespace Tests.CoreServices
         }
 
         /// <summary>
-        /// The new capture folder, a Claim of two Invoices, validated through the SDK as a hierarchy: it answers as the folder and
-        /// its documents validated one by one do, and leaves the folder unlocked; while another holder has the folder it is refused.
+        /// A new folder of two Invoices and its root, a Claim, validated through the SDK as hierarchies, on premise and under a
+        /// tenant id (out-of-process local storage): each answers as its folders and documents validated one by one do and
+        /// leaves nothing locked; while another holder has the root it is refused.
         /// </summary>
-        [Fact]
-        public void ANewFoldersHierarchyIsValidatedThroughTheSdk()
+        [Theory]
+        [InlineData(null)]
+        [InlineData("tenant")]
+        public void ANewFoldersHierarchyIsValidatedThroughTheSdk(string tenant)
         {
-            var sdk = Sdk();
-            bool each = sdk.ValidateFolder(session, folder.Id) & CaptureDocuments().Documents.All(d => sdk.ValidateDocument(session, d.Id));
-            var held = documents.GetFolderById(folder.Id, FolderLockType.Exclusive, "another holder");
-            Assert.ThrowsAny<Exception>(() => sdk.ValidateHierarchy(session, folder.Id));
-            held.Commit();
+            string config = FileAccessor.GetOutputFolder + "Web.Config";
+            System.IO.Directory.CreateDirectory(FileAccessor.GetOutputFolder);
+            if (tenant != null)
+            {
+                System.IO.File.WriteAllText(config, "<configuration><appSettings><add key=\"TenantId\" value=\"" + tenant + "\" /></appSettings></configuration>");
+                RepositoryCache.ConfigureRepository(tenant + "-", TestRepository.ConfigPath, "Memory");
+            }
 
-            Assert.Equal(each, sdk.ValidateHierarchy(session, folder.Id));
-            Assert.False(documents.GetFolderById(folder.Id).Locked);
+            try
+            {
+                IRepository repository = RepositoryCache.OpenConfiguredRepository(tenant + "-", "tests");
+                IRootFolder root = repository.CreateRootFolder();
+                root.SetFolderTypeFromXml(ClaimXml);
+                IFolder section = root.CreateSubfolder();
+                string[] invoices = Enumerable.Range(0, 2).Select(i => section.CreateDocument()).Select(d => { d.SetDocumentTypeFromXml(InvoiceXml); return d.Id; }).ToArray();
+                root.Commit();
+                var sdk = Sdk();
+                bool each = sdk.ValidateFolder(session, section.Id) & invoices.All(d => sdk.ValidateDocument(session, d));
+                var held = repository.GetFolderById(root.Id, FolderLockType.Exclusive, "another holder");
+                Assert.ThrowsAny<Exception>(() => sdk.ValidateHierarchy(session, section.Id));
+                held.Commit();
+
+                Assert.Equal(new[] { each, each & sdk.ValidateFolder(session, root.Id) }, new[] { section.Id, root.Id }.Select(f => sdk.ValidateHierarchy(session, f)));
+                repository.GetFolderById(root.Id, FolderLockType.Exclusive, "next holder").Commit();
+            }
+            finally
+            {
+                System.IO.File.Delete(config);
+            }
         }
 
         /// <summary>Bookmarks appended through the SDK to a document's generated PDF follow the one it had.</summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using Galtarix.CEBPM.DataLayer.Api;
 using Galtarix.CEBPM.DataLayer.Caching;
+using Galtarix.CEBPM.DataLayer.Extensions;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Common.ValidationTools;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Configuration;
 using Galtarix.CEBPM.ThinClient.DocumentServices.Logging;
@@ -222,7 +223,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
             IDocument document = null;
 
             bool useCache;
-            using (MemoryStream objectStream = GetObjectDataFromStorage(false, id, out useCache))
+            string storedId;
+            using (MemoryStream objectStream = GetObjectDataFromStorage(false, id, out useCache, out storedId))
             {
                 if(useCache)
                 {
@@ -267,7 +269,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
             IFolder folder = null;
 
             bool useCache;
-            using (MemoryStream objectStream = GetObjectDataFromStorage(true, id, out useCache))
+            string storedId;
+            using (MemoryStream objectStream = GetObjectDataFromStorage(true, id, out useCache, out storedId))
             {
                 if (useCache)
                 {
@@ -275,7 +278,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
                 }
                 else if (objectStream != null)
                 {
-                    folder = _repository.Deserialize(objectStream);
+                    // The in-memory store keeps its objects in this process: its own folder is read back under the storage's
+                    // lock, as PopulateStorage took it, where a deserialized copy would neither reach its ancestors nor be committed.
+                    folder = _repository.IsInMemory()
+                        ? _repository.GetFolderById(storedId, FolderLockType.LockTypeWrite, GetLockId(_storageImpl.StorageKey))
+                        : _repository.Deserialize(objectStream);
                 }
             }
 
@@ -301,10 +308,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
         /// <param name="matchedId"></param>
         /// <param name="cacheMustBeUsed"></param>
         /// <returns></returns>
-        private MemoryStream GetObjectDataFromStorage(bool requiredFolder, string matchedId, out bool cacheMustBeUsed)
+        private MemoryStream GetObjectDataFromStorage(bool requiredFolder, string matchedId, out bool cacheMustBeUsed, out string storedId)
         {
             MemoryStream objectStream = null;
             bool useCache = false;
+            string objectId = null;
 
             try
             {
@@ -336,6 +344,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
                                         //(actually firts doc or folder is read only in page server - but code is written in assumption of more than one 
                                         //objects can be stored in storage
                                         objectStream = reader.ReadObjects().First();
+                                        objectId = storageObject.Id;
                                     }
                                 }
                             }
@@ -345,6 +354,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
                 // Assigned only when the read succeeds. On failure the exception is logged and
                 // rethrown, so the caller never sees this value.
                 cacheMustBeUsed = useCache;
+                storedId = objectId;
             }
             catch (Exception e)
             {
