@@ -23,7 +23,7 @@ namespace Tests.CoreServices
     {
         private const string Session = "6D1E2F3A4B5C46E8A9B7C6D5E4F30275";
         private readonly JobLifecycleTests flow = new JobLifecycleTests();
-        private readonly JobLifecycleTests.Store variables = new JobLifecycleTests.Store("VARIABLE", "VARIABLE_MEMBERS", "JOB_NOTE");
+        private readonly JobLifecycleTests.Store variables = new JobLifecycleTests.Store("VARIABLE", "VARIABLE_MEMBERS", "JOB_NOTE", "QUERY", "QUERY_ACCESS");
 
         public void Dispose() => this.flow.Dispose();
 
@@ -69,6 +69,37 @@ namespace Tests.CoreServices
             });
 
             Assert.Equal(new[] { $"{(short)JobStatus.Active} 2", $"{(short)JobStatus.Completed} 1" }, summary.Select(s => s.GroupByHiddenValue + " " + s.AggregateValue));
+        }
+
+        [Fact]
+        public void JobsAreListedByTheirStatusThroughAFilterAMergedFilterAndASavedQuery()
+        {
+            var listed = new List<string>();
+            this.Run(() =>
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    this.flow.CreateJob();
+                }
+
+                this.Job(JobType.NormalJob, JobStatus.Terminated);
+                var service = new JobService();
+                // Four active jobs of "Flow" and a terminated one, listed by each status as a status filter and as a merged filter.
+                foreach (JobStatus status in new[] { JobStatus.Active, JobStatus.Terminated })
+                {
+                    listed.Add((short)status + " " + service.GetJobsWithQueryAndFilter(Session, null, new JobFieldValue(JobStandardField.JobStatusField, (short)status)).JobDetails.Count
+                        + " " + service.GetJobsWithQueryAndMergedFilter(Session, null, new JobFilterOverride { UseJobStatus = true, JobStatus = status }).JobDetails.Count);
+                }
+
+                // A saved query of terminated jobs.
+                var query = new DalsaTix.Core.Model.Queries.Query { QueryType = QueryType.JobList, Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" } };
+                query.Identity.Name = "Terminated";
+                query.Data.JobFilter = new JobFilter { JobStatusFilter = JobCriteriaStatus.JobCriteriaTerminated };
+                new QueryService().AddQuery(Session, query, false);
+                listed.Add("query " + service.GetJobsWithQueryAndFilter(Session, query.Identity, null).JobDetails.Count);
+            });
+
+            Assert.Equal(new[] { $"{(short)JobStatus.Active} 4 4", $"{(short)JobStatus.Terminated} 1 1", "query 1" }, listed);
         }
 
         [Fact]

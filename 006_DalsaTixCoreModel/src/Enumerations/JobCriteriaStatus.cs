@@ -46,7 +46,7 @@ namespace DalsaTix.Core.Model.Enumerations
         JobCriteriaTerminating,
         // Members the repositories (017, 037, 054) name.
         [EnumMember]
-        Aborted = 17,
+        Aborted = JobCriteriaTerminated,
         [EnumMember]
         Blocked = 19,
         [EnumMember]
