@@ -528,6 +528,52 @@ namespace Tests.CoreServices
         }
 
         /// <summary>
+        /// An Invoice's table field Lines (columns Item and Qty), its first row as extraction left it on the first of the page's
+        /// three lines, in a batch loaded through 002's LoadBatch2: the rows interpolated from it, a row added and the first
+        /// deleted; read back, and after the unload through 002.
+        /// </summary>
+        [Fact]
+        public void TableRowsOfABatchLoadedThroughTheSdkAreInterpolatedAddedAndDeleted()
+        {
+            const string Lines = "6F1C0000000000000000000000000009";
+            var invoice = (DocumentType)XmlConverter.ConvertFromXml(InvoiceXml, typeof(DocumentType));
+            invoice.FieldGroups[0].Fields.Add(new TableField { Identity = new FieldIdentity { Id = Lines, Name = "Lines" }, Name = "Lines", FieldColumns = { new CaptureField("6F1C000000000000000000000000000A", "Item", CaptureFieldType.Text), new CaptureField("6F1C000000000000000000000000000B", "Qty", CaptureFieldType.Number) } });
+            string xml = XmlConverter.ConvertToXml(invoice);
+            store["CAPTURE_DOCUMENT_TYPE"].Single()["DATA_XML"] = xml;
+            DocumentTypeCache.Clear(); // Invoice as an earlier test's capture cached it
+            IFolder held = documents.GetFolderById(folder.Id, FolderLockType.Exclusive, "extraction");
+            IDocument extracted = held.Documents[0];
+            extracted.SetDocumentTypeFromXml(xml);
+            extracted.Pages[0].SetTextLines(new ITextLine[] { TestRepository.Line(0, 10, 10, "Bolt", 120, "3"), TestRepository.Line(1, 40, 10, "Nut", 120, "12"), TestRepository.Line(2, 70, 10, "Washer", 120, "40") });
+            ITableRow first = extracted.Fields.First(f => f.Name == "Lines").Table.AddNewRow();
+            for (int i = 0; i < 2; i++)
+            {
+                ITableCell cell = first.Cells.ElementAt(i);
+                cell.Text = i == 0 ? "Bolt" : "3";
+                cell.Left = i == 0 ? 10 : 120;
+                cell.Top = 10;
+                cell.Width = 60;
+                cell.Height = 20;
+                cell.PageIndex = 0;
+            }
+
+            held.Commit();
+            var sdk = new Agility.Sdk.Services.CaptureRuntimeService();
+            services.Host<ICaptureRuntimeService>("CaptureRuntimeService", runtime);
+            CaptureContextData.Current.BatchId = sdk.LoadBatch2(session, (short)Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.Validation, new Agility.Sdk.Model.Activities.JobActivityIdentity { JobId = Job, NodeId = 2 }, new Agility.Sdk.Model.Processes.ProcessIdentity(), null).BatchId;
+            string id = extracted.Id, lines = Identity(Lines);
+
+            runtime.CaptureTableInterpolate2(session, Info(), null, lines, 0, id, Changes(id));
+            runtime.CaptureTableInsertPopulatedRow2(session, Info(), null, id, lines, "{\"Item\":\"Nail\",\"Qty\":\"7\"}", Changes(id));
+            runtime.CaptureTableDeleteRow2(session, Info(), null, lines, id, new object[] { 0 }, Changes(id));
+
+            string[] expected = { "Nut 12", "Washer 40", "Nail 7" };
+            Assert.Equal(expected, runtime.GetDocument(session, id, Info()).Fields.Cast<RuntimeFieldData>().Single(f => f.Name == "Lines").Table.Rows.Select(r => string.Join(" ", r.Cells.Select(c => c.Value))));
+            sdk.UnloadBatch(session, CaptureContextData.Current.BatchId, null, (short)SessionState.Committed);
+            Assert.Equal(expected, documents.GetDocumentById(id).Fields.Single(f => f.Name == "Lines").Table.Rows.Select(r => string.Join(" ", r.Cells.Select(c => c.Text))));
+        }
+
+        /// <summary>
         /// Access tokens of two clients stored through 007's OAuthServerService and validated as 025's session check validates
         /// them: each to its client's resource; an expired and an unknown token refused.
         /// </summary>

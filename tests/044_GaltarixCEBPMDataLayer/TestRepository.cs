@@ -16,10 +16,10 @@ namespace Tests.DataLayer
             "<DocumentType><Identity><Id>6f1c0000-0000-0000-0000-000000000001</Id><Name>Invoice</Name><Version>1</Version></Identity>" +
             "<FieldGroups><FieldGroup><Fields>" +
             "<CaptureField><Name>Total</Name><FieldType>String</FieldType><Verification><IsVerificationDisplayField>true</IsVerificationDisplayField></Verification></CaptureField>" +
-            "<CaptureField><Name>Items</Name><FieldType>Table</FieldType><Columns>" +
-            "<Column><Id>c1</Id><Name>Item</Name><FieldType>String</FieldType></Column>" +
-            "<Column><Id>c2</Id><Name>Price</Name><FieldType>String</FieldType></Column>" +
-            "</Columns></CaptureField>" +
+            "<CaptureField><Name>Items</Name><FieldType>Table</FieldType><FieldColumns>" +
+            "<CaptureField><Identity><Id>c1</Id></Identity><Name>Item</Name><FieldType>String</FieldType></CaptureField>" +
+            "<CaptureField><Identity><Id>c2</Id></Identity><Name>Price</Name><FieldType>String</FieldType></CaptureField>" +
+            "</FieldColumns></CaptureField>" +
             "</Fields></FieldGroup></FieldGroups></DocumentType>";
 
         private static readonly Lazy<string> ConfigFile = new Lazy<string>(() =>

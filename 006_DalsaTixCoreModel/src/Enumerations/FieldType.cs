@@ -12,8 +12,8 @@ namespace DalsaTix.Core.Model.Enumerations
         public const short Number = Numeric;
         public const short Decimal = Numeric;
         public const short Date = 3;
-        public const short Boolean = 4;
-        public const short Table = 5;
+        public const short Table = 4;
+        public const short Boolean = 5;
         public const short Text = 10;
         public const short Double = 16;
         public const short Float = Double;

@@ -487,7 +487,8 @@ namespace DalsaTix.Core.Capture
         ForcedValid = cell.ForcedValid,
         ForcedValidDescription = cell.ForcedValidDescription,
         ErrorDescription = cell.ErrorDescription,
-        Valid = cell.Valid
+        Valid = cell.Valid,
+        RuntimeFieldValidationData = cell.RuntimeFieldValidationData
       };
     }
 

@@ -132,9 +132,9 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
                 if (entity.FieldType == FieldType.Table)
                 {
-                    var columns = field.Element("Columns");
+                    var columns = field.Element("FieldColumns");
                     entity.Table = new Table((columns != null ? columns.Elements() : Enumerable.Empty<XElement>()).Select(column => new TableColumn(
-                        (string)column.Element("Gcid") ?? (string)column.Element("Id"),
+                        (string)column.Elements("Identity").Elements("Id").FirstOrDefault(),
                         (string)column.Element("Name"),
                         ReadFieldType((string)column.Element("FieldType") ?? (string)column.Element("ColumnType")),
                         (string)column.Element("DefaultValue"),
