@@ -1591,6 +1591,8 @@ namespace DalsaTix.Core.Services
                 BusinessRuleData data = businessRule.WIPRuleData ?? businessRule.ReleaseRuleData;
                 if ((data?.Outcomes?.Count ?? 0) > 0)
                 {
+                    // The converter reads the rule's own calculations, which a rule read back (028 BusinessRuleData) has none of.
+                    data.BusinessRuleCalculations = data.BusinessRuleCalculations ?? new BusinessRuleCalculationCollection();
                     businessRule.ReleaseRuleData = data;
                     businessRule.Version = businessRule.Identity.Version = Math.Floor(businessRule.Identity.Version) + 1;
                     new DalsaTix.Core.Upgrade.LogicRuleConvertor(businessRule, resource).ConvertLogicRule();

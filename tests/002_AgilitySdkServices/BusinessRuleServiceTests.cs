@@ -129,6 +129,27 @@ namespace Tests.AgilitySdkServices
             Assert.False(exists);
         }
 
+        /// <summary>A logic rule read back, its outcome changed in its release data (which 002 hands on without the rule's own calculations) and updated, evaluates with the new outcome.</summary>
+        [Fact]
+        public void ALogicRuleReadBackWithAChangedOutcomeIsUpdatedAndEvaluatesWithIt()
+        {
+            var sdk = new Agility.Sdk.Services.BusinessRuleService();
+            var identity = new Sdk.BusinessRuleIdentity { Id = this.rule };
+            object changed = null;
+            this.Run(session =>
+            {
+                sdk.AddBusinessRule(session, this.Discount());
+                var read = sdk.GetBusinessRule(session, identity);
+                // Its rule row keeps its inputs and outputs: the client gives the outcome again, a big AMOUNT now giving DISCOUNT 25.
+                read.ReleaseRuleData.Outcomes = this.Discount().ReleaseRuleData.Outcomes;
+                read.ReleaseRuleData.Outcomes[0].EmbeddedCalculations[0] = Calculation("DISCOUNT", 25);
+                sdk.UpdateBusinessRule(session, false, read);
+                changed = Assert.Single(sdk.EvaluateBusinessRule(session, identity, new Sdk.BusinessRuleInputCollection { new Sdk.BusinessRuleInput { Name = "AMOUNT", Type = (short)SimpleVariableType.Long, Value = 1500 } }, false)).Value;
+            });
+
+            Assert.Equal("25", changed?.ToString());
+        }
+
         /// <summary>The rule: input AMOUNT, output DISCOUNT; AMOUNT &gt; 1000 sets DISCOUNT 10, else 0.</summary>
         private Sdk.BusinessRule Discount()
         {

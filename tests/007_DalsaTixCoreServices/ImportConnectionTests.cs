@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Capture.Import;
@@ -93,19 +94,28 @@ namespace Tests.CoreServices
         [Fact]
         public void AnImportConnectionWithAFileSourceCrossesTheWireFromTheSdksClient()
         {
-            this.Run(() =>
+            this.OverTheWire(client =>
             {
-                var sdk = new Agility.Sdk.Services.ServerService();
-                using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IServerService>("ServerService")
-                    .On("AddImportConnection", a => sdk.AddImportConnection((string)a[0], (Agility.Sdk.Model.Capture.Import.ImportConnection)a[1]))
-                    .On("GetImportConnection", a => sdk.GetImportConnection((string)a[0], (Agility.Sdk.Model.Capture.Import.ImportConnectionIdentity)a[1])))
-                {
-                    var client = new TaldeRo.Sdk.ServerService(new System.ServiceModel.BasicHttpBinding());
-                    var added = client.AddImportConnection(Session, Connection("Mailroom", new Agility.Sdk.Model.Capture.Import.FileSourceSettings { WatchedFolder = "/mailroom", ProcessSubfolders = true, MaximumSubfolderLevelToPoll = 10 }));
-                    var settings = Assert.IsType<Agility.Sdk.Model.Capture.Import.FileSourceSettings>(Assert.Single(client.GetImportConnection(Session, added).ImportSources).Settings);
+                var added = client.AddImportConnection(Session, Connection("Mailroom", new Agility.Sdk.Model.Capture.Import.FileSourceSettings { WatchedFolder = "/mailroom", ProcessSubfolders = true, MaximumSubfolderLevelToPoll = 10 }));
+                var settings = Assert.IsType<Agility.Sdk.Model.Capture.Import.FileSourceSettings>(Assert.Single(client.GetImportConnection(Session, added).ImportSources).Settings);
 
-                    Assert.Equal("/mailroom True 10", settings.WatchedFolder + " " + settings.ProcessSubfolders + " " + settings.MaximumSubfolderLevelToPoll);
-                }
+                Assert.Equal("/mailroom True 10", settings.WatchedFolder + " " + settings.ProcessSubfolders + " " + settings.MaximumSubfolderLevelToPoll);
+            });
+        }
+
+        /// <summary>The SDK's client (084) over WCF adds a connection with a cloud source (Azure, 4 subfolder levels) beside a file source and reads both back with every setting.</summary>
+        [Fact]
+        public void AnImportConnectionWithACloudSourceBesideAFileSourceCrossesTheWire()
+        {
+            this.OverTheWire(client =>
+            {
+                var connection = Connection("Claims", new Agility.Sdk.Model.Capture.Import.FileSourceSettings { WatchedFolder = "/scans" });
+                connection.ImportSources.Add(new Agility.Sdk.Model.Capture.Import.ImportSource { Identity = new Agility.Sdk.Model.Capture.Import.ImportSourceIdentity { Name = "Cloud" }, ImportSourceType = (short)ImportSourceType.CloudFile, Settings = new Agility.Sdk.Model.Capture.Import.CloudFileImportSourceSettings { StorageType = (short)CloudFileStorageType.MicrosoftAzureBlobStorage, CloudFolderUrl = "https://claims.example/inbox", StorageAccount = "claims", WatchedFolder = "inbox", MaximumSubfolderLevelToPoll = 4 } });
+                var sources = client.GetImportConnection(Session, client.AddImportConnection(Session, connection)).ImportSources;
+                var cloud = Assert.IsType<Agility.Sdk.Model.Capture.Import.CloudFileImportSourceSettings>(sources.Single(s => s.Identity.Name == "Cloud").Settings);
+
+                Assert.Equal("/scans", Assert.IsType<Agility.Sdk.Model.Capture.Import.FileSourceSettings>(sources.Single(s => s.Identity.Name == "Folder").Settings).WatchedFolder);
+                Assert.Equal("MicrosoftAzureBlobStorage https://claims.example/inbox claims inbox 4", (CloudFileStorageType)cloud.StorageType + " " + cloud.CloudFolderUrl + " " + cloud.StorageAccount + " " + cloud.WatchedFolder + " " + cloud.MaximumSubfolderLevelToPoll);
             });
         }
 
@@ -115,6 +125,21 @@ namespace Tests.CoreServices
             var connection = new Agility.Sdk.Model.Capture.Import.ImportConnection { Identity = new Agility.Sdk.Model.Capture.Import.ImportConnectionIdentity { Name = name } };
             connection.ImportSources.Add(new Agility.Sdk.Model.Capture.Import.ImportSource { Identity = new Agility.Sdk.Model.Capture.Import.ImportSourceIdentity { Name = "Folder" }, ImportSourceType = (short)ImportSourceType.File, Settings = settings });
             return connection;
+        }
+
+        /// <summary>Runs <paramref name="job"/> with the SDK's client (084) over WCF, the SDK's server service (002) answering it.</summary>
+        private void OverTheWire(Action<TaldeRo.Sdk.ServerService> job)
+        {
+            this.Run(() =>
+            {
+                var sdk = new Agility.Sdk.Services.ServerService();
+                using (new CoreServiceListener("http://localhost:18484/sdk/").Host<Agility.Sdk.Model.Interfaces.Services.IServerService>("ServerService")
+                    .On("AddImportConnection", a => sdk.AddImportConnection((string)a[0], (Agility.Sdk.Model.Capture.Import.ImportConnection)a[1]))
+                    .On("GetImportConnection", a => sdk.GetImportConnection((string)a[0], (Agility.Sdk.Model.Capture.Import.ImportConnectionIdentity)a[1])))
+                {
+                    job(new TaldeRo.Sdk.ServerService(new System.ServiceModel.BasicHttpBinding()));
+                }
+            });
         }
 
         /// <summary>

@@ -32,6 +32,7 @@ namespace Tests.CoreServices
     public sealed class QuickAppTests : IDisposable
     {
         private const string Ann = "1A1B2C3D4E5F60718293A4B5C6D7E888";
+        private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
         private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("QUICK_APP", "ACCESS_CONTROL_ENTRY", "ACCESS_TOKEN", "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "CATEGORY_ACCESS", "UI_LOCALISATION");
 
@@ -58,13 +59,56 @@ namespace Tests.CoreServices
                 this.store["ACCESS_CONTROL_ENTRY"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(Ann), ["ACL_TYPE"] = (short)acl, ["ACCESS_PERMISSION"] = (short)PermissionType.FullControl });
             }
 
+            QuickApp read = null;
+            using (Listen())
+            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable(), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            {
+                QuickAppSummary saved = new QuickAppService().SaveQuickApp(Ann, Claims(Ann), false);
+                read = new QuickAppService().GetQuickApp(Ann, saved.Id, false);
+            }
+
+            Assert.Equal("Claims: StartNode, OrdinaryActivity, EndNode", read.Name + ": " + string.Join(", ", read.AssociatedProcess.Nodes.Cast<Node>().Select(n => n.GetType().Name)));
+        }
+
+        /// <summary>
+        /// The built-in administrator, logged on through 007's UserService, opens, changes and deletes the quick app he saved
+        /// (025's session check giving him full rights); Bob, who holds no rights, is refused it.
+        /// </summary>
+        [Fact]
+        public void TheBuiltInAdministratorOpensChangesAndDeletesAQuickAppAndAUserWithoutRightsIsRefused()
+        {
+            using (var users = new AccessCheckTests("QUICK_APP", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "UI_LOCALISATION"))
+            {
+                users.Run(() =>
+                {
+                    users.AddUsers();
+                    string administrator = users.LogOn("administrator");
+                    using (Listen())
+                    {
+                        var service = new QuickAppService();
+                        QuickApp read = service.GetQuickApp(administrator, service.SaveQuickApp(administrator, Claims(Administrator), false).Id, false);
+                        read.Name = "Motor claims";
+                        QuickAppIdentity saved = service.SaveQuickApp(administrator, read, false).Id;
+                        Assert.Equal("Motor claims", service.GetQuickApp(administrator, saved, false).Name);
+                        Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => service.GetQuickApp(users.LogOn("bob"), saved, false)).Message);
+                        service.DeleteQuickApp(administrator, saved, true, false);
+                    }
+                });
+
+                Assert.Empty(users.store["QUICK_APP"]);
+            }
+        }
+
+        /// <summary>A new quick app (its process Claims: start, Review, end) that <paramref name="owner"/> may design.</summary>
+        private static QuickApp Claims(string owner)
+        {
             var process = new Process();
             process.Data.Identity.Id = BinaryConverter.GenerateGuid();
             process.Data.Identity.Name = "Claims";
             process.Data.Identity.Version = 0.01;
             process.Data.Status = ProcessStatusType.New;
-            process.Data.Author.Id = Ann;
-            process.Data.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = AccessType.Update, PermissionType = PermissionType.FullControl });
+            process.Data.Author.Id = owner;
+            process.Data.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = owner }, AccessType = AccessType.Update, PermissionType = PermissionType.FullControl });
             var nodes = new[] { NodeType.StartPoint, NodeType.OrdinaryActivity, NodeType.EndPoint }.Select(type => NodeFactory.CreateNode(type, process.ProcessSummary, null)).ToArray();
             for (short i = 0; i < nodes.Length; i++)
             {
@@ -82,20 +126,15 @@ namespace Tests.CoreServices
             nodes[1].IsAfterStartNode = true;
             ((ActivityNode)nodes[1]).Resources.AdvanceWorkflowRules = new AdvancedWorkflowRules();
             var quickApp = new QuickApp { Name = "Claims", AppType = QuickAppType.CreateNewJob, AssociatedProcess = process, CategoryIdentity = new CategoryIdentity { Id = DefaultCategory }, PackageId = BinaryConverter.GenerateGuid() };
-            quickApp.DesignSettings.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = AccessType.Normal, PermissionType = PermissionType.FullControl });
+            quickApp.DesignSettings.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = owner }, AccessType = AccessType.Normal, PermissionType = PermissionType.FullControl });
 
-            QuickApp read = null;
-            using (new CoreServiceListener().Host<IProcessService>("ProcessService")
+            return quickApp;
+        }
+
+        /// <summary>The core's process and server services at the listener, as the quick app's writer and reader call them.</summary>
+        private static IDisposable Listen() => new CoreServiceListener().Host<IProcessService>("ProcessService")
                 .On("SaveProcess2", a => new ProcessService().SaveProcess2((string)a[0], (Process)a[1], (SaveProcessOptions)a[2], (bool)a[3]))
                 .On("GetProcess", a => new ProcessService().GetProcess((string)a[0], (ProcessIdentity)a[1], (bool)a[2]))
-                .Host<IServerService>("ServerService").On("GetPageRenditions", a => new DalsaTix.Core.Model.Capture.PageRenditionCollection()))
-            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable(), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
-            {
-                QuickAppSummary saved = new QuickAppService().SaveQuickApp(Ann, quickApp, false);
-                read = new QuickAppService().GetQuickApp(Ann, saved.Id, false);
-            }
-
-            Assert.Equal("Claims: StartNode, OrdinaryActivity, EndNode", read.Name + ": " + string.Join(", ", read.AssociatedProcess.Nodes.Cast<Node>().Select(n => n.GetType().Name)));
-        }
+                .Host<IServerService>("ServerService").On("GetPageRenditions", a => new DalsaTix.Core.Model.Capture.PageRenditionCollection());
     }
 }

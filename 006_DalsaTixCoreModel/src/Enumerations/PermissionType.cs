@@ -113,8 +113,10 @@ namespace DalsaTix.Core.Model.Enumerations
         EXECUTE = 43,
         [EnumMember]
         Edit = 44,
+        // The system resource's rights (SessionValidator.GetArtifactAccess), ahead of any token's as the first commit orders
+        // them (QuickAppService.GetQuickApp refuses what follows Read); asked where any right will do (SessionValidator).
         [EnumMember]
-        Execute = 45,
+        Execute = -1,
         [EnumMember]
         Export = 46,
         [EnumMember]
