@@ -32,7 +32,6 @@ namespace Tests.CoreServices
     public sealed class QuickAppTests : IDisposable
     {
         private const string Ann = "1A1B2C3D4E5F60718293A4B5C6D7E888";
-        private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
         private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("QUICK_APP", "ACCESS_CONTROL_ENTRY", "ACCESS_TOKEN", "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "CATEGORY_ACCESS", "UI_LOCALISATION");
 
@@ -86,7 +85,7 @@ namespace Tests.CoreServices
                     using (Listen())
                     {
                         var service = new QuickAppService();
-                        QuickApp read = service.GetQuickApp(administrator, service.SaveQuickApp(administrator, Claims(Administrator), false).Id, false);
+                        QuickApp read = service.GetQuickApp(administrator, service.SaveQuickApp(administrator, Claims(DalsaTix.Core.Model.Constants.ResourceConstants.SystemResourceId), false).Id, false);
                         read.Name = "Motor claims";
                         QuickAppIdentity saved = service.SaveQuickApp(administrator, read, false).Id;
                         Assert.Equal("Motor claims", service.GetQuickApp(administrator, saved, false).Name);
