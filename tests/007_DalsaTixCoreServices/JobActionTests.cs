@@ -178,18 +178,21 @@ namespace Tests.CoreServices
             var ended = new List<string>();
             this.Run(sdk =>
             {
-                // Each job restarted once Review is done and Approve live: at Review through 002, from the beginning (node -1) through 007.
-                foreach (RestartType type in Enum.GetValues(typeof(RestartType)))
+                // Each job restarted once Review is done and Approve live: at Review through 002, from the beginning (node -1) through 007;
+                // then at the start node: from the beginning through 002 (whose clients name a node) and 007, at it through 007.
+                var restarts = Enum.GetValues(typeof(RestartType)).Cast<RestartType>().Select(t => Tuple.Create(t, (short)(t == RestartType.RestartFromBeginning ? -1 : 2), t != RestartType.RestartFromBeginning))
+                    .Concat(new[] { Tuple.Create(RestartType.RestartFromBeginning, (short)1, true), Tuple.Create(RestartType.RestartFromBeginning, (short)1, false), Tuple.Create(RestartType.RestartAt, (short)1, false) });
+                foreach (var restart in restarts)
                 {
                     var job = this.CreateJobs(1).Last();
                     this.flow.CompleteActivity();
-                    if (type == RestartType.RestartFromBeginning)
+                    if (restart.Item3)
                     {
-                        new JobService().RestartJob(Session, new DalsaTix.Core.Model.Activities.JobActivityIdentity { JobId = job.Id, NodeId = -1 }, new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection(), (short)type);
+                        sdk.RestartJob(Session, new Sdk.Activities.JobActivityIdentity { JobId = job.Id, NodeId = restart.Item2 }, null, (short)restart.Item1, null);
                     }
                     else
                     {
-                        sdk.RestartJob(Session, new Sdk.Activities.JobActivityIdentity { JobId = job.Id, NodeId = 2 }, null, (short)type, null);
+                        new JobService().RestartJob(Session, new DalsaTix.Core.Model.Activities.JobActivityIdentity { JobId = job.Id, NodeId = restart.Item2 }, new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection(), (short)restart.Item1);
                     }
 
                     toTheEnd();
@@ -200,7 +203,7 @@ namespace Tests.CoreServices
                 ended.Add(Assert.ThrowsAny<Exception>(() => sdk.RestartJob(Session, new Sdk.Activities.JobActivityIdentity { JobId = this.CreateJobs(0)[0].Id, NodeId = 2 }, null, 0, null)).Message);
             });
 
-            Assert.Equal(Enum.GetValues(typeof(RestartType)).Length + 1, this.flow.Database["JOB"].Count(r => Convert.ToInt16(r["JOB_STATUS"]) == (short)JobStatus.Completed));
+            Assert.Equal(Enum.GetValues(typeof(RestartType)).Length + 4, this.flow.Database["JOB"].Count(r => Convert.ToInt16(r["JOB_STATUS"]) == (short)JobStatus.Completed));
             Assert.Contains(DalsaTix.Common.ErrorHandling.ErrorCode.RestartJobCompletedJob.ToString(), ended.Single());
         }
 

@@ -64,9 +64,9 @@ namespace DalsaTix.Core.Jobs
             // RestartAt needs the resulting collection.
             EmbeddedProcessCollection epList = PrepareForRestart(job, confirmedRestartJobInfo, jobRestartInput);
                
-            // A restart at a node (every type but RestartAfter, a case restart and a restart from the start node -1) makes
+            // A restart at a node (every type but RestartAfter, a case restart and a restart at the start node, -1 or named) makes
             // the node's activity and leaves the job Active; for the others Activities is left unset and the job is evaluated.
-            if (jobRestartInput.NodeId != -1 && jobRestartInput.RestartType != RestartType.RestartAfter && jobRestartInput.RestartType != RestartType.RestartCase)
+            if (confirmedRestartJobInfo.NodeType != NodeType.Start && jobRestartInput.RestartType != RestartType.RestartAfter && jobRestartInput.RestartType != RestartType.RestartCase)
             {
                 jobWriter.ChangeStatusTo(job.JobIdentity, (short)JobStatus.Active);
                 ProcessSummary processSummary = new ProcessSummary(confirmedRestartJobInfo.ProcessIdentity);
