@@ -204,6 +204,28 @@ namespace Tests.CoreServices
             Assert.Contains(DalsaTix.Common.ErrorHandling.ErrorCode.RestartJobCompletedJob.ToString(), ended.Single());
         }
 
+        [Fact]
+        public void ACaseRestartedAtItsCurrentStageOrFromTheBeginningGoesOnToItsEnd()
+        {
+            this.flow.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.OrdinaryActivity }, { 4, NodeType.EndPoint } };
+            this.flow.links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3), Tuple.Create((short)3, (short)4) };
+            this.flow.processType = ProcessType.CaseDefinition;
+            this.Run(sdk =>
+            {
+                // Each case restarted through 007 once Review is done and Approve live: at Approve, from the beginning (node -1).
+                foreach (var restart in new[] { Tuple.Create(RestartType.RestartCurrentStage, (short)3), Tuple.Create(RestartType.RestartFromBeginning, (short)-1) })
+                {
+                    var job = new JobService().CreateNewCase(Session, new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = this.flow.processId, Version = 1 }, "C-" + restart.Item2, new DalsaTix.Core.Model.Processes.ProcessInitialization(), DataFormat.Default);
+                    this.flow.CompleteActivity();
+                    new JobService().RestartJob(Session, new DalsaTix.Core.Model.Activities.JobActivityIdentity { JobId = job.Id, NodeId = restart.Item2 }, new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection(), (short)restart.Item1);
+                    for (int i = 0; i < 3 && this.flow.Database["LIVE_ACTIVITY"].Count > 0; i++) this.flow.CompleteActivity();
+                }
+            });
+
+            Assert.Equal(new[] { (short)JobType.CaseJob, (short)JobType.CaseJob }, this.flow.Database["JOB"].Select(r => Convert.ToInt16(r["TYPE"])));
+            Assert.Equal(new[] { (short)JobStatus.Completed, (short)JobStatus.Completed }, this.flow.Database["JOB"].Select(r => Convert.ToInt16(r["JOB_STATUS"])));
+        }
+
         /// <summary>
         /// Runs the action as <see cref="JobLifecycleTests.Run"/> does, every operation of 007's JobService answered by the
         /// service, JOB_NOTE rows kept.

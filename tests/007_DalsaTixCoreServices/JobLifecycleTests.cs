@@ -51,7 +51,7 @@ namespace Tests.CoreServices
         internal Store Database { get; } = new Store("JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK", "CASE_INSTANCE");
 
         /// <summary>The process's type: an ordinary process, or the case definition of the case tests.</summary>
-        private ProcessType processType = ProcessType.BusinessProcess;
+        internal ProcessType processType = ProcessType.BusinessProcess;
 
         internal RecordingDatabase Recording { get; private set; }
 

@@ -185,7 +185,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Paused = 68,
         [EnumMember]
-        Pending = 69,
+        Pending = Created,
         [EnumMember]
         PendingInterrupt = 70,
         [EnumMember]
