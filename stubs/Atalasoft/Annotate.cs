@@ -1,6 +1,6 @@
 // Stand-in for Atalasoft DotAnnotate (Atalasoft.Annotate), the annotations of Atalasoft DotImage
-// (see AtalaImage.cs): rectangle annotations and their rendering with System.Drawing, and the data
-// of the text, line, freehand and note annotations that the web document viewer (see
+// (see AtalaImage.cs): rectangle and text annotations and their rendering with System.Drawing, and
+// the data of the line, freehand and note annotations that the web document viewer (see
 // WebDocumentViewer.cs) sends (these are not rendered here).
 using System;
 using System.Collections.Generic;
@@ -309,7 +309,8 @@ namespace Atalasoft.Annotate.Renderer
     {
         private static readonly Dictionary<Type, IAnnotationRenderer> Renderers = new Dictionary<Type, IAnnotationRenderer>
         {
-            { typeof(RectangleData), new RectangleRenderer() }
+            { typeof(RectangleData), new RectangleRenderer() },
+            { typeof(TextData), new RectangleRenderer() }
         };
 
         /// <summary>Whether annotations of the type have a renderer.</summary>
@@ -326,11 +327,13 @@ namespace Atalasoft.Annotate.Renderer
             return renderer;
         }
 
+        /// <summary>Draws a rectangle, or a text annotation's box and then its text in it (the font by default sans-serif, 12 points).</summary>
         private sealed class RectangleRenderer : IAnnotationRenderer
         {
             public void RenderAnnotation(AnnotationData data, RenderEnvironment environment)
             {
-                var rectangle = (RectangleData)data;
+                var text = data as TextData;
+                var rectangle = text == null ? (RectangleData)data : new RectangleData(text.Bounds, text.Fill) { Outline = text.Outline, Rotation = text.Rotation };
                 Graphics graphics = environment.Graphics ?? Graphics.FromImage(environment.Image.Bitmap);
                 GraphicsState state = graphics.Save();
                 try
@@ -356,6 +359,13 @@ namespace Atalasoft.Annotate.Renderer
                     {
                         using (var pen = new Pen(rectangle.Outline.Color, rectangle.Outline.Width))
                             graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+                    }
+
+                    if (text != null && !string.IsNullOrEmpty(text.Text) && text.FontBrush != null)
+                    {
+                        using (var font = new Font(text.Font != null && text.Font.Name != null ? text.Font.Name : FontFamily.GenericSansSerif.Name, text.Font != null && text.Font.Size > 0 ? text.Font.Size : 12f))
+                        using (var brush = new SolidBrush(text.FontBrush.Color))
+                            graphics.DrawString(text.Text, font, brush, bounds);
                     }
                 }
                 finally

@@ -536,19 +536,31 @@ namespace Tests.CoreServices
         [Fact]
         public void AMaskedPageIsExportedWithItsMaskOnlyWhenMasksAreAsked()
         {
-            string id = CaptureDocuments().Documents[0].Id;
-            Allow(AclType.PdfRedaction);
-            var service = new CaptureDocumentService();
-            service.SaveAnnotationEntitiesAndRedactImages(session, id, Layers(Mask()));
+            string id = Annotated(Mask());
 
-            Assert.Equal(new[] { true, true, false }, new[] { IncludeAnnotationOption.AnnotationsAndMasks, IncludeAnnotationOption.FlattenImage, IncludeAnnotationOption.None }.Select(o =>
-            {
-                var options = new FileRetrievingOptions { FileType = "png", ExportFormats = DocumentExportFormats.PageImages, IncludeAnnotations = o };
-                using (var page = new System.Drawing.Bitmap(service.GetDocumentFilesForExport(session, null, id, 0, options).First().Stream))
-                {
-                    return page.GetPixel(2, 2).GetBrightness() < 0.5f;
-                }
-            }));
+            Assert.Equal(new[] { true, true, false }, new[] { IncludeAnnotationOption.AnnotationsAndMasks, IncludeAnnotationOption.FlattenImage, IncludeAnnotationOption.None }
+                .SelectMany(o => Marked(id, new FileRetrievingOptions { FileType = "png", ExportFormats = DocumentExportFormats.PageImages, IncludeAnnotations = o }, new System.Drawing.Point(2, 2))));
+        }
+
+        /// <summary>The masked first page and the clean second page exported as one TIFF as the export connector asks (LZW): both pages, the first masked.</summary>
+        [Fact]
+        public void AMaskedAndACleanPageAreExportedAsOneTiff()
+        {
+            string id = Annotated(Mask());
+
+            Assert.Equal(new[] { true, false }, Marked(id, new FileRetrievingOptions { FileType = "Tiff", CombinePages = true, TiffCompressionOption = TiffCompressionType.Lzw, ExportFormats = DocumentExportFormats.PageImages, IncludeAnnotations = IncludeAnnotationOption.AnnotationsAndMasks }, new System.Drawing.Point(2, 2)));
+        }
+
+        /// <summary>A page with a note and a mask exported with FlattenImage carries both, with AnnotationsAndMasks the mask alone, with NoAnnotationOutput neither.</summary>
+        [Fact]
+        public void AFlattenedPageCarriesItsNoteAndItsMask()
+        {
+            Atalasoft.Annotate.AnnotationData note = Note("first");
+            note.Location = new System.Drawing.PointF(20, 20);
+            string id = Annotated(note, Mask());
+
+            Assert.Equal(new[] { true, true, true, false, false, false }, new[] { IncludeAnnotationOption.FlattenImage, IncludeAnnotationOption.AnnotationsAndMasks, IncludeAnnotationOption.NoAnnotationOutput }
+                .SelectMany(o => Marked(id, new FileRetrievingOptions { FileType = "png", ExportFormats = DocumentExportFormats.PageImages, IncludeAnnotations = o }, new System.Drawing.Point(2, 2), new System.Drawing.Point(22, 22))));
         }
 
         /// <summary>
@@ -709,6 +721,24 @@ namespace Tests.CoreServices
             foreach (AclType acl in acls)
             {
                 Add("ACCESS_CONTROL_ENTRY", "ACL_TYPE", (short)acl, "RESOURCE_ID", BinaryConverter.ConvertStringToByte(Admin), "ACCESS_PERMISSION", (short)PermissionType.FullControl);
+            }
+        }
+
+        /// <summary>The first Invoice, its first page annotated through 007's SaveAnnotationEntitiesAndRedactImages.</summary>
+        private string Annotated(params Atalasoft.Annotate.AnnotationData[] items)
+        {
+            string id = CaptureDocuments().Documents[0].Id;
+            Allow(AclType.PdfRedaction);
+            new CaptureDocumentService().SaveAnnotationEntitiesAndRedactImages(session, id, Layers(items));
+            return id;
+        }
+
+        /// <summary>Whether each page of the document's first exported file is drawn on (not white) at each point.</summary>
+        private List<bool> Marked(string id, FileRetrievingOptions options, params System.Drawing.Point[] points)
+        {
+            using (var file = new Galtarix.CEBPM.DataLayer.Imaging.MultipageFile(new CaptureDocumentService().GetDocumentFilesForExport(session, null, id, 0, options).First().Stream))
+            {
+                return file.Pages.SelectMany(page => points.Select(p => page.ToBitmap().GetPixel(p.X, p.Y).ToArgb() != System.Drawing.Color.White.ToArgb())).ToList();
             }
         }
 

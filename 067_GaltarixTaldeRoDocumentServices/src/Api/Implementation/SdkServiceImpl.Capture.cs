@@ -987,14 +987,24 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         /// </summary>
         public Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, IncludeAnnotationOption includeAnnotations, string fileType, DalsaTix.Core.Model.Capture.AutorotationType rotationType)
         {
+            return GetDocumentPagesAsImage(docId, renditionName, pageNumbers, includeAnnotations, fileType, rotationType, null);
+        }
+
+        /// <summary>
+        /// The pages as above; several pages are combined with the compression given (TIFF settings for a TIFF file), by default the format's own.
+        /// </summary>
+        private Stream GetDocumentPagesAsImage(string docId, string renditionName, IList<int> pageNumbers, IncludeAnnotationOption includeAnnotations, string fileType, DalsaTix.Core.Model.Capture.AutorotationType rotationType, ICompressionSettings compression)
+        {
             if (pageNumbers == null || pageNumbers.Count == 0)
             {
                 throw new ArgumentException("No page numbers given.", "pageNumbers");
             }
 
+            // FlattenImage burns the pages' notes into the masked pages; AnnotationsAndMasks gives the masks alone.
+            var notes = new Dictionary<string, List<Atalasoft.Annotate.AnnotationData>>();
             IList<string> pageIds = DataAccessor.DefineDocumentOperation<IList<string>>(DSErrorCode.GetPageProperties, "GetDocumentPagesAsImage for doc id ='{0}'.", docId)
                 .AsReadOnly()
-                .ProcessDocument(docId, doc => (IList<string>)pageNumbers.Select(n => GetPage(doc, n - 1).Id).ToList())
+                .ProcessDocument(docId, doc => (IList<string>)pageNumbers.Select(n => GetPage(doc, n - 1)).Select(p => { notes[p.Id] = p.Annotations.Select(BurntNote).ToList(); return p.Id; }).ToList())
                 .Run();
 
             bool withMasks = includeAnnotations == IncludeAnnotationOption.AnnotationsAndMasks || includeAnnotations == IncludeAnnotationOption.FlattenImage;
@@ -1011,7 +1021,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                         : (string.IsNullOrEmpty(renditionName) ? Atomic.GetImage(Info, docId, pageId, out mimeType, -1, -1, null) : GetRenditionStream(docId, pageId, renditionName, out mimeType));
                     format = Utils.ToRepositoryImageFormat(string.IsNullOrEmpty(fileType) ? mimeType : fileType.ToMimeType());
                     using (image)
-                    using (var imageFile = new ImageFile(image))
+                    using (var source = new ImageFile(image))
+                    using (ImageFile imageFile = includeAnnotations == IncludeAnnotationOption.FlattenImage && notes[pageId].Count > 0 ? source.AnnotateImage(notes[pageId]) : source)
                     {
                         ImageFile rotated = imageFile;
                         bool landscape = imageFile.Size.Width > imageFile.Size.Height;
@@ -1041,7 +1052,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
                 }
 
                 var output = new MemoryStream();
-                MultipageFile.CombineImages(output, index => pageImages[index], pageImages.Count, format, null);
+                MultipageFile.CombineImages(output, index => pageImages[index], pageImages.Count, format, compression ?? CompressionSettings.Default);
                 output.Position = 0;
                 return output;
             }
@@ -1066,6 +1077,14 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
         public Stream GetPageAsImage(string docId, string renditionName, int pageIndex, IncludeAnnotationOption includeAnnotations, string fileType, AutoRotationType rotationType)
         {
             return GetDocumentPagesAsImage(docId, renditionName, new[] { pageIndex + 1 }, includeAnnotations, fileType, rotationType);
+        }
+
+        /// <summary>
+        /// A page's note as FlattenImage burns it: 16 by 16 at its place, as the viewer shows notes, with its text.
+        /// </summary>
+        private static Atalasoft.Annotate.AnnotationData BurntNote(IAnnotation note)
+        {
+            return new Atalasoft.Annotate.TextData { Location = new PointF(note.Left, note.Top), Size = new SizeF(16f, 16f), Text = note.Text, Fill = new Atalasoft.Annotate.AnnotationBrush(Color.Yellow), FontBrush = new Atalasoft.Annotate.AnnotationBrush(Color.Black) };
         }
 
         private Stream GetRenditionStream(string docId, string pageId, string renditionName, out string mimeType)
@@ -1101,7 +1120,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.Implementation
             foreach (List<int> part in combine ? new[] { numbers } : numbers.Select(n => new List<int> { n }))
             {
                 Stream stream = streamProvider != null ? streamProvider.GetNextStream(false) : new MemoryStream();
-                using (Stream image = GetDocumentPagesAsImage(docId, renditionName, part, options.IncludeAnnotations, options.FileType, DalsaTix.Core.Model.Capture.AutorotationType.None))
+                using (Stream image = GetDocumentPagesAsImage(docId, renditionName, part, options.IncludeAnnotations, options.FileType, DalsaTix.Core.Model.Capture.AutorotationType.None, options.TiffCompressionOption))
                 {
                     image.CopyTo(stream);
                 }
