@@ -131,6 +131,31 @@ namespace DalsaTix.Repository.SqlCommon
                         actualJobStatus = JobStatus.Expired;
                         break;
                     }
+                case JobCriteriaStatus.JobCriteriaReadyForEvaluation:
+                    {
+                        actualJobStatus = JobStatus.ReadyForEvaluation;
+                        break;
+                    }
+                case JobCriteriaStatus.JobCriteriaPendingCompletion:
+                    {
+                        actualJobStatus = JobStatus.PendingCompletion;
+                        break;
+                    }
+                case JobCriteriaStatus.JobCriteriaOnHold:
+                    {
+                        actualJobStatus = JobStatus.OnHold;
+                        break;
+                    }
+                case JobCriteriaStatus.JobCriteriaAwaitingCompletion:
+                    {
+                        actualJobStatus = JobStatus.AwaitingCompletion;
+                        break;
+                    }
+                case JobCriteriaStatus.JobCriteriaEvaluationFailed:
+                    {
+                        actualJobStatus = JobStatus.EvaluationFailed;
+                        break;
+                    }
                 // An unrecognised criteria value falls back to filtering live jobs by Queued
                 // rather than failing.
                 default:

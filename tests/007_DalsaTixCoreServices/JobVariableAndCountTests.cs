@@ -103,6 +103,39 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void HeldReadyPendingAwaitingAndFailedJobsAreListedByTheirStatus()
+        {
+            var listed = new List<string>();
+            JobStatus[] statuses = { JobStatus.OnHold, JobStatus.ReadyForEvaluation, JobStatus.PendingCompletion, JobStatus.AwaitingCompletion, JobStatus.EvaluationFailed };
+            this.Run(() =>
+            {
+                // An active job of "Flow" that is then held through 007, and a job of each other status.
+                this.flow.CreateJob();
+                foreach (JobStatus status in statuses.Skip(1))
+                {
+                    this.Job(JobType.NormalJob, status);
+                }
+
+                var service = new JobService();
+                service.PlaceJobOnHold(Session, new JobIdentity { Id = BinaryConverter.ConvertByteToString((byte[])this.flow.Database["JOB"][0]["JOB_ID"]) }, new OnHoldOptions { HoldType = HoldType.ActivationPeriod, ActivationPeriodDays = 1 });
+                // Each status as a status filter, a merged filter, the job list's filter and a saved query's.
+                foreach (JobStatus status in statuses)
+                {
+                    var query = new DalsaTix.Core.Model.Queries.Query { QueryType = QueryType.JobList, Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" } };
+                    query.Identity.Name = status.ToString();
+                    query.Data.JobFilter = new JobFilter { JobStatusFilter = Enums.GetJobCriteriaStatusFromJobStatusType(status) };
+                    new QueryService().AddQuery(Session, query, false);
+                    listed.Add((short)status + " " + service.GetJobsWithQueryAndFilter(Session, null, new JobFieldValue(JobStandardField.JobStatusField, (short)status)).JobDetails.Count
+                        + service.GetJobsWithQueryAndMergedFilter(Session, null, new JobFilterOverride { UseJobStatus = true, JobStatus = status }).JobDetails.Count
+                        + service.GetJobs(Session, new JobFilter { JobStatusFilter = query.Data.JobFilter.JobStatusFilter }).JobDetails.Count
+                        + service.GetJobsWithQueryAndFilter(Session, query.Identity, null).JobDetails.Count);
+                }
+            });
+
+            Assert.Equal(statuses.Select(s => (short)s + " 1111"), listed);
+        }
+
+        [Fact]
         public void AJobsTableVariableIsReadChangedFromATableAndARowUpdated()
         {
             var read = new List<string>();
