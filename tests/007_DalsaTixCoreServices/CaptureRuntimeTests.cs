@@ -342,6 +342,45 @@ namespace Tests.CoreServices
             Assert.False(documents.GetFolderById(folder.Id).Locked);
         }
 
+        /// <summary>
+        /// While another holder has the folder, on premise and under a tenant id, the administrator's read of one of its documents
+        /// through 007's GetDocument leaves the holder's change and commit working and the folder unlocked after it.
+        /// </summary>
+        [Theory]
+        [InlineData(null)]
+        [InlineData("tenant")]
+        public void AnotherUsersReadOfADocumentOfAHeldFolderLeavesTheHoldersCommitWorking(string tenant)
+        {
+            string config = FileAccessor.GetOutputFolder + "Web.Config";
+            System.IO.Directory.CreateDirectory(FileAccessor.GetOutputFolder);
+            if (tenant != null)
+            {
+                System.IO.File.WriteAllText(config, "<configuration><appSettings><add key=\"TenantId\" value=\"" + tenant + "\" /></appSettings></configuration>");
+                RepositoryCache.ConfigureRepository(tenant + "-", TestRepository.ConfigPath, "Memory");
+            }
+
+            try
+            {
+                IRepository repository = RepositoryCache.OpenConfiguredRepository(tenant + "-", "tests");
+                IRootFolder root = repository.CreateRootFolder();
+                IDocument invoice = root.CreateDocument();
+                invoice.SetDocumentTypeFromXml(InvoiceXml);
+                root.Commit();
+                var held = repository.GetFolderById(root.Id, FolderLockType.Exclusive, "another holder");
+                Allow(AclType.Read);
+
+                Assert.Equal(invoice.Id, new CaptureDocumentService().GetDocument(session, null, new CaptureObject { DocumentId = invoice.Id }).Id);
+                TestRepository.Field(held.Documents[0], "Vendor").Text = "ACME";
+                held.Commit();
+
+                Assert.Equal("ACME False", TestRepository.Field(repository.GetDocumentById(invoice.Id), "Vendor").Text + " " + repository.GetFolderById(root.Id).Locked);
+            }
+            finally
+            {
+                System.IO.File.Delete(config);
+            }
+        }
+
         /// <summary>A document's text extensions saved through the SDK are read back by their names, one after the other is deleted.</summary>
         [Fact]
         public void TextExtensionsAreSavedReadBackAndOneDeletedThroughTheSdk()

@@ -333,6 +333,12 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                 if (InMemory)
                 {
                     entity = FindInMemory<DocumentEntity>(id);
+                    if (lockType == DocumentLockType.None)
+                    {
+                        // Not reopened (that gives the shared document, which another may hold locked, a read-only context), as LoadFolder.
+                        return new Document(entity);
+                    }
+
                     LockInMemory(entity, lockType != DocumentLockType.None, lockId, () => entity.Lock(lockType, lockId));
                     SetContext(entity, CreateContext(null, lockId, folderLock));
                 }
