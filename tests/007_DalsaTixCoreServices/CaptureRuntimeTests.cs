@@ -797,5 +797,25 @@ namespace Tests.CoreServices
                 : sql.Contains("CAPTURE_OBJECT D1") ? Row("Invoices", (short)CaptureItemStatus.Released, (short)1, new byte[16], DateTime.Now, admin, DBNull.Value, DBNull.Value, 1.0m, string.Empty, DBNull.Value, "admin", "Default", DBNull.Value, DBNull.Value)
                 : null;
         }
+
+        /// <summary>
+        /// An Invoice's text, date and number fields (Due added to its type) validated through 007's ValidateAllDocumentFields
+        /// as 002's method of that name hands them, each extracted confidently and valid: each valid, and Total invalid when no number.
+        /// </summary>
+        [Fact]
+        public void AllFieldsOfADocumentWithADateFieldAreValidated()
+        {
+            const string Due = "6F1C000000000000000000000000000C";
+            var invoice = (DocumentType)XmlConverter.ConvertFromXml(InvoiceXml, typeof(DocumentType));
+            invoice.FieldGroups[0].Fields.Add(new CaptureField { Identity = new FieldIdentity { Id = Due, Name = "Due" }, Name = "Due", FieldType = CaptureFieldType.Date });
+            store["CAPTURE_DOCUMENT_TYPE"].Single()["DATA_XML"] = XmlConverter.ConvertToXml(invoice);
+            DocumentTypeCache.Clear(); // Invoice as an earlier test's capture cached it
+            Func<string, object, RuntimeField2> field = (id, value) => new RuntimeField2 { Id = id, Value = value, SystemProperties = new FieldSystemProperties { ExtractionConfident = true, Valid = true } };
+
+            string[] results = new[] { "1500", "abc" }.Select(total => string.Join(" ", new CaptureDocumentService().ValidateAllDocumentFields(session, new DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, new RuntimeField2Collection { field(Vendor, "ACME"), field(Due, "2026-12-18"), field(Total, total) }, null)
+                .Select(r => r.FieldName + " " + r.IsValid))).ToArray();
+
+            Assert.Equal(new[] { "Vendor True Due True Total True", "Vendor True Due True Total False" }, results);
+        }
     }
 }

@@ -535,7 +535,7 @@ namespace DalsaTix.Core.Capture
         /// The field data of the runtime fields that the document type defines (matched by id, or
         /// by name when no id is given); a table field gives one entry per cell.
         /// </summary>
-        private static RuntimeFieldDataCollection GetRuntimeFieldsDataFromRuntimeFields2(RuntimeField2Collection runtimeFields, DocumentType documentType)
+        private RuntimeFieldDataCollection GetRuntimeFieldsDataFromRuntimeFields2(RuntimeField2Collection runtimeFields, DocumentType documentType)
         {
             var fieldsData = new RuntimeFieldDataCollection();
             List<CaptureField> typeFields = documentType.FieldGroups.SelectMany(fieldGroup => fieldGroup.Fields).ToList();
@@ -557,10 +557,15 @@ namespace DalsaTix.Core.Capture
                         {
                             Id = captureField.Identity.Id,
                             Name = captureField.Name,
-                            FieldType = (short)captureField.FieldType,
+                            FieldType = (short)GetFieldTypeForCaptureFieldType(captureField.FieldType),
                             TableRow = cell.Row,
                             TableColumn = cell.Column,
-                            Value = cell.Value
+                            Value = cell.Value,
+                            Confidence = cell.SystemProperties.Confidence,
+                            ErrorDescription = cell.SystemProperties.ErrorDescription,
+                            ExtractionConfident = cell.SystemProperties.ExtractionConfident,
+                            Verified = cell.SystemProperties.Verified,
+                            Valid = cell.SystemProperties.Valid
                         });
                     }
 
@@ -571,10 +576,15 @@ namespace DalsaTix.Core.Capture
                 {
                     Id = captureField.Identity.Id,
                     Name = captureField.Name,
-                    FieldType = (short)captureField.FieldType,
+                    FieldType = (short)GetFieldTypeForCaptureFieldType(captureField.FieldType),
                     TableRow = runtimeField.TableRow,
                     TableColumn = runtimeField.TableColumn,
-                    Value = runtimeField.Value
+                    Value = runtimeField.Value,
+                    Confidence = runtimeField.SystemProperties.Confidence,
+                    ErrorDescription = runtimeField.SystemProperties.ErrorDescription,
+                    ExtractionConfident = runtimeField.SystemProperties.ExtractionConfident,
+                    Verified = runtimeField.SystemProperties.Verified,
+                    Valid = runtimeField.SystemProperties.Valid
                 });
             }
 
