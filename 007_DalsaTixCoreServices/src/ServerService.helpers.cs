@@ -111,6 +111,18 @@ namespace DalsaTix.Core.Services
                 }
             }
 
+            // The import saves every map of a parent's file, so a map that an earlier parent's file carries (a sub-process
+            // that two maps name) is left out of the later ones.
+            var carried = new HashSet<string>();
+            foreach (ExportedProcess process in processes.Where(p => p.ProcessType != DalsaTix.Core.Model.Enumerations.ProcessType.Reference))
+            {
+                var xml = new System.Xml.XmlDocument { PreserveWhitespace = true };
+                xml.LoadXml(process.Xml);
+                List<System.Xml.XmlNode> again = xml.SelectNodes("processmaps/processmap").Cast<System.Xml.XmlNode>().Where(m => !carried.Add(m.SelectSingleNode("procdata/mapid")?.InnerText)).ToList();
+                again.ForEach(m => m.ParentNode.RemoveChild(m));
+                process.Xml = again.Count > 0 ? xml.OuterXml : process.Xml;
+            }
+
             return processes;
         }
 

@@ -22,7 +22,7 @@ namespace Tests.AgilitySdkServices
         private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
         private const string Server = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975";
-        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE", "SERVER_DATA", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "VARIABLE", "DB_VERSION", "ENTITY", "WEBSERVICE", "DATA_MODEL");
+        private readonly AccessCheckTests users = new AccessCheckTests("NAVIGATION", "CATEGORY", "UI_LOCALISATION", "TEXT_CODE", "SESSION_VARIABLE", "JOB_CREATION_SCHEDULE", "WORK_ALLOCATION_RULE", "SERVER_DATA", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "VARIABLE", "DB_VERSION", "ENTITY", "WEBSERVICE", "DATA_MODEL", "LIVE_ACTIVITY", "EMBEDDED_PROCESS");
         private readonly Agility.Sdk.Services.ServerService sdk = new Agility.Sdk.Services.ServerService();
 
         public void Dispose() => this.users.Dispose();
@@ -198,41 +198,51 @@ namespace Tests.AgilitySdkServices
             Assert.Equal(new[] { imported[0], imported[0] }, imported.Skip(1));
         }
 
-        /// <summary>A package of "Parent" (start, embedded process node on "Child" v1, activity, end), both released, exported with and without "Child" (the SDK's default, all fragments) and imported through ImportPackage2 and ImportPackage3 into a store without them, writes each process's rows once.</summary>
+        /// <summary>A package of "Parent" and "Parent2" (each start, embedded process node on "Child" v1, activity, end), all released, exported with and without "Child" (the SDK's default, all fragments) and imported through ImportPackage2 and ImportPackage3 into a store without them, writes each process's rows once.</summary>
         [Fact]
         public void APackageOfAMapWithASubProcessIsExportedWithAndWithoutItAndImportsEachProcessOnce()
         {
-            const string Parent = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C903", Child = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C904";
-            string[] tables = { "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY" };
+            const string Parent = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C903", Child = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C904", Parent2 = "3C2D1E0F9A8B47C6B5D4E3F2A1B0C905";
+            string[] tables = { "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "DESTINATION" };
             this.Add("CATEGORY", "CATEGORY_ID", BinaryConverter.ConvertStringToByte(DefaultCategory), "NAME", "Default");
             this.Add("DB_VERSION", "VERSION", "8.1.0.12");
             this.AddServerData();
             Func<string> written = () => string.Join(", ", tables.Select(t => t + ": " + string.Join(" ", this.users.store[t].Select(r => BinaryConverter.ConvertByteToString((byte[])r["PROCESS_ID"]).Substring(31) + (r.TryGetValue("NODE_ID", out object node) ? "." + node : string.Empty)).OrderBy(n => n))));
             var imported = new System.Collections.Generic.List<string>();
+            var ran = new System.Collections.Generic.List<string>();
             this.Run(session =>
             {
-                PackageExportImportTests.Release(session, PackageExportImportTests.Map(Child, "Child", DalsaTix.Core.Model.Enumerations.NodeType.StartPoint, DalsaTix.Core.Model.Enumerations.NodeType.OrdinaryActivity, DalsaTix.Core.Model.Enumerations.NodeType.EndPoint), 1, 2, 2, 3);
-                var parent = PackageExportImportTests.Map(Parent, "Parent", DalsaTix.Core.Model.Enumerations.NodeType.StartPoint, DalsaTix.Core.Model.Enumerations.NodeType.EmbeddedProcess, DalsaTix.Core.Model.Enumerations.NodeType.OrdinaryActivity, DalsaTix.Core.Model.Enumerations.NodeType.EndPoint);
-                ((DalsaTix.Core.Model.Nodes.EmbeddedProcessNode)parent.Nodes[1]).ProcessIdentity = new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = Child, Name = "Child", Version = 1 };
-                PackageExportImportTests.Release(session, parent, 1, 2, 2, 3, 3, 4);
+                var child = PackageExportImportTests.Map(Child, "Child", DalsaTix.Core.Model.Enumerations.NodeType.StartPoint, DalsaTix.Core.Model.Enumerations.NodeType.OrdinaryActivity, DalsaTix.Core.Model.Enumerations.NodeType.EndPoint);
+                ((DalsaTix.Core.Model.Nodes.ActivityNode)child.Nodes[1]).Priority = 1;
+                PackageExportImportTests.Release(session, child, 1, 2, 2, 3);
+                foreach (string id in new[] { Parent, Parent2 })
+                {
+                    var parent = PackageExportImportTests.Map(id, id == Parent ? "Parent" : "Parent2", DalsaTix.Core.Model.Enumerations.NodeType.StartPoint, DalsaTix.Core.Model.Enumerations.NodeType.EmbeddedProcess, DalsaTix.Core.Model.Enumerations.NodeType.OrdinaryActivity, DalsaTix.Core.Model.Enumerations.NodeType.EndPoint);
+                    ((DalsaTix.Core.Model.Nodes.EmbeddedProcessNode)parent.Nodes[1]).ProcessIdentity = new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = Child, Name = "Child", Version = 1 };
+                    PackageExportImportTests.Release(session, parent, 1, 2, 2, 3, 3, 4);
+                }
+
                 imported.Add(written());
-                foreach (string[] processes in new[] { new[] { Parent }, new[] { Parent, Child } })
+                foreach (string[] processes in new[] { new[] { Parent, Parent2 }, new[] { Child, Parent, Parent2 } })
                 {
                     var identities = new Sdk.Processes.ProcessIdentityCollection();
                     Array.ForEach(processes, p => identities.Add(new Sdk.Processes.ProcessIdentity { Id = p, Version = 1 }));
                     byte[] package = this.sdk.ExportPackage(session, new Sdk.Package.PackageExportOptions { ProcessExportOption = new Sdk.Processes.ProcessExportOptions(), Processes = identities });
                     foreach (Func<Sdk.Package.ImportPackageResult> import in new Func<Sdk.Package.ImportPackageResult>[] { () => this.sdk.ImportPackage2(session, package, new Sdk.Package.PackageImportOptions2()), () => this.sdk.ImportPackage3(session, package, new Sdk.Package.PackageImportOptions3(), (short)DalsaTix.Core.Model.Enumerations.PackageImportType.Process) })
                     {
-                        Array.ForEach(tables, t => this.users.store[t].Clear());
+                        Array.ForEach(tables.Append("LIVE_ACTIVITY").ToArray(), t => this.users.store[t].Clear());
                         Sdk.Package.ImportPackageResult result = import();
                         Assert.True(result.ProcessImportErrors.All(e => e.Errors.Count == 0), string.Join(" ", result.ProcessImportErrors.SelectMany(e => e.Errors).Select(e => e.FailedReason)));
                         imported.Add(written());
+                        Array.ForEach(new[] { Parent, Parent2 }, p => new JobService().CreateJob(session, new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = p, Version = 1 }, new DalsaTix.Core.Model.Processes.ProcessInitialization(), DalsaTix.Core.Model.Enumerations.DataFormat.Default));
+                        ran.Add(string.Join(", ", this.users.store["LIVE_ACTIVITY"].Select(a => BinaryConverter.ConvertByteToString((byte[])a["DATA_PROCESS_ID"]).Substring(31) + " " + a["PROCESS_NAME"] + "." + a["NODE_ID"])));
                     }
                 }
             });
 
-            Assert.Equal("BUSINESS_PROCESS: 3 4, BP_NODE: 3.2 3.3 3.4 4.2 4.3, ACTIVITY: 3.3 4.2", imported[0]);
+            Assert.Equal("BUSINESS_PROCESS: 3 4 5, BP_NODE: 3.2 3.3 3.4 4.2 4.3 5.2 5.3 5.4, ACTIVITY: 3.3 4.2 5.3, DESTINATION: 3.2 3.3 4.2 5.2 5.3", imported[0]);
             Assert.Equal(Enumerable.Repeat(imported[0], 4), imported.Skip(1));
+            Assert.Equal(Enumerable.Repeat("3 Child.2, 5 Child.2", 4), ran);
         }
 
         /// <summary>The server's groups are listed for a category given by name and for one given by neither name nor id: its stored group, and its ungrouped variables' group under the default category.</summary>
@@ -301,7 +311,7 @@ namespace Tests.AgilitySdkServices
             {
                 this.users.AddUsers();
                 string session = this.users.LogOn("administrator");
-                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()).Host<IAssetService>("AssetService", new AssetService()).Host<IFormService>("FormService", new FormService()).Host<ICategoryService>("CategoryService", new CategoryService()))
+                using (new CoreServiceListener().Host<IServerService>("ServerService", new ServerService()).Host<IProcessService>("ProcessService", new ProcessService()).Host<IAssetService>("AssetService", new AssetService()).Host<IFormService>("FormService", new FormService()).Host<ICategoryService>("CategoryService", new CategoryService()).Host<IJobService>("JobService", new JobService()))
                 {
                     action(session);
                 }
