@@ -38,8 +38,8 @@ namespace Tests.CoreServices
     {
         private const string SystemSession = "0F1E2D3C4B5A69788796A5B4C3D2E1F0";
         private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
-        private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
-        private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
+        internal const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
+        internal const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string DefaultCategory = "201F370CA5164F76ADDD8EEEFF666AF7";
 
         internal readonly JobLifecycleTests.Store store;

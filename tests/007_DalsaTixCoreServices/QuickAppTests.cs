@@ -14,6 +14,7 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.QuickApps;
 using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Services;
@@ -91,6 +92,47 @@ namespace Tests.CoreServices
                         Assert.Equal("Motor claims", service.GetQuickApp(administrator, saved, false).Name);
                         Assert.StartsWith("AccessDenied", Assert.ThrowsAny<Exception>(() => service.GetQuickApp(users.LogOn("bob"), saved, false)).Message);
                         service.DeleteQuickApp(administrator, saved, true, false);
+                    }
+                });
+
+                Assert.Empty(users.store["QUICK_APP"]);
+            }
+        }
+
+        /// <summary>
+        /// The administrator's quick app, on which Bob holds read-write: Ann, who may design quick apps but holds no right on it, is
+        /// refused its lock, save, unlock and delete; the administrator and Bob lock, save and unlock it, and Bob deletes it.
+        /// </summary>
+        [Fact]
+        public void AUserWithoutRightsOnAQuickAppIsRefusedItsLockUnlockSaveAndDeleteWhichAReadWriteUserAndTheAdministratorMay()
+        {
+            using (var users = new AccessCheckTests("QUICK_APP", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "UI_LOCALISATION"))
+            {
+                users.Run(() =>
+                {
+                    users.AddUsers();
+                    string administrator = users.LogOn("administrator");
+                    foreach (AclType acl in new[] { AclType.QuickApps, AclType.Workflow })
+                    {
+                        new SecurityService().AddACLData(administrator, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = AccessCheckTests.Ann }, AccessType = PermissionType.FullControl }, new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = AccessCheckTests.Bob }, AccessType = PermissionType.ReadWrite } }, (short)acl);
+                    }
+
+                    using (Listen())
+                    {
+                        var service = new QuickAppService();
+                        QuickApp claims = Claims(DalsaTix.Core.Model.Constants.ResourceConstants.SystemResourceId);
+                        claims.DesignSettings.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = AccessCheckTests.Bob }, AccessType = AccessType.Normal, PermissionType = PermissionType.ReadWrite });
+                        claims.AssociatedProcess.Data.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = AccessCheckTests.Bob }, AccessType = AccessType.Update, PermissionType = PermissionType.ReadWrite });
+                        QuickAppIdentity saved = service.SaveQuickApp(administrator, claims, false).Id;
+                        var calls = new Action<string>[] { s => service.LockQuickApp(s, saved), s => service.SaveQuickApp(s, service.GetQuickApp(administrator, saved, false), false), s => service.UnlockQuickApp(s, saved), s => service.DeleteQuickApp(s, saved, true, false) };
+                        Assert.All(calls, call => Assert.StartsWith("IOMPermissionDenied", Assert.ThrowsAny<Exception>(() => call(users.LogOn("ann"))).Message));
+                        service.UnlockQuickApp(administrator, saved);
+                        foreach (string session in new[] { administrator, users.LogOn("bob") })
+                        {
+                            calls.Take(3).ToList().ForEach(call => call(session));
+                        }
+
+                        calls[3](users.LogOn("bob"));
                     }
                 });
 
