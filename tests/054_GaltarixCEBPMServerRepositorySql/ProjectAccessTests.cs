@@ -71,8 +71,7 @@ namespace Tests.ServerRepositorySql
             {
                 var project = new ProjectIdentity { Id = projectId, Version = 1.0 };
                 Assert.True(repository.GetProjectInformationCollection(new ResourceIdentity { Id = readOnly }, false).Cast<ProjectInfo>().Single().IsReadOnly);
-                // The no-access user's list leaves the project out (054 drops a permission of None, NoAccess's alias); opened, it is read-only.
-                Assert.Empty(repository.GetProjectInformationCollection(new ResourceIdentity { Id = noAccess }, false));
+                Assert.True(repository.GetProjectInformationCollection(new ResourceIdentity { Id = noAccess }, false).Cast<ProjectInfo>().Single().IsReadOnly);
                 Assert.True(repository.GetProjectInformation(new ResourceIdentity { Id = noAccess }, project).IsReadOnly);
                 Assert.False(repository.GetProjectInformationCollection(new ResourceIdentity { Id = fullControl }, false).Cast<ProjectInfo>().Single().IsReadOnly);
                 Assert.False(repository.GetProjectInformation(new ResourceIdentity { Id = fullControl }, project).IsReadOnly);

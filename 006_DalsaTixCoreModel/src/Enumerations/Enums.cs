@@ -3825,9 +3825,9 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </returns>
 		public static bool IsPermissionAtLeastReadWrite(this PermissionType permissionType)
 		{
-			// Any value other than None and Read counts as read-write or higher, undefined values
-			// included.
-			if (permissionType == PermissionType.None || permissionType == PermissionType.Read)
+			// Any value other than None, NoAccess (what 017 answers for a user with no token) and Read counts as
+			// read-write or higher, undefined values included.
+			if (permissionType == PermissionType.None || permissionType == PermissionType.NoAccess || permissionType == PermissionType.Read)
 			{
 				return false;
 			}
@@ -3846,8 +3846,8 @@ namespace DalsaTix.Core.Model.Enumerations
 		/// </returns>
 		public static bool IsPermissionAtLeastReadOnly(this PermissionType permissionType)
 		{
-			// Every value except None grants at least read access.
-			if (permissionType == PermissionType.None)
+			// Every value except None and NoAccess grants at least read access.
+			if (permissionType == PermissionType.None || permissionType == PermissionType.NoAccess)
 			{
 				return false;
 			}

@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [Description("limited to online learning")]
         LimitedToOnlineLearning = 5,
         [EnumMember]
-        None = NoAccess,
+        None = 6,
         [EnumMember]
         Read = ReadOnly,
         // Members the repositories (017, 037, 054) name.
