@@ -156,6 +156,31 @@ namespace DalsaTix.Repository.SqlCommon
                         actualJobStatus = JobStatus.EvaluationFailed;
                         break;
                     }
+                case JobCriteriaStatus.JobCriteriaAwaitingCaseCompletion:
+                    {
+                        actualJobStatus = JobStatus.AwaitingCaseCompletion;
+                        break;
+                    }
+                case JobCriteriaStatus.JobCriteriaTerminatedAwaitingCompletion:
+                    {
+                        actualJobStatus = JobStatus.AwaitingCompletionTerminated;
+                        break;
+                    }
+                case JobCriteriaStatus.JobCriteriaTerminatedAwaitingCaseCompletion:
+                    {
+                        actualJobStatus = JobStatus.AwaitingCaseCompletionTerminated;
+                        break;
+                    }
+                case JobCriteriaStatus.JobCriteriaArchiving:
+                    {
+                        actualJobStatus = JobStatus.Archiving;
+                        break;
+                    }
+                case JobCriteriaStatus.JobCriteriaTerminating:
+                    {
+                        actualJobStatus = JobStatus.Terminating;
+                        break;
+                    }
                 // An unrecognised criteria value falls back to filtering live jobs by Queued
                 // rather than failing.
                 default:

@@ -192,6 +192,66 @@ namespace Tests.CoreServices
             Assert.Equal("Original", Assert.Single(this.variables["VARIABLE"])["VAR_VALUE"]);
         }
 
+        [Fact]
+        public void CaseAwaitingTerminatedArchivingAndTerminatingJobsAreListedByTheirCriterion()
+        {
+            var listed = new List<string>();
+            var criteria = new Dictionary<JobStatus, JobCriteriaStatus>
+            {
+                [JobStatus.AwaitingCaseCompletion] = JobCriteriaStatus.JobCriteriaAwaitingCaseCompletion,
+                [JobStatus.AwaitingCompletionTerminated] = JobCriteriaStatus.JobCriteriaTerminatedAwaitingCompletion,
+                [JobStatus.AwaitingCaseCompletionTerminated] = JobCriteriaStatus.JobCriteriaTerminatedAwaitingCaseCompletion,
+                [JobStatus.Archiving] = JobCriteriaStatus.JobCriteriaArchiving,
+                [JobStatus.Terminating] = JobCriteriaStatus.JobCriteriaTerminating,
+            };
+            this.Run(() =>
+            {
+                // An active job of "Flow" and a job of each status, listed by its criterion as the job list's filter and a saved query's.
+                this.flow.CreateJob();
+                foreach (JobStatus status in criteria.Keys)
+                {
+                    this.Job(JobType.NormalJob, status);
+                }
+
+                var service = new JobService();
+                foreach (var criterion in criteria)
+                {
+                    var query = new DalsaTix.Core.Model.Queries.Query { QueryType = QueryType.JobList, Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" } };
+                    query.Identity.Name = criterion.Value.ToString();
+                    query.Data.JobFilter = new JobFilter { JobStatusFilter = criterion.Value };
+                    new QueryService().AddQuery(Session, query, false);
+                    listed.Add((short)criterion.Key + " " + string.Join(",", service.GetJobs(Session, new JobFilter { JobStatusFilter = criterion.Value }).JobDetails.Select(j => (short)j.JobStatus))
+                        + " " + string.Join(",", service.GetJobsWithQueryAndFilter(Session, query.Identity, null).JobDetails.Select(j => (short)j.JobStatus)));
+                }
+            });
+
+            Assert.Equal(criteria.Keys.Select(s => (short)s + " " + (short)s + " " + (short)s), listed);
+        }
+
+        [Fact]
+        public void TheSdksJobListAnswersTheJobsAFilterMatches()
+        {
+            var listed = new List<string>();
+            this.Run(() =>
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    this.flow.CreateJob();
+                }
+
+                // A server whose SLA indicators are all left out, so that 017 gives the jobs no SLA status.
+                DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.SLA[0].IsIncluded = false;
+                this.flow.Listener.On("GetJobs", a => new JobService().GetJobs((string)a[0], (JobFilter)a[1]));
+                // The four active jobs (criterion 0) of "Flow", through the SDK and through 007.
+                listed.AddRange(new Agility.Sdk.Services.JobService().GetJobs(Session, new Sdk.Jobs.JobFilter { JobStatusFilter = 0 }).Jobs.Select(j => j.Identity.Id).OrderBy(i => i));
+                listed.Add("007");
+                listed.AddRange(new JobService().GetJobs(Session, new JobFilter { JobStatusFilter = 0 }).JobDetails.Select(j => j.Id).OrderBy(i => i));
+            });
+
+            Assert.Equal(9, listed.Count);
+            Assert.Equal(listed.Take(4), listed.Skip(5));
+        }
+
         /// <summary>A job's row as job creation writes it (the first job's, the process's), of the type and status given.</summary>
         private void Job(JobType type, JobStatus status)
         {

@@ -47,7 +47,8 @@ namespace Agility.Sdk.Model.Activities
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Server.SLAStatus coreModelObject)
         {
-            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            if (coreModelObject == null)
+                return;
             this.Value = coreModelObject.Level;
             this.FormattedAsText = coreModelObject.Name;
             this.ImagePath = coreModelObject.ImagePath;
