@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Threading;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
@@ -28,7 +29,7 @@ namespace Tests.CoreServices
     {
         private const string Session = "7DF43CCDF24611D2804B00104B71BD10";
         private const string Site = "5E4D3C2B1A0948F7E6D5C4B3A2F1E093";
-        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("INTEGRATION_SITE");
+        private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store("INTEGRATION_SITE", "SERVER_DATA");
 
         public KapowIntegrationTests()
         {
@@ -63,6 +64,75 @@ namespace Tests.CoreServices
             // The robot server's client (a stand-in here) lists no project.
             Assert.Null(failure);
             Assert.Empty(projects);
+        }
+
+        [Fact]
+        public void TheQuickRpaProjectsOfAKapowSiteOfTypeRestAndOfOneWithNoTypeAreAskedOfItsServer()
+        {
+            // The sites' server: a listener on a free local port, answering the QuickRPA project list (and noting who asked what).
+            const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
+            ServerSettingsCache.UpdateItem(new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975", ServerEntity = new ServerSettingsServerEntity { SecurityKey = Key } });
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            string server = "http://localhost:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            var asked = new List<string>();
+            var http = new System.Net.HttpListener();
+            http.Prefixes.Add(server);
+            http.Start();
+            new Thread(() =>
+            {
+                while (http.IsListening)
+                {
+                    try
+                    {
+                        var context = http.GetContext();
+                        asked.Add(context.Request.Url.AbsolutePath + " " + context.Request.Headers["Authorization"]);
+                        byte[] body = System.Text.Encoding.UTF8.GetBytes("[{\"name\":\"Orders\"},{\"name\":\"Invoices\"}]");
+                        context.Response.ContentType = "application/json";
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                }
+            }) { IsBackground = true }.Start();
+
+            this.store["SERVER_DATA"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["BAM_SYSTEM_SESSION_ID"] = new byte[16], ["SERVER_SETTINGS"] = "<ServerSettingsServerEntity><ServerSettingsServerEntity><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>" });
+            var listed = new List<string>();
+            try
+            {
+                using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable(), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+                using (new CoreServiceListener().Host<IIntegrationService>("IntegrationService").On("GetIntegrationSite", a => new IntegrationService().GetIntegrationSite((string)a[0], (IntegrationSiteIdentity)a[1], (bool)a[2])))
+                {
+                    // Two sites saved as the designer saves them: one of type Rest, one that names no type.
+                    foreach (var type in new[] { "Rest", null })
+                    {
+                        var site = new IntegrationSite { Name = "Robots " + type, WebServiceUrl = server + "kapow" + type };
+                        site.Identity.AddInId.Id = "C455AF48D8DC4B7C834437ACEE38C092";
+                        site.Identity.CategoryId = "201F370CA5164F76ADDD8EEEFF666AF7";
+                        site.IntegrationSiteSettings.Add(new IntegrationSiteSetting { Name = "User Name", Value = "rpa" });
+                        site.IntegrationSiteSettings.Add(new IntegrationSiteSetting { Name = "Password", Value = "pa55" });
+                        if (type != null)
+                        {
+                            site.IntegrationSiteSettings.Add(new IntegrationSiteSetting { Name = "Kapow Communication Type", Value = type });
+                        }
+
+                        var identity = new IntegrationService().AddIntegrationSite(Session, site);
+                        listed.Add(string.Join(" ", new KapowIntegrationService().GetQuickRPAProjects(Session, identity).Select(p => p.Name)));
+                    }
+                }
+            }
+            finally
+            {
+                http.Stop();
+            }
+
+            string basic = "Basic " + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("rpa:pa55"));
+            Assert.Equal(new[] { "Orders Invoices", "Orders Invoices" }, listed);
+            Assert.Equal(new[] { "/kapowRest/api/QuickRPA/Projects " + basic, "/kapow/api/QuickRPA/Projects " + basic }, asked);
         }
     }
 }

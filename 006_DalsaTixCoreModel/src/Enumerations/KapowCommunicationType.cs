@@ -24,7 +24,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         REST = DotNet,
         [EnumMember]
-        Soap = 3,
+        Soap = Rest,
         [EnumMember]
         SOAP = Soap,
     }
