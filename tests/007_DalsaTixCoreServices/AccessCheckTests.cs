@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.CaptureDesign;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
@@ -349,6 +350,36 @@ namespace Tests.CoreServices
                     && this.store["CATEGORY_ACCESS"].Any(a => same(a["CATEGORY_ID"], co["CATEGORY_ID"]) && holders.Any(h => same(h, a["RESOURCE_ID"])))
                     && this.store["ACCESS_TOKEN"].Any(t => same(t["OWNER_ID"], co["ID"]) && same(t["VERSION"], co["VERSION"]) && same(t["ACCESS_TYPE"], parameter("@AccessType")) && holders.Any(h => same(h, t["RESOURCE_ID"]))));
             return JobLifecycleTests.Rows(groups.Select(co => new[] { co["ID"], co["VERSION"], co["NAME"], co["LOCKED_BY_USER"], co["LOCKED_BY_MODULE"], co["STATUS"], co["OBJECT_TYPE"], co["LAST_MODIFIED_DATE"], co["LAST_MODIFIED_USER"], resource(co["LOCKED_BY_USER"], "RESOURCE_NAME"), resource(co["LOCKED_BY_USER"], "RESOURCE_TYPE"), resource(co["LAST_MODIFIED_USER"], "RESOURCE_NAME"), resource(co["LAST_MODIFIED_USER"], "RESOURCE_TYPE") }));
+        }
+
+        /// <summary>
+        /// The administrator's system query (the server's live work, whoever holds it) is summarised by priority, plainly and with
+        /// a merged filter: the summary counts the live activities by priority without naming a resource.
+        /// </summary>
+        [Fact]
+        public void TheAdministratorsSystemQueryIsSummarisedByPriority()
+        {
+            var summaries = new List<string>();
+            var asked = new List<string>();
+            this.Answers = c => { if (c.CommandText.Contains("FROM LIVE_ACTIVITY")) { asked.Add(c.CommandText); } return null; };
+            this.Run(() =>
+            {
+                this.AddUsers();
+                string session = this.LogOn("administrator");
+                var query = new Query();
+                query.CreateDefaultQuery("All Orders work", QueryType.System, new CategoryIdentity { Id = DefaultCategory }, new ResourceIdentity { Id = Administrator }, null);
+                new QueryService().AddQuery(session, query, false);
+
+                var activities = new ActivityService();
+                foreach (var summary in new[] { activities.GetActivitiesSummaryWithQuery(session, query.Identity, new ActivityField { FieldType = ActivityStandardField.Priority }),
+                    activities.GetActivitiesSummaryWithQueryAndMergedFilter(session, query.Identity, new ActivityField { FieldType = ActivityStandardField.Priority }, new JobActivityFilterOverride()) })
+                {
+                    summaries.Add(summary.QueryResults.Count + " groups of " + summary.TotalCount);
+                }
+            });
+
+            Assert.Equal(new[] { "0 groups of 0", "0 groups of 0" }, summaries);
+            Assert.Equal(2, asked.Count(sql => sql.Contains("SELECT LIVE_ACTIVITY.PRIORITY, COUNT(LIVE_ACTIVITY.PRIORITY)") && !sql.Contains("RESOURCE_ID")));
         }
     }
 }

@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         CASE_QUERY = 5,
         [EnumMember]
-        CaseWorkType = 6,
+        CaseWorkType = System,
         [EnumMember]
         Job = JobList,
         [EnumMember]
