@@ -1,7 +1,7 @@
 // Stand-in for the XMP formatter of Atalasoft DotAnnotate (XmpFormatter;
 // see Annotate.cs): writes and reads annotation layers (LayerData[]) as XML. The layout is this
 // stand-in's own (one <Layer> per page, one element per annotation with its bounds, rotation, id,
-// colours and extra properties); it is not DotAnnotate's XMP packet layout.
+// colours, a note's text and font, and extra properties); it is not DotAnnotate's XMP packet layout.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -44,13 +44,19 @@ namespace Atalasoft.Annotate
                 new XAttribute("width", F(item.Size.Width)), new XAttribute("height", F(item.Size.Height)),
                 new XAttribute("rotation", F(item.Rotation)), new XAttribute("id", item.AnnotationId.ToString()));
             var rectangle = item as RectangleData;
-            if (rectangle != null && rectangle.Fill != null)
-                element.Add(new XAttribute("fill", ColorTranslator.ToHtml(rectangle.Fill.Color)), new XAttribute("fillAlpha", rectangle.Fill.Color.A));
-            if (rectangle != null && rectangle.Outline != null)
-                element.Add(new XAttribute("outline", ColorTranslator.ToHtml(rectangle.Outline.Color)), new XAttribute("outlineWidth", F(rectangle.Outline.Width)));
             var text = item as TextData;
+            AnnotationBrush fill = rectangle != null ? rectangle.Fill : text?.Fill;
+            AnnotationPen outline = rectangle != null ? rectangle.Outline : text?.Outline;
+            if (fill != null)
+                element.Add(new XAttribute("fill", ColorTranslator.ToHtml(fill.Color)), new XAttribute("fillAlpha", fill.Color.A));
+            if (outline != null)
+                element.Add(new XAttribute("outline", ColorTranslator.ToHtml(outline.Color)), new XAttribute("outlineWidth", F(outline.Width)));
             if (text != null && text.Text != null)
                 element.Add(new XElement("Text", text.Text));
+            if (text != null && text.FontBrush != null)
+                element.Add(new XAttribute("fontColor", ColorTranslator.ToHtml(text.FontBrush.Color)));
+            if (text != null && text.Font != null)
+                element.Add(text.Font.Name == null ? null : new XAttribute("font", text.Font.Name), new XAttribute("fontSize", F(text.Font.Size)));
             foreach (KeyValuePair<string, string> property in item.GetAllExtraProperties())
                 element.Add(new XElement("Property", new XAttribute("name", property.Key), property.Value ?? string.Empty));
             return element;
@@ -67,20 +73,16 @@ namespace Atalasoft.Annotate
         private static AnnotationData ReadItem(XElement element)
         {
             AnnotationData item;
+            string fill = (string)element.Attribute("fill"), outline = (string)element.Attribute("outline"), fontColor = (string)element.Attribute("fontColor");
+            AnnotationBrush brush = fill == null ? null : new AnnotationBrush(Color.FromArgb((int?)element.Attribute("fillAlpha") ?? 255, ColorTranslator.FromHtml(fill)));
+            AnnotationPen pen = outline == null ? null : new AnnotationPen(ColorTranslator.FromHtml(outline), P(element, "outlineWidth"));
             switch (element.Name.LocalName)
             {
                 case "Rectangle":
-                    var rectangle = new RectangleData();
-                    string fill = (string)element.Attribute("fill");
-                    if (fill != null)
-                        rectangle.Fill = new AnnotationBrush(Color.FromArgb((int?)element.Attribute("fillAlpha") ?? 255, ColorTranslator.FromHtml(fill)));
-                    string outline = (string)element.Attribute("outline");
-                    if (outline != null)
-                        rectangle.Outline = new AnnotationPen(ColorTranslator.FromHtml(outline), P(element, "outlineWidth"));
-                    item = rectangle;
+                    item = new RectangleData { Fill = brush, Outline = pen };
                     break;
                 default:
-                    item = new TextData { Text = (string)element.Element("Text") };
+                    item = new TextData { Text = (string)element.Element("Text"), Fill = brush, Outline = pen, FontBrush = fontColor == null ? null : new AnnotationBrush(ColorTranslator.FromHtml(fontColor)), Font = element.Attribute("fontSize") == null ? null : new AnnotationFont { Name = (string)element.Attribute("font"), Size = P(element, "fontSize") } };
                     break;
             }
 
