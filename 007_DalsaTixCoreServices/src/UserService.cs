@@ -76,13 +76,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("userEmailIdentity", userEmailIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("EmailAddress", userEmailIdentity.EmailAddress);
-                ResourceIdentityCollection resources = new ResourceReader().GetResourceIdentitiesUsingEmailId(userEmailIdentity.EmailAddress);
-                if (resources == null || resources.Count != 1)
-                {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidUserNameOrPassword, null);
-                }
-
-                var userIdentity = new UserIdentity { UserId = resources[0].Name, LogOnProtocol = userEmailIdentity.LogOnProtocol, UnconditionalLogOn = true };
+                var userIdentity = new UserIdentity { UserId = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateResourceRepository().GetNTNameByEmailAddress(userEmailIdentity.EmailAddress), LogOnProtocol = userEmailIdentity.LogOnProtocol, UnconditionalLogOn = true };
                 return this.InternalLogOn(userIdentity, null, authenticationProviderIdentity, checkIsLogOnWithoutPasswordDisabled, null);
             }
             catch (Exception ex)

@@ -350,5 +350,47 @@ namespace Tests.CoreServices
                     && this.store["ACCESS_TOKEN"].Any(t => same(t["OWNER_ID"], co["ID"]) && same(t["VERSION"], co["VERSION"]) && same(t["ACCESS_TYPE"], parameter("@AccessType")) && holders.Any(h => same(h, t["RESOURCE_ID"]))));
             return JobLifecycleTests.Rows(groups.Select(co => new[] { co["ID"], co["VERSION"], co["NAME"], co["LOCKED_BY_USER"], co["LOCKED_BY_MODULE"], co["STATUS"], co["OBJECT_TYPE"], co["LAST_MODIFIED_DATE"], co["LAST_MODIFIED_USER"], resource(co["LOCKED_BY_USER"], "RESOURCE_NAME"), resource(co["LOCKED_BY_USER"], "RESOURCE_TYPE"), resource(co["LAST_MODIFIED_USER"], "RESOURCE_NAME"), resource(co["LAST_MODIFIED_USER"], "RESOURCE_TYPE") }));
         }
+
+        /// <summary>
+        /// A log-on by e-mail address through the SDK (002 LogOnWithEmailAddress2, to 007 at its address) logs on the user
+        /// whose address it is, in any case, under her NT name (Carol's is DOM\CAROL), and a part of an address is refused.
+        /// </summary>
+        [Fact]
+        public void ALogOnByEmailAddressLogsOnTheUserWhoseAddressItIsAndAPartOfAnAddressIsRefused()
+        {
+            const string Alice = "A2B2C3D4E5F60718293A4B5C6D7E8F90", Carol = "C2B2C3D4E5F60718293A4B5C6D7E8F90";
+            DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.DisableLogOnWithoutPassword = false; // as a server that lets users log on by address is set
+
+            // SQL Server's answer to a search by address (LIKE, % standing for any text) and to the NT name read by the address (UPPER(...) = UPPER(...)).
+            this.Answers = c => Regex.Match(c.CommandText, @"^SELECT (.*?) from AW_RESOURCE.*WHERE (?:EMAIL_ADDRESS LIKE |UPPER\(EMAIL_ADDRESS\)= UPPER\()(@\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline) is var asked && asked.Success
+                ? JobLifecycleTests.Rows(this.store["AW_RESOURCE"].Where(r => Regex.IsMatch(r["EMAIL_ADDRESS"] as string ?? string.Empty, "^" + Regex.Escape((string)c.Parameters[asked.Groups[2].Value].Value).Replace("%", c.CommandText.Contains(" LIKE ") ? ".*" : "%") + "$", RegexOptions.IgnoreCase))
+                    .Select(r => asked.Groups[1].Value == "NT_NAME" ? new[] { this.store["NT_RESOURCE"].First(n => ((byte[])n["RESOURCE_ID"]).SequenceEqual((byte[])r["RESOURCE_ID"]))["NT_NAME"] } : new[] { r["RESOURCE_ID"], r["RESOURCE_NAME"], r["EMAIL_ADDRESS"] }))
+                : null;
+            var answers = new List<string>();
+            this.Run(() =>
+            {
+                foreach (var user in new[] { new[] { Alice, "alice", "alice", "Alice@Example.test" }, new[] { Bob, "bob", "bob", "bob@example.test" }, new[] { Carol, "carol", @"DOM\CAROL", "carol@example.test" } })
+                {
+                    new ResourceService().AddWorkerResource(SystemSession, new WorkerResource(new ResourceIdentity { Id = user[0], Name = user[1], EmailAddress = user[3] }) { NTName = user[2], Category = new CategoryIdentity { Id = DefaultCategory } }, new ResourceIdentityCollection());
+                }
+
+                using (new CoreServiceListener().Host<IUserService>("UserService").On("LogOnWithEmailAddress", a => this.users.LogOnWithEmailAddress((UserEmailIdentity)a[0], (DalsaTix.Core.Model.Authentication.AuthenticationProviderIdentity)a[1], (bool)a[2])))
+                {
+                    foreach (string address in new[] { "alice@example.test", "bob@example.test", "Carol@Example.Test", "bo", "b%" })
+                    {
+                        try
+                        {
+                            answers.Add(new Agility.Sdk.Services.UserService().LogOnWithEmailAddress2(new Agility.Sdk.Model.Users.UserEmailIdentity { EmailAddress = address }).ResourceId);
+                        }
+                        catch (FaultException e)
+                        {
+                            answers.Add(e.Message);
+                        }
+                    }
+                }
+            });
+
+            Assert.Equal(new[] { Alice, Bob, Carol, "BS_INVALID_EMAIL_RESOURCE", "BS_INVALID_EMAIL_RESOURCE" }, answers);
+        }
     }
 }
