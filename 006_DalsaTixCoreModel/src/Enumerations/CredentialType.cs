@@ -30,13 +30,13 @@ namespace DalsaTix.Core.Model.Enumerations
 		[EnumMember]
 		AnonymousCredentials,
 		[EnumMember]
-		CertificateCredentials,
+		CertificateCredentials = Certificate,
 		[EnumMember]
-		Basic,
+		Basic = UserCredentials,
 		[EnumMember]
-		ClientCertificate,
+		ClientCertificate = Certificate,
 		[EnumMember]
-		Windows,
+		Windows = AnonymousCredentials + 1,
 		[EnumMember]
 		NTLM,
 		[EnumMember]
