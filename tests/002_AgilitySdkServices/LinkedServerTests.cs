@@ -91,6 +91,30 @@ namespace Tests.AgilitySdkServices
             Assert.Empty(store["KNOWN_SERVERS"]);
         }
 
+        /// <summary>
+        /// A one-way link added through 007 (as the SDK hands it on) to the partner: the partner's half of AddLinkedServer
+        /// receives the one-way flag, the adding server's url and the credential type it sent, accepts the link and stores it
+        /// the other way round (its target is the adding server, its own credential type Windows).
+        /// </summary>
+        [Fact]
+        public void ThePartnerReceivesAOneWayLinkWithTheAddingServersUrlAndCredentialTypeAndAcceptsIt()
+        {
+            const string Own = "http://localhost:18484/sdk/";
+            var linked = new LinkedServer { Identity = new LinkedServerIdentity { Name = "LS-B" }, TargetUrl = Partner };
+            linked.Settings.CurrentUrl = Own;
+            linked.Settings.OneWay = true;
+            linked.Settings.CurrentServerCredentialType = CredentialType.Basic;
+            linked.Settings.TargetServerCredentialType = CredentialType.Windows;
+            linked.Settings.CurrentServerCredentials = new UserCredentials { UserName = "admin", Password = "pa55A" };
+            linked.Settings.TargetServerCredentials = new UserCredentials { UserName = "admin", Password = "pa55A" };
+
+            new LinkedServerService().AddLinkedServer(session, linked);
+
+            Dictionary<string, object> partners = store["KNOWN_SERVERS"].First(); // stored before the adding server's own
+            var back = XmlConverter.ConvertFromXml<LinkedServerSettings>((string)partners["SETTINGS_XML"]);
+            Assert.Equal(Own + " True " + Partner + " Windows", partners["SERVER_LOCATION"] + " " + back.OneWay + " " + back.CurrentUrl + " " + back.CurrentServerCredentialType);
+        }
+
         private void Add(string table, params object[] columns)
         {
             store[table].Add(Enumerable.Range(0, columns.Length / 2).ToDictionary(i => (string)columns[2 * i], i => columns[2 * i + 1], StringComparer.OrdinalIgnoreCase));

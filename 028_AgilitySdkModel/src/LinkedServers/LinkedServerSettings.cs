@@ -5,9 +5,10 @@ namespace Agility.Sdk.Model.LinkedServers
     using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 
     /// <summary>
-    /// The SDK form of the credential part of <see cref="DalsaTix.Core.Model.LinkedServers.LinkedServerSettings"/>:
-    /// the credentials of the current and target servers, and the variables naming their secrets
-    /// when the credentials are stored externally.
+    /// The SDK form of <see cref="DalsaTix.Core.Model.LinkedServers.LinkedServerSettings"/>: the credentials, client
+    /// certificates and credential types (a <see cref="DalsaTix.Core.Model.Enumerations.CredentialType"/> sent as a
+    /// short) of the current and target servers, the current server's url, whether the link is one-way, and whether
+    /// the credentials are stored externally, with the variables naming their secrets.
     /// </summary>
     [DataContract(Name = "LinkedServerSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class LinkedServerSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.LinkedServers.LinkedServerSettings>
@@ -30,13 +31,37 @@ namespace Agility.Sdk.Model.LinkedServers
         [DataMember(Name = "AuthenticateAgainstWindows", Order = 5, IsRequired = false)]
         public bool AuthenticateAgainstWindows { get; set; }
 
+        [DataMember(Name = "CurrentServerClientCertificate", Order = 6, IsRequired = false)]
+        public Agility.Sdk.Model.Authentication.CertificateSettings CurrentServerClientCertificate { get; set; }
+
+        [DataMember(Name = "TargetServerClientCertificate", Order = 7, IsRequired = false)]
+        public Agility.Sdk.Model.Authentication.CertificateSettings TargetServerClientCertificate { get; set; }
+
+        [DataMember(Name = "CurrentServerCredentialType", Order = 8, IsRequired = false)]
+        public short CurrentServerCredentialType { get; set; }
+
+        [DataMember(Name = "TargetServerCredentialType", Order = 9, IsRequired = false)]
+        public short TargetServerCredentialType { get; set; }
+
+        [DataMember(Name = "CurrentUrl", Order = 10, IsRequired = false)]
+        public string CurrentUrl { get; set; }
+
+        [DataMember(Name = "OneWay", Order = 11, IsRequired = false)]
+        public bool OneWay { get; set; }
+
+        [DataMember(Name = "CurrentServerCredentialsExternalStorage", Order = 12, IsRequired = false)]
+        public bool CurrentServerCredentialsExternalStorage { get; set; }
+
+        [DataMember(Name = "TargetServerCredentialsExternalStorage", Order = 13, IsRequired = false)]
+        public bool TargetServerCredentialsExternalStorage { get; set; }
+
         /// <summary>
         /// Keeps members from a newer contract across a round trip.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
 
         /// <summary>
-        /// Writes the credentials onto the core settings; the core members this form lacks are kept.
+        /// Converts this object to the core settings; a certificate or credentials left null keep the core default.
         /// </summary>
         public DalsaTix.Core.Model.LinkedServers.LinkedServerSettings ConvertToCoreModel()
         {
@@ -49,6 +74,20 @@ namespace Agility.Sdk.Model.LinkedServers
             {
                 coreModelObject.TargetServerCredentials = this.TargetServerCredentials.ConvertToCoreModel();
             }
+            if (this.CurrentServerClientCertificate != null)
+            {
+                coreModelObject.CurrentServerClientCertificate = this.CurrentServerClientCertificate.ConvertToCoreModel();
+            }
+            if (this.TargetServerClientCertificate != null)
+            {
+                coreModelObject.TargetServerClientCertificate = this.TargetServerClientCertificate.ConvertToCoreModel();
+            }
+            coreModelObject.CurrentServerCredentialType = (DalsaTix.Core.Model.Enumerations.CredentialType)this.CurrentServerCredentialType;
+            coreModelObject.TargetServerCredentialType = (DalsaTix.Core.Model.Enumerations.CredentialType)this.TargetServerCredentialType;
+            coreModelObject.CurrentUrl = this.CurrentUrl;
+            coreModelObject.OneWay = this.OneWay;
+            coreModelObject.CurrentServerCredentialsExternalStorage = this.CurrentServerCredentialsExternalStorage;
+            coreModelObject.TargetServerCredentialsExternalStorage = this.TargetServerCredentialsExternalStorage;
             coreModelObject.CurrentServerCredentialsSecretNameVars = this.CurrentServerCredentialsSecretNameVars;
             coreModelObject.TargetServerCredentialsSecretNameVars = this.TargetServerCredentialsSecretNameVars;
             return coreModelObject;
@@ -73,6 +112,22 @@ namespace Agility.Sdk.Model.LinkedServers
             this.CurrentServerCredentialsSecretNameVars = coreModelObject.CurrentServerCredentialsSecretNameVars;
             this.TargetServerCredentialsSecretNameVars = coreModelObject.TargetServerCredentialsSecretNameVars;
             this.AuthenticateAgainstWindows = coreModelObject.AuthenticateAgainstWindows;
+            if (coreModelObject.CurrentServerClientCertificate != null)
+            {
+                this.CurrentServerClientCertificate = new Agility.Sdk.Model.Authentication.CertificateSettings();
+                this.CurrentServerClientCertificate.ConvertFromCoreModel(coreModelObject.CurrentServerClientCertificate);
+            }
+            if (coreModelObject.TargetServerClientCertificate != null)
+            {
+                this.TargetServerClientCertificate = new Agility.Sdk.Model.Authentication.CertificateSettings();
+                this.TargetServerClientCertificate.ConvertFromCoreModel(coreModelObject.TargetServerClientCertificate);
+            }
+            this.CurrentServerCredentialType = (short)coreModelObject.CurrentServerCredentialType;
+            this.TargetServerCredentialType = (short)coreModelObject.TargetServerCredentialType;
+            this.CurrentUrl = coreModelObject.CurrentUrl;
+            this.OneWay = coreModelObject.OneWay;
+            this.CurrentServerCredentialsExternalStorage = coreModelObject.CurrentServerCredentialsExternalStorage;
+            this.TargetServerCredentialsExternalStorage = coreModelObject.TargetServerCredentialsExternalStorage;
         }
     }
 }
