@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Model.Enumerations
 		[EnumMember]
 		ClientCertificate = Certificate,
 		[EnumMember]
-		Windows = AnonymousCredentials + 1,
+		Windows = 7,
 		[EnumMember]
 		NTLM,
 		[EnumMember]
