@@ -886,5 +886,68 @@ namespace Tests.CoreServices
 
             Assert.Equal(new[] { "Vendor True Due True Total True", "Vendor True Due True Total False" }, results);
         }
+
+        /// <summary>
+        /// An Invoice's Vendor and Total validated through 002's ValidateAllDocumentFields with the fields built as an SDK client
+        /// builds them (by name, row and column not set), without and with system properties: answered as 007 answers the same
+        /// fields built in its own model.
+        /// </summary>
+        [Fact]
+        public void FieldsBuiltAsAnSdkClientBuildsThemAreValidatedThroughTheSdk()
+        {
+            var sdk = Sdk();
+            var answers = new List<string>();
+            foreach (bool properties in new[] { false, true })
+            {
+                Func<string, object, Agility.Sdk.Model.Capture.RuntimeField2> field = (name, value) => new Agility.Sdk.Model.Capture.RuntimeField2 { Name = name, Value = value, SystemProperties = properties ? new Agility.Sdk.Model.Capture.FieldSystemProperties { ExtractionConfident = true, Valid = true } : null };
+                Func<string, object, RuntimeField2> core = (name, value) => new RuntimeField2 { Name = name, Value = value, SystemProperties = new FieldSystemProperties { ExtractionConfident = properties, Valid = properties } };
+                answers.Add(string.Join(" ", sdk.ValidateAllDocumentFields(session, new Agility.Sdk.Model.Capture.DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, new Agility.Sdk.Model.Capture.RuntimeField2Collection { field("Vendor", "ACME"), field("Total", "1500") }, null).Select(r => r.FieldName + " " + r.IsValid)));
+                answers.Add(string.Join(" ", new CaptureDocumentService().ValidateAllDocumentFields(session, new DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, new RuntimeField2Collection { core("Vendor", "ACME"), core("Total", "1500") }, null).Select(r => r.FieldName + " " + r.IsValid)));
+            }
+
+            Assert.Equal(new[] { answers[1], answers[1], "Vendor True Total True", "Vendor True Total True" }, answers);
+        }
+
+        /// <summary>
+        /// A rule of the Invoice (Lines' Qty, a Number column, and Price, a Money column, with Total, a Number field) run when the
+        /// document is validated through 007's ValidateDocument, its row Bolt 1500 12.5 and Total 1500: the rule reads numbers.
+        /// </summary>
+        [Fact]
+        public void ARuleOnANumberColumnReadsTheCellsNumber()
+        {
+            const string Lines = "6F1C0000000000000000000000000009", Qty = "6F1C000000000000000000000000000B", Price = "6F1C000000000000000000000000000D";
+            var invoice = (DocumentType)XmlConverter.ConvertFromXml(InvoiceXml, typeof(DocumentType));
+            invoice.FieldGroups[0].Fields.Add(new TableField { Identity = new FieldIdentity { Id = Lines, Name = "Lines" }, Name = "Lines", FieldColumns = { new CaptureField("6F1C000000000000000000000000000A", "Item", CaptureFieldType.Text), new CaptureField(Qty, "Qty", CaptureFieldType.Number), new CaptureField(Price, "Price", CaptureFieldType.Money) } });
+            var rule = new DalsaTix.Core.Model.Capture.Validation.BusinessRuleFieldValidator { Identity = new DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity { Id = "6F1C000000000000000000000000000E", Name = "Lines" }, FieldValidatorType = FieldValidatorType.BusinessRule, BusinessRule = new DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity { Id = "6F1C000000000000000000000000000F" } };
+            string[] inputs = { "QTY", Lines + "." + Qty, "PRICE", Lines + "." + Price, "TOTAL", Total };
+            for (int i = 0; i < inputs.Length; i += 2)
+            {
+                rule.BusinessRuleValidatorInputs.Add(new DalsaTix.Core.Model.Capture.Validation.BusinessRuleValidatorInput { BusinessRuleInputName = inputs[i], Value = inputs[i + 1], Type = SimpleVariableType.Double });
+            }
+
+            invoice.FieldValidators.Add(rule);
+            string xml = XmlConverter.ConvertToXml(invoice);
+            store["CAPTURE_DOCUMENT_TYPE"].Single()["DATA_XML"] = xml;
+            DocumentTypeCache.Clear(); // Invoice as an earlier test's capture cached it
+            IFolder held = documents.GetFolderById(folder.Id, FolderLockType.Exclusive, "extraction");
+            IDocument extracted = held.Documents[0];
+            extracted.SetDocumentTypeFromXml(xml);
+            extracted.Fields.First(f => f.Name == "Total").Text = "1500";
+            ITableRow row = extracted.Fields.First(f => f.Name == "Lines").Table.AddNewRow();
+            string[] texts = { "Bolt", "1500", "12.5" };
+            for (int i = 0; i < texts.Length; i++)
+            {
+                row.Cells.ElementAt(i).Text = texts[i];
+            }
+
+            held.Commit();
+            services.On("EvaluateBusinessRule", a => new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutputCollection { new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput { Name = "VALID", Type = SimpleVariableType.Bool, Value = true } });
+            Allow(AclType.ApplicationAdministration);
+
+            new CaptureDocumentService().ValidateDocument(session, extracted.Id);
+            DocumentTypeCache.Clear(); // the next test's Invoice has no rule
+
+            Assert.Equal(new object[] { 1500d, 12.5d, 1500d }, ((DalsaTix.Core.Model.BusinessRules.BusinessRuleInputCollection)Assert.Single(services.CallsOf("EvaluateBusinessRule"))[2]).Select(input => input.Value));
+        }
     }
 }

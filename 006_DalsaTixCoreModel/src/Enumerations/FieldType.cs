@@ -15,7 +15,7 @@ namespace DalsaTix.Core.Model.Enumerations
         public const short Table = 4;
         public const short Boolean = 5;
         public const short Text = 10;
-        public const short Double = 16;
+        public const short Double = Numeric;
         public const short Float = Double;
         public const short List = 17;
         public const short TextBlock = 18;

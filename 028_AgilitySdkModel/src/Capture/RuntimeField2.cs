@@ -12,6 +12,14 @@ namespace Agility.Sdk.Model.Capture
     public class RuntimeField2 : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Capture.RuntimeField2>
     {
         /// <summary>
+        /// A position never assigned reads -1 rather than 0, as in RuntimeField and the core model; see Initialize.
+        /// </summary>
+        public RuntimeField2()
+        {
+            this.Initialize();
+        }
+
+        /// <summary>
         /// Gets or sets the system properties.
         /// </summary>
         [DataMember(Name = "SystemProperties", Order = 1, IsRequired = false)]
@@ -102,6 +110,21 @@ namespace Agility.Sdk.Model.Capture
             this.TableRow = coreModelObject.TableRow;
             this.TableColumn = coreModelObject.TableColumn;
             this.Value = coreModelObject.Value;
+        }
+
+        private void Initialize()
+        {
+            this.TableRow = -1;
+            this.TableColumn = -1;
+        }
+
+        /// <summary>
+        /// The data-contract serializer runs no constructor, so Initialize is repeated here.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.Initialize();
         }
     }
 }
