@@ -321,7 +321,7 @@ namespace DalsaTix.Core.Services
 					//Access permission will be none for snapshot of artifacts
 					accessPermission = packageReader.GetAccessPermission(packageIdentity, resourceFromSession.Id, AccessType.General);
 
-					if (accessPermission == PermissionType.None)
+					if (accessPermission == PermissionType.None || accessPermission == PermissionType.NoAccess)
 					{
 						throw ExceptionHandler.CreateUserException(ErrorCode.ERR_PACKAGE_ACCESS_DENIED, null);
 					}

@@ -2,7 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Security;
+using DalsaTix.Core.Model.SpaPackages;
 using DalsaTix.Core.Services;
 using Tests.Common;
 using Tests.CoreServices;
@@ -12,7 +17,7 @@ using Sdk = Agility.Sdk.Model;
 namespace Tests.AgilitySdkServices
 {
     /// <summary>
-    /// Assets, historical workloads, deployment servers, shared queries, loops, process notes, AI providers and document sets
+    /// Assets, historical workloads, deployment servers, shared queries, loops, process notes, AI providers, document sets and packages
     /// through the SDK's (002) services as their clients call them, handing on to 007's at their address, on 025 and 017 over
     /// the recording database: the users of <see cref="AccessCheckTests"/> (Ann, Bob and the built-in administrator, logged on
     /// through 007's UserService), whose store keeps the further tables named here as SQL Server keeps them.
@@ -25,7 +30,7 @@ namespace Tests.AgilitySdkServices
         private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
-        private readonly AccessCheckTests users = new AccessCheckTests("CUSTOMER_ASSET", "FINISHED_JOB", "KNOWN_SERVERS", "BUSINESS_PROCESS_NOTE", "CATEGORY", "AI_PROVIDER", "JOB_DOCUMENT_SET");
+        private readonly AccessCheckTests users = new AccessCheckTests("CUSTOMER_ASSET", "FINISHED_JOB", "KNOWN_SERVERS", "BUSINESS_PROCESS_NOTE", "CATEGORY", "AI_PROVIDER", "JOB_DOCUMENT_SET", "SPA_PACKAGE", "DB_VERSION");
 
         public SdkDesignServicesTests()
         {
@@ -277,6 +282,58 @@ namespace Tests.AgilitySdkServices
 
             Assert.Equal(new[] { "Invoice:Amount=100 Invoice:Amount=7", "Invoice:Amount=70" }, read);
         }
+
+        /// <summary>
+        /// Pkg17, saved by Bob (read-write): Bob and Ann (his read-only token) open it through 007 and 002; Carol, who holds no
+        /// token on it, is refused it and its copy.
+        /// </summary>
+        [Fact]
+        public void AUserWithoutATokenOnAPackageIsRefusedItWhichReadWriteAndReadOnlyUsersOpen()
+        {
+            this.users.Run(() =>
+            {
+                var pkg17 = this.Pkg17();
+                var sdk = new Agility.Sdk.Services.PackageService();
+                using (new CoreServiceListener().Host<IPackageService>("PackageService", new PackageService()))
+                {
+                    foreach (string session in new[] { this.users.LogOn("bob"), this.users.LogOn("ann") })
+                    {
+                        Assert.Equal("Pkg17 Pkg17", new PackageService().GetPackage(session, pkg17).SpaPackageIdentity.Name + " " + sdk.GetPackage(session, Sdk17(pkg17)).SpaPackageIdentity.Name);
+                    }
+
+                    string carol = this.users.LogOn("carol");
+                    var calls = new Action[] { () => new PackageService().GetPackage(carol, pkg17), () => new PackageService().CopyPackage(carol, pkg17), () => sdk.GetPackage(carol, Sdk17(pkg17)) };
+                    Assert.All(calls, call => Assert.StartsWith("ERR_PACKAGE_ACCESS_DENIED", Assert.ThrowsAny<Exception>(call).Message));
+                }
+            });
+        }
+
+        /// <summary>
+        /// Pkg17, saved through 007 by Bob (read-write on the package and Read ACLs) with his full token and Ann's read-only one;
+        /// Ann holds both ACLs read-only; Carol, added by the administrator, holds the package ACL read-write, no Read ACL and no token.
+        /// </summary>
+        private SpaPackageIdentity Pkg17()
+        {
+            const string Carol = "CAB2C3D4E5F60718293A4B5C6D7E8F90";
+            this.users.store["DB_VERSION"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { { "VERSION", "8.1.0.12" }, { "PRODUCT_VERSION", "8.1.0.12" } });
+            this.users.AddUsers();
+            string administrator = this.users.LogOn("administrator");
+            new ResourceService().AddWorkerResource(administrator, new WorkerResource(new ResourceIdentity { Id = Carol, Name = "carol" }) { NTName = "carol", Category = new CategoryIdentity { Id = Category } }, new ResourceIdentityCollection());
+            foreach (AclType acl in new[] { AclType.ProcessLibraryAdmin, AclType.Read })
+            {
+                var tokens = new ACLSecurityTokenCollection();
+                tokens.AddRange(new[] { Tuple.Create(Bob, PermissionType.ReadWrite), Tuple.Create(Ann, PermissionType.ReadOnly), Tuple.Create(acl == AclType.Read ? null : Carol, PermissionType.ReadWrite) }
+                    .Where(holder => holder.Item1 != null).Select(holder => new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = holder.Item1 }, AccessType = holder.Item2 }));
+                new SecurityService().AddACLData(administrator, tokens, (short)acl);
+            }
+
+            var package = new SpaPackage { SpaPackageIdentity = new SpaPackageIdentity { Name = "Pkg17" }, CategoryIdentity = new CategoryIdentity { Id = Category } };
+            package.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Bob }, AccessType = AccessType.General, PermissionType = PermissionType.FullControl });
+            package.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = AccessType.General, PermissionType = PermissionType.ReadOnly });
+            return new PackageService().SavePackage(this.users.LogOn("bob"), package);
+        }
+
+        private static Sdk.SpaPackages.SpaPackageIdentity Sdk17(SpaPackageIdentity package) => new Sdk.SpaPackages.SpaPackageIdentity { Id = package.Id, Version = package.Version };
 
         private static Sdk.SpaPackages.DeployServerSettingCollection Settings(string user, string password) => new Sdk.SpaPackages.DeployServerSettingCollection { new Sdk.SpaPackages.DeployServerSetting { Name = "Username", Value = user }, new Sdk.SpaPackages.DeployServerSetting { Name = "Password", Value = password } };
 
