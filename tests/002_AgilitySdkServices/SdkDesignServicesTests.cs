@@ -309,6 +309,31 @@ namespace Tests.AgilitySdkServices
         }
 
         /// <summary>
+        /// Pkg17 exported through 007 and 002 and compared with the system through 002's client service by Bob (read-write) and
+        /// Ann (read-only); Carol, who lacks the Read ACL, is refused its export.
+        /// </summary>
+        [Fact]
+        public void AReadOnlyUserExportsAndComparesAPackageAndAUserWithoutTheReadAclIsRefused()
+        {
+            this.users.Run(() =>
+            {
+                var pkg17 = this.Pkg17();
+                var sdk = new Agility.Sdk.Services.PackageService();
+                using (new CoreServiceListener().Host<IPackageService>("PackageService", new PackageService()).Host<IClientService>("ClientService", new ClientService()))
+                {
+                    foreach (string session in new[] { this.users.LogOn("bob"), this.users.LogOn("ann") })
+                    {
+                        Assert.NotEmpty(new PackageService().ExportPackage(session, pkg17, null));
+                        Assert.NotEmpty(sdk.ExportPackage(session, Sdk17(pkg17)));
+                        Assert.NotNull(new Agility.Sdk.Services.ClientService().CompareDeploymentWithSystem(session, new Sdk.SpaPackages.DesignerDeployment { PackageIdentity = Sdk17(pkg17) }));
+                    }
+
+                    Assert.StartsWith("AccessDeniedExceptionCode6", Assert.ThrowsAny<Exception>(() => sdk.ExportPackage(this.users.LogOn("carol"), Sdk17(pkg17))).Message);
+                }
+            });
+        }
+
+        /// <summary>
         /// Pkg17, saved through 007 by Bob (read-write on the package and Read ACLs) with his full token and Ann's read-only one;
         /// Ann holds both ACLs read-only; Carol, added by the administrator, holds the package ACL read-write, no Read ACL and no token.
         /// </summary>

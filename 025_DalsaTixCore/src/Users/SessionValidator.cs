@@ -810,8 +810,9 @@ namespace DalsaTix.Core.Users
 
         /// <summary>
         /// Whether the resource's permission on the ACL allows the permission asked for: full
-        /// control allows everything, no access nothing; any other permission allows reading and
-        /// executing, and a read-write permission also allows every request short of full control.
+        /// control allows everything, no access nothing; any other permission allows reading,
+        /// executing and a request for no particular right (None), and a read-write permission also
+        /// allows every request short of full control.
         /// </summary>
         private static bool CheckAclForResource(ResourceIdentity resource, AclType aclType, PermissionType permissionToCheck)
         {
@@ -830,7 +831,7 @@ namespace DalsaTix.Core.Users
                 return true;
             }
 
-            if (granted == permissionToCheck || permissionToCheck == PermissionType.HasAccess || permissionToCheck == PermissionType.ReadOnly || permissionToCheck == PermissionType.Execute)
+            if (granted == permissionToCheck || permissionToCheck == PermissionType.None || permissionToCheck == PermissionType.HasAccess || permissionToCheck == PermissionType.ReadOnly || permissionToCheck == PermissionType.Execute)
             {
                 return true;
             }
