@@ -109,7 +109,7 @@ namespace DalsaTix.Core.Services
             JobNote jobNote = null, string suspendReason = null)
         {
             if (actionType != AccessType.Start && actionType != AccessType.Resume && actionType != AccessType.SuspendAccess
-                && actionType != AccessType.Abort)
+                && actionType != AccessType.Abort && actionType != AccessType.RestartAccess)
                 throw ExceptionHandler.CreateUserException(ErrorCode.JSInvalidAccessType, null);
 
             ServerIdentity serverIdentity = new ServerIdentity { Id = GlobalSettings.ServerId };

@@ -229,6 +229,32 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { (short)JobStatus.Completed, (short)JobStatus.Completed }, this.flow.Database["JOB"].Select(r => Convert.ToInt16(r["JOB_STATUS"])));
         }
 
+        [Fact]
+        public void ACaseRestartedWithATypeACaseDoesNotTakeIsRefusedLeftAsItWasAndRestartsAtItsCurrentStage()
+        {
+            this.flow.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.OrdinaryActivity }, { 4, NodeType.EndPoint } };
+            this.flow.links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3), Tuple.Create((short)3, (short)4) };
+            this.flow.processType = ProcessType.CaseDefinition;
+            var refused = new List<string>();
+            this.Run(sdk =>
+            {
+                // A case at Approve (its second stage) restarted at Approve with RestartCase and RestartAt, then at its current stage.
+                var job = new JobService().CreateNewCase(Session, new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = this.flow.processId, Version = 1 }, "C-9", new DalsaTix.Core.Model.Processes.ProcessInitialization(), DataFormat.Default);
+                this.flow.CompleteActivity();
+                Action<RestartType> restart = t => new JobService().RestartJob(Session, new DalsaTix.Core.Model.Activities.JobActivityIdentity { JobId = job.Id, NodeId = 3 }, new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection(), (short)t);
+                foreach (var type in new[] { RestartType.RestartCase, RestartType.RestartAt })
+                {
+                    refused.Add(Record.Exception(() => restart(type))?.Message + " " + Convert.ToInt16(this.flow.Database["JOB"].Single()["JOB_STATUS"]) + " " + this.flow.Database["LIVE_ACTIVITY"].Single()["NODE_ID"]);
+                }
+
+                restart(RestartType.RestartCurrentStage);
+                this.flow.CompleteActivity();
+            });
+
+            Assert.Equal(new[] { "InvalidRestartType 0 3", "InvalidRestartType 0 3" }, refused);
+            Assert.Equal((short)JobStatus.Completed, Convert.ToInt16(this.flow.Database["JOB"].Single()["JOB_STATUS"]));
+        }
+
         /// <summary>
         /// Runs the action as <see cref="JobLifecycleTests.Run"/> does, every operation of 007's JobService answered by the
         /// service, JOB_NOTE rows kept.

@@ -19,7 +19,8 @@ namespace DalsaTix.Core.Jobs
         /// <summary>
         /// Carries out a resource's action on a job, in one transaction: start takes it off hold, resume
         /// activates it, suspend (also by a job operator) suspends it, hold puts it on hold until
-        /// activationDate, abort terminates it. The job note, when it has text, is added to the job.
+        /// activationDate, abort terminates it, restart makes a case set Pending for a refused restart Active
+        /// again. The job note, when it has text, is added to the job.
         /// The access rights of the resource are checked first, except for an action raised by an
         /// automatic activity (fromAutoActivity), which runs under the rights of its map.
         /// </summary>
@@ -89,6 +90,13 @@ namespace DalsaTix.Core.Jobs
                         }
 
                         results.IsCaseTerminated = jobType == (short)JobType.CaseInstance;
+                        break;
+
+                    case AccessType.RestartAccess:
+                        // RestartCase asks it when it refuses a case restart: the case and its sub-jobs, which 007's RestartJob set
+                        // Pending for that restart, are Active again.
+                        new JobReader().GetJobSubJobIds(jobIdentity, true).ForEach(x => this.ChangeStatusFromTo(x.SubJobId, JobStatus.Pending, JobStatus.Active));
+                        this.ChangeStatusFromTo(jobIdentity.Id, JobStatus.Pending, JobStatus.Active);
                         break;
 
                     default:
