@@ -278,6 +278,60 @@ namespace Tests.AgilitySdkServices
             Assert.Equal(new[] { "Invoice:Amount=100 Invoice:Amount=7", "Invoice:Amount=70" }, read);
         }
 
+        /// <summary>
+        /// Two Word templates added through 007 (Contract with two signature lines, Memo with none) read through the SDK's signing
+        /// service without a site: each answers its name and a signer per signature line.
+        /// </summary>
+        [Fact]
+        public void GeneratedDocumentTemplatesReadWithoutASiteAnswerTheirSigners()
+        {
+            var read = new List<string>();
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                string session = this.users.LogOn("administrator");
+                var assets = new AssetService();
+                using (new CoreServiceListener().Host<IUserService>("UserService", new UserService()).Host<IAssetService>("AssetService", assets).Host<ISigningService>("SigningService", new SigningService()))
+                {
+                    foreach (var template in new[] { Tuple.Create("Contract", new[] { "Buyer", "Seller" }), Tuple.Create("Memo", new string[0]) })
+                    {
+                        var asset = new DalsaTix.Core.Model.Assets.Asset { Description = template.Item1, AssetData = Word(template.Item2), Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = Category } };
+                        asset.Identity.Name = template.Item1;
+                        asset.Identity.AssetType = DalsaTix.Core.Model.Enumerations.AssetType.WordTemplate;
+                        assets.AddAsset(session, asset);
+                        var settings = new Agility.Sdk.Services.SigningService().GetGeneratedDocumentTemplate2(session, null, template.Item1);
+                        read.Add(settings.DocumentTemplateName + ":" + string.Join(",", settings.Recipients.Select(r => r.Name)));
+                    }
+                }
+            });
+
+            Assert.Equal(new[] { "Contract:Buyer,Seller", "Memo:" }, read);
+        }
+
+        /// <summary>A Word document as Word saves it, with a signature line (o:signatureline) for each signer.</summary>
+        private static byte[] Word(string[] signers)
+        {
+            var stream = new System.IO.MemoryStream();
+            using (var zip = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Create, true))
+            {
+                foreach (var part in new Dictionary<string, string>
+                {
+                    ["[Content_Types].xml"] = "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/word/document.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"/></Types>",
+                    ["_rels/.rels"] = "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>",
+                    ["word/document.xml"] = "<w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\" xmlns:v=\"urn:schemas-microsoft-com:vml\" xmlns:o=\"urn:schemas-microsoft-com:office:office\"><w:body>"
+                        + string.Concat(signers.Select((s, i) => "<w:p><w:r><w:pict><v:shape><o:signatureline v:ext=\"edit\" id=\"{0000000" + i + "-0000-0000-0000-000000000000}\" o:suggestedsigner=\"" + s + "\"/></v:shape></w:pict></w:r></w:p>")) + "</w:body></w:document>",
+                })
+                {
+                    using (var writer = new System.IO.StreamWriter(zip.CreateEntry(part.Key).Open()))
+                    {
+                        writer.Write(part.Value);
+                    }
+                }
+            }
+
+            return stream.ToArray();
+        }
+
         private static Sdk.SpaPackages.DeployServerSettingCollection Settings(string user, string password) => new Sdk.SpaPackages.DeployServerSettingCollection { new Sdk.SpaPackages.DeployServerSetting { Name = "Username", Value = user }, new Sdk.SpaPackages.DeployServerSetting { Name = "Password", Value = password } };
 
         private static Sdk.Assets.Asset Asset(string name, byte[] data) => new Sdk.Assets.Asset { Identity = new Sdk.Assets.AssetIdentity { Name = name, AssetType = 1 }, Description = name, AssetData = data, Category = new Sdk.Categories.CategoryIdentity { Id = Category } };

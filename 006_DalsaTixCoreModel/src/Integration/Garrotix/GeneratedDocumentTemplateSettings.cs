@@ -13,6 +13,8 @@ namespace DalsaTix.Core.Model.Integration.Garrotix
         {
             this.Recipients = new DocumentRecipientCollection();
             this.SigningMethods = new SigningMethodCollection();
+            this.EmailBodyRule = new Rule();
+            this.EmailSubjectRule = new Rule();
         }
 
         [DataMember]
