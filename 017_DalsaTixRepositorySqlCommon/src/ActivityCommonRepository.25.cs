@@ -914,6 +914,7 @@ namespace DalsaTix.Repository.SqlCommon
             JobActivityFilter jobActivityFilter = new JobActivityFilter();
             jobActivityFilter.StatusFilter = activitySummaryFilter.StatusFilter;
             jobActivityFilter.UseResourceId = activitySummaryFilter.UseResourceId;
+            jobActivityFilter.ResourceId = activitySummaryFilter.Resource;
             jobActivityFilter.UseProcessDetails = activitySummaryFilter.UseProcessDetails;
             jobActivityFilter.Process = activitySummaryFilter.Process;
             jobActivityFilter.MachineName = activitySummaryFilter.MachineName;

@@ -299,7 +299,9 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(
-                    @"SELECT PS1.SKIN_ID, PS1.VERSION, PS1.NAME, PS1.CATEGORY_ID FROM PROCESS_SKIN PS1
+                    @"SELECT PS1.SKIN_ID, PS1.VERSION, PS1.NAME, PS1.CATEGORY_ID, PS1.LAST_MODIFIED_DATE, PS1.LAST_MODIFIED_BY_USER, PS1.LOCKED_BY, AW_RESOURCE_LOCKED_BY.RESOURCE_NAME, AW_RESOURCE_LAST_MODIFIED_BY.RESOURCE_NAME
+                      FROM PROCESS_SKIN PS1 LEFT OUTER JOIN AW_RESOURCE AW_RESOURCE_LOCKED_BY ON PS1.LOCKED_BY = AW_RESOURCE_LOCKED_BY.RESOURCE_ID
+                      LEFT OUTER JOIN AW_RESOURCE AW_RESOURCE_LAST_MODIFIED_BY ON PS1.LAST_MODIFIED_BY_USER = AW_RESOURCE_LAST_MODIFIED_BY.RESOURCE_ID
                       WHERE PS1.TEMPLATE_PROCESS_ID = @ProcessId AND PS1.VERSION = (SELECT MAX(VERSION) FROM PROCESS_SKIN PS2 WHERE PS1.SKIN_ID = PS2.SKIN_ID)
                       ORDER BY PS1.NAME");
                 databaseAccessor.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
@@ -315,6 +317,15 @@ namespace DalsaTix.Repository.SqlCommon
                         skinSummary2.Category = new CategoryIdentity();
                         skinSummary2.Category.Id = BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(3));
                         skinSummary2.AssociatedTemplate = processIdentity;
+                        skinSummary2.LastModifiedDate = Convert.ToDateTime(dbReader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                        skinSummary2.LastModified.Id = BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(5));
+                        skinSummary2.LastModified.Name = Convert.ToString(dbReader.GetColumnValue(8), CultureInfo.InvariantCulture).Trim();
+                        if (!dbReader.IsDBNull(6))
+                        {
+                            skinSummary2.LockedBy.Id = BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(6));
+                            skinSummary2.LockedBy.Name = Convert.ToString(dbReader.GetColumnValue(7), CultureInfo.InvariantCulture).Trim();
+                        }
+
                         skins.Add(skinSummary2);
                     }
                 }

@@ -25,7 +25,7 @@ namespace Tests.AgilitySdkServices
         private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
-        private readonly AccessCheckTests users = new AccessCheckTests("CUSTOMER_ASSET", "FINISHED_JOB", "KNOWN_SERVERS", "BUSINESS_PROCESS_NOTE", "CATEGORY", "AI_PROVIDER", "JOB_DOCUMENT_SET");
+        private readonly AccessCheckTests users = new AccessCheckTests("CUSTOMER_ASSET", "FINISHED_JOB", "KNOWN_SERVERS", "BUSINESS_PROCESS_NOTE", "CATEGORY", "AI_PROVIDER", "JOB_DOCUMENT_SET", "PROCESS_SKIN");
 
         public SdkDesignServicesTests()
         {
@@ -281,5 +281,30 @@ namespace Tests.AgilitySdkServices
         private static Sdk.SpaPackages.DeployServerSettingCollection Settings(string user, string password) => new Sdk.SpaPackages.DeployServerSettingCollection { new Sdk.SpaPackages.DeployServerSetting { Name = "Username", Value = user }, new Sdk.SpaPackages.DeployServerSetting { Name = "Password", Value = password } };
 
         private static Sdk.Assets.Asset Asset(string name, byte[] data) => new Sdk.Assets.Asset { Identity = new Sdk.Assets.AssetIdentity { Name = name, AssetType = 1 }, Description = name, AssetData = data, Category = new Sdk.Categories.CategoryIdentity { Id = Category } };
+
+        /// <summary>A template's skins through the SDK: Blue, locked by the administrator and last changed by Ann, and Green, changed by Bob, show who locked and changed each and when.</summary>
+        [Fact]
+        public void ATemplatesSkinSummariesShowWhoLockedAndLastChangedEachSkinAndWhen()
+        {
+            const string Template = "E1B2C3D4E5F60718293A4B5C6D7E8F90", Administrator = "7DF43CCDF24611D2804B00104B71BD10";
+            Func<string, object> id = value => value == null ? (object)DBNull.Value : BinaryConverter.ConvertStringToByte(value);
+            Sdk.Skins.SkinSummary2Collection skins = null;
+            this.users.Run(() =>
+            {
+                this.users.AddUsers();
+                foreach (var skin in new[] { Tuple.Create("5B000000000000000000000000000001", "Blue", Administrator, Ann), Tuple.Create("5C000000000000000000000000000002", "Green", (string)null, Bob) })
+                {
+                    this.users.store["PROCESS_SKIN"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["SKIN_ID"] = id(skin.Item1), ["VERSION"] = 2.0m, ["NAME"] = skin.Item2, ["CATEGORY_ID"] = id(Category), ["TEMPLATE_PROCESS_ID"] = id(Template), ["LOCKED_BY"] = id(skin.Item3), ["LAST_MODIFIED_BY_USER"] = id(skin.Item4), ["LAST_MODIFIED_DATE"] = new DateTime(2031, 1, 2) });
+                }
+
+                string session = this.users.LogOn("administrator");
+                using (new CoreServiceListener().Host<IProcessService>("ProcessService", new ProcessService()))
+                {
+                    skins = new Agility.Sdk.Services.ProcessService().GetSkinsSummaryByTemplate(session, new Sdk.Processes.ProcessIdentity { Id = Template });
+                }
+            });
+
+            Assert.Equal(new[] { "Blue 2 administrator ann 2031-01-02", "Green 2  bob 2031-01-02" }, skins.Select(s => s.SkinIdentity.Name + " " + s.SkinIdentity.Version + " " + s.LockedBy.Name + " " + s.LastModified.Name + " " + s.LastModifiedDate.ToString("yyyy-MM-dd")));
+        }
     }
 }

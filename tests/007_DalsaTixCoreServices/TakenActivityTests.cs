@@ -108,11 +108,89 @@ namespace Tests.CoreServices
                 using (new CoreServiceListener().Host<IServerService>("ServerService").On("GetMachineDetails", a => new Machine { Id = 1, Name = "M" })
                     .Host<IActivityService>("ActivityService")
                     .On("TakePendingActivity", a => new ActivityService().TakePendingActivity((string)a[0], (JobActivityIdentity)a[1], (DataFormat)a[2]))
-                    .On("CancelActivity", a => { new ActivityService().CancelActivity((string)a[0], (JobActivityIdentity)a[1]); return null; }))
+                    .On("CancelActivity", a => { new ActivityService().CancelActivity((string)a[0], (JobActivityIdentity)a[1]); return null; })
+                    .On("ResetTakenActivitiesForResource", a => { new ActivityService().ResetTakenActivitiesForResource((string)a[0], (ResourceIdentity)a[1]); return null; }))
                 {
                     action(this.users.LogOn("ann"), this.users.LogOn("bob"));
                 }
             });
+        }
+
+        /// <summary>Ann's two taken activities are reset to Pending through the SDK; a pending one naming her and Bob's taken one stay as they are.</summary>
+        [Fact]
+        public void AUsersTakenActivitiesAreResetThroughTheSdkAndAnotherUsersStaysTaken()
+        {
+            var d1 = this.Job("D1000000000000000000000000000001", LiveActivityStatus.Active, Ann);
+            var d2 = this.Job("D2000000000000000000000000000002", LiveActivityStatus.Pending, Ann);
+            var d3 = this.Job("D3000000000000000000000000000003", LiveActivityStatus.Active, Ann);
+            var bobs = this.Job("D4000000000000000000000000000004", LiveActivityStatus.Active, Bob);
+            this.Run((ann, bob) => new Agility.Sdk.Services.ActivityService().ResetTakenActivitiesForResource(ann, new Agility.Sdk.Model.Resources.ResourceIdentity { Id = Ann }));
+
+            string pending = (short)LiveActivityStatus.Pending + " ";
+            Assert.Equal(new[] { pending, pending + Ann, pending, (short)LiveActivityStatus.Active + " " + Bob }, new[] { d1, d2, d3, bobs }.Select(a => this.State(a.JobId)));
+        }
+
+        /// <summary>Ann's saved work-queue query of Flow's pending, awaiting-allocation and saved activities, summarised through 007 by priority, alone and with a merged filter: her queue's two pending activities (Bob's taken one aside).</summary>
+        [Fact]
+        public void AUsersWorkQueueQueryIsSummarisedByPriority()
+        {
+            this.Job("E1000000000000000000000000000001", LiveActivityStatus.Pending, null);
+            this.Job("E2000000000000000000000000000002", LiveActivityStatus.Pending, null);
+            this.Job("E3000000000000000000000000000003", LiveActivityStatus.Active, Bob);
+            this.users.store["LIVE_ACTIVITY"].ForEach(a => a["MFP_READY"] = (short)0);
+            var summaries = new List<string>();
+            this.Run((ann, bob) =>
+            {
+                var query = new DalsaTix.Core.Model.Queries.Query { QueryType = QueryType.WorkQueue, Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" } };
+                query.Identity.Name = "Flow activities";
+                query.ResourcePermissions.Add(new ResourcePermission { ResourceIdentity = new ResourceIdentity { Id = Ann }, PermissionType = PermissionType.FullControl });
+                query.FunctionalAccess.Add(new ResourcePermission { ResourceIdentity = new ResourceIdentity { Id = Ann }, PermissionType = PermissionType.FullControl });
+                query.Data.WorkQueueFilter = new JobActivityFilter { UseProcessDetails = true, Process = new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = Flow }, StatusFilter = ActivityStatusFilters.Pending | ActivityStatusFilters.AwaitingAllocation | ActivityStatusFilters.Saved };
+                new QueryService().AddQuery(ann, query, false);
+                this.users.Answers = c => c.CommandText.Contains(" GROUP BY LIVE_ACTIVITY.PRIORITY") ? this.Queue(c) : null;
+                var service = new ActivityService();
+                foreach (var results in new[] { service.GetActivitiesSummaryWithQuery(ann, query.Identity, new ActivityField { FieldType = ActivityStandardField.Priority }), service.GetActivitiesSummaryWithQueryAndMergedFilter(ann, query.Identity, new ActivityField { FieldType = ActivityStandardField.Priority }, new JobActivityFilterOverride()) })
+                {
+                    summaries.Add(string.Join(" ", results.QueryResults.Select(r => r.GroupByHiddenValue + ":" + r.AggregateValue)) + " " + results.TotalCount);
+                }
+            });
+
+            Assert.Equal(new[] { "1:2 2", "1:2 2" }, summaries);
+        }
+
+        /// <summary>
+        /// A work queue's summary query as SQL Server answers it: each live activity joined with its job and with its
+        /// LIVE_ACTIVITY_RESOURCE rows (each assigned to its resource, as 017 allocates), kept where the query's conditions hold, grouped as it asks.
+        /// </summary>
+        private System.Data.DataTable Queue(System.Data.Common.DbCommand command)
+        {
+            var queue = new JobLifecycleTests.Store("LIVE_ACTIVITY");
+            Func<Dictionary<string, object>, Dictionary<string, object>, string, bool> same = (a, b, column) => Convert.ToString(a[column] is byte[] x ? BinaryConverter.ConvertByteToString(x) : a[column]) == Convert.ToString(b[column] is byte[] y ? BinaryConverter.ConvertByteToString(y) : b[column]);
+            foreach (var activity in this.users.store["LIVE_ACTIVITY"])
+            {
+                foreach (var resource in this.users.store["LIVE_ACTIVITY_RESOURCE"].Where(r => same(r, activity, "JOB_ID") && same(r, activity, "NODE_ID")))
+                {
+                    var row = new Dictionary<string, object>(activity, StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = resource["RESOURCE_ID"], ["ASSIGNED_RESOURCE_ID"] = resource["RESOURCE_ID"], ["STATUS"] = (short)0 };
+                    foreach (var column in this.users.store["JOB"].First(j => same(j, activity, "JOB_ID")).Where(c => !row.ContainsKey(c.Key)))
+                    {
+                        row[column.Key] = column.Value;
+                    }
+
+                    queue["LIVE_ACTIVITY"].Add(row);
+                }
+            }
+
+            // The common table expression of machine names that the query opens with names none of the columns it groups.
+            string text = command.CommandText;
+            command.CommandText = text.Substring(text.IndexOf(") SELECT ", StringComparison.Ordinal) + 2);
+            try
+            {
+                return queue.Read(command);
+            }
+            finally
+            {
+                command.CommandText = text;
+            }
         }
     }
 }

@@ -134,8 +134,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ShowUntouchedActivitiesOnly = 134217728,
         [EnumMember]
-        ExecutingActivities = 134217729,
+        ExecutingActivities = Active,
         [EnumMember]
-        Normal = 134217730,
+        Normal = Pending | Saved,
     }
 }

@@ -42,6 +42,6 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Value = 12,
         [EnumMember]
-        WithCount = 13,
+        WithCount = Both,
     }
 }
