@@ -134,7 +134,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ShowUntouchedActivitiesOnly = 134217728,
         [EnumMember]
-        ExecutingActivities = 134217729,
+        ExecutingActivities = Active,
         [EnumMember]
         Normal = 134217730,
     }
