@@ -17,6 +17,7 @@ using DalsaTix.Core.Model.Authentication;
 using DalsaTix.Core.Model.Authentication.Saml;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Nodes;
@@ -76,7 +77,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("userEmailIdentity", userEmailIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("EmailAddress", userEmailIdentity.EmailAddress);
-                var userIdentity = new UserIdentity { UserId = DalsaTix.Core.Model.Factories.RepositoryFactory.CreateResourceRepository().GetNTNameByEmailAddress(userEmailIdentity.EmailAddress), LogOnProtocol = userEmailIdentity.LogOnProtocol, UnconditionalLogOn = true };
+                var userIdentity = new UserIdentity { UserId = RepositoryFactory.CreateResourceRepository().GetNTNameByEmailAddress(userEmailIdentity.EmailAddress), LogOnProtocol = userEmailIdentity.LogOnProtocol, UnconditionalLogOn = true };
                 return this.InternalLogOn(userIdentity, null, authenticationProviderIdentity, checkIsLogOnWithoutPasswordDisabled, null);
             }
             catch (Exception ex)
