@@ -255,6 +255,31 @@ namespace Tests.CoreServices
             Assert.Equal((short)JobStatus.Completed, Convert.ToInt16(this.flow.Database["JOB"].Single()["JOB_STATUS"]));
         }
 
+        [Fact]
+        public void ASuspendedCaseRestartedWithATypeACaseDoesNotTakeIsRefusedStaysSuspendedAndResumedGoesOnToItsEnd()
+        {
+            this.flow.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.OrdinaryActivity }, { 4, NodeType.EndPoint } };
+            this.flow.links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3), Tuple.Create((short)3, (short)4) };
+            this.flow.processType = ProcessType.CaseDefinition;
+            var refused = new List<string>();
+            this.Run(sdk =>
+            {
+                // A case at Approve suspended as the web client suspends it, restarted with RestartCase through 007 and RestartAt through 002, then resumed.
+                var job = new JobService().CreateNewCase(Session, new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = this.flow.processId, Version = 1 }, "C-8", new DalsaTix.Core.Model.Processes.ProcessInitialization(), DataFormat.Default);
+                this.flow.CompleteActivity();
+                var jobs = new DalsaTix.Core.Model.Jobs.JobIdentityCollection { job };
+                new JobService().PerformActions(Session, jobs, AccessType.SuspendAccess);
+                Func<string> state = () => Convert.ToInt16(this.flow.Database["JOB"].Single()["JOB_STATUS"]) + " " + Convert.ToInt16(this.flow.Database["LIVE_ACTIVITY"].Single()["ACTIVITY_STATUS"]);
+                refused.Add(Record.Exception(() => new JobService().RestartJob(Session, new DalsaTix.Core.Model.Activities.JobActivityIdentity { JobId = job.Id, NodeId = 3 }, new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection(), (short)RestartType.RestartCase))?.Message + " " + state());
+                refused.Add(Record.Exception(() => sdk.RestartJob(Session, new Sdk.Activities.JobActivityIdentity { JobId = job.Id, NodeId = 3 }, null, (short)RestartType.RestartAt, null))?.Message + " " + state());
+                new JobService().PerformActions(Session, jobs, AccessType.Resume);
+                this.flow.CompleteActivity();
+            });
+
+            Assert.Equal(new[] { "InvalidRestartType 3 3", "InvalidRestartType 3 3" }, refused);
+            Assert.Equal((short)JobStatus.Completed, Convert.ToInt16(this.flow.Database["JOB"].Single()["JOB_STATUS"]));
+        }
+
         /// <summary>
         /// Runs the action as <see cref="JobLifecycleTests.Run"/> does, every operation of 007's JobService answered by the
         /// service, JOB_NOTE rows kept.

@@ -20,7 +20,7 @@ namespace DalsaTix.Core.Jobs
         /// Carries out a resource's action on a job, in one transaction: start takes it off hold, resume
         /// activates it, suspend (also by a job operator) suspends it, hold puts it on hold until
         /// activationDate, abort terminates it, restart makes a case set Pending for a refused restart Active
-        /// again. The job note, when it has text, is added to the job.
+        /// again, or Suspended again when its activities are. The job note, when it has text, is added to the job.
         /// The access rights of the resource are checked first, except for an action raised by an
         /// automatic activity (fromAutoActivity), which runs under the rights of its map.
         /// </summary>
@@ -94,9 +94,11 @@ namespace DalsaTix.Core.Jobs
 
                     case AccessType.RestartAccess:
                         // RestartCase asks it when it refuses a case restart: the case and its sub-jobs, which 007's RestartJob set
-                        // Pending for that restart, are Active again.
-                        new JobReader().GetJobSubJobIds(jobIdentity, true).ForEach(x => this.ChangeStatusFromTo(x.SubJobId, JobStatus.Pending, JobStatus.Active));
-                        this.ChangeStatusFromTo(jobIdentity.Id, JobStatus.Pending, JobStatus.Active);
+                        // Pending for that restart, are again what they were, Suspended when their activities are (suspend and resume
+                        // move a job and its activities together), else Active.
+                        Func<string, JobStatus> was = id => RepositoryFactory.CreateActivityRepository().GetActivityIdsInJob(new JobActivityIdentity { JobId = id }, LiveActivityStatus.Suspended).Count > 0 ? JobStatus.Suspended : JobStatus.Active;
+                        new JobReader().GetJobSubJobIds(jobIdentity, true).ForEach(x => this.ChangeStatusFromTo(x.SubJobId, JobStatus.Pending, was(x.SubJobId)));
+                        this.ChangeStatusFromTo(jobIdentity.Id, JobStatus.Pending, was(jobIdentity.Id));
                         break;
 
                     default:
