@@ -8,6 +8,7 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.WorkAllocation;
 using DalsaTix.Core.Services;
 using Tests.Common;
 using Xunit;
@@ -25,7 +26,7 @@ namespace Tests.CoreServices
         private const string Ann = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Bob = "B1B2C3D4E5F60718293A4B5C6D7E8F90";
         private const string Flow = "F1B2C3D4E5F60718293A4B5C6D7E8F90";
-        private readonly AccessCheckTests users = new AccessCheckTests("LIVE_ACTIVITY", "LIVE_ACTIVITY_RESOURCE", "JOB_HISTORY");
+        private readonly AccessCheckTests users = new AccessCheckTests("LIVE_ACTIVITY", "LIVE_ACTIVITY_RESOURCE", "JOB_HISTORY", "WORK_ALLOCATION_RULE");
 
         public TakenActivityTests()
         {
@@ -159,8 +160,9 @@ namespace Tests.CoreServices
         }
 
         /// <summary>
-        /// A work queue's summary query as SQL Server answers it: each live activity joined with its job and with its
-        /// LIVE_ACTIVITY_RESOURCE rows (each assigned to its resource, as 017 allocates), kept where the query's conditions hold, grouped as it asks.
+        /// A work queue's query as SQL Server answers it: each live activity joined with its job and with its
+        /// LIVE_ACTIVITY_RESOURCE rows (each assigned to its resource, as 017 allocates, and joined with its AW_RESOURCE row),
+        /// its seconds pending counted, kept where the query's conditions hold, grouped as it asks.
         /// </summary>
         private System.Data.DataTable Queue(System.Data.Common.DbCommand command)
         {
@@ -170,8 +172,8 @@ namespace Tests.CoreServices
             {
                 foreach (var resource in this.users.store["LIVE_ACTIVITY_RESOURCE"].Where(r => same(r, activity, "JOB_ID") && same(r, activity, "NODE_ID")))
                 {
-                    var row = new Dictionary<string, object>(activity, StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = resource["RESOURCE_ID"], ["ASSIGNED_RESOURCE_ID"] = resource["RESOURCE_ID"], ["STATUS"] = (short)0 };
-                    foreach (var column in this.users.store["JOB"].First(j => same(j, activity, "JOB_ID")).Where(c => !row.ContainsKey(c.Key)))
+                    var row = new Dictionary<string, object>(activity, StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = resource["RESOURCE_ID"], ["ASSIGNED_RESOURCE_ID"] = resource["RESOURCE_ID"], ["STATUS"] = (short)0, ["DATEDIFF(SECOND,LIVE_ACTIVITY.PENDING_TIME,GETDATE())"] = (int)(DateTime.Now - (DateTime)activity["PENDING_TIME"]).TotalSeconds };
+                    foreach (var column in this.users.store["JOB"].Where(j => same(j, activity, "JOB_ID")).Concat(this.users.store["AW_RESOURCE"].Where(r => same(r, resource, "RESOURCE_ID"))).SelectMany(r => r).Where(c => !row.ContainsKey(c.Key)))
                     {
                         row[column.Key] = column.Value;
                     }
@@ -180,9 +182,10 @@ namespace Tests.CoreServices
                 }
             }
 
-            // The common table expression of machine names that the query opens with names none of the columns it groups.
+            // The common table expression of machine names that a summary query opens with names none of the columns it groups.
             string text = command.CommandText;
-            command.CommandText = text.Substring(text.IndexOf(") SELECT ", StringComparison.Ordinal) + 2);
+            int select = text.IndexOf(") SELECT ", StringComparison.Ordinal);
+            command.CommandText = select < 0 ? text : text.Substring(select + 2);
             try
             {
                 return queue.Read(command);
@@ -191,6 +194,34 @@ namespace Tests.CoreServices
             {
                 command.CommandText = text;
             }
+        }
+
+        /// <summary>Bob's rule "Priority first" (ByPriority), added and assigned to him through 007, takes the pending activity in his queue (Ann's taken one aside) and then answers no activity.</summary>
+        [Fact]
+        public void TakingTheNextActivityByAWorkAllocationRuleTakesThePendingActivityAndThenNone()
+        {
+            var pending = this.Job("F1000000000000000000000000000001", LiveActivityStatus.Pending, null);
+            this.Job("F2000000000000000000000000000002", LiveActivityStatus.Active, Ann);
+            this.users.store["LIVE_ACTIVITY"].ForEach(a => { a["MFP_READY"] = (short)0; a["DOCUMENT_COUNT"] = (short)0; a["PAGE_COUNT"] = (short)0; });
+            this.users.store["JOB"].ForEach(j => j["SCORE"] = (short)0);
+            var taken = new List<string>();
+            this.Run((ann, bob) =>
+            {
+                string administrator = this.users.LogOn("administrator");
+                var rule = new WorkAllocationRuleEntity { Id = "F3000000000000000000000000000003", Name = "Priority first", CategoryID = "201F370CA5164F76ADDD8EEEFF666AF7", LastModifiedResourceId = "7DF43CCDF24611D2804B00104B71BD10" };
+                rule.RuleData.Add(new WorkAllocationRuleData { Type = WorkAllocationRuleType.ByPriority, RulePriority = 1, ActivityPriority = 1 });
+                new ServerService().AddWorkAllocationRule(administrator, rule);
+                new ResourceService().AssignWorkAllocationRuleToGroup(administrator, new ResourceIdentity { Id = Bob }, rule.Identity);
+                this.users.Answers = c => c.CommandText.StartsWith("SELECT DISTINCT TOP 11 LIVE_ACTIVITY.JOB_ID") ? this.Queue(c) : null;
+                for (int i = 0; i < 2; i++)
+                {
+                    NextActivity next = new ActivityService().TakeNextActivity(bob, new TakeNextActivityFilter { UseWorkAllocationRules = true, UseCombinedWorkQueue = true });
+                    taken.Add(next.FoundActivity + " " + next.JobId);
+                }
+            });
+
+            Assert.Equal(new[] { "True " + pending.JobId, "False " }, taken);
+            Assert.Equal($"{(short)LiveActivityStatus.Active} {Bob}", this.State(pending.JobId));
         }
     }
 }

@@ -132,7 +132,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Unknown = 67108864,
         [EnumMember]
-        ShowUntouchedActivitiesOnly = 134217728,
+        ShowUntouchedActivitiesOnly = Pending,
         [EnumMember]
         ExecutingActivities = Active,
         [EnumMember]
