@@ -77,7 +77,13 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("userEmailIdentity", userEmailIdentity);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("EmailAddress", userEmailIdentity.EmailAddress);
-                var userIdentity = new UserIdentity { UserId = RepositoryFactory.CreateResourceRepository().GetNTNameByEmailAddress(userEmailIdentity.EmailAddress), LogOnProtocol = userEmailIdentity.LogOnProtocol, UnconditionalLogOn = true };
+                var resources = RepositoryFactory.CreateResourceRepository();
+                if (resources.CheckIfMultipleResourcesExistWithSameEmail(userEmailIdentity.EmailAddress, false))
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.Resource_DuplicateEmailsFound, null);
+                }
+
+                var userIdentity = new UserIdentity { UserId = resources.GetNTNameByEmailAddress(userEmailIdentity.EmailAddress), LogOnProtocol = userEmailIdentity.LogOnProtocol, UnconditionalLogOn = true };
                 return this.InternalLogOn(userIdentity, null, authenticationProviderIdentity, checkIsLogOnWithoutPasswordDisabled, null);
             }
             catch (Exception ex)

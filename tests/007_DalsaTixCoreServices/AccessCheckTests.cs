@@ -392,11 +392,7 @@ namespace Tests.CoreServices
             const string Alice = "A2B2C3D4E5F60718293A4B5C6D7E8F90", Carol = "C2B2C3D4E5F60718293A4B5C6D7E8F90";
             DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.DisableLogOnWithoutPassword = false; // as a server that lets users log on by address is set
 
-            // SQL Server's answer to a search by address (LIKE, % standing for any text) and to the NT name read by the address (UPPER(...) = UPPER(...)).
-            this.Answers = c => Regex.Match(c.CommandText, @"^SELECT (.*?) from AW_RESOURCE.*WHERE (?:EMAIL_ADDRESS LIKE |UPPER\(EMAIL_ADDRESS\)= UPPER\()(@\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline) is var asked && asked.Success
-                ? JobLifecycleTests.Rows(this.store["AW_RESOURCE"].Where(r => Regex.IsMatch(r["EMAIL_ADDRESS"] as string ?? string.Empty, "^" + Regex.Escape((string)c.Parameters[asked.Groups[2].Value].Value).Replace("%", c.CommandText.Contains(" LIKE ") ? ".*" : "%") + "$", RegexOptions.IgnoreCase))
-                    .Select(r => asked.Groups[1].Value == "NT_NAME" ? new[] { this.store["NT_RESOURCE"].First(n => ((byte[])n["RESOURCE_ID"]).SequenceEqual((byte[])r["RESOURCE_ID"]))["NT_NAME"] } : new[] { r["RESOURCE_ID"], r["RESOURCE_NAME"], r["EMAIL_ADDRESS"] }))
-                : null;
+            this.Answers = this.ByAddress;
             var answers = new List<string>();
             this.Run(() =>
             {
@@ -423,5 +419,46 @@ namespace Tests.CoreServices
 
             Assert.Equal(new[] { Alice, Bob, Carol, "BS_INVALID_EMAIL_RESOURCE", "BS_INVALID_EMAIL_RESOURCE" }, answers);
         }
+
+        /// <summary>An address two users share (Dave's and Erin's, in other cases) is refused Resource_DuplicateEmailsFound through the SDK (002 LogOnWithEmailAddress2, to 007) in any case; Alice's own address logs her on.</summary>
+        [Fact]
+        public void AnAddressTwoUsersShareIsRefusedInAnyCaseAndAUsersOwnAddressLogsHerOn()
+        {
+            const string Alice = "A2B2C3D4E5F60718293A4B5C6D7E8F90";
+            var server = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity;
+            server.DisableLogOnWithoutPassword = server.EnforceUniqueEmailForResources = false; // as a server that lets users log on by address, and share one, is set
+            this.Answers = this.ByAddress;
+            var answers = new List<string>();
+            this.Run(() =>
+            {
+                foreach (var user in new[] { new[] { Alice, "alice", "alice@example.test" }, new[] { "D2B2C3D4E5F60718293A4B5C6D7E8F90", "dave", "Team@Example.test" }, new[] { "E2B2C3D4E5F60718293A4B5C6D7E8F90", "erin", "team@example.test" } })
+                {
+                    new ResourceService().AddWorkerResource(SystemSession, new WorkerResource(new ResourceIdentity { Id = user[0], Name = user[1], EmailAddress = user[2] }) { NTName = user[1], Category = new CategoryIdentity { Id = DefaultCategory } }, new ResourceIdentityCollection());
+                }
+
+                using (new CoreServiceListener().Host<IUserService>("UserService").On("LogOnWithEmailAddress", a => this.users.LogOnWithEmailAddress((UserEmailIdentity)a[0], (DalsaTix.Core.Model.Authentication.AuthenticationProviderIdentity)a[1], (bool)a[2])))
+                {
+                    foreach (string address in new[] { "team@example.test", "TEAM@EXAMPLE.TEST", "alice@example.test" })
+                    {
+                        try
+                        {
+                            answers.Add(new Agility.Sdk.Services.UserService().LogOnWithEmailAddress2(new Agility.Sdk.Model.Users.UserEmailIdentity { EmailAddress = address }).ResourceId);
+                        }
+                        catch (FaultException e)
+                        {
+                            answers.Add(e.Message);
+                        }
+                    }
+                }
+            });
+
+            Assert.Equal(new[] { "Resource_DuplicateEmailsFound", "Resource_DuplicateEmailsFound", Alice }, answers);
+        }
+
+        /// <summary>SQL Server's answer to a search by address (LIKE, % standing for any text) and to the NT name read by the address (UPPER(...) = UPPER(...)).</summary>
+        private DataTable ByAddress(DbCommand c) => Regex.Match(c.CommandText, @"^SELECT (.*?) from AW_RESOURCE.*WHERE (?:EMAIL_ADDRESS LIKE |UPPER\(EMAIL_ADDRESS\)= UPPER\()(@\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline) is var asked && asked.Success
+            ? JobLifecycleTests.Rows(this.store["AW_RESOURCE"].Where(r => Regex.IsMatch(r["EMAIL_ADDRESS"] as string ?? string.Empty, "^" + Regex.Escape((string)c.Parameters[asked.Groups[2].Value].Value).Replace("%", c.CommandText.Contains(" LIKE ") ? ".*" : "%") + "$", RegexOptions.IgnoreCase))
+                .Select(r => asked.Groups[1].Value == "NT_NAME" ? new[] { this.store["NT_RESOURCE"].First(n => ((byte[])n["RESOURCE_ID"]).SequenceEqual((byte[])r["RESOURCE_ID"]))["NT_NAME"] } : new[] { r["RESOURCE_ID"], r["RESOURCE_NAME"], r["EMAIL_ADDRESS"] }))
+            : null;
     }
 }

@@ -477,10 +477,10 @@ namespace Tests.CoreServices
 
             private static object Aggregate(string item, List<Dictionary<string, object>> rows)
             {
-                Match m = Regex.Match(item, @"^(\w+)\s*\(\s*(?:\w+\.)?([\w*]+)\s*\)", RegexOptions.IgnoreCase);
-                var values = rows.Select(r => r.TryGetValue(m.Groups[2].Value, out object v) ? v : DBNull.Value).Where(v => v != DBNull.Value).ToList();
+                Match m = Regex.Match(item, @"^(\w+)\s*\(\s*(DISTINCT\s+)?(?:\w+\.)?([\w*]+)\s*\)", RegexOptions.IgnoreCase);
+                var values = rows.Select(r => r.TryGetValue(m.Groups[3].Value, out object v) ? v : DBNull.Value).Where(v => v != DBNull.Value).ToList();
                 string function = m.Groups[1].Value.ToUpperInvariant();
-                return function == "COUNT" ? (m.Groups[2].Value == "*" ? rows.Count : values.Count)
+                return function == "COUNT" ? (m.Groups[3].Value == "*" ? rows.Count : m.Groups[2].Success ? values.Select(Key).Distinct(StringComparer.OrdinalIgnoreCase).Count() : values.Count)
                     : values.Count == 0 ? DBNull.Value
                     : function == "SUM" ? values.Sum(v => Convert.ToDouble(v))
                     : function == "AVG" ? values.Average(v => Convert.ToDouble(v))
