@@ -949,5 +949,128 @@ namespace Tests.CoreServices
 
             Assert.Equal(new object[] { 1500d, 12.5d, 1500d }, ((DalsaTix.Core.Model.BusinessRules.BusinessRuleInputCollection)Assert.Single(services.CallsOf("EvaluateBusinessRule"))[2]).Select(input => input.Value));
         }
+
+        /// <summary>
+        /// A range rule on the Invoice's Money field Amount validated through 002's ValidateAllDocumentFields with the field built
+        /// by name as an SDK client builds it, 12.50 then 5000: the rule is handed numbers and answers 12.50 valid, 5000 invalid.
+        /// </summary>
+        [Fact]
+        public void ARangeRuleOnAMoneyFieldIsHandedNumbersThroughTheSdk()
+        {
+            Ruled(Money, "AMOUNT", Money);
+            var sdk = Sdk();
+
+            string[] answers = new[] { "12.50", "5000" }.Select(amount => string.Join(" ", sdk.ValidateAllDocumentFields(session, new Agility.Sdk.Model.Capture.DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, new Agility.Sdk.Model.Capture.RuntimeField2Collection { SdkField("Amount", amount) }, null).Select(r => r.FieldName + " " + r.IsValid))).ToArray();
+            DocumentTypeCache.Clear(); // the next test's Invoice has no rule
+
+            Assert.Equal(new[] { "Amount True", "Amount False" }, answers);
+            Assert.Equal(new object[] { 12.5, 5000d }, Handed());
+        }
+
+        /// <summary>
+        /// A range rule on Lines' Number column Qty, its only input: on a stored Invoice (Qty 3 and 2000, extracted confidently)
+        /// validated through 007's ValidateDocument and on the fields an SDK client builds (Qty 12 and 2000) through 002's
+        /// ValidateAllDocumentFields, the rule is handed numbers; the stored cells are left valid and invalid, and 002 answers the
+        /// second cell invalid (a valid cell left as it was is not answered).
+        /// </summary>
+        [Fact]
+        public void ARangeRuleOnANumberCellIsHandedNumbersOnBothRoutes()
+        {
+            string xml = Ruled(QtyColumn, "QTY", Table + "." + QtyColumn);
+            IFolder held = documents.GetFolderById(folder.Id, FolderLockType.Exclusive, "extraction");
+            IDocument extracted = held.Documents[0];
+            extracted.SetDocumentTypeFromXml(xml);
+            foreach (string qty in new[] { "3", "2000" })
+            {
+                ITableCell cell = extracted.Fields.First(f => f.Name == "Lines").Table.AddNewRow().Cells.ElementAt(1);
+                cell.Text = qty;
+                cell.ExtractionConfident = true;
+            }
+
+            held.Commit();
+
+            new CaptureDocumentService().ValidateDocument(session, extracted.Id);
+            var sdk = Sdk().ValidateAllDocumentFields(session, new Agility.Sdk.Model.Capture.DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, new Agility.Sdk.Model.Capture.RuntimeField2Collection { SdkField("Lines", null, (0, "Qty", "12"), (1, "Qty", "2000")) }, null);
+            DocumentTypeCache.Clear(); // the next test's Invoice has no rule
+
+            Assert.Equal(new object[] { 3d, 2000d, 12d, 2000d }, Handed());
+            Assert.Equal(new[] { "True,False", "Qty 1 False" }, new[] { string.Join(",", documents.GetDocumentById(extracted.Id).Fields.First(f => f.Name == "Lines").Table.Rows.Select(r => r.Cells.ElementAt(1).Valid)) }.Concat(sdk.Single().TableCellValidationResults.Where(c => c.ColumnName == "Qty").Select(c => c.ColumnName + " " + c.Row + " " + c.IsValid)));
+        }
+
+        /// <summary>
+        /// A rule over Lines' Qty (Number) and Price (Money) columns and Total validated through 002's and 007's
+        /// ValidateAllDocumentFields with the fields built by name, a row 3 2.5 with Total 500 and then 5000: the rule is handed
+        /// numbers and answers on each route valid (the valid row left as it was, unanswered), then invalid.
+        /// </summary>
+        [Fact]
+        public void ARuleOverTableColumnsAndAFieldIsAnsweredThroughBothServices()
+        {
+            Ruled(null, "QTY", Table + "." + QtyColumn, "PRICE", Table + "." + PriceColumn, "TOTAL", Total);
+            var sdk = Sdk();
+            var answers = new List<string>();
+            foreach (string total in new[] { "500", "5000" })
+            {
+                (int, string, object)[] row = { (0, "Item", "Bolt"), (0, "Qty", "3"), (0, "Price", "2.5") };
+                answers.Add(string.Join(" ", sdk.ValidateAllDocumentFields(session, new Agility.Sdk.Model.Capture.DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, new Agility.Sdk.Model.Capture.RuntimeField2Collection { SdkField("Total", total), SdkField("Lines", null, row) }, null).Select(r => r.FieldName + " " + r.IsValid)));
+                var core = new RuntimeField2Collection { new RuntimeField2 { Name = "Total", Value = total, SystemProperties = new FieldSystemProperties { ExtractionConfident = true, Valid = true } }, new RuntimeField2 { Name = "Lines", SystemProperties = new FieldSystemProperties { ExtractionConfident = true, Valid = true }, TableCells = new RuntimeTableCell2Collection() } };
+                row.ToList().ForEach(c => core[1].TableCells.Add(new RuntimeTableCell2 { Row = c.Item1, ColumnName = c.Item2, Value = c.Item3, SystemProperties = new FieldSystemProperties { ExtractionConfident = true, Valid = true } }));
+                answers.Add(string.Join(" ", new CaptureDocumentService().ValidateAllDocumentFields(session, new DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, core, null).Select(r => r.FieldName + " " + r.IsValid)));
+            }
+
+            DocumentTypeCache.Clear(); // the next test's Invoice has no rule
+
+            Assert.Equal(new[] { "Total True", "Total True", "Total False Lines False", "Total False Lines False" }, answers);
+            Assert.Equal(new object[] { 3d, 2.5, 500d, 3d, 2.5, 500d, 3d, 2.5, 5000d, 3d, 2.5, 5000d }, Handed());
+        }
+
+        private const string Table = "6F1C0000000000000000000000000009", QtyColumn = "6F1C000000000000000000000000000B", PriceColumn = "6F1C000000000000000000000000000D", Money = "6F1C0000000000000000000000000010";
+
+        /// <summary>
+        /// The Invoice as the designer saves it with a Money field Amount, the table Lines (Item text, Qty Number, Price Money) and
+        /// a business rule of the given inputs (name, then a field's id or "table.column"), set on the field or column
+        /// <paramref name="on"/> (none for a rule over several fields); the rule engine answers the rule valid when each input it
+        /// is handed is a number from 1 to 1000. Answers the type's XML.
+        /// </summary>
+        private string Ruled(string on, params string[] inputs)
+        {
+            var rule = new DalsaTix.Core.Model.Capture.Validation.BusinessRuleFieldValidator { Identity = new DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity { Id = "6F1C000000000000000000000000000E", Name = "Range" }, FieldValidatorType = FieldValidatorType.BusinessRule, BusinessRule = new DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity { Id = "6F1C000000000000000000000000000F" } };
+            for (int i = 0; i < inputs.Length; i += 2)
+            {
+                rule.BusinessRuleValidatorInputs.Add(new DalsaTix.Core.Model.Capture.Validation.BusinessRuleValidatorInput { BusinessRuleInputName = inputs[i], Value = inputs[i + 1], Type = SimpleVariableType.Double });
+            }
+
+            Func<string, string, CaptureFieldType, SimpleField> field = (id, name, type) => new SimpleField(id, name, type) { Validators = new DalsaTix.Core.Model.Capture.Validation.ValidatorIdentityCollection(), Identity = new FieldIdentity { Id = id, Name = name } };
+            var invoice = (DocumentType)XmlConverter.ConvertFromXml(InvoiceXml, typeof(DocumentType));
+            invoice.FieldGroups[0].Fields.Add(field(Money, "Amount", CaptureFieldType.Money));
+            invoice.FieldGroups[0].Fields.Add(new TableField { Identity = new FieldIdentity { Id = Table, Name = "Lines" }, Name = "Lines", FieldColumns = { field("6F1C000000000000000000000000000A", "Item", CaptureFieldType.Text), field(QtyColumn, "Qty", CaptureFieldType.Number), field(PriceColumn, "Price", CaptureFieldType.Money) } });
+            invoice.FieldGroups[0].Fields.Concat(((TableField)invoice.FieldGroups[0].Fields.Last()).FieldColumns).Where(f => f.Identity.Id == on).ToList().ForEach(f => f.Validators.Add(rule.Identity));
+            invoice.FieldValidators.Add(rule);
+            string xml = XmlConverter.ConvertToXml(invoice);
+            store["CAPTURE_DOCUMENT_TYPE"].Single()["DATA_XML"] = xml;
+            DocumentTypeCache.Clear(); // Invoice as an earlier test's capture cached it
+            services.On("EvaluateBusinessRule", a =>
+            {
+                bool valid = ((DalsaTix.Core.Model.BusinessRules.BusinessRuleInputCollection)a[2]).All(input => input.Value is double number && number >= 1 && number <= 1000);
+                return new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutputCollection { new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput { Name = "VALID", Type = SimpleVariableType.Bool, Value = valid }, new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput { Name = "MESSAGE", Type = SimpleVariableType.String, Value = valid ? string.Empty : "Out of range" } };
+            });
+            Allow(AclType.ApplicationAdministration);
+            return xml;
+        }
+
+        /// <summary>What the rule engine was handed, input by input, call by call.</summary>
+        private IEnumerable<object> Handed() => services.CallsOf("EvaluateBusinessRule").SelectMany(call => ((DalsaTix.Core.Model.BusinessRules.BusinessRuleInputCollection)call[2]).Select(input => input.Value));
+
+        /// <summary>A field as an SDK client builds it, by name and confidently extracted, with its cells (row, column name, value) if a table.</summary>
+        private static Agility.Sdk.Model.Capture.RuntimeField2 SdkField(string name, object value, params (int Row, string Column, object Value)[] cells)
+        {
+            var field = new Agility.Sdk.Model.Capture.RuntimeField2 { Name = name, Value = value, SystemProperties = new Agility.Sdk.Model.Capture.FieldSystemProperties { ExtractionConfident = true, Valid = true } };
+            if (cells.Length > 0)
+            {
+                field.TableCells = new Agility.Sdk.Model.Capture.RuntimeTableCell2Collection();
+                cells.ToList().ForEach(c => field.TableCells.Add(new Agility.Sdk.Model.Capture.RuntimeTableCell2 { Row = c.Row, ColumnName = c.Column, Value = c.Value, SystemProperties = new Agility.Sdk.Model.Capture.FieldSystemProperties { ExtractionConfident = true, Valid = true } }));
+            }
+
+            return field;
+        }
     }
 }

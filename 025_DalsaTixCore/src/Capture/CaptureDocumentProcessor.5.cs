@@ -533,7 +533,7 @@ namespace DalsaTix.Core.Capture
 
         /// <summary>
         /// The field data of the runtime fields that the document type defines (matched by id, or
-        /// by name when no id is given); a table field gives one entry per cell.
+        /// by name when no id is given); a table field gives one entry holding its rows.
         /// </summary>
         private RuntimeFieldDataCollection GetRuntimeFieldsDataFromRuntimeFields2(RuntimeField2Collection runtimeFields, DocumentType documentType)
         {
@@ -551,24 +551,7 @@ namespace DalsaTix.Core.Capture
 
                 if (runtimeField.TableCells != null && runtimeField.TableCells.Count > 0)
                 {
-                    foreach (RuntimeTableCell2 cell in runtimeField.TableCells)
-                    {
-                        fieldsData.Add(new RuntimeFieldData
-                        {
-                            Id = captureField.Identity.Id,
-                            Name = captureField.Name,
-                            FieldType = (short)GetFieldTypeForCaptureFieldType(captureField.FieldType),
-                            TableRow = cell.Row,
-                            TableColumn = cell.Column,
-                            Value = cell.Value,
-                            Confidence = cell.SystemProperties.Confidence,
-                            ErrorDescription = cell.SystemProperties.ErrorDescription,
-                            ExtractionConfident = cell.SystemProperties.ExtractionConfident,
-                            Verified = cell.SystemProperties.Verified,
-                            Valid = cell.SystemProperties.Valid
-                        });
-                    }
-
+                    fieldsData.Add(new RuntimeFieldData { Id = captureField.Identity.Id, Name = captureField.Name, FieldType = Model.Enumerations.FieldType.Table, Table = GetRuntimeTableFieldForRuntimeTableCell2Collection((Model.Capture.TableField)captureField, runtimeField.TableCells) });
                     continue;
                 }
 
@@ -576,7 +559,7 @@ namespace DalsaTix.Core.Capture
                 {
                     Id = captureField.Identity.Id,
                     Name = captureField.Name,
-                    FieldType = (short)GetFieldTypeForCaptureFieldType(captureField.FieldType),
+                    FieldType = captureField.FieldType == CaptureFieldType.Money ? Model.Enumerations.FieldType.Decimal : (short)GetFieldTypeForCaptureFieldType(captureField.FieldType),
                     TableRow = runtimeField.TableRow,
                     TableColumn = runtimeField.TableColumn,
                     Value = runtimeField.Value,

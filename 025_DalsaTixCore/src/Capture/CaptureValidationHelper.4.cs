@@ -468,15 +468,17 @@ namespace DalsaTix.Core.Capture
 
     /// <summary>
     /// Gets the field data of one cell of a table field: the table field's id with the cell's
-    /// column, row, value and validation state.
+    /// column, row, value and validation state, typed by its column as GetRuntimeTableCellPropertyValue types a cell.
     /// </summary>
     /// <param name="fieldId">The table field id.</param>
     /// <param name="cell">The runtime table cell.</param>
     private RuntimeFieldData GetRuntimeFieldDataForCell(string fieldId, RuntimeTableCell cell)
     {
+      CaptureFieldType columnType = this.GetCaptureField(new RuntimeField { Id = fieldId, TableColumn = cell.Column, TableRow = cell.Row }).FieldType;
       return new RuntimeFieldData
       {
         Id = fieldId,
+        FieldType = columnType == CaptureFieldType.Date ? Model.Enumerations.FieldType.Date : columnType == CaptureFieldType.Money || columnType == CaptureFieldType.Number ? Model.Enumerations.FieldType.Double : Model.Enumerations.FieldType.Unspecified,
         TableColumn = cell.Column,
         TableRow = cell.Row,
         Value = cell.Value,
