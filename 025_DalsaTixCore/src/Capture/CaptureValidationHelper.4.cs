@@ -478,7 +478,7 @@ namespace DalsaTix.Core.Capture
       return new RuntimeFieldData
       {
         Id = fieldId,
-        FieldType = columnType == CaptureFieldType.Date ? Model.Enumerations.FieldType.Date : columnType == CaptureFieldType.Money || columnType == CaptureFieldType.Number ? Model.Enumerations.FieldType.Double : Model.Enumerations.FieldType.Unspecified,
+        FieldType = columnType == CaptureFieldType.Date ? Model.Enumerations.FieldType.Date : columnType == CaptureFieldType.Money ? Model.Enumerations.FieldType.Decimal : columnType == CaptureFieldType.Number ? Model.Enumerations.FieldType.Float : Model.Enumerations.FieldType.Unspecified,
         TableColumn = cell.Column,
         TableRow = cell.Row,
         Value = cell.Value,
