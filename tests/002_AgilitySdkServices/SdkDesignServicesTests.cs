@@ -442,5 +442,42 @@ namespace Tests.AgilitySdkServices
 
             Assert.Equal(new[] { "Blue 2 administrator ann 2031-01-02", "Green 2  bob 2031-01-02" }, skins.Select(s => s.SkinIdentity.Name + " " + s.SkinIdentity.Version + " " + s.LockedBy.Name + " " + s.LastModified.Name + " " + s.LastModifiedDate.ToString("yyyy-MM-dd")));
         }
+
+        /// <summary>
+        /// Pkg18, saved by the administrator without tokens (the users and ACLs of Pkg17), exported and imported by him into a
+        /// store without it: it gets the Everyone group's token, so he, Bob, Ann and Carol (all of Everyone) open and copy it
+        /// through 007 and 002, and Bob and Ann (with the Read ACL) export it.
+        /// </summary>
+        [Fact]
+        public void APackageImportedWithoutTokensIsOpenedCopiedAndExportedByTheImporterAndEveryone()
+        {
+            this.users.Run(() =>
+            {
+                this.Pkg17();
+                string administrator = this.users.LogOn("administrator");
+                var pkg18 = new PackageService().SavePackage(administrator, new SpaPackage { SpaPackageIdentity = new SpaPackageIdentity { Name = "Pkg18" }, CategoryIdentity = new CategoryIdentity { Id = Category } });
+                byte[] file = new PackageService().ExportPackage(administrator, pkg18, null);
+                this.users.store["SPA_PACKAGE"].RemoveAll(r => BinaryConverter.ConvertByteToString((byte[])r["PACKAGE_ID"]) == pkg18.Id);
+                new PackageService().ImportPackageFromBytes(administrator, file, new SpaPackageImportOptions3());
+                var sdk = new Agility.Sdk.Services.PackageService();
+                using (new CoreServiceListener().Host<IPackageService>("PackageService", new PackageService()))
+                {
+                    foreach (string user in new[] { "administrator", "bob", "ann", "carol" })
+                    {
+                        string session = this.users.LogOn(user);
+                        Assert.Equal("Pkg18 Pkg18", new PackageService().GetPackage(session, Fresh(pkg18)).SpaPackageIdentity.Name + " " + sdk.GetPackage(session, Sdk17(pkg18)).SpaPackageIdentity.Name);
+                        Assert.NotNull(new PackageService().CopyPackage(session, Fresh(pkg18)));
+                        if (user == "bob" || user == "ann")
+                        {
+                            Assert.NotEmpty(new PackageService().ExportPackage(session, Fresh(pkg18), null));
+                            Assert.NotEmpty(sdk.ExportPackage(session, Sdk17(pkg18)));
+                        }
+                    }
+                }
+            });
+        }
+
+        /// <summary>A new identity of the package (007's CopyPackage, called in the process, turns the one given into the copy's).</summary>
+        private static SpaPackageIdentity Fresh(SpaPackageIdentity package) => new SpaPackageIdentity { Id = package.Id, Version = package.Version };
     }
 }

@@ -145,9 +145,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         ControlAcl,
         [EnumMember]
-        General,
+        General = Allow,
         [EnumMember]
-        JobOperator,
+        JobOperator = 38,
         [EnumMember]
         Map,
         [EnumMember]
