@@ -650,8 +650,8 @@ namespace DalsaTix.Core
             else
             {
                 // Any other reference type is treated as a display name and resolved through the
-                // normal load context.
-                return Assembly.Load(clrCompId);
+                // normal load context; a full file name (a generated robot assembly) is loaded from its file.
+                return Path.IsPathRooted(clrCompId) ? Assembly.LoadFrom(clrCompId) : Assembly.Load(clrCompId);
             }
         }
 

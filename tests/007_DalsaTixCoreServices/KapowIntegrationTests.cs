@@ -134,5 +134,73 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "Orders Invoices", "Orders Invoices" }, listed);
             Assert.Equal(new[] { "/kapowRest/api/QuickRPA/Projects " + basic, "/kapow/api/QuickRPA/Projects " + basic }, asked);
         }
+
+        /// <summary>
+        /// A robot step on a Kapow site of type Rest and on one that names no type, run as the worker runs a .NET step: the
+        /// robot's assembly is generated and compiled (a robot of no inputs, as the robot server's client, a stand-in, describes it).
+        /// </summary>
+        [Fact]
+        public void ARobotStepsAssemblyIsCompiledForASiteOfTypeRestAndForOneWithNoType()
+        {
+            var compiled = new List<int>();
+            this.WithSites((name, identity) =>
+            {
+                string robot = "Approve" + Guid.NewGuid().ToString("N");
+                string mapping = "<parameters><param name=\"sessionId\" direction=\"in\" datatype=\"System.String\" source=\"inline\" value=\"" + Session + "\"/><param name=\"robotSettings\" direction=\"in\" datatype=\"DalsaTix.Core.Model.Integration.Kapow.RobotSettings\">"
+                    + "<member name=\"IntegrationSiteIdentity\" type=\"DalsaTix.Core.Model.Integration.IntegrationSiteIdentity\"><member name=\"Id\" type=\"System.String\" source=\"inline\" value=\"" + identity.Id + "\"/><member name=\"Name\" type=\"System.String\" source=\"inline\" value=\"" + name + "\"/><member name=\"AddInId\" type=\"DalsaTix.Core.Model.Integration.IntegrationAddInIdentity\"><member name=\"Id\" type=\"System.String\" source=\"inline\" value=\"C455AF48D8DC4B7C834437ACEE38C092\"/></member></member>"
+                    + "<member name=\"ProjectIdentity\" type=\"DalsaTix.Core.Model.Integration.Kapow.KapowProjectIdentity\"><member name=\"Name\" type=\"System.String\" source=\"inline\" value=\"Orders\"/></member></param><param name=\"Return Parameter\" direction=\"ret\" datatype=\"DalsaTix.Core.Model.Integration.Kapow.RobotOutput\"/></parameters>";
+                object outputs = null;
+                Record.Exception(() => new DalsaTix.Core.DotNetController().ExecuteClrComponent2(false, 0, string.Empty, "DalsaTix.Integration.Kapow.Robot." + robot, "ExecuteRobot", mapping, 1, 0, new object[0], ref outputs, 0));
+                compiled.Add(System.IO.Directory.GetFiles(FileAccessor.GetOutputFolder, "*Orders_" + robot + "_*.dll", System.IO.SearchOption.AllDirectories).Length);
+            });
+
+            Assert.Equal(new[] { 1, 1 }, compiled);
+        }
+
+        /// <summary>
+        /// The designer asks 007 for a robot's method on a Kapow site of type Rest and on one that names no type: the robot's
+        /// assembly is generated and compiled, and its ExecuteRobot takes the session and the robot settings (the robot server's
+        /// client, a stand-in, describes a robot of no inputs).
+        /// </summary>
+        [Fact]
+        public void TheDesignerIsAnsweredARobotsMethodOnASiteOfTypeRestAndOnOneWithNoType()
+        {
+            var methods = new List<string>();
+            this.WithSites((name, identity) =>
+            {
+                var robot = new KapowRobotIdentity { Name = "Approve" + Guid.NewGuid().ToString("N"), Project = new KapowProjectIdentity { Name = "Orders" } };
+                var method = new KapowIntegrationService().InterrogateRobotComponentMethod(Session, identity, robot);
+                methods.Add(method.MethodId + "(" + string.Join(", ", method.ParametersInfo.Select(p => p.Name)) + ")");
+            });
+
+            Assert.Equal(new[] { "ExecuteRobot(sessionId, robotSettings, Return Parameter)" }, methods.Distinct());
+        }
+
+        /// <summary>Two Kapow sites saved as the designer saves them, of type Rest and of no type, and a call for each.</summary>
+        private void WithSites(Action<string, IntegrationSiteIdentity> call)
+        {
+            const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
+            ServerSettingsCache.UpdateItem(new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975", ServerEntity = new ServerSettingsServerEntity { SecurityKey = Key } });
+            this.store["SERVER_DATA"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["BAM_SYSTEM_SESSION_ID"] = new byte[16], ["SERVER_SETTINGS"] = "<ServerSettingsServerEntity><ServerSettingsServerEntity><SecurityKey>" + Key + "</SecurityKey></ServerSettingsServerEntity></ServerSettingsServerEntity>" });
+            using (new RecordingDatabase { Rows = c => this.store.TableOf(c) != null ? this.store.Read(c) : new DataTable(), Changed = c => this.store.TableOf(c) != null ? this.store.Write(c) : 1 })
+            using (new CoreServiceListener().Host<IUserService>("UserService").On("ValidateSession", a => new UserService().ValidateSession((string)a[0]))
+                .Host<IIntegrationService>("IntegrationService").On("GetIntegrationSite", a => new IntegrationService().GetIntegrationSite((string)a[0], (IntegrationSiteIdentity)a[1], (bool)a[2])))
+            {
+                foreach (var type in new[] { "Rest", null })
+                {
+                    var site = new IntegrationSite { Name = "Robots" + type, WebServiceUrl = "http://localhost:18487/kapow" + type };
+                    site.Identity.AddInId.Id = "C455AF48D8DC4B7C834437ACEE38C092";
+                    site.Identity.CategoryId = "201F370CA5164F76ADDD8EEEFF666AF7";
+                    site.IntegrationSiteSettings.Add(new IntegrationSiteSetting { Name = "User Name", Value = "rpa" });
+                    site.IntegrationSiteSettings.Add(new IntegrationSiteSetting { Name = "Password", Value = "pa55" });
+                    if (type != null)
+                    {
+                        site.IntegrationSiteSettings.Add(new IntegrationSiteSetting { Name = "Kapow Communication Type", Value = type });
+                    }
+
+                    call(site.Name, new IntegrationService().AddIntegrationSite(Session, site));
+                }
+            }
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         DotNet,
         [EnumMember]
-        ActiveXQuick,
+        ActiveXQuick = Rest,
         /// <summary>
         /// The communicator that the REST communicator hands its robot server calls (projects,
         /// robots, signatures, execution) to: the robot server's .NET client.

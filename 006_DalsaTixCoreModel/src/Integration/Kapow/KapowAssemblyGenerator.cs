@@ -154,7 +154,7 @@ namespace DalsaTix.Core.Model.Integration.Kapow
             this.codeGenerator.AddUsingStatement("DalsaTix.Core.Capture");
             this.codeGenerator.AddUsingStatement("DalsaTix.Core.Integration");
             this.codeGenerator.AddUsingStatement("DalsaTix.Core.Integration.Factories");
-            this.codeGenerator.AddUsingStatement("DalsaTix.Core.Integration.Kapow");
+            this.codeGenerator.AddUsingStatement("DalsaTix.Core.Integration.Zenderex");
             this.codeGenerator.AddUsingStatement("DalsaTix.Core.Model");
             this.codeGenerator.AddUsingStatement("DalsaTix.Core.Model.Capture");
             this.codeGenerator.AddUsingStatement("DalsaTix.Core.Model.Constants");
@@ -670,7 +670,7 @@ namespace DalsaTix.Core.Model.Integration.Kapow
 
             // Only ExecuteRobot swaps the site settings for the external storage settings.
             // ExecuteRobot3 uses the site settings as they are returned.
-            this.codeGenerator.AddCodeStatement2("site.IntegrationSiteSettings = new DalsaTix.Core.Integration.Kapow.KapowIntegrationProxy().GetExternalStorageSiteSettings(site.IntegrationSiteSettings);", IndentLevel.Level4);
+            this.codeGenerator.AddCodeStatement2("site.IntegrationSiteSettings = new DalsaTix.Core.Integration.Zenderex.KapowIntegrationProxy().GetExternalStorageSiteSettings(site.IntegrationSiteSettings);", IndentLevel.Level4);
 
             this.codeGenerator.AddCodeStatement2("}", IndentLevel.Level3);
 
