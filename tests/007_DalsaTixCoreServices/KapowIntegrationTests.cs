@@ -137,12 +137,14 @@ namespace Tests.CoreServices
 
         /// <summary>
         /// A robot step on a Kapow site of type Rest and on one that names no type, run as the worker runs a .NET step: the
-        /// robot's assembly is generated and compiled (a robot of no inputs, as the robot server's client, a stand-in, describes it).
+        /// robot's assembly is generated and compiled (a robot of no inputs, as the robot server's client, a stand-in, describes it),
+        /// and the step runs up to the robot server, whose stand-in refuses to run the robot (NotSupportedException, which the
+        /// communicator reports as a ServerSystemError fault).
         /// </summary>
         [Fact]
         public void ARobotStepsAssemblyIsCompiledForASiteOfTypeRestAndForOneWithNoType()
         {
-            var compiled = new List<int>();
+            var compiled = new List<string>();
             this.WithSites((name, identity) =>
             {
                 string robot = "Approve" + Guid.NewGuid().ToString("N");
@@ -150,11 +152,12 @@ namespace Tests.CoreServices
                     + "<member name=\"IntegrationSiteIdentity\" type=\"DalsaTix.Core.Model.Integration.IntegrationSiteIdentity\"><member name=\"Id\" type=\"System.String\" source=\"inline\" value=\"" + identity.Id + "\"/><member name=\"Name\" type=\"System.String\" source=\"inline\" value=\"" + name + "\"/><member name=\"AddInId\" type=\"DalsaTix.Core.Model.Integration.IntegrationAddInIdentity\"><member name=\"Id\" type=\"System.String\" source=\"inline\" value=\"C455AF48D8DC4B7C834437ACEE38C092\"/></member></member>"
                     + "<member name=\"ProjectIdentity\" type=\"DalsaTix.Core.Model.Integration.Kapow.KapowProjectIdentity\"><member name=\"Name\" type=\"System.String\" source=\"inline\" value=\"Orders\"/></member></param><param name=\"Return Parameter\" direction=\"ret\" datatype=\"DalsaTix.Core.Model.Integration.Kapow.RobotOutput\"/></parameters>";
                 object outputs = null;
-                Record.Exception(() => new DalsaTix.Core.DotNetController().ExecuteClrComponent2(false, 0, string.Empty, "DalsaTix.Integration.Kapow.Robot." + robot, "ExecuteRobot", mapping, 1, 0, new object[0], ref outputs, 0));
-                compiled.Add(System.IO.Directory.GetFiles(FileAccessor.GetOutputFolder, "*Orders_" + robot + "_*.dll", System.IO.SearchOption.AllDirectories).Length);
+                var refused = Record.Exception(() => new DalsaTix.Core.DotNetController().ExecuteClrComponent2(false, 0, string.Empty, "DalsaTix.Integration.Kapow.Robot." + robot, "ExecuteRobot", mapping, 1, 0, new object[0], ref outputs, 0));
+                compiled.Add(System.IO.Directory.GetFiles(FileAccessor.GetOutputFolder, "*Orders_" + robot + "_*.dll", System.IO.SearchOption.AllDirectories).Length
+                    + " " + (refused as System.ServiceModel.FaultException<DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail>)?.Detail.ExceptionDetail.Type);
             });
 
-            Assert.Equal(new[] { 1, 1 }, compiled);
+            Assert.Equal(new[] { "1 System.NotSupportedException", "1 System.NotSupportedException" }, compiled);
         }
 
         /// <summary>
