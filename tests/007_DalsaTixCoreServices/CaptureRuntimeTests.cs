@@ -915,20 +915,7 @@ namespace Tests.CoreServices
         [Fact]
         public void ARuleOnANumberColumnReadsTheCellsNumber()
         {
-            const string Lines = "6F1C0000000000000000000000000009", Qty = "6F1C000000000000000000000000000B", Price = "6F1C000000000000000000000000000D";
-            var invoice = (DocumentType)XmlConverter.ConvertFromXml(InvoiceXml, typeof(DocumentType));
-            invoice.FieldGroups[0].Fields.Add(new TableField { Identity = new FieldIdentity { Id = Lines, Name = "Lines" }, Name = "Lines", FieldColumns = { new CaptureField("6F1C000000000000000000000000000A", "Item", CaptureFieldType.Text), new CaptureField(Qty, "Qty", CaptureFieldType.Number), new CaptureField(Price, "Price", CaptureFieldType.Money) } });
-            var rule = new DalsaTix.Core.Model.Capture.Validation.BusinessRuleFieldValidator { Identity = new DalsaTix.Core.Model.Capture.Validation.ValidatorIdentity { Id = "6F1C000000000000000000000000000E", Name = "Lines" }, FieldValidatorType = FieldValidatorType.BusinessRule, BusinessRule = new DalsaTix.Core.Model.BusinessRules.BusinessRuleIdentity { Id = "6F1C000000000000000000000000000F" } };
-            string[] inputs = { "QTY", Lines + "." + Qty, "PRICE", Lines + "." + Price, "TOTAL", Total };
-            for (int i = 0; i < inputs.Length; i += 2)
-            {
-                rule.BusinessRuleValidatorInputs.Add(new DalsaTix.Core.Model.Capture.Validation.BusinessRuleValidatorInput { BusinessRuleInputName = inputs[i], Value = inputs[i + 1], Type = SimpleVariableType.Double });
-            }
-
-            invoice.FieldValidators.Add(rule);
-            string xml = XmlConverter.ConvertToXml(invoice);
-            store["CAPTURE_DOCUMENT_TYPE"].Single()["DATA_XML"] = xml;
-            DocumentTypeCache.Clear(); // Invoice as an earlier test's capture cached it
+            string xml = Ruled(null, "QTY", Table + "." + QtyColumn, "PRICE", Table + "." + PriceColumn, "TOTAL", Total);
             IFolder held = documents.GetFolderById(folder.Id, FolderLockType.Exclusive, "extraction");
             IDocument extracted = held.Documents[0];
             extracted.SetDocumentTypeFromXml(xml);
@@ -941,8 +928,6 @@ namespace Tests.CoreServices
             }
 
             held.Commit();
-            services.On("EvaluateBusinessRule", a => new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutputCollection { new DalsaTix.Core.Model.BusinessRules.BusinessRuleOutput { Name = "VALID", Type = SimpleVariableType.Bool, Value = true } });
-            Allow(AclType.ApplicationAdministration);
 
             new CaptureDocumentService().ValidateDocument(session, extracted.Id);
             DocumentTypeCache.Clear(); // the next test's Invoice has no rule
