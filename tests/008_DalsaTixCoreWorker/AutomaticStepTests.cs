@@ -58,7 +58,7 @@ namespace Tests.CoreWorker
 
         private readonly JobLifecycleTests.Store store = new JobLifecycleTests.Store(
             "BUSINESS_PROCESS", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "ACCESS_TOKEN", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "NET_SCRIPT_ACTIVITY_DETAIL", "XML_ACTIVITY_DETAILS", "DOTNET_ACTIVITY_DETAIL", "REFERENCE", "XML_EXPRESSION", "EMBEDDED_PROCESS",
-            "JOB", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK");
+            "JOB", "CUSTOMER_ASSET", "LIVE_ACTIVITY", "JOB_HISTORY", "JOB_VARIABLE_HISTORY", "WORKER_TASK");
 
         /// <summary>The server's settings, with its SLA indicators as it is installed with them: level 0 (on time) at least.</summary>
         private readonly ServerSettings settings = new ServerSettings { SystemSessionId = Session, ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975", ServerEntity = new ServerSettingsServerEntity { SLA = new SLAStatusCollection { new SLAStatus { Level = 0, IsIncluded = true } } } };
@@ -265,6 +265,64 @@ namespace Tests.CoreWorker
             Assert.Equal(new[] { $"{(short)JobStatus.Completed} DotNetActivity2 {NodeType.EndPoint}3 3000", $"{(short)JobStatus.Completed} DotNetActivity2 {NodeType.EndPoint}3 15" }, this.store["JOB"].Select(job => Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job)) + " " + this.store["VARIABLE"].Single(v => ((byte[])v["OWNER_ID"]).SequenceEqual((byte[])job["JOB_ID"]) && (string)v["VAR_ID"] == "TOTAL")["VAR_VALUE"]));
         }
 
+        /// <summary>
+        /// An assembly added to the asset store and named by LoadFromStore (3), as the designer and 025's own code name a
+        /// store assembly: browsed through 007 as the designer browses it, and a released map's .NET node on it run by the worker.
+        /// </summary>
+        [Fact]
+        public void AnAssemblyInTheAssetStoreIsBrowsedAndItsDotNetStepSetsItsOutput()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "Stored" + this.order + ".dll");
+            using (var provider = new Microsoft.CSharp.CSharpCodeProvider())
+            {
+                Assert.False(provider.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = file }, "namespace Stored { public class Doubler { public int Twice(int a) { return a * 2; } } }").Errors.HasErrors);
+            }
+
+            string name = Path.GetFileName(file);
+            const short Store = (short)CompleteReferenceType.LoadFromStore;
+            var browsed = new List<string>();
+            this.Run(() =>
+            {
+                var asset = new DalsaTix.Core.Model.Assets.Asset { AssetData = File.ReadAllBytes(file), Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" } };
+                asset.Identity.Name = name;
+                asset.Identity.AssetType = AssetType.DotNetAssembly;
+                new AssetService().AddAsset(Session, asset);
+                var designer = new DalsaTix.Core.Services.Integration.DotNetIntegrationService();
+                browsed.AddRange(designer.GetClrComponentClasses(Session, new DalsaTix.Core.Model.Component.ClrComponent { CompleteReferenceType = Store, ComponentId = name }).Cast<string>());
+                browsed.AddRange(designer.InterrogateClrComponentMethod(Session, new DalsaTix.Core.Model.Component.ClrComponentMethod { CompleteReferenceType = Store, ComponentId = name, TypeId = "Stored.Doubler", MethodId = "Twice", DuplicateMethodNumber = 1 }).ParametersInfo.Select(p => p.Name + ":" + p.ParameterTypeFullName));
+                browsed.Add(designer.VerifyClrRComponent(Session, new DalsaTix.Core.Model.Component.ClrComponent { CompleteReferenceType = Store, ComponentId = name }).AssemblyFullName.Split(',')[0]);
+
+                // start 1 -> .NET step 2 (TOTAL = Doubler.Twice(AMOUNT), from the store) -> end 3.
+                Process process = PackageExportImportTests.Map(this.order, "Twice", NodeType.StartPoint, NodeType.DotNetActivity, NodeType.EndPoint);
+                foreach (string id in new[] { "AMOUNT", "TOTAL" })
+                {
+                    process.Variables.Add(new Variable { Identity = new VariableIdentity { Id = id }, VariableType = VariableType.Int32, Value = 0 });
+                }
+
+                process.Data.InputVariables.Add(new VariableIdentity { Id = "AMOUNT" });
+                var step = (DotNetActivity)process.Nodes[1];
+                step.MobileFriendly = true;
+                step.Priority = 1;
+                step.Automatic = true;
+                step.AssemblyLoadType = Store;
+                step.AssemblyName = step.AssemblyId = name;
+                step.ClassName = "Stored.Doubler";
+                step.MethodName = "Twice";
+                step.DuplicateMethodNo = 1;
+                step.ParamsMappingXML = "<parameters><param direction=\"in\" source=\"AMOUNT\" field=\"AMOUNT\" value=\"AMOUNT\" datatype=\"System.Int32\" name=\"a\"/><param direction=\"ret\" source=\"TOTAL\" field=\"TOTAL\" value=\"TOTAL\" datatype=\"System.Int32\" name=\"Return Parameter\"/></parameters>";
+                step.InputVariables.Add(new Variable { Identity = new VariableIdentity { Id = "AMOUNT" }, VariableType = VariableType.Int32 });
+                step.OutputVariables.Add(new Variable { Identity = new VariableIdentity { Id = "TOTAL" }, VariableType = VariableType.Int32 });
+                PackageExportImportTests.Release(Session, process, 1, 2, 2, 3);
+                new JobService().CreateJob(Session, new ProcessIdentity { Id = this.order, Version = 1 }, new ProcessInitialization { InputVariables = new JobVariableCollection { new JobVariable("AMOUNT", VariableType.Int32, 21) } }, DataFormat.Default);
+
+                PerformAutomaticSteps();
+            });
+
+            Assert.Equal(new[] { "Stored.Doubler", "a:System.Int32", "Return Parameter:System.Int32", Path.GetFileNameWithoutExtension(name) }, browsed);
+            var job = Assert.Single(this.store["JOB"]);
+            Assert.Equal($"{(short)JobStatus.Completed} DotNetActivity2 {NodeType.EndPoint}3 42", Convert.ToInt16(job["JOB_STATUS"]) + " " + string.Join(" ", this.HistoryOf(job)) + " " + this.store["VARIABLE"].Single(v => ((byte[])v["OWNER_ID"]).SequenceEqual((byte[])job["JOB_ID"]) && (string)v["VAR_ID"] == "TOTAL")["VAR_VALUE"]);
+        }
+
         /// <summary>A local SMTP server on the listener: the recipients of each mail it receives.</summary>
         private static List<string> ServeSmtp(TcpListener server)
         {
@@ -354,6 +412,7 @@ namespace Tests.CoreWorker
                 .On("TakePendingActivity", a => new ActivityService().TakePendingActivity((string)a[0], (JobActivityIdentity)a[1], (DataFormat)a[2]))
                 .On("CompleteActivity", a => { new ActivityService().CompleteActivity((string)a[0], (JobActivityIdentity)a[1], (JobActivityOutput)a[2], (DataFormat)a[3]); return null; })
                 .On("HandleAutomaticActivityFailure", a => { new ActivityService().HandleAutomaticActivityFailure((string)a[0], (AutomaticActivityErrorInfo)a[1], (ActivityType)a[2]); return null; })
+                .Host<IAssetService>("AssetService", new AssetService())
                 .Host<IProcessService>("ProcessService").On("GetProcessDotNetAssemblies", a => new ProcessService().GetProcessDotNetAssemblies((string)a[0], (ProcessIdentity)a[1]))
                 .Host<IDotNetIntegrationService>("DotNetIntegrationService").On("ValidateDotNetScript", a => new DalsaTix.Core.DotNetController().ValidateDotNetScript((DalsaTix.Core.Model.DotNetController.DotNetScript)a[1]))
                 .Host<IUserService>("UserService").On("ValidateSession", a => new UserService().ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4], (bool)a[5]))

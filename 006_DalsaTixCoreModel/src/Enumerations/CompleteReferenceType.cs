@@ -43,9 +43,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         BuiltInAssembly,
         [EnumMember]
-        DotNetAssemblyFromStore,
+        DotNetAssemblyFromStore = LoadFromStore,
         [EnumMember]
-        ExternalDotNetAssembly,
+        ExternalDotNetAssembly = 7,
         [EnumMember]
         FileSystem,
         [EnumMember]
@@ -55,9 +55,9 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         RegistryLibrary,
         [EnumMember]
-        StreamFile,
+        StreamFile = LoadFromStore,
         [EnumMember]
-        WebService,
+        WebService = 13,
         [EnumMember]
         WebServiceLibrary,
         [EnumMember]
