@@ -1008,6 +1008,39 @@ namespace Tests.CoreServices
             Assert.Equal(new object[] { 3d, 2.5, 500d, 3d, 2.5, 500d, 3d, 2.5, 5000d, 3d, 2.5, 5000d }, Handed());
         }
 
+        /// <summary>
+        /// An Invoice made in the job's capture folder through 007's CreateDocument with its Money field Amount 12.50 by name (then
+        /// marked extracted confidently) and changed to 5000 through UpdateDocumentFieldValues, validated after each through 007's
+        /// ValidateDocument with a range rule on Amount: the rule is handed numbers and leaves Amount valid, then invalid.
+        /// </summary>
+        [Fact]
+        public void ARangeRuleOnAStoredMoneyFieldIsHandedNumbers()
+        {
+            Ruled(Money, "AMOUNT", Money);
+            Allow(AclType.Create);
+            var service = new CaptureDocumentService();
+            CaptureObject made = service.CreateDocument(session, null, new CaptureObject { FolderId = CaptureDocuments().Id }, new RuntimeFieldCollection { new RuntimeField { Name = "Amount", Value = "12.50" } }, null, null, 0, InvoiceType, null, Galtarix.CEBPM.ThinClient.DocumentServices.ActivityType.NoActivity, null, null);
+            IFolder held = documents.GetFolderById(folder.Id, FolderLockType.Exclusive, "extraction");
+            held.Documents.First(d => d.Id == made.DocumentId).Fields.First(f => f.Name == "Amount").ExtractionConfident = true;
+            held.Commit();
+            var valid = new List<bool>();
+            foreach (string amount in new[] { null, "5000" })
+            {
+                if (amount != null)
+                {
+                    service.UpdateDocumentFieldValues(session, null, made, new RuntimeFieldCollection { new RuntimeField { Name = "Amount", Value = amount } }, null, null);
+                }
+
+                service.ValidateDocument(session, made.DocumentId);
+                valid.Add(documents.GetDocumentById(made.DocumentId).Fields.First(f => f.Name == "Amount").Valid);
+            }
+
+            DocumentTypeCache.Clear(); // the next test's Invoice has no rule
+
+            Assert.Equal(new object[] { 12.5, 5000d }, Handed());
+            Assert.Equal(new[] { true, false }, valid);
+        }
+
         private const string Table = "6F1C0000000000000000000000000009", QtyColumn = "6F1C000000000000000000000000000B", PriceColumn = "6F1C000000000000000000000000000D", Money = "6F1C0000000000000000000000000010";
 
         /// <summary>

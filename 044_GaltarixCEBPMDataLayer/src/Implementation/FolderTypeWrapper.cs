@@ -148,7 +148,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
         private static FieldType ReadFieldType(string value)
         {
             FieldType fieldType;
-            return !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out fieldType) ? fieldType : FieldType.String;
+            // A capture type's Money field holds a currency amount, read as a number (FieldType.Currency).
+            return string.Equals(value, "Money", StringComparison.OrdinalIgnoreCase) ? FieldType.Currency : !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out fieldType) ? fieldType : FieldType.String;
         }
 
         private static T ReadEnum<T>(XElement element, T defaultValue) where T : struct
