@@ -956,7 +956,7 @@ namespace Tests.CoreServices
         /// A range rule on Lines' Number column Qty, its only input: on a stored Invoice (Qty 3 and 2000, extracted confidently)
         /// validated through 007's ValidateDocument and on the fields an SDK client builds (Qty 12 and 2000) through 002's
         /// ValidateAllDocumentFields, the rule is handed numbers; the stored cells are left valid and invalid, and 002 answers the
-        /// second cell invalid (a valid cell left as it was is not answered).
+        /// first cell valid and the second invalid.
         /// </summary>
         [Fact]
         public void ARangeRuleOnANumberCellIsHandedNumbersOnBothRoutes()
@@ -979,13 +979,13 @@ namespace Tests.CoreServices
             DocumentTypeCache.Clear(); // the next test's Invoice has no rule
 
             Assert.Equal(new object[] { 3d, 2000d, 12d, 2000d }, Handed());
-            Assert.Equal(new[] { "True,False", "Qty 1 False" }, new[] { string.Join(",", documents.GetDocumentById(extracted.Id).Fields.First(f => f.Name == "Lines").Table.Rows.Select(r => r.Cells.ElementAt(1).Valid)) }.Concat(sdk.Single().TableCellValidationResults.Where(c => c.ColumnName == "Qty").Select(c => c.ColumnName + " " + c.Row + " " + c.IsValid)));
+            Assert.Equal(new[] { "True,False", "Qty 0 True", "Qty 1 False" }, new[] { string.Join(",", documents.GetDocumentById(extracted.Id).Fields.First(f => f.Name == "Lines").Table.Rows.Select(r => r.Cells.ElementAt(1).Valid)) }.Concat(sdk.Single().TableCellValidationResults.Where(c => c.ColumnName == "Qty").Select(c => c.ColumnName + " " + c.Row + " " + c.IsValid)));
         }
 
         /// <summary>
         /// A rule over Lines' Qty (Number) and Price (Money) columns and Total validated through 002's and 007's
         /// ValidateAllDocumentFields with the fields built by name, a row 3 2.5 with Total 500 and then 5000: the rule is handed
-        /// numbers and answers on each route valid (the valid row left as it was, unanswered), then invalid.
+        /// numbers and answers on each route valid, then invalid.
         /// </summary>
         [Fact]
         public void ARuleOverTableColumnsAndAFieldIsAnsweredThroughBothServices()
@@ -1004,7 +1004,7 @@ namespace Tests.CoreServices
 
             DocumentTypeCache.Clear(); // the next test's Invoice has no rule
 
-            Assert.Equal(new[] { "Total True", "Total True", "Total False Lines False", "Total False Lines False" }, answers);
+            Assert.Equal(new[] { "Total True Lines True", "Total True Lines True", "Total False Lines False", "Total False Lines False" }, answers);
             Assert.Equal(new object[] { 3d, 2.5, 500d, 3d, 2.5, 500d, 3d, 2.5, 5000d, 3d, 2.5, 5000d }, Handed());
         }
 
@@ -1056,6 +1056,54 @@ namespace Tests.CoreServices
             }
 
             return field;
+        }
+
+        /// <summary>
+        /// The Invoice's Money field Amount and Lines' Money column Price formatted by an amount formatter of two places as the
+        /// designer saves them, validated through 002's and 007's ValidateAllDocumentFields with the fields built by name, Amount
+        /// 12.5 and a row Bolt 3 2.5: each route answers Amount and each valid cell with its formatted text, Price 2.50 as Amount 12.50.
+        /// </summary>
+        [Fact]
+        public void CellsComeBackWithTheirFormattedTextAsAFieldDoesThroughBothServices()
+        {
+            const string Formatter = "6F1C0000000000000000000000000011";
+            var invoice = (DocumentType)XmlConverter.ConvertFromXml(Ruled(QtyColumn, "QTY", Table + "." + QtyColumn), typeof(DocumentType));
+            invoice.FieldGroups[0].Fields.Concat(((TableField)invoice.FieldGroups[0].Fields.Last()).FieldColumns).Where(f => f.FieldType == CaptureFieldType.Money).ToList().ForEach(f => f.Formatter = new DalsaTix.Core.Model.Capture.Formatting.FormatterIdentity { Id = Formatter });
+            store["CAPTURE_DOCUMENT_TYPE"].Single()["DATA_XML"] = XmlConverter.ConvertToXml(invoice);
+            DocumentTypeCache.Clear(); // the Invoice as Ruled cached it
+            Func<DbCommand, DataTable> rows = database.Rows;
+            database.Rows = c => c.CommandText.Contains("FROM FIELD_FORMATTER") ? Row(BinaryConverter.ConvertStringToByte(Formatter), "Amount", XmlConverter.ConvertToXml(new DalsaTix.Core.Model.Capture.Formatting.AmountFormatter { NoOfDecimalPlaces = 2 }), new byte[16], (short)FieldFormatterType.Amount, DateTime.Now, DBNull.Value) : rows(c);
+            var fields = new Agility.Sdk.Model.Capture.RuntimeField2Collection { SdkField("Amount", "12.5"), SdkField("Lines", null, (0, "Item", "Bolt"), (0, "Qty", "3"), (0, "Price", "2.5")) };
+
+            var sdk = Sdk().ValidateAllDocumentFields(session, new Agility.Sdk.Model.Capture.DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, fields, null).Select(r => r.ConvertToCoreModel());
+            var core = new CaptureDocumentService().ValidateAllDocumentFields(session, new DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, fields.ConvertToCoreModel<RuntimeField2Collection>(), null);
+            DocumentTypeCache.Clear(); // the next test's Invoice has no rule
+
+            Func<IEnumerable<DalsaTix.Core.Model.Capture.Validation.FieldValidationResult2>, string> text = answers => string.Join(", ", answers.Select(r => r.FieldName + " " + r.FormattedValue + " " + r.IsValid + string.Concat((r.TableCellValidationResults ?? new DalsaTix.Core.Model.Capture.Validation.TableCellValidationResultCollection()).Select(c => " " + c.ColumnName + " " + c.FormattedValue + " " + c.IsValid))));
+            Assert.Equal(new[] { "Amount 12.50 True, Lines  True Item Bolt True Qty 3 True Price 2.50 True", "Amount 12.50 True, Lines  True Item Bolt True Qty 3 True Price 2.50 True" }, new[] { text(sdk), text(core) });
+        }
+
+        /// <summary>
+        /// A rule over Lines' Qty and Price columns and Total validated through 002's and 007's ValidateAllDocumentFields with the
+        /// fields built by name, Total 500 and Lines sent with an empty and then with no cell list: each route answers both valid, without an error.
+        /// </summary>
+        [Fact]
+        public void ATableSentWithoutCellsAndARuleOverItsColumnsAreAnsweredThroughBothServices()
+        {
+            Ruled(null, "QTY", Table + "." + QtyColumn, "PRICE", Table + "." + PriceColumn, "TOTAL", Total);
+            var sdk = Sdk();
+            var answers = new List<string>();
+            foreach (var cells in new[] { new Agility.Sdk.Model.Capture.RuntimeTableCell2Collection(), null })
+            {
+                var fields = new Agility.Sdk.Model.Capture.RuntimeField2Collection { SdkField("Total", "500"), SdkField("Lines", null) };
+                fields[1].TableCells = cells;
+                answers.Add(string.Join(" ", sdk.ValidateAllDocumentFields(session, new Agility.Sdk.Model.Capture.DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, fields, null).Select(r => r.FieldName + " " + r.IsValid)));
+                answers.Add(string.Join(" ", new CaptureDocumentService().ValidateAllDocumentFields(session, new DocumentTypeIdentity { Id = InvoiceType, Version = 1 }, fields.ConvertToCoreModel<RuntimeField2Collection>(), null).Select(r => r.FieldName + " " + r.IsValid)));
+            }
+
+            DocumentTypeCache.Clear(); // the next test's Invoice has no rule
+
+            Assert.Equal(new[] { "Total True Lines True", "Total True Lines True", "Total True Lines True", "Total True Lines True" }, answers);
         }
     }
 }

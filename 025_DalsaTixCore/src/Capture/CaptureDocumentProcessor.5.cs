@@ -549,7 +549,7 @@ namespace DalsaTix.Core.Capture
                     continue;
                 }
 
-                if (runtimeField.TableCells != null && runtimeField.TableCells.Count > 0)
+                if (captureField.FieldType == CaptureFieldType.Table)
                 {
                     fieldsData.Add(new RuntimeFieldData { Id = captureField.Identity.Id, Name = captureField.Name, FieldType = Model.Enumerations.FieldType.Table, Table = GetRuntimeTableFieldForRuntimeTableCell2Collection((Model.Capture.TableField)captureField, runtimeField.TableCells) });
                     continue;

@@ -490,7 +490,9 @@ namespace DalsaTix.Core.Capture
         ForcedValidDescription = cell.ForcedValidDescription,
         ErrorDescription = cell.ErrorDescription,
         Valid = cell.Valid,
-        RuntimeFieldValidationData = cell.RuntimeFieldValidationData
+        RuntimeFieldValidationData = cell.RuntimeFieldValidationData,
+        RuntimeFormattingResult = cell.RuntimeFormattingResult,
+        AlwaysValid = cell.AlwaysValid
       };
     }
 
