@@ -223,5 +223,25 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "True " + pending.JobId, "False " }, taken);
             Assert.Equal($"{(short)LiveActivityStatus.Active} {Bob}", this.State(pending.JobId));
         }
+
+        /// <summary>Bob, whose resource and working group have no work allocation rule, takes the pending activity in his queue (Ann's taken one aside) through 007 by rules, as his plain queue gives it.</summary>
+        [Fact]
+        public void AUserWithNoWorkAllocationRuleTakesThePendingActivityByRules()
+        {
+            var pending = this.Job("F4000000000000000000000000000004", LiveActivityStatus.Pending, null);
+            this.Job("F5000000000000000000000000000005", LiveActivityStatus.Active, Ann);
+            this.users.store["LIVE_ACTIVITY"].ForEach(a => { a["MFP_READY"] = (short)0; a["DOCUMENT_COUNT"] = (short)0; a["PAGE_COUNT"] = (short)0; });
+            this.users.store["JOB"].ForEach(j => j["SCORE"] = (short)0);
+            NextActivity next = null;
+            this.Run((ann, bob) =>
+            {
+                this.users.Answers = c => c.CommandText.StartsWith("SELECT DISTINCT TOP 11 LIVE_ACTIVITY.JOB_ID") ? this.Queue(c)
+                    : c.CommandText.Contains("MAX_ACTIVITY_ROWS_TO_RETRIEVE FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], (short)0, (short)0, (short)24, (short)48, (short)100) : null;
+                next = new ActivityService().TakeNextActivity(bob, new TakeNextActivityFilter { UseWorkAllocationRules = true, UseCombinedWorkQueue = true });
+            });
+
+            Assert.Equal("True " + pending.JobId, next.FoundActivity + " " + next.JobId);
+            Assert.Equal($"{(short)LiveActivityStatus.Active} {Bob}", this.State(pending.JobId));
+        }
     }
 }

@@ -18,8 +18,8 @@ namespace DalsaTix.Core.Model.WorkAllocation
         [DataMember]
         public WorkAllocationRuleIdentity Identity { get; set; }
 
-        /// <summary>The rule's id, as its identity holds it.</summary>
-        public string Id { get => this.Identity.Id; set => this.Identity.Id = value; }
+        /// <summary>The rule's id, as its identity holds it; null while it has none (no rule found).</summary>
+        public string Id { get => string.IsNullOrEmpty(this.Identity.Id) ? null : this.Identity.Id; set => this.Identity.Id = value; }
 
         /// <summary>The rule's name, as its identity holds it.</summary>
         public string Name { get => this.Identity.Name; set => this.Identity.Name = value; }
