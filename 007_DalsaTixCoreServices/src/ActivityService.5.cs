@@ -393,7 +393,7 @@ namespace DalsaTix.Core.Services
             }
 
             jobActivityFilter.PriorityType = (PriorityDueDateType)workAllocationRuleData.PriorityType;
-            jobActivityFilter.UsePrioritySetting = UsePrioritySetting.UsingPriority;
+            jobActivityFilter.UsePrioritySetting = UsePrioritySetting.UsingSpecificPriority;
             break;
 
             case WorkAllocationRuleType.ByProcessId:

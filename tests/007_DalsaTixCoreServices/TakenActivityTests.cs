@@ -223,5 +223,59 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "True " + pending.JobId, "False " }, taken);
             Assert.Equal($"{(short)LiveActivityStatus.Active} {Bob}", this.State(pending.JobId));
         }
+
+        /// <summary>Bob's rule "Priority one" (ByPriority, activity priority 1), added and assigned to him through 007, takes his priority-1 pending activity (the priority-3 one listed first aside) and then none.</summary>
+        [Fact]
+        public void TakingTheNextActivityByAPriorityRuleTakesOnlyThatPrioritysActivitiesAndThenNone()
+        {
+            this.Job("A7000000000000000000000000000001", LiveActivityStatus.Pending, null);
+            var first = this.Job("A8000000000000000000000000000002", LiveActivityStatus.Pending, null);
+            this.users.store["LIVE_ACTIVITY"].ForEach(a => { a["MFP_READY"] = (short)0; a["DOCUMENT_COUNT"] = (short)0; a["PAGE_COUNT"] = (short)0; });
+            this.users.store["LIVE_ACTIVITY"][0]["PRIORITY"] = (short)3;
+            this.users.store["JOB"].ForEach(j => j["SCORE"] = (short)0);
+            var taken = new List<string>();
+            this.Run((ann, bob) =>
+            {
+                string administrator = this.users.LogOn("administrator");
+                var rule = new WorkAllocationRuleEntity { Id = "A9000000000000000000000000000003", Name = "Priority one", CategoryID = "201F370CA5164F76ADDD8EEEFF666AF7", LastModifiedResourceId = "7DF43CCDF24611D2804B00104B71BD10" };
+                rule.RuleData.Add(new WorkAllocationRuleData { Type = WorkAllocationRuleType.ByPriority, RulePriority = 1, ActivityPriority = 1 });
+                new ServerService().AddWorkAllocationRule(administrator, rule);
+                new ResourceService().AssignWorkAllocationRuleToGroup(administrator, new ResourceIdentity { Id = Bob }, rule.Identity);
+                this.users.Answers = c => c.CommandText.StartsWith("SELECT DISTINCT TOP 11 LIVE_ACTIVITY.JOB_ID") ? this.Queue(c) : null;
+                for (int i = 0; i < 2; i++)
+                {
+                    NextActivity next = new ActivityService().TakeNextActivity(bob, new TakeNextActivityFilter { UseWorkAllocationRules = true, UseCombinedWorkQueue = true });
+                    taken.Add(next.FoundActivity + " " + next.JobId);
+                }
+            });
+
+            Assert.Equal(new[] { "True " + first.JobId, "False " }, taken);
+        }
+
+        /// <summary>Ann's saved work-queue query of Flow's pending activities, read through 007 with the priority value 3: her priority-3 activity only.</summary>
+        [Fact]
+        public void AUsersWorkQueueQueryWithAPriorityValueListsThatPrioritysActivitiesOnly()
+        {
+            var third = this.Job("B7000000000000000000000000000001", LiveActivityStatus.Pending, null);
+            this.Job("B8000000000000000000000000000002", LiveActivityStatus.Pending, null);
+            this.users.store["LIVE_ACTIVITY"].ForEach(a => { a["MFP_READY"] = (short)0; a["DOCUMENT_COUNT"] = (short)0; a["PAGE_COUNT"] = (short)0; });
+            this.users.store["LIVE_ACTIVITY"][0]["PRIORITY"] = (short)3;
+            this.users.store["JOB"].ForEach(j => j["SCORE"] = (short)0);
+            var listed = new List<string>();
+            this.Run((ann, bob) =>
+            {
+                var query = new DalsaTix.Core.Model.Queries.Query { QueryType = QueryType.WorkQueue, Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" } };
+                query.Identity.Name = "Flow activities";
+                query.ResourcePermissions.Add(new ResourcePermission { ResourceIdentity = new ResourceIdentity { Id = Ann }, PermissionType = PermissionType.FullControl });
+                query.FunctionalAccess.Add(new ResourcePermission { ResourceIdentity = new ResourceIdentity { Id = Ann }, PermissionType = PermissionType.FullControl });
+                query.Data.WorkQueueFilter = new JobActivityFilter { UseProcessDetails = true, Process = new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = Flow }, StatusFilter = ActivityStatusFilters.Pending, MaxActivitiesCount = 10 };
+                new QueryService().AddQuery(ann, query, false);
+                this.users.Answers = c => c.CommandText.StartsWith("SELECT DISTINCT TOP ") ? this.Queue(c) : c.CommandText.Contains("MAX_ACTIVITY_ROWS_TO_RETRIEVE FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], (short)0, (short)0, (short)0, (short)0, (short)100) : null;
+                var activities = new ActivityService().GetActivitiesWithQueryAndFilter(ann, query.Identity, new ActivityFieldValue(ActivityStandardField.Priority, 3));
+                listed.AddRange(activities.JobActivitySummaryCollection.Select(a => a.JobId).Distinct());
+            });
+
+            Assert.Equal(new[] { third.JobId }, listed);
+        }
     }
 }

@@ -34,7 +34,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         MANUAL = 4,
         [EnumMember]
-        SetPriority = 6,
+        SetPriority = UsingSpecificPriority,
         [EnumMember]
         SortPriority = 7,
         [EnumMember]
