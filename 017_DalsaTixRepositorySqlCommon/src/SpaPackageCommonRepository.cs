@@ -556,7 +556,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
 
                         package.ResourceAccessTokens = GetPackageResourceAccessTokens(package.SpaPackageIdentity);
-                        package.PermissionType = GetAccessPermission(package.SpaPackageIdentity, resourceIdentity.Id, AccessType.Resource);
+                        package.PermissionType = GetAccessPermission(package.SpaPackageIdentity, resourceIdentity.Id, AccessType.General);
                         spaPackages.Add(package);
                     }
                 }
@@ -884,7 +884,7 @@ namespace DalsaTix.Repository.SqlCommon
         public SpaPackageIdentityCollection GetPackageIdentitiesForCategories(PackageArtifactFilter packageArtifactFilter, ResourceIdentity resource)
         {
             // Returns the latest-version identity of each package matching the filter. When a
-            // resource is given, results are limited to packages it holds a Resource-type token
+            // resource is given, results are limited to packages it holds a General-type token
             // on, directly or through a group.
             ArgumentValidator.ValidateForNotNull("packageArtifactFilter", packageArtifactFilter);
 
@@ -972,7 +972,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (resource != null && !string.IsNullOrEmpty(resource.Id))
                 {
                     databaseAccessor.AddInParameter(databaseCommand, "@ResourceID", DbType.Binary, BinaryConverter.ConvertStringToByte(resource.Id));
-                    databaseAccessor.AddInParameter(databaseCommand, "@AccessType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.AccessType.Resource);
+                    databaseAccessor.AddInParameter(databaseCommand, "@AccessType", DbType.Int16, (short)DalsaTix.Core.Model.Enumerations.AccessType.General);
                 }
 
                 // The date parameters are added whenever the date filter is on. In the

@@ -479,5 +479,74 @@ namespace Tests.AgilitySdkServices
 
         /// <summary>A new identity of the package (007's CopyPackage, called in the process, turns the one given into the copy's).</summary>
         private static SpaPackageIdentity Fresh(SpaPackageIdentity package) => new SpaPackageIdentity { Id = package.Id, Version = package.Version };
+
+        /// <summary>
+        /// Pkg17, Pkg18 (imported as above) and Pkg19, saved by Bob with his full token and Ann's read-write one, listed through 007
+        /// and 002 by each user (Bob, Ann and Carol may use the category and read the Packages ACL): each with the permission 007's
+        /// GetPackage opens it with (NoAccess where refused); the category's packages through 007's CategoryService are those the
+        /// user's tokens (or his groups') give him.
+        /// </summary>
+        [Fact]
+        public void PackagesAreListedWithThePermissionTheyOpenWithAndTheCategoryListsThoseAUsersTokensGiveHim()
+        {
+            var read = new List<string>();
+            Func<PermissionType, string> name = p => p == PermissionType.FullControl ? "Full" : p == PermissionType.ReadWrite ? "ReadWrite" : p == PermissionType.View ? "View" : p.ToString();
+            this.users.Run(() =>
+            {
+                this.Pkg17();
+                string administrator = this.users.LogOn("administrator");
+                var pkg18 = new PackageService().SavePackage(administrator, new SpaPackage { SpaPackageIdentity = new SpaPackageIdentity { Name = "Pkg18" }, CategoryIdentity = new CategoryIdentity { Id = Category } });
+                byte[] file = new PackageService().ExportPackage(administrator, pkg18, null);
+                this.users.store["SPA_PACKAGE"].RemoveAll(r => BinaryConverter.ConvertByteToString((byte[])r["PACKAGE_ID"]) == pkg18.Id);
+                new PackageService().ImportPackageFromBytes(administrator, file, new SpaPackageImportOptions3());
+                var packages = new ACLSecurityTokenCollection();
+                packages.AddRange(new[] { Bob, Ann, "CAB2C3D4E5F60718293A4B5C6D7E8F90" }.Select(id => new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = id }, AccessType = PermissionType.ReadOnly }));
+                new SecurityService().AddACLData(administrator, packages, (short)AclType.Packages);
+                this.users.store["CATEGORY_ACCESS"].Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["CATEGORY_ID"] = BinaryConverter.ConvertStringToByte(Category), ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte("CAB2C3D4E5F60718293A4B5C6D7E8F90") });
+                var pkg19 = new SpaPackage { SpaPackageIdentity = new SpaPackageIdentity { Name = "Pkg19" }, CategoryIdentity = new CategoryIdentity { Id = Category } };
+                pkg19.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Bob }, AccessType = AccessType.General, PermissionType = PermissionType.FullControl });
+                pkg19.ResourceAccessTokens.Add(new ResourceAccess { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = AccessType.General, PermissionType = PermissionType.ReadWrite });
+                new PackageService().SavePackage(this.users.LogOn("bob"), pkg19);
+
+                // As SQL Server answers them: the category's packages (017) the user or a group of his holds a token of the type
+                // asked on; the other artifacts of the category, of tables this store lacks, none.
+                var answers = this.users.Answers;
+                this.users.Answers = c => answers(c) ?? (c.CommandText.Contains("FROM SPA_PACKAGE P, ACCESS_TOKEN") ? this.OfMembersGroups(c)
+                    : this.users.store.TableOf(c) == null || c.CommandText.Contains("FROM CAPTURE_OBJECT CO") && !c.Parameters.Contains("@ResourceID") ? new System.Data.DataTable() : null);
+                using (new CoreServiceListener().Host<IPackageService>("PackageService", new PackageService()))
+                {
+                    foreach (string user in new[] { "administrator", "bob", "ann", "carol" })
+                    {
+                        string session = this.users.LogOn(user);
+                        var listed = new PackageService().GetPackages(session, new PackageFilter { CategoryIdentity = new CategoryIdentity { Id = Category } }).OrderBy(p => p.SpaPackageIdentity.Name).ToList();
+                        Func<SpaPackageIdentity, string> opened = p => { try { return name(new PackageService().GetPackage(session, p).PermissionType); } catch (Exception e) when (e.Message.StartsWith("ERR_PACKAGE_ACCESS_DENIED")) { return "NoAccess"; } };
+                        read.Add(user + ": " + string.Join(" ", listed.Select(p => p.SpaPackageIdentity.Name + "=" + opened(p.SpaPackageIdentity))));
+                        read.Add(user + ": " + string.Join(" ", listed.Select(p => p.SpaPackageIdentity.Name + "=" + name(p.PermissionType))));
+                        read.Add(user + ": " + string.Join(" ", new Agility.Sdk.Services.PackageService().GetPackages(session, new Sdk.SpaPackages.PackageFilter { CategoryIdentity = new Sdk.Categories.CategoryIdentity { Id = Category } }).OrderBy(p => p.SpaPackageIdentity.Name).Select(p => p.SpaPackageIdentity.Name + "=" + name((PermissionType)p.PermissionType))));
+                        read.Add(user + ": " + string.Join(" ", new CategoryService().GetCategoryAssociations(session, new CategoryIdentity { Id = Category }).Packages.Select(p => p.Name).OrderBy(n => n)));
+                    }
+                }
+            });
+
+            // Each user's permissions as GetPackage gives them, then as 007's and 002's lists give them, then his category's packages.
+            var expected = new[] { "administrator: Pkg17=Full Pkg18=View Pkg19=Full|Pkg18", "bob: Pkg17=Full Pkg18=View Pkg19=Full|Pkg17 Pkg18 Pkg19", "ann: Pkg17=View Pkg18=View Pkg19=ReadWrite|Pkg17 Pkg18 Pkg19", "carol: Pkg17=NoAccess Pkg18=View Pkg19=NoAccess|Pkg18" };
+            Assert.Equal(expected.Select(e => e.Split('|')).SelectMany(l => new[] { l[0], l[0], l[0], l[0].Substring(0, l[0].IndexOf(' ') + 1) + l[1] }), read);
+        }
+
+        /// <summary>A read's rows, its subquery of the member's groups (@ResourceID's) replaced by the groups the store holds for him.</summary>
+        private System.Data.DataTable OfMembersGroups(System.Data.Common.DbCommand command)
+        {
+            string sql = command.CommandText;
+            var groups = this.users.store["GROUP_MEMBERS"].Where(r => ((byte[])r["MEMBER_RESOURCE_ID"]).SequenceEqual((byte[])command.Parameters["@ResourceID"].Value)).Select(r => "0x" + BinaryConverter.ConvertByteToString((byte[])r["GROUP_RESOURCE_ID"]));
+            command.CommandText = System.Text.RegularExpressions.Regex.Replace(sql, @"\(SELECT GROUP_RESOURCE_ID FROM\s+GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID\)", "(" + string.Join(", ", groups.DefaultIfEmpty("NULL")) + ")");
+            try
+            {
+                return this.users.store.Read(command);
+            }
+            finally
+            {
+                command.CommandText = sql;
+            }
+        }
     }
 }
