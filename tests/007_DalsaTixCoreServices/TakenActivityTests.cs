@@ -110,7 +110,8 @@ namespace Tests.CoreServices
                     .Host<IActivityService>("ActivityService")
                     .On("TakePendingActivity", a => new ActivityService().TakePendingActivity((string)a[0], (JobActivityIdentity)a[1], (DataFormat)a[2]))
                     .On("CancelActivity", a => { new ActivityService().CancelActivity((string)a[0], (JobActivityIdentity)a[1]); return null; })
-                    .On("ResetTakenActivitiesForResource", a => { new ActivityService().ResetTakenActivitiesForResource((string)a[0], (ResourceIdentity)a[1]); return null; }))
+                    .On("ResetTakenActivitiesForResource", a => { new ActivityService().ResetTakenActivitiesForResource((string)a[0], (ResourceIdentity)a[1]); return null; })
+                    .On("TakeNextActivity", a => new ActivityService().TakeNextActivity((string)a[0], (TakeNextActivityFilter)a[1])))
                 {
                     action(this.users.LogOn("ann"), this.users.LogOn("bob"));
                 }
@@ -296,6 +297,25 @@ namespace Tests.CoreServices
             });
 
             Assert.Equal(new[] { third.JobId }, listed);
+        }
+
+        /// <summary>Bob, whose resource and working group have no work allocation rule, takes the ordinary manual activity pending in his queue through the SDK's (002) TakeNextActivity2.</summary>
+        [Fact]
+        public void AUserWithNoWorkAllocationRuleTakesThePendingActivityThroughTheSdk()
+        {
+            var pending = this.Job("F6000000000000000000000000000006", LiveActivityStatus.Pending, null);
+            this.users.store["LIVE_ACTIVITY"].ForEach(a => { a["TYPE"] = (int)LiveActivityType.ManualOrdinary; a["MFP_READY"] = (short)0; a["DOCUMENT_COUNT"] = (short)0; a["PAGE_COUNT"] = (short)0; });
+            this.users.store["JOB"].ForEach(j => j["SCORE"] = (short)0);
+            Agility.Sdk.Model.Activities.NextActivity next = null;
+            this.Run((ann, bob) =>
+            {
+                this.users.Answers = c => c.CommandText.StartsWith("SELECT DISTINCT TOP 11 LIVE_ACTIVITY.JOB_ID") ? this.Queue(c)
+                    : c.CommandText.Contains("MAX_ACTIVITY_ROWS_TO_RETRIEVE FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], (short)0, (short)0, (short)24, (short)48, (short)100) : null;
+                next = new Agility.Sdk.Services.ActivityService().TakeNextActivity2(bob, new Agility.Sdk.Model.Activities.TakeNextActivityFilter { UseCombinedWorkQueue = true });
+            });
+
+            Assert.Equal("True " + pending.JobId, next.FoundActivity + " " + next.JobId);
+            Assert.Equal($"{(short)LiveActivityStatus.Active} {Bob}", this.State(pending.JobId));
         }
     }
 }

@@ -630,7 +630,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         WorkbasketRouteToUser = 1073741841,
         [EnumMember]
-        AllWorkAssignableActivities = 1073741842,
+        AllWorkAssignableActivities = FilterAllManualActivities,
         [EnumMember]
         ShowDelayPendingActivities = 1073741843,
         [EnumMember]
