@@ -511,7 +511,7 @@ namespace Tests.AgilitySdkServices
                 // As SQL Server answers them: the category's packages (017) the user or a group of his holds a token of the type
                 // asked on; the other artifacts of the category, of tables this store lacks, none.
                 var answers = this.users.Answers;
-                this.users.Answers = c => answers(c) ?? (c.CommandText.Contains("FROM SPA_PACKAGE P, ACCESS_TOKEN") ? this.OfMembersGroups(c)
+                this.users.Answers = c => answers(c) ?? (c.CommandText.Contains("FROM SPA_PACKAGE P, ACCESS_TOKEN") ? SecurityTests.OfGroups(this.users.store, c, false)
                     : this.users.store.TableOf(c) == null || c.CommandText.Contains("FROM CAPTURE_OBJECT CO") && !c.Parameters.Contains("@ResourceID") ? new System.Data.DataTable() : null);
                 using (new CoreServiceListener().Host<IPackageService>("PackageService", new PackageService()))
                 {
@@ -531,22 +531,6 @@ namespace Tests.AgilitySdkServices
             // Each user's permissions as GetPackage gives them, then as 007's and 002's lists give them, then his category's packages.
             var expected = new[] { "administrator: Pkg17=Full Pkg18=View Pkg19=Full|Pkg18", "bob: Pkg17=Full Pkg18=View Pkg19=Full|Pkg17 Pkg18 Pkg19", "ann: Pkg17=View Pkg18=View Pkg19=ReadWrite|Pkg17 Pkg18 Pkg19", "carol: Pkg17=NoAccess Pkg18=View Pkg19=NoAccess|Pkg18" };
             Assert.Equal(expected.Select(e => e.Split('|')).SelectMany(l => new[] { l[0], l[0], l[0], l[0].Substring(0, l[0].IndexOf(' ') + 1) + l[1] }), read);
-        }
-
-        /// <summary>A read's rows, its subquery of the member's groups (@ResourceID's) replaced by the groups the store holds for him.</summary>
-        private System.Data.DataTable OfMembersGroups(System.Data.Common.DbCommand command)
-        {
-            string sql = command.CommandText;
-            var groups = this.users.store["GROUP_MEMBERS"].Where(r => ((byte[])r["MEMBER_RESOURCE_ID"]).SequenceEqual((byte[])command.Parameters["@ResourceID"].Value)).Select(r => "0x" + BinaryConverter.ConvertByteToString((byte[])r["GROUP_RESOURCE_ID"]));
-            command.CommandText = System.Text.RegularExpressions.Regex.Replace(sql, @"\(SELECT GROUP_RESOURCE_ID FROM\s+GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID\)", "(" + string.Join(", ", groups.DefaultIfEmpty("NULL")) + ")");
-            try
-            {
-                return this.users.store.Read(command);
-            }
-            finally
-            {
-                command.CommandText = sql;
-            }
         }
     }
 }

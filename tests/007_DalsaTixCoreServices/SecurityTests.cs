@@ -203,9 +203,10 @@ namespace Tests.CoreServices
 
         /// <summary>
         /// A read of the store that names a member's groups (a GROUP_MEMBERS subquery), as SQL Server answers it: the groups
-        /// the store holds for the member, and the highest value of MAX(COL) over the rows found; null for another read.
+        /// the store holds for the member, and (unless highestOnly is false) the highest value of MAX(COL) over the rows found;
+        /// null for another read.
         /// </summary>
-        internal static DataTable OfGroups(JobLifecycleTests.Store store, DbCommand command)
+        internal static DataTable OfGroups(JobLifecycleTests.Store store, DbCommand command, bool highestOnly = true)
         {
             string sql = JobLifecycleTests.Store.Bound(command);
             Match groups = Regex.Match(sql, @"\(\s*SELECT\s+GROUP_RESOURCE_ID\s+FROM\s+GROUP_MEMBERS(?:\s+WITH\s*\(NOLOCK\))?\s+WHERE\s+MEMBER_RESOURCE_ID\s*=\s*@ResourceId\s*\)", RegexOptions.IgnoreCase);
@@ -213,7 +214,7 @@ namespace Tests.CoreServices
             {
                 var member = (byte[])command.Parameters["@ResourceId"].Value;
                 var ids = store["GROUP_MEMBERS"].Where(r => ((byte[])r["MEMBER_RESOURCE_ID"]).SequenceEqual(member)).Select(r => "0x" + BinaryConverter.ConvertByteToString((byte[])r["GROUP_RESOURCE_ID"])).Distinct().ToList();
-                Match highest = Regex.Match(sql, @"MAX\((\w+)\)");
+                Match highest = highestOnly ? Regex.Match(sql, @"MAX\((\w+)\)") : Match.Empty;
                 command.CommandText = sql.Replace(groups.Value, "(" + (ids.Count > 0 ? string.Join(", ", ids) : "NULL") + ")").Replace(highest.Success ? highest.Value : "MAX()", highest.Groups[1].Value);
                 try
                 {
