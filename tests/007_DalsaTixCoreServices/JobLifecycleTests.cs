@@ -282,7 +282,7 @@ namespace Tests.CoreServices
         /// <summary>
         /// The rows the program's own writes leave in the tables named, kept as SQL Server would keep them: INSERT adds a row of
         /// its columns (VALUES, or a SELECT of values alone), UPDATE and DELETE change the rows their WHERE matches (on the columns' values; other conditions hold),
-        /// SELECT answers with the columns it lists (aggregates without GROUP BY with one row, with GROUP BY with one a group); a command naming a parameter that
+        /// SELECT answers with the columns it lists (aggregates without GROUP BY with one row, with GROUP BY with one a group), in its ORDER BY's order; a command naming a parameter that
         /// it does not bind fails as on SQL Server, and so do the reads the tests answer (Answer).
         /// </summary>
         internal sealed class Store
@@ -419,6 +419,16 @@ namespace Tests.CoreServices
                     }).ToList();
                 }
 
+                Match orderBy = Regex.Match(Masked(sql), @"\sORDER\s+BY\s+(.*?)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                foreach (string key in orderBy.Success ? Split(orderBy.Groups[1].Value).Reverse() : new string[0])
+                {
+                    // ORDER BY: sorted by the last key first, each later sort stable, so the first key leads.
+                    Match part = Regex.Match(key.Trim(), @"^(?:(\w+)\.)?(\w+)(?:\s+(ASC|DESC))?$", RegexOptions.IgnoreCase);
+                    Func<Dictionary<string, object>, object> value = r => r.TryGetValue(part.Groups[1].Value + "." + part.Groups[2].Value, out object v) || r.TryGetValue(part.Groups[2].Value, out v) ? v : null;
+                    int sign = part.Groups[3].Value.Equals("DESC", StringComparison.OrdinalIgnoreCase) ? -1 : 1;
+                    matched = !part.Success ? matched : matched.OrderBy(r => r, Comparer<Dictionary<string, object>>.Create((a, b) => sign * (Order(value(a), value(b)) ?? 0))).ToList();
+                }
+
                 // SELECT DISTINCT answers each row once.
                 DataTable table = Project(columns, matched);
                 return Regex.IsMatch(sql, @"^\s*SELECT\s+DISTINCT\s", RegexOptions.IgnoreCase) ? table.DefaultView.ToTable(true) : table;
@@ -523,7 +533,7 @@ namespace Tests.CoreServices
                 return new string(sql.Select(c => (depth += c == '(' ? 1 : c == ')' ? -1 : 0) > 0 && c != '(' ? '_' : c).ToArray());
             }
 
-            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL != x, {fn F(COL)} = x, COL [NOT] IN (...), COL IS [NOT] NULL, (... OR ...), NOT (...)).</summary>
+            /// <summary>Whether a row meets each condition on one of its columns (COL = x, COL <> x, COL != x, COL > x (>=, <, <=), {fn F(COL)} = x, COL [NOT] IN (...), COL IS [NOT] NULL, (... OR ...), NOT (...)).</summary>
             private static bool Matches(DbCommand command, Dictionary<string, object> row, string where)
             {
                 foreach (Match negated in Regex.Matches(where, @"NOT\s*\(((?:[^()]|\([^()]*\))*)\)", RegexOptions.IgnoreCase))
@@ -555,7 +565,7 @@ namespace Tests.CoreServices
                     }
                 }
 
-                foreach (Match m in Regex.Matches(where, @"(?:\{fn\s+\w+\()?(\w+\.)?(\w+)(?:\)\})?\s*(=|<>|!=|NOT\s+IN|IN)\s*(\([^)]*\)|@[\w@]+|0x[0-9A-F]+|-?\d+|\w+\.\w+)", RegexOptions.IgnoreCase))
+                foreach (Match m in Regex.Matches(where, @"(?:\{fn\s+\w+\()?(\w+\.)?(\w+)(?:\)\})?\s*(=|<>|!=|>=|<=|>|<|NOT\s+IN|IN)\s*(\([^)]*\)|@[\w@]+|0x[0-9A-F]+|-?\d+|\w+\.\w+)", RegexOptions.IgnoreCase))
                 {
                     bool present = row.TryGetValue(m.Groups[1].Value + m.Groups[2].Value, out object actual) || row.TryGetValue(m.Groups[2].Value, out actual);
                     if ((!present && (Nested(where, m.Index) || Regex.IsMatch(m.Groups[2].Value, @"^\d+$") || Regex.IsMatch(m.Groups[4].Value, @"^[A-Z_]\w*\.\w+$", RegexOptions.IgnoreCase))) || m.Groups[4].Value.StartsWith("(SELECT", StringComparison.OrdinalIgnoreCase))
@@ -581,6 +591,18 @@ namespace Tests.CoreServices
                     }
 
                     string op = Regex.Replace(m.Groups[3].Value.ToUpperInvariant(), @"\s+", " ");
+                    if (op[0] == '>' || (op[0] == '<' && op != "<>"))
+                    {
+                        // COL > x, COL >= x, COL < x, COL <= x: numbers by value, dates by date; NULL meets none.
+                        int? order = Order(actual, Value(command, m.Groups[4].Value));
+                        if (actual == DBNull.Value || (order != null && !((op[0] == '>' ? order > 0 : order < 0) || (op.Length == 2 && order == 0))))
+                        {
+                            return false;
+                        }
+
+                        continue;
+                    }
+
                     bool any = Split(m.Groups[4].Value.Trim('(', ')')).Any(v => Same(actual, Value(command, v)));
                     if ((op == "=" || op == "IN") != any)
                     {
@@ -655,6 +677,17 @@ namespace Tests.CoreServices
 
             /// <summary>The command's bound text, with names quoted in brackets ([ID]) as plain names.</summary>
             private static string Unquoted(DbCommand command) => Regex.Replace(Bound(command), @"\[(\w+)\]", "$1");
+
+            /// <summary>How two values order (numbers by value, dates, texts), or null where SQL Server would not compare them as they stand here.</summary>
+            private static int? Order(object a, object b)
+            {
+                if (a is DateTime || b is DateTime || a is string || b is string)
+                {
+                    return a != null && a.GetType() == b?.GetType() ? ((IComparable)a).CompareTo(b) : (int?)null;
+                }
+
+                return a is IConvertible && b is IConvertible && !(a is DBNull) && !(b is DBNull) ? Convert.ToDecimal(a).CompareTo(Convert.ToDecimal(b)) : (int?)null;
+            }
 
             /// <summary>Whether two values are equal, text compared without regard to case (as SQL Server's default collation does), a bit as 1 or 0.</summary>
             private static bool Same(object a, object b) => string.Equals(Key(a), Key(b), StringComparison.OrdinalIgnoreCase);

@@ -81,7 +81,7 @@ namespace Tests.CoreServices
             {
                 ["JOB_ID"] = id(job), ["EMBEDDED_PROCESS_COUNT"] = (short)0, ["NODE_ID"] = (short)2, ["SUB_NODE_ID"] = (short)0, ["NODE_NAME"] = "Review", ["PROCESS_ID"] = id(Flow), ["DATA_PROCESS_ID"] = id(Flow), ["VERSION"] = 1.0m, ["PROCESS_NAME"] = "Flow",
                 ["TYPE"] = (int)LiveActivityType.Manual, ["ACTIVITY_STATUS"] = (short)status, ["PREVIOUS_STATUS"] = (short)LiveActivityStatus.Pending, ["PERFORMING_RESOURCE_ID"] = id(performer), ["TAKEN_TIME"] = performer == null ? (object)DBNull.Value : DateTime.Now,
-                ["PRIORITY"] = (short)1, ["SKILL"] = (short)0, ["SECURITY"] = (short)0, ["DUE_DATE"] = DateTime.Now.AddDays(1), ["AUTOMATIC"] = false, ["LIBRARY"] = (short)0, ["USE_ADV_WORKFLOW_RULES"] = false, ["EXPECTED_DURATION_IN_SECONDS"] = 3600.0, ["DESIGN_TIME_TYPE"] = (short)0,
+                ["PRIORITY"] = (short)1, ["SKILL"] = (short)1, ["SECURITY"] = (short)10, ["DUE_DATE"] = DateTime.Now.AddDays(1), ["AUTOMATIC"] = false, ["LIBRARY"] = (short)0, ["USE_ADV_WORKFLOW_RULES"] = false, ["EXPECTED_DURATION_IN_SECONDS"] = 3600.0, ["DESIGN_TIME_TYPE"] = (short)0,
                 ["PENDING_TIME"] = DateTime.Now, ["MONITORING_DUE_DATE"] = DateTime.Now.AddDays(1), ["SLA_STATUS2_DATE"] = DateTime.Now.AddDays(1), ["SLA_STATUS3_DATE"] = DateTime.Now.AddDays(1), ["SLA_STATUS4_DATE"] = DateTime.Now.AddDays(1), ["SLA_STATUS5_DATE"] = DateTime.Now.AddDays(1),
                 ["EXPECTED_COST"] = 0.0, ["FIXED_COST"] = 0.0, ["MACHINE_ID"] = (short)1,
             });
@@ -111,7 +111,8 @@ namespace Tests.CoreServices
                     .On("TakePendingActivity", a => new ActivityService().TakePendingActivity((string)a[0], (JobActivityIdentity)a[1], (DataFormat)a[2]))
                     .On("CancelActivity", a => { new ActivityService().CancelActivity((string)a[0], (JobActivityIdentity)a[1]); return null; })
                     .On("ResetTakenActivitiesForResource", a => { new ActivityService().ResetTakenActivitiesForResource((string)a[0], (ResourceIdentity)a[1]); return null; })
-                    .On("TakeNextActivity", a => new ActivityService().TakeNextActivity((string)a[0], (TakeNextActivityFilter)a[1])))
+                    .On("TakeNextActivity", a => new ActivityService().TakeNextActivity((string)a[0], (TakeNextActivityFilter)a[1]))
+                    .On("GetWorkQueue", a => new ActivityService().GetWorkQueue((string)a[0], (JobActivityFilter)a[1])))
                 {
                     action(this.users.LogOn("ann"), this.users.LogOn("bob"));
                 }
@@ -316,6 +317,47 @@ namespace Tests.CoreServices
 
             Assert.Equal("True " + pending.JobId, next.FoundActivity + " " + next.JobId);
             Assert.Equal($"{(short)LiveActivityStatus.Active} {Bob}", this.State(pending.JobId));
+        }
+
+        /// <summary>
+        /// Ann's queue of three priority-1 activities (due in 300, 30 and 120 minutes) and a priority-3 one: the first page, with
+        /// priority 1 or 3 picked, read through the SDK's (002) GetWorkQueue2 as the work-queue form sends it (priority setting 3,
+        /// no start due date) and through 007's GetWorkQueue, lists that priority's activities in due-date order.
+        /// </summary>
+        [Fact]
+        public void AWorkQueuesFirstPageWithAPriorityPickedListsThatPrioritysActivitiesInDueDateOrder()
+        {
+            var late = this.Job("C7000000000000000000000000000001", LiveActivityStatus.Pending, null);
+            var third = this.Job("C8000000000000000000000000000002", LiveActivityStatus.Pending, null);
+            var soon = this.Job("C9000000000000000000000000000003", LiveActivityStatus.Pending, null);
+            var middle = this.Job("CA000000000000000000000000000004", LiveActivityStatus.Pending, null);
+            var minutes = new[] { 300, 60, 30, 120 };
+            for (int i = 0; i < 4; i++)
+            {
+                var row = this.users.store["LIVE_ACTIVITY"][i];
+                row["MFP_READY"] = (short)0;
+                row["DOCUMENT_COUNT"] = (short)0;
+                row["PAGE_COUNT"] = (short)0;
+                row["DUE_DATE"] = DateTime.Now.AddMinutes(minutes[i]);
+            }
+
+            this.users.store["LIVE_ACTIVITY"][1]["PRIORITY"] = (short)3;
+            this.users.store["JOB"].ForEach(j => j["SCORE"] = (short)0);
+            var listed = new List<string>();
+            this.Run((ann, bob) =>
+            {
+                this.users.Answers = c => c.CommandText.StartsWith("SELECT DISTINCT TOP ") ? this.Queue(c) : c.CommandText.Contains("MAX_ACTIVITY_ROWS_TO_RETRIEVE FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], (short)0, (short)0, (short)0, (short)0, (short)100) : null;
+                foreach (short priority in new short[] { 1, 3 })
+                {
+                    var sdk = new Agility.Sdk.Services.ActivityService().GetWorkQueue2(ann, new Agility.Sdk.Model.Activities.JobActivityFilter3 { UsePrioritySetting = 3, Priority = priority, MaxActivitiesCount = 10 });
+                    listed.Add(string.Join(" ", sdk.JobActivitySummaryCollection.Select(a => a.JobId)));
+                    var core = new ActivityService().GetWorkQueue(ann, new JobActivityFilter { UsePrioritySetting = UsePrioritySetting.UsingSpecificPriority, Priority = priority, MaxActivitiesCount = 10 });
+                    listed.Add(string.Join(" ", core.JobActivitySummaryCollection.Select(a => a.JobId)));
+                }
+            });
+
+            string first = string.Join(" ", soon.JobId, middle.JobId, late.JobId);
+            Assert.Equal(new[] { first, first, third.JobId, third.JobId }, listed);
         }
     }
 }

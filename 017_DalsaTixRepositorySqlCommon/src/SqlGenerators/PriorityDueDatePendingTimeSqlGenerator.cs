@@ -778,7 +778,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         else
                         {
                             activityFilter.SortOrder = new List<GeneratorClause> { GeneratorClause.Priority, GeneratorClause.DueDate, GeneratorClause.PendingTime };
-                            pageClause = GeneratePagingClause(activityFilter, performDefaultSort, new List<GeneratorClause> { GeneratorClause.Priority });
+                            // The first page: the priority filter holds the priority, so no key pages past it.
+                            pageClause = GeneratePagingClause(activityFilter, performDefaultSort, new List<GeneratorClause>());
                         }
                     }
                     else if (activityFilter.UseStartPendingTime)
