@@ -133,7 +133,7 @@ namespace Tests.CoreServices
             });
 
             Assert.Equal("4 4", results.Summary.NumberOfJobsCreated + " " + results.Summary.NumberOfJobsCompleted);
-            Assert.Equal("Review 4 Approve 4, Ann 5 Bob 3", string.Join(" ", results.ActivityResults.Select(a => a.Identity.ActivityName + " " + a.NumberOfTimesPerformed)) + ", " + string.Join(" ", results.ResourceResults.Select(r => r.Identity.Name + " " + r.TotalActivitiesPerformed)));
+            Assert.Equal("Approve 4 Review 4, Ann 5 Bob 3", string.Join(" ", results.ActivityResults.Select(a => a.Identity.ActivityName + " " + a.NumberOfTimesPerformed)) + ", " + string.Join(" ", results.ResourceResults.Select(r => r.Identity.Name + " " + r.TotalActivitiesPerformed)));
             Assert.Equal(cleanUp ? "0 0 0 0" : "4 0 12 0", this.flow.Database["JOB"].Count + " " + this.flow.Database["LIVE_ACTIVITY"].Count + " " + this.flow.Database["JOB_HISTORY"].Count + " " + this.sims["LIVE_ACTIVITY_RESOURCE"].Count);
         }
 

@@ -81,7 +81,7 @@ namespace Tests.CoreServices
             {
                 ["JOB_ID"] = id(job), ["EMBEDDED_PROCESS_COUNT"] = (short)0, ["NODE_ID"] = (short)2, ["SUB_NODE_ID"] = (short)0, ["NODE_NAME"] = "Review", ["PROCESS_ID"] = id(Flow), ["DATA_PROCESS_ID"] = id(Flow), ["VERSION"] = 1.0m, ["PROCESS_NAME"] = "Flow",
                 ["TYPE"] = (int)LiveActivityType.Manual, ["ACTIVITY_STATUS"] = (short)status, ["PREVIOUS_STATUS"] = (short)LiveActivityStatus.Pending, ["PERFORMING_RESOURCE_ID"] = id(performer), ["TAKEN_TIME"] = performer == null ? (object)DBNull.Value : DateTime.Now,
-                ["PRIORITY"] = (short)1, ["SKILL"] = (short)1, ["SECURITY"] = (short)10, ["DUE_DATE"] = DateTime.Now.AddDays(1), ["AUTOMATIC"] = false, ["LIBRARY"] = (short)0, ["USE_ADV_WORKFLOW_RULES"] = false, ["EXPECTED_DURATION_IN_SECONDS"] = 3600.0, ["DESIGN_TIME_TYPE"] = (short)0,
+                ["PRIORITY"] = (short)1, ["SKILL"] = (short)10, ["SECURITY"] = (short)10, ["DUE_DATE"] = DateTime.Now.AddDays(1), ["AUTOMATIC"] = false, ["LIBRARY"] = (short)0, ["USE_ADV_WORKFLOW_RULES"] = false, ["EXPECTED_DURATION_IN_SECONDS"] = 3600.0, ["DESIGN_TIME_TYPE"] = (short)0,
                 ["PENDING_TIME"] = DateTime.Now, ["MONITORING_DUE_DATE"] = DateTime.Now.AddDays(1), ["SLA_STATUS2_DATE"] = DateTime.Now.AddDays(1), ["SLA_STATUS3_DATE"] = DateTime.Now.AddDays(1), ["SLA_STATUS4_DATE"] = DateTime.Now.AddDays(1), ["SLA_STATUS5_DATE"] = DateTime.Now.AddDays(1),
                 ["EXPECTED_COST"] = 0.0, ["FIXED_COST"] = 0.0, ["MACHINE_ID"] = (short)1,
             });

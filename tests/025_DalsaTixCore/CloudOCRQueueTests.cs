@@ -61,6 +61,8 @@ namespace Tests.Core
 
                 Assert.Equal(OcrResultStatus.InProgress, new CloudOCRWriter().GetResult(operationId, ApiKey).Status);
                 Assert.Single(new ServerWriter().TakeWorkerTasks(ocrTasks));
+                // Its time out passes; its retry count is its column's default (0), which no insert names.
+                this.store["WORKER_TASK"].ForEach(t => { t["TAKEN_TIMEOUT_DATE_TIME"] = DateTime.Now.AddSeconds(-1); t["RETRY_COUNT"] = 0; });
                 new ServerWriter().ResetTimedOutWorkerTasks();
                 Assert.Single(new ServerWriter().TakeWorkerTasks(ocrTasks));
             }
