@@ -1,39 +1,48 @@
+using System;
 using DalsaTix.Core.Checklists;
 using DalsaTix.Core.Model.Checklists;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Server;
 using DalsaTix.Repository.SqlCommon;
+using Tests.Common;
 using Xunit;
 
 namespace Tests.RepositorySqlCommon
 {
     /// <summary>
-    /// The checklist and job schedule repositories as the core readers reach them. SQL Server does
-    /// not run here (and Microsoft.Data.SqlClient does not start under Mono), so a call ends in the
-    /// database layer, at the connection to the main database of tests/App.config.
+    /// The checklist and job schedule repositories as the core readers reach them: each reader's
+    /// query, as it is handed to the database layer for the main database, reads that database's tables.
     /// </summary>
     public class ChecklistAndScheduleRepositoryTests
     {
-        private const string DatabaseLayer = "DalsaTix.Common.Database.DatabaseAccessor.ExecuteReader";
-
         [Fact]
         public void AChecklistItemIsReadFromTheMainDatabase()
         {
             Assert.IsType<ChecklistCommonRepository>(RepositoryFactory.CreateChecklistRepository());
+            const string id = "0123456789ABCDEF0123456789ABCDEF";
+            ChecklistItem item;
+            using (var database = new RecordingDatabase())
+            {
+                item = new ChecklistReader().GetChecklistItem(new ChecklistItemIdentity { Id = id });
 
-            var error = Record.Exception(() => new ChecklistReader().GetChecklistItem(new ChecklistItemIdentity { Id = "0123456789ABCDEF0123456789ABCDEF" }));
+                Assert.Contains("FROM CHECKLIST_ITEM I", Assert.Single(database.Commands).CommandText);
+                Assert.Equal(id, BitConverter.ToString((byte[])database.Parameter("WHERE I.UNIQUE_ID = @Id", "@Id")).Replace("-", string.Empty));
+            }
 
-            Assert.True(error.ToString().Contains(DatabaseLayer), error.ToString());
+            // The table holds no such item.
+            Assert.Null(item);
         }
 
         [Fact]
         public void TheScheduleEntriesAreReadFromTheMainDatabase()
         {
             Assert.IsType<JobSchedulerCommonRepository>(RepositoryFactory.CreateJobSchedulerRepository());
+            using (var database = new RecordingDatabase())
+            {
+                Assert.Empty(new ServerReader().GetAllScheduleEntries());
 
-            var error = Record.Exception(() => new ServerReader().GetAllScheduleEntries());
-
-            Assert.True(error.ToString().Contains(DatabaseLayer), error.ToString());
+                Assert.Contains("FROM JOB_CREATION_SCHEDULE S", Assert.Single(database.Commands).CommandText);
+            }
         }
     }
 }
