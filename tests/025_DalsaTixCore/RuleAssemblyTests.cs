@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using DalsaTix.Common.Caching;
+using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.ProcessAssembly;
@@ -20,8 +21,12 @@ namespace Tests.Core
     /// A job's decision and a process's skin are evaluated by the assemblies that the process and
     /// skin assembly generators build, on first use, from the rules that 017 reads for them.
     /// </summary>
-    public class RuleAssemblyTests
+    public sealed class RuleAssemblyTests : IDisposable
     {
+        public RuleAssemblyTests() => DependencyInjector.Uninitialize();
+
+        public void Dispose() => DependencyInjector.Uninitialize();
+
         [Fact]
         public void TheDecisionAndSkinAssembliesAreGeneratedFromTheStoredRules()
         {
