@@ -130,6 +130,7 @@ namespace Tests.GaltarixDORDALIXServicesImplementation
             }
 
             var users = new Dictionary<string, string> { ["ann"] = Ann, ["bob"] = Bob, ["cy"] = Cy };
+            DependencyInjector.Uninitialize();
             Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = ((SessionSummary)a[0]).SessionId, ResourceId = ((SessionSummary)a[0]).SessionId });
             ServerSettingsCache.AddItem(new ServerSettings { SystemSessionId = "7DF43CCDF24611D2804B00104B71BD10", ServerId = "4B2D1C0E9F8A47B6A5C4D3E2F1A0B975" });
             // 060 asks the SDK client (084) for the user's session, forms and categories; the SDK services (002) answer at their
