@@ -265,18 +265,20 @@ namespace Agility.Configuration
             try
             {
                 installerInfo = null;
-                registrySubKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey);
-                // If the uninstall key is missing, OpenSubKey returns null and the loop throws.
-                // When several known products are installed, the one whose ID comes last in subkey
-                // order wins.
-                foreach (string productID in registrySubKey.GetSubKeyNames())
+                using (registrySubKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey))
                 {
-                    foreach (var item in ProductInfo.PreviousProductInfo)
+                    // If the uninstall key is missing, OpenSubKey returns null and the loop throws.
+                    // When several known products are installed, the one whose ID comes last in subkey
+                    // order wins.
+                    foreach (string productID in registrySubKey.GetSubKeyNames())
                     {
-                        if (productID == item.ProductID)
+                        foreach (var item in ProductInfo.PreviousProductInfo)
                         {
-                            installerInfo = item;
-                            break;
+                            if (productID == item.ProductID)
+                            {
+                                installerInfo = item;
+                                break;
+                            }
                         }
                     }
                 }
@@ -439,8 +441,13 @@ namespace Agility.Configuration
         public static bool UpdateDataLayerConnectionString(ConfigurationUtilitySettings configSettings, string dataSource)
         {
             // The stored settings are read and rewritten in full. If the read fails, the document
-            // stays empty and an empty InnerXml is what gets written below.
+            // stays empty and nothing is written.
             var connectionXml = ReadDataLayerConnection(configSettings, dataSource);
+            if (connectionXml.DocumentElement == null)
+            {
+                configSettings.IsAuthorised = false;
+                return false;
+            }
 
             try
             {
