@@ -29,25 +29,29 @@ namespace Agility.Configuration.DataModel
                     // password "a=b".
                     string[] connectionProperty = str.Split(new char[] { '=' }, 2);
 
-                    // Keys are not trimmed, so " Server" after "; " matches no case. A segment
+                    // Keys are trimmed, so " Server" after "; " matches its case. A segment
                     // with no '=' but a known key throws IndexOutOfRangeException at
                     // connectionProperty[1]. A trailing ';' gives an empty segment, which matches
                     // nothing.
-                    switch (connectionProperty[0].ToLowerInvariant())
+                    switch (connectionProperty[0].Trim().ToLowerInvariant())
                     { 
                         case "server":
                         case "data source":
                             this.Server = connectionProperty[1];
                             break;
                         case "trusted_connection":
-                            // Only "yes" counts as Windows authentication here. Any other value,
-                            // such as "true", sets it to false.
-                            this.Security.WindowsAuthentication = connectionProperty[1].Equals("yes", StringComparison.OrdinalIgnoreCase);
+                            // "yes", "true" and "SSPI" count as Windows authentication here. Any
+                            // other value sets it to false.
+                            this.Security.WindowsAuthentication = connectionProperty[1].Equals("yes", StringComparison.OrdinalIgnoreCase)
+                                || connectionProperty[1].Equals("true", StringComparison.OrdinalIgnoreCase)
+                                || connectionProperty[1].Equals("sspi", StringComparison.OrdinalIgnoreCase);
                             break;
                         case "integrated security":
-                            // Only "true" counts here. "SSPI" or "yes" set it to false, and a
-                            // later Trusted_Connection key overrides this.
-                            this.Security.WindowsAuthentication = connectionProperty[1].Equals("true", StringComparison.OrdinalIgnoreCase);
+                            // "true", "SSPI" and "yes" count here. Any other value sets it to
+                            // false, and a later Trusted_Connection key overrides this.
+                            this.Security.WindowsAuthentication = connectionProperty[1].Equals("true", StringComparison.OrdinalIgnoreCase)
+                                || connectionProperty[1].Equals("sspi", StringComparison.OrdinalIgnoreCase)
+                                || connectionProperty[1].Equals("yes", StringComparison.OrdinalIgnoreCase);
                             break;
                         case "database":
                         case "initial catalog":
