@@ -96,15 +96,20 @@ namespace Agility.Configuration.DataModel
 
         public void RemoveWorkerTask(string workerTaskName)
         {
-            // Substring replace, so removing "Load" also strips it from "LoadAll"; all spaces are
-            // dropped before splitting.
-            string temp = workerTasks.Replace(" ", string.Empty).Replace(workerTaskName, string.Empty);
+            // Removes every entry whose whole name matches, so "LoadAll" stays when "Load" is
+            // removed; all spaces are dropped before splitting.
+            string temp = workerTasks.Replace(" ", string.Empty);
 
             string[] stringSeparators = new string[] { "," };
             string[] taskStringAr = temp.Split(stringSeparators, StringSplitOptions.RemoveEmptyEntries);
             string newWorkerTasks = string.Empty;
             foreach (string task in taskStringAr)
             {
+                if (string.Equals(task, workerTaskName, StringComparison.Ordinal))
+                {
+                    continue;
+                }
+
                 newWorkerTasks += string.Format(CultureInfo.InvariantCulture, "{0}, ", task);
             }
 
