@@ -41,8 +41,9 @@ namespace Agility.Configuration.HelperClass
             try
             {
                 // Only the first installed product found is used; if none is found
-                // GetPreviousVersionProductInfo returns null and indexing it throws.
-                RegistryKey appKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + GetPreviousVersionProductInfo()[0].ProductID);
+                // no key is opened and the dictionary is returned empty.
+                InstallTypeEntity[] products = GetPreviousVersionProductInfo();
+                RegistryKey appKey = products == null ? null : Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + products[0].ProductID);
                 if (appKey != null)
                 {
                     // Convert.ToString turns a missing registry value into an empty string rather
@@ -73,9 +74,8 @@ namespace Agility.Configuration.HelperClass
                 RegistryKey tsKey = Registry.LocalMachine.OpenSubKey(Constants.TSRegistryKey);
                 if (tsKey != null)
                 {
-                    // Calling ToString on a missing InstallLocation value throws
-                    // NullReferenceException even though the key exists.
-                    installLocationTS = tsKey.GetValue("InstallLocation").ToString();
+                    // A missing InstallLocation value yields an empty string.
+                    installLocationTS = Convert.ToString(tsKey.GetValue("InstallLocation"), CultureInfo.InvariantCulture);
                     tsKey.Close();
                 }
 
@@ -123,7 +123,7 @@ namespace Agility.Configuration.HelperClass
                 RegistryKey tsKey = Registry.LocalMachine.OpenSubKey(Constants.ReportingRegistryKey);
                 if (tsKey != null)
                 {
-                    // Same rule as for the Transformation Server lookup: the key must hold an
+                    // Unlike the Transformation Server lookup, the key must hold an
                     // InstallLocation value.
                     installLocationReporting = tsKey.GetValue("InstallLocation").ToString();
                     tsKey.Close();
@@ -151,10 +151,13 @@ namespace Agility.Configuration.HelperClass
                 {
                     RegistryKey key = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + product.ProductID);
                     // A product counts as installed only if its uninstall key exists and has an
-                    // InstallLocation value; a key without that value is never closed.
+                    // InstallLocation value.
                     if (key != null && key.GetValue("InstallLocation") != null)
                     {
                         returnInfo.Add(new InstallTypeEntity(product.ProductID, product.KTAType));
+                    }
+                    if (key != null)
+                    {
                         key.Close(); // free handle
                     }
                 }
