@@ -20,7 +20,11 @@ namespace Agility.Configuration.HelperClass
             {
                 // This throws if there is no previous product, if the uninstall key or the
                 // InstallType value is missing, or if the value maps to no InstallType name.
-                string installType = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + CommonConfiguration.GetPreviousVersionProductInfo().ProductID).GetValue("InstallType").ToString();
+                string installType;
+                using (RegistryKey installTypeKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + CommonConfiguration.GetPreviousVersionProductInfo().ProductID))
+                {
+                    installType = installTypeKey.GetValue("InstallType").ToString();
+                }
 
                 // The older value names are mapped onto the enum names; any other value is passed
                 // to Enum.Parse as it stands.
@@ -49,7 +53,7 @@ namespace Agility.Configuration.HelperClass
         public static bool IsTenantManagementSiteInstalled()
         {
             bool isTMSInstalled = false; ;
-            RegistryKey installationRegistryKey;
+            RegistryKey installationRegistryKey = null;
 
             try
             {
@@ -81,6 +85,13 @@ namespace Agility.Configuration.HelperClass
             {
                 ExceptionLogger.WriteToLogFile(exception.Message, exception);
                 throw;
+            }
+            finally
+            {
+                if (installationRegistryKey != null)
+                {
+                    installationRegistryKey.Dispose();
+                }
             }
 
         }
@@ -184,7 +195,7 @@ namespace Agility.Configuration.HelperClass
 
             if (installTypeEntity.KTAType == InstalledKTAType.OnPremise)
             {
-                RegistryKey subKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + installTypeEntity.ProductID);
+                using (RegistryKey subKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + installTypeEntity.ProductID))
                 {
                     // An on-premise install counts as an integration server when its uninstall key
                     // has an "IntegrationServer" value that converts to true. A missing value
