@@ -439,7 +439,10 @@ namespace Agility.Configuration.OnPremise
                     GetBoolValue(transformationServerConfigDictionary, Constant.IsMultitenantDeployment, "false");
                 configurationUtilitySettings.TSSettings.BaseAddress =
                     GetStringValue(transformationServerConfigDictionary, Constant.BaseAddress);
-                configurationUtilitySettings.TSSettings.TcpPortNumber = new Uri(configurationUtilitySettings.TSSettings.BaseAddress).Port;
+                if (!string.IsNullOrEmpty(configurationUtilitySettings.TSSettings.BaseAddress))
+                {
+                    configurationUtilitySettings.TSSettings.TcpPortNumber = new Uri(configurationUtilitySettings.TSSettings.BaseAddress).Port;
+                }
                 configurationUtilitySettings.TSSettings.TakenActivitiesResetTimeoutInMinutes =
                     GetIntValue(transformationServerConfigDictionary, Constant.TakenActivitiesResetTimeoutInMinutes);
                 configurationUtilitySettings.TSSettings.ResetActivitiesIntervalMinutes =
@@ -476,12 +479,12 @@ namespace Agility.Configuration.OnPremise
             {
                 configurationUtilitySettings.WebSettings.CoreServicesLocation =
                     GetStringValue(webConfigDictionary, Constant.CoreServicesLocation);
-                configurationUtilitySettings.WebSettings.MinifyDeployedForms =
-                    GetBoolValue(webConfigDictionary, Constant.MinifyDeployedForms, "true");
                 configurationUtilitySettings.WebSettings.CorsAllowedOrigins =
                     GetStringValue(webConfigDictionary, Constant.CorsAllowedOrigins);
                 configurationUtilitySettings.WebSettings.OnlineHelpURL =
                     GetStringValue(webConfigDictionary, Constant.OnlineHelpURL);
+                configurationUtilitySettings.WebSettings.MinifyDeployedForms =
+                    GetBoolValue(webConfigDictionary, Constant.MinifyDeployedForms, "true");
             }
             catch
             {
