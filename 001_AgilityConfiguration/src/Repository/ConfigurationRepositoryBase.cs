@@ -54,7 +54,7 @@ namespace Agility.Configuration.Repository
             }
 
             // Runs even after the baseAddress step. If appSettings also holds a "baseAddress" key,
-            // the Add below throws on the duplicate key.
+            // the value already read from the XML is kept.
             System.Configuration.Configuration configFile = GetConfigurationFileDetails(configFileLocation);
             if (configFile != null)
             {
@@ -74,7 +74,7 @@ namespace Agility.Configuration.Repository
                     {
                         // The key match ignores case, but the indexer below looks up by the exact
                         // name, which can return null if only the case differs.
-                        if (appSettings.Settings.AllKeys.Contains(settingName, StringComparer.OrdinalIgnoreCase))
+                        if (appSettings.Settings.AllKeys.Contains(settingName, StringComparer.OrdinalIgnoreCase) && !keyValueConfigDictionary.ContainsKey(settingName))
                         {
                             keyValueConfigDictionary.Add(settingName, appSettings.Settings[settingName].Value);
                         }
