@@ -112,7 +112,7 @@ namespace Agility.Configuration.TransformationServer
         /// <param name="transformationServerConfigDictionary">The transformation server config dictionary.</param>
         private void PopulateTransformationServerSettings(Dictionary<string, string> transformationServerConfigDictionary)
         {
-            // Every assignment sits in one try block with an empty catch, so the first failure (a
+            // Every assignment sits in one try block whose catch logs and rethrows, so the first failure (a
             // non-boolean or non-integer value, or an empty or relative base address) stops the
             // remaining settings from being set and leaves their previous values.
             try
@@ -133,8 +133,10 @@ namespace Agility.Configuration.TransformationServer
                 this.configurationUtilitySettings.TSSettings.TakenActivitiesResetTimeoutInMinutes = this.GetIntValue(transformationServerConfigDictionary, Constants.TakenActivitiesResetTimeoutInMinutes);
                 this.configurationUtilitySettings.TSSettings.ResetActivitiesIntervalMinutes = this.GetIntValue(transformationServerConfigDictionary, Constants.ResetActivitiesIntervalMinutes);
             }
-            catch
+            catch (Exception exception)
             {
+                ExceptionLogger.WriteToLogFile("TransformationServerSettings", exception.Message, exception);
+                throw;
             }
         }
 
