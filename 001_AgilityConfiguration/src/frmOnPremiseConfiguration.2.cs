@@ -521,8 +521,8 @@ namespace Agility.Configuration
                 }
                 
                 threadPool.Id = duplicateTask;
-                // Size was already checked to be an Int16 no greater than 64. Negative values pass
-                // that check because KeyPress filtering alone does not stop pasted text.
+                // Size was already checked to be an Int16 from 1 to 64, which also covers pasted
+                // text that KeyPress filtering alone does not stop.
                 threadPool.Size = Convert.ToInt16(this.txtSize.Text, CultureInfo.InvariantCulture);
 
                 this.configurationUtilitySettings.ThreadPoolCollection.Add(threadPool);
@@ -556,8 +556,8 @@ namespace Agility.Configuration
 
                 validationMessage = ResourceHelper.GetText(Constants.ResourceFileName, "INVALID_JOBTHREADPOOL_SIZE");
                 var size = Convert.ToInt16(this.txtSize.Text, CultureInfo.InvariantCulture);
-                // The upper limit on pool size is 64. Zero and values below it pass.
-                if (size > 64)
+                // Pool size must be at least 1 and no greater than 64.
+                if (size < 1 || size > 64)
                 {
                     MessageBox.Show(validationMessage, ResourceHelper.GetText(Constants.ResourceFileName, "TALDERO_CAPTION"));
                     return false;
@@ -664,11 +664,11 @@ namespace Agility.Configuration
             var source = sender as ComboBox;
             string workerTaskName;
             DataModel.ThreadPool oldThreadPool, newThreadPool;
-            if (source != null)
+            if (source != null && source.SelectedValue != null)
             {
                 // The cast assumes SelectedValue is a boxed int. That is true for the int[] data
-                // source, but a null value, such as one raised while the data source is being
-                // replaced, would throw here.
+                // source; a null value, such as one raised while the data source is being
+                // replaced, is skipped above.
                 int newThreadPoolId = (int)source.SelectedValue;
                 workerTaskName = source.Name;
                 oldThreadPool = this.configurationUtilitySettings.ThreadPoolCollection.GetThreadpoolContainingTask(workerTaskName);
