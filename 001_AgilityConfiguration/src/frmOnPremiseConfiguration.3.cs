@@ -168,9 +168,9 @@ namespace Agility.Configuration
 
             chb.BackColor = Color.Yellow;
 
-            // Right is Left + Width in the parent's coordinates. For Left 20 and Width 100, x is
-            // 60 pixels into the check box.
-            Point controlPos = new Point(chb.Right / 2, chb.Height);
+            // Width / 2 is the middle of the check box in its own client coordinates. For Width
+            // 100, x is 50 pixels into the check box.
+            Point controlPos = new Point(chb.Width / 2, chb.Height);
 
             Help.ShowPopup(chb, this.GetHelpTextForControl(chb.Name), chb.PointToScreen(controlPos));
         }
