@@ -310,7 +310,7 @@ namespace Agility.Configuration
                         chkSynchronousOnlyProcessing.Checked = true;
                         chkSynchronousOnlyProcessing.Enabled = false;
 
-                        chkEnableSynchronousCalls.Enabled = true;
+                        chkEnableSynchronousCalls.Checked = true;
                         chkEnableSynchronousCalls.Enabled = false;
                     }
                     break;
