@@ -1149,10 +1149,8 @@ namespace Agility.Sdk.Services
                             // lookups use the Description field.
                             jobActivityInfo.Description = activityInfo.HelpText;
 
-                            // ActivityResources is used without a null check in this loop, unlike
-                            // GetJobActivityInfo. A null list would raise an exception and end in
-                            // a fault.
-                            if (activityInfo.ActivityResources.Count > 1)
+                            // As in GetJobActivityInfo, a null resource list leaves the flag unset.
+                            if (activityInfo.ActivityResources != null && activityInfo.ActivityResources.Count > 1)
                             {
                                 jobActivityInfo.MultipleResources = true;
                             }
@@ -2006,14 +2004,12 @@ namespace Agility.Sdk.Services
                     IActivityService channel = activityService.CreateChannel();
 
                     var coreJobActivityIdentity = new DalsaTix.Core.Model.Activities.JobActivityIdentity();
-                    // This empty object is what the core receives unless the caller sent output
-                    // with a non-null Documents list.
+                    // This empty object is what the core receives unless the caller sent output.
                     var coreJobActivityWithDocumentsOutput = new DalsaTix.Core.Model.Activities.JobActivityWithDocumentsOutput();
 
                     coreJobActivityIdentity = jobActivityIdentity.ConvertToCoreModel();
-                    // Output whose Documents is null is dropped entirely, including any
-                    // non-document data in it, and the empty object is sent instead.
-                    if (jobActivityWithDocumentsOutput != null && jobActivityWithDocumentsOutput.Documents != null)
+                    // Any supplied output is converted, even when its Documents list is null.
+                    if (jobActivityWithDocumentsOutput != null)
                     {
                         coreJobActivityWithDocumentsOutput = jobActivityWithDocumentsOutput.ConvertToCoreModel();
                     }
