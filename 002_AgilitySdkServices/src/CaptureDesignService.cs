@@ -145,9 +145,9 @@ namespace Agility.Sdk.Services
 				{
 					DalsaTix.Core.Model.Interfaces.Services.ICaptureDesignService captureDesignServiceChannel = captureDesignService.CreateChannel();
 					// The SDK group is converted to the Core model and handed to
-					// SaveBasicDocumentGroup on the Core channel.
+					// CancelEditing on the Core channel.
 					DalsaTix.Core.Model.CaptureDesign.BasicDocumentGroup basicDocumentGroupToCreate = basicDocumentGroup.ConvertToCoreModel();
-                    captureDesignServiceChannel.SaveBasicDocumentGroup(sessionId, basicDocumentGroupToCreate);
+                    captureDesignServiceChannel.CancelEditing(sessionId, basicDocumentGroupToCreate);
                 }
 			}
 			catch (Exception e)
