@@ -468,7 +468,7 @@ namespace Agility.Sdk.Services
 				}
 			}
 
-			return coreSourceFile.FilePath;
+			return coreSourceFile != null ? coreSourceFile.FilePath : null;
 		}
 
 		public string GetDocumentAsFile2(string sessionId, string documentId, DocumentAsFileOptions options)
@@ -504,7 +504,7 @@ namespace Agility.Sdk.Services
 				}
 			}
 
-			return coreSourceFile.FilePath;
+			return coreSourceFile != null ? coreSourceFile.FilePath : null;
 		}
 		
 		/// <summary>
