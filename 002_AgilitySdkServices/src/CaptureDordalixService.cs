@@ -244,7 +244,7 @@ namespace Agility.Sdk.Services
 "</body></html>";
             }
 
-            return new MemoryStream(Encoding.UTF8.GetBytes(string.Format(CultureInfo.InvariantCulture, resultMessage, "Forms", form)));
+            return new MemoryStream(Encoding.UTF8.GetBytes(string.Format(CultureInfo.InvariantCulture, resultMessage, "Forms", HttpUtility.JavaScriptStringEncode(form))));
         }
 
         /// <summary>
