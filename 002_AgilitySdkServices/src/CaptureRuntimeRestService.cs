@@ -781,11 +781,11 @@ namespace Agility.Sdk.Services
                         // UTC. For example, 30 at 12:00:00 UTC gives an Expires header for
                         // 12:30:00.
                         DateTime date = DateTime.UtcNow.AddMinutes(timeout);
-                        // Produces an HTTP-date style value such as "Tue, 5 Mar 2024 12:30:00"
-                        // with a literal GMT suffix added below. The day is not zero-padded, and
+                        // Produces an HTTP-date style value such as "Tue, 05 Mar 2024 12:30:00"
+                        // with a literal GMT suffix added below. The day is zero-padded, and
                         // the invariant culture keeps day and month names in English whatever the
                         // server locale.
-                        string sDate = date.ToString("ddd, d MMM yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                        string sDate = date.ToString("ddd, dd MMM yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                         webResponseContext.Headers.Add(System.Net.HttpResponseHeader.Expires, sDate + " GMT");
                     }
                 }
@@ -913,7 +913,7 @@ namespace Agility.Sdk.Services
                     // leaves the content type already chosen for the response.
                     this.ProvideFileNameInHeaders(documentId, source, download);
 
-                    byte[] content = null;
+                    byte[] content = new byte[0];
                     if (source.SourceFile != null)
                     {
                         try
@@ -942,9 +942,9 @@ namespace Agility.Sdk.Services
                         }
                     }
 
-                    // When the source has no file stream, content stays null here; any exception
-                    // this raises is turned into a fault by the outer catch, like every other
-                    // failure in this method.
+                    // When the source has no file stream, content stays empty here and an empty
+                    // body is returned; any exception raised is turned into a fault by the outer
+                    // catch, like every other failure in this method.
                     return new MemoryStream(content);
                 }
             }
