@@ -549,12 +549,12 @@ namespace Agility.Sdk.Services
                     // Case variables and then server variables are appended to Variables, in that
                     // order. Both source lists are cleared afterwards, so a caller sees one
                     // combined list. GetProcess2 leaves the three lists separate.
-                    if (processWithData.CaseVariables != null)
+                    if (processWithData != null && processWithData.CaseVariables != null)
                     {
                         processWithData.Variables.AddRange(processWithData.CaseVariables);
                         processWithData.CaseVariables = null;
                     }
-                    if (processWithData.ServerVariables != null)
+                    if (processWithData != null && processWithData.ServerVariables != null)
                     {
                         processWithData.Variables.AddRange(processWithData.ServerVariables);
                         processWithData.ServerVariables = null;
