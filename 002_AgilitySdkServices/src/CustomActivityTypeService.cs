@@ -263,7 +263,7 @@ namespace Agility.Sdk.Services
                         inputs.ConvertCollectionToCoreModel(customServiceInputCollectionCore);
                     }
 
-                    DalsaTix.Core.Model.Activities.CustomServiceOutputCollection customeServiceOutputCollectionCore = proxy.ExecuteCustomService(sessionId: string.IsNullOrEmpty(sessionId) ? GlobalSettings.SystemSessionId : sessionId, customServiceIdentity: customServiceIdentityCore, inputs: customServiceInputCollectionCore);
+                    DalsaTix.Core.Model.Activities.CustomServiceOutputCollection customeServiceOutputCollectionCore = proxy.ExecuteCustomService(sessionId: sessionId, customServiceIdentity: customServiceIdentityCore, inputs: customServiceInputCollectionCore);
                     customServiceOutputCollection = new CustomServiceOutputCollection();
                     customServiceOutputCollection.ConvertFromCoreModel(customeServiceOutputCollectionCore);
                 }
@@ -304,7 +304,7 @@ namespace Agility.Sdk.Services
                         customServiceExecutionData.Inputs.ConvertCollectionToCoreModel(customServiceInputCollectionCore);
                     }
 
-                    DalsaTix.Core.Model.Activities.CustomServiceOutputCollection customeServiceOutputCollectionCore = proxy.ExecuteCustomService(sessionId: string.IsNullOrEmpty(sessionId) ? GlobalSettings.SystemSessionId : sessionId, customServiceIdentity: customServiceIdentityCore, inputs: customServiceInputCollectionCore);
+                    DalsaTix.Core.Model.Activities.CustomServiceOutputCollection customeServiceOutputCollectionCore = proxy.ExecuteCustomService(sessionId: sessionId, customServiceIdentity: customServiceIdentityCore, inputs: customServiceInputCollectionCore);
                     
                     if (customeServiceOutputCollectionCore != null)
                     {
