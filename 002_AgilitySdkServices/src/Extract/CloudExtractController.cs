@@ -263,7 +263,7 @@ namespace Agility.Sdk.Services.Extract
             var extractDocumentDetails = new ExtractDocumentDetails();
             // The provider splits plain form fields into FormData and file parts into Files. Both
             // are read from here on.
-            var provider = await Request.Content.ReadAsMultipartAsync(new RestMultipartFormDataStreamProvider());
+            var provider = await Request.Content.ReadAsMultipartAsync(new RestMultipartFormDataStreamProvider()).ConfigureAwait(false);
             NameValueCollection formDataInputs = provider.FormData;
 
 
@@ -293,7 +293,7 @@ namespace Agility.Sdk.Services.Extract
                 {
                     var pageOCRData = new PageOCRData
                     {
-                        ImageData = await imageFile.ReadAsByteArrayAsync(),
+                        ImageData = await imageFile.ReadAsByteArrayAsync().ConfigureAwait(false),
                         OCRData = formDataInputs[ConstructOCRDataFormDataName(imageFileFormDataName)],
                         MimeType = imageFile.Headers.ContentType == null ? "image/tiff" : imageFile.Headers.ContentType.MediaType
                     };
