@@ -2503,17 +2503,24 @@ namespace Agility.Sdk.Services
         /// <inheritdoc/>
         public void RevertForm(string sessionId, Sdk.Model.Forms.FormIdentity formIdentity, Sdk.Model.Forms.RevertFormOptions revertFormOptions)
         {
-            // This method has no try/catch. Validation and core errors reach WCF unconverted,
-            // unlike every other operation in this class.
-            ArgumentValidator.ValidateForNotNull("formIdentity", formIdentity);
-            ArgumentValidator.ValidateForNotNull("revertFormOptions", revertFormOptions);
-
-            using (CoreServiceChannelFactory<IFormService> factory = CoreServicesCommunicator.CreateCoreFormServiceChannelFactory())
+            // Validation and core errors are turned into service faults, as in every other
+            // operation in this class.
+            try
             {
-                IFormService serviceClient = factory.CreateChannel();
-                Core.Model.Forms.FormIdentity coreFormIdentity = formIdentity.ConvertToCoreModel();
-                Core.Model.Forms.RevertFormOptions coreRevertFormOptions = revertFormOptions.ConvertToCoreModel();
-                serviceClient.RevertForm(sessionId, coreFormIdentity, coreRevertFormOptions);
+                ArgumentValidator.ValidateForNotNull("formIdentity", formIdentity);
+                ArgumentValidator.ValidateForNotNull("revertFormOptions", revertFormOptions);
+
+                using (CoreServiceChannelFactory<IFormService> factory = CoreServicesCommunicator.CreateCoreFormServiceChannelFactory())
+                {
+                    IFormService serviceClient = factory.CreateChannel();
+                    Core.Model.Forms.FormIdentity coreFormIdentity = formIdentity.ConvertToCoreModel();
+                    Core.Model.Forms.RevertFormOptions coreRevertFormOptions = revertFormOptions.ConvertToCoreModel();
+                    serviceClient.RevertForm(sessionId, coreFormIdentity, coreRevertFormOptions);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
             }
         }
 
