@@ -109,22 +109,29 @@ namespace Agility.Sdk.Services
         /// <returns>Worker tasks</returns>
 		public WorkerTaskDetailsCollection GetWorkerTasks(string sessionId, WorkerTasksFilter filter)
 		{
-            // This method has no try/catch, so validation and core-service exceptions leave it
-            // without passing through ExceptionHandler.ProcessExceptionAsFault, unlike every other
+            // Validation and core-service exceptions leave this method through
+            // ExceptionHandler.ProcessExceptionAsFault, like every other
             // operation in this class.
-            ArgumentValidator.ValidateForNotNull("filter", filter);
-
-            WorkerTaskDetailsCollection workerTasks = new WorkerTaskDetailsCollection();
-            using (CoreServiceChannelFactory<ManagementServicesNamespace.IManagementService> managementServiceChannel = CoreServicesCommunicator.CreateCoreManagementServiceChannelFactory())
+            try
             {
-                ManagementServicesNamespace.IManagementService mSvc = managementServiceChannel.CreateChannel();
-                ManagementModelsNamespace.WorkerTasksFilter coreFilter = new ManagementModelsNamespace.WorkerTasksFilter();
-                coreFilter = filter.ConvertToCoreModel();
+                ArgumentValidator.ValidateForNotNull("filter", filter);
 
-                ManagementModelsNamespace.WorkerTaskDetailsCollection coreTasks = mSvc.GetWorkerTasks(sessionId, coreFilter);
+                WorkerTaskDetailsCollection workerTasks = new WorkerTaskDetailsCollection();
+                using (CoreServiceChannelFactory<ManagementServicesNamespace.IManagementService> managementServiceChannel = CoreServicesCommunicator.CreateCoreManagementServiceChannelFactory())
+                {
+                    ManagementServicesNamespace.IManagementService mSvc = managementServiceChannel.CreateChannel();
+                    ManagementModelsNamespace.WorkerTasksFilter coreFilter = new ManagementModelsNamespace.WorkerTasksFilter();
+                    coreFilter = filter.ConvertToCoreModel();
 
-                workerTasks.ConvertFromCoreModel(coreTasks);
-                return workerTasks;
+                    ManagementModelsNamespace.WorkerTaskDetailsCollection coreTasks = mSvc.GetWorkerTasks(sessionId, coreFilter);
+
+                    workerTasks.ConvertFromCoreModel(coreTasks);
+                    return workerTasks;
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex);
             }
 		}
 
