@@ -197,7 +197,16 @@ namespace Agility.Sdk.Services
                     Logger.LogMessage("After this.CopyToFileStream(packageData);", LogCategory.Diagnostic);
                     // The size limit is enforced on the spooled file, so an upload that is too
                     // large is rejected before any core call is made.
-                    FileAccessor.CheckPackageContentMaxSize(fileName);
+                    try
+                    {
+                        FileAccessor.CheckPackageContentMaxSize(fileName);
+                    }
+                    catch
+                    {
+                        File.Delete(fileName);
+                        throw;
+                    }
+
                     // From here on packageData refers to the temporary file; the finally block
                     // closes it, which deletes the file because of DeleteOnClose.
                     packageData = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
@@ -391,7 +400,16 @@ namespace Agility.Sdk.Services
                     Logger.LogMessage("After this.CopyToFileStream(package Data);", LogCategory.Diagnostic);
                     // As with package import, the size limit is checked on the spooled file before
                     // any core call.
-                    FileAccessor.CheckPackageContentMaxSize(fileName);
+                    try
+                    {
+                        FileAccessor.CheckPackageContentMaxSize(fileName);
+                    }
+                    catch
+                    {
+                        File.Delete(fileName);
+                        throw;
+                    }
+
                     artifactsData = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
                 }
 
