@@ -228,7 +228,7 @@ namespace Agility.Sdk.Services
                     processesToExport.ConvertCollectionToCoreModel(coreProcessIdentities);
                     var coreExportedProcessCollection = client.ExportProcesses(sessionId, coreProcessIdentities,
                         coreProcessExportOptions);
-                    if (sdkExportedProcesses != null)
+                    if (coreExportedProcessCollection != null)
                     {
                         sdkExportedProcesses.ConvertFromCoreModel(coreExportedProcessCollection);
                     }
@@ -263,7 +263,7 @@ namespace Agility.Sdk.Services
                     var coreProcessIdentity = processToExport.ConvertToCoreModel();
                     var coreExportedProcessCollection = client.ExportProcess(sessionId, coreProcessIdentity,
                         coreProcessExportOptions);
-                    if (sdkExportedProcesses != null)
+                    if (coreExportedProcessCollection != null)
                     {
                         sdkExportedProcesses.ConvertFromCoreModel(coreExportedProcessCollection);
                     }
