@@ -3907,35 +3907,42 @@ namespace Agility.Sdk.Services
             // Index 0 is the full path, 1 the name, 2 the resource id, 3 the type, 4 the deleted
             // flag, 5 the error text and 6 the email. Reordering the elements in the XML shifts
             // every field, and a node with fewer than seven children throws.
-            XmlNodeList xmlResources = XmlHelper.GetXmlDocument(errorsXml, null).GetElementsByTagName("adResource");
-            SdkLdapResourceCollection resSummaryCollection = new SdkLdapResourceCollection();
-            foreach (XmlNode xmlResource in xmlResources)
+            try
             {
-                SdkLdapResource ldRes = new SdkLdapResource();
-                ldRes.LdapFullPath = xmlResource.ChildNodes[0].InnerText;
-                ldRes.LdapName = xmlResource.ChildNodes[1].InnerText;
-                ldRes.ResourceId = xmlResource.ChildNodes[2].InnerText;
-                ldRes.LdapResourceType = xmlResource.ChildNodes[3].InnerText;
-                // The deleted flag is parsed with the invariant culture, so only "True" or "False"
-                // (in any case) are accepted. Any other text, such as "1", throws a
-                // FormatException.
-                if (Convert.ToBoolean(xmlResource.ChildNodes[4].InnerText, CultureInfo.InvariantCulture))
+                XmlNodeList xmlResources = XmlHelper.GetXmlDocument(errorsXml, null).GetElementsByTagName("adResource");
+                SdkLdapResourceCollection resSummaryCollection = new SdkLdapResourceCollection();
+                foreach (XmlNode xmlResource in xmlResources)
                 {
-                    // The deleted flag is returned as a localized Yes/No display string rather
-                    // than a boolean, so callers get text ready to show.
-                    ldRes.Deleted = Strings.GetString(StringName.Yes);
-                }
-                else
-                {
-                    ldRes.Deleted = Strings.GetString(StringName.No);
+                    SdkLdapResource ldRes = new SdkLdapResource();
+                    ldRes.LdapFullPath = xmlResource.ChildNodes[0].InnerText;
+                    ldRes.LdapName = xmlResource.ChildNodes[1].InnerText;
+                    ldRes.ResourceId = xmlResource.ChildNodes[2].InnerText;
+                    ldRes.LdapResourceType = xmlResource.ChildNodes[3].InnerText;
+                    // The deleted flag is parsed with the invariant culture, so only "True" or "False"
+                    // (in any case) are accepted. Any other text, such as "1", throws a
+                    // FormatException.
+                    if (Convert.ToBoolean(xmlResource.ChildNodes[4].InnerText, CultureInfo.InvariantCulture))
+                    {
+                        // The deleted flag is returned as a localized Yes/No display string rather
+                        // than a boolean, so callers get text ready to show.
+                        ldRes.Deleted = Strings.GetString(StringName.Yes);
+                    }
+                    else
+                    {
+                        ldRes.Deleted = Strings.GetString(StringName.No);
+                    }
+
+                    ldRes.ErrorText = xmlResource.ChildNodes[5].InnerText;
+                    ldRes.Email = xmlResource.ChildNodes[6].InnerText;
+                    resSummaryCollection.Add(ldRes);
                 }
 
-                ldRes.ErrorText = xmlResource.ChildNodes[5].InnerText;
-                ldRes.Email = xmlResource.ChildNodes[6].InnerText;
-                resSummaryCollection.Add(ldRes);
+                return resSummaryCollection;
             }
-
-            return resSummaryCollection;
+            catch (Exception exp)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exp, true);
+            }
         }
 
         /// <summary>
