@@ -598,11 +598,11 @@ namespace Agility.Sdk.Services.Rest.Activities
             {
                 ArgumentValidator.ValidateForNotNull("queryName", queryName);
                 var apiKey = RetrieveApiKeyFromHeader("Authorization");
-                // Unlike the other query lookups, QueryType is not set here, so the query identity
-                // keeps its default type.
+                // As in the other query lookups, QueryType is set to 1 here.
                 var queryIdentity = new QueryIdentity
                 {
-                    Name = queryName
+                    Name = queryName,
+                    QueryType = 1
                 };
                 var jobActivityQueryFilter = new JobActivityQueryFilter();
 
