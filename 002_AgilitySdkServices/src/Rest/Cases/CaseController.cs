@@ -2120,6 +2120,7 @@ namespace Agility.Sdk.Services.Rest.Cases
 
             JobProgressOutput jobProgressOutput = new JobProgressOutput();
             ArgumentValidator.ValidateForNotNull(nameof(newJobInCaseAndProgress), newJobInCaseAndProgress);
+            ValidateProcessDetails(newJobInCaseAndProgress.ProcessId, newJobInCaseAndProgress.ProcessName);
             
             string sessionId = RetrieveApiKeyFromHeader("Authorization");
 
@@ -2127,7 +2128,7 @@ namespace Agility.Sdk.Services.Rest.Cases
             {
                 var jobService = sdkJobserviceChannelFactory.CreateChannel();
 
-                // Unlike CreateJobInCase, process details are not validated here; the identity is
+                // As in CreateJobInCase, process details are validated first; the identity is then
                 // sent as given.
                 var processIdentity
                     = GetProcessIdentity(newJobInCaseAndProgress.ProcessId,
