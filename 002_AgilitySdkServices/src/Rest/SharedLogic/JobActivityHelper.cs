@@ -24,14 +24,17 @@ namespace Agility.Sdk.Services.Rest.SharedLogic
             {
 				// Split the pieces and generate JobActivityIdentity
 				string[] pieces = customJobActivityId.Split("-".ToCharArray());
-                if (pieces != null && pieces.Length == 3)
+                short embeddedProcessCount = 0, nodeId = 0;
+                if (pieces != null && pieces.Length == 3
+                    && short.TryParse(pieces[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out embeddedProcessCount)
+                    && short.TryParse(pieces[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out nodeId))
                 {
                     // 0 : JobId, 1 : EmbeddedProcessCount, 2 : NodeId
                     jobActivityIdentity = new JobActivityIdentity
 	                {
 		                JobId = pieces[0],
-		                EmbeddedProcessCount = short.Parse(pieces[1], CultureInfo.InvariantCulture),
-		                NodeId = short.Parse(pieces[2], CultureInfo.InvariantCulture)
+		                EmbeddedProcessCount = embeddedProcessCount,
+		                NodeId = nodeId
 	                };
                 }
                 else
