@@ -624,20 +624,27 @@ namespace Agility.Sdk.Services
         /// <param name="submitRejectedDocuments">A value indicating whether to submit rejected documents or not.</param>
         public void ExecuteAutoStoreNode(string sessionId, IntegrationSiteIdentity2 integrationSiteIdentity, string documentId, string folderId, short fileType, bool submitRejectedDocuments)
         {
-            // This method has no try/catch. Validation and core errors reach the caller as the
-            // original exceptions, not as processed faults.
-            ArgumentValidator.ValidateForNotNull(nameof(integrationSiteIdentity), integrationSiteIdentity);
-
-            // It uses the integration service channel factory, not the core server service factory
-            // used by every other method here.
-            using (var factory = CoreServicesCommunicator.CreateCoreServerIntegrationServiceChannelFactory())
+            try
             {
-                var serverService = factory.CreateChannel();
-                var site = integrationSiteIdentity.ConvertToCoreModel();
-                // fileType is cast to DocumentFileType without a range check, like the asset type
-                // casts above.
-                var cast = (DocumentFileType)fileType;
-                serverService.ExecuteAutoStoreNode(sessionId, site, documentId, folderId, cast, submitRejectedDocuments);
+                // Validation and core errors reach the caller as processed faults, like the other
+                // methods here.
+                ArgumentValidator.ValidateForNotNull(nameof(integrationSiteIdentity), integrationSiteIdentity);
+
+                // It uses the integration service channel factory, not the core server service factory
+                // used by every other method here.
+                using (var factory = CoreServicesCommunicator.CreateCoreServerIntegrationServiceChannelFactory())
+                {
+                    var serverService = factory.CreateChannel();
+                    var site = integrationSiteIdentity.ConvertToCoreModel();
+                    // fileType is cast to DocumentFileType without a range check, like the asset type
+                    // casts above.
+                    var cast = (DocumentFileType)fileType;
+                    serverService.ExecuteAutoStoreNode(sessionId, site, documentId, folderId, cast, submitRejectedDocuments);
+                }
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception);
             }
         }
 
