@@ -89,7 +89,7 @@ namespace Agility.Sdk.Services
         {
           DalsaTix.Core.Model.Server.TextCodes.TextCode external = new DalsaTix.Core.Model.Server.TextCodes.TextCode();
           DalsaTix.Core.Model.Server.TextCodes.TextCode textCode1 = textCode.ConvertToCoreModel();
-          factory.CreateChannel().UpdateTextCode(sessionId, textCode1, false);
+          factory.CreateChannel().UpdateTextCode(sessionId, textCode1, overwrite);
         }
       }
       catch (Exception ex)
