@@ -383,8 +383,8 @@ namespace Agility.Sdk.Services
                     Logger.LogMessage("After this.CopyToFileStream(packageData);", LogCategory.ConfigurationLogging);
 
                     // This enforces the configured package size limit on the saved file. If it
-                    // throws, the temporary file is not yet wrapped in a DeleteOnClose stream.
-                    FileAccessor.CheckPackageContentMaxSize(filePath);
+                    // throws, the temporary file is deleted before the error is passed on.
+                    CheckContentMaxSizeOrDelete(filePath, false);
 
                     // From here on, packageData is the temporary file. Closing it in finally
                     // deletes the file, and the incoming stream is not closed by this method.
@@ -461,7 +461,7 @@ namespace Agility.Sdk.Services
                     string filePath = this.CopyToFileStream(packageData);
                     Logger.LogMessage("After this.CopyToFileStream(packageData);", LogCategory.ConfigurationLogging);
 
-                    FileAccessor.CheckPackageContentMaxSize(filePath);
+                    CheckContentMaxSizeOrDelete(filePath, false);
 
                     packageData = new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
                 }
@@ -615,7 +615,7 @@ namespace Agility.Sdk.Services
                     string filePath = this.CopyToFileStream(packageData);
                     Logger.LogMessage("After this.CopyToFileStream(packageData);", LogCategory.ConfigurationLogging);
 
-                    FileAccessor.CheckPackageContentMaxSize(filePath);
+                    CheckContentMaxSizeOrDelete(filePath, false);
 
                     packageData = new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
                 }
@@ -711,7 +711,7 @@ namespace Agility.Sdk.Services
                     Logger.LogMessage("After this.CopyToFileStream(packageData);", LogCategory.ConfigurationLogging);
 
                     // The size check runs on the saved copy, before the core sees any data.
-                    FileAccessor.CheckPackageContentMaxSize(filePath);
+                    CheckContentMaxSizeOrDelete(filePath, false);
 
                     packageData = new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
                 }
@@ -770,7 +770,7 @@ namespace Agility.Sdk.Services
                 {
                     string filePath = this.CopyToFileStream(packageData);
 
-                    FileAccessor.CheckPackageContentMaxSize(filePath);
+                    CheckContentMaxSizeOrDelete(filePath, false);
 
                     packageData = new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
                 }
@@ -826,7 +826,7 @@ namespace Agility.Sdk.Services
                 {
                     string filePath = this.CopyToFileStream(packageData);
 
-                    FileAccessor.CheckPackageContentMaxSize(filePath);
+                    CheckContentMaxSizeOrDelete(filePath, false);
 
                     packageData = new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
                 }
@@ -1003,11 +1003,11 @@ namespace Agility.Sdk.Services
                     {
                         // XPDL uploads have their own size limit. Every other artifact type uses
                         // the package limit.
-                        FileAccessor.CheckXpdlContentMaxSize(filePath);
+                        CheckContentMaxSizeOrDelete(filePath, true);
                     }
                     else
                     {
-                        FileAccessor.CheckPackageContentMaxSize(filePath);
+                        CheckContentMaxSizeOrDelete(filePath, false);
                     }
 
                     // The saved, size-checked file replaces the incoming stream, and DeleteOnClose
@@ -1232,6 +1232,31 @@ namespace Agility.Sdk.Services
         }
 
         /// <summary>
+        /// Checks the size limit of a temporary file and deletes the file when the check fails.
+        /// </summary>
+        /// <param name="filePath">The temporary file path.</param>
+        /// <param name="isXpdl">Whether the Xpdl size limit applies.</param>
+        private static void CheckContentMaxSizeOrDelete(string filePath, bool isXpdl)
+        {
+            try
+            {
+                if (isXpdl)
+                {
+                    FileAccessor.CheckXpdlContentMaxSize(filePath);
+                }
+                else
+                {
+                    FileAccessor.CheckPackageContentMaxSize(filePath);
+                }
+            }
+            catch (Exception)
+            {
+                FileAccessor.DeleteFile(filePath);
+                throw;
+            }
+        }
+
+        /// <summary>
         /// Add capture document.
         /// </summary>
         /// <param name="documentData">The document data.</param>
@@ -1433,7 +1458,7 @@ namespace Agility.Sdk.Services
                     string str = this.CopyToFileStream(packageData);
                     Logger.LogMessage("After this.CopyToFileStream(packageData);", LogCategory.ConfigurationLogging);
 
-                    FileAccessor.CheckPackageContentMaxSize(str);
+                    CheckContentMaxSizeOrDelete(str, false);
 
                     packageData = new FileStream(str, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
                 }
