@@ -422,7 +422,7 @@ namespace DalsaTix.Azure.Common.Storage
 		public string UploadBlob(Core.Model.Azure.Blob blob, ActionIfBlobExists actionIfBlobExists, string containerName, string folderId, string fileType, string mimeType, AzureStorageExportType exportType = AzureStorageExportType.OwnerExport)
 		{
 			ArgumentValidator.ValidateForNotNull("blob", blob);
-			ArgumentValidator.ValidateForNotNull("data", "BlobDataStream");
+			ArgumentValidator.ValidateForNotNull("BlobDataStream", blob.BlobDataStream);
 
 			try
 			{
@@ -659,7 +659,7 @@ namespace DalsaTix.Azure.Common.Storage
 					}
 
 					DateTime x;
-					if (DateTime.TryParse(item.Value, out x))
+					if (IsDateTime(item.Value) && DateTime.TryParse(item.Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out x))
 					{
 						// Stored as the universal sortable pattern so tag searches, which convert
 						// dates the same way, compare like with like.
@@ -711,7 +711,6 @@ namespace DalsaTix.Azure.Common.Storage
 							blob.BlobName = blob.BlobName.Substring(0, startIndex) + "-" + guid + fileType;
 						}
 
-						blob.BlobName = Uri.UnescapeDataString(blob.BlobName);
 						// A new client is needed for the new name. The URL, tags and metadata
 						// below then apply to the renamed blob.
 						blobClient = containerClient.GetBlockBlobClient(blob.BlobName);
