@@ -136,13 +136,32 @@ namespace DalsaTix.Common.Assemblies
             object classInstance = this.assemblyToRun.CreateInstance(className);
 
             // GetMethod by name alone throws AmbiguousMatchException when the method is
-            // overloaded, and that happens outside the try.
-            MethodInfo methodInfo = classType.GetMethod(methodName);
+            // overloaded; the overload is then chosen from the arguments when invoking.
+            MethodInfo methodInfo = null;
+            bool isOverloaded = false;
+            try
+            {
+                methodInfo = classType.GetMethod(methodName);
+            }
+            catch (AmbiguousMatchException)
+            {
+                isOverloaded = true;
+            }
+
             object returnValue = null;
 
             try
             {
-                if (methodInfo != null)
+                if (isOverloaded)
+                {
+                    returnValue = classType.InvokeMember(
+                        methodName,
+                        BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static,
+                        null,
+                        classInstance,
+                        arguments);
+                }
+                else if (methodInfo != null)
                 {
                     // Execute the method with the given parameters
                     returnValue = methodInfo.Invoke(classInstance, arguments);
@@ -192,12 +211,14 @@ namespace DalsaTix.Common.Assemblies
                     }
                     else
                     {
+                        this.assemblyToRun = null;
+                        this.isAssemblyLoaded = false;
+
                         if (throwExceptionOnFail)
                         {
-                            // A missing file is only logged, not thrown, even when
-                            // throwExceptionOnFail is true; the method then returns the earlier
-                            // state.
-                            ExceptionHandler.LogException(ExceptionHandler.CreateUserException(ErrorCode.AssemblyNotFoundByPath, null, this.AssemblyFullPath));
+                            // A missing file clears the loaded state and is thrown when
+                            // throwExceptionOnFail is true.
+                            throw ExceptionHandler.CreateUserException(ErrorCode.AssemblyNotFoundByPath, null, this.AssemblyFullPath);
                         }
                     }
                 }
@@ -222,8 +243,7 @@ namespace DalsaTix.Common.Assemblies
                 }
             }
 
-            // A previously loaded assembly keeps the flag true even when the current path did not
-            // load.
+            // The flag is set whenever an assembly is held; a missing file has cleared it above.
             if (this.assemblyToRun != null)
             {
                 this.isAssemblyLoaded = true;
