@@ -164,9 +164,10 @@ namespace DalsaTix.Common.Assemblies
 
             if (name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase))
             {
-                // The cut is made at the first ".dll", case-sensitive, so "a.dll.b.dll" becomes
-                // "a", and "X.DLL" would make IndexOf return -1 and Remove throw.
-                name = name.Remove(assemblyName.IndexOf(".dll"));
+                // The cut is made at the first ".dll", so "a.dll.b.dll" becomes "a"; a name with
+                // no lower-case ".dll", such as "X.DLL", is cut at its first ".dll" in any case.
+                int dllIndex = assemblyName.IndexOf(".dll");
+                name = name.Remove(dllIndex > -1 ? dllIndex : assemblyName.IndexOf(".dll", StringComparison.OrdinalIgnoreCase));
             }
 
             name = GetModifiedDotNetAssemblyName(name, lastUpdatedTime) + ".dll";
