@@ -459,10 +459,8 @@ namespace DalsaTix.Common.CaptureContext
         private static bool HandleThinClientActivitySecureCase(CaptureContextData captureContextData, string cookieHeader, Guid activityIntanceId)
         {
             var splitHash = cookieHeader.Split(';');
-            // Substring match, so any cookie whose text contains this name (for example
-            // UploadFilesCookie containing CaptureContextData in its value) can be picked; the
-            // first hit wins.
-            var searchableCookie = splitHash.FirstOrDefault(ch => ch.IndexOf(CookieName, 0, StringComparison.Ordinal) > -1);
+            // Matches the cookie by its exact name; the first hit wins.
+            var searchableCookie = splitHash.FirstOrDefault(ch => ch.Trim().StartsWith(CookieName + "=", StringComparison.Ordinal));
             if (!string.IsNullOrEmpty(searchableCookie))
             {
                 // Takes only the text between the first and second '='; padding '=' in an
