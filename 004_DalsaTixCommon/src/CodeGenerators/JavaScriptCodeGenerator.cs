@@ -274,9 +274,8 @@ namespace DalsaTix.Common.CodeGenerators
             // An empty value is rejected, so the placeholder can't be removed this way.
             ArgumentValidator.ValidateStringForNotNullOrEmpty("value", value);
 
-            // The search ignores case, but StringBuilder.Replace below matches case, so a match
-            // that differs only in case is not replaced.
-            int startPlace = code.ToString().LastIndexOf(placeholder, StringComparison.OrdinalIgnoreCase);
+            // The search matches case, as StringBuilder.Replace below does.
+            int startPlace = code.ToString().LastIndexOf(placeholder, StringComparison.Ordinal);
 
             if (startPlace > -1)
             {
