@@ -151,9 +151,10 @@ namespace DalsaTix.Common.CodeGenerators
             {
                 localizedValues.AppendLine();
                 // Backslashes are escaped first so that the escapes added afterwards are kept;
-                // only Environment.NewLine pairs become \n, and a lone line feed is not changed.
+                // Environment.NewLine and CR LF pairs and lone line feeds or carriage returns all
+                // become \n.
                 localizedValues.Append("'" + localeKey + "': " +
-                                       "'" + localeValue.Replace("\\", "\\\\").Replace(Environment.NewLine, "\\n").Replace("'", "\\'") + "',");
+                                       "'" + localeValue.Replace("\\", "\\\\").Replace(Environment.NewLine, "\\n").Replace("\r\n", "\\n").Replace("\n", "\\n").Replace("\r", "\\n").Replace("'", "\\'") + "',");
             }
         }
 
