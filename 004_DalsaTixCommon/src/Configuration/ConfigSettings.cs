@@ -84,7 +84,7 @@ namespace DalsaTix.Common.Configuration
             int count = 10;
             try
             {
-                var appSetting = ConfigurationManager.AppSettings[ConfigSetting.ExportDocumentMaxPageCount.ToString()];
+                var appSetting = GetAppSetting(ConfigSetting.ExportDocumentMaxPageCount);
                 if (!string.IsNullOrEmpty(appSetting))
                 {
                     // int.Parse uses the current culture and throws FormatException on a
