@@ -602,8 +602,11 @@ public class DatabaseAccessor
     [SecuritySafeCritical]
     protected void Initialize(string connectionString, DatabaseType databaseType)
     {
-        // This runs for every database type, including Oracle.
-        connectionString = AppendEncryptIfNotExists(connectionString);
+        // This runs for every database type except Oracle.
+        if (databaseType != DatabaseType.Oracle)
+        {
+            connectionString = AppendEncryptIfNotExists(connectionString);
+        }
         switch (databaseType)
         {
             case DatabaseType.SqlServer:
