@@ -31,9 +31,9 @@ namespace DalsaTix.Common.ErrorHandling
                        tempEx.ErrorCode == PlatformException.ErrorCodeTypes.FAILED_TO_GENERATE_COMPLETION;
             }
 
-            // Cancellation is retried here, so a timed-out request is tried again until the
-            // policy's retry count runs out.
-            return ex is TaskCanceledException;
+            // Cancellation is not retried here, so a timed-out request fails on the first try,
+            // as does any other exception that is not a UserException.
+            return false;
         }
     }
 }
