@@ -119,7 +119,7 @@ namespace DalsaTix.Common.ErrorHandling
         /// Matched against the HRESULT of an InvalidOperationException. The same code is also
         /// raised for lock waits, not only COM timeouts.
         /// </summary>
-        private const int ComTimeoutExpiredError = -2146233079; // 0x80131509 COR_E_TIMEOUT
+        private const int ComTimeoutExpiredError = -2146233079; // 0x80131509 COR_E_INVALIDOPERATION
 
         /// <summary>
         /// Determines whether the exception is transient.
