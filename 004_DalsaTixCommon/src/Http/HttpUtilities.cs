@@ -319,11 +319,14 @@ namespace DalsaTix.Common.Http
                             {
                                 // The value after the last "=" is parsed with the invariant
                                 // culture, so "1.5" is read as 1.5 whatever the server culture. A
-                                // value too large for a double still throws OverflowException,
-                                // since only FormatException is caught.
+                                // value too large for a double gives 0.
                                 version = double.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture);
                             }
                             catch (FormatException)
+                            {
+                                version = 0;
+                            }
+                            catch (OverflowException)
                             {
                                 version = 0;
                             }
@@ -344,6 +347,10 @@ namespace DalsaTix.Common.Http
                             version = double.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture);
                         }
                         catch (FormatException)
+                        {
+                            version = 0;
+                        }
+                        catch (OverflowException)
                         {
                             version = 0;
                         }
@@ -431,12 +438,11 @@ namespace DalsaTix.Common.Http
                 string[] parameters = query.Split(new[] { "&" }, StringSplitOptions.None);
                 foreach (string parameter in parameters)
                 {
-                    // The first pair whose text contains the name anywhere, key or value, is
-                    // returned, so a short name can match an unrelated pair. The value is lowered,
+                    // The first pair whose key equals the name is returned. The value is lowered,
                     // and null means not found.
-                    if (parameter.Contains(queryStringParameterName))
+                    string[] parts = parameter.Split(new[] { "=" }, StringSplitOptions.None);
+                    if (parts[0] == queryStringParameterName)
                     {
-                        string[] parts = parameter.Split(new[] { "=" }, StringSplitOptions.None);
                         return parts[parts.Length - 1].ToLowerInvariant();
                     }
                 }
@@ -791,9 +797,8 @@ namespace DalsaTix.Common.Http
             string path = uri.AbsolutePath.ToLowerInvariant();
             if (path.Contains("/"))
             {
-                // A backslash pattern is looked for inside a URL path, so it matches only where
-                // the backslash survives in AbsolutePath.
-                if (path.Contains(@"Plugins\Extjs".ToLowerInvariant()))
+                // The pattern uses forward slashes, as a URL path does.
+                if (path.Contains(@"Plugins/Extjs".ToLowerInvariant()))
                 {
                     return true;
                 }
@@ -876,15 +881,14 @@ namespace DalsaTix.Common.Http
             ArgumentValidator.ValidateForNotNull("imageName", imagePath);
 
             string imageContentType = "Image/jpeg";
-            // The extension match is case-sensitive, so ".JPG" or ".PNG" fall back to the default
-            // "Image/jpeg". ".jPeg" matches only that exact casing.
-            switch (Path.GetExtension(imagePath))
+            // The extension is lowered before matching, so ".JPG" or ".PNG" match as well.
+            switch (Path.GetExtension(imagePath).ToLowerInvariant())
             {
                 case ".bmp":
                     imageContentType = @"Image/bmp";
                     break;
                 case ".jpg":
-                case ".jPeg":
+                case ".jpeg":
                     imageContentType = @"Image/jpeg";
                     break;
                 case ".gif":
@@ -919,8 +923,7 @@ namespace DalsaTix.Common.Http
 
             ImageFormat imageType = ImageFormat.Jpeg;
 
-            // This switch is case-sensitive in the same way, and ".tif" and unknown extensions
-            // fall back to Jpeg.
+            // This switch is case-sensitive, and unknown extensions fall back to Jpeg.
             switch (Path.GetExtension(imagePath))
             {
                 case ".bmp":
@@ -936,6 +939,7 @@ namespace DalsaTix.Common.Http
                 case ".png":
                     imageType = ImageFormat.Png;
                     break;
+                case ".tif":
                 case ".tiff":
                     imageType = ImageFormat.Tiff;
                     break;
@@ -1113,13 +1117,14 @@ namespace DalsaTix.Common.Http
             }
 
             HttpCookie cookie = CookieHelper.GetCookie("deviceConfigurationCookie");
-            if (cookie != null && !string.IsNullOrEmpty(cookie.Value))
+            short cookieDevice;
+            if (cookie != null && !string.IsNullOrEmpty(cookie.Value) && Int16.TryParse(cookie.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out cookieDevice) && Enum.IsDefined(typeof(FormTargetDevice), (FormTargetDevice)cookieDevice))
             {
-                // A non-empty device configuration cookie always overrides the user-agent result,
-                // even one forced by the query string in the HttpContext overload. The value is
-                // parsed as a number and cast straight to the enum, so "1" maps to whichever
-                // member has value 1, and a non-numeric value throws FormatException.
-                deviceType = (FormTargetDevice)Int16.Parse(cookie.Value, CultureInfo.InvariantCulture);
+                // A device configuration cookie holding a defined device number always overrides
+                // the user-agent result, even one forced by the query string in the HttpContext
+                // overload. The number is cast to the enum, so "1" maps to whichever member has
+                // value 1; other values are ignored.
+                deviceType = (FormTargetDevice)cookieDevice;
             }
 
             return deviceType;
