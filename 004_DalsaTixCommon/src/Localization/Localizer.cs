@@ -86,7 +86,7 @@ namespace DalsaTix.Common.Localization
             {
                 // The input uses Accept-Language form, for example "de-DE,en;q=0.5", which is
                 // split into "de-DE" and "en;q=0.5".
-                var languages = locale.Split(',');
+                var languages = locale.Split(',').Select(l => l.Trim()).ToArray();
                 // String.Split never returns null, so this branch is always taken.
                 if (languages != null)
                 {
@@ -145,7 +145,7 @@ namespace DalsaTix.Common.Localization
                 // changes nothing and logs nothing.
                 if (WebOperationContext.Current.IncomingRequest.Headers["Accept-Language"] != null)
                 {
-                    languages = WebOperationContext.Current.IncomingRequest.Headers["Accept-Language"].Split(',');
+                    languages = WebOperationContext.Current.IncomingRequest.Headers["Accept-Language"].Split(',').Select(l => l.Trim()).ToArray();
                 }
             }
             else 
@@ -169,8 +169,8 @@ namespace DalsaTix.Common.Localization
                 {
                     try
                     {
-                        // Entries are not trimmed after the split on commas, so a token like " en"
-                        // goes to CultureInfo with its leading space.
+                        // Entries are trimmed after the split on commas, so a token like " en"
+                        // goes to CultureInfo without its leading space.
                         if (languages[i].Contains(';'))
                         {
                             Thread.CurrentThread.CurrentCulture = new CultureInfo(languages[i].Split(';')[0]);
