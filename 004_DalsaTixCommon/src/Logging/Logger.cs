@@ -302,25 +302,25 @@ namespace DalsaTix.Common.Logging
 			switch (logCategory)
 			{
 				case LogCategory.Information:
-					// Only an exact Information level lets Information through. Verbose or All
-					// blocks it, as does any other level.
-					if (switchLevel == SourceLevels.Information)
+					// Information passes at Information, Verbose or All, since those levels
+					// include the Information flags. Any other level blocks it.
+					if ((switchLevel & SourceLevels.Information) == SourceLevels.Information)
 					{
 						canWriteToLog = true;
 					}
 					break;
 
 				case LogCategory.Error:
-					// Errors pass at Error, Warning or Information. At any other level, such as
-					// Verbose, All or Off, they are blocked.
-					if (switchLevel == SourceLevels.Error || switchLevel == SourceLevels.Warning || switchLevel == SourceLevels.Information)
+					// Errors pass at Error, Warning, Information, Verbose or All. At any other
+					// level, such as Critical or Off, they are blocked.
+					if ((switchLevel & SourceLevels.Error) == SourceLevels.Error)
 					{
 						canWriteToLog = true;
 					}
 					break;
 
 				case LogCategory.Warning:
-					if (switchLevel == SourceLevels.Warning || switchLevel == SourceLevels.Information)
+					if ((switchLevel & SourceLevels.Warning) == SourceLevels.Warning)
 					{
 						canWriteToLog = true;
 					}
