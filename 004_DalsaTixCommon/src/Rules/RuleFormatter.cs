@@ -624,8 +624,12 @@ namespace DalsaTix.Common.Rules
                                         if (rhsCondition.Contains(docsetVarName))
                                         {
                                             fieldToken = "¬" + rhsCondition + "¬";
-                                            // This assumes a preceding piece exists, with i at
-                                            // least 1.
+                                            // A preceding piece must exist, with i at least 1.
+                                            if (i == 0)
+                                            {
+                                                this.ThrowInvalidScriptFormatErrors(DoccumentSetFieldErrorType.InvalidFormat);
+                                            }
+
                                             rhsCondition = words[i - 1];
                                             if (this.IsVariable(ruleTextContinous, rhsCondition))
                                             {
@@ -668,6 +672,11 @@ namespace DalsaTix.Common.Rules
                                             // The piece before the operator is taken as the field.
                                             // The document-set form is allowed only on the
                                             // left-hand side.
+                                            if (i == 0)
+                                            {
+                                                this.ThrowInvalidScriptFormatErrors(DoccumentSetFieldErrorType.InvalidFormat);
+                                            }
+
                                             fieldToken = words[i - 1];
                                             bool secondryDocSet = this.IsDocumentSetVariable(fieldToken);
 
@@ -911,7 +920,7 @@ namespace DalsaTix.Common.Rules
             int operatorIndex = variableString.Trim().IndexOf(fieldOperator, StringComparison.OrdinalIgnoreCase);
             if (operatorIndex > -1)
             {
-                string rhsConditionString = variableString.Substring(operatorIndex + fieldOperator.Length);
+                string rhsConditionString = variableString.Trim().Substring(operatorIndex + fieldOperator.Length);
                 bool cantainsExpression = false;
                 GetVariableName(comparisonOperator, rhsConditionString.Trim(), out cantainsExpression);
 
