@@ -866,6 +866,11 @@ namespace DalsaTix.Common.Rules
                             // call's "(" and the candidate ")" has equal counts of "(" and ")",
                             // which gives the matching close.
                             closingParenthesisIndex = this.RuleText.IndexOf(")", closingParenthesisIndex, StringComparison.OrdinalIgnoreCase);
+                            if (closingParenthesisIndex < 0)
+                            {
+                                throw ExceptionHandler.CreateUserException(ErrorCode.ValueMissingInFunction, new UserException());
+                            }
+
                             stringBetweenParenthesis = this.RuleText.Substring(inIndex, closingParenthesisIndex - inIndex);
                             openingBracketTotalCount = stringBetweenParenthesis.Count(f => f == '(');
                             closingBracketTotalCount = stringBetweenParenthesis.Count(f => f == ')');
@@ -951,16 +956,15 @@ namespace DalsaTix.Common.Rules
                             if (literalStartIndex == 0)
                             {
                                 ruleTextTillNow = "@" + text;
-                                // Doubled backslashes are collapsed throughout the accumulated
-                                // text, not only within this literal.
+                                // Doubled backslashes are collapsed within this literal.
                                 ruleTextTillNow = ruleTextTillNow.Replace(@"\\", @"\");
                             }
                             else
                             {
                                 if (this.ruleText.ElementAt(literalStartIndex - 1) != '@')
                                 {
+                                    text = text.Replace(@"\\", @"\");
                                     ruleTextTillNow = ruleTextTillNow + this.ruleText.Substring(ruleTextIndex, literalStartIndex - ruleTextIndex) + "@" + text;
-                                    ruleTextTillNow = ruleTextTillNow.Replace(@"\\", @"\");
                                 }
                                 else
                                 {
