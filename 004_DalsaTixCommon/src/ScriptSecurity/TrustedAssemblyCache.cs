@@ -16,7 +16,7 @@ namespace DalsaTix.Common.ScriptSecurity
     public static class TrustedAssemblyCache
     {
         #region Fields
-        private static List<StrongName> trustedAssemblies = null;
+        private static volatile List<StrongName> trustedAssemblies = null;
         private static object mutex = new object();
         private static bool isLoadComplete = false;
         #endregion
@@ -35,9 +35,12 @@ namespace DalsaTix.Common.ScriptSecurity
                 {
                     lock (mutex)
                     {
-                        Logger.LogMessage("Invoked Method GetFullyTrustAssembliesStrongNames()", LogCategory.Information);
-                        trustedAssemblies = TrustedAssemblyProcessor.GetFullyTrustAssembliesStrongNames();
-                        Logger.LogMessage("Completed Method GetFullyTrustAssembliesStrongNames()", LogCategory.Information);
+                        if (trustedAssemblies == null)
+                        {
+                            Logger.LogMessage("Invoked Method GetFullyTrustAssembliesStrongNames()", LogCategory.Information);
+                            trustedAssemblies = TrustedAssemblyProcessor.GetFullyTrustAssembliesStrongNames();
+                            Logger.LogMessage("Completed Method GetFullyTrustAssembliesStrongNames()", LogCategory.Information);
+                        }
                     }
                 }
                 else
