@@ -57,7 +57,7 @@ namespace DalsaTix.Common.Security
             var cryptKey = Convert.FromBase64String(key);
             var cryptVector = Convert.FromBase64String(vector);
 
-            var message = Encoding.UTF8.GetBytes(messageToEncrypt);
+            var message = Encoding.Unicode.GetBytes(messageToEncrypt);
 
             return Convert.ToBase64String(this.EncryptWithKey(message, cryptKey, cryptVector));
         }
