@@ -121,10 +121,11 @@ namespace DalsaTix.Common.Security
             }
 
             // Create a new RNGCryptoServiceProvider.
-            RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
-
-            // Fill the array with a random value.
-            rng.GetBytes(randomBytes);
+            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+            {
+                // Fill the array with a random value.
+                rng.GetBytes(randomBytes);
+            }
 
             // Return the random data.
             return randomBytes;
