@@ -89,7 +89,8 @@ namespace DalsaTix.Common.Security
             catch (System.Web.HttpException e)
             {
                 // Skip System.Web.HttpException with HttpException (0x80004005): Unable to make the session state request to the session state server. Please ensure that the ASP.NET State service is started and that the client and server ports are the same. If the server is on a remote machine, please check that it accepts remote connections.
-                if (e.ErrorCode.Equals(unchecked((int)0x80004005)))
+                if (e.ErrorCode.Equals(unchecked((int)0x80004005))
+                    && e.Message.IndexOf("Unable to make the session state request", StringComparison.OrdinalIgnoreCase) > -1)
                 {
                     return null;
                 }
