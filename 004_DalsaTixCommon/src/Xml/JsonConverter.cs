@@ -152,7 +152,7 @@ namespace DalsaTix.Common.Xml
                             if (dataDef.GetType() == typeof(Newtonsoft.Json.Linq.JArray))
                             {
                                 var firstElement = (dataDef as Newtonsoft.Json.Linq.JArray).First;
-                                if (firstElement != null && firstElement.HasValues)
+                                if (firstElement != null && firstElement.Type == Newtonsoft.Json.Linq.JTokenType.Array && firstElement.HasValues)
                                 {
                                     // if the first element in json array itself has array values, means it is multidimensional array
                                     return 2;
