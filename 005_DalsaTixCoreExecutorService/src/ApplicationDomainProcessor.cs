@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Executor.Service
             PermissionSet permissionSet = new PermissionSet(PermissionState.None);
             // Without Execution, no code can run in the domain at all.
             permissionSet.AddPermission(new SecurityPermission(SecurityPermissionFlag.Execution));
-            permissionSet.AddPermission(new ReflectionPermission(PermissionState.Unrestricted));
+            permissionSet.AddPermission(new ReflectionPermission(ReflectionPermissionFlag.RestrictedMemberAccess));
             permissionSet.AddPermission(new System.Net.WebPermission(PermissionState.Unrestricted));
             permissionSet.AddPermission(new System.Data.SqlClient.SqlClientPermission(PermissionState.Unrestricted));
             //Permission to read,access,discovery sandbox path
