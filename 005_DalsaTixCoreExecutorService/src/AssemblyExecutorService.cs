@@ -181,7 +181,7 @@ namespace DalsaTix.Core.Executor.Service
                 }
 
                 string errorMessage = SafeExceptionProcessor.GetCompleteErrorString(ex, false);
-                this.CreateFaultException(errorMessage);
+                this.CreateFaultException(errorMessage, ex);
             }
             finally
             {
