@@ -217,7 +217,7 @@ namespace DalsaTix.Core.Executor.Service.ExecutorProcess
         {
             if (host != null)
             {
-                if (!channelIsFaulted)
+                if (channelIsFaulted)
                 {
                     WcfExceptionHandler.AbortServiceChannel(host);
                 }
