@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Model.ActiveDirectory
                 {
                     // Ids are compared without regard to case, using the current culture. Ids that
                     // differ only in casing count as the same container.
-                    if (container.Id.ToLower(CultureInfo.CurrentCulture) == id.ToLower(CultureInfo.CurrentCulture))
+                    if (container.Id != null && container.Id.ToLower(CultureInfo.CurrentCulture) == id.ToLower(CultureInfo.CurrentCulture))
                     {
                         name = container.Name;
                         return true;
@@ -250,7 +250,7 @@ namespace DalsaTix.Core.Model.ActiveDirectory
             {
                 foreach (ActiveDirectoryContainer container in this)
                 {
-                    if (container.Id.ToLower(CultureInfo.CurrentCulture) == id.ToLower(CultureInfo.CurrentCulture))
+                    if (container.Id != null && container.Id.ToLower(CultureInfo.CurrentCulture) == id.ToLower(CultureInfo.CurrentCulture))
                     {
                         return container;
                     }
