@@ -277,10 +277,13 @@ namespace DalsaTix.Core.Model.ActiveDirectory
                 // The distinguishedName must be non-empty here, since the helper validates it on
                 // every fallback path.
                 var user = ActiveDirectoryHelper.GetTextFromAdsPath(distinguishedName, "DC=", true);
-                var domain1 = ActiveDirectoryHelper.GetTextFromAdsPath(user.RightString, ",", true);
+                if (!string.IsNullOrEmpty(user.RightString))
+                {
+                    var domain1 = ActiveDirectoryHelper.GetTextFromAdsPath(user.RightString, ",", true);
 
-                // The first DC label wins. "…,DC=corp,DC=example,DC=com" gives "corp".
-                domain2 = domain1.LeftString.Replace("DC=", string.Empty);
+                    // The first DC label wins. "…,DC=corp,DC=example,DC=com" gives "corp".
+                    domain2 = domain1.LeftString.Replace("DC=", string.Empty);
+                }
 
                 // A domain taken from the DN overrides one taken from the UPN. The UPN domain is
                 // used only when the DN has no DC component.
