@@ -295,15 +295,18 @@ namespace DalsaTix.Core.Model.Activities
 						}
 
 						// Existing input variables keep their collection object and only take the
-						// parsed values. Otherwise the parsed collection becomes the inputs and
-						// replaces any InputOutputVariables object that was there.
+						// parsed values. Otherwise the parsed collection becomes the inputs of the
+						// InputOutputVariables object, which is created only when there is none.
 						if (this.InputOutputVariables != null && this.InputOutputVariables.InputVariables != null)
 						{
 							this.InputOutputVariables.InputVariables.UpdateVariableValues(variableCollection);
 						}
 						else
 						{
-							this.InputOutputVariables = new InputOutputVariables();
+							if (this.InputOutputVariables == null)
+							{
+								this.InputOutputVariables = new InputOutputVariables();
+							}
 							this.InputOutputVariables.InputVariables = new VariableCollection();
 							this.InputOutputVariables.InputVariables = variableCollection;
 						}
