@@ -33,8 +33,9 @@ namespace DalsaTix.Core.Model.Activities
         /// </summary>
         public SleepActivity()
         {
-            // This constructor leaves SleepDuration null, so importing into an instance built this
-            // way fails where ConvertFromXml sets its seconds.
+            // The duration must exist before import, because ConvertFromXml writes into it instead
+            // of replacing it.
+            this.SleepDuration = new Duration();
             this.NodeType = NodeType.SleepActivity;
             this.NodeColorGroup = NodeColorGroup.AutomaticGeneral;
         }
