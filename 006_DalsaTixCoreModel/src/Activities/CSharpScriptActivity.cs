@@ -250,9 +250,9 @@ namespace DalsaTix.Core.Model.Activities
             {
                 CSharpScriptActivity cSharpScriptActivity = nodeCompareInfo.NodeToCompareWith as CSharpScriptActivity;
 
-                // The comparison ignores case, so scripts that differ only in letter case are not
+                // The comparison is case-sensitive, so scripts that differ only in letter case are
                 // reported as changed.
-                if (!this.Script.Equals(cSharpScriptActivity.Script, StringComparison.OrdinalIgnoreCase))
+                if (!this.Script.Equals(cSharpScriptActivity.Script, StringComparison.Ordinal))
                 {
                     compareResult.ChildArtefacts.AddComplexComparisonProperty(Strings.GetString(StringName.ScriptSource), ArtefactCompareResultStatus.Changed, nodeCompareInfo.Version, nodeCompareInfo.VersionToCompareWith);
                 }
