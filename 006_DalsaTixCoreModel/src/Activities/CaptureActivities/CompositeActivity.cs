@@ -265,6 +265,11 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                 }
                 else
                 {
+                    // This does not depend on the action, so it is evaluated once. It is cleared
+                    // after its error is reported, so several separation actions report it once.
+                    var isDocumentVariableMappedForClassificationActivity =
+                        this.IsDocumentVariableMappedForClassificationActivity(caseVariables, processVariables);
+
                     foreach (var action in actions)
                     {
                         // These assignments strip the settings an action type does not use, so
@@ -312,17 +317,12 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                         {
                             action.ImageProcessingActivitySettings = null;
 
-                            // This is evaluated once per separation action even though it does not
-                            // depend on the action. Two such actions therefore report the same
-                            // error twice.
-                            var isDocumentVariableMappedForClassificationActivity =
-                                this.IsDocumentVariableMappedForClassificationActivity(caseVariables, processVariables);
-
                             // A true result is the error case: a separation action needs no
                             // document variable among the activity's inputs.
                             if (isDocumentVariableMappedForClassificationActivity)
                             {
                                 var errorMessage = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.ValidateCompositeCaptureActivityClassificationActionDocumentVariableMapped), Identity.Name);
+                                isDocumentVariableMappedForClassificationActivity = false;
                                 errorsList.Add(errorMessage);                                
                             }
 
