@@ -176,13 +176,13 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
 			Variable documentOrFolderVariable = new Variable();
 			Variable documentOrFolderVariableToCompare = new Variable();
 
-			// If either lookup returns null, the Identity reads below throw.
+			// Either lookup may return null when no input variable is configured.
 			documentOrFolderVariable = allVariables.FindDocumentOrFolderVariable(InputVariables);
 			documentOrFolderVariableToCompare = allVariablesToCompareWith.FindDocumentOrFolderVariable(activityToCompareWith.InputVariables);
 
-			if (documentOrFolderVariable.Identity.Id != documentOrFolderVariableToCompare.Identity.Id)
+			if (documentOrFolderVariable?.Identity.Id != documentOrFolderVariableToCompare?.Identity.Id)
 			{
-				properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.DocOrFolderVariable), documentOrFolderVariable.Identity.Name, documentOrFolderVariableToCompare.Identity.Name, ArtefactCompareResultStatus.Changed);
+				properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.DocOrFolderVariable), documentOrFolderVariable?.Identity.Name, documentOrFolderVariableToCompare?.Identity.Name, ArtefactCompareResultStatus.Changed);
 			}
 
 			// Profile and password variable changes are detected by Id but displayed by Name. A
