@@ -202,7 +202,10 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                 bool sourceClassificationGroupLevelForProcess = configuration.ClassificationGroupLevel == ClassificationGroupLevel.Activity || configuration.ClassificationGroupLevel == ClassificationGroupLevel.Process;
                 bool desitnationClassificationGroupLevelForProcess = configurationToCompareWith.ClassificationGroupLevel == ClassificationGroupLevel.Activity || configurationToCompareWith.ClassificationGroupLevel == ClassificationGroupLevel.Process;
 
-                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.strBpsValidationClassificationGroupAvailabilityMessageForProcess), sourceClassificationGroupLevelForProcess, desitnationClassificationGroupLevelForProcess, ArtefactCompareResultStatus.Changed);
+                if (sourceClassificationGroupLevelForProcess != desitnationClassificationGroupLevelForProcess)
+                {
+                    properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.strBpsValidationClassificationGroupAvailabilityMessageForProcess), sourceClassificationGroupLevelForProcess, desitnationClassificationGroupLevelForProcess, ArtefactCompareResultStatus.Changed);
+                }
             }
 
             if (configuration.ClassificationGroupLevel != configurationToCompareWith.ClassificationGroupLevel)
