@@ -245,6 +245,36 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                         this.InputMappedVariables.Add(mapping);
                     }
                 }
+
+                XPathNavigator xpathNavOutputs = createJobNodes.SelectSingleNode("outputs");
+                if (xpathNavOutputs != null)
+                {
+                    // outputvarid holds the source and outputsettovarid holds the target, as
+                    // written by ConvertJobOutputListToXML.
+                    XPathNodeIterator outputIterator = xpathNavOutputs.Select("output");
+                    while (outputIterator.MoveNext())
+                    {
+                        VariableMapping mapping = new VariableMapping();
+                        mapping.SourceVariable = new VariableSummary();
+                        mapping.SourceVariable.Identity = new VariableIdentity();
+                        mapping.TargetVariable = new VariableSummary();
+                        mapping.TargetVariable.Identity = new VariableIdentity();
+
+                        XPathNavigator xpathOutputVarId = outputIterator.Current.SelectSingleNode("outputvarid");
+                        if (xpathOutputVarId != null)
+                        {
+                            mapping.SourceVariable.Identity.Id = xpathOutputVarId.Value;
+                        }
+
+                        XPathNavigator xpathOutputSetToVarId = outputIterator.Current.SelectSingleNode("outputsettovarid");
+                        if (xpathOutputSetToVarId != null)
+                        {
+                            mapping.TargetVariable.Identity.Id = xpathOutputSetToVarId.Value;
+                        }
+
+                        this.OutputMappedVariables.Add(mapping);
+                    }
+                }
             }
 
             return null;
@@ -486,7 +516,7 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
 
         /// <summary>
         /// Mirrors the init-entry layout: source id, type and value, plus the id of the variable
-        /// the output is set to. ConvertFromXml reads none of these back.
+        /// the output is set to. ConvertFromXml reads back only the two ids.
         /// </summary>
         private XmlElement ConvertJobOutputListToXML(XmlData existingXmlData, XmlElement jobOutputList)
         {
