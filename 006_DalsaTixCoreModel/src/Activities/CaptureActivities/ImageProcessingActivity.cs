@@ -271,7 +271,7 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             if (currentSettings.PageRendition != settingsToCompareWith.PageRendition)
             {
                 (var renditionName, var renditionNameToCompareWith) = GetRenditionForImageProcessingActivityAsString(currentSettings.PageRendition, settingsToCompareWith.PageRendition, pageRenditions);
-                // Indexes are turned into names so the result shows readable values.
+                // Rendition Ids are turned into names so the result shows readable values.
                 properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.in_rendition), renditionName, renditionNameToCompareWith, ArtefactCompareResultStatus.Changed);
             }
         }
@@ -293,14 +293,14 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             // Both minus one and zero count as "no rendition" and give an empty name.
             if (renditionValue != -1 && renditionValue != 0)
             {
-                // The value is one-based: value 3 reads renditions[2]. A value beyond the
-                // collection throws.
-                renditionName = renditions[renditionValue - 1].Name;
+                // The value is a rendition Id. An Id not found in the collection gives an empty
+                // name.
+                renditionName = renditions.Find(x => x.Id == renditionValue)?.Name ?? "";
             }
 
             if (renditionValueToCompareWithValue != -1 && renditionValueToCompareWithValue != 0)
             {
-                renditionNameToCompareWith = renditions[renditionValueToCompareWithValue - 1].Name;
+                renditionNameToCompareWith = renditions.Find(x => x.Id == renditionValueToCompareWithValue)?.Name ?? "";
             }
 
             return (renditionName, renditionNameToCompareWith);
