@@ -143,14 +143,14 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
 			Variable documentOrFolderVariable = new Variable();
 			Variable documentOrFolderVariableToCompare = new Variable();
 
-			// If either lookup returns null, the unguarded Identity reads below throw. The OCR
-			// version of this method guards these reads with ?.
+			// Either lookup may return null, so the Identity reads below are guarded with ?.,
+			// as in the OCR version of this method.
 			documentOrFolderVariable = allVariables.FindDocumentOrFolderVariable(InputVariables);
 			documentOrFolderVariableToCompare = allVariablesToCompareWith.FindDocumentOrFolderVariable(activityToCompareWith.InputVariables);
 			
-			if (documentOrFolderVariable.Identity.Id != documentOrFolderVariableToCompare.Identity.Id)
+			if (documentOrFolderVariable?.Identity.Id != documentOrFolderVariableToCompare?.Identity.Id)
 			{
-				properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.DocOrFolderVariable), documentOrFolderVariable.Identity.Name, documentOrFolderVariableToCompare.Identity.Name, ArtefactCompareResultStatus.Changed);
+				properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.DocOrFolderVariable), documentOrFolderVariable?.Identity.Name, documentOrFolderVariableToCompare?.Identity.Name, ArtefactCompareResultStatus.Changed);
 			}
 
 			// Threshold changes record both the old and the new value, unlike the OCR settings,
