@@ -611,6 +611,16 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                 properties.ChildArtefacts.AddComplexComparisonProperty(Strings.GetString(StringName.KEYWORDS), ArtefactCompareResultStatus.Changed, version, versionToCompareWith);
             }
 
+            if (!JsonConverter.CompareComplexValues(list.Application, listToCompareWith.Application))
+            {
+                properties.ChildArtefacts.AddComplexComparisonProperty(nameof(Application), ArtefactCompareResultStatus.Changed, version, versionToCompareWith);
+            }
+
+            if (!JsonConverter.CompareComplexValues(list.Producer, listToCompareWith.Producer))
+            {
+                properties.ChildArtefacts.AddComplexComparisonProperty(nameof(Producer), ArtefactCompareResultStatus.Changed, version, versionToCompareWith);
+            }
+
             if (PartialCompletion != activityToCompareWith.PartialCompletion)
             {
                 properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.PARTIAL_COMPLETION), PartialCompletion, activityToCompareWith.PartialCompletion, ArtefactCompareResultStatus.Changed);
