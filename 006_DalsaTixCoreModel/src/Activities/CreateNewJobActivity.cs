@@ -310,11 +310,9 @@ namespace DalsaTix.Core.Model.Activities
 
             if (this.IsDynamicProcess)
             {
-                // Fails when both variables are null or both have empty ids; one null and the
-                // other with an empty id is not reported here.
-                if (((this.CreateJobProcessIdVariable == null) && (this.CreateJobProcessNameVariable == null)) || 
-                    ((this.CreateJobProcessIdVariable != null) && (string.IsNullOrEmpty(this.CreateJobProcessIdVariable.Id)) &&
-                    (this.CreateJobProcessNameVariable != null) && (string.IsNullOrEmpty(this.CreateJobProcessNameVariable.Id))))
+                // Fails when neither variable is set with a non-empty id.
+                if (((this.CreateJobProcessIdVariable == null) || (string.IsNullOrEmpty(this.CreateJobProcessIdVariable.Id))) &&
+                    ((this.CreateJobProcessNameVariable == null) || (string.IsNullOrEmpty(this.CreateJobProcessNameVariable.Id))))
                 {
                     errorsList.Add(this.Identity.Name + Strings.GetString(StringName.sErrorsAndWarningsSeperator) + Strings.GetString(StringName.sVal_CreateNewJobActivityProcessNotSelectedForDynamicProcess));
                 }
@@ -332,9 +330,8 @@ namespace DalsaTix.Core.Model.Activities
             XmlElement createNewJobInfo = existingXmlData.Document.CreateElement("createnewjobinfo");
 
             XmlElement tmp = existingXmlData.Document.CreateElement("cnjprocessid");
-            // CreateJobProcess is dereferenced without a check, so exporting after
-            // LoadFromRepository nulled it throws.
-            tmp.InnerText = this.CreateJobProcess.Id;
+            // A CreateJobProcess nulled by LoadFromRepository is written as an empty id.
+            tmp.InnerText = this.CreateJobProcess?.Id;
             createNewJobInfo.AppendChild(tmp);
             
             // The process name is only looked up for a process document export, which costs one
@@ -343,7 +340,7 @@ namespace DalsaTix.Core.Model.Activities
             {
                 XmlElement tmpName = existingXmlData.Document.CreateElement("cnjprocessname");
                 IProcessRepository processRepository = RepositoryFactory.CreateProcessRepository();
-                tmpName.InnerText = processRepository.GetProcessNameUsingId(this.CreateJobProcess.Id);
+                tmpName.InnerText = (this.CreateJobProcess != null) ? processRepository.GetProcessNameUsingId(this.CreateJobProcess.Id) : string.Empty;
 
                 createNewJobInfo.AppendChild(tmpName);
             }
@@ -606,9 +603,9 @@ namespace DalsaTix.Core.Model.Activities
                 }
 
                 //Process
-                if(this.CreateJobProcess.Id != createNewJobActToCompare?.CreateJobProcess?.Id)
+                if(this.CreateJobProcess?.Id != createNewJobActToCompare?.CreateJobProcess?.Id)
                 {
-                    compareResult.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.sNewJobProcess), this.CreateJobProcess.Name, createNewJobActToCompare?.CreateJobProcess?.Name, ArtefactCompareResultStatus.Changed);
+                    compareResult.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.sNewJobProcess), this.CreateJobProcess?.Name, createNewJobActToCompare?.CreateJobProcess?.Name, ArtefactCompareResultStatus.Changed);
                 }
 
                 // The input mappings are compared as a whole; only a changed flag with both
