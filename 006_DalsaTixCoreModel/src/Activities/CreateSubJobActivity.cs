@@ -445,14 +445,13 @@ namespace DalsaTix.Core.Model.Activities
                 }
             }
 
-            // The missing-variable error is raised when both variables are null, or when both are
-            // present with empty ids.
+            // The missing-variable error is raised when neither variable is present with a
+            // non-empty id.
             if (IsDynamicProcess)
             {
                 // For IsDynamic Checkbox
-                if ((CreateSubJobProcessIdVariable == null && CreateSubJobProcessNameVariable == null) ||
-                    (CreateSubJobProcessIdVariable != null && string.IsNullOrEmpty(CreateSubJobProcessIdVariable.Id) &&
-                    CreateSubJobProcessNameVariable != null && string.IsNullOrEmpty(CreateSubJobProcessNameVariable.Id)))
+                if ((CreateSubJobProcessIdVariable == null || string.IsNullOrEmpty(CreateSubJobProcessIdVariable.Id)) &&
+                    (CreateSubJobProcessNameVariable == null || string.IsNullOrEmpty(CreateSubJobProcessNameVariable.Id)))
                 {
                     errorsList.Add(Identity.Name + Strings.GetString(StringName.SubJobColon) + Strings.GetString(StringName.ErrorNoVariable));
                 }
