@@ -1165,7 +1165,10 @@ namespace DalsaTix.Core.Model.Activities
 				// Fixed positions ChildNodes[0].ChildNodes[1] assume that the member sits in the
 				// second child of the root. The process identity is removed from both sides so
 				// that a difference in process version alone does not show as a change.
-				paramMappingToCompare.ChildNodes[0].ChildNodes[1].RemoveChild(processActivity);
+				if (processActivity != null)
+				{
+					paramMappingToCompare.ChildNodes[0].ChildNodes[1].RemoveChild(processActivity);
+				}
 				var processActivityCompare = paramMapping.SelectSingleNode(processActivityPath);
 				if (processActivityCompare != null)
 				{
@@ -1181,7 +1184,10 @@ namespace DalsaTix.Core.Model.Activities
 				// Removed for the same reason as the calculation node: CurrentProcessIdentity
 				// follows the owning process version, which SaveToRepository refreshes, so it is
 				// not a real change.
-				paramMappingToCompare.ChildNodes[0].ChildNodes[1].RemoveChild(currentProcessIdentity);
+				if (currentProcessIdentity != null)
+				{
+					paramMappingToCompare.ChildNodes[0].ChildNodes[1].RemoveChild(currentProcessIdentity);
+				}
 				var currentProcessIdentityCompare = paramMapping.SelectSingleNode(currentProcessIdentityPath);
 				if (currentProcessIdentityCompare != null)
 				{
@@ -1736,8 +1742,11 @@ namespace DalsaTix.Core.Model.Activities
 						if (!string.IsNullOrEmpty(targetVariableMember.Value))
 						{
 							Variable targetVariable = this.InputVariables.Find(x => x.Identity.Id == targetVariableMember.Value);
-							// Here targetVariable can be null when the id is not among the inputs,
-							// and null is then added to OutputVariables.
+							// An id that is not among the inputs is skipped.
+							if (targetVariable == null)
+							{
+								continue;
+							}
 							if (DesignTimeType != (int)PluginDesignTime.DataBackBoneAutomaticMode)
 							{
 								this.OutputVariables.Add(targetVariable);
