@@ -88,10 +88,13 @@ namespace DalsaTix.Core.Model.Activities
             this.process.Name = liveActivity.ProcessName;
             this.process.Version = liveActivity.Version;
             // The field initializers already give these values; the constructor does not call
-            // Initialize, so ParentProcess, AssociatedCaseProcessIdentity and CloudOCRMode keep
-            // their language defaults on this path.
+            // Initialize, so ParentProcess, AssociatedCaseProcessIdentity and CloudOCRMode are
+            // set here as Initialize sets them.
             this.SettingsXml = string.Empty;
             this.ThreadpoolId = 0;
+            this.ParentProcess = new ProcessIdentity();
+            this.AssociatedCaseProcessIdentity = new ProcessIdentity();
+            this.CloudOCRMode = CloudOCRMode.None;
         }
         #endregion
 
