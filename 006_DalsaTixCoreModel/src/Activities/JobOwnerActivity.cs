@@ -29,8 +29,9 @@ namespace DalsaTix.Core.Model.Activities
         /// <summary>   Initializes a new instance of the JobOwnerActivity class. </summary>
         public JobOwnerActivity()
         {
-            // Unlike the process constructor, OwnerResource is not created here, so it stays null
-            // until deserialization or repository load sets it.
+            // As in the process constructor, OwnerResource is created here; deserialization or
+            // repository load may replace it.
+            this.OwnerResource = new ActivityResource();
             this.Initialize();
         }
 
