@@ -176,11 +176,11 @@ namespace DalsaTix.Core.Model.Activities
                 if (count == 0)
                 {
                     // The first output row is always the job id row written by
-                    // ConvertJobOutputListToXML. Its source id becomes JobIdVariable and its
-                    // target is the variable that receives the job id, so it is never added to
+                    // ConvertJobOutputListToXML. Its target is the variable that receives the job
+                    // id and becomes JobIdVariable, so it is never added to
                     // OutputMappingVariables.
                     Variable jobIdVariable = new Variable();
-                    jobIdVariable.Identity = variableMapping.SourceVariable.Identity;
+                    jobIdVariable.Identity = variableMapping.TargetVariable.Identity;
 
                     // Get the detailed information of the Job id  variable
                     this.JobIdVariable = jobIdVariable;
@@ -201,6 +201,11 @@ namespace DalsaTix.Core.Model.Activities
                 {
                     // Every row after the first is a real mapping. Rows are appended, so calling
                     // this method twice on one instance duplicates them.
+                    if (this.OutputMappingVariables == null)
+                    {
+                        this.OutputMappingVariables = new VariableMappingCollection();
+                    }
+
                     this.OutputMappingVariables.Add(variableMapping);
                 }
 
