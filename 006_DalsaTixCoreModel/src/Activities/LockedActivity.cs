@@ -197,11 +197,9 @@ namespace DalsaTix.Core.Model.Activities
                     break;
                 case LockActivitiesOrder.ByDueDate:
                 case LockActivitiesOrder.ByDueDateEmbProcDes:
-                    // A due date is compared only when both items have one; if either is null the
-                    // pair compares equal, so sorting is not a strict total order once nulls are
-                    // present.
-                    if(this.DueDate.HasValue && this.DueDate != null && other.DueDate.HasValue && other.DueDate != null)
-                        thisIsParent = DueDate.Value.CompareTo(other.DueDate.Value);
+                    // An item without a due date sorts before every item that has one, so the
+                    // order stays total when nulls are present.
+                    thisIsParent = Nullable.Compare(this.DueDate, other.DueDate);
 
                     break;
                 case LockActivitiesOrder.ByPriorityThenDueDate:
@@ -213,18 +211,15 @@ namespace DalsaTix.Core.Model.Activities
                     // priority 3 due on the 2nd and the 5th sort in date order.
                     if (thisIsParent == 0)
                     {
-                        if(this.DueDate.HasValue && this.DueDate != null && other.DueDate.HasValue && other.DueDate != null)
-                            thisIsParent = DueDate.Value.CompareTo(other.DueDate.Value);
+                        thisIsParent = Nullable.Compare(this.DueDate, other.DueDate);
                     }
                     break;
                 case LockActivitiesOrder.ByDueDateThenPriority:
                 case LockActivitiesOrder.ByDueDateThenPriorityEmbProcDes:
-                    // When either due date is null this stays 0, so priority alone decides that
-                    // pair.
-                    if(this.DueDate.HasValue && this.DueDate != null && other.DueDate.HasValue && other.DueDate != null)
-                        thisIsParent = DueDate.Value.CompareTo(other.DueDate.Value);
+                    // An item without a due date sorts before every item that has one.
+                    thisIsParent = Nullable.Compare(this.DueDate, other.DueDate);
 
-                    // Reached for equal due dates and whenever either date is missing.
+                    // Reached for equal due dates, or when both dates are missing.
                     if ( thisIsParent == 0 )
                     {
                         thisIsParent = Priority.CompareTo( other.Priority );
