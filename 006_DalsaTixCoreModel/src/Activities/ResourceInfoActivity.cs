@@ -517,10 +517,10 @@ namespace DalsaTix.Core.Model.Activities
                 ResourceInfoMapping identifier = this.ResourceInfoMappings.FirstOrDefault(mapping => mapping.ResourceAttribute == (short)ResourceInfo.ProcessId);
                 ResourceInfoMapping thatIdentifier = resourceInfoActivity.ResourceInfoMappings.FirstOrDefault(mapping => mapping.ResourceAttribute == (short)ResourceInfo.ProcessId);
                 // The ProcessId mapping is compared on its own and reported by display name; when
-                // only this side has one, thatIdentifier is null and reading it throws.
-                if (identifier != null && !string.Equals(identifier.TargetVariable.Identity.Id, thatIdentifier.TargetVariable.Identity.Id, StringComparison.OrdinalIgnoreCase))
+                // only this side has one, it is reported as changed with an empty other value.
+                if (identifier != null && (thatIdentifier == null || !string.Equals(identifier.TargetVariable.Identity.Id, thatIdentifier.TargetVariable.Identity.Id, StringComparison.OrdinalIgnoreCase)))
                 {
-                    result.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.ResourceId), identifier.TargetVariable.Identity.DisplayName, thatIdentifier.TargetVariable.Identity.DisplayName, ArtefactCompareResultStatus.Changed);
+                    result.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.ResourceId), identifier.TargetVariable.Identity.DisplayName, thatIdentifier == null ? string.Empty : thatIdentifier.TargetVariable.Identity.DisplayName, ArtefactCompareResultStatus.Changed);
                 }
 
                 // ProcessId is left out of the grouped comparison so that a change to it is not
