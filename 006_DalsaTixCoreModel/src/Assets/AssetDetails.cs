@@ -38,7 +38,7 @@ namespace DalsaTix.Core.Model.Assets
 
         #endregion
 
-        [DataMember]
+        [MessageHeader]
         public string Locale { get; set; }
 
         public void Dispose()
