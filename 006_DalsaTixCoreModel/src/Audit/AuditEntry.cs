@@ -87,13 +87,13 @@ namespace DalsaTix.Core.Model.Audit
         [DataMember]
         public ResourceIdentity Resource
         {
-            // Unlike the target properties, this getter does not recreate a null value, so
-            // assigning null to Resource makes ResourceId and ResourceName throw.
+            // Unlike the target properties, a null value is replaced in the setter, so
+            // ResourceId and ResourceName can read the field without null checks.
             get
             {
                 return resource;
             }
-            set { resource = value; }
+            set { resource = value ?? new ResourceIdentity(); }
         }
 
         /// <summary>
