@@ -482,10 +482,10 @@ namespace DalsaTix.Core.Model.BusinessCalendars
                 DateTime overrideWorkingDateTime = resourceBusCal.OveriddenDays[count].Date;               
                 DateTime currentDateTime = overrideWorkingDateTime;
                 CalendarDate calendarDate = this.OveriddenDays.Find(item => item.Date == currentDateTime);
-                if (calendarDate != null)
+                if (calendarDate == null)
                 {
                     //// override Work Pattern to be merged.
-                    this.OveriddenDays.Add(calendarDate);
+                    this.OveriddenDays.Add(resourceBusCal.OveriddenDays[count]);
                 }
             }
 
@@ -2457,10 +2457,17 @@ namespace DalsaTix.Core.Model.BusinessCalendars
         private void SetupCalendar(bool useStartAndEndDate, DateTime startDate, DateTime endDate)
         {
             // Set up the calendar.
+            Calendar previousCalendar = this.OurCalendar;
             this.OurCalendar = new Calendar();
-            // A new Calendar replaces the old one, so anything set directly on the previous
-            // OurCalendar does not carry over. The lists and hours passed here are its whole
-            // input.
+            // A new Calendar replaces the old one; only the active start and end range is
+            // carried over from the previous OurCalendar. Otherwise the lists and hours passed
+            // here are its whole input.
+            if (previousCalendar != null)
+            {
+                this.OurCalendar.ActiveCalendarStartTime = previousCalendar.ActiveCalendarStartTime;
+                this.OurCalendar.ActiveCalendarEndTime = previousCalendar.ActiveCalendarEndTime;
+            }
+
             this.OurCalendar.Initialize(this.NonworkingDays, this.WorkingDays, this.DefaultWorkPattern, this.OveriddenDays, this.WorkPatterns, this.DailyStartTime1Hours, this.DailyStartTime1Minutes, this.DailyEndTime1Hours, this.DailyEndTime1Minutes, this.DailyStartTime2Hours, this.DailyStartTime2Minutes, this.DailyEndTime2Hours, this.DailyEndTime2Minutes, useStartAndEndDate, startDate, endDate);
         }
 
