@@ -49,13 +49,13 @@ namespace DalsaTix.Core.Model.BusinessCalendars {
         }
 
         /// <summary>
-        /// Every member ends up null, so a new or deserialized cache holds no collections until
-        /// they are assigned. Any new DataMember belongs in this list too.
+        /// Every collection member starts empty and the other members start null, so a new or
+        /// deserialized cache can be filled at once. Any new DataMember belongs in this list too.
         /// </summary>
         private void Initialize() {
-            NonworkingDays = null;
-            OveriddenWorkingDays = null;
-            OveriddenWorkPatternDays = null;
+            NonworkingDays = new CalendarDayCollection();
+            OveriddenWorkingDays = new CalendarDayCollection();
+            OveriddenWorkPatternDays = new CalendarDateCollection();
             WorkingHours = null;
             WorkPattern = null;
         }
@@ -64,7 +64,7 @@ namespace DalsaTix.Core.Model.BusinessCalendars {
         private void OnDeserializing(StreamingContext context) {
             // DataContractSerializer builds the object without running the constructor, so this
             // hook is the only place Initialize runs before members are read. Any member absent
-            // from the payload stays null.
+            // from the payload keeps the value Initialize gave it.
             Initialize();
         }
     }
