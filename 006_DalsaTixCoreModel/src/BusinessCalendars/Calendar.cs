@@ -1025,7 +1025,10 @@ namespace DalsaTix.Core.Model.BusinessCalendars
 					debitsCredits = new DebitsCredits();
 				}
 
-				debitsCredits = debitsCredits.Assign(calendarOveriddenWorkingDay.DebitsCredits);
+				if (calendarOveriddenWorkingDay != null)
+				{
+					debitsCredits = debitsCredits.Assign(calendarOveriddenWorkingDay.DebitsCredits);
+				}
 			}
 
 			return isOveriddenWorkingDay;
@@ -1309,6 +1312,13 @@ namespace DalsaTix.Core.Model.BusinessCalendars
 				addedWorkingTimeSpan += day.GetWorkingTimespan(false);
 
 				index--;
+				// Once a result is found the walk stops, so a result on the first entry of Days
+				// does not read before it.
+				if (isFinished)
+				{
+					return futureDateTime;
+				}
+
 				day = this.Days[index];
 			}
 
