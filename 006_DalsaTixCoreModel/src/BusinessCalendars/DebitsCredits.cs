@@ -458,7 +458,7 @@ namespace DalsaTix.Core.Model.BusinessCalendars
 			for (int temp = 0; temp < lengthOfSecond; temp++)
 			{
 				string value = debitCreditsToCompare.DebitCredits[temp].UniqueID;
-				if (itemsAlreadyUsedInCompare.Find(delegate(string item) { return item == value; }) == null)
+				if (itemsAlreadyUsedInCompare.Find(delegate(string item) { return item.ToUpper(CultureInfo.InvariantCulture) == value.ToUpper(CultureInfo.InvariantCulture); }) == null)
 				{
 					this.RecordDebitCreditRemoved(date, debitCreditsToCompare.DebitCredits[temp], ref differences, comparingWP, wpid, workPatternName, dayOfWP);
 				}
