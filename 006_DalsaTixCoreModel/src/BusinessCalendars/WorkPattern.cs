@@ -127,6 +127,11 @@ namespace DalsaTix.Core.Model.BusinessCalendars
 		public WorkPatternDay SetDay(global::DalsaTix.Core.Model.Enumerations.DayOfWeek dayOfWeek, WorkPatternDay workPatternDay)
 		{
 			WorkPatternDay newDay = this.GetDay(dayOfWeek);
+			if (newDay != null)
+			{
+				this.WorkPatternDays.Remove(newDay);
+			}
+
 			newDay = new WorkPatternDay(workPatternDay);
 			this.WorkPatternDays.Add(newDay);
 			return newDay;
