@@ -510,10 +510,9 @@ namespace DalsaTix.Core.Model.BusinessCalendars
 					{
 						WorkPattern wp = workPatternsToCompare.WorkPatternList[i];
 
-						// This match is exact and case-sensitive. The first pass found partners
-						// through GetWorkPatternFromID, which ignores case, so an ID that differs
-						// only in case is both compared above and reported as added here.
-						string item = originalWorkPatternIDs.Find(delegate(string temp) { return temp == wp.WorkPatternID; });
+						// This match ignores case, as GetWorkPatternFromID does in the first pass,
+						// so an ID that differs only in case is treated as the same pattern.
+						string item = originalWorkPatternIDs.Find(delegate(string temp) { return string.Equals(temp, wp.WorkPatternID, StringComparison.OrdinalIgnoreCase); });
 
 						if (item == null)
 						{
