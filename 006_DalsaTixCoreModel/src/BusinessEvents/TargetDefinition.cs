@@ -67,7 +67,7 @@ namespace DalsaTix.Core.Model.BusinessEvents
 		/// <summary>
 		/// Unlike EventDefinition.ConvertFromXml, this uses xmlData.XmlNode as given. That node
 		/// must already contain ExportTargetsAndEvents, which is read without a null check. Only
-		/// Description, Criteria and each criterion's Value are optional. Every other element read
+		/// Description, LastModifiedBy, Criteria and each criterion's Value are optional. Every other element read
 		/// below must exist.
 		/// </summary>
 		public void ConvertFromXml(XmlData xmlData)
@@ -168,8 +168,11 @@ namespace DalsaTix.Core.Model.BusinessEvents
 				XPathNavigator lastModifiedDateNode = targetDefinition.SelectSingleNode("LastModifiedDate");
 				LastModifiedDate = lastModifiedDateNode.ValueAsDateTime;
 
-				XPathNavigator lastModifiedBy = targetDefinition.SelectSingleNode("LastModifiedById");
-				LastModifiedBy = lastModifiedBy.Value;
+				XPathNavigator lastModifiedBy = targetDefinition.SelectSingleNode("LastModifiedBy");
+				if (lastModifiedBy != null) LastModifiedBy = lastModifiedBy.Value;
+
+				XPathNavigator lastModifiedById = targetDefinition.SelectSingleNode("LastModifiedById");
+				LastModifiedById = lastModifiedById.Value;
 			}
 		}
 
