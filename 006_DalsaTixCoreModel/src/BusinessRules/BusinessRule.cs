@@ -139,7 +139,11 @@ namespace DalsaTix.Core.Model.BusinessRules
                 // when that Id is empty and a Name is set.
                 Identity.Id = businessRule.Identity.Id;
                 Identity.Name = businessRule.Identity.Name;
+                Identity.Version = businessRule.Identity.Version;
                 Description = businessRule.Description;
+                Version = businessRule.Version;
+                FlaggedForRelease = businessRule.FlaggedForRelease;
+                LatestVersion = businessRule.LatestVersion;
 
                 // CopyRuleData copies by an XML round trip, so the copy and the source do not
                 // share rule data objects. A null source stays null.
