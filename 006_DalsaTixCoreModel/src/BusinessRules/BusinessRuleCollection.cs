@@ -134,9 +134,9 @@ namespace DalsaTix.Core.Model.BusinessRules
             var businessRules = FindAll(tempRule => tempRule.Identity.Id == ruleId); 
             if (businessRules != null && businessRules.Count > 0)
             {
-                // The search starts from a new rule with Version 0, so only matches with a greater
+                // The search starts from the first match, so only matches with a greater
                 // Version replace it.
-                foundRule = new BusinessRule();
+                foundRule = businessRules[0];
                 foreach (BusinessRule rule in businessRules)
                 {
                     if (rule.Version > foundRule.Version)
