@@ -32,8 +32,8 @@ namespace DalsaTix.Core.Model.Capture
                 if (!readProjectZip && ProjectZipStream != null && ProjectZipStream.CanRead)
                 {
                     // Replaced by the MemoryStream result below, so the exact size is not relied
-                    // on; Length still throws for streams that cannot seek.
-                    projectZip = new byte[ProjectZipStream.Length];
+                    // on; Length is only consulted for streams that can seek.
+                    projectZip = new byte[ProjectZipStream.CanSeek ? ProjectZipStream.Length : 0];
                     byte[] buffer = new byte[4096];
                     using (MemoryStream stream = new MemoryStream())
                     {
@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Model.Capture
                 // stream.
                 if (!readTrainingSetZip && TrainingSetZipStream != null && TrainingSetZipStream.CanRead)
                 {
-                    trainingSetZip = new byte[TrainingSetZipStream.Length];
+                    trainingSetZip = new byte[TrainingSetZipStream.CanSeek ? TrainingSetZipStream.Length : 0];
                     byte[] buffer = new byte[4096];
                     using (MemoryStream stream = new MemoryStream())
                     {
