@@ -103,9 +103,9 @@ namespace DalsaTix.Core.Model.Capture
                     XmlConverter.ConvertFromXml(new XmlData(tempNavigator, xmlData), task.ResourceAccessTokens, converterFilter);
                 }
 
-                // Groups are appended without the duplicate check, so importing twice adds every
+                // Groups are appended through the duplicate check, so importing twice adds no
                 // group again.
-                this.Add(task);
+                AddUniqueClassificationGroup(task);
             }
             // Results go into this collection; the return value is always null.
             return null;
