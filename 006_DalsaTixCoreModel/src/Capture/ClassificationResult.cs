@@ -9,7 +9,7 @@ namespace DalsaTix.Core.Model.Capture
 	/// Represents a classification result.
 	/// </summary>
 	[DataContract]
-	[ProtoContract]
+	[ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
 	public class ClassificationResult
 	{
 		public ClassificationResult()
