@@ -127,10 +127,10 @@ namespace DalsaTix.Core.Model.Capture
             }
 
             string extension = string.Empty;
-            // The split uses the first dot, so "report.v2.pdf" gives base "report" while
+            // The split uses the last dot, so "report.v2.pdf" gives base "report.v2" and
             // Path.GetExtension returns ".pdf". A leading dot (index 0) is not treated as an
             // extension.
-            int dotIndex = filename.IndexOf(".", StringComparison.OrdinalIgnoreCase);
+            int dotIndex = filename.LastIndexOf(".", StringComparison.OrdinalIgnoreCase);
             if (dotIndex > 0)
             {
                 extension = Path.GetExtension(filename);
