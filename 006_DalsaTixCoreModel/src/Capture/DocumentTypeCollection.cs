@@ -28,8 +28,8 @@ namespace DalsaTix.Core.Model.Capture
             this.Add(documentType);
          }
 
-         // The input XmlData is returned unchanged, not this collection.
-         return xmlData;
+         // This collection, now holding the parsed document types, is returned.
+         return this;
       }
 
       public XmlData ConvertToXml(XmlData existingXmlData, object options)
