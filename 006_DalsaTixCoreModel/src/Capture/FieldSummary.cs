@@ -9,7 +9,7 @@ namespace DalsaTix.Core.Model.Capture
     /// The summary of a Variable - used to drop in Find operations
     /// </summary>
     [DataContract]
-    [DebuggerDisplay("Name = {Name}, Inherited = {IsInherited}, Id = {Identity.Id}")]
+    [DebuggerDisplay("Name = {Name}, Type = {FieldType}, Id = {Id}")]
     public class FieldSummary: ICloneable
     {
         /// <summary>
