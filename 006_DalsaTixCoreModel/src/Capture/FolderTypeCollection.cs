@@ -34,8 +34,8 @@ namespace DalsaTix.Core.Model.Capture
             this.Add(folderType);
          }
 
-		 // Returns the input XmlData, not this collection.
-		 return xmlData;
+		 // Returns this collection.
+		 return this;
       }
 
       public XmlData ConvertToXml(XmlData existingXmlData, object options)
