@@ -47,7 +47,7 @@ namespace DalsaTix.Core.Model.Capture.Formatting
             {
                 foreach (var item in ruleInputs)
                 {
-                    if (string.IsNullOrWhiteSpace(item.Value as string))
+                    if (string.IsNullOrWhiteSpace(Convert.ToString(item.Value, CultureInfo.InvariantCulture)))
                     {
                         this.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.InvalidAmountFieldMessage);
                         return false;
@@ -82,7 +82,7 @@ namespace DalsaTix.Core.Model.Capture.Formatting
                     var result1 = outputs[0];
                     // A null first output means invalid. A non-bool value throws
                     // InvalidCastException, which is handled below.
-                    isValid = result1 != null && (bool)result1.Value;
+                    isValid = result1 != null && result1.Value != null && (bool)result1.Value;
 
                     var output2 = outputs[1];
                     this.ErrorMessage = Convert.ToString(output2.Value, CultureInfo.InvariantCulture);
