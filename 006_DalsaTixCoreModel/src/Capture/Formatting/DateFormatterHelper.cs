@@ -542,7 +542,7 @@ namespace DalsaTix.Core.Model.Capture.Formatting
 
             // If no candidate lies today or later, the past choice wins. When the distances tie,
             // the future date wins.
-            if (timeToNearestPastDate.TotalDays < timeToNearestFutureDate.TotalDays || this.isNearestFutureValueExist == false)
+            if ((timeToNearestPastDate.TotalDays >= 0 && timeToNearestPastDate.TotalDays < timeToNearestFutureDate.TotalDays) || this.isNearestFutureValueExist == false)
             {
                 return nearestPastDate.Date;
             }
