@@ -57,8 +57,9 @@ namespace DalsaTix.Core.Model.Capture.Formatting
             }
             catch (OverflowException)
             {
-                // Overflow is treated as unreadable input and gets the format message.
-                formatterfield = new FormatterField();
+                // Overflow gets the overflow message.
+                this.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.InvalidPercentageOverflowMessage);
+                return false;
             }
 
             if (formatterfield.IsNumeric)
@@ -74,9 +75,8 @@ namespace DalsaTix.Core.Model.Capture.Formatting
 
             if (formatterfield.IsNumeric)
             {
-                // The message choice is the reverse of what the names suggest: numeric but inexact
-                // gets the overflow text.
-                this.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.InvalidPercentageOverflowMessage);
+                // Numeric but inexact input gets the format text.
+                this.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.InvalidPercentageFormatMessage);
             }
             else
             {
