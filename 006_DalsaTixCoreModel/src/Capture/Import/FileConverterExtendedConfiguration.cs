@@ -682,7 +682,7 @@ public class TEXT2PDF {
         }
     }
     
-    [System.ComponentModel.DefaultValueAttribute(typeof(decimal), "3.2")]
+    [System.ComponentModel.DefaultValueAttribute(typeof(decimal), "3.175")]
     public decimal LeftMargin {
         get {
             return this.leftMarginField;
@@ -692,7 +692,7 @@ public class TEXT2PDF {
         }
     }
     
-    [System.ComponentModel.DefaultValueAttribute(typeof(decimal), "3.0")]
+    [System.ComponentModel.DefaultValueAttribute(typeof(decimal), "3.175")]
     public decimal RightMargin {
         get {
             return this.rightMarginField;
@@ -702,7 +702,7 @@ public class TEXT2PDF {
         }
     }
     
-    [System.ComponentModel.DefaultValueAttribute(typeof(decimal), "2.5")]
+    [System.ComponentModel.DefaultValueAttribute(typeof(decimal), "2.54")]
     public decimal TopMargin {
         get {
             return this.topMarginField;
@@ -712,7 +712,7 @@ public class TEXT2PDF {
         }
     }
     
-    [System.ComponentModel.DefaultValueAttribute(typeof(decimal), "2.5")]
+    [System.ComponentModel.DefaultValueAttribute(typeof(decimal), "2.54")]
     public decimal BottomMargin {
         get {
             return this.bottomMarginField;
