@@ -241,9 +241,10 @@ namespace DalsaTix.Core.Model.Capture.Import
                 else if ((importSource.Settings as FaxServerImportSourceSettings) != null)
                 {
                     var faxServerImportSourceSettings = (importSource.Settings as FaxServerImportSourceSettings);
-                    // The fax Windows password and the PasswordChanged flags are left as they are
-                    // here.
+                    faxServerImportSourceSettings.WindowsPassword = "***************";
                     faxServerImportSourceSettings.Password = "***************";
+                    faxServerImportSourceSettings.WindowsPasswordChanged = false;
+                    faxServerImportSourceSettings.PasswordChanged = false;
                 }
                 else if ((importSource.Settings as CloudFileImportSourceSettings) != null)
                 {
