@@ -71,36 +71,43 @@ namespace DalsaTix.Core.Model.Capture
         /// <summary>
         /// Gets or sets the Height.
         /// </summary>
+        [DataMember]
         public int Height { get; set; }
 
         /// <summary>
         /// Gets or sets the Left.
         /// </summary>
+        [DataMember]
         public int Left { get; set; }
 
         /// <summary>
         /// Gets or sets the Top.
         /// </summary>
+        [DataMember]
         public int Top { get; set; }
 
         /// <summary>
         /// Gets or sets the Width.
         /// </summary>
+        [DataMember]
         public int Width { get; set; }
 
         /// <summary>
         /// Gets or sets the StringTag.
         /// </summary>
+        [DataMember]
         public string StringTag { get; set; }
 
         /// <summary>
         /// Gets or sets the PageIndex.
         /// </summary>
+        [DataMember]
         public int PageIndex { get; set; }
 
         /// <summary>
         /// Gets or sets the words.
         /// </summary>
+        [DataMember]
         public WordCollection Words { get; set; }
 
         /// <summary>
