@@ -50,6 +50,12 @@ namespace DalsaTix.Core.Model.Capture.Verification
 			this.ShowFieldValueIfNoMatch = false;
 		}
 
+		[OnDeserializing]
+		private void OnDeserializing(StreamingContext context)
+		{
+			this.Initialize();
+		}
+
 		#endregion
 	}
 }
