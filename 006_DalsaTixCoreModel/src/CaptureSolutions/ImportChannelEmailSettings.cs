@@ -12,8 +12,8 @@ namespace DalsaTix.Core.Model.CaptureSolutions
         /// <summary>Default constructor</summary>
         public ImportChannelEmailSettings()
         {
-            // This class has no deserialization hook. The serializer does not run this
-            // constructor, so these defaults apply to instances built in code.
+            // The serializer does not run this constructor, so the deserializing hook
+            // applies the same defaults to instances read from a payload.
             Initialize();
         }
 
@@ -120,6 +120,13 @@ namespace DalsaTix.Core.Model.CaptureSolutions
             // This member has no DataMember attribute and is XmlIgnore, so neither serializer
             // carries it and it stays local to the instance.
             OAuthServerOperationType = OAuthServerOperationType.None;
+        }
+
+        /// <summary>Applies the defaults before the data contract serializer fills members.</summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            Initialize();
         }
 
         #endregion
