@@ -24,6 +24,8 @@ namespace DalsaTix.Core.Model.Checklists
         /// </summary>
         private bool automaticallyPopulate = true;
 
+        private bool populateBeforeSerializing;
+
         [DataMember]
         [SuppressMessage("Microsoft.Naming", "CA2204:Literals should be spelled correctly", MessageId = "automaticallyPopulate", Justification = "This is required for logging")]
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)", Justification = "This is required for logging")]        
@@ -81,12 +83,19 @@ namespace DalsaTix.Core.Model.Checklists
 
         /// <summary>
         /// Turns automatic lookup off before serializing, so writing the Id data member does not
-        /// call the service. The flag stays off on this instance afterwards.
+        /// call the service. The previous value is restored once serializing ends.
         /// </summary>
         [OnSerializing]
         private void OnSerializing(StreamingContext context)
         {
+            populateBeforeSerializing = automaticallyPopulate;
             automaticallyPopulate = false;
+        }
+
+        [OnSerialized]
+        private void OnSerialized(StreamingContext context)
+        {
+            automaticallyPopulate = populateBeforeSerializing;
         }
 
         /// <summary>
