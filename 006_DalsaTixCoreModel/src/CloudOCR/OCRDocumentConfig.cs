@@ -67,10 +67,10 @@ namespace DalsaTix.Core.Model.CloudOCR
         public override string ToString()
         {
             // Invariant culture keeps booleans and enum names formatted the same on every server
-            // locale. The output includes ApiKey in plain text, and each field is placed on its
+            // locale. The output masks ApiKey, and each field is placed on its
             // own line between line breaks.
             return string.Format(CultureInfo.InvariantCulture, "\r\nApiKey = {0},\r\nDocumentId = {1},\r\nLanguage = {2},\r\nMimeType = {3},\r\nCreatePdf = {4},\r\nOCRMode = {5},\r\nImagePerfection = {6},\r\nCreatePerfectedImage = {7},\r\nOrientationDetection = {8},\r\nReturnOCRData = {9}\r\n",
-                ApiKey, DocumentId, Language, MimeType, CreatePdf, OCRMode, ImagePerfection, CreatePerfectedImage, OrientationDetection, ReturnOCRData
+                string.IsNullOrEmpty(ApiKey) ? ApiKey : "****", DocumentId, Language, MimeType, CreatePdf, OCRMode, ImagePerfection, CreatePerfectedImage, OrientationDetection, ReturnOCRData
                 );
         }
     }
