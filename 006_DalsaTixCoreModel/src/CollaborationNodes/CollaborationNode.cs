@@ -121,9 +121,8 @@ namespace DalsaTix.Core.Model.CollaborationNodes
             {
                 XmlData OriginsOrderParam = new XmlData(cnOriginNavigator.OuterXml);
                 XPathNavigator navigatorXml = OriginsOrderParam.XmlDocument.CreateNavigator();
-                // Selecting "origins" from its own copy yields that single element, so at most one
-                // identity is added; its Id is the concatenated text of all child ids.
-                XPathNodeIterator navigatorOrigin = navigatorXml.Select("origins");
+                // Each child of "origins" becomes one identity whose Id is that child's text.
+                XPathNodeIterator navigatorOrigin = navigatorXml.Select("origins/*");
                 while (navigatorOrigin.MoveNext())
                 {
                     CollaborationNodeIdentity collaborationNodeIdentity = new CollaborationNodeIdentity();
@@ -144,9 +143,8 @@ namespace DalsaTix.Core.Model.CollaborationNodes
             {
                 XmlData DestinationsOrderParam = new XmlData(cnDestinationNavigator.OuterXml);
                 XPathNavigator navigatorXml = DestinationsOrderParam.XmlDocument.CreateNavigator();
-                // As with origins, this gives one identity whose Id is the joined text of every
-                // child id.
-                XPathNodeIterator navigatorDestination = navigatorXml.Select("destinations");
+                // As with origins, each child gives one identity whose Id is that child's text.
+                XPathNodeIterator navigatorDestination = navigatorXml.Select("destinations/*");
                 while (navigatorDestination.MoveNext())
                 {
                     CollaborationNodeIdentity collaborationNodeIdentity = new CollaborationNodeIdentity();
