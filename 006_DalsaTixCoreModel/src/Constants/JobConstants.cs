@@ -33,13 +33,13 @@ namespace DalsaTix.Core.Model.Constants
         public const string NoJobsToUpgrade = "There are no jobs to be upgraded";
         public const int DocumentUploadInitVariableCount = 2;
         /// <summary>
-        /// Maximum lengths; the value 44 equals the length of "_DOC_TYPE_" (10 characters) plus the
+        /// Maximum lengths; the value 42 equals the length of "_DOC_TYPE_" (10 characters) plus the
         /// 32-character document container id.
         /// </summary>
         public const short CaseReferenceLength = 40;
         public const short EventSourceLength = 40;
         public const short EventNameLength = 40;
-        public const short UnderscoreDocTypeDocumentContainerLength = 44;
+        public const short UnderscoreDocTypeDocumentContainerLength = 42;
         /// <summary>
         /// {0} takes the column index, so column 1 gives "COLUMN1" and "Column1Value".
         /// </summary>
