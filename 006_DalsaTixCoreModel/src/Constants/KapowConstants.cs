@@ -531,7 +531,7 @@ namespace DalsaTix.Core.Model.Constants
         public const string RestUrlForAccounts = "cirrus/rest/v8/accounts";
         public const string RestUrlForUser = "cirrus/rest/v8/configuration";
         public const string RestUrlForDocumentSignerFields = "cirrus/rest/v8/packages/{0}/documents/{1}";
-        public const string RestUrlForSigners = "cirrus/rest/v8/packages{0}/ signers/{1}";
+        public const string RestUrlForSigners = "cirrus/rest/v8/packages/{0}/signers/{1}";
         public const string RestUrlForDocumentContent = "cirrus/rest/v8/packages/documents/{0}";
 
         public const string RestUrlForTextField = "cirrus/rest/v8/packages/documents/textfields/{0}";
