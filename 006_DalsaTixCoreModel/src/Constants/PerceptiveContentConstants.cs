@@ -467,7 +467,7 @@ namespace DalsaTix.Core.Model.Constants
             UTF_8 = 0,
 
             /// <summary>
-            /// <see cref="System.Text.ASCIIEncoding"/>
+            /// Latin-1, <see cref="System.Text.Encoding.GetEncoding(string)"/> of "ISO-8859-1"
             /// </summary>
             [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "ISO", Justification = "inline with POC")]
             [SuppressMessage("Microsoft.Naming", "CA1707:IdentifiersShouldNotContainUnderscores", Justification = "inline with POC")]
@@ -518,7 +518,7 @@ namespace DalsaTix.Core.Model.Constants
                 // matched above, including undefined numbers, shares that branch's result.
                 default:
                 case Encoding.ISO_8859_1:
-                    return System.Text.Encoding.ASCII;
+                    return System.Text.Encoding.GetEncoding("ISO-8859-1");
             }
         }
         #endregion
@@ -536,9 +536,9 @@ namespace DalsaTix.Core.Model.Constants
             // letter case. The Encode-Headers header itself is excluded, because it carries the
             // option that switches encoding on. For example, "X-IntegrationServer-Token" returns
             // true, "x-integrationserver-encode-headers" returns false, and "Authorization"
-            // returns false. The prefix test uses the current culture, while the exclusion test is
+            // returns false. Both the prefix test and the exclusion test are
             // ordinal.
-            return key.StartsWith(IntegrationServerHeaderPrefix, StringComparison.CurrentCultureIgnoreCase)
+            return key.StartsWith(IntegrationServerHeaderPrefix, StringComparison.OrdinalIgnoreCase)
                    && !key.Equals(PerceptiveContentConstants.EncodeHeaders, System.StringComparison.OrdinalIgnoreCase);
         }
 
