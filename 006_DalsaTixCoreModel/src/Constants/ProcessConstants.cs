@@ -262,7 +262,7 @@ namespace DalsaTix.Core.Model.Constants
         public static List<string> GetConditionalOperators()
         {
             // Returns a new list on each call, so callers may change it without affecting others.
-            // Both "=" and "==" are listed, while operatorConversion maps only "=".
+            // Both "=" and "==" are listed, and operatorConversion maps both.
             return new List<string> { ">", "<", ">=", "<=", "=", "==", "!=" };
         }
 
@@ -291,6 +291,7 @@ namespace DalsaTix.Core.Model.Constants
                     // Counts only criteria whose variable was found. It decides where the "and"
                     // joiners go, so skipped criteria shift the joins.
                     int count = 0;
+                    int foundCount = rule.criterion.Count(c => ruleVariables.Any(x => x.Identity.Name == c.varid));
                     foreach (criterion criteria in rule.criterion)
                     {                    
                         loopCount = 0;
@@ -357,10 +358,9 @@ namespace DalsaTix.Core.Model.Constants
 
                             // Counted only for criteria whose variable was found.
                             count++;
-                            // Adds "and" after every counted criterion except the one where count
-                            // equals the total. If a later criterion is skipped, the sentence can
-                            // end with a dangling "and".
-                            if (criteriaCount > 1 && count < criteriaCount)
+                            // Adds "and" after every counted criterion except the last one whose
+                            // variable was found.
+                            if (foundCount > 1 && count < foundCount)
                             {
                                 ruleData = ruleData + ' ' +
                                             Strings.GetString(StringName.AndCondition) + ' ';
@@ -404,7 +404,7 @@ namespace DalsaTix.Core.Model.Constants
         /// <returns></returns>
         private static string operatorConversion(string operation)
         {
-            // Operators not listed below, including "==", produce an empty string, leaving a
+            // Operators not listed below produce an empty string, leaving a
             // double space in the sentence.
             string @operator = string.Empty;
             switch (operation)
@@ -412,6 +412,7 @@ namespace DalsaTix.Core.Model.Constants
                 // The word form and the symbol form give the same text.
                 case "Equals":
                 case "=":
+                case "==":
                     @operator = Strings.GetString(StringName.Equals);
                     break;
                 case "GreaterThan":
