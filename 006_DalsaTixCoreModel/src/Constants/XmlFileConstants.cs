@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Model.Constants
         /// Schema 1 string for Dynams
         /// </summary>
         public const String DynamicResourcesSchema1 = "<?xml version=\"1.0\"?> <Root><Schema name=\"dynamicresourceallocation\"" +
-            "xmlns=\"urn:schemas-microsoft-com:xml-data\"xmlns:dt=\"urn:schemas-microsoft-com:datatypes\">" +
+            " xmlns=\"urn:schemas-microsoft-com:xml-data\" xmlns:dt=\"urn:schemas-microsoft-com:datatypes\">" +
             " <ElementType name=\"resourceid\" dt:type=\"string\" /> <ElementType name=\"serverid\" dt:type=\"string\" />" +
             "<ElementType name=\"resource\" model=\"closed\" order=\"seq\" content=\"eltOnly\">" +
             " <element type=\"resourceid\" minOccurs=\"1\" maxOccurs=\"1\" />" +
