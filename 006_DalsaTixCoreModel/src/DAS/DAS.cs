@@ -340,7 +340,7 @@ namespace DalsaTix.Core.Model.DAS
 
       set
       {
-        this._allowByDefault = true;
+        this._allowByDefault = value;
       }
     }
 
