@@ -154,7 +154,7 @@ namespace DalsaTix.Core.Model.Dashboards
                 // Row rect spans the full width. Because rect keeps moving, each row and column
                 // gets a LayoutRect of its own.
                 row.LayoutRect = new LayoutRect(rect);
-                row.LayoutRect.Right = rect.Left + maxWidth;
+                row.LayoutRect.Right = rect.Left + Math.Floor(width + .5);
                 foreach (LayoutColumn col in row.Columns)
                 {
                     rect.Right += Math.Floor(width / 100.0 * col.WidthPercent + .5);
