@@ -102,12 +102,12 @@ namespace DalsaTix.Core.Model.Dashboards
         }
 
         /// <summary>
-        /// Only Ref is set. Rows stays null until assigned or deserialized, and AddRow, AddColumn
-        /// and NumberOfControls need it.
+        /// Sets Ref and an empty Rows, which AddRow, AddColumn and NumberOfControls need.
         /// </summary>
         private void Initialize()
         {
             this.Ref = new LayoutTemplateRefEntity();
+            this.Rows = new LayoutTemplateRowCollection();
         }
 
         [OnDeserializing]
