@@ -68,7 +68,7 @@ namespace DalsaTix.Core.Model.Document
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "A", Justification = "porting as it is")]
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "porting as it is")]
-        public static readonly XName A = Xhtml.XhtmlTag + "A";
+        public static readonly XName A = Xhtml.XhtmlTag + "a";
 
         /// <summary>
         /// tag for bold.
