@@ -587,9 +587,9 @@ namespace DalsaTix.Core.Model.Entities
                                         tempInstanceField.InstanceId = instanceId;
                                         tempInstanceField.FieldName = tempField.Name;
                                         tempInstanceField.VarType = (short)Enums.GetVariableTypeFromProcessDataType((ProcessDataType)tempField.Type);
-                                        // Children take the parent mapping's value here, and not
-                                        // the value of tempField.
-                                        tempInstanceField.Value.Value = entityFieldMapping.Value;
+                                        // Children take the value of their own attribute from
+                                        // tempField.
+                                        tempInstanceField.Value.Value = tempField.Value;
                                     }
                                 }
                             }
@@ -645,7 +645,7 @@ namespace DalsaTix.Core.Model.Entities
                     // Building this collection also writes child entity values to the server as a
                     // side effect, before the parent values are sent below.
                     DalsaTix.Core.Model.Entities.EntityFieldMappingCollection updatedFields = GetFieldValuesAsVariant(instanceFieldCollection, instanceId);
-                    if (updatedFields != null || updatedFields.Count > 0)
+                    if (updatedFields != null && updatedFields.Count > 0)
                     {
                         using (CoreServiceChannelFactory<IServerService> factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                         {
@@ -684,8 +684,8 @@ namespace DalsaTix.Core.Model.Entities
                 string id = string.Empty;
                 // fieldType is cleared first, so it stays empty whenever no field matches.
                 fieldType = string.Empty;
-                // In update mode the incoming value is cleared before the search starts.
-                if (updateFieldValue)
+                // In read mode the incoming value is cleared before the search starts.
+                if (!updateFieldValue)
                 {
                     fieldValue = null;
                 }
@@ -736,13 +736,12 @@ namespace DalsaTix.Core.Model.Entities
                                     xmlNode = xmlNode.SelectSingleNode("Value");
                                 }
 
-                                continue;
                             }
                             else
                             {
                                 try
                                 {
-                                    xmlNode = xmlNode.SelectSingleNode("Value");
+                                    xmlNode = xmlParentNode.SelectSingleNode("Value");
                                 }
                                 catch
                                 {
@@ -778,8 +777,10 @@ namespace DalsaTix.Core.Model.Entities
                                     }
                                     else
                                     {
-                                        fieldValue = xmlNode.InnerText;
+                                        xmlNode.InnerText = Convert.ToString(fieldValue, CultureInfo.InvariantCulture);
                                     }
+
+                                    processDataXML = tempProcessDataXML.OuterXml;
                                 }
                             }
                             else
