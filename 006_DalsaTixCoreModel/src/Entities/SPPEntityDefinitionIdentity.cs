@@ -38,6 +38,11 @@ namespace DalsaTix.Core.Model.Entities
 		/// to prevent the additional round trip to the server
 		/// </summary>
 		private bool automaticallyPopulate = true;
+
+		/// <summary>
+		/// Value of automaticallyPopulate held while the serializer reads the members
+		/// </summary>
+		private bool automaticallyPopulateBeforeSerializing;
 		#endregion
 
 		/// <summary>
@@ -48,9 +53,10 @@ namespace DalsaTix.Core.Model.Entities
 		{
 			ArgumentValidator.ValidateForNotNull("entityDefinitionIdentity", entityDefinitionIdentity);
 
-			// Only the id and RetrieveEntityData are copied; Name is not, and
+			// Only the id, Name and RetrieveEntityData are copied;
 			// automaticallyPopulate keeps its field default of true.
 			id = entityDefinitionIdentity.ID;
+			name = entityDefinitionIdentity.name;
 			// The private field of the source is read so its ID getter's server lookup does not
 			// run again.
 			RetrieveEntityData = entityDefinitionIdentity.retrieveEntityData;
@@ -173,8 +179,19 @@ namespace DalsaTix.Core.Model.Entities
 		private void OnSerializing(StreamingContext context)
 		{
 			// Stops the ID getter from calling the server while the serializer reads it; the flag
-			// stays off afterwards.
+			// is put back once serialization ends.
+			automaticallyPopulateBeforeSerializing = automaticallyPopulate;
 			automaticallyPopulate = false;
+		}
+
+		/// <summary>
+		/// Used by DataContract after serialization.
+		/// </summary>
+		/// <param name="context"></param>
+		[OnSerialized]
+		private void OnSerialized(StreamingContext context)
+		{
+			automaticallyPopulate = automaticallyPopulateBeforeSerializing;
 		}
 
 		#endregion
