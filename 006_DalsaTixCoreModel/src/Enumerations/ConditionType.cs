@@ -21,6 +21,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// Exit condition
         /// </summary>
+        [EnumMember]
         ExitCondition,
         /// <summary>
         /// Precondition
