@@ -1500,7 +1500,7 @@ namespace DalsaTix.Core.Model.Enumerations
 						}
 						else
 						{
-							liveActivityType = LiveActivityType.ManualDotNet;
+							liveActivityType = LiveActivityType.ManualVBNet;
 						}
 
 						break;
