@@ -24,6 +24,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         [Description("Redirect")]
         Redirect = 3, 
+        [EnumMember]
         [Description("Clear")]
         Clear = 4,
         [EnumMember]
