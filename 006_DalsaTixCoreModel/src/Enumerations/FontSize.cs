@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace DalsaTix.Core.Model.Enumerations
 {
     /// <summary>
-    /// Only the first members count up implicitly: Smaller = 0, Larger = 1 … Large = 5.
+    /// Members count up implicitly: Smaller = 0, Larger = 1 … Large = 5, XLarge = 6, XXLarge = 7.
     /// </summary>
     [DataContract]
     public enum FontSize
@@ -21,8 +21,8 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Large,
         [EnumMember]
-        XLarge = 0,
+        XLarge,
         [EnumMember]
-        XXLarge = 0
+        XXLarge
     }
 }
