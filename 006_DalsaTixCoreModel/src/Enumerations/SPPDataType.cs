@@ -103,6 +103,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         ///     Value representing a nullable date
         /// </summary>
+        [EnumMember]
         NullableDate = 32763,
 
         /// <summary>
