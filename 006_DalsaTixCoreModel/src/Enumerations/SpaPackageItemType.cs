@@ -78,9 +78,10 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         Target = 31,
         /// <summary>
-        /// BenchmarkSet has no EnumMember attribute, so under the data contract this value is not
-        /// among the enumeration's serializable members, unlike its neighbours.
+        /// BenchmarkSet carries the EnumMember attribute, so under the data contract this value is
+        /// among the enumeration's serializable members, like its neighbours.
         /// </summary>
+        [EnumMember]
         BenchmarkSet = 32,
         [EnumMember]
         JobSchedule = 33,
