@@ -63,6 +63,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The Xml Expression Xml string value.
         /// </summary>
+        [EnumMember]
         [System.ComponentModel.Description("Xml Expression Xml")]
         XmlExpressionXml,
 
@@ -185,6 +186,7 @@ namespace DalsaTix.Core.Model.Enumerations
         /// <summary>
         /// The Not Available string value.
         /// </summary>
+        [EnumMember]
         [System.ComponentModel.Description("Not Available")]
         NotAvailable,
 
