@@ -14,6 +14,7 @@ namespace DalsaTix.Core.Model.Factories
 		/// <summary>
 		/// custom node validator
 		/// </summary>
+		[System.ThreadStatic]
 		private static CustomNodeValidator nodeValidator;
 
 		/// <summary>
@@ -182,8 +183,8 @@ namespace DalsaTix.Core.Model.Factories
 					break;
 			}
 
-			// The result is also kept in a shared static field, so concurrent calls can overwrite
-			// each other's validator before this return.
+			// The result is also kept in a per-thread static field, so each thread returns its own
+			// validator.
 			return nodeValidator;
 		}
 	}
