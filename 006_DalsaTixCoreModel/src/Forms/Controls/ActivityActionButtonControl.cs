@@ -142,7 +142,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
             sessionVariables = new StringCollection();
 
             //check session
-            if (SessionId.Source == ParameterSource.Session)
+            if (SessionId != null && SessionId.Source == ParameterSource.Session)
             {
                 // Names are listed in the order session, job, node, EPC, and only when the item's
                 // source is Session.
