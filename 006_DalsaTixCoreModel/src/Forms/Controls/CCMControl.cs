@@ -173,9 +173,9 @@ namespace DalsaTix.Core.Model.Forms.Controls
             // before the call are discarded, not merged.
             sessionVariables = new StringCollection();
 
-            // SessionId is dereferenced without a null check, unlike the members below, so it must
-            // be set before this runs. Its Name is added even when it is null.
-            if (this.SessionId.Source == ParameterSource.Session)
+            // SessionId counts only when it is non-null and comes from the session. Its Name is
+            // added even when it is null.
+            if (this.SessionId != null && this.SessionId.Source == ParameterSource.Session)
             {
                 sessionVariables.Add(this.SessionId.Name);
             }
