@@ -109,9 +109,9 @@ namespace DalsaTix.Core.Model.Forms.Controls
             // returned.
             sessionVariables = new StringCollection();
 
-            // SessionId has no null guard here, so it must be set before this runs, and its Name
-            // is added even when it is null.
-            if (this.SessionId.Source == ParameterSource.Session)
+            // SessionId is skipped when it is not set, and its Name is added even when it is
+            // null.
+            if (this.SessionId != null && this.SessionId.Source == ParameterSource.Session)
             {
                 sessionVariables.Add(this.SessionId.Name);
             }
