@@ -30,7 +30,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// </summary>
         /// <param name="formIdentity">The form identity that identifies the form for this form object.</param>
         public DocumentSetControl(FormIdentity formIdentity)
-            : base(formIdentity, FormControlType.DocumentContainer)
+            : base(formIdentity, FormControlType.DocumentSet)
         {
         }
 
