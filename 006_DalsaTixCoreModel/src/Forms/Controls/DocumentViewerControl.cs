@@ -34,6 +34,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         public DocumentViewerControl(FormIdentity formIdentity)
             : base(formIdentity, FormControlType.DocumentViewer)
         {
+            Initialize();
         }
 
         #endregion
@@ -620,7 +621,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
             sessionVariables = new StringCollection();
 
             //check session
-            if (SessionId.Source == ParameterSource.Session)
+            if (SessionId != null && SessionId.Source == ParameterSource.Session)
             {
                 // Only items whose source is Session are listed. Mapped items from other sources
                 // are resolved elsewhere and are not session variables. The order is session, then
@@ -650,7 +651,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         #region Private Methods
 
         /// <summary>
-        /// This is shared by the default constructor and deserialization. It is a lighter default
+        /// This is shared by the constructors and deserialization. It is a lighter default
         /// set than SetDefaultValues: print, download, sticky note, permanent redaction, mask and
         /// undock all start off here.
         /// </summary>
@@ -807,7 +808,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
             this.DrawMaskImage = new ImageSettings( false, string.Empty, string.Empty );
             this.AddStickyNoteImage = new ImageSettings( false, string.Empty, string.Empty );
             this.DownloadImage = new ImageSettings( false, string.Empty, string.Empty );
-            this.DownloadImage = new ImageSettings( false, string.Empty, string.Empty );
+            this.FileUploadImage = new ImageSettings( false, string.Empty, string.Empty );
             this.PrintImage = new ImageSettings( false, string.Empty, string.Empty );
             this.ClearHighlightZoneImage = new ImageSettings( false, string.Empty, string.Empty );
             // The session id is mapped to the "SESSION_ID" session variable by default. This is
