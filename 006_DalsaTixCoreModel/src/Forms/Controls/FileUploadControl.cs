@@ -21,8 +21,8 @@ namespace DalsaTix.Core.Model.Forms.Controls
         }
 
         /// <summary>
-        /// Only Label and Button are created here. RestrictedFileExtensions and
-        /// AllowedFileExtensions stay null on this path, unlike the parameterless and deserialized
+        /// Label, Button and the extension collections are created here. RestrictedFileExtensions and
+        /// AllowedFileExtensions start empty on this path, as on the parameterless and deserialized
         /// paths.
         /// </summary>
         public FileUploadControl(FormIdentity formIdentity)
@@ -30,6 +30,8 @@ namespace DalsaTix.Core.Model.Forms.Controls
         {
             this.Label = new LabelControl();
             this.Button = new ButtonControl();
+            this.RestrictedFileExtensions = new StringCollection();
+            this.AllowedFileExtensions = new StringCollection();
         }
         #endregion
 
