@@ -25,8 +25,8 @@ namespace DalsaTix.Core.Model.Forms.Controls
 		public GenerativeAIChatControl()
 			: base()
 		{
-			// The FormIdentity constructor does not call Initialize, so AIRagSettings,
-			// AIChatControlTextSettings and MCPServerIDs stay null on that path.
+			// Both constructors call Initialize, so AIRagSettings,
+			// AIChatControlTextSettings and MCPServerIDs are never null after construction.
 			this.Initialize();
 		}
 
@@ -37,6 +37,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 		public GenerativeAIChatControl(FormIdentity formIdentity)
 			: base(formIdentity, FormControlType.GenerativeAIChat)
 		{
+			this.Initialize();
 		}
 		#endregion
 
@@ -246,8 +247,8 @@ namespace DalsaTix.Core.Model.Forms.Controls
 			// merge with earlier contents.
 			sessionVariables = new StringCollection();
 
-			// Unlike the mapped items below, SessionId is not null-checked and must be set.
-			if (this.SessionId.Source == ParameterSource.Session)
+			// Like the mapped items below, SessionId is null-checked and may be unset.
+			if (this.SessionId != null && this.SessionId.Source == ParameterSource.Session)
 			{
 				sessionVariables.Add(this.SessionId.Name);
 			}
@@ -270,7 +271,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 			}
 
 			// RAG filters only count for built-in RAG; AIRagSettings is assumed non-null, which
-			// holds after Initialize but not for the FormIdentity constructor.
+			// holds after Initialize, which every constructor calls.
 			if (this.SearchType == AISearchType.AIRag && this.AIRagSettings.RagFilters != null)
 			{
 				foreach (var ragFilter in this.AIRagSettings.RagFilters)
