@@ -124,7 +124,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
             sessionVariables = new StringCollection();
 
             //check session
-            if (SessionId.Source == ParameterSource.Session)
+            if (SessionId != null && SessionId.Source == ParameterSource.Session)
             {
                 // Only Session-sourced items are reported, with the session first and then the
                 // job.
