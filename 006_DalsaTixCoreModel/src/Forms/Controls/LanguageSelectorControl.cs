@@ -28,7 +28,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// Initializes a new instance of LanguageSelectorControl for the given form
         /// </summary>
         public LanguageSelectorControl(FormIdentity formIdentity)
-            : base(formIdentity, FormControlType.CaseHealth)
+            : base(formIdentity, FormControlType.LanguageSelector)
         {
 
         }
