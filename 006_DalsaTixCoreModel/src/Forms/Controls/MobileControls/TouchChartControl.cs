@@ -19,7 +19,7 @@ namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
         public TouchChartControl() : base()
         {
             // The parameterless constructor sets the touch chart control type. The identity
-            // constructor leaves the type to the base.
+            // constructor sets it too.
             Initialize();
         }
 
@@ -29,6 +29,7 @@ namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
         /// <param name="formIdentity">The design-time identity of the form.</param>
         public TouchChartControl(FormIdentity formIdentity) : base(formIdentity)
         {
+            Initialize();
         }
 
         #endregion
