@@ -30,8 +30,8 @@ namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
         public TouchLabelControl(FormIdentity formIdentity)
             : base(formIdentity)
         {
-            // The identity constructor sets only the font and leaves the control type to the base.
-            Font = new FontInfo();
+            // This sets the font and fixes the type as TouchLabel.
+            Initialize();
         }
 
         #endregion//Constructors
