@@ -30,6 +30,7 @@ namespace DalsaTix.Core.Model.Forms.Controls.MobileControls
 		public TouchTextBoxControl(FormIdentity formIdentity)
 			: base(formIdentity)
 		{	
+			this.Initialize();
 		}
 
 		#endregion
