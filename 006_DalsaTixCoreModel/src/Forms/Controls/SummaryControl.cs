@@ -140,9 +140,8 @@ namespace DalsaTix.Core.Model.Forms.Controls
             // control's names and none of the entries it passed in.
             sessionVariables = new StringCollection();
 
-            // SessionId is read without a null check, so it must be assigned before this method is
-            // called.
-            if (this.SessionId.Source == ParameterSource.Session)
+            // SessionId is listed only when it is set and comes from the session.
+            if (this.SessionId != null && this.SessionId.Source == ParameterSource.Session)
             {
                 sessionVariables.Add(this.SessionId.Name);
             }
