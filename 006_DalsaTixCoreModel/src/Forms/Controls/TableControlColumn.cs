@@ -285,7 +285,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
             // wire, a payload without it deserializes as true, not false.
             this.DecimalPrecision = 2;
             this.Enabled = true;
-            if (this.ValueWhenEmpty != null)
+            if (this.ValueWhenEmpty == null)
             {
                 this.ValueWhenEmpty = string.Empty;
             }
