@@ -22,8 +22,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 		public WordCloudControl()
 			: base()
 		{
-			// Only the parameterless path sets defaults; the FormIdentity constructor leaves
-			// Visible and PerformKeyWordAnalysis false.
+			// Both constructors set the defaults through Initialize.
 			this.Initialize();
 		}
 
@@ -34,6 +33,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 		public WordCloudControl(FormIdentity formIdentity)
 			: base(formIdentity, FormControlType.WordCloudControl)
 		{
+			this.Initialize();
 		}
 		#endregion
 
@@ -128,8 +128,8 @@ namespace DalsaTix.Core.Model.Forms.Controls
 
 			sessionVariables = new StringCollection();
 
-			// SessionId has no null check, so a control whose SessionId was never set throws here.
-			if (this.SessionId.Source == ParameterSource.Session)
+			// A control whose SessionId was never set contributes no session variable.
+			if (this.SessionId != null && this.SessionId.Source == ParameterSource.Session)
 			{
 				sessionVariables.Add(this.SessionId.Name);
 			}
