@@ -575,8 +575,8 @@ namespace DalsaTix.Core.Model.Forms.Controls
             // Whatever it passed in is dropped.
             sessionVariables = new StringCollection();
 
-            // SessionId is read without a null check, so it must be assigned before this call.
-            if (this.SessionId.Source == ParameterSource.Session)
+            // SessionId is added only when it is non-null and sourced from the session.
+            if (this.SessionId != null && this.SessionId.Source == ParameterSource.Session)
             {
                 sessionVariables.Add(this.SessionId.Name);
             }
