@@ -26,8 +26,8 @@ namespace DalsaTix.Core.Model.Forms.Controls
         /// </summary>
         public WorkloadControl() : base()
         {
-            // ShowQueryEditor and ShowQueryListExpanded start true here, while the FormIdentity
-            // constructor leaves them false until deserialization runs Initialize.
+            // ShowQueryEditor and ShowQueryListExpanded start true here, as they do in the FormIdentity
+            // constructor and when deserialization runs Initialize.
             this.Initialize();
         }
 
@@ -38,6 +38,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
         public WorkloadControl(FormIdentity formIdentity)
             : base(formIdentity, FormControlType.WorkloadControl)
         {
+            this.Initialize();
         }
 
         /// <summary>
@@ -285,7 +286,7 @@ namespace DalsaTix.Core.Model.Forms.Controls
 
         /// <summary>
         /// Sets the defaults that should hold when a message leaves these members out. It runs from
-        /// the parameterless constructor and again before deserialization fills in members.
+        /// the constructors and again before deserialization fills in members.
         /// </summary>
         private void Initialize()
         {
