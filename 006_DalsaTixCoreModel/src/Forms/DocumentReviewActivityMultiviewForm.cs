@@ -10,7 +10,7 @@ namespace DalsaTix.Core.Model.Forms
     public class DocumentReviewActivityMultiviewForm : CaptureDocumentReviewActivityForm, IMultiviewForm
     {
         /// <summary>
-        /// The only constructor that sets the form type to DocumentReviewActivityMultiviewForm.
+        /// The constructor that sets the form type to DocumentReviewActivityMultiviewForm.
         /// </summary>
         public DocumentReviewActivityMultiviewForm() 
             : base(FormType.DocumentReviewActivityMultiviewForm)
@@ -18,10 +18,10 @@ namespace DalsaTix.Core.Model.Forms
         }
 
         /// <summary>
-        /// Chains to the base parameterless constructor, not the form-type overload, so this
-        /// overload does not assign this form type itself.
+        /// Chains to the parameterless constructor, so this overload also gets this form type.
         /// </summary>
         public DocumentReviewActivityMultiviewForm(string navigationMenuText, short navigationPosition) 
+            : this()
         {
             this.NavigationMenuText = navigationMenuText;
             this.NavigationPosition = navigationPosition;
