@@ -603,7 +603,7 @@ namespace DalsaTix.Core.Model.Forms.Events
 						{
 						    if (!String.IsNullOrWhiteSpace(member.Field))
 						    {
-						        controlNames.Add(FormConstants.GetNameForControl(member.Field));
+						        controlNames.Add(member.Field);
 						    }
 						}
 					}
