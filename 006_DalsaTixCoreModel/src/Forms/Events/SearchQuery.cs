@@ -17,6 +17,12 @@ namespace DalsaTix.Core.Model.Forms.Events
             // NumberOfRowsToReturn starts at 0. Deserialization skips this constructor.
             this.FuzzySearchFilters = new FuzzySearchFilterCollection();
         }
+
+        [OnDeserializing()]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.FuzzySearchFilters = new FuzzySearchFilterCollection();
+        }
         #endregion
 
         #region NumberOfRowsToReturn
