@@ -505,6 +505,10 @@ namespace DalsaTix.Core.Model.Forms
     {
       // Matching needs both the name and the action type. The name compare uses == (ordinal and
       // case-sensitive), and the first match is returned.
+      if (Actions == null)
+      {
+        return null;
+      }
       foreach (FormAction action in Actions)
       {
         if (action.Identity.Name == actionName && action.Identity.ActionType == actionType)
