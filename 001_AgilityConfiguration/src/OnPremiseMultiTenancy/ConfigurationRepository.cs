@@ -259,9 +259,9 @@ namespace Agility.Configuration.OnPremiseMultiTenancy
             try
             {
                 configurationUtilitySettings.WebSettings.CoreServicesLocation = GetStringValue(webConfigDictionary, Constants.CoreServicesLocation);
-                configurationUtilitySettings.WebSettings.MinifyDeployedForms = GetBoolValue(webConfigDictionary, Constants.MinifyDeployedForms, "true");
                 configurationUtilitySettings.WebSettings.CorsAllowedOrigins = GetStringValue(webConfigDictionary, Constants.CorsAllowedOrigins);
                 configurationUtilitySettings.WebSettings.OnlineHelpURL = GetStringValue(webConfigDictionary, Constants.OnlineHelpURL);
+                configurationUtilitySettings.WebSettings.MinifyDeployedForms = GetBoolValue(webConfigDictionary, Constants.MinifyDeployedForms, "true");
             }
             catch
             {
