@@ -230,5 +230,56 @@ static class Driver {
             Assert.Contains("key=\"MinifyDeployedForms\" value=\"False\"", written);
             Directory.Delete(root, true);
         }
+
+        [Theory]
+        [InlineData("OnPremise")]
+        [InlineData("OnPremiseMultiTenancy")]
+        public void Web_settings_after_an_empty_minify_flag_are_still_read(string role)
+        {
+            // An empty MinifyDeployedForms value does not parse as a boolean; the help URL and the
+            // allowed origins are read all the same.
+            string root = Path.Combine(Path.GetTempPath(), "cfg001-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "site", "DalsaTix.Web"));
+            File.WriteAllText(Path.Combine(root, @"site\DalsaTix.Web\web.config"), WebConfig.Replace("value=\"true\"", "value=\"\""));
+
+            Assembly program = Assembly.LoadFrom(ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration"));
+            dynamic settings = Activator.CreateInstance(program.GetType("Agility.Configuration." + role + ".ConfigurationUtilitySettings"));
+            dynamic install = Activator.CreateInstance(program.GetType("Agility.Configuration.DataModel.InstallConfiguration"));
+            // The on-premise repository joins the install location and the file path with no separator.
+            install.InstallLocationKTA = Path.Combine(root, "site") + (role == "OnPremise" ? "\\" : string.Empty);
+            dynamic repository = Activator.CreateInstance(program.GetType("Agility.Configuration." + role + ".ConfigurationRepository"), (object)settings, (object)install);
+
+            repository.ReadWebSettings();
+            Assert.Equal("http://localhost/help", (string)settings.WebSettings.OnlineHelpURL);
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void A_connection_string_with_spaces_and_SSPI_is_read_as_a_trusted_connection()
+        {
+            Assembly program = Assembly.LoadFrom(ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration"));
+            object database = Activator.CreateInstance(program.GetType("Agility.Configuration.DataModel.DatabaseEntity"), "Data Source=db1; Initial Catalog=Tenants; Integrated Security=SSPI");
+
+            Assert.Equal("Server=db1;Trusted_Connection=Yes;Database=Tenants;", database.ToString());
+        }
+
+        [Fact]
+        public void Streaming_settings_with_a_base_address_key_in_app_settings_are_read()
+        {
+            // The base address comes from the service's baseAddresses; an appSettings key of the
+            // same name does not stop the read.
+            string root = Path.Combine(Path.GetTempPath(), "cfg001-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            string streaming = Path.Combine(root, "DalsaTix.StreamingService.exe.config");
+            File.WriteAllText(streaming, "<configuration><appSettings><add key=\"baseAddress\" value=\"http://other:9/\" /></appSettings><system.serviceModel><services><service name=\"s\"><host><baseAddresses>" +
+                "<add baseAddress=\"http://localhost:8081/Streaming/\" /></baseAddresses></host></service></services></system.serviceModel></configuration>");
+
+            Assembly program = Assembly.LoadFrom(ProgramRunner.Exe("001_AgilityConfiguration", "Agility.Configuration"));
+            dynamic repository = Activator.CreateInstance(program.GetType("Agility.Configuration.Repository.ConfigurationRepositoryBase"));
+            System.Collections.Generic.Dictionary<string, string> read = repository.ReadSettings(new[] { "baseAddress" }, streaming);
+
+            Assert.Equal("http://localhost:8081/", read["baseAddress"]);
+            Directory.Delete(root, true);
+        }
     }
 }
