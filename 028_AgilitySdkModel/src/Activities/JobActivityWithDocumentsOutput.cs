@@ -40,9 +40,11 @@ namespace Agility.Sdk.Model.Activities
             jawdo.SetTime = this.SetTime;
 
             // Converted documents are appended to the core object's Documents collection, in the
-            // order the SDK collection yields them.
-            foreach (DalsaTix.Core.Model.Capture.RuntimeDocument d in Documents.ConvertToCoreModel())
-                jawdo.Documents.Add(d);
+            // order the SDK collection yields them. A null Documents (a message without it, since
+            // deserialization runs no constructor) adds nothing.
+            if (this.Documents != null)
+                foreach (DalsaTix.Core.Model.Capture.RuntimeDocument d in Documents.ConvertToCoreModel())
+                    jawdo.Documents.Add(d);
 
             return jawdo;
         }
