@@ -623,7 +623,7 @@ namespace Agility.Sdk.Services
                     expressions.ConvertCollectionToCoreModel(coreExpressions);
                 }
 
-                var coreOutput = proxy.ExecuteRestfulWebService(string.IsNullOrEmpty(sessionId) ? GlobalSettings.SystemSessionId : sessionId, coreRestfulService, coreInputs, coreExpressions);
+                var coreOutput = proxy.ExecuteRestfulWebService(sessionId, coreRestfulService, coreInputs, coreExpressions);
 
                 if (coreOutput != null)
                 {
@@ -651,7 +651,7 @@ namespace Agility.Sdk.Services
             {
                 var proxy = channelFactory.CreateChannel();
                 var coreRestfulServiceInput = restfulServiceInput.ConvertToCoreModel();
-                var coreOutput = proxy.ExecuteRestfulWebService2(string.IsNullOrEmpty(sessionId) ? GlobalSettings.SystemSessionId : sessionId, coreRestfulServiceInput);
+                var coreOutput = proxy.ExecuteRestfulWebService2(sessionId, coreRestfulServiceInput);
 
                 if (coreOutput != null)
                 {
