@@ -570,26 +570,33 @@ namespace Agility.Sdk.Services
 
         public WorkAllocationRuleImportErrorCollection ImportWorkAllocationRules(string sessionId, ExportedWorkAllocationRuleCollection workAllocationRulesToImport, bool overwrite)
         {
-            ArgumentValidator.ValidateForNotNull("workAllocationRulesToImport", workAllocationRulesToImport);
-
-            WorkAllocationRuleImportErrorCollection result = null;
-            using (CoreServiceChannelFactory<IServerService> channelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
+            try
             {
-                IServerService proxy = channelFactory.CreateChannel();
+                ArgumentValidator.ValidateForNotNull("workAllocationRulesToImport", workAllocationRulesToImport);
 
-                var workAllocationRuleCollectionInCore = new WorkAllocation.ExportedWorkAllocationRuleCollection();
-
-                workAllocationRulesToImport.ConvertCollectionToCoreModel(workAllocationRuleCollectionInCore);
-
-                var workAllocationRuleCollectionInCoreResult = proxy.ImportWorkAllocationRules(sessionId, workAllocationRuleCollectionInCore, overwrite);
-
-                if (workAllocationRuleCollectionInCoreResult != null && workAllocationRuleCollectionInCoreResult.Count > 0)
+                WorkAllocationRuleImportErrorCollection result = null;
+                using (CoreServiceChannelFactory<IServerService> channelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
                 {
-                    result = new WorkAllocationRuleImportErrorCollection();
-                    result.ConvertFromCoreModel(workAllocationRuleCollectionInCoreResult);
+                    IServerService proxy = channelFactory.CreateChannel();
+
+                    var workAllocationRuleCollectionInCore = new WorkAllocation.ExportedWorkAllocationRuleCollection();
+
+                    workAllocationRulesToImport.ConvertCollectionToCoreModel(workAllocationRuleCollectionInCore);
+
+                    var workAllocationRuleCollectionInCoreResult = proxy.ImportWorkAllocationRules(sessionId, workAllocationRuleCollectionInCore, overwrite);
+
+                    if (workAllocationRuleCollectionInCoreResult != null && workAllocationRuleCollectionInCoreResult.Count > 0)
+                    {
+                        result = new WorkAllocationRuleImportErrorCollection();
+                        result.ConvertFromCoreModel(workAllocationRuleCollectionInCoreResult);
+                    }
                 }
+                return result;
             }
-            return result;
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
         }
 
         /// <summary>
@@ -603,36 +610,43 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate Arguments Of Public Methods", Justification = "Need method to allow build to succeed")]
         public RestfulServiceOutput ExecuteRestfulWebService(string sessionId, RestfulService restfulService, RestfulServiceInputCollection inputs, RestfulServiceExpressionCollection expressions)
         {
-            ArgumentValidator.ValidateForNotNull("restfulService", restfulService);
-
-            RestfulServiceOutput result = null;
-            using (CoreServiceChannelFactory<IServerIntegrationService> channelFactory = CoreServicesCommunicator.CreateCoreServerIntegrationServiceChannelFactory())
+            try
             {
-                var proxy = channelFactory.CreateChannel();
-                var coreRestfulService = restfulService.ConvertToCoreModel();
-                var coreInputs = new DalsaTix.Core.Model.References.WebServices.RestfulWebServiceInputCollection();
-                if (inputs != null)
+                ArgumentValidator.ValidateForNotNull("restfulService", restfulService);
+
+                RestfulServiceOutput result = null;
+                using (CoreServiceChannelFactory<IServerIntegrationService> channelFactory = CoreServicesCommunicator.CreateCoreServerIntegrationServiceChannelFactory())
                 {
-                    inputs.ConvertCollectionToCoreModel(coreInputs);
+                    var proxy = channelFactory.CreateChannel();
+                    var coreRestfulService = restfulService.ConvertToCoreModel();
+                    var coreInputs = new DalsaTix.Core.Model.References.WebServices.RestfulWebServiceInputCollection();
+                    if (inputs != null)
+                    {
+                        inputs.ConvertCollectionToCoreModel(coreInputs);
+                    }
+
+                    var coreExpressions = new DalsaTix.Core.Model.References.WebServices.RestfulServiceExpressionCollection();
+
+                    if (expressions != null)
+                    {
+                        expressions.ConvertCollectionToCoreModel(coreExpressions);
+                    }
+
+                    var coreOutput = proxy.ExecuteRestfulWebService(sessionId, coreRestfulService, coreInputs, coreExpressions);
+
+                    if (coreOutput != null)
+                    {
+                        result = new RestfulServiceOutput();
+                        result.ConvertFromCoreModel(coreOutput);
+                    }
                 }
 
-                var coreExpressions = new DalsaTix.Core.Model.References.WebServices.RestfulServiceExpressionCollection();
-
-                if (expressions != null)
-                {
-                    expressions.ConvertCollectionToCoreModel(coreExpressions);
-                }
-
-                var coreOutput = proxy.ExecuteRestfulWebService(sessionId, coreRestfulService, coreInputs, coreExpressions);
-
-                if (coreOutput != null)
-                {
-                    result = new RestfulServiceOutput();
-                    result.ConvertFromCoreModel(coreOutput);
-                }
+                return result;
             }
-
-            return result;
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
         }
 
         /// <summary>
@@ -644,23 +658,30 @@ namespace Agility.Sdk.Services
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate Arguments Of Public Methods", Justification = "Need method to allow build to succeed")]
         public RestfulServiceOutputData ExecuteRestfulWebService2(string sessionId, RestfulServiceInputData restfulServiceInput)
         {
-            ArgumentValidator.ValidateForNotNull("restfulServiceInput", restfulServiceInput);
-
-            RestfulServiceOutputData result = null;
-            using (CoreServiceChannelFactory<IServerIntegrationService> channelFactory = CoreServicesCommunicator.CreateCoreServerIntegrationServiceChannelFactory())
+            try
             {
-                var proxy = channelFactory.CreateChannel();
-                var coreRestfulServiceInput = restfulServiceInput.ConvertToCoreModel();
-                var coreOutput = proxy.ExecuteRestfulWebService2(sessionId, coreRestfulServiceInput);
+                ArgumentValidator.ValidateForNotNull("restfulServiceInput", restfulServiceInput);
 
-                if (coreOutput != null)
+                RestfulServiceOutputData result = null;
+                using (CoreServiceChannelFactory<IServerIntegrationService> channelFactory = CoreServicesCommunicator.CreateCoreServerIntegrationServiceChannelFactory())
                 {
-                    result = new RestfulServiceOutputData();
-                    result.ConvertFromCoreModel(coreOutput);
-                }
-            }
+                    var proxy = channelFactory.CreateChannel();
+                    var coreRestfulServiceInput = restfulServiceInput.ConvertToCoreModel();
+                    var coreOutput = proxy.ExecuteRestfulWebService2(sessionId, coreRestfulServiceInput);
 
-            return result;
+                    if (coreOutput != null)
+                    {
+                        result = new RestfulServiceOutputData();
+                        result.ConvertFromCoreModel(coreOutput);
+                    }
+                }
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
         }
     }
 }
