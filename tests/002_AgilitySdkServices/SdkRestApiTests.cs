@@ -44,7 +44,7 @@ namespace Tests.AgilitySdkServices
             }
         }
 
-        private static HttpClient StartApi()
+        internal static HttpClient StartApi()
         {
             var config = new HttpConfiguration();
             WebApiConfig.Register(config);

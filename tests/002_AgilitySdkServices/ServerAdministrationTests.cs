@@ -83,6 +83,18 @@ namespace Tests.AgilitySdkServices
             });
         }
 
+        /// <summary>A text code updated through the SDK with overwrite asks the core to overwrite it.</summary>
+        [Fact]
+        public void ATextCodeUpdatedWithOverwriteIsOverwritten()
+        {
+            using (var core = new CoreServiceListener().Host<IServerService>("ServerService"))
+            {
+                this.sdk.UpdateTextCode("0F1E2D3C4B5A69788796A5B4C3D2E1F0", new Sdk.Server.TextCodes.TextCode { ID = "E100", Name = "Late" }, true);
+
+                Assert.True((bool)Assert.Single(core.CallsOf("UpdateTextCode"))[2]);
+            }
+        }
+
         /// <summary>A separation and a barcode profile added through the SDK are saved with the server's settings in the caller's name, read back, changed and deleted, and PDF, conversion and scan VRS profiles saved through the server settings read back beside them.</summary>
         [Fact]
         public void ASeparationProfileIsAddedAndReadBack()
