@@ -117,7 +117,7 @@ namespace DalsaTix.Integration.Common.Utilities
                                 if (headerLocaleCultures[loop].Contains(";"))
                                 {
                                     // Example: " fr-CH;q=0.9" becomes " fr-CH"; its leading space
-                                    // is not trimmed.
+                                    // is trimmed below.
                                     locale = headerLocaleCultures[loop].Split(new char[] { ';' })[0];
                                 }
                                 else
@@ -127,7 +127,7 @@ namespace DalsaTix.Integration.Common.Utilities
 
                                 // Unknown culture names throw ArgumentException, which moves the
                                 // loop on to the next entry.
-                                return new CultureInfo(locale);
+                                return new CultureInfo(locale.Trim());
                             }
                             catch (ArgumentException)
                             {
