@@ -11,6 +11,7 @@ using DalsaTix.Common.Caching;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
+using DalsaTix.Common.Http;
 using DalsaTix.Common.Logging;
 using DalsaTix.Common.Rules;
 using DalsaTix.Common.Security;
@@ -64,6 +65,63 @@ namespace Tests.DalsaTixCommon
             var executor = new AssemblyExecutor();
             executor.LoadInMemoryAssembly(results.CompilerResults.CompiledAssembly);
             Assert.Equal(42, executor.ExecuteMethod("Generated.Calculator", "Twice", 21));
+        }
+
+        [Fact]
+        public void AnOverloadedMethodIsChosenByItsArguments()
+        {
+            var source = new StringBuilder("namespace Generated { public class Text { public int Twice(int value) { return value * 2; } public string Twice(string value) { return value + value; } } }");
+            CompilationResults results = new AssemblyCompiler().CompileWithRetries(source, null, false, null, new string[0], inMemoryAssembly: true);
+
+            var executor = new AssemblyExecutor();
+            executor.LoadInMemoryAssembly(results.CompilerResults.CompiledAssembly);
+            Assert.Equal("abab", executor.ExecuteMethod("Generated.Text", "Twice", "ab"));
+        }
+
+        [Fact]
+        public void LoadingAMissingAssemblyFileDropsTheEarlierAssembly()
+        {
+            var executor = new AssemblyExecutor();
+            executor.LoadInMemoryAssembly(typeof(DalsaTixCommonTests).Assembly);
+            executor.AssemblyFullPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dll");
+
+            Assert.False(executor.Load());
+            Assert.Throws<UserException>(() => executor.Load(true));
+        }
+
+        [Fact]
+        public void TextEncryptedWithAKeyDecryptsToTheSameText()
+        {
+            var encryptor = new AesEncryptor();
+            string key = Convert.ToBase64String(new byte[32]);
+            string vector = Convert.ToBase64String(new byte[16]);
+
+            string encrypted = encryptor.EncryptWithKey("top secret", key, vector);
+            Assert.Equal("top secret", encryptor.DecryptWithKey(Convert.FromBase64String(encrypted), new byte[32], new byte[16]));
+        }
+
+        [Fact]
+        public void AJsonArrayOfObjectsIsAOneDimensionalArray()
+        {
+            Assert.Equal(1, DalsaTix.Common.Xml.JsonConverter.IsMultidimensionalArray("[{\"a\":1},{\"a\":2}]"));
+            Assert.Equal(2, DalsaTix.Common.Xml.JsonConverter.IsMultidimensionalArray("[[1,2],[3,4]]"));
+        }
+
+        [Fact]
+        public void AnEarlierVerbatimLiteralKeepsItsBackslashes()
+        {
+            var parser = new RuleParser { RuleText = @"¬A¬ = @""x\\y"" OR ¬B¬ = ""c\d""" };
+            parser.AppendAtSymbolForExecution();
+
+            Assert.Equal(@"¬A¬ = @""x\\y"" OR ¬B¬ = @""c\d""", parser.RuleText);
+        }
+
+        [Fact]
+        public void UrlHelpersReadTheNamedParameterAndTheExtJsPluginsPath()
+        {
+            Assert.Equal("7", HttpUtilities.ExtractQueryStringFromUrl(new Uri("http://host/form?ref=cordovaVersion&cordovaVersion=7"), "cordovaVersion"));
+            Assert.True(HttpUtilities.DoesUrlHaveExtJSPluginsPath(new Uri("http://host/Forms/Plugins/Extjs/images/arrow.png")));
+            Assert.Equal("Image/png", HttpUtilities.GetImageContentType("logo.PNG"));
         }
 
         [Fact]
@@ -168,6 +226,32 @@ namespace Tests.DalsaTixCommon
             Assert.Equal((short)5, ApplicationSettings.DatabaseRetryCount);
             Assert.Equal(30, ApplicationSettings.CommandTimeoutForDatabaseInSeconds);
             Assert.False(ApplicationSettings.IsMultitenantDeployment);
+        }
+
+        [Fact]
+        public void MessagesAreLoggedAtTheVerboseLevel()
+        {
+            TraceSource source = TraceLogSources.GetSource("BPM");
+            SourceLevels level = source.Switch.Level;
+            var writer = new StringWriter();
+            var listener = new TextWriterTraceListener(writer);
+            source.Switch.Level = SourceLevels.Verbose;
+            source.Listeners.Add(listener);
+            Logger.SetSwitchLevel(SourceLevels.Verbose);
+            try
+            {
+                Logger.LogMessage("verbose information", LogCategory.Information);
+                Logger.LogMessage("verbose error", LogCategory.Error);
+            }
+            finally
+            {
+                Logger.SetSwitchLevel(SourceLevels.Information);
+                source.Listeners.Remove(listener);
+                source.Switch.Level = level;
+            }
+
+            Assert.Contains("verbose information", writer.ToString());
+            Assert.Contains("verbose error", writer.ToString());
         }
 
         [Fact]
