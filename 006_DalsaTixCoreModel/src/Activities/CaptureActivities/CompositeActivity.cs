@@ -559,14 +559,14 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             inputDocumentVariable = allVariables.FindDocumentOrFolderVariable(this.InputVariables);
             inputDocumentVariableToCompareWith = allVariablesToCompareWith.FindDocumentOrFolderVariable(activityToCompareWith.InputVariables);
 
-            // Compared by id but reported by name. Both lookups must return a variable, because
-            // their identities are dereferenced here.
-            if (inputDocumentVariable.Identity.Id != inputDocumentVariableToCompareWith.Identity.Id)
+            // Compared by id but reported by name. Either lookup may return null, so the
+            // identities are read null-safely.
+            if (inputDocumentVariable?.Identity.Id != inputDocumentVariableToCompareWith?.Identity.Id)
             {
                 properties.ChildArtefacts.AddComparisonProperty(
                     Strings.GetString(StringName.Case_DisplayName_InputVariables),
-                    inputDocumentVariable.Identity.Name,
-                    inputDocumentVariableToCompareWith.Identity.Name,
+                    inputDocumentVariable?.Identity.Name,
+                    inputDocumentVariableToCompareWith?.Identity.Name,
                     ArtefactCompareResultStatus.Changed);
             }
 
