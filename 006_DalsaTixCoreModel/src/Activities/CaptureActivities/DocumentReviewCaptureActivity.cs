@@ -175,7 +175,7 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
 
         /// <summary>
         /// Adds one comparison row for each setting that differs. Both sides must hold
-        /// DocumentReviewCaptureActivitySettings, and both variable lookups must find a variable.
+        /// DocumentReviewCaptureActivitySettings; a variable lookup that finds nothing shows as null.
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Required")]
         private void CompareConfigurationProperties(ref ArtefactCompareResult properties, DocumentReviewCaptureActivity activityToCompareWith, VariableCollection allVariables, VariableCollection allVariablesToCompareWith, PageRenditionCollection pageRenditions)
@@ -190,9 +190,9 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             // across the two versions.
             sourceVariable = allVariables.FindDocumentOrFolderVariable(InputVariables);
             destinationVariable = allVariablesToCompareWith.FindDocumentOrFolderVariable(activityToCompareWith.InputVariables);
-            if (sourceVariable.Identity.Id != destinationVariable.Identity.Id)
+            if (sourceVariable?.Identity.Id != destinationVariable?.Identity.Id)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.strDocumentVariable), sourceVariable.Identity.Name, destinationVariable.Identity.Name, ArtefactCompareResultStatus.Changed);
+                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.strDocumentVariable), sourceVariable?.Identity.Name, destinationVariable?.Identity.Name, ArtefactCompareResultStatus.Changed);
             }
 
             if (configuration.ClassificationGroupLevel != configurationToCompareWith.ClassificationGroupLevel)
