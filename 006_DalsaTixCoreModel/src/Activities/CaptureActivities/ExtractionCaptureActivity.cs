@@ -409,16 +409,15 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             Variable inputVariable = new Variable();
             Variable inputVariableToCompareWith = new Variable();
 
-            // Both lookups must return a variable, because Identity.Id is read from each result
-            // without a null check.
+            // Either lookup may return null, so Identity is read from each result null-safely.
             inputVariable = allVariables.FindDocumentOrFolderVariable(this.InputVariables);
             inputVariableToCompareWith = allVariablesToCompareWith.FindDocumentOrFolderVariable(activityToCompareWith.InputVariables);
 
-            if (inputVariable.Identity.Id != inputVariableToCompareWith.Identity.Id)
+            if (inputVariable?.Identity.Id != inputVariableToCompareWith?.Identity.Id)
             {
                 properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.DocumentVarText),
-                                                                inputVariable.Identity.Name,
-                                                                inputVariableToCompareWith.Identity.Name,
+                                                                inputVariable?.Identity.Name,
+                                                                inputVariableToCompareWith?.Identity.Name,
                                                                 ArtefactCompareResultStatus.Changed);
             }
 
