@@ -222,13 +222,13 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             Variable currentInputVariables = new Variable();
             Variable inputVariablesToCompareWith = new Variable();
 
-            // The lookups replace the Variable objects created just above. If a lookup returns
-            // null, the id comparison throws.
+            // The lookups replace the Variable objects created just above. A lookup may return
+            // null, so the ids are read null-safely.
             currentInputVariables = allVariables.FindDocumentOrFolderVariable(InputVariables);
             inputVariablesToCompareWith = allVariablesToCompareWith.FindDocumentOrFolderVariable(activityToCompareWith.InputVariables);
-            if (currentInputVariables.Identity.Id != inputVariablesToCompareWith.Identity.Id)
+            if (currentInputVariables?.Identity.Id != inputVariablesToCompareWith?.Identity.Id)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.Document_variable), currentInputVariables.Identity.Name, inputVariablesToCompareWith.Identity.Name, ArtefactCompareResultStatus.Changed);
+                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.Document_variable), currentInputVariables?.Identity.Name, inputVariablesToCompareWith?.Identity.Name, ArtefactCompareResultStatus.Changed);
             }
 
             // The profile and its variable are compared together. A change in either one is
