@@ -562,11 +562,11 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             var activityToCompareWithInputVariable = new Variable();
             thisInputVariable = allVariables.FindDocumentOrFolderVariable(InputVariables);
             activityToCompareWithInputVariable = allVariablesToCompareWith.FindDocumentOrFolderVariable(activityToCompareWith.InputVariables);
-            // Both lookups must return a variable, since Identity is read without a null check. A
-            // change is detected by Id but reported with Names.
-            if (thisInputVariable.Identity.Id != activityToCompareWithInputVariable.Identity.Id)
+            // Either lookup may return null, so Identity is read null-safely. A change is detected
+            // by Id but reported with Names.
+            if (thisInputVariable?.Identity.Id != activityToCompareWithInputVariable?.Identity.Id)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.DOCUMENT_IDENTITY), thisInputVariable.Identity.Name, activityToCompareWithInputVariable.Identity.Name, ArtefactCompareResultStatus.Changed);
+                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.DOCUMENT_IDENTITY), thisInputVariable?.Identity.Name, activityToCompareWithInputVariable?.Identity.Name, ArtefactCompareResultStatus.Changed);
             }
 
             if (PdfProfileId.Id != activityToCompareWith.PdfProfileId.Id)
