@@ -372,11 +372,11 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
             documentVariable = allVariables.FindDocumentOrFolderVariable(this.InputVariables);
             documentVariableOfComparedToCompareWith = allVariablesToCompareWith.FindDocumentOrFolderVariable(activityToCompareWith.InputVariables);
 
-            // Both document variables are looked up from each version's input variables, so a
-            // lookup that finds nothing here makes the id access fail.
-            if (documentVariable.Identity.Id != documentVariableOfComparedToCompareWith.Identity.Id)
+            // Both document variables are looked up from each version's input variables; a
+            // lookup that finds nothing gives null, so the ids are read null-safely.
+            if (documentVariable?.Identity.Id != documentVariableOfComparedToCompareWith?.Identity.Id)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.Variable), documentVariable.Identity.Name, documentVariableOfComparedToCompareWith.Identity.Name, ArtefactCompareResultStatus.Changed);
+                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.Variable), documentVariable?.Identity.Name, documentVariableOfComparedToCompareWith?.Identity.Name, ArtefactCompareResultStatus.Changed);
             }
 
 
