@@ -198,12 +198,12 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
 
 			// Variables are matched by Id but reported by Name, so a rename that keeps the same Id
 			// is not listed.
-			if (baseVariable.Identity.Id != otherVariable.Identity.Id)
+			if (baseVariable?.Identity.Id != otherVariable?.Identity.Id)
 			{
 				properties.ChildArtefacts.AddComparisonProperty(
 					Strings.GetString(StringName.Capture_Activity_Comparison_PropertyName_InputVariable),
-					baseVariable.Identity.Name,
-					otherVariable.Identity.Name,
+					baseVariable?.Identity.Name,
+					otherVariable?.Identity.Name,
 					ArtefactCompareResultStatus.Changed);
 			}
 
