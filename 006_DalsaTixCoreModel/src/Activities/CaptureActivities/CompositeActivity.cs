@@ -168,6 +168,28 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                         InputMappedVariables.Add(variableMapping);
                     }
                 }
+                // outputvarid holds the source and outputsettovarid the target, as
+                // ConvertJobOutputListToXML writes them.
+                XPathNavigator outputsNode = inputParametersNode.SelectSingleNode("outputs");
+                if (outputsNode != null)
+                {
+                    XPathNodeIterator outputIterator = outputsNode.Select("output");
+                    while (outputIterator.MoveNext())
+                    {
+                        VariableMapping variableMapping = new VariableMapping();
+                        variableMapping.SourceVariable = new VariableSummary();
+                        variableMapping.SourceVariable.Identity = new VariableIdentity();
+                        variableMapping.TargetVariable = new VariableSummary();
+                        variableMapping.TargetVariable.Identity = new VariableIdentity();
+                        XPathNavigator outputVariableNode = outputIterator.Current.SelectSingleNode("outputvarid");
+                        if (outputVariableNode != null)
+                            variableMapping.SourceVariable.Identity.Id = outputVariableNode.Value;
+                        XPathNavigator outputSetToNode = outputIterator.Current.SelectSingleNode("outputsettovarid");
+                        if (outputSetToNode != null)
+                            variableMapping.TargetVariable.Identity.Id = outputSetToNode.Value;
+                        OutputMappedVariables.Add(variableMapping);
+                    }
+                }
             }
             // Always returns null; the imported values live on this instance.
             return null;
