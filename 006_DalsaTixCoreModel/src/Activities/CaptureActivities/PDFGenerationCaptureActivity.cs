@@ -367,6 +367,36 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                         InputMappedVariables.Add(variableMapping);
                     }
                 }
+
+                // outputvarid fills the source side and outputsettovarid the target side, as
+                // ConvertJobOutputListToXML writes them.
+                XPathNavigator outputsNav = createJobNav.SelectSingleNode("outputs");
+                if (outputsNav != null)
+                {
+                    XPathNodeIterator outputNodeIterator = outputsNav.Select("output");
+                    while (outputNodeIterator.MoveNext())
+                    {
+                        var variableMapping = new VariableMapping();
+                        variableMapping.SourceVariable = new VariableSummary();
+                        variableMapping.SourceVariable.Identity = new VariableIdentity();
+                        variableMapping.TargetVariable = new VariableSummary();
+                        variableMapping.TargetVariable.Identity = new VariableIdentity();
+
+                        XPathNavigator outputVarIdNav = outputNodeIterator.Current.SelectSingleNode("outputvarid");
+                        if (outputVarIdNav != null)
+                        {
+                            variableMapping.SourceVariable.Identity.Id = outputVarIdNav.Value;
+                        }
+
+                        XPathNavigator outputSetToVarIdNav = outputNodeIterator.Current.SelectSingleNode("outputsettovarid");
+                        if (outputSetToVarIdNav != null)
+                        {
+                            variableMapping.TargetVariable.Identity.Id = outputSetToVarIdNav.Value;
+                        }
+
+                        OutputMappedVariables.Add(variableMapping);
+                    }
+                }
             }
 
             return null;
