@@ -232,6 +232,36 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
                         this.InputMappedVariables.Add(variableMap);
                     }
                 }
+
+                // outputvarid holds the source and outputsettovarid the target, as
+                // ConvertJobOutputListToXML writes them.
+                var outputsNode = createNewJobInfoNode.SelectSingleNode("outputs");
+                if (outputsNode != null)
+                {
+                    var outputNodes = outputsNode.Select("output");
+                    while (outputNodes.MoveNext())
+                    {
+                        var variableMap = new VariableMapping();
+                        variableMap.SourceVariable = new VariableSummary();
+                        variableMap.SourceVariable.Identity = new VariableIdentity();
+                        variableMap.TargetVariable = new VariableSummary();
+                        variableMap.TargetVariable.Identity = new VariableIdentity();
+
+                        var outputVarIdNode = outputNodes.Current.SelectSingleNode("outputvarid");
+                        if (outputVarIdNode != null)
+                        {
+                            variableMap.SourceVariable.Identity.Id = outputVarIdNode.Value;
+                        }
+
+                        var outputSetToVarIdNode = outputNodes.Current.SelectSingleNode("outputsettovarid");
+                        if (outputSetToVarIdNode != null)
+                        {
+                            variableMap.TargetVariable.Identity.Id = outputSetToVarIdNode.Value;
+                        }
+
+                        this.OutputMappedVariables.Add(variableMap);
+                    }
+                }
             }
 
             return null;
@@ -481,8 +511,8 @@ namespace DalsaTix.Core.Model.Activities.CaptureActivities
         /// <returns>Job Output in Xml Format</returns>
         private XmlElement ConvertJobOutputListToXML(XmlData existingXmlData, XmlElement jobOutputList)
         {
-            // A null collection yields an empty outputs element; outputs are written but not read
-            // back by ConvertFromXml.
+            // A null collection yields an empty outputs element; ConvertFromXml reads back only
+            // the two ids.
             if (this.OutputMappedVariables != null)
             {
                 foreach (VariableMapping outputMappedVariable in this.OutputMappedVariables)
