@@ -337,11 +337,10 @@ namespace DalsaTix.Core.Model.Nodes
 
             if (this.IsDynamicProcess)
             {
-                // A dynamic node is flagged when neither variable is set, or when both are set and
-                // both have empty Ids. One variable with an Id is enough to pass.
-                if ((this.EmbeddedProcessIdVariable == null && this.EmbeddedProcessNameVariable == null) ||
-                    (this.EmbeddedProcessIdVariable != null && string.IsNullOrEmpty(this.EmbeddedProcessIdVariable.Id) &&
-                     this.EmbeddedProcessNameVariable != null && string.IsNullOrEmpty(this.EmbeddedProcessNameVariable.Id)))
+                // A dynamic node is flagged when neither variable is set with a non-empty Id. One
+                // variable with an Id is enough to pass.
+                if ((this.EmbeddedProcessIdVariable == null || string.IsNullOrEmpty(this.EmbeddedProcessIdVariable.Id)) &&
+                    (this.EmbeddedProcessNameVariable == null || string.IsNullOrEmpty(this.EmbeddedProcessNameVariable.Id)))
                 {
                     errorsList.Add(Identity.Name + Strings.GetString(StringName.ErrorWithEmbeddedProcessNode) + Strings.GetString(StringName.EmbeddedProcessVariableIsNotDefinedErrorMessage));
                 }
