@@ -116,9 +116,9 @@ namespace DalsaTix.Core.Model.Forms.Controls
             // argument still has to be non-null to pass validation.
             sessionVariables = new StringCollection();
 
-            // SessionId must be non-null here, since it has no guard, and its Name is added even
-            // when it is null.
-            if (this.SessionId.Source == ParameterSource.Session)
+            // SessionId is skipped when it is not set, and its Name is added even when it is
+            // null.
+            if (this.SessionId != null && this.SessionId.Source == ParameterSource.Session)
             {
                 sessionVariables.Add(this.SessionId.Name);
             }
