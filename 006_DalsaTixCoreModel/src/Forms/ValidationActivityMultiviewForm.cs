@@ -22,6 +22,7 @@ namespace DalsaTix.Core.Model.Forms
         /// <param name="navigationMenuText">Menu text to be set on top of navigation pane.</param>
         /// <param name="navigationPosition">Position of navigation pane.</param>
         public ValidationActivityMultiviewForm(string navigationMenuText, short navigationPosition)
+            : this()
         {
             this.NavigationMenuText = navigationMenuText;
             this.NavigationPosition = navigationPosition;
