@@ -26,6 +26,14 @@ namespace Agility.Sdk.Model.WorkAllocation
             WorkQueueDefinition = new WorkQueueDefinitionIdentity();
             WorkQueueQueryIdentity = new QueryIdentity();
         }
+
+        [OnDeserializing]
+        private void InitializeNestedMembers(StreamingContext context)
+        {
+            FilterDetails = new WorkTypeFilterConfiguration();
+            WorkQueueDefinition = new WorkQueueDefinitionIdentity();
+            WorkQueueQueryIdentity = new QueryIdentity();
+        }
         #endregion
 
         #region Properties
