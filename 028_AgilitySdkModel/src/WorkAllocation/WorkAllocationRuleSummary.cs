@@ -69,9 +69,9 @@ namespace Agility.Sdk.Model.WorkAllocation
 		}
 
         /// <summary>
-        /// The Category check tests the core value, but the Identity and LastModifiedResource
-        /// checks test this object's own members, which the constructor makes non-null. A null core
-        /// Identity or LastModifiedResource is therefore still passed into ConvertFromCoreModel.
+        /// The Category and Identity checks test the core values, but the LastModifiedResource
+        /// check tests this object's own member, which the constructor makes non-null. A null core
+        /// LastModifiedResource is therefore still passed into ConvertFromCoreModel.
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleSummary coreModelObject)
         {
@@ -81,7 +81,7 @@ namespace Agility.Sdk.Model.WorkAllocation
 				this.Category.ConvertFromCoreModel(
 					coreModelObject.Category);
 			}
-			if (Identity != null)
+			if (coreModelObject.Identity != null)
             {
 				this.Identity.ConvertFromCoreModel(
 					coreModelObject.Identity);
