@@ -891,7 +891,7 @@ namespace Galtarix.Reporting.Configuration.Client
             FileSecurity fileSecurity = File.GetAccessControl(path);
             SecurityIdentifier everyoneSID = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
             
-            fileSecurity.AddAccessRule(new FileSystemAccessRule(everyoneSID, FileSystemRights.FullControl, AccessControlType.Allow));
+            fileSecurity.AddAccessRule(new FileSystemAccessRule(everyoneSID, FileSystemRights.Read, AccessControlType.Allow));
             File.SetAccessControl(path, fileSecurity);
 
 
