@@ -67,7 +67,10 @@ namespace Galtarix.CEBPM.ProcessingService.Host
               // Signal the launcher only after Open, so clients never connect before the pipe is
               // listening. The event name is the pipe address, and a failure is only logged while
               // the service keeps running.
-              EventWaitHandle.OpenExisting(args[0]).Set();
+              using (EventWaitHandle launcherEvent = EventWaitHandle.OpenExisting(args[0]))
+              {
+                launcherEvent.Set();
+              }
             }
             catch (Exception x)
             {
