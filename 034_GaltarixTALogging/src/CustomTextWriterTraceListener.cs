@@ -13,12 +13,11 @@ namespace Galtarix.TA.Logging
     public class CustomTextWriterTraceListener : TextWriterTraceListener
     {
         /// <summary>
-        /// Static, so each constructor call overwrites the field; Dispose on any instance disposes
-        /// whichever stream was created last.
+        /// Per instance, so Dispose on an instance disposes only the stream that instance created.
         /// </summary>
-        private static LogFileStream _logFileStream;
+        private LogFileStream _logFileStream;
         
-        private static RolloverLogFileStream _rolloverLogFileStream;
+        private RolloverLogFileStream _rolloverLogFileStream;
 
         /// <summary>
         /// Property to fetch the tenant information
@@ -40,8 +39,20 @@ namespace Galtarix.TA.Logging
         /// </summary>
         /// <param name="fileName">File name</param>
         public CustomTextWriterTraceListener(string fileName) :
-            base(_logFileStream = new LogFileStream(fileName))
+            this(new LogFileStream(fileName))
         {
+        }
+
+        private CustomTextWriterTraceListener(LogFileStream logFileStream) :
+            base(logFileStream)
+        {
+            _logFileStream = logFileStream;
+        }
+
+        private CustomTextWriterTraceListener(RolloverLogFileStream rolloverLogFileStream) :
+            base(rolloverLogFileStream)
+        {
+            _rolloverLogFileStream = rolloverLogFileStream;
         }
 
         /// <summary>
@@ -51,7 +62,7 @@ namespace Galtarix.TA.Logging
         /// <param name="maxFileSize">Max file Size</param>
         /// <param name="maxNoOfFiles">Max Number of files</param>
         public CustomTextWriterTraceListener(string fileName, long maxFileSize, long maxNoOfFiles) :
-            base(_rolloverLogFileStream = new RolloverLogFileStream(fileName, maxFileSize, maxNoOfFiles))
+            this(new RolloverLogFileStream(fileName, maxFileSize, maxNoOfFiles))
         {
         }
 
@@ -120,16 +131,16 @@ namespace Galtarix.TA.Logging
         /// <param name="disposing">To dispose the object</param>
         protected override void Dispose(bool disposing)
         {
-            // Streams are disposed before base.Dispose, which flushes and closes the writer over
-            // the same stream; the wrappers swallow exceptions from writes after close.
+            // base.Dispose flushes and closes the writer first; the streams are disposed after it.
+            // The wrappers swallow exceptions from writes after close.
+            base.Dispose(disposing);
+
             if (disposing)
             {
                 //Dispose file log streams
                 _logFileStream?.Dispose();
                 _rolloverLogFileStream?.Dispose();
             }
-
-            base.Dispose(disposing);
         }
 
         #endregion
