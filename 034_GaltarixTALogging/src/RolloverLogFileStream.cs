@@ -74,7 +74,13 @@ namespace Galtarix.TA.Logging
                 _fileName = Path.Combine(path, file);
                 
                 // FileMode.Create truncates any existing file of the same name on every start.
-                InitializeWriter();
+                try
+                {
+                    InitializeWriter();
+                }
+                catch (Exception)
+                {
+                }
 
                 // Started last, so the queue and writer exist before the first entry is taken.
                 _processingTask = Task.Run(() => ProcessQueue(_cancellationTokenSource.Token));
@@ -286,8 +292,19 @@ namespace Galtarix.TA.Logging
                     //Cancel processing queue entries
                     _cancellationTokenSource.Cancel();
                     // Waits for the processing task; when a Take is already waiting, cancelling
-                    // ends it at once, and entries still queued are not written.
+                    // ends it at once, and entries still queued are written below.
                     _processingTask.Wait();
+
+                    while (_logQueue.TryTake(out string pendingEntry))
+                    {
+                        try
+                        {
+                            ResetAndWrite(pendingEntry);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
 
                     lock (_lockingObject)
                     {
@@ -334,6 +351,7 @@ namespace Galtarix.TA.Logging
             {
                 //Close File.
                 _writer?.Close();
+                _writer = null;
 
                 //Reset data written in file
                 _dataWritten = 0;
@@ -394,7 +412,7 @@ namespace Galtarix.TA.Logging
                 {
                     // Also runs when _writer is null, which reopens the file after a failed
                     // rollover. If reopening fails, _writer stays null, the Write below throws and
-                    // the loop in ProcessQueue ends.
+                    // this entry is dropped.
                     RolloverFiles();
                 }
 
@@ -421,9 +439,14 @@ namespace Galtarix.TA.Logging
                 {
                     //Take queue entry and process
                     string logEntry = _logQueue.Take(token);
-                    // Any exception leaves the loop, so after a write failure no further entries
-                    // are taken.
-                    ResetAndWrite(logEntry);
+                    // A write failure drops only this entry; the loop goes on taking entries.
+                    try
+                    {
+                        ResetAndWrite(logEntry);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 } while (!token.IsCancellationRequested);
             }
             catch (Exception)
