@@ -49,6 +49,11 @@ namespace Galtarix.TA.Logging
         private static bool isCurrentLoggingConfiguredInDB = false;
 
         /// <summary>
+        /// Current log type configured from database
+        /// </summary>
+        private static string currentLogType = null;
+
+        /// <summary>
         /// Collection will hold tenant, environment and trace source config from database
         /// </summary>
         private static TenantTraceLoggingCollection TenantsLoggingConfiguration = new TenantTraceLoggingCollection();
@@ -133,16 +138,18 @@ namespace Galtarix.TA.Logging
                     // any log type in the global JSON.
                     configuration.LogType = typeConfiguredInAI;
 
-                    //Reset trace listener if file name is different
-                    if (!string.Equals(currentLogFileName, fileName, StringComparison.OrdinalIgnoreCase))
+                    //Reset trace listener if file name or log type is different
+                    if (!string.Equals(currentLogFileName, fileName, StringComparison.OrdinalIgnoreCase)
+                        || !string.Equals(currentLogType, typeConfiguredInAI, StringComparison.OrdinalIgnoreCase))
                     {
-                        // The shared listener is recreated only when the file name changes, which
-                        // avoids reopening the same file on each call.
+                        // The shared listener is recreated only when the file name or log type
+                        // changes, which avoids reopening the same file on each call.
                         ResetTraceListener();
                     }
 
                     //Save the current log file name, so we can reset trace listener only if different
                     currentLogFileName = fileName;
+                    currentLogType = typeConfiguredInAI;
                 }
 
                 //Reset listerner if logging is altered from AI and DB
@@ -462,8 +469,7 @@ namespace Galtarix.TA.Logging
         /// <param name="source">ref object of TraceSource</param>
         private static void CreateApplicationInsightLogging(ref TraceSource source)
         {
-            // The null check is outside the lock, so two threads can both create a listener, and
-            // one of them may never be disposed.
+            // The null check is repeated inside the lock, so only one listener is created.
             if (traceListener == null)
             {
                 //lock within find trace listener object
@@ -471,10 +477,13 @@ namespace Galtarix.TA.Logging
                 {
                     // Once created, this one listener serves every source in every mode until
                     // ResetTraceListener runs.
-                    traceListener = new AppInsightsTraceListener
+                    if (traceListener == null)
                     {
-                        TraceOutputOptions = (TraceOptions.DateTime | TraceOptions.ThreadId)
-                    };
+                        traceListener = new AppInsightsTraceListener
+                        {
+                            TraceOutputOptions = (TraceOptions.DateTime | TraceOptions.ThreadId)
+                        };
+                    }
                 }
             }
 
@@ -496,6 +505,12 @@ namespace Galtarix.TA.Logging
                 //lock within find trace listener object
                 lock (traceListenerLock)
                 {
+                    if (traceListener != null)
+                    {
+                        source.Listeners.Add(traceListener);
+                        return;
+                    }
+
                     // The process name is added to the file name, e.g. "C:\logs\trace.log" in
                     // process "Svc" with pid 42 gives "C:\logs\trace.Svc.42.log".
                     string fileName = $"{(string.IsNullOrEmpty(config.FileLocation) ? TraceLogConstants.DefaultLoggingFile : config.FileLocation)}";
