@@ -250,12 +250,12 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
             {
                 Guid classGuid;
                 // Note that we need to add the class to the dictionary even if properties like "name" is missing.
-                if (!Guid.TryParse(element.Attribute("guid").Value, out classGuid))
+                if (!Guid.TryParse((string)element.Attribute("guid"), out classGuid))
                 {
                     throw new InvalidProjectXmlException(
                         string.Format("BuildClassRelatedDictionaries: The project class node with name '{0}' does not have a valid guid ('{1}').",
-                         element.Attribute("name").Value,
-                         element.Attribute("guid").Value));
+                         (string)element.Attribute("name"),
+                         (string)element.Attribute("guid")));
                 }
 
                 _dictionaryOfAllClasses.Add(classGuid, new ClassNode(element)); // Just wrap the xml element
