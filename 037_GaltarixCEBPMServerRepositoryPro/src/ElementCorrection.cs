@@ -128,14 +128,14 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
                 }
             }
 
-            // With retainIfExists true, the parent guid found above is never applied; an existing
-            // guid stays and a missing one gets a generated value.
+            // With retainIfExists true, an existing guid stays and a missing one gets the parent
+            // guid found above or a generated value.
             if (retainIfExists)
             {
                 var guidAttr = node.Attribute("guid");
                 if (guidAttr == null || string.IsNullOrEmpty(guidAttr.Value))
                 {
-                    node.SetAttributeValue("guid", BinaryConverter.GenerateGuid());
+                    node.SetAttributeValue("guid", guidUnion ?? BinaryConverter.GenerateGuid());
                 }
             }
             else
