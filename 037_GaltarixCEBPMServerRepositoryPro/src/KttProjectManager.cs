@@ -222,8 +222,9 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager
 
         internal KttClass? GetClassByName(string className)
         {
-            // The element may be null for an unknown name. It is passed to KttClass as is.
-            return new KttClass(GetXElementByClassName(className));
+            // The element may be null for an unknown name. In that case null is returned.
+            XElement? classElement = GetXElementByClassName(className);
+            return classElement == null ? null : new KttClass(classElement);
         }
 
         /// <summary>
