@@ -209,9 +209,8 @@ namespace Galtarix.CEBPM.Server.Repository.ProjectManager.ProjectStructure
                 {
                     return;
                 }
-                // Stores the host object's ToString() under a "host" attribute, not the "name"
-                // attribute the getter reads.
-                _databaseHost.SetAttributeValue("host", value);
+                // Stores the host name under the "name" attribute the getter reads.
+                _databaseHost.SetAttributeValue("name", value == null ? null : value.HostName);
             }
         }
 
