@@ -49,8 +49,10 @@ namespace FendeDor.IPC.Server
         {
             // Releasing the semaphore tells the client the server is ready; throws if the client
             // has not created it yet, so the client must create it before starting this process.
-            var semaphore = Semaphore.OpenExisting(_config.ChannelName);
-            _ = semaphore.Release();
+            using (var semaphore = Semaphore.OpenExisting(_config.ChannelName))
+            {
+                _ = semaphore.Release();
+            }
 
             _log.LogDebug("Semaphore released, waiting for connection...");
             // Blocks until the client connects; the semaphore must be released first or the client
