@@ -25,6 +25,7 @@ namespace Galtarix.Cascade.TableExtraction
                     Module1.aou(handle);
                 }
                 Module1.@delete(settings, 8u);
+                m_pFendedorTableLabelSettings = null;
             }
             GC.KeepAlive(this);
         }
