@@ -36,6 +36,10 @@ namespace Galtarix.CEBPM.CPUServer.Common
                     {
                         Logger.LogWarning("Failed to kill background process {0} with ID = {1}:\n{2}", processName, process.Id, exc);
                     }
+                    finally
+                    {
+                        process.Dispose();
+                    }
                 }
             }
             catch (System.Exception exc)
@@ -57,7 +61,7 @@ namespace Galtarix.CEBPM.CPUServer.Common
                     // default of 5, a count that drops every second keeps the wait going
                     // indefinitely.
                     int noChangeCount = 0;
-                    int backgroundProcessesCount = Process.GetProcessesByName(processName).Length;
+                    int backgroundProcessesCount = CountProcesses(processName);
 
                     while (noChangeCount < secondsOfNoChange && backgroundProcessesCount > 0)
                     {
@@ -65,7 +69,7 @@ namespace Galtarix.CEBPM.CPUServer.Common
                         // secondsOfNoChange.
                         Thread.Sleep(1000);
 
-                        int newBackgroundProcessCount = System.Diagnostics.Process.GetProcessesByName(processName).Length;
+                        int newBackgroundProcessCount = CountProcesses(processName);
 
                         if (newBackgroundProcessCount != backgroundProcessesCount)
                         {
@@ -89,6 +93,16 @@ namespace Galtarix.CEBPM.CPUServer.Common
                     Logger.LogWarning("WaitForBackgroundProcessesToDie got an exception while searching for background processes named {0}.\n{1}", processName, exc);
                     return false;
                 }
+        }
+
+        private static int CountProcesses(string processName)
+        {
+            Process[] processes = Process.GetProcessesByName(processName);
+            foreach (Process process in processes)
+            {
+                process.Dispose();
+            }
+            return processes.Length;
         }
     }
 }
