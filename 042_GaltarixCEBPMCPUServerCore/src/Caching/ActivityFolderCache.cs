@@ -92,7 +92,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.Caching
                 throw new ArgumentException("folderId is null or empty");
             }
 
-            // This check, and the null check below it, read _cachedFolder without the lock.
+            // This check, and the null check below it, read _cachedFolder without the lock; both
+            // are made again under the write lock before the folder is loaded.
             if (_cachedFolder != null && folderId != _cachedFolder.Id)
             {
                 throw new InvalidOperationException("IDs of the requested folder and underlying folder are different");
@@ -103,11 +104,19 @@ namespace Galtarix.CEBPM.CPUServer.Core.Caching
                 using (var locker = new ReaderWriterLocker(_dictLock))
                 {
                     locker.EnterWriteLock();
-                    using (_logger.StartNewActivity("ActivityFolderCache: Get folder with Id='{0}' from db", folderId))
-                    using (new PerformanceExecutor("Get folder from db"))
+                    if (_cachedFolder != null && folderId != _cachedFolder.Id)
                     {
-                        _cachedFolder = _repository.GetFolderById(folderId);
-                        UpdateDocuments(_cachedFolder);
+                        throw new InvalidOperationException("IDs of the requested folder and underlying folder are different");
+                    }
+
+                    if (_cachedFolder == null)
+                    {
+                        using (_logger.StartNewActivity("ActivityFolderCache: Get folder with Id='{0}' from db", folderId))
+                        using (new PerformanceExecutor("Get folder from db"))
+                        {
+                            _cachedFolder = _repository.GetFolderById(folderId);
+                            UpdateDocuments(_cachedFolder);
+                        }
                     }
                 }
             }
