@@ -88,9 +88,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.FolderCache
 						removedFolderCacheItem.Remove();
 					}
 				}
-				catch
+				catch (Exception e)
 				{
-					// Fine here
+					Logger.LogWarning("Failed to delete a cached folder item (skipped):\n" + e);
 				}
 			}
 		}
@@ -149,6 +149,10 @@ namespace Galtarix.CEBPM.CPUServer.Core.FolderCache
 				}
 				catch (IOException ioException)
 				{
+					Lazy<TFolderData> data;
+					// Drops the failed Lazy so that a retry or a later call runs a new retrieval.
+					this._foldersCache.TryRemove(identity, out data);
+
 					if (ioException.NotEnoughSpace())
 					{
 						// If nothing could be evicted, the out-of-space error goes to the caller.
@@ -188,9 +192,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.FolderCache
 		{
 			bool removed = false;
 
-			// Entries that are not yet created sort first as DateTime.MinValue, but FirstOrDefault
-			// reads Value, so it may start their retrieval here.
-			var itemToRemove = this._foldersCache.Values.OrderBy(data =>
+			// Only entries whose Lazy has already produced a value are considered, so reading
+			// Value here never starts, waits on or rethrows a retrieval.
+			var itemToRemove = this._foldersCache.Values.Where(data => data.IsValueCreated).OrderBy(data =>
 				{
 					if (!data.IsValueCreated)
 						return DateTime.MinValue;
