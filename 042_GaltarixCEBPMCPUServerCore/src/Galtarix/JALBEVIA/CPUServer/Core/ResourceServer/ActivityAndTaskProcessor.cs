@@ -284,14 +284,14 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                     }
 
                     _logger.LogVerbose("{0} tasks still active...", _tasks.Count);
-                    // Any earlier event is replaced, so only the waiter from the most recent call
-                    // is released by FinalizeTask.
-                    if (_executionFinishedEvent != null)
+                    // The event is reused, not replaced, so every waiter, here or in
+                    // StopExecution, is released by FinalizeTask.
+                    if (_executionFinishedEvent == null)
                     {
-                        _executionFinishedEvent.Dispose();
+                        _executionFinishedEvent = new ManualResetEvent(false);
                     }
 
-                    _executionFinishedEvent = new ManualResetEvent(false);
+                    _executionFinishedEvent.Reset();
                 }
 
                 // The wait happens outside the lock so that FinalizeTask can take the lock and
@@ -331,18 +331,37 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                     IsStopping = true;
                 }
 
-                if (_executionFinishedEvent != null)
+                // This event is reused under the task lock, so no other thread meets a disposed
+                // handle. FinalizeTask signals it when the list becomes empty, which ends the kill
+                // loop below early.
+                using (var locker = new ReaderWriterLocker(_activitiesAndStepsLock))
                 {
-                    _executionFinishedEvent.Dispose();
-                }
+                    locker.EnterWriteLock();
+                    if (_executionFinishedEvent == null)
+                    {
+                        _executionFinishedEvent = new ManualResetEvent(false);
+                    }
 
-                // This event is replaced without holding the task lock. FinalizeTask signals it
-                // when the list becomes empty, which ends the kill loop below early.
-                _executionFinishedEvent = new ManualResetEvent(false);
+                    if (_tasks.Count == 0)
+                    {
+                        _executionFinishedEvent.Set();
+                    }
+                    else
+                    {
+                        _executionFinishedEvent.Reset();
+                    }
+                }
 
                 var wasSomethingInExecution = false;
 
-                foreach (var executionStep in _executionSteps)
+                List<IExecutionStep> stepsToAbort;
+                using (var locker = new ReaderWriterLocker(_activitiesAndStepsLock))
+                {
+                    locker.EnterReadLock();
+                    stepsToAbort = _executionSteps.ToList();
+                }
+
+                foreach (var executionStep in stepsToAbort)
                 {
                     wasSomethingInExecution = true;
                     // Aborting a step is expected to lead to its completion callback. With
@@ -763,8 +782,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                 _logger.LogError(logMessage);
             }
 
-            // ex may be null. Because of that, SuspendJob's exception.Message throws, and that
-            // throw is caught and logged inside SuspendJob.
+            // ex may be null. SuspendJob then writes its note with "Unknown error" as the error.
             FinalizeTask(activity, ex, () => SuspendJob(activity, ex));
         }
 
@@ -809,7 +827,14 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                         var activity = task as IActivityExecution;
                         if (activity != null && !ReferenceEquals(activity.Task.NodeIdentity, GenericTask.GenericNodeIdentity))
                         {
-                            AddJobNotes(activity);
+                            try
+                            {
+                                AddJobNotes(activity);
+                            }
+                            catch (Exception e)
+                            {
+                                _logger.LogError("Failed to add job notes for activity {0} in job {1}: {2}", activity.Task.Name, activity.Task.JobId, e.ToString());
+                            }
                         }
                     }
                 }
@@ -957,7 +982,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                     try
                     {
                         var jobService = _apiFactory.JobService;
-                        var jobNote = CreateJobNote(activityExecution, exception.Message);
+                        var jobNote = CreateJobNote(activityExecution, exception != null ? exception.Message : "Unknown error");
                         var jobId = new JobIdentity { Id = activityExecution.Task.JobId };
 
                         jobService.SuspendJob(activityExecution.Tenant, jobId, jobNote);
