@@ -269,12 +269,12 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
 			// loop uses them.
 			if (IsStarted) Stop();
 
-			_processingServicePool.Dispose();
+			if (_processingServicePool != null) _processingServicePool.Dispose();
 			_docLock.Dispose();
             _slotAppearedEvent.Dispose();
 			_stopDispatcherEvent.Dispose();
 			_documentAppearedEvent.Dispose();
-			_transformationProcessPool.Dispose();
+			if (_transformationProcessPool != null) _transformationProcessPool.Dispose();
 		}
 		#endregion
 
