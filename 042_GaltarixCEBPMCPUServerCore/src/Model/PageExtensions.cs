@@ -325,8 +325,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.Model
 
       using (new PerformanceExecutor("Rendition rotation"))
       {
-        // Decoded source images are kept until the end because the rotated images are built from
-        // them; the finally block disposes them even when storing fails.
+        // Decoded source and rotated images are kept until the end because the rotated images are
+        // built from them; the finally block disposes them even when storing fails.
         var cachedImageFiles = new List<ImageFile>();
         try
         {
@@ -342,22 +342,20 @@ namespace Galtarix.CEBPM.CPUServer.Core.Model
               stream.Position = 0;
               var imageFile = new ImageFile(stream);
               cachedImageFiles.Add(imageFile);
-              rotatedRenditions.Add(rendition.Key, new Tuple<RepositoryImageFormat, ImageFile>(imageInfo.ImageFormat, imageFile.Rotate(ConvertRotation(rotation))));
+              var rotatedImage = imageFile.Rotate(ConvertRotation(rotation));
+              cachedImageFiles.Add(rotatedImage);
+              rotatedRenditions.Add(rendition.Key, new Tuple<RepositoryImageFormat, ImageFile>(imageInfo.ImageFormat, rotatedImage));
             }
           }
 
           // All renditions are rotated before any is deleted, so a failure while decoding leaves
           // the stored renditions untouched.
-          foreach (var r in rotatedRenditions.Keys)
-          {
-            page.DeleteRendition(r);
-          }
-
           foreach (var kvp in rotatedRenditions)
           {
             var imageFormat = kvp.Value.Item1;
             var rotatedImageFile = kvp.Value.Item2;
             var storedBinaryData = repository.BinaryStorage.Store(rotatedImageFile.ToStream(imageFormat), MimeType.FromImageFormat(imageFormat).ContentType);
+            page.DeleteRendition(kvp.Key);
             page.SetRendition(kvp.Key, storedBinaryData, rotatedImageFile.Size, rotatedImageFile.HorizontalResolution, rotatedImageFile.VerticalResolution);
           }
         }
