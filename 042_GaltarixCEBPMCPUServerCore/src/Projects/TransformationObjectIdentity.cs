@@ -34,8 +34,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.Projects
             if (typedObj==null)
                 return false;
             // Versions closer than 0.001 count as equal, to absorb floating-point noise.
-            // GetHashCode hashes the exact double, so two nearly equal versions can still hash
-            // differently.
+            // GetHashCode leaves the version out, so nearly equal versions hash the same.
             return Id == typedObj.Id && Math.Abs(Version - typedObj.Version) < 0.001
                 && Tenant == typedObj.Tenant;
         }
@@ -46,7 +45,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.Projects
             // Tenant must not be null here, otherwise hashing throws.
             hash = hash*2 + Tenant.TenantCode.GetHashCode();
             hash = hash*7 + (Id == null ? 0 : Id.GetHashCode());
-            hash = hash*13 + Version.GetHashCode();
+            // Version is compared with a tolerance in Equals, so it cannot take part in the hash.
+            hash = hash*13;
 
             return hash;
         }
