@@ -155,9 +155,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.Projects
         private void DownloadAndExtractProjectFolder(string projCacheDir, ProjectIdentity identity, TenantInformation tenant, bool getTrainingSets = false)
         {
             string temporaryFile = null;
-            // temporaryFile is reassigned for the training-sets archive, so the finally block
-            // deletes only the last archive stored; an earlier one stays on disk if both are
-            // fetched.
+            // UncompressFile deletes each archive once it is extracted, so the finally block only
+            // has to delete the last archive stored when its extraction fails.
             try
             {
                 using (var projectZip = _repository.GetProjectFolderZip(tenant, identity))
