@@ -480,6 +480,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ExecutionModel
                 if(_dskbHandle != null)
                 {
                     _dskbHandle.Dispose();
+                    _dskbHandle = null;
                 }
 
                 if(serviceProcess.IsBusy)
