@@ -146,7 +146,18 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
                 
         protected override void QuitAllProcesses()
         {
-            foreach (var process in HostingProcesses)
+            List<ServiceProcess<ICSPPService>> processes;
+            ProcessListLock.EnterReadLock();
+            try
+            {
+                processes = HostingProcesses.ToList();
+            }
+            finally
+            {
+                ProcessListLock.ExitReadLock();
+            }
+
+            foreach (var process in processes)
             {
                 ((ProcessingServiceProcess)process).QuitProcess();                
             }
