@@ -228,6 +228,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
                     catch
                     {
                         // WaitForExit may throw.
+                        procInfo.WindowsProcess.Dispose();
                         throw new CPUServerException(waitingTimeExpiredMessage);
                     }
 
@@ -393,6 +394,10 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
                         {
                             Logger.LogWarning("Error while closing underlying process (Id = {0}): {1}", processToQuit.Id, e.Message);
                         }
+                        finally
+                        {
+                            processToQuit.Dispose();
+                        }
                     });
             }
         }
@@ -450,6 +455,10 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
                 }
                 catch (Exception)
                 {
+                }
+                finally
+                {
+                    process.Dispose();
                 }
             }
         }
