@@ -83,6 +83,11 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
     private bool _trash;
 
     /// <summary>
+    /// Channel factory of the currently running extraction process.
+    /// </summary>
+    private ChannelFactory<IExtractionProcess> _extractionProcessFactory;
+
+    /// <summary>
     /// Initializes a new instance of the TransformationProcess class
     /// </summary>
     /// <param name="transProject">
@@ -242,6 +247,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
           _dynamicSpecificKnowledgebaseHandle.Dispose();
         }
       }
+
+      AbortChannelFactory();
     }
 
     /// <summary>
@@ -424,11 +431,25 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
       // The binding name must match a netNamedPipeBinding entry in the application configuration,
       // or this constructor throws.
       var epBinding = new NetNamedPipeBinding("extractionProcessBinding");
-      // A new factory is created for every worker and is not stored or closed here.
+      // A new factory is created for every worker; the factory of the previous worker is aborted first.
+      AbortChannelFactory();
       var extractionProcessFactory = new ChannelFactory<IExtractionProcess>(epBinding, new EndpointAddress(procInfo.ConnectionPipeUrl));
+      _extractionProcessFactory = extractionProcessFactory;
       IExtractionProcess extractionProcess = extractionProcessFactory.CreateChannel();
       InitExtractionProcess(extractionProcess, procInfo.WindowsProcess.Id);
       return extractionProcess;
+    }
+
+    /// <summary>
+    /// Aborts the current channel factory and the channels created by it.
+    /// </summary>
+    private void AbortChannelFactory()
+    {
+      if (_extractionProcessFactory != null)
+      {
+        _extractionProcessFactory.Abort();
+        _extractionProcessFactory = null;
+      }
     }
 
     /// <summary>
