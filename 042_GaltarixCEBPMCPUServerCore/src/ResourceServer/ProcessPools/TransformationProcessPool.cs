@@ -575,6 +575,11 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
             // Ids that are not unhosted on this pass are dropped. A killed id does not stay in the
             // set either.
             _possibleZombies = newPossibleZombies;
+
+            foreach (var extractionProc in runningExtractionProcesses)
+            {
+                extractionProc.Dispose();
+            }
         }
 
         /// <summary>
