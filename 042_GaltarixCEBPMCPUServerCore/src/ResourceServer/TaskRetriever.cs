@@ -439,9 +439,11 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer
                 {
                     // The fault code name carries a numeric error code as text. It is parsed as a
                     // 64-bit value and cast to int so a signed code such as
-                    // ServerPoolNotFoundErrorCode compares equal. A non-numeric name throws here,
-                    // out of this catch block.
-                    if ((int)Convert.ToInt64(ex.Code.Name, CultureInfo.InvariantCulture) == ServerPoolNotFoundErrorCode)
+                    // ServerPoolNotFoundErrorCode compares equal. A non-numeric name is handled
+                    // as any other failure.
+                    long faultCode;
+                    if (long.TryParse(ex.Code.Name, NumberStyles.Integer, CultureInfo.InvariantCulture, out faultCode)
+                        && (int)faultCode == ServerPoolNotFoundErrorCode)
                     {
                         Logger.LogWarning("Switching to processing all server pools because server pool '{0}' specified in settings does not exist: {1}", _pool, ex);
 
