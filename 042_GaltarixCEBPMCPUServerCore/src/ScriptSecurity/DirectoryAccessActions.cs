@@ -139,7 +139,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
             {
                 security.AddAccessRule(
                     new FileSystemAccessRule(
-                        new NTAccount(group.Name),
+                        group.Sid,
                         rights,
                         InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
                         PropagationFlags.None,
