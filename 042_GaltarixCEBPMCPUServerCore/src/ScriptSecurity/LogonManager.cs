@@ -74,7 +74,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
                         throw e;
                     }
 
-                    Logger.LogInfo("Created new process for {0} : {1}", user, p.ProcessName);
+                    Logger.LogInfo("Created new process for {0} : {1}", user, Path.GetFileNameWithoutExtension(executable));
                 }
                 catch (Exception ex)
                 {
@@ -155,7 +155,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
                 return new NativeMethods.ProfileInfo();
 
             // The profile is created before it is loaded. CreateUserProfile throws on any nonzero
-            // return from CreateProfile.
+            // return from CreateProfile other than an already-existing profile.
             CreateUserProfile(name, token);
 
             return LoadUserProfile(name, token);
@@ -202,9 +202,14 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
                 var path = new System.Text.StringBuilder(260);
                 uint pathLen = System.Convert.ToUInt32(path.Capacity);
 
-                // CreateProfile is given the string SID of the token's owner, so the account and
+                // CreateProfile is given the string SID of the token's user, so the account and
                 // profile are tied by that SID.
-                int ret = NativeMethods.CreateProfile(userIdentity.Owner.Value, userName, path, pathLen);
+                int ret = NativeMethods.CreateProfile(userIdentity.User.Value, userName, path, pathLen);
+                if (ret == unchecked((int)0x800700B7))
+                {
+                    Logger.LogVerbose("CreateProfile: profile already exists for {0}", userName);
+                    return;
+                }
                 if (ret != 0)
                 {
                     Logger.LogError("CreateProfile failed. Returned value: {0}", ret);
