@@ -180,7 +180,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
                             for (var i = 0; i < privileges.Count; i++)
                             {
                                 // Each Buffer holds unmanaged memory from StringToHGlobalUni that
-                                // is not freed anywhere in this method.
+                                // is freed after the rights have been added.
                                 userRights[i] = new NativeMethods.LsaUnicodeString
                                 {
                                     Buffer = Marshal.StringToHGlobalUni(privileges[i]),
@@ -193,6 +193,10 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
                             // account's existing rights and do not replace them.
                             var res = NativeMethods.LsaAddAccountRights(policyHandle, sid, userRights, (uint)privileges.Count);
                             winErrorCode = NativeMethods.LsaNtStatusToWinError(res);
+                            foreach (var userRight in userRights)
+                            {
+                                Marshal.FreeHGlobal(userRight.Buffer);
+                            }
                         }
                         finally
                         {
@@ -217,6 +221,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
                 // The else branch can only come from the second LookupAccountName call, because
                 // the first call's result is never checked.
                 winErrorCode = (uint)Marshal.GetLastWin32Error();
+                Marshal.FreeHGlobal(sid);
             }
 
             // All failures end up here as one Win32Exception carrying the first nonzero error
