@@ -43,35 +43,52 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
         /// <exception cref="Win32Exception">If error during policy manipulation.</exception>
         public static void SetPolicyRight(string accountName, IList<string> privileges)
         {
-            // The SID buffer comes from AllocHGlobal. No FreeHGlobal for it appears in this
+            // The SID buffer comes from AllocHGlobal. It is freed in the finally block of this
             // method.
             var sidPtr = GetSidHandle(accountName);
 
-            using (SafePolicyHandle safePolicyHandle = GetSafePolicyHandle())
+            try
             {
-                // Each Buffer is allocated with StringToHGlobalUni, one allocation per privilege.
-                NativeMethods.LsaUnicodeString[] userRights = new NativeMethods.LsaUnicodeString[privileges.Count];
-                for (int i = 0; i < privileges.Count; i++)
+                using (SafePolicyHandle safePolicyHandle = GetSafePolicyHandle())
                 {
-                    // Length is the byte count without the terminator, for example 17 chars × 2 =
-                    // 34. MaximumLength adds the terminator, giving 36. Both are ushort, so names
-                    // must stay under 32767 chars.
-                    userRights[i] = new NativeMethods.LsaUnicodeString
+                    // Each Buffer is allocated with StringToHGlobalUni, one allocation per privilege.
+                    NativeMethods.LsaUnicodeString[] userRights = new NativeMethods.LsaUnicodeString[privileges.Count];
+                    try
                     {
-                        Buffer = Marshal.StringToHGlobalUni(privileges[i]),
-                        Length = (ushort)(privileges[i].Length * UnicodeEncoding.CharSize),
-                        MaximumLength = (ushort)((privileges[i].Length + 1) * UnicodeEncoding.CharSize),
-                    };
-                }
+                        for (int i = 0; i < privileges.Count; i++)
+                        {
+                            // Length is the byte count without the terminator, for example 17 chars × 2 =
+                            // 34. MaximumLength adds the terminator, giving 36. Both are ushort, so names
+                            // must stay under 32767 chars.
+                            userRights[i] = new NativeMethods.LsaUnicodeString
+                            {
+                                Buffer = Marshal.StringToHGlobalUni(privileges[i]),
+                                Length = (ushort)(privileges[i].Length * UnicodeEncoding.CharSize),
+                                MaximumLength = (ushort)((privileges[i].Length + 1) * UnicodeEncoding.CharSize),
+                            };
+                        }
 
-                uint ret = NativeMethods.LsaAddAccountRights(safePolicyHandle.DangerousGetHandle(), sidPtr, userRights, (uint)privileges.Count);
-                // LsaAddAccountRights returns an NTSTATUS, so it is converted before checking.
-                // Zero means every right was added.
-                int win32ErrorCode = NativeMethods.LsaNtStatusToWinError((int)ret);
-                if (win32ErrorCode != 0)
-                {
-                    throw new Win32Exception(win32ErrorCode);
+                        uint ret = NativeMethods.LsaAddAccountRights(safePolicyHandle.DangerousGetHandle(), sidPtr, userRights, (uint)privileges.Count);
+                        // LsaAddAccountRights returns an NTSTATUS, so it is converted before checking.
+                        // Zero means every right was added.
+                        int win32ErrorCode = NativeMethods.LsaNtStatusToWinError((int)ret);
+                        if (win32ErrorCode != 0)
+                        {
+                            throw new Win32Exception(win32ErrorCode);
+                        }
+                    }
+                    finally
+                    {
+                        foreach (var userRight in userRights)
+                        {
+                            Marshal.FreeHGlobal(userRight.Buffer);
+                        }
+                    }
                 }
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(sidPtr);
             }
         }
 
@@ -151,6 +168,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
                 // returned as is.
                 if (lastWin32Error != 0)
                 {
+                    Marshal.FreeHGlobal(sidPtr);
                     throw new Win32Exception(lastWin32Error);
                 }
             }
@@ -168,7 +186,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
                     return false;
                 }
 
-                // identity.Token is wrapped in SafeTokenHandle so the handle is closed here.
+                // identity.Token is wrapped in SafeTokenHandle; the identity keeps ownership of the handle.
                 using (SafeTokenHandle handle = new SafeTokenHandle(identity.Token))
                 {
                     NativeMethods.TokenElevationType elevationType = NativeMethods.TokenElevationType.TokenElevationTypeDefault;
@@ -206,6 +224,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
                     {
                         // The buffer is freed whether the query succeeds or throws.
                         Marshal.FreeHGlobal(elevationTypePtr);
+                        handle.SetHandleAsInvalid();
                     }
                 }
             }
