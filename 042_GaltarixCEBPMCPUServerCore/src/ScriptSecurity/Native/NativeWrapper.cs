@@ -170,7 +170,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
             uint result = NativeMethods.LsaOpenPolicy(systemName, ref objectAttributes, (int)desiredAccess, out safePolicyHandle);
             if (result != (uint)NativeMethods.SystemErrorCode.STATUS_SUCCESS)
             {
-                var ex = new Win32Exception(Marshal.GetLastWin32Error());
+                var ex = new Win32Exception(NativeMethods.LsaNtStatusToWinError((int)result));
                 Logger.LogError("LsaOpenPolicy: {0}", ex.Message);
                 throw ex;
             }
@@ -180,7 +180,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
 
         /// <summary>
         /// The iterator runs lazily, so nothing is called until enumeration starts, and the buffer
-        /// is freed only if enumeration runs to the end.
+        /// is freed when enumeration ends or is stopped early.
         /// </summary>
         internal static IEnumerable<string> LsaEnumerateAccountRights(SafePolicyHandle policyHandle, SafeSidHandle sid)
         {
@@ -204,19 +204,24 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
 
             var lsaUnicodeText = new NativeMethods.LSA_UNICODE_STRING();
 
-            for (ulong i = 0; i < cnt; ++i)
+            try
             {
-                // Entries sit next to each other; for example, with a 16-byte structure, entry 2
-                // starts at offset 32.
-                IntPtr itemAddr = new IntPtr(pRightsbuf.ToInt64() + ((long)i * Marshal.SizeOf(lsaUnicodeText)));
+                for (ulong i = 0; i < cnt; ++i)
+                {
+                    // Entries sit next to each other; for example, with a 16-byte structure, entry 2
+                    // starts at offset 32.
+                    IntPtr itemAddr = new IntPtr(pRightsbuf.ToInt64() + ((long)i * Marshal.SizeOf(lsaUnicodeText)));
 
-                lsaUnicodeText = (NativeMethods.LSA_UNICODE_STRING)(Marshal.PtrToStructure(itemAddr, lsaUnicodeText.GetType()));
+                    lsaUnicodeText = (NativeMethods.LSA_UNICODE_STRING)(Marshal.PtrToStructure(itemAddr, lsaUnicodeText.GetType()));
 
-                string lsa_string = NativeMethods.LSAUS2string(lsaUnicodeText);
-                yield return lsa_string;
+                    string lsa_string = NativeMethods.LSAUS2string(lsaUnicodeText);
+                    yield return lsa_string;
+                }
             }
-
-            NativeMethods.LsaFreeMemory(pRightsbuf);
+            finally
+            {
+                NativeMethods.LsaFreeMemory(pRightsbuf);
+            }
         }
 
         internal static NativeMethods.TokenPrivileges GetTokenInformation(SafeTokenHandle tokenHandle)
@@ -233,19 +238,25 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
                 out bufLength);
 
             IntPtr bufPtr = Marshal.AllocHGlobal(bufLength);
-            
-            if (!NativeMethods.GetTokenInformation(
-                tokenHandle,
-                NativeMethods.TokenInformationClass.TokenPrivileges,
-                bufPtr,
-                bufLength,
-                out bufLength))
+            NativeMethods.TokenPrivileges tokenPrivileges;
+            try
             {
-                throw new Win32Exception(Marshal.GetLastWin32Error());
-            }
+                if (!NativeMethods.GetTokenInformation(
+                    tokenHandle,
+                    NativeMethods.TokenInformationClass.TokenPrivileges,
+                    bufPtr,
+                    bufLength,
+                    out bufLength))
+                {
+                    throw new Win32Exception(Marshal.GetLastWin32Error());
+                }
 
-            var tokenPrivileges = (NativeMethods.TokenPrivileges)Marshal.PtrToStructure(bufPtr, typeof(NativeMethods.TokenPrivileges));
-            Marshal.FreeHGlobal(bufPtr);
+                tokenPrivileges = (NativeMethods.TokenPrivileges)Marshal.PtrToStructure(bufPtr, typeof(NativeMethods.TokenPrivileges));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(bufPtr);
+            }
 
             return tokenPrivileges;
         }
@@ -275,7 +286,7 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity.Native
                 var sb = new StringBuilder(260);
                 uint sbCapacity = Convert.ToUInt32(sb.Capacity);
 
-                int result = NativeMethods.CreateProfile(wi.Owner.Value, userName, sb, sbCapacity);
+                int result = NativeMethods.CreateProfile(wi.User.Value, userName, sb, sbCapacity);
                 if (result != 0)
                 {
                     int errorCode = Marshal.GetLastWin32Error();
