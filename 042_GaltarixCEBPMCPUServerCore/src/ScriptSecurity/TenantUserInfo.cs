@@ -79,10 +79,9 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
                 return false;
             }
 
-            // Plain Equals is case-sensitive, so a machine name in another case is taken as a
-            // domain.
+            // The machine name is compared without regard to letter case.
             return domainName.Equals(CurrentMachineNameAbbreviation)
-                || domainName.Equals(Environment.MachineName);
+                || domainName.Equals(Environment.MachineName, StringComparison.OrdinalIgnoreCase);
         }
 
         public static string GetUserName(string user)
