@@ -43,8 +43,8 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
             {
                 // Each member is deleted as an account, not just removed from the group; one
                 // failure is logged and the loop carries on.
-                var context = new PrincipalContext(ContextType.Machine, Environment.MachineName);
-                var groupPrincipal = GroupPrincipal.FindByIdentity(context, groupName);
+                using (var context = new PrincipalContext(ContextType.Machine, Environment.MachineName))
+                using (var groupPrincipal = GroupPrincipal.FindByIdentity(context, groupName))
                 if (groupPrincipal != null)
                 {
                     foreach (var principal in groupPrincipal.Members)
@@ -107,9 +107,13 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
         public static void SetUpPrivilegesForGroup(string userGroupName)
         {
             var sandboxGroup = FindOrCreateGroup(userGroupName);
-            // The rights are granted to the group, so every member receives interactive, batch
-            // logon and create-global rights.
-            LsaPolicyManager.SetPolicyRight(sandboxGroup.Name, new List<string> { "SeInteractiveLogonRight", "SeBatchLogonRight", "SeCreateGlobalPrivilege" });
+            using (sandboxGroup.Context)
+            using (sandboxGroup)
+            {
+                // The rights are granted to the group, so every member receives interactive, batch
+                // logon and create-global rights.
+                LsaPolicyManager.SetPolicyRight(sandboxGroup.Name, new List<string> { "SeInteractiveLogonRight", "SeBatchLogonRight", "SeCreateGlobalPrivilege" });
+            }
         }
 
         /// <summary>
@@ -153,8 +157,11 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
         /// <returns></returns>
         public static bool GroupExists(string groupName)
         {
-            var context = new PrincipalContext(ContextType.Machine, Environment.MachineName);
-            return GroupPrincipal.FindByIdentity(context, groupName) != null;
+            using (var context = new PrincipalContext(ContextType.Machine, Environment.MachineName))
+            using (var group = GroupPrincipal.FindByIdentity(context, groupName))
+            {
+                return group != null;
+            }
         }
 
         /// <summary>
@@ -243,18 +250,22 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
             // The account is always created on the local machine using only the user part of the
             // name, even for a domain-style logon.
             var user = CreateUser(tenant, tenantCredentials.UserName, pwd);
-            AddPrincipalToGroup(user, tenantUserGroup);
-
-            // For domain users we need to assign the machine local users group too, otherwise performance
-            // counters can not read data when the local user group did not have the permission at startup.
-            var machineContext = new PrincipalContext(ContextType.Machine, Environment.MachineName);
-            // The builtin Users group is looked up by its translated account name so it works on
-            // any OS language.
-            using (var localUsers = GroupPrincipal.FindByIdentity(machineContext, LocalUsersSid.Value.ToString()))
+            using (user.Context)
+            using (user)
             {
-                if (localUsers != null)
+                AddPrincipalToGroup(user, tenantUserGroup);
+
+                // For domain users we need to assign the machine local users group too, otherwise performance
+                // counters can not read data when the local user group did not have the permission at startup.
+                using (var machineContext = new PrincipalContext(ContextType.Machine, Environment.MachineName))
+                // The builtin Users group is looked up by its translated account name so it works on
+                // any OS language.
+                using (var localUsers = GroupPrincipal.FindByIdentity(machineContext, LocalUsersSid.Value.ToString()))
                 {
-                    AddPrincipalToGroup(user, localUsers.Name);
+                    if (localUsers != null)
+                    {
+                        AddPrincipalToGroup(user, localUsers.Name);
+                    }
                 }
             }
 
@@ -399,12 +410,14 @@ namespace Galtarix.CEBPM.CPUServer.Core.ScriptSecurity
         /// <param name="groupName">Name of the group.</param>
         public static void DeleteGroup(string groupName)
         {
-            var machineContext = new PrincipalContext(ContextType.Machine, Environment.MachineName);
-            var group = GroupPrincipal.FindByIdentity(machineContext, groupName);
-            if (group != null)
+            using (var machineContext = new PrincipalContext(ContextType.Machine, Environment.MachineName))
+            using (var group = GroupPrincipal.FindByIdentity(machineContext, groupName))
             {
-                // Silently does nothing when the group is not found.
-                group.Delete();
+                if (group != null)
+                {
+                    // Silently does nothing when the group is not found.
+                    group.Delete();
+                }
             }
         }
     }
