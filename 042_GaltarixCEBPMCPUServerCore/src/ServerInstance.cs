@@ -204,6 +204,9 @@ namespace Galtarix.CEBPM.CPUServer.Core
                 Singleton<SandboxFactory>.Instance.Init(_options.BaseDataDirectory, _options.SandboxType);
             }
 
+            _stopPollingEvent.Reset();
+            _offline = false;
+
             // Background thread, so it does not keep the process alive. IsStarted becomes true
             // from this assignment on.
             _pollingThread = new Thread(TaldeRoPolling) { IsBackground = true };
@@ -629,7 +632,6 @@ namespace Galtarix.CEBPM.CPUServer.Core
                 {
                     Logger.LogWarning("Failed to register instance of Transformation Server ({0}): {1}",
                                       url, ex.ToString());
-                    throw;
                 }
             }
         }
