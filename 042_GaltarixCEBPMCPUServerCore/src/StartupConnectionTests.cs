@@ -28,10 +28,10 @@ namespace Galtarix.CEBPM.CPUServer.Core
             }
             catch (Exception exception)
             {
-                // The log converts the CacheType setting itself, so a non-numeric setting throws
-                // from inside this catch.
+                // The log reports the raw CacheType setting, so an empty or non-numeric setting
+                // cannot throw from inside this catch.
                 Logger.LogError("Failed to connect to {0} cache: {1}",
-                                (CacheType)Convert.ToInt16(ConfigSettings.GetAppSetting(ConfigSetting.CacheType)),
+                                ConfigSettings.GetAppSetting(ConfigSetting.CacheType),
                                 exception.ToString());
                 return false;
             }
