@@ -49,7 +49,7 @@ namespace Galtarix.CEBPM.DataLayer.Azure
                 RetryPolicy = _retryPolicy,
             };
 
-            using (Logger.StartNewActivity("IBlobStorage.Init({0}, {1})", initParameters.ConnectionString, initParameters.ContainerName))
+            using (Logger.StartNewActivity("IBlobStorage.Init({0})", initParameters.ContainerName))
             {
                 if (!CloudStorageAccount.TryParse(initParameters.ConnectionString, out _storageAccount))
                 {
