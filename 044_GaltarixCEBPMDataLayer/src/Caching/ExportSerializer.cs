@@ -112,8 +112,8 @@ namespace Galtarix.CEBPM.DataLayer.Caching
             // called during deserialization look them up.
             _replacementBinaries = repository.IsInMemory()
                 ? LoadReplacementBinaries(
-                    repository.BinaryStorage as InMemoryBinaryStorage, BinaryMappings.Values, BinaryStreamRetriever)
-                : LoadReplacementBinaries(transaction, BinaryMappings.Values);
+                    repository.BinaryStorage as InMemoryBinaryStorage, BinaryMappings.Select(m => m.Value ?? m.Key), BinaryStreamRetriever)
+                : LoadReplacementBinaries(transaction, BinaryMappings.Select(m => m.Value ?? m.Key));
 
             var res = _serializer.DeserializeObject(repository, obj, stream, session, transaction);
 
