@@ -51,7 +51,13 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
          // safe.
          if (original == target)
          {
+            var persistentTarget = target as NHibernate.Collection.IPersistentCollection;
+            bool wasDirty = persistentTarget != null && persistentTarget.IsDirty;
             this.DoReplace(result, target, persister, owner, copyCache, session);
+            if (wasDirty)
+            {
+               persistentTarget.Dirty();
+            }
             result = target;
          }
 
@@ -105,12 +111,14 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.Collection
             return false;
          }
 
-         var setOriginal = new HashSet<Guid?>(enumerableOriginal.Select(e => e.Id));
-         var setTarget = new HashSet<Guid?>(enumerableTarget.Select(e => e.Id));
+         var idsOriginal = enumerableOriginal.Select(e => e.Id);
+         var idsTarget = enumerableTarget.Select(e => e.Id);
 
-         // Compares sets of Ids, so order and repeated Ids are ignored; for example, Ids {A,B} and
-         // {B,A} count as preserved.
-         return setOriginal.SetEquals(setTarget);
+         // Bags (lists) compare Ids in sequence, so order and repeated Ids count; for example, Ids
+         // {A,B} and {B,A} count as changed. Sets have no order and compare as sets of Ids.
+         return original is IList
+            ? idsOriginal.SequenceEqual(idsTarget)
+            : new HashSet<Guid?>(idsOriginal).SetEquals(idsTarget);
       }
    }
 }
