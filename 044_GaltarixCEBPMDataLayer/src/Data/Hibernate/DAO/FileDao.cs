@@ -161,11 +161,14 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.DAO
                                 .ExecuteUpdate();
                     }
 
-                    // This statement runs even when entities is empty, so the IN list can be
+                    // This statement is skipped when entities is empty, so the IN list is never
                     // empty.
-                    Session.CreateQuery("DELETE FROM BinaryEntity WHERE Id IN (:idsList)")
-                            .SetParameterList("idsList", ids)
-                            .ExecuteUpdate();
+                    if (ids.Count > 0)
+                    {
+                        Session.CreateQuery("DELETE FROM BinaryEntity WHERE Id IN (:idsList)")
+                                .SetParameterList("idsList", ids)
+                                .ExecuteUpdate();
+                    }
                 });
             }
         }
