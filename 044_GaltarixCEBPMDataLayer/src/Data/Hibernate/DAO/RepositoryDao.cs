@@ -94,11 +94,16 @@ namespace Galtarix.CEBPM.DataLayer.Data.Hibernate.DAO
     {
       return PerformAction(() =>
       {
+        if (!docTypes.Any())
+        {
+          return false;
+        }
+
         // HQL over the mapped entity, so the conditions use the mapped field names.
         var idConditions = "select Id from DocumentEntity d where";
 
         // Each type adds one parenthesised id-and-version pair joined by "or", so two types give
-        // "(... :id0 ... :ver0) or (... :id1 ... :ver1)". With no types the query ends at "where".
+        // "(... :id0 ... :ver0) or (... :id1 ... :ver1)". No types returned false above.
         for (var index = 0; index < docTypes.Count(); index++)
         {
           if (index != 0)
