@@ -461,7 +461,8 @@ namespace Galtarix.CEBPM.DataLayer.Domain
                 ForceClassificationOnlineLearning = ForceClassificationOnlineLearning,
                 ReviewForceValidReason = ReviewForceValidReason,
                 RejectedByFailure = RejectedByFailure,
-                DocumentTypeVariantName = DocumentTypeVariantName
+                DocumentTypeVariantName = DocumentTypeVariantName,
+                IsReclassified = IsReclassified
             };
 
             // Type objects are cloned so the copy and the source never share a mutable type
