@@ -192,6 +192,8 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         return false;
       }
 
+      EnsureDocTpyesLoaded();
+
       if (!IsDeserialized && holder.IsDeserialized)
       {
         return false;
