@@ -372,9 +372,9 @@ namespace Galtarix.CEBPM.DataLayer.Domain
             int index,
             FolderEntity folder)
         {
-            // The replaced subfolder is only unparented; unlike SetDocument, its ancestors and
-            // root are left as they were.
-            Subfolders[index].Parent = null;
+            // The replaced subfolder is detached and marked deleted before the new one takes its
+            // slot, as in SetDocument.
+            RemoveChildAssociation(Subfolders[index]);
             Subfolders[index] = folder;
             SetChildFolderAssociation(folder);
         }
