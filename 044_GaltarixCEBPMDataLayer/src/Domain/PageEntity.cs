@@ -488,9 +488,12 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         _pageExtensions.Remove(pageExtEntity);
       }
 
-      // Parent.Context is read with no null check, so this call needs the page to belong to a
-      // document.
-      extension.DetachBinary(Parent.Context);
+      // Detaching the binary needs the document context, so it is done only when the page belongs
+      // to a document.
+      if (Parent != null)
+      {
+        extension.DetachBinary(Parent.Context);
+      }
     }
 
     /// <summary>
