@@ -502,9 +502,8 @@ namespace Galtarix.CEBPM.DataLayer.Domain
         protected virtual IDictionary<string, ExtensionEntity> ExtensionsDictionary
         {
             // Built once from Extensions and keyed by name, so extensions with duplicate names
-            // already in the data make the first access throw. It is never cleared after
-            // deserialization or ResetCollections, so it can keep entries from the earlier
-            // collections.
+            // already in the data make the first access throw. It is not cleared after
+            // deserialization, so it can keep entries from the earlier collections.
             get { return _extensionsDictionary ?? (_extensionsDictionary = Extensions.ToDictionary(ext => ext.Name)); }
         }
 
@@ -677,13 +676,14 @@ namespace Galtarix.CEBPM.DataLayer.Domain
             // The setter is used here, while lock type and owner are written directly to the
             // fields.
             LockedAt = null;
+            IsReadOnly = true;
 
             if (Context != null)
             {
                 if (unlockContext)
                 {
                     // Unlocking only sets the context to read-only, never back to writable. The
-                    // flag cleared by Lock stays false.
+                    // flag cleared by Lock is set again above.
                     Context.Readonly = true;
                 }
             }
@@ -939,6 +939,7 @@ namespace Galtarix.CEBPM.DataLayer.Domain
             // The cached projections are cleared first so they are rebuilt from the other entity's
             // intermediates. FixAssociations then points every owner back at this object.
             _extensions = null;
+            _extensionsDictionary = null;
             _fields = null;
             _objectExtensions = entity._objectExtensions;
             _objectFields = entity._objectFields;
