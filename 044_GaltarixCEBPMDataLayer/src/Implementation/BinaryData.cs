@@ -115,7 +115,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
           // The storage type is chosen by the repository's InMemory flag; it has to match what
           // GetBinaryStorage picked, or the cast gives null.
-          return context != null && _context.Repository.InMemory
+          return context != null && context.Repository.InMemory
             ? (storage as InMemoryBinaryStorage).GetBinaryDataPath(Entity)
             : (storage as BinaryStorage).GetBinaryDataPath(Entity);
         }
@@ -185,6 +185,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
         _context = context;
       }
 
+      _storage = null;
+
       // The owner is cached for every update, whichever branch was taken.
       context.CacheBinaryOwner(entity, owner);
     }
@@ -220,7 +222,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
         var storage = GetBinaryStorage();
         var context = GetContext();
 
-        if (context != null && _context.Repository.InMemory)
+        if (context != null && context.Repository.InMemory)
         {
           (storage as InMemoryBinaryStorage).Load(Entity, destination);
         }
