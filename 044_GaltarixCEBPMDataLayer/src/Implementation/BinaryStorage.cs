@@ -302,7 +302,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                     // caller stream cannot be rewound between SQL retries. In either case the
                     // download goes to the local buffer first and is copied or decrypted
                     // afterwards.
-                    Stream outputStream = (_encryptionEnabled || !stream.CanSeek) ? localData : stream;
+                    Stream outputStream = (entity.IsEncrypted || !stream.CanSeek) ? localData : stream;
 
                     if (!string.IsNullOrEmpty(entity.Path))
                     {
@@ -316,19 +316,21 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                     }
                     else if (!string.IsNullOrEmpty(entity.SqlPath))
                     {
+                        long startPosition = outputStream.Position;
                         RetryHandler
                             .ExecuteTransactionless(Repository, (session, transaction) =>
                             {
                                 localData.SetLength(0);
+                                outputStream.Position = startPosition;
                                 SqlStorage.Download(entity.SqlPath, outputStream, session);
                             });
                     }
 
-                    if (_encryptionEnabled)
+                    if (entity.IsEncrypted)
                     {
                         outputStream.Position = 0;
                         // The decryptor reads localData. outputStream is localData whenever
-                        // encryption is on, so resetting either position has the same effect.
+                        // the entity is encrypted, so resetting either position has the same effect.
                         _encryptor.Decrypt(localData, stream);
                     }
                     else if (outputStream != stream)
