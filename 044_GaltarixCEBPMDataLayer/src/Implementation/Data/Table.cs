@@ -39,7 +39,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
         private const string XmlMarker = "<?xml";
 
         [NonSerialized]
-        private readonly object _deserializeLock = new object();
+        private object _deserializeLock = new object();
 
         /// <summary>
         /// The page rectangles.
@@ -869,6 +869,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {
+            _deserializeLock = new object();
+            _loaded = _serializedTable == null;
             // Re-points columns, rows and cells at this instance after binary deserialization.
             UpdateInternalReferences(null);
         }
