@@ -354,7 +354,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
 				   && PageIndex == cell.PageIndex && Left == cell.Left && Top == cell.Top && Width == cell.Width && Height == cell.Height
 				   && this.ExtractionConfident == cell.ExtractionConfident && string.Equals(this.ErrorDescription, cell.ErrorDescription) && this.Valid == cell.Valid
 				   && this.ForcedValid == cell.ForcedValid && this.Dirty == cell.Dirty && this.Verified == cell.Verified
-				   && this.ForcedValidDescription == cell.ForcedValidDescription;
+				   && this.ForcedValidDescription == cell.ForcedValidDescription
+				   && Nullable.Equals(this.DateValue, cell.DateValue) && Nullable.Equals(this.DoubleValue, cell.DoubleValue);
 		}
 
 		protected internal TableCell Clone()
