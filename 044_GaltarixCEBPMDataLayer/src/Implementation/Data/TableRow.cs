@@ -25,11 +25,6 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
         private readonly SynchronizationScope _sync;
 
         /// <summary>
-        /// Parent table.
-        /// </summary>
-        private readonly Table _table;
-
-        /// <summary>
         /// Row data.
         /// </summary>
         private TableRowEntity _tableRowEntity;
@@ -59,7 +54,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
             // The row counts as read-only only while it belongs to a table whose scope is
             // read-only; a detached row can always be written. OnChanged is passed as the scope's
             // second callback.
-            _sync = SynchronizationScope.Create(() => _table != null && _table.Sync.IsReadOnly, OnChanged);
+            _sync = SynchronizationScope.Create(() => _tableRowEntity.Table != null && _tableRowEntity.Table.Sync.IsReadOnly, OnChanged);
         }
 
         /// <summary>
@@ -74,11 +69,9 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
                 throw new ArgumentNullException("tableRowEntity");
             }
 
+            // The column-name indexer and the read-only check read the current table from the
+            // entity.
             _tableRowEntity = tableRowEntity;
-            // The parent table is taken from the entity once, here; later assignments to the Table
-            // property change only the entity, so the column-name indexer and the read-only check
-            // keep using this captured table.
-            _table = tableRowEntity.Table;
         }
 
         /// <summary>
@@ -345,8 +338,8 @@ namespace Galtarix.CEBPM.DataLayer.Implementation.Data
             get
             {
                 // Throws if the row was never bound to a table, because the column index comes
-                // from the captured table.
-                return Sync.Read(() => TableRowEntity.Cells[_table.GetColumnIndex(columnName)]);
+                // from the row's current table.
+                return Sync.Read(() => TableRowEntity.Cells[_tableRowEntity.Table.GetColumnIndex(columnName)]);
             }
         }
 
