@@ -34,15 +34,15 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
             
             foreach (var prop in type.GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
             {
-                if (ignore.Contains(prop.Name))
+                if (ignore.Contains(prop.Name) || (prop.GetIndexParameters().Length > 0))
                 {
                     continue;
                 }
 
-                // Looking up a property by name throws AmbiguousMatchException when an overload or
-                // a hidden member shares that name.
-                var propertyValueA = type.GetProperty(prop.Name).GetValue(objA, null);
-                var propertyValueB = type.GetProperty(prop.Name).GetValue(objB, null);
+                // Each property is read through its own PropertyInfo. Indexers need an index and are
+                // skipped.
+                var propertyValueA = prop.GetValue(objA, null);
+                var propertyValueB = prop.GetValue(objB, null);
 
                 if ((propertyValueA == null) && (propertyValueB == null))
                 {
@@ -86,6 +86,16 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                 // other would overflow the stack.
                 if (prop.PropertyType.IsClass || prop.PropertyType.IsInterface)
                 {
+                    if (CanBeDirectlyCompared(propertyValueA.GetType()) || CanBeDirectlyCompared(propertyValueB.GetType()))
+                    {
+                        if ((propertyValueA.GetType() != propertyValueB.GetType()) || !AreValuesEqual(propertyValueA, propertyValueB))
+                        {
+                            return false;
+                        }
+
+                        continue;
+                    }
+
                     if (!AreObjectsEqual(propertyValueA, propertyValueB, ignoreList))
                     {
                         return false;
@@ -115,14 +125,14 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                 return true;
             }
 
-            // The first item's type decides the comparison for the whole collection. Collections
-            // of mixed types are compared using that one choice. A null first element throws.
-            var firstItemType = collectionA.First().GetType();
+            // The first non-null item's type decides the comparison for the whole collection.
+            // Collections of mixed types are compared using that one choice.
+            var firstItemType = (collectionA.FirstOrDefault(item => item != null) ?? new object()).GetType();
 
             // compare the entire sequence
             if (CanBeDirectlyCompared(firstItemType))
             {
-                return collectionA.SequenceEqual(collectionB);
+                return collectionA.Zip(collectionB, (a, b) => (a is DateTime && b is DateTime) ? AreValuesEqual(a, b) : object.Equals(a, b)).All(equal => equal);
             }
 
             var etA = collectionA.GetEnumerator();
@@ -173,14 +183,10 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
 
         private static bool AreValuesEqual<T>(T valueA, T valueB) where T : class
         {
-            DateTime dateA;
-            DateTime dateB;
-
-            // Any two values whose strings parse as dates are compared as dates. For example, the
-            // strings "2020-01-01" are compared only down to the second.
-            if (DateTime.TryParse(valueA.ToString(), out dateA) && DateTime.TryParse(valueB.ToString(), out dateB))
+            // Two DateTime values are compared as dates, only down to the second.
+            if ((valueA is DateTime) && (valueB is DateTime))
             {
-                return AreDatesEqual(dateA, dateB);
+                return AreDatesEqual((DateTime)(object)valueA, (DateTime)(object)valueB);
             }
 
             var comparableA = valueA as IComparable;
