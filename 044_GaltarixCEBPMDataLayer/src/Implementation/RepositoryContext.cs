@@ -352,12 +352,12 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                         entity.Context = this;
                     }
 
-                    RemoveEntry(this._attachedBinaries, entity.Id);
-
-                    this._detachedBinaries[entity.Id] = entity;
-
                     if (entity.Id != null)
                     {
+                        RemoveEntry(this._attachedBinaries, entity.Id);
+
+                        this._detachedBinaries[entity.Id] = entity;
+
                         // The owner cache is dropped on detach; AttachBinary or CacheBinaryOwner
                         // must record it again.
                         RemoveEntry(this._binaryOwners, entity.Id);
@@ -539,6 +539,7 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
         {
             // Only the list is marked for serialization, so detached binaries travel in it and
             // OnDeserialized rebuilds the map from it.
+            this._detachedSerializationBinaries.Clear();
             this._detachedSerializationBinaries.AddRange(this._detachedBinaries.Select(pair => pair.Value));
         }
 
@@ -584,7 +585,11 @@ namespace Galtarix.CEBPM.DataLayer.Implementation
                 {
                     // The session is released before _disposed is set, because the Session setter
                     // throws once Disposed is true.
-                    this.Session.Dispose();
+                    if (this.Session != null)
+                    {
+                        this.Session.Dispose();
+                    }
+
                     this.Session = null;
                 }
 
