@@ -159,29 +159,32 @@ namespace Galtarix.CEBPM.DataLayer
         // Cleanup runs before the lookup, so an expired entry is disposed and then rebuilt from
         // its configuration rather than cloned.
         CleanCache();
-        IConfigurableRepository getSharedRepository;
-        if (!Repositories.TryGetValue(repositoryName, out getSharedRepository))
+        lock (Sync)
         {
-          Log.LogInfo("Repository is not found in the cache. Trying to find cached configuration...");
-          DataLayerRepository repoConfig;
-          if (!Configurations.TryGetValue(repositoryName, out repoConfig))
+          IConfigurableRepository getSharedRepository;
+          if (!Repositories.TryGetValue(repositoryName, out getSharedRepository))
           {
-            throw new RepositoryConfigurationException(String.Format(CultureInfo.InvariantCulture, Resources.RepositoryIsNotConfigured, repositoryName));
+            Log.LogInfo("Repository is not found in the cache. Trying to find cached configuration...");
+            DataLayerRepository repoConfig;
+            if (!Configurations.TryGetValue(repositoryName, out repoConfig))
+            {
+              throw new RepositoryConfigurationException(String.Format(CultureInfo.InvariantCulture, Resources.RepositoryIsNotConfigured, repositoryName));
+            }
+
+            lock (Sync)
+            {
+              Log.LogInfo("We have repository configuration, trying to create a new one...");
+              // GetOrAdd may run its factory more than once under concurrent callers; the lock keeps
+              // creation to one repository per name at a time.
+              getSharedRepository = Repositories.GetOrAdd(repositoryName, _ => RepositoryFactory.CreateRepository(repoConfig, sessionId));
+            }
           }
 
-          lock (Sync)
-          {
-            Log.LogInfo("We have repository configuration, trying to create a new one...");
-            // GetOrAdd may run its factory more than once under concurrent callers; the lock keeps
-            // creation to one repository per name at a time.
-            getSharedRepository = Repositories.GetOrAdd(repositoryName, _ => RepositoryFactory.CreateRepository(repoConfig, sessionId));
-          }
+          // Callers always get a session-bound clone; the shared instance stays in the cache and is
+          // disposed only by CleanCache.
+          var repository = getSharedRepository.Clone(sessionId);
+          return repository;
         }
-
-        // Callers always get a session-bound clone; the shared instance stays in the cache and is
-        // disposed only by CleanCache.
-        var repository = getSharedRepository.Clone(sessionId);
-        return repository;
       }
     }
 
@@ -213,9 +216,12 @@ namespace Galtarix.CEBPM.DataLayer
             IConfigurableRepository expiredRepository;
             // TryRemove ensures that when two cleanups race, only the one that removes an entry
             // disposes it.
-            if (Repositories.TryRemove(key, out expiredRepository))
+            lock (Sync)
             {
-              expiredRepository.Dispose();
+              if (Repositories.TryRemove(key, out expiredRepository))
+              {
+                expiredRepository.Dispose();
+              }
             }
           }
         }
