@@ -111,6 +111,14 @@ namespace Galtarix.CEBPM.DataLayer
                 // inside Configure re-creates the repository from scratch on the next attempt.
                 RetryHandler.Default.RetryPolicy.ExecuteAction(() =>
                 {
+                    // The previous attempt's repository is disposed before it is replaced.
+                    var previousRepository = repository as IDisposable;
+                    if (previousRepository != null)
+                    {
+                        previousRepository.Dispose();
+                    }
+
+                    repository = null;
                     // Type.GetType returns null for an unresolvable name rather than throwing, so
                     // a bad type name falls through to the null check after the retry block.
                     Type repositoryType = Type.GetType(repositoryConfig.RepositoryType);
