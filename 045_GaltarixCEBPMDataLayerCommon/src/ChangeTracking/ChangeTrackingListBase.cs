@@ -142,11 +142,13 @@ namespace Galtarix.CEBPM.DataLayer.Common.ChangeTracking
         }
 
         /// <summary>
-        /// Sorting bypasses the change check and raises no notification.
+        /// Sorting runs the change check and raises a notification.
         /// </summary>
         public void Sort(Comparison<T> comparison)
         {
+            CheckChangesAllowed();
             Container.Sort(comparison);
+            HandleObjectChanged();
         }
     }
 }
