@@ -310,6 +310,15 @@ namespace Galtarix.CEBPM.DataLayer.Common.ChangeTracking
         [IgnoreDataMember]
         private List<IChangeTracker> _subTrackers;
 
+        /// <summary>
+        /// Restores the default that the property initializer gives when constructors are not run.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializingChangeTracker(StreamingContext context)
+        {
+            ChangesAllowed = true;
+        }
+
         #endregion
     }
 }
