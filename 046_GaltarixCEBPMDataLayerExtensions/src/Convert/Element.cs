@@ -169,7 +169,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                 }
                 else if (memberInfo.MemberType == typeof(double))
                 {
-                    setValue = System.Convert.ToDouble(attValue, CultureInfo.InvariantCulture.NumberFormat);
+                    setValue = string.IsNullOrEmpty(attValue) ? 0.0 : System.Convert.ToDouble(attValue, CultureInfo.InvariantCulture.NumberFormat);
                 }
                 else if (Nullable.GetUnderlyingType(memberInfo.MemberType) == typeof(double))
                 {
