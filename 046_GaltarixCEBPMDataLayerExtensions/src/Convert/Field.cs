@@ -195,6 +195,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                         // int.Parse throws on any non-numeric entry; empty segments such as a
                         // trailing ';' are dropped first.
                         _field.SetOcrWordAssociations(ids.Split(new[] {';'}, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse));
+                        continue;
                     }
                     else if (reader.Name == AlternativesString)
                     {
