@@ -129,7 +129,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
       // under it.
       if (!Directory.Exists(basePath))
       {
-        throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resources.Folder_Folder_Path__0__does_not_exist_, basePath), basePath);
+        throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resources.Folder_Folder_Path__0__does_not_exist_, basePath), "basePath");
       }
 
       this._folder = folder;
