@@ -162,9 +162,10 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
         {
           if ((object)reader.Name == TextString)
           {
-            // ReadElementString leaves the reader on the next node, and the Read below then moves
-            // once more, so a sibling right after the text element is passed over.
+            // ReadElementString leaves the reader on the next node, so continue avoids a second
+            // Read.
             this._field.Text = reader.ReadElementString();
+            continue;
           }
           else if ((object)reader.Name == OriginalTextString)
           {
