@@ -305,6 +305,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert.IO
                         using (var stream = new MemoryStream())
                         {
                             newImage.Save(stream, RepositoryImageFormat.Tiff);
+                            stream.Position = 0;
                             page.SourceFile = document.GetRepository().BinaryStorage.Store(stream, MimeType.Tiff.ContentType);
                         }
                     }
