@@ -124,7 +124,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                             if (ExtendedDataProvider.GetValue(restoreId) is Dictionary<string, string> restoreObj)
                             {
                                 restoreObj[WordsElementName] = _words;
-                                ExtendedDataProvider.SetValue(GetRestoreId(restoreId), restoreObj);
+                                ExtendedDataProvider.SetValue(restoreId, restoreObj);
                             }
                         }
                     }
