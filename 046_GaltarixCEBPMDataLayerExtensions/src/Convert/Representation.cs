@@ -578,8 +578,8 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
         }
 
         /// <summary>
-        /// Makes word ids run from 0 to count-1. A contiguous range that starts above zero is
-        /// shifted down and keeps its order. Otherwise ids are renumbered in page, line and word
+        /// Makes word ids run from 0 to count-1. A contiguous range that starts away from zero is
+        /// shifted to zero and keeps its order. Otherwise ids are renumbered in page, line and word
         /// order.
         /// </summary>
         private void RepairWordIds()
@@ -587,6 +587,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             var minId = int.MaxValue;
             var maxId = int.MinValue;
             var count = 0;
+            var distinctIds = new HashSet<int>();
             foreach (var page in _document.Pages)
             {
                 foreach (var textLine in page.TextLines)
@@ -595,6 +596,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                     {
                         minId = Math.Min(minId, word.Id);
                         maxId = Math.Max(maxId, word.Id);
+                        distinctIds.Add(word.Id);
                         ++count;
                     }
                 }
@@ -606,10 +608,10 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             }
 
             var idsNeedToBeCorrected = false;
-            if (minId > 0)
+            if (minId != 0)
             {
                 // Example: ids 5, 6, 7 across three words pass this check and become 0, 1, 2.
-                if ((maxId - minId + 1) == count)
+                if ((maxId - minId + 1) == count && distinctIds.Count == count)
                 {
                     foreach (var page in _document.Pages)
                     {
@@ -627,7 +629,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                     idsNeedToBeCorrected = true;
                 }
             }
-            else if ((maxId - minId + 1) != count)
+            else if ((maxId - minId + 1) != count || distinctIds.Count != count)
             {
                 idsNeedToBeCorrected = true;
             }
