@@ -123,38 +123,42 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 
       // To speed up add rows.
       _field.Table.StopRecalculation();
-
-      TableColumns tableColumns = null;
-      while (xmlReader.Read())
+      try
       {
-        if (xmlReader.NodeType == XmlNodeType.Element)
+        TableColumns tableColumns = null;
+        while (xmlReader.Read())
         {
-          if ((object)xmlReader.Name == TableColumnsString)
+          if (xmlReader.NodeType == XmlNodeType.Element)
           {
-            tableColumns = new TableColumns(_field, _extendedDataProvider);
-            tableColumns.ParseXml(xmlReader);
+            if ((object)xmlReader.Name == TableColumnsString)
+            {
+              tableColumns = new TableColumns(_field, _extendedDataProvider);
+              tableColumns.ParseXml(xmlReader);
+            }
+            else if ((object)xmlReader.Name == TableRowsString)
+            {
+              // This relies on 'cols' coming before 'rows'. Without it tableColumns is null and this
+              // throws.
+              new TableRows(_field, tableColumns.Columns).ParseXml(xmlReader);
+            }
+            else if ((object)xmlReader.Name == TableItemTemplateString)
+            {
+              xmlReader.Skip();
+            }
           }
-          else if ((object)xmlReader.Name == TableRowsString)
-          {
-            // This relies on 'cols' coming before 'rows'. Without it tableColumns is null and this
-            // throws.
-            new TableRows(_field, tableColumns.Columns).ParseXml(xmlReader);
-          }
-          else if ((object)xmlReader.Name == TableItemTemplateString)
-          {
-            xmlReader.Skip();
-          }
-        }
 
-        // The loop stops at the table's own end tag so that reading does not run into sibling
-        // elements.
-        if (xmlReader.NodeType == XmlNodeType.EndElement && (object)xmlReader.Name == TableString)
-        {
-          break;
+          // The loop stops at the table's own end tag so that reading does not run into sibling
+          // elements.
+          if (xmlReader.NodeType == XmlNodeType.EndElement && (object)xmlReader.Name == TableString)
+          {
+            break;
+          }
         }
       }
-
-      _field.Table.StartRecalculation();
+      finally
+      {
+        _field.Table.StartRecalculation();
+      }
 
       var subReader = XmlReader.Create(new StringReader(element.ToString()));
       subReader.MoveToContent();
