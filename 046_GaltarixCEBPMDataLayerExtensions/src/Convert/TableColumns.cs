@@ -122,6 +122,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 
       base.ParseXml(xmlReader);
 
+      var gcids = Enumerable.Repeat("-1", _field.Table.Columns.Count).ToList();
       var subReader = xmlReader.ReadSubtree();
       subReader.MoveToContent();
       subReader.Read();
@@ -136,14 +137,15 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
           var col = new TableColumn(_field.Table.Columns[idxtbl], idxtbl);
           _columns.Add(col);
           col.ParseXml(subReader);
+          gcids[idxtbl] = col.Gcid;
         }
 
         subReader.Read();
       }
 
-      // Gcids are stored in the order the columns appear in the XML, which ToXml later reads back
-      // by column index, so the two orders must match.
-      var gcidExtension = _columns.Select(col => col.Gcid).ToList();
+      // Gcids are stored by column index, which is how ToXml later reads them back; columns absent
+      // from the XML keep "-1".
+      var gcidExtension = gcids;
       _extendedDataProvider.SetValue(ExtendedDataKey, gcidExtension);
     }
     #endregion
