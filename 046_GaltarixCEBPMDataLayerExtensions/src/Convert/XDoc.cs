@@ -424,9 +424,8 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
         subTree.Read();
       }
 
-      // This loop expects a cdoc element to have come first and set the page list; without one,
-      // pages is still null when it is reached.
-      foreach (Page page in pages)
+      // The page list is set by a cdoc element; without one, there are no pages to save here.
+      foreach (Page page in pages ?? Enumerable.Empty<Page>())
       {
         page.Save();
       }
@@ -667,7 +666,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
       args.Cancel = true;
 
       XDoc xDoc = element as XDoc;
-      if (xDoc._basePath == null)
+      if (string.IsNullOrEmpty(xDoc._basePath))
       {
         return null;
       }
@@ -803,8 +802,8 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
 
           // Learning data files are found by the document name followed by "_" and the dcx
           // extension. They are numbered in the order the directory listing returns them, and each
-          // stored suffix starts at the last underscore, so that writing it out again gives back
-          // the same file name.
+          // stored suffix is the file name after the document name, so that writing it out again
+          // gives back the same file name.
           string pattern = Path.GetFileNameWithoutExtension(xDoc._documentFilename) + "_*." + LimLocFileExtension;
           string[] files = Directory.GetFiles(xDoc._basePath, pattern);
           for (int i = 0; i < files.Count(); i++)
@@ -816,7 +815,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             {
               xDoc.Document.SetBinaryExtension(extensionName, reader);
 
-              string extension = file.Substring(file.LastIndexOf('_'));
+              string extension = Path.GetFileName(file).Substring(Path.GetFileNameWithoutExtension(xDoc._documentFilename).Length);
               xDoc.Document.SetTextExtension(extensionName, extension);
             }
 
