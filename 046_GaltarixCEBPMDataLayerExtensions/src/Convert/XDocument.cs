@@ -282,12 +282,12 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             List<string> fileContentList = GetStructureFromXml(stream, settings);
 
             // Ids are joined with no separator, so two different lists can produce the same
-            // string, for example "ab","c" and "a","bc", and then no reordering is done.
+            // string, for example "ab","c" and "a","bc"; the lists are also compared item by item.
             string destination = string.Join(string.Empty, destinationList);
 
             string fileContent = string.Join(string.Empty, fileContentList);
 
-            if (destination == fileContent)
+            if (destination == fileContent && destinationList.SequenceEqual(fileContentList))
             {
                 return;
             }
