@@ -192,14 +192,14 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
                         {
                             if (t.IsFolder)
                             {
-                                repo.ParentSubFolders().Move(r.Index, t.Index);
+                                r.ParentSubFolders().Move(r.Index, t.Index);
                             }
                             else
                             {
-                                repo.ParentDocuments().Move(r.Index, t.Index);
+                                r.ParentDocuments().Move(r.Index, t.Index);
                             }
 
-                            repo.Parent.Nodes.Move(r.IndexOf, t.IndexOf);
+                            repo.Nodes.Move(r.IndexOf, t.IndexOf);
                         }
                         else
                         {
