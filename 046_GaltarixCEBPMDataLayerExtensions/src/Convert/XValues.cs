@@ -40,8 +40,8 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
             if (!string.IsNullOrEmpty(xValues))
             {
                 var xmlTextReader = new XmlTextReader(new StringReader(xValues));
-                // Moves onto the first node so that ParseXml starts at the root element.
-                xmlTextReader.Read();
+                // Moves past any declaration, comment or whitespace so that ParseXml starts at the root element.
+                xmlTextReader.MoveToContent();
                 ParseXml(xmlTextReader);
             }
 
