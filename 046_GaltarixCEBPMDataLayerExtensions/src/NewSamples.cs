@@ -172,12 +172,20 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
           LoadPlainProperties = LoadPolicy.Required
         };
 
-        // An exclusive lock is taken because the extension is overwritten and committed.
+        // An exclusive lock is taken because the extension is overwritten and committed; Commit
+        // releases it, and a failure releases it here.
         var folder = _repository.GetFolderById(_newSamplesFolderId, 
           FolderLockType.Exclusive, LockId, folderLoadOptions);
-
-        folder.SetBinaryExtension(NewSamplesDownloadedExtensionName, stream);
-        folder.Commit();
+        try
+        {
+          folder.SetBinaryExtension(NewSamplesDownloadedExtensionName, stream);
+          folder.Commit();
+        }
+        catch
+        {
+          _repository.UnlockFolder(folder);
+          throw;
+        }
         FolderInfo = null;
       }
     }
@@ -252,16 +260,25 @@ namespace Galtarix.CEBPM.DataLayer.Extensions
 
       if (newCount >= 1)
       {
-        // A shared lock is held while the subfolders are created and committed.
+        // A shared lock is held while the subfolders are created and committed; Commit releases
+        // it, and a failure releases it here.
         var folder = _repository.GetFolderById(_newSamplesFolderId, FolderLockType.Shared, LockId);
-        for (int i = 0; i < newCount; i++)
+        try
         {
-          var subFolder = folder.CreateSubfolder();
-          // Numbering continues from the existing child count, so with 2 subfolders the new ones
-          // are "Block 2", "Block 3" and so on.
-          subFolder.NamingCustomText = string.Format(CultureInfo.InvariantCulture, "{0} {1}", SubFolderName, childCount++);
+          for (int i = 0; i < newCount; i++)
+          {
+            var subFolder = folder.CreateSubfolder();
+            // Numbering continues from the existing child count, so with 2 subfolders the new ones
+            // are "Block 2", "Block 3" and so on.
+            subFolder.NamingCustomText = string.Format(CultureInfo.InvariantCulture, "{0} {1}", SubFolderName, childCount++);
+          }
+          folder.Commit();
         }
-        folder.Commit();
+        catch
+        {
+          _repository.UnlockFolder(folder);
+          throw;
+        }
         FolderInfo = null;
       }
     }
