@@ -39,8 +39,8 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
                 Environment.StackTrace);
 
             return new ArgumentOutOfRangeException(
-                string.Format(CultureInfo.InvariantCulture, message),
-                faultyArgument);
+                faultyArgument,
+                string.Format(CultureInfo.InvariantCulture, message));
         }
 
         /// <summary>
