@@ -37,6 +37,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
                 return;
             }
             StartLineOffset = int.MaxValue;
+            var maxOffset = int.MinValue;
             foreach (IWord w in Words)
             {
                 // Offsets are relative to the template's first line, so a cell starting on the
@@ -46,11 +47,15 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
                 {
                     StartLineOffset = temp;
                 }
-                // Span is measured from the smallest offset seen so far, so it depends on word
-                // order. Words on offsets 2 then 0 give a span of 1, not 3.
-                var maxLines = temp - StartLineOffset + 1;
-                MaximumNumberOfLines = Math.Max(MaximumNumberOfLines, maxLines);
+                if (temp > maxOffset)
+                {
+                    maxOffset = temp;
+                }
             }
+            // Span is measured from the smallest to the largest offset, so it does not depend on
+            // word order. Words on offsets 2 then 0 give a span of 3.
+            var maxLines = maxOffset - StartLineOffset + 1;
+            MaximumNumberOfLines = Math.Max(MaximumNumberOfLines, maxLines);
         }
 
         public void SetWords(List<IWord> words)
