@@ -196,6 +196,10 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Logical
                     break;
                 }
             }
+            if (minBottom == int.MaxValue)
+            {
+                minBottom = textLineIndex;
+            }
             return Math.Max(1, minBottom - maxTop + 1);
         }
     }
