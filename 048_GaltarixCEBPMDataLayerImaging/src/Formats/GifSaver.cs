@@ -56,7 +56,10 @@ namespace Galtarix.CEBPM.DataLayer.Imaging.Formats
                 try
                 {
                     Log.LogInfo("Preparing gif frames...");
-                        presentedImages = images.Select(PrepareImage).ToList();
+                    foreach (var item in images)
+                    {
+                        presentedImages.Add(PrepareImage(item));
+                    }
                     presentedImages.ForEach(image => frames.Add(new GifFrame(image)));
 
                     Log.LogInfo("Saving multipage file...");
