@@ -24,7 +24,10 @@ namespace Galtarix.CEBPM.DataLayer.Imaging.Formats
                 try
                 {
                     Log.LogInfo("Preparing Tiff pages...");
-                    presentedImages = images.Select(PrepareImage).ToList();
+                    foreach (var image in images)
+                    {
+                        presentedImages.Add(PrepareImage(image));
+                    }
 
                     // Prepared pages, possibly converted copies, are wrapped so the encoder writes
                     // them as one multipage file.
