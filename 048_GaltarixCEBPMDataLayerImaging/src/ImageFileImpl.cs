@@ -315,10 +315,10 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
                 {
                     // The crop result is always encoded as TIFF, whatever format the source came
                     // from.
-                    return new CropCommand(rectangle)
-                        .Apply(Source)
-                        .Image
-                        .ToByteArray(new TiffEncoder());
+                    using (var cropped = new CropCommand(rectangle).Apply(Source).Image)
+                    {
+                        return cropped.ToByteArray(new TiffEncoder());
+                    }
                 });
             }
         }
@@ -337,9 +337,10 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
         {
             using (Log.StartNewActivity("ImageFileImpl.Resize(desiredSize: {0})", desiredSize))
             {
-                // Zero is allowed here: an empty size means square the pixels without scaling, and
-                // a single zero dimension goes on to ResizeImage.
-                if (desiredSize.Width < 0 || desiredSize.Height < 0)
+                // Zero is allowed here only as an empty size, which means square the pixels
+                // without scaling; a single zero dimension is rejected.
+                if (desiredSize.Width < 0 || desiredSize.Height < 0 ||
+                    (!desiredSize.IsEmpty && (desiredSize.Width == 0 || desiredSize.Height == 0)))
                 {
                     throw new ArgumentException(Resources.InvalidImageDimensions, "desiredSize");
                 }
@@ -361,7 +362,7 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
 
                     ImageCommand command = null;
 
-                    var imageSize = ResizeImage(realSize, desiredSize);
+                    var imageSize = desiredSize.IsEmpty ? realSize : ResizeImage(realSize, desiredSize);
 
                     Log.LogInfo("Real size: {0}, Result Size {1}", realSize, imageSize);
                     
@@ -494,8 +495,8 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
                     // Each axis is scaled by new DPI over old DPI. A 1000x500 image going from 200
                     // to 300 DPI on both axes becomes 1500x750. A zero source resolution gives an
                     // infinite factor.
-                    var xFactor = (float)desiredResolution.X / (float)Source.Resolution.X;
-                    var yFactor = (float)desiredResolution.Y / (float)Source.Resolution.Y;
+                    var xFactor = (float)desiredResolution.X / (float)GetImageDpi(Source.Resolution).X;
+                    var yFactor = (float)desiredResolution.Y / (float)GetImageDpi(Source.Resolution).Y;
 
                     var resizeFactor = new PointF(xFactor, yFactor);
                     var newImageSize = new SizeF(resizeFactor.X * Source.Width, resizeFactor.Y * Source.Height);
@@ -718,8 +719,7 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
             //Get an image ratio
             
             var imageRatio = (double)imageSize.Width / imageSize.Height;
-            // A zero desired height makes this ratio infinite, or NaN when the width is also zero.
-            // NaN fails the comparison below and goes to the width branch.
+            // Resize passes only positive desired sizes here.
             var desiredRatio = (double)desiredSize.Width / desiredSize.Height;
 
             //Get biggest size that is smaller or equel to desired size (including aspect ratio)
