@@ -85,7 +85,7 @@ namespace Galtarix.CEBPM.DataLayer.Imaging.ImageSources
 
         protected override void LowLevelSkipNextImage()
         {
-            if (_currentFile == null)
+            if (_currentFile == null || _currentImage == _currentFile.Count)
             {
                 OpenNextFile();
             }
