@@ -109,7 +109,14 @@ namespace Galtarix.CEBPM.DataLayer.Imaging.ImageSources
             // released.
             foreach (var i in _retreivedImagesCache)
             {
-                i.Value.Item1.Source.ReleaseImage(i.Value.Item2);
+                if (i.Value.Item1.Source.ContainsImage(i.Value.Item2))
+                {
+                    i.Value.Item1.Source.ReleaseImage(i.Value.Item2);
+                }
+                else
+                {
+                    i.Value.Item2.Dispose();
+                }
             }
 
             _retreivedImagesCache.Clear();
