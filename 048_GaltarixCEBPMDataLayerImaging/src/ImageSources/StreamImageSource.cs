@@ -65,7 +65,10 @@ namespace Galtarix.CEBPM.DataLayer.Imaging.ImageSources
         internal void UseStream(Action<Stream> processAction)
         {
             // The action gets the shared stream rewound to position 0.
-            processAction(GetImageStream());
+            lock (_lock)
+            {
+                processAction(GetImageStream());
+            }
         }
 
         protected override void LowLevelReset()
