@@ -45,6 +45,10 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
 
         private readonly Collection<ImageFile> _pages = new Collection<ImageFile>();
 
+        private readonly Collection<StreamImageSource> _insertedSources = new Collection<StreamImageSource>();
+
+        private bool _pagesChanged;
+
         private bool _isDisposed;
 
         [SuppressMessage(
@@ -389,9 +393,10 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
                 throw new ArgumentNullException("processAction");
             }
 
-            // The lossless path is taken only when both the source and the target are TIFF. Pages
-            // are then copied as they are, without being decoded and re-encoded.
-            var isTiff = _imageSource.Decoder is TiffDecoder && format == RepositoryImageFormat.Tiff;
+            // The lossless path is taken only when both the source and the target are TIFF and no
+            // pages were inserted. Pages are then copied as they are, without being decoded and
+            // re-encoded.
+            var isTiff = _imageSource != null && !_pagesChanged && _imageSource.Decoder is TiffDecoder && format == RepositoryImageFormat.Tiff;
             if (isTiff)
             {
                 _imageSource.UseStream(
@@ -471,7 +476,10 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
                         // ArgumentOutOfRangeException when index is negative or greater than the
                         // page count.
                         _pages.Insert(index++, imageFile);
+                        _pagesChanged = true;
                     }
+
+                    _insertedSources.Add(newPagesFile._imageSource);
                 }
                 catch (Exception)
                 {
@@ -607,6 +615,11 @@ namespace Galtarix.CEBPM.DataLayer.Imaging
                     if (_imageSource != null)
                     {
                         _imageSource.Dispose();
+                    }
+
+                    foreach (StreamImageSource insertedSource in _insertedSources)
+                    {
+                        insertedSource.Dispose();
                     }
                 }
 
