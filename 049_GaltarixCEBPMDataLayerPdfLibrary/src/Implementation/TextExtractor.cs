@@ -269,7 +269,7 @@ namespace Galtarix.CEBPM.DataLayer.PdfLibrary.Implementation
                         wordMatch = 0.0;
                     }
 
-                    matchValue = wordMatch;
+                    matchValue = Math.Max(matchValue, wordMatch);
                 }
 
                 // A line must score above 0 and above the current best, so on a tie the earlier
