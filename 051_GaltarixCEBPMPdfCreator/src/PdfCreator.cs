@@ -99,9 +99,10 @@ namespace Galtarix.CEBPM.PdfCreator
                 Guard.HandleErrors(
                     () =>
                     {
-                        var document = this.BuildDocument(options);
-
-                        document.Save(output);
+                        using (var document = this.BuildDocument(options))
+                        {
+                            document.Save(output);
+                        }
                     });
             }
         }
@@ -284,8 +285,8 @@ namespace Galtarix.CEBPM.PdfCreator
                 var (part, conformance) = GetPdfAIdentification(compliance);
 
                 // The sortable "s" format plus Z gives XMP date text such as 2020-01-31T10:15:00Z.
-                document.Metadata["xmp:CreateDate"] = (XmpValue)$"{document.Info.CreationDate:s}Z";
-                document.Metadata["xmp:ModifyDate"] = (XmpValue)$"{document.Info.ModDate:s}Z";
+                document.Metadata["xmp:CreateDate"] = (XmpValue)$"{document.Info.CreationDate.ToUniversalTime():s}Z";
+                document.Metadata["xmp:ModifyDate"] = (XmpValue)$"{document.Info.ModDate.ToUniversalTime():s}Z";
 
                 document.Metadata.RegisterNamespaceUri(
                     "pdfaid",
