@@ -8,6 +8,8 @@ namespace Galtarix.CEBPM.PdfSupport.Implementation
 	/// </summary>
 	internal static class Guard
 	{
+		private static readonly object _syncRoot = new object();
+
 		#region Public members
 
 		/// <summary>
@@ -17,9 +19,10 @@ namespace Galtarix.CEBPM.PdfSupport.Implementation
 		/// <param name="action">Action to be performed.</param>
 		public static void Synchronize(Action action)
 		{
+			lock (_syncRoot)
 			{
-				// The action runs on the calling thread with no lock, so callers must not rely on
-				// this for serialising Pdfium access across threads.
+				// The action runs on the calling thread under a shared lock, so Pdfium access is
+				// serialised across threads.
 				action();
 			}
 		}
