@@ -314,29 +314,36 @@ namespace Galtarix.CEBPM.PdfSupport.Implementation
 
 					// create empty bitmap
 					Bitmap bitmap = new Bitmap(width, height, winFormat);
-
-					// fill it in synchronized way
-					Guard.Synchronize(() =>
+					try
 					{
-						using (var page = _pdfiumDocument.Pages[ _pageIndex ])
+						// fill it in synchronized way
+						Guard.Synchronize(() =>
 						{
-							// Rendering happens before the palette is filled, so for grayscale the
-							// pixel bytes written by Pdfium are read through the palette set
-							// afterwards.
-							page.Render(bitmap, PageOrientation.Normal,
-								RenderingFlags.Annotations);
+							using (var page = _pdfiumDocument.Pages[ _pageIndex ])
+							{
+								// Rendering happens before the palette is filled, so for grayscale the
+								// pixel bytes written by Pdfium are read through the palette set
+								// afterwards.
+								page.Render(bitmap, PageOrientation.Normal,
+									RenderingFlags.Annotations);
+							}
+						});
+
+						// fill palette
+						if (format == ColorFormat.Gray8Bpp)
+						{
+							FillGrayscalePalette(bitmap);
 						}
-					});
 
-					// fill palette
-					if (format == ColorFormat.Gray8Bpp)
-					{
-						FillGrayscalePalette(bitmap);
+						// set resolution
+						bitmap.SetResolution(horizontalResolution, verticalResolution);
+						return bitmap;
 					}
-
-					// set resolution
-					bitmap.SetResolution(horizontalResolution, verticalResolution);
-					return bitmap;
+					catch
+					{
+						bitmap.Dispose();
+						throw;
+					}
 				});
 			}
 		}
