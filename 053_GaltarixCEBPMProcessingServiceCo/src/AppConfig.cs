@@ -41,10 +41,19 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                 // The original config file is never edited, only a temp copy of it.
                 // GetTempFileName already creates an empty file, so the copy has to overwrite it.
                 var tempPath = Path.GetTempFileName();
-                File.Copy(oldConfig, tempPath, true);
-                // The copy is rewritten before the AppDomain is pointed at it, so the first reload
-                // already sees the suffixed log paths.
-                ChangeLogFilePath(tempPath, logFileSuffix);
+                try
+                {
+                    File.Copy(oldConfig, tempPath, true);
+                    // The copy is rewritten before the AppDomain is pointed at it, so the first reload
+                    // already sees the suffixed log paths.
+                    ChangeLogFilePath(tempPath, logFileSuffix);
+                }
+                catch
+                {
+                    File.Delete(tempPath);
+                    throw;
+                }
+                tempConfig = tempPath;
                 AppDomain.CurrentDomain.SetData("APP_CONFIG_FILE", tempPath);
                 // ConfigurationManager caches the loaded configuration, so changing
                 // APP_CONFIG_FILE has no effect until that cache is reset.
@@ -67,6 +76,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                 {
                     AppDomain.CurrentDomain.SetData("APP_CONFIG_FILE", oldConfig);
                     ResetConfigMechanism();
+                    File.Delete(tempConfig);
                     disposedValue = true;
                 }
             }
@@ -202,6 +212,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
             /// </summary>
             private readonly string oldConfig = AppDomain.CurrentDomain.GetData("APP_CONFIG_FILE").ToString();
             private bool disposedValue;
+            private readonly string tempConfig;
 
             #endregion
         }
