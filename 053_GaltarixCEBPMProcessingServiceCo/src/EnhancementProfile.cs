@@ -73,9 +73,9 @@ namespace Galtarix.CEBPM.ProcessingService.Core
 
 			if (xml != null)
 			{
-				// A missing PaperSize element yields null here, not DefaultPageSize, because the
+				// A missing PaperSize element falls back to DefaultPageSize here, because the
 				// string overload has no default.
-				p.PageSize = xml.Read(PageSizeNode);
+				p.PageSize = xml.Read(PageSizeNode) ?? DefaultPageSize;
 				p.Dpi = xml.Read(DpiNode, DefaultDpi);
 				p.ImageBitDepth = xml.Read(ImageBitDepthNode, DefaultImageBitDepth);
 				// The profile stores compression as a boolean; true selects Compression32946, and
