@@ -862,6 +862,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                 var invalidDpi = false;
                 var loadImageSuccess = LoadEvrsImageFromFile(filePath, evrsImage, horizontalResolution, verticalResolution, ref invalidDpi);
                 var mustDetach = false;
+                Bitmap attachedBitmap = null;
 
                 // Non-short-circuit | is used, but both operands are plain bools, so the result is
                 // the same as ||. The fallback runs when eVRS could not open the file at all, or
@@ -907,6 +908,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                             // in the finally below before the EVRSImage is disposed.
                             evrsImage.AttachToBitmap(bitmap);
                             mustDetach = true;
+                            attachedBitmap = bitmap;
                         }
                     }
                 }
@@ -922,6 +924,7 @@ namespace Galtarix.CEBPM.ProcessingService.Core
                     if (mustDetach)
                     {
                         evrsImage.DetachFromBitmap();
+                        attachedBitmap?.Dispose();
                     }
                 }
             }
