@@ -89,13 +89,16 @@ namespace Galtarix.CEBPM.ProcessingService.Core
 			{
 				try
 				{
-					// Only NotSupportedException is caught; a malformed number such as "abc" for
-					// an int makes the converter throw a different exception, which reaches the
-					// caller.
+					// Unsupported conversions and malformed text such as "abc" for an int give the
+					// default value.
 					var p = TypeDescriptor.GetConverter(typeof(T));
 					return (T)p.ConvertFromString(x);
 				}
 				catch (NotSupportedException)
+				{
+					return defaultValue;
+				}
+				catch (Exception e) when (e is FormatException || e.InnerException is FormatException)
 				{
 					return defaultValue;
 				}
