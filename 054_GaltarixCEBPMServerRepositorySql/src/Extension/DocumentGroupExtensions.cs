@@ -23,7 +23,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Extension
             // First throws if the root type named by RootDocumentType is absent from
             // DocumentTypes.
             PrintStructure(documentGroup, "..", documentGroup.DocumentTypes.First(d => Compare.GuidsAreEqual(d.Identity.Id, documentGroup.RootDocumentType.Id)));
-            foreach (var dt in FindChildren(documentGroup.DocumentTypes, documentGroup.RootDocumentType))
+            foreach (var dt in FindChildren(documentGroup.DocumentTypes, (DocumentTypeIdentity)null).Where(d => !Compare.GuidsAreEqual(d.Identity.Id, documentGroup.RootDocumentType.Id)))
             {
                 PrintStructure(documentGroup, "..", dt);
             }
@@ -392,10 +392,9 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Extension
 
             documentGroup.DocumentTypes.Add(documentType);
 
-            // The parent is fetched again by the identity's Name rather than its Id, so
-            // parentDocTypeIdentity.Name must match the existing parent's name
-            // (case-insensitively) for its field groups to be copied.
-            var parentDocType = FindDocumentType(documentGroup, parentDocTypeIdentity.Name);
+            // The parent is fetched again by the identity's Id so that its field groups can be
+            // copied.
+            var parentDocType = FindDocumentType(documentGroup, parentDocTypeIdentity);
             foreach (var pfg in parentDocType.FieldGroups)
             {
                 // CloneFieldGroup returns the group with an empty Fields collection, so the fields
@@ -500,6 +499,11 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Extension
                     // field group (by identity)
                     fgChild.Identity.Id = fg.Identity.Id;
                     fgChild.IsInherited = true;
+                }
+                else
+                {
+                    documentGroup.AddDerivedFieldGroup(newChild, fg);
+                    fgChild = newChild.FindFieldGroup(fg.Name);
                 }
 
                 foreach (var field in fg.Fields)
