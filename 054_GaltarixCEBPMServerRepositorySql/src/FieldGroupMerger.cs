@@ -169,7 +169,9 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
                     //existing field columns
                     for (int i = 0; i < destTableField.FieldColumns.Count; ++i)
                     {
-                        FixInheritedField(parentTableField.FieldColumns[i], destTableField.FieldColumns[i]);
+                        var destColumn = destTableField.FieldColumns[i];
+                        var parentColumn = parentTableField.FieldColumns.FirstOrDefault(c => Compare.GuidsAreEqual(c.Identity.Id, destColumn.Identity.Id));
+                        FixInheritedField(parentColumn, destColumn);
                     }
                 }
             }
