@@ -143,26 +143,35 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.ImportExport
         private void SendBlobDataStreamToCallback(ProjectIdentity identity, DalsaTix.Core.Model.Enumerations.BlobType blobType, Stream blobStream)
         {
             // Null, Stream.Null and zero-length streams are only logged and are never passed to
-            // the callback or disposed. A stream type that cannot report its length will throw
+            // the callback. A stream type that cannot report its length will throw
             // here.
-            if (blobStream == null || blobStream == Stream.Null || blobStream.Length == 0)
+            try
             {
-                Log.LogInfo(string.Format("Export: Stream for {0} of project {1}/{2} doesn't contain data.", blobType, identity.Id, identity.Version));
-            }
-            else
-            {
-                Log.LogVerbose(string.Format("Export: Sending stream for {0} of project {1}/{2}", blobType, identity.Id, identity.Version));
-                if (_pushExportDataBlob != null)
+                if (blobStream == null || blobStream == Stream.Null || blobStream.Length == 0)
                 {
-                    _pushExportDataBlob(identity, blobType, blobStream);
+                    Log.LogInfo(string.Format("Export: Stream for {0} of project {1}/{2} doesn't contain data.", blobType, identity.Id, identity.Version));
                 }
                 else
                 {
-                    Log.LogWarning("Export: No stream sent because action is not configured.");
+                    Log.LogVerbose(string.Format("Export: Sending stream for {0} of project {1}/{2}", blobType, identity.Id, identity.Version));
+                    if (_pushExportDataBlob != null)
+                    {
+                        _pushExportDataBlob(identity, blobType, blobStream);
+                    }
+                    else
+                    {
+                        Log.LogWarning("Export: No stream sent because action is not configured.");
+                    }
                 }
+            }
+            finally
+            {
                 // The stream is disposed here whether or not a callback consumed it, so the
                 // callback has to finish reading before it returns and must not keep the stream.
-                blobStream.Dispose();
+                if (blobStream != null)
+                {
+                    blobStream.Dispose();
+                }
             }
         }
 
