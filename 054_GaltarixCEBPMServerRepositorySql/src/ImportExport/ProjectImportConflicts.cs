@@ -91,9 +91,8 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.ImportExport
         }
 
         /// <summary>
-        /// Checks every classification project in the export. The accumulation uses &amp;&amp;, so
-        /// once one group fails, the remaining groups are no longer checked and their missing
-        /// document groups are not reported.
+        /// Checks every classification project in the export. Every group is checked even after
+        /// one fails, so all missing document groups are reported.
         /// </summary>
         public bool AreClassificationGroupDependenciesSatisfied(CaptureDataExport captureDataExport)
         {
@@ -101,7 +100,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.ImportExport
             foreach (var captureProject in captureDataExport.CaptureProjects.Where(x => x.ProjectInfo.ProjectType == ProjectType.Classification))
             {
                 var classificationGroup = GetCorrespondingClassificationGroup(captureDataExport.ClassificationGroups, captureProject.ProjectInfo.Identity);
-                canImport = canImport && CanImportClassificationGroup(captureDataExport.DocumentGroups, classificationGroup);
+                canImport = CanImportClassificationGroup(captureDataExport.DocumentGroups, classificationGroup) && canImport;
             }
             return canImport;
         }
