@@ -258,13 +258,13 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
 
         #region Private
         /// <summary>
-        /// Locks as Config and on the document group type, unlike the public LockProject, which
-        /// uses Cebpm and the project type.
+        /// Locks as Config on the project type, unlike the public LockProject, which
+        /// uses Cebpm.
         /// </summary>
         internal void LockProject(ResourceIdentity resourceIdentity, ProjectInfo projectInfo)
         {
             CaptureObjectLocker locker = new CaptureObjectLocker(TransConfModule.Config, resourceIdentity);
-            if (locker.Lock(GroupType.DocumentGroup, projectInfo.Identity.Id, false) == false)
+            if (locker.Lock(GroupType.Project, projectInfo.Identity.Id, false) == false)
                 throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.ProjectHasBeenModified, null);
         }
         /// <summary>
