@@ -164,8 +164,8 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
                         // One row per matched document type; its group and category come from LEFT
                         // JOINs, so a type whose group or category row is missing yields NULL
-                        // columns here, and the byte[] casts below would then throw rather than
-                        // produce an empty identity.
+                        // columns here; the group byte[] casts below would then throw, while a
+                        // missing category id leaves the category Id null.
                         DocumentGroupIdentity docGroupIdentity = new DocumentGroupIdentity()
                         {
                             Id = DalsaTix.Common.Utilities.BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0)),
@@ -175,7 +175,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
                         CategoryIdentity category = new CategoryIdentity()
                         {
-                            Id = DalsaTix.Common.Utilities.BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(3)),
+                            Id = reader.GetColumnValue(3) is byte[] ? DalsaTix.Common.Utilities.BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(3)) : null,
                             Name = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture).Trim()
                         };
 
