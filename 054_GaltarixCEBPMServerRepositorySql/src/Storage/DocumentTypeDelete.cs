@@ -65,10 +65,11 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                     AddInDeleteParameter(index, databaseAccessor, command, _documentTypesToDelete[index]);
                 }
 
-                // The affected row count is compared with the number of listed types. A mismatch
-                // raises a user exception, and only a DbException is wrapped as a system
-                // exception.
-                if (databaseAccessor.ExecuteNonQuery(command) != _documentTypesToDelete.Count)
+                // The affected row count is compared with the number of listed types. A shortfall,
+                // or any mismatch when only exact versions are deleted, raises a user exception,
+                // and only a DbException is wrapped as a system exception.
+                var deletedRows = databaseAccessor.ExecuteNonQuery(command);
+                if (_versionCompareString == "=" ? deletedRows != _documentTypesToDelete.Count : deletedRows < _documentTypesToDelete.Count)
                 {
                     throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.Gen_DbFailedToDeleteDocTypes);
                 }
