@@ -289,7 +289,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                                     @"DELETE FROM
                                                 CAPTURE_FOLDER_TYPE_MEMBERS
                                            WHERE
-                                                ROOT_FOLDER_TYPE_VERSION = @FolderTypeVersion AND ( ");
+                                                ROOT_FOLDER_TYPE_ID = @RootFolderId AND ROOT_FOLDER_TYPE_VERSION = @FolderTypeVersion AND ( ");
 
                 // For 2 members the text becomes "... AND ( CHILD_FOLDER_TYPE_ID =
                 // @ChildFolderTypeId0 OR CHILD_FOLDER_TYPE_ID = @ChildFolderTypeId1 )".
@@ -304,8 +304,9 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
                 DatabaseCommand dbCommand = DBA.GetSqlStringCommand(sbSQL.ToString());
                 dbCommand.CommandTimeout = ApplicationSettings.CommandTimeoutForDatabaseInSeconds;
-                // The filter uses only the root version and the child ids, not the root folder id,
-                // so matching links under other roots at that version are deleted too.
+                // The filter uses the root folder id, the root version and the child ids, so links
+                // under other roots at that version are left in place.
+                DBA.AddInParameter(dbCommand, "@RootFolderId", DbType.Binary, BinaryConverter.ConvertStringToByte(_rootFolderType.Identity.Id));
                 DBA.AddInParameter(dbCommand, "@FolderTypeVersion", DbType.Decimal, memberIdentities.First().Version);
 
                 int loopIndex = 0;
