@@ -239,7 +239,13 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
 
 			// An empty stored archive is returned as Stream.Null, so callers see the same stream
 			// for missing and empty folders.
-			return projectFolder.Length == 0 ? Stream.Null : projectFolder;
+			if (projectFolder.Length == 0)
+			{
+				projectFolder.Dispose();
+				return Stream.Null;
+			}
+
+			return projectFolder;
 		}
 
 		/// <summary>
