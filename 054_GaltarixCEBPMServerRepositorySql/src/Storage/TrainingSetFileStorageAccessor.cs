@@ -144,14 +144,9 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
                 throw ExceptionHandlerWrapper.CreateSystemException(ErrorCode.UnexpectedDBError, ex);
             }
 
-            // Delete the row from the BLOB table.
-            try
-            {
-                _trainingSetDatabaseAccessor.DeleteTrainingSet(projectIdentity);
-            }
-            catch
-            {
-            }
+            // Delete the row from the BLOB table. The blob accessor wraps a database error as a
+            // system exception, which is passed on, or later reads would fall back to the blob row.
+            _trainingSetDatabaseAccessor.DeleteTrainingSet(projectIdentity);
         }
 
 
