@@ -173,11 +173,11 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Validation
 					dict.Add(parentId, new Tuple<bool, List<string>>(false, children));
 				}
 
-				dict[parentId].Item2.Add(docType.Identity.Id);
+				dict[parentId].Item2.Add(Converter.GetTaFormattedGuid(docType.Identity.Id));
 			}
 
 			// check the tree, make sure it's complete from the parent/root down
-			MarkAllDocTypesWhichAreReachableFromParent(dict, documentGroup.RootDocumentType.Id);
+			MarkAllDocTypesWhichAreReachableFromParent(dict, Converter.GetTaFormattedGuid(documentGroup.RootDocumentType.Id));
 			var nonAssessedIds = GetListWithUnmarkedDocumentTypes(documentGroup, dict);
 
 			if (!string.IsNullOrEmpty(nonAssessedIds))
