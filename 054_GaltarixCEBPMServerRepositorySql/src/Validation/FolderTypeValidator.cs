@@ -42,6 +42,11 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Validation
 				throw new InvalidObjectException("The root folder type must have the category id defined.");
 			}
 
+			if (folderType.ChildFolderTypes.Any(c => c.ParentFolderType == null))
+			{
+				throw new InvalidObjectException("Every child folder type must have a parent.");
+			}
+
 			//Every FolderType can only have one Child
 			if (folderType.ChildFolderTypes.Count(c => Compare.GuidsAreEqual(c.ParentFolderType.Id, folderType.Identity.Id)) > 1)
 			{
@@ -52,8 +57,8 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Validation
 
 			var namesInRootDocType = CommonValidation.ValidateFieldNames(folderType.FieldGroups, null);
 
-			// This first lookup compares ids with ==, while every later step uses GuidsAreEqual.
-			var child = folderType.ChildFolderTypes.FirstOrDefault(f => f.ParentFolderType.Id == folderType.Identity.Id);
+			// This first lookup compares ids with GuidsAreEqual, as every later step does.
+			var child = folderType.ChildFolderTypes.FirstOrDefault(f => Compare.GuidsAreEqual(f.ParentFolderType.Id, folderType.Identity.Id));
 
 			// The chain is walked through the root's flat ChildFolderTypes list: each step looks
 			// up the entry whose parent is the current child. The loop ends when no entry matches.
