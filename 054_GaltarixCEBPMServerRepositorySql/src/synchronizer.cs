@@ -66,7 +66,15 @@ internal class Synchronizer
                     ErrorCode.DocumentGroupLocked, null);
         }
 
-        ThrowIfAnyDocumentGroupIsReferencedByClassificationGroup(documentGroupIdentity, !deletePreviousVersions);
+        try
+        {
+            ThrowIfAnyDocumentGroupIsReferencedByClassificationGroup(documentGroupIdentity, !deletePreviousVersions);
+        }
+        catch
+        {
+            locker.Unlock(GroupType.DocumentGroup, documentGroupIdentity.Id);
+            throw;
+        }
 
         var deletion = new ProjectDeletion(resourceIdentity, Converter.GetProjectIdentity(documentGroupIdentity), GroupType.DocumentGroup);
         deletion.DeleteProject(deletePreviousVersions);
