@@ -73,13 +73,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 		private static readonly Dictionary<string, Action<ICellData, object>> DLSetters = new Dictionary<string, Action<ICellData, object>>
 		{
 			{ "7B49061284174B879EA932DB4C281B37", (f, v) => f.DateValue = (DateTime?)v },
-			{ "83F76FDE24BB497FAD36D8F5A55758D0", (f, v) => f.DoubleValue = (double?)v },
+			{ "83F76FDE24BB497FAD36D8F5A55758D0", (f, v) => f.DoubleValue = v == null ? (double?)null : Convert.ToDouble(v) },
 			{ "D0D4F7EB416C4E91BD8A10FC805D5390", (f, v) => f.ErrorDescription = v as string },
 			{ "384FA246ECF1459AADB808396B01E9A7", (f, v) => f.ExtractionConfident = Convert.ToBoolean(v) },
 			{ "524C9361F40F47B299F0C2D02AE388DC", (f, v) => SetForcedValid(f, Convert.ToBoolean(v)) },
 			{ "41BDC0FFE6B84814813567D39A06D883", (f, v) => f.PageIndex = Convert.ToInt32(v) },
 			{ "5B83535412F142669762C8C08CFE690F", (f, v) => SetValid(f, Convert.ToBoolean(v)) },
-			{ "0B8889DC16EA4F32AFFED1A48E49A720", (f, v) => f.Text = v.ToString() },
+			{ "0B8889DC16EA4F32AFFED1A48E49A720", (f, v) => f.Text = v == null ? null : v.ToString() },
 			{ "037EE38EF08F48B485DD62F0214E5C34", (f, v) => f.Verified = Convert.ToBoolean(v) },
 			{ "0D5434EA13E643D19E84881202A74271", (f, v) => f.Height = Convert.ToInt32(v) },
 			{ "57491C9612194E639DBF85ECD794ECB2", (f, v) => f.Width = Convert.ToInt32(v) },
