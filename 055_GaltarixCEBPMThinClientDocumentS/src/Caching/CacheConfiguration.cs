@@ -99,8 +99,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
         }
 
         /// <summary>
-        /// True if the specified cache option is cached into process memory.
-        /// False if the specified cache option is cached outside of process memory.
+        /// True if the specified cache option keeps its entries in the user's own HTTP session.
+        /// False for the caches shared beyond one session: Memory (one store for the whole
+        /// process), Database and LocalDatabase, whose entries callers remove themselves.
         /// </summary>
         /// <param name="cacheOption"></param>
         public static bool IsLocalMemoryCache(CacheStoreOption cacheOption)
