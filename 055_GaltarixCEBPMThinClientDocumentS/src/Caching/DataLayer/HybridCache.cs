@@ -107,7 +107,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
         + " => " + "id=" + id + ": num docIds=" + ((docIds == null) ? 0 : docIds.Count)  + " : " + "persistOnlyToMemCache=" + persistOnlyToMemCache) : null;
       Logger.LogDebug("docIds = " + docIds.ToString<string>());
 
-      // Document removal goes through RemoveDocument, which only ever touches the second level.
+      // Document removal goes through RemoveDocument, which touches both levels.
       if (docIds != null)
         foreach (var docId in docIds)
           RemoveDocument(docId, persistOnlyToMemCache);
@@ -168,8 +168,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
         {
           IFolder folder = GetBaseFolder(baseId);
           // Falls back to the two-level lookup; if the folder is found in neither level, folder is
-          // null and this line throws.
-          result = folder.FindDocument(id);
+          // null and the result is null.
+          result = folder != null ? folder.FindDocument(id) : null;
         }
       }
       else
@@ -182,10 +182,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
         if (result == null)
         {
           // Refills the first level after a second-level hit; a miss in both levels leaves result
-          // null, and the following lines assume it is not.
+          // null, and nothing is added.
           result = _secondLevelCache.GetDocument(id);
-          _firstLevelCache.PutDocument(result);
-          Logger.LogDebug("added doc=" + result.Id + " to memory cache");
+          if (result != null)
+          {
+            _firstLevelCache.PutDocument(result);
+            Logger.LogDebug("added doc=" + result.Id + " to memory cache");
+          }
         }
       }
 
@@ -198,8 +201,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
     {
       Logger.MethodLogger methodTracer = Logger.IsDebug() ? Logger.LogDebugBegin("HybridCache.RemoveDocument" + " => " + "id=" + id + " : " + "persistOnlyToMemCache=" + persistOnlyToMemCache) : null;
 
-      // The first level is never touched here, so a copy of the document there stays cached until
-      // its folder is removed or it is overwritten.
+      // The first level is always cleared; the second level only when the flag is not set.
+      _firstLevelCache.RemoveDocument(id, persistOnlyToMemCache);
+
       if (!persistOnlyToMemCache)
       {
         Logger.LogInfo("Deleting from DBCache ID-> " + id);
