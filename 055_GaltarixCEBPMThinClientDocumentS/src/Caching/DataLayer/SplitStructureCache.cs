@@ -45,6 +45,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
       // either way.
       Logger.MethodLogger methodTracer = Logger.IsDebug() ? Logger.LogDebugBegin("SplitStructureCache.PutBaseFolder" + " => " + "baseFolder=[" + baseFolder.Id + baseFolder.Id + ", " + baseFolder.LockedBy + "]" + " : includeDocs=" + includeDocs + " : " + "persistOnlyToMemCache=" + persistOnlyToMemCache, true) : null;
       Stream baseStream = new MemoryStream();
+      IList<string> storedIds = new List<string>();
 
       try
       {
@@ -53,7 +54,6 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
         // The folder goes in first, so a failure while storing documents leaves a folder entry
         // that the catch block below removes.
         _cache.Put(baseFolder.Id, baseStream, false);
-        IList<string> storedIds = new List<string>();
 
         // With includeDocs false the document streams are dropped and the returned id list is
         // empty, so callers see nothing stored beyond the folder.
@@ -71,9 +71,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
       catch (Exception ex)
       {
         Logger.LogError("Could not add '" + baseFolder.Id + "' to cache: " + ex.Message);
-        // Only the folder key is removed here; document entries already written before the failure
-        // stay in the cache.
-        RemoveBaseFolder(baseFolder.Id);
+        // The folder key and any document entries already written before the failure are removed
+        // here.
+        RemoveBaseFolder(baseFolder.Id, storedIds);
         throw;
       }
       finally
@@ -177,12 +177,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
         {
           var documentStreams = new Dictionary<string, Stream> { { id, stream } };
           var baseStream = (Stream)_cache.Get(baseId);
-          // This assumes the folder is still cached whenever one of its documents is; if the
-          // folder entry is missing, baseStream is null and this line throws.
-          baseStream.Seek(0L, SeekOrigin.Begin);
-          IFolder folder = _serializer.DeserializeStructure(baseStream, documentStreams, OnDocStreamRetriever);
-          result = folder.FindDocument(id);
-          dlBase = folder;
+          // If the folder entry is missing, the document is reported as a cache miss.
+          if (baseStream != null)
+          {
+            baseStream.Seek(0L, SeekOrigin.Begin);
+            IFolder folder = _serializer.DeserializeStructure(baseStream, documentStreams, OnDocStreamRetriever);
+            result = folder.FindDocument(id);
+            dlBase = folder;
+          }
         }
         else
         {
