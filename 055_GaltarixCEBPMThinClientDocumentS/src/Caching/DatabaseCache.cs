@@ -19,8 +19,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
         private readonly String _connectionString;
 
         /// <summary>
-        /// MERGE turns the store into a single statement: an existing id has only its DATA and
-        /// LASTUPDATED replaced, and its TYPE is kept. ROWLOCK limits locking to the row being
+        /// MERGE turns the store into a single statement: an existing id has its DATA, TYPE and
+        /// LASTUPDATED replaced. ROWLOCK limits locking to the row being
         /// changed. No BatchID is written here, so this store does not group items by batch.
         /// </summary>
         private static readonly String UPDATE_SQL = new StringBuilder()
@@ -28,7 +28,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
             .Append("USING (SELECT @ID) AS src (ID) ")
             .Append("  ON tgt.ID = src.ID ")
             .Append("WHEN MATCHED THEN ")
-            .Append("  UPDATE SET DATA=@DATA,LASTUPDATED=GETUTCDATE() ")
+            .Append("  UPDATE SET DATA=@DATA,TYPE=@TYPE,LASTUPDATED=GETUTCDATE() ")
             .Append("WHEN NOT MATCHED THEN ")
             .Append("  INSERT (ID,DATA,TYPE,LASTUPDATED) VALUES (@ID,@DATA,@TYPE,GETUTCDATE());")
             .ToString();
@@ -56,8 +56,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
                 RetryManager manager = RetryManager.Instance;
                 _retryPolicy = manager.GetDefaultSqlConnectionRetryPolicy();
                 _connectionString = ConfigurationManager.GetInstance().GetDbConnectionString();
-                // This logs the full connection string at debug level.
-                LogTool.LogDebug("DatabaseCache ctor: connection string = {0}", _connectionString);
+                // This logs that the connection string was loaded, at debug level.
+                LogTool.LogDebug("DatabaseCache ctor: connection string loaded");
             }
             catch (Exception ex)
             {
@@ -134,7 +134,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
                     cmd.CommandText = UPDATE_SQL;
                     cmd.Parameters.AddWithValue("@ID", id);
                     cmd.Parameters.AddWithValue("@DATA", data);
-                    cmd.Parameters.AddWithValue("@TYPE", type.FullName);
+                    cmd.Parameters.AddWithValue("@TYPE", type.FullName + ", " + type.Assembly.GetName().Name);
 
                     cmd.ExecuteNonQueryWithRetry();
                 }
@@ -172,8 +172,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
                         if (reader.Read())
                         {
                             var binary = reader.GetSqlBinary(0);
-                            // The type is resolved from the stored FullName only; Type.GetType
-                            // returns null when the type cannot be found without an assembly name.
+                            // The type is resolved from the stored FullName and assembly name;
+                            // Type.GetType returns null when that assembly cannot be loaded.
                             type = Type.GetType(reader.GetString(1));
                             return !binary.IsNull ? binary.Value : null;
                         }
