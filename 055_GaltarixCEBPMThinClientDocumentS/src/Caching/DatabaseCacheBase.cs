@@ -120,9 +120,18 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
                     {
                         streamItem.Seek(0, SeekOrigin.Begin);
                     }
-                    // A single Read may return fewer bytes than requested; the remainder of data
-                    // then stays zero.
-                    streamItem.Read(data, 0, (int)streamItem.Length);
+                    // A single Read may return fewer bytes than requested, so reading repeats
+                    // until data is full or the stream ends.
+                    int offset = 0;
+                    while (offset < data.Length)
+                    {
+                        int read = streamItem.Read(data, offset, data.Length - offset);
+                        if (read <= 0)
+                        {
+                            break;
+                        }
+                        offset += read;
+                    }
                 }
                 else
                 {
