@@ -42,11 +42,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
         private static String ConnectOrCreateLocalDatabase(String tenantId, String deploymentType)
         {
             String connectionString = BuildConnectionString(tenantId, deploymentType);
+            bool databaseCreated = false;
             using (SqlCeEngine en = new SqlCeEngine { LocalConnectionString = connectionString })
             {
                 try
                 {
                     en.CreateDatabase();
+                    databaseCreated = true;
                     CreateCacheTable(connectionString);
                     string databaseFilePath = GetDatabaseFilePath(GetDatabaseFileName(tenantId, deploymentType));
                     LogTool.LogInfo("LocalDatabaseCache database is created at path '{0}'", databaseFilePath);
@@ -54,10 +56,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
                 catch (SqlCeException ex)
                 {
                     // 0x80004005 is the error code expected when the database file already exists;
-                    // any other failure is logged and rethrown. Because the table is created only
+                    // it is ignored only when CreateDatabase itself failed and the file is present.
+                    // Any other failure is logged and rethrown. Because the table is created only
                     // right after CreateDatabase succeeds, a file left from an earlier run is
                     // assumed to already hold TC_Data.
-                    if (ex.ErrorCode != unchecked((int)0x80004005))
+                    if (databaseCreated || ex.ErrorCode != unchecked((int)0x80004005)
+                        || !File.Exists(GetDatabaseFilePath(GetDatabaseFileName(tenantId, deploymentType))))
                     {
                         LogTool.LogExceptionError(ex, "Failed to create database");
                         throw;
@@ -203,7 +207,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
                         cmd.Parameters.AddWithValue("@ID", id);
                         cmd.Parameters.AddWithValue("@BATCHID", _batchId);
                         cmd.Parameters.AddWithValue("@DATA", data);
-                        cmd.Parameters.AddWithValue("@TYPE", type.FullName);
+                        cmd.Parameters.AddWithValue("@TYPE", type.FullName + ", " + type.Assembly.GetName().Name);
                         // LastUpdated is stored in UTC, which matches the GETUTCDATE value that
                         // the SQL Server store uses.
                         cmd.Parameters.AddWithValue("@LASTUPD", DateTime.UtcNow);
@@ -251,9 +255,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching
                         if (reader.Read())
                         {
                             var binary = reader.GetSqlBinary(0);
-                            // Type.GetType receives the FullName written at store time, with no
-                            // assembly name. It returns null for types that are not found in the
-                            // calling assembly or mscorlib.
+                            // Type.GetType receives the FullName and assembly name written at store
+                            // time. It returns null for types whose assembly cannot be loaded.
                             type = Type.GetType(reader.GetString(1));
                             // A row whose DATA column is SQL NULL returns null, which is the same
                             // result as a missing id. The type is still set in this case.
