@@ -175,7 +175,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         {
             // This is true when both are null or both are the same instance. Otherwise the first
             // container decides, and a null first argument with a non-null second gives false.
-            return object.Equals(container1, container2) || (container1 != null && container1.Equals(container2));
+            return object.Equals(container1, container2) || (container1 != null && container2 != null && container1.Equals(container2));
         }
 
         /// <summary>
