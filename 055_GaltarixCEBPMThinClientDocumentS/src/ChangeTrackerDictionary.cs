@@ -25,6 +25,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
         internal ChangeTrackerDictionary()
         {
             _list = new Dictionary<TKey, TValue>();
+            _listInterface = _list;
             _tracker = new ChangeTracker();
         }
 
@@ -40,7 +41,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             var dict = list as Dictionary<TKey, TValue>;
             _list = dict != null ? dict : new Dictionary<TKey, TValue>(list);
             // The interface view is used for the key-value pair operations that Dictionary only
-            // offers explicitly. The default constructor never sets it.
+            // offers explicitly. Both constructors set it.
             _listInterface = _list;
             _tracker = tracker;
         }
