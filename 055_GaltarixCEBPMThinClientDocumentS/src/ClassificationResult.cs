@@ -4,7 +4,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// No property carries DataMember, so DataContractSerializer serializes none of them.
+    /// Each property carries DataMember, so DataContractSerializer serializes all of them.
     /// Serializable covers only binary and SOAP formatters.
     /// </summary>
     [DataContract]
@@ -12,8 +12,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
     public class ClassificationResult
     {
 
+        [DataMember]
         public int ResultType { get; set; }
+        [DataMember]
         public string DocumentTypeId { get; set; }
+        [DataMember]
         public double Confidence { get; set; }
 
         public ClassificationResult(int resultType, string documentTypeId, double confidence)
