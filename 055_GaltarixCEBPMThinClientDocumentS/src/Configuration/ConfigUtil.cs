@@ -51,13 +51,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Configuration
         #region Public
 
         /// <summary>
-        /// Update adds entries with Dictionary.Add, so a second call on the same instance throws
-        /// because the keys already exist.
+        /// Update replaces all stored sections, so it can be called again on the same instance
+        /// to apply a new configuration.
         /// </summary>
         public void Update(string configXml)
         {
             var xDocument = new System.Xml.XmlDocument();
             xDocument.LoadXml(configXml);
+            _settings.Clear();
             var nsmgr = new System.Xml.XmlNamespaceManager(xDocument.NameTable);
             // The prefix h is needed because the hibernate elements live in this namespace;
             // selecting them without a prefix would find nothing.
@@ -247,8 +248,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Configuration
             var result = ToXml(document);
             if (Logger.IsDebug())
             {
-                // The logged XML includes the connection strings and any blob encryption key.
-                Logger.LogDebug("Configuration.GenerateDataLayerConfiguration => xml = " + result);
+                // Only the length of the XML is logged, not its content.
+                Logger.LogDebug("Configuration.GenerateDataLayerConfiguration => xml length = " + result.Length);
             }
             return result;
         }
