@@ -301,8 +301,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 this.ReadOnly = dlDoc.Pages.Count > 0 && dlDoc.Pages[0].SourceFile == null;
             }
 
-            // Throws if the data layer returns null classification results.
-            this.ClassificationResults = dlDoc.ClassificationResults.ToList();
+            // Null classification results from the data layer stay null here.
+            this.ClassificationResults = dlDoc.ClassificationResults == null ? null : dlDoc.ClassificationResults.ToList();
             this.ClassificationUnconfident = dlDoc.ClassificationUnconfident;
 
             if (!dlDoc.IsPartial)
