@@ -192,11 +192,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                         var stream = streamProvider.GetNextStream(false);
                         var pages = options.SkipFirstPage ? doc.Pages.Skip(1) : doc.Pages;
                         var m = mimeType;
-                        // m is a copy, so any type ToMultiPageStream picks is discarded. The
-                        // result records the requested mimeType, which may be null.
+                        // m is a copy that ToMultiPageStream may update. The result records the
+                        // type it actually wrote.
                         Manager.ImageManager.ToMultiPageStream(stream, pages.ToList(), renditionName, ref m, options.TiffCompressionOption);
                         streamProvider.CompleteStream(stream);
-                        result.Add(new DocumentFileData { DisplayName = doc.DisplayName, Stream = stream, MimeType = mimeType });
+                        result.Add(new DocumentFileData { DisplayName = doc.DisplayName, Stream = stream, MimeType = m });
                     }
                     else
                     {
@@ -892,11 +892,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                             var binaryData = Manager.ImageManager.GetPageBinaryData(page, renditionName);
                             if (binaryData != null)
                             {
-                                // With no requested type, mimeType is still null here, so this
-                                // comparison is false unless the page data also has a null MIME
-                                // type. A default-type request therefore goes through GetImage
-                                // with a null fileType.
-                                if (string.Equals(mimeType, binaryData.MimeType))
+                                // With no requested type, mimeType is still null here, so a
+                                // default-type request returns the page as stored, taking the
+                                // type from the data.
+                                if (defaultType || string.Equals(mimeType, binaryData.MimeType))
                                 {
                                     if (defaultType)
                                     {
@@ -996,10 +995,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                                         {
                                             Logger.LogDebug(" format of pages cannot be combined, so return as multipage tiff");
                                         }
-                                        // Rewinding makes the TIFF output overwrite the partial
-                                        // data from the failed attempt. Bytes past the new end are
-                                        // not truncated by this call.
+                                        // Rewinding and truncating makes the TIFF output replace
+                                        // the partial data from the failed attempt.
                                         stream.Position = preservePos;
+                                        stream.SetLength(preservePos);
                                         // This retry does not call CompleteStream on the stream.
                                         // That differs from the first attempt, which does call it.
                                         Manager.ImageManager.ToMultiPageStream(stream, doc.Pages, renditionName, ref mimeType, CompressionSettings.Tiff);
