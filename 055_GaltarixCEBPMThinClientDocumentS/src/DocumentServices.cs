@@ -97,6 +97,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                     Logger.LogError("Field " + fieldIdentity.FieldId + (fieldIdentity.TableRow > -1 ? (" [" + fieldIdentity.TableRow + "," + fieldIdentity.TableColumn + "]") : "") + " does not exist.", null);
                     throw new DocumentServicesException(DSErrorCode.FIELD_NOT_EXISTED, fieldIdentity.FieldId);
                 }
+
+                Logger.LogError(exception.Message, null);
+                throw;
             }
             catch (Exception exception)
             {
