@@ -638,13 +638,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                             switch (fieldIndex)
                             {
                                 case 1:
-                                    doc.Value.field1Value = sortProperty.GetValue(doc.Key, null).ToString();
+                                    doc.Value.field1Value = Convert.ToString(sortProperty.GetValue(doc.Key, null));
                                     break;
                                 case 2:
-                                    doc.Value.field2Value = sortProperty.GetValue(doc.Key, null).ToString();
+                                    doc.Value.field2Value = Convert.ToString(sortProperty.GetValue(doc.Key, null));
                                     break;
                                 case 3:
-                                    doc.Value.field3Value = sortProperty.GetValue(doc.Key, null).ToString();
+                                    doc.Value.field3Value = Convert.ToString(sortProperty.GetValue(doc.Key, null));
                                     break;
                             }
                         }
