@@ -65,7 +65,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         public static IThinClientServices GetThinClientService(string batchId, ConfigurationManager configMgr, bool useInMemoryCache = false)
         {
-            return new ThinClientServices(GetService(batchId, configMgr));
+            return new ThinClientServices(GetService(batchId, configMgr, useInMemoryCache));
         }
 
         #endregion
