@@ -109,13 +109,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 .Append(", DocumentTypes(").Append(identities.Count).Append(")=");
             for (int i = 0; i < identities.Count; i++)
             {
-                sb.Append(",docType[i]=").Append(identities[i]);
+                sb.Append(",docType[").Append(i).Append("]=").Append(identities[i]);
             }
 
             sb.Append(", SubfolderSummaries(").Append(summaries.Count).Append(")");
             for (int i = 0; i < summaries.Count; i++)
             {
-                sb.Append(",subfolder[i]=").Append(summaries[i]);
+                sb.Append(",subfolder[").Append(i).Append("]=").Append(summaries[i]);
             }
 
             return sb.ToString();
