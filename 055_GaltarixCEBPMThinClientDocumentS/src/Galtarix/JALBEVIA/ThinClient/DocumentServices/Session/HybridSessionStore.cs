@@ -79,9 +79,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
                 }
             }
 
-            // This puts with errorIfExists true, so a concurrent insert after the check above can
-            // still throw even when the caller passed false.
-            PutUpdatableInFirstLevelCache(sessionData);
+            // The caller's errorIfExists is passed on, so an existing entry is replaced when it is false.
+            _firstLevelCache.Put(sessionData, errorIfExists, commitOnlyToMemoryCache: false);
+            _cachedIds.TryAdd(key, 0);
 
             if (!commitOnlyToMemoryCache)
             {
@@ -112,9 +112,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
                     {
                         Logger.LogDebug("HybridSessionStore<" + InstanceId + ">.Get => batchId=" + batchId + " : retrieved from 2nd-level cache. Storing in 1st-level");
                     }
-                    // With errorIfExists true, a concurrent request that filled the first level in
-                    // the meantime makes this Get throw.
-                    PutInFirstLevelCache(session, true);
+                    // With errorIfExists false, a concurrent request that filled the first level in
+                    // the meantime does not make this Get throw.
+                    PutInFirstLevelCache(session, false);
                 }
             }
             return session;
@@ -165,7 +165,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
             // Removes from the first level directly instead of through Remove(string), so the
             // second level is called only once, with the full session, and can also drop the
             // UpdatedId entry.
-            _firstLevelCache.Remove(sessionData.BatchId);
+            _firstLevelCache.Remove(sessionData);
             byte v;
             _cachedIds.TryRemove(sessionData.BatchId, out v);
 
