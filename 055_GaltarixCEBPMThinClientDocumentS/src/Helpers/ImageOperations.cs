@@ -29,7 +29,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Helpers
                 // All files are opened before combining, so every input stays open until
                 // CombineTiffs returns.
                 inputList.AddRange(
-                    from imageFileName in imageFileNames select new FileStream(imageFileName, FileMode.Open));
+                    from imageFileName in imageFileNames select new FileStream(imageFileName, FileMode.Open, FileAccess.Read, FileShare.Read));
 
                 MultipageFile.CombineTiffs(tiffOutputStream, from fs in inputList select (Stream) fs);
             }
