@@ -148,10 +148,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Logging
             logStr.Append(sig)
                 .Append(" Current Milliseconds -> ")
                 .Append(TimeSpan.FromTicks(curTime.Ticks).TotalMilliseconds);
-            // Remove then Add replaces an earlier start time for the same signature instead of
+            // Setting through the indexer replaces an earlier start time for the same signature instead of
             // throwing on a duplicate key.
-            this.Timings.Remove(sig);
-            this.Timings.Add(sig, curTime);
+            this.Timings[sig] = curTime;
             this.LogInfo(logStr.ToString());
         }
 
