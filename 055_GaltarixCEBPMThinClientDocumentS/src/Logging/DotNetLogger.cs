@@ -109,8 +109,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Logging
 
         public static String GetDate()
         {
-            // Uses a 12-hour clock without AM/PM, so morning and afternoon times look alike.
-            return DateTime.Now.ToString("[MM/dd/yyyy hh:mm:ss.ffff] ");
+            // Uses a 24-hour clock, so morning and afternoon times are distinct.
+            return DateTime.Now.ToString("[MM/dd/yyyy HH:mm:ss.ffff] ");
         }
 
         public static LogLevel FromDotNetLevel(SourceLevels level)
