@@ -345,7 +345,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 								cachedDocument.Verified, cachedDocument.ActivityVariantValidityStates, cachedDocument.ActivityVariantVerificationStates);
 					}
 				}
-				else
+				else if (result.Folder != null)
 				{
 					ApplyActivityVariantToStructure(data, result.Folder);
 				}
@@ -788,7 +788,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
 			return sessionData.OriginalDocumentPages.Where(r =>
 				sessionData.CachedDocIds.Contains(r.Id) &&
-				!docsForReporting.Select(d => d.Id).Contains(r.Id));
+				(docsForReporting == null || !docsForReporting.Select(d => d.Id).Contains(r.Id)));
 		}
 
 		private string CreateUnloadBatchJson(
