@@ -190,9 +190,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             // determine if it was folder or document
             if (!string.IsNullOrEmpty(data.DocumentId) || !string.IsNullOrEmpty(data.NewDocumentId))
             {
-                // The ?? operator falls back only on null. An empty DocumentId with a set
-                // NewDocumentId therefore still uses the empty id.
-                var docId = data.DocumentId ?? data.NewDocumentId;
+                // An empty or null DocumentId falls back to NewDocumentId.
+                var docId = string.IsNullOrEmpty(data.DocumentId) ? data.NewDocumentId : data.DocumentId;
                 IDocument repositoryDocument = null;
                 if (UseCache(data))
                 {
@@ -1276,12 +1275,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     CacheConfig.SerializeOption == SerializeOption.SplitStructure ||
                     CacheConfig.SerializeOption == SerializeOption.WholeHierarchy)
                 {
-                    // After a repository commit the pending list is cleared and stored. Otherwise
-                    // this document is added to the pending list and committed later.
+                    // After a repository commit this document is removed from the pending list,
+                    // which is then stored. Otherwise this document is added to the pending list
+                    // and committed later.
                     if (commitToRepository)
                     {
                         dlDoc.Commit(CommitBehavior.DontReleaseLock);
-                        sessionData.DocIdsToBeCommitted.Clear();
+                        sessionData.DocIdsToBeCommitted.Remove(dlDoc.Id);
                         SessionDataManager.PutSessionData(sessionData, commitOnlyToMemoryCache: commitOnlyToMemoryCache);
                     }
                     else
