@@ -340,10 +340,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         dlDoc = (curInsertIndex < 0
                                      ? dlFolder.CreateDocument()
                                      : dlFolder.CreateDocument(curInsertIndex++));
-                        // The lambda reads the captured dlDoc when the reports run, not when it is
-                        // added. By then every action sees the last document created, so a change
-                        // here also changes what gets reported.
-                        reportActions.Add(reporting => reporting.ReportCreateDocument(dlDoc.Id, dlDoc.Pages.Select(page => page.Id)));
+                        // The lambda looks the document up by its own index when the reports run,
+                        // so each action reports the document created in this iteration.
+                        int createdIndex = curInsertIndex - 1;
+                        reportActions.Add(reporting =>
+                        {
+                            IDocument createdDoc = dlFolder.Documents[createdIndex];
+                            reporting.ReportCreateDocument(createdDoc.Id, createdDoc.Pages.Select(page => page.Id));
+                        });
                         dlDoc = DataLayerManager.UpdateDataLayerDocument(sessionData, dlDoc, doc, reportActions);
                         dlDoc.EnsureConsistency();
                         dlDocs.Add(dlDoc);
