@@ -173,6 +173,16 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         IList<FieldIdentitySystemPropertyPair> systemPropertyValues = new List<FieldIdentitySystemPropertyPair>();
 
                         var isTableCell = fieldIdentity.IsTableCell();
+                        if (isTableCell && dlField.Table == null)
+                        {
+                            var message = "FieldIdentity has filled TableRow and TableColumn, but Field has no table";
+
+                            throw new DocumentServicesExceptionEx(
+                                DSErrorCode.ParameterError, message)
+                            {
+                                UserMessage = message
+                            };
+                        }
                         foreach (var fieldIdentitySystemPropertyPair in fieldProperty.Properties)
                         {
                             var fieldId = fieldIdentitySystemPropertyPair.FieldIdentity.FieldId;
@@ -682,7 +692,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 }
 
                 // The result is built fully before return, so the finally block runs after the
-                // values are read. Unlike the set path, no Cleanup is called here.
+                // values are read. As on the set path, Cleanup is called there.
                 return GetFieldProperties(fields, fieldProperties);
             }
             catch (Exception e)
@@ -692,6 +702,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             }
             finally
             {
+                DataLayerManager.Cleanup(sessionData.BatchId, dlFolder ?? rootFolder, dlDoc);
                 Logger.LogEnd(l);
             }
         }
