@@ -46,9 +46,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                 Logger.LogInfo("MaintenanceManager.FindDocuments: fromTime=" + fromTime + " : maxDocumentCount=" + maxDocumentCount);
             }
 
-            // The doc promises all documents for 0 or less, but only negative values become null;
-            // 0 is passed through as a limit of 0.
-            var dlMaxDocumentCount = maxDocumentCount >= 0 ? (int?)maxDocumentCount : null;
+            // The doc promises all documents for 0 or less, so those values become null.
+            var dlMaxDocumentCount = maxDocumentCount > 0 ? (int?)maxDocumentCount : null;
             var searchResult = Repository.SearchForOldDocuments(fromTime, dlMaxDocumentCount);
 
             if (Logger.IsDebug())
