@@ -229,7 +229,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             var mapOfDocuments = new Dictionary<string, List<IDocument>>();
             // Filtering runs once through ToList, so the applicability check is evaluated a single
             // time per document.
-            IEnumerable<IDocument> applicableOLDocs = allDocuments.Where(curDocument => applicabilityFunc(curDocument));
+            IEnumerable<IDocument> applicableOLDocs = allDocuments.Where(curDocument => curDocument.DocumentType != null && applicabilityFunc(curDocument));
 
             var olDocs = applicableOLDocs.ToList() ;
 
@@ -419,15 +419,18 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                                             originalDocument.DocumentType.Name,
                                             originalDocument.OnlineLearningOptions,
                                             tempRootFolder.Id));
-                                tempRootFolder.Documents.Add(originalDocument);
-
                                 if(classificationOnlineLearning)
                                 {
                                         // State completed before so at least one copy of the same doc we are trying to copy
                                         // already exists in OL folder. Existing copy can be already updated by user, so we 
                                         // are deleting existing one and adding a new one (for now just overriding existing document)
                                         DeleteLinkedDocument(originalDocument, onlineLearningFolderId, sessionData);
+                                }
 
+                                tempRootFolder.Documents.Add(originalDocument);
+
+                                if(classificationOnlineLearning)
+                                {
                                         List<IDocument> newlyCopiedDocList;
                                         if (!mapOfTempOlDocuments.TryGetValue(onlineLearningFolderId, out newlyCopiedDocList))
                                         {
