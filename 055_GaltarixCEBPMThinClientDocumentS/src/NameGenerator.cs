@@ -87,6 +87,16 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             UpdateFolderNames(sessionData, sibling, sessionData.ActivityType, traverseUpHierarchy: false);
         }
       }
+
+      if (generateNameOption.HasFlag(GenerateNameOption.DocumentSiblings))
+      {
+        // refresh the documents held by the given folders
+        if (dlFolder != null)
+          UpdateDocumentNames(sessionData, dlFolder.Documents);
+
+        if (toDlFolder != null)
+          UpdateDocumentNames(sessionData, toDlFolder.Documents);
+      }
   }
 
   /// <summary>
