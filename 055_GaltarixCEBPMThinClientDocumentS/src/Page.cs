@@ -848,7 +848,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
             if (Logger.IsInformation())
             {
-                Logger.LogWarning($"Page.UpdateDataLayer => id={Utils.ToString(dlPage.Id)} : imageId={Utils.ToString(ImageId)} : res={dlPage.HorizontalResolution}x{dlPage.VerticalResolution} : size={dlPage.Size.Width},{dlPage.Size.Height} : side={dlPage.Side}");
+                Logger.LogInfo($"Page.UpdateDataLayer => id={Utils.ToString(dlPage.Id)} : imageId={Utils.ToString(ImageId)} : res={dlPage.HorizontalResolution}x{dlPage.VerticalResolution} : size={dlPage.Size.Width},{dlPage.Size.Height} : side={dlPage.Side}");
             }
 
             // Each step has its own try block so the log names the step that failed. Every block
@@ -882,6 +882,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
             try
             {
+                // As with annotations, a null or empty list leaves the stored barcodes as they are.
+                if (!Barcodes.IsNullOrEmpty())
+                {
+                    dlPage.Barcodes.Clear();
+                }
                 SetDataLayerBarcodes(dlPage, Barcodes);
             }
             catch (Exception e)
@@ -1204,11 +1209,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             {
                 IBinaryData thumbnailData = dlRepository.BinaryStorage.Find(thumbnailId);
                 IBinaryData oldThumbnailData = GetThumbnailData(dlPage);
-                // The extension is rewritten when the page has no thumbnail yet or when the found
-                // binary differs from the stored one. The returned id then comes from the stored
-                // binary.
-                if (oldThumbnailData == null ||
-                    (thumbnailData != null && !thumbnailData.Id.Equals(oldThumbnailData.Id)))
+                // When the binary is found, the extension is rewritten if the page has no thumbnail
+                // yet or if the found binary differs from the stored one. The returned id then
+                // comes from the stored binary.
+                if (thumbnailData != null &&
+                    (oldThumbnailData == null || !thumbnailData.Id.Equals(oldThumbnailData.Id)))
                 {
                     SetThumbnailData(dlPage, thumbnailData);
                     newThumbnailId = thumbnailData.Id;
@@ -1335,25 +1340,25 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             {
                 // Annotations are compared by count only. Adding one and removing another leaves
                 // the counts equal and queues no report.
-                if ((annotations.Count - dlPage.Annotations.Count) > 0)
+                int annotationDelta = annotations.Count - dlPage.Annotations.Count;
+                if (annotationDelta > 0)
                 {
                     delayedReports.Add((reporting) =>
                         {
-                            // The lambda reads both counts when the report runs, not when it is
-                            // queued, so the number of reports depends on the state of the data
-                            // layer page at that later time.
-                            for (int index = 0; index < (annotations.Count - dlPage.Annotations.Count); index++)
+                            // The difference is taken before the rebuild, so the number of
+                            // reports reflects the change made by this save.
+                            for (int index = 0; index < annotationDelta; index++)
                             {
                                 reporting.ReportAnnotatePage(dlPage.Document.Id, dlPage.Id);
                             }
                         });
 
                 }
-                if ((annotations.Count - dlPage.Annotations.Count) < 0)
+                if (annotationDelta < 0)
                 {
                     delayedReports.Add((reporting) =>
                         {
-                            for (int index = 0; index < (dlPage.Annotations.Count - annotations.Count); index++)
+                            for (int index = 0; index < -annotationDelta; index++)
                             {
                                 reporting.ReportDeleteAnnotation(dlPage.Document.Id, dlPage.Id);
                             }
