@@ -33,9 +33,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 				.Append(" : filePath='").Append(FilePath).Append("'")
 				.Append(" : stream=").Append((Stream != null)  ? "NotNull" : "Null")
 				.Append(" : properties=[");
-			// Properties must be set before this is called, because enumerating a null sequence
+			// A null Properties is treated as empty, because enumerating a null sequence
 			// throws.
-			foreach ( var property in Properties )
+			foreach ( var property in Properties ?? new FieldIdentityValuePair[0] )
 			{
 				stringBuilder.Append(property);
 			}
