@@ -558,9 +558,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Reporting
             sb.Append("(");
             if (param != null)
             {
-                // Aggregate throws on an empty sequence, so an empty array that is not null fails
-                // here rather than printing "()".
-                sb.Append(param.Aggregate((p1, p2) => p1 + ", " + p2));
+                // An empty array that is not null prints "()", the same as null.
+                sb.Append(string.Join(", ", param));
             }
 
             sb.Append(")");
