@@ -85,9 +85,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
       catch ( ArgumentException ex )
       {
         // A duplicate key raised by the store is turned into BatchAlreadyImported; any other
-        // ArgumentException is swallowed and the save silently does not happen.
+        // ArgumentException is passed on to the caller.
         if ( ex.Message.Contains( "An item with the same key has already been added" ) )
           throw new DocumentServicesException( DSErrorCode.BatchAlreadyImported );
+        throw;
       }
     }
 
@@ -100,7 +101,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
      
       var data = GetSessionData( info.BatchId );
       // The document type map from the request replaces whatever map was stored.
-      data.DocumentTypeXmlMap = info.DocumentTypeXmlMap;
+      if ( data != null )
+        data.DocumentTypeXmlMap = info.DocumentTypeXmlMap;
 
       return data;
     }
