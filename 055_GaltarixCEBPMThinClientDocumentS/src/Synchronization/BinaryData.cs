@@ -46,15 +46,16 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Synchronization
         public bool Completed { get; set; }
 
         /// <summary>
-        /// Equality needs matching Completed and BatchId hash codes, plus every mapping of this
-        /// instance also appearing in the other one. A null BinaryMappings on either side throws.
+        /// Equality needs matching Completed and BatchId values, plus both instances holding
+        /// the same mappings. A null BinaryMappings on either side throws.
         /// </summary>
         public override bool Equals(object obj)
         {
             if (obj == null || (!(obj is TransferStatus)))
                 return false;
             TransferStatus ts = obj as TransferStatus;
-            bool equal = GetHashCode().Equals(ts.GetHashCode());
+            bool equal = Completed == ts.Completed && string.Equals(BatchId, ts.BatchId);
+            equal &= (BinaryMappings.Count == ts.BinaryMappings.Count);
             equal &= (BinaryMappings.Intersect(ts.BinaryMappings).Count() == BinaryMappings.Count);
             return equal;
         }
