@@ -41,7 +41,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                     case SystemField.TypeIdGUID:
                         // The type id comes from the column, not the cell, so dlCol must be
                         // supplied for this id; it is narrowed to Int16 but reported as int.
-                        value = Convert.ToInt16(dlCol.ColumnType);
+                        value = (int)Convert.ToInt16(dlCol.ColumnType);
                         type = typeof(int);
                         result = true;
                         break;
