@@ -299,8 +299,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 
         /// <summary>
         /// Utility method to check two generic lists of objects for equality. The Equals
-        /// method checks each object in the list for equality. Also the Equals method will 
-        /// treat a null list and an empty list as equivalent.
+        /// method checks each object in the list for equality. A null list equals only a null
+        /// list, so the session setters still store an empty list over a null one.
         /// </summary>
         /// <param name="list1"></param>
         /// <param name="list2"></param>
@@ -310,7 +310,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             // empty list is equal to a list with a count of zero
             return
                 (Object.Equals(list1, list2) ||
-                ((list1 != null) && (list2 != null) && (list1.Count == 0) && (list2.Count == 0)));
+                ((list1 != null) && (list2 != null) && list1.SequenceEqual(list2)));
         }
 
         public static bool IsNullOrEmpty<T>(this ICollection<T> list)
@@ -388,8 +388,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                         //Bool data is a string of "True"/"False", the file name generation should use '1'/'0' instead of "True"/"False"
                         if (field.Type == DataLayer.Api.FieldType.Boolean)
                         {
-                            // Only the lowercase "true" or "1" map to "1", so "True" maps to "0".
-                            fieldValue = fieldValue == "true" || fieldValue == "1" ? "1" : "0";
+                            // "true" in any case, or "1", maps to "1"; anything else maps to "0".
+                            fieldValue = String.Equals(fieldValue, "true", StringComparison.OrdinalIgnoreCase) || fieldValue == "1" ? "1" : "0";
                         }
                         // Placeholders look like "[[Name]]"; a Boolean field "Paid" with value "1"
                         // turns "inv_[[Paid]]" into "inv_1".
@@ -598,8 +598,14 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                     // null value throws before the try block.
                     vDouble = double.Parse(value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    if (throwError)
+                    {
+                        Logger.LogError(
+                            "Utils.GetDoubleValue ERROR: Could not convert " + value + " to a number : " +
+                            e.Message, e);
+                    }
                 }
             }
             return vDouble;
@@ -885,8 +891,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
                 Logger.LogError("Utils.SaveStream: Could not save stream to " + filepath + " due to error", e);
                 if (throwException)
                     throw;
+                filepath = String.Empty;
             }
-            // Returns an empty string when the file could not be opened and throwException is
+            // Returns an empty string when the stream could not be saved and throwException is
             // false.
             return filepath;
         }
