@@ -99,8 +99,10 @@ namespace Galtarix.CEBPM.DocumentConversionService.Host
                             // address, so the client must create a named event with exactly that
                             // name before launching. It is signalled only after Open, so the
                             // client connects once the endpoint is already listening.
-                            EventWaitHandle eventToSignalWhenStartupComplete = EventWaitHandle.OpenExisting(args[0]);
-                            eventToSignalWhenStartupComplete.Set();
+                            using (EventWaitHandle eventToSignalWhenStartupComplete = EventWaitHandle.OpenExisting(args[0]))
+                            {
+                                eventToSignalWhenStartupComplete.Set();
+                            }
                         }
                         catch (Exception ex)
                         {
