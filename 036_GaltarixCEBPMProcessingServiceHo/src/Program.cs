@@ -75,8 +75,10 @@ namespace Galtarix.CEBPM.ProcessingService.Host
 							// The caller is expected to create a named event under the same name
 							// as the pipe address and wait on it; failure is only logged, so the
 							// service still runs.
-							EventWaitHandle clientEvent = EventWaitHandle.OpenExisting(args[0]);
-							clientEvent.Set();
+							using (EventWaitHandle clientEvent = EventWaitHandle.OpenExisting(args[0]))
+							{
+								clientEvent.Set();
+							}
 						}
 						catch (Exception ex)
 						{
