@@ -35,13 +35,14 @@ namespace Galtarix.GenerativeAI
 
                         try
                         {
-                            EventWaitHandle chatCreatedEvent;
                             // The host must create this named event before launching; if it is
                             // missing, the exception propagates and the process ends.
-                            chatCreatedEvent = EventWaitHandle.OpenExisting(args[0]);
-                            // Signalled only after Open, so the host never connects before the
-                            // pipe is listening.
-                            chatCreatedEvent.Set();
+                            using (EventWaitHandle chatCreatedEvent = EventWaitHandle.OpenExisting(args[0]))
+                            {
+                                // Signalled only after Open, so the host never connects before the
+                                // pipe is listening.
+                                chatCreatedEvent.Set();
+                            }
                         }
                         catch (Exception ex)
                         {
