@@ -15,6 +15,12 @@ namespace Agility.Sdk.Model.WorkAllocation
         {
             Filter = new WorkTypeFilterCollection();
         }
+
+        [OnDeserializing]
+        private void InitializeFilter(StreamingContext context)
+        {
+            Filter = new WorkTypeFilterCollection();
+        }
         #endregion
         
         #region Properties
