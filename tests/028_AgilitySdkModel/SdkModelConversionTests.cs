@@ -1,8 +1,12 @@
 using System;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Xml;
 using Agility.Sdk.Model.CaseProcesses;
 using Agility.Sdk.Model.Forms;
 using Agility.Sdk.Model.Forms.Controls;
 using Agility.Sdk.Model.Variables;
+using Agility.Sdk.Model.WorkAllocation;
 using Xunit;
 using CoreControls = DalsaTix.Core.Model.Forms.Controls;
 using CoreQuickApps = DalsaTix.Core.Model.QuickApps;
@@ -70,6 +74,31 @@ namespace Tests.SdkModel
             Assert.Equal("Expenses", sdk.QuickApp.Identity.Name);
             Assert.True(sdk.QuickApp.Duplicate);
             Assert.Equal("QA-9", sdk.ConvertToCoreModel().QuickApp.Identity.Id);
+        }
+
+        [Fact]
+        public void ARuleDataRowWithoutItsOptionalMembersConvertsToTheCore()
+        {
+            const string message = "<WorkAllocationRuleData xmlns=\"http://www.galtarix.com/agility/services/sdk\">"
+                + "<ActivityName>Approve</ActivityName><FilterDetails /></WorkAllocationRuleData>";
+            var serializer = new DataContractSerializer(typeof(WorkAllocationRuleData));
+            var data = (WorkAllocationRuleData)serializer.ReadObject(XmlReader.Create(new StringReader(message)));
+
+            var core = data.ConvertToCoreModel();
+
+            Assert.Equal("Approve", core.ActivityName);
+            Assert.NotNull(core.FilterDetails);
+        }
+
+        [Fact]
+        public void ARuleSummaryWithoutAnIdentityConvertsFromTheCore()
+        {
+            var core = new DalsaTix.Core.Model.WorkAllocation.WorkAllocationRuleSummary { Identity = null, Description = "Night shift" };
+
+            var summary = new WorkAllocationRuleSummary();
+            summary.ConvertFromCoreModel(core);
+
+            Assert.Equal("Night shift", summary.Description);
         }
     }
 }
