@@ -37,6 +37,39 @@ namespace Tests.GaltarixTALogging
             Assert.Contains(files.Select(File.ReadAllText), text => text.Contains("line 39"));
         }
 
+        [Fact]
+        public void DisposingOneFileListenerLeavesTheOthersLogWorking()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "listeners-" + Guid.NewGuid().ToString("N"))).FullName;
+            var first = new CustomTextWriterTraceListener(Path.Combine(folder, "first.log"));
+            using (var second = new CustomTextWriterTraceListener(Path.Combine(folder, "second.log")))
+            {
+                first.Dispose();
+                second.WriteLine("second still logs");
+            }
+
+            Assert.Contains("second still logs", File.ReadAllText(Path.Combine(folder, "second.log")));
+        }
+
+        [Fact]
+        public void ARollingLogKeepsTheLinesWrittenJustBeforeItIsDisposed()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rollover-" + Guid.NewGuid().ToString("N"))).FullName;
+            string file = Path.Combine(folder, "trace.log");
+            using (var listener = new CustomTextWriterTraceListener(file, 1, 2))
+            {
+                for (int i = 0; i < 1000; i++)
+                {
+                    listener.WriteLine("line " + i + " " + new string('x', 990));
+                    listener.Flush();
+                }
+
+                listener.Write("last line");
+            }
+
+            Assert.Contains("last line", File.ReadAllText(file));
+        }
+
         private static string ReadUnlessRolledOver(string path)
         {
             try
