@@ -280,7 +280,18 @@ namespace Galtarix.CEBPM.CPUServer.Core.ResourceServer.ProcessPools
         protected override void QuitAllProcesses()
         {
             Logger.LogInfo("Force stop of all extraction processes...");
-            foreach (var process in HostingProcesses)
+            List<ServiceProcess<IExtractionProcess>> processes;
+            ProcessListLock.EnterReadLock();
+            try
+            {
+                processes = HostingProcesses.ToList();
+            }
+            finally
+            {
+                ProcessListLock.ExitReadLock();
+            }
+
+            foreach (var process in processes)
             {
                 // Quits run on the thread pool, so the caller does not wait for each process to
                 // exit.
