@@ -145,25 +145,74 @@ namespace Tests.CPUServerCore
         [Fact]
         public void InMemoryPushRunsTheActivityOnTheFolderDataAndGivesItBack()
         {
-            var repository = RepositoryFactory.OpenRepository(Tests.DataLayer.TestRepository.ConfigPath, "Memory", "test");
-            var folder = repository.CreateRootFolder();
-            folder.CreateDocument();
-            folder.Commit();
-            // The folder data as 025 sends it (WCF sets these members from the message).
-            var data = new SerializedFolderData();
-            typeof(SerializedFolderData).GetProperty("FolderData").SetValue(data, repository.Export(folder).Data);
-            typeof(SerializedFolderData).GetProperty("BinaryObjects").SetValue(data, new Dictionary<string, SerializedBinaryData>());
-            var activity = new DalsaTix.Core.Model.Activities.JobActivity
-            {
-                SettingsXml = "<RuntimeActions><RuntimeAction><ActionType>ImageProcessingCapture</ActionType><Name>IP</Name></RuntimeAction></RuntimeActions>"
-            };
-            activity.InputOutputVariables.InputVariables.Add(new DalsaTix.Core.Model.Variables.Variable { Identity = { Id = "F" }, VariableType = VariableType.Folder, Value = folder.Id });
+            SerializedFolderData data;
+            var activity = ImageProcessingOfAFolder(out data);
 
             SerializedFolderData result = null;
             Run(service => result = service.PushInMemoryActivityForExecution("T1", "Test", activity, data));
 
             // The document has no pages, so the image processing has nothing to do.
             Assert.Single(InMemoryData.Deserialize(RepositoryFactory.OpenRepository(Tests.DataLayer.TestRepository.ConfigPath, "Memory", "other"), result).Folder.Documents);
+        }
+
+        [Fact]
+        public void APushedActivityOfAJobIsAnsweredWhenItsJobNotesCannotBeAdded()
+        {
+            SerializedFolderData data;
+            var activity = ImageProcessingOfAFolder(out data);
+            activity.JobId = "J1";
+            var jobs = new Fake<IJobServiceForTenant>().On("AddJobNote", a => { throw new FaultException("The job service is not available"); });
+
+            // The activity is done; notes that cannot be added only go to the log.
+            Assert.Null(Run(service => service.PushInMemoryActivityForExecution("T1", "Test", activity, data), new Fake<IServerApiFactory>().On("get_JobService", a => jobs.Object)));
+            Assert.NotEmpty(jobs.CallsOf("AddJobNote"));
+        }
+
+        [Fact]
+        public void AProjectDownloadThatFailedOnAnIOErrorIsTriedAgainOnTheNextRequest()
+        {
+            int downloads = 0;
+            var store = ProjectStore((short)ProjectType.Classification, onlineLearning: false)
+                .On("GetProjectFolderZip", a => { if (downloads++ == 0) throw new IOException("The specified network name is no longer available."); return Zip("Classes/a.txt", "class"); });
+            var manager = new CaptureProjectServiceManager(store.Object, new Options());
+
+            Assert.Throws<IOException>(() => manager.GetTransformationProject("P1", 0, _tenant));
+            var project = manager.GetTransformationProject("P1", 0, _tenant);
+
+            Assert.Equal("class", File.ReadAllText(Path.Combine(project.FolderPath, "Classes", "a.txt")));
+        }
+
+        [Fact]
+        public void AJobWhoseLockedActivityCannotBeTakenIsSuspended()
+        {
+            var locked = new Agility.Sdk.Model.Activities.LockedActivityCollection();
+            locked.Add(new Agility.Sdk.Model.Activities.LockedActivity { JobActivityIdentity = new Agility.Sdk.Model.Activities.JobActivityIdentity { JobId = "J1", ActivityName = "Classify" } });
+            // A fault of the service itself, whose code is a standard name, not an error number.
+            var activities = new Fake<IActivityServiceForTenant>()
+                .On("LockActivities", a => locked)
+                .On("TakeActivity", a => { throw new FaultException("The activity was taken by another server"); });
+            var jobs = new Fake<IJobServiceForTenant>();
+            var api = new Fake<IServerApiFactory>().On("get_ActivityService", a => activities.Object).On("get_JobService", a => jobs.Object);
+            var options = new Options();
+            using (var processor = new ActivityAndTaskProcessor(api.Object, options))
+            {
+                var factory = new ActivityFactory(api.Object, new Fake<ICaptureProjectServiceManager>().Object, new Fake<IDynamicSpecificKnowledgebaseManager>().Object, options);
+                new TaskRetriever(processor, options, api.Object, factory).SingleTenantRetrieveWork();
+            }
+
+            Assert.Equal("J1", ((Agility.Sdk.Model.Jobs.JobIdentity)jobs.CallsOf("SuspendJob").Single()[1]).Id);
+        }
+
+        [Fact]
+        public void ALogonNameOfThisMachineIsALocalAccountWhateverTheCaseOfTheMachineName()
+        {
+            string machine = Environment.MachineName;
+            string otherCase = machine == machine.ToLowerInvariant() ? machine.ToUpperInvariant() : machine.ToLowerInvariant();
+
+            var user = TenantUserInfo.CreateTenantUserInfo(otherCase + @"\ts-user", new System.Security.SecureString());
+
+            Assert.False(user.IsInDomain);
+            Assert.Equal(machine, user.DomainName);
         }
 
         [Fact]
@@ -272,10 +321,10 @@ namespace Tests.CPUServerCore
         /// Calls the external service of a started server and gives the fault it answers (none
         /// when the call succeeds).
         /// </summary>
-        private FaultException Run(Action<ExternalWCFService> call)
+        private FaultException Run(Action<ExternalWCFService> call, Fake<IServerApiFactory> api = null)
         {
             var options = new Options { ProcessingExe = Path.Combine(_folder, "host.exe") };
-            var api = new Fake<IServerApiFactory>();
+            api = api ?? new Fake<IServerApiFactory>();
             using (var processor = new ActivityAndTaskProcessor(api.Object, options))
             {
                 processor.StartDispatcher();
@@ -290,6 +339,27 @@ namespace Tests.CPUServerCore
                     return fault;
                 }
             }
+        }
+
+        /// <summary>
+        /// The image processing of a folder with one document, with the folder data as 025 sends
+        /// it (WCF sets these members from the message).
+        /// </summary>
+        private static DalsaTix.Core.Model.Activities.JobActivity ImageProcessingOfAFolder(out SerializedFolderData data)
+        {
+            var repository = RepositoryFactory.OpenRepository(Tests.DataLayer.TestRepository.ConfigPath, "Memory", "test");
+            var folder = repository.CreateRootFolder();
+            folder.CreateDocument();
+            folder.Commit();
+            data = new SerializedFolderData();
+            typeof(SerializedFolderData).GetProperty("FolderData").SetValue(data, repository.Export(folder).Data);
+            typeof(SerializedFolderData).GetProperty("BinaryObjects").SetValue(data, new Dictionary<string, SerializedBinaryData>());
+            var activity = new DalsaTix.Core.Model.Activities.JobActivity
+            {
+                SettingsXml = "<RuntimeActions><RuntimeAction><ActionType>ImageProcessingCapture</ActionType><Name>IP</Name></RuntimeAction></RuntimeActions>"
+            };
+            activity.InputOutputVariables.InputVariables.Add(new DalsaTix.Core.Model.Variables.Variable { Identity = { Id = "F" }, VariableType = VariableType.Folder, Value = folder.Id });
+            return activity;
         }
 
         private class ProcessingSlot : ProcessingServiceProcess
