@@ -169,7 +169,7 @@ namespace Galtarix.CEBPM.DataLayer.Extensions.Convert
       // neither read nor written.
       if (!string.IsNullOrEmpty(basePath) && !Directory.Exists(basePath))
       {
-        throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resources.XDoc_XDoc_Path__0__does_not_exist_, basePath), basePath);
+        throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resources.XDoc_XDoc_Path__0__does_not_exist_, basePath), "basePath");
       }
 
       _document = document ?? throw new ArgumentNullException(nameof(document));
