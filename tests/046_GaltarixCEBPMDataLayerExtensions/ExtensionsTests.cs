@@ -45,6 +45,73 @@ namespace Tests.DataLayerExtensions
             Converter.SaveToDisk(document, Directory.CreateDirectory(path + "-2").FullName, ConvertOptions.None, new Dictionary<string, string>());
         }
 
+        [Fact]
+        public void ReadsBackAFileWrittenWithFieldsOnly()
+        {
+            var repository = TestRepository.Open();
+            var document = repository.GetDocumentById(TestRepository.NewDocument(repository).Id, DocumentLockType.Exclusive, "engine");
+            TestRepository.Field(document, "Total").Text = "12.50";
+            var path = NewDirectory();
+
+            Converter.SaveToDisk(document, path, ConvertOptions.FieldsOnly, new Dictionary<string, string>());
+            EngineEdit(Path.Combine(path, document.Id + ".xdc"), "<text>12.50</text>", "<text>99.00</text>");
+            Converter.LoadFromDisk(document, path, new NoTypes());
+
+            Assert.Equal("99.00", TestRepository.Field(document, "Total").Text);
+        }
+
+        [Fact]
+        public void KeepsTrackedChangesThatFollowTheWordsOfAField()
+        {
+            var repository = TestRepository.Open();
+            var document = repository.GetDocumentById(TestRepository.NewDocument(repository).Id, DocumentLockType.Exclusive, "engine");
+            TestRepository.Field(document, "Total").Text = "12.50";
+            var path = NewDirectory();
+
+            Converter.SaveToDisk(document, path, ConvertOptions.None, new Dictionary<string, string>());
+            EngineEdit(Path.Combine(path, document.Id + ".xdc"), "<text>12.50</text><orgtext /><words />", "<text>12.50</text><orgtext /><words /><trPChgs><chg /></trPChgs>");
+            Converter.LoadFromDisk(document, path, new NoTypes());
+            var again = NewDirectory();
+            Converter.SaveToDisk(document, again, ConvertOptions.None, new Dictionary<string, string>());
+
+            Assert.Contains("<words /><trPChgs><chg /></trPChgs></field>", ReadGzip(Path.Combine(again, document.Id + ".xdc")));
+        }
+
+        [Fact]
+        public void ExportsATableAfterTheEngineReturnedOnlySomeOfItsColumns()
+        {
+            var repository = TestRepository.Open();
+            var document = repository.GetDocumentById(TestRepository.NewDocument(repository).Id, DocumentLockType.Exclusive, "engine");
+            var path = NewDirectory();
+
+            Converter.SaveToDisk(document, path, ConvertOptions.None, new Dictionary<string, string>());
+            EngineEdit(Path.Combine(path, document.Id + ".xdc"), "<col idxtbl=\"1\" spage=\"-1\" epage=\"-1\" name=\"Price\" gcid=\"-1\" />", string.Empty);
+            Converter.LoadFromDisk(document, path, new NoTypes());
+            var again = NewDirectory();
+            Converter.SaveToDisk(document, again, ConvertOptions.None, new Dictionary<string, string>());
+
+            Assert.Contains("<col idxtbl=\"1\"", ReadGzip(Path.Combine(again, document.Id + ".xdc")));
+        }
+
+        private static string NewDirectory()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+        }
+
+        /// <summary>Replaces a part of a written file, as the engine does when it writes its results.</summary>
+        private static void EngineEdit(string file, string oldValue, string newValue)
+        {
+            var xml = ReadGzip(file);
+            Assert.Contains(oldValue, xml);
+            using (var gzip = new GZipStream(File.Create(file), CompressionMode.Compress))
+            using (var writer = new StreamWriter(gzip))
+            {
+                writer.Write(xml.Replace(oldValue, newValue));
+            }
+
+            File.SetLastWriteTimeUtc(file, DateTime.UtcNow);
+        }
+
         /// <summary>The engine's view of the project: no other document types.</summary>
         private sealed class NoTypes : IConverterCallback
         {
