@@ -71,13 +71,39 @@ namespace Tests.DataLayerLogical
             Assert.Equal(new[] { "12.50", "7.25", "3.10" }, items.Table.Rows.Select(r => r.Cells.ElementAt(1).Text));
         }
 
-        private static void SetCell(ITableCell cell, string text, int left)
+        [Fact]
+        public void RowReachingBelowTheLastLineCountsAsOneLine()
+        {
+            IRepository repository;
+            var document = OpenDocument(out repository);
+            var page = document.Pages[0];
+            page.SetTextLines(new ITextLine[]
+            {
+                TestRepository.Line(0, 100, 100, "Widget", 400, "12.50"),
+                TestRepository.Line(1, 140, 100, "Gadget", 400, "7.25"),
+                TestRepository.Line(2, 180, 100, "Gizmo", 400, "3.10"),
+            });
+            var items = TestRepository.Field(document, "Items");
+            var first = items.Table.AddNewRow();
+            SetCell(first.Cells.ElementAt(0), "Widget", 100);
+            SetCell(first.Cells.ElementAt(1), "12.50", 400);
+            // the last row's cells reach below the last text line
+            var last = items.Table.AddNewRow();
+            SetCell(last.Cells.ElementAt(0), "Gizmo", 100, 180, 40);
+            SetCell(last.Cells.ElementAt(1), "3.10", 400, 180, 40);
+
+            document.InterpolateFromTableRow(items.Id);
+
+            Assert.Equal(new[] { "Widget", "Gadget", "Gizmo" }, items.Table.Rows.Select(r => r.Cells.ElementAt(0).Text));
+        }
+
+        private static void SetCell(ITableCell cell, string text, int left, int top = 100, int height = 20)
         {
             cell.Text = text;
             cell.Left = left;
-            cell.Top = 100;
+            cell.Top = top;
             cell.Width = 60;
-            cell.Height = 20;
+            cell.Height = height;
             cell.PageIndex = 0;
         }
     }
