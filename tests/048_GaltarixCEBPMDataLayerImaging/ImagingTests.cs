@@ -85,6 +85,41 @@ namespace Tests.Imaging
         }
 
         [Fact]
+        public void ResizingToAnEmptySizeSquaresThePixels()
+        {
+            using (var bitmap = new Bitmap(200, 100))
+            {
+                bitmap.SetResolution(200, 100);
+                using (var page = new ImageFile(bitmap))
+                using (ImageFile squared = page.Resize(Size.Empty))
+                    Assert.Equal(new Size(200, 200), squared.Size);
+            }
+        }
+
+        [Fact]
+        public void SplitGivesTheAddedPagesToo()
+        {
+            var tiff = new MemoryStream();
+            using (ImageFile page = MakePage())
+                page.Save(tiff, RepositoryImageFormat.Tiff);
+
+            var parts = new List<long>();
+            using (var file = new MultipageFile(tiff))
+            {
+                file.Add(tiff);
+                file.Split(RepositoryImageFormat.Tiff, stream => parts.Add(stream.Length));
+            }
+
+            using (var file = new MultipageFile())
+            {
+                file.Add(tiff);
+                file.Split(RepositoryImageFormat.Tiff, stream => parts.Add(stream.Length));
+            }
+
+            Assert.Equal(3, parts.Count);
+        }
+
+        [Fact]
         public void MasksAreasInsideTheImageOnly()
         {
             using (ImageFile page = MakePage())
