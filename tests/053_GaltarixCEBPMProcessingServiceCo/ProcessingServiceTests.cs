@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
 using DalsaTix.Core.Model.Activities.CaptureActivities;
 using Galtarix.CEBPM.DataLayer.Imaging;
 using Galtarix.CEBPM.ProcessingService.Core;
@@ -160,6 +161,16 @@ namespace Tests.ProcessingServiceCore
                 Assert.Equal(2, result.PageCount);
                 Assert.Equal("CSPP", result.Info.Author);
             }
+        }
+
+        [Fact]
+        public void AProfileWithAnUnreadableSettingAndNoPaperSizeKeepsTheDefaults()
+        {
+            var profile = EnhancementProfile.Load(XElement.Parse("<Profile><Resolution>high</Resolution><Deskew>yes</Deskew></Profile>"));
+
+            Assert.Equal(300, profile.Dpi);
+            Assert.False(profile.DoDeskew);
+            Assert.Equal("Default", profile.PageSize);
         }
 
         [Fact]
