@@ -46,7 +46,15 @@ internal class Synchronizer
             throw ExceptionHandlerWrapper.CreateUserException(ErrorCode.OtherUserHasLocked, null);
         }
 
-        ThrowIfAnyDocumentGroupIsReferencedByClassificationGroup(Converter.GetDocumentGroupIdentity(projectIdentity), !deletePreviousVersions);
+        try
+        {
+            ThrowIfAnyDocumentGroupIsReferencedByClassificationGroup(Converter.GetDocumentGroupIdentity(projectIdentity), !deletePreviousVersions);
+        }
+        catch
+        {
+            locker.Unlock(GroupType.Project, projectIdentity.Id);
+            throw;
+        }
 
         var deletion = new ProjectDeletion(resourceIdentity, projectIdentity, GroupType.Project);
         deletion.DeleteProject(deletePreviousVersions);
