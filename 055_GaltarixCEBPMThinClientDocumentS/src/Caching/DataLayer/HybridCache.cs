@@ -89,9 +89,12 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Caching.DataLayer
         }
 
         // On a first-level miss the folder is copied back into the first level. If the second
-        // level also misses, folder is null and PutBaseFolder is called with null.
+        // level also misses, folder is null and nothing is added.
         folder = _secondLevelCache.GetBaseFolder(id, docIds);
-        _firstLevelCache.PutBaseFolder(folder);
+        if (folder != null)
+        {
+          _firstLevelCache.PutBaseFolder(folder);
+        }
 
         return folder;
       }
