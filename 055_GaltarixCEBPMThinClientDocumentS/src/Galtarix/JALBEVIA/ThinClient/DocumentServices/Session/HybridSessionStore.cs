@@ -214,7 +214,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Session
         private void PutUpdatableInFirstLevelCache(UpdatableSessionData sessionData)
         {
             var key = sessionData.Id;
-            _firstLevelCache.Put(sessionData, errorIfExists: true, commitOnlyToMemoryCache: false);
+            _firstLevelCache.Put(sessionData, errorIfExists: false, commitOnlyToMemoryCache: false);
             _cachedIds.TryAdd(key, 0);
         }
     }
