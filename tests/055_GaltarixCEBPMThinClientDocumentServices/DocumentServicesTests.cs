@@ -130,6 +130,34 @@ namespace Tests.DocumentServices
             Assert.Equal("Total is missing", TestRepository.Field(root.Documents.Single(), "Total").ErrorDescription);
         }
 
+        [Fact]
+        public void CombinedPagesAreExportedWithTheTypeTheyWereWrittenIn()
+        {
+            var root = _repository.CreateRootFolder();
+            root.SetFolderTypeFromXml(FolderTypeXml);
+            var document = root.CreateDocument();
+            document.SetDocumentTypeFromXml(TestRepository.DocumentTypeXml);
+            for (var i = 0; i < 2; i++)
+            {
+                using (var bitmap = new Bitmap(TestRepository.Image()))
+                {
+                    var tiff = new MemoryStream();
+                    bitmap.Save(tiff, System.Drawing.Imaging.ImageFormat.Tiff);
+                    tiff.Position = 0;
+                    document.AddPage(_repository.BinaryStorage.Store(tiff, "image/tiff"));
+                }
+            }
+            root.Commit();
+            var batchId = "batch-" + Guid.NewGuid();
+            var services = DocumentServicesFactory.GetService(batchId, _repository, Configuration());
+            services.LoadBatch(new SessionData(batchId) { UserId = "user", ActivityType = ActivityType.ValidationActivity, BaseFolderId = root.Id, FolderTypeXml = FolderTypeXml }, null);
+            var info = new CommonInfo { BatchId = batchId, UserId = "user", ActivityType = ActivityType.ValidationActivity };
+
+            var file = services.GetDocumentFilesForExport(info, null, document.Id, null, new FileRetrievingOptions { CombinePages = true }).Single();
+
+            Assert.Equal("image/tiff", file.MimeType);
+        }
+
         private static ConfigurationManager Configuration()
         {
             var file = Path.Combine(Path.GetTempPath(), "documentservices-test-" + Guid.NewGuid().ToString("N") + ".config");
