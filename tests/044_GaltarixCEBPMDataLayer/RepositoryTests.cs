@@ -52,6 +52,18 @@ namespace Tests.DataLayer
             Assert.Equal(new[] { "Pen|2.50" }, rows.Select(r => string.Join("|", r.Cells.Select(c => c.Text))));
         }
 
+        /// <summary>An export imported as it comes (its binaries mapped to null) keeps its own binaries.</summary>
+        [Fact]
+        public void AnExportWithUnmappedBinariesKeepsItsOwn()
+        {
+            var repository = TestRepository.Open();
+            var document = TestRepository.NewDocument(repository);
+
+            var imported = repository.Import(repository.Export(document), repository.CreateRootFolder());
+
+            Assert.Equal(document.Pages[0].SourceFile.Length, imported.Pages[0].SourceFile.Length);
+        }
+
         [Fact]
         public void ExclusiveLockKeepsOtherLockersOut()
         {
