@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using Galtarix.CEBPM.DataLayer.Common.ChangeTracking;
 using ProtoBuf;
 using Xunit;
@@ -29,6 +30,20 @@ namespace Tests.DataLayerCommon
             list.SetChangesAllowed(false);
             Assert.Throws<InvalidOperationException>(() => list.Add("b"));
             Assert.Equal(new[] { "a" }, list);
+        }
+
+        [Fact]
+        public void SortingIsAChangeThatALockedListRefuses()
+        {
+            var list = new ChangeTrackingList<string> { "b", "a" };
+            list.ResetDirty();
+            list.Sort(string.CompareOrdinal);
+            Assert.Equal(new[] { "a", "b" }, list);
+            Assert.True(list.IsDirty);
+
+            list.SetChangesAllowed(false);
+            Assert.Throws<InvalidOperationException>(() => list.Sort((x, y) => string.CompareOrdinal(y, x)));
+            Assert.Equal(new[] { "a", "b" }, list);
         }
 
         [Fact]
@@ -104,6 +119,21 @@ namespace Tests.DataLayerCommon
             Assert.Throws<InvalidOperationException>(() => dictionary.AddOrUpdate("q", new Page()));
         }
 
+        [Fact]
+        public void AnEntityReadBackByTheDataContractSerializerTakesChanges()
+        {
+            var serializer = new DataContractSerializer(typeof(Batch));
+            using (var stream = new MemoryStream())
+            {
+                serializer.WriteObject(stream, new Batch { Name = "b1" });
+                stream.Position = 0;
+                var copy = (Batch)serializer.ReadObject(stream);
+
+                copy.Name = "b2";
+                Assert.Equal("b2", copy.Name);
+            }
+        }
+
         private static ChangeTrackingList<string> RoundTrip(ChangeTrackingList<string> list)
         {
             using (var stream = new MemoryStream())
@@ -137,6 +167,22 @@ namespace Tests.DataLayerCommon
             {
                 get { return _tags; }
                 set { SetReferenceType(ref _tags, value); }
+            }
+
+            protected override bool IsDirtyField { get; set; }
+        }
+
+        /// <summary>An entity stored through its data contract.</summary>
+        [DataContract]
+        private sealed class Batch : PropertyChangeTracker
+        {
+            [DataMember]
+            private string _name;
+
+            public string Name
+            {
+                get { return _name; }
+                set { SetReferenceType(ref _name, value); }
             }
 
             protected override bool IsDirtyField { get; set; }
