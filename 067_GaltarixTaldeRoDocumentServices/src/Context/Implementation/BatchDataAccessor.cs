@@ -181,6 +181,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation
                     //Lock is released while saving the document
                     DataLayerAccessor.SaveDocument(document, new SaveOptions(true));
                     this.Cache.PutDocument(document, options.BatchSaveOptions.ToMemoryOnly);
+                    // Only this document was saved; other documents stay pending commit.
+                    sessionData.DocIdsToBeCommitted.Remove(document.Id);
                 }
                 else
                 {
@@ -191,15 +193,15 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation
                         DataLayerAccessor.SaveFolder(baseFolder, new SaveOptions(true));
                         this.Cache.PutBaseFolder(baseFolder, true, options.BatchSaveOptions.ToMemoryOnly);
                     }
+                    // After the base folder is saved to the data layer nothing is left to commit,
+                    // so the whole list is emptied, not only this document.
+                    sessionData.DocIdsToBeCommitted.Clear();
                 }
 
                 if (sessionData.CachedDocIds != null)
                 {
                     sessionData.CachedDocIds.Remove(document.Id);
                 }
-                // After a save to the data layer nothing is left to commit, so the whole list is
-                // emptied, not only this document.
-                sessionData.DocIdsToBeCommitted.Clear();
             }
 
             // The session is stored again on every path so the id lists kept above outlive this
