@@ -158,6 +158,29 @@ namespace Tests.DocumentServices
             Assert.Equal("image/tiff", file.MimeType);
         }
 
+        [Fact]
+        public void LoadsABatchWhoseBaseFolderIsNotToBeCreated()
+        {
+            var batchId = "batch-" + Guid.NewGuid();
+            var services = DocumentServicesFactory.GetService(batchId, _repository, Configuration());
+
+            var loaded = services.LoadBatch(new SessionData(batchId)
+            {
+                UserId = "user",
+                ActivityType = ActivityType.ValidationActivity,
+                BaseFolderId = SessionData.DO_NOT_CREATE,
+                FolderTypeXml = FolderTypeXml
+            }, null);
+
+            Assert.Null(loaded.Folder);
+        }
+
+        [Fact]
+        public void FindsAllOldDocumentsWhenNoMaximumIsGiven()
+        {
+            Assert.Contains(_services.FindDocuments(DateTime.MaxValue, 0), d => d.DocumentId == _document.Id);
+        }
+
         private static ConfigurationManager Configuration()
         {
             var file = Path.Combine(Path.GetTempPath(), "documentservices-test-" + Guid.NewGuid().ToString("N") + ".config");
