@@ -105,7 +105,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic
             ImageManager imageManager = new ImageManager(repository);
             if (!string.IsNullOrEmpty(fileName))
             {
-                using (FileStream fileStream = new FileStream(fileName, FileMode.Open))
+                using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
                 {
                     int extensionIndex = fileName.LastIndexOf('.');
                     // A file name with no dot gives an empty extension, and the MIME type then
@@ -137,7 +137,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic
             }
             else
             {
-                using (FileStream fileStream = File.Open(pageData.FilePath, FileMode.Open))
+                using (FileStream fileStream = File.Open(pageData.FilePath, FileMode.Open, FileAccess.Read))
                 {
                     SavePageImage(imageManager, page, fileStream, pageData.MimeType, generateThumbnails);
                 }
