@@ -146,7 +146,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
                 return;
             }
 
-            using (var str = File.Open(pageData.FilePath, FileMode.Open))
+            using (var str = File.Open(pageData.FilePath, FileMode.Open, FileAccess.Read))
                 SavePageImage(imageManager, page, str, pageData.MimeType, generateThumbnails);
         }
 
@@ -180,7 +180,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
 
             if (!string.IsNullOrEmpty(fileName))
             {
-                using (var strm = new FileStream(fileName, FileMode.Open))
+                using (var strm = new FileStream(fileName, FileMode.Open, FileAccess.Read))
                 {
                     // The file name must contain a dot, because LastIndexOf returns -1 otherwise
                     // and Substring then throws.
