@@ -809,7 +809,7 @@ namespace Galtarix.DORDALIX.DataStorage.Settings
             {
                 // For an existing key, SetValue updates the cached object in place. The category
                 // and masking of an existing key are kept, and only the description is replaced.
-                setting = SetValue(key, value);
+                SetValue(key, value);
 
                 setting.Description = description;
                 _dao.Update(setting);
