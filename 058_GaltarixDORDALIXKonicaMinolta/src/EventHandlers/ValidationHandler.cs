@@ -53,9 +53,9 @@ namespace Galtarix.DORDALIX.KonicaMinolta.EventHandlers
                         {
                             // Customized the method due to control_value format difference between email & fax lookup 
                             String val = KMUtil.GetValueFromInputControlValue(adminField, sessionState.SelectedButton, inputValues[sessionState.SelectedButton.GetControlIDForField(adminField)], sessionState.Culture);
-                            // Reads the field's old value before line 163 replaces it, so the
-                            // parsing applies only when a value was already present.
-                            if ((adminField.IsEmailLookup || adminField.IsFaxLookup) && !String.IsNullOrEmpty(adminField.Value.Value))
+                            // Reads the newly entered value, so the
+                            // parsing applies only when a value was entered.
+                            if ((adminField.IsEmailLookup || adminField.IsFaxLookup) && !String.IsNullOrEmpty(val))
                             {
                                 val = MFPUtils.ParseEmailAndFaxString(val);
                             }
