@@ -324,7 +324,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Screens
             switch (dordalixSetting.Side)
             {
                 case DordalixScanSetting.SideType.ShortEdgeDuplex:
-                    kmSetting.Duplex.Default = ScanDuplexType.FrontSideOnly;
+                    kmSetting.Duplex.Default = ScanDuplexType.TwosidedOriginal;
                     break;
                 case DordalixScanSetting.SideType.LongEdgeDuplex:
                     kmSetting.Duplex.Default = ScanDuplexType.TwosidedOriginal;
