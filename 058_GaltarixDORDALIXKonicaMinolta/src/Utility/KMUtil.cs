@@ -24,7 +24,7 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Utility
 		private static IGaltarixLogger _logger = GaltarixDeviceLogHelper.GetLoggerFor("Galtarix.DORDALIX.KonicaMinolta");
 
         /// <summary>
-        /// Maps a session ID to the part of its content string after the first ';'. Entries are
+        /// Maps a session ID to the part of its content string before the first ';'. Entries are
         /// only added by SetSessionMapping and removed by ClearSessionMapping, so a session that is
         /// never cleared stays in the map.
         /// </summary>
@@ -80,9 +80,8 @@ namespace Galtarix.DORDALIX.KonicaMinolta.Utility
             // whatever tenant code is already set.
             if (content.IndexOf(';') >= 0)
             {
-                // Everything after the first ';' is kept, e.g. "T1;GaltarixC" stores "GaltarixC".
-                // Further ';' characters stay in the stored value.
-                string appName = content.Substring(content.IndexOf(';') + 1);
+                // Only the tenant code before the first ';' is kept, e.g. "T1;GaltarixC" stores "T1".
+                string appName = content.Substring(0, content.IndexOf(';'));
                 // TryAdd keeps the first mapping for a session, so a second call with the same
                 // session ID does not replace it.
                 TenantSessionMap.TryAdd(sessionID, appName);
