@@ -408,6 +408,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                     {
                         throw new DORDALIXException("This destination has shortcuts that are" + Resources.AdminConsoleResources.NotificationsExistMessage.Replace("This shortcut is", " "));
                     }
+                    throw;
                 }
 
                 // The audit entry is written before the row is deleted, while the destination can
