@@ -233,6 +233,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                         ErrorMessage = string.Empty
                     };
 
+                    context.Commit();
+
                     return response;
                 }
                 catch (Exception)
@@ -370,6 +372,10 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
             catch(Exception ex)
             {
                 throw new DORDALIXException("Test email failed.", ex);
+            }
+            finally
+            {
+                message.Dispose();
             }
 
             return new GenericResponse();
