@@ -740,6 +740,11 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                     // get package
                     IPackageDAO dao = DAOClassFactory.DefaultClassFactory.GetPackageDAO();
                     Galtarix.DORDALIX.DataModel.Common.Setup.Package package = dao.GetByName(name);
+                    if (package == null)
+                    {
+                        throw new DORDALIXException(AdminConsoleResources.ExceptionDestinationNotFound);
+                    }
+
                     string temporaryId = package.GlobalID.ToString();
 
                     package.Name = exportName;
@@ -816,7 +821,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                                 {
                                     // Icons other than Medium isn't supported to upload by AdminImagePickerPopup.
                                     // They should be skipped for exporting.
-                                    Stream iconStream = customizationScope.GetCustomizationIcon(lang, "service-administration", ButtonType.Medium, iconName, false, default(Color?), "", -1, -1, -1);
+                                    using (Stream iconStream = customizationScope.GetCustomizationIcon(lang, "service-administration", ButtonType.Medium, iconName, false, default(Color?), "", -1, -1, -1))
                                     if (iconStream != null)
                                     {
                                         string entryName = "Customizations\\images\\" + iconName;
