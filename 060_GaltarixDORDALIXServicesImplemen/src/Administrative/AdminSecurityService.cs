@@ -483,6 +483,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
 
                trans.Flush();
 
+               trans.Commit();
+
                AdminObjectUpdateResponse<AdminRole> updateResponse = new AdminObjectUpdateResponse<AdminRole>()
               {
                 AdminObject = AdminRoleHelper.Instance.Convert(role)
