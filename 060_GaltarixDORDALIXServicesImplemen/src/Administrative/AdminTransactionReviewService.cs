@@ -57,12 +57,11 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                 var unProtectPayload = SecureDataHelper.DecryptXmlData(process.Payload);
                 var operationData = XmlSerializerUtil.FromXmlDataContract<OperationDataXml>(unProtectPayload);
                 var transaction = transactionDAO.Get(operationData.TransactionID);
-                // A process whose transaction no longer exists is skipped, so the returned list
-                // can be shorter than the process list.
-                if (transaction != null)
+                // A process whose transaction no longer exists or has no documents is skipped, so
+                // the returned list can be shorter than the process list.
+                if (transaction != null && transaction.Documents.Any())
                 {
-                    // Location and page count come from the first document only; a transaction
-                    // with no documents would throw here.
+                    // Location and page count come from the first document only.
                     var location = ScanJobService.GetJobResourceIdentifier(transaction.Documents[0]);
                     var pageCount = transaction.Documents[0].Pages.Count;
                     var failureTime = string.Empty;
@@ -128,13 +127,15 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                     if (!string.IsNullOrEmpty(transactionInfo.UserID))
                     {
                         IAuthenticator security = SecurityFactory.GetAuthenticator();
-                        IAuthenticationToken identity = security.ResolveUserByIdentity(transactionInfo.UserID);
-                        // When the identity resolves to a known user, the shown value is replaced
-                        // by CreatedBy, or by an empty string when CreatedBy is empty.
-                        if (identity != null)
+                        using (IAuthenticationToken identity = security.ResolveUserByIdentity(transactionInfo.UserID))
                         {
-                            transactionInfo.UserID = string.IsNullOrEmpty(process.CreatedBy) ? string.Empty : 
-                                process.CreatedBy;
+                            // When the identity resolves to a known user, the shown value is replaced
+                            // by CreatedBy, or by an empty string when CreatedBy is empty.
+                            if (identity != null)
+                            {
+                                transactionInfo.UserID = string.IsNullOrEmpty(process.CreatedBy) ? string.Empty : 
+                                    process.CreatedBy;
+                            }
                         }
                     }
                     adminTaskInfoList.Add(transactionInfo);
@@ -209,6 +210,11 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
             foreach (var processID in request.ProcessIDs)
             {
                 var process = processDAO.Get(processID);
+                if (process == null)
+                {
+                    result.Add(false);
+                    continue;
+                }
                 // Attempts is set to 1 rather than 0, so a retried job still lists as Error, not
                 // Queued, until it runs again.
                 process.Attempts = 1;
@@ -464,9 +470,10 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    Logger.Warn(ex, "Unable to send process {0} to the inbox", processID);
+                    message = ("The selected jobs could not be sent to the " + request.UserID + "’s inbox");
                 }
             }
             return new AdminObjectInfoResponse<string> { ErrorMessage = message };
