@@ -68,9 +68,9 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers
 
                     if (success)
                     {
-                        // Formatted with the current thread culture, so culture-dependent parts
-                        // such as "/" may differ from the invariant parse.
-                        field.Value.Value = date.ToString(dateFormat);
+                        // Formatted with the invariant culture, so culture-dependent parts
+                        // such as "/" match the invariant parse.
+                        field.Value.Value = date.ToString(dateFormat, CultureInfo.InvariantCulture);
                         field.Value.DisplayValue = field.Value.Value;
                     }
                 }
