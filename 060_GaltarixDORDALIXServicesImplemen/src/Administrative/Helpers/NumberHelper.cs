@@ -41,17 +41,17 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers
 
         /// <summary>
         /// Fields that look like a 0/1 integer toggle with two suggested values are skipped, so
-        /// they keep their plain "0" and "1". That test reads Value and SuggestedValues without a
-        /// null check.
+        /// they keep their plain "0" and "1". A null Value or SuggestedValues is not treated as a
+        /// toggle.
         /// </summary>
         public static List<AdminDestinationField> FromInvariant(CultureInfo newLocale, List<AdminDestinationField> oldInvariantFields)
         {
             foreach (var field in oldInvariantFields)
             {
                 if (!field.FieldType.Equals(AdminDestinationFieldType.IntegerDataType) ||
-                    (!(field.Value.Value == "0") && !(field.Value.Value == "1") ||
-                     field.SuggestedValues.Count != 2 ||
-                     !(field.SuggestedValues[0].Value == "0") && !(field.SuggestedValues[1].Value == "1")))
+                    (field.Value == null || !(field.Value.Value == "0") && !(field.Value.Value == "1") ||
+                     field.SuggestedValues == null || field.SuggestedValues.Count != 2 ||
+                     !(field.SuggestedValues[0].Value == "0") || !(field.SuggestedValues[1].Value == "1")))
                 {
                     UpdateValueFromInvariant(field.DefaultValue, field.FieldType, newLocale);
                     UpdateValueFromInvariant(field.Value, field.FieldType, newLocale);
@@ -126,9 +126,9 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative.Helpers
 
             try
             {
-                // This is the caller's culture object, not a copy; correcting the separator below
-                // changes it for everyone who holds it, and throws if that culture is read-only.
-                CultureInfo fixedCulture = newLocale;
+                // This is a writable copy of the caller's culture; correcting the separator below
+                // changes only the copy.
+                CultureInfo fixedCulture = (CultureInfo)newLocale.Clone();
 
                 if (oldType.Equals(AdminDestinationFieldType.DoubleDataType) || oldType.Equals(AdminDestinationFieldType.FloatDataType))
                 {
