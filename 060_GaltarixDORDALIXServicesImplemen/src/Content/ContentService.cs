@@ -54,6 +54,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Content
             if (localpage == null)
             {
                 Logger.Debug("Local page {0} not found", pageID);
+                throw new FileNotFoundException();
             }
 
             string blobIdentifier;
@@ -137,6 +138,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Content
             if (localpage == null)
             {
                 Logger.Debug("Local page {0} not found", pageID);
+                throw new FileNotFoundException();
             }
 
             RemotePage toReply = new RemotePage();
@@ -157,6 +159,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Content
             {
                 Logger.Debug("Document {0} doesn't exist", localpage.OriginalFile);
                 toReturn = new MemoryStream();
+                toReply.Content = toReturn;
             }
 
             return toReply;
