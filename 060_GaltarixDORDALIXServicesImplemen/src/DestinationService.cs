@@ -1288,7 +1288,16 @@ namespace Galtarix.DORDALIX.Services.Implementation
             string password = "";
             var doDestinationLogin = DestinationCredentials.GetCache(request.SessionID, destination.GlobalID, adminDestinationOptionsXml, fields, ref userName, ref password, request.DeviceID);
 
-            var destinationConnectResult = iDestination.Connect(userName, password, incomingDestinationFields, fields);
+            bool destinationConnectResult;
+            try
+            {
+                destinationConnectResult = iDestination.Connect(userName, password, incomingDestinationFields, fields);
+            }
+            catch
+            {
+                iDestination.Dispose();
+                throw;
+            }
 
             if (destinationConnectResult)
             {
@@ -1325,7 +1334,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
                 if (request.Field.IsRequired)
                 {
                     if ((DordalixEnvironment.IsTaldeRo && IsStringType(request) && string.IsNullOrEmpty(request.Field.Value.Value))
-                        || (!DordalixEnvironment.IsTaldeRo || (DordalixEnvironment.IsTaldeRo && !IsStringType(request) && string.IsNullOrWhiteSpace(request.Field.Value.Value))))
+                        || ((!DordalixEnvironment.IsTaldeRo && string.IsNullOrWhiteSpace(request.Field.Value.Value)) || (DordalixEnvironment.IsTaldeRo && !IsStringType(request) && string.IsNullOrWhiteSpace(request.Field.Value.Value))))
                     {
                         response.Valid = false;
                         response.ValidationMessage = ServiceResources.ErrorMsgMissingRequireField;
