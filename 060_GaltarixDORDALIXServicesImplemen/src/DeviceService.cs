@@ -586,10 +586,14 @@ namespace Galtarix.DORDALIX.Services.Implementation
 
         private static Device CopyMissingMfpFields(Device device, MFPDevice discoveredDevice)
         {
-            device.HostName = discoveredDevice.HostName;
-            device.IPAddress = discoveredDevice.IP;
-            device.Model = discoveredDevice.DeviceModel;
-            device.DeviceName = discoveredDevice.DeviceName;
+            if (string.IsNullOrEmpty(device.HostName) && !string.IsNullOrEmpty(discoveredDevice.HostName))
+                device.HostName = discoveredDevice.HostName;
+            if (string.IsNullOrEmpty(device.IPAddress) && !string.IsNullOrEmpty(discoveredDevice.IP))
+                device.IPAddress = discoveredDevice.IP;
+            if (string.IsNullOrEmpty(device.Model) && !string.IsNullOrEmpty(discoveredDevice.DeviceModel))
+                device.Model = discoveredDevice.DeviceModel;
+            if (string.IsNullOrEmpty(device.DeviceName) && !string.IsNullOrEmpty(discoveredDevice.DeviceName))
+                device.DeviceName = discoveredDevice.DeviceName;
 
             return device;
         }
