@@ -77,6 +77,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
 					}
 					catch (Exception)
 					{
+						throw;
 					}
 				}
 				else
