@@ -134,7 +134,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
                         DordalixEnvironment.IsParentSiteReachable = true;
                         List<string> patches = response.FileList;
 
-                        if (response.ErrorCode == PATCHES_NOT_FOUND)
+                        if (response.ErrorCode == PATCHES_NOT_FOUND || patches == null)
                         {
                             _logger.Debug(response.ErrorMessage);
                         }
@@ -195,10 +195,12 @@ namespace Galtarix.DORDALIX.Services.Implementation
                 info.WorkingDirectory = Environment.CurrentDirectory;
                 info.WindowStyle = ProcessWindowStyle.Hidden;
 
-                Process p = new Process();
-                p.StartInfo = info;
-                p.Start();
-                p.WaitForExit();
+                using (Process p = new Process())
+                {
+                    p.StartInfo = info;
+                    p.Start();
+                    p.WaitForExit();
+                }
             }
             catch (Exception ex)
             {
@@ -263,7 +265,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
             string propName = "DisplayVersion";
             using (RegistryKey hive = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
             {
-                RegistryKey key = hive.OpenSubKey(KEY_PATH);
+                using (RegistryKey key = hive.OpenSubKey(KEY_PATH))
                 if (key != null)
                 {
                     versionValue = key.GetValue(propName, string.Empty).ToString();
@@ -275,7 +277,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
             {
                 using (RegistryKey hive = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
                 {
-                    RegistryKey key = hive.OpenSubKey(KEY_PATH);
+                    using (RegistryKey key = hive.OpenSubKey(KEY_PATH))
                     if (key != null)
                     {
                         versionValue = key.GetValue(propName, string.Empty).ToString();
