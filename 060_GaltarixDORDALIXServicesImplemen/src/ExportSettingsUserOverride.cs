@@ -129,9 +129,9 @@ namespace Galtarix.DORDALIX.Services.Implementation
                         break;
 
                     default:
-                        // The message reports the default conversion type, not the value read from
-                        // the field, so it can name a different type than the one that failed.
-                        throw new ArgumentException("Unknown conversion file type: " + defaultExportSettings.ConversionFileType.Value.Value);
+                        // The message reports the value read from the field, which is the type
+                        // that failed.
+                        throw new ArgumentException("Unknown conversion file type: " + fileType);
                 }
 
                 SetExportFieldVisibility(quickLookup, "FIELD_TIFF_MULTIPAGE", isTiff);
