@@ -196,8 +196,12 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
 				if (deviceSession != null)
 				{
 					IUserSessionDAO userSessionDAO = DAOClassFactory.DefaultClassFactory.GetUserSessionDAO();
-					// Unlike the methods above, a missing user session is not checked for here.
+					// As in the methods above, a missing user session leaves nothing to update.
 					UserSession userSession = userSessionDAO.GetUserSessionByUniqueID(deviceSession.Session.SessionID.ToString());
+					if (userSession == null)
+					{
+						return;
+					}
 
 					var session = userSession.Session;
 					userSession.Session = deviceSession.Session;
