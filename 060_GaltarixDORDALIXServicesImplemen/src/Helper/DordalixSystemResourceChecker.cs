@@ -70,11 +70,13 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
 
             if (isChecking)
             {
-                _lastCheckResult = new SystemResourcesCheckResult();
+                SystemResourcesCheckResult result = new SystemResourcesCheckResult();
                 if (!IsDiskSpaceOk(config))
                 {
-                    _lastCheckResult = new SystemResourcesCheckResult(SystemResourcesCheckCode.LowDiskSpace, ServiceResources.ErrorMsgLowDiskSpace);
+                    result = new SystemResourcesCheckResult(SystemResourcesCheckCode.LowDiskSpace, ServiceResources.ErrorMsgLowDiskSpace);
                 }
+
+                _lastCheckResult = result;
             }
 
             return _lastCheckResult;
