@@ -27,8 +27,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
     public class FormTypeValidation
     {
         /// <summary>
-        /// Loads every form type on each call and matches by qualified name. First throws when none
-        /// matches, so the null check after it is never the path taken for a missing name.
+        /// Loads every form type on each call and matches by qualified name. FirstOrDefault gives null
+        /// when none matches, and the null check after it then returns false.
         /// </summary>
         private static bool IsLoosePages(string formTypeName)
         {
@@ -38,7 +38,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
             IList<IKFSFormType> formTypes = formTypeManager.RetrieveAllFormTypes();
 
             IKFSFormType formType = 
-                formTypes.First<IKFSFormType>(
+                formTypes.FirstOrDefault<IKFSFormType>(
                     delegate(IKFSFormType a) { 
                         return GaltarixCaptureDestination.QualifiedFormTypeName(a.FormTypeName, a.BatchClassName) == formTypeName; 
                     }
@@ -52,7 +52,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
 
         /// <summary>
         /// Looks up the destination from the button: context 2 means a destination ID, context 1 a
-        /// shortcut ID. Any other context leaves the destination null and the next test throws.
+        /// shortcut ID. Any other context, or a missing shortcut, leaves the destination null and the result is empty.
         /// </summary>
         public static string GetLoosePagesFormTypeOnSubmit(JobSubmitRequest request)
         {
@@ -68,11 +68,11 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
             else if (clientButton.ButtonContext == 1)
             {
                 shortcut = shortcutDAO.Get(clientButton.ButtonID);
-                destination = shortcut.Destination;
+                destination = shortcut?.Destination;
             }
             // Only the capture destination type with this GUID carries the form type field; for
             // other types, or no fields, the result is empty.
-            if (destination.UniqueTypeName == "{2928510F-A5BD-4919-A840-35E9661E1F63}" && request.Fields != null && request.Fields.Count > 0)
+            if (destination != null && destination.UniqueTypeName == "{2928510F-A5BD-4919-A840-35E9661E1F63}" && request.Fields != null && request.Fields.Count > 0)
             {
                 // KeyedList is indexed by field name; duplicate names in the request may fail
                 // here.
@@ -106,8 +106,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
                     if (keyedList.ContainsKey("Internal:Form Type"))
                     {
                         DestinationField destinationField = keyedList["Internal:Form Type"];
-                        // Unlike the submit path, a failed form type lookup here, including no
-                        // match, is swallowed and yields an empty string.
+                        // Unlike the submit path, a failed form type lookup here is
+                        // swallowed and yields an empty string.
                         try
                         {
                             bool isLoosePages = IsLoosePages(destinationField.Value.Value);
