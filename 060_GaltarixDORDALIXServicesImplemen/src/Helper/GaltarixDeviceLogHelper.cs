@@ -71,7 +71,13 @@ namespace Galtarix.DORDALIX.Services.Implementation.Helper
         {
         }
 
-        private string DeviceGUID { get; set; }
+        private readonly ThreadLocal<string> _deviceGuid = new ThreadLocal<string>();
+
+        private string DeviceGUID
+        {
+            get { return _deviceGuid.Value; }
+            set { _deviceGuid.Value = value; }
+        }
 
         private void Log(Exception e, string message, LogCategory category, params object[] parameters)
         {
