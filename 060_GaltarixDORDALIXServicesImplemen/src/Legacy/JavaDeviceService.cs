@@ -614,14 +614,14 @@ namespace Galtarix.DORDALIX.Services.Implementation.Legacy
                                            new JavaScanSettings
                                                {
                                                    ColorMode = colorMode,
-                                                   ColorModeUserChangeable = scanSettingsXml.ColorModeUserChangeable,
+                                                   ColorModeUserChangeable = scanSettingsXml != null && scanSettingsXml.ColorModeUserChangeable,
                                                    HorizontalDpi = hDpi,
                                                    VerticalDpi = vDpi,
-                                                   ResolutionUserChangeable = scanSettingsXml.ResolutionUserChangeable,
+                                                   ResolutionUserChangeable = scanSettingsXml != null && scanSettingsXml.ResolutionUserChangeable,
                                                    SideMode = sideMode,
-                                                   SidesUserChangeable = scanSettingsXml.SidesUserChangeable,
-                                                   PaperSize = scanSettingsXml.PaperSize.ToString(),
-                                                   PageSizeUserChangeable = scanSettingsXml.PageSizeUserChangeable
+                                                   SidesUserChangeable = scanSettingsXml != null && scanSettingsXml.SidesUserChangeable,
+                                                   PaperSize = scanSettingsXml != null ? scanSettingsXml.PaperSize.ToString() : null,
+                                                   PageSizeUserChangeable = scanSettingsXml != null && scanSettingsXml.PageSizeUserChangeable
                                                }
                                    };
 
@@ -1592,7 +1592,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Legacy
                     endTransactionRequest.Fields = Administrative.Helpers.AdminDestinationFieldHelper.Instance.Convert(ConvertJavaIndexFields(fields));
                 }
 
-                if (request is JavaMfpSendImagesRequest)
+                if (request is JavaMfpSendImagesRequest && ((JavaMfpSendImagesRequest)request).ShortcutDestination != null)
                 {
                     var sendImagesRequest = (JavaMfpSendImagesRequest)request;
 
@@ -1751,7 +1751,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Legacy
                             }
 
                             // This only happens when stored images are on MFP and it is connected to a new server
-                            if (request.Image == null || request.Canceled || request.Aborted)
+                            if ((request.Image == null && request.ImageStream == null) || request.Canceled || request.Aborted)
                             {
                                 // Just return SUCCESS.  The doc won't end up anywhere since there is no transaction to work with.
                                 Logger.Warn("Null transaction for JavaMfpSendImagesRequest w/ Done flag set. No images in request. Ignoring and returning success status to MFP.");
@@ -1887,9 +1887,12 @@ namespace Galtarix.DORDALIX.Services.Implementation.Legacy
         {
             List<DestinationField> retVal = new List<DestinationField>();
             IList<JavaIndexField> javaIndexFields = javaShortcutDestination.IndexFields;
-            foreach (JavaIndexField jif in javaIndexFields)
+            if (javaIndexFields != null)
             {
-                retVal.Add(ConvertJavaIndexField(jif));
+                foreach (JavaIndexField jif in javaIndexFields)
+                {
+                    retVal.Add(ConvertJavaIndexField(jif));
+                }
             }
             return retVal;
         }
@@ -2952,7 +2955,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Legacy
                     endTransactionRequest.Fields = Administrative.Helpers.AdminDestinationFieldHelper.Instance.Convert(ConvertJavaIndexFields(fields));
                 }
 
-                if (request != null)
+                if (request != null && request.ShortcutDestination != null)
                 {
                     var sendImagesRequest = request;
 
