@@ -205,6 +205,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
                     buf = ResolveServerProtocolName(streamOptionsInput.ReadToEnd());
                 }
 
+                using (new CustomCertificateValidator(request, new RemoteCertificateValidationCallback((sender, certificate, chain, sslPolicyErrors) => true)))
                 using (Stream requestStream = request.GetRequestStream())
                 {
                     requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
@@ -223,10 +224,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
                         requestStream.Write(trailer, 0, trailer.Length);
                         requestStream.Close();
                     }
-                }
 
-                using (new CustomCertificateValidator(request, new RemoteCertificateValidationCallback((sender, certificate, chain, sslPolicyErrors) => true)))
-                {
                     using (request.GetResponse())
                     {
                     }
