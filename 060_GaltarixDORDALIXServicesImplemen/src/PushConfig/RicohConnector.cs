@@ -70,7 +70,14 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
                 }
 
                 string pathOfZip = CreateInstallZipFile();
-                CallInstallServlet(deviceIP, username, password, deviceProtocol, devicePort, pathOfZip);
+                try
+                {
+                    CallInstallServlet(deviceIP, username, password, deviceProtocol, devicePort, pathOfZip);
+                }
+                finally
+                {
+                    Directory.Delete(Path.GetDirectoryName(pathOfZip), true);
+                }
 
                 return string.Format(AdminConsoleResources.RegisteredSuccessed,device.DeviceName);
             }
@@ -181,7 +188,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
         {
 
 
-            string zipFilePath = Path.Combine(Path.GetTempPath(), RicohClientZipFileName);
+            string zipFilePath = Path.Combine(Path.GetTempPath(), "Ricoh_" + Guid.NewGuid().ToString(), RicohClientZipFileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(zipFilePath));
 
             if (File.Exists(zipFilePath))
             {
@@ -217,7 +225,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
                         XmlText xmlText = xmlDoc.CreateTextNode(string.Format(ArgumentFormat, dordalixResult));
                         argumentElement.AppendChild(xmlText);
 
-                        string tempFileName = Path.Combine(Path.GetTempPath(), file.Name);
+                        string tempFileName = Path.Combine(Path.GetDirectoryName(zipFilePath), file.Name);
                         xmlDoc.Save(tempFileName);
                         AddToZip(zipFilePath, new FileInfo(tempFileName));
                         File.Delete(tempFileName);
@@ -289,8 +297,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
                         // get server cert
                         string pemServerString = getPemServerCertificate(false);
                         string server_FileFullName = DateTime.Now.ToString("yyMMdd_hhmmss") + ".cer"; // add date and time to the cert file so we don't have to care about rewriting
-                        // write server cert file
-                        if (!File.Exists(extractPath + "\\externalcerts\\" + server_FileFullName))
+                        // write server cert file (none when it could not be fetched)
+                        if (!string.IsNullOrEmpty(pemServerString) && !File.Exists(extractPath + "\\externalcerts\\" + server_FileFullName))
                         {
                             File.WriteAllBytes(extractPath + "\\externalcerts\\" + server_FileFullName,
                                       System.Text.Encoding.ASCII.GetBytes(pemServerString));
@@ -347,6 +355,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
             catch (Exception ex)
             {
                 Logger.Error(ex);
+                throw;
             }
             return new FileInfo(serverCertificateFullPath + "\\keystore.jar");
         }
@@ -453,17 +462,17 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
             request.ContentType = "application/x-www-form-urlencoded";
             var sb = string.Empty;
 
+            using (new CustomCertificateValidator(request, (sender, certificate, chain, sslPolicyErrors) => true))
             using (Stream s = request.GetRequestStream())
             {
                 const string postData = @"Type=xlet";
                 s.Write(Encoding.UTF8.GetBytes(postData), 0, Encoding.UTF8.GetByteCount(postData));
                 s.Close();
 
-                using (new CustomCertificateValidator(request, (sender, certificate, chain, sslPolicyErrors) => true))
+                using (var webresponse = request.GetResponse())
+                using (var stream = webresponse.GetResponseStream())
+                using (var read_stream = new StreamReader(stream, Encoding.UTF8))
                 {
-                    var webresponse = request.GetResponse();
-                    var stream = webresponse.GetResponseStream();
-                    var read_stream = new StreamReader(stream, Encoding.UTF8);
                     var charBuffer = new Char[256];
                     var count = read_stream.Read(charBuffer, 0, 256);
                     while (count > 0)
@@ -477,6 +486,10 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
 
             var startpos = sb.IndexOf("<information", StringComparison.CurrentCulture);
             var endpos = sb.IndexOf("</information>", StringComparison.CurrentCulture);
+            if (startpos < 0 || endpos < 0)
+            {
+                throw new DORDALIXException("Device response does not contain status information.");
+            }
             return sb.Substring(startpos, endpos - startpos + 14);
         }
 
@@ -543,6 +556,9 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
             {
                 requestStream.Write(formData, 0, formData.Length);
                 requestStream.Close();
+            }
+            using (var response = (HttpWebResponse)request.GetResponse())
+            {
             }
         }
 
