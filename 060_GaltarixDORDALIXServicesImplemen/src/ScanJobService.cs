@@ -169,6 +169,11 @@ namespace Galtarix.DORDALIX.Services.Implementation
         {
             try
             {
+                if (string.IsNullOrWhiteSpace(request.FileExtension) || !request.FileExtension.StartsWith(".")
+                    || request.FileExtension.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || request.FileExtension.Contains(".."))
+                {
+                    throw new ArgumentException("invalid request.FileExtension");
+                }
                 PageCollection pageCollection = GetPageCollection(request.PageCollectionID);
                 if (pageCollection == null)
                 {
@@ -767,7 +772,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
                             getJobHistoryLogsResponse.ErrorCode = 2;
                             getJobHistoryLogsResponse.ErrorMessage = ThinClientResources.Error_User_Invalid;
                         }
-                        if (string.IsNullOrEmpty(request.Source))
+                        else if (string.IsNullOrEmpty(request.Source))
                         {
                             getJobHistoryLogsResponse.ErrorCode = 2;
                             getJobHistoryLogsResponse.ErrorMessage = ThinClientResources.Error_Source_Invalid;
@@ -871,6 +876,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
             catch (Exception exc)
             {
                 Logger.Error(exc, "Unable to delete job: {0}", jobId);
+                throw;
             }
         }
 
@@ -962,6 +968,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
             catch (Exception exc)
             {
                 Logger.Error(exc, "Unable to lookup job: {0}", jobID);
+                throw;
             }
         }
 
@@ -1022,7 +1029,7 @@ namespace Galtarix.DORDALIX.Services.Implementation
                             }
                         }
 
-                        if (!string.IsNullOrEmpty(modelInfo.Model))
+                        if (!string.IsNullOrEmpty(modelInfo.Vendor))
                         {
                             //search with vendor and OTHER ((fall back to vendor OTHER, model OTHER itself can be found)
                             modelInfo.Model = OTHER_MODEL;
