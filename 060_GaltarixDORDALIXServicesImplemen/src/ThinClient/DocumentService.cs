@@ -323,7 +323,11 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 
                 if ((pageIndex != null) && (pageIndex.Value.Length > 0))
                 {
-                    int.TryParse(pageIndex.Value, out locPageNumber);
+                    int parsedPageNumber;
+                    if (int.TryParse(pageIndex.Value, out parsedPageNumber))
+                    {
+                        locPageNumber = parsedPageNumber;
+                    }
                 }
 				PageCreator pageCreator = new PageCreator();
 				var pages = pageCreator.CreatePages(pageCollection, false, persistedFile, true, locPageNumber);
@@ -644,8 +648,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 				if (pageCollection != null)
 				{
 					// Report whether a page was renamed or not
-					if (pageCollection.Name != request.Name)
-						Reporting.RPReporting.Reporting.CreateOperationAudit().RenameDocument(pageCollection);
+					var isRenamed = pageCollection.Name != request.Name;
                     // Since we are allowing Document Note to have 255Chars, While saving to local folders we are limiting it to 80.
                     //So for loose pages if the Note is > 80 chars, will be return error.
 					if (pageCollection.Transaction.ShortcutID != null && request.Note != null && request.Note.Length>80)
@@ -665,6 +668,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 					jobHistoryDAO.UpdateJobName(pageCollection.Transaction.UniqueID, request.Name);
 
 					pageCollectionDao.Update(pageCollection);
+					if (isRenamed)
+						Reporting.RPReporting.Reporting.CreateOperationAudit().RenameDocument(pageCollection);
 					response.ErrorCode = 0;
 				}
 				else
@@ -751,25 +756,48 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 			var transactionDAO = DAOClassFactory.DefaultClassFactory.GetTransactionDAO();
 			var transaction = transactionDAO.GetTransactionByUniqueID(transactionID);
 
-			// gather all the pages from the transaction 
-			foreach (var p in transaction.Documents[0].Pages)
+			if (transaction == null)
 			{
-				var inputHandle = blobStore.ReadBlob(p.OriginalFile);
-				inputHandles.Add(inputHandle.Stream);
+				var errorResponse = new GenericResponse { ErrorCode = 1 };
+				var errorStream = new MemoryStream();
+				JsonSerializerUtil.ToJsonDataContract(errorResponse, errorStream);
+				errorStream.Position = 0;
+				SetContentType("text/html"); //IE needs this
+
+				return errorStream;
 			}
 
 			Stream stream = new MemoryStream();
-			var pdfGenerator = new ImageOnlyPdfGenerator();
-			pdfGenerator.CreatePdf(inputHandles, stream, false);
-
-			foreach (var inputHandle in inputHandles)
+			var blobHandles = new List<IBlobHandle>();
+			try
 			{
-				inputHandle.Dispose();
+				// gather all the pages from the transaction 
+				foreach (var p in transaction.Documents[0].Pages)
+				{
+					var inputHandle = blobStore.ReadBlob(p.OriginalFile);
+					blobHandles.Add(inputHandle);
+					inputHandles.Add(inputHandle.Stream);
+				}
+
+				var pdfGenerator = new ImageOnlyPdfGenerator();
+				pdfGenerator.CreatePdf(inputHandles, stream, false);
+			}
+			finally
+			{
+				foreach (var inputHandle in inputHandles)
+				{
+					inputHandle.Dispose();
+				}
+
+				foreach (var blobHandle in blobHandles)
+				{
+					blobHandle.Dispose();
+				}
 			}
 
 			SetContentType("application/pdf");
 			WebOperationContext.Current.OutgoingResponse.Headers.Add("Content-Disposition", "attachment; filename=document.pdf");
-			WebOperationContext.Current.OutgoingResponse.Headers.Add("Set-Cookie: fileDownload=true; path=/; expires=" + DateTime.Now.AddMinutes(2) + ";");
+			WebOperationContext.Current.OutgoingResponse.Headers.Add("Set-Cookie: fileDownload=true; path=/; expires=" + DateTime.UtcNow.AddMinutes(2).ToString("R") + ";");
 			stream.Position = 0;
 
 			return stream;
