@@ -91,7 +91,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient.Helpers
             AdminDestinationFieldValue colorModeAutomatic = scanColorMode.SuggestedValues.Find(a => a.Value == ColorMode.Automatic.ToString());
             if (colorModeAutomatic != null)
             {
-                scanColorMode.SuggestedValues.Remove(colorModeAutomatic);
+                scanColorMode.SuggestedValues.RemoveAll(a => a.Value == ColorMode.Automatic.ToString());
             }
 
             return scanColorMode;
