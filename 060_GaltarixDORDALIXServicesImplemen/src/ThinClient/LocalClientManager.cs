@@ -59,6 +59,16 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
             _pingThread.Start();
         }
 
+        /// <summary>
+        /// Holds the settings of one GetDestinationServiceProxy call and starts no ping thread.
+        /// </summary>
+        private LocalClientManager(DestinationServiceProxy proxy, DestinationService fallbackService, bool usedShortcut)
+        {
+            _proxy = proxy;
+            _fallbackService = fallbackService;
+            _wasThisInvokedUsingShortcut = usedShortcut;
+        }
+
         public static LocalClientManager Instance
         {
             get
@@ -705,15 +715,17 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 
         /// <summary>
         /// Replaces the singleton's shared proxy, fallback service and shortcut flag for every
-        /// caller and returns the singleton itself. Concurrent calls can overwrite each other's
-        /// settings.
+        /// caller and returns a separate object that keeps this call's settings, so concurrent
+        /// calls cannot overwrite them.
         /// </summary>
         public IDestinationService GetDestinationServiceProxy(Uri parentUri, bool usedShortcutToInvokeProxy)
         {
-            Instance._proxy = new DestinationServiceProxy(parentUri, usedShortcutToInvokeProxy);
-            Instance._fallbackService = new DestinationService();
+            DestinationServiceProxy proxy = new DestinationServiceProxy(parentUri, usedShortcutToInvokeProxy);
+            DestinationService fallbackService = new DestinationService();
+            Instance._proxy = proxy;
+            Instance._fallbackService = fallbackService;
             Instance._wasThisInvokedUsingShortcut = usedShortcutToInvokeProxy;
-            return Instance;
+            return new LocalClientManager(proxy, fallbackService, usedShortcutToInvokeProxy);
         }
 
         #endregion
