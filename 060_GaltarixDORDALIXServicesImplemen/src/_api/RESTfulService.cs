@@ -1441,6 +1441,7 @@ namespace Galtarix.DORDALIX.Services.Implementation._api
                         DeviceMac = request.ClientID,
                         DeviceType = DeviceType.Mfp.ToString(),
                         DeviceHostname = device.HostName,
+                        DeviceIP = device.IPAddress,
                         JobID = transactionID,
                         Canceled = request.Cancelled,
                         Done = request.Done,
