@@ -46,6 +46,11 @@ namespace Galtarix.Locator.DocType
             // the row number.
             columns.Add(new ColumnDescriptor { DisplayName = RowIndex, PropertyName = RowIndex });
 
+            if (model is null)
+            {
+                return columns;
+            }
+
             for (int i = 0; i < model.ModelColumns.Count; i++)
             {
                 var modelColumn = model.ModelColumns[i];
