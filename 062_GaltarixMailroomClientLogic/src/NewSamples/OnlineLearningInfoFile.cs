@@ -102,6 +102,7 @@ namespace Galtarix.Mailroom.ClientLogic.NewSamples
                 if (File.Exists(OnlineLearningTmpFilename))
                 {
                     File.Move(OnlineLearningTmpFilename, OnlineLearningFilename);
+                    ReadOnlineLearningFile(OnlineLearningInfoDto, OnlineLearningFilename);
                 }
             }
             else
@@ -155,6 +156,10 @@ namespace Galtarix.Mailroom.ClientLogic.NewSamples
                     {
                         File.Delete(OnlineLearningFilename);
                     }
+
+                    OnlineLearningInfoDto.OlComment = string.Empty;
+                    OnlineLearningInfoDto.OlClassification = false;
+                    OnlineLearningInfoDto.OlExtraction = false;
                 }
                 else
                 {
