@@ -184,21 +184,23 @@ namespace Galtarix.TaldeRo.AutoUpgrader.Managers
             try
             {
                 int exitCode = 0;
-                Process process = new Process();
-                if (!string.IsNullOrEmpty(workingDirectory))
+                using (Process process = new Process())
                 {
-                    process.StartInfo.WorkingDirectory = workingDirectory;
-                }
+                    if (!string.IsNullOrEmpty(workingDirectory))
+                    {
+                        process.StartInfo.WorkingDirectory = workingDirectory;
+                    }
 
-                process.StartInfo.FileName = fileName;
-                process.StartInfo.Arguments = arguments;
-                process.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
-                process.StartInfo.Verb = "runas";
-                process.Start();
-                if (wait)
-                {
-                    process.WaitForExit();
-                    exitCode = process.ExitCode;
+                    process.StartInfo.FileName = fileName;
+                    process.StartInfo.Arguments = arguments;
+                    process.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
+                    process.StartInfo.Verb = "runas";
+                    process.Start();
+                    if (wait)
+                    {
+                        process.WaitForExit();
+                        exitCode = process.ExitCode;
+                    }
                 }
 
                 if (exitCode == 0 || exitCode == 3010)
