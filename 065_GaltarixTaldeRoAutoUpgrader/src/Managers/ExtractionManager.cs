@@ -82,9 +82,11 @@ namespace Galtarix.TaldeRo.AutoUpgrader.Managers
             string filePath = ConfigurationData.TargetFilePath;
             string targetDirectory = ConfigurationData.TargetDirectory;
             UdfReader file = null;
+            Stream isoStream = null;
             try
             {
-                file = new UdfReader(File.Open(filePath, FileMode.Open));
+                isoStream = File.Open(filePath, FileMode.Open);
+                file = new UdfReader(isoStream);
                 ExtractDirectory(file.Root, targetDirectory + "\\", "");
                 ProgressBarManager.UpdateProgressBar(ConfigurationData.UtilityMode, "EXTRACTION_COMPLETED", 90, upgradeProcess.InvokingPanel);
                 installLog.Messages.Add(ResourceHelper.GetText(Constants.ResourceFileName, "FILE_UNZIP_SUCCESS"));
@@ -101,6 +103,11 @@ namespace Galtarix.TaldeRo.AutoUpgrader.Managers
                 if (file != null)
                 {
                     file.Dispose();
+                }
+
+                if (isoStream != null)
+                {
+                    isoStream.Dispose();
                 }
             }
         }
@@ -158,10 +165,12 @@ namespace Galtarix.TaldeRo.AutoUpgrader.Managers
             catch (DirectoryNotFoundException)
             {
                 AppendDirectory(Path.GetDirectoryName(path));
+                Directory.CreateDirectory(path);
             }
             catch (PathTooLongException)
             {
                 AppendDirectory(Path.GetDirectoryName(path));
+                Directory.CreateDirectory(path);
             }
         }
     }
