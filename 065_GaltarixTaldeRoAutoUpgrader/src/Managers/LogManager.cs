@@ -37,11 +37,11 @@ namespace Galtarix.TaldeRo.AutoUpgrader.Managers
                     string messageText = (string)silentLog.Messages[loop];
                     if (messageText.ToUpperInvariant().Contains(ResourceHelper.GetText(Constants.ResourceFileName, "Error").ToUpperInvariant()))
                     {
-                        resultString = messageText + "\r\n";
+                        resultString += messageText + "\r\n";
                     }
                     else if (messageText.ToUpperInvariant().Contains(ResourceHelper.GetText(Constants.ResourceFileName, "Warning").ToUpperInvariant()))
                     {
-                        resultWarning = messageText + "\r\n";
+                        resultWarning += messageText + "\r\n";
                     }
 
                     streamWriter.WriteLine(silentLog.Messages[loop]);
