@@ -245,9 +245,10 @@ namespace Galtarix.TaldeRo.Common.Diagnostics
           return false;
         }
 
-        // bool.Parse accepts only "true" or "false" in any case, with surrounding spaces; any
-        // other value throws FormatException, which the catch below does not handle.
-        return bool.Parse(appSettingValue) && IsKTALogConfigured;
+        // bool.TryParse accepts only "true" or "false" in any case, with surrounding spaces; any
+        // other value counts as logging disabled.
+        bool isEnabled;
+        return bool.TryParse(appSettingValue, out isEnabled) && isEnabled && IsKTALogConfigured;
       }
       catch (ConfigurationErrorsException)
       {
