@@ -395,9 +395,9 @@ namespace Galtarix.TaldeRo.DocumentServices
 
             if (field.Table.ChangedCells != null && field.Table.ChangedCells.Count > 0)
             {
-                // This assignment replaces any true from the field keystrokes, so a field whose
-                // count changed but whose changed cells did not map can report false.
-                changed = MapTableCells(fieldStat, field.Table.ChangedCells);
+                // MapTableCells sits before || so it always runs and any true from the field
+                // keystrokes is kept.
+                changed = MapTableCells(fieldStat, field.Table.ChangedCells) || changed;
             }
 
             if (field.Table.Rows != null && field.Table.Rows.Count > 0)
@@ -547,8 +547,11 @@ namespace Galtarix.TaldeRo.DocumentServices
                     fieldStat.Table.Rows.RemoveAt(rowIndex);
                 }
             }
-            // This runs even when nothing is stored, so fieldsStat can be null here.
-            SaveFieldsStat(dlDoc, fieldsStat);
+            // Saves only when statistics are stored.
+            if (fieldsStat != null)
+            {
+                SaveFieldsStat(dlDoc, fieldsStat);
+            }
         }
     }
 }
