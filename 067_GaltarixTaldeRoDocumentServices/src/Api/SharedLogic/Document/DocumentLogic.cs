@@ -207,8 +207,12 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
           else
           {
             //Update the complete table.
+            if (propertyValue != null && !(propertyValue is object[][]))
+            {
+              throw new System.ArgumentException("propertyValue does not contain values representing a table.");
+            }
             table.Rows.Clear();
-            // Rows are cleared before validation, so a null value empties the table, and an
+            // Rows are cleared before row validation, so a null value empties the table, and an
             // unbalanced row fails with the earlier rows already rebuilt.
             if (propertyValue != null)
             {
@@ -691,7 +695,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Document
 
             if (splitDocumentInfo.InheritData)
             {
-              CopyDocumentAttributes(accessor, dlDoc, newDoc, new List<string>(), CopyOptions.All);
+              CopyDocumentAttributes(accessor, dlDoc, newDoc, new List<string>(),
+                xmlMap != null && xmlMap.ContainsKey(dlDoc.DocumentType.Name) ? CopyOptions.All : CopyOptions.DocumentProperties);
 
               // Page indices are shifted by -splitIndex so field positions refer to the new
               // document's pages. Example: splitIndex 4 and a field on page 6 give page 2; a field
