@@ -197,7 +197,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
                     }
 
                     if(value != null)
-                        field.Text = value.ToString();
+                        field.Text = value is DateTime dt ? dt.ToString(TA_DATE_FORMAT, CultureInfo.InvariantCulture) : value.ToString();
 		            break;
                 case FieldType.Numeric:
                     // Need to set the typed double? value first as it will also update the string value, which may not be
@@ -207,9 +207,9 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
                     if (doubleValue.HasValue)
                     {
                         field.DoubleValue = doubleValue;
-                        // Uses the current culture, unlike the invariant parse in GetDoubleValue;
+                        // Uses the invariant culture, like the parse in GetDoubleValue;
                         // the text is replaced below when value is not null.
-                        field.Text = doubleValue.ToString();
+                        field.Text = doubleValue.Value.ToString(CultureInfo.InvariantCulture);
                     }
                     else if (value != null)
                     {
@@ -218,7 +218,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
                     }
                     // Set the string value last
                     if (value != null)
-                        field.Text = value.ToString();
+                        field.Text = value is double d ? d.ToString(CultureInfo.InvariantCulture) : value.ToString();
                     break;
                 case FieldType.Boolean:
                     if (value != null)
@@ -586,9 +586,9 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic.Field
             // Set the string value last
             if (string.IsNullOrEmpty(textValue))
             {
-                // Uses the current culture for the text even though parsing used the invariant
-                // culture, so the decimal separator can differ between the two.
-                return !doubleValue.HasValue ? value?.ToString() : doubleValue.ToString();
+                // Uses the invariant culture for the text, as parsing does, so the decimal
+                // separator is the same for both.
+                return !doubleValue.HasValue ? value?.ToString() : doubleValue.Value.ToString(CultureInfo.InvariantCulture);
             }
             return textValue;
         }
