@@ -121,6 +121,10 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation
                 if (needToCache)
                 {
                     this.Cache.PutDocument(doc, false);
+                    if (sessionData.CachedDocIds == null)
+                    {
+                        sessionData.CachedDocIds = new List<string>();
+                    }
                     sessionData.CachedDocIds.Add(doc.Id);
                     this.SessionManager.PutSessionData(sessionData, false, false, false);
                 }
@@ -281,8 +285,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation
 
             #region update session data on what was changed and on what has to be committed on batch commit
             var cachedDocIdsList = new List<string>(cachedDocIds);
-            // On the first save the list is simply taken over; the changed and to-commit sets are
-            // left as they are then.
+            // On the first save the list is simply taken over.
             if (sessionData.CachedDocIds == null)
             {
                 sessionData.CachedDocIds = cachedDocIdsList;
@@ -293,17 +296,17 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation
                 {
                     sessionData.CachedDocIds.Add(cachedDocId);
                 }
+            }
 
-                sessionData.DocIdsChangedInSession.UnionWith(cachedDocIdsList);
-                if (options.BatchSaveOptions.ToCacheOnly)
-                {
-                    sessionData.DocIdsToBeCommitted.UnionWith(cachedDocIds);
-                }
-                else
-                {
-                    // After a data layer save nothing remains to commit.
-                    sessionData.DocIdsToBeCommitted.Clear();
-                }
+            sessionData.DocIdsChangedInSession.UnionWith(cachedDocIdsList);
+            if (options.BatchSaveOptions.ToCacheOnly)
+            {
+                sessionData.DocIdsToBeCommitted.UnionWith(cachedDocIds);
+            }
+            else
+            {
+                // After a data layer save nothing remains to commit.
+                sessionData.DocIdsToBeCommitted.Clear();
             }
             #endregion
 
