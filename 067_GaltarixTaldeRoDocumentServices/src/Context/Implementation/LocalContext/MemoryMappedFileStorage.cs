@@ -207,12 +207,16 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
                 if (_storageSynchronization != null)
                 {
                     // Waits with a zero timeout so that Dispose never blocks. If the wait
-                    // succeeds, this thread acquires the mutex, and the mutex is then disposed
-                    // without being released.
+                    // succeeds, this thread acquires the mutex and releases it again before
+                    // disposing it.
                     bool wasAvailableMutex = _storageSynchronization.WaitOne(0);//just check immediately that mutex was not occupied - not block on mutex waiting here
                     if (!wasAvailableMutex)//mutex was obviously not available - real usage problem - just log it
                     {
                         LogTool.LogError(@"MemoryMappedFileStorage.Dispose found that local storage is still in use outside this class. This should indicate severe error in program flow");
+                    }
+                    else
+                    {
+                        _storageSynchronization.ReleaseMutex();
                     }
 
                     _storageSynchronization.Dispose();
@@ -354,6 +358,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
             /// </summary>
             public void Dispose()
             {
+                try
+                {
                 //0) get header size
                 using (var headerStream = new MemoryStream())
                 {
@@ -371,8 +377,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
                         _writers.ForEach(writer => writer(writeStream));
                     }
                 }
-
+                }
+                finally
+                {
                 _storageFile.Dispose();
+                }
             }
         }
     }
