@@ -252,6 +252,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
                 // the header time, or the cache check in GetObjectDataFromStorage fails.
                 _cachedObject.CacheTimeStamp = PutObjectDataToStorage(memoryStream, document.Id, false);
                 _cachedObject.Document = document;
+                _cachedObject.Folder = null;
             }
         }
 
@@ -295,8 +296,9 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
             {
                 _repository.Serialize(folder,memoryStream);
                 // Folder and document share one cache entry and one time stamp. Saving either
-                // makes the cache serve that object for both reads.
+                // makes the cache serve only that object.
                 _cachedObject.Folder = folder;
+                _cachedObject.Document = null;
                 _cachedObject.CacheTimeStamp = PutObjectDataToStorage(memoryStream,folder.Id,true);
             }
         }
@@ -321,7 +323,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
                         // The cache is used when the storage has not been written since this
                         // instance last wrote. A write by another process with a later time forces
                         // deserialization.
-                        if (_cachingIsOn && reader.StorageLastWriteAccessTime <= _cachedObject.CacheTimeStamp)
+                        if (_cachingIsOn && reader.StorageLastWriteAccessTime <= _cachedObject.CacheTimeStamp
+                            && CachedObjectMatches(requiredFolder, matchedId))
                         {
                             useCache = true;
                         }
@@ -391,6 +394,14 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation.LocalContext
                 _storageImpl.Dispose();
                 _storageImpl = null;
             }
+        }
+
+        private bool CachedObjectMatches(bool requiredFolder, string matchedId)
+        {
+            string cachedId = requiredFolder
+                ? (_cachedObject.Folder != null ? _cachedObject.Folder.Id : null)
+                : (_cachedObject.Document != null ? _cachedObject.Document.Id : null);
+            return cachedId != null && (string.IsNullOrEmpty(matchedId) || cachedId.Equals(matchedId));
         }
 
         // Used to mark underlying document or folder as locked in storage by doc services - use just a different key in Local storage.
