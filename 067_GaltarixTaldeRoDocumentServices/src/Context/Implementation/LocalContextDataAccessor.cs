@@ -116,6 +116,10 @@ namespace Galtarix.TaldeRo.DocumentServices.Context.Implementation
 						else if (document.Locked)
 							document.Commit();
 					}
+					else
+					{
+						document.Commit();
+					}
 				}
 				return document;
 			}
