@@ -33,7 +33,6 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
         {
           checker.Parameter<string>(docId, "docId").IsValidId();
           checker.Parameter(fieldIdentity, "fieldIdentity").IsNotNull();
-          checker.Parameter(rowIndex, "rowIndex").IsPositive();
         })
         .WithPreserveLock(true /*needed to await maximum period of time*/)
         .ProcessDocument(docId, (doc) =>
