@@ -68,20 +68,22 @@ namespace Agility.Install
                 {
                     rollbackVersion = rollbackVersion + " " + revisionVersion;   //SP or HF is rolled back to show the revision version
                 }
-                Microsoft.Win32.RegistryKey prodKey = Microsoft.Win32.Registry
-                    .LocalMachine.CreateSubKey(Galtarix.TaldeRo.Install.Constants.RegistryUninstallKey + Galtarix.TaldeRo.Install.ProductInfo.ProductID);
-                prodKey.SetValue("DisplayVersion", revisionVersion); //SP or HF is rolled back to show the revision version
-                // The string is converted to a DWORD when it is stored, so a non-numeric part
-                // throws and no further values are written.
-                prodKey.SetValue("SPVersion", revisionVersion.Split('.')[2], Microsoft.Win32.RegistryValueKind.DWord);
-                prodKey.SetValue("DisplayName", rollbackVersion);
-                prodKey.SetValue("HFVersion", revisionVersion.Split('.')[3], Microsoft.Win32.RegistryValueKind.DWord);
-                // DeleteValue throws if the value does not exist. Any missing value aborts the
-                // rest of the method, including removal of the _Patch key below.
-                prodKey.DeleteValue("BackupFolder");
-                prodKey.DeleteValue("PatchInstallType");
-                prodKey.DeleteValue("PreviousVersion");
-                prodKey.Close();
+                using (Microsoft.Win32.RegistryKey prodKey = Microsoft.Win32.Registry
+                    .LocalMachine.CreateSubKey(Galtarix.TaldeRo.Install.Constants.RegistryUninstallKey + Galtarix.TaldeRo.Install.ProductInfo.ProductID))
+                {
+                    prodKey.SetValue("DisplayVersion", revisionVersion); //SP or HF is rolled back to show the revision version
+                    // The string is converted to a DWORD when it is stored, so a non-numeric part
+                    // throws and no further values are written.
+                    prodKey.SetValue("SPVersion", revisionVersion.Split('.')[2], Microsoft.Win32.RegistryValueKind.DWord);
+                    prodKey.SetValue("DisplayName", rollbackVersion);
+                    prodKey.SetValue("HFVersion", revisionVersion.Split('.')[3], Microsoft.Win32.RegistryValueKind.DWord);
+                    // A value that is already absent is skipped, so the remaining values and the
+                    // _Patch key below are still removed.
+                    prodKey.DeleteValue("BackupFolder", false);
+                    prodKey.DeleteValue("PatchInstallType", false);
+                    prodKey.DeleteValue("PreviousVersion", false);
+                    prodKey.Close();
+                }
                 // Removes the separate uninstall entry that AddUnInstallRegistryKeyForPatches
                 // created, so only the product entry stays listed.
                 Microsoft.Win32.Registry.LocalMachine.DeleteSubKey(Galtarix.TaldeRo.Install.Constants.RegistryUninstallKey + Galtarix.TaldeRo.Install.ProductInfo.ProductID + "_Patch");
