@@ -48,8 +48,14 @@ namespace Galtarix.TaldeRo.Install
       }
       // The entity is filled before the reachability probes because they read these values; a
       // failed probe leaves them stored even though the page doesn't advance.
+      int portNumber;
+      if ( !int.TryParse( this.txtPort.Text, NumberStyles.Integer, ( IFormatProvider ) CultureInfo.InvariantCulture, out portNumber ) )
+      {
+        MessageBox.Show( ResourceHelper.GetText( Constants.ResourceFileName, "DATA_ERROR_HOST_PORT" ), ResourceHelper.GetText( Constants.ResourceFileName, "VALIDATE_ERROR" ) );
+        return ( string ) null;
+      }
       this.installData.CacheConfigEntity.ServerName = this.txtServerName.Text;
-      this.installData.CacheConfigEntity.PortNumber = Convert.ToInt32( this.txtPort.Text , ( IFormatProvider ) CultureInfo.InvariantCulture );
+      this.installData.CacheConfigEntity.PortNumber = portNumber;
       this.installData.CacheConfigEntity.CacheName = this.txtCacheName.Text;
       if ( this.installData.CacheType == DalsaTix.Common.CacheType.Redis && !AgilityCommon.GetRedisCache( this.installData.CacheConfigEntity ) )
       {
