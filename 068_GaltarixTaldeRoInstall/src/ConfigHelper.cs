@@ -180,10 +180,10 @@ namespace Galtarix.TaldeRo.Install
                         configMerger.MergeConfigurationFiles(config.ConfigFileName, config.ConfigDocument,upgradeProductVersionInfo);
                         Logger.LogMessage("Ended for  SaveConfigstoDiskfromMemory :: " + config.ConfigFileName, LogCategory.Information);
 
-                        // The check is on Major and Minor separately, so 7.3 matches (7 <= 7, 3 <
-                        // 4) but 6.5 does not (5 is not < 4), and 6.5 keeps its binding section as
+                        // The check compares Major first and Minor only when Major is 7, so both
+                        // 7.3 and 6.5 match, while 7.4 and later keep their binding section as
                         // saved.
-                        if ((upgradeProductVersionInfo.Major <= 7) && (upgradeProductVersionInfo.Minor < 4))
+                        if ((upgradeProductVersionInfo.Major < 7) || ((upgradeProductVersionInfo.Major == 7) && (upgradeProductVersionInfo.Minor < 4)))
                         {
                             //Update Custom Binding Section only for cfg earlier than 7.4. From 7.4 on CustomBinding will be preserved
                             UpdateCustomBindingForConfig(installAction, isSSL, authType, config);
