@@ -43,7 +43,7 @@ namespace Galtarix.TaldeRo.Install
 
                 // This is an additional fix :: We need it as this has been de-registered in a release of 8.0 product build version 8.0.1.4
                 if (productVersionInfo != null && productVersionInfo.Major == 8 && productVersionInfo.Minor == 0 &&
-                    productVersionInfo.Build <= 1 && productVersionInfo.Revision < 4)
+                    (productVersionInfo.Build < 1 || (productVersionInfo.Build == 1 && productVersionInfo.Revision < 4)))
                 {
                     this.RemoveDuplicateContainerNode();
                 }
@@ -101,7 +101,7 @@ namespace Galtarix.TaldeRo.Install
                     };
 
                     // Matches only the first attribute value of each entry in the first unity
-                    // child, so these names must equal that attribute exactly.
+                    // container, so these names must equal that attribute exactly.
                     currentConfigXml = DeleteUnityNodeAttributeInConfig(currentConfigXml, values.ToArray());
                 }
 
@@ -174,8 +174,8 @@ namespace Galtarix.TaldeRo.Install
                 if (unityExtensionTag.UnityLoggingType == UnityLogging.Custom)
                 {
                     // Custom logging adds an interceptor and a behavior to every Core model
-                    // interface registration; this needs the register nodes that the merge
-                    // produced.
+                    // interface registration that has no interceptor yet; this needs the
+                    // register nodes that the merge produced.
                     UpdateUnityConfig(currentConfigXml, unityExtensionTag.UnityLoggingType);
                 }
 
@@ -1142,12 +1142,13 @@ namespace Galtarix.TaldeRo.Install
 
             if (unityNode != null && unityNode.HasChildNodes)
             {
-                XmlNode containerNode = unityNode.ChildNodes[0];
+                XmlNode containerNode = unityNode.SelectSingleNode("*[local-name()='container']");
                 if (containerNode != null && containerNode.HasChildNodes)
                 {
                     foreach (XmlNode node in containerNode.ChildNodes)
                     {
-                        if (node.Attributes != null)
+                        // Container children without attributes, such as interception, are skipped.
+                        if (node.Attributes != null && node.Attributes.Count > 0)
                         {
                             foreach (var attribute in attributes)
                             {
@@ -1644,9 +1645,8 @@ namespace Galtarix.TaldeRo.Install
                         }
                         else
                         {
-                            // Adds missing attributes to the parent binding, not to the matching
-                            // child, so the child's new attributes are never merged.
-                            this.AddNewAttributesToSelectedNode(updateNode, node.Attributes);
+                            // Adds missing attributes to the matching child.
+                            this.AddNewAttributesToSelectedNode(currentChild, child.Attributes);
                         }
 
 
@@ -2322,7 +2322,7 @@ namespace Galtarix.TaldeRo.Install
                         // whitespace node.
                         type = Convert.ToString(((XmlElement)containerNodes[i]).GetAttribute("type"), CultureInfo.InvariantCulture);
                     }
-                    if (type.Contains("DalsaTix.Core.Model.Interfaces"))
+                    if (type.Contains("DalsaTix.Core.Model.Interfaces") && containerNodes[i].SelectSingleNode("*[local-name()='interceptor']") == null)
                     {
                         XmlElement xmlNode = xmlDocument.CreateElement("interceptor", containerNodes[i].NamespaceURI);
                         xmlNode.SetAttribute("type", Convert.ToString("InterfaceInterceptor", CultureInfo.InvariantCulture).Trim());
@@ -2375,15 +2375,21 @@ namespace Galtarix.TaldeRo.Install
                 if (unityExtensionNode != null && unityInterceptorNode != null)
                 {
                     prevConfigContainerNode.RemoveChild(unityExtensionNode);
-                    // Throws when the extension and interceptor exist but no IMatchingRule
-                    // registration does, because RemoveChild is given null.
-                    prevConfigContainerNode.RemoveChild(imatchingRuleNode);
+                    // The IMatchingRule registration, when there is one, is moved together with
+                    // the interception nodes.
+                    if (imatchingRuleNode != null)
+                    {
+                        prevConfigContainerNode.RemoveChild(imatchingRuleNode);
+                    }
                     prevConfigContainerNode.RemoveChild(unityInterceptorNode);
 
                     XmlNode registerNode = prevConfigContainerNode.SelectSingleNode(AgilityConstants.RegisterPath);
                     //Move interception nodes before register nodes
                     prevConfigContainerNode.InsertBefore(unityExtensionNode, registerNode);
-                    prevConfigContainerNode.InsertBefore(imatchingRuleNode, registerNode);
+                    if (imatchingRuleNode != null)
+                    {
+                        prevConfigContainerNode.InsertBefore(imatchingRuleNode, registerNode);
+                    }
                     prevConfigContainerNode.InsertBefore(unityInterceptorNode, registerNode);
                 }
             }
@@ -2425,12 +2431,16 @@ namespace Galtarix.TaldeRo.Install
 
             //Create a new document fragment and uncomment the node
             XmlDocumentFragment docFrag = currentConfigXml.CreateDocumentFragment();
-            // Throws a NullReferenceException when the current config has no outboundRules
-            // element, because the fragment then has no place to go.
+            // The outboundRules element is created when the current config does not have one yet.
             docFrag.InnerXml = newNode;
 
             //Merge the nodes to the config file
-            currentConfigXml.SelectSingleNode("//rewrite/outboundRules").AppendChild(docFrag);
+            XmlNode outboundRulesNode = currentConfigXml.SelectSingleNode("//rewrite/outboundRules");
+            if (outboundRulesNode == null)
+            {
+                outboundRulesNode = currentConfigXml.SelectSingleNode("//rewrite").AppendChild(currentConfigXml.CreateElement("outboundRules"));
+            }
+            outboundRulesNode.AppendChild(docFrag);
         }
         #endregion
     }
