@@ -906,29 +906,36 @@ namespace Galtarix.TaldeRo.Install
             try
             {
                 Logger.LogMessage("Started Deleting Folders for App Server", LogCategory.Information);
-                // These deletions run in sequence. The first missing folder throws and leaves
-                // every later folder in place.
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Services\\sdk", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Designer", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\ClientBin", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Help\\API_Documentation", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_DE", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_EN", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_ES", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_FR", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_IT", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_pt-BR", true);
-                Directory.Delete(this.installDir + "\\DalsaTix.Web\\Help\\TaldeRo_designer", true);
+                // These deletions run in sequence. Folders that are already missing are skipped.
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Services\\sdk");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Designer");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\ClientBin");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Help\\API_Documentation");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_DE");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_EN");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_ES");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_FR");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_IT");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Help\\KTAW_pt-BR");
+                this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\Help\\TaldeRo_designer");
                 // Multi-tenant installs keep the tenant management web folder.
                 if (!this.installData.IsMultiTenancy)
                 {
-                    Directory.Delete(this.installDir + "\\DalsaTix.Web\\TenantManagement", true);
+                    this.DeleteFolderIfExists(this.installDir + "\\DalsaTix.Web\\TenantManagement");
                 }
 
                 Logger.LogMessage("Ended Deleting Folders for App Server", LogCategory.Information);
             }
             catch
             {
+            }
+        }
+
+        private void DeleteFolderIfExists(string path)
+        {
+            if (Directory.Exists(path))
+            {
+                Directory.Delete(path, true);
             }
         }
 
@@ -2168,9 +2175,11 @@ namespace Galtarix.TaldeRo.Install
                 string dirpath = this.installDir.Substring(0, this.installDir.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase));
                 dirpath = dirpath.Substring(0, dirpath.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase));
 
-                // This clears read-only flags across the whole parent tree, not just the images
-                // folder.
-                this.RemoveReadOnlyAttribute(dirpath);
+                // This clears read-only flags in an existing backup tree only.
+                if (Directory.Exists(dirpath + "\\" + "backup"))
+                {
+                    this.RemoveReadOnlyAttribute(dirpath + "\\" + "backup");
+                }
 
                 DirectoryInfo sourceDir = new DirectoryInfo(this.installDir + "\\" + AgilityConstants.ImagesFolder);
                 this.CopyAllFilesAndFolders(sourceDir, new DirectoryInfo(dirpath + "\\" + "backup" + "\\" + "Images"));
