@@ -1088,7 +1088,7 @@ namespace Galtarix.TaldeRo.Install
 
             // Check if databases for upgrade exist
             string databaseExists = DBHelper.DatabasesExists(installData.DatabaseInformation, false);
-            if (!string.IsNullOrEmpty(databaseExists))
+            if (string.IsNullOrEmpty(databaseExists))
             {
                 installHelper.LoggingSilentModeErrors(InstallCommon.RaiseError("DB_NOTEXIST", databaseExists), ResourceHelper.GetText(Constants.ResourceFileName, "SILENT_INSTALL_LOG"), installData, fileName);
             }
