@@ -112,9 +112,12 @@ namespace Galtarix.TaldeRo.Install
                 error = true;
             }
 
-            // Streaming configs are updated even when earlier steps failed. Their result is
-            // ignored and does not affect the success message.
-            this.UpdateStreamingConfigFiles();
+            // Streaming configs are updated even when earlier steps failed. A failure there sets
+            // the error flag like the other steps.
+            if (!this.UpdateStreamingConfigFiles())
+            {
+                error = true;
+            }
 
             if (!error)
             {
@@ -222,24 +225,28 @@ namespace Galtarix.TaldeRo.Install
         }
 
         /// <summary>
-        /// Install types not listed in the switch update no streaming config at all.
+        /// Install types not listed in the switch update no streaming config at all. Returns false
+        /// when any streaming config could not be updated.
         /// </summary>
-        private void UpdateStreamingConfigFiles()
+        private bool UpdateStreamingConfigFiles()
         {
             ArgumentValidator.ValidateForNotNull("install Data", this.installData);
+            bool updated = true;
             switch (this.installData.InstallType)
             {
                 case AgilityConstants.InstallType.DalsaTixInstall:
-                    this.UpdateStreamingServiceConfig(Constants.StreamingServiceFolder + Constants.StreamingServiceConfigFileName);
+                    updated = this.UpdateStreamingServiceConfig(Constants.StreamingServiceFolder + Constants.StreamingServiceConfigFileName);
                     break;
                 case AgilityConstants.InstallType.AgilityWorkerInstall:
-                    this.UpdateStreamingServiceConfig(Constants.CoreWorkerServicesFolder + Constants.StreamingServiceConfigFileName);
+                    updated = this.UpdateStreamingServiceConfig(Constants.CoreWorkerServicesFolder + Constants.StreamingServiceConfigFileName);
                     break;
                 case AgilityConstants.InstallType.AgilityWorkerAndServerInstall:
-                    this.UpdateStreamingServiceConfig(Constants.CoreWorkerServicesFolder + Constants.StreamingServiceConfigFileName);
-                    this.UpdateStreamingServiceConfig(Constants.StreamingServiceFolder + Constants.StreamingServiceConfigFileName);
+                    updated = this.UpdateStreamingServiceConfig(Constants.CoreWorkerServicesFolder + Constants.StreamingServiceConfigFileName);
+                    updated = this.UpdateStreamingServiceConfig(Constants.StreamingServiceFolder + Constants.StreamingServiceConfigFileName) && updated;
                     break;
             }
+
+            return updated;
         }
 
         /// <summary>
@@ -277,8 +284,9 @@ namespace Galtarix.TaldeRo.Install
                     return false;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Logger.LogMessage("Error updating " + configFileName + " file: " + ex.ToString(), LogCategory.Error);
                 return false;
             }
         }
