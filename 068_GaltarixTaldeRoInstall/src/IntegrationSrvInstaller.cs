@@ -261,8 +261,8 @@ namespace Galtarix.TaldeRo.Install
             // back through PatchUnInstall and RestoreBackup.
             var patchInstaller = installHelper.CreateInstallerBasedOnInstallType(ProductInfo.FullPatchInstall);
 
-            // If the backup fails, no files or configs are touched. Only an error message is
-            // logged, and the progress bar still reaches 100.
+            // If the backup fails, no files or configs are touched. An error message is logged,
+            // the pool and services are started again, and the progress bar still reaches 100.
             bool IsBackUpComplete = patchInstaller.CreateBackup();
             // after backup has been completed, move patch files and update config files
             if (IsBackUpComplete)
@@ -299,6 +299,9 @@ namespace Galtarix.TaldeRo.Install
             else
             {
                 installLog.Messages.Add(ResourceHelper.GetText(Constants.ResourceFileName, "ERROR_PATCH_INSTALL"));
+                InstallCommon.StartPool(true);
+                //Restart services
+                installHelper.RestartServices(70, null);
             }
             //Update Progress Bar
             installHelper.UpdateProgressBar("COMPLETE_INSTALL_TEXT", 100, true);
