@@ -86,9 +86,10 @@ namespace Galtarix.TaldeRo.Install
                 var mainDialog = new MainDialog(configManager.CreateInstallDataDefaultValues(installData), messages);
                 mainDialog.ShowDialog();
             }
-            catch (SEHException)
+            catch (SEHException ex)
             {
-                // ignore
+                Logger.LogMessage("Fatal error Occurred when installing, application will exit: " + ex.ToString(), LogCategory.Error);
+                ShowErrorPrompt();
             }
             catch (Exception ex)
             {
@@ -137,9 +138,8 @@ namespace Galtarix.TaldeRo.Install
             {
                 foreach (string parameter in parameters)
                 {
-                    // Uses the culture-sensitive ToUpper, while SilentHotFix below uses
-                    // ToUpperInvariant for the same switch.
-                    if (parameter.ToUpper() == "/HOTFIX")
+                    // Uses ToUpperInvariant, like SilentHotFix below for the same switch.
+                    if (parameter.ToUpperInvariant() == "/HOTFIX")
                     {
                         return true;
                     }
@@ -201,11 +201,13 @@ namespace Galtarix.TaldeRo.Install
         {
             try
             {
-                var uninstallKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey);
-
-                // A missing uninstall key makes OpenSubKey return null. The resulting exception is
-                // caught and reported as not installed.
-                var subKeys = uninstallKey.GetSubKeyNames();
+                string[] subKeys;
+                using (var uninstallKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey))
+                {
+                    // A missing uninstall key makes OpenSubKey return null. The resulting exception is
+                    // caught and reported as not installed.
+                    subKeys = uninstallKey.GetSubKeyNames();
+                }
                 foreach (string subKey in subKeys)
                 {
                     // Case-sensitive comparison against the product id.
@@ -284,15 +286,17 @@ namespace Galtarix.TaldeRo.Install
 
             try
             {
-                var upgradeKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(RegistryUpgradeKey);
-                if (upgradeKey != null)
+                using (var upgradeKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(RegistryUpgradeKey))
                 {
-                    var value = upgradeKey.GetValue(RegistryUpgradeValue);
-                    // Only a registry value whose text is exactly "1" allows the upgrade. A
-                    // missing key or value, or any error, gives false.
-                    if (value != null && value.ToString() == "1")
+                    if (upgradeKey != null)
                     {
-                        canUpgrade = true;
+                        var value = upgradeKey.GetValue(RegistryUpgradeValue);
+                        // Only a registry value whose text is exactly "1" allows the upgrade. A
+                        // missing key or value, or any error, gives false.
+                        if (value != null && value.ToString() == "1")
+                        {
+                            canUpgrade = true;
+                        }
                     }
                 }
             }
