@@ -29,6 +29,7 @@ namespace Galtarix.TaldeRo.Install
         private Button masterServerBrowseButton;
         private Label lblBannerText;
         private Label lblTmsNotDetected;
+        private bool masterTenantDefaultsLoaded;
 
         public MasterTenantDatabaseConfig(ConfigurationEntity installData)
         {
@@ -135,11 +136,14 @@ namespace Galtarix.TaldeRo.Install
             databaseConfigDialog.PopulateServerListCombo();
             databaseConfigDialog.ShowDialog();
             this.ContentPanel.Parent.Cursor = Cursors.Default;
+            DialogResult dialogResult = databaseConfigDialog.DialogResult;
+            bool applyAll = databaseConfigDialog.ApplyAllCheckBox.Checked;
+            databaseConfigDialog.Dispose();
 
-            if (databaseConfigDialog.DialogResult == DialogResult.OK)
+            if (dialogResult == DialogResult.OK)
             {
                 // populate text boxes with selected server info
-                if (databaseConfigDialog.ApplyAllCheckBox.Checked)
+                if (applyAll)
                 {
                     this.SetAllDatabasesSameServerSettings(databaseEntity);
                 }
@@ -156,7 +160,11 @@ namespace Galtarix.TaldeRo.Install
 
         private void InitialisePanelLoad()
         {
-            this.InstallData.DatabaseInformation.MasterTenantDatabase = this.GetMasterTenantsDefaultValues();
+            if (!this.masterTenantDefaultsLoaded)
+            {
+                this.InstallData.DatabaseInformation.MasterTenantDatabase = this.GetMasterTenantsDefaultValues();
+                this.masterTenantDefaultsLoaded = true;
+            }
             this.UpdateServerLabels();
             this.SetDbNameTextBoxes();
         }
