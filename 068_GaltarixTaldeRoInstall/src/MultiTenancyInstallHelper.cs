@@ -223,15 +223,16 @@ namespace Galtarix.TaldeRo.Install
         {
             if (installData.UpdateDatabases)
             {
-                // Failures here are swallowed with no log entry, so a missing data-centre or
+                // Failures here are written only to the logger, so a missing data-centre or
                 // deployment row will not be shown as an install error.
                 try
                 {
                     MultiTenancyDBInstaller.AddorUpdateDatacenterTable(installData);
                     MultiTenancyDBInstaller.AddProductionToDeploymentTable(installData);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Logger.LogMessage("Error in UpdateDatacentreDatabaseWithDefaultValues: " + ex.ToString(), LogCategory.Error);
                 }
             }
         }
@@ -382,7 +383,10 @@ namespace Galtarix.TaldeRo.Install
                     MultiTenancyDBInstaller.UpdateAdditionalHostNameInMasterTenants(installData);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Logger.LogMessage("Error in UpdateAdditionalHostNameInMasterTenants: " + ex.ToString(), LogCategory.Error);
+            }
         }
 
         public void UpgradeTenantUserPasswords()
