@@ -276,7 +276,8 @@ namespace Galtarix.TaldeRo.Install
                 DalsaTix.Common.Threading.Thread.Sleep(5000);
                 this.installHelper.UpdateProgressBar("CREATING_BACKUP", 10, true);
                 // The backup must succeed before any file is replaced. If it fails, nothing is
-                // copied and only an error message is logged, so the install is left as it was.
+                // copied, an error message is logged and the pool and services are started
+                // again, so the install is left as it was.
                 if (this.installHelper.CreateInstallerBasedOnInstallType(ProductInfo.FullPatchInstall).CreateBackup())
                 {
                     if (installData.InstallType == AgilityConstants.InstallType.RttsOnly)
@@ -346,6 +347,12 @@ namespace Galtarix.TaldeRo.Install
                 else
                 {
                     installLog.Messages.Add(ResourceHelper.GetText(Constants.ResourceFileName, "ERROR_PATCH_INSTALL"));
+                    if (InstallCommon.InstallWebApplication(installData))
+                    {
+                        InstallCommon.StartPool(true);
+                    }
+
+                    this.multiTenancyInstallHelper.RestartServices(90);
                 }
 
                 Logger.LogMessage("Ended HotFixInstall. :: ", LogCategory.Error);
