@@ -122,6 +122,8 @@ namespace Galtarix.TaldeRo.Install
                 }
                 UpdateServerLabels();
             }
+
+            dbConfigDialog.Dispose();
         }
 
         private void SetDbNameTextBoxes()
