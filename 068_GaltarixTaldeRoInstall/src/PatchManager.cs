@@ -21,7 +21,7 @@ namespace Galtarix.TaldeRo.Install
             try
             {
                 // Get the previous version setup product ID from the registry. 
-                RegistryKey setupDetails = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey);
+                using (RegistryKey setupDetails = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey))
                 // OpenSubKey returns null when the uninstall key is missing. The
                 // NullReferenceException is caught below and an empty list is returned.
                 foreach (string setupKey in setupDetails.GetSubKeyNames())
@@ -57,7 +57,7 @@ namespace Galtarix.TaldeRo.Install
             try
             {
                 // Get the previous version setup product ID from the registry. 
-                RegistryKey setupDetails = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey);
+                using (RegistryKey setupDetails = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey))
                 foreach (string setupKey in setupDetails.GetSubKeyNames())
                 {
                     // With no break, every PreviousProductInfo entry sharing this ProductID is
@@ -110,7 +110,7 @@ namespace Galtarix.TaldeRo.Install
             try
             {
                 // Get the Current version setup product ID from the registry. 
-                RegistryKey setupDetails = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey);
+                using (RegistryKey setupDetails = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey))
                 foreach (string setupKey in setupDetails.GetSubKeyNames())
                 {
                     // CurrentKTAProductsInfo is matched against uninstall subkey names. The break
@@ -140,6 +140,7 @@ namespace Galtarix.TaldeRo.Install
                 // Get the installed setup product IDs from the registry. 
                 RegistryKey setupDetails = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey);
                 var installedProducts = setupDetails.GetSubKeyNames();
+                setupDetails.Close();
                 // SingleOrDefault throws if more than one current product has MultiTenancy mode.
                 // If none has it, multiTenantProduct is null and the loop throws, which the catch
                 // turns into false.
@@ -328,6 +329,7 @@ namespace Galtarix.TaldeRo.Install
                         // case-insensitively. Any other string throws FormatException, which is
                         // logged and rethrown.
                         wcfExists = Convert.ToBoolean(uninstallRegistryKey.GetValue("CoreWCFServiceExists"), CultureInfo.InvariantCulture);
+                        uninstallRegistryKey.Close();
                         break;
                     }
                     uninstallRegistryKey.Close();
@@ -381,7 +383,9 @@ namespace Galtarix.TaldeRo.Install
                 // "WebServer" and "ApplicationServer" before Enum.Parse. Any other value must
                 // match an InstallType member name exactly, or Enum.Parse throws and the error is
                 // logged and rethrown.
-                string installType = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + productID).GetValue("InstallType").ToString();
+                string installType;
+                using (RegistryKey installTypeKey = Registry.LocalMachine.OpenSubKey(Constants.RegistryUninstallKey + productID))
+                    installType = installTypeKey.GetValue("InstallType").ToString();
                 if (installType == "ClientServer" || installType == "Both")
                     installType = "Both";
                 else if (installType == "Client" || installType == "WebServer")
