@@ -22,7 +22,7 @@ namespace Galtarix.TaldeRo.Install
             // A new ResourceManager is built on every call, and lookup uses the current UI
             // thread's culture. The cast yields null when the name is missing, and throws if the
             // resource is not a string.
-            return (string) new ResourceManager(baseName, Assembly.GetExecutingAssembly()).GetObject(name, System.Globalization.CultureInfo.CurrentCulture);
+            return (string) new ResourceManager(baseName, Assembly.GetExecutingAssembly()).GetObject(name, System.Globalization.CultureInfo.CurrentUICulture);
         }
     }
 }
