@@ -192,7 +192,8 @@ namespace Galtarix.TaldeRo.Install
             try
             {
                 Logger.LogMessage("Starting Service: " + serviceName);
-                ServiceController serviceController = new ServiceController();
+                using (ServiceController serviceController = new ServiceController())
+                {
                 serviceController.MachineName = System.Environment.MachineName;
                 serviceController.ServiceName = serviceName;
 
@@ -201,6 +202,7 @@ namespace Galtarix.TaldeRo.Install
                 if (serviceController.Status == ServiceControllerStatus.Stopped)
                 {
                     serviceController.Start();
+                }
                 }
                 Logger.LogMessage("Ended Service: " + serviceName);
             }
@@ -352,7 +354,11 @@ namespace Galtarix.TaldeRo.Install
                     //make changes in index as per change service method
                     inputObj[6] = serviceInfo.UserName;
                     inputObj[7] = serviceInfo.Password;
-                    managementObject.InvokeMethod("Change", inputObj);
+                    object returnValue = managementObject.InvokeMethod("Change", inputObj);
+                    if (Convert.ToUInt32(returnValue, CultureInfo.InvariantCulture) != 0)
+                    {
+                        throw new InvalidOperationException("Change returned " + returnValue + " for service: " + serviceName);
+                    }
                 }
                 Logger.LogMessage("Ended changing service account details: " + serviceName);
             }
