@@ -205,10 +205,10 @@ namespace Galtarix.TaldeRo.Install
                         this.amazonRbtn.Location = new System.Drawing.Point(77, 80);
                     }
                 }
-                // Runs after the multi-tenant block and can show the file system option again,
-                // with the file group list instead of the root path. This needs Windows
+                // Single tenant only: shows the file system option with the file group list
+                // instead of the root path. This needs Windows
                 // authentication on the data layer and an existing database marked for overwrite.
-                if (this.installData.DatabaseInformation.DataLayer != null &&
+                if (!this.installData.IsMultiTenancy && this.installData.DatabaseInformation.DataLayer != null &&
                    this.installData.DatabaseInformation.DataLayer.Security.WindowsAuthentication
                    && this.installData.DatabaseInformation.OverwriteIfExisting && DBHelper.DatabaseExists(this.installData.DatabaseInformation.DataLayer))
                 {
@@ -335,9 +335,8 @@ namespace Galtarix.TaldeRo.Install
                     blobContainerClient.DeleteIfExists();
                     if (!installData.IsMultiTenancy)
                     {
-                        // The existence check uses the trimmed name as typed, not the lowercased
-                        // value saved above.
-                        blobContainerClient = blobStorageClient.GetBlobContainerClient(this.txtAzureContainerName.Text.Trim());
+                        // The existence check uses the trimmed, lowercased value saved above.
+                        blobContainerClient = blobStorageClient.GetBlobContainerClient(installData.CaptureConfiguration.AzureBlobStorageContainerName);
                         if (blobContainerClient.Exists())
                             return true;
                         else
@@ -439,7 +438,7 @@ namespace Galtarix.TaldeRo.Install
                                     // such as bad keys or no network, goes to the catch block.
                                     ListBucketsResponse response = client.ListBuckets();
 
-                                    if (response != null && response.Buckets.Count() > 0 && !installData.IsMultiTenancy)
+                                    if (response != null && !installData.IsMultiTenancy)
                                     {
                                         // Matches exactly against the trimmed, lowercased name
                                         // saved above. SingleOrDefault relies on bucket names in
