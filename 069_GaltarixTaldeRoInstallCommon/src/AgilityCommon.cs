@@ -846,11 +846,7 @@ namespace Galtarix.TaldeRo.Install.Common
 								  "Master");
 				}
 				else if (databaseEntity.Security.AzureActiveDirectoryAuthentication ==
-					  AgilityConstants.AzureActiveDirectoryAuthentication.AzureActiveDirectoryPassword ||
-					  databaseEntity.Security.AzureActiveDirectoryAuthentication
-					  == AgilityConstants.AzureActiveDirectoryAuthentication.SystemAssignedManagedIdentity ||
-					  databaseEntity.Security.AzureActiveDirectoryAuthentication
-					  == AgilityConstants.AzureActiveDirectoryAuthentication.UserAssignedManagedIdentity)
+					  AgilityConstants.AzureActiveDirectoryAuthentication.AzureActiveDirectoryPassword)
 				{
 					connectionString = string.Format(
 								  CultureInfo.InvariantCulture,
@@ -860,6 +856,25 @@ namespace Galtarix.TaldeRo.Install.Common
 								  "Master",
 								  databaseEntity.Security.UserName,
 								  databaseEntity.Security.Password);
+				}
+				else if (databaseEntity.Security.AzureActiveDirectoryAuthentication ==
+					  AgilityConstants.AzureActiveDirectoryAuthentication.SystemAssignedManagedIdentity)
+				{
+					connectionString = string.Format(
+								  CultureInfo.InvariantCulture,
+								  "Server={0};Authentication=Active Directory Managed Identity;Database={1};Encrypt=True;TrustServerCertificate=False;",
+								  databaseEntity.Server,
+								  "Master");
+				}
+				else if (databaseEntity.Security.AzureActiveDirectoryAuthentication ==
+					  AgilityConstants.AzureActiveDirectoryAuthentication.UserAssignedManagedIdentity)
+				{
+					connectionString = string.Format(
+								  CultureInfo.InvariantCulture,
+								  "Server={0};Authentication=Active Directory Managed Identity;Database={1};User ID={2};Encrypt=True;TrustServerCertificate=False;",
+								  databaseEntity.Server,
+								  "Master",
+								  databaseEntity.Security.ManagedIdentityClientId);
 				}
 				else
 				{
