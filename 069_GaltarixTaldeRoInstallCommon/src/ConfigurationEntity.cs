@@ -996,7 +996,7 @@ namespace Galtarix.TaldeRo.Install.Common
                             break;
 
                         case "NORMAL":
-                            InstallMode = AgilityConstants.InstallMode.Silent;
+                            InstallMode = AgilityConstants.InstallMode.Normal;
                             break;
                     }
                 }
