@@ -39,13 +39,13 @@ namespace Galtarix.TaldeRo.Install.Common.DataModel
                         break;
 
                     case ("trusted_connection"):
-                        // Only "yes" counts for Trusted_Connection and only "true" for Integrated
-                        // Security; any other value, such as "sspi", sets false.
-                        IsWindowsAuthentication = ((value.Equals("yes", StringComparison.OrdinalIgnoreCase)));
+                        // "yes", "true" and "sspi" count for Trusted_Connection and Integrated
+                        // Security; any other value sets false.
+                        IsWindowsAuthentication = IsTrueOrSspi(value);
                         break;
 
                     case ("integrated security"):
-                        IsWindowsAuthentication = ((value.Equals("true", StringComparison.OrdinalIgnoreCase)));
+                        IsWindowsAuthentication = IsTrueOrSspi(value);
                         break;
 
                     case ("database"):
@@ -107,6 +107,13 @@ namespace Galtarix.TaldeRo.Install.Common.DataModel
         {
             get;
             set;
+        }
+
+        private static bool IsTrueOrSspi(string value)
+        {
+            return value.Equals("yes", StringComparison.OrdinalIgnoreCase)
+                || value.Equals("true", StringComparison.OrdinalIgnoreCase)
+                || value.Equals("sspi", StringComparison.OrdinalIgnoreCase);
         }
 
         private string EscapeParameterValues(string paramValue)
