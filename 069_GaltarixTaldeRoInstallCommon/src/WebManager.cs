@@ -485,23 +485,26 @@ namespace Galtarix.TaldeRo.Install.Common
             try
             {
                 Logger.LogMessage("Removing Application Pool: " + appPoolName, LogCategory.Verbose);
-                ServerManager serverManager = new ServerManager();
-                foreach (ApplicationPool ap in serverManager.ApplicationPools)
+                using (ServerManager serverManager = new ServerManager())
                 {
-                    if (appPoolName != null)
+                    foreach (ApplicationPool ap in serverManager.ApplicationPools)
                     {
-                        // Matching ignores case. The loop stops after Remove because it is
-                        // enumerating the same collection it just changed.
-                        if (ap.Name.ToUpperInvariant().Equals(appPoolName.ToUpperInvariant(), StringComparison.OrdinalIgnoreCase))
+                        if (appPoolName != null)
                         {
-                            serverManager.ApplicationPools.Remove(ap);
-                            break;
+                            // Matching ignores case. The loop stops after Remove because it is
+                            // enumerating the same collection it just changed.
+                            if (ap.Name.ToUpperInvariant().Equals(appPoolName.ToUpperInvariant(), StringComparison.OrdinalIgnoreCase))
+                            {
+                                serverManager.ApplicationPools.Remove(ap);
+                                break;
+                            }
                         }
                     }
+
+                    // The commit runs even when no pool matched, including when appPoolName is null.
+                    serverManager.CommitChanges();
                 }
 
-                // The commit runs even when no pool matched, including when appPoolName is null.
-                serverManager.CommitChanges();
                 Logger.LogMessage("Ended Removing Application Pool: " + appPoolName, LogCategory.Verbose);
             }
             catch (Exception ex)
@@ -587,22 +590,24 @@ namespace Galtarix.TaldeRo.Install.Common
         {
             try
             {
-                ServerManager serverManager = new ServerManager();
-                foreach (ApplicationPool ap in serverManager.ApplicationPools)
+                using (ServerManager serverManager = new ServerManager())
                 {
-                    // Pool names are matched case-insensitively, so "MyPool" and "MYPOOL" count as
-                    // the same pool. A null appPoolName throws here, and the catch reports it as
-                    // not existing.
-                    if (ap.Name.ToUpperInvariant().Equals(appPoolName.ToUpperInvariant(), StringComparison.OrdinalIgnoreCase))
+                    foreach (ApplicationPool ap in serverManager.ApplicationPools)
                     {
-                        // A pool that already exists still gets the tenant management timeout. A
-                        // commit happens only if the value actually changed.
-                        if (SetTMSIdleTimeout(ap, appPoolName))
+                        // Pool names are matched case-insensitively, so "MyPool" and "MYPOOL" count as
+                        // the same pool. A null appPoolName throws here, and the catch reports it as
+                        // not existing.
+                        if (ap.Name.ToUpperInvariant().Equals(appPoolName.ToUpperInvariant(), StringComparison.OrdinalIgnoreCase))
                         {
-                            serverManager.CommitChanges();
-                        }
+                            // A pool that already exists still gets the tenant management timeout. A
+                            // commit happens only if the value actually changed.
+                            if (SetTMSIdleTimeout(ap, appPoolName))
+                            {
+                                serverManager.CommitChanges();
+                            }
 
-                        return true;
+                            return true;
+                        }
                     }
                 }
 
