@@ -78,8 +78,24 @@ namespace Galtarix.ApAgility.DatabaseLib
         public SqlConnectionWrapper CreateNewConnection()
         {
             // Always opens a separate connection owned by the wrapper, even inside a scope; with
-            // only an external connection its connection string is reused.
-            return new SqlConnectionWrapper(CreateConnectionObject(connectionString ?? externalConnection.ConnectionString), true);
+            // only an external connection that connection is cloned, keeping its credentials.
+            if (connectionString != null)
+            {
+                return new SqlConnectionWrapper(CreateConnectionObject(connectionString), true);
+            }
+
+            SqlConnection result = (SqlConnection)((ICloneable)externalConnection).Clone();
+            try
+            {
+                result.Open();
+            }
+            catch (SqlException)
+            {
+                result.Dispose();
+                throw;
+            }
+
+            return new SqlConnectionWrapper(result, true);
         }
 
         /// <summary>
