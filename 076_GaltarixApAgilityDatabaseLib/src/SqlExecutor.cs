@@ -253,6 +253,12 @@ namespace Galtarix.ApAgility.DatabaseLib
                     result = command.ExecuteNonQuery();
                 }
 
+                using (SqlCommand dropTableHandle = new SqlCommand($"DROP TABLE {tempTable};", connection.Connection))
+                {
+                    // The global temporary table is removed once merged so the name is free for the next import.
+                    dropTableHandle.ExecuteNonQuery();
+                }
+
                 TraceSource.TraceEvent(TraceEventType.Verbose, 0, $"Merge, number of merged records: {result}");
                 
                 return result;
