@@ -235,8 +235,8 @@ namespace Galtarix.ApAgility.ErpIntegration {
             )";
 
         /// <summary>
-        /// The amount and quantity columns here are numeric(18,0) and keep no decimal places. SQL
-        /// Server rounds a value with a fraction when storing it, so 12.50 is stored as 13.
+        /// The amount and quantity columns here are numeric(18,2) and keep two decimal places. SQL
+        /// Server rounds a value with more decimals when storing it, so 12.505 is stored as 12.51.
         /// </summary>
         public const string CreatePoLinesTempTable = @"
             IF 
@@ -255,18 +255,18 @@ namespace Galtarix.ApAgility.ErpIntegration {
                 MATERIAL_NO nvarchar(50) NULL,
                 MATERIAL_GROUP nvarchar(50) NULL,
                 DESCRIPTION nvarchar(100) NULL,
-                PO_QUANTITY numeric(18,0) NULL,
-                UNIT_PRICE numeric(18,0) NULL,
-                PO_TOTAL numeric(18,0) NULL,
+                PO_QUANTITY numeric(18,2) NULL,
+                UNIT_PRICE numeric(18,2) NULL,
+                PO_TOTAL numeric(18,2) NULL,
                 TAX_CODE nvarchar(5) NULL,
                 TAX_JUR_CODE nvarchar(50) NULL,
                 UOM nvarchar(10) NULL,
-                PRICE_UNIT numeric(18,0) NULL,
+                PRICE_UNIT numeric(18,2) NULL,
                 PUOM nvarchar(50) NULL,
-                TOTAL_QUANTITY_DELIVERED numeric(18,0) NULL,
-                TOTAL_VALUE_DELIVERED numeric(18,0) NULL,
-                TOTAL_QUANTITY_INVOICED numeric(18,0) NULL,
-                TOTAL_VALUE_INVOICED numeric(18,0) NULL,
+                TOTAL_QUANTITY_DELIVERED numeric(18,2) NULL,
+                TOTAL_VALUE_DELIVERED numeric(18,2) NULL,
+                TOTAL_QUANTITY_INVOICED numeric(18,2) NULL,
+                TOTAL_VALUE_INVOICED numeric(18,2) NULL,
                 ITEM_CATEGORY nvarchar(50) NULL,
                 PLANT nvarchar(50) NULL,
                 CHARGE_CODE nvarchar(50) NULL,
