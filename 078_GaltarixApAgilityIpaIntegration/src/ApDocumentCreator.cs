@@ -67,7 +67,7 @@ namespace Galtarix.ApAgility.IpaIntegration
         {
             using (var sourceFileStream = this.ktaContext.GetDocumentFile(ipaDocumentId, null))
             {
-                return GetDataFromStream(sourceFileStream);
+                return sourceFileStream == null ? null : GetDataFromStream(sourceFileStream);
             }
         }
 
