@@ -44,8 +44,7 @@ namespace Galtarix.ApAgility.IpaIntegration.Ipa
             var xmlData = serviceContext.KtaContext.GetTextExtension(ipaDocumentId, ExtensionName);
             TraceSource.TraceEvent(TraceEventType.Verbose, 0, string.Format("Imported XML:\n{0}", xmlData));
 
-            // Reading creates the map reader on first use, which SaveInvoice later depends on
-            // through the mapReader field.
+            // Reading creates the map reader on first use, and SaveInvoice reuses it.
             var ipaInvoice = InvoiceReader.Read(ipaDoc, xmlData, activeFields, dateFormat);
             InvoiceConverter.ConvertInvoice(ipaInvoice);
             // Both the APA and IPA document IDs are set to the same incoming ID, and they are set
@@ -90,10 +89,10 @@ namespace Galtarix.ApAgility.IpaIntegration.Ipa
         /// <summary>
         /// Creates APA invoice writer object.
         /// </summary>
-        /// <returns>Invoice DB accessor</returns>
-        protected virtual InvoiceDbAccessor CreateInvoiceWriter()
+        /// <returns>Invoice writer</returns>
+        protected virtual InvoiceWriter CreateInvoiceWriter()
         {
-            return new InvoiceDbAccessor(serviceContext.ApaConnectionProvider);
+            return new InvoiceWriter(serviceContext.ApaConnectionProvider);
         }
 
         private IpaInvoiceReader InvoiceReader
@@ -113,7 +112,7 @@ namespace Galtarix.ApAgility.IpaIntegration.Ipa
 
         private InvoiceWriter InvoiceWriter
         {
-            get { return invoiceWriter ?? (invoiceWriter = new InvoiceWriter(serviceContext.ApaConnectionProvider)); }
+            get { return invoiceWriter ?? (invoiceWriter = CreateInvoiceWriter()); }
         }
 
         private MapReader MapReader
@@ -166,10 +165,9 @@ namespace Galtarix.ApAgility.IpaIntegration.Ipa
 
         private void SaveInvoice(IpaInvoice invoice)
         {
-            // Uses the mapReader field directly, so it relies on MapReader having been created
-            // earlier during reading. Returns the new invoice ID, which is then stored on the
-            // header.
-            var inserted = InvoiceWriter.CreateInvoice(invoice, mapReader.GetAllHeaderFields(), mapReader.GetAllLineFields());
+            // Uses the MapReader property, which creates the map reader if reading has not.
+            // Returns the new invoice ID, which is then stored on the header.
+            var inserted = InvoiceWriter.CreateInvoice(invoice, MapReader.GetAllHeaderFields(), MapReader.GetAllLineFields());
             invoice.Header.SetField(FieldNames.InvoiceId, inserted);
         }
 
