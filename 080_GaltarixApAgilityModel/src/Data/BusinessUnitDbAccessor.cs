@@ -235,11 +235,12 @@ namespace Galtarix.ApAgility.Model.Data
                     bu.ERP_BUSINESS_UNIT_ID = @erpBusinessUnitId and o.ORGANIZATION_ID = bu.ORGANIZATION_ID
                 ";
 
-            // A NULL from the database comes back as DBNull, and the cast to int? throws on it.
-            return (int?)CreateExecutor().ExecuteScalar(query, command =>
+            // A NULL from the database comes back as DBNull, which is returned as null.
+            var result = CreateExecutor().ExecuteScalar(query, command =>
             {
                 command.Parameters.AddWithValue("@erpBusinessUnitId", erpBusinessUnitId);
             });
+            return result is System.DBNull ? null : (int?)result;
         }
 
         /// <summary>
