@@ -71,7 +71,7 @@ namespace Galtarix.ApAgility.Model.Data
                 command.Parameters.Add(new SqlParameter("jobId", jobId));
                 command.Parameters.Add(new SqlParameter("importDateTime", importDateTime));
                 command.Parameters.Add(new SqlParameter("successStatus", successStatus));
-                command.Parameters.Add(new SqlParameter("errors", errors));
+                command.Parameters.Add(new SqlParameter("errors", (object)errors ?? DBNull.Value));
                 command.Parameters.Add(new SqlParameter("erpInvoicesImported", erpInvoicesImported));
                 command.Parameters.Add(new SqlParameter("paymentTermsImported", paymentTermsImported));
                 command.Parameters.Add(new SqlParameter("paymentTermDetailsImported", paymentTermDetailsImported));
@@ -92,11 +92,11 @@ namespace Galtarix.ApAgility.Model.Data
                 WHERE 
                     PROPERTY_NAME = @importDataToIpa";
 
-            // The cast gives null both when no GENERAL_PROPERTIES row has this name and when
+            // The 'as' conversion gives null both when no GENERAL_PROPERTIES row has this name and when
             // PROPERTY_BIT_VALUE is NULL. The line below turns either case into false. TOP 1 keeps
             // a single value even if the name is duplicated.
-            var result = (bool?)CreateExecutor().ExecuteScalar(sql,
-                command => command.Parameters.AddWithValue("importDataToIpa", "IMPORT_CSV_DATA_TO_IPA"));
+            var result = CreateExecutor().ExecuteScalar(sql,
+                command => command.Parameters.AddWithValue("importDataToIpa", "IMPORT_CSV_DATA_TO_IPA")) as bool?;
 
             return result ?? false;
         }
