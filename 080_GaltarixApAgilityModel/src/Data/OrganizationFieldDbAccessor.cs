@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Galtarix.ApAgility.DatabaseLib;
 using Galtarix.ApAgility.Model.ObjectModel;
@@ -193,9 +194,8 @@ namespace Galtarix.ApAgility.Model.Data
                     command.Parameters.AddWithValue("@organizationId", organizationId);
                     command.Parameters.AddWithValue("@visible", organizationField.Visible);
                     command.Parameters.AddWithValue("@mandatory", organizationField.Mandatory);
-                    // AddWithValue with a null Caption throws when the command runs, as ADO.NET
-                    // expects DBNull.Value for SQL NULL.
-                    command.Parameters.AddWithValue("@caption", organizationField.Caption);
+                    // A null Caption is passed as DBNull.Value, as ADO.NET expects for SQL NULL.
+                    command.Parameters.AddWithValue("@caption", (object)organizationField.Caption ?? DBNull.Value);
                     command.Parameters.AddWithValue("@fieldName", organizationField.InvoiceFieldName);
                 });
             }
