@@ -879,14 +879,15 @@ namespace Galtarix.ApAgility.ErpIntegration
         private IEnumerable<object[]> GetPaymentTermDetailsFromCsvModel(IEnumerable<PaymentTermDetailCsvModel> csvPaymentTermDetails)
         {
             var result = new List<object[]>();
-            // Details are matched to terms by term code through the terms already stored for this
-            // connection, so the payment term merge has to run first. Details with an unknown code
-            // are dropped.
+            // Details are matched to terms by term code and business unit through the terms already
+            // stored for this connection, so the payment term merge has to run first. Details with
+            // an unknown code or unit are dropped.
             var termCodes = paymentTermAccessor.GetTermCodesByErpConnectionId(CurrentErpConnectionId);
             foreach (var csvPaymentTermDetail in csvPaymentTermDetails)
             {
-                int termId;
-                if (termCodes.TryGetValue(csvPaymentTermDetail.TermCode, out termId))
+                int termId, businessUnitId;
+                if (CurrentBusinessUnits.TryGetValue(csvPaymentTermDetail.ErpBusinessUnitId, out businessUnitId)
+                    && termCodes.TryGetValue(Tuple.Create(csvPaymentTermDetail.TermCode, businessUnitId), out termId))
                 {
                     result.Add(new object[] {
                         termId,
@@ -989,7 +990,7 @@ namespace Galtarix.ApAgility.ErpIntegration
                             csvVendor.ErpVendorId,
                             erpBusinessUnitId,
                             csvVendor.ErpBusinessUnitId,
-                            termCodes.ContainsKey(csvVendor.ErpTermId) ? termCodes[csvVendor.ErpTermId] : (int?)null,
+                            termCodes.TryGetValue(Tuple.Create(csvVendor.ErpTermId, erpBusinessUnitId), out var termId) ? termId : (int?)null,
                             vendorPartition,
                             csvVendor.Description,
                             csvVendor.VendorName,

@@ -91,10 +91,10 @@ namespace Galtarix.ApAgility.Model.Data
         }
 
         /// <summary>
-        /// Keys are term codes. The dictionary's Add throws if two rows carry the same code, for
-        /// example the same code in two business units of the connection.
+        /// Keys are term code and business unit id, as the same code can stand in two business
+        /// units of the connection. If two rows still share both, the first row read is kept.
         /// </summary>
-        public virtual IDictionary<string, int> GetTermCodesByErpConnectionId(int erpConnectionId)
+        public virtual IDictionary<Tuple<string, int>, int> GetTermCodesByErpConnectionId(int erpConnectionId)
         {
             const string sqlQuery = @"
                 SELECT 
@@ -109,7 +109,7 @@ namespace Galtarix.ApAgility.Model.Data
                 WHERE o.ORGANIZATION_ID = bu.ORGANIZATION_ID";
 
             SqlExecutor executor = CreateExecutor();
-            IDictionary<string, int> businessUnits = new Dictionary<string, int>();
+            IDictionary<Tuple<string, int>, int> businessUnits = new Dictionary<Tuple<string, int>, int>();
 
             executor.ExecuteReader(sqlQuery, command =>
             {
@@ -118,10 +118,11 @@ namespace Galtarix.ApAgility.Model.Data
             {
                 string termCode = GetStringColumn(reader, 0);
                 int? termId = GetInt32Column(reader, 1);
+                var key = Tuple.Create(termCode, GetInt32Column(reader, 2) ?? 0);
                 // Rows with an empty code or a NULL id are skipped rather than added.
-                if (!string.IsNullOrEmpty(termCode) && termId.HasValue)
+                if (!string.IsNullOrEmpty(termCode) && termId.HasValue && !businessUnits.ContainsKey(key))
                 {
-                    businessUnits.Add(termCode, termId.Value);
+                    businessUnits.Add(key, termId.Value);
                 }
             });
 
