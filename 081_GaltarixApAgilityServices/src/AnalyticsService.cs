@@ -62,9 +62,10 @@ namespace Galtarix.ApAgility.Services
                         parameters.InvoiceId,
                         parameters.OperationName));
 
-                // The processor is disposed after use. If an injected selector is in use, it is
-                // disposed here as well, yet the same field is handed out again on the next call.
-                using (var processor = this.CreateUserSelector(parameters.SessionId))
+                // The processor is disposed after use. An injected selector is shared across
+                // calls, so it is left undisposed here.
+                var processor = this.CreateUserSelector(parameters.SessionId);
+                using (processor == this.userSelector ? null : processor)
                 {
                     processor.SelectUsers(parameters.InvoiceId, parameters.OperationName);
                 }
