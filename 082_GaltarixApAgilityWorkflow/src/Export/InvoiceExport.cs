@@ -157,12 +157,14 @@ namespace Galtarix.ApAgility.Workflow.Export
             string extension = ExportImageFileMimeMapping[document.MimeType];
             path = string.Format("{0}{1}", path, extension);
 
-            Stream fieldStream = context.KtaContext.GetDocumentFile(apaDocumentId, null);
-            if (fieldStream != null)
+            using (Stream fieldStream = context.KtaContext.GetDocumentFile(apaDocumentId, null))
             {
-                using (var fileStream = new FileStream(path, FileMode.Create, FileAccess.Write))
+                if (fieldStream != null)
                 {
-                    fieldStream.CopyTo(fileStream);
+                    using (var fileStream = new FileStream(path, FileMode.Create, FileAccess.Write))
+                    {
+                        fieldStream.CopyTo(fileStream);
+                    }
                 }
             }
         }
