@@ -72,7 +72,7 @@ namespace Galtarix.ApAgility.Workflow
 			});
 
 			sql = @"
-                SELECT AF.FORM_FIELD_NAME, F.VISIBLE, F.MANDATORY, F.CAPTION
+                SELECT AF.LINE_FIELD_NAME, F.VISIBLE, F.MANDATORY, F.CAPTION
                 FROM APA_FIELDS AF INNER JOIN ORGANIZATION_FIELDS F ON AF.FIELD_ID = F.FIELD_ID
                 WHERE F.ORGANIZATION_ID = @OrgId AND DATALENGTH(AF.LINE_FIELD_NAME) > 0 
             ";
