@@ -186,7 +186,7 @@ namespace Galtarix.ApAgility.Workflow
             if (!CheckInvalidReasonEmpty(invoiceData.IpaInvalidReasonRule))
             {
                 errorCodes.Add(InvalidReasonSpecifiedErrorCode);
-                errorWithParameters.Add(InvalidReasonSpecifiedErrorCode, new Dictionary<string, string> { { InvalidReasonRuleParameter, invoiceData.InvalidReason ?? string.Empty } });
+                errorWithParameters.Add(InvalidReasonSpecifiedErrorCode, new Dictionary<string, string> { { InvalidReasonRuleParameter, invoiceData.IpaInvalidReasonRule ?? string.Empty } });
             }
 
             // PO number and PO header checks apply only to PO invoices. The existence lookup is
