@@ -69,11 +69,11 @@ namespace Galtarix.ApAgility.Workflow
         }
 
         /// <summary>
-        /// These read the field rather than the ServiceContext property. They throw
-        /// NullReferenceException if neither ServiceContext nor SetServiceContext has run first.
+        /// These read the ServiceContext property, so the context is created on first use if
+        /// SetServiceContext has not supplied one.
         /// </summary>
-        protected string CurrentResourceId => serviceContext.CurrentResourceId;
-        protected string CurrentUserName => serviceContext.CurrentResourceName;
+        protected string CurrentResourceId => ServiceContext.CurrentResourceId;
+        protected string CurrentUserName => ServiceContext.CurrentResourceName;
 
         protected InvoiceDbAccessor InvoiceAccessor
         {
@@ -97,10 +97,10 @@ namespace Galtarix.ApAgility.Workflow
         {
             get
             {
-                // This passes the field as well, so the locator gets null when the context has not
-                // been created yet.
+                // This passes the ServiceContext property, so the context is created first when it
+                // does not exist yet.
                 return activityLocator ?? (activityLocator
-                    = new ActivityLocator(serviceContext));
+                    = new ActivityLocator(ServiceContext));
             }
         }
 
