@@ -192,8 +192,8 @@ namespace TaldeRo.Sdk
         }
 
         /// <summary>
-        /// The stream is returned from inside the using block, so the factory is disposed before
-        /// the caller reads it. Height, width and pixel format are forwarded as given without any
+        /// The image is copied into memory inside the using block, so the returned stream does not
+        /// depend on the factory. Height, width and pixel format are forwarded as given without any
         /// range check.
         /// </summary>
         [SecuritySafeCritical]
@@ -208,7 +208,18 @@ namespace TaldeRo.Sdk
             {
                 using (var svc = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkAssetServiceChannelFactory(binding))
                 {
-                    return svc.CreateChannel().GetAssetImage(sessionId, assetIdentity, mimeType, desiredHeight, desiredWidth, imagePixelFormat);
+                    var image = new MemoryStream();
+                    using (var source = svc.CreateChannel().GetAssetImage(sessionId, assetIdentity, mimeType, desiredHeight, desiredWidth, imagePixelFormat))
+                    {
+                        if (source == null)
+                        {
+                            return null;
+                        }
+
+                        source.CopyTo(image);
+                    }
+                    image.Position = 0;
+                    return image;
                 }
             }
             finally
