@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Specialized;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -51,13 +52,22 @@ namespace Galtarix.TaldeRo.KCKTMConverter.Helpers
             INotifyCollectionChanged collection = lbi.SourceCollection as INotifyCollectionChanged;
             // Runs on every change, removals included, so after a delete the new last item becomes
             // current again; an emptied list is left alone.
-            NotifyCollectionChangedEventHandler handler = (object s1, NotifyCollectionChangedEventArgs e1) =>
+            // The list is held weakly so the collection's event does not keep a closed list alive.
+            WeakReference<ListBox> weakLb = new WeakReference<ListBox>(lb);
+            NotifyCollectionChangedEventHandler handler = null;
+            handler = (object s1, NotifyCollectionChangedEventArgs e1) =>
             {
-                if (lb.Items.Count > 0)
+                ListBox target;
+                if (!weakLb.TryGetTarget(out target))
                 {
-                    var item = lb.Items[lb.Items.Count - 1]; // select the last
-                    lbi.MoveCurrentTo(item); // make it the current item
-                    lb.ScrollIntoView(item); // and scroll to it
+                    collection.CollectionChanged -= handler;
+                    return;
+                }
+                if (target.Items.Count > 0)
+                {
+                    var item = target.Items[target.Items.Count - 1]; // select the last
+                    target.Items.MoveCurrentTo(item); // make it the current item
+                    target.ScrollIntoView(item); // and scroll to it
                 }
             };
 
