@@ -117,8 +117,8 @@ namespace Galtarix.GenerativeAI.Completions
             {
                 try
                 {
-                    string error = JObject.Parse(json)["errorMessage"].ToString();
-                    string errorCode = JObject.Parse(json)["errorCode"].ToString();
+                    string error = JObject.Parse(json)["errorMessage"]?.ToString();
+                    string errorCode = JObject.Parse(json)["errorCode"]?.ToString();
                     string messageFormat = "\nError Code: {0}\nDescription: {1}";
                     message += string.Format(messageFormat, errorCode, error);
                     // A present but JSON null "innerErrorMessage" is skipped, so no empty
