@@ -87,8 +87,8 @@ namespace Galtarix.JALBEVIA.CPUServer.ServiceHost
         /// Example: with LocalCacheFolder unset this is the common application data folder plus
         /// Tungsten and then TS.
         /// </summary>
-        public override string BaseDataDirectory => Path.Combine(ConfigurationManager.AppSettings["LocalCacheFolder"] ?? _baseDataDir, "TS");
-        public override long MinDiskFree => GetAndParseSetting("MinDiskFree", long.TryParse, defaultValue: 0);
+        public override string BaseDataDirectory => Path.Combine(string.IsNullOrEmpty(ConfigurationManager.AppSettings["LocalCacheFolder"]) ? _baseDataDir : ConfigurationManager.AppSettings["LocalCacheFolder"], "TS");
+        public override long MinDiskFree => GetAndParseSetting("MinDiskFree", long.TryParse, defaultValue: 0L);
         public override bool SynchronousCallsEnabled => _synchronousCallsEnabledLazy.Value;
         public override bool CaptureDesignEnabled => GetAndParseSetting("EnableCaptureDesign", bool.TryParse, defaultValue: false);
         public override int SystemTasksToTake => _systemTasksToTake.Value;
