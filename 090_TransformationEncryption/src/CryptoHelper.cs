@@ -84,6 +84,12 @@ namespace Transformation.Encryption
                 return value.Substring(0, length);
             }
 
+            // An empty value cannot be repeated, so return it as is
+            if (value.Length == 0)
+            {
+                return value;
+            }
+
             // Repeat the value to exceed the desired length, then truncate
             return string.Concat(Enumerable.Repeat(value, (length / value.Length) + 1)).Substring(0, length);
         }
