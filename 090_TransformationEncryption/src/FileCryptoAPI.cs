@@ -162,8 +162,8 @@ namespace Transformation.Encryption
         {
             string fileContents;
 
-            // Assume file is ASCII unless the .ReadToEnd() function below determines otherwise
-            var fileEncoding = Encoding.ASCII;
+            // Assume file is UTF-8 without a byte order mark unless the .ReadToEnd() function below determines otherwise
+            var fileEncoding = new UTF8Encoding(false);
 
             using (var fileStream = new FileStream(inputFile, FileMode.Open, FileAccess.Read))
             using (var plainTextReader = new StreamReader(fileStream, fileEncoding, true))
