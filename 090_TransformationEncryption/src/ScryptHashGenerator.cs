@@ -36,7 +36,7 @@ namespace Transformation.Encryption
             var passwordBytes = Encoding.Unicode.GetBytes(text);
 
             // Supports hex strings only (yet). Don't make any change to this algorithm.
-            byte[] saltBytes = Guid.TryParse(salt, out _) ? ToByteArray(salt) : Encoding.Unicode.GetBytes(salt);
+            byte[] saltBytes = Guid.TryParse(salt, out var saltGuid) ? ToByteArray(saltGuid.ToString("N")) : Encoding.Unicode.GetBytes(salt);
 
             return ToHexString(ComputeHash(passwordBytes, saltBytes, Cost, BlockSize, ParallelThreads, MaxThreads,
                 HashSize));
@@ -88,7 +88,7 @@ namespace Transformation.Encryption
         private static string GetAesSaltValue(string value)
         {
             // Read first 32 characters
-            return value.Substring(0, 32);
+            return Guid.TryParse(value, out var guid) ? guid.ToString("N") : value.Substring(0, 32);
         }
 
         private static string EncryptAsHexString(string stringToHash, string keyHexString, string hexString)
