@@ -196,6 +196,8 @@ namespace Galtarix.Mailroom.ClientLogic.NewSamples
                     {
                         File.Delete(OnlineLearningFilename);
                     }
+
+                    OnlineLearningInfoDto.OlSpecific = false;
                 }
                 else
                 {
