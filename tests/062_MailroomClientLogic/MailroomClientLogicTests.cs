@@ -34,6 +34,38 @@ namespace Tests.MailroomClientLogic
         }
 
         [Fact]
+        public void ReactivatedSidecarKeepsItsGenericMarksWhenSpecificIsRemoved()
+        {
+            string xdoc = Path.Combine(NewFolder(), "doc.xdc");
+            var file = new OnlineLearningInfoFile(xdoc);
+            file.MarkForOnlineLearning(true, true, false, "c");
+            file.MarkForSpecificOnlineLearning(true);
+            file.ActivateOnlineLearningFile(false);
+
+            var reopened = new OnlineLearningInfoFile(xdoc);
+            reopened.ActivateOnlineLearningFile(true);
+            reopened.MarkForSpecificOnlineLearning(false);
+
+            Assert.True(new OnlineLearningInfoFile(xdoc).OnlineLearningInfoDto.OlExtraction);
+        }
+
+        [Fact]
+        public void RemovedMarksAreNotWrittenAgainByALaterMark()
+        {
+            string xdoc = Path.Combine(NewFolder(), "doc.xdc");
+            var file = new OnlineLearningInfoFile(xdoc);
+            file.MarkForOnlineLearning(true, true, true, "c");
+            file.MarkForOnlineLearning(false, false, false, null);
+            file.MarkForSpecificOnlineLearning(true);
+            var generic = new OnlineLearningInfoFile(xdoc).OnlineLearningInfoDto;
+            Assert.False(generic.OlExtraction || generic.OlClassification);
+
+            file.MarkForSpecificOnlineLearning(false);
+            file.MarkForOnlineLearning(true, true, false, "c");
+            Assert.False(new OnlineLearningInfoFile(xdoc).OnlineLearningInfoDto.OlSpecific);
+        }
+
+        [Fact]
         public void HelpPathIsSavedPerVersionAndUpdatedKeepingOtherSettings()
         {
             // The resolver reads PROGRAMDATA once, so only this test sets it.
