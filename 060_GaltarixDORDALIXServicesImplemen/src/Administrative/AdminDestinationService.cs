@@ -355,9 +355,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
 
                         // Perform the update operation
                         destination = destinationDAO.UpdateWithMerge(destination);
-                        // Flush is called but there is no explicit Commit on this path; any
-                        // exception in the try block rolls the transaction back.
                         transaction.Flush();
+                        transaction.Commit();
 
                         AdminObjectUpdateResponse<AdminDestination> response = new AdminObjectUpdateResponse<AdminDestination>
                         {
@@ -657,6 +656,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
 
                         // Perform the update operation
                         transaction.Flush();
+                        transaction.Commit();
                         return new AdminObjectUpdateResponse<AdminDestination>();
                     }
                     catch (Exception)
