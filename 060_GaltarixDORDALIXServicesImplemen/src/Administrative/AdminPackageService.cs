@@ -94,7 +94,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
         {
             using (AdminConsoleService.PushCulture())
             {
-                using (TransactionContextFactory.CreateTransactionContext())
+                using (ITransactionContext tc = TransactionContextFactory.CreateTransactionContext())
                 {
                     request.AdminObject.Name = request.AdminObject.Name.Trim();
                     Galtarix.DORDALIX.DataModel.Common.Setup.Package package = AdminPackageHelper.Instance.Convert(request.AdminObject);
@@ -129,6 +129,8 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                     {
                         package = dao.Insert(package);
                     }
+
+                    tc.Commit();
 
                     var response = new AdminObjectCreateResponse<AdminPackage>
                     {
@@ -229,6 +231,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
 
                     package = dao.UpdateWithMerge(package);
                     tc.Flush();
+                    tc.Commit();
 
                     var response = new AdminObjectUpdateResponse<AdminPackage>
                     {
@@ -733,7 +736,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
         {
             using (AdminConsoleService.PushCulture())
             {
-                using (TransactionContextFactory.CreateTransactionContext())
+                using (ITransactionContext tc = TransactionContextFactory.CreateTransactionContext())
                 {
                     Stream outStream = new MemoryStream();
 
@@ -849,6 +852,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                         if (name.StartsWith(TEMP_PACKAGE_PREFIX))
                         {
                             this.Delete(temporaryId);
+                            tc.Commit();
                         }
                     }
 
