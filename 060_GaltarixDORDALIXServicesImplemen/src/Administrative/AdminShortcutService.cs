@@ -480,6 +480,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
                         }
                         // Commit the transaction
                         transactionContext.Flush();
+                        transactionContext.Commit();
 
                         return new AdminObjectUpdateResponse<AdminShortcut>();
                     }
@@ -568,6 +569,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.Administrative
 
                         // Commit the transaction
                         transactionContext.Flush();
+                        transactionContext.Commit();
 
                         // Convert the resulting shortcut back to an Admin object and return an admin response.
                         AdminObjectUpdateResponse<AdminShortcut> response = new AdminObjectUpdateResponse<AdminShortcut>
