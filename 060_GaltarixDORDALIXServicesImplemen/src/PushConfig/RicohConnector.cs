@@ -147,7 +147,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
         {
             string path = CreateInstallZipFile();
 
-            var newPath = Path.Combine(Path.GetTempPath(), RicohZip);
+            var newPath = Path.Combine(Path.GetDirectoryName(path), RicohZip);
 
             if (File.Exists(newPath))
             {
