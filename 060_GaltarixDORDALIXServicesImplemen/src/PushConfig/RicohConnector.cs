@@ -552,13 +552,16 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
             request.ContentType = contentType;
             request.ContentLength = formData.Length;
             request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(username + ":" + password)));
-            using (Stream requestStream = request.GetRequestStream())
+            using (new CustomCertificateValidator(request, (sender, certificate, chain, sslPolicyErrors) => true))
             {
-                requestStream.Write(formData, 0, formData.Length);
-                requestStream.Close();
-            }
-            using (var response = (HttpWebResponse)request.GetResponse())
-            {
+                using (Stream requestStream = request.GetRequestStream())
+                {
+                    requestStream.Write(formData, 0, formData.Length);
+                    requestStream.Close();
+                }
+                using (var response = (HttpWebResponse)request.GetResponse())
+                {
+                }
             }
         }
 
