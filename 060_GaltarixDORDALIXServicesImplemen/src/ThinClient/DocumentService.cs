@@ -908,7 +908,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
                 }
 		        var fileDispositionType = isDownload ? "attachment" : "inline";
 		        WebOperationContext.Current.OutgoingResponse.Headers.Add("Content-Disposition", fileDispositionType + "; filename=document" + remote.FileExtension);
-		        WebOperationContext.Current.OutgoingResponse.Headers.Add("Set-Cookie: fileDownload=true; path=/; expires=" + DateTime.Now.AddMinutes(2) + ";");
+		        WebOperationContext.Current.OutgoingResponse.Headers.Add("Set-Cookie: fileDownload=true; path=/; expires=" + DateTime.UtcNow.AddMinutes(2).ToString("R") + ";");
 		        return remote.Content;
 		    }
 		    finally
