@@ -2074,7 +2074,7 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 
                 WebOperationContext.Current.OutgoingResponse.ContentType = MimeType.Get("msi");
                 WebOperationContext.Current.OutgoingResponse.Headers.Add("Content-Disposition", "attachment; filename=" + GALTARIX_WEB_CAPTURE_SERVICE_MSI);
-                WebOperationContext.Current.OutgoingResponse.Headers.Add("Set-Cookie: fileDownload=true; path=/; expires=" + DateTime.Now.AddMinutes(2) + ";");
+                WebOperationContext.Current.OutgoingResponse.Headers.Add("Set-Cookie: fileDownload=true; path=/; expires=" + DateTime.UtcNow.AddMinutes(2).ToString("R") + ";");
 
                 return retStream;
             }
