@@ -304,12 +304,11 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                             }
 
                             dlField.DoubleValue = v;
-                            // A parsed number is written with the current culture's ToString,
-                            // unlike dates. With no textValue, 1.5 may become "1,5" under some
-                            // cultures.
+                            // A parsed number is written with the invariant culture, as it is
+                            // parsed, so 1.5 stays "1.5" under every culture.
                             dlField.Text = textValue ??
                                             (v.HasValue
-                                                ? v.ToString()
+                                                ? v.Value.ToString(CultureInfo.InvariantCulture)
                                                 : (value != null ? value.ToString() : null));
                         }
                         else
@@ -405,7 +404,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
                         field.DoubleValue = v;
                         field.Value = textValue ?? (v.HasValue
-                                            ? v.Value.ToString()
+                                            ? v.Value.ToString(CultureInfo.InvariantCulture)
                                             : (value != null
                                                    ? value.ToString()
                                                    : null));
