@@ -267,7 +267,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 									dlField.DateValue = dtValue;
 								}
 
-								dlField.Text = objValue.ToString();
+								dlField.Text = objValue is DateTime dt ? dt.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) : objValue.ToString();
 							}
 							break;
 
@@ -275,9 +275,9 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 							if (doubleValue.HasValue)
 							{
 								dlField.DoubleValue = doubleValue;
-								// Unlike the date case, this uses the current culture, so a
-								// decimal separator may appear as "," or ".".
-								dlField.Text = doubleValue.ToString();
+								// Like the date case, this uses the invariant culture, so the
+								// decimal separator is always ".".
+								dlField.Text = doubleValue.Value.ToString(CultureInfo.InvariantCulture);
 							}
 
 							if (objValue != null)
@@ -288,7 +288,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
 									dlField.DoubleValue = doubleVal;
 								}
 
-								dlField.Text = objValue.ToString();
+								dlField.Text = objValue is double d ? d.ToString(CultureInfo.InvariantCulture) : objValue.ToString();
 							}
 							break;
 
