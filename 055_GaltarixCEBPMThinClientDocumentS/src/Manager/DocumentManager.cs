@@ -1044,6 +1044,10 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                     else
                     {
                         // Set the entire table - rebuild from what we have in propertyValue.
+                        if (propertyValue != null && !(propertyValue is object[][]))
+                        {
+                            throw new ArgumentException("propertyValue does not contain values representing a table.");
+                        }
                         table.Rows.Clear();
                         if (propertyValue != null)
                         {
@@ -1884,7 +1888,8 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
                         if (splitDocInfo.InheritData)
                         {
                             // source doc keeps source doc attributes and all the fields (including those tied with new doc pages) are copied
-                            CopyDocumentAttributes(sessionData, dlCurrentDoc, newDoc, new List<string>(), CopyOptions.All);
+                            CopyDocumentAttributes(sessionData, dlCurrentDoc, newDoc, new List<string>(),
+                                docTypeXmlIdMap != null && docTypeXmlIdMap.ContainsKey(dlCurrentDoc.DocumentType.Name) ? CopyOptions.All : CopyOptions.Default);
                             // the new doc receives the saved fields shifted by the split index
                             CopyFields(currentFieldDoc.Fields, newDoc.Fields, null, -pageIndex);
                             // field for the source doc should be left intact
