@@ -137,7 +137,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Api.SharedLogic
             }
             else
             {
-                using (FileStream fileStream = File.Open(pageData.FilePath, FileMode.Open, FileAccess.Read))
+                using (FileStream fileStream = File.Open(pageData.FilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     SavePageImage(imageManager, page, fileStream, pageData.MimeType, generateThumbnails);
                 }
