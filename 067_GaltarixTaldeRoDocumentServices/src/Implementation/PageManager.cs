@@ -146,7 +146,7 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
                 return;
             }
 
-            using (var str = File.Open(pageData.FilePath, FileMode.Open, FileAccess.Read))
+            using (var str = File.Open(pageData.FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 SavePageImage(imageManager, page, str, pageData.MimeType, generateThumbnails);
         }
 
@@ -182,9 +182,8 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
             {
                 using (var strm = new FileStream(fileName, FileMode.Open, FileAccess.Read))
                 {
-                    // The file name must contain a dot, because LastIndexOf returns -1 otherwise
-                    // and Substring then throws.
-                    var extension = fileName.Substring(fileName.LastIndexOf('.'));
+                    // A file name without a dot gives an empty extension.
+                    var extension = Path.GetExtension(fileName);
                     // An explicit MimeType on the page wins over the one derived from the
                     // extension.
                     var mimeType = string.IsNullOrEmpty(page.MimeType) ? extension.ToMimeType() : page.MimeType;
@@ -299,9 +298,11 @@ namespace Galtarix.TaldeRo.DocumentServices.Implementation
                 }
             }
             // A zero-length stream is treated as no rendition.
-            return resultStream != null && resultStream.Length > 0
-                ? resultStream
-                : null;
+            if (resultStream != null && resultStream.Length > 0)
+                return resultStream;
+            if (resultStream != null)
+                resultStream.Dispose();
+            return null;
         }
 
         /// <summary>
