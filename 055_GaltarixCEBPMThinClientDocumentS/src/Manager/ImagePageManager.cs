@@ -236,7 +236,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
             {
                 // With no stream given, the file at FilePath is opened and closed here; a supplied
                 // stream is left for the caller to dispose.
-                using (var stream = File.Open(pageInput.FilePath, FileMode.Open, FileAccess.Read))
+                using (var stream = File.Open(pageInput.FilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     SavePageImage(repository, dlPage, stream, pageInput.MimeType, generateThumbnails);
                 }
