@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Capture;
@@ -20,6 +21,7 @@ namespace Tests.TaldeRoDocumentServices
     {
         private const string Vendor = "6F1C00000000000000000000000000A1";
         private const string Total = "6F1C00000000000000000000000000A2";
+        private const string Lines = "6F1C00000000000000000000000000A3";
         private static readonly FieldIdentity TypeXml = new FieldIdentity("87CD1C8417224896876BC80C77D21A01", -1, -1);
 
         /// <summary>
@@ -56,6 +58,47 @@ namespace Tests.TaldeRoDocumentServices
             Assert.Equal(new object[] { "Acme", 12.5 }, sdk.GetDocumentPropertyValues(created.DocumentId, new[] { new FieldIdentity(Vendor, -1, -1), new FieldIdentity(Total, -1, -1) }));
         }
 
+        /// <summary>
+        /// An Invoice's Number field Total, created as 12.5 and updated to 7.25 under a culture with a decimal comma,
+        /// keeps the texts "12.5" and "7.25", the invariant form that the services parse numbers in.
+        /// </summary>
+        [Fact]
+        public void ANumbersTextIsInvariantUnderACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var sdk = Sdk(out string folderId);
+                var created = sdk.CreateDocuments(folderId, null, null, new[] { new DocumentDataInput { Properties = new[] { new FieldIdentityValuePair(TypeXml, InvoiceXml, null), Value(Total, 12.5) } } }).Single();
+                object text() => sdk.GetDocument(created.DocumentId).Fields.Single(f => f.Id == Total).Value;
+
+                Assert.Equal("12.5", text());
+                sdk.UpdateDocumentPropertyValues(created.DocumentId, new[] { Value(Total, 7.25) });
+                Assert.Equal("7.25", text());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        /// <summary>
+        /// A whole-table update of an Invoice's table Lines with a value that is not rows (a string) is refused and
+        /// leaves the table's rows in place.
+        /// </summary>
+        [Fact]
+        public void AWholeTableUpdateWithAValueThatIsNotRowsKeepsTheRows()
+        {
+            var sdk = Sdk(out string folderId);
+            var created = sdk.CreateDocuments(folderId, null, null, new[] { new DocumentDataInput { Properties = new[] { new FieldIdentityValuePair(TypeXml, InvoiceXml, null) } } }).Single();
+            var lines = new FieldIdentity(Lines, -1, -1);
+            sdk.UpdateDocumentPropertyValue(created.DocumentId, lines, new[] { new object[] { "Bolt" } });
+
+            Assert.ThrowsAny<Exception>(() => sdk.UpdateDocumentPropertyValue(created.DocumentId, lines, "Bolt"));
+            Assert.Single(sdk.GetDocument(created.DocumentId).Fields.Single(f => f.Id == Lines).Table.Rows);
+        }
+
         public void Dispose()
         {
             AppDomain.CurrentDomain.SetData("Galtarix.EntryPublicKeyToken", null);
@@ -70,6 +113,7 @@ namespace Tests.TaldeRoDocumentServices
                 var fields = new FieldGroup { Name = "Main" };
                 fields.Fields.Add(new SimpleField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Vendor, Name = "Vendor" }, Name = "Vendor", FieldType = CaptureFieldType.Text });
                 fields.Fields.Add(new SimpleField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Total, Name = "Total" }, Name = "Total", FieldType = CaptureFieldType.Number });
+                fields.Fields.Add(new DalsaTix.Core.Model.Capture.TableField { Identity = new DalsaTix.Core.Model.Capture.FieldIdentity { Id = Lines, Name = "Lines" }, Name = "Lines", FieldColumns = { new CaptureField("6F1C00000000000000000000000000A4", "Item", CaptureFieldType.Text) } });
                 invoice.FieldGroups.Add(fields);
                 return XmlConverter.ConvertToXml(invoice);
             }
