@@ -888,9 +888,9 @@ namespace Galtarix.TaldeRo.Install
             try
             {
                 Logger.LogMessage("Started Deleting Folders for RTTS Upgrade", LogCategory.Information);
-                // If the KIC delete fails, Licensing is not attempted, because both share one try.
-                Directory.Delete(this.installDir + "\\KIC", true);
-                Directory.Delete(this.installDir + "\\Licensing", true);
+                // A folder that is already missing is skipped, so Licensing is still removed.
+                this.DeleteFolderIfExists(this.installDir + "\\KIC");
+                this.DeleteFolderIfExists(this.installDir + "\\Licensing");
                 Logger.LogMessage("Ended Deleting Folders for RTTS Upgrade", LogCategory.Information);
             }
             catch
