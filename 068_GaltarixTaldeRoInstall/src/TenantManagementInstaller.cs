@@ -602,7 +602,7 @@ namespace Galtarix.TaldeRo.Install
             // missing master database raises DB_NOTEXIST.
             installData.DatabaseInformation.TenantDatabase = null;
             string databaseTablesExistErrorMessage = DBHelper.DatabasesExists(installData.DatabaseInformation, false);
-            if (!string.IsNullOrEmpty(databaseTablesExistErrorMessage))
+            if (string.IsNullOrEmpty(databaseTablesExistErrorMessage))
             {
                 installHelper.LoggingSilentModeErrors(InstallCommon.RaiseError("DB_NOTEXIST", databaseTablesExistErrorMessage), ResourceHelper.GetText(Constants.ResourceFileName, "SILENT_INSTALL_LOG"), installData, fileName);
             }
