@@ -342,8 +342,9 @@ namespace Galtarix.TaldeRo.Install
             this.installHelper.UpdateProgressBar("CREATING_BACKUP", 15, true);
             string currentProductVersion = InstallCommon.GetCurrentProductVersion();
             var patchInstaller = this.installHelper.CreateInstallerBasedOnInstallType(ProductInfo.FullPatchInstall);
-            // Nothing is copied or patched unless the backup succeeds. A failed backup only logs
-            // ERROR_PATCH_INSTALL and then falls through to the 100% progress update.
+            // Nothing is copied or patched unless the backup succeeds. A failed backup logs
+            // ERROR_PATCH_INSTALL, starts the pool and services again and then falls through to
+            // the 100% progress update.
             if (patchInstaller.CreateBackup())
             {
                 // RTTS and the other install types keep different sets of config files, so the
@@ -427,6 +428,12 @@ namespace Galtarix.TaldeRo.Install
             else
             {
                 installLog.Messages.Add(ResourceHelper.GetText(Constants.ResourceFileName, "ERROR_PATCH_INSTALL"));
+                if (InstallCommon.InstallWebApplication(installData))
+                {
+                    InstallCommon.StartPool();
+                }
+
+                this.installHelper.RestartServices(65);
             }
 
             this.installHelper.UpdateProgressBar("FINISH_TEXT", 100, true);
