@@ -1254,7 +1254,7 @@ namespace Galtarix.TaldeRo.Install
                     // value that is not a boolean throws and exits with code 2.
                     foreach (var item in Arguments)
                     {
-                        if (item.ToUpper().Contains("STARTSERVICES"))
+                        if (item.ToUpperInvariant().Contains("STARTSERVICES"))
                         {
                             var index = item.IndexOf("=");
                             installData.StartServices = Convert.ToBoolean(item.Substring(index + 1, item.Length - (index + 1)).Trim());
