@@ -116,10 +116,10 @@ namespace Agility.Install
                 // Keeps only the text before the first digit. The trailing space is not trimmed
                 // here, unlike in the removal path.
                 tempDisplayTextForUi = Regex.Split(tempDisplayTextForUi, @"\d+")[0];
-                Microsoft.Win32.RegistryKey softwareKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software", true);
+                using Microsoft.Win32.RegistryKey softwareKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software", true);
                 // This is a separate "_Patch" uninstall entry next to the product entry.
                 // RemovePatchInstallTypeRegistryEntry deletes it again on removal.
-                Microsoft.Win32.RegistryKey prodKey = softwareKey
+                using Microsoft.Win32.RegistryKey prodKey = softwareKey
                     .CreateSubKey(@"Microsoft\Windows\CurrentVersion\Uninstall\" + Galtarix.TaldeRo.Install.ProductInfo.ProductID + "_Patch");
 
                 prodKey.SetValue("Publisher", "Example Software Vendor");
