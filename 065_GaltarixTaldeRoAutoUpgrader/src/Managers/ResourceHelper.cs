@@ -19,7 +19,7 @@ namespace Galtarix.TaldeRo.AutoUpgrader.Managers
         public static string GetText(string baseName, string name)
         {
             ResourceManager resourceManager = new ResourceManager(baseName, Assembly.GetExecutingAssembly());
-            return (string)resourceManager.GetObject(name, CultureInfo.CurrentCulture);
+            return (string)resourceManager.GetObject(name, CultureInfo.CurrentUICulture);
         }
     }
 }
