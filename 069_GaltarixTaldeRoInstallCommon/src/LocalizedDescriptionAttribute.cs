@@ -22,7 +22,7 @@ namespace Galtarix.TaldeRo.Install.Common
         {
             get
             {
-                string displayName = _resource.GetString(_resourceKey, CultureInfo.CurrentCulture);
+                string displayName = _resource.GetString(_resourceKey, CultureInfo.CurrentUICulture);
                 // A missing or empty resource yields the key wrapped in double brackets, so
                 // untranslated entries stay visible instead of blank.
                 return string.IsNullOrEmpty(displayName) ? string.Format("[[{0}]]", _resourceKey) : displayName;
