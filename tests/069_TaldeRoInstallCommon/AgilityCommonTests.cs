@@ -15,5 +15,14 @@ namespace Tests.TaldeRoInstallCommon
 
             Assert.Equal(string.Empty, AgilityCommon.GetConnectionString(new DatabaseEntity { Server = "db1" }, false));
         }
+
+        [Fact]
+        public void Server_connection_string_uses_the_managed_identity()
+        {
+            var database = new DatabaseEntity { Server = "db1" };
+            database.Security.AzureActiveDirectoryAuthentication = AgilityConstants.AzureActiveDirectoryAuthentication.UserAssignedManagedIdentity;
+            database.Security.ManagedIdentityClientId = "client-1";
+            Assert.Equal("Server=db1;Authentication=Active Directory Managed Identity;Database=Master;User ID=client-1;Encrypt=True;TrustServerCertificate=False;", AgilityCommon.GetServerTypeConnectionString(database));
+        }
     }
 }
