@@ -278,6 +278,16 @@ namespace Tests.ApAgilityIpaIntegration
             Assert.Equal(new byte[] { 9, 9 }, ((MemoryStream)((DocumentSourceFile)update[3]).SourceFile).ToArray());
         }
 
+        [Fact]
+        public void ApDocumentWithoutASourceFileIsStillReturned()
+        {
+            var documents = new Fake<ICaptureDocumentService>()
+                .On("CreateDocuments", a => new DocumentIdentityCollection { new DocumentIdentity { DocumentId = "APA2" } });
+
+            Assert.Equal("APA2", new ApDocumentCreator(Context(documents).KtaContext).CreateDocument(IpaDocument("DOC3", "1000")));
+            Assert.Empty(documents.CallsOf("UpdateSourceFile"));
+        }
+
         private static ServiceContext Context(Fake<ICaptureDocumentService> documents)
         {
             var kta = new TaldeRoFactory();
