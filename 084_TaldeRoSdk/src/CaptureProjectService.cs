@@ -257,12 +257,12 @@ namespace TaldeRo.Sdk
             try
             {
                 new PermissionSet(PermissionState.Unrestricted).Assert();
-                // The zip is returned as a stream through the streaming factory. The stream is
-                // handed back after the using block has disposed the factory.
+                // The zip comes through the streaming factory and is copied into memory before the
+                // using block disposes the factory.
                 using (SdkServiceChannelFactory<ICaptureProjectService> channelFactory = SdkServicesCommunicator.CreateSdkCaptureProjectServiceStreamingChannelFactory(this.binding))
                 {
                     ICaptureProjectService channel = channelFactory.CreateChannel();
-                    return channel.GetProjectFolderZip(sessionId, projectIdentity);
+                    return CopyToMemory(channel.GetProjectFolderZip(sessionId, projectIdentity));
                 }
             }
             finally
@@ -406,12 +406,12 @@ namespace TaldeRo.Sdk
             try
             {
                 new PermissionSet(PermissionState.Unrestricted).Assert();
-                // Training sets come back as a stream over the streaming factory, returned after
-                // the factory is disposed.
+                // Training sets come back as a stream over the streaming factory and are copied
+                // into memory before the factory is disposed.
                 using (SdkServiceChannelFactory<ICaptureProjectService> channelFactory = SdkServicesCommunicator.CreateSdkCaptureProjectServiceStreamingChannelFactory(this.binding))
                 {
                     ICaptureProjectService channel = channelFactory.CreateChannel();
-                    return channel.GetTrainingSets(sessionId, projectIdentity);
+                    return CopyToMemory(channel.GetTrainingSets(sessionId, projectIdentity));
                 }
             }
             finally
@@ -447,5 +447,26 @@ namespace TaldeRo.Sdk
             }
         }
         #endregion ServiceMethods
+
+        /// <summary>
+        /// Reads the returned stream into memory while the factory is still open, so the caller's
+        /// stream does not depend on the disposed factory.
+        /// </summary>
+        private static Stream CopyToMemory(Stream source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            var copy = new MemoryStream();
+            using (source)
+            {
+                source.CopyTo(copy);
+            }
+
+            copy.Position = 0;
+            return copy;
+        }
     }
 }
