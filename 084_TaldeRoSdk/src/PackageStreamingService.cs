@@ -62,13 +62,24 @@ namespace TaldeRo.Sdk
                 // reverted in finally.
                 new System.Security.PermissionSet(System.Security.Permissions.PermissionState.Unrestricted).Assert();
 
-                // The factory is disposed as soon as this method returns, before the caller starts
-                // reading the returned stream.
+                // The factory is disposed as soon as this method returns, so the package is copied
+                // into memory before that.
                 using (SdkServiceChannelFactory<IPackageStreamingService> factory = SdkServicesCommunicator.CreateSdkPackageStreamingServiceChannelFactory(binding))
                 {
                     // Takes no session id, unlike the other services; the call goes out with the
                     // channel alone.
-                    return factory.CreateChannel().ExportPackageToStream();
+                    using (var source = factory.CreateChannel().ExportPackageToStream())
+                    {
+                        if (source == null)
+                        {
+                            return null;
+                        }
+
+                        var package = new MemoryStream();
+                        source.CopyTo(package);
+                        package.Position = 0;
+                        return package;
+                    }
                 }
             }
             finally
