@@ -673,10 +673,10 @@ namespace TaldeRo.Sdk
                     SdkServicesCommunicator.CreateSdkCaptureDocumentServiceChannelFactory(
                         binding, endpointBehavior))
                 {
-                    // The returned stream is handed straight back and the caller has to dispose
-                    // it; the channel call is the only step between the request and the stream.
-                    return channelFactory.CreateChannel().GetPageImage(sessionId,
-                        docId, pageId, desiredWidth, desiredHeight, desiredFormat);
+                    // The returned stream is copied into memory before the factory is disposed, and
+                    // the caller has to dispose the copy.
+                    return CopyToMemory(channelFactory.CreateChannel().GetPageImage(sessionId,
+                        docId, pageId, desiredWidth, desiredHeight, desiredFormat));
                 }
             }
             finally
@@ -2699,7 +2699,7 @@ namespace TaldeRo.Sdk
                     SdkServicesCommunicator.CreateSdkCaptureDocumentServiceChannelFactory(
                         binding, endpointBehavior))
                 {
-                    return channelFactory.CreateChannel().GetDocumentFile(sessionId, reportingData, documentId, fileType);
+                    return CopyToMemory(channelFactory.CreateChannel().GetDocumentFile(sessionId, reportingData, documentId, fileType));
                 }
             }
             finally
@@ -2724,8 +2724,8 @@ namespace TaldeRo.Sdk
                     SdkServicesCommunicator.CreateSdkCaptureDocumentServiceChannelFactory(
                         binding, endpointBehavior))
                 {
-                    return channelFactory.CreateChannel().GetDocumentFile2(sessionId, reportingData, documentId, 
-                                           documentFileOptions);
+                    return CopyToMemory(channelFactory.CreateChannel().GetDocumentFile2(sessionId, reportingData, documentId, 
+                                           documentFileOptions));
                 }
             }
             finally
@@ -2750,8 +2750,8 @@ namespace TaldeRo.Sdk
                     SdkServicesCommunicator.CreateSdkCaptureDocumentServiceChannelFactory(
                         binding, endpointBehavior))
                 {
-                    return channelFactory.CreateChannel().GetDocumentRenditionsFile(sessionId, documentId,
-                                           renditionName, fileType);
+                    return CopyToMemory(channelFactory.CreateChannel().GetDocumentRenditionsFile(sessionId, documentId,
+                                           renditionName, fileType));
                 }
             }
             finally
@@ -4696,5 +4696,25 @@ namespace TaldeRo.Sdk
 
         #endregion
 
+        /// <summary>
+        /// Reads the returned stream into memory while the factory is still open, so the caller's
+        /// stream does not depend on the disposed factory.
+        /// </summary>
+        private static Stream CopyToMemory(Stream source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            var copy = new MemoryStream();
+            using (source)
+            {
+                source.CopyTo(copy);
+            }
+
+            copy.Position = 0;
+            return copy;
+        }
     }
 }
