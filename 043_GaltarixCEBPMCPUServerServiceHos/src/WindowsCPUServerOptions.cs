@@ -136,7 +136,7 @@ namespace Galtarix.CEBPM.CPUServer.ServiceHost
             {
                 // LocalCacheFolder replaces the common application data path, and TS is appended
                 // either way, e.g. D:\Cache gives D:\Cache\TS.
-                return Path.Combine(ConfigurationManager.AppSettings["LocalCacheFolder"] ?? _baseDataDir, "TS");
+                return Path.Combine(string.IsNullOrEmpty(ConfigurationManager.AppSettings["LocalCacheFolder"]) ? _baseDataDir : ConfigurationManager.AppSettings["LocalCacheFolder"], "TS");
             }
         }
 
