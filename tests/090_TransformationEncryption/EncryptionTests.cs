@@ -38,6 +38,15 @@ namespace Tests.TransformationEncryption
         }
 
         [Fact]
+        public void ScryptHashTakesAGuidSaltInItsHyphenatedForm()
+        {
+            string securityKey = CryptoHelper.ConvertByteArrayToHexString(Key);
+
+            Assert.Equal(ScryptHashGenerator.GenerateHash("secret", "0123456789abcdef0123456789abcdef", securityKey),
+                ScryptHashGenerator.GenerateHash("secret", "01234567-89ab-cdef-0123-456789abcdef", securityKey));
+        }
+
+        [Fact]
         public void SaltedValueDecryptsWithTheSaltAsVector()
         {
             string salt = CryptoHelper.ConvertToHexString("api-key", 12);
@@ -60,6 +69,22 @@ namespace Tests.TransformationEncryption
             FileCryptoAPI.DecryptFileToFile(encrypted, decrypted, key, "0123456789ABCDEF");
 
             Assert.NotEqual(File.ReadAllBytes(plain), File.ReadAllBytes(encrypted));
+            Assert.Equal(File.ReadAllBytes(plain), File.ReadAllBytes(decrypted));
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void TextFileInUtf8WithoutByteOrderMarkKeepsItsLettersThroughEncryption()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string plain = Path.Combine(dir, "plain.txt"), encrypted = Path.Combine(dir, "plain.enc"), decrypted = Path.Combine(dir, "plain.dec");
+            File.WriteAllText(plain, "Grüße aus Köln\n", new UTF8Encoding(false));
+            string key = SymmetricKeyGenerator.GenerateRandomSymmetricKey();
+
+            FileCryptoAPI.EncryptTextFile(plain, encrypted, key, "0123456789ABCDEF");
+            FileCryptoAPI.DecryptTextFile(encrypted, decrypted, key, "0123456789ABCDEF");
+
             Assert.Equal(File.ReadAllBytes(plain), File.ReadAllBytes(decrypted));
             Directory.Delete(dir, true);
         }
