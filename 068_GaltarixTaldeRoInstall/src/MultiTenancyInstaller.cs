@@ -1327,11 +1327,11 @@ namespace Galtarix.TaldeRo.Install
             }
 
             // The tenant database is cleared so the existence check covers only the data centre,
-            // master tenant and licensing databases. DatabasesExists returns a non-empty string
-            // naming what is missing.
+            // master tenant and licensing databases. DatabasesExists names the databases that
+            // exist, so an empty string means none of them does.
             installData.DatabaseInformation.TenantDatabase = null;
             var dbInfo = DBHelper.DatabasesExists(installData.DatabaseInformation, false);
-            if (!string.IsNullOrEmpty(dbInfo))
+            if (string.IsNullOrEmpty(dbInfo))
             {
                 installHelper.LoggingSilentModeErrors(
                     InstallCommon.RaiseError("DB_NOTEXIST", dbInfo),
