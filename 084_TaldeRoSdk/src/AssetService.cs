@@ -208,18 +208,7 @@ namespace TaldeRo.Sdk
             {
                 using (var svc = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkAssetServiceChannelFactory(binding))
                 {
-                    var image = new MemoryStream();
-                    using (var source = svc.CreateChannel().GetAssetImage(sessionId, assetIdentity, mimeType, desiredHeight, desiredWidth, imagePixelFormat))
-                    {
-                        if (source == null)
-                        {
-                            return null;
-                        }
-
-                        source.CopyTo(image);
-                    }
-                    image.Position = 0;
-                    return image;
+                    return DalsaTix.Core.Capture.CaptureDocumentProcessor.ConvertStreamToMemoryStream(svc.CreateChannel().GetAssetImage(sessionId, assetIdentity, mimeType, desiredHeight, desiredWidth, imagePixelFormat));
                 }
             }
             finally

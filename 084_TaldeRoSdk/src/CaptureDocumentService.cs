@@ -675,7 +675,7 @@ namespace TaldeRo.Sdk
                 {
                     // The returned stream is copied into memory before the factory is disposed, and
                     // the caller has to dispose the copy.
-                    return CopyToMemory(channelFactory.CreateChannel().GetPageImage(sessionId,
+                    return DalsaTix.Core.Capture.CaptureDocumentProcessor.ConvertStreamToMemoryStream(channelFactory.CreateChannel().GetPageImage(sessionId,
                         docId, pageId, desiredWidth, desiredHeight, desiredFormat));
                 }
             }
@@ -2699,7 +2699,7 @@ namespace TaldeRo.Sdk
                     SdkServicesCommunicator.CreateSdkCaptureDocumentServiceChannelFactory(
                         binding, endpointBehavior))
                 {
-                    return CopyToMemory(channelFactory.CreateChannel().GetDocumentFile(sessionId, reportingData, documentId, fileType));
+                    return DalsaTix.Core.Capture.CaptureDocumentProcessor.ConvertStreamToMemoryStream(channelFactory.CreateChannel().GetDocumentFile(sessionId, reportingData, documentId, fileType));
                 }
             }
             finally
@@ -2724,7 +2724,7 @@ namespace TaldeRo.Sdk
                     SdkServicesCommunicator.CreateSdkCaptureDocumentServiceChannelFactory(
                         binding, endpointBehavior))
                 {
-                    return CopyToMemory(channelFactory.CreateChannel().GetDocumentFile2(sessionId, reportingData, documentId, 
+                    return DalsaTix.Core.Capture.CaptureDocumentProcessor.ConvertStreamToMemoryStream(channelFactory.CreateChannel().GetDocumentFile2(sessionId, reportingData, documentId, 
                                            documentFileOptions));
                 }
             }
@@ -2750,7 +2750,7 @@ namespace TaldeRo.Sdk
                     SdkServicesCommunicator.CreateSdkCaptureDocumentServiceChannelFactory(
                         binding, endpointBehavior))
                 {
-                    return CopyToMemory(channelFactory.CreateChannel().GetDocumentRenditionsFile(sessionId, documentId,
+                    return DalsaTix.Core.Capture.CaptureDocumentProcessor.ConvertStreamToMemoryStream(channelFactory.CreateChannel().GetDocumentRenditionsFile(sessionId, documentId,
                                            renditionName, fileType));
                 }
             }
@@ -4696,25 +4696,5 @@ namespace TaldeRo.Sdk
 
         #endregion
 
-        /// <summary>
-        /// Reads the returned stream into memory while the factory is still open, so the caller's
-        /// stream does not depend on the disposed factory.
-        /// </summary>
-        private static Stream CopyToMemory(Stream source)
-        {
-            if (source == null)
-            {
-                return null;
-            }
-
-            var copy = new MemoryStream();
-            using (source)
-            {
-                source.CopyTo(copy);
-            }
-
-            copy.Position = 0;
-            return copy;
-        }
     }
 }

@@ -262,7 +262,7 @@ namespace TaldeRo.Sdk
                 using (SdkServiceChannelFactory<ICaptureProjectService> channelFactory = SdkServicesCommunicator.CreateSdkCaptureProjectServiceStreamingChannelFactory(this.binding))
                 {
                     ICaptureProjectService channel = channelFactory.CreateChannel();
-                    return CopyToMemory(channel.GetProjectFolderZip(sessionId, projectIdentity));
+                    return DalsaTix.Core.Capture.CaptureDocumentProcessor.ConvertStreamToMemoryStream(channel.GetProjectFolderZip(sessionId, projectIdentity));
                 }
             }
             finally
@@ -411,7 +411,7 @@ namespace TaldeRo.Sdk
                 using (SdkServiceChannelFactory<ICaptureProjectService> channelFactory = SdkServicesCommunicator.CreateSdkCaptureProjectServiceStreamingChannelFactory(this.binding))
                 {
                     ICaptureProjectService channel = channelFactory.CreateChannel();
-                    return CopyToMemory(channel.GetTrainingSets(sessionId, projectIdentity));
+                    return DalsaTix.Core.Capture.CaptureDocumentProcessor.ConvertStreamToMemoryStream(channel.GetTrainingSets(sessionId, projectIdentity));
                 }
             }
             finally
@@ -447,26 +447,5 @@ namespace TaldeRo.Sdk
             }
         }
         #endregion ServiceMethods
-
-        /// <summary>
-        /// Reads the returned stream into memory while the factory is still open, so the caller's
-        /// stream does not depend on the disposed factory.
-        /// </summary>
-        private static Stream CopyToMemory(Stream source)
-        {
-            if (source == null)
-            {
-                return null;
-            }
-
-            var copy = new MemoryStream();
-            using (source)
-            {
-                source.CopyTo(copy);
-            }
-
-            copy.Position = 0;
-            return copy;
-        }
     }
 }

@@ -68,18 +68,7 @@ namespace TaldeRo.Sdk
                 {
                     // Takes no session id, unlike the other services; the call goes out with the
                     // channel alone.
-                    using (var source = factory.CreateChannel().ExportPackageToStream())
-                    {
-                        if (source == null)
-                        {
-                            return null;
-                        }
-
-                        var package = new MemoryStream();
-                        source.CopyTo(package);
-                        package.Position = 0;
-                        return package;
-                    }
+                    return DalsaTix.Core.Capture.CaptureDocumentProcessor.ConvertStreamToMemoryStream(factory.CreateChannel().ExportPackageToStream());
                 }
             }
             finally
