@@ -147,9 +147,9 @@ namespace DalsaTix.Core.Model.Forms
                     break;
                 case FormControlType.TouchTable:
                     var touchTable = control as TouchTableControl;
-                    // This break leaves the whole case, so a touch table with null Columns also
-                    // gets no tooltip entry, because the tooltip is recorded after the loop.
-                    if (touchTable.Columns == null) break;
+                    // Columns are walked only when present; the tooltip after the loop is
+                    // recorded either way.
+                    if (touchTable.Columns != null)
                     foreach (var column in touchTable.Columns)
                     {
                         GenerateStringMappingAndLocalisationStringForControlProperty(column.Identity.Id, "columndisplayname", column.DisplayName, newStringMappingEntityCollection);
