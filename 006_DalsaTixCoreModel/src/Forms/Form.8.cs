@@ -355,7 +355,7 @@ namespace DalsaTix.Core.Model.Forms
                             // Each menu item yields two entries keyed by its item id: its name as
                             // "text" and its confirmation message.
                             this.GenerateStringMappingAndLocalisationStringForControlProperty(actionMenuItem.ActionMenuItemIdentity.Id, "text", actionMenuItem.Name, newStringMappingEntityCollection);
-                            this.GenerateStringMappingAndLocalisationStringForControlProperty(actionMenuItem.ActionMenuItemIdentity.Id, "confirmationmessage", actionMenuItem.Confirmation.Message, newStringMappingEntityCollection);
+                            this.GenerateStringMappingAndLocalisationStringForControlProperty(actionMenuItem.ActionMenuItemIdentity.Id, "confirmationmessage", actionMenuItem.Confirmation != null ? actionMenuItem.Confirmation.Message : string.Empty, newStringMappingEntityCollection);
                         }
                     }
                 }
