@@ -119,10 +119,10 @@ namespace DalsaTix.Core.Model.Forms
                                 if (control.ControlType == FormControlType.Tab || control.ControlType == FormControlType.TouchTab)
                                 {
                                     TabControl nestedTab = control as TabControl;
-                                    // A nested tab is passed the outer tab's name rather than its
-                                    // own, so its pages are prefixed with the outer name. The
-                                    // nested tab itself is added by the recursive call, not here.
-                                    GetTabElements(nestedTab, name, formElements);
+                                    // A nested tab is passed its own name, so its pages are
+                                    // prefixed with that name. The nested tab itself is added
+                                    // by the recursive call, not here.
+                                    GetTabElements(nestedTab, control.Name, formElements);
                                 }
                                 else
                                 {
