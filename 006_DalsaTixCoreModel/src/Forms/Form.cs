@@ -498,7 +498,8 @@ namespace DalsaTix.Core.Model.Forms
             ArgumentValidator.ValidateStringForNotNullOrEmpty("productDatabaseVersion", productDatabaseVersion);
             // Position of the first dot. The search for the second dot starts just after it.
             int index = productDatabaseVersion.IndexOf('.');
-            string databaseVersion = productDatabaseVersion.Substring(0, productDatabaseVersion.IndexOf('.', index + 1));
+            int secondIndex = productDatabaseVersion.IndexOf('.', index + 1);
+            string databaseVersion = secondIndex < 0 ? productDatabaseVersion : productDatabaseVersion.Substring(0, secondIndex);
 
             return databaseVersion;
         }
