@@ -20,6 +20,15 @@ namespace DalsaTix.Core.Model.Forms
         [DataMember]
         public string FormJS { get; set; }
 
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            if (FormJS == null)
+            {
+                FormJS = string.Empty;
+            }
+        }
+
         [DataMember]
         public CaptureControlLayout CaptureControlLayout { get; set; }
         
