@@ -170,6 +170,7 @@ namespace DalsaTix.Core.Model.Forms
 			UnsupportedFormsWarningCollection = new StringCollection();
 			CustomServiceGroupWarningCollection = new StringCollection();
 			CategoriesWarningCollection = new StringCollection();
+			DataModelWarningCollection = new StringCollection();
 		}
 
 		/// <summary>
