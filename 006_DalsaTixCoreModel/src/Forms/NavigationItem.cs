@@ -35,6 +35,7 @@ namespace DalsaTix.Core.Model.Forms
                 NavigationControlId = navigationItem.NavigationControlId;
                 LastModifiedUser = navigationItem.LastModifiedUser;
                 LastModifiedDate = navigationItem.LastModifiedDate;
+                NavigationData = navigationItem.NavigationData;
             }
         }
 
