@@ -14,8 +14,8 @@ namespace DalsaTix.Core.Model.Forms
         /// </summary>
         public SolutionSettings()
         {
-            // Constructing this class requires an active ASP.NET request, because the defaults
-            // read HttpContext.Current.
+            // The default image location is read from HttpContext.Current when an ASP.NET request
+            // is active.
             Initialize();
         }
 
@@ -87,10 +87,11 @@ namespace DalsaTix.Core.Model.Forms
             // MenuItemText, MenuItemLocation and FormWidth get no default here, so they stay null
             // or zero unless set or present in the payload.
             MessageText = string.Empty;
-            // Throws when there is no current HTTP request. MapPath(".") resolves against the
+            // Empty when there is no current HTTP request. MapPath(".") resolves against the
             // current request's directory, so the default path depends on which page builds the
             // settings.
-            ImageLocation = HttpContext.Current.Request.MapPath(".") + "\\Images\\ajaxBusy.gif";
+            var httpContext = HttpContext.Current;
+            ImageLocation = httpContext != null ? httpContext.Request.MapPath(".") + "\\Images\\ajaxBusy.gif" : string.Empty;
             ErrorImageLocation = string.Empty;
             HighlightControlsOnError = true;
             DeployFormat = -1;
@@ -106,8 +107,7 @@ namespace DalsaTix.Core.Model.Forms
         private void OnDeserializing(StreamingContext context)
         {
             // Runs before members are assigned during deserialization, so these defaults survive
-            // only for members missing from the payload; deserializing therefore also needs a
-            // current HTTP request.
+            // only for members missing from the payload.
             Initialize();
         }
     }
