@@ -2264,6 +2264,7 @@ namespace DalsaTix.Core.Model
             var serverSettings = DalsaTix.Common.Caching.ServerSettingsCache.GetItem<ServerSettings>();
             if (serverSettings == null)
             {
+                serverSettingsException = null;
                 serverSettings =  InitializeServerSettings();
                 // InitializeServerSettings stores its exception in serverSettingsException and
                 // returns null. Checking the field before AddItem keeps a failed load out of the
@@ -2317,6 +2318,7 @@ namespace DalsaTix.Core.Model
             var historySettings = DalsaTix.Common.Caching.TenantsCache.GetTenantFromCache<Tenants.TenantHistorySettings>("TenantHistorySettings");
             if (historySettings == null)
             {
+                tenantHistorySettingsException = null;
                 historySettings = InitializeTenantHistorySettings();
                 // A failed load is thrown before AddTenantToCache, so a null result from a failed
                 // load is not cached.
