@@ -165,9 +165,12 @@ namespace DalsaTix.Core.Model.GroupArtifacts
         {
             ArgumentValidator.ValidateForNotNull("XmlData", xmlData);
 
-            // A fresh identity is created, so the Id generated in Initialize is replaced by an
-            // empty Id. The XML does not carry an id to restore it.
-            Identity = new GroupArtifactIdentity();
+            // The XML does not carry an id, so the Id generated in Initialize is kept.
+            if (Identity == null)
+            {
+                Identity = new GroupArtifactIdentity();
+                Identity.Id = BinaryConverter.GenerateGuid();
+            }
 
             // Unlike MessageFlow, every element here is required. A missing xposition, yposition,
             // width, height or name makes SelectSingleNode return null and the next line throws.
