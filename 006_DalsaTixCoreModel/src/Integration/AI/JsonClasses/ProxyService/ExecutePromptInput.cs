@@ -27,10 +27,10 @@ namespace DalsaTix.Core.Model.Integration.AI.JsonClasses.ProxyService
         public object ToolChoice { get; set; }
 
         /// <summary>
-        /// The CancellationToken is also marked for the JSON output, so its properties are written
-        /// along with the rest of the request.
+        /// The CancellationToken is kept out of the JSON output, as it only applies to the local
+        /// call and not to the rest of the request.
         /// </summary>
-        [JsonProperty("CancellationToken")]
+        [JsonIgnore]
         public CancellationToken  CancellationToken { get; set; }
 
         [JsonProperty("Data")]
