@@ -23,7 +23,7 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
         /// <summary>
         /// Gets or sets the state of the check box.
         /// </summary>
-        [XmlElement(ElementName = "state", Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+        [XmlElement(ElementName = "state", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         [DataMember(Name = "checked", IsRequired = false, EmitDefaultValue = false)]
         public bool FieldState { get; set; }
 
