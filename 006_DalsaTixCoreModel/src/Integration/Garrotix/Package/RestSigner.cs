@@ -40,7 +40,7 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
         /// <summary>
         /// Gets or sets name of the signer
         /// </summary>
-        [XmlElement(ElementName = "id", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        [XmlElement(ElementName = "name", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         [DataMember(Name = "name", IsRequired = false, EmitDefaultValue = false)]
         public string SignerName { get; set; }
 
@@ -73,7 +73,7 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
         /// <summary>
         /// Gets or sets Stage i.e., signer serial order
         /// </summary>
-        [XmlElement(ElementName = "stage", Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+        [XmlElement(ElementName = "stage", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         [DataMember(Name = "stage", IsRequired = false, EmitDefaultValue = false)]
         public int Stage { get; set; }
     }
