@@ -28,8 +28,8 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
         /// <param name="mandatorySigner">indicate whether signer is mandatory</param>
         public RestSigner(string signerName, string signerEmail, string signerId, string role, bool mandatorySigner)
         {
-            // The mandatorySigner value is stored as given. RestSigningPackage passes
-            // recipient.Optional into it.
+            // The mandatorySigner value is stored as given. RestSigningPackage passes the
+            // negation of recipient.Optional into it.
             this.SignerName = signerName;
             this.Email = signerEmail;
             this.SignerId = signerId;

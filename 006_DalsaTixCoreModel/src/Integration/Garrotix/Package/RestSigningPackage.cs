@@ -98,14 +98,14 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
         /// <summary>
         /// Gets or sets package identifier
         /// </summary>
-        [XmlElement(ElementName = "id", Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+        [XmlElement(ElementName = "id", Order = 1, Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
         [DataMember(Name = "id", Order = 1, IsRequired = true, EmitDefaultValue = false)]
         public string PackageId { get; set; }
 
         /// <summary>
         /// Gets or sets package name
         /// </summary>
-        [XmlElement(ElementName = "name", Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+        [XmlElement(ElementName = "name", Order = 2, Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
         [DataMember(Name = "name", Order = 2, IsRequired = true, EmitDefaultValue = false)]
         public string Name { get; set; }
 
@@ -133,40 +133,42 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
         /// <summary>
         /// Gets or sets the subject of the mail.
         /// </summary>
-        [XmlElement(ElementName = "mailSubject ", Order = 6, Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+        [XmlElement(ElementName = "mailSubject", Order = 6, Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
         [DataMember(Name = "mailSubject", IsRequired = false, EmitDefaultValue = false)]
         public string EmailSubject { get; set; }
 
         /// <summary>
         /// Gets or sets the signing collection.
         /// </summary>
-        [XmlArray("signers")]
+        [XmlArray("signers", Order = 7)]
         [DataMember(Name = "signers", Order = 7, IsRequired = false, EmitDefaultValue = false)]
         public List<RestSigner> Signers { get; set; }
 
         /// <summary>
         /// Gets or sets the documents collection.
         /// </summary>
-        [XmlArray("documents")]
+        [XmlArray("documents", Order = 8)]
         [DataMember(Name = "documents", Order = 8, IsRequired = false, EmitDefaultValue = false)]
         public List<RestDocument> Documents { get; set; }
 
         /// <summary>
         /// Gets or sets Signing mode options
         /// </summary>
-        [XmlArray("signingModeOptions")]
+        [XmlArray("signingModeOptions", Order = 9)]
         [DataMember(Name = "signingModeOptions", IsRequired = false, EmitDefaultValue = false)]
         public List<string> SigningModes { get; set; }
 
         /// <summary>
         /// Gets or sets the custom field.
         /// </summary>
+        [XmlElement(Order = 10)]
         [DataMember(Name = "custom", IsRequired = false, EmitDefaultValue = false)]
         public string Custom { get; set; }
 
         /// <summary>
         /// Gets or sets the template identifier.
         /// </summary>
+        [XmlElement(Order = 11)]
         public string TemplateId { get; set; }
 
         /// <summary>
@@ -212,7 +214,7 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
                             recipient.Id = recipient.Id.Trim();
                         }
 
-                        var signer = new RestSigner(recipient.Name, recipient.EmailAddress.PropertyValue, recipient.Id, role, recipient.Optional);
+                        var signer = new RestSigner(recipient.Name, recipient.EmailAddress.PropertyValue, recipient.Id, role, !recipient.Optional);
                         this.Signers.Add(signer);
                     }
                 }
