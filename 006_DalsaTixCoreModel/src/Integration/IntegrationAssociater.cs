@@ -197,11 +197,14 @@ namespace DalsaTix.Core.Model.Integration
                         {
                             param = parameterEntity.param.SingleOrDefault(param => param.Name == "azureStorageExportSettings");
                         }
-                        members = param.Member.SingleOrDefault(member => member.Name.Equals("integrationSiteIdentity", System.StringComparison.OrdinalIgnoreCase)).SubMember;
+                        if (param != null)
+                        {
+                            members = param.Member.SingleOrDefault(member => member.Name.Equals("integrationSiteIdentity", System.StringComparison.OrdinalIgnoreCase)).SubMember;
 
-                        processReference.ReferenceType = ProcessReferenceType.AzureBlobStorage;
-                        RetrieveIntegrationSiteReferenceDetails(null, members, "1618B744CE774ECD859A0C9A24F8D33F",
-                            "Name", dotNetNode.Process.Identity, processReference);
+                            processReference.ReferenceType = ProcessReferenceType.AzureBlobStorage;
+                            RetrieveIntegrationSiteReferenceDetails(null, members, "1618B744CE774ECD859A0C9A24F8D33F",
+                                "Name", dotNetNode.Process.Identity, processReference);
+                        }
                     }
                     else if (dotNetNode.AssemblyName == "KapowRobot" && dotNetNode.DesignTimeType == 125 && dotNetNode.ClassName.Contains("DalsaTix.Integration.Kapow.Robot"))
                     {
