@@ -130,12 +130,9 @@ namespace DalsaTix.Core.Model.Integration.Kapow
         /// </summary>
         private void BeginNamespaces()
         {
-            // The generator is created once and then kept on this instance. Every later call adds
-            // its statements to the same generator.
-            if (this.codeGenerator == null)
-            {
-                this.codeGenerator = new CSharpCodeGenerator();
-            }
+            // A new generator is created for every build, so each assembly holds only the code of
+            // its own robot.
+            this.codeGenerator = new CSharpCodeGenerator();
 
             this.codeGenerator.AddUsingStatement("System");
             this.codeGenerator.AddUsingStatement("System.Globalization");
@@ -960,8 +957,7 @@ namespace DalsaTix.Core.Model.Integration.Kapow
                                 if (KapowClassGenerator.IsASupportedOutputKapowType(property.KapowType))
                                 {
                                     // Instance variables are named by lower-case type plus the
-                                    // design-time instance number, for example kapow_person0,
-                                    // kapow_person1.
+                                    // design-time instance number, for example kapow_person0.
                                     kapowvariable = "kapow_" + robotOutput.KapowComplexType.ToLower(CultureInfo.InvariantCulture) + instanceVariableCount.ToString(CultureInfo.InvariantCulture);
                                     propertyPrefix = this.GetPropertyNameFromClassName(robotOutput.KapowComplexType, property.Name);
 
@@ -1002,6 +998,10 @@ namespace DalsaTix.Core.Model.Integration.Kapow
 
                             this.codeGenerator.AddCodeStatement("robotOutput.Kapow_" + robotOutput.KapowComplexType.ToLower(CultureInfo.InvariantCulture) + "s.Add(kapow_" + robotOutput.KapowComplexType.ToLower(CultureInfo.InvariantCulture) + instanceVariableCount.ToString(CultureInfo.InvariantCulture) + ");", IndentLevel.Level6);
                             instanceVariableCount++;
+
+                            // Each runtime instance is converted and added once, using the first
+                            // design-time instance to describe its properties.
+                            break;
                         }
 
                         this.codeGenerator.AddCodeStatement2("}", IndentLevel.Level5);
@@ -1063,8 +1063,12 @@ namespace DalsaTix.Core.Model.Integration.Kapow
             this.codeGenerator.AddCodeStatement("Stream stream = this.GetDocumentFileInternal(sessionId, documentId, (short)DocumentFileType.None , captureDocumentServiceClientProxy);", IndentLevel.Level3);
             this.codeGenerator.StartIf("stream != null", IndentLevel.Level3);
             this.codeGenerator.AddCodeStatement("byte[] byteArray;", IndentLevel.Level3);
-            this.codeGenerator.AddCodeStatement("byteArray = new Byte[stream.Length];", IndentLevel.Level3);
-            this.codeGenerator.AddCodeStatement("stream.Read(byteArray, 0, (int)stream.Length);", IndentLevel.Level3);
+            this.codeGenerator.AddCodeStatement2("using (stream)", IndentLevel.Level4);
+            this.codeGenerator.AddCodeStatement2("using (MemoryStream memoryStream = new MemoryStream())", IndentLevel.Level4);
+            this.codeGenerator.AddCodeStatement2("{", IndentLevel.Level4);
+            this.codeGenerator.AddCodeStatement("stream.CopyTo(memoryStream);", IndentLevel.Level5);
+            this.codeGenerator.AddCodeStatement("byteArray = memoryStream.ToArray();", IndentLevel.Level5);
+            this.codeGenerator.AddCodeStatement2("}", IndentLevel.Level4);
             // Text-type document inputs reach the robot as Base64 of the file bytes. When no file
             // is found, the result is null.
             this.codeGenerator.AddCodeStatement("base64String = System.Convert.ToBase64String(byteArray, 0, byteArray.Length);", IndentLevel.Level4);
