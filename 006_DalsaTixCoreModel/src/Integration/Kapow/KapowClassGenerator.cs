@@ -367,6 +367,7 @@ namespace DalsaTix.Core.Model.Integration.Kapow
             foreach (KapowRobotOutput robotOutput in robotOutputs)
             {
                 assemblyClassName = "Kapow_" + robotOutput.KapowComplexType;
+                privateMemberVariable = assemblyClassName.ToLower(CultureInfo.InvariantCulture);
 
                 // Outputs with instances are held as "Kapow_<type>Collection" fields.
                 if ((robotOutput.Instances != null) && (robotOutput.Instances.Count > 0))
@@ -412,6 +413,8 @@ namespace DalsaTix.Core.Model.Integration.Kapow
             foreach (KapowRobotOutput robotOutput in robotOutputs)
             {
                 assemblyClassName = "Kapow_" + robotOutput.KapowComplexType;
+                privateMemberVariable = assemblyClassName.ToLower(CultureInfo.InvariantCulture);
+                attributeName = assemblyClassName;
 
                 if ((robotOutput.Instances != null) && (robotOutput.Instances.Count > 0))
                 {
@@ -426,9 +429,9 @@ namespace DalsaTix.Core.Model.Integration.Kapow
                     attributeName = attributeName.Substring(0, 1).ToUpper(CultureInfo.InvariantCulture) + attributeName.Substring(1, attributeName.Length - 1);
                 }
 
-                // The accessor type always carries the "Collection" suffix. true suppresses the
+                // The accessor type matches the declared field type. true suppresses the
                 // KTA accessors.
-                AddPublicAccessor(attributeName, "Kapow_" + robotOutput.KapowComplexType + "Collection", privateMemberVariable, true);
+                AddPublicAccessor(attributeName, assemblyClassName, privateMemberVariable, true);
             }
 
             EndClass(string.Empty);
