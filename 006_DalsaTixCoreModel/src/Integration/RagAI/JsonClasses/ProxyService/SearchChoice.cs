@@ -56,7 +56,7 @@ namespace DalsaTix.Core.Model.Integration.RagAI.JsonClasses.ProxyService
     /// <summary>
     /// Gets or sets EndTurn property
     /// </summary>
-    [JsonProperty("EndTurn ")]
+    [JsonProperty("EndTurn")]
     public bool EndTurn
     {
       get;
