@@ -79,8 +79,9 @@ public class XpdlGroupArtifact
     {
         ArgumentValidator.ValidateForNotNull("packageLevelElement", packageLevelElement);
         // Only the name is copied; the group artifact keeps whatever identity its constructor gave
-        // it, and TextId stays empty.
+        // it, and TextId takes the node's Id attribute.
         var elementIdentity = XpdlUtilityMethods.SetElementIdentity(groupArtifactXmlNode, packageLevelElement, "Artifacts");
+        this.id = elementIdentity.Id;
 
         this.groupArtifact.Identity.Name = elementIdentity.Name;
 
