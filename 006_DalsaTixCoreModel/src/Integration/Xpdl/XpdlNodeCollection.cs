@@ -258,9 +258,9 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
             {
                 // This runs when no start node existed and every node already had an incoming
                 // edge, for example in a cycle or with only collaboration nodes. The first node in
-                // the list is then given a start edge. An empty collection throws here rather than
-                // returning null.
-                XpdlNode firstNode = this[0];
+                // the list is then given a start edge. An empty collection gives no first node, so
+                // no start edge is added.
+                XpdlNode firstNode = Count > 0 ? this[0] : null;
 
                 if (firstNode != null)
                 {
@@ -305,13 +305,13 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                     collaborationNode.Destinations.Add(ci);
                 }
 
-                // When nothing leads into the node, Origins is filled from the destinations list,
-                // not from an origins list.
-                if (nodeTransitions.FindOriginNodes(textCollaborationNodeId).Count == 0)
+                // When edges lead into the node, Origins is filled from the origins list.
+                ArrayList origins = nodeTransitions.FindOriginNodes(textCollaborationNodeId);
+                if (origins.Count > 0)
                 {
                     collaborationNode.Origins = new CollaborationNodeIdentityCollection();
                     CollaborationNodeIdentity ci = new CollaborationNodeIdentity();
-                    ci.Id = GetDelimitedStringFromTransition(destinations);
+                    ci.Id = GetDelimitedStringFromTransition(origins);
                     collaborationNode.Origins.Add(ci);
                 }
             }
