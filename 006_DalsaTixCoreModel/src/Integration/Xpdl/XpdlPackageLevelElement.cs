@@ -175,8 +175,8 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
         }
 
         /// <summary>
-        /// Returns the annotations not yet mapped to a node. The pools argument is only checked for
-        /// null: matching uses this package's own Pools.
+        /// Returns the annotations not yet mapped to a node. Those with a lane pool id are matched
+        /// against the given pools.
         /// </summary>
         public AnnotationCollection FindAnnotationAssociationsWithProcess(PoolCollection pools)
         {
@@ -190,11 +190,11 @@ namespace DalsaTix.Core.Model.Integration.Xpdl
                 {
                     if (xpdlAnnotation.Annotation.SwimLane != null && !String.IsNullOrEmpty(xpdlAnnotation.Annotation.SwimLane.PoolId))
                     {
-                        foreach (XpdlPool xpdlPool in this.Pools)
+                        foreach (Pool pool in pools)
                         {
                             // No break follows a match, so an annotation whose pool id matches
                             // more than one pool is added once for each match.
-                            if (String.Compare(xpdlAnnotation.Annotation.SwimLane.PoolId, xpdlPool.Pool.Identity.Id, StringComparison.OrdinalIgnoreCase) == 0)
+                            if (String.Compare(xpdlAnnotation.Annotation.SwimLane.PoolId, pool.Identity.Id, StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 processLevelAnnotations.Add(xpdlAnnotation.Annotation);
                             }
