@@ -63,11 +63,11 @@ namespace DalsaTix.Core.Model.Interfaces.Repository
 		/// Gets OCR database connection string
 		/// </summary>
 		[DataMember]
-		public string OCRDatabaseConnectionString => ApplicationSettings.OCRDatabaseConnectionString;
+		public string OCRDatabaseConnectionString { get => ApplicationSettings.OCRDatabaseConnectionString; private set { } }
 		/// <summary>
 		/// Gets CloudExtractDatabase connection string
 		/// </summary>
 		[DataMember]
-		public string CloudExtractDatabaseConnectionString => ApplicationSettings.CloudExtractDatabaseConnectionString;
+		public string CloudExtractDatabaseConnectionString { get => ApplicationSettings.CloudExtractDatabaseConnectionString; private set { } }
 	}
 }
