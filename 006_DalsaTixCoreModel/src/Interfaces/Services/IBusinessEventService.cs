@@ -260,9 +260,10 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         ExportedAlertCollection ExportAlerts(string sessionId, AlertDefinitionIdentityCollection alertsToExport, AlertExportOptions alertExportOptions);
 
         /// <summary>
-        /// This method carries no OperationContract attribute, so WCF does not expose it as a
-        /// service operation and remote clients cannot call it through this contract.
+        /// Processes the alerts for the specified alert definition.
         /// </summary>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
         void ProcessAlerts(string sessionId, AlertDefinitionIdentity alertDefinitionIdentity);
 
 		/// <summary>
