@@ -854,6 +854,8 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <param name="sessionId">Valid session ID</param>
         /// <param name="folderType">The folder type.</param>
         /// <returns>Identity of the folder type to delete</returns>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
         FolderTypeIdentity GetFolderTypeToDelete(string sessionId, FolderTypeIdentity folderType);
 
         /// <summary>
