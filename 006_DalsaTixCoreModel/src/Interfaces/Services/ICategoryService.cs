@@ -74,6 +74,7 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// <param name="sessionId">Session Identifier</param>
         /// <returns>UpdateInvalidParentCategoryResult containing list of identified categories, how many were updated</returns>
         /// <exception cref="unauthorized_admin_role_exception">User doesn't have administrators role</exception>
+        [OperationContract, FaultContract(typeof(CustomExceptionDetail))]
         UpdateInvalidParentCategoryResult UpdateInvalidParentCategories(string sessionId);
 
         /// <summary>
