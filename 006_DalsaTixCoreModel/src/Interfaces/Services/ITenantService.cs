@@ -368,11 +368,11 @@ namespace DalsaTix.Core.Model.Interfaces.Services {
         DalsaTix.Core.Model.Capture.Import.MessageConnectorPoolCollection TestMessageConnectorPools(string sessionId, DalsaTix.Core.Model.Capture.Import.MessageConnectorPoolCollection messageConnectorPools);
 
         /// <summary>
-        /// This member has no OperationContract attribute, so it is not part of the WCF contract
-        /// and cannot be called through a channel or proxy. It is only reachable on the
-        /// implementing object itself.
+        /// Gets the latest connection information of the message connector pools.
         /// </summary>
         [SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", MessageId = "resourceIdentity", Justification = "ok")]
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
         DalsaTix.Core.Model.Capture.Import.LatestImportConnections GetLatestMessageConnectorPoolsInfo(string sessionId);
 
         [OperationContract]
