@@ -469,6 +469,8 @@ namespace DalsaTix.Core.Model.Interfaces.Services
         /// </summary>
         /// <param name="sessionId">The sessin ID user to talk to the server.</param>
         /// <returns>logged on user list.</returns>
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
         LoggedOnUser2Collection GetLoggedOnUsers2(string sessionId);
 
         /// <summary>
