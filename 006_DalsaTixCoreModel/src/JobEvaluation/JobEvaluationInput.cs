@@ -384,6 +384,10 @@ namespace DalsaTix.Core.Model.JobEvaluation
             this.process = evaluationWorkerTaskData.Process;
             this.evaluateAfterProcessingActivity = evaluationWorkerTaskData.EvaluateAfterProcessingActivity;
             this.retryCount = evaluationWorkerTaskData.RetryCount;
+            this.previousJobStatus = evaluationWorkerTaskData.PreviousJobStatus;
+            this.newJobStatus = evaluationWorkerTaskData.NewJobStatus;
+            this.ReevaluationMode = evaluationWorkerTaskData.ReevaluationMode;
+            this.JobTestDebugInput = evaluationWorkerTaskData.JobTestDebugInput;
 
             // Without after-processing evaluation, the last activity and its evaluation data are
             // cleared, so callers must allow for these being null.
