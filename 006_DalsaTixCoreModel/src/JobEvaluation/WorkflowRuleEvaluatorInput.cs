@@ -65,6 +65,7 @@ namespace DalsaTix.Core.Model.JobEvaluation
     public Job Job
     {
       get { return job; }
+      private set { job = value; }
     }
 
     [DataMember]
@@ -92,24 +93,28 @@ namespace DalsaTix.Core.Model.JobEvaluation
     public NodeCollection NodeCollection
     {
       get { return nodeCollection; }
+      private set { nodeCollection = value; }
     }
 
     [DataMember]
     public ProcessIdentity ProcessIdentity
     {
       get { return processIdentity; }
+      private set { processIdentity = value; }
     }
 
     [DataMember]
     public Node CurrentNode
     {
       get { return node; }
+      private set { node = value; }
     }
 
     [DataMember]
     public EmbeddedProcessCollection EmbeddedProcesses
     {
       get { return embeddedProcessCollection; }
+      private set { embeddedProcessCollection = value; }
     }
 
     #endregion Public Properties
