@@ -72,7 +72,10 @@ namespace DalsaTix.Core.Model.JobSchedulers
 						var jobScheduleIdentity = factory.CreateChannel().GetJobScheduleIdentity(GlobalSettings.SystemSessionId, this);
 						// A null reply leaves id at zero, so the next read calls the server again.
 						if (jobScheduleIdentity != null)
+						{
 							id = jobScheduleIdentity.id;
+							scheduleId = jobScheduleIdentity.scheduleId;
+						}
 					}
 				}
 
@@ -96,8 +99,8 @@ namespace DalsaTix.Core.Model.JobSchedulers
 		{
 			get
 			{
-				// Same condition as Id, so reading either property first fills only that one
-				// field; the other still triggers its own call.
+				// Same condition as Id, so whichever property is read first fills both
+				// fields from one call.
 				if (automaticallyPopulate && id == 0 && string.IsNullOrEmpty(scheduleId) && !string.IsNullOrEmpty(Name))
 				{
 					Logger.LogMessage("JobScheduleIdentity.ScheduleId - get ScheduleId via automaticallyPopulate", LogCategory.Debug);
@@ -105,11 +108,13 @@ namespace DalsaTix.Core.Model.JobSchedulers
 					// get the Identity from the server
 					using (var factory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
 					{
-						// Only scheduleId is copied from the reply; id stays zero, so a later Id
-						// read can still call the server.
+						// Both scheduleId and id are copied from the reply.
 						var jobScheduleIdentity = factory.CreateChannel().GetJobScheduleIdentity(GlobalSettings.SystemSessionId, this);
 						if (jobScheduleIdentity != null)
+						{
 							scheduleId = jobScheduleIdentity.scheduleId;
+							id = jobScheduleIdentity.id;
+						}
 					}
 				}
 
