@@ -636,11 +636,15 @@ namespace DalsaTix.Core.Model.Jobs
                     case JobStandardField.JobFinishTimeField:
                         if (sortOption.SortOrder == JobSortOrder.Ascending)
                         {
-                            // When either finish time is null the result stays 0, so the tie goes
-                            // on to the next sort option.
+                            // A null finish time sorts before any set one; when both are null the
+                            // result stays 0, so the tie goes on to the next sort option.
                             if (this.FinishTime != null && this.FinishTime.HasValue && other.FinishTime != null && other.FinishTime.HasValue)
                             {
                                 result = this.FinishTime.Value.CompareTo(other.FinishTime.Value);
+                            }
+                            else
+                            {
+                                result = Nullable.Compare(this.FinishTime, other.FinishTime);
                             }
                         }
                         else
@@ -648,6 +652,10 @@ namespace DalsaTix.Core.Model.Jobs
                             if (this.FinishTime != null && this.FinishTime.HasValue && other.FinishTime != null && other.FinishTime.HasValue)
                             {
                                 result = other.FinishTime.Value.CompareTo(this.FinishTime.Value);
+                            }
+                            else
+                            {
+                                result = Nullable.Compare(other.FinishTime, this.FinishTime);
                             }
                         }
                         break;
