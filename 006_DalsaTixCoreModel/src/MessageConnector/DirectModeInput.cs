@@ -134,7 +134,7 @@ namespace DalsaTix.Core.Model.MessageConnector
       {
         pollCycleInSeconds = ((FileSourceSettings)importSource.Settings).PollCycleInSeconds;
       }
-      else if (importSource.Settings is FaxSourceSettings)
+      else if (importSource.Settings is FaxServerImportSourceSettings)
       {
         pollCycleInSeconds = ((FaxServerImportSourceSettings)importSource.Settings).PollCycleInSeconds;
       }
