@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Model.MessageFlows
 
             // retrieve the position
             xpath = xmlData.XmlNode.SelectSingleNode("position");
-            // Text that matches none of the known names maps to 0 through GetMessageFlowDirection.
+            // Text that is neither a known name nor a number maps to 0 through GetMessageFlowDirection.
             if (xpath != null)
                 this.Position = (MessageFlowDirection)this.GetMessageFlowDirection(xpath.Value);
 
@@ -221,8 +221,8 @@ namespace DalsaTix.Core.Model.MessageFlows
             pool.AppendChild(text);
 
             var position = xmlData.Document.CreateElement("position");
-            // Position is written as its numeric value. ConvertFromXml only matches the names
-            // "Horizontal", "Vertical" and "Centre", so a numeric value read back becomes 0.
+            // Position is written as its numeric value. ConvertFromXml accepts this numeric value
+            // as well as the names "Horizontal", "Vertical" and "Centre".
             position.InnerText = Convert.ToString((short)this.Position,
                 CultureInfo.InvariantCulture);
             pool.AppendChild(position);
@@ -299,6 +299,9 @@ namespace DalsaTix.Core.Model.MessageFlows
                     break;
                 case "Centre":
                     position = (short)MessageFlowDirection.Centre;
+                    break;
+                default:
+                    short.TryParse(flowDirection, NumberStyles.Integer, CultureInfo.InvariantCulture, out position);
                     break;
             }
 
