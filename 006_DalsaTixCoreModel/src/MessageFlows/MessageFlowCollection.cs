@@ -35,7 +35,7 @@ namespace DalsaTix.Core.Model.MessageFlows
                 // messageflow node.
                 XmlData currentNodeXml = new XmlData(currentNode, xmlData);
                 // NOTE: Needed for later conversion
-                currentNodeXml.Xml = currentNode.InnerXml;
+                currentNodeXml.Xml = currentNode.OuterXml;
 
                 // Each flow reads its values relative to its own "messageflow" node.
                 messageFlowArtifact.ConvertFromXml(currentNodeXml);
