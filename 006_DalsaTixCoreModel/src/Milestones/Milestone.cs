@@ -119,7 +119,7 @@ namespace DalsaTix.Core.Model.Milestones
 
             XmlElement milestonetimeneg = existingXmlData.Document.CreateElement("milestonetimeneg");
             // Sign of TargetDuration, true as 1 and false as 0. It is overwritten with the
-            // RelativeDuration sign when RelativeToMilestone is present.
+            // RelativeDuration sign when the milestone is Relative and RelativeToMilestone is present.
             milestonetimeneg.InnerText = Convert.ToInt16(TargetDuration.Negative, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
             milestoneXml.AppendChild(milestonetimeneg);
 
@@ -146,7 +146,10 @@ namespace DalsaTix.Core.Model.Milestones
                 milestonerelativeinfo.InnerText = this.RelativeToMilestone.Identity.Name;
                 milestonerelativescope.InnerText = Convert.ToString(this.RelativeToMilestone.Scope, CultureInfo.InvariantCulture);
                 milestonerelativetime.InnerText = Duration.ConvertIntoSeconds(this.RelativeDuration, true).ToString(CultureInfo.InvariantCulture);
-                milestonetimeneg.InnerText = Convert.ToInt16(this.RelativeDuration.Negative, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+                if (this.Relative)
+                {
+                    milestonetimeneg.InnerText = Convert.ToInt16(this.RelativeDuration.Negative, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+                }
             }
             // The relative scope and time elements created above are appended further down. Their
             // output position differs from their creation order.
