@@ -16,8 +16,7 @@ namespace DalsaTix.Core.Model
     {
         /// <summary>
         /// Set only by the List&lt;NodeType&gt; constructor; the other constructors leave it null,
-        /// so GetAllowableNodeTypes throws a NullReferenceException on instances built that way,
-        /// except for filter types the switch does not handle.
+        /// so GetAllowableNodeTypes filters the values the collection holds on instances built that way.
         /// </summary>
         private List<NodeType> nodeTypes;
 
@@ -70,7 +69,7 @@ namespace DalsaTix.Core.Model
                 case DynamicResourceFilterType.ExportService:
                     // Export resources get just the Export node type, and only if it is in the
                     // source list.
-                    filteredNodeTypes = nodeTypes.FindAll(ts => ts == NodeType.Export);
+                    filteredNodeTypes = GetSourceNodeTypes().FindAll(ts => ts == NodeType.Export);
                     break;
                 case DynamicResourceFilterType.CoreWorkerService:
                     filteredNodeTypes = GetCoreWorkerNodeTypes();
@@ -104,11 +103,27 @@ namespace DalsaTix.Core.Model
             return nodeTypeCollection;
         }
 
+        private List<NodeType> GetSourceNodeTypes()
+        {
+            if (nodeTypes != null)
+            {
+                return nodeTypes;
+            }
+
+            var values = new List<NodeType>();
+            foreach (var value in this)
+            {
+                values.Add((NodeType)value);
+            }
+
+            return values;
+        }
+
         private List<NodeType> GetManualNodeTypes()
         {
             // Keeps source order and duplicates; a type absent from the source list is never
             // added.
-            return nodeTypes.FindAll(ts =>
+            return GetSourceNodeTypes().FindAll(ts =>
                 ts == NodeType.OrdinaryActivity ||
                 ts == NodeType.ScanCaptureActivity ||
                 ts == NodeType.DocumentReviewCaptureActivity ||
@@ -121,7 +136,7 @@ namespace DalsaTix.Core.Model
         {
             // Types handled by the transformation server; each must be listed here to be offered
             // to TransformationServerService and System resources.
-            return nodeTypes.FindAll(ts =>
+            return GetSourceNodeTypes().FindAll(ts =>
                 ts == NodeType.ExtractionCaptureActivity ||
                 ts == NodeType.SeparationClassificationCaptureActivity ||
                 ts == NodeType.ImageProcessing ||
@@ -139,7 +154,7 @@ namespace DalsaTix.Core.Model
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "This is required")]
         private List<NodeType> GetCoreWorkerNodeTypes()
         {
-            return nodeTypes.FindAll(ts =>
+            return GetSourceNodeTypes().FindAll(ts =>
                 ts == NodeType.DotNetActivity ||
                 ts == NodeType.WebServiceActivity ||
                 ts == NodeType.CreateNewJobActivity ||
