@@ -262,6 +262,7 @@ namespace DalsaTix.Core.Model.Nodes
                 this.ProcessIdentity = eNode.ProcessIdentity;
                 this.StraightThrough = eNode.StraightThrough;
                 this.Transactional = eNode.Transactional;
+                this.Archive = eNode.Archive;
                 this.ThreadPoolId = eNode.ThreadPoolId;
             }
         }
@@ -575,7 +576,7 @@ namespace DalsaTix.Core.Model.Nodes
             if (this.StartNodeEventType != startNode?.StartNodeEventType)
             {
                 var startNodeEventType = EnumDescriptor.GetDescription(this.StartNodeEventType);
-                var otherServerStartNodeEventType = EnumDescriptor.GetDescription(startNode.StartNodeEventType);
+                var otherServerStartNodeEventType = startNode == null ? string.Empty : EnumDescriptor.GetDescription(startNode.StartNodeEventType);
                 nodeResult.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.TransactionType), startNodeEventType, otherServerStartNodeEventType, ArtefactCompareResultStatus.Changed);
             }
 
