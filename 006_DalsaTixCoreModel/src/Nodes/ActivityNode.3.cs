@@ -463,7 +463,7 @@ namespace DalsaTix.Core.Model.Nodes {
 
             int noOfResourcesRequired = Resources.AdvanceWorkflowRules.NoOfResourcesRequired;
 
-            return Strings.GetString(StringName.ResourcesRequired);
+            return string.Format(CultureInfo.CurrentCulture, Strings.GetString(StringName.ResourcesRequired), noOfResourcesRequired);
         }
 
         /// <summary>
