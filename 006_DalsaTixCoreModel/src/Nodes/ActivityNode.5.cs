@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.XPath;
@@ -361,7 +362,7 @@ namespace DalsaTix.Core.Model.Nodes
             // fix for PSTAG - 9067 where the associated File is being created with sppx  
 			if (this.AssociatedFile.IndexOf(".sppx", StringComparison.OrdinalIgnoreCase) > -1)
             {
-                this.AssociatedFile = this.AssociatedFile.Replace(".sppx", ".form");
+                this.AssociatedFile = Regex.Replace(this.AssociatedFile, Regex.Escape(".sppx"), ".form", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
             }
         }
         private void SetFixedCost(XPathNavigator activityDataNode)
