@@ -1091,7 +1091,7 @@ namespace DalsaTix.Core.Model.Nodes
                                             documentIDInput.InnerText = perceptiveDocumentId.Value;
                                             activityDataNode.AppendChild(documentIDInput);
 
-                                            captureProfileUsedForUpload = true;
+                                            captureProfileUsedForUpload = !string.IsNullOrEmpty(perceptiveDocumentId.Value);
                                         }
 
                                         if (!captureProfileUsedForUpload)
