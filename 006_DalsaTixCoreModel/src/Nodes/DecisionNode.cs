@@ -178,8 +178,7 @@ namespace DalsaTix.Core.Model.Nodes
                 // Resolves the false exit from Destinations rather than trusting the stored field:
                 // the first destination whose Id differs from TruePath.Id wins, and it is written
                 // back into the field. This runs only when the field is already non-null; with no
-                // true path, or no other destination, the getter returns null even though the
-                // field holds a value.
+                // true path, or no other destination, the getter returns the stored field.
                 NodeIdentity tempIdentity = null;
                 if (theFalsePath != null)
                 {
@@ -195,7 +194,7 @@ namespace DalsaTix.Core.Model.Nodes
                             }
                         }
                     }
-                    return tempIdentity;
+                    return tempIdentity ?? theFalsePath;
                 }
                 // A null field is returned as is, so a node built by the parameterless constructor
                 // has no false path until one is set.
@@ -421,8 +420,8 @@ namespace DalsaTix.Core.Model.Nodes
             XmlElement decisionTextNode = existingXmlData.Document.CreateElement("decisiontext");
             decisionTextNode.InnerText = this.DecisionText;
             // In document mode the raw text is held back here and appended later with variable
-            // names filled in; if the text is empty or does not parse to a rule, the element is
-            // never appended.
+            // names filled in; if the text is empty or does not parse to a rule, the raw text is
+            // appended before the input variables.
             if (!exportOptions.ProcessDocument)
             {
                 internalNode.AppendChild(decisionTextNode);
@@ -542,6 +541,11 @@ namespace DalsaTix.Core.Model.Nodes
                         }
                 }
                 }
+
+            if (exportOptions.ProcessDocument && decisionTextNode.ParentNode == null)
+            {
+                internalNode.AppendChild(decisionTextNode);
+            }
 
             // Always appended, even when empty, unlike ConvertToBasicXml, which leaves it out.
             internalNode.AppendChild(inputVariablesNode);
