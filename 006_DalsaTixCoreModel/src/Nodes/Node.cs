@@ -1036,12 +1036,12 @@ namespace DalsaTix.Core.Model.Nodes
         }
 
         /// <summary>
-        /// Gets the default has code of the base class.
+        /// Gets a hash code from the identity id and EmbeddedProcessCount, the values Equals compares.
         /// </summary>
-        /// <returns>Returns the hash code of the base class which is default.</returns>
+        /// <returns>The hash code.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.Identity == null ? this.EmbeddedProcessCount.GetHashCode() : this.Identity.Id.GetHashCode() ^ this.EmbeddedProcessCount.GetHashCode();
         }
 
         public virtual void LoadFromDBForEvaluation()
@@ -2033,8 +2033,8 @@ namespace DalsaTix.Core.Model.Nodes
             nodeDataNode.AppendChild(milestonePendScopeTag);
 
             // Milestone complete tags
-            XmlElement milestoneCompleteTag = existingXmlData.Document.CreateElement("activitypendmilestone");
-            XmlElement milestoneCompleteScopeTag = existingXmlData.Document.CreateElement("activitypendmilestonescope");
+            XmlElement milestoneCompleteTag = existingXmlData.Document.CreateElement("activitydonemilestone");
+            XmlElement milestoneCompleteScopeTag = existingXmlData.Document.CreateElement("activitydonemilestonescope");
 
             if (MilestoneCompleted != null)
             {
@@ -2058,8 +2058,8 @@ namespace DalsaTix.Core.Model.Nodes
             nodeDataNode.AppendChild(eventTag);
             nodeDataNode.AppendChild(eventScopeTag);
 
-            XmlElement doneeventTag = existingXmlData.Document.CreateElement("nodependevent");
-            XmlElement doneeventScopeTag = existingXmlData.Document.CreateElement("nodependeventscope");
+            XmlElement doneeventTag = existingXmlData.Document.CreateElement("nodedoneevent");
+            XmlElement doneeventScopeTag = existingXmlData.Document.CreateElement("nodedoneeventscope");
 
             if (this.CompletedFireEvent != null)
             {
