@@ -694,23 +694,22 @@ namespace DalsaTix.Core.Model.Nodes
         {
             string nodesDesignTimeInfo = string.Empty;
 
+            // Create document
+            XmlDocument xmlDocument = new XmlDocument();
+            XmlElement designTimeSettings = xmlDocument.CreateElement("startnodes");
+
             foreach (Node node in this)
             {
                 if (node is StartNode)
                 {
-                    // Create document
-                    XmlDocument xmlDocument = new XmlDocument();
-
                     // Create nodes.
-                    XmlElement designTimeSettings = xmlDocument.CreateElement("startnodes");
                     XmlElement designTimeSettingsNode = xmlDocument.CreateElement("startnode");
 
                     // Append child nodes after external data node.
                     designTimeSettingsNode.InnerXml += node.GetDesignTimeSettingsAsXML();
                     designTimeSettings.AppendChild(designTimeSettingsNode);
 
-                    // Each start node gets a fresh document and overwrites the previous result.
-                    // With several start nodes only the last one is returned; with none, the
+                    // Each start node is appended to the same startnodes element. With none, the
                     // result is an empty string.
                     nodesDesignTimeInfo = designTimeSettings.OuterXml;
                 }
