@@ -201,7 +201,7 @@ namespace DalsaTix.Core.Model.ProcessAssembly
                     short tempVarType = 0;
                     // Only values that look like XML, starting with '<', are processed. Others are
                     // returned as they are.
-                    if (!string.IsNullOrEmpty(variableSummary.Value.ToString()) && variableSummary.Value.ToString().StartsWith("<", StringComparison.OrdinalIgnoreCase))
+                    if (variableSummary.Value != null && !string.IsNullOrEmpty(variableSummary.Value.ToString()) && variableSummary.Value.ToString().StartsWith("<", StringComparison.OrdinalIgnoreCase))
                     {
                         CaptureVariableProcessor.ProcessCaptureVariable(captureVariableType, ref tempVarType, ref variableSummary);
                     }
