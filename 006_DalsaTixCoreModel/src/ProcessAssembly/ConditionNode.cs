@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Model.ProcessAssembly
 
         #region Public Properties
         /// <summary>
-        /// Get-only, yet still set by deserialization, which writes through the backing member;
+        /// Has a private setter so deserialization can set it;
         /// only the constructor sets it otherwise.
         /// </summary>
         [DataMember]
@@ -48,6 +48,10 @@ namespace DalsaTix.Core.Model.ProcessAssembly
             get
             {
                 return this.conditionText;
+            }
+            private set
+            {
+                this.conditionText = value;
             }
         }
 
@@ -58,6 +62,10 @@ namespace DalsaTix.Core.Model.ProcessAssembly
             {
                 return this.nodeId;
             }
+            private set
+            {
+                this.nodeId = value;
+            }
         }
 
         [DataMember]
@@ -66,6 +74,10 @@ namespace DalsaTix.Core.Model.ProcessAssembly
             get
             {
                 return this.destinationNodeId;
+            }
+            private set
+            {
+                this.destinationNodeId = value;
             }
         }
 
@@ -76,6 +88,10 @@ namespace DalsaTix.Core.Model.ProcessAssembly
             {
                 return this.processIdentity;
             }
+            private set
+            {
+                this.processIdentity = value;
+            }
         }
 
         [DataMember]
@@ -84,6 +100,10 @@ namespace DalsaTix.Core.Model.ProcessAssembly
             get
             {
                 return this.conditionType;
+            }
+            private set
+            {
+                this.conditionType = value;
             }
         } 
         #endregion
