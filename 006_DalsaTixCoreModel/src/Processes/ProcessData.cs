@@ -886,7 +886,7 @@ namespace DalsaTix.Core.Model.Processes
                 if (WorkQueueDefinition.CategoryIdentity != null)
                 {
                     ICategoryRepository categoryRepository = RepositoryFactory.CreateCategoryRepository();
-                    if (categoryRepository.DoesCategoryNameExist(WorkQueueDefinition.CategoryIdentity.Name, WorkQueueDefinition.CategoryIdentity.Id, false))
+                    if (!categoryRepository.DoesCategoryNameExist(WorkQueueDefinition.CategoryIdentity.Name, WorkQueueDefinition.CategoryIdentity.Id, false))
                     {
                         Category category = new Category();
                         category.Identity = WorkQueueDefinition.CategoryIdentity;
@@ -922,7 +922,7 @@ namespace DalsaTix.Core.Model.Processes
 
             ProcessImportOptions importOptions = converterFilter as ProcessImportOptions;
 
-            this.Redraw = importOptions.Redraw;
+            this.Redraw = importOptions != null ? importOptions.Redraw : this.Redraw;
             this.IsImport = true;
             // mapid, mapname, mapauthor, mapauthorid, maptrackstorejvh, helptext and lastmodified
             // are read without null checks. If one is missing, SelectSingleNode returns null and
@@ -1061,9 +1061,9 @@ namespace DalsaTix.Core.Model.Processes
                 this.Synchronous = true;
             }
 
-            XPathNavigator threadPoolNode = xmlData.XmlNode.SelectSingleNode("threadpools");
+            XPathNavigator threadPoolNode = xmlData.XmlNode.SelectSingleNode("poolid");
             this.ThreadPool = new ThreadPoolIdentity();
-            this.ThreadPool.Id = Convert.ToInt16(threadPoolNode, CultureInfo.InvariantCulture);
+            this.ThreadPool.Id = Convert.ToInt16(threadPoolNode?.Value, CultureInfo.InvariantCulture);
 
             xPathNavigator = xmlData.XmlNode.SelectSingleNode("dynexpfinishtimevar");
             if (xPathNavigator.Value != null)
@@ -1898,7 +1898,7 @@ namespace DalsaTix.Core.Model.Processes
 
             if (this.ProcessSummary.ProcessType != processDataToCompareWith.ProcessSummary.ProcessType)
             {
-                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.ProcessTypeName), EnumDescriptor.GetDescription(processDataToCompareWith.ProcessSummary.ProcessType), EnumDescriptor.GetDescription(this.ProcessSummary.ProcessType), ArtefactCompareResultStatus.Changed);
+                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.ProcessTypeName), EnumDescriptor.GetDescription(this.ProcessSummary.ProcessType), EnumDescriptor.GetDescription(processDataToCompareWith.ProcessSummary.ProcessType), ArtefactCompareResultStatus.Changed);
             }
 
             // Categories are matched by id but shown by name.
@@ -2807,10 +2807,9 @@ namespace DalsaTix.Core.Model.Processes
                         return fragIdentity.Id == caseCompatibilityData.CaseFragment.Id && fragIdentity.Version == caseCompatibilityData.CaseFragment.Version;
                     });
 
-                    // A row is kept only when its case definition is known to the repository and
-                    // its fragment is not found in the repository's list. isExists is then set to
-                    // true.
-                    if (index >= 0 && idx == -1)
+                    // A row is kept only when both its case definition and its fragment are known
+                    // to the repository. isExists is then set to true.
+                    if (index >= 0 && idx >= 0)
                     {
                         caseCompatibilityData.isExists = true;
                         this.CaseCompatibilityDataList.Add(caseCompatibilityData);
