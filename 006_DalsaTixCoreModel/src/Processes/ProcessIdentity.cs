@@ -36,6 +36,11 @@ namespace DalsaTix.Core.Model.Processes
     private bool automaticallyPopulate = true;
 
     /// <summary>
+    /// The automatic populate setting held while this instance is being serialized.
+    /// </summary>
+    private bool automaticallyPopulateBeforeSerializing = true;
+
+    /// <summary>
     /// The version of the Process Identity.
     /// The version can be double which means it is a specific Saved Process version
     /// The version can be integer which means it is the latest Process version
@@ -310,7 +315,18 @@ namespace DalsaTix.Core.Model.Processes
       // Only bind what we need.  If other code aside from our
       // WCF services accesses this class then they should always go
       // through an AutomaticPopulation.
+      this.automaticallyPopulateBeforeSerializing = this.automaticallyPopulate;
       this.automaticallyPopulate = false;
+    }
+
+    /// <summary>
+    /// Called when [serialized].
+    /// </summary>
+    /// <param name="context">The context.</param>
+    [OnSerialized]
+    private void OnSerialized(StreamingContext context)
+    {
+      this.automaticallyPopulate = this.automaticallyPopulateBeforeSerializing;
     }
 
     /// <summary>
