@@ -143,9 +143,10 @@ namespace DalsaTix.Core.Model.Processes
 		{
 			Variables.DataObjectProcessor processor = new Variables.DataObjectProcessor();
 
-			// The cache is keyed on field id only, not on data object id, so two mappings to the
-			// same field id in different data objects both receive the value found first.
-			if (!mappingFields.ContainsKey(fieldId))
+			// The cache is keyed on the field id together with the serialized data object, so
+			// the same field id in different data objects is looked up separately.
+			string cacheKey = fieldId.Length.ToString(System.Globalization.CultureInfo.InvariantCulture) + ":" + fieldId + dataModelValue;
+			if (!mappingFields.ContainsKey(cacheKey))
 			{
 				// The data object is deserialized again for every field not yet cached, even when
 				// several fields come from the same object.
@@ -155,7 +156,7 @@ namespace DalsaTix.Core.Model.Processes
 				{
 					// The stored value may be null; ContainsKey still finds it, so a null field is
 					// not looked up again.
-					mappingFields.Add(fieldId, dataObjectField.Value);
+					mappingFields.Add(cacheKey, dataObjectField.Value);
 				}
 				else
 				{
@@ -165,7 +166,7 @@ namespace DalsaTix.Core.Model.Processes
 					throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateUserException(DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.ErrorCode_Mapping_DataField_Not_Exist, mappedVariableId));
 				}
 			}
-			return mappingFields[fieldId];
+			return mappingFields[cacheKey];
 		}
 	}
 
@@ -276,9 +277,9 @@ namespace DalsaTix.Core.Model.Processes
 		public string Description { get; set; }
 
 		/// <summary>
-		/// Without DataMember this id is not serialized, so a client receives only the overdue
-		/// exception process name and the id comes back null or empty.
+		/// Instance of the overdue exception process identifier.
 		/// </summary>
+		[DataMember]
 		public string DueOverExceptionProcessId { get; set; }
 
 		/// <summary>
