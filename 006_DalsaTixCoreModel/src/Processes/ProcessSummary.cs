@@ -62,9 +62,7 @@ namespace DalsaTix.Core.Model.Processes
         }
 
         /// <summary>
-        /// This does not chain to this(), so Initialize does not run. Members not assigned below
-        /// keep their language defaults, not the values Initialize or process hold: Scope,
-        /// PageRenditions, SourceControlStatus, Comments and IsIntegrationServerMode.
+        /// This does not chain to this(), so Initialize does not run. Every member is assigned below.
         /// </summary>
         public ProcessSummary(ProcessSummary process)
         {
@@ -111,6 +109,11 @@ namespace DalsaTix.Core.Model.Processes
             Transactional = process.Transactional;
             UseVariablePrefix = process.UseVariablePrefix;
             WorkQueueDefinition = process.WorkQueueDefinition;
+            Scope = process.Scope;
+            PageRenditions = process.PageRenditions;
+            SourceControlStatus = process.SourceControlStatus;
+            Comments = process.Comments;
+            IsIntegrationServerMode = process.IsIntegrationServerMode;
         }
 
         #endregion
