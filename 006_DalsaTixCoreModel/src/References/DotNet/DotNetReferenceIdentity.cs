@@ -117,9 +117,10 @@ namespace DalsaTix.Core.Model.References.DotNet
         /// </summary>
         void Initialize()
         {
-            // referenceName is not reset here. After WCF deserialization without a ReferenceName
-            // member it can be null, because field initializers do not run.
+            // referenceName is reset here too. After WCF deserialization without a ReferenceName
+            // member it stays empty, because field initializers do not run.
             this.referenceId = string.Empty;
+            this.referenceName = string.Empty;
             this.referencePath = string.Empty;
             this.referenceType = 0;
             // A null version means none is recorded, which is distinct from 0.
