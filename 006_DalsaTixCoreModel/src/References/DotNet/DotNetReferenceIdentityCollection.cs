@@ -141,9 +141,9 @@ namespace DalsaTix.Core.Model.References.DotNet
             LastModifiedDate = dotNetReference.LastModifiedDate;
             LastModifiedUser = dotNetReference.LastModifiedUser;
             ServerRef = dotNetReference.ServerRef;
-            // Category and LoadAssemblyType are not copied. The copy gets a new empty
-            // CategoryIdentity and LoadAssemblyType 0.
-            Category = new Categories.CategoryIdentity();
+            // Category is copied shallowly as well, together with LoadAssemblyType.
+            Category = dotNetReference.Category;
+            LoadAssemblyType = dotNetReference.LoadAssemblyType;
         }
 
         /// <summary>
