@@ -87,12 +87,16 @@ namespace DalsaTix.Core.Model.Resources
         {
             get
             {
-                // Unlike Id, Name does not create StaticResource, so it throws when StaticResource
+                // Like Id, Name creates an empty StaticResource when StaticResource
                 // is null.
+                if (StaticResource == null)
+                     StaticResource = new ResourceIdentity();
                 return StaticResource.Name;
             }
             set
             {
+              if (StaticResource == null)
+                   StaticResource = new ResourceIdentity();
               StaticResource.Name=value;
             }
         }
