@@ -355,9 +355,10 @@ namespace DalsaTix.Core.Model.Resources
                 {
                     if (useOrder)
                     {
-                        // DynamicResourceVariable is dereferenced on both sides, so every entry
-                        // here must have one set.
-                        if (resource.DynamicResourceVariable.Id == listResource.DynamicResourceVariable.Id
+                        // Entries without a DynamicResourceVariable are skipped; the searched
+                        // resource must have one set.
+                        if (listResource.DynamicResourceVariable != null
+                            && resource.DynamicResourceVariable.Id == listResource.DynamicResourceVariable.Id
                             && resource.SequentialOrder == listResource.SequentialOrder)
                         {
                             return true;
@@ -365,7 +366,8 @@ namespace DalsaTix.Core.Model.Resources
                     }
                     else
                     {
-                        if (resource.DynamicResourceVariable.Id == listResource.DynamicResourceVariable.Id)
+                        if (listResource.DynamicResourceVariable != null
+                            && resource.DynamicResourceVariable.Id == listResource.DynamicResourceVariable.Id)
                         {
                             return true;
                         }
