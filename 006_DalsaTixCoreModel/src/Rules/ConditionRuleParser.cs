@@ -519,8 +519,9 @@ namespace DalsaTix.Core.Model.Rules
 
                 // If the caller supplied input variables, they win, and the inputs stored in the
                 // parsed rule are ignored.
-                if (data.InputVariables.Count == 0)
+                if (data.InputVariables == null || data.InputVariables.Count == 0)
                 {
+                    data.InputVariables = data.InputVariables ?? new VariableIdentityCollection();
                     foreach (RuleInput input in rule.RuleInputs)
                     {
                         data.InputVariables.Add(new VariableIdentity { Id = input.Id });
@@ -1045,13 +1046,14 @@ namespace DalsaTix.Core.Model.Rules
                 Parameter variableParameter = new Parameter();
                 Rule ruleData = new Rule();
                 ruleData.RuleType = RuleEditorType.Cmis;
+                ruleData.Script = string.Empty;
 
                 // The query parameter is found by a case-insensitive name. Its text is split after
                 // the first WHERE: the query keeps everything up to and including WHERE, and the
-                // rest becomes the rule script.
+                // rest becomes the rule script. A query without WHERE stays whole, with an empty script.
                 Parameter queryParam = parameterEntity.param.Find(i => i.Name.ToUpperInvariant() == "Query".ToUpperInvariant());
                 ConditionRuleParser parser = new ConditionRuleParser();
-                if (queryParam != null)
+                if (queryParam != null && queryParam.Value.IndexOf("WHERE", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     string queryStatement = queryParam.Value.Remove(queryParam.Value.IndexOf("WHERE", StringComparison.OrdinalIgnoreCase) + "WHERE".Length);
                     ruleData.Script = queryParam.Value.Remove(0, queryStatement.Length);
@@ -1699,7 +1701,7 @@ namespace DalsaTix.Core.Model.Rules
                 if (tempRuleText.Trim().ToUpper(CultureInfo.InvariantCulture) == "True".ToUpper(CultureInfo.InvariantCulture) ||
                     tempRuleText.Trim().ToUpper(CultureInfo.InvariantCulture) == "False".ToUpper(CultureInfo.InvariantCulture))
                 {
-                    this.BuildTrueFalseCondition(tempRuleText.Trim());
+                    newRuleConditions.Add(this.BuildTrueFalseCondition(tempRuleText.Trim()));
                 }
                 else
                 {
