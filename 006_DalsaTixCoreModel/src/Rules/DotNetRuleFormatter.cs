@@ -50,8 +50,9 @@ namespace DalsaTix.Core.Model.Rules
                 // By default multiline is not allowed
                 if (!allowMultiline)
                 {
-                    // Each \n and \r is turned into a dot on its own, so a CRLF pair becomes two
-                    // dots. The NewLine replace after these finds nothing left to change.
+                    // A CRLF pair becomes one dot, then each remaining \n and \r is turned into a
+                    // dot on its own. The NewLine replace after these finds nothing left to change.
+                    dotNetRule.Script = dotNetRule.Script.Replace("\r\n", ".");
                     dotNetRule.Script = dotNetRule.Script.Replace("\n", ".");
                     dotNetRule.Script = dotNetRule.Script.Replace("\r", ".");
                     dotNetRule.Script = dotNetRule.Script.Replace(Environment.NewLine, ".");
