@@ -198,7 +198,7 @@ namespace DalsaTix.Core.Model.Rules
                     }
                     if (variable.VariableType == VariableType.Bool)
                     {
-                        string rightPart = splitExpressions[1].Trim();
+                        string rightPart = splitExpressions[1].Replace('¬'.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty).Trim();
                         // A boolean right side must be the exact Id of any rule input, not only
                         // the candidates above, or true or false in any case.
                         variable = ruleMetaData.Rule.RuleInputs.Find(x => x.Id == rightPart);
