@@ -122,9 +122,15 @@ namespace DalsaTix.Core.Model.ScriptSecurity
             {
                 // The entry is replaced by a new identity with the same process id, stamped with
                 // the current time.
-                Remove(tenantId);
-                Add(tenantId, processId);
-                return true;
+                string key = tenantId.ToUpperInvariant();
+                ExecutorProcessIdentity identity = null;
+                while (processDictionary.TryGetValue(key, out identity))
+                {
+                    if (processDictionary.TryUpdate(key, new ExecutorProcessIdentity(identity.ExecutorProcessId, DateTime.Now), identity))
+                    {
+                        return true;
+                    }
+                }
             }
 
             return false;
