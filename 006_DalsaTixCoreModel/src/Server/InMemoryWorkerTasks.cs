@@ -261,29 +261,28 @@ namespace DalsaTix.Core.Model.Server
                     // first match, so a duplicate id only ever matches its first entry.
                     if( string.Compare( workerTask.Identity.Id, task.Identity.Id, StringComparison.OrdinalIgnoreCase ) == 0 )
                     {
-                        // These writes go to the instance passed in, not to the matching element
-                        // of the collection.
-                        workerTask.Status = WorkerTaskStatus.Active;
-                        workerTask.TakenDateTime = null;
+                        // These writes go to the matching element of the collection.
+                        task.Status = WorkerTaskStatus.Active;
+                        task.TakenDateTime = null;
                         // Truncates toward zero. For example, 90.7 s gives 90 s, and any wait
                         // under one second gives 0, which makes the task due immediately.
                         int iAdditionalWaitTimeSeconds = (int) waitTime.TotalSeconds;
 
                         if( iAdditionalWaitTimeSeconds == 0 )
                         {
-                            workerTask.DueDateTime = DateTime.Now;
+                            task.DueDateTime = DateTime.Now;
                         }
                         else
                         {
                             // worker Task wait times need to remain relative to Core Services time to support multiple local servers with differing clock settings
-                            workerTask.DueDateTime = workerTask.DueDateTime + new TimeSpan( 0, 0, 0, iAdditionalWaitTimeSeconds );
+                            task.DueDateTime = workerTask.DueDateTime + new TimeSpan( 0, 0, 0, iAdditionalWaitTimeSeconds );
                         }
                         // ensure due dates are correct in light of operating day settings
-                        workerTask.UpdateDueDateForOperatingTime();
+                        task.UpdateDueDateForOperatingTime();
 
                         // logging purpose added : added due date and current time for more log details
-                        Logger.LogMessage("InMemoryWorkerTasks::UpdateWorkerTask : Worker task id: " + workerTask.Identity.Id + ", Worker task type: "
-                            + workerTask.TaskType.ToString() + ", Due date time: " + workerTask.DueDateTime.ToString(CultureInfo.InvariantCulture) + " ", LogCategory.DebugWithNoDbLogging
+                        Logger.LogMessage("InMemoryWorkerTasks::UpdateWorkerTask : Worker task id: " + task.Identity.Id + ", Worker task type: "
+                            + task.TaskType.ToString() + ", Due date time: " + task.DueDateTime.ToString(CultureInfo.InvariantCulture) + " ", LogCategory.DebugWithNoDbLogging
                             );
                         break;
                     }
@@ -368,6 +367,8 @@ namespace DalsaTix.Core.Model.Server
                         }
                         // When the local set is empty, the whole snapshot is added, including the
                         // status and due dates the service returned.
+                        lock (mutex)
+                        {
                         if (!workerTaskCollection.Any())
                         {
                             workerTaskCollection.AddRange(tenantsWorkerTaskCollection);
@@ -391,6 +392,7 @@ namespace DalsaTix.Core.Model.Server
                                 var tasksToAdd = tenantsWorkerTaskCollection.Where(task => !workerTaskCollection.Any(t => t.Identity.Id == task.Identity.Id)).ToList();
                                 workerTaskCollection.AddRange(tasksToAdd);
                             }
+                        }
                         }
                         // Handle Error worker task add scenario - intentional dup only one worker task server in multitenanted deployments
                     }
