@@ -224,9 +224,7 @@ namespace DalsaTix.Core.Model.Server
         }
 
         /// <summary>
-        /// Does not read the instance. This list lacks CaptureBatchTask and
-        /// ActivateSuspendedJobsTask, which SetSystemLevel treats as not system level, so for those
-        /// two types this returns true while SystemLevel is false.
+        /// Does not read the instance. This list matches the one in SetSystemLevel.
         /// </summary>
         public bool IsSystemLevelTask(WorkerTaskType workerTaskType)
         {
@@ -240,7 +238,9 @@ namespace DalsaTix.Core.Model.Server
                 case WorkerTaskType.ArchiveJobTask:
                 case WorkerTaskType.ProcessStateActionTask:
                 case WorkerTaskType.CreateJobExceptionTask:
+                case WorkerTaskType.CaptureBatchTask:
                 case WorkerTaskType.EvaluateJobTask:
+                case WorkerTaskType.ActivateSuspendedJobsTask:
                 case WorkerTaskType.DeleteCaptureBinaryTask:
                 case WorkerTaskType.DirectIngestTask:
                 case WorkerTaskType.DeArchiveJobTask:
