@@ -21,6 +21,7 @@ namespace DalsaTix.Core.Model.Simulation
         {
             // Only the first entry for which Equal returns true is removed. Any later duplicates
             // stay in the collection.
+            RemoveItem(simDynServStandard);
             Add(simDynServStandard);
         }
 
