@@ -440,7 +440,7 @@ namespace DalsaTix.Core.Model.Simulation
             logMessage = string.Format(CultureInfo.InvariantCulture, logMessage, this.Identity.Id,
                                        this.ConvertStatusToString(this.Status),
                                        this.ConvertStatusToString(status),
-                                       currentTime.ToLongTimeString());
+                                       statusCompletedTime.ToLongTimeString());
             Logger.LogMessage(logMessage, LogCategory.Information);
             this.Status = status;
             this.StatusStartedTime = currentTime;
