@@ -266,7 +266,7 @@ namespace DalsaTix.Core.Model.Simulation
         /// <param name="resourceID"></param>
         public void RemoveResource(string resourceID)
         {
-            for (int index = 0; index < Count; index++)
+            for (int index = Count - 1; index >= 0; index--)
             {
                 if (this[index].Identity.Id == resourceID)
                 {
