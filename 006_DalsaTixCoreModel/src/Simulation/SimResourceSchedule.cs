@@ -44,6 +44,7 @@ namespace DalsaTix.Core.Model.Simulation
         public SimResourceSchedule(SimResourceSchedule simResourceSchedule)
         {
             ArgumentValidator.ValidateForNotNull("simResourceSchedule", simResourceSchedule);
+            this.Identity = simResourceSchedule.Identity;
             this.ActualEndTime = simResourceSchedule.ActualEndTime;
             this.ActualStartTime = simResourceSchedule.ActualStartTime;
             this.StartTime = simResourceSchedule.StartTime;
