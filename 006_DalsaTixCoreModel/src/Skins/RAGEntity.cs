@@ -36,6 +36,10 @@ namespace DalsaTix.Core.Model.Skins
             slaStatus3Threshold = ragEntity.SLAStatus3Threshold;
             slaStatus4Threshold = ragEntity.SLAStatus4Threshold;
             slaStatus5Threshold = ragEntity.SLAStatus5Threshold;
+            slaStatus2IsPre = ragEntity.SLAStatus2_IsPre;
+            slaStatus3IsPre = ragEntity.SLAStatus3_IsPre;
+            slaStatus4IsPre = ragEntity.SLAStatus4_IsPre;
+            slaStatus5IsPre = ragEntity.SLAStatus5_IsPre;
         }
 
         [SuppressMessage("Microsoft.Naming", "CA1707:IdentifiersShouldNotContainUnderscores", Justification = "This is valid property")]
