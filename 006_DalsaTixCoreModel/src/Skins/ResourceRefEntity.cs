@@ -40,6 +40,8 @@ namespace DalsaTix.Core.Model.Skins
             ID = resourceRefEntity.ID;
             Name = resourceRefEntity.Name;
             Type = resourceRefEntity.Type;
+            Scope = resourceRefEntity.Scope;
+            ManagerialLevel = resourceRefEntity.ManagerialLevel;
         }
 
         [DataMember]
