@@ -20,6 +20,11 @@ namespace DalsaTix.Core.Model.SourceControl
         [DataMember]
         public bool CheckoutAssociatedItems { get; set; }
 
+        public SourceControlActionOptions()
+        {
+            Initialize();
+        }
+
         private void Initialize()
         {
             this.CheckinOptions = new CheckinOptions();
