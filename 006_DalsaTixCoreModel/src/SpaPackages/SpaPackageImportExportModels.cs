@@ -520,8 +520,8 @@ namespace DalsaTix.Core.Model.SpaPackages
 
         private void RemoveMilliseconds(ref DateTime currentDateTime)
         {
-            // A value with zero milliseconds is left as it is, so any Kind it carries is kept.
-            if (currentDateTime.Millisecond != 0)
+            // A value already on a whole second is left as it is, so any Kind it carries is kept.
+            if (currentDateTime.Ticks % TimeSpan.TicksPerSecond != 0)
             {
                 // Rebuilding from the date and time parts keeps only whole seconds and drops the
                 // Kind, which becomes Unspecified. DateTime equality compares ticks only, so the
