@@ -862,6 +862,7 @@ namespace DalsaTix.Core.Model.SpaPackages
             this.ImportSources.Clear();
             this.DataModels.Clear();
             this.AIAgentProviders.Clear();
+            this.DocumentTypeVariants.Clear();
         }
 
         #region helpermethods
@@ -940,6 +941,7 @@ namespace DalsaTix.Core.Model.SpaPackages
             this.CaptureSolution = new CaptureSolution();
             this.QuickApp = new QuickAppIdentity();
             this.AIAgentProviders = new SpaPackageItemImportOptionsCollection<AIProviderIdentity>();
+            this.ProjectsInfo = new SpaPackageItemImportOptionsCollection<ProjectIdentity>();
         }
         #endregion
         #endregion
