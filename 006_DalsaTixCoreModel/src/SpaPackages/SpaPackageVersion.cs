@@ -18,7 +18,7 @@ namespace DalsaTix.Core.Model.SpaPackages
         /// <summary>
         /// Gets or sets the name of the user that last modified the package version.
         /// </summary>
-        [DataMember(Name = ModelConstants.LastModifiedByName, IsRequired = true, EmitDefaultValue = false)]
+        [DataMember(Name = ModelConstants.LastModifiedByName, IsRequired = true, EmitDefaultValue = true)]
         public string LastModifiedByName { get; set; }
 
         /// <summary>
