@@ -626,10 +626,20 @@ namespace DalsaTix.Core.Model.Synchronous
                 throw ExceptionHandler.CreateUserException(Errors.JCEInputPathResultsInNullValue, null);
             }
 
-            // The path must end at an object property, because the new value is written through
-            // the token's parent JProperty.
+            // The path must end at an object property or an array element. An object property is
+            // written through the token's parent JProperty; an array element is converted through
+            // a temporary JProperty and then replaced in its array.
             JProperty jProperty = item.Parent as JProperty;
+            bool isArrayElement = jProperty == null && item.Parent is JArray;
+            if (isArrayElement)
+            {
+                jProperty = new JProperty(string.Empty, string.Empty);
+            }
             this.ConvertAndSetJPropertyValueWithReturnDataType(jsonExpression.ReturnType, jProperty, newValue);
+            if (isArrayElement)
+            {
+                item.Replace(jProperty.Value);
+            }
 
             // The result is re-serialized indented, so the source's original formatting and
             // whitespace are not kept.
@@ -745,7 +755,8 @@ namespace DalsaTix.Core.Model.Synchronous
                         int firstEndAngle = capXmlFragment.IndexOf(">", locateXmlHeader + 1, StringComparison.OrdinalIgnoreCase);
                         if (firstSpace != -1 && firstSpace < firstEndAngle)
                         {
-                            capXmlFragment = capXmlFragment.Substring(0, firstSpace) + capXmlFragment.Substring(firstEndAngle);
+                            int keepFrom = capXmlFragment[firstEndAngle - 1] == '/' ? firstEndAngle - 1 : firstEndAngle;
+                            capXmlFragment = capXmlFragment.Substring(0, firstSpace) + capXmlFragment.Substring(keepFrom);
                         }
                     }
 
