@@ -28,6 +28,12 @@ namespace DalsaTix.Core.Model.Tags
         /// </summary>
         private bool automaticallyPopulate = true;
 
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            automaticallyPopulate = true;
+        }
+
         [DataMember]
         public string Name
         {
