@@ -58,7 +58,7 @@ namespace DalsaTix.Core.Model.Targets
         [DataMember(Name = "Negative", Order = 6, EmitDefaultValue = false)]
         public bool Negative { get; set; }
 
-        [DataMember(Name = "ShowSeconds", Order = 7, EmitDefaultValue = false)]
+        [DataMember(Name = "ShowSeconds", Order = 7, EmitDefaultValue = true)]
         public bool ShowSeconds { get; set; }
 
         // Dynamic Variable Identity added for Targetted Completion Times 
@@ -102,7 +102,8 @@ namespace DalsaTix.Core.Model.Targets
         }
 
         /// <summary>
-        /// When converting into seconds, if duration is negative, the seconds become negative.
+        /// Converts into the duration's length in seconds, without its sign; callers that want the
+        /// sign pass the Negative flag to the two-argument overload.
         /// </summary>
         /// <param name="duration"></param>
         /// <returns></returns>
@@ -177,8 +178,7 @@ namespace DalsaTix.Core.Model.Targets
         /// </summary>
         private void Initialize()
         {
-            // A false ShowSeconds is not written, so after a round trip through the contract it
-            // comes back as true.
+            // ShowSeconds is always written, so a stored value replaces this default on read.
             this.ShowSeconds = true;
         }
 
