@@ -33,10 +33,13 @@ namespace DalsaTix.Core.Model.Tenants
             if (tenantDBServer != null)
             {
                 this.TenantServerIdentity = new TenantDBServerIdentity();
-                // The source's TenantServerIdentity must be non-null. Id and Name go into a new
+                // When the source's TenantServerIdentity is non-null, Id and Name go into a new
                 // identity object instead of sharing the source's.
-                this.TenantServerIdentity.Id = tenantDBServer.TenantServerIdentity.Id;
-                this.TenantServerIdentity.Name = tenantDBServer.TenantServerIdentity.Name;
+                if (tenantDBServer.TenantServerIdentity != null)
+                {
+                    this.TenantServerIdentity.Id = tenantDBServer.TenantServerIdentity.Id;
+                    this.TenantServerIdentity.Name = tenantDBServer.TenantServerIdentity.Name;
+                }
                 this.AzureDBServer = tenantDBServer.AzureDBServer;
                 this.DBCreator = tenantDBServer.DBCreator;
                 // Strings are immutable, so sharing the credential strings with the source has the
