@@ -18,5 +18,14 @@ namespace DalsaTix.Core.Model.ThreadPools
 
         [DataMember]
         public List<SiteSyncState> SiteSyncStates { get; set; }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            if (SiteSyncStates == null)
+            {
+                SiteSyncStates = new List<SiteSyncState>();
+            }
+        }
     }
 }
