@@ -49,11 +49,11 @@ namespace DalsaTix.Core.Model.Upgrade
             {
                 if (!string.IsNullOrEmpty(newDesigntimeXml))
                 {
-                    // Start points also take the end-point width, height and colour here, so they
-                    // get the end-point colour #FF9B0000 and not the start-point green.
+                    // Start points share the end-point width of 30, but take their height and
+                    // colour from the start-point upgraders, so they get the start-point green.
                     newDesigntimeXml = UpgradeWidthForEndPoint(newDesigntimeXml);
-                    newDesigntimeXml = UpgradeHeightForEndPoint(newDesigntimeXml);
-                    newDesigntimeXml = UpgradeColourForEndPoint(newDesigntimeXml);
+                    newDesigntimeXml = node.NodeType == NodeType.StartPoint ? UpgradeHeightForStartPoint(newDesigntimeXml) : UpgradeHeightForEndPoint(newDesigntimeXml);
+                    newDesigntimeXml = node.NodeType == NodeType.StartPoint ? UpgradeColourForStartPoint(newDesigntimeXml) : UpgradeColourForEndPoint(newDesigntimeXml);
                 }
 
                 // make sure that every endpoint has a name
@@ -140,8 +140,8 @@ namespace DalsaTix.Core.Model.Upgrade
 
         /// <summary>
         /// Every attachment is resized to 50 high by 40 wide and given a new id, whether it had one
-        /// or not. The settings must contain designtimesettings/attachments and each attachment its
-        /// height and width, otherwise SelectSingleNode returns null and the call throws.
+        /// or not. Settings without designtimesettings/attachments are returned as they are; each
+        /// attachment must hold its height and width, otherwise SelectSingleNode returns null and the call throws.
         /// </summary>
         [SuppressMessage("Microsoft.Globalization", "CA1307:SpecifyStringComparison", MessageId = "System.String.IndexOf(System.String)", Justification = "This is fine")]
         [SuppressMessage("Microsoft.Globalization", "CA1304:SpecifyCultureInfo", Justification = "we need to port Old code as it is, Hence no changes required.")]
@@ -152,7 +152,12 @@ namespace DalsaTix.Core.Model.Upgrade
             DalsaTix.Common.Xml.XmlData xmlData = new XmlData(settingsXml);
             XPathNavigator navDesignTime = xmlData.XmlDocument.CreateNavigator();
 
-            XPathNodeIterator iterator = navDesignTime.SelectSingleNode("designtimesettings").SelectSingleNode("attachments").Select("attachment");
+            XPathNavigator navAttachments = navDesignTime.SelectSingleNode("designtimesettings").SelectSingleNode("attachments");
+            if (navAttachments == null)
+            {
+                return navDesignTime.InnerXml;
+            }
+            XPathNodeIterator iterator = navAttachments.Select("attachment");
             while (iterator.MoveNext())
             {
                 iterator.Current.SelectSingleNode("height").SetValue("50");
@@ -171,8 +176,8 @@ namespace DalsaTix.Core.Model.Upgrade
         }
 
         /// <summary>
-        /// Every annotation is resized to 80 by 140 and always gets an extra id appended, so one
-        /// that already had an id ends up with two. The same required elements apply as for
+        /// Every annotation is resized to 80 by 140 and gets an id appended when it has none; an
+        /// existing id is kept. The same required elements apply as for
         /// attachments.
         /// </summary>
         [SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", MessageId = "annotationsNode", Justification = "This is Ok")]
@@ -185,12 +190,20 @@ namespace DalsaTix.Core.Model.Upgrade
             DalsaTix.Common.Xml.XmlData xmlData = new XmlData(settingsXml);
             XPathNavigator navDesignTime = xmlData.XmlDocument.CreateNavigator();
 
-            XPathNodeIterator iterator = navDesignTime.SelectSingleNode("designtimesettings").SelectSingleNode("annotations").Select("annotation");
+            XPathNavigator navAnnotations = navDesignTime.SelectSingleNode("designtimesettings").SelectSingleNode("annotations");
+            if (navAnnotations == null)
+            {
+                return navDesignTime.InnerXml;
+            }
+            XPathNodeIterator iterator = navAnnotations.Select("annotation");
             while (iterator.MoveNext())
             {
                 iterator.Current.SelectSingleNode("height").SetValue("80");
                 iterator.Current.SelectSingleNode("width").SetValue("140");
-                iterator.Current.AppendChild("<id>" + BinaryConverter.GenerateGuid() + "</id>");
+                if (iterator.Current.SelectSingleNode("id") == null)
+                {
+                    iterator.Current.AppendChild("<id>" + BinaryConverter.GenerateGuid() + "</id>");
+                }
             }
 
             return navDesignTime.InnerXml;
