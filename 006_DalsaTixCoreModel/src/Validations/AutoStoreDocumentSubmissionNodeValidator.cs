@@ -36,7 +36,7 @@ namespace DalsaTix.Core.Model.Validations
                 //Get parameter and member object
                 var serializer = new System.Xml.Serialization.XmlSerializer(typeof (DotNet.parameters));
                 using (var reader = new System.IO.StringReader(paramsMappingXML))
-                using (var xmlReader = new System.Xml.XmlTextReader(reader))
+                using (var xmlReader = new System.Xml.XmlTextReader(reader) { DtdProcessing = System.Xml.DtdProcessing.Prohibit, XmlResolver = null })
                 {
                     parameterEntity = (DalsaTix.Core.Model.DotNet.parameters) serializer.Deserialize(xmlReader);
                 }
@@ -44,8 +44,8 @@ namespace DalsaTix.Core.Model.Validations
                 //Set the method to execute
                 Node.MethodName = "ExecuteAutoStoreNode";
                 //Validate Server Id
-                var serverId = parameterEntity.param.SingleOrDefault(param => param.Name == "integrationSiteIdentity")
-                                                               .Member.SingleOrDefault(member => member.Name == "Id");
+                var serverParam = parameterEntity.param.SingleOrDefault(param => param.Name == "integrationSiteIdentity");
+                var serverId = serverParam == null ? null : serverParam.Member.SingleOrDefault(member => member.Name == "Id");
 
                 // Only the integrationSiteIdentity name is looked up here, while the pack
                 // validator also accepts serverIdentity.
