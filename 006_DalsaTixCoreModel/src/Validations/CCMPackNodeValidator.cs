@@ -34,7 +34,7 @@ namespace DalsaTix.Core.Model.Validations
                 DotNet.parameters parameterEntity = null;
                 var serializer = new System.Xml.Serialization.XmlSerializer(typeof(DotNet.parameters));
                 using (var reader = new System.IO.StringReader(paramsMappingXML))
-                using (var xmlReader = new System.Xml.XmlTextReader(reader))
+                using (var xmlReader = new System.Xml.XmlTextReader(reader) { DtdProcessing = System.Xml.DtdProcessing.Prohibit })
                 {
                     parameterEntity = (DalsaTix.Core.Model.DotNet.parameters)serializer.Deserialize(xmlReader);
                 }
@@ -114,7 +114,7 @@ namespace DalsaTix.Core.Model.Validations
                     {
                         if (!documentConfigured)
                         {
-                            var targetProcessName = mappedDocumentPackMember.SubMember.SingleOrDefault(param => param.Name == "TargetProcess").SubMember.SingleOrDefault(param => param.Name == "Name");
+                            var targetProcessName = mappedDocumentPackMember.SubMember.SingleOrDefault(param => param.Name == "TargetProcess")?.SubMember.SingleOrDefault(param => param.Name == "Name");
                             // An empty value counts as unset, and so does the text "null" in any
                             // letter case.
                             if (targetProcessName != null && !string.IsNullOrEmpty(targetProcessName.Value) && !targetProcessName.Value.Equals("null", StringComparison.OrdinalIgnoreCase))
