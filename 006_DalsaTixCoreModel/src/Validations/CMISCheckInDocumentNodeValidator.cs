@@ -49,7 +49,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 //Validate Cmis Id
                 var cmisId = parameterEntity.param.SingleOrDefault(param => param.Name == "siteIdentity")
-                                                               .Member.SingleOrDefault(member => member.Name == "Id");
+                                                               ?.Member.SingleOrDefault(member => member.Name == "Id");
 
                 if (cmisId == null || string.IsNullOrEmpty(cmisId.Value))
                 {
@@ -90,14 +90,14 @@ namespace DalsaTix.Core.Model.Validations
 
                 //Validate docment and (id or Path)
                 var document = parameterEntity.param.SingleOrDefault(param => param.Name == "sourceDocFilePath");
-                var filePath = document.Member.SingleOrDefault(param => param.Name == "Path");
-                var docId = document.Member.SingleOrDefault(param => param.Name == "DocumentId");  
+                var filePath = document?.Member.SingleOrDefault(param => param.Name == "Path");
+                var docId = document?.Member.SingleOrDefault(param => param.Name == "DocumentId");  
 
                 // Either Path or DocumentId is enough. Whitespace-only values count as empty, and
                 // the error is added only when both are empty.
-                if(null == filePath.Value || string.IsNullOrEmpty(filePath.Value.Trim()))
+                if(null == filePath || null == filePath.Value || string.IsNullOrEmpty(filePath.Value.Trim()))
                 {
-                    if (null == docId.Value || string.IsNullOrEmpty(docId.Value.Trim()))
+                    if (null == docId || null == docId.Value || string.IsNullOrEmpty(docId.Value.Trim()))
                     {
                         errorText = string.Format(System.Globalization.CultureInfo.InvariantCulture,
                    DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.MissingCmisDocument), Node.Identity.Name);
@@ -125,7 +125,7 @@ namespace DalsaTix.Core.Model.Validations
                 // remaining members.
                 if (exitLoop == false && x.Name == "true")
                 {
-                    if (string.IsNullOrEmpty(x.SubMember.SingleOrDefault(param => param.Name == "Value").Value))
+                    if (string.IsNullOrEmpty(x.SubMember.SingleOrDefault(param => param.Name == "Value")?.Value))
                     {
                         errorText = string.Format(
                             System.Globalization.CultureInfo.InvariantCulture,
