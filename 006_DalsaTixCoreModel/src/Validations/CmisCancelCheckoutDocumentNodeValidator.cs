@@ -68,7 +68,7 @@ namespace DalsaTix.Core.Model.Validations
                 // Switches the node to "CancelCheckout2" whenever mapping XML is present. This
                 // happens before any check and whether or not errors are found.
                 this.Node.MethodName = "CancelCheckout2";
-                var siteId = this.parameterEntity.param.SingleOrDefault(param => param.Name == "siteIdentity").Member.SingleOrDefault(member => member.Name == "Id");
+                var siteId = this.parameterEntity.param.SingleOrDefault(param => param.Name == "siteIdentity")?.Member.SingleOrDefault(member => member.Name == "Id");
                 if (siteId == null || string.IsNullOrEmpty(siteId.Value))
                 {
                     errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.NodeValidator_MissingField_CheckInDocument_Cmis), this.Node.Identity.Name);
