@@ -70,7 +70,7 @@ namespace DalsaTix.Core.Model.Validations
                 // Set whenever mapping XML is present, before the checks and whether or not they
                 // pass.
                 this.Node.MethodName = "GetDocument2";
-                var siteId = this.parameterEntity.param.SingleOrDefault(param => param.Name == "siteIdentity").Member.SingleOrDefault(member => member.Name == "Id");
+                var siteId = this.parameterEntity.param.SingleOrDefault(param => param.Name == "siteIdentity")?.Member.SingleOrDefault(member => member.Name == "Id");
                 if (siteId == null || string.IsNullOrEmpty(siteId.Value))
                 {
                     errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.NodeValidator_MissingField_CheckInDocument_Cmis), this.Node.Identity.Name);
@@ -99,16 +99,16 @@ namespace DalsaTix.Core.Model.Validations
 
             // Document name and documentId are alternatives. Whitespace-only counts as blank, and
             // an error is added only when both are blank.
-            if (documentNameValue.Value == null || string.IsNullOrEmpty(documentNameValue.Value.Trim()))
+            if (documentNameValue?.Value == null || string.IsNullOrEmpty(documentNameValue.Value.Trim()))
             {
-                if (documentIdValue.Value == null || string.IsNullOrEmpty(documentIdValue.Value.Trim()))
+                if (documentIdValue?.Value == null || string.IsNullOrEmpty(documentIdValue.Value.Trim()))
                 {
                     errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.NodeValidator_MissingField_GetDocument_Cmis), this.Node.Identity.Name);
                     this.errorList.Add(errorText);
                 }
             }
 
-            if (string.IsNullOrWhiteSpace(filePathValue.Value))
+            if (string.IsNullOrWhiteSpace(filePathValue?.Value))
             {
                 // The save path may be blank only in a multitenant deployment that is not in
                 // integration server mode. A multitenant deployment running in integration server
