@@ -124,7 +124,7 @@ namespace DalsaTix.Core.Model.Validations
                     Parameter outputVar = parameters.param.SingleOrDefault(param => param.DataType == "Agility.Sdk.Model.Variables.ComplexVariableActionOutput");
 
                     // A null member list and an empty one both mean no output variable is mapped.
-                    if (outputVar.Member == null || outputVar.Member.Count == 0)
+                    if (outputVar == null || outputVar.Member == null || outputVar.Member.Count == 0)
                     {
                         errorMessage = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.UpdateComplexVariableNodeOutputVariableEmpty), this.Node.Identity.Name);
                         errorsList.Add(errorMessage);
