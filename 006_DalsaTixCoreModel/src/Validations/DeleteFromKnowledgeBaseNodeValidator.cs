@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Model.Validations
                         // absent, no error is added.
                         Member indexFieldIdMember = param.Member.Find((i) => i.Name.Equals("IndexFieldId", StringComparison.OrdinalIgnoreCase));
                         Member indexFieldValueMember = param.Member.Find((i) => i.Name.Equals("IndexFieldValue", StringComparison.OrdinalIgnoreCase));
-                        if (indexFieldIdMember.Value != "None" && indexFieldValueMember != null && String.IsNullOrEmpty(indexFieldValueMember.Value))
+                        if (indexFieldIdMember != null && indexFieldIdMember.Value != "None" && indexFieldValueMember != null && String.IsNullOrEmpty(indexFieldValueMember.Value))
                         {
                             strError = ErrorStrings.GetErrorString((DalsaTix.Common.ErrorHandling.ErrorCode)(ErrorCode.U_MissingIndexFieldValue), Node.Identity.Name);
                             errorsList.Add(strError);
