@@ -46,7 +46,7 @@ namespace DalsaTix.Core.Model.Validations
                 var idCollectionParam = paramCollection.param.FirstOrDefault(param => param.Name == "documentIdentityCollection");
 
                 // A parameter whose member list is null or empty counts as unset.
-                if (idCollectionParam.Member != null && idCollectionParam.Member.Count > 0)
+                if (idCollectionParam != null && idCollectionParam.Member != null && idCollectionParam.Member.Count > 0)
                 {
                     idCollectionSet = true;
                 }
@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Model.Validations
                     // Checked only when the identity collection is empty. A non-empty collection
                     // is enough on its own.
                     var folderIdentityParam = paramCollection.param.FirstOrDefault(param => param.Name == "folderIdentity");
-                    if (folderIdentityParam.Member != null && folderIdentityParam.Member.Count > 0)
+                    if (folderIdentityParam != null && folderIdentityParam.Member != null && folderIdentityParam.Member.Count > 0)
                     {
                         folderIdentitySet = true;
                     }
