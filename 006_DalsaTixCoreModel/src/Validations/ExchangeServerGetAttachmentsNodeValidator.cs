@@ -132,15 +132,18 @@ namespace DalsaTix.Core.Model.Validations
                                 variable = caseVariables.SingleOrDefault<Variable>(var => var.Identity.Id == targetLocationMember.Value);
                             }
 
-                            var variableValue = new FolderVariableValue();
-                            variableValue.SetValue((string)variable.Value, DataFormat.Xml);
+                            if (variable != null)
+                            {
+                                var variableValue = new FolderVariableValue();
+                                variableValue.SetValue((string)variable.Value, DataFormat.Xml);
 
-                            // Writes the variable's folder type into the parsed parameters, then
-                            // serialises them back so the node keeps the updated mapping.
-                            targetFolderTypeIdMember.Value = variableValue.FolderType;
+                                // Writes the variable's folder type into the parsed parameters, then
+                                // serialises them back so the node keeps the updated mapping.
+                                targetFolderTypeIdMember.Value = variableValue.FolderType;
 
-                            paramsMappingXML = ConvertParametersToXml(parameters);
-                            Node.ParamsMappingXML = paramsMappingXML;
+                                paramsMappingXML = ConvertParametersToXml(parameters);
+                                Node.ParamsMappingXML = paramsMappingXML;
+                            }
                         }
                         else if (targetFolderTypeIdMember == null && ApplicationSettings.IsMultitenantDeployment)
                         {
