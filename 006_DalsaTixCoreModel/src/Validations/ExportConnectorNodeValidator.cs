@@ -58,7 +58,7 @@ namespace DalsaTix.Core.Model.Validations
 
                     // Only one of DocumentId and FolderId needs a value. The error is added only
                     // when both are empty.
-                    if (string.IsNullOrEmpty(documentIdMember.Value) && string.IsNullOrEmpty(folderIdMember.Value))
+                    if (string.IsNullOrEmpty(documentIdMember?.Value) && string.IsNullOrEmpty(folderIdMember?.Value))
                     {
                         error = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.ExportConnectorIdMemberCheck), Node.Identity.Name);
                         errorsList.Add(error);
@@ -68,13 +68,13 @@ namespace DalsaTix.Core.Model.Validations
                 // The return parameter must map both IsDocumentProcessed and
                 // DocumentsNotProcessedCollection, and each missing member adds its own error.
                 var outputParameter = parameters.param.SingleOrDefault(x => x.Name == "Return Parameter");
-                if (outputParameter.Member.SingleOrDefault(x => x.Name == "IsDocumentProcessed") == null)
+                if (outputParameter?.Member.SingleOrDefault(x => x.Name == "IsDocumentProcessed") == null)
                 {
                     error = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.ExportConnectorIsDocProcessedValidation), Node.Identity.Name);
                     errorsList.Add(error);
                 }
 
-                if (outputParameter.Member.SingleOrDefault(x => x.Name == "DocumentsNotProcessedCollection") == null)
+                if (outputParameter?.Member.SingleOrDefault(x => x.Name == "DocumentsNotProcessedCollection") == null)
                 {
                     error = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.ExportConnectorDocsNotProcessedValidation), Node.Identity.Name);
                     errorsList.Add(error);
@@ -108,7 +108,7 @@ namespace DalsaTix.Core.Model.Validations
 
                     // The comparison ignores case, so "true" and "True" both turn on the rendition
                     // checks. Any other text skips them.
-                    if (takePageImageFromRenditionValue.ToUpper() == "TRUE")
+                    if (takePageImageFromRenditionValue?.ToUpper() == "TRUE")
                     {
                         // A rendition number of "0" ends validation here, so the id lookup below
                         // never reports it a second time.
