@@ -96,7 +96,10 @@ namespace DalsaTix.Core.Model.Validations
                         // document checks apply.
                         if (sourceFormatMember != null)
                         {
-                            sourceFormatType = (AISourceFormatType)Enum.Parse(typeof(AISourceFormatType), sourceFormatMember.Value, true);
+                            if (!Enum.TryParse(sourceFormatMember.Value, true, out sourceFormatType))
+                            {
+                                sourceFormatType = AISourceFormatType.Unknown;
+                            }
 
                             // Either a DocumentId or, failing that, DocumentBase64Data must be
                             // given. The base64 member is only read when the id is missing or
