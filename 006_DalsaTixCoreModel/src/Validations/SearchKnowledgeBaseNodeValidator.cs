@@ -71,7 +71,7 @@ namespace DalsaTix.Core.Model.Validations
                         {
                             // The search index is only checked when a configuration id is present,
                             // so a node missing both reports just the configuration error.
-                            var ragConfigId = settings.SubMember.Find(i => i.Name.Equals("AIRagConfigurationId", StringComparison.OrdinalIgnoreCase));
+                            var ragConfigId = settings?.SubMember.Find(i => i.Name.Equals("AIRagConfigurationId", StringComparison.OrdinalIgnoreCase));
 
                             // Configuration Id is mandatory
                             if (ragConfigId == null || string.IsNullOrEmpty(ragConfigId.Value))
@@ -115,7 +115,7 @@ namespace DalsaTix.Core.Model.Validations
 
                         {
                             // Seed
-                            var useSeed = settings.SubMember.Find(i => i.Name.Equals("UseSeed", StringComparison.OrdinalIgnoreCase));
+                            var useSeed = settings?.SubMember.Find(i => i.Name.Equals("UseSeed", StringComparison.OrdinalIgnoreCase));
                             // A missing UseSeed member, or one with a null value, skips the seed
                             // check entirely.
                             if (useSeed != null && useSeed.Value != null)
@@ -153,7 +153,7 @@ namespace DalsaTix.Core.Model.Validations
 
                         {
                             // Case Input Data
-                            var caseInputData = settings.SubMember.Find(i => i.Name.Equals("CaseInputData", StringComparison.OrdinalIgnoreCase));
+                            var caseInputData = settings?.SubMember.Find(i => i.Name.Equals("CaseInputData", StringComparison.OrdinalIgnoreCase));
 
                             {
                                 // The reference type and CaseIdentity are read without null
@@ -193,7 +193,7 @@ namespace DalsaTix.Core.Model.Validations
                             // Both sides are upper-cased with invariant culture, so "true" and
                             // "TRUE" match. Unlike the seed flag, any other text skips the check,
                             // including non-boolean text.
-                            if (useResponseProfile != null && useResponseProfile.Value.ToUpper(CultureInfo.InvariantCulture) == "True".ToUpper(CultureInfo.InvariantCulture))
+                            if (useResponseProfile != null && useResponseProfile.Value != null && useResponseProfile.Value.ToUpper(CultureInfo.InvariantCulture) == "True".ToUpper(CultureInfo.InvariantCulture))
                             {
                                 var responseProfile = param.Member.Find(i => i.Name.Equals("ResponseProfile", StringComparison.OrdinalIgnoreCase));
                                 if (responseProfile == null || string.IsNullOrEmpty(responseProfile.Value))
