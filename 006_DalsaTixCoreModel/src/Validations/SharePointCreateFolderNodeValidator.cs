@@ -62,7 +62,7 @@ namespace DalsaTix.Core.Model.Validations
             // In this layout "Id" is a direct member of the "integrationSiteIdentity" parameter,
             // with no nested "Identity" member in between.
             var integrationSiteIdenity = parameterEntity.param.SingleOrDefault((Parameter param) => { return param.Name == "integrationSiteIdentity"; });
-            Member integrationSiteId = integrationSiteIdenity.Member.SingleOrDefault((Member member) => { return member.Name == "Id"; });
+            Member integrationSiteId = integrationSiteIdenity == null ? null : integrationSiteIdenity.Member.SingleOrDefault((Member member) => { return member.Name == "Id"; });
             if (integrationSiteId == null || string.IsNullOrEmpty(integrationSiteId.Value))
             {
                // Uses the add-item site Id error code, so the message text is shared with that
