@@ -54,8 +54,8 @@ namespace DalsaTix.Core.Model.Validations
             // member, then the "Id" sub-member. SingleOrDefault throws if a name appears more than
             // once at any level.
             var integrationSiteIdenity = parameterEntity.param.SingleOrDefault((Parameter param) => { return param.Name == "integrationSite"; });
-            Member integrationSite = integrationSiteIdenity.Member.SingleOrDefault((Member member) => { return member.Name == "Identity"; });
-            Member integrationSiteId = integrationSite.SubMember.SingleOrDefault((Member subMember) => { return subMember.Name == "Id"; });
+            Member integrationSite = integrationSiteIdenity?.Member.SingleOrDefault((Member member) => { return member.Name == "Identity"; });
+            Member integrationSiteId = integrationSite?.SubMember.SingleOrDefault((Member subMember) => { return subMember.Name == "Id"; });
             if (integrationSiteId == null || string.IsNullOrEmpty(integrationSiteId.Value))
             {
                // Uses the add-item site Id error code, so the message text is shared with that
