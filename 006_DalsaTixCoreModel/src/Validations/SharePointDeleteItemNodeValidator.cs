@@ -52,7 +52,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Reads the Id under integrationSite and Identity; a null or empty Id value is
                 // reported as a site error.
-                Member integrationId = parameterEntity.param.SingleOrDefault(param => param.Name == "integrationSite").Member.SingleOrDefault(member => member.Name == "Identity").SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
+                Member integrationId = parameterEntity.param.SingleOrDefault(param => param.Name == "integrationSite")?.Member.SingleOrDefault(member => member.Name == "Identity")?.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
                 if (integrationId == null || string.IsNullOrEmpty(integrationId.Value))
                 {
                     genericErrorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.IntegrationSite_ValidationError), this.Node.Identity.Name);
@@ -84,9 +84,9 @@ namespace DalsaTix.Core.Model.Validations
             var mappedGuid = parameterEntity.param.SingleOrDefault(param => param.Name == "mappedGuid");
             // Errors only when both the item name and the mapped identifier are null or
             // whitespace-only; a non-blank name skips the identifier check.
-            if (itemName.Value == null || string.IsNullOrEmpty(itemName.Value.Trim()))
+            if (itemName?.Value == null || string.IsNullOrEmpty(itemName.Value.Trim()))
             {
-                if (mappedGuid.Value == null || string.IsNullOrEmpty(mappedGuid.Value.Trim()))
+                if (mappedGuid?.Value == null || string.IsNullOrEmpty(mappedGuid.Value.Trim()))
                 {
                     errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.SharePointDeleteItemNodeRequiredNameOrID), this.Node.Identity.Name);
                     errorList.Add(errorText);
