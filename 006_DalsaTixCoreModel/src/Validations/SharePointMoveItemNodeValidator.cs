@@ -64,7 +64,7 @@ namespace DalsaTix.Core.Model.Validations
                 Member integrationIdentityMetadata = null;
                 if (moveItemInputParameter == null)
                 {
-                    integrationIdentityMetadata = parameterEntity.param.SingleOrDefault(param => param.Name == "integrationSite").Member
+                    integrationIdentityMetadata = parameterEntity.param.SingleOrDefault(param => param.Name == "integrationSite")?.Member?
                         .SingleOrDefault(member => member.Name == "Identity");
                 }
                 else
@@ -74,7 +74,7 @@ namespace DalsaTix.Core.Model.Validations
                     integrationIdentityMetadata = moveItemInputParameter.Member.SingleOrDefault(member => member.Name.Equals("integrationSiteIdentity", StringComparison.OrdinalIgnoreCase));
                 }
 
-                Member integrationId = integrationIdentityMetadata.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
+                Member integrationId = integrationIdentityMetadata?.SubMember?.SingleOrDefault(subMember => subMember.Name == "Id");
                 if (integrationId == null || string.IsNullOrEmpty(integrationId.Value))
                 {
                     genericErrorMsg = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.IntegrationSite_ValidationError), this.Node.Identity.Name);
@@ -155,7 +155,7 @@ namespace DalsaTix.Core.Model.Validations
             // that member nothing is checked.
             if (moveItemInputParameter == null)
             {
-                memberCollection = parameterEntity.param.SingleOrDefault(param => param.Name == "fields").Member;
+                memberCollection = parameterEntity.param.SingleOrDefault(param => param.Name == "fields")?.Member;
             }
             else 
             {
