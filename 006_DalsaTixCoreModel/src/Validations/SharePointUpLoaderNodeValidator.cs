@@ -89,7 +89,7 @@ namespace DalsaTix.Core.Model.Validations
                     // In the flat layout the site identity sits under "integrationSite" and then
                     // "Identity", and names must match case exactly.
                     integrationmember = parametersNameValue.param.SingleOrDefault(param => param.Name == "integrationSite")
-                                        .Member.SingleOrDefault(member => member.Name == "Identity");
+                                        ?.Member.SingleOrDefault(member => member.Name == "Identity");
                 }
                 else
                 {
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Model.Validations
                                         .SingleOrDefault(member => member.Name.Equals("integrationSiteIdentity", System.StringComparison.OrdinalIgnoreCase));
                 }
 
-                var integrationSite = integrationmember.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
+                var integrationSite = integrationmember == null ? null : integrationmember.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
 
                 // A missing "Id" sub-member and an empty one give the same message.
                 if (integrationSite == null || string.IsNullOrEmpty(integrationSite.Value))
@@ -116,10 +116,10 @@ namespace DalsaTix.Core.Model.Validations
                 {
                     var fileParamInput = parametersNameValue.param.SingleOrDefault(param => param.Name == "sourceDocument");
 
-                    fileMemberInput = fileParamInput
+                    fileMemberInput = fileParamInput == null ? null : fileParamInput
                                         .Member.SingleOrDefault(param => param.Name == "Path");
 
-                    fileIdParamInput = fileParamInput
+                    fileIdParamInput = fileParamInput == null ? null : fileParamInput
                                         .Member.SingleOrDefault(param => param.Name == "DocumentId");
                 }
                 else
@@ -136,9 +136,9 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Either a path or a document id is enough. The error is added only when both are
                 // null, empty or whitespace.
-                if (fileMemberInput.Value == null || string.IsNullOrEmpty(fileMemberInput.Value.Trim()))
+                if (fileMemberInput == null || fileMemberInput.Value == null || string.IsNullOrEmpty(fileMemberInput.Value.Trim()))
                 {
-                    if (fileIdParamInput.Value == null || string.IsNullOrEmpty(fileIdParamInput.Value.Trim()))
+                    if (fileIdParamInput == null || fileIdParamInput.Value == null || string.IsNullOrEmpty(fileIdParamInput.Value.Trim()))
                     {
                         strError = string.Format(
                             CultureInfo.InvariantCulture,
