@@ -82,8 +82,8 @@ namespace DalsaTix.Core.Model.Validations
                 // > Id. The older layout uses "integrationSite" in place of Site.
                 if (getDocumentInput != null)
                 {
-                    siteId = getDocumentInput.Member.SingleOrDefault(x => x.Name == "Site").SubMember.SingleOrDefault(member => member.Name == "Identity").SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
-                    listId = getDocumentInput.Member.SingleOrDefault(x => x.Name == "List").SubMember.SingleOrDefault(param => param.Name == "Id");
+                    siteId = getDocumentInput.Member.SingleOrDefault(x => x.Name == "Site")?.SubMember?.SingleOrDefault(member => member.Name == "Identity")?.SubMember?.SingleOrDefault(subMember => subMember.Name == "Id");
+                    listId = getDocumentInput.Member.SingleOrDefault(x => x.Name == "List")?.SubMember?.SingleOrDefault(param => param.Name == "Id");
                 }
                 else
                 {
@@ -128,9 +128,9 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Document name and MappedGuid are alternatives. An error is added only when both
                 // are null, empty or whitespace.
-                if (documentName.Value == null || string.IsNullOrEmpty(documentName.Value.Trim()))
+                if (documentName == null || documentName.Value == null || string.IsNullOrEmpty(documentName.Value.Trim()))
                 {
-                    if (sourceGuid.Value == null || string.IsNullOrEmpty(sourceGuid.Value.Trim()))
+                    if (sourceGuid == null || sourceGuid.Value == null || string.IsNullOrEmpty(sourceGuid.Value.Trim()))
                     {
                         errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.NodeValidator_MissingField_ToGetDocument3), this.Node.Identity.Name);
                         this.errorList.Add(errorText);
@@ -149,7 +149,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Convert.ToBoolean treats a null value as false, so the return-value check runs
                 // only when the flag is set to true.
-                if (Convert.ToBoolean(isCaptureDocument.Value, CultureInfo.InvariantCulture))
+                if (isCaptureDocument != null && Convert.ToBoolean(isCaptureDocument.Value, CultureInfo.InvariantCulture))
                 {
                     var returnValue = this.parameterEntity.param.Find(x => x.Name == "Return Value");
 
