@@ -75,10 +75,11 @@ namespace DalsaTix.Core.Model.Validations
                    parametersNameValue.param.FirstOrDefault(param => param.Name == "jobIdentity");
                 // A parameter with no members counts as unset, the same as one whose "Id" member
                 // is empty.
-                if (jobidentity.Member != null && jobidentity.Member.Count > 0)
+                if (jobidentity != null && jobidentity.Member != null && jobidentity.Member.Count > 0)
                 {
                     // To check whether the member id is populated or not
-                    if (string.IsNullOrEmpty(jobidentity.Member.Find(i => i.Name == "Id").Field))
+                    var idMember = jobidentity.Member.Find(i => i.Name == "Id");
+                    if (idMember == null || string.IsNullOrEmpty(idMember.Field))
                     {
                         isValid = false;
                     }
