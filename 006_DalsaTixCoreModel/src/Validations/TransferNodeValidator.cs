@@ -97,7 +97,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Either a folder id or a document id is enough. The error is raised only when
                 // both are null or empty.
-                if (string.IsNullOrEmpty(targetFolderIdParam.Value) && string.IsNullOrEmpty(targetDocumentIdParam.Value))
+                if (string.IsNullOrEmpty(targetFolderIdParam?.Value) && string.IsNullOrEmpty(targetDocumentIdParam?.Value))
                 {
                     var strNullValues = ErrorStrings.GetErrorString(
                         ErrorCode.TargetFolderNull,
