@@ -67,13 +67,13 @@ namespace DalsaTix.Core.Model.Validations
                     inputParameters = (parameters)serializer.Deserialize(xmlTextReader);
                 }
 
-                // documentInput and IntegrationSiteIdentity are dereferenced without null checks,
-                // so a mapping lacking either throws instead of adding an error.
+                // A mapping lacking documentInput or IntegrationSiteIdentity leaves their members
+                // null, so each missing item adds its own error.
                 Parameter documentInput = inputParameters.param.FirstOrDefault(param => param.Name.Equals("documentInput", StringComparison.OrdinalIgnoreCase));
-                Member integrationSiteIdentity = documentInput.Member.FirstOrDefault(member => member.Name.Equals("IntegrationSiteIdentity", StringComparison.OrdinalIgnoreCase));
+                Member integrationSiteIdentity = documentInput == null ? null : documentInput.Member.FirstOrDefault(member => member.Name.Equals("IntegrationSiteIdentity", StringComparison.OrdinalIgnoreCase));
                 // Sub-member names here match case-sensitively, unlike the member and parameter
                 // lookups; SingleOrDefault throws if "Id" appears twice.
-                Member integrationSiteId = integrationSiteIdentity.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
+                Member integrationSiteId = integrationSiteIdentity == null ? null : integrationSiteIdentity.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
 
                 if (integrationSiteId == null || string.IsNullOrEmpty(integrationSiteId.Value))
                 {
@@ -81,14 +81,14 @@ namespace DalsaTix.Core.Model.Validations
                     errorsList.Add(errorMessage);
                 }
 
-                Member recordLocationProp = integrationSiteIdentity.SubMember.SingleOrDefault(subMember => subMember.Name == "Location");
+                Member recordLocationProp = integrationSiteIdentity == null ? null : integrationSiteIdentity.SubMember.SingleOrDefault(subMember => subMember.Name == "Location");
                 if (recordLocationProp == null || string.IsNullOrEmpty(recordLocationProp.Value))
                 {
                     errorMessage = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.AD_RM_IntegrationSiteLocation_Null), Node.Identity.Name);
                     errorsList.Add(errorMessage);
                 }
 
-                Member filePathMember = documentInput.Member.FirstOrDefault(member => member.Name.Equals("FilePath", StringComparison.OrdinalIgnoreCase));
+                Member filePathMember = documentInput == null ? null : documentInput.Member.FirstOrDefault(member => member.Name.Equals("FilePath", StringComparison.OrdinalIgnoreCase));
                 if (filePathMember == null || string.IsNullOrEmpty(filePathMember.Value))
                 {
                     errorMessage = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.AD_RM_FilePath_Null), Node.Identity.Name);
@@ -98,7 +98,7 @@ namespace DalsaTix.Core.Model.Validations
                 // Stays true only when a title is present; a missing title clears it, which is
                 // what makes the record-number check below apply.
                 bool shouldCheckRecordNumber = true;
-                Member documentTitleMember = documentInput.Member.FirstOrDefault(member => member.Name.Equals("DocumentTitle", StringComparison.OrdinalIgnoreCase));
+                Member documentTitleMember = documentInput == null ? null : documentInput.Member.FirstOrDefault(member => member.Name.Equals("DocumentTitle", StringComparison.OrdinalIgnoreCase));
                 if (documentTitleMember == null || string.IsNullOrEmpty(documentTitleMember.Value))
                 {
                     // Title is required for every method except CheckIn2; for CheckIn2 a missing
@@ -112,7 +112,7 @@ namespace DalsaTix.Core.Model.Validations
                     }
                 }
 
-                Member recordTypeMember = documentInput.Member.FirstOrDefault(member => member.Name.Equals("RecordType", StringComparison.OrdinalIgnoreCase));
+                Member recordTypeMember = documentInput == null ? null : documentInput.Member.FirstOrDefault(member => member.Name.Equals("RecordType", StringComparison.OrdinalIgnoreCase));
                 // Whitespace-only counts as missing here, whereas title, path and site fields only
                 // reject null or empty.
                 if (recordTypeMember == null || string.IsNullOrWhiteSpace(recordTypeMember.Value))
@@ -120,7 +120,7 @@ namespace DalsaTix.Core.Model.Validations
                     errorMessage = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.AD_RM_RecordType_Null), Node.Identity.Name);
                     errorsList.Add(errorMessage);
                 }
-                Member recordNumberMember = documentInput.Member.FirstOrDefault(member => member.Name.Equals("recordNumber", StringComparison.OrdinalIgnoreCase));
+                Member recordNumberMember = documentInput == null ? null : documentInput.Member.FirstOrDefault(member => member.Name.Equals("recordNumber", StringComparison.OrdinalIgnoreCase));
                 if (recordNumberMember == null || string.IsNullOrWhiteSpace(recordNumberMember.Value))
                 {
                     // Record number is reported only for CheckIn2 with no title; with a title, or
