@@ -55,17 +55,17 @@ namespace DalsaTix.Core.Model.Validations
                 // Takes the first parameter named folderInput or documentInput, compared
                 // case-insensitively. Whichever comes first in the XML is used.
                 var parameter = parameterCollection.param.FirstOrDefault(param => param.Name.Equals("folderInput", System.StringComparison.OrdinalIgnoreCase) || param.Name.Equals("documentInput", System.StringComparison.OrdinalIgnoreCase));
-                var member = parameter.Member.FirstOrDefault(param => param.Name.Equals("IntegrationSiteIdentity", System.StringComparison.OrdinalIgnoreCase));
+                var member = parameter == null ? null : parameter.Member.FirstOrDefault(param => param.Name.Equals("IntegrationSiteIdentity", System.StringComparison.OrdinalIgnoreCase));
                 // Sub-member names are matched exactly, case included, unlike the member and
                 // parameter names. SingleOrDefault throws if more than one "Id" sub-member is
                 // present.
-                var repositoryId = member.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
+                var repositoryId = member == null ? null : member.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
                 if (repositoryId == null || string.IsNullOrWhiteSpace(repositoryId.Value))
                 {
                     errorMsg = string.Format(CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoIntegrationSite), Node.Identity.Name);
                     errorsList.Add(errorMsg);
                 }
-                var folderLocation = member.SubMember.SingleOrDefault(subMember => subMember.Name == "Location");
+                var folderLocation = member == null ? null : member.SubMember.SingleOrDefault(subMember => subMember.Name == "Location");
                 // Only a null or empty location counts as missing. A whitespace-only value is
                 // accepted here, unlike the other checks.
                 if (folderLocation == null || string.IsNullOrEmpty(folderLocation.Value))
@@ -75,13 +75,13 @@ namespace DalsaTix.Core.Model.Validations
                 }
                 // FolderTitle and RecordType sit directly under the input parameter, not under
                 // IntegrationSiteIdentity.
-                var folderTitle = parameter.Member.FirstOrDefault(param => param.Name.Equals("FolderTitle", System.StringComparison.OrdinalIgnoreCase));
+                var folderTitle = parameter == null ? null : parameter.Member.FirstOrDefault(param => param.Name.Equals("FolderTitle", System.StringComparison.OrdinalIgnoreCase));
                 if (folderTitle == null || string.IsNullOrWhiteSpace(folderTitle.Value))
                 {
                     errorMsg = string.Format(CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoFolderTitle), Node.Identity.Name);
                     errorsList.Add(errorMsg);
                 }
-                var recordType = parameter.Member.FirstOrDefault(param => param.Name.Equals("RecordType", System.StringComparison.OrdinalIgnoreCase));
+                var recordType = parameter == null ? null : parameter.Member.FirstOrDefault(param => param.Name.Equals("RecordType", System.StringComparison.OrdinalIgnoreCase));
                 if (recordType == null || string.IsNullOrWhiteSpace(recordType.Value))
                 {
                     errorMsg = string.Format(CultureInfo.InvariantCulture, DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(ErrorCode.IntersectorInputMappingWarningHasNoRecordType), Node.Identity.Name);
