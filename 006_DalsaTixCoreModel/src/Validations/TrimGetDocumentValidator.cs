@@ -76,7 +76,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Validate the Integration Id
                 var integrationIdMember = parametersNameValue.param.FirstOrDefault(param => param.Name.Equals("integrationSiteIdentity", System.StringComparison.OrdinalIgnoreCase))
-                    .Member.FirstOrDefault(member => member.Name.Equals("Id", System.StringComparison.OrdinalIgnoreCase));
+                    ?.Member.FirstOrDefault(member => member.Name.Equals("Id", System.StringComparison.OrdinalIgnoreCase));
                 // Id and Location are both read from the same "integrationSiteIdentity" parameter,
                 // matched ignoring case. Each missing member adds its own error, so both can
                 // appear together.
@@ -91,7 +91,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Validate the Location
                 var locationMember = parametersNameValue.param.FirstOrDefault(param => param.Name.Equals("integrationSiteIdentity", System.StringComparison.OrdinalIgnoreCase))
-                    .Member.FirstOrDefault(member => member.Name.Equals("Location", System.StringComparison.OrdinalIgnoreCase));
+                    ?.Member.FirstOrDefault(member => member.Name.Equals("Location", System.StringComparison.OrdinalIgnoreCase));
                 if (locationMember == null || string.IsNullOrEmpty(locationMember.Value))
                 {
                     strError = string.Format(
@@ -107,7 +107,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Either a title or a record number is enough. The test uses IsNullOrEmpty without
                 // trimming, so whitespace counts as supplied.
-                if (string.IsNullOrEmpty(documentParam.Value) && string.IsNullOrEmpty(recordNumberParam.Value))
+                if (string.IsNullOrEmpty(documentParam?.Value) && string.IsNullOrEmpty(recordNumberParam?.Value))
                 {
                     strError = string.Format(
                         CultureInfo.InvariantCulture,
