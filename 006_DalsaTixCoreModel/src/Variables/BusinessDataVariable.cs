@@ -140,7 +140,7 @@ namespace DalsaTix.Core.Model.Variables
 			{
 				result = false;
 			}
-			else if (!this.GetBusinessDataVariableValue().Equals(businessDataVariableTobeComparedWith.GetBusinessDataVariableValue()))
+			else if (!Object.Equals(this.GetBusinessDataVariableValue(), businessDataVariableTobeComparedWith.GetBusinessDataVariableValue()))
 			{
 				result = false;
 			}
