@@ -599,23 +599,35 @@ namespace DalsaTix.Core.Model.Variables
                 }
 
                 resultStream = proxy.GetDocumentFile(GlobalSettings.SystemSessionId, null, documentId, fileOptions);
+
+                if (resultStream != null)
+                {
+                    bool keepStream = false;
+
+                    try
+                    {
+                        if (returnByteArray)
+                        {
+                            return ConvertStreamToArray(resultStream);
+                        }
+                        else
+                        {
+                            MemoryStream memoryStream = ConvertStreamToMemoryStream(resultStream);
+                            keepStream = object.ReferenceEquals(memoryStream, resultStream);
+                            return memoryStream;
+                        }
+                    }
+                    finally
+                    {
+                        if (!keepStream)
+                        {
+                            resultStream.Dispose();
+                        }
+                    }
+                }
             }
 
-            if (resultStream != null)
-            {
-                if (returnByteArray)
-                {
-                    return ConvertStreamToArray(resultStream);
-                }
-                else
-                {
-                    return ConvertStreamToMemoryStream(resultStream);
-                }
-            }
-            else
-            {
-                throw ExceptionHandler.CreateUserException(ErrorCode.SetDocumentFileDataEmptyResult, null);
-            }
+            throw ExceptionHandler.CreateUserException(ErrorCode.SetDocumentFileDataEmptyResult, null);
         }
 
         /// <summary>
