@@ -193,12 +193,11 @@ namespace DalsaTix.Core.Model.Variables
                             aColnode.AppendChild(varvalueColumnNode);
 
                             XmlElement ownerIdNode = existingXmlData.Document.CreateElement("owner");
-                            // MappedVariable is dereferenced here before the null check below, so
-                            // every cell needs a non-null MappedVariable.
-                            ownerIdNode.InnerText = aCell.MappedVariable.OwnerId;
+                            // Cells without a MappedVariable get empty owner and version elements.
+                            ownerIdNode.InnerText = aCell.MappedVariable != null ? aCell.MappedVariable.OwnerId : string.Empty;
                             XmlElement versionIdNode = existingXmlData.Document.CreateElement("version");
                             // Version is fixed to six decimals, for example 2 becomes "2.000000".
-                            versionIdNode.InnerText = aCell.MappedVariable.Version.ToString("0.000000", System.Globalization.CultureInfo.InvariantCulture);
+                            versionIdNode.InnerText = aCell.MappedVariable != null ? aCell.MappedVariable.Version.ToString("0.000000", System.Globalization.CultureInfo.InvariantCulture) : string.Empty;
                             XmlElement isprocessvariableNode = existingXmlData.Document.CreateElement("isprocessvariable");
                             isprocessvariableNode.InnerText = "0";
                             // A mapped id wins over the explicit value: varvalue then holds the id
