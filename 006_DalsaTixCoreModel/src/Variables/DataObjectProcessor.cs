@@ -402,7 +402,7 @@ namespace DalsaTix.Core.Model.Variables
                             {
                                 this.AddRuntimeArrayFields(jsonToken.Value<JArray>(), field, dataModel);
                             }
-                            else if (field.ObjectFields.Count > 1)
+                            else if (field.ObjectFields.Count > 0)
                             {
                                 this.GetArrayFieldsWithinObject(field, (JArray)jsonToken, dataModel, complexFieldReference);
                             }
@@ -1766,7 +1766,7 @@ namespace DalsaTix.Core.Model.Variables
                 if (updateDataListVariableAction.IsSearchTopLevelMapping)
                 {
                     // Top-level search: the first criterion holds a JSON object or array. A row is
-                    // added once for each JSON entry whose keys all match.
+                    // added once when any JSON entry has all its keys matching.
                     for (int i = 0; i < dataObjectField.ArrayFields.Count; i++)
                     {
                         if (updateDataListVariableAction.SearchCriteria != null && updateDataListVariableAction.SearchCriteria[0].Value != null)
@@ -1866,7 +1866,7 @@ namespace DalsaTix.Core.Model.Variables
                                                     }
                                                 }
                                             }
-                                            else if (subFieldItem.Value != null && (pair.Value == null || subFieldItem.Value.ToString().ToUpperInvariant() != pair.Value.ToString().ToUpperInvariant()))
+                                            else if (subFieldItem.Value != null || pair.Value != null)
                                             {
                                                 isMatchingField = false;
                                                 break;
@@ -1881,11 +1881,10 @@ namespace DalsaTix.Core.Model.Variables
                                         }
                                     }
 
-                                    if (isMatchingField)
+                                    if (isMatchingField && !keyValues.ContainsKey(i))
                                     {
-                                        // Dictionary.Add throws on a duplicate key. A row that
-                                        // matches two JSON entries in the same search would
-                                        // therefore throw here.
+                                        // A row that matches several JSON entries in the same
+                                        // search is added only once.
                                         keyValues.Add(i, dataObjectField.ArrayFields[i]);
                                     }
                                 }
@@ -2268,15 +2267,17 @@ namespace DalsaTix.Core.Model.Variables
             string guid = BinaryConverter.GenerateGuid();
             if (pairFieldValue.Contains("~*") || pairFieldValue.Contains("~?") || pairFieldValue.Contains("~~"))
             {
-                pairFieldValue = pairFieldValue.Replace("~*", "¶" + guid + "¶");
-                // "~~" is parked after "~*" and before "~?". A literal "~" is therefore put back
-                // only at the end, after all the wildcard replacements have run.
+                // "~~" is parked first, so an escaped tilde cannot escape a following "*" or
+                // "?". A literal "~" is put back only at the end, after all the wildcard
+                // replacements have run.
                 pairFieldValue = pairFieldValue.Replace("~~", "¿" + guid + "¿");
+                pairFieldValue = pairFieldValue.Replace("~*", "¶" + guid + "¶");
                 pairFieldValue = pairFieldValue.Replace("~?", "µ" + guid + "µ");
             }
 
             // "?" has to become "." before "*" is expanded. Otherwise the "?" inside "(.*?)" would
             // itself be rewritten.
+            pairFieldValue = pairFieldValue.Replace("\\", "\\\\").Replace(".", "\\.").Replace("(", "\\(").Replace(")", "\\)");
             pairFieldValue = pairFieldValue.Replace("?", ".");
             pairFieldValue = pairFieldValue.Replace("*", "(.*?)");
             bool regexPatternSpecialValueFound = false;
@@ -2300,8 +2301,8 @@ namespace DalsaTix.Core.Model.Variables
             // The escaped characters are restored here, after every wildcard and special-character
             // replacement, so they are never expanded.
             pairFieldValue = pairFieldValue.Replace("¿" + guid + "¿", "~");
-            pairFieldValue = pairFieldValue.Replace("¶" + guid + "¶", "*");
-            pairFieldValue = pairFieldValue.Replace("µ" + guid + "µ", "?");
+            pairFieldValue = pairFieldValue.Replace("¶" + guid + "¶", "\\*");
+            pairFieldValue = pairFieldValue.Replace("µ" + guid + "µ", "\\?");
 
             // Only a pattern with no special character is anchored for a full-string match. Once a
             // special character was replaced, the pattern matches anywhere in the value.
@@ -4375,7 +4376,13 @@ namespace DalsaTix.Core.Model.Variables
             {
                 if (objectField.Type == DataModelFieldType.Object)
                 {
-                    return this.GetValueFromSource(objectField.ObjectFields, sourceFieldId);
+                    var nestedValue = this.GetValueFromSource(objectField.ObjectFields, sourceFieldId);
+                    if (nestedValue != null)
+                    {
+                        return nestedValue;
+                    }
+
+                    continue;
                 }
 
                 if (sourceFieldId == objectField.Identity.Id)
@@ -4396,7 +4403,13 @@ namespace DalsaTix.Core.Model.Variables
             {
                 if (objectField.Type == DataModelFieldType.Object)
                 {
-                    return this.GetArrayFieldsFromSource(objectField.ObjectFields, sourceFieldId);
+                    var nestedArrayFields = this.GetArrayFieldsFromSource(objectField.ObjectFields, sourceFieldId);
+                    if (nestedArrayFields.Count > 0)
+                    {
+                        return nestedArrayFields;
+                    }
+
+                    continue;
                 }
 
                 if (sourceFieldId == objectField.Identity.Id)
