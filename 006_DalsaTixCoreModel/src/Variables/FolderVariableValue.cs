@@ -87,10 +87,10 @@ namespace DalsaTix.Core.Model.Variables
 
             FolderVariableValue folderVariableValue = (FolderVariableValue)XmlConverter.ConvertFromXml(folderVariableXml, typeof(FolderVariableValue));
 
-            // Only the type and instance id are applied; a name in the input is not, so this
-            // instance keeps its current FolderName.
+            // The type, instance id and name are applied to this instance.
             FolderType = folderVariableValue.FolderType;
             InstanceId = folderVariableValue.InstanceId;
+            FolderName = folderVariableValue.FolderName;
         }
 
 		#endregion
