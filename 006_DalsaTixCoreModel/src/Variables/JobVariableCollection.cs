@@ -620,7 +620,7 @@ namespace DalsaTix.Core.Model.Variables
                 foreach (JobVariable jobVariable in this)
                 {
                     // We must make sure this variable does not exist in memory already.
-                    if (FindJobVariable(jobVariable) == null && FindJobVariable( jobVariable ) == null)
+                    if (jobVariableCollection.FindJobVariable(jobVariable) == null)
                     {
                         // When removeProcessVariables is set, a variable is dropped if the same id
                         // exists under the parent or child process id as owner.
@@ -647,7 +647,7 @@ namespace DalsaTix.Core.Model.Variables
                 foreach (JobVariable jobVariable in this)
                 {
                     // We must make sure this variable DOES exist in memory already.
-                    if (FindJobVariable(jobVariable) != null && FindJobVariable(jobVariable) == null)
+                    if (FindJobVariable(jobVariable) != null && jobVariableCollection.FindJobVariable(jobVariable) == null)
                     {
                         if (!removeProcessVariables ||
                              ((parentProcessIdentity == null ||
