@@ -98,5 +98,27 @@ namespace DalsaTix.Core.Model.Variables
         {
             this.Initialize();
         }
+
+        /// <summary>
+        /// Adds the item and the categories and data groups of its variables. The serializer
+        /// adds the items through this method after the constructor, and runs no callback on a
+        /// collection contract, so the lists follow the items that are read.
+        /// </summary>
+        public new void Add(RetrieveVariableValue item)
+        {
+            base.Add(item);
+            foreach (Variable variable in new Variable[] { item?.SimpleVariable, item?.ComplexVariable, item?.XmlExpressionVariable })
+            {
+                if (variable?.Category != null && this.AllCategories.FindCategory(variable.Category) == null)
+                {
+                    this.AllCategories.Add(variable.Category);
+                }
+
+                if (variable?.Grouping != null && this.AllDataGroups.FindDataGroup(variable.Grouping) == null)
+                {
+                    this.AllDataGroups.Add(variable.Grouping);
+                }
+            }
+        }
     }
 }
