@@ -128,7 +128,7 @@ namespace DalsaTix.Core.Model.Variables
                 // "//CCMDefaultNamespace:policy/CCMDefaultNamespace:Policy". Only the first
                 // matching node is used.
                 string xmlQuerryFormatString = "//{0}:{1}/{0}:{2}";
-                string xmlQuerry = string.Format(CultureInfo.InvariantCulture, xmlQuerryFormatString, "CCMDefaultNamespace", XmlDoc.DocumentElement.Name, xPath);
+                string xmlQuerry = string.Format(CultureInfo.InvariantCulture, xmlQuerryFormatString, "CCMDefaultNamespace", XmlDoc.DocumentElement.LocalName, xPath);
                 XmlNode xmlNode = XmlDoc.SelectSingleNode(xmlQuerry, xmlNsManager);
 
                 // When no node matches, variableValue is left as the original XML.
