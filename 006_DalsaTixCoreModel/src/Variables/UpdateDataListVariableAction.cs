@@ -10,8 +10,8 @@ namespace DalsaTix.Core.Model.Variables
 	#endregion Using Directives
 
 	/// <summary>
-	/// Only members marked DataMember are serialized. IsSearchTopLevelMapping is not, so it is
-	/// false after deserialization.
+	/// Only members marked DataMember are serialized. IsSearchTopLevelMapping is one, so it keeps
+	/// its value after deserialization.
 	/// </summary>
 	[DataContract]
 	public class UpdateDataListVariableAction
@@ -69,6 +69,7 @@ namespace DalsaTix.Core.Model.Variables
 		/// <summary>
 		/// Whether Field Mappings within search criteria are top level mappings.
 		/// </summary>
+		[DataMember]
 		public bool IsSearchTopLevelMapping { get; set; }
 
 		#endregion Properties
