@@ -716,8 +716,8 @@ namespace DalsaTix.Core.Model.Variables
         /// </returns>
         public virtual XmlData ConvertToXml(XmlData existingXmlData, object options)
         {
-            // options must be non-null. A true bool writes the "servervariable" form; any non-bool
-            // object writes the "variable" (skin) form.
+            // options must be non-null. A true bool writes the "servervariable" form; false or any
+            // non-bool object writes the "variable" (skin) form.
             ArgumentValidator.ValidateForNotNull("existingXmlData", existingXmlData);
             ArgumentValidator.ValidateForNotNull("options", options);
 
@@ -726,7 +726,7 @@ namespace DalsaTix.Core.Model.Variables
             //// skin or for the server variables table. True = server-variables, false = skin. This decides
             //// the latter format of the Variable object.
 
-            if (options is bool)
+            if (options is bool && (bool)options)
             {
                 isForServerVariable = (bool)options;
                 if (isForServerVariable)
@@ -1183,11 +1183,10 @@ namespace DalsaTix.Core.Model.Variables
         internal object ConvertXmlExpressionVariableToObject()
         {
             // this.variableValue is of type XmlExpressionVariable
-            XmlExpressionVariable xmlExpressioVariable = (XmlExpressionVariable)this.Value;
+            XmlExpressionVariable xmlExpressioVariable = (XmlExpressionVariable)XmlConverter.ConvertFromXml(XmlConverter.ConvertToXml(this.Value), typeof(XmlExpressionVariable));
 
-            // The version fields are cleared on this.Value itself, not on a copy, so the change
-            // persists on the variable. Value must be an XmlExpressionVariable; a null Value
-            // throws here.
+            // The version fields are cleared on a copy of this.Value, so the variable itself is
+            // not changed. Value must be an XmlExpressionVariable.
             if (xmlExpressioVariable.Expression != null)
             {
                 if (xmlExpressioVariable.Expression.SchemaVariable != null)
