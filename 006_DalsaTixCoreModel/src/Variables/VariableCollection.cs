@@ -464,13 +464,14 @@ namespace DalsaTix.Core.Model.Variables
                     // Row 0 holds ids and row 2 holds values, matching ConvertToObjectArray; row
                     // 1, the type, is read back as System for every entry.
                     int lowerBound = varsArray.GetLowerBound(1);
+                    int rowLowerBound = varsArray.GetLowerBound(0);
                     int count = varsArray.GetUpperBound(1) - lowerBound + 1;
-                    // The column index starts at 0 regardless of the lower bound, so an array
-                    // whose second dimension does not start at 0 is read at the wrong columns.
+                    // Row and column indexes are offset by each dimension's lower bound, so arrays
+                    // whose dimensions do not start at 0 are read at the right cells.
                     for (int col = 0; col < count; col++)
                     {
-                        object id = varsArray.GetValue(0, col);
-                        object value = varsArray.GetValue(2, col);
+                        object id = varsArray.GetValue(rowLowerBound, col + lowerBound);
+                        object value = varsArray.GetValue(rowLowerBound + 2, col + lowerBound);
 						// Let's not return the INTERNAL System variables.
 						// We may also want to restrict the type and only return User created ones...
 						if (id != null && Convert.ToString(value, CultureInfo.InvariantCulture) != "_SYSTEM_DO_NOT_MODIFY_998F6801BDD14D6E828D86A07FD4A170")
