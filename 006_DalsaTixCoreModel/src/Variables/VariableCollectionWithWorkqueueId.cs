@@ -7,7 +7,7 @@ namespace DalsaTix.Core.Model.Variables
 	#endregion Using Directives
 
 	/// <summary>
-	/// No member is marked DataMember, so neither property is carried by this contract.
+	/// Both properties are marked DataMember and carried by this contract.
 	/// </summary>
 	[DataContract]
 	public class VariableCollectionWithWorkqueueId
@@ -23,8 +23,10 @@ namespace DalsaTix.Core.Model.Variables
 
 		#region Properties
 
+		[DataMember]
 		public VariableCollection Variables { get; set; }
 
+		[DataMember]
 		public string WorkQueueDefinitionId { get; set; }
 
 		#endregion Properties
@@ -37,7 +39,7 @@ namespace DalsaTix.Core.Model.Variables
 		}
 
 		/// <summary>
-		/// Variables is always an empty collection after deserialization.
+		/// Variables starts as an empty collection before the members are deserialized.
 		/// </summary>
 		[OnDeserializing]
 		private void OnDeserializing(StreamingContext context)
