@@ -639,7 +639,7 @@ namespace DalsaTix.Core.Model.Variables
                     break;
                 case ProcessDataType.DateTime:
                     variable.VariableType = VariableType.Date;
-                    if (variable.Value != null)
+                    if (processDataFieldEntity.Field.Value != null)
                     {
                         variable.Value = ConvertVariableValue(processDataFieldEntity.Field.Value, VariableType.Date, string.Empty, string.Empty);
                     }
@@ -648,7 +648,7 @@ namespace DalsaTix.Core.Model.Variables
                     //In case where the field was processdatafield and it was added to workarea model in 841/5.2.3 and then upgrade to 843,
                     //its instance might not contain the actual value, which was being taken from value of processdatafield outside the entity.
                     variable.VariableType = VariableType.String;
-                    if (variable.Value != null)
+                    if (processDataFieldEntity.Field.Value != null)
                     {
                         variable.Value = ConvertVariableValue(processDataFieldEntity.Field.Value, VariableType.String, string.Empty, string.Empty);
                     }
@@ -1217,12 +1217,11 @@ namespace DalsaTix.Core.Model.Variables
                     case VariableDateFormat.UniversalDateFormatWithoutMilliseconds:
                         {
                             DateTime dateVar = (DateTime)value;
-                            // The length of the "O" text depends on DateTimeKind, because Utc adds
-                            // "Z" and Local adds an offset. For an Unspecified value,
-                            // "2001-02-03T04:05:06.0000000" (27 chars) minus 8 gives
-                            // "2001-02-03T04:05:06".
-                            string dr = dateVar.ToString("O", CultureInfo.InvariantCulture);
-                            return dr.Remove(dr.Length - 8);
+                            // The "K" specifier follows DateTimeKind: Utc adds "Z", Local adds an
+                            // offset and Unspecified adds nothing. For an Unspecified value this
+                            // gives "2001-02-03T04:05:06".
+                            string dr = dateVar.ToString("yyyy-MM-ddTHH:mm:ssK", CultureInfo.InvariantCulture);
+                            return dr;
                         }
 
                     case VariableDateFormat.UtcDateWithoutMilliseconds:
