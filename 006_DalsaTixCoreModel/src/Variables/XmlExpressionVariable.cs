@@ -309,6 +309,8 @@ namespace DalsaTix.Core.Model.Variables
                         this.VariableType = VariableType.Bool;
                         break;
                     case XmlExpressionVarReturnType.Currency:
+                        this.Value = decimal.Parse(value, CultureInfo.InvariantCulture);
+                        this.VariableType = VariableType.Decimal;
                         break;
                     case XmlExpressionVarReturnType.Date:
                         this.Value = DateTime.Parse(value, CultureInfo.InvariantCulture);
@@ -627,7 +629,15 @@ namespace DalsaTix.Core.Model.Variables
         private void EvaluateAndUpdateSourceXml(ref string xml, Object newValue)
         {
             XmlData xmlData = new XmlData(xml);
-            System.Xml.XmlNode resultNav = xmlData.Document.SelectSingleNode(this.Expression.ExpressionText);
+            System.Xml.XmlNamespaceManager xmlNameSpaceManager = new System.Xml.XmlNamespaceManager(xmlData.Document.NameTable);
+            XPathNavigator sourceNav = xmlData.XmlDocument.CreateNavigator();
+            sourceNav.MoveToFollowing(XPathNodeType.Element);
+            foreach (KeyValuePair<string, string> pair in sourceNav.GetNamespacesInScope(System.Xml.XmlNamespaceScope.All))
+            {
+                xmlNameSpaceManager.AddNamespace(pair.Key, pair.Value);
+            }
+
+            System.Xml.XmlNode resultNav = xmlData.Document.SelectSingleNode(this.Expression.ExpressionText, xmlNameSpaceManager);
             if (resultNav != null)
             {
                 this.ConvertVariableFromString(this.ReturnType, resultNav.InnerText, resultNav.InnerXml);
