@@ -47,7 +47,7 @@ namespace DalsaTix.Core.Model.Variables
                 throw ExceptionHandler.CreateUserException(ErrorCode.EmptyXMLSource, null, new object[] { newVariable.Identity.Name });
             }
 
-            if (!string.IsNullOrEmpty(existingVariableValue) && !existingVariableValue.Contains("<") && newVariable.VariableType != VariableType.DataBackbone)
+            if (existingVar != null && !string.IsNullOrEmpty(existingVariableValue) && !existingVariableValue.Contains("<") && newVariable.VariableType != VariableType.DataBackbone)
             {
                 existingVar.Document.Save(existingVariableValue);
             }
