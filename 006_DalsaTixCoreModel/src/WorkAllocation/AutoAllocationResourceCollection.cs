@@ -134,8 +134,7 @@ namespace DalsaTix.Core.Model.WorkAllocation
             // SkillLevelInUse must be set before the loop, since the ProcessLevel check below
             // reads it.
             PopulateSkillLevelsToUseForResources(activityProcess);
-            // OrderByDescending returns a new sequence that is discarded, so the loop walks the
-            // collection in insertion order.
+            // The collection is reordered by skill level in use, highest first, before the loop.
             this.SortBySkillLevelDescending();
 
             ResourceIdentity resourceIdentity = null;
@@ -185,18 +184,23 @@ namespace DalsaTix.Core.Model.WorkAllocation
                         // activity's level.
                         if (loopResource.SecurityLevel <= activitySecurityLevel)
                         {
-                            resourceIdentity = loopResource.ResourceIdentity;
+                            ResourceIdentity candidateIdentity = loopResource.ResourceIdentity;
 
                             if (useDesignTimeResource)
                             {
                                 // With design-time assignment on, the repository is queried once
                                 // per qualifying resource, and a resource not assigned to this
                                 // process version and node is dropped.
-                                if (!IsResourceAssignedToActivity(activityProcess, version, nodeId, resourceIdentity))
+                                if (!IsResourceAssignedToActivity(activityProcess, version, nodeId, candidateIdentity))
                                 {
                                     // no match then null
-                                    resourceIdentity = null;
+                                    candidateIdentity = null;
                                 }
+                            }
+
+                            if (candidateIdentity != null)
+                            {
+                                resourceIdentity = candidateIdentity;
                             }
                         }
                     }
@@ -314,7 +318,12 @@ namespace DalsaTix.Core.Model.WorkAllocation
         /// </summary>
         private void SortBySkillLevelDescending()
         {
-            this.OrderByDescending(x => x.SkillLevelInUse);
+            AutoAllocationResource[] sortedResources = this.OrderByDescending(x => x.SkillLevelInUse).ToArray();
+            this.Clear();
+            foreach (AutoAllocationResource sortedResource in sortedResources)
+            {
+                this.Add(sortedResource);
+            }
         }
         #endregion
 
