@@ -231,6 +231,10 @@ namespace DalsaTix.Core.Services
                 string inputPrompt = inputs.PromptText;
 
                 InitializeLLMProvider(inputs, sessionId, out var aiCommunicator, out var generativeAIProvider, out var inputsToExecute, out result);
+                if (result != null)
+                {
+                    return result;
+                }
 
                 //get the tools information from the MCP Servers
                 //we'll keep one MCP Client as we need no context or the user info for now
@@ -426,6 +430,11 @@ namespace DalsaTix.Core.Services
             result = null;
  
             result = ProcessInputAndCheckForNarrationText(inputs, result, out generativeAIProvider, out aiCommunicator, out double temp, out int topP, out OpenAIMappedItem openAI, out string imageGenSysPromptType, out string guidanceUserPromptType);
+            if (result != null)
+            {
+                inputsToExecute = null;
+                return;
+            }
 
 
             inputsToExecute = ProcessInputsAndReturnExecutePromptInputs(inputs, generativeAIProvider, temp, topP, openAI, imageGenSysPromptType, guidanceUserPromptType);
