@@ -182,6 +182,8 @@ namespace DalsaTix.Core.Services
                 // not uploaded even if their ids are also set.
                 if (!string.IsNullOrWhiteSpace(settings.NonDocumentData))
                 {
+                    if (string.IsNullOrWhiteSpace(settings.NonDocumentDataReference))
+                        throw ExceptionHandler.CreateUserException(ErrorCode.AIAddKbActivityNoReference);
                     validateData = false;
                 }
 
@@ -535,7 +537,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateForNotNull("input", input);
                 ArgumentValidator.ValidateForNotNull("Query", input.Query);
 
-                _ = input.Settings;
+                ArgumentValidator.ValidateForNotNull("Settings", input.Settings);
 
                 // Update the query with the input variables
                 if (input.InputVariables != null && input.InputVariables.Count > 0 && input.Query != null && input.Query.RuleInputs != null)
@@ -562,7 +564,7 @@ namespace DalsaTix.Core.Services
                 input.Settings.ReturnDocumentReferencesJson = input.ReturnSearchResultJson;
 
                 // The search goes through ExecuteRagSearch, so the same validation, access checks
-                // and audit apply. A null Settings fails there.
+                // and audit apply. A null Settings is rejected above.
                 output.SearchResult = ExecuteRagSearch(sessionId, input.Settings, input.QueryText);
 
             }
