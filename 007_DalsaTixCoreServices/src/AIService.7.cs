@@ -47,16 +47,16 @@ namespace DalsaTix.Core.Services
 
         private void PopulateVectorizedFields(AddUpdateDocsRagActivitySettings settings, AIRagIntegrationSettings aiRagIntegrationSettings)
         {
-            // FirstOrDefault yields null when no index matches the configured name, and the loop
-            // below then dereferences it. The name comparison is exact and case-sensitive, unlike
-            // the field-id comparison.
+            // FirstOrDefault yields null when no index matches the configured name, in which case
+            // no companion filters are added. The name comparison is exact and case-sensitive,
+            // unlike the field-id comparison.
             var index = aiRagIntegrationSettings.RagConfigurationSettings.RagDocumentStorageSearchSettings.AzureRagDocumentStorageSearchSettings.Indexes.FirstOrDefault(x => x.Name == settings.AzureAISearchIndex);
             RagFilterCollection filtersToBeAppended = new RagFilterCollection();
             foreach (RagFilter ragFilter in settings.RagFilters)
             {
                 // Field ids are matched case-insensitively by upper-casing both sides with the
                 // invariant culture.
-                var indexField = index.IndexFields.FirstOrDefault(x => x.Id.ToUpperInvariant() == ragFilter.IndexFieldId.ToUpperInvariant());
+                var indexField = index?.IndexFields.FirstOrDefault(x => x.Id.ToUpperInvariant() == ragFilter.IndexFieldId.ToUpperInvariant());
                 if (indexField is not null && indexField.Vectorized)
                 {
                     // Each filter on a vectorized field gets a companion filter on the same field
@@ -213,10 +213,10 @@ namespace DalsaTix.Core.Services
             // This replaces any output returned by GetDocumentOrNarration; only the provider's
             // response is returned.
             generativeAIOutput = providerCommunicator.ExecutePrompt(executePromptInputs);
-            // The audit entry records inputs.AIProviderName, not providerIdentity, so a call
-            // served by the secondary provider is still audited under the originally requested
-            // provider name. UsedTokens is read without a null check on the communicator's result.
-            AuditExecutor.AddWordCloudExecutePromptAuditLog(resourceIdentity, Strings.GetString(StringName.AddWordCloudExecutePromptLog), inputs.AIProviderName, generativeAIOutput.UsedTokens);
+            // The audit entry records the name of the provider actually used, so a call served by
+            // the secondary provider is audited under that provider's name. UsedTokens is read
+            // without a null check on the communicator's result.
+            AuditExecutor.AddWordCloudExecutePromptAuditLog(resourceIdentity, Strings.GetString(StringName.AddWordCloudExecutePromptLog), providerIdentity.Name, generativeAIOutput.UsedTokens);
 
             return generativeAIOutput;
         }
