@@ -282,6 +282,7 @@ namespace DalsaTix.Core.Services
                 RetryHandler.ExecuteAction(delegate
                 {
                     //Reset timed out activities
+                    timedOutActivitiesIdentityCollection = new JobActivityIdentityCollection();
                     ActivityWriter activityWriter = new ActivityWriter();
                     automaticActivitiesInTimeoutStateCollection = activityWriter.ResetTimedOutActivities(activityFilter, activityTimeoutIntervalInMinutes);
 
