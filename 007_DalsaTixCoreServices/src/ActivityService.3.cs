@@ -175,7 +175,10 @@ namespace DalsaTix.Core.Services
                         qryTemp = qryReader.GetQuery(queryIdentity, validateDefaultFilter);
                         // Set SecurityFlag and EditablePermissionType correctly
                         GetQueryPermissionTypeForResource(sessionId, resourceId, qryTemp);
-                        qryTemp.Data.WorkQueueFilter.ReturnJobIds = true;
+                        if (qryTemp.Data.WorkQueueFilter != null)
+                        {
+                            qryTemp.Data.WorkQueueFilter.ReturnJobIds = true;
+                        }
 
 
                         //  Get ActivityFilter
@@ -535,11 +538,12 @@ namespace DalsaTix.Core.Services
             }
             // Queue queries are limited to the calling resource before the override is merged, so
             // the override is applied on top of that restriction.
-            if (qryTemp.QueryType == QueryType.Queue)
+            QueryType queryType = qryTemp != null ? qryTemp.QueryType : queryIdentity.QueryType;
+            if (queryType == QueryType.Queue)
             {
                 jobActivityFilter.ResourceId = session.ResourceIdentity;
             }
-            MergeActivityFilters(activityFilterOverride, jobActivityFilter, qryTemp.QueryType);
+            MergeActivityFilters(activityFilterOverride, jobActivityFilter, queryType);
 
             // Clearing the identity makes GetActivitiesWithQuery treat the merged filter as an
             // ad-hoc filter. If the identity were still set, it would reload the stored query and
