@@ -122,6 +122,7 @@ namespace DalsaTix.Core.Services
                         // set query data/columns
                         var reader = new QueryReader();
                         query = reader.GetQuery(queryIdentity, isSystemCall);
+                        GetQueryPermissionTypeForResource(sessionId, sessionData.ResourceIdentity, query);
 
                         jobActivityFilter = query.Data.WorkQueueFilter;
                         if (jobActivityFilter != null)
