@@ -641,22 +641,24 @@ namespace DalsaTix.Core.Services
                // get the top item
                foreach (JobActivityIdentity activityIdentity in activities)
                {
-                  // These track the last item in the list, not the one taken. The loop runs to the
-                  // end even after a take succeeds, so the returned EmbeddedProcessCount and
-                  // NodeId come from the final list entry.
-                  lastEmbeddedProcessCount = activityIdentity.EmbeddedProcessCount;
-                  lastNodeId = activityIdentity.NodeId;
-
                   if (!success)
                   {
-                     // Once success is true, later items are only read for their identity values.
+                     // These track the item being tried, so after a successful take the returned
+                     // EmbeddedProcessCount and NodeId come from the taken item.
+                     lastEmbeddedProcessCount = activityIdentity.EmbeddedProcessCount;
+                     lastNodeId = activityIdentity.NodeId;
+
+                     // Once success is true, later items are skipped.
                      takenActivity = this.TakeActivityFromJob(sessionData.ResourceIdentity, activityIdentity, out success);
                   }
                }
 
-               // return the last known EmbeddedProcessCount and NodeId.
-               takenActivity.EmbeddedProcessCount = lastEmbeddedProcessCount;
-               takenActivity.NodeId = lastNodeId;
+               // return the EmbeddedProcessCount and NodeId of the taken item.
+               if (success)
+               {
+                  takenActivity.EmbeddedProcessCount = lastEmbeddedProcessCount;
+                  takenActivity.NodeId = lastNodeId;
+               }
             }
 
             if (activities.Count == 0 || !success)
@@ -706,17 +708,21 @@ namespace DalsaTix.Core.Services
             if (ex.ErrorCode == ErrorCode.NoUpdateRowsAffected)
             {
                // this means it has been taken by another user, so we ignore this
-               activityTaken = true;
+               activityTaken = false;
+               return takenActivity;
             }
+
+            throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
          }
          catch (Exception ex)
          {
             throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
          }
 
-         // Every normal return reports true, so a caller looping on this flag stops after the
-         // first item it tries.
-         activityTaken = true;
+         // A successful take reports true, so a caller looping on this flag stops after the
+         // first item it takes. The writer returns null when another user moved the activity
+         // on first, which is no take.
+         activityTaken = takenActivity != null;
 
          return takenActivity;
       }
