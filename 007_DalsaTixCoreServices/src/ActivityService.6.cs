@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Services
             {
                 jobActivitySummaryFilter.UseStartDate = jobActivitySummaryFilter.StartDateTime.HasValue;
             }
-            jobActivitySummaryFilter.DueDateType = jobActivitySummaryFilter.DueDateType;
+            jobActivitySummaryFilter.DueDateType = jobActivityFilter.DueDateType;
             jobActivitySummaryFilter.StartPendingTime = jobActivityFilter.StartPendingTime;
             jobActivitySummaryFilter.ActivityTypeFilters = jobActivityFilter.ActivityTypeFilters;
             // Only the identity of the work queue definition is carried over, so the summary
@@ -188,7 +188,7 @@ namespace DalsaTix.Core.Services
                 }
                 // A personal query always lists the work of the calling resource, whatever
                 // resource the saved filter held.
-                if (query.QueryType == QueryType.PERSONAL)
+                if (query != null && query.QueryType == QueryType.PERSONAL)
                 {
                     jobActivityFilter.ResourceId = sessionData.ResourceIdentity;
                 }
@@ -196,12 +196,12 @@ namespace DalsaTix.Core.Services
                 // no field value is given.
                 if (activityFieldValue != null)
                 {
-                    UpdateActivityFilter(activityFieldValue, jobActivityFilter, query.QueryType);
+                    UpdateActivityFilter(activityFieldValue, jobActivityFilter, query != null ? query.QueryType : QueryType.PERSONAL);
                 }
                 else if (activityFilterOverride != null)
                 {
                     // JavaScript SDK Work Queue Query Filter Overrides
-                    MergeActivityFilters(activityFilterOverride, jobActivityFilter, query.QueryType);
+                    MergeActivityFilters(activityFilterOverride, jobActivityFilter, query != null ? query.QueryType : QueryType.PERSONAL);
                 }
                 // The query has already been folded into the filter above, so the identity is
                 // cleared to stop it being applied a second time.
