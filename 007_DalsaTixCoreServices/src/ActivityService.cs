@@ -322,6 +322,7 @@ namespace DalsaTix.Core.Services
                     {
                         InternalCancelActivity(logonUser, jobActivityIdentity, null);
                     }
+                    throw ExceptionHandler.ProcessExceptionAsFault(ue, true);
                 }
             }
             catch (Exception e)
@@ -386,6 +387,7 @@ namespace DalsaTix.Core.Services
                     {
                         InternalCancelActivity(logonUser, jobActivityIdentity, null);
                     }
+                    throw ExceptionHandler.ProcessExceptionAsFault(ue, true);
                 }
             }
             catch (Exception e)
@@ -450,6 +452,7 @@ namespace DalsaTix.Core.Services
                     {
                         InternalCancelActivity(logonUser, jobActivityIdentity, null);
                     }
+                    throw ExceptionHandler.ProcessExceptionAsFault(ue, true);
                 }
             }
             catch (Exception e)
