@@ -67,6 +67,10 @@ namespace Agility.Core.Services.AI
                     {
                         await HandleExceptionAsync(writer, ex);
                     }
+                    finally
+                    {
+                        writer.Dispose();
+                    }
                 }, "text/event-stream")
             };
         }
@@ -102,6 +106,10 @@ namespace Agility.Core.Services.AI
                 catch (Exception ex)
                 {
                     await HandleExceptionAsync(writer, ex);
+                }
+                finally
+                {
+                    writer.Dispose();
                 }
             }, "text/event-stream");
 
