@@ -313,12 +313,16 @@ public class AssetService : DefaultServiceBehavior, IAssetService
         }
         catch (Exception ex)
         {
+            memoryStream.Dispose();
             throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
         }
         finally
         {
-            memoryStream.Position = 0;
-            memoryStream.Flush();
+            if (memoryStream.CanSeek)
+            {
+                memoryStream.Position = 0;
+                memoryStream.Flush();
+            }
         }
 
         return memoryStream;
