@@ -1015,7 +1015,7 @@ namespace DalsaTix.Core.Services
 		{
 			try
 			{
-				SessionValidator.Validate(ref sessionId);
+				SessionValidator.Validate(ref sessionId, false, AclType.System, PermissionType.Modify);
 
 				RetryHandler.ExecuteAction
 				(
