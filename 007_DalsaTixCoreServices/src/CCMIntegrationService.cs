@@ -624,6 +624,11 @@ namespace DalsaTix.Core.Services
                 //extract the manifest file from the pack
                 string errorMessage = string.Empty;
                 documentPack manifestObj = CCMZipFileProcessor.ExtractManifestFromDocumentPack(documentPackAsset.AssetData, out errorMessage);
+                // The out value is the manifest text, left empty when the pack holds no manifest.
+                if (manifestObj == null || string.IsNullOrEmpty(errorMessage))
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.INVALID_DOCUMENT_PACKAGE_ARGUMENT, null);
+                }
 
                 //Validate and then retireve the relavant documnet pack data
                 CCMPackDataCollection docCreationList = this.ValidateAndGetDocumentData(packActivityConfiguration, manifestObj, documentPackAsset);
