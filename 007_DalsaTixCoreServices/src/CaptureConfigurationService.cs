@@ -609,12 +609,12 @@ namespace DalsaTix.Core.Services
             }
             catch (UserException e)
             {
-                if (e.InnerException != null && ((UserException)e.InnerException).ErrorCode == ErrorCode.GlobalFormatter_ReferenceToDeletedFormatter)
+                if (e.InnerException is UserException && ((UserException)e.InnerException).ErrorCode == ErrorCode.GlobalFormatter_ReferenceToDeletedFormatter)
                 {
                     throw ExceptionHandler.ProcessExceptionAsFault(ExceptionHandler.CreateUserException(ErrorCode.GlobalFormatter_ReferenceToDeletedFormatter, e));
                 }
 
-                if (e.InnerException != null && ((UserException)e.InnerException).ErrorCode == ErrorCode.GlobalValidator_ReferenceToDeletedValidator)
+                if (e.InnerException is UserException && ((UserException)e.InnerException).ErrorCode == ErrorCode.GlobalValidator_ReferenceToDeletedValidator)
                 {
                     throw ExceptionHandler.ProcessExceptionAsFault(ExceptionHandler.CreateUserException(ErrorCode.GlobalValidator_ReferenceToDeletedValidator, e));
                 }
@@ -2484,7 +2484,7 @@ namespace DalsaTix.Core.Services
 
                     foreach (var fieldGroup in retVal.DocumentType.FieldGroups)
                     {
-                        if (useFieldType)
+                        if (useFieldType && fieldGroup.Fields != null)
                         {
                             foreach (var field in fieldGroup.Fields)
                             {
@@ -2747,7 +2747,7 @@ namespace DalsaTix.Core.Services
             ResourceIdentity resourceIdentity = null;
             try
             {
-                resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.All, PermissionType.None);
+                resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Write, PermissionType.Write);
                 ServerWriter writer = new ServerWriter();
                 writer.AddDocumentTypeCustomZoom(documentTypeCustomZoom, resourceIdentity, false, false);
             }
@@ -2767,7 +2767,7 @@ namespace DalsaTix.Core.Services
             ResourceIdentity resourceIdentity = null;
             try
             {
-                resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.All, PermissionType.None);
+                resourceIdentity = SessionValidator.Validate(ref sessionId, false, AclType.Write, PermissionType.Write);
                 ServerWriter writer = new ServerWriter();
                 writer.UpdateDocumentTypeCustomZoom(documentTypeCustomZoom, resourceIdentity);
             }
@@ -2841,7 +2841,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false, AclType.All, PermissionType.None);
+                SessionValidator.Validate(ref sessionId, false, AclType.Write, PermissionType.Write);
                 new ServerWriter().DeleteDocumentTypeCustomZoom(documentTypeId);
             }
             catch (Exception e)
@@ -3294,7 +3294,7 @@ namespace DalsaTix.Core.Services
                 }
 
                 // Adding DocumentGroup entry to Recent Items.
-                if (getFullUpdatedConfiguration && session.LogOnProtocol == LogOnProtocol.BasicHttps)
+                if (retVal != null && getFullUpdatedConfiguration && session.LogOnProtocol == LogOnProtocol.BasicHttps)
                 {
                     RecentItem recentItem = new RecentItem();
                     recentItem.Identity = new RecentItemIdentity();
