@@ -155,10 +155,11 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateNumberForNegative("insertIndex", insertIndex);
 
                 // This call will validate that Federated security checks have completed.
-                SessionValidator.Validate(ref sessionId);
+                var aclTypes = new AclTypeCollection() { AclType.Create };
+                SessionValidator.Validate(ref sessionId, aclTypes, PermissionType.Write, false, false, true);
 
-                // The session check above takes no ACL list, unlike CreateDocument, which also
-                // requires the Create ACL with Write permission.
+                // The session check above requires the Create ACL with Write permission, as
+                // CreateDocument does.
                 var captureProcessor = new CaptureProcessor();
 
                 var captureObject = new CaptureObject();
