@@ -672,13 +672,13 @@ namespace DalsaTix.Core.Services
                             fileName = BinaryConverter.GenerateGuid();
                         }
                         var fileNameExtension = string.Empty;
-                        // The base name is cut at the first dot, but the kept extension comes from
-                        // Path.GetExtension, which takes the text after the last dot. For example,
-                        // "report.v2.pdf" gives dotIndex 6, base "report" and extension ".pdf", so
-                        // the ".v2" part is dropped.
-                        var dotIndex = fileName.IndexOf(".", StringComparison.OrdinalIgnoreCase);
-                        // The check is > 0, not >= 0, so a name that starts with a dot, such as
-                        // ".pdf", is not split. The whole name is kept as the base, and an
+                        // The base name is cut at the last dot, matching Path.GetExtension, which
+                        // takes the text after the last dot. For example, "report.v2.pdf" gives
+                        // dotIndex 9, base "report.v2" and extension ".pdf", so the ".v2" part is
+                        // kept.
+                        var dotIndex = fileName.LastIndexOf(".", StringComparison.OrdinalIgnoreCase);
+                        // The check is > 0, not >= 0, so a name whose last dot is its first
+                        // character, such as ".pdf", is not split. The whole name is kept as the base, and an
                         // extension may then be appended to it.
                         if (dotIndex > 0)
                         {
