@@ -240,6 +240,7 @@ namespace DalsaTix.Core.Services
             {
                 // A null or empty identity list is rejected before the processor is called.
                 ArgumentValidator.ValidateListForNotNullOrEmpty("documentTypeIdentities", documentTypeIdentities);
+                SessionValidator.Validate(ref sessionId);
                 return new CaptureDocumentProcessor().CheckDocumentTypeExistence(sessionId, documentTypeIdentities);
             }
             catch (Exception ex)
