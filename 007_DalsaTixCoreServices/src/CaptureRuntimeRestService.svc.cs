@@ -328,9 +328,9 @@ namespace DalsaTix.Core.Services
                     activityVariantName = thinClientService.GetSessionActivityVariant();
                 }
 
-                // Variant fields are loaded only when there is a saved folder or at least one
-                // saved document id. With neither, there is nothing to hide fields on.
-                if (result != null || savedDocIds.Any())
+                // Variant fields are loaded only when there is a saved folder and at least one
+                // saved document id. Without both, there is nothing to hide fields on.
+                if (result != null && savedDocIds.Any())
                 {
                     // Hidden fields are applied to the returned folder tree, not to the input
                     // folder, and only for the documents whose ids were reported as saved.
@@ -1247,8 +1247,8 @@ namespace DalsaTix.Core.Services
 
                 // The keep-alive goes to the caller's current batch, not the removed one. It is
                 // skipped when the ids are equal, because that batch was just unloaded, or when no
-                // batch id was given.
-                if (!string.IsNullOrEmpty(batchId) && batchId != CaptureContextData.Current.BatchId)
+                // batch id was given, or when there is no current batch.
+                if (!string.IsNullOrEmpty(batchId) && !string.IsNullOrEmpty(CaptureContextData.Current.BatchId) && batchId != CaptureContextData.Current.BatchId)
                 {
                     CaptureProcessor.UpdateBatchSessionTimeoutAsync(GlobalSettings.SystemSessionId, CaptureContextData.Current.BatchId);
                 }
