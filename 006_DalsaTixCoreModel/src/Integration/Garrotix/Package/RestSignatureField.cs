@@ -67,21 +67,21 @@ namespace DalsaTix.Core.Model.Integration.Garrotix.Package
         /// <summary>
         /// Gets or sets a value indicating whether field is read only
         /// </summary>
-        [XmlElement(ElementName = "readOnly", Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+        [XmlElement(ElementName = "readOnly", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         [DataMember(Name = "readOnly", IsRequired = false, EmitDefaultValue = false)]
         public bool ReadOnly { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether signer is mandatory
         /// </summary>
-        [XmlElement(ElementName = "required", Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+        [XmlElement(ElementName = "required", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         [DataMember(Name = "required", IsRequired = false, EmitDefaultValue = false)]
         public bool MandatorySigner { get; set; }
 
         /// <summary>
         /// Gets or sets Stage i.e., signer serial order
         /// </summary>
-        [XmlElement(ElementName = "stage", Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = true)]
+        [XmlElement(ElementName = "stage", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         [DataMember(Name = "stage", IsRequired = false, EmitDefaultValue = false)]
         public int Stage { get; set; }
 
