@@ -24,7 +24,7 @@ namespace DalsaTix.Core.Model.Integration.RagAI.JsonClasses.ProxyService
         [Newtonsoft.Json.JsonConverter(typeof(ToolChoiceConverter))]
         public object ToolChoice { get; set; }
 
-        [JsonProperty("CancellationToken")]
+        [JsonIgnore]
         public CancellationToken CancellationToken { get; set; }
 
         [JsonProperty("Data")]
