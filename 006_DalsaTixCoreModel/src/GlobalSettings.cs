@@ -454,11 +454,13 @@ namespace DalsaTix.Core.Model
         {
             get
             {
-                // Once InitializeMachineDetails records a failure, every later read throws that
-                // same exception. Unlike serverSettingsException, it is not cleared here.
+                // A failure recorded by InitializeMachineDetails is rethrown once and cleared, so
+                // the next read tries the load again.
                 if (machineDetailsException != null)
                 {
-                    throw machineDetailsException;
+                    System.Exception ex = machineDetailsException;
+                    machineDetailsException = null;
+                    throw ex;
                 }
 
                 if (DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment)
