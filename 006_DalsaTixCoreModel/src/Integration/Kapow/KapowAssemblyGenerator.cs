@@ -1261,6 +1261,7 @@ namespace DalsaTix.Core.Model.Integration.Kapow
 
                             this.codeGenerator.AddCodeStatement("robotOutput.Kapow_" + robotOutput.KapowComplexType.ToLower(CultureInfo.InvariantCulture) + "s.Add(kapow_" + robotOutput.KapowComplexType.ToLower(CultureInfo.InvariantCulture) + instanceVariableCount.ToString(CultureInfo.InvariantCulture) + ");", IndentLevel.Level5);
                             instanceVariableCount++;
+                            break;
                         }
 
                         this.codeGenerator.AddCodeStatement2("}", IndentLevel.Level4);
