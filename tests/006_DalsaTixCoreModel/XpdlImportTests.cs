@@ -37,5 +37,24 @@ namespace Tests.CoreModel
             Assert.Equal("false", process.DataFields.FindVariable("approved").Variable.Value);
             Assert.Equal(VariableType.String, process.DataFields.FindVariable("note").Variable.VariableType);
         }
+
+        [Fact]
+        public void AProcessWithAnEmptyActivityListGivesNoNodes()
+        {
+            var document = new XmlDocument();
+            document.LoadXml(System.Text.RegularExpressions.Regex.Replace(Package, "<Activities>.*</Activities>", "<Activities/>"));
+            var namespaces = new XmlNamespaceManager(document.NameTable);
+            namespaces.AddNamespace(XpdlUtilityMethods.Xpdl2NamespaceRegisterName, "http://www.wfmc.org/2008/XPDL2.1");
+            var package = new XpdlPackageLevelElement { NamespaceManager = namespaces };
+            XmlNode processNode = XpdlUtilityMethods.SelectNode(document.DocumentElement, XpdlUtilityMethods.ConstructXPath("WorkflowProcesses", "WorkflowProcess"), package);
+            var process = new XpdlProcess();
+            process.ConvertFromXpdl(processNode, package);
+            package.WorkflowProcessCollection = new XpdlProcessCollection { process };
+
+            var nodes = new XpdlNodeCollection("wp1");
+            nodes.ConvertFromXpdl(XpdlUtilityMethods.SelectNode(processNode, XpdlUtilityMethods.ConstructXPath("Activities"), package), new DalsaTix.Core.Model.Resources.ResourceCollection(), new XpdlNodeTransitionCollection(), package);
+
+            Assert.Empty(nodes);
+        }
     }
 }
