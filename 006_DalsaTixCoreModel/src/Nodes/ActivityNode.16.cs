@@ -629,7 +629,7 @@ namespace DalsaTix.Core.Model.Nodes
             if (this.EndNodeEventType != otherEndNode?.EndNodeEventType)
             {
                 var currentEndNodeEventType = EnumDescriptor.GetDescription(this.EndNodeEventType);
-                var otherEndNodeEventType = EnumDescriptor.GetDescription(otherEndNode?.EndNodeEventType);
+                var otherEndNodeEventType = otherEndNode == null ? string.Empty : EnumDescriptor.GetDescription(otherEndNode.EndNodeEventType);
                 nodeResult.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.TransactionType), currentEndNodeEventType, otherEndNodeEventType, ArtefactCompareResultStatus.Changed);
             }
 
