@@ -1,0 +1,32 @@
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Simulation;
+using DalsaTix.Core.Model.Variables;
+using Xunit;
+
+namespace Tests.CoreModel
+{
+    public class ResourceCollectionTests
+    {
+        [Fact]
+        public void ADynamicResourceIsFoundBesideStaticOnes()
+        {
+            var resources = new ActivityResourceCollection { new ActivityResource { Id = "R1" }, new ActivityResource { Dynamic = true, DynamicResourceVariable = new VariableIdentity { Id = "V" } } };
+
+            Assert.True(resources.FindSameResourceWithOrder(new ActivityResource { Dynamic = true, DynamicResourceVariable = new VariableIdentity { Id = "V" } }, false));
+        }
+
+        [Fact]
+        public void RemovingASimulatedResourceRemovesEachOfItsEntries()
+        {
+            var resources = new SimResourceCollection();
+            foreach (var id in new[] { "A", "A", "B" })
+            {
+                resources.Add(new SimResource { Identity = new ResourceIdentity { Id = id } });
+            }
+
+            resources.RemoveResource("A");
+
+            Assert.Equal("B", Assert.Single(resources).Identity.Id);
+        }
+    }
+}
