@@ -41,7 +41,7 @@ namespace DalsaTix.Core.Model.Validations
 
                 // Server identity is mandatory
                 var serverId = parameterEntity.param.SingleOrDefault(param => param.Name == "serverIdentity" || param.Name == "integrationSiteIdentity")
-                                                               .Member.SingleOrDefault(member => member.Name == "Id");
+                                                               ?.Member.SingleOrDefault(member => member.Name == "Id");
 
                 // Either param name, serverIdentity or integrationSiteIdentity, is accepted.
                 // Because of SingleOrDefault, the mapping may hold at most one param with either
