@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Model.Validations
                 //Get parameter and member object
                 var serializer = new System.Xml.Serialization.XmlSerializer(typeof(DotNet.parameters));
                 using (var reader = new System.IO.StringReader(paramsMappingXML))
-                using (var xmlReader = new System.Xml.XmlTextReader(reader))
+                using (var xmlReader = new System.Xml.XmlTextReader(reader) { DtdProcessing = System.Xml.DtdProcessing.Prohibit })
                 {
                     parameterEntity = (DalsaTix.Core.Model.DotNet.parameters)serializer.Deserialize(xmlReader);
                 }
