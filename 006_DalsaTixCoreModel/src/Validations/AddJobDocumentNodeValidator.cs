@@ -69,6 +69,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader sr = new StringReader(paramXml))
                 {
                     XmlTextReader xReader = new XmlTextReader(sr);
+                    xReader.DtdProcessing = DtdProcessing.Prohibit;
                     // Malformed XML makes Deserialize throw InvalidOperationException, which
                     // propagates to the caller.
                     parameters = (parameters)serializer.Deserialize(xReader);
