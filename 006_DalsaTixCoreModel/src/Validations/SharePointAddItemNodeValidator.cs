@@ -66,7 +66,7 @@ namespace DalsaTix.Core.Model.Validations
                 parameterEntity = null;
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(parameters));
                 using (StringReader reader = new StringReader(paramsMappingXML))
-                { XmlTextReader xmlReader = new XmlTextReader(reader); xmlReader.XmlResolver = null; parameterEntity = (parameters)xmlSerializer.Deserialize(xmlReader); }
+                { XmlTextReader xmlReader = new XmlTextReader(reader); xmlReader.XmlResolver = null; xmlReader.DtdProcessing = DtdProcessing.Prohibit; parameterEntity = (parameters)xmlSerializer.Deserialize(xmlReader); }
                 // The mapping comes in two layouts. If there is an "addItemInput" parameter, the
                 // fields are its members, matched by name ignoring case. Otherwise each field is
                 // its own top-level parameter, matched by exact name. SingleOrDefault throws if a
