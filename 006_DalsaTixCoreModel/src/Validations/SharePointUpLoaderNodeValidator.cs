@@ -127,10 +127,10 @@ namespace DalsaTix.Core.Model.Validations
                     var fileParamInput = uploaderInput.Member
                         .SingleOrDefault(member => member.Name.Equals("sourceDocument", System.StringComparison.OrdinalIgnoreCase));
 
-                    fileMemberInput = fileParamInput
+                    fileMemberInput = fileParamInput == null ? null : fileParamInput
                                         .SubMember.SingleOrDefault(param => param.Name.Equals("Path", System.StringComparison.OrdinalIgnoreCase));
 
-                    fileIdParamInput = fileParamInput
+                    fileIdParamInput = fileParamInput == null ? null : fileParamInput
                                         .SubMember.SingleOrDefault(param => param.Name.Equals("DocumentId", System.StringComparison.OrdinalIgnoreCase));
                 }
 
