@@ -88,8 +88,8 @@ namespace DalsaTix.Core.Model.Validations
                 else
                 {
                     // To ensure Backward compatibility for previous designed list methods
-                    siteId = this.parameterEntity.param.SingleOrDefault(param => param.Name == "integrationSite").Member.SingleOrDefault(member => member.Name == "Identity").SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
-                    listId = this.parameterEntity.param.SingleOrDefault(param => param.Name == "List").Member.SingleOrDefault(param => param.Name == "Id");
+                    siteId = this.parameterEntity.param.SingleOrDefault(param => param.Name == "integrationSite")?.Member.SingleOrDefault(member => member.Name == "Identity")?.SubMember.SingleOrDefault(subMember => subMember.Name == "Id");
+                    listId = this.parameterEntity.param.SingleOrDefault(param => param.Name == "List")?.Member.SingleOrDefault(param => param.Name == "Id");
                 }
 
                 // An id that is present but empty counts as missing. Site and list are checked
@@ -171,9 +171,9 @@ namespace DalsaTix.Core.Model.Validations
                 // spelling. This layout has no capture-document check.
                 Parameter documentName = this.parameterEntity.param.SingleOrDefault(member => member.Name == "DocumentName");
                 Parameter sourceGuid = this.parameterEntity.param.SingleOrDefault(member => member.Name == "mappedGuid");
-                if (documentName.Value == null || string.IsNullOrEmpty(documentName.Value.Trim()))
+                if (documentName == null || documentName.Value == null || string.IsNullOrEmpty(documentName.Value.Trim()))
                 {
-                    if (sourceGuid.Value == null || string.IsNullOrEmpty(sourceGuid.Value.Trim()))
+                    if (sourceGuid == null || sourceGuid.Value == null || string.IsNullOrEmpty(sourceGuid.Value.Trim()))
                     {
                         errorText = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.NodeValidator_MissingField_ToGetDocument3), this.Node.Identity.Name);
                         this.errorList.Add(errorText);
