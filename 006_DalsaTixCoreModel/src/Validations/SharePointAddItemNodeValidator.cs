@@ -73,11 +73,11 @@ namespace DalsaTix.Core.Model.Validations
                 // name appears more than once.
                 Parameter addItemInputParameter = parameterEntity.param.SingleOrDefault((Parameter param) => { return param.Name == "addItemInput"; });
                 var integrationSiteMember = (addItemInputParameter == null) 
-                    ? parameterEntity.param.SingleOrDefault((Parameter param) => { return param.Name == "integrationSite"; }).Member.SingleOrDefault((Member member) => { return member.Name == "Identity"; })
+                    ? parameterEntity.param.SingleOrDefault((Parameter param) => { return param.Name == "integrationSite"; })?.Member.SingleOrDefault((Member member) => { return member.Name == "Identity"; })
                     : addItemInputParameter.Member.SingleOrDefault((Member member) => { return member.Name.Equals("integrationSiteIdentity", StringComparison.OrdinalIgnoreCase); }); 
                 
                 // The site Id is a sub-member named "Id" under the site identity member.
-                Member integrationSiteId = integrationSiteMember.SubMember.SingleOrDefault((Member subMember) => { return subMember.Name == "Id"; });
+                Member integrationSiteId = integrationSiteMember?.SubMember.SingleOrDefault((Member subMember) => { return subMember.Name == "Id"; });
                 // An empty Id is reported, but a whitespace-only Id passes this check.
                 if (integrationSiteId == null || string.IsNullOrEmpty(integrationSiteId.Value))
                 {
@@ -165,14 +165,14 @@ namespace DalsaTix.Core.Model.Validations
             if (addItemInputParameter == null)
             {
                 Parameter sourceDocument = parameterEntity.param.SingleOrDefault((Parameter param) => { return param.Name == "sourceDocument"; });
-                sourceDocumentPath = sourceDocument.Member.SingleOrDefault((Member param) => { return param.Name == "Path"; });
-                sourceDocumentIdInput = sourceDocument.Member.SingleOrDefault((Member param) => { return param.Name == "DocumentId"; });
+                sourceDocumentPath = sourceDocument?.Member.SingleOrDefault((Member param) => { return param.Name == "Path"; });
+                sourceDocumentIdInput = sourceDocument?.Member.SingleOrDefault((Member param) => { return param.Name == "DocumentId"; });
             }
             else
             {
                 Member sourceDocument = addItemInputParameter.Member.SingleOrDefault((Member member) => { return member.Name.Equals("sourceDocument", StringComparison.OrdinalIgnoreCase); });
-                sourceDocumentPath = sourceDocument.SubMember.SingleOrDefault((Member param) => { return param.Name.Equals("Path", StringComparison.OrdinalIgnoreCase); });
-                sourceDocumentIdInput = sourceDocument.SubMember.SingleOrDefault((Member param) => { return param.Name.Equals("DocumentId", StringComparison.OrdinalIgnoreCase); });
+                sourceDocumentPath = sourceDocument?.SubMember.SingleOrDefault((Member param) => { return param.Name.Equals("Path", StringComparison.OrdinalIgnoreCase); });
+                sourceDocumentIdInput = sourceDocument?.SubMember.SingleOrDefault((Member param) => { return param.Name.Equals("DocumentId", StringComparison.OrdinalIgnoreCase); });
             }
             // A null or blank type keeps -1, which matches no case below, so no source document is
             // required.
@@ -192,8 +192,8 @@ namespace DalsaTix.Core.Model.Validations
                 case (int)AppFlowEventTypes.ClassifyAppFlow:
                 case (int)AppFlowEventTypes.ExtractAppFlow:
                     // Source Document must be specified for the above mentioned events.
-                    if ((sourceDocumentPath.Value == null || String.IsNullOrEmpty(sourceDocumentPath.Value.Trim())) && 
-                        (sourceDocumentIdInput.Value == null || String.IsNullOrEmpty(sourceDocumentIdInput.Value.Trim())))
+                    if ((sourceDocumentPath?.Value == null || String.IsNullOrEmpty(sourceDocumentPath.Value.Trim())) && 
+                        (sourceDocumentIdInput?.Value == null || String.IsNullOrEmpty(sourceDocumentIdInput.Value.Trim())))
                     {
                         errorText = String.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.ERROR_SHAREPOINT_ADD_ITEM_SOURCE_DOCUMENT_PATH_OR_ID_REQUIRED), this.Node.Identity.Name);
                         errorList.Add(errorText);
