@@ -74,6 +74,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader sr = new StringReader(paramsMappingXML))
                 {
                     XmlTextReader xReader = new XmlTextReader(sr);
+                    xReader.DtdProcessing = DtdProcessing.Prohibit;
 
                     // Malformed XML makes Deserialize throw InvalidOperationException, and nothing
                     // here catches it.
