@@ -39,6 +39,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader stringReader = new StringReader(paramsMappingXML))
                 {
                     XmlTextReader xmlReader = new XmlTextReader(stringReader);
+                    xmlReader.DtdProcessing = DtdProcessing.Prohibit;
                     paramCollection = (parameters)xmlSerializer.Deserialize(xmlReader);
                 }
 
