@@ -39,6 +39,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader stringReader = new System.IO.StringReader(paramsMappingXML))
                 {
                     var xmlTextReader = new XmlTextReader(stringReader);
+                    xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
                     parameters = (parameters)xmlSer.Deserialize(xmlTextReader);
                 }
 
