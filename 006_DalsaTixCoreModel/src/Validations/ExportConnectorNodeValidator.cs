@@ -41,6 +41,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (System.IO.StringReader stringReader = new StringReader(paramsMappingXML))
                 {
                     var xmlTextReader = new XmlTextReader(stringReader);
+                    xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
                     parameters = (parameters)xmlSer.Deserialize(xmlTextReader);
                 }
 
