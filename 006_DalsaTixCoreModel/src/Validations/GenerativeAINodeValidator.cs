@@ -54,6 +54,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader rdr = new StringReader(paramXml))
                 {
                     XmlTextReader xml_reader = new XmlTextReader(rdr);
+                    xml_reader.DtdProcessing = DtdProcessing.Prohibit;
                     parameters = (parameters)xml_serialize.Deserialize(xml_reader);
                 }
 
