@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Model.Validations
             parameters parameterEntity = null;
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(parameters));
             using (StringReader reader = new StringReader(paramsMappingXML))
-            { XmlTextReader xmlReader = new XmlTextReader(reader); xmlReader.XmlResolver = null; parameterEntity = (parameters)xmlSerializer.Deserialize(xmlReader); }
+            { XmlTextReader xmlReader = new XmlTextReader(reader); xmlReader.XmlResolver = null; xmlReader.DtdProcessing = DtdProcessing.Prohibit; parameterEntity = (parameters)xmlSerializer.Deserialize(xmlReader); }
             // Validating also sets the node's method name to "CreateFolder2", so this call changes
             // the node as well as checking it.
             this.Node.MethodName = "CreateFolder2";
