@@ -48,7 +48,7 @@ namespace DalsaTix.Core.Model.Validations
             parameters parameterEntity = null;
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(parameters));
             using (StringReader reader = new StringReader(paramsMappingXML))
-            { XmlTextReader xmlReader = new XmlTextReader(reader); xmlReader.XmlResolver = null; parameterEntity = (parameters)xmlSerializer.Deserialize(xmlReader); }
+            { XmlTextReader xmlReader = new XmlTextReader(reader); xmlReader.XmlResolver = null; xmlReader.DtdProcessing = DtdProcessing.Prohibit; parameterEntity = (parameters)xmlSerializer.Deserialize(xmlReader); }
 
             // The site Id is nested as the "integrationSite" parameter, then the "Identity"
             // member, then the "Id" sub-member. SingleOrDefault throws if a name appears more than
