@@ -54,6 +54,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader stringReader = new StringReader(paramsMappingXML))
                 {
                     XmlTextReader textReader = new XmlTextReader(stringReader);
+                    textReader.DtdProcessing = DtdProcessing.Prohibit;
                     this.parameterEntity = (parameters)serializer.Deserialize(textReader);
                 }
 
