@@ -69,6 +69,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader stringReader = new StringReader(paramsMappingXML))
                 {
                     XmlTextReader xmlReader = new XmlTextReader(stringReader);
+                    xmlReader.DtdProcessing = DtdProcessing.Prohibit;
                     this.parameterEntity = (parameters)xmlSerializer.Deserialize(xmlReader);
                 }
 
