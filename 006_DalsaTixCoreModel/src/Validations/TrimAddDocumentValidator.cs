@@ -60,6 +60,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader stringReader = new StringReader(paramsMappingXML))
                 {
                     XmlTextReader xmlTextReader = new XmlTextReader(stringReader);
+                    xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
                     // No resolver, so external entities and DTD references in the mapping are
                     // never fetched while parsing.
                     xmlTextReader.XmlResolver = null;
