@@ -46,6 +46,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (StringReader sr = new StringReader(paramsMappingXML))
                 {
                     XmlTextReader reader = new XmlTextReader(sr);
+                    reader.DtdProcessing = DtdProcessing.Prohibit;
                     // Stops the reader from fetching external DTDs or entities referenced by the
                     // mapping XML.
                     reader.XmlResolver = null;
