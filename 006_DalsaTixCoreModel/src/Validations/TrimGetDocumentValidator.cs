@@ -71,6 +71,7 @@ namespace DalsaTix.Core.Model.Validations
                 using (var reader = new StringReader(paramsMappingXML))
                 {
                     var xreader = new XmlTextReader(reader);
+                    xreader.DtdProcessing = DtdProcessing.Prohibit;
                     parametersNameValue = (parameters)serializer.Deserialize(xreader);
                 }
 
