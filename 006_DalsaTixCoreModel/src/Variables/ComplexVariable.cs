@@ -67,9 +67,9 @@ namespace DalsaTix.Core.Model.Variables
         {
             ArgumentValidator.ValidateForNotNull("existingXmlData", existingXmlData);
             ArgumentValidator.ValidateForNotNull("options", options);
-            // A bool option selects the short servervariable export (true) or nothing (false); any
-            // non-bool option gives the full variable element with its rows.
-            if (options is bool)
+            // A true bool selects the short servervariable export; false or any non-bool option
+            // gives the full variable element with its rows.
+            if (options is bool && (bool)options)
             {
                 if ((bool)options)
                 {
