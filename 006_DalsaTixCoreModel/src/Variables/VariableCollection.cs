@@ -342,13 +342,13 @@ namespace DalsaTix.Core.Model.Variables
         {
             // Validation
             ArgumentValidator.ValidateForNotNull("existingXmlData", existingXmlData);
-            // A bool option produces output only when it is true; false leaves existingXmlData
-            // unchanged.
+            // A true bool writes the server variables list; false or any non-bool option writes
+            // the variables list.
             ArgumentValidator.ValidateForNotNull("options", options);
 
             // The variables parameter should always contain the vars for all processes/activities starting with the ongoing process.
             // The bool options is for specifying the type of variables to dump.
-            if (options is bool)
+            if (options is bool && (bool)options)
             {
                 bool serverVariableOption = (bool)options;
 
