@@ -1,5 +1,6 @@
 using System;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Variables;
 using Xunit;
 
@@ -21,6 +22,21 @@ namespace Tests.CoreModel
         public void UnreadableTextFailsWithFormatExceptionWhenNoVariableIsNamed()
         {
             Assert.Throws<FormatException>(() => VariableConverter.ConvertVariableValue("twelve", VariableType.Long));
+        }
+
+        [Fact]
+        public void EntityFieldValuesAndUtcDatesAreKept()
+        {
+            var text = new ProcessDataFieldEntity();
+            text.Field.Type = ProcessDataType.SingleLineOfText;
+            text.Field.Value = "abc";
+            var date = new ProcessDataFieldEntity();
+            date.Field.Type = ProcessDataType.DateTime;
+            date.Field.Value = new DateTime(2001, 2, 3);
+
+            Assert.Equal("abc", VariableConverter.ConvertEntityFieldToVariable(text).Value);
+            Assert.Equal(new DateTime(2001, 2, 3), VariableConverter.ConvertEntityFieldToVariable(date).Value);
+            Assert.Equal("2001-02-03T04:05:06Z", new DateTime(2001, 2, 3, 4, 5, 6, DateTimeKind.Utc).ConvertToUniversalTime(VariableDateFormat.UniversalDateFormatWithoutMilliseconds));
         }
     }
 }
