@@ -353,7 +353,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // "//CCMDefaultNamespace:Root/CCMDefaultNamespace:Customer/CCMDefaultNamespace:Name".
                     // The path is always anchored at an element named like the root, followed by
                     // the field path.
-                    string modifiedValuePath = string.Format(CultureInfo.InvariantCulture, NodeValue, "CCMDefaultNamespace", fullDoc.DocumentElement.Name, fieldNames);
+                    string modifiedValuePath = string.Format(CultureInfo.InvariantCulture, NodeValue, "CCMDefaultNamespace", fullDoc.DocumentElement.LocalName, fieldNames);
 
                     XmlNode rootNodeBVXmlVariable = fullDoc.SelectSingleNode(modifiedValuePath, manager);
                     // When no node matches, the incoming value is left as is and is not merged
