@@ -406,11 +406,11 @@ namespace DalsaTix.Core.Services
             // token count is logged in both cases.
             if (inputs.IsFormAction)
             {
-                AuditExecutor.AddAIExecutePromptAuditLog(resourceIdentity, Strings.GetString(StringName.Model_ExecJsonSchemaPrompt), inputs.AIProviderName, result.UsedTokens);
+                AuditExecutor.AddAIExecutePromptAuditLog(resourceIdentity, Strings.GetString(StringName.Model_ExecJsonSchemaPrompt), providerIdentity.Name, result.UsedTokens);
             }
             else
             {
-                AuditExecutor.AddAIExecutePromptAuditLog(resourceIdentity, Strings.GetString(StringName.Model_ExecuteAIPrompt), inputs.AIProviderName, result.UsedTokens);
+                AuditExecutor.AddAIExecutePromptAuditLog(resourceIdentity, Strings.GetString(StringName.Model_ExecuteAIPrompt), providerIdentity.Name, result.UsedTokens);
             }
 
             return result;
