@@ -218,8 +218,8 @@ namespace DalsaTix.Core.Services
             catch (Exception exception)
             {
                 // Any failure is converted into a service fault for the WCF caller. The stream is
-                // not disposed on this path, so a file-backed stream stays open until it is
-                // collected.
+                // disposed first, which also deletes a file-backed stream's temporary file.
+                stream.Dispose();
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
 
