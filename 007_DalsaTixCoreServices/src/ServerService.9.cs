@@ -117,7 +117,7 @@ namespace DalsaTix.Core.Services
                         ArgumentValidator.ValidateStringForNotNullOrEmpty("outFilePath", outFilePath);
                     }
                     // If the filename has extension then remove it.
-                    var indexOfExtension = outFileName.IndexOf(".", StringComparison.OrdinalIgnoreCase);
+                    var indexOfExtension = outFileName.LastIndexOf(".", StringComparison.OrdinalIgnoreCase);
                     if (indexOfExtension > 0)
                     {
                         outFileName = outFileName.Substring(0, indexOfExtension);
