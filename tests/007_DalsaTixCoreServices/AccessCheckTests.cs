@@ -138,6 +138,22 @@ namespace Tests.CoreServices
             });
         }
 
+        /// <summary>The shared business calendar, updated through 007 from XML by the built-in administrator, is refused to Bob, who holds no right to the system settings.</summary>
+        [Fact]
+        public void TheSharedBusinessCalendarIsUpdatedByTheAdministratorAndRefusedToAUserWithoutRights()
+        {
+            this.Run(() =>
+            {
+                this.AddUsers();
+                string session = this.LogOn("administrator");
+                var calendars = new BusinessCalendarService();
+                string xml = calendars.GetBusinessCalendarDataAsXmlForResource(session, new ResourceIdentity { Id = Administrator }, 2031, DataFormat.Default);
+                calendars.UpdateSharedPropertiesFromXml(session, xml);
+
+                Assert.StartsWith("AccessDeniedExceptionCode6", Fault(() => calendars.UpdateSharedPropertiesFromXml(this.LogOn("bob"), xml)));
+            });
+        }
+
         [Fact]
         public void TheBuiltInAdministratorTagsAndUntagsAProcessAndLocksIt()
         {

@@ -300,6 +300,65 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { third.JobId }, listed);
         }
 
+        /// <summary>Ann's saved work-queue query, read through 007's GetWorkQueueWithQuery, lists her queue's pending activity; Bob, who holds no right to it, is refused.</summary>
+        [Fact]
+        public void AUsersSavedWorkQueueQueryIsReadByHerAndRefusedToAnotherUser()
+        {
+            var pending = this.Job("B9000000000000000000000000000003", LiveActivityStatus.Pending, null);
+            this.users.store["LIVE_ACTIVITY"].ForEach(a => { a["MFP_READY"] = (short)0; a["DOCUMENT_COUNT"] = (short)0; a["PAGE_COUNT"] = (short)0; });
+            this.users.store["JOB"].ForEach(j => j["SCORE"] = (short)0);
+            var listed = new List<string>();
+            this.Run((ann, bob) =>
+            {
+                var query = new DalsaTix.Core.Model.Queries.Query { QueryType = QueryType.WorkQueue, Category = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" } };
+                query.Identity.Name = "Ann's work";
+                query.ResourcePermissions.Add(new ResourcePermission { ResourceIdentity = new ResourceIdentity { Id = Ann }, PermissionType = PermissionType.FullControl });
+                query.FunctionalAccess.Add(new ResourcePermission { ResourceIdentity = new ResourceIdentity { Id = Ann }, PermissionType = PermissionType.FullControl });
+                query.Data.WorkQueueFilter = new JobActivityFilter { StatusFilter = ActivityStatusFilters.Pending, MaxActivitiesCount = 10 };
+                new QueryService().AddQuery(ann, query, false);
+                this.users.Answers = c => c.CommandText.StartsWith("SELECT DISTINCT TOP ") ? this.Queue(c) : c.CommandText.Contains("MAX_ACTIVITY_ROWS_TO_RETRIEVE FROM SERVER_DATA") ? RecordingDatabase.Row(new byte[16], (short)0, (short)0, (short)0, (short)0, (short)100) : null;
+                bool total = false;
+                listed.Add(string.Join(" ", new ActivityService().GetWorkQueueWithQuery(ann, false, query.Identity, null, ref total).JobActivitySummaryCollection.Select(a => a.JobId)));
+                listed.Add(Assert.Throws<System.ServiceModel.FaultException<DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail>>(() => new ActivityService().GetWorkQueueWithQuery(bob, false, query.Identity, null, ref total)).Message.Split(':')[0]);
+            });
+
+            Assert.Equal(new[] { pending.JobId, "RequestorDoesntHaveProperAccessForExecutingQuery" }, listed);
+        }
+
+        /// <summary>Taking from a job whose queue holds two pending activities, "Review" (node 2) and "Check" (node 3), through 007 answers the activity taken with its own node.</summary>
+        [Fact]
+        public void TakingFromAJobAnswersTheActivityTakenWithItsOwnNode()
+        {
+            var review = this.Job("B5000000000000000000000000000005", LiveActivityStatus.Pending, null);
+            this.users.store["LIVE_ACTIVITY"].Add(new Dictionary<string, object>(this.users.store["LIVE_ACTIVITY"][0], StringComparer.OrdinalIgnoreCase) { ["NODE_ID"] = (short)3, ["NODE_NAME"] = "Check" });
+            this.users.store["LIVE_ACTIVITY_RESOURCE"].AddRange(this.users.store["LIVE_ACTIVITY_RESOURCE"].ToList().Select(r => new Dictionary<string, object>(r, StringComparer.OrdinalIgnoreCase) { ["NODE_ID"] = (short)3 }));
+            JobActivity taken = null;
+            this.Run((ann, bob) =>
+            {
+                this.users.Answers = c => c.CommandText.StartsWith("SELECT DISTINCT LIVE_ACTIVITY.JOB_ID, LIVE_ACTIVITY.EMBEDDED_PROCESS_COUNT, LIVE_ACTIVITY.NODE_ID") ? JobLifecycleTests.Rows(new[] { 2, 3 }.Select(n => new object[] { BinaryConverter.ConvertStringToByte(review.JobId), (short)0, (short)n, false })) : null;
+                taken = new ActivityService().TakeActivityFromJob(ann, new DalsaTix.Core.Model.Jobs.JobIdentity { Id = review.JobId });
+            });
+
+            var active = this.users.store["LIVE_ACTIVITY"].Single(a => Convert.ToInt16(a["ACTIVITY_STATUS"]) == (short)LiveActivityStatus.Active);
+            Assert.Equal(active["NODE_ID"] + " " + active["NODE_NAME"], taken.NodeId + " " + taken.ActivityName);
+        }
+
+        /// <summary>Taking by an activity name that the job's live activities lack is refused ActivityNotFound through 007 (no activity is no answer); by "Review", Ann takes it.</summary>
+        [Fact]
+        public void TakingByAnActivityNameTheJobLacksIsRefusedAndByItsNameTheActivityIsTaken()
+        {
+            var review = this.Job("B6000000000000000000000000000006", LiveActivityStatus.Pending, null);
+            string refused = null;
+            this.Run((ann, bob) =>
+            {
+                refused = Assert.Throws<System.ServiceModel.FaultException<DalsaTix.Integration.Common.ErrorHandling.CustomExceptionDetail>>(() => new ActivityService().TakeActivityUsingActivityName(ann, new JobActivityIdentity { JobId = review.JobId, NodeName = "Approve" })).Message;
+                Assert.Equal(review.JobId, new ActivityService().TakeActivityUsingActivityName(ann, new JobActivityIdentity { JobId = review.JobId, NodeName = "Review" }).JobId);
+            });
+
+            Assert.Equal("Activity with id {0} does not exist", refused);
+            Assert.Equal($"{(short)LiveActivityStatus.Active} {Ann}", this.State(review.JobId));
+        }
+
         /// <summary>Bob, whose resource and working group have no work allocation rule, takes the ordinary manual activity pending in his queue through the SDK's (002) TakeNextActivity2.</summary>
         [Fact]
         public void AUserWithNoWorkAllocationRuleTakesThePendingActivityThroughTheSdk()
