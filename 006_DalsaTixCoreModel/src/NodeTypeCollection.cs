@@ -105,18 +105,7 @@ namespace DalsaTix.Core.Model
 
         private List<NodeType> GetSourceNodeTypes()
         {
-            if (nodeTypes != null)
-            {
-                return nodeTypes;
-            }
-
-            var values = new List<NodeType>();
-            foreach (var value in this)
-            {
-                values.Add((NodeType)value);
-            }
-
-            return values;
+            return nodeTypes ?? this.ConvertAll(value => (NodeType)value);
         }
 
         private List<NodeType> GetManualNodeTypes()
