@@ -3505,7 +3505,7 @@ namespace DalsaTix.Core.Services
                 return null;
             }
 
-            return processSettings.ClassificationGroup.Id;
+            return processSettings?.ClassificationGroup?.Id;
         }
 
         /// <summary>
