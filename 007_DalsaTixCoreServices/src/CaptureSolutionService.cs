@@ -1710,7 +1710,8 @@ namespace DalsaTix.Core.Services
                     if (typesAlreadySeen.Find(x => x == fileName) == null)
                     {
                         Logger.LogMessage("CreateDataForExportZip2() : Processing a new document type. Type name : " + documentTypeName, LogCategory.Information);
-                        typesAlreadySeen = GenerateJSONFieldData(sessionId, documents, exportFieldDataFormat, jobId, document.Id, fileName, ref contentOfFile);
+                        GenerateJSONFieldData(sessionId, documents, exportFieldDataFormat, jobId, document.Id, fileName, ref contentOfFile);
+                        typesAlreadySeen.Add(fileName);
                         Logger.LogMessage("CreateDataForExportZip2() : Writing the document type's json to the zip stream.", LogCategory.Information);
                     }
                 }
@@ -1762,7 +1763,8 @@ namespace DalsaTix.Core.Services
                         Logger.LogMessage("CreateDataForExportZip2() : Writing the document type's csv to the zip stream.", LogCategory.Information);
                     }
                 }
-                packageHelper.CopyStream(packageHelper.CreatePackageStreamFromString(fileName, contentOfFile, streamData, packageName), streamData);
+                if (!string.IsNullOrEmpty(contentOfFile))
+                    packageHelper.CopyStream(packageHelper.CreatePackageStreamFromString(fileName, contentOfFile, streamData, packageName), streamData);
             }
 
             return streamData;
