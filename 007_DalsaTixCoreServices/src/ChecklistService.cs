@@ -81,11 +81,18 @@ namespace DalsaTix.Core.Services
             try
             {
                 // validate the session.
-                SessionValidator.Validate(ref sessionId);
+                ResourceIdentity userIdentity = SessionValidator.Validate(ref sessionId);
 
                 // get the checklist item
                 ChecklistReader reader = new ChecklistReader();
                 returnValue = reader.GetChecklistItem(checklistIdentity);
+
+                // Check To Make Sure The Category Of The Checklist Item Can Be Viewed By User
+                if (returnValue != null)
+                {
+                    CategoryAccessor categoryAccessor = new CategoryAccessor();
+                    categoryAccessor.CheckCategoryAccess(returnValue.Category, userIdentity);
+                }
             }
             catch (Exception exception)
             {
