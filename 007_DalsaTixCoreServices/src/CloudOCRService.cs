@@ -424,7 +424,7 @@ namespace DalsaTix.Core.Services
                     OCRMode = ocrMode,
                     OrientationDetection = orientationDetection,
                     ReturnOCRData = returnOCRData,
-                    CreatePerfectedImage = returnPerfectedImage
+                    CreatePerfectedImage = imagePerfection && returnPerfectedImage
                 };
 
                 // A separate helper instance is created here, while cloudOCRHelper is kept for
@@ -432,7 +432,7 @@ namespace DalsaTix.Core.Services
                 var job = new CloudOCRHelper().CreateJob(ocrConfig, runtimeDocument, CloudOCRMode.SyncPDF);
                 // The final false argument is the one difference from the other options passed
                 // through here. The document is built from the finished job inside this call.
-                ocrDocument = new CloudOCRHelper().BuildDocumentFromJob(job, createPdf, returnPerfectedImage, returnOCRData, false);
+                ocrDocument = new CloudOCRHelper().BuildDocumentFromJob(job, createPdf, imagePerfection && returnPerfectedImage, returnOCRData, false);
 
 				//Add volume consumption.
                 var licenseVolume = new CloudOCRReader().GetLicenseVolume(apiKey);
