@@ -52,6 +52,7 @@ namespace DalsaTix.Core.Services
             importOutput.FailedBlobs = new FailedBlobCollection();
             string blobName = string.Empty;
             string folderId = string.Empty;
+            BlobStorageHelper blobStorageHelper = null;
 
             try
             {
@@ -85,7 +86,7 @@ namespace DalsaTix.Core.Services
                 // storage settings from the site that this call fills in.
                 cloudProxy.UpdateIntegrationSettingsForStorageType(site);
 
-                BlobStorageHelper blobStorageHelper = new BlobStorageHelper(site, azureStorageImportSettings.ContainerName);
+                blobStorageHelper = new BlobStorageHelper(site, azureStorageImportSettings.ContainerName);
 
                 //Check for index tag search.
                 if (azureStorageImportSettings.BlobIndexTagFilters != null)
@@ -127,6 +128,7 @@ namespace DalsaTix.Core.Services
                     try
                     {
                         // Downloading blob and uploading as a TA document.
+                        documentIndentity = new DocumentIdentity();
                         var documentDataInput = new DocumentDataInput();
 
                         documentDataInput.Data = blob.BlobData;
@@ -162,9 +164,8 @@ namespace DalsaTix.Core.Services
                         // For any type of exception during import, clean up the documents from TA.
                         if (!string.IsNullOrEmpty(documentIndentity.DocumentId))
                         {
-                            // documentIndentity still holds the last document created in an
-                            // earlier iteration if this blob failed before CreateDocument
-                            // returned, so that id is the one passed to DeleteDocument here.
+                            // documentIndentity is reset for each blob, so only a document
+                            // created for this blob is passed to DeleteDocument here.
                             DeleteDocument(documentIndentity.DocumentId);
                         }
 
@@ -195,10 +196,6 @@ namespace DalsaTix.Core.Services
                     importOutput.SuccessIndicator = true;
                 }
 
-                // Only reached on normal completion. When an exception is thrown, the container is
-                // not disposed here.
-                blobStorageHelper.DisposeContainer();
-
                 return importOutput;
             }
             catch (Exception ex)
@@ -206,6 +203,13 @@ namespace DalsaTix.Core.Services
                 // Every failure, including the user exceptions above, is turned into a fault for
                 // the service caller.
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
+            }
+            finally
+            {
+                if (blobStorageHelper != null)
+                {
+                    blobStorageHelper.DisposeContainer();
+                }
             }
         }
 
@@ -221,6 +225,7 @@ namespace DalsaTix.Core.Services
         {
             ArgumentValidator.ValidateForNotNull("azureStorageExportSettings", azureStorageExportSettings);
             MemoryStream dataStream = null;
+            Stream documentStream = null;
             string uploadedBlobUrl = string.Empty;
 
             try
@@ -323,7 +328,7 @@ namespace DalsaTix.Core.Services
                     CaptureDocumentService captureDocumentServices = new CaptureDocumentService();
 
                     // get the stream of the document
-                    Stream documentStream = captureDocumentServices.GetDocumentFile(sessionId, new ReportingData(), azureStorageExportSettings.DocumentId, docFileOptions);
+                    documentStream = captureDocumentServices.GetDocumentFile(sessionId, new ReportingData(), azureStorageExportSettings.DocumentId, docFileOptions);
 
                     //Fetching the extension to be appended to upload snd extraction of the document in blob
                     Document document = captureDocumentServices.GetDocument(sessionId, new ReportingData(), new CaptureObject { DocumentId = azureStorageExportSettings.DocumentId }, false);
@@ -392,9 +397,14 @@ namespace DalsaTix.Core.Services
             {
                 if (dataStream != null)
                 {
-                    // Only the zip stream is disposed here. Document and text streams passed to
+                    // The zip and document streams are disposed here. Text streams passed to
                     // the upload are not disposed in this method.
                     dataStream.Dispose();
+                }
+
+                if (documentStream != null)
+                {
+                    documentStream.Dispose();
                 }
             }
         }
@@ -447,7 +457,7 @@ namespace DalsaTix.Core.Services
                 if (document != null)
                 {
                     // the document has to convert to the given file type
-                    if (document.CalculatedMimeType != DocumentFileType.OriginalFormat.ToString())
+                    if (azureStorageExportSettings.MimeType != DocumentFileType.OriginalFormat.ToString())
                     {
                         docFileOptions.FileType = azureStorageExportSettings.MimeType;
                     }
@@ -472,9 +482,8 @@ namespace DalsaTix.Core.Services
                         }
                         else
                         {
-                            // The file name is passed as the format string, so braces in a
-                            // document file name would be read as placeholders.
-                            blob.BlobName = string.Format(CultureInfo.InvariantCulture, Path.GetFileNameWithoutExtension(document.FileName) + fileType, Array.Empty<object>());
+                            // The document file name is used without its own extension.
+                            blob.BlobName = Path.GetFileNameWithoutExtension(document.FileName) + fileType;
                         }
 
                         blob.BlobDataStream = documentStream;
@@ -483,6 +492,8 @@ namespace DalsaTix.Core.Services
 
                         // Convert fields and table data to the required file type format and export.
                         UploadDocumentFieldDataToBlobInternal(sessionId, uploadedBlobUrl, document, azureStorageExportSettings, site, blob, mimeType);
+
+                        documentStream.Dispose();
                     }
                     else
                     {
@@ -492,12 +503,17 @@ namespace DalsaTix.Core.Services
                 }
             }
 
+            if (string.IsNullOrEmpty(uploadedBlobUrl))
+            {
+                return uploadedBlobUrl;
+            }
+
             // Get the container URL.
             Uri result = new Uri(uploadedBlobUrl);
             // GetLeftPart drops any query such as a SAS token. Cutting at the last slash leaves
             // the container or virtual folder URL, for example ".../box/A1.pdf" gives ".../box".
             string path = result.GetLeftPart(UriPartial.Path);
-            // If the folder has no documents, uploadedBlobUrl is still empty when it reaches new
+            // If the folder has no documents, the empty uploadedBlobUrl is returned before new
             // Uri above.
             uploadedBlobUrl = path.Substring(0, path.LastIndexOf('/'));
 
@@ -771,6 +787,8 @@ namespace DalsaTix.Core.Services
 
             // Upload fields and table data to Azure and retrieve the URL
             UploadBlobToAzureStorage(azureStorageExportSettings, site, blob, contentType, mimeType);
+
+            dataStream?.Dispose();
         }
     }
 }
