@@ -1499,6 +1499,11 @@ namespace DalsaTix.Core.Services
                     throw ExceptionHandler.CreateUserException(ErrorCode.IntegrationGetDocumentLocationWrong, null);
                 }
 
+                if (checkForSlash && !combinedPath.EndsWith("\\", StringComparison.OrdinalIgnoreCase))
+                {
+                    combinedPath = combinedPath + "\\";
+                }
+
                 return combinedPath;
             }
             else
