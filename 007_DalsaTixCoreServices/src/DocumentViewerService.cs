@@ -63,17 +63,21 @@ public class DocumentViewerService : DefaultServiceBehavior, IDocumentViewerServ
 
                     if (image.PixelFormat != PixelFormat.Pixel24bppBgr)
                     {
-                        image = image.GetChangedPixelFormat(PixelFormat.Pixel24bppBgr);
+                        var converted = image.GetChangedPixelFormat(PixelFormat.Pixel24bppBgr);
+                        image.Dispose();
+                        image = converted;
                     }
 
                     if ((controller.Layers.Count > i) && (controller.Layers[i] != null) &&
                         (controller.Layers[i].Items.Count > 0))
                     {
-                        viewer.Annotations.RenderAnnotations(RenderDevice.Display, image.GetGraphics(),
+                        using var graphics = image.GetGraphics();
+                        viewer.Annotations.RenderAnnotations(RenderDevice.Display, graphics,
                             controller.Layers[i]);
                     }
 
                     image.Save(outStream, encoder, null);
+                    image.Dispose();
                     encoder.Append = true;
                 }
             }
@@ -105,7 +109,8 @@ public class DocumentViewerService : DefaultServiceBehavior, IDocumentViewerServ
 
             var decoder1 = new TiffDecoder();
             var file1 = new TiffFile();
-            Stream stream1 = new MemoryStream(File.ReadAllBytes(documentPath));
+            using Stream stream1 = new MemoryStream(File.ReadAllBytes(documentPath));
+            var processedImages = new List<AtalaImage>();
             var frames = decoder1.GetFrameCount(stream1);
             for (var i = 0; i < frames; ++i)
             {
@@ -117,11 +122,16 @@ public class DocumentViewerService : DefaultServiceBehavior, IDocumentViewerServ
                     image = resultImage.Image;
                 }
 
+                processedImages.Add(image);
                 var directory = new TiffDirectory(image);
                 file1.Images.Add(directory);
             }
 
             file1.Save(outFileName);
+            foreach (var processedImage in processedImages)
+            {
+                processedImage.Dispose();
+            }
         }
         catch (FileMapIOException fmex)
         {
@@ -143,7 +153,7 @@ public class DocumentViewerService : DefaultServiceBehavior, IDocumentViewerServ
         }
         catch (Exception burnException)
         {
-            return "Error burning annotations for print\nSpecific exception is:" + burnException;
+            throw ExceptionHandler.ProcessExceptionAsFault(burnException, true);
         }
 
         try
