@@ -110,9 +110,13 @@ namespace DalsaTix.Core.Services
                 this.GetExistingPasswordFromDB(site);
                 return new DaxProcessor().ConnectToSite(site);
             }
-            catch (WebException)
+            catch (WebException exception)
             {
-                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.InvariantCulture, Strings.GetString(StringName.Culture_Invariant_Exception_Message_Unable_To_Connect_To_Dax_Ensure_The_Server_Is_Running), site.WebServiceUrl));
+                throw ExceptionHandler.ProcessExceptionAsFault(new ArgumentException(string.Format(System.Globalization.CultureInfo.InvariantCulture, Strings.GetString(StringName.Culture_Invariant_Exception_Message_Unable_To_Connect_To_Dax_Ensure_The_Server_Is_Running), site.WebServiceUrl), exception), true);
+            }
+            catch (Exception exception)
+            {
+                throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
         }
 
