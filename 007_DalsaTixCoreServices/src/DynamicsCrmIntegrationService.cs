@@ -227,6 +227,9 @@ namespace DalsaTix.Core.Services
 
             try
             {
+                ////Validate session
+                this.ValidateSession(sessionId);
+
                 ////Create CRM Integration Proxy and Execute node action
                 CRMIntegrationProxy proxy = new CRMIntegrationProxy();
                 return proxy.GetCrmRecord(crmAction);
