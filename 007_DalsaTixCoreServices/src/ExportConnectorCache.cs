@@ -38,28 +38,37 @@ namespace DalsaTix.Core.Services
         public static void AddItem(string id, DateTime modifiedDateTime, ExportConnector value)
         {
             string key = GetExportConnectorCacheKey(id, modifiedDateTime);
-            ExportConnectorsCache.Add(key, value);
+            lock (intializeCacheLock)
+            {
+                ExportConnectorsCache[key] = value;
+            }
         }
 
         //Returns the item from cache
         public static ExportConnector GetItem(string id, DateTime modifiedDateTime)
         {
             string key = GetExportConnectorCacheKey(id, modifiedDateTime);
-            if (!ExportConnectorsCache.ContainsKey(key))
-                return null;
+            lock (intializeCacheLock)
+            {
+                if (!ExportConnectorsCache.ContainsKey(key))
+                    return null;
 
-            return ExportConnectorsCache[key];
+                return ExportConnectorsCache[key];
+            }
         }
 
         public static void Clear()
         {
-            ExportConnectorsCache.Clear();
+            lock (intializeCacheLock)
+            {
+                ExportConnectorsCache.Clear();
+            }
         }
 
         //Creates the connector cache key
         private static string GetExportConnectorCacheKey(string id, DateTime modifiedDateTime)
         {
-            return id + modifiedDateTime.ToString(CultureInfo.InvariantCulture);
+            return id + modifiedDateTime.Ticks.ToString(CultureInfo.InvariantCulture);
         }
     }
 }
