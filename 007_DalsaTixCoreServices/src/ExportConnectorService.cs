@@ -141,7 +141,7 @@ namespace DalsaTix.Core.Services
     {
       try
       {
-        SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
+        SessionValidator.Validate(ref sessionId, false, AclType.SetupSystemSettings, PermissionType.Read);
         ExportConnectorConfigurationCollection exportConnectorConfigurations = XmlConverter.ConvertFromXml<ExportConnectorConfigurationCollection>(xml);
         new ExportConnectorWriter().ImportConnectorConfiguration(exportConnectorConfigurations, overwrite);
       }
@@ -185,12 +185,13 @@ namespace DalsaTix.Core.Services
               ConnectorName = setupDataAdapter.Name
             };
 
-            keywordSubstitutions.AddRange(GetDeploymentPropertiesFromLinks(substitutions, setupDataAdapter.Links, template));
-            keywordSubstitutions.AddRange(GetDeploymentPropertiesFromCustomProperties(substitutions, setupDataAdapter.CustomProperties, template));
-            keywordSubstitutions.AddRange(GetDeploymentPropertiesFromSetupData(setupDataAdapter, template));
+            ConnectorDeploymentPropertyCollection mappingSubstitutions = new ConnectorDeploymentPropertyCollection();
+            mappingSubstitutions.AddRange(GetDeploymentPropertiesFromLinks(substitutions, setupDataAdapter.Links, template));
+            mappingSubstitutions.AddRange(GetDeploymentPropertiesFromCustomProperties(substitutions, setupDataAdapter.CustomProperties, template));
+            mappingSubstitutions.AddRange(GetDeploymentPropertiesFromSetupData(setupDataAdapter, template));
 
             AscentDataCryptoAdapter dataCryptoAdapter = AscentDataCryptoAdapter.GetDataCryptoAdapter(setupDataAdapter);
-            foreach (ConnectorDeploymentProperty keywordSubstitution in keywordSubstitutions)
+            foreach (ConnectorDeploymentProperty keywordSubstitution in mappingSubstitutions)
             {
               try
               {
@@ -235,6 +236,7 @@ namespace DalsaTix.Core.Services
                 }
               }
             }
+            keywordSubstitutions.AddRange(mappingSubstitutions);
           }
         }
 
@@ -540,11 +542,17 @@ namespace DalsaTix.Core.Services
       AppendZeros(ref newVersion);
       string[] oldVersions = oldVersion.Split('.');
       string[] newVersions = newVersion.Split('.');
-      for (int i = 0; i < oldVersions.Length; i++)
+      for (int i = 0; i < Math.Min(oldVersions.Length, newVersions.Length); i++)
       {
-        if (int.Parse(oldVersions[i], CultureInfo.InvariantCulture) < int.Parse(newVersions[i], CultureInfo.InvariantCulture))
+        int oldPart = int.Parse(oldVersions[i], CultureInfo.InvariantCulture);
+        int newPart = int.Parse(newVersions[i], CultureInfo.InvariantCulture);
+        if (oldPart < newPart)
         {
           return true;
+        }
+        if (oldPart > newPart)
+        {
+          return false;
         }
       }
       return false;
