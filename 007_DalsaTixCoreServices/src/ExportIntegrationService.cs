@@ -236,7 +236,7 @@ namespace DalsaTix.Core.Services
                     }
                 }
 
-                if (exportDocumentReportingFailures.Count > 0)
+                if (exportDocumentReportingFailures.Count > 0 && exportConnectorInput.JobActivityIdentity != null)
                 {
                     AddJobNoteForExportDocumentReportingFailures(exportConnectorInput.JobActivityIdentity, exportDocumentReportingFailures);
                 }
@@ -431,7 +431,7 @@ namespace DalsaTix.Core.Services
                             };
 
                             String currentExport = csvReportConnector.ReleaseProgId + "-" + mapping.Order.ToString(CultureInfo.InvariantCulture);
-                            if (string.IsNullOrEmpty(exportedMappings) || !exportedMappings.Contains(currentExport))
+                            if (string.IsNullOrEmpty(exportedMappings) || !exportedMappings.Split(';').Contains(currentExport))
                             {
                                 helper.UseConnector(csvReportConnector, index);
                                 result.CommonInfo = releaseManager.ExecuteConnector(s, folder, folderIdFolderMap);
@@ -498,7 +498,7 @@ namespace DalsaTix.Core.Services
                     FinalizeDocumentExport(document, errorWhileExport, errorMessage, exportedMappings);
                 }
             }
-            else
+            else if (doExport)
             {
                 UserException userException = ExceptionHandler.CreateUserException(ErrorCode.ExportMappingsNull, null);
                 ProcessConnectorError(userException, null, document, result);
