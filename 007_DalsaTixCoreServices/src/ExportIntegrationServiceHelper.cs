@@ -136,7 +136,10 @@ namespace DalsaTix.Core.Services
 
             foreach (Document document in openedDocuments)
             {
-                foreach (ExportConnectorMapping mapping in GetExportConnectorSettings(document).ExportConnectorMappings)
+                var mappings = GetExportConnectorSettings(document).ExportConnectorMappings;
+                if (mappings == null)
+                    continue;
+                foreach (ExportConnectorMapping mapping in mappings)
                 { 
                     if (mapping.DocumentTypeId.Equals(exportConnectorMapping.DocumentTypeId, StringComparison.OrdinalIgnoreCase)
                         && mapping.Order == exportConnectorMapping.Order)
@@ -204,12 +207,15 @@ namespace DalsaTix.Core.Services
                 try
                 {
                     item.Value.ReleaseMutex();
-                    item.Value.Dispose();
                     Logger.LogMessage("Export Process - " + exportProcessId + ": release lock " + connectorDisplayName, LogCategory.General);
                 }
                 catch (Exception ex)
                 {
                     Logger.LogMessage("Export Process - " + exportProcessId + ": unable to release lock " + connectorDisplayName + ". Error:" + ex.Message, LogCategory.General);
+                }
+                finally
+                {
+                    item.Value.Dispose();
                 }
             }
         }
@@ -230,8 +236,7 @@ namespace DalsaTix.Core.Services
                     {
                         Logger.LogMessage("Export Process - " + exportProcessId + ": attempt to lock " + resourceName, LogCategory.General);
                         bool doesNotExist = false;
-                        Mutex.TryOpenExisting(resourceID, out mutex);
-                        if (mutex == null)
+                        if (mutex == null && !Mutex.TryOpenExisting(resourceID, out mutex))
                         {
                             mutex = new Mutex(false, resourceID, out doesNotExist);
                         }
@@ -240,6 +245,7 @@ namespace DalsaTix.Core.Services
                     catch (AbandonedMutexException)
                     {
                         Logger.LogMessage("Export Process - " + exportProcessId + ": the export process that owns " + resourceName + " has shutdown.", LogCategory.General);
+                        acquiredNamedMutex = true;
                     }
                 }
                 Logger.LogMessage("Export Process - " + exportProcessId + ": successfully lock " + resourceName, LogCategory.General);
@@ -257,6 +263,7 @@ namespace DalsaTix.Core.Services
             activeConnectors = new Dictionary<string, ExportConnector>();
             lockedResources = new Dictionary<string, Mutex>();
             lockedResourceNames = new Dictionary<string, string>();
+            exportConnectorSettingss = new List<ExportConnectorSettings>();
         }
     }
 }
