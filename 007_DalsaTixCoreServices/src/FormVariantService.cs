@@ -146,11 +146,12 @@ namespace DalsaTix.Core.Services
                 }
                 else
                 {
-                    modifiedFormvariant.Description = formVariantDescription;
+                    modifiedFormvariant.Description = formvariant.Description;
                 }
 
                 if (formElements != null)
                 {
+                    modifiedFormvariant.FormElements = formvariant.FormElements ?? modifiedFormvariant.FormElements;
                     if (formElements.DesktopFormElements != null)
                     {
                         modifiedFormvariant.FormElements.DesktopFormElements = formElements.DesktopFormElements;
