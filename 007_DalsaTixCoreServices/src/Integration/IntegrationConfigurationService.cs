@@ -210,6 +210,11 @@ namespace DalsaTix.Core.Services.Integration
                 // Resolve the Site Type
                 var integrationProxy = IntegrationProxyFactory.CreateIntegrationProxy(integrationSite.Identity.AddInId);
 
+                if (!string.IsNullOrEmpty(integrationSite.WebServiceUrl))
+                {
+                    WhitelistValidator.ValidateForServiceUrlWhitelist(integrationSite.WebServiceUrl);
+                }
+
                 if (integrationSite.Identity.AddInId.Id == "CF209CF8EFCB458491D3535AB640CE30")
                 {
                     integrationSite.LastModifiedResource = new ResourceIdentity { Id = session.ResourceId };
