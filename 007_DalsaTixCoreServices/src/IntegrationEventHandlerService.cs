@@ -41,7 +41,7 @@ namespace DalsaTix.Core.Services
                             && integrationEvent.Name.Equals("Update", StringComparison.OrdinalIgnoreCase))
                         {
                             if (!FireCrmEvent(integrationEvent, mappedEvent))
-                                return;
+                                continue;
                         }
                         if (integrationEvent.Identity.IntegrationSiteIdentity.AddInId.Id == "6F6921D498FE4D80B67D39BDD547084E") /*Web service*/
                         {
@@ -54,7 +54,7 @@ namespace DalsaTix.Core.Services
                             // match company from Integration site to mapped Integration event
                             IntegrationSite integrationsite = integrationReader.GetIntegrationSite(integrationEvent.Identity.IntegrationSiteIdentity);
                             IntegrationData companyName = GetCompanyName(integrationEvent);
-                            if (string.Compare(integrationsite.IntegrationSiteSettings[4].Value, (string)companyName.Value, StringComparison.OrdinalIgnoreCase) != 0)
+                            if (companyName == null || string.Compare(integrationsite.IntegrationSiteSettings[4].Value, (string)companyName.Value, StringComparison.OrdinalIgnoreCase) != 0)
                             {
                                 continue;
                             }
@@ -116,7 +116,7 @@ namespace DalsaTix.Core.Services
                 serverVariablesFilter.ServerIdentity=new ServerIdentity();
                 serverVariablesFilter.ServerIdentity.Id=serverReader.GetServerId();
                 VariableCollection serverVariables = serverReader.GetServerVariables(serverVariablesFilter.ServerIdentity, serverVariablesFilter);
-                if (serverVariables != null && serverVariables.Count <= 0)
+                if (serverVariables != null && serverVariables.Count > 0)
                 {
                     foreach (Variable serverVariable in serverVariables)
                     {
@@ -218,11 +218,11 @@ namespace DalsaTix.Core.Services
                     {
                         if (mappedData.MappingType == (short)DataMappingType.JobMapping)
                         {
-                            jobIdentity.Id = GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData).ToString();
+                            jobIdentity.Id = Convert.ToString(GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData), CultureInfo.InvariantCulture);
                         }
                         else if (mappedData.MappingType == (short)DataMappingType.StateMapping)
                         {
-                            state = GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData).ToString();
+                            state = Convert.ToString(GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData), CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -339,11 +339,11 @@ namespace DalsaTix.Core.Services
                     {
                         if (mappedData.MappingType == (short)DataMappingType.CaseRefMapping)
                         {
-                            caseIdentity.CaseReference = GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData).ToString();
+                            caseIdentity.CaseReference = Convert.ToString(GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData), CultureInfo.InvariantCulture);
                         }
                         else if (mappedData.MappingType == (short)DataMappingType.CaseIdMapping)
                         {
-                            caseIdentity.CaseId = GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData).ToString();
+                            caseIdentity.CaseId = Convert.ToString(GetRuntimeValueForMetaDataOrLiteral(mappedEvent.Event.RuntimeData, mappedData), CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -373,10 +373,12 @@ namespace DalsaTix.Core.Services
                         if (mappedData.MappingType == (short)DataMappingType.CaseRefMapping)
                         {
                             jobService.CreateJobInCaseUsingRef(sessionId, processIdentity, caseIdentity, processInitialization, dataFormat);
+                            break;
                         }
                         else if (mappedData.MappingType == (short)DataMappingType.CaseIdMapping)
                         {
                             jobService.CreateJobInCase(sessionId, processIdentity, caseIdentity, processInitialization, dataFormat);
+                            break;
                         }
                     }
                 }
