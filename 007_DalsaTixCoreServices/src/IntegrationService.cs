@@ -169,14 +169,9 @@ namespace DalsaTix.Core.Services
 
                 if (maskPassword && integrationsites.Count > 0)
                 {
-                    if (integrationsites.FindIndex(x => x.Identity.AddInId.Id == AxAddInId) > -1 ||
-                        integrationsites.FindIndex(x => x.Identity.AddInId.Id == LocationUrlAddInId) > -1 ||
-                        integrationsites.FindIndex(x => x.Identity.AddInId.Id == ExchangeAddInId) > -1)
+                    foreach (IntegrationSite integrationsite in integrationsites)
                     {
-                        foreach (IntegrationSite integrationsite in integrationsites)
-                        {
-                            this.ReturnMaskedPassword(integrationsite);
-                        }
+                        this.ReturnMaskedPassword(integrationsite);
                     }
                 }
             }
@@ -425,6 +420,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
+                SessionValidator.Validate(ref sessionId, false);
+
                 return new IntegrationReader().GetIntegrationSiteForIntegrationEvent(integrationEvent);
             }
             catch (Exception exception)
@@ -455,6 +452,18 @@ namespace DalsaTix.Core.Services
                 IntegrationReader ir = new IntegrationReader();
 
                 integrationsites = ir.GetIntegrationSites(addInEntity, categoryId);
+
+                if (maskPassword && integrationsites != null)
+                {
+                    foreach (IntegrationSite integrationsite in integrationsites)
+                    {
+                        this.ReturnMaskedPassword(integrationsite);
+                        if (integrationsite.Identity.AddInId.Id == AzureStorageAddInId)
+                        {
+                            this.ReturnMaskedAccountAccessKey(integrationsite);
+                        }
+                    }
+                }
             }
             catch (Exception exception)
             {
@@ -941,7 +950,7 @@ namespace DalsaTix.Core.Services
                 {
                     if (integrationsite.Identity.Id == integrationSite.Identity.Id)
                     {
-                        return false;
+                        continue;
                     }
                     else
                     {
