@@ -499,15 +499,20 @@ namespace DalsaTix.Core.Services
 
             if (groupByField.FieldType == JobStandardField.WorkTypeField)
             {
+                ArgumentValidator.ValidateStringForNotNullOrEmpty("groupByField.MetaDataFieldName", groupByField.MetaDataFieldName);
                 groupByField.MetaDataFieldName = groupByField.MetaDataFieldName.ToUpperInvariant();
                 // The name is upper-cased before the lookup so it can be compared ordinally with
                 // the upper-cased names below.
-                ArgumentValidator.ValidateStringForNotNullOrEmpty("groupByField.MetaDataFieldName", groupByField.MetaDataFieldName);
                 WorkQueueDefinitionFieldCollection fields = new WorkQueueDefinitionReader().GetFieldDetailsForDefinition(jobFilter.WorkQueueDefinition.Identity);
                 // Both lookups compare upper-cased input ordinally. The first compares against
-                // Name exactly as stored, so only an upper-case Name can match here. The fallback
+                // the upper-cased Name. The fallback
                 // compares against the upper-cased DisplayName.
-                WorkQueueDefinitionField findResult = fields.Find(item => item.Name.Equals(groupByField.MetaDataFieldName, StringComparison.Ordinal));
+                WorkQueueDefinitionField findResult = fields.Find(item => item.Name.ToUpperInvariant().Equals(groupByField.MetaDataFieldName, StringComparison.Ordinal));
+                if (findResult != null)
+                {
+                    // The summary looks the field up by its Name as stored.
+                    groupByField.MetaDataFieldName = findResult.Name;
+                }
 
                 if (findResult == null)
                 {
