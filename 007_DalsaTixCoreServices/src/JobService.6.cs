@@ -83,7 +83,7 @@ namespace DalsaTix.Core.Services
                     // Hours 0, Minutes -30 and is rejected. A date 2 hours ahead gives Hours 1 and
                     // is accepted.
                     TimeSpan base_5 = onHoldOptions.ActivationDate - (DateTime.Now + new TimeSpan(0, 1, 0, 0));
-                    if (base_5.Days <= 0 && base_5.Hours <= 0 && base_5.Minutes < -1) //Minutes is an Int never less than -60
+                    if (base_5.TotalMinutes <= -2) //TotalMinutes covers the whole difference, including days and hours
                         throw ExceptionHandler.CreateUserException(ErrorCode.Job_InvalidOnHoldPeriod, null);
                 }
 
