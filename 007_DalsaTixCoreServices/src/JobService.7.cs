@@ -604,9 +604,9 @@ namespace DalsaTix.Core.Services
                 var createJobInput = new CreateJobInput(caseProcessIdentity, processInitialization, dataFormat, resourceIdentity);
                 createJobInput.CaseId = caseJobIdentity.CaseId;
                 createJobInput.CaseReference = null;
-                // The job input carries the resolved CaseId, and false is passed as the in-case
+                // The job input carries the resolved CaseId, and true is passed as the in-case
                 // flag for this call.
-                jobIdentity = InternalCreateJob(createJobInput, false);
+                jobIdentity = InternalCreateJob(createJobInput, true);
             }
             catch (Exception exception)
             {
