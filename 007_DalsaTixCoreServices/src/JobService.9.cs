@@ -809,9 +809,12 @@ namespace DalsaTix.Core.Services
             // validate input
             ArgumentValidator.ValidateForNotNull("createJobAndProgressInput", createJobAndProgressInput);
             ArgumentValidator.ValidateForNotNull("processIdentity", createJobAndProgressInput.ProcessIdentity);
-            // Process Id must be non-empty even when UsingName is set. This check runs before the
+            // Process Id must be non-empty unless UsingName is set. This check runs before the
             // name lookup, which then overwrites the Id on the caller's own input object.
-            ArgumentValidator.ValidateStringForNotNullOrEmpty("Process Id", createJobAndProgressInput.ProcessIdentity.Id);
+            if (!createJobAndProgressInput.UsingName)
+            {
+                ArgumentValidator.ValidateStringForNotNullOrEmpty("Process Id", createJobAndProgressInput.ProcessIdentity.Id);
+            }
 
             JobProgressOutput output = new JobProgressOutput();
 
