@@ -1183,7 +1183,7 @@ namespace DalsaTix.Core.Services
                 // User authentication is enabled
                 if (!string.IsNullOrEmpty(userCredentials.UserName))
                 {
-                    this.ValidateCredentials(userCredentials, false);
+                    this.ValidateCredentials(userCredentials, true);
                     userName = userCredentials.UserName;
                 }
                 else
