@@ -263,14 +263,14 @@ namespace DalsaTix.Core.Services
                     }
                     catch (Exception ex)
                     {
-                        // An InvalidSession error is not rethrown. The session variable then keeps
-                        // its previous value, which for the first ACL type is a new Session, so
-                        // IsValid depends on that object's default. Any other error is turned into
-                        // a fault.
+                        // An InvalidSession error is not rethrown; it marks the result as not
+                        // valid. Any other error is turned into a fault.
                         if (Common.ErrorHandling.ExceptionHandler.GetErrorCode(ex) != Common.ErrorHandling.ErrorCode.InvalidSession)
                         {
                             throw Common.ErrorHandling.ExceptionHandler.ProcessExceptionAsFault(ex, true);
                         }
+
+                        result.IsValid = false;
                     }
 
                     if (session.IsValid == false)
