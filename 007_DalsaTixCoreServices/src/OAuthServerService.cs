@@ -130,6 +130,8 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("oAuthServer", oAuthServer);
 
+                Core.Users.SessionValidator.Validate(ref sessionId, false, Core.Model.Enumerations.AclType.OAuthServers, PermissionType.BrowseContent);
+
 				bool isUpdate = !string.IsNullOrEmpty(oAuthServer.Identity.Id);
 				oAuthServer.Identity.Id = string.IsNullOrEmpty(oAuthServer.Identity.Id) ? BinaryConverter.GenerateGuid() : oAuthServer.Identity.Id;
                 UpdateOAuthData(oAuthServer, isUpdate);
@@ -365,7 +367,7 @@ namespace DalsaTix.Core.Services
                     if (!string.IsNullOrEmpty(oAuthClient.ClientSecret))
                     {
                         oAuthClient.ClientSecret = CryptoHelper.Decrypt(oAuthClient.ClientSecret, oAuthClient.ClientId, securityKey);
-                        oAuthClient.ClientSecret = oAuthClient.ClientSecret.Substring(0, 4) + "***************";
+                        oAuthClient.ClientSecret = (oAuthClient.ClientSecret.Length >= 4 ? oAuthClient.ClientSecret.Substring(0, 4) : string.Empty) + "***************";
                     }
                 }
 
