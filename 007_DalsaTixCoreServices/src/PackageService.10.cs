@@ -376,7 +376,7 @@ namespace DalsaTix.Core.Services
 			{
 				var importExportDataNode = XmlHelper.GetXmlDocument(packageInfos.FirstOrDefault().Value).SelectSingleNode("SpaPackageImportExportData");
 
-				if (importExportDataNode.Attributes["dbversion"] != null)
+				if (importExportDataNode != null && importExportDataNode.Attributes["dbversion"] != null)
 				{
 					var packageVersion = importExportDataNode.Attributes["dbversion"].InnerXml;
 					dbVersion = processReader.GetMajorMinorDBVersion(packageVersion);
