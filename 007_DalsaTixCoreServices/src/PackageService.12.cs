@@ -373,6 +373,7 @@ namespace DalsaTix.Core.Services
                             DocumentGroup documentGroup = null;
                             foreach (var documentTypeIdentity in documentTypeIds)
                             {
+                                documentGroupIdentity = null;
                                 try
                                 {
                                     // This will fetch the identity for either system or extraction DG
