@@ -66,8 +66,9 @@ namespace DalsaTix.Core.Services
                     packageArtifactFilter.EndLastModifiedDate = null;
                     break;
                 case DueDateFilter.MonthToDate:
-                    // The year and month are read from two separate DateTime.Now calls.
-                    packageArtifactFilter.StartLastModifiedDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+                    // The year and month are read from a single DateTime.Now call.
+                    var now = DateTime.Now;
+                    packageArtifactFilter.StartLastModifiedDate = new DateTime(now.Year, now.Month, 1);
                     packageArtifactFilter.EndLastModifiedDate = null;
                     break;
                 case DueDateFilter.YearToDate:
