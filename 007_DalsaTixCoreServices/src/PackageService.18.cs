@@ -797,11 +797,11 @@ namespace DalsaTix.Core.Services
 
 				foreach (BusinessRule rule in spaPackageExportHelper.BusinessRules)
 				{
-                    // Each collected rule is expected to carry a ProcessIdentity here. When its
+                    // A collected rule without a ProcessIdentity is skipped here. When its
                     // parent process was not exported, the process is added to the accumulated
                     // process set and the process export runs again with that whole set. The
                     // helper's process types are then remapped once more.
-                    if (spaPackageExportHelper.Processes.FindIndex(x => x.Process.Id == rule.ProcessIdentity.Id) == -1)
+                    if (rule.ProcessIdentity != null && spaPackageExportHelper.Processes.FindIndex(x => x.Process.Id == rule.ProcessIdentity.Id) == -1)
                     {
                         exportOptions.ProcessExportOption = spaPackage.Data.ProcessExportOption;
                         exportOptions.ProcessExportOption.IncludeProcessAssociationsInPackage = spaPackage.Data.ShowProcessAssociations;
@@ -830,7 +830,7 @@ namespace DalsaTix.Core.Services
 				}
 
                 // Unlock QuickApp / Solution before Export and delete Package record
-                if (!string.IsNullOrEmpty(spaPackage.Data.QuickApp.Id) || !string.IsNullOrEmpty(spaPackage.Data.CaptureSolutionIdentity.Id))
+                if ((spaPackage.Data.QuickApp != null && !string.IsNullOrEmpty(spaPackage.Data.QuickApp.Id)) || (spaPackage.Data.CaptureSolutionIdentity != null && !string.IsNullOrEmpty(spaPackage.Data.CaptureSolutionIdentity.Id)))
                 {
                     // A package that wraps a quick app or capture solution is force-unlocked and
                     // its package record deleted. This runs after all package content has been
