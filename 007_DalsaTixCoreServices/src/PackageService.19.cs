@@ -139,9 +139,9 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            // With exactly one requested classification group and no export result, the error
-            // names that group.
-            if (captureDataExport == null && classificationGroups.Count == 1)
+            // With requested classification groups and no export result, the error names the
+            // first of them.
+            if (captureDataExport == null && classificationGroups.Count > 0)
             {
                 throw ExceptionHandler.CreateUserException(
                     string.Format(
@@ -181,8 +181,8 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            // Same single-item rule as for classification groups, applied to folder types.
-            if (captureDataExport == null && folders.Count == 1)
+            // Same not-found rule as for classification groups, applied to folder types.
+            if (captureDataExport == null && folders.Count > 0)
             {
                 throw ExceptionHandler.CreateUserException(
                     string.Format(
@@ -200,17 +200,14 @@ namespace DalsaTix.Core.Services
                     // among the child folder types of the exported ones.
                     if (folder == null)
                     {
-                        foreach (FolderType parentFolder in captureDataExport.FolderTypes)
+                        if (!captureDataExport.FolderTypes.Any(parentFolder => parentFolder.ChildFolderTypes.Find(x => x.Identity.Id == folderTypeIdentity.Id) != null))
                         {
-                            if (parentFolder.ChildFolderTypes.Find(x => x.Identity.Id == folderTypeIdentity.Id) == null)
-                            {
-                                throw ExceptionHandler.CreateUserException(
-                                    string.Format(
-                                        CultureInfo.InvariantCulture,
-                                        ErrorStrings.GetErrorString(ErrorCode.CAPTURE_NOT_FOUND),
-                                        "FolderType",
-                                        folderTypeIdentity.Name));
-                            }
+                            throw ExceptionHandler.CreateUserException(
+                                string.Format(
+                                    CultureInfo.InvariantCulture,
+                                    ErrorStrings.GetErrorString(ErrorCode.CAPTURE_NOT_FOUND),
+                                    "FolderType",
+                                    folderTypeIdentity.Name));
                         }
                     }
                     else
