@@ -319,6 +319,7 @@ namespace DalsaTix.Core.Services
             ArgumentValidator.ValidateForNotNull("id", id);
 
             SpaPackageImportOptions spaPackageImportOptions = null;
+            System.Globalization.CultureInfo previousCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
 
             try
             {
@@ -330,8 +331,8 @@ namespace DalsaTix.Core.Services
                 // name throws, and that is reported as a fault.
                 if (!string.IsNullOrWhiteSpace(locale))
                 {
-                    // This sets the culture on the service thread itself, so it stays in effect
-                    // for later work on that thread after this call returns.
+                    // This sets the culture on the service thread itself. The previous culture is
+                    // restored when this call returns.
                     System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(locale);
                 }
 
@@ -340,6 +341,10 @@ namespace DalsaTix.Core.Services
             catch (Exception exc)
             {
                 throw ExceptionHandler.ProcessExceptionAsFault(exc);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = previousCulture;
             }
 
             return spaPackageImportOptions;
