@@ -232,11 +232,6 @@ namespace DalsaTix.Core.Services
                 importExportHelper.SaveArtifactAsXml(memoryStream, mergedRsosulesApplied.DocConversionProfiles.ConvertToXml(), "DocumentConversionProfile", "DocumentConversionProfile");
             }
 
-            if (mergedRsosulesApplied.DocConversionProfiles.Count > 0)
-            {
-                importExportHelper.SaveArtifactAsXml(memoryStream, mergedRsosulesApplied.DocConversionProfiles.ConvertToXml(), "DocumentConversionProfile", "DocumentConversionProfile");
-            }
-
             if (mergedRsosulesApplied.ExtractionGroups.Count > 0)
             {
                 importExportHelper.SaveArtifactAsXml(memoryStream, mergedRsosulesApplied.ExtractionGroups.ConvertToXml(), "ExtractionGroup", "ExtractionGroup");
@@ -432,11 +427,6 @@ namespace DalsaTix.Core.Services
                         importExportHelper.SaveArtifactAsXml(memoryStream, spaPackageExportHelper.FormTemplateInfoXml, fileName.Replace(".xml", string.Empty), "FormTemplate");
                     }
                 }
-            }
-
-            if (mergedRsosulesApplied.DotNetReferences.Count > 0)
-            {
-                importExportHelper.SaveArtifactAsXml(memoryStream, mergedRsosulesApplied.DotNetReferences.ConvertToXml(), "DotNetAssemblies", "DotNetAssemblies");
             }
 
             if (mergedRsosulesApplied.Alerts.Count > 0)
