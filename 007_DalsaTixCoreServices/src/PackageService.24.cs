@@ -160,14 +160,6 @@ namespace DalsaTix.Core.Services
 				spaPackageImportOptions.CustomServices.Add( options );
             } 
 
-            foreach ( ImportExportPackageSummary<BusinessRuleIdentity> item in spaPackageImportExportData.BusinessRules )
-			{
-				SpaPackageItemImportOptions<BusinessRuleIdentity> options = new SpaPackageItemImportOptions<BusinessRuleIdentity>();
-				options.Identity = new BusinessRuleIdentity();
-				options.Identity = item.Identity;
-				spaPackageImportOptions.BusinessRules.Add( options );
-            }
-
             foreach ( ImportExportPackageSummary<AssetIdentity> item in spaPackageImportExportData.Assets )
 			{
 				SpaPackageItemImportOptions<AssetIdentity> options = new SpaPackageItemImportOptions<AssetIdentity>();
