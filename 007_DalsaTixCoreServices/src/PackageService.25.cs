@@ -235,11 +235,11 @@ namespace DalsaTix.Core.Services
                     // holds no "Identity", IndexOf returns -1 and Substring throws.
                     itemType = identity.GetType().Name.Substring(0, identity.GetType().Name.IndexOf("Identity", StringComparison.OrdinalIgnoreCase));
 
-                    // This compares the item name, not the type, against "SessionVariable" and
-                    // renames it in the message text.
-                    if (itemName == "SessionVariable")
+                    // This compares the item type against "SessionVariable" and renames it in the
+                    // message text.
+                    if (itemType == "SessionVariable")
                     {
-                      itemName = "GlobalVariable";
+                      itemType = "GlobalVariable";
                     }
 
                     // File assets are labelled "Miscellaneous File" instead of the "Asset" type
