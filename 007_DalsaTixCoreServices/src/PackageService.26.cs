@@ -509,9 +509,10 @@ namespace DalsaTix.Core.Services
         }
 
         /// <summary>
-        /// Unlike the caller, this reads DesktopSite, TabletSite and MobileSite and their menus
-        /// without null checks. It therefore assumes all three layouts and both menus exist on
-        /// every site with non-null Settings, and a null one throws NullReferenceException.
+        /// Unlike the caller, this reads DesktopSite and the menus of each present layout
+        /// without null checks; a null TabletSite or MobileSite is skipped. It therefore assumes
+        /// DesktopSite and the menus exist on every site with non-null Settings, and a null one
+        /// throws NullReferenceException.
         /// </summary>
         private static void GetNavigationsAssociatedWithSite(SpaPackageData spaPackageData, StringCollection navigationCollection, DalsaTix.Core.Model.Forms.Site site)
         {
@@ -527,25 +528,25 @@ namespace DalsaTix.Core.Services
                 navigationCollection.AddUniqueString(site.Settings.DesktopSite.VerticalNavigationMenu.Id);
             }
 
-            if (!string.IsNullOrEmpty(site.Settings.TabletSite.HorizontalNavigationMenu.Id))
+            if (site.Settings.TabletSite != null && !string.IsNullOrEmpty(site.Settings.TabletSite.HorizontalNavigationMenu.Id))
             {
                 spaPackageData.Navigations.AddUniqueNavigationMenu(site.Settings.TabletSite.HorizontalNavigationMenu);
                 navigationCollection.AddUniqueString(site.Settings.TabletSite.HorizontalNavigationMenu.Id);
             }
 
-            if (!string.IsNullOrEmpty(site.Settings.TabletSite.VerticalNavigationMenu.Id))
+            if (site.Settings.TabletSite != null && !string.IsNullOrEmpty(site.Settings.TabletSite.VerticalNavigationMenu.Id))
             {
                 spaPackageData.Navigations.AddUniqueNavigationMenu(site.Settings.TabletSite.VerticalNavigationMenu);
                 navigationCollection.AddUniqueString(site.Settings.TabletSite.VerticalNavigationMenu.Id);
             }
 
-            if (!string.IsNullOrEmpty(site.Settings.MobileSite.HorizontalNavigationMenu.Id))
+            if (site.Settings.MobileSite != null && !string.IsNullOrEmpty(site.Settings.MobileSite.HorizontalNavigationMenu.Id))
             {
                 spaPackageData.Navigations.AddUniqueNavigationMenu(site.Settings.MobileSite.HorizontalNavigationMenu);
                 navigationCollection.AddUniqueString(site.Settings.MobileSite.HorizontalNavigationMenu.Id);
             }
 
-            if (!string.IsNullOrEmpty(site.Settings.MobileSite.VerticalNavigationMenu.Id))
+            if (site.Settings.MobileSite != null && !string.IsNullOrEmpty(site.Settings.MobileSite.VerticalNavigationMenu.Id))
             {
                 spaPackageData.Navigations.AddUniqueNavigationMenu(site.Settings.MobileSite.VerticalNavigationMenu);
                 navigationCollection.AddUniqueString(site.Settings.MobileSite.VerticalNavigationMenu.Id);
