@@ -327,7 +327,11 @@ namespace DalsaTix.Core.Services
                 processReader.GetWebServicesAssociatedWithMap(processIdentity, webServiceAssociationIdCollection, processWebServiceCollection);
                 // Whatever this process returned is appended here. Both collections are then
                 // cleared so the next process does not add the same entries again.
-                webServiceCollection.AddRange(processWebServiceCollection);
+                foreach (WebService webService in processWebServiceCollection)
+                {
+                    webServiceCollection.AddUniqueWebService(webService);
+                }
+
                 processWebServiceCollection.Clear();
                 webServiceAssociationIdCollection.Clear();
             }
