@@ -29,9 +29,9 @@ namespace DalsaTix.Core.Services
     {
         private void HandleCustomServicesAndGroupsAssociationExport(DalsaTix.Core.Model.SpaPackages.SpaPackage spaPackage, SpaPackageExportHelper spaPackageExportHelper, SpaPackageExport spaPackageExport, ProtectedItemCollection protectedCustomServices, bool shouldExportEntireCustomServiceGroups)
         {
-            // Returns early only when both sources are empty. The helper may already hold groups
+            // Returns early only when all sources are empty. The helper may already hold groups
             // even though the package lists no group identities.
-            if (spaPackage.Data.CustomServiceGroupIdentities.Count == 0 && spaPackageExportHelper.CustomServiceGroups.Count == 0)
+            if (spaPackage.Data.CustomServiceGroupIdentities.Count == 0 && spaPackageExportHelper.CustomServiceGroups.Count == 0 && spaPackage.Data.CustomServiceIdentities.Count == 0)
                 return;
 
             VariableCollection customServiceServerVariables = new VariableCollection();
@@ -52,7 +52,10 @@ namespace DalsaTix.Core.Services
             }
 
             spaPackageExport.GetCustomServices(spaPackage.Data.CustomServiceIdentities, spaPackageExportHelper);
-            spaPackageExport.GetCustomServiceGroups(spaPackage.Data.CustomServiceGroupIdentities, spaPackageExportHelper);
+            if (spaPackage.Data.CustomServiceGroupIdentities.Count > 0)
+            {
+                spaPackageExport.GetCustomServiceGroups(spaPackage.Data.CustomServiceGroupIdentities, spaPackageExportHelper);
+            }
 
             if (shouldExportEntireCustomServiceGroups)
             {
