@@ -180,7 +180,7 @@ namespace DalsaTix.Core.Services
                             Logger.LogMessage("Before calling Windows Authentication");
                             tempSessionId = windowUserServiceClient.LogOnWithWindowsAuthentication(authenticationProtocol, true).SessionId;
                             // Marks the remote session as opened by this call, so it is logged off
-                            // after the import or on a general failure.
+                            // after the import, on an early return or on a failure.
                             isNewUser = true;
                             Logger.LogMessage("After calling Windows Authentication");
                         }
@@ -263,6 +263,11 @@ namespace DalsaTix.Core.Services
                     {
                         packageDeploymentResult.TestPlanOutputs = testplanOutputs;
 
+                        if (isNewUser || isUsingExistingSession)
+                        {
+                            this.LogOff(tempSessionId, deployServerUrl);
+                        }
+
                         return packageDeploymentResult;
                     }
 
@@ -278,6 +283,11 @@ namespace DalsaTix.Core.Services
                     if (ExceptionHandler.GetErrorCode(exception) == ErrorCode.InvalidAccessForPlatform)
                     {
                         packageDeploymentResult.ImportItemResults.Add(CreateImportResult(string.Empty, string.Empty, 0D, SpaPackageArtifactType.Connector, exception.Message));
+                        if (isNewUser || isUsingExistingSession)
+                        {
+                            this.LogOff(tempSessionId, deployServerUrl);
+                        }
+
                         return packageDeploymentResult;
                     }
 
@@ -355,11 +365,21 @@ namespace DalsaTix.Core.Services
             catch (ProtocolException exception)
             {
                 ExceptionHandler.ProcessException(exception);
+                if (isNewUser || isUsingExistingSession)
+                {
+                    this.LogOff(tempSessionId, deployServerUrl);
+                }
+
                 throw ExceptionHandler.CreateUserException(ErrorCode.ProtocolExceptionInDeploymentProcess, null);
             }
             catch (EndpointNotFoundException exception)
             {
                 ExceptionHandler.ProcessException(exception);
+                if (isNewUser || isUsingExistingSession)
+                {
+                    this.LogOff(tempSessionId, deployServerUrl);
+                }
+
                 throw ExceptionHandler.CreateUserException(ErrorCode.ProtocolExceptionInDeploymentProcess, null);
             }
             catch (Exception exception)
