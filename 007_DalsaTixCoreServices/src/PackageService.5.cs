@@ -152,7 +152,7 @@ namespace DalsaTix.Core.Services
                 // Windows authentication is chosen only when a "Username" setting exists with an
                 // empty value and the "UserNameSecret" value is empty too. If there is no
                 // "Username" setting at all, the username and password branch is taken instead.
-                if (deployServerSetting != null && string.IsNullOrEmpty(deployServerSetting.Value) && string.IsNullOrEmpty(username.Value))
+                if (deployServerSetting != null && string.IsNullOrEmpty(deployServerSetting.Value) && (username == null || string.IsNullOrEmpty(username.Value)))
                 {
                     using (SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IWindowsUserService> sdkFactoryForSessionServices = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkWindowsUserServiceChannelFactory(deploymentServer.URL,
                         CaptureRuntimeProcessor.CreateBinding(deploymentServer.URL, false, true, false)))
@@ -276,11 +276,19 @@ namespace DalsaTix.Core.Services
             catch (System.ServiceModel.ProtocolException ex)
             {
                 ExceptionHandler.ProcessException(ex);
+                if (logoffApplicationSession || !usingExistingSession)
+                {
+                    LogOff(deploymentServerSessionId, deploymentServerUrl);
+                }
                 throw ExceptionHandler.CreateUserException(ErrorCode.WindowsAuthFaultCurrentSessionCredentialFails);
             }
             catch (System.ServiceModel.EndpointNotFoundException ex)
             {
                 ExceptionHandler.ProcessException(ex);
+                if (logoffApplicationSession || !usingExistingSession)
+                {
+                    LogOff(deploymentServerSessionId, deploymentServerUrl);
+                }
                 throw ExceptionHandler.CreateUserException(ErrorCode.WindowsAuthFaultCurrentSessionCredentialFails);
             }
             catch (Exception ex)
