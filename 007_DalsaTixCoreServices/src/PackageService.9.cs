@@ -1393,6 +1393,7 @@ namespace DalsaTix.Core.Services
 
                         foreach (var childPackage in childPackages)
                         {
+                            packageDeploymentCollection = null;
                             var deploymentConfigFile = exportedDeployments.FirstOrDefault(x => x.FileName.Contains("DeploymentConfiguration_" + childPackage.PackageSummary.SpaPackageIdentity.Id + ".xml"));
                             if (deploymentConfigFile != null)
                             {
