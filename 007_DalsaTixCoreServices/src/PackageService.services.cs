@@ -413,6 +413,7 @@ namespace DalsaTix.Core.Services
                             // A UserException from Export or from the capture-solution lookup
                             // becomes a package warning, and association gathering goes on. Other
                             // exceptions propagate.
+                            captureConfigurationExport = null;
                             try
                             {
                                 captureConfigurationExport = captureConfigurationReader.Export(classifationGroupIdentityCollectionDistinct, documentTypesFromDocumentVariables, folderTypeIdentityCollection, null, false, false, false);
@@ -435,6 +436,8 @@ namespace DalsaTix.Core.Services
                                         {
                                             spaPackageData.Assets.Add(captureSolutionImageIdentity);
                                         }
+
+                                        break;
                                     }
                                 }
                             }
