@@ -245,7 +245,7 @@ namespace DalsaTix.Core.Services {
                         {
                             comparisonItem.RightItem = foundItemInRightPackage.Identity;
                             comparisonItem.RightItemLastModifiedDate = foundItemInRightPackage.LastModifiedDate;
-                            comparisonItem.RightItemLastModifiedResource = new ResourceIdentity() { Id = foundItemInRightPackage.LastModifiedBy.Name, Name = foundItemInRightPackage.LastModifiedBy.Name };
+                            comparisonItem.RightItemLastModifiedResource = new ResourceIdentity() { Id = foundItemInRightPackage.LastModifiedBy.Id, Name = foundItemInRightPackage.LastModifiedBy.Name };
 
                             // Both dates are rebuilt with BuildDate before the comparison. The
                             // values recorded in the summary above are the ones read before this
