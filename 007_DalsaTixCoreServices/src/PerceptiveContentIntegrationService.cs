@@ -743,7 +743,7 @@ namespace DalsaTix.Core.Services
                 {
                     FileInfo docsource = new FileInfo(sourcePath);
                     fileName = docsource.Name;
-                    using (FileStream fs = docsource.Open(FileMode.Open))
+                    using (FileStream fs = docsource.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         data = new byte[fs.Length];
                         fs.Read(data, 0, data.Length);
@@ -1012,7 +1012,7 @@ namespace DalsaTix.Core.Services
                     List<string> fieldValues = new List<string>();
                     foreach (IntegrationData integrationData in findDocumentsInput.Fields)
                     {
-                        if (integrationData.Type.Equals(PerceptivePropertyType.DateTime.ToString(), StringComparison.OrdinalIgnoreCase))
+                        if (integrationData.Value != null && integrationData.Type.Equals(PerceptivePropertyType.DateTime.ToString(), StringComparison.OrdinalIgnoreCase))
                         {
                             // Perceptive server can parse only ISO 
                             DateTime tempDate = DateTime.Parse(((integrationData.Value.ToString()).Replace("\"", string.Empty)), CultureInfo.CurrentCulture);
