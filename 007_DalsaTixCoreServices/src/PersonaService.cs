@@ -136,6 +136,11 @@ namespace DalsaTix.Core.Services
                     hasAccess = reader.HasAccess(identity, existingPersona.Category);
                 }
 
+                if (hasAccess && (persona.Category != null) && (!String.IsNullOrEmpty(persona.Category.Id)))
+                {
+                    hasAccess = reader.HasAccess(identity, persona.Category);
+                }
+
                 if (!hasAccess)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.UpdatePersonaInsufficientCategoryPermissions);
@@ -368,7 +373,11 @@ namespace DalsaTix.Core.Services
             try
             {
                 // Validate the session 
-                SessionValidator.Validate(ref sessionId);
+                ResourceIdentity userResource = SessionValidator.Validate(ref sessionId);
+                if (!String.Equals(resource.Id, userResource.Id, StringComparison.OrdinalIgnoreCase))
+                {
+                    SessionValidator.Validate(ref sessionId, false, AclType.Global, PermissionType.Write);
+                }
 
                 PersonaWriter writer = new PersonaWriter();
                 writer.UpdateResourcePersona(resource, persona);
