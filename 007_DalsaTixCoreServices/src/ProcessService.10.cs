@@ -140,8 +140,8 @@ namespace DalsaTix.Core.Services
 
                 // Device profiles are matched with FirstOrDefault, so a shared id picks the first
                 // match instead of throwing. A process without a device profile gets null.
-                retVal.DeviceScanVrsProfile = processCaptureSettings.DeviceScanVrsProfile != null ? retVal.ScanVrsProfiles.FirstOrDefault(x => x.Identity.Id == processCaptureSettings.DeviceScanVrsProfile.Id) : null;
-                retVal.DeviceSeparationProfile = processCaptureSettings.DeviceSeparationProfile != null ? separationProfiles.FirstOrDefault(x => x.Identity.Id == processCaptureSettings.DeviceSeparationProfile.Id) : null;
+                retVal.DeviceScanVrsProfile = processCaptureSettings.DeviceScanVrsProfile != null && retVal.ScanVrsProfiles != null ? retVal.ScanVrsProfiles.FirstOrDefault(x => x.Identity.Id == processCaptureSettings.DeviceScanVrsProfile.Id) : null;
+                retVal.DeviceSeparationProfile = processCaptureSettings.DeviceSeparationProfile != null && separationProfiles != null ? separationProfiles.FirstOrDefault(x => x.Identity.Id == processCaptureSettings.DeviceSeparationProfile.Id) : null;
             }
             catch (Exception ex)
             {
