@@ -269,12 +269,12 @@ namespace DalsaTix.Core.Services
         private void GetAlertProcessReadyToImport(ProcessMapInfo mapInfo)
         {
             // Each Replace is ordinal and swaps every occurrence of the placeholder anywhere in
-            // the template text, not only in id attributes. The new values go in as raw text, so a
-            // name containing characters such as & or < makes the parse below throw.
+            // the template text, not only in id attributes. The names are XML-escaped before they
+            // go in, so characters such as & or < do not break the parse below.
             mapInfo.NewProcessXml = mapInfo.NewProcessXml.Replace("E3738FBA82AC49EFA4B56B42D9885718", mapInfo.NewProcess.Id);
-            mapInfo.NewProcessXml = mapInfo.NewProcessXml.Replace("AlertProcessingBaseMap", mapInfo.NewProcess.Name);
+            mapInfo.NewProcessXml = mapInfo.NewProcessXml.Replace("AlertProcessingBaseMap", System.Security.SecurityElement.Escape(mapInfo.NewProcess.Name));
             mapInfo.NewProcessXml = mapInfo.NewProcessXml.Replace("201F370CA5164F76ADDD8EEEFF666AF7", mapInfo.Category.Id);
-            mapInfo.NewProcessXml = mapInfo.NewProcessXml.Replace("NameOfCategory", mapInfo.Category.Name);
+            mapInfo.NewProcessXml = mapInfo.NewProcessXml.Replace("NameOfCategory", System.Security.SecurityElement.Escape(mapInfo.Category.Name));
             mapInfo.NewProcessXml = mapInfo.NewProcessXml.Replace("4E29697611C7A4499C4CC6346A25CB03", mapInfo.ServerId);
             mapInfo.NewProcessXml = mapInfo.NewProcessXml.Replace("C9F4C397D984EC4EB08A16C84F65DBD9", mapInfo.UserId);
 
@@ -560,12 +560,13 @@ namespace DalsaTix.Core.Services
                     {
                         ExportedProcess exportedSkin = new ExportedProcess();
                         // exportedSkin only supplies the file name for the duplicate check below.
-                        exportedSkin.FileName = skin.SkinId + ".xml";
+                        exportedSkin.FileName = skin.SkinId + "_V" + skin.Version.ToString() + ".xml";
                         // && binds tighter than ||, so this reads: in an SPA export, the skin is
                         // taken only when skinMaps has no entry with this skin id, the helper's
-                        // Skins list exists, and that list has no file with this name. Outside an
-                        // SPA export every skin is taken.
-                        if ((exportOptions.IsSpaExport && !skinMaps.Any((i) => { return i.Process.Id == skin.SkinId; })) && exportOptions.SpaPackageExportHelper.Skins != null && !exportOptions.SpaPackageExportHelper.Skins.Any((i) => { return i.FileName == exportedSkin.FileName; }) || (!exportOptions.IsSpaExport))
+                        // Skins list exists, and that list has no file with this name or the
+                        // unversioned "<SkinId>.xml" that case skins and selected skins carry.
+                        // Outside an SPA export every skin is taken.
+                        if ((exportOptions.IsSpaExport && !skinMaps.Any((i) => { return i.Process.Id == skin.SkinId; })) && exportOptions.SpaPackageExportHelper.Skins != null && !exportOptions.SpaPackageExportHelper.Skins.Any((i) => { return i.FileName == exportedSkin.FileName || i.FileName == skin.SkinId + ".xml"; }) || (!exportOptions.IsSpaExport))
                         {
                             skin.LockedByResource = null;
                             SkinIdentity skinIdentity = new SkinIdentity();
