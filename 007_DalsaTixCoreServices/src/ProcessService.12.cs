@@ -577,9 +577,10 @@ namespace DalsaTix.Core.Services
                 // Without an associated case only the process variables are returned.
                 if (caseIdentity != null)
                 {
-                    // processSummary.Identity is the caller's processIdentity object, so these
-                    // assignments change the caller's identity to the associated case. The process
-                    // variables were read before this, so they are not affected.
+                    // processSummary.Identity is given a new identity for the associated case, so
+                    // the caller's processIdentity is not changed. The process variables were read
+                    // before this, so they are not affected.
+                    processSummary.Identity = new ProcessIdentity();
                     processSummary.Identity.Id = caseIdentity.CaseId;
                     processSummary.Identity.Version = caseIdentity.Version;
                     caseAttributes = variableReader.GetProcessVariables(processSummary, dataformat, true, true, true, true, false);
