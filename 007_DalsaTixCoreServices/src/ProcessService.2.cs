@@ -96,6 +96,10 @@ namespace DalsaTix.Core.Services
                     process.ProcessSummary.IsIntegrationServerMode = saveProcessOptions.IsIntegrationServerMode;
 
                 }
+                else
+                {
+                    sessionData = SessionValidator.ValidateSession(ref sessionId, validateWithDataCenterSystemSessionId: false, aclType: AclType.Workflow, permissionToCheck: PermissionType.Modify);
+                }
 
                 savedBy.Id = sessionData.ResourceId;
                 // Saving is allowed when the map is unlocked or locked by the caller. The lock
