@@ -525,7 +525,7 @@ namespace DalsaTix.Core.Services
                     resourceId = thisSessionData.ResourceIdentity;
                 }
 
-                if (resourceId.Id != "7DF43CCDF24611D2804B00104B71BD10")
+                if (resourceId.Id != "7DF43CCDF24611D2804B00104B71BD10" || thisSessionData.ResourceIdentity.Id != "7DF43CCDF24611D2804B00104B71BD10")
                 {
                     // Check if the provided resource has access to category provided as filter.
                     if (filter.Category != null && !string.IsNullOrEmpty(filter.Category.Id) && string.Compare(filter.Category.Id, "DF6F07856D1D47BBB68F35901162EAD1", StringComparison.Ordinal) != 0)
