@@ -412,7 +412,7 @@ namespace DalsaTix.Core.Services
                 ValidationExecutor validationExecutor = new ValidationExecutor();
                 validationExecutor.ValidateAddSkinParameters(skin);
 
-                if (skin.SkinRuleData != null && skin.SkinRuleData.criterion.Count >= 0)
+                if (skin.SkinRuleData != null && skin.SkinRuleData.criterion.Count > 0)
                 {
                     // This is for backwards compatibility. 
                     // Eventually the rule data should be provided as expected by the server, for now we need to convert
