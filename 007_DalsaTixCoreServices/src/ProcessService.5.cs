@@ -373,7 +373,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 ArgumentValidator.ValidateForNotNull("skin", skin);
-                SessionValidator.Validate(ref sessionId);
+                SessionValidator.Validate(ref sessionId, false, AclType.Write, PermissionType.Write);
                 new ProcessWriter().UnlockSkinForce(skin);
             }
             catch (Exception ex)
@@ -526,7 +526,7 @@ namespace DalsaTix.Core.Services
             {
                 ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
                 ArgumentValidator.ValidateForNotNull("roleIdentity", roleIdentity);
-                SessionValidator.Validate(ref sessionId);
+                SessionValidator.Validate(ref sessionId, false, AclType.Write, PermissionType.Write);
 
                 new ProcessWriter().ReplaceProcessRoleMembers(processIdentity, roleIdentity, resources);
 
