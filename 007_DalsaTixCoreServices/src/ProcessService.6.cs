@@ -75,6 +75,10 @@ namespace DalsaTix.Core.Services
 				SessionValidator.Validate(ref sessionId, false, AclType.Any, PermissionType.NotSet);
 
 				JobSamplingAndChecking jobChecking = jobReader.GetJobSamplingAndChecklingInfo(jobIdentity);
+				if (null == jobChecking)
+				{
+					return false;
+				}
 
 				// check the ratio for this skill level, once per skill level
 				ResourceReader resourceReader = new ResourceReader();
@@ -105,9 +109,10 @@ namespace DalsaTix.Core.Services
 							else if (jobChecking.SelectedForSampling == (short)Flag.Yes)
 							{
 								// If selected for sampling, then automatically include in checking
+								selectForQualityFromLookUpTable = (short)Flag.Yes;
 								jobWriter.SetJobSelectedForChecking(jobIdentity, selectForQualityFromLookUpTable);
 								processWriter.IncrementProcessCheckingAssessedCount(jobChecking.ProcessIdentity, resourceIdentity);
-								return false;
+								return true;
 							}
 							else
 							{
