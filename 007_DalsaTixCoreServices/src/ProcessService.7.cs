@@ -471,9 +471,9 @@ namespace DalsaTix.Core.Services
 
                             if (results != null && !results.IsValid)
                             {
-                                // Messages are appended as "id:message" with nothing added between
-                                // entries. For variables A and B this gives "A:msg1B:msg2".
-                                errorText = errorText + variable.Identity.Id + ":" + results.ErrorMessage;
+                                // Messages are appended as "id:message" followed by ", ". For
+                                // variables A and B this gives "A:msg1, B:msg2" once trimmed.
+                                errorText = errorText + variable.Identity.Id + ":" + results.ErrorMessage + ", ";
                             }
                         }
                     }
