@@ -1499,10 +1499,10 @@ namespace DalsaTix.Core.Services
         }
 
         /// <summary>
-        /// When recordResult is set and stopOnError is false, this method discards the caller's
-        /// testCases and reloads the whole plan, after wiping the old results and seeding one
-        /// progress row per case. When stopOnError is true, the caller must pass a non-null
-        /// testCases list, because the recorded branch walks it directly. The unrecorded branch
+        /// When recordResult is set and stopOnError is false, or testCases is null, this method
+        /// discards the caller's testCases and reloads the whole plan, after wiping the old results
+        /// and seeding one progress row per case. When stopOnError is true and a non-null testCases
+        /// list is passed, the recorded branch walks it directly. The unrecorded branch
         /// ignores testCases altogether and pulls cases one at a time with GetNextProcessTestCase.
         /// </summary>
         private TestPlanOutputCollection InternalExecuteTestPlan(Session session, ProcessIdentity processIdentity, bool stopOnError, bool recordResult, List<TestCase> testCases)
@@ -1520,7 +1520,7 @@ namespace DalsaTix.Core.Services
             if (recordResult)
             {
                 // delete the existing progress data
-                if (!stopOnError)
+                if (!stopOnError || testCases == null)
                 {
                     new ProcessTestWriter().DeleteTestCaseResult(resourceIdentity.Id, processIdentity);
 
