@@ -176,6 +176,9 @@ namespace DalsaTix.Core.Services
 				SessionData sessionData = SessionValidator.Validate3(ref sessionId);
 				QueryReader queryReader = new QueryReader();
 
+				if (queryReader.GetQueryAccessPermission(queryIdentity, sessionData.ResourceIdentity.Id, QueryAccessPermissionType.DataAccess) == null)
+					throw ExceptionHandler.CreateUserException(ErrorCode.PermissionDenied);
+
 				Query query = queryReader.GetQuery(queryIdentity, false);
 				query.Identity.Id = BinaryConverter.GenerateGuid();
 				query.Identity.Name = queryReader.GetUniqueQueryName(query.Identity, query.Owner, (short)1);
@@ -356,7 +359,9 @@ namespace DalsaTix.Core.Services
 
 			try
 			{
-				SessionValidator.Validate(ref sessionId);
+				ResourceIdentity sessionResource = SessionValidator.Validate(ref sessionId);
+				if (!string.Equals(resource.Id, sessionResource.Id, StringComparison.OrdinalIgnoreCase))
+					throw ExceptionHandler.CreateUserException(ErrorCode.PermissionDenied);
 
 				QueryWriter queryWriter = new QueryWriter();
 				queryWriter.UpdateDefaultQuery(resource, query);
@@ -489,6 +494,7 @@ namespace DalsaTix.Core.Services
 
 			try
 			{
+				SessionValidator.Validate(ref sessionId);
 				QueryReader queryReader = new QueryReader();
 				foreach (FormIdentity fi in queryReader.GetAssociatedForms(queryIdentity))
 					if (!string.IsNullOrEmpty(fi.Name))
