@@ -1478,9 +1478,13 @@ namespace DalsaTix.Core.Services
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        ////swallow the exception to continue with the next report
+                        ////record the error and continue with the next report
+                        ReportImportError reportImportErrorFailed = new ReportImportError();
+                        reportImportErrorFailed.Error = ex.Message;
+                        reportImportErrorFailed.Report = exportedReport.Report;
+                        reportImportErrors.Add(reportImportErrorFailed);
                     }
                 }
             }
@@ -1684,9 +1688,11 @@ namespace DalsaTix.Core.Services
             Report report = null;
             double latestVersion;
             ReportReader reportReader = new ReportReader();
+            List<string> exportedReportIds = new List<string>();
             do
             {
                 report = new Report();
+                exportedReportIds.Add(reportId);
 
                 latestVersion = reportReader.GetReportLatestVersion(reportId);
                 report = reportReader.GetReport(reportId, latestVersion);
@@ -1714,7 +1720,7 @@ namespace DalsaTix.Core.Services
 
                 reportId = report.LinkedReportID;
             }
-            while (reportId != report.LinkedReportID && report.LinkedReportID != "0");
+            while (report.LinkedReportID != "0" && !exportedReportIds.Contains(reportId));
 
             linkedMapDetails = linkedProcessMapXml.ToString();
             return linkReportXml.ToString();
@@ -2396,6 +2402,7 @@ namespace DalsaTix.Core.Services
                             functiondata.Name = Strings.GetString(StringName.CalculatingMin) + diplayFieldData.DisplayName;
                             decimal min = 0;
                             decimal minlocValue = 0;
+                            bool isMinSeeded = false;
                             bool dataTypeIsWrongForMin = false;
                             for (int index = 0; index < reportData.Data.GetLength(0); index++)
                             {
@@ -2404,9 +2411,10 @@ namespace DalsaTix.Core.Services
                                     try
                                     {
                                         minlocValue = decimal.Parse(Convert.ToString(reportData.Data[index][fieldIndex], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
-                                        if (index == 0)
+                                        if (!isMinSeeded)
                                         {
                                             min = minlocValue;
+                                            isMinSeeded = true;
                                         }
 
                                         if (minlocValue < min)
