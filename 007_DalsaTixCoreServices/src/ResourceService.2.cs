@@ -443,7 +443,7 @@ namespace DalsaTix.Core.Services
 
             try
             {
-                if (sessionId == null)
+                if (sessionId == null && global::System.ServiceModel.OperationContext.Current == null)
                 {
                     sessionId = GlobalSettings.SystemSessionId;
                 }
