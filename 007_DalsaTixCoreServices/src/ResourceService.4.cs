@@ -423,7 +423,7 @@ namespace DalsaTix.Core.Services
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("resourceIdentity", resourceIdentity.Id);
 
                 // This is the members ID
-                memberRemoved = new ResourceProcessor().RemoveResourceFromGroup(groupIdentity.Id, resourceIdentity.Id, true);
+                memberRemoved = new ResourceProcessor().RemoveResourceFromGroup(resourceIdentity.Id, groupIdentity.Id, true);
             }
             catch (Exception e)
             {
