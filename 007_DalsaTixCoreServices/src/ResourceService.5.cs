@@ -537,7 +537,7 @@ namespace DalsaTix.Core.Services
                 UserWriter writer = new UserWriter();
                 writer.UnDelegate(delegator);
 
-                AuditExecutor.AddDelegationAuditLog(AuditEntryType.ResourceUndelegated, delegator.Id, delegator.Name, currentUser);
+                AuditExecutor.AddDelegationAuditLog(AuditEntryType.ResourceUndelegated, new ResourceReader().GetResourceName(delegator), string.Empty, currentUser);
             }
             catch (Exception exception)
             {
