@@ -403,6 +403,8 @@ namespace DalsaTix.Core.Services
 
                 if (newWorkerTask != null && newWorkerTask.FromIntegrationServer)
                 {
+                    SessionValidator.Validate(ref sessionId);
+
                     // If task is from IS then it will have environment name of environment it was originally from so need to update to environment name of completed worker task
                     // Assumption is all environments connect to same integration server
                     newWorkerTask.EnvironmentName = workerTaskToComplete.EnvironmentName;
