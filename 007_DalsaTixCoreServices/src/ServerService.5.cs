@@ -79,7 +79,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId);
+                SessionValidator.Validate(ref sessionId, false, AclType.ServerSetting, PermissionType.ReadWrite);
 
                 ServerWriter serverWriter = new ServerWriter();
                 serverWriter.GenerateNewSecurityKey(updateArtefactsToUseNewKey);
@@ -289,6 +289,8 @@ namespace DalsaTix.Core.Services
             
             try
             {
+                SessionValidator.Validate(ref sessionId);
+
                 JobWriter jobWriter = new JobWriter();
                 jobWriter.UpgradeJobsAsync(upgradeJobFilter, resource);
             }
