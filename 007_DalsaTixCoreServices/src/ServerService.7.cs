@@ -108,6 +108,7 @@ namespace DalsaTix.Core.Services
             var formReader = new FormReader();
             var spaPackageItemAssociations = new SpaPackageItemAssociations();
             QueryInfoCollection queryUsedInFormControls = new QueryInfoCollection();
+            StringCollection queryIdentities = new StringCollection();
 
             PackageHelper packageHelper = new PackageHelper();
             string queriesFolderName = queriesFolderName = "Query";
@@ -116,14 +117,11 @@ namespace DalsaTix.Core.Services
             {
                 Form formData = null;
                 formData = formReader.GetForm(form, false);
-                // Each pass replaces the previous result, so only the queries found on the last
-                // form in the collection are exported.
+                // Each pass adds the query ids found on the current form to the collected set.
+                // AddUniqueRange drops repeated query ids so each query file is written once.
                 queryUsedInFormControls = spaPackageItemAssociations.GetQueryUsedInFormControls(formData);
+                queryIdentities.AddUniqueRange(queryUsedInFormControls.Select(x => x.Identity.Id));
             }
-
-            StringCollection queryIdentities = new StringCollection();
-            // AddUniqueRange drops repeated query ids so each query file is written once.
-            queryIdentities.AddUniqueRange(queryUsedInFormControls.Select(x => x.Identity.Id));
 
             if (queryIdentities.Count > 0)
             {
