@@ -141,8 +141,8 @@ namespace DalsaTix.Core.Services
                                 }
                             }
                         }
-                        // Every menu is wrapped in one synthetic root node that carries the menu's
-                        // own id and name. The converted top-level nodes become its children, so
+                        // Every menu with navigation data is wrapped in one synthetic root node that
+                        // carries the menu's own id and name. The converted top-level nodes become its children, so
                         // the stored tree always has exactly one root per menu. With three source
                         // top-level nodes, the result is one root whose nodes collection holds
                         // those three.
@@ -151,10 +151,13 @@ namespace DalsaTix.Core.Services
                         tn.name = navigationMenu.Identity.Name;
                         // This reads NavigationData.treenode before it is replaced. If the source
                         // XML yields no treenodeentity, NavigationData is never created above, so
-                        // this line depends on the conversion returning an entity.
-                        tn.nodes = navigationMenu.NavigationData.treenode;
-                        navigationMenu.NavigationData.treenode = new DalsaTix.Core.Model.Navigation.treenodecollection();
-                        navigationMenu.NavigationData.treenode.Add(tn);
+                        // the root wrapping is skipped for that menu.
+                        if (navigationMenu.NavigationData != null)
+                        {
+                            tn.nodes = navigationMenu.NavigationData.treenode;
+                            navigationMenu.NavigationData.treenode = new DalsaTix.Core.Model.Navigation.treenodecollection();
+                            navigationMenu.NavigationData.treenode.Add(tn);
+                        }
                         formInfo2.NavigationMenus.Add(navigationMenu);
                     }
                 }
