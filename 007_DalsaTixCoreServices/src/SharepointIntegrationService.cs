@@ -274,17 +274,22 @@ namespace DalsaTix.Core.Services
                     if (sourceStream != null)
                     {
                         destinationStream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
-                        var bufferSize = 256;
-                        var buffer = new byte[bufferSize];
-                        var count = sourceStream.Read(buffer, 0, bufferSize);
-                        while (count > 0)
+                        try
                         {
-                            destinationStream.Write(buffer, 0, count);
-                            count = sourceStream.Read(buffer, 0, bufferSize);
+                            var bufferSize = 256;
+                            var buffer = new byte[bufferSize];
+                            var count = sourceStream.Read(buffer, 0, bufferSize);
+                            while (count > 0)
+                            {
+                                destinationStream.Write(buffer, 0, count);
+                                count = sourceStream.Read(buffer, 0, bufferSize);
+                            }
                         }
-
-                        sourceStream.Close();
-                        destinationStream.Close();
+                        finally
+                        {
+                            sourceStream.Close();
+                            destinationStream.Close();
+                        }
                     }
                     else
                     {
@@ -807,6 +812,12 @@ namespace DalsaTix.Core.Services
         {
             if (ApplicationSettings.IsMultitenantDeployment)
             {
+                var root = Path.GetFullPath(FileAccessor.GetOutputFolder + @"Generated Documents" + "\\");
+                if (!Path.GetFullPath(root + path).StartsWith(root, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new ArgumentException("The document path resolves to a location outside of the generated documents folder.", "path");
+                }
+
                 return FileAccessor.GetOutputFolder + @"Generated Documents" + "\\" + path;
             }
             else
