@@ -104,7 +104,7 @@ namespace DalsaTix.Core.Services
                 throw ExceptionHandler.CreateUserException(
                     ErrorCode.FailedToRunSharepointExecutionActionAsPartOfIntegrationSite,
                     e,
-                    new object[] { properties.ListEventProperties.ListTitle, integrationEvent.Name, e.Message });
+                    new object[] { properties.ListEventProperties != null ? properties.ListEventProperties.ListTitle : properties.ItemEventProperties.ListTitle, integrationEvent.Name, e.Message });
             }
         }
 
