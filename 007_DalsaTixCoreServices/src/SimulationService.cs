@@ -1162,7 +1162,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (resourcesToBeRemoved.Count > 0)
+            if (resourcesToBeRemoved.Count != simulation.Resources.Count)
             {
                 simulation.Resources.Clear();
                 simulation.Resources.AddRange(resourcesToBeRemoved);
@@ -1199,7 +1199,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (processesToBeRemoved.Count > 0)
+            if (processesToBeRemoved.Count != simulation.Processes.Count)
             {
                 simulation.Processes.Clear();
                 simulation.Processes.AddRange(processesToBeRemoved);
@@ -1234,7 +1234,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (resourcesToBeRemoved.Count > 0)
+            if (resourcesToBeRemoved.Count != simulation.DynamicResources.Count)
             {
                 simulation.DynamicResources.Clear();
                 simulation.DynamicResources.AddRange(resourcesToBeRemoved);
