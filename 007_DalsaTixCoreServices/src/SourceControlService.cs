@@ -124,6 +124,20 @@ namespace DalsaTix.Core.Services
 
                 Stream artifactStream = new MemoryStream();
                 var spaPackage = packageService.GetPackage(sessionId, packageIdentity, true);
+                // The folder is named after the stored package name, so it is checked as well.
+                if (CheckFolderNameContainsSpecialCharacters(spaPackage.SpaPackageIdentity.Name))
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.GITSpecialCharactersNotAllowed);
+                }
+
+                foreach (string gitDirectory in (List<string>)sourceControlCommunicator.GetWorkingFolders(gitSettings))
+                {
+                    if (spaPackage.SpaPackageIdentity.Name.ToUpper(System.Globalization.CultureInfo.InvariantCulture).Trim() == gitDirectory.ToUpper(System.Globalization.CultureInfo.InvariantCulture).Trim())
+                    {
+                        throw ExceptionHandler.CreateUserException(ErrorCode.GITFolderAlreadyExists);
+                    }
+                }
+
                 // The lock owner is cleared before the package is serialised into its info XML
                 // further down.
                 spaPackage.LockedBy = null;
