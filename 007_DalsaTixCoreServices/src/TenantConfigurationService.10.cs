@@ -365,9 +365,9 @@ namespace DalsaTix.Core.Services
                 // Get the environments that are to be created.
                 foreach (TenantEnvironment currentTenantEnvironment in tenant.TenantData.AdditionalEnvironments)
                 {
-                    // This assumes tenantBeforeUpdate has a non-null environment list. New
-                    // environments are found by exact name match.
-                    var equivalentTenantEnvironment = tenantBeforeUpdate.TenantData.AdditionalEnvironments.Find(item => item.EnvironmentIdentity.Name == currentTenantEnvironment.EnvironmentIdentity.Name);
+                    // A null environment list in tenantBeforeUpdate means every environment is new.
+                    // New environments are found by exact name match.
+                    var equivalentTenantEnvironment = tenantBeforeUpdate.TenantData.AdditionalEnvironments == null ? null : tenantBeforeUpdate.TenantData.AdditionalEnvironments.Find(item => item.EnvironmentIdentity.Name == currentTenantEnvironment.EnvironmentIdentity.Name);
                     if (equivalentTenantEnvironment == null)
                     {
                         missingTenantEnvironment.Add(currentTenantEnvironment);
