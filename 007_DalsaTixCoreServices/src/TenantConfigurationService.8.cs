@@ -383,7 +383,7 @@ namespace DalsaTix.Core.Services
                     }
                 }
 
-                if (attempts == maximumNumberOfLoginAttempts)
+                if (attempts >= maximumNumberOfLoginAttempts)
                 {
                     this.LockUser(userSummary, attempts);
                 }
