@@ -395,10 +395,9 @@ namespace DalsaTix.Core.Services
 			}
 			catch (Exception ex)
 			{
-				// IsAssignableFrom is true only when the thrown type is EndpointNotFoundException
-				// itself or a base type of it, so subclasses of that exception fall through to the
-				// generic fault path.
-				if (ex.GetType().IsAssignableFrom(typeof(EndpointNotFoundException)))
+				// EndpointNotFoundException and its subclasses are reported as tenant service not
+				// found; any other exception goes to the generic fault path.
+				if (ex is EndpointNotFoundException)
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.TenantsDatacenterTenantServiceNotFound, null, deploymentName);
 				}
