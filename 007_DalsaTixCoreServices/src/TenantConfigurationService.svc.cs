@@ -315,9 +315,16 @@ namespace DalsaTix.Core.Services
             try
             {
                 //validate the session
-                TenantSessionValidator.Validate(sessionId);
+                var resourceIdentity = TenantSessionValidator.Validate(sessionId);
                 var resourceManager = new TenantConfigurationReader();
-                tenantResource = resourceManager.GetTenantResource(resource);
+                if (resourceManager.IsAdminUser(resourceIdentity.Id))
+                {
+                    tenantResource = resourceManager.GetTenantResource(resource);
+                }
+                else
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.SystemManagement_InvalidOperationForCurrentUser, null);
+                }
             }
             catch (Exception ex)
             {
