@@ -569,9 +569,11 @@ namespace DalsaTix.Core.Services
             if (File.Exists(systemLocation))
             {
                 FileInfo file = new FileInfo(systemLocation);
-                FileStream sourceStream = file.OpenRead();
                 Stream importPackageStream = new MemoryStream();
-                this.CopyStream(sourceStream, importPackageStream);
+                using (FileStream sourceStream = file.OpenRead())
+                {
+                    this.CopyStream(sourceStream, importPackageStream);
+                }
                 using (CoreServiceChannelFactory<IPackageService> factory = CoreServicesCommunicator.CreateCorePackageServiceChannelFactory())
                 {
                     IPackageService packageService = factory.CreateChannel();
