@@ -226,9 +226,9 @@ namespace DalsaTix.Core.Services {
                     }
                 } else {
                     if (tenantUpgradeResult.TenantStatuses.AdditionalEnvironmentStatuses != null && tenantUpgradeResult.TenantStatuses.AdditionalEnvironmentStatuses.Count > 0) {
-                        // Only the first additional environment status is checked here, whatever
-                        // its deployment name.
-                        if (tenantUpgradeResult.TenantStatuses.AdditionalEnvironmentStatuses[0].Status == TenantStatus.Upgrade) {
+                        // Only additional environment statuses whose deployment name matches,
+                        // ignoring case, are checked here.
+                        if (tenantUpgradeResult.TenantStatuses.AdditionalEnvironmentStatuses.FindAll(x => string.Compare(x.AssociatedDeploymentName, deploymentName, StringComparison.OrdinalIgnoreCase) == 0 && x.Status == TenantStatus.Upgrade).Count > 0) {
                             bool isProductionActionFailed = false;
                             try {
                                 AddTenantActionForUpgrade(tenant, deploymentName);
