@@ -614,7 +614,7 @@ namespace DalsaTix.Core.Services
 
             if ((pendingVersionInfo.Major > clientVersionInfo.Major) ||
                 ((pendingVersionInfo.Major == clientVersionInfo.Major) && (pendingVersionInfo.Minor > clientVersionInfo.Minor)) ||
-                ((pendingVersionInfo.Major == clientVersionInfo.Major) && (pendingVersionInfo.Build > clientVersionInfo.Build)))
+                ((pendingVersionInfo.Major == clientVersionInfo.Major) && (pendingVersionInfo.Minor == clientVersionInfo.Minor) && (pendingVersionInfo.Build > clientVersionInfo.Build)))
             {
                 pendingUpgradeConfiguration.AvailableVersion = Convert.ToString(pendingVersionInfo.Major, CultureInfo.InvariantCulture) + "." +
                     Convert.ToString(pendingVersionInfo.Minor, CultureInfo.InvariantCulture) + ".0.0";              
