@@ -478,12 +478,7 @@ public partial class TenantService: DefaultServiceBehavior, DalsaTix.Core.Model.
             tenantCS.DataSource = TenantDBServer;
             tenantCS.InitialCatalog = Catalog;
             tenantCS.Encrypt = true;
-            // Encryption is switched off only for PaaS servers. The server certificate is never
-            // trusted without validation.
-            if (tenantDBServer.DatabaseServerType == DatabaseServerType.PaaS)
-            {
-                tenantCS.Encrypt = false;
-            }
+            // The server certificate is never trusted without validation.
             tenantCS.TrustServerCertificate = false;
             // The doubled braces produce a literal "{Schema}". For tenant code "ACME" the login is
             // "ACME_{Schema}", while TenantDBUser above is the bare code.
