@@ -647,7 +647,8 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                ArgumentValidator.ValidateStringForNotNullOrEmpty("url", filePlan);
+                ArgumentValidator.ValidateStringForNotNullOrEmpty("url", url);
+                ArgumentValidator.ValidateStringForNotNullOrEmpty("filePlan", filePlan);
                 ArgumentValidator.ValidateStringForNotNullOrEmpty("dataSetId", dataSetId);
 
                 this.ValidateSession(sessionId);
