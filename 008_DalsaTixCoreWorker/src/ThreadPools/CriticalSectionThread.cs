@@ -637,7 +637,8 @@ namespace DalsaTix.Core.Worker.ThreadPools
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.Logging.Logger.LogMessage(System.String,DalsaTix.Common.Logging.LogCategory)")]
         private bool CanAbortDueToTimeout()
         {
-            if (this.TimeoutTime != null && this.TimeoutTime >= DateTime.Now)
+            DateTime? timeoutTime = this.TimeoutTime;
+            if (timeoutTime == null || timeoutTime >= DateTime.Now)
             {
                 return false;
             }
