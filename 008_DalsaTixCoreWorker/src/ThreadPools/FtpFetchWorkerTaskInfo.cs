@@ -47,6 +47,10 @@ namespace DalsaTix.Core.Worker.ThreadPools
             set
             {
                 workerTask = value;
+                if (workerTask == null)
+                {
+                    return;
+                }
                 // Only the two fetch task types change the type. Any other task type keeps the
                 // earlier value.
                 if (WorkerTask.TaskType == WorkerTaskType.FtpFetchAndDelete)
