@@ -629,12 +629,15 @@ namespace DalsaTix.Core.Worker.ThreadPools
             thread.OnInit(0);
             thread.SetPriority(queueRequest.Priority);
             thread.SetTimeoutTime(queueRequest.TimeoutInSeconds);
-            this.Add(thread as T);
+            lock (this.mutex)
+            {
+                this.Add(thread as T);
 
-            // The thread's available event is added at the same index as the thread itself, which
-            // lets WaitAny's returned index be used directly as a position in this list.
-            this.availableEvents.Add(thread.GetThreadAvailableEvent());
-            this.actualNumberThreads += 1;
+                // The thread's available event is added at the same index as the thread itself, which
+                // lets WaitAny's returned index be used directly as a position in this list.
+                this.availableEvents.Add(thread.GetThreadAvailableEvent());
+                this.actualNumberThreads += 1;
+            }
 
             thread.SetData(queueRequest.Data1, queueRequest.Data2, queueRequest.WorkerTask);
             thread.Kickoff();
@@ -694,7 +697,7 @@ namespace DalsaTix.Core.Worker.ThreadPools
                 {
                     using (PerformanceCounter pc = PerformanceCounters.CreateCounter(PerformanceCounterString.GaltarixTaldeRoWorkerService, PerformanceCounterString.WorkerRequests, this.threadPoolName + PerformanceCounters.GetTenantSpecificPerformanceCounterInstance(queueRequest.WorkerTask.TenantIdentity.Code, this.environmentName, this.isMultiTenant, true)))
                     {
-                        pc.Value = this.queueOfRequests.Count;
+                        pc.Decrement();
                     }
                 }
             }
