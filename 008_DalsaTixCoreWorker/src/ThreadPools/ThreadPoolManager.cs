@@ -198,10 +198,9 @@ namespace DalsaTix.Core.Worker.ThreadPools
                     }
                 }
 
-                // An id of -1 could never be a real match here, because the loop above only copies
-                // an id equal to threadPoolId. The only exception is a caller passing -1 itself,
-                // which the integration server pool uses as its id.
-                if (id < 0)
+                // The list itself is checked, so an id of -1, which the integration server pool
+                // uses, is also recognised once it has been recorded.
+                if (id < 0 && !this.invalidPoolIds.Contains(threadPoolId))
                 {
                     invalidPoolId = true;
                     this.invalidPoolIds.Add(threadPoolId);
