@@ -822,7 +822,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
                     JobIdentity jobIdentity = new JobIdentity(subJobId, string.Empty, 0);
 
-                    this.AddJobNote(jobIdentity, Strings.GetString(StringName.Msg_SigningPackageCreated, composeActivityConfiguration.SignDocDistributionSettings.PackageId.Id));
+                    this.AddJobNote(jobIdentity, Strings.GetString(StringName.Msg_SigningPackageCreated, composeActivityOutput.SignDocPackageId));
 
                     this.UpdatePackageVariable(jobIdentity, composeActivityConfiguration.SignDocDistributionSettings.PackageId, composeActivityOutput.SignDocPackageId);
 
@@ -1211,7 +1211,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
             string documentFormat = "MS_WORD";
             if (mimeType.Contains("image/"))
             {
-                documentFormat = mimeType.Replace("image/", string.Empty).ToUpper(CultureInfo.CurrentCulture).Trim();
+                documentFormat = mimeType.Replace("image/", string.Empty).ToUpperInvariant().Trim();
             }
             else if (mimeType.Contains("application/pdf"))
             {
