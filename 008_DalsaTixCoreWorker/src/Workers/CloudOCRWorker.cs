@@ -122,10 +122,20 @@ namespace DalsaTix.Core.Worker.Workers
             {
                 Logger.LogMessage("CreateJob() >> creating job for operationId: {0}", workerTask.Identity.Id);
 
-                // This is parsed outside Task.Run, so malformed DataXML throws out of the loop
-                // into DoWork's catch. That skips the remaining tasks in this batch, the periodic
-                // steps and the save of the system task's DataXML for this cycle.
-                var documentConfig = XmlConverter.ConvertFromXml<OCRDocumentConfig>(workerTask.DataXML);
+                // This is parsed outside Task.Run. Malformed DataXML completes this task with the
+                // error and the loop moves on to the remaining tasks in this batch.
+                OCRDocumentConfig documentConfig;
+                try
+                {
+                    documentConfig = XmlConverter.ConvertFromXml<OCRDocumentConfig>(workerTask.DataXML);
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogErrorMessage("Error occurred: ", ex);
+                    ExceptionHandler.ProcessException(ex);
+                    this.UpdateWorkerTask(workerTask, new OCRDocumentResult { ErrorMessage = ex.Message });
+                    continue;
+                }
                 // Each task runs on its own thread-pool task that is never awaited. The loop
                 // returns once every task is started, and the periodic steps in DoWork run while
                 // recognition may still be in progress. Every exception inside the lambda is
