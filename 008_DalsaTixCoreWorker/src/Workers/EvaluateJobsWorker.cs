@@ -93,38 +93,47 @@ namespace DalsaTix.Core.Worker.Workers
                         // Tasks of any type other than the two filtered ones are ignored.
                         foreach (WorkerTask workerTask in workerTasks)
                         {
-                            // Each entry gets its own new object as Data2, so no two entries share
-                            // the same instance.
-                            object jobId = new ();
+                            try
+                            {
+                                // Each entry gets its own new object as Data2, so no two entries share
+                                // the same instance.
+                                object jobId = new ();
 
-                            ThreadPoolEntry entry = new();
-                            if (workerTask.TaskType == WorkerTaskType.EvaluateJobTask)
-                            {
-                                JobEvaluationInput jobEvaluationInput = new();
-                                jobEvaluationInput.Deserialize(workerTask.DataXML);
-                                EvaluateJobsWorkerTaskInfo jobsWorkerTaskInfo = new(jobEvaluationInput, workerTask);
-                                entry.Data1 = jobsWorkerTaskInfo;
-                                entry.Data2 = jobId;
-                                // Each entry carries the system worker task, while the taken task
-                                // travels inside Data1.
-                                entry.WorkerTask = SystemWorkerTask;
-                                entry.Priority = 0;
-                                entries.Add(entry);
-                            }
-                            else if (workerTask.TaskType == WorkerTaskType.ActivateSuspendedJobsTask)
-                            {
-                                ActivateSuspendedJobsTaskData taskData = new();
-                                taskData.Deserialize(workerTask.DataXML);
-                                var activateSuspendedJobsInfo = new ActivateSuspendedJobsInfo()
+                                ThreadPoolEntry entry = new();
+                                if (workerTask.TaskType == WorkerTaskType.EvaluateJobTask)
                                 {
-                                    SuspendReason = taskData.SuspendReason,
-                                    WorkerTask = workerTask
-                                };
-                                entry.Data1 = activateSuspendedJobsInfo;
-                                entry.Data2 = jobId;
-                                entry.WorkerTask = SystemWorkerTask;
-                                entry.Priority = 0;
-                                entries1.Add(entry);
+                                    JobEvaluationInput jobEvaluationInput = new();
+                                    jobEvaluationInput.Deserialize(workerTask.DataXML);
+                                    EvaluateJobsWorkerTaskInfo jobsWorkerTaskInfo = new(jobEvaluationInput, workerTask);
+                                    entry.Data1 = jobsWorkerTaskInfo;
+                                    entry.Data2 = jobId;
+                                    // Each entry carries the system worker task, while the taken task
+                                    // travels inside Data1.
+                                    entry.WorkerTask = SystemWorkerTask;
+                                    entry.Priority = 0;
+                                    entries.Add(entry);
+                                }
+                                else if (workerTask.TaskType == WorkerTaskType.ActivateSuspendedJobsTask)
+                                {
+                                    ActivateSuspendedJobsTaskData taskData = new();
+                                    taskData.Deserialize(workerTask.DataXML);
+                                    var activateSuspendedJobsInfo = new ActivateSuspendedJobsInfo()
+                                    {
+                                        SuspendReason = taskData.SuspendReason,
+                                        WorkerTask = workerTask
+                                    };
+                                    entry.Data1 = activateSuspendedJobsInfo;
+                                    entry.Data2 = jobId;
+                                    entry.WorkerTask = SystemWorkerTask;
+                                    entry.Priority = 0;
+                                    entries1.Add(entry);
+                                }
+                            }
+                            catch (System.Exception ex)
+                            {
+                                // A task whose data cannot be read is reported and skipped, so the
+                                // rest of the batch is still queued.
+                                ExceptionHandler.ProcessException(true, ex);
                             }
                         }
 
