@@ -66,9 +66,17 @@ namespace DalsaTix.Core.Worker.Workers
                     foreach (WorkerTask task in workerTasks)
                     {
                         // DataXML must hold a serialized ItemToGenerate. If one fails to convert,
-                        // the run ends in the catch and no entries from this run are queued,
-                        // although the counters were already set.
-                        ItemToGenerate itemInGenerate = XmlConverter.ConvertFromXml<ItemToGenerate>(task.DataXML);
+                        // it is logged and skipped, and the other tasks of this run are still queued.
+                        ItemToGenerate itemInGenerate;
+                        try
+                        {
+                            itemInGenerate = XmlConverter.ConvertFromXml<ItemToGenerate>(task.DataXML);
+                        }
+                        catch (System.Exception convertExp)
+                        {
+                            Logger.LogErrorMessage("Error occurred while converting AI task data: ", convertExp);
+                            continue;
+                        }
                         GenerativeAIItemInfo generativeAiInfo = new GenerativeAIItemInfo();
                         generativeAiInfo.ItemToGenerate = itemInGenerate;
                         generativeAiInfo.WorkerTask = task;
