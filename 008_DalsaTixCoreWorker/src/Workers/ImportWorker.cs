@@ -171,11 +171,13 @@ namespace DalsaTix.Core.Worker.Workers
                             {
                                 Logger.LogMessage(logPrefix + " Apply new/changed configuration", LogCategory.Debug);
                                 this.importConnectionCollection = this.InitializeConnectors();
-                                // The timestamps are recorded even when InitializeConnectors
-                                // returned null after an exception. That load is then repeated
-                                // only once the server reports a newer date or a different Total.
-                                this.lastConnectionConfigurationUpdate = syncObject.LastModifiedDate.Value;
-                                this.lastConnectionCount = syncObject.Total;
+                                // The timestamps are recorded only when InitializeConnectors
+                                // returned a collection, so a load that threw is repeated next pass.
+                                if (this.importConnectionCollection != null)
+                                {
+                                    this.lastConnectionConfigurationUpdate = syncObject.LastModifiedDate.Value;
+                                    this.lastConnectionCount = syncObject.Total;
+                                }
                             }
                         }
                         else
