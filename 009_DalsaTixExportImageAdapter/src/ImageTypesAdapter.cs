@@ -46,7 +46,7 @@ namespace DalsaTix.Export.ImageAdapter
                 {
                     // Case-sensitive match; the first entry with that name wins and a missing name
                     // returns null.
-                    if (image.Name.Equals(i))
+                    if (image != null && i.Equals(image.Name))
                     {
                         itype = image;
                         break;
@@ -58,8 +58,8 @@ namespace DalsaTix.Export.ImageAdapter
 
         public IEnumerator GetEnumerator()
         {
-            // Returns the single shared enumerator without resetting it, so a second enumeration
-            // starts where the last one ended.
+            // Returns the single shared enumerator, reset so each enumeration starts from the beginning.
+            ((IEnumerator)imageTypes).Reset();
             return imageTypes;
         }
 
