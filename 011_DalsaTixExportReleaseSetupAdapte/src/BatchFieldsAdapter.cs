@@ -88,6 +88,11 @@ namespace DalsaTix.Export.ReleaseSetupAdapter
       {
         m_props.Remove(keyvalue);
       }
+
+      if (m_props.Count == 0)
+      {
+        fields = new List<BatchFieldAdapter>();
+      }
     }
 
     /// <summary>
