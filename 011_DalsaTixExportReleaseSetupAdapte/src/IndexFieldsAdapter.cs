@@ -108,6 +108,9 @@ namespace DalsaTix.Export.ReleaseSetupAdapter
       {
         m_props.Remove(keyvalue);
       }
+
+      if (m_props.Count == 0)
+        fields = new List<IndexFieldAdapter>();
     }
 
     /// <summary>
