@@ -86,11 +86,14 @@ namespace DalsaTix.Export.ReleaseSetupAdapter
       {
         m_props.Remove(keyvalue);
       }
+
+      links = new List<LinkAdapter>();
     }
 
     public void RemoveAll()
     {
       m_props.Clear();
+      links = new List<LinkAdapter>();
     }
 
     #endregion
