@@ -88,11 +88,17 @@ namespace DalsaTix.Export.ReleaseSetupAdapter
       {
         m_props.Remove(keyvalue);
       }
+
+      if (m_props.Count == 0)
+      {
+        properties = new List<PropertyAdapter>();
+      }
     }
 
     public void RemoveAll()
     {
       m_props.Clear();
+      properties = new List<PropertyAdapter>();
     }
 
     #endregion
