@@ -217,13 +217,16 @@ namespace DalsaTix.FormsServer.Html.Controls
             {
                 // with BODS-3573 if the control has load resource from store then set the image path
                 string imagepath = string.Empty;
-                // A store image whose path already contains "://" leaves imagepath empty. That
-                // empty value then flows into the generated img src.
+                // A store image whose path already contains "://" is used as it is.
                 if (control.LoadFromStore)
                 {
                     if (!control.ImagePath.Contains("://"))
                     {
                         imagepath = GeneralConstants.GetDeployedImagesPath(isDefaultSite, control.ImagePath);
+                    }
+                    else
+                    {
+                        imagepath = control.ImagePath;
                     }
                 }
                 else
@@ -279,14 +282,16 @@ namespace DalsaTix.FormsServer.Html.Controls
                         try
                         {
                             var request = WebRequest.Create(imagepath);
-                            var response = request.GetResponse();
-                            var image = System.Drawing.Image.FromStream(response.GetResponseStream());
-
-                            // The measured pixel size overwrites control.Width and control.Height
-                            // on the model itself. SetHeightAndWidth below therefore sizes the
-                            // button to the image, not to the size set in the designer.
-                            control.Width = image.Size.Width;
-                            control.Height = image.Size.Height;
+                            using (var response = request.GetResponse())
+                            using (var stream = response.GetResponseStream())
+                            using (var image = System.Drawing.Image.FromStream(stream))
+                            {
+                                // The measured pixel size overwrites control.Width and control.Height
+                                // on the model itself. SetHeightAndWidth below therefore sizes the
+                                // button to the image, not to the size set in the designer.
+                                control.Width = image.Size.Width;
+                                control.Height = image.Size.Height;
+                            }
                         }
                         catch (Exception)
                         {
@@ -664,11 +669,12 @@ namespace DalsaTix.FormsServer.Html.Controls
         {
             if (File.Exists(path) && !path.EndsWith(".svg", StringComparison.OrdinalIgnoreCase))
             {
-                // The image is loaded only to read its pixel size and is never disposed, so the
-                // file handle stays open until the garbage collector finalises the image.
-                System.Drawing.Image image = System.Drawing.Image.FromFile(path);
-                control.Width = image.Size.Width;
-                control.Height = image.Size.Height;
+                // The image is loaded only to read its pixel size and is disposed straight after.
+                using (System.Drawing.Image image = System.Drawing.Image.FromFile(path))
+                {
+                    control.Width = image.Size.Width;
+                    control.Height = image.Size.Height;
+                }
             }
             else if (File.Exists(path) && path.EndsWith(".svg", StringComparison.OrdinalIgnoreCase))
             {
