@@ -179,9 +179,9 @@ namespace DalsaTix.FormsServer.Html.Controls
                 }
                 else
                 {
-                    // Reading control.Font.CssClass here assumes Font is not null, because an
-                    // empty style does not imply a font exists.
-                    if (control.StyleSource == StyleSource.Class && !string.IsNullOrEmpty(control.Font.CssClass))
+                    // Font is checked here too, because an empty style does not imply a font
+                    // exists.
+                    if (control.StyleSource == StyleSource.Class && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                     {
                         formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.Three);
                         formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetFieldClsJS, this.ControlVariableName, control.Font.CssClass), IndentLevel.Three);
@@ -194,11 +194,14 @@ namespace DalsaTix.FormsServer.Html.Controls
 
                 if (control.LoadFromStore)
                 {
-                    // Store images with a full URL (one containing "://") keep physicalPath empty
-                    // and so render with an empty src.
+                    // Store images with a full URL (one containing "://") are used as given.
                     if (!control.ImagePath.Contains("://"))
                     {
                         physicalPath = GeneralConstants.GetDeployedImagesPath(isDefaultSite, control.ImagePath);
+                    }
+                    else
+                    {
+                        physicalPath = control.ImagePath;
                     }
                 }
                 else
@@ -242,12 +245,13 @@ namespace DalsaTix.FormsServer.Html.Controls
                         try
                         {
                             var req = WebRequest.Create(physicalPath);
-                            var response = req.GetResponse();
-                            Image img = Image.FromStream(response.GetResponseStream());
-
-                            // The button takes the image's natural size in pixels.
-                            control.Width = img.Size.Width;
-                            control.Height = img.Size.Height;
+                            using (var response = req.GetResponse())
+                            using (Image img = Image.FromStream(response.GetResponseStream()))
+                            {
+                                // The button takes the image's natural size in pixels.
+                                control.Width = img.Size.Width;
+                                control.Height = img.Size.Height;
+                            }
                         }
                         catch (Exception)
                         {
@@ -370,9 +374,11 @@ namespace DalsaTix.FormsServer.Html.Controls
             {
                 // Missing files and SVGs that don't exist fall through to here and throw; the
                 // caller catches this and tries the path as a URL.
-                Image img = Image.FromFile(path);
-                control.Width = img.Size.Width;
-                control.Height = img.Size.Height;
+                using (Image img = Image.FromFile(path))
+                {
+                    control.Width = img.Size.Width;
+                    control.Height = img.Size.Height;
+                }
             }
         }
 
