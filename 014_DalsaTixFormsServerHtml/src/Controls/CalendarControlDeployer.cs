@@ -244,9 +244,8 @@ namespace DalsaTix.FormsServer.Html.Controls
             if (!string.IsNullOrEmpty(control.Text))
             {
                 formOutput.ClientSideCode.AddInitializationCommentStatement("// Set control text");
-                // The text is put between single quotes without escaping, so a quote inside the
-                // text ends the script string early.
-                formOutput.ClientSideCode.AddInitializeStatement(string.Format(CultureInfo.InvariantCulture, SetDataJS, ControlVariableName, "'" + control.Text+ "'"));
+                // The text is escaped and then put between single quotes as a script string.
+                formOutput.ClientSideCode.AddInitializeStatement(string.Format(CultureInfo.InvariantCulture, SetDataJS, ControlVariableName, "'" + control.Text.FormatText() + "'"));
             }
 
 		    DeployClientSideCodeForSpecialProperties(formOutput, control,  formTargetDevice);
