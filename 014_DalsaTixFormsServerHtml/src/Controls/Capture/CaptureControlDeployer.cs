@@ -175,7 +175,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                 if (e != null)
                 {
                     // Get an unique and descriptive name for the event method
-                    string methodName = e.GetEventHandlerMethodName(control.Name);
+                    string methodName = e.GetEventHandlerMethodName(control.Name.Trim());
                     this.DeployClientSideEventCalls(formOutput, item.Actions, methodName, formTargetDevice, e.GetEventParameters(), e.GetEventData(), e);
                 }
             }
