@@ -317,7 +317,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
             // out.
             if (control.DefaultSelection != null && !string.IsNullOrEmpty(control.DefaultSelection.DisplayText))
             {
-                this.AddItem(data, control.DefaultSelection.DisplayText, control.DefaultSelection.Value);
+                this.AddItem(data, control.DefaultSelection.DisplayText.Replace("'", @"\'"), (control.DefaultSelection.Value ?? string.Empty).Replace("'", @"\'"));
             }
 
             if (control.Items.Count > 0)
@@ -329,7 +329,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                     // skipped, so duplicates equal to the default all drop out.
                     if (control.DefaultSelection == null || string.IsNullOrEmpty(control.DefaultSelection.DisplayText) || control.DefaultSelection.DisplayText != item)
                     {
-                        this.AddItem(data, item, item);
+                        this.AddItem(data, item.Replace("'", @"\'"), item.Replace("'", @"\'"));
                     }
                 }
 
@@ -345,8 +345,8 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                     if (control.DefaultSelection == null || string.IsNullOrEmpty(control.DefaultSelection.DisplayText) || control.DefaultSelection.DisplayText != item.DisplayText)
                     {
                         // Single quotes are escaped because AddItem wraps both text and value in
-                        // single-quoted script literals; the Items branch and the default
-                        // selection pass through without this escaping.
+                        // single-quoted script literals, as in the Items branch and the default
+                        // selection.
                         this.AddItem(data, item.DisplayText.Replace("'", @"\'"), item.Value.Replace("'", @"\'"));
                     }
                 }
