@@ -108,9 +108,9 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
 
             set
             {
-                // The setter assigns the field to the value parameter, so the field never changes.
+                // The setter stores the value parameter in the field used by Deploy.
                 // The suppression above covers the unused parameter warning.
-                value = this.captureActivityFormDeployer;
+                this.captureActivityFormDeployer = value;
             }
         }
 
