@@ -128,10 +128,9 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "value", Justification = "Ok")]
         public CaptureActivityFormDeployer CaptureActivityFormDeployer
         {
-            // The setter assigns to value and not to the field, so assigning this property leaves
-            // the deployer unchanged.
+            // The setter replaces the deployer that Deploy merges.
             get => captureActivityFormDeployer;
-            set => value = captureActivityFormDeployer;
+            set => captureActivityFormDeployer = value;
         }
 
         /// <summary>
