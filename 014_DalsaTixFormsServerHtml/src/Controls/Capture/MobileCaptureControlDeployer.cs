@@ -267,6 +267,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
             this.DeployClientSideEventCode(control, formOutput,formTargetDevice);
 
             formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@ControlVarName@", ControlVariableName);
+            formOutput.ClientSideCode.ReplaceCodePlaceholder("@ControlVarName@", ControlVariableName);
             // Registers the variable name with the output item so later script can reference the
             // created control.
             formOutput.ClientSideCode.AppendToItem(ControlVariableName);
