@@ -88,9 +88,9 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
 
             DeployerOutput formOutput = base.CreateField(control);
 
-            // FieldName is trimmed before it is embedded but not escaped; this line throws if
-            // FieldName is null, because Trim is called on it.
-            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "{0}fieldDef.fieldName = '{1}';", ControlVariableName, control.FieldName.Trim()), IndentLevel.Three);
+            // FieldName is trimmed before it is embedded but not escaped; a null FieldName is
+            // written as an empty string.
+            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "{0}fieldDef.fieldName = '{1}';", ControlVariableName, (control.FieldName ?? string.Empty).Trim()), IndentLevel.Three);
 
             // readonly is the inverse of Enabled, so a disabled control gives "readonly = true".
             formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "{0}fieldDef.readonly = {1};", ControlVariableName, (!control.Enabled).ToString().ToLowerInvariant()), IndentLevel.Two);
@@ -112,9 +112,8 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                     // columnDefN = {};".
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "var columnDef{0} = {{}};", columnCount.ToString(CultureInfo.InvariantCulture)), IndentLevel.Two);
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "columnDef{0}.header = '{1}';", columnCount.ToString(CultureInfo.InvariantCulture), JavaScriptCodeGenerator.EscapeJSSpecialCharacters(column.Header)), IndentLevel.Two);
-                    // The column id is written inside single quotes without escaping, unlike the
-                    // header, so it is emitted exactly as stored.
-                    formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "columnDef{0}.id = '{1}';", columnCount.ToString(CultureInfo.InvariantCulture), column.Title), IndentLevel.Two);
+                    // The column id is written inside single quotes and escaped, like the header.
+                    formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "columnDef{0}.id = '{1}';", columnCount.ToString(CultureInfo.InvariantCulture), JavaScriptCodeGenerator.EscapeJSSpecialCharacters(column.Title)), IndentLevel.Two);
                     // The column's field name is resolved in the browser at run time from the
                     // control id and the column identity, not fixed here, so it follows the form's
                     // current capture reference type.
