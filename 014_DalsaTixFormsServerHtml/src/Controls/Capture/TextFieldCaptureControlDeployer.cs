@@ -280,9 +280,9 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
 
 			DeployerOutput formOutput = base.CreateField(control);
 
-			// FieldName is trimmed here without a null check, while the setFieldName call in
+			// A null FieldName is written as an empty name, while the setFieldName call in
 			// DeployClientSideControl is skipped for an empty name.
-			formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "{0}fieldDef.fieldName = '{1}';", this.ControlVariableName.Trim(), control.FieldName.Trim()), IndentLevel.Three);
+			formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "{0}fieldDef.fieldName = '{1}';", this.ControlVariableName.Trim(), (control.FieldName ?? string.Empty).Trim()), IndentLevel.Three);
 			if (control.Label != null && control.ShowLabel)
 			{
 				// The label text is escaped because it is placed inside a single-quoted JavaScript
@@ -351,11 +351,13 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
             {
                 if (control.ShowMiniViewer)
                 {
-                    // Each deploy in horizontal layout with a mini viewer takes 5 off the
-                    // control's own Width, so the change persists on the model; a width of 200
-                    // becomes 195 before the field width is generated from it.
+                    // In horizontal layout with a mini viewer 5 is taken off the control's
+                    // Width only while the field width is generated from it; a width of 200
+                    // becomes 195 for that step and is then restored on the model.
+                    var originalWidth = control.Width;
                     control.Width = control.Width - 5;
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetWidthJS, this.ControlVariableName, this.GenerateControlWidth(control, control.ShowLabel, control.Label, control.LabelPosition, control.ShowMiniViewer)), IndentLevel.Three);
+                    control.Width = originalWidth;
                 }
                 else
                 {
