@@ -117,7 +117,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
         public CaptureActivityFormDeployer CaptureActivityFormDeployer
         {
             get { return captureActivityFormDeployer; }
-            set { value = captureActivityFormDeployer; }
+            set { captureActivityFormDeployer = value; }
         }
         /// <summary>
         /// Deploys the form control
@@ -205,6 +205,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                     runtimeFormSummaryForVersionTask = htmlFormsServer.GetRuntimeFormSummary(
                         runtimeFormIdentity, 0);
                     runtimeFormIdentity.FormIdentity.Version = runtimeFormSummaryForVersionTask.FormSummary.FormIdentity.Version;
+                    formIdentity.Version = runtimeFormIdentity.FormIdentity.Version;
                     
                     var siteSummary = new DeployerHelper().GetSite(runtimeFormIdentity.SiteIdentity, targetDevice);
                     
