@@ -91,8 +91,8 @@ namespace DalsaTix.FormsServer.Html.Controls
 			// default.
 			if (!string.IsNullOrEmpty(control.ChecklistValue))
 			{
-				// The value is wrapped in single quotes as a JavaScript string literal.
-				formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, this.SetDataJS, this.ControlVariableName, "'" + control.ChecklistValue + "'"), IndentLevel.Four);
+				// The value is escaped and wrapped in single quotes as a JavaScript string literal.
+				formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, this.SetDataJS, this.ControlVariableName, "'" + Constants.GeneralConstants.FormatText(control.ChecklistValue) + "'"), IndentLevel.Four);
 
 			}
 			#endregion
