@@ -129,7 +129,7 @@ namespace DalsaTix.FormsServer.Html.Controls
             }
             else
             {
-                formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, this.setCaseReferenceJS, this.ControlVariableName, "'" + control.CaseReference.Name + "'"), IndentLevel.Five);
+                formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, this.setCaseReferenceJS, this.ControlVariableName, "'" + EncodeJSString(control.CaseReference.Name) + "'"), IndentLevel.Five);
             }
             #endregion
             #region set case Id
@@ -218,9 +218,9 @@ namespace DalsaTix.FormsServer.Html.Controls
             // to the fixed id and default name.
             if(control.Category != null && !string.IsNullOrWhiteSpace(control.Category.Id))
             {
-                // The Id and Name are inserted inside single quotes as they are.
-                formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, this.setCategoryIdJS, this.ControlVariableName, control.Category.Id), IndentLevel.Four);
-                formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, this.setCategoryNameJS, this.ControlVariableName, control.Category.Name), IndentLevel.Four);
+                // The Id and Name are encoded as JavaScript string content and inserted inside single quotes.
+                formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, this.setCategoryIdJS, this.ControlVariableName, EncodeJSString(control.Category.Id)), IndentLevel.Four);
+                formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, this.setCategoryNameJS, this.ControlVariableName, EncodeJSString(control.Category.Name)), IndentLevel.Four);
 
             }
             else
@@ -240,6 +240,22 @@ namespace DalsaTix.FormsServer.Html.Controls
             #endregion
 
             formOutput.ClientSideCode.AppendToItem(this.ControlVariableName);
+        }
+
+        /// <summary>
+        /// Encodes a value as the content of a JavaScript string literal, without the surrounding quotes.
+        /// </summary>
+        /// <param name="value">The value to encode.</param>
+        /// <returns>The encoded content, or an empty string for null.</returns>
+        private static string EncodeJSString(string value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+
+            string serialized = new JavaScriptSerializer().Serialize(value);
+            return serialized.Substring(1, serialized.Length - 2);
         }
     }
 }
