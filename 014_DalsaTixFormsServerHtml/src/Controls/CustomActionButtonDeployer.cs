@@ -321,7 +321,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                         alignment.ToString().ToLowerInvariant()),
                         IndentLevel.Three);
                 }
-                else if (control.StyleSource == StyleSource.Client && !string.IsNullOrEmpty(control.Font.CssClass))
+                else if (control.StyleSource == StyleSource.Client && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                 {
                     formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.Three);
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture,
@@ -364,9 +364,12 @@ namespace DalsaTix.FormsServer.Html.Controls
                 Asset styleSheet = GetStyleSheetFromCore(this.Form.ThemeSummary.DefaultAssociatedStyleSheetLocation);
                 if (styleSheet != null)
                 {
-                    // The asset bytes are decoded as ASCII, so any characters outside ASCII in the
-                    // stylesheet do not reach the theme deployer as written.
-                    styleSheetContents = Encoding.ASCII.GetString(styleSheet.AssetData);
+                    // The asset bytes are decoded as UTF-8, honouring any byte-order mark, before
+                    // the stylesheet reaches the theme deployer.
+                    using (StreamReader reader = new StreamReader(new MemoryStream(styleSheet.AssetData), Encoding.UTF8, true))
+                    {
+                        styleSheetContents = reader.ReadToEnd();
+                    }
                 }
                 FormSummary formSummary = new FormSummary { TouchEnabled = this.Form.TouchEnabled };
                 ThemeDeployer deployer = ThemeDeployerFactory.CreateThemeDeployer(this.Theme, styleSheetContents,
@@ -745,9 +748,11 @@ namespace DalsaTix.FormsServer.Html.Controls
             else
             {
                 // otherwise, respect the images dimensions
-                Image image = Image.FromFile(path);
-                control.Width = image.Size.Width;
-                control.Height = image.Size.Height;
+                using (Image image = Image.FromFile(path))
+                {
+                    control.Width = image.Size.Width;
+                    control.Height = image.Size.Height;
+                }
             }
         }
 
@@ -821,11 +826,13 @@ namespace DalsaTix.FormsServer.Html.Controls
                     {
                         //World Wide images, from other sites
                         WebRequest request = WebRequest.Create(imagePath);
-                        WebResponse response = request.GetResponse();
-
-                        Image image = Image.FromStream(response.GetResponseStream());
-                        control.Width = image.Size.Width;
-                        control.Height = image.Size.Height;
+                        using (WebResponse response = request.GetResponse())
+                        using (Stream stream = response.GetResponseStream())
+                        using (Image image = Image.FromStream(stream))
+                        {
+                            control.Width = image.Size.Width;
+                            control.Height = image.Size.Height;
+                        }
                     }
                     catch (System.Exception)
                     { // Because raw images do not have a height and width we need to correct how it is show.
