@@ -728,7 +728,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                     // Actions are matched to this viewer by control name, not by id. Renaming the
                     // control without updating the action's target stops web scanning from being
                     // initialised.
-                    if (webCaptureAction.WebCaptureControl.ControlName == control.Name)
+                    if (!initWebScan && webCaptureAction.WebCaptureControl.ControlName == control.Name)
                     {
                         // Only these five modes (plain scan mode and the four scan-to-folder or
                         // scan-to-document variants) can switch web scanning on. Any other
