@@ -262,9 +262,9 @@ namespace DalsaTix.FormsServer.Html.Controls
 					listData.AppendLine();
 					listData.Append("\t\t\t\t {");
 					listData.Append("'Text': ");
-					listData.Append("'" + dataItem + "', ");
+					listData.Append("'" + EscapeScriptString(dataItem) + "', ");
 					listData.Append("'Value': ");
-					listData.Append("'" + dataItem + "' ");
+					listData.Append("'" + EscapeScriptString(dataItem) + "' ");
 					listData.Append("},");
 				}
 			}
@@ -320,10 +320,10 @@ namespace DalsaTix.FormsServer.Html.Controls
 			else if (control.Items.Count > 0)
 			{
 				formOutput.ClientSideCode.AddInitializationCommentStatement("// Set Default Selection", IndentLevel.Three);
-				formOutput.ClientSideCode.AddInitializeStatement(String.Format(CultureInfo.InvariantCulture, SetValueJS, this.ControlVariableName, control.Items[0]), IndentLevel.Three);
+				formOutput.ClientSideCode.AddInitializeStatement(String.Format(CultureInfo.InvariantCulture, SetValueJS, this.ControlVariableName, EscapeScriptString((string)control.Items[0])), IndentLevel.Three);
 				// The first item is cast to string, since Items is filled with strings in the loop
 				// above.
-				formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Value@", (string)control.Items[0]);
+				formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Value@", EscapeScriptString((string)control.Items[0]));
 			}
 			else if (control.StaticData.Count > 0)
 			{
@@ -331,7 +331,7 @@ namespace DalsaTix.FormsServer.Html.Controls
 				formOutput.ClientSideCode.AddInitializeStatement(String.Format(CultureInfo.InvariantCulture, SetValueJS, this.ControlVariableName, string.Empty), IndentLevel.Three);
 				formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Value@", string.Empty);
 			}
-			else if (control.DefaultSelection == null || string.IsNullOrEmpty(control.DefaultSelection.Value))
+			else
 			{
 				// @Value@ must always be replaced, or the literal placeholder would stay in the
 				// createDropDownList call.
@@ -387,6 +387,10 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.AddInitializeStatement("}", IndentLevel.Three);
 
 		}
+		private static string EscapeScriptString(string value)
+		{
+			return value == null ? value : value.Replace("\\", "\\\\").Replace("'", "\\'");
+		}
 		/// <summary>
 		/// Deploys the client side code.
 		/// </summary>
@@ -423,9 +427,9 @@ namespace DalsaTix.FormsServer.Html.Controls
 			if (!string.IsNullOrEmpty(control.HintText) || (Form.TouchEnabled && control.DefaultSelection != null && !string.IsNullOrEmpty(control.DefaultSelection.DisplayText) && string.IsNullOrEmpty(control.DefaultSelection.Value)))
 			{
 				string hint = string.Empty;
-				// On touch forms the default selection text takes the place of the hint text, even
-				// when hint text is set.
-				if (Form.TouchEnabled)
+				// On touch forms a default selection text without a value takes the place of the
+				// hint text, even when hint text is set.
+				if (Form.TouchEnabled && control.DefaultSelection != null && !string.IsNullOrEmpty(control.DefaultSelection.DisplayText) && string.IsNullOrEmpty(control.DefaultSelection.Value))
 				{
 					hint = string.Format(CultureInfo.InvariantCulture, @"Forms.Common.Lang.GetLocaleString('{0}')", GeneralConstants.GetStringMapping(Form.StringMappingsCollection, control.Id, "defaultselectiontext"));
 
