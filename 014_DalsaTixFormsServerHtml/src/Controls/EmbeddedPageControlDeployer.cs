@@ -117,8 +117,8 @@ namespace DalsaTix.FormsServer.Html.Controls
                 }                
                 // This line holds another copy of the marker, so after replacement applyUrlUpdate
                 // also sets the address once on form initialisation.
-                formOutput.ClientSideCode.AddCodeStatement("var applyUrlUpdate = function() { @EmbeddedSetData@ };", DalsaTix.Common.CodeGenerators.IndentLevel.None);
-                formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){applyUrlUpdate();}, thisForm);", DalsaTix.Common.CodeGenerators.IndentLevel.None);
+                formOutput.ClientSideCode.AddCodeStatement("var applyUrlUpdate_" + ControlVariableName + " = function() { @EmbeddedSetData@ };", DalsaTix.Common.CodeGenerators.IndentLevel.None);
+                formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){applyUrlUpdate_" + ControlVariableName + "();}, thisForm);", DalsaTix.Common.CodeGenerators.IndentLevel.None);
             }
 
             // UrlType must parse as a RedirectEventType, case-insensitively; any other value
