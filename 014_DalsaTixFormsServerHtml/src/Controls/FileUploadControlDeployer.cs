@@ -291,7 +291,7 @@ namespace DalsaTix.FormsServer.Html.Controls
 
             formOutput.ClientSideCode.AddCommentStatement("//Set File upload Location", IndentLevel.Level3);
             formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, SetFileUploadFileLocationJS,
-                ControlVariableName, control.FileLocation), IndentLevel.Level3);
+                ControlVariableName, (control.FileLocation ?? string.Empty).Replace("\\", "\\\\")), IndentLevel.Level3);
 
             formOutput.ClientSideCode.AddCommentStatement("//Set File upload Size", IndentLevel.Level3);
             // Invariant culture keeps the number free of locale group separators, so the script
