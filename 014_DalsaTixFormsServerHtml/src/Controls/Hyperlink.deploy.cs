@@ -216,9 +216,9 @@ namespace DalsaTix.FormsServer.Html.Controls
                                             formOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, evLang.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, HyperlinkHandler, ControlVariableName, funcCall)));
                                         }
 
-                            // The default handler uses the redirect name unchanged;
-                            // ReplaceCharacters is not applied here.
-                            var ret = String.Format(CultureInfo.InvariantCulture, OnHyperlinkClickCall, control.Redirect.Name);
+                            // The default handler uses the redirect name with
+                            // ReplaceCharacters applied, as the language variants do.
+                            var ret = String.Format(CultureInfo.InvariantCulture, OnHyperlinkClickCall, GeneralConstants.ReplaceCharacters(control.Redirect.Name));
                             formOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallDefault, String.Format(CultureInfo.InvariantCulture, HyperlinkHandler, ControlVariableName, ret)));
                         }
                     }
