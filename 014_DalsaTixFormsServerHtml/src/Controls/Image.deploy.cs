@@ -138,17 +138,22 @@ namespace DalsaTix.FormsServer.Html.Controls
                     {
                         multipleImages.Append("{url:'");
                         multipleImages.Append(GetImageSourcePath(isDefaultSite, setting.LoadFromStore, setting.ImageSource)).Append("',");
-                        // The alternate text is inserted as a raw literal inside single quotes and
-                        // is not localized.
-                        multipleImages.Append("alternateText:'").Append(setting.AlternateText).Append("'}");
+                        // The alternate text is escaped for use inside single quotes and is not
+                        // localized.
+                        multipleImages.Append("alternateText:'").Append((setting.AlternateText ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n")).Append("'}");
                         // The separator test uses the total count rather than the number kept, so
-                        // a skipped final entry can leave a trailing comma.
+                        // a trailing comma left by a skipped final entry is trimmed after the loop.
                         if (cnt < control.ImageSettings.Count - 1)
                         {
                             multipleImages.Append(",");
                         }
                         cnt++;
                     }
+                }
+
+                if (multipleImages.Length > 0 && multipleImages[multipleImages.Length - 1] == ',')
+                {
+                    multipleImages.Length--;
                 }
 
                 formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Items@", multipleImages.ToString());
