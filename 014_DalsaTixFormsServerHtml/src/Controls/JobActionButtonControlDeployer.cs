@@ -361,10 +361,13 @@ namespace DalsaTix.FormsServer.Html.Controls
                             // from the response stream. The stream goes through Image.FromStream,
                             // so an SVG served this way is also expected to throw here.
                             WebRequest req = WebRequest.Create(filePath);
-                            WebResponse response = req.GetResponse();
-                            Image image = Image.FromStream(response.GetResponseStream());
-                            control.Width = image.Size.Width;
-                            control.Height = image.Size.Height;
+                            using (WebResponse response = req.GetResponse())
+                            using (Stream responseStream = response.GetResponseStream())
+                            using (Image image = Image.FromStream(responseStream))
+                            {
+                                control.Width = image.Size.Width;
+                                control.Height = image.Size.Height;
+                            }
                         }
                         catch (Exception)
                         {
@@ -544,9 +547,11 @@ namespace DalsaTix.FormsServer.Html.Controls
             // the branch below.
             if (File.Exists(path) && !path.EndsWith(".svg", System.StringComparison.OrdinalIgnoreCase))
             {
-                Image image = Image.FromFile(path);
-                control.Width = image.Size.Width;
-                control.Height = image.Size.Height;
+                using (Image image = Image.FromFile(path))
+                {
+                    control.Width = image.Size.Width;
+                    control.Height = image.Size.Height;
+                }
             }
             else if (File.Exists(path) && path.EndsWith(".svg", System.StringComparison.OrdinalIgnoreCase))
             {
