@@ -182,21 +182,23 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
         {
             //Validate the arguments for null.
             ArgumentValidator.ValidateForNotNull("formOutput", formOutput);
-            // control.Label is dereferenced below before the null check further down, so a control
-            // reaching this method is expected to carry a label.
+            // control.Label may be null; label properties are only read when a label exists.
             ArgumentValidator.ValidateForNotNull("control", control);
 
-            formOutput.ClientSideCode.AddCommentStatement("// Set Calendar label height", IndentLevel.Third);
-            // The label height is normalised through SetLabelHeight, and the same value is added
-            // to the control height when the label sits on top.
-            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, SetLabelHeightJS, ControlVariableName.Trim(), GeneralConstants.SetLabelHeight(control.Label.Height)), IndentLevel.Third);
+            if (control.Label != null)
+            {
+                formOutput.ClientSideCode.AddCommentStatement("// Set Calendar label height", IndentLevel.Third);
+                // The label height is normalised through SetLabelHeight, and the same value is added
+                // to the control height when the label sits on top.
+                formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, SetLabelHeightJS, ControlVariableName.Trim(), GeneralConstants.SetLabelHeight(control.Label.Height)), IndentLevel.Third);
 
-            //Set width to label..
-            formOutput.ClientSideCode.AddCommentStatement("// Set Calendar label width", IndentLevel.Third);
-            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, SetLabelWidthJS, ControlVariableName.Trim(), control.Label.Width.ToString(CultureInfo.InvariantCulture)), IndentLevel.Third);
+                //Set width to label..
+                formOutput.ClientSideCode.AddCommentStatement("// Set Calendar label width", IndentLevel.Third);
+                formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, SetLabelWidthJS, ControlVariableName.Trim(), control.Label.Width.ToString(CultureInfo.InvariantCulture)), IndentLevel.Third);
+            }
 
             //Apply locale string to the label.
-            var strLabelText = string.Format(CultureInfo.InvariantCulture, "Forms.Common.Lang.GetLocaleString('{0}')", GeneralConstants.GetStringMapping(Form.StringMappingsCollection, control.Label.Id, "text"));
+            var strLabelText = control.Label != null ? string.Format(CultureInfo.InvariantCulture, "Forms.Common.Lang.GetLocaleString('{0}')", GeneralConstants.GetStringMapping(Form.StringMappingsCollection, control.Label.Id, "text")) : null;
 
             // The label text is resolved through a locale lookup on the client, so the emitted
             // string is a key mapping rather than literal text.
@@ -243,7 +245,8 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                     formOutput.ClientSideCode.AddCommentStatement("// Set Calendar label", IndentLevel.Third);
                     // The text is still set before hiding, so the hidden field keeps its localized
                     // label.
-                    formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, SetFieldLabelJS, ControlVariableName.Trim(), strLabelText), IndentLevel.Third);
+                    if (strLabelText != null)
+                        formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, SetFieldLabelJS, ControlVariableName.Trim(), strLabelText), IndentLevel.Third);
 
                     //Hide the label...
                     formOutput.ClientSideCode.AddCommentStatement("// Hide Label ", IndentLevel.Third);
