@@ -203,10 +203,10 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
 			ArgumentValidator.ValidateForNotNull("formOutput", formOutput);
 			ArgumentValidator.ValidateForNotNull("control", control);
 
-			// control.Label.Id is read here, before the null check on Label below, so a null Label
-			// fails at this line. The text is resolved in the browser through the locale lookup
+			// control.Label.Id is read here only when a Label exists; otherwise an empty label text
+			// is used. The text is resolved in the browser through the locale lookup
 			// rather than embedded.
-			string jsLocaleString = String.Format(CultureInfo.InvariantCulture, "Forms.Common.Lang.GetLocaleString('{0}')", GeneralConstants.GetStringMapping(Form.StringMappingsCollection, control.Label.Id, StringMappingValueElements.Text));
+			string jsLocaleString = control.Label == null ? "''" : String.Format(CultureInfo.InvariantCulture, "Forms.Common.Lang.GetLocaleString('{0}')", GeneralConstants.GetStringMapping(Form.StringMappingsCollection, control.Label.Id, StringMappingValueElements.Text));
 
 			if (control.Label != null && control.ShowLabel)
 			{
