@@ -158,7 +158,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                     this.buttonLabelCls + this.ControlVariableName + "Css"),
                     IndentLevel.OuterInit);
             }
-            else if (control.StyleSource == StyleSource.CssClass && !string.IsNullOrEmpty(control.Font.CssClass))
+            else if (control.StyleSource == StyleSource.CssClass && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
             {
                 formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.OuterInit);
                 formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, CreateCssClassJS, control.Font.CssClass), IndentLevel.OuterInit);
