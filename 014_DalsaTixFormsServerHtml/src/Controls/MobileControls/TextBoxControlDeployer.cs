@@ -256,7 +256,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
             formOutput.ClientSideCode.AddInitializationCommentStatement("// Set TextBox text", IndentLevel.Three);
             formOutput.ClientSideCode.AddInitializeStatement(string.Format(CultureInfo.InvariantCulture, this.SetDataJS, this.ControlVariableName.Trim(), text), IndentLevel.Three);
 
-            var label = string.Format(CultureInfo.InvariantCulture, "Forms.Common.Lang.GetLocaleString('{0}')", GeneralConstants.GetStringMapping(this.Form.StringMappingsCollection, control.Label.Id, "text"));
+            var label = control.Label == null ? "null" : string.Format(CultureInfo.InvariantCulture, "Forms.Common.Lang.GetLocaleString('{0}')", GeneralConstants.GetStringMapping(this.Form.StringMappingsCollection, control.Label.Id, "text"));
 
             // Label
             if (control.Label != null && control.ShowLabel)
@@ -480,10 +480,9 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                 {
                     if (!string.IsNullOrEmpty(control.Format.Expression))
                     {
-                        // For Number fields the expression is inserted without doubling its
-                        // backslashes, unlike the Anything branch below. The pattern is only
-                        // trimmed.
-                        formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetRegexJs, this.ControlVariableName.Trim(), control.Format.Expression.Trim(), errormessage), IndentLevel.Three);
+                        // For Number fields the expression is trimmed and its backslashes are
+                        // doubled, as in the Anything branch below.
+                        formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetRegexJs, this.ControlVariableName.Trim(), control.Format.Expression.Trim().Replace("\\", "\\\\"), errormessage), IndentLevel.Three);
                     }
                     else
                     {
