@@ -130,11 +130,11 @@ namespace DalsaTix.FormsServer.Html.Controls
 
             if (!string.IsNullOrEmpty(control.TitleText))
             {
-                // The title is put inside single quotes without escaping, so an apostrophe in
-                // TitleText breaks the generated script.
+                // The title is put inside single quotes, so quotes, backslashes and line breaks in
+                // TitleText are escaped for the generated script.
                 formOutput.ClientSideCode.AddCommentStatement("// Set Summary TitleText", IndentLevel.Level3);
                     formOutput.ClientSideCode.AddCodeStatement(
-                        string.Format(CultureInfo.InvariantCulture, this.SetTitleTextJS, this.ControlVariableName, control.TitleText), 
+                        string.Format(CultureInfo.InvariantCulture, this.SetTitleTextJS, this.ControlVariableName, EscapeJsString(control.TitleText)), 
                         IndentLevel.Level3);
             }
 
@@ -155,6 +155,15 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.ShowControlJS, this.ControlVariableName), IndentLevel.Level3);
 
             formOutput.ClientSideCode.AppendToItem(this.ControlVariableName);
+        }
+
+        private static string EscapeJsString(string value)
+        {
+            return value
+                .Replace("\\", "\\\\")
+                .Replace("'", "\\'")
+                .Replace("\r", "\\r")
+                .Replace("\n", "\\n");
         }
     }
 }
