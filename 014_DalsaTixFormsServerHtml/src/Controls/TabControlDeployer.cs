@@ -186,8 +186,11 @@ namespace DalsaTix.FormsServer.Html.Controls
                     index++;
                 }
 
-                formOutput.ClientSideCode.AddInitializeStatement(
-                string.Format(CultureInfo.InvariantCulture, this.SetActiveTabJS, ControlVariableName, index.ToString(CultureInfo.InvariantCulture)),IndentLevel.Eight);
+                if (index < control.Tabs.Count)
+                {
+                    formOutput.ClientSideCode.AddInitializeStatement(
+                    string.Format(CultureInfo.InvariantCulture, this.SetActiveTabJS, ControlVariableName, index.ToString(CultureInfo.InvariantCulture)),IndentLevel.Eight);
+                }
             }
         }
 
