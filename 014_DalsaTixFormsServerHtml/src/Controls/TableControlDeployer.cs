@@ -509,16 +509,14 @@ namespace DalsaTix.FormsServer.Html.Controls
                         // the column manager.
                         if (Form.TouchEnabled)
                         {
-                            // The script variable name is built from the trimmed column title, so
-                            // a title that is not a valid identifier, or two equal titles,
-                            // produces broken or clashing script.
-                            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "var column{0} = {1}.getColumns()[{2}];", column.Title.Trim(), this.ControlVariableName, formActionIndex), IndentLevel.Three);
+                            // The script variable name is built from the column's index.
+                            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "var column{0} = {1}.getColumns()[{2}];", formActionIndex, this.ControlVariableName, formActionIndex), IndentLevel.Three);
                         }
                         else
                         {
-                            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "var column{0} = {1}.columnManager.getColumns()[{2}];", column.Title.Trim(), this.ControlVariableName, formActionIndex), IndentLevel.Three);
+                            formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "var column{0} = {1}.columnManager.getColumns()[{2}];", formActionIndex, this.ControlVariableName, formActionIndex), IndentLevel.Three);
                         }
-                        formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, methodName + "(column{0});", column.Title.Trim()), IndentLevel.Two);
+                        formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, methodName + "(column{0});", formActionIndex), IndentLevel.Two);
                     }
                 }
                 formActionIndex++;
