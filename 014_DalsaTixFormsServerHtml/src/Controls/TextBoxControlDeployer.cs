@@ -632,7 +632,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                             CultureInfo.InvariantCulture,
                             this.setMinValueJS,
                             this.ControlVariableName,
-                            Convert.ToDecimal(control.MinValue, CultureInfo.InvariantCulture).ToString(CultureInfo.CurrentCulture)),
+                            Convert.ToDecimal(control.MinValue, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)),
                         IndentLevel.Three);
                 }
 
@@ -644,7 +644,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                             CultureInfo.InvariantCulture,
                             this.setMaxValueJS,
                             this.ControlVariableName,
-                            Convert.ToDecimal(control.MaxValue, CultureInfo.InvariantCulture).ToString(CultureInfo.CurrentCulture)),
+                            Convert.ToDecimal(control.MaxValue, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)),
                         IndentLevel.Three);
                 }
 
