@@ -277,7 +277,7 @@ namespace DalsaTix.FormsServer.Html.Controls
             if (!control.ShowSearchOption && control.InitializeQuery != null && !string.IsNullOrEmpty(control.InitializeQuery.Id))
             {
                 formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.setInitializationQueryJS, this.ControlVariableName, control.InitializeQuery.Id), IndentLevel.CurrentBlockLevel);
-                formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.setInitializationQueryNameJS, this.ControlVariableName, control.InitializeQuery.Name), IndentLevel.CurrentBlockLevel);
+                formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.setInitializationQueryNameJS, this.ControlVariableName, EscapeForScriptString(control.InitializeQuery.Name)), IndentLevel.CurrentBlockLevel);
             }
 
             formOutput.ClientSideCode.AddCommentStatement("// show Workload Control", IndentLevel.CurrentBlockLevel);
@@ -289,6 +289,22 @@ namespace DalsaTix.FormsServer.Html.Controls
             // Registers the control variable with the enclosing container once all its statements
             // exist.
             formOutput.ClientSideCode.AppendToItem(this.ControlVariableName);
+        }
+
+        /// <summary>
+        /// Encodes a value for use inside a single-quoted script string
+        /// </summary>
+        /// <param name="value">The value to encode</param>
+        /// <returns>Returns the encoded value</returns>
+        private static string EscapeForScriptString(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                return value;
+            }
+
+            string serialized = new JavaScriptSerializer().Serialize(value);
+            return serialized.Substring(1, serialized.Length - 2).Replace("'", "\\'");
         }
         #endregion
     }
