@@ -1763,16 +1763,16 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
                 }
                 else if (lastBatch)
                 {
-                    if (mfpScanAction != null || mfpScanSettingsAction != null || mfpPrintAction != null)
+                    if ((mfpScanAction != null || mfpScanSettingsAction != null || mfpPrintAction != null) && eventDeployer != null)
                     {
                         batchEventScript.ClientSideCode.AddCodeStatement(eventDeployer.GetResumeLayoutsCode(), IndentLevel.FiveTabs);
                     }
                 }
             }
 
-            if (lastBatch)
+            if (lastBatch && eventDeployer != null)
             {
-                // eventDeployer is dereferenced for the last batch without a null check.
+                // The completion code is added for the last batch when a deployer is given.
                 batchEventScript.ClientSideCode.AddCodeStatement(eventDeployer.EventCompletionCode(), IndentLevel.FourTabs);
             }
 
