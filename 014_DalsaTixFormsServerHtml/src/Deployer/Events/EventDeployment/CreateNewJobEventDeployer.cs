@@ -144,9 +144,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
             deployerOutput.ClientSideCode.AddNewLine();
             deployerOutput.ClientSideCode.AddCommentStatement("// Destroy the forms which are loaded in document, folder and process tabs", IndentLevel.IndentFour);
             deployerOutput.ClientSideCode.AddCodeStatement("var forms = thisForm.query('basethinclientview');", IndentLevel.IndentFour);
-            // query returns an array, which is truthy even when empty, so forms[0] is assumed to
-            // exist whenever this runs.
-            deployerOutput.ClientSideCode.AddCodeStatement("if(forms) { forms[0].setVariablesForm(false); forms[0].setFolderForm(false); forms[0].setDocumentForm(false);}", IndentLevel.IndentFour);
+            // query returns an array, which is truthy even when empty, so its length is checked
+            // before forms[0] is used.
+            deployerOutput.ClientSideCode.AddCodeStatement("if(forms && forms.length > 0) { forms[0].setVariablesForm(false); forms[0].setFolderForm(false); forms[0].setDocumentForm(false);}", IndentLevel.IndentFour);
             deployerOutput.ClientSideCode.AddNewLine();
 
             if (processReturnValues)
