@@ -90,9 +90,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
             var output = new DeployerOutput();
 
             output.ClientSideCode.AddCommentStatement("// If the force_field_valid is not for the table, do not process", IndentLevel.Level4);
-            // Both row and col must be real indices to skip; a mixed value such as row 2 with col
-            // -1 still falls through and is handled as the table event.
-            output.ClientSideCode.StartIf("evtObj.fieldEditOperation.fieldIdentity.row != -1 && evtObj.fieldEditOperation.fieldIdentity.col != -1", IndentLevel.Level4);
+            // Skips unless both row and col are -1; a mixed value such as row 2 with col
+            // -1 is left to the cell handler.
+            output.ClientSideCode.StartIf("evtObj.fieldEditOperation.fieldIdentity.row != -1 || evtObj.fieldEditOperation.fieldIdentity.col != -1", IndentLevel.Level4);
             output.ClientSideCode.AddCodeStatement("return;", IndentLevel.Level5);
             output.ClientSideCode.EndIf("Is forced_valid for table cell", IndentLevel.Level4);
 
