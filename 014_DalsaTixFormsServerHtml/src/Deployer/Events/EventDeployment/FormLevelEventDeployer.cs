@@ -185,8 +185,8 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
             foreach (FormEvent formControlEvent in this.form.FormEvents)
             {
                 // && binds tighter than ||. A form with actions deploys, and so does an MFP form
-                // whose event is not a load event. In the second case Actions is used below
-                // without a null check.
+                // whose event is not a load event. In the second case Actions may be null
+                // below.
                 if (null != formControlEvent.Actions && formControlEvent.Actions.Count > 0 || isMFPForm && !this.IsOnLoadEvent(formControlEvent))
                 {
                     if (!this.IsOnLoadEvent(formControlEvent))
@@ -195,7 +195,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
                         {
                             // Key handling is generated once for the form if any deployed event
                             // has at least one action that is not disabled.
-                            var enabledAction = formControlEvent.Actions.Find(x => x.Disabled == false);
+                            var enabledAction = null != formControlEvent.Actions ? formControlEvent.Actions.Find(x => x.Disabled == false) : null;
                             if (enabledAction != null)
                             {
                                 // found an enabled action.  Need to handle key presses in common code.
@@ -217,7 +217,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
                             string onEventHandlerMethodName =
                                 eventDeployer.GetEventHandlerMethodName(this.form.FormIdentity.Name.Trim());
                             FormActionSummaryCollection compositeActions = 
-                                new DeployerHelper().GetCompositeActions(formControlEvent.Actions, this.form);
+                                new DeployerHelper().GetCompositeActions(formControlEvent.Actions ?? new FormActionSummaryCollection(), this.form);
 
                             // Generate the event-handler methods for Server-side CallBack executions
                             this.DeployClientSideEventCalls(
