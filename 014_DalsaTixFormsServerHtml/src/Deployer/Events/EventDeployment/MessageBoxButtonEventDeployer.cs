@@ -18,7 +18,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.EventDeployment
         /// <summary>
         /// The event handler code.
         /// </summary>
-        private const string EventHandler = "{0}.on('click', messageBoxButtonEvent_{1}, this);";
+        private const string EventHandler = "{0}.on('click', messageBox_ButtonEvent_{1}, this);";
 
         /// <summary>
         /// The event handler method name.
