@@ -39,12 +39,15 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.MappingConverters
                 {
                     // Only the listed action types are rewritten; others keep their design-time
                     // mappings. A parameter type the factory does not recognise returns null and
-                    // throws here.
+                    // is skipped here.
                     MappingConverter converter = MappingConverterFactory.CreateMappingConverter(parameter.DataType,
                         parameter.ParamSource, form);
 
                     // Convert the mapping based on the type
-                    converter.ConvertMapping(parameter);                    
+                    if (converter != null)
+                    {
+                        converter.ConvertMapping(parameter);
+                    }
                 }
             }            
         }
