@@ -125,9 +125,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.OutputProcessors
             if (value != null)
             {
                 // The instance value is turned into a string so the form receives the
-                // enumeration's name rather than the object; a null instance value would fail
-                // here.
-                evtOutput.OutputData = aw.GetClassArrayValue(value, memberIndex, name, memberPath).ToString();
+                // enumeration's name rather than the object; a null instance value leaves the
+                // output with no data.
+                evtOutput.OutputData = aw.GetClassArrayValue(value, memberIndex, name, memberPath)?.ToString();
             }
 
             eventOutputData.EventOutputs.Add(evtOutput);
