@@ -146,7 +146,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
         {
           // a parameter can only be mapped to one member
           if (IsMappedToDropdown(parameter.Member[0].Field))
-            this.ProcessDropdownEventInputs(codeGenerator, formEvent, parameter.Member);
+            this.ProcessDropdownEventInputs(codeGenerator, formEvent, parameter.Member[0].SubMember);
           else
             this.GenerateMappedTableEventInputs(codeGenerator, parameter.Member, formEvent, parameter.ParamSource, parameter.Member[0].Field, parameter.Name, parameter.Member[0].Selection, parameter.Member[0].MemberType);
         }
