@@ -113,7 +113,10 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
             ArgumentValidator.ValidateForNotNull("codeGenerator", codeGenerator);
             ArgumentValidator.ValidateForNotNull("inputName", inputName);
             ArgumentValidator.ValidateForNotNull("formEvent", formEvent);
-            ArgumentValidator.ValidateForNotNull("field", field);
+            if (parameterMembers == null || parameterMembers.Count == 0)
+            {
+                ArgumentValidator.ValidateForNotNull("field", field);
+            }
 
             // Sub-members take priority; the field mapping is used only when there are none.
             if (parameterMembers != null && parameterMembers.Count > 0)
