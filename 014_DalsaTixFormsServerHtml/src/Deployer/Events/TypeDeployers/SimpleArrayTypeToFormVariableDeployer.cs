@@ -95,7 +95,10 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
             ArgumentValidator.ValidateForNotNull("codeGenerator", codeGenerator);
             ArgumentValidator.ValidateForNotNull("inputName", inputName);
             ArgumentValidator.ValidateForNotNull("formEvent", formEvent);
-            ArgumentValidator.ValidateForNotNull("field", field);
+            if (source == ParameterSource.FormVariable)
+            {
+                ArgumentValidator.ValidateForNotNull("field", field);
+            }
 
             // Client-side inputs are declared only for form-variable sources with a field set.
             // Every other source emits nothing here.
