@@ -169,8 +169,8 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
                     if (IsDASAction(formEvent))
                     {
                         // For a data access action, selected rows apply when the action's dasXml
-                        // parameter or this parameter asks for selection; otherwise all rows are
-                        // sent.
+                        // parameter or this parameter asks for selection; otherwise a delete action
+                        // sends the active row and other actions send all rows.
                         if (DASActionSelectedRowsOnly(formEvent) || parameter.Selection)
                         {
                             codeGenerator.AddCodeStatement(
@@ -179,6 +179,15 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
                                     TypeDeployerConstants.EventInputSetSelectionMode,
                                     parameter.Name,
                                     TypeDeployerConstants.SelectionModeSelected), IndentLevel.Three);
+                        }
+                        else if (IsDASDeleteAction(formEvent))
+                        {
+                            codeGenerator.AddCodeStatement(
+                                string.Format(
+                                    CultureInfo.InvariantCulture,
+                                    TypeDeployerConstants.EventInputSetSelectionMode,
+                                    parameter.Name,
+                                    TypeDeployerConstants.SelectionModeActive), IndentLevel.Three);
                         }
                         else
                         {
@@ -257,7 +266,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
                 {
                     if (IsDASAction(formEvent))
                     {
-                        // Unlike the parameter overload, members of a delete data access action
+                        // As in the parameter overload, members of a delete data access action
                         // fall back to the active row instead of all rows, matching
                         // AppendCLRInputValue.
                         if (DASActionSelectedRowsOnly(formEvent) || member.Selection)
