@@ -151,7 +151,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.TypeDeployers
                     return InputSourceServerVariable;
 
                 case ParameterSource.Inline:
-                    return InputSourceServerVariable;
+                    return InputSourceInline;
 
                 case ParameterSource.CustomSession:
                     return InputSourceCustomSession;
