@@ -89,7 +89,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
             "\t\t\t    clientService.GetInsightRequestData(callBack, Forms.Common.Common.GetSessionID())\r\n" +
             "            } " + System.Environment.NewLine;
         readonly string MenuItemClickRedirectSameWindowfn = " var @Name@_fn = function(){ Forms.Common.Common.LoadFormInSameWindow('@Url@'); } " + System.Environment.NewLine;
-        readonly string MenuItemClickLoadFormFirsttimefn = " var @Name@_fn = function(me){ " + System.Environment.NewLine +
+        readonly string MenuItemClickLoadFormFirsttimefn = " var @Name@_fn = function(me){ me = @Name@_fn; " + System.Environment.NewLine +
             "if (!me.clicked) {" + System.Environment.NewLine +
             "\t GetFormJsFileName('@FormName@', '@Name@_form', '@Url@');" + System.Environment.NewLine +
             "\t me.clicked=true; " + System.Environment.NewLine +
@@ -537,18 +537,18 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
                 string ctrl = "false";
                 string shift = "false";
 
-                // Only the leading modifier is detected, so "CTRL+SHIFT+S" sets ctrl but not
+                // Every modifier present is detected, so "CTRL+SHIFT+S" sets both ctrl and
                 // shift.
-                if (TreeNode.accesskey.ToUpperInvariant().StartsWith("ALT", System.StringComparison.OrdinalIgnoreCase))
+                if (TreeNode.accesskey.ToUpperInvariant().Contains("ALT"))
                 {
                     alt = "true";
                 }
             
-               if (TreeNode.accesskey.ToUpperInvariant().StartsWith("CTRL", System.StringComparison.OrdinalIgnoreCase))
+               if (TreeNode.accesskey.ToUpperInvariant().Contains("CTRL"))
                 {
                     ctrl = "true";
                 }
-                if (TreeNode.accesskey.ToUpperInvariant().StartsWith("SHIFT", System.StringComparison.OrdinalIgnoreCase))
+                if (TreeNode.accesskey.ToUpperInvariant().Contains("SHIFT"))
                 {
                     shift = "true";
                 }
