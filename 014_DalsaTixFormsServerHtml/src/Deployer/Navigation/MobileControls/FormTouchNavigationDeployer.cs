@@ -87,9 +87,16 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
             ArgumentValidator.ValidateForNotNull("menu", menu);
             this.Menu = menu;
             this.Buttons = new FormTouchNavigationButtonDeployerCollection();
-            // Works on the second level of the tree, which GetNodes returns with its children
-            // cleared. Buttons are made only from children of those nodes.
-            treenodecollection nodes = this.GetNodes(menu.NavigationData.treenode);
+            // Works on the second level of the tree, collected here with its children kept.
+            // Buttons are made only from children of those nodes.
+            treenodecollection nodes = new treenodecollection();
+            foreach (treenode top in menu.NavigationData.treenode)
+            {
+                foreach (treenode subnode in top.nodes)
+                {
+                    nodes.Add(subnode);
+                }
+            }
             foreach (treenode node in nodes)
             {
                 if (node.nodes.Count > 0)
