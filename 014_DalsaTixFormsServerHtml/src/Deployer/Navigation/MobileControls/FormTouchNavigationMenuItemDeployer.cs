@@ -531,8 +531,8 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
                     formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Option@", string.Empty);
                 }
 
-                // The shortcut text is parsed for modifier prefixes; only one prefix is detected,
-                // since each check requires the string to start with it.
+                // The shortcut text is parsed for modifier words; each modifier present anywhere
+                // in the string is detected.
                 if (!string.IsNullOrEmpty(this.node.accesskey))
                 {
                     var ctrl = "false";
@@ -542,17 +542,17 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
                     // These flags are crossed: an ALT prefix sets ctrl and a CTRL prefix sets alt.
                     // Format then passes (alt, shift, ctrl) into the ctrl, shift and alt slots, so
                     // "ALT+S" ends up as alt: true in the script.
-                    if (this.node.accesskey.ToUpperInvariant().StartsWith("ALT", StringComparison.OrdinalIgnoreCase))
+                    if (this.node.accesskey.ToUpperInvariant().Contains("ALT"))
                     {
                         ctrl = "true";
                     }
 
-                    if (this.node.accesskey.ToUpperInvariant().StartsWith("CTRL", StringComparison.OrdinalIgnoreCase))
+                    if (this.node.accesskey.ToUpperInvariant().Contains("CTRL"))
                     {
                         alt = "true";
                     }
 
-                    if (this.node.accesskey.ToUpperInvariant().StartsWith("SHIFT", StringComparison.OrdinalIgnoreCase))
+                    if (this.node.accesskey.ToUpperInvariant().Contains("SHIFT"))
                     {
                         shift = "true";
                     }
