@@ -154,10 +154,17 @@ namespace DalsaTix.Core.Services
             try
             {
                 // validate the session.
-                SessionValidator.Validate(ref sessionId);
+                ResourceIdentity userIdentity = SessionValidator.Validate(ref sessionId);
 
                 ChecklistReader reader = new ChecklistReader();
                 returnValue = reader.GetChecklistTemplate(checklistTemplateIdentity);
+
+                // Check To Make Sure The Category Of The Checklist Template Can Be Viewed By User
+                if (returnValue != null)
+                {
+                    CategoryAccessor categoryAccessor = new CategoryAccessor();
+                    categoryAccessor.CheckCategoryAccess(returnValue.Category, userIdentity);
+                }
             }
             catch (Exception exception)
             {
