@@ -2,11 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Checklists;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Services;
 using DalsaTix.Core.Variables;
+using Tests.Common;
 using Xunit;
 
 namespace Tests.CoreServices
@@ -51,6 +56,27 @@ namespace Tests.CoreServices
             }
 
             Assert.Equal(new[] { "ReadWrite", "Reviewed" }, states);
+        }
+
+        /// <summary>A checklist item and a template read by identity are refused to a user who may not view their category, as its lists are.</summary>
+        [Fact]
+        public void AnItemAndATemplateOfACategoryTheUserMayNotViewAreRefusedByIdentity()
+        {
+            var category = new CategoryIdentity { Id = "C4B2C3D4E5F60718293A4B5C6D7E8F90" };
+            DependencyInjector.Uninitialize();
+            try
+            {
+                Repositories.Register<IUserRepository>().On("ValidateSession", a => new Session { SessionId = Session, ResourceId = "B4B2C3D4E5F60718293A4B5C6D7E8F90" });
+                Repositories.Register<IResourceRepository>().On("DoesResourceHasAccessToCategory", a => false);
+                Repositories.Register<IChecklistRepository>().On("GetChecklistItem", a => new ChecklistItem { Category = category }).On("GetChecklistTemplate", a => new ChecklistTemplate { Category = category });
+
+                Assert.Contains("CategorySecurityAccessDenied", Assert.ThrowsAny<Exception>(() => new ChecklistService().GetChecklistItem(Session, new ChecklistItemIdentity { Id = category.Id })).Message);
+                Assert.Contains("CategorySecurityAccessDenied", Assert.ThrowsAny<Exception>(() => new ChecklistService().GetChecklistTemplate(Session, new ChecklistTemplateIdentity { Id = category.Id })).Message);
+            }
+            finally
+            {
+                DependencyInjector.Uninitialize();
+            }
         }
 
         private static Dictionary<string, object> Row(params object[] columnsAndValues) =>
