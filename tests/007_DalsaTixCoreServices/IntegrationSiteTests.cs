@@ -91,6 +91,25 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "Invoices", "Orders" }, folders.Cast<string>().OrderBy(f => f));
         }
 
+        /// <summary>A SharePoint site's password is masked when its add-in's sites are listed with masking, plainly and by category.</summary>
+        [Fact]
+        public void ASharePointSitesPasswordIsMaskedWhenItsAddInsSitesAreListedWithMasking()
+        {
+            Directory.CreateDirectory(this.folder);
+            var addIn = new IntegrationAddInIdentity { Id = "31F6C9E4B1624B77983D8D3C136667E3" };
+            Func<IntegrationSiteCollection> sites = () =>
+            {
+                var site = new IntegrationSite { Name = "Intranet" };
+                site.Identity.AddInId = addIn;
+                site.IntegrationSiteSettings.Add(new IntegrationSiteSetting { Name = "Password", Value = "secret" });
+                return new IntegrationSiteCollection { site };
+            };
+            Repositories.Register<IIntegrationRepository>().On("GetIntegrationSites", a => sites());
+
+            Assert.Equal("***************", new IntegrationService().GetIntegrationSites(Session, addIn, true).Single().IntegrationSiteSettings.Single().Value);
+            Assert.Equal("***************", new IntegrationService().GetIntegrationSites2(Session, addIn, null, true).Single().IntegrationSiteSettings.Single().Value);
+        }
+
         /// <summary>A bare repository whose one commit holds a file in each of the folders named.</summary>
         private string BareRepository(params string[] folders)
         {
