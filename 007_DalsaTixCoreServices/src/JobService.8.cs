@@ -568,17 +568,19 @@ namespace DalsaTix.Core.Services
             // Validation
             ArgumentValidator.ValidateForNotNull("createJobAndProgressInput", createJobAndProgressInput);
             ArgumentValidator.ValidateForNotNull("processIdentity", createJobAndProgressInput.ProcessIdentity);
-            // A process Id is required even when UsingName is set, and the name lookup below then
+            // A process Id is required unless UsingName is set, and the name lookup below then
             // replaces it.
-            ArgumentValidator.ValidateStringForNotNullOrEmpty("Process Id", createJobAndProgressInput.ProcessIdentity.Id);
+            if (!createJobAndProgressInput.UsingName)
+            {
+                ArgumentValidator.ValidateStringForNotNullOrEmpty("Process Id", createJobAndProgressInput.ProcessIdentity.Id);
+            }
 
             JobProgressOutput jobProgressOutput = new JobProgressOutput();
             try
             {
                 SessionValidator.Validate(ref sessionId, false, AclType.All, PermissionType.None);
 
-                // With UsingName, the name must be non-empty and decides the process, so the Id
-                // check above only makes sure something was supplied.
+                // With UsingName, the name must be non-empty and decides the process.
                 if (createJobAndProgressInput.UsingName)
                 {
                     ArgumentValidator.ValidateStringForNotNullOrEmpty("ProcessName", createJobAndProgressInput.ProcessIdentity.Name);
