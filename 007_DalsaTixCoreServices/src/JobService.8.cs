@@ -74,9 +74,8 @@ namespace DalsaTix.Core.Services
                 // CaseReference is cleared because the job joins an existing case through CaseId;
                 // a reference here would ask InternalCreateJob to set up a case of its own.
                 createJobInput.CaseReference = null;
-                // The second argument is false in every create call in this class, so all these
-                // entry points create the job the same way.
-                jobIdentity = InternalCreateJob(createJobInput, false);
+                // As in every other in-case create call, true is passed as the in-case flag.
+                jobIdentity = InternalCreateJob(createJobInput, true);
             }
             catch (Exception ex)
             {
