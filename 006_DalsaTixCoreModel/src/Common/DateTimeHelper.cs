@@ -33,8 +33,9 @@ namespace DalsaTix.Core.Model.Common
                     dateTimeHelper.DateTo = DateTime.Today.AddDays(-1 * (diff - 6)).AddHours(23).AddMinutes(59).AddSeconds(59);
                     break;
                 case DueDateFilter.ThisMonth:
-                    dateTimeHelper.DateFrom = isDueDate ? (DateTime?)null : new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
-                    dateTimeHelper.DateTo = (new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month))).AddHours(23).AddMinutes(59).AddSeconds(59);
+                    var now = DateTime.Now;
+                    dateTimeHelper.DateFrom = isDueDate ? (DateTime?)null : new DateTime(now.Year, now.Month, 1);
+                    dateTimeHelper.DateTo = (new DateTime(now.Year, now.Month, DateTime.DaysInMonth(now.Year, now.Month))).AddHours(23).AddMinutes(59).AddSeconds(59);
                     break;
                 case DueDateFilter.ThisYear:
                     dateTimeHelper.DateFrom = isDueDate ? (DateTime?)null : new DateTime(DateTime.Now.Year, 1, 1);
