@@ -63,6 +63,34 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void AHoldUntilADateWholeHoursAgoIsRefusedAndTheJobStaysActive()
+        {
+            string refused = null;
+            this.Run(sdk => refused = Assert.ThrowsAny<Exception>(() => sdk.HoldJob(Session, this.CreateJobs(1)[0], new Sdk.Jobs.OnHoldOptions { ActivationDate = DateTime.Now.AddHours(-2) })).Message);
+
+            Assert.Contains(DalsaTix.Common.ErrorHandling.ErrorCode.Job_InvalidOnHoldPeriod.ToString(), refused);
+            Assert.Equal(JobStatus.Active, (JobStatus)Convert.ToInt16(Assert.Single(this.flow.Database["JOB"])["JOB_STATUS"]));
+        }
+
+        /// <summary>A job and a case of "Flow" given by its name alone, as the SDK's clients may give it.</summary>
+        [Fact]
+        public void AJobAndACaseOfAProcessGivenByNameAreCreated()
+        {
+            this.Run(sdk =>
+            {
+                var rows = this.flow.Recording.Rows;
+                this.flow.Recording.Rows = c => c.CommandText.StartsWith("SELECT BP1.PROCESS_ID FROM BUSINESS_PROCESS BP1") && Equals(c.Parameters["@ProcessName"].Value, "Flow") ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(this.flow.processId)) : rows(c);
+                sdk.CreateJobAndProgress(Session, new Sdk.Processes.ProcessIdentity { Name = "Flow" }, null);
+                this.flow.processType = ProcessType.CaseDefinition;
+                this.flow.Database.Joined["PROCESS_TYPE"] = (short)ProcessType.CaseDefinition;
+                new Agility.Sdk.Services.CaseService().CreateCaseAndProgress(Session, new Sdk.Processes.ProcessIdentity { Name = "Flow" }, "C-1", null);
+            });
+
+            Assert.Equal(2, this.flow.Database["JOB"].Count);
+            Assert.Equal("C-1", (string)Assert.Single(this.flow.Database["CASE_INSTANCE"])["CASE_REFERENCE"]);
+        }
+
+        [Fact]
         public void AJobSuspendedWithANoteNamingNoResourceListsItUnderTheDefaultFilter()
         {
             var listed = new List<string>();

@@ -119,6 +119,21 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "Flow", "Branch" }, this.store["BUSINESS_PROCESS"].Select(r => (string)r["PROCESS_NAME"]));
         }
 
+        [Fact]
+        public void ImportOptionsReadInAnotherLocaleLeaveTheThreadsCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            string after = null;
+            this.Run(() =>
+            {
+                new PackageService().GetPackageImportOptions(Session, PackageId, culture.Name == "fr-FR" ? "de-DE" : "fr-FR");
+                after = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            });
+
+            Assert.Equal(culture.Name, after);
+        }
+
         /// <summary>
         /// A package of "Parent", whose sub-job node names "Flow", exported through the designer's server service with and
         /// without "Flow" (listed first), imports each map once.
