@@ -192,7 +192,7 @@ namespace DalsaTix.Core.Services
                 // Windows authentication is chosen only when a Username setting exists with an
                 // empty value and the UserNameSecret value is also empty. A missing Username
                 // setting, or any stored user name, takes the credentials branch.
-                if (usernameSetting != null && String.IsNullOrEmpty(usernameSetting.Value) && String.IsNullOrEmpty(userNameSecret.Value))
+                if (usernameSetting != null && String.IsNullOrEmpty(usernameSetting.Value) && (userNameSecret == null || String.IsNullOrEmpty(userNameSecret.Value)))
                 {
                     using (Agility.Sdk.Model.Factories.SdkServiceChannelFactory<Agility.Sdk.Model.Interfaces.Services.IWindowsUserService> windowsUserServiceChannelFactory = Agility.Sdk.Model.SdkServicesCommunicator.CreateSdkWindowsUserServiceChannelFactory(deploymentServer.URL, CaptureRuntimeProcessor.CreateBinding(deploymentServer.URL, false, true, false)))
                     {
