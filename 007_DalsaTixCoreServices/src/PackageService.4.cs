@@ -338,11 +338,19 @@ namespace DalsaTix.Core.Services
             catch (ProtocolException ex)
             {
                 ExceptionHandler.ProcessException(ex);
+                if (logOff | useExistingSession)
+                {
+                    LogOff(remoteSessionId, remoteServerUrl);
+                }
                 throw ExceptionHandler.CreateUserException(ErrorCode.AuthenticationFailed);
             }
             catch (EndpointNotFoundException ex)
             {
                 ExceptionHandler.ProcessException(ex);
+                if (logOff | useExistingSession)
+                {
+                    LogOff(remoteSessionId, remoteServerUrl);
+                }
                 throw ExceptionHandler.CreateUserException(ErrorCode.AuthenticationFailed);
             }
             catch (Exception ex)
