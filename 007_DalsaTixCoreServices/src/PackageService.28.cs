@@ -148,8 +148,17 @@ namespace DalsaTix.Core.Services
             }
 
             // The session obtained by either logon path authorises the rollback call on the
-            // deployment server.
-            InternalRollbackPackageInDeploymentServer(sessionId, deploymentServer.URL, rollbackLog);
+            // deployment server. If that call fails, the session is logged off here, since the
+            // caller never receives its id.
+            try
+            {
+                InternalRollbackPackageInDeploymentServer(sessionId, deploymentServer.URL, rollbackLog);
+            }
+            catch
+            {
+                LogOff(sessionId, deploymentServer.URL);
+                throw;
+            }
 
             // The session id is returned so the caller can keep using the same deployment server
             // session.

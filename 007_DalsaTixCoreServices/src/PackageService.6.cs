@@ -94,7 +94,8 @@ namespace DalsaTix.Core.Services
                     // remote server mode
                     DeploymentServer deploymentServer = GetDeploymentServer(sessionId, rollbackLog.DeploymentServerIdentity, false);
                     // sessionIdStorage is set only once the remote rollback returns. If that call
-                    // throws, it stays empty and the finally block does not attempt a LogOff.
+                    // throws, it stays empty; RollbackPackageInDeploymentServer has then logged
+                    // the remote session off itself.
                     sessionIdStorage = RollbackPackageInDeploymentServer(deploymentServer, rollbackLog);
                     url = deploymentServer.URL;
                     Core.Audit.AuditExecutor.AddSolutionRollbackAuditLog(Common.Audit.AuditEntryType.SolutionRollbackSucceeded, rollbackLog.PackageIdentity, resourceIdentity);
