@@ -14,6 +14,7 @@ using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Personas;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
 using DalsaTix.Core.Model.Resources;
@@ -152,6 +153,22 @@ namespace Tests.CoreServices
 
                 Assert.StartsWith("AccessDeniedExceptionCode6", Fault(() => calendars.UpdateSharedPropertiesFromXml(this.LogOn("bob"), xml)));
             });
+        }
+
+        /// <summary>Ann sets her own persona through 007; Bob, who holds no right to the system settings, is refused hers.</summary>
+        [Fact]
+        public void AUserSetsHerOwnPersonaAndAUserWithoutRightsIsRefusedAnothers()
+        {
+            const string Clerk = "C2B2C3D4E5F60718293A4B5C6D7E8F90";
+            this.Run(() =>
+            {
+                this.AddUsers();
+                new PersonaService().UpdateResourcePersona(this.LogOn("ann"), new ResourceIdentity { Id = Ann }, new PersonaIdentity { Id = Clerk });
+
+                Assert.StartsWith("AccessDenied", Fault(() => new PersonaService().UpdateResourcePersona(this.LogOn("bob"), new ResourceIdentity { Id = Ann }, new PersonaIdentity())));
+            });
+
+            Assert.Equal(Clerk, BinaryConverter.ConvertByteToString((byte[])this.store["AW_RESOURCE"].Single(r => BinaryConverter.ConvertByteToString((byte[])r["RESOURCE_ID"]) == Ann)["PERSONA_ID"]));
         }
 
         [Fact]
