@@ -637,10 +637,6 @@ public partial class TenantService: DefaultServiceBehavior, DalsaTix.Core.Model.
             SqlConnectionStringBuilder tenantCS = new SqlConnectionStringBuilder();
             tenantCS.DataSource = TenantDBServer;
             tenantCS.Encrypt = true;
-            if (tenantDBServer.DatabaseServerType == DatabaseServerType.PaaS)
-            {
-                tenantCS.Encrypt = false;
-            }
             tenantCS.TrustServerCertificate = false;
             // The catalog uses the literal "{DevEnvironment}" text instead of the deployment type.
             // For code "ACME" it is "TaldeRo_Main_{DevEnvironment}_ACME".
