@@ -420,7 +420,7 @@ namespace DalsaTix.Core.Services
 			}
 			catch (Exception ex)
 			{
-				if (ex.GetType().IsAssignableFrom(typeof(EndpointNotFoundException)))
+				if (ex is EndpointNotFoundException)
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.TenantsDatacenterTenantServiceNotFound, null, string.Empty);
 				}
