@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Services
             {
                 // Only a server-busy failure is logged and swallowed, so the caller gets an empty
                 // collection; every other failure is rethrown as a fault.
-                if (ex.GetType().IsAssignableFrom(typeof(ServerTooBusyException)))
+                if (ex is ServerTooBusyException)
                 {
                     ExceptionHandler.ProcessExceptionAsFault(ex, true);
                 }
