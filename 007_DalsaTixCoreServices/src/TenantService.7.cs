@@ -286,10 +286,9 @@ namespace DalsaTix.Core.Services {
                 tenantActionWriter.AddTenantAction(tenantAction);
                 tenantWriter.UpdateTenantEnvironmentStatus(tenant.Identity, (short)TenantStatus.Upgrade, "live");
             } else {
-                // The action is named after the first additional environment, whatever its
-                // deployment name. Every environment whose deployment name matches, ignoring case,
-                // is still marked Upgrade. An empty list fails here before anything is written.
-                tenantAction.EnvironmentName = tenant.TenantData.AdditionalEnvironments[0].EnvironmentIdentity.Name;
+                // The action is named after the first additional environment whose deployment
+                // name matches, ignoring case, and every such environment is marked Upgrade.
+                tenantAction.EnvironmentName = tenant.TenantData.AdditionalEnvironments.Find(x => string.Compare(x.AssociatedDeploymentName, deploymentName, StringComparison.OrdinalIgnoreCase) == 0).EnvironmentIdentity.Name;
                 tenantActionWriter.AddTenantAction(tenantAction);
 
                 foreach (TenantEnvironment tenantEnvironment in tenant.TenantData.AdditionalEnvironments) {
