@@ -67,10 +67,18 @@ namespace DalsaTix.Core.Worker.Workers
                         // lock.
                         Object jobLockKey = new Object();
                         Core.Worker.ThreadPools.ThreadPoolEntry threadPoolEntry = new Core.Worker.ThreadPools.ThreadPoolEntry();
-                        // DataXML must hold a serialized DeleteCaptureBinaryData. If any task
-                        // fails to convert, the run ends in the catch below and no entries from
-                        // this run are queued.
-                        DeleteCaptureBinaryData captureBinaryData = (DeleteCaptureBinaryData)XmlConverter.ConvertFromXml(task.DataXML, typeof(DeleteCaptureBinaryData));
+                        // DataXML must hold a serialized DeleteCaptureBinaryData. A task that
+                        // fails to convert is reported and skipped, and the others are still queued.
+                        DeleteCaptureBinaryData captureBinaryData;
+                        try
+                        {
+                            captureBinaryData = (DeleteCaptureBinaryData)XmlConverter.ConvertFromXml(task.DataXML, typeof(DeleteCaptureBinaryData));
+                        }
+                        catch (System.Exception e)
+                        {
+                            ExceptionHandler.ProcessException(true, e);
+                            continue;
+                        }
 
                         DeleteCaptureBinaryInfo carpturebinaryInfo = new DeleteCaptureBinaryInfo();
                         carpturebinaryInfo.PendingBinaries = captureBinaryData.PendingBinaries;
