@@ -62,9 +62,17 @@ namespace DalsaTix.Core.Worker.Workers
                         foreach (WorkerTask workerTask in tasks)
                         {
                             CustomExceptionSummary customException = null;
-                            // If conversion throws or returns null, the catch ends the whole turn,
-                            // and none of this turn's already taken tasks are queued.
-                            customException = (CustomExceptionSummary)XmlConverter.ConvertFromXml(workerTask.DataXML, typeof(CustomExceptionSummary));
+                            // A task whose data fails to convert is reported and skipped, and the
+                            // rest of this turn's taken tasks are still queued.
+                            try
+                            {
+                                customException = (CustomExceptionSummary)XmlConverter.ConvertFromXml(workerTask.DataXML, typeof(CustomExceptionSummary));
+                            }
+                            catch (System.Exception exception)
+                            {
+                                ExceptionHandler.ProcessException(true, exception);
+                                continue;
+                            }
 
                             CreateNewJobInfo createNewJobInfo = new CreateNewJobInfo();
                             createNewJobInfo.ExceptionCode = customException.ExceptionCode;
@@ -88,7 +96,7 @@ namespace DalsaTix.Core.Worker.Workers
 
                             threadPoolEntries.Add(threadPoolEntry);
                         }
-                        // All entries are added in one call, only after every task converted.
+                        // All entries are added in one call, after the loop.
                         this.ThreadPools.CustomJobThreadPoolManager.AddEntries(threadPoolEntries, Core.Model.Enumerations.WorkerTaskType.CreateExceptionTask);
                     }
                 }
