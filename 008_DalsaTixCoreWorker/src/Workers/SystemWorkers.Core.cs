@@ -75,8 +75,16 @@ namespace DalsaTix.Core.Worker.Workers
                         {
                             ProcessActivityTaskData data = new ProcessActivityTaskData();
                             // The conversion result replaces the instance created on the line
-                            // above.
-                            data = ( ProcessActivityTaskData )XmlConverter.ConvertFromXml( workerTask.DataXML, typeof( ProcessActivityTaskData ) );
+                            // above. A task whose XML fails to convert is reported and skipped.
+                            try
+                            {
+                                data = ( ProcessActivityTaskData )XmlConverter.ConvertFromXml( workerTask.DataXML, typeof( ProcessActivityTaskData ) );
+                            }
+                            catch( System.Exception ex )
+                            {
+                                ExceptionHandler.ProcessException( true, ex );
+                                continue;
+                            }
 
                             ProcessActivityInfo info = new ProcessActivityInfo();
                             info.LiveActivity = data.LiveActivity;
@@ -96,9 +104,7 @@ namespace DalsaTix.Core.Worker.Workers
                             entry.Priority = 0;
                             entries.Add( entry );
                         }
-                        // All entries are added in one call after the loop. If any task's XML
-                        // fails to convert, the exception skips this call, and no task from this
-                        // batch reaches the pool in this cycle.
+                        // All entries are added in one call after the loop.
                         ThreadPools.ProcessActivitiesThreadPool.AddEntries( entries );
                     }
                 }
@@ -178,7 +184,15 @@ namespace DalsaTix.Core.Worker.Workers
                         foreach( WorkerTask workerTask in workerTasks )
                         {
                             CaptureBatchWorkerTaskData data = new CaptureBatchWorkerTaskData();
-                            data.Deserialize( workerTask.DataXML );
+                            try
+                            {
+                                data.Deserialize( workerTask.DataXML );
+                            }
+                            catch( System.Exception ex )
+                            {
+                                ExceptionHandler.ProcessException( ex );
+                                continue;
+                            }
 
                             CaptureBatchInfo info = new CaptureBatchInfo();
                             info.ActivityType = data.ActivityType;
