@@ -94,10 +94,18 @@ namespace DalsaTix.Core.Worker.Workers
                         foreach (WorkerTask workerTask in workerTasks)
                         {
                             CreateJobsWorkerTaskData data = null;
-                            // The cast throws if DataXML converts to another type. Any exception
-                            // in this loop ends the cycle before AddEntries, so none of the batch
-                            // is queued.
-                            data = (CreateJobsWorkerTaskData)XmlConverter.ConvertFromXml(workerTask.DataXML, typeof(CreateJobsWorkerTaskData));
+                            // The cast throws if DataXML converts to another type. A task whose
+                            // data fails to convert is reported and skipped, and the rest of the
+                            // batch is still queued.
+                            try
+                            {
+                                data = (CreateJobsWorkerTaskData)XmlConverter.ConvertFromXml(workerTask.DataXML, typeof(CreateJobsWorkerTaskData));
+                            }
+                            catch (Exception ePent)
+                            {
+                                ExceptionHandler.ProcessException(true, ePent);
+                                continue;
+                            }
                             CreateJobInfo createJobInfo = new CreateJobInfo();
                             createJobInfo.ProcessId.Id = data.ProcessId.Id;
                             createJobInfo.ProcessId.Version = data.ProcessId.Version;
