@@ -83,10 +83,18 @@ namespace DalsaTix.Core.Worker.Workers
                         foreach (WorkerTask workerTask in workerTasks)
                         {
                             ProcessStateActionsWorkerData data = null;
-                            // The cast throws if DataXML converts to another type. Any exception
-                            // in this loop ends the cycle before AddEntries, so none of the batch
-                            // is queued.
-                            data = (ProcessStateActionsWorkerData)XmlConverter.ConvertFromXml(workerTask.DataXML, typeof(ProcessStateActionsWorkerData));
+                            // The cast throws if DataXML converts to another type. A task whose
+                            // data fails to convert is reported and skipped, and the rest of the
+                            // batch is still queued.
+                            try
+                            {
+                                data = (ProcessStateActionsWorkerData)XmlConverter.ConvertFromXml(workerTask.DataXML, typeof(ProcessStateActionsWorkerData));
+                            }
+                            catch (Exception ePent)
+                            {
+                                ExceptionHandler.ProcessException(ePent);
+                                continue;
+                            }
                             ProcessStateActionsInfo processStateActionsInfo = new ProcessStateActionsInfo();
                             // The task data holds flat ids and a version; they are copied into the
                             // nested JobId and ProcessId of the info object.
