@@ -85,73 +85,82 @@ namespace DalsaTix.Core.Worker.Workers
 
                             // There is no default branch, so a task of any other type is skipped
                             // without being queued. The filter requests only these four types.
-                            switch (task.TaskType)
+                            try
                             {
-                                case WorkerTaskType.ArchiveJobTask:
-                                    ArchivingWorkerTaskData archivingWorkerTaskData = new ArchivingWorkerTaskData();
-                                    archivingWorkerTaskData.Deserialize(task.DataXML);
-                                    ArchiveJobInfo archivingJobData = new ArchiveJobInfo
-                                    {
-                                        JobId = archivingWorkerTaskData.JobId,
-                                        IsCase = archivingWorkerTaskData.IsCase,
-                                        JobStatus = archivingWorkerTaskData.JobStatus,
-                                        PreArchivingJobStatus = archivingWorkerTaskData.PreArchivingJobStatus,
-                                        WorkerTask = task,
-                                        ArchiveFinishedJob = archivingWorkerTaskData.ArchiveFinishedJob
-                                    };
-                                    entry.Data1 = archivingJobData;
-                                    entry.Data2 = context;
-                                    // The pool entry carries this worker's own system task, while
-                                    // the task taken from the server travels inside Data1 as its
-                                    // WorkerTask.
-                                    entry.WorkerTask = this.SystemWorkerTask;
-                                    entry.Priority = 0;
-                                    archiveEntries.Add(entry);
-                                    break;
-                                case WorkerTaskType.DeArchiveJobTask:
-                                    DeArchivingWorkerTaskData deArchivingWorkerTaskData = new DeArchivingWorkerTaskData();
-                                    deArchivingWorkerTaskData.Deserialize(task.DataXML);
-                                    // The info object is used as deserialized, and only its
-                                    // WorkerTask is set here, unlike the other branches, which
-                                    // build a new info object from the deserialized fields.
-                                    DeArchiveJobInfo deArchivingJobData = deArchivingWorkerTaskData.DeArchiveJobInfo;
-                                    deArchivingJobData.WorkerTask = task;
-                                    entry.Data1 = deArchivingJobData;
-                                    entry.Data2 = context;
-                                    entry.WorkerTask = this.SystemWorkerTask;
-                                    entry.Priority = 0;
-                                    deArchiveEntries.Add(entry);
-                                    break;
-                                case WorkerTaskType.DeleteItemTask:
-                                    DeleteItemData deleteData = new DeleteItemData();
-                                    deleteData.Deserialize(task.DataXML);
-                                    DeleteItemInfo deleteJobData = new DeleteItemInfo { Id = deleteData.Id, DeleteItemType = deleteData.DeleteItemType, JobType = deleteData.JobType, DocumentsCollection = deleteData.DocumentsCollection, FolderRetentionData = deleteData.FolderRetentionData, EmptyFolderIds = deleteData.EmptyFolderIds, CurrentDateTime = deleteData.CurrentDateTime, WorkerTask = task};
-                                    entry.Data1 = deleteJobData;
-                                    entry.Data2 = context;
-                                    entry.WorkerTask = this.SystemWorkerTask;
-                                    entry.Priority = 0;
-                                    deleteEntries.Add(entry);
-                                    break;
-                                case WorkerTaskType.TerminateJobTask:
-                                    TerminatingWorkerTaskData taskData = new TerminatingWorkerTaskData();
-                                    taskData.Deserialize(task.DataXML);
-                                    TerminateJobInfo data = new TerminateJobInfo
-                                    {
-                                        JobIdentity = taskData.JobIdentity,
-                                        ResourceIdentity = taskData.ResourceIdentity,
-                                        ServerIdentity = taskData.ServerIdentity,
-                                        JobType = taskData.JobType,
-                                        CaseClosureOption = taskData.CaseClosureOption,
-                                        PreviousJobStatus = taskData.PreviousJobStatus,
-                                        WorkerTask = task
-                                    };
+                                switch (task.TaskType)
+                                {
+                                    case WorkerTaskType.ArchiveJobTask:
+                                        ArchivingWorkerTaskData archivingWorkerTaskData = new ArchivingWorkerTaskData();
+                                        archivingWorkerTaskData.Deserialize(task.DataXML);
+                                        ArchiveJobInfo archivingJobData = new ArchiveJobInfo
+                                        {
+                                            JobId = archivingWorkerTaskData.JobId,
+                                            IsCase = archivingWorkerTaskData.IsCase,
+                                            JobStatus = archivingWorkerTaskData.JobStatus,
+                                            PreArchivingJobStatus = archivingWorkerTaskData.PreArchivingJobStatus,
+                                            WorkerTask = task,
+                                            ArchiveFinishedJob = archivingWorkerTaskData.ArchiveFinishedJob
+                                        };
+                                        entry.Data1 = archivingJobData;
+                                        entry.Data2 = context;
+                                        // The pool entry carries this worker's own system task, while
+                                        // the task taken from the server travels inside Data1 as its
+                                        // WorkerTask.
+                                        entry.WorkerTask = this.SystemWorkerTask;
+                                        entry.Priority = 0;
+                                        archiveEntries.Add(entry);
+                                        break;
+                                    case WorkerTaskType.DeArchiveJobTask:
+                                        DeArchivingWorkerTaskData deArchivingWorkerTaskData = new DeArchivingWorkerTaskData();
+                                        deArchivingWorkerTaskData.Deserialize(task.DataXML);
+                                        // The info object is used as deserialized, and only its
+                                        // WorkerTask is set here, unlike the other branches, which
+                                        // build a new info object from the deserialized fields.
+                                        DeArchiveJobInfo deArchivingJobData = deArchivingWorkerTaskData.DeArchiveJobInfo;
+                                        deArchivingJobData.WorkerTask = task;
+                                        entry.Data1 = deArchivingJobData;
+                                        entry.Data2 = context;
+                                        entry.WorkerTask = this.SystemWorkerTask;
+                                        entry.Priority = 0;
+                                        deArchiveEntries.Add(entry);
+                                        break;
+                                    case WorkerTaskType.DeleteItemTask:
+                                        DeleteItemData deleteData = new DeleteItemData();
+                                        deleteData.Deserialize(task.DataXML);
+                                        DeleteItemInfo deleteJobData = new DeleteItemInfo { Id = deleteData.Id, DeleteItemType = deleteData.DeleteItemType, JobType = deleteData.JobType, DocumentsCollection = deleteData.DocumentsCollection, FolderRetentionData = deleteData.FolderRetentionData, EmptyFolderIds = deleteData.EmptyFolderIds, CurrentDateTime = deleteData.CurrentDateTime, WorkerTask = task};
+                                        entry.Data1 = deleteJobData;
+                                        entry.Data2 = context;
+                                        entry.WorkerTask = this.SystemWorkerTask;
+                                        entry.Priority = 0;
+                                        deleteEntries.Add(entry);
+                                        break;
+                                    case WorkerTaskType.TerminateJobTask:
+                                        TerminatingWorkerTaskData taskData = new TerminatingWorkerTaskData();
+                                        taskData.Deserialize(task.DataXML);
+                                        TerminateJobInfo data = new TerminateJobInfo
+                                        {
+                                            JobIdentity = taskData.JobIdentity,
+                                            ResourceIdentity = taskData.ResourceIdentity,
+                                            ServerIdentity = taskData.ServerIdentity,
+                                            JobType = taskData.JobType,
+                                            CaseClosureOption = taskData.CaseClosureOption,
+                                            PreviousJobStatus = taskData.PreviousJobStatus,
+                                            WorkerTask = task
+                                        };
 
-                                    entry.Data1 = data;
-                                    entry.Data2 = context;
-                                    entry.WorkerTask = this.SystemWorkerTask;
-                                    entry.Priority = 0;
-                                    terminateEntries.Add(entry);
-                                    break;
+                                        entry.Data1 = data;
+                                        entry.Data2 = context;
+                                        entry.WorkerTask = this.SystemWorkerTask;
+                                        entry.Priority = 0;
+                                        terminateEntries.Add(entry);
+                                        break;
+                                }
+                            }
+                            catch (System.Exception exception)
+                            {
+                                // A task whose data cannot be read is reported and skipped, so the
+                                // rest of the batch is still queued.
+                                DalsaTix.Common.ErrorHandling.ExceptionHandler.ProcessException(true, exception);
                             }
                         }
 
