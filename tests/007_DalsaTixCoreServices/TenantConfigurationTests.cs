@@ -284,6 +284,36 @@ namespace Tests.CoreServices
             }
         }
 
+        [Fact]
+        public void AResourceIsReadByTheAdministratorAndRefusedToAUserWhoIsNotOne()
+        {
+            var core = new TenantConfigurationService();
+            var master = Master();
+            master["AW_RESOURCE"].ForEach(r => { r["IS_LOCKED_OUT"] = false; r["FAILED_LOGON_ATTEMPTS"] = (short)0; });
+            using (Run(master))
+            {
+                Assert.Equal("admin", core.GetResource(AdministratorSession, new TenantResourceIdentity { Id = Administrator }).Identity.Name);
+                Assert.Equal(((int)ErrorCode.SystemManagement_InvalidOperationForCurrentUser).ToString(), Fault(() => core.GetResource(ClerkSession, new TenantResourceIdentity { Id = Administrator })));
+            }
+        }
+
+        [Fact]
+        public void ATenantOnACloudDatabaseServerConnectsEncrypted()
+        {
+            var tenant = new Tenant { StorageAccount = new StorageAccount { ConnectionString = string.Empty } };
+            tenant.Identity.Code = "T86";
+            SystemSession = DataCenter;
+            try
+            {
+                var info = new TenantService().GetTenantConnectionInfo(DataCenter, tenant, new TenantDBServer { AzureDBServer = "db1.local", DatabaseServerType = DatabaseServerType.PaaS });
+                Assert.Contains("Encrypt=True", info.TenantConnectionString);
+            }
+            finally
+            {
+                SystemSession = null;
+            }
+        }
+
         /// <summary>The settings read so far (ApplicationSettings'), which a test gives a value it reads.</summary>
         private static ConcurrentDictionary<string, string> Settings => (ConcurrentDictionary<string, string>)typeof(ApplicationSettings).GetField("settingValues", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
