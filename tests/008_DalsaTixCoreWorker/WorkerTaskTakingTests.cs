@@ -71,5 +71,29 @@ namespace Tests.CoreWorker
                 CoreWorkerSettings.ServiceProfile = null;
             }
         }
+
+        [Fact]
+        public void TheCloudOcrWorkerCompletesEachTakenTaskWithoutConfigurationAndGoesOn()
+        {
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            var pool = new JobThreadPoolSettings { Id = "1", Size = 1, WorkerTasks = string.Join(",", CoreWorkerConstants.JobWorkerTasks) };
+            CoreWorkerSettings.ServiceProfile = new CoreWorkerServiceProfile { CustomJobThreadPools = new JobThreadPoolSettingsCollection { pool } };
+            try
+            {
+                var taken = new WorkerTaskCollection { new WorkerTask(WorkerTaskType.OcrInput), new WorkerTask(WorkerTaskType.OcrInput) };
+                using (var server = new CoreServiceListener().Host<IServerService>("ServerService").On("TakeWorkerTasks", a => taken).On("GetOutstandingOcrWorkerTasks", a => 0))
+                using (var threadPools = new CoreWorkerThreadPools())
+                {
+                    WorkerFactory.CreateTaskWorker(new WorkerTask(WorkerTaskType.CloudOCRSystemTask), threadPools).DoWork(TimeSpan.Zero, null, null);
+
+                    Assert.Equal(2, server.CallsOf("CompleteWorkerTask").Count);
+                    Assert.Contains("GetOutstandingOcrWorkerTasks", server.Calls.Select(c => c.Key));
+                }
+            }
+            finally
+            {
+                CoreWorkerSettings.ServiceProfile = null;
+            }
+        }
     }
 }
