@@ -23,8 +23,8 @@ namespace DalsaTix.Export.ImageAdapter
 
         public void Add(Object pObj)
         {
-            // Objects that are not IImageTypeAdapter are stored as null entries, which break the
-            // Name lookups below.
+            // Objects that are not IImageTypeAdapter are stored as null entries, which the Name
+            // lookups below skip.
             imageTypes.Types.Add(pObj as IImageTypeAdapter);
         }
 
@@ -77,7 +77,7 @@ namespace DalsaTix.Export.ImageAdapter
                 IImageTypeAdapter itype = null;
                 foreach (IImageTypeAdapter image in imageTypes.Types)
                 {
-                    if (image.Name.Equals(i))
+                    if (image != null && i.Equals(image.Name))
                     {
                         itype = image;
                         break;
