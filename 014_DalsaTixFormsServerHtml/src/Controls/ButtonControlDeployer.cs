@@ -300,7 +300,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                     }
                     else
                     {
-                        if (control.StyleSource == StyleSource.Class && !string.IsNullOrEmpty(control.Font.CssClass))
+                        if (control.StyleSource == StyleSource.Class && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                         {
                             formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.Three);
                             formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetFieldClsJS, this.ControlVariableName, control.Font.CssClass), IndentLevel.Three);
