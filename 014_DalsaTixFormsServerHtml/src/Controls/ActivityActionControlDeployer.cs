@@ -360,7 +360,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                                 control.Font.Overline.ToString().ToLowerInvariant(),
                                 halign.ToString().ToLowerInvariant()));
                     }
-                    else if (control.StyleSource == StyleSource.CssClass && !string.IsNullOrEmpty(control.Font.CssClass))
+                    else if (control.StyleSource == StyleSource.CssClass && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                     {
                         formOutput.ClientSideCode.AddCommentStatement("// Set style");
                         formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetFieldClsJS, this.ControlVariableName.Trim(), control.Font.CssClass));
@@ -394,7 +394,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                                 control.Font.Overline.ToString().ToLowerInvariant(),
                                 halign.ToString().ToLowerInvariant()));
                 }
-                else if (control.StyleSource == StyleSource.CssClass && !string.IsNullOrEmpty(control.Font.CssClass))
+                else if (control.StyleSource == StyleSource.CssClass && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                 {
                     formOutput.ClientSideCode.AddCommentStatement("// Set style");
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetFieldClsJS, this.ControlVariableName.Trim(), control.Font.CssClass));
