@@ -355,7 +355,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                         string.Format(CultureInfo.InvariantCulture, this.SetLabelClsJS, this.ControlVariableName, this.buttonLabelCls + this.ControlVariableName + "Css"),
                         IndentLevel.ThreeTabs);
                 }
-                else if (control.StyleSource == StyleSource.CssClass && !string.IsNullOrEmpty(control.Font.CssClass))
+                else if (control.StyleSource == StyleSource.CssClass && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                 {
                     formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.ThreeTabs);
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.CreateCssClassJS, control.Font.CssClass), IndentLevel.ThreeTabs);
@@ -368,11 +368,14 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
 
                 if (control.LoadFromStore)
                 {
-                    // Store images that already hold a full URL ("://") are not rewritten, so
-                    // imageUrl stays empty for them.
+                    // Store images that already hold a full URL ("://") are used as given.
                     if (!control.ImagePath.Contains("://"))
                     {
                         imageUrl = GeneralConstants.GetDeployedImagesPath(isDefaultSite, control.ImagePath);
+                    }
+                    else
+                    {
+                        imageUrl = control.ImagePath;
                     }
                 }
                 else
@@ -435,11 +438,12 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                         try
                         {
                             var webRequest = WebRequest.Create(imageUrl);
-                            var webResponse = webRequest.GetResponse();
-                            var image = Image.FromStream(webResponse.GetResponseStream());
-
-                            control.Width = image.Size.Width;
-                            control.Height = image.Size.Height;
+                            using (var webResponse = webRequest.GetResponse())
+                            using (var image = Image.FromStream(webResponse.GetResponseStream()))
+                            {
+                                control.Width = image.Size.Width;
+                                control.Height = image.Size.Height;
+                            }
                         }
                         catch (Exception)
                         {
@@ -535,7 +539,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                             string.Format(CultureInfo.InvariantCulture, this.SetLabelClsJS, this.ControlVariableName, this.buttonLabelCls + this.ControlVariableName + "Css"),
                             IndentLevel.ThreeTabs);
                     }
-                    else if (control.StyleSource == StyleSource.CssClass && !string.IsNullOrEmpty(control.Font.CssClass))
+                    else if (control.StyleSource == StyleSource.CssClass && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                     {
                         formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.ThreeTabs);
                         formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.CreateCssClassJS, control.Font.CssClass), IndentLevel.ThreeTabs);
@@ -569,9 +573,11 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
         {
             if (File.Exists(path) && !path.EndsWith(".svg", StringComparison.OrdinalIgnoreCase))
             {
-                var image = Image.FromFile(path);
-                control.Width = image.Size.Width;
-                control.Height = image.Size.Height;
+                using (var image = Image.FromFile(path))
+                {
+                    control.Width = image.Size.Width;
+                    control.Height = image.Size.Height;
+                }
             }
             else if (File.Exists(path) && path.EndsWith(".svg", StringComparison.OrdinalIgnoreCase))
             {
@@ -639,6 +645,7 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                 {
                     control.Width = image.Size.Width;
                     control.Height = image.Size.Height;
+                    image.Dispose();
                 }
             }
         }
