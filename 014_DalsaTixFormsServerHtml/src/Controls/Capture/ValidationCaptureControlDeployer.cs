@@ -168,9 +168,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
             }
             set
             {
-                // This assigns to the incoming value and discards it, so the field never changes
-                // through this setter.
-                value = captureActivityFormDeployer;
+                captureActivityFormDeployer = value;
             }
         }
 
@@ -244,6 +242,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                     // receives the new version too.
                     RuntimeFormSummary runtimeFormSummary = formsServer.GetRuntimeFormSummary(runtimeFormIdentity, default(FormTargetDevice));
                     runtimeFormIdentity.FormIdentity.Version = runtimeFormSummary.FormSummary.FormIdentity.Version;
+                    formIdentity.Version = runtimeFormIdentity.FormIdentity.Version;
 
                     SiteSummary siteSummary = new DeployerHelper().GetSite(runtimeFormIdentity.SiteIdentity, targetDevice);
                     var siteDeployer = new SiteDeployer(siteSummary, deployFolder);
