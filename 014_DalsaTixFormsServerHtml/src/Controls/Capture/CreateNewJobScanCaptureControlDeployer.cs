@@ -236,6 +236,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
 					// this.Form.FormIdentity itself, since the runtime identity holds that same
 					// reference (see 215).
 					runtimeFormIdentity.FormIdentity.Version = runtimeFormSummary.FormSummary.FormIdentity.Version;
+					formIdentity.Version = runtimeFormIdentity.FormIdentity.Version;
 					SiteSummary siteSummary = new Deployer.DeployerHelper().GetSite(runtimeFormIdentity.SiteIdentity, targetDevice);
 					SiteDeployer siteDeployer = new SiteDeployer(siteSummary, outputFolder);
 					bool Completed = false;
