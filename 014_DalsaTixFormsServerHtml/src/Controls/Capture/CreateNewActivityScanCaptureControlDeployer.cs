@@ -170,6 +170,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                     // runtimeFormIdentity.FormIdentity is the same object as Form.FormIdentity, so
                     // this assignment also changes the version on the form being deployed.
                     runtimeFormIdentity.FormIdentity.Version = sumform.FormSummary.FormIdentity.Version;
+                    formIdentityForFolderNameCreation.Version = runtimeFormIdentity.FormIdentity.Version;
                     SiteSummary sitesummary = new DeployerHelper().GetSite(runtimeFormIdentity.SiteIdentity, targetDevice);
                     SiteDeployer siteDeployer = new SiteDeployer(sitesummary, deployFolder);
                     bool isInstructionSet = false;
