@@ -206,6 +206,7 @@ namespace DalsaTix.FormsServer.Html.Controls.Capture
                     // and replaces the version on the shared identity.
                     runtimeFormSummary = fContainer.GetRuntimeFormSummary(formIdentity, FormTargetDevice.Web);
                     formIdentity.FormIdentity.Version = runtimeFormSummary.FormSummary.FormIdentity.Version;
+                    formIdentityOfCaptureActivityForm.Version = formIdentity.FormIdentity.Version;
 
                     var siteSummary = new DeployerHelper().GetSite(formIdentity.SiteIdentity, targetDevice);
                     var siteDeployer = new SiteDeployer(siteSummary, siteFolder);
