@@ -21,5 +21,15 @@ namespace Tests.ExportImageAdapter
             Assert.Equal("JPG", adapter.ImageTypeExt((int)ImageServicesAdapter.AC_IMAGE_TYPE.JPG_JPEG));
             Assert.Equal("PDF", adapter.ImageTypeExt((int)ImageServicesAdapter.AC_IMAGE_TYPE.PDF_MULTI), ignoreCase: true);
         }
+
+        [Fact]
+        public void TheImageTypesCanBeListedASecondTime()
+        {
+            ImageTypesAdapter types = new ImageServicesAdapter().AllImageTypes;
+            int first = types.Cast<object>().Count();
+
+            Assert.True(first > 0);
+            Assert.Equal(first, types.Cast<object>().Count());
+        }
     }
 }
