@@ -18,5 +18,22 @@ namespace Tests.ExportReleaseSetupAdapter
             Assert.Equal("/exports/images", loaded.ImageFilePath);
             Assert.Equal((short)3, loaded.Priority);
         }
+
+        [Fact]
+        public void PropertiesAndLinksRemovedAfterASaveAreNotSavedAgain()
+        {
+            var setup = new ReleaseSetupDataAdapter();
+            setup.CustomProperties.Add("Folder", "/exports");
+            setup.Links.Add("Invoice number", 1, "InvoiceNo");
+            setup.SerializeSettings();
+            setup.CustomProperties.RemoveAll();
+            setup.Links.RemoveAll();
+
+            var loaded = new ReleaseSetupDataAdapter();
+            loaded.DeserializeSettings(setup.SerializeSettings());
+
+            Assert.Equal(0, loaded.CustomProperties.Count);
+            Assert.Equal(0, loaded.Links.Count);
+        }
     }
 }
