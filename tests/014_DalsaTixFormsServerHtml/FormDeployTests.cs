@@ -4,6 +4,7 @@ using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
+using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
@@ -71,6 +72,28 @@ namespace Tests.FormsServerHtml
                 string code = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Desktop)
                     .Deploy("Orders", DeployMode.Default, new SessionVariableCollection(), false, false, new LocalisationStringsCollection()).ClientSideCode.Template;
                 Assert.Contains("onRBListChanged_rblTerms", code);
+            }
+
+            ServerSettingsCache.RemoveItem();
+        }
+
+        [Fact]
+        public void AQuoteInAChecklistValueIsEscapedAndAClassStyledButtonWithoutAFontIsDeployed()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Form form = FormWith(FormType.SimpleForm, ("clTasks", FormControlType.Checklist), ("btnSave", FormControlType.Button));
+            var controls = form.Columns[0].Rows[0].Cells[0].CellControls;
+            ((ChecklistControl)controls[0]).ChecklistValue = "Mike's list";
+            var button = (ButtonControl)controls[1];
+            button.StyleSource = StyleSource.Class;
+            button.Font = null;
+
+            using (new CoreServiceListener().Host<IServerService>("ServerService"))
+            {
+                string code = FormDeployerFactory.CreateFormDeployer(form.FormType, form, null, FormTargetDevice.Desktop)
+                    .Deploy("Orders", DeployMode.Default, new SessionVariableCollection(), false, false, new LocalisationStringsCollection()).ClientSideCode.Template;
+                Assert.Contains(@"'Mike\'s list'", code);
+                Assert.Contains("btnSave", code);
             }
 
             ServerSettingsCache.RemoveItem();
