@@ -1572,9 +1572,12 @@ namespace DalsaTix.FormsServer.Html
                     Asset styleAsset = this.GetStyleSheetFromCore(runtimeFormSummary.SiteSummary.ThemeSummary.DefaultAssociatedStyleSheetLocation);
                     if (styleAsset != null)
                     {
-                        // The stylesheet bytes are decoded as ASCII, so any non-ASCII byte becomes
-                        // '?'. With no asset, a null style is passed to the deployer.
-                        style = Encoding.ASCII.GetString(styleAsset.AssetData);
+                        // The stylesheet bytes are decoded as UTF-8, honouring any byte-order mark.
+                        // With no asset, a null style is passed to the deployer.
+                        using (StreamReader reader = new StreamReader(new MemoryStream(styleAsset.AssetData), Encoding.UTF8, true))
+                        {
+                            style = reader.ReadToEnd();
+                        }
                     }
 
                     ThemeDeployer themeDeployer = ThemeDeployerFactory.CreateThemeDeployer(this.theme, style, runtimeFormSummary.FormSummary);
