@@ -439,7 +439,8 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                         {
                             var webRequest = WebRequest.Create(imageUrl);
                             using (var webResponse = webRequest.GetResponse())
-                            using (var image = Image.FromStream(webResponse.GetResponseStream()))
+                            using (var stream = webResponse.GetResponseStream())
+                            using (var image = Image.FromStream(stream))
                             {
                                 control.Width = image.Size.Width;
                                 control.Height = image.Size.Height;
