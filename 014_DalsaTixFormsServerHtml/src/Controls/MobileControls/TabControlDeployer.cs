@@ -82,8 +82,8 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
             // Set only for multiple tabs and Active tab is set when the form is initialized
             if (control.Tabs != null && control.Tabs.Count > 1)
             {
-                // Same selection rule as the base class. If no tab is visible and enabled, the
-                // index is Tabs.Count.
+                // Same selection rule as the base class. If no tab is visible and enabled, no
+                // active tab is set.
                 int index = 0;
                 foreach (TabControlItem tab in control.Tabs)
                 {
@@ -94,8 +94,11 @@ namespace DalsaTix.FormsServer.Html.Controls.MobileControls
                     index++;
                 }
 
-                formOutput.ClientSideCode.AddInitializeStatement(
-                    string.Format(CultureInfo.InvariantCulture, this.SetActiveTabJS, ControlVariableName, index.ToString(CultureInfo.InvariantCulture)), IndentLevel.Eight);
+                if (index < control.Tabs.Count)
+                {
+                    formOutput.ClientSideCode.AddInitializeStatement(
+                        string.Format(CultureInfo.InvariantCulture, this.SetActiveTabJS, ControlVariableName, index.ToString(CultureInfo.InvariantCulture)), IndentLevel.Eight);
+                }
             }
         }
     }
