@@ -482,7 +482,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                     formOutput.ClientSideCode.AddCodeStatement(this.HyperlinkColumnEventJS, IndentLevel.Three);
                     formOutput.ClientSideCode.ReplaceCodePlaceholder("@Id@", control.Id);
                     formOutput.ClientSideCode.ReplaceCodePlaceholder("@ColumnId@", tableControlColumn.Identity.Id);
-                    formOutput.ClientSideCode.ReplaceCodePlaceholder("@EventName@", tableControlColumn.Redirect.Name);
+                    formOutput.ClientSideCode.ReplaceCodePlaceholder("@EventName@", GeneralConstants.ReplaceCharacters(tableControlColumn.Redirect.Name));
                 }
             }
 
