@@ -2217,17 +2217,16 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                     if (table.ControlType == FormControlType.Table)
                     {
                         // Table controls reach their columns through columnManager, while
-                        // TouchTable controls call getColumns() directly. The trimmed title
-                        // becomes part of the script variable name ("column" + title), so it has
-                        // to form a valid identifier.
-                        lookupString.AppendLine(String.Format(CultureInfo.InvariantCulture, "\t\t\t var column{0} = {1}.columnManager.getColumns()[{2}].getEditor();", column.Title.Trim(), tableName, columnCnt));
+                        // TouchTable controls call getColumns() directly. The script variable
+                        // name is built from the column's position ("column" + index).
+                        lookupString.AppendLine(String.Format(CultureInfo.InvariantCulture, "\t\t\t var column{0} = {1}.columnManager.getColumns()[{2}].getEditor();", columnCnt, tableName, columnCnt));
                     }
                     else
                     {
-                        lookupString.AppendLine(String.Format(CultureInfo.InvariantCulture, "\t\t\t var column{0} = {1}.getColumns()[{2}].getEditor();", column.Title.Trim(), tableName, columnCnt));
+                        lookupString.AppendLine(String.Format(CultureInfo.InvariantCulture, "\t\t\t var column{0} = {1}.getColumns()[{2}].getEditor();", columnCnt, tableName, columnCnt));
                     }
 
-                    lookupString.AppendLine("\t\t\t lookupControlStore.add({'LookupId': '" + column.Lookup.Id + "', 'Name': column" + column.Title.Trim() + "});");
+                    lookupString.AppendLine("\t\t\t lookupControlStore.add({'LookupId': '" + column.Lookup.Id + "', 'Name': column" + columnCnt + "});");
                     lookupControls++;
                 }
                 // The counter moves for every column, with or without a lookup, so the emitted
@@ -2247,8 +2246,8 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                 if (column.Lookup != null && !string.IsNullOrEmpty(column.Lookup.Id))
                 {
                     String tableName = String.Format(CultureInfo.InvariantCulture, "{0}_{1}", table.Name.Trim(), string.IsNullOrEmpty(table.Id) ? string.Empty : table.Id.Replace("-", string.Empty));   //to remove all '-'
-                    lookupString.AppendLine(String.Format(CultureInfo.InvariantCulture, "\t\t var column{0} = {1}.columnManager.getColumns()[{2}].getEditor();", column.Title.Trim(), tableName, columnCnt));
-                    lookupString.AppendLine("\t\t\t lookupControlStore.add({'LookupId': '" + column.Lookup.Id + "', 'Name': column" + column.Title.Trim() + "});");
+                    lookupString.AppendLine(String.Format(CultureInfo.InvariantCulture, "\t\t var column{0} = {1}.columnManager.getColumns()[{2}].getEditor();", columnCnt, tableName, columnCnt));
+                    lookupString.AppendLine("\t\t\t lookupControlStore.add({'LookupId': '" + column.Lookup.Id + "', 'Name': column" + columnCnt + "});");
                     lookupControls++;
                 }
                 // The counter moves for every column, so a lookup on the second listed column uses
