@@ -340,7 +340,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                         CultureInfo.InvariantCulture,
                         setCaseReferenceJS,
                         ControlVariableName,
-                        "'" + control.CaseReference.Name + "'"),
+                        "'" + System.Web.HttpUtility.JavaScriptStringEncode(control.CaseReference.Name) + "'"),
                     IndentLevel.Three);
             }
 
@@ -529,7 +529,7 @@ namespace DalsaTix.FormsServer.Html.Controls
             if (!control.ShowSearch && control.InitializeQuery != null && !string.IsNullOrEmpty(control.InitializeQuery.Id))
             {
                 formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, setInitializationQueryJS, ControlVariableName, control.InitializeQuery.Id), IndentLevel.Three);
-                formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, setInitializationQueryNameJS, ControlVariableName, control.InitializeQuery.Name), IndentLevel.Three);
+                formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, setInitializationQueryNameJS, ControlVariableName, System.Web.HttpUtility.JavaScriptStringEncode(control.InitializeQuery.Name)), IndentLevel.Three);
             }
             
             formOutput.ClientSideCode.AddCommentStatement("// show Job List", IndentLevel.Three);
