@@ -400,7 +400,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                         CultureInfo.InvariantCulture,
                         setCaseReferenceJS,
                         ControlVariableName,
-                        "'" + control.CaseReference.Name + "'"),
+                        "'" + HttpUtility.JavaScriptStringEncode(control.CaseReference.Name) + "'"),
                     IndentLevel.Four);
             }
 
@@ -664,7 +664,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                 formOutput.ClientSideCode.AddCodeStatement(
                     string.Format(CultureInfo.InvariantCulture, setInitializationQueryJS, ControlVariableName, control.InitializeQuery.Id), IndentLevel.Three);
                 formOutput.ClientSideCode.AddCodeStatement(
-                    string.Format(CultureInfo.InvariantCulture, setInitializationQueryNameJS, ControlVariableName, control.InitializeQuery.Name), IndentLevel.Three);
+                    string.Format(CultureInfo.InvariantCulture, setInitializationQueryNameJS, ControlVariableName, HttpUtility.JavaScriptStringEncode(control.InitializeQuery.Name)), IndentLevel.Three);
             }
 
             // The show call comes after every setter, so the control is configured before it is
