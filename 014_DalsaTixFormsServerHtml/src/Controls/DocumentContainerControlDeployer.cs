@@ -160,7 +160,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                 }
                 else
                 {
-                    formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.setCaseReferenceJS, this.ControlVariableName, "'" + control.CaseReference.Name + "'"), IndentLevel.Four);
+                    formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.setCaseReferenceJS, this.ControlVariableName, "'" + System.Web.HttpUtility.JavaScriptStringEncode(control.CaseReference.Name) + "'"), IndentLevel.Four);
                 }
             }
 
