@@ -108,12 +108,11 @@ namespace DalsaTix.FormsServer.Html.Controls
                     buttonsStr.AppendFormat(CultureInfo.InvariantCulture, "'height': {0},", q.Height);
                     buttonsStr.Append("'name': ");
                     // Every option shares the name "radio" + control name, which groups them so
-                    // only one can be selected at a time. inputValue is put in quotes without
-                    // escaping, so a quote in ButtonValue ends up in the generated script as
-                    // written.
+                    // only one can be selected at a time. inputValue is encoded as script string
+                    // content inside the quotes.
                     buttonsStr.Append("'radio" + control.Name + "', ");
                     buttonsStr.Append("'inputValue': ");
-                    buttonsStr.Append("'" + q.ButtonValue + "', ");
+                    buttonsStr.Append("'" + System.Web.HttpUtility.JavaScriptStringEncode(Convert.ToString(q.ButtonValue, CultureInfo.CurrentCulture)) + "', ");
 
 
                     buttonsStr.Append("margin:");
