@@ -73,7 +73,7 @@ namespace DalsaTix.FormsServer.Html.Controls
 
             // Set session id
 
-            formOutput.ClientSideCode.AddCodeStatement("var setSummaryProperties = function() {", IndentLevel.Level3);
+            formOutput.ClientSideCode.AddCodeStatement("var setSummaryProperties_" + this.ControlVariableName + " = function() {", IndentLevel.Level3);
             formOutput.ClientSideCode.AddCommentStatement("// Set Summary session id", IndentLevel.Level4);
             // With no session field the setter gets an empty string literal rather than being
             // skipped, which clears any earlier value.
@@ -104,9 +104,9 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.AddCodeStatement("}", IndentLevel.Level3);
             // Runs once now and again on each OnInitialiseForm, so session and resource pick up
             // the field values current when the form is initialised.
-            formOutput.ClientSideCode.AddCodeStatement("setSummaryProperties();", IndentLevel.Level3);
+            formOutput.ClientSideCode.AddCodeStatement("setSummaryProperties_" + this.ControlVariableName + "();", IndentLevel.Level3);
 
-            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){setSummaryProperties();}, thisForm);", IndentLevel.Level3);
+            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){setSummaryProperties_" + this.ControlVariableName + "();}, thisForm);", IndentLevel.Level3);
 
             // Set workqueue id
 
