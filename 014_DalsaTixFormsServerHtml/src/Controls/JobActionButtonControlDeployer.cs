@@ -440,7 +440,7 @@ namespace DalsaTix.FormsServer.Html.Controls
             // The session and job ids are set inside a named function. It runs once now and again
             // when the form raises OnInitialiseForm, so field-based ids are read again after the
             // form has been initialised.
-            formOutput.ClientSideCode.AddCodeStatement("var setJobActionButtonProperties = function() {", IndentLevel.Level3);
+            formOutput.ClientSideCode.AddCodeStatement("var setJobActionButtonProperties_" + this.ControlVariableName + " = function() {", IndentLevel.Level3);
 
             // When SessionId is null, no setSessionId call is emitted, and the function body may
             // end up empty.
@@ -502,10 +502,10 @@ namespace DalsaTix.FormsServer.Html.Controls
             }
 
             // This closes the function opened above. The call right after it and the event handler
-            // both rely on this exact name, setJobActionButtonProperties.
+            // both rely on this name, setJobActionButtonProperties_ and the control variable name.
             formOutput.ClientSideCode.AddCodeStatement("}", IndentLevel.Level3);
-            formOutput.ClientSideCode.AddCodeStatement("setJobActionButtonProperties();", IndentLevel.Level3);
-            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){setJobActionButtonProperties();}, thisForm);", IndentLevel.Level3);
+            formOutput.ClientSideCode.AddCodeStatement("setJobActionButtonProperties_" + this.ControlVariableName + "();", IndentLevel.Level3);
+            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){setJobActionButtonProperties_" + this.ControlVariableName + "();}, thisForm);", IndentLevel.Level3);
 
             // Every action flag is emitted each time, true or false, so the browser never depends
             // on its own defaults for these options. Each value is lowercased to become a
