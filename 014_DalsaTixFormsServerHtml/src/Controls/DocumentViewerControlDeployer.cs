@@ -308,7 +308,7 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Id@", "_" + control.Id);
             formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@ControlVarName@", this.ControlVariableName);
             /*** Start Define and set doc viewer properties ***/            
-            formOutput.ClientSideCode.AddCodeStatement("var setDocViewerProperties = function() {", IndentLevel.Three);
+            formOutput.ClientSideCode.AddCodeStatement("var setDocViewerProperties_" + this.ControlVariableName + " = function() {", IndentLevel.Three);
             if (control.SessionId != null)
             {
                 // A non-literal session id becomes a runtime lookup through retrieveData. A
@@ -390,8 +390,8 @@ namespace DalsaTix.FormsServer.Html.Controls
             // re-initialised form therefore picks up session, document, folder and page-counter
             // values that may have changed since load. Settings emitted after the closing brace
             // are applied once only.
-            formOutput.ClientSideCode.AddCodeStatement("setDocViewerProperties();", IndentLevel.Three);
-            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){setDocViewerProperties();}, thisForm);", IndentLevel.Three);
+            formOutput.ClientSideCode.AddCodeStatement("setDocViewerProperties_" + this.ControlVariableName + "();", IndentLevel.Three);
+            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){setDocViewerProperties_" + this.ControlVariableName + "();}, thisForm);", IndentLevel.Three);
             // On form cleanup the client control is reset, so state from one form use does not
             // carry into the next.
             formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "thisForm.on('cleanup_form', function(){{{0}.ResetControl();}}, thisForm);", this.ControlVariableName), IndentLevel.Three);
