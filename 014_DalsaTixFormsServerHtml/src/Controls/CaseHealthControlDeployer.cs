@@ -71,7 +71,7 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@ControlVarName@", this.ControlVariableName);
             // The property setters are wrapped in a function so they can run now and again each
             // time the form initialises.
-            formOutput.ClientSideCode.AddCodeStatement("var initCaseHealthProperties = function() {", IndentLevel.Three);
+            formOutput.ClientSideCode.AddCodeStatement("var initCaseHealthProperties_" + this.ControlVariableName + " = function() {", IndentLevel.Three);
 
             // A session id set on the control is written into the script as it stands, so it must
             // already be a valid JavaScript expression.
@@ -113,10 +113,10 @@ namespace DalsaTix.FormsServer.Html.Controls
             }
 
             formOutput.ClientSideCode.AddCodeStatement("}", IndentLevel.Three);
-            formOutput.ClientSideCode.AddCodeStatement("initCaseHealthProperties();", IndentLevel.Three);
+            formOutput.ClientSideCode.AddCodeStatement("initCaseHealthProperties_" + this.ControlVariableName + "();", IndentLevel.Three);
             // Re-running the setters on OnInitialiseForm picks up session and job values that
             // change after the first render.
-            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){{initCaseHealthProperties();}}, thisForm);", IndentLevel.Three);
+            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){{initCaseHealthProperties_" + this.ControlVariableName + "();}}, thisForm);", IndentLevel.Three);
 
             formOutput.ClientSideCode.AddCommentStatement("// set refresh interval ", IndentLevel.Three);
             // Invariant culture keeps the interval free of locale digit grouping, so 5000 stays
