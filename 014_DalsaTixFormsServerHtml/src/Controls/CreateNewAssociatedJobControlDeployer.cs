@@ -115,7 +115,7 @@ namespace DalsaTix.FormsServer.Html.Controls
             #region set common properties
             // The case values are wrapped in a function so they can be applied now and again on
             // OnInitialiseForm. Both calls are emitted after the closing brace.
-            formOutput.ClientSideCode.AddCodeStatement("var setCaseProperties = function() {", IndentLevel.Four);
+            formOutput.ClientSideCode.AddCodeStatement("var setCaseProperties_" + this.ControlVariableName + " = function() {", IndentLevel.Four);
             #region set case Reference
             formOutput.ClientSideCode.AddCommentStatement("// set case Reference ", IndentLevel.Five);
             // A non-constant source is read from form data at run time. A constant is emitted as a
@@ -166,8 +166,8 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.AddCodeStatement("}", IndentLevel.Four);
             // Applied once straight away and again whenever the form is initialised, so the values
             // follow data loaded later.
-            formOutput.ClientSideCode.AddCodeStatement("setCaseProperties();", IndentLevel.Four);
-            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){setCaseProperties();}, thisForm);", IndentLevel.Four);
+            formOutput.ClientSideCode.AddCodeStatement("setCaseProperties_" + this.ControlVariableName + "();", IndentLevel.Four);
+            formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnInitialiseForm', function(){setCaseProperties_" + this.ControlVariableName + "();}, thisForm);", IndentLevel.Four);
             // The doubled braces in the format string produce literal braces in JavaScript, for
             // example function(){ctl.fireEvent('cleanup_form');}.
             formOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, "thisForm.on('cleanup_form', function(){{{0}.fireEvent('cleanup_form');}}, thisForm);", this.ControlVariableName), IndentLevel.Four);
