@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using DalsaTix.Common;
 using DalsaTix.Common.Caching;
 using DalsaTix.Common.ErrorHandling;
@@ -118,6 +120,45 @@ namespace Tests.FormsServerHtml
             }
 
             ServerSettingsCache.RemoveItem();
+        }
+
+        [Fact]
+        public void QuotesAndBackslashesInADropDownsItemsAndASummarysTitleLeaveTheDeployedScriptValid()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Form form = FormWith(FormType.SimpleForm, ("ddlAnswer", FormControlType.DropDownList), ("sumToday", FormControlType.Summary));
+            ServerSettingsCache.RemoveItem();
+            var answers = (DropDownListControl)form.GetFormControl("ddlAnswer");
+            answers.StaticData = new StaticDataItemCollection();
+            answers.Items.Add("Don't know");
+            ((SummaryControl)form.GetFormControl("sumToday")).TitleText = "Today's jobs";
+
+            // DeployedScript checks that the script parses.
+            Assert.Contains("ddlAnswer", FormScriptTests.DeployedScript(form, FormTargetDevice.Browser));
+        }
+
+        [Fact]
+        public void ANumericTextBoxsLimitsAreWrittenWithAPointOnAServerWhoseCultureUsesADecimalComma()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Form form = FormWith(FormType.SimpleForm, ("txtRate", FormControlType.TextBox));
+            ServerSettingsCache.RemoveItem();
+            var rate = (TextBoxControl)form.GetFormControl("txtRate");
+            rate.FieldType = FieldTypesTextBox.Decimal;
+            rate.MinValue = "0.5";
+            rate.MaxValue = "99.5";
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string script = FormScriptTests.DeployedScript(form, FormTargetDevice.Browser, true);
+                Assert.Contains(".setMinValue(0.5)", script);
+                Assert.Contains(".setMaxValue(99.5)", script);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
