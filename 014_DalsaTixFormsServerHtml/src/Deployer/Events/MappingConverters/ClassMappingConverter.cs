@@ -34,11 +34,11 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.MappingConverters
             {
                 foreach (Member member in parameter.Member)
                 {
-                    // A null converter from the factory for an unknown member type makes the next
-                    // call throw.
+                    // The factory gives no converter for an unknown member type, which is then
+                    // skipped.
                     MappingConverter converter = MappingConverterFactory.CreateMappingConverter(member.MemberType, member.MemberSource, this.Form);
 
-                    converter.ConvertMapping(member);
+                    converter?.ConvertMapping(member);
                 }
             }            
         }
@@ -69,7 +69,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.MappingConverters
                     {
                         MappingConverter converter = MappingConverterFactory.CreateMappingConverter(submember.MemberType, submember.MemberSource, this.Form);
 
-                        converter.ConvertMapping(submember);
+                        converter?.ConvertMapping(submember);
                     }
                 }
             }
