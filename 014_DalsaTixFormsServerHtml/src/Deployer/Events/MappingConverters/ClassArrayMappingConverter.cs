@@ -53,11 +53,11 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.MappingConverters
                 {
                     foreach (Member member in parameter.Member)
                     {
-                        // The factory returns null for a type it does not recognise, and the next
-                        // call would then throw.
+                        // The factory returns null for a type it does not recognise, and that
+                        // member is then skipped.
                         MappingConverter converter = MappingConverterFactory.CreateMappingConverter(member.MemberType, member.MemberSource, this.Form);
 
-                        converter.ConvertMapping(member);
+                        converter?.ConvertMapping(member);
                     }
                 }
             }
@@ -89,7 +89,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.MappingConverters
                     {
                         MappingConverter converter = MappingConverterFactory.CreateMappingConverter(submember.MemberType, submember.MemberSource, this.Form);
 
-                        converter.ConvertMapping(submember);
+                        converter?.ConvertMapping(submember);
                     }
                 }
             }            
