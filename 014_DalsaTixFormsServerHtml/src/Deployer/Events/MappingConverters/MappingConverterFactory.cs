@@ -18,8 +18,8 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events.MappingConverters
         /// <returns>The mapping converter, or null if the data type is not supported.</returns>
         public static MappingConverter CreateMappingConverter(string dataType, ParameterSource source, Form form) 
         {
-            // Stays null when no check below matches, and callers call through the result without
-            // checking it.
+            // Stays null when no check below matches, and callers then skip the parameter or
+            // member.
             MappingConverter converter = null;
 
             // Order matters: a type that passes more than one check gets the first converter that
