@@ -575,20 +575,20 @@ namespace DalsaTix.FormsServer.Html.Navigation
                 string ctrl = "false";
                 string shift = "false";
 
-                // Only the leading modifier is detected by StartsWith. For example, "ALT+K" sets
-                // alt to true and leaves the key as "K".
+                // Every modifier present is detected. For example, "ALT+K" sets alt to true and
+                // leaves the key as "K", and "CTRL+SHIFT+K" sets both ctrl and shift.
                 if
-                (this.treenode.accesskey.ToUpperInvariant().StartsWith("ALT", StringComparison.OrdinalIgnoreCase))
+                (this.treenode.accesskey.ToUpperInvariant().Contains("ALT"))
                 {
                     alt = "true";
                 }
 
-                if (this.treenode.accesskey.ToUpperInvariant().StartsWith("CTRL", StringComparison.OrdinalIgnoreCase))
+                if (this.treenode.accesskey.ToUpperInvariant().Contains("CTRL"))
                 {
                     ctrl = "true";
                 }
 
-                if (this.treenode.accesskey.ToUpperInvariant().StartsWith("SHIFT", StringComparison.OrdinalIgnoreCase))
+                if (this.treenode.accesskey.ToUpperInvariant().Contains("SHIFT"))
                 {
                     shift = "true";
                 }
