@@ -563,16 +563,16 @@ namespace DalsaTix.FormsServer.Html.Navigation
 					string bCtrl = "false";
 					string bShift = "false";
 
-					// Each check only looks at the prefix, so "CTRL+ALT+K" sets ctrl but not alt.
-					if (this.treenode.accesskey.ToUpperInvariant().StartsWith("ALT", StringComparison.OrdinalIgnoreCase))
+					// Each modifier present is detected, so "CTRL+ALT+K" sets both ctrl and alt.
+					if (this.treenode.accesskey.ToUpperInvariant().Contains("ALT"))
 					{
 						bAlt = "true";
 					}
-					if (this.treenode.accesskey.ToUpperInvariant().StartsWith("CTRL", StringComparison.OrdinalIgnoreCase))
+					if (this.treenode.accesskey.ToUpperInvariant().Contains("CTRL"))
 					{
 						bCtrl = "true";
 					}
-					if (this.treenode.accesskey.ToUpperInvariant().StartsWith("SHIFT", StringComparison.OrdinalIgnoreCase))
+					if (this.treenode.accesskey.ToUpperInvariant().Contains("SHIFT"))
 					{
 						bShift = "true";
 					}
