@@ -35,6 +35,15 @@ namespace Tests.FormsServerHtml
         }
 
         [Fact]
+        public void AnMFPFormEventWithoutActionsStillGetsItsHandler()
+        {
+            Form form = ScanningMFPForm(out _);
+            form.FormEvents.Find(e => e.EventType == FormEventType.MFPStartButtonPressed).Actions = null;
+            string code = new FormLevelEventDeployer(form).Deploy(FormTargetDevice.MFP).ClientSideCode.Code;
+            Assert.Contains("var ExecuteStartButtonPressed = function", code);
+        }
+
+        [Fact]
         public void TheMFPScanActionFiresTheScanCompleteAndFailedEventsThatTheMFPFormSubscribes()
         {
             Form form = ScanningMFPForm(out MFPScanAction scan);
