@@ -680,7 +680,7 @@ namespace DalsaTix.Core.Services
                     fileName = sourceDocument.Path.Substring(startIndex, sourceDocument.Path.Length - startIndex);
 
                     // Sourcedoc Path is not null and it is FileSystem
-                    using (FileStream docStream = new FileStream(this.GetPath(sourceDocument.Path), FileMode.Open))
+                    using (FileStream docStream = new FileStream(this.GetPath(sourceDocument.Path), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         docArray = new byte[(int)docStream.Length];
                         docStream.Read(docArray, 0, (int)docStream.Length);
@@ -748,7 +748,7 @@ namespace DalsaTix.Core.Services
             if (!string.IsNullOrEmpty(sourceDocument.Path))
             {
                 // Sourcedoc Path is not null and it is FileSystem
-                using (FileStream docStream = new FileStream(this.GetPath(sourceDocument.Path), FileMode.Open))
+                using (FileStream docStream = new FileStream(this.GetPath(sourceDocument.Path), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     docArray = new byte[(int)docStream.Length];
                     docStream.Read(docArray, 0, (int)docStream.Length);
