@@ -165,7 +165,7 @@ namespace DalsaTix.Core.Services
                     int index = sourceDocument.Path.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase) + 1;
                     documentFileName = sourceDocument.Path.Substring(index, sourceDocument.Path.Length - index);
                     sourceDocument.Path = this.GetPath(sourceDocument.Path, false);
-                    using (FileStream fileStream = new FileStream(sourceDocument.Path, FileMode.Open))
+                    using (FileStream fileStream = new FileStream(sourceDocument.Path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         cmisContentStream.length = fileStream.Length.ToString(CultureInfo.InvariantCulture);
                         cmisContentStream.stream = new byte[fileStream.Length];
@@ -638,7 +638,7 @@ namespace DalsaTix.Core.Services
                         documentFileName = sourceDocument.Path.Substring(index, sourceDocument.Path.Length - index);
                         sourceDocument.Path = this.GetPath(sourceDocument.Path, false);
 
-                        using (FileStream fileStream = new FileStream(sourceDocument.Path, FileMode.Open))
+                        using (FileStream fileStream = new FileStream(sourceDocument.Path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                         {
                             cmisContentStream = new VersionService.cmisContentStreamType();
                             cmisContentStream.length = fileStream.Length.ToString(CultureInfo.InvariantCulture);
