@@ -621,7 +621,7 @@ namespace Tests.CoreServices
             Assert.Equal(new[] { "Invoice 2 P1 Ltd", "Invoice 2 ", "Invoice 0 P1 Ltd", "Invoice 0 " }, documents.GetFolderById(folder.Id).Documents.Select(d => d.DocumentType.Name + " " + d.Pages.Count + " " + d.Fields.First().Text));
         }
 
-        /// <summary>A transferred folder and document force-deleted as a sending linked server asks, naming the transfer's batch.</summary>
+        /// <summary>A transferred folder and document force-deleted as a sending linked server asks, naming the transfer's batch; refused with a wrong password.</summary>
         [Fact]
         public void ATransferredFolderAndDocumentAreForceDeleted()
         {
@@ -631,8 +631,9 @@ namespace Tests.CoreServices
             transferred.Commit();
             var linked = new LinkedServerService();
 
-            linked.ForceDeleteTransferredDocumentOrFolder(new DalsaTix.Core.Model.LinkedServers.UserCredentials { UserName = "admin" }, folder.Documents[1].Id, false, "5F5F0000000000000000000000000002", Job);
-            linked.ForceDeleteTransferredDocumentOrFolder(new DalsaTix.Core.Model.LinkedServers.UserCredentials { UserName = "admin" }, transferred.Id, true, "5F5F0000000000000000000000000002", Job);
+            Assert.Throws<FaultException<CustomExceptionDetail>>(() => linked.ForceDeleteTransferredDocumentOrFolder(new DalsaTix.Core.Model.LinkedServers.UserCredentials { UserName = "admin", Password = "wrong" }, transferred.Id, true, "5F5F0000000000000000000000000002", Job));
+            linked.ForceDeleteTransferredDocumentOrFolder(new DalsaTix.Core.Model.LinkedServers.UserCredentials { UserName = "admin", Password = "secret" }, folder.Documents[1].Id, false, "5F5F0000000000000000000000000002", Job);
+            linked.ForceDeleteTransferredDocumentOrFolder(new DalsaTix.Core.Model.LinkedServers.UserCredentials { UserName = "admin", Password = "secret" }, transferred.Id, true, "5F5F0000000000000000000000000002", Job);
 
             Assert.Throws<Galtarix.CEBPM.DataLayer.Exceptions.RepositoryException>(() => documents.GetFolderById(transferred.Id));
             Assert.Single(documents.GetFolderById(folder.Id).Documents);
