@@ -2010,14 +2010,16 @@ namespace DalsaTix.Core.Services
                             functiondata.Name = Strings.GetString(StringName.CalculatingMin) + diplayFieldData.DisplayName;
                             short minValue = 0;
                             short min = 0;
+                            bool isMinSeeded = false;
                             for (int index = 0; index < reportData.Data.GetLength(0); index++)
                             {
                                 if (!string.IsNullOrEmpty(Convert.ToString(reportData.Data[index][fieldIndex], CultureInfo.InvariantCulture)))
                                 {
                                     min = short.Parse(Convert.ToString(reportData.Data[index][fieldIndex], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
-                                    if (index == 0)
+                                    if (!isMinSeeded)
                                     {
                                         minValue = min;
+                                        isMinSeeded = true;
                                     }
 
                                     if (min < minValue)
@@ -2117,14 +2119,16 @@ namespace DalsaTix.Core.Services
                             functiondata.Name = Strings.GetString(StringName.CalculatingMin) + diplayFieldData.DisplayName;
                             double value = 0;
                             double locminValue = 0;
+                            bool isMinSeeded = false;
                             for (int index = 0; index < reportData.Data.GetLength(0); index++)
                             {
                                 if (!string.IsNullOrEmpty(Convert.ToString(reportData.Data[index][fieldIndex], CultureInfo.InvariantCulture)))
                                 {
                                     locminValue = double.Parse(Convert.ToString(reportData.Data[index][fieldIndex], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
-                                    if (index == 0)
+                                    if (!isMinSeeded)
                                     {
                                         value = locminValue;
+                                        isMinSeeded = true;
                                     }
 
                                     if (locminValue < value)
@@ -2223,14 +2227,16 @@ namespace DalsaTix.Core.Services
                             functiondata.Name = Strings.GetString(StringName.CalculatingMin) + diplayFieldData.DisplayName;
                             int value = 0;
                             int locMinValue = 0;
+                            bool isMinSeeded = false;
                             for (int index = 0; index < reportData.Data.GetLength(0); index++)
                             {
                                 if (!string.IsNullOrEmpty(Convert.ToString(reportData.Data[index][fieldIndex], CultureInfo.InvariantCulture)))
                                 {
                                     locMinValue = int.Parse(Convert.ToString(reportData.Data[index][fieldIndex], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
-                                    if (index == 0)
+                                    if (!isMinSeeded)
                                     {
                                         value = locMinValue;
+                                        isMinSeeded = true;
                                     }
 
                                     if (locMinValue < value)
