@@ -1269,7 +1269,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (resourcesToBeRemoved.Count > 0)
+            if (resourcesToBeRemoved.Count != simulation.DynamicResources.Count)
             {
                 simulation.DynamicResources.Clear();
                 simulation.DynamicResources.AddRange(resourcesToBeRemoved);
@@ -1304,7 +1304,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (dynServicesToBeRemoved.Count > 0)
+            if (dynServicesToBeRemoved.Count != simulation.DynamicServiceStandards.Count)
             {
                 simulation.DynamicServiceStandards.Clear();
                 simulation.DynamicServiceStandards.AddRange(dynServicesToBeRemoved);
@@ -1339,7 +1339,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (dynServicesToBeRemoved.Count > 0)
+            if (dynServicesToBeRemoved.Count != simulation.DynamicServiceStandards.Count)
             {
                 simulation.DynamicServiceStandards.Clear();
                 simulation.DynamicServiceStandards.AddRange(dynServicesToBeRemoved);
@@ -1374,7 +1374,7 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (activationProbsToBeRemoved.Count > 0)
+            if (activationProbsToBeRemoved.Count != simulation.ActivationProbabilities.Count)
             {
                 simulation.ActivationProbabilities.Clear();
                 simulation.ActivationProbabilities.AddRange(activationProbsToBeRemoved);
