@@ -814,6 +814,12 @@ namespace DalsaTix.Core.Email
             }
             else if (ApplicationSettings.IsMultitenantDeployment)
             {   // MT cloud lock it down to only acceptable output folder path -- OUTPUT folder
+                var root = Path.GetFullPath(string.Concat(FileAccessor.GetOutputFolder, "Generated Documents", "\\"));
+                if (!Path.GetFullPath(root + attachment).StartsWith(root, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new ArgumentException("The attachment path resolves to a location outside of the generated documents folder.", "attachment");
+                }
+
                 return string.Concat(FileAccessor.GetOutputFolder, "Generated Documents", "\\", attachment);
             }
             else
