@@ -122,6 +122,35 @@ namespace Tests.CoreServices
             Assert.Empty(this.store["QUERY"]);
         }
 
+        /// <summary>Bob may neither copy Ann's query nor make it her default.</summary>
+        [Fact]
+        public void AnotherUsersQueryIsNeitherCopiedNorMadeHerDefault()
+        {
+            this.Run(() =>
+            {
+                this.AddUsers();
+                string ann = this.LogOn("ann"), bob = this.LogOn("bob");
+                var query = new Query { QueryType = QueryType.JobList, Category = new CategoryIdentity { Id = DefaultCategory } };
+                query.Identity.Name = "Mine";
+                var service = new QueryService();
+                service.AddQuery(ann, query, false);
+
+                Assert.StartsWith("PermissionDenied", Fault(() => service.CopyQuery(bob, query.Identity)));
+                Assert.StartsWith("PermissionDenied", Fault(() => service.UpdateDefaultQuery(bob, new ResourceIdentity { Id = Ann }, query.Identity)));
+            });
+        }
+
+        /// <summary>A new server security key is refused to Bob, who holds no right to the server settings.</summary>
+        [Fact]
+        public void ANewSecurityKeyIsRefusedToAUserWithoutRightsToTheServerSettings()
+        {
+            this.Run(() =>
+            {
+                this.AddUsers();
+                Assert.StartsWith("AccessDeniedExceptionCode6", Fault(() => new ServerService().GenerateNewSecurityKey(this.LogOn("bob"))));
+            });
+        }
+
         [Fact]
         public void TheBuiltInAdministratorUpdatesTheBusinessCalendarAndReadsItBack()
         {

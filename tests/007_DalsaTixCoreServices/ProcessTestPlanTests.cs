@@ -53,6 +53,26 @@ namespace Tests.CoreServices
             Assert.Equal(this.tests["PROCESS_TEST"].Select(r => BinaryConverter.ConvertByteToString((byte[])r["TEST_CASE_ID"])), this.flow.Database["JOB"].Select(r => BinaryConverter.ConvertByteToString((byte[])r["JOB_ID"])));
         }
 
+        /// <summary>A plan run that stops at an error and records its results runs both cases and records each.</summary>
+        [Fact]
+        public void ARecordedPlanThatStopsAtAnErrorRunsAndRecordsEachCase()
+        {
+            TestPlanOutputCollection results = null;
+            this.Run(() =>
+            {
+                var service = new ProcessTestService();
+                foreach (string name in new[] { "Case 1", "Case 2" })
+                {
+                    service.SaveTestCase(Session, new TestCase { TestCaseIdentity = new TestCaseIdentity { Name = name }, ProcessIdentity = new ProcessIdentity { Id = this.flow.processId, Version = 1, Name = "Flow" } });
+                }
+
+                results = service.ExecuteTestPlan(Session, new ProcessIdentity { Id = this.flow.processId, Version = 1 }, true, true);
+            });
+
+            Assert.Equal(new[] { "Case 1 Passed", "Case 2 Passed" }, results.Select(r => r.TestCaseIdentity.Name + " " + r.TestCaseResult.Status + r.TestCaseResult.ErrorText));
+            Assert.Equal(2, this.tests["PROCESS_TEST_CASE_RESULT"].Count);
+        }
+
         /// <summary>Runs the action on "Flow"'s store with the test cases' tables, and the core's job service at hand (a test job is created and evaluated through it).</summary>
         private void Run(Action action)
         {

@@ -209,6 +209,29 @@ namespace Tests.CoreServices
             });
         }
 
+        /// <summary>The administrator adds Ann to the group Clerks and removes her from it again.</summary>
+        [Fact]
+        public void TheAdministratorRemovesAWorkerHeAddedToAGroup()
+        {
+            var clerks = new ResourceIdentity { Id = "E1C2C3D4E5F60718293A4B5C6D7E8F90" };
+            bool removed = false;
+            this.users.Run(() =>
+            {
+                this.AddUsers();
+                this.users.store["AW_RESOURCE"].Add(new Dictionary<string, object>(this.users.store["AW_RESOURCE"][0], StringComparer.OrdinalIgnoreCase) { ["RESOURCE_ID"] = BinaryConverter.ConvertStringToByte(clerks.Id), ["RESOURCE_NAME"] = "clerks", ["RESOURCE_TYPE"] = (short)ResourceType.GroupOfWorkers });
+                string session = this.users.LogOn("administrator");
+                var service = new ResourceService();
+                service.AddResourceToGroup(session, new ResourceIdentity { Id = Ann }, clerks);
+                Assert.NotEmpty(this.Members(clerks.Id));
+                removed = service.RemoveGroupResourceMember(session, clerks, new ResourceIdentity { Id = Ann });
+            });
+
+            Assert.True(removed);
+            Assert.Empty(this.Members(clerks.Id));
+        }
+
+        private IEnumerable<Dictionary<string, object>> Members(string group) => this.users.store["GROUP_MEMBERS_DESIGN"].Where(r => BinaryConverter.ConvertByteToString((byte[])r["GROUP_RESOURCE_ID"]) == group);
+
         /// <summary>The users, on the server and in the category (the default) that they were added in.</summary>
         private void AddUsers()
         {

@@ -201,6 +201,25 @@ namespace Tests.CoreServices
                 + ", " + string.Join(" ", this.flow.Database["JOB"].Select(r => Convert.ToInt16(r["JOB_STATUS"]))) + ", " + this.flow.Database["LIVE_ACTIVITY"].Count + " " + string.Join(" ", this.flow.Database["JOB_HISTORY"].Select(r => Convert.ToInt16(r["NODE_ID"]))));
         }
 
+        /// <summary>A simulation whose only map has since been deleted is read back without it.</summary>
+        [Fact]
+        public void ASimulationWhoseOnlyMapWasDeletedIsReadWithoutIt()
+        {
+            var simulation = new Simulation { SimSummary = new SimSummary("Gone", string.Empty, Category, Guid.NewGuid().ToString("N").ToUpperInvariant()), Timeframe = new SimTimeframe { DurationInMins = 30 } };
+            simulation.SimSummary.LastModifiedBy.Id = User;
+            simulation.Processes.Add(new SimProcessMap { Identity = new ProcessIdentity { Id = "D0E1F2A3B4C5D6E7F8091A2B3C4D5E6F", Version = 1, Name = "Gone" } });
+            this.sims["CATEGORY"][0]["LAST_MODIFIED_DATE"] = DateTime.Now;
+            Simulation read = null;
+            this.Run(() =>
+            {
+                var service = new SimulationService();
+                service.SaveSimulation(Session, simulation);
+                read = service.GetSimulation(Session, simulation.SimSummary.Identity);
+            });
+
+            Assert.Empty(read.Processes);
+        }
+
         /// <summary>Runs the action on "Flow"'s store with the simulation's tables, and the core's simulation service at hand.</summary>
         private void Run(Action action)
         {
