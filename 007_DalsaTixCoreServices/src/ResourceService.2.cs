@@ -422,7 +422,7 @@ namespace DalsaTix.Core.Services
                 SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.None);
 
                 ResourceReader reader = new ResourceReader();
-                access = reader.DoesResourceHasAccessToCategory(resourceId, categoryId);
+                access = reader.DoesResourceHasAccessToCategory(categoryId, resourceId);
 
 
             }
