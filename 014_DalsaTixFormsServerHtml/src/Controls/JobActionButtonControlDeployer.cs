@@ -299,7 +299,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                     // "False", and those are not JavaScript literals.
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetLabelStyleJS, this.ControlVariableName, control.Font.Name, control.Font.Size.ToString(CultureInfo.InvariantCulture), GeneralConstants.ConvertColor(control.Font.Color), control.Font.Bold.ToString().ToLowerInvariant(), control.Font.Italic.ToString().ToLowerInvariant(), control.Font.Underline.ToString().ToLowerInvariant(), control.Font.Strikeout.ToString().ToLowerInvariant(), control.Font.Overline.ToString().ToLowerInvariant(), textAlignment.ToString().ToLowerInvariant()), IndentLevel.Level3);
                 }
-                else if (control.StyleSource == StyleSource.Cascaded && !string.IsNullOrEmpty(control.Font.CssClass))
+                else if (control.StyleSource == StyleSource.Cascaded && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                 {
                     formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.Level3);
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetFieldClsJS, this.ControlVariableName, control.Font.CssClass), IndentLevel.Level3);
@@ -308,13 +308,16 @@ namespace DalsaTix.FormsServer.Html.Controls
             else
             {
                 string filePath = string.Empty;
-                // For store images, a path holding "://" is taken as a full URL. filePath then
-                // stays empty, and the markup below is built with an empty image source.
+                // For store images, a path holding "://" is taken as a full URL and used as given.
                 if (control.LoadFromStore)
                 {
                     if (!control.ImagePath.Contains("://"))
                     {
                         filePath = GeneralConstants.GetDeployedImagesPath(isDefaultSite, control.ImagePath);
+                    }
+                    else
+                    {
+                        filePath = control.ImagePath;
                     }
                 }
                 else
@@ -420,7 +423,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                         formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.Level3);
                         formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetLabelStyleJS, this.ControlVariableName, control.Font.Name, control.Font.Size.ToString(CultureInfo.InvariantCulture), GeneralConstants.ConvertColor(control.Font.Color), control.Font.Bold.ToString().ToLowerInvariant(), control.Font.Italic.ToString().ToLowerInvariant(), control.Font.Underline.ToString().ToLowerInvariant(), control.Font.Strikeout.ToString().ToLowerInvariant(), control.Font.Overline.ToString().ToLowerInvariant(), textAlignment.ToString().ToLowerInvariant()), IndentLevel.Level3);
                     }
-                    else if (control.StyleSource == StyleSource.Cascaded && !string.IsNullOrEmpty(control.Font.CssClass))
+                    else if (control.StyleSource == StyleSource.Cascaded && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                     {
                         formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.Level3);
                         formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.SetFieldClsJS, this.ControlVariableName, control.Font.CssClass), IndentLevel.Level3);
