@@ -793,10 +793,14 @@ namespace DalsaTix.FormsServer.Html.Controls
             string styleClass = string.Empty;
             if (control.LoadImageFromStore)
             {
-                // A stored icon whose name contains "://" gets no path, and imagePath stays empty.
+                // A stored icon whose name contains "://" is a full URL and used as given.
                 if (!control.Icon.Name.Contains("://"))
                 {
                     imagePath = GeneralConstants.GetDeployedImagesPath(isDefaultSite, control.Icon.Name);
+                }
+                else
+                {
+                    imagePath = control.Icon.Name;
                 }
             }
             else if (control.Icon.Name.IndexOf("/", StringComparison.OrdinalIgnoreCase) > -1)
@@ -882,7 +886,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                         textAlignment.ToString().ToLowerInvariant()),
                         IndentLevel.Three);
                 }
-                else if (control.StyleSource == StyleSource.Client && !string.IsNullOrEmpty(control.Font.CssClass))
+                else if (control.StyleSource == StyleSource.Client && control.Font != null && !string.IsNullOrEmpty(control.Font.CssClass))
                 {
                     formOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.Three);
                     formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture,
@@ -939,13 +943,17 @@ namespace DalsaTix.FormsServer.Html.Controls
             {
                 if (item.LoadImageFromStore)
                 {
-                    // A stored icon whose name contains "://" keeps the empty literal.
+                    // A stored icon whose name contains "://" is a full URL and used as given.
                     if (!item.Icon.Name.Contains("://"))
                     {
                         // A GUID query string is added at run time so each page load requests a
                         // different URL. Note the "?'" that closes the quoted path before the
                         // concatenation.
                         imagePath = "'" + GeneralConstants.GetDeployedImagesPath(isDefaultSite, item.Icon.Name) + "?'+Forms.Common.Common.GenerateGUID()";
+                    }
+                    else
+                    {
+                        imagePath = "'" + item.Icon.Name + "'";
                     }
                 }
                 else if (item.Icon.Name.IndexOf("://", StringComparison.OrdinalIgnoreCase) > -1)
