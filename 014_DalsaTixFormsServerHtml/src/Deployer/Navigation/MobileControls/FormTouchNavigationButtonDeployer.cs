@@ -449,8 +449,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
             string image = string.Empty;
             if (!string.IsNullOrEmpty(treeNode.image))
             {
-                // An image from the store that already holds a scheme yields no icon, because only
-                // relative store paths are handled.
+                // An image from the store that already holds a scheme is a full URL and used as given.
                 if (treeNode.LoadImageFromStore)
                 {
                     if (!treeNode.image.Contains("://"))
@@ -458,6 +457,10 @@ namespace DalsaTix.FormsServer.Html.Deployer.Navigation.MobileControls
                         // A random GUID is appended as a query string so each page load requests
                         // the image afresh.
                         image = "'" + GeneralConstants.GetDeployedImagesPath(isDefaultSite, treeNode.image) + "?'+Forms.Common.Common.GenerateGUID()";
+                    }
+                    else
+                    {
+                        image = "'" + treeNode.image + "'";
                     }
                 }
                 else if (treeNode.image.IndexOf("://", System.StringComparison.OrdinalIgnoreCase) > -1)
