@@ -228,15 +228,20 @@ namespace DalsaTix.Core.Services
                 {
                     var spaPackageItemImportError = new SpaPackageItemImportError<SpaPackageIdentity>();
                     spaPackageItemImportError.Identity = spaPackage.SpaPackageIdentity;
-                    // Only the invalid-category code becomes an entry in the import result,
-                    // reported as PackageTemplateDoesNotExist. Any other UserException from the
-                    // save is caught and leaves no entry in Packages.
+                    // The invalid-category code is reported as PackageTemplateDoesNotExist. Any
+                    // other UserException from the save is reported with its own message.
                     if (ex.ErrorCode == ErrorCode.InvalidCategoryIdentity)
                     {
                         spaPackageItemImportError.Error = new ImportErrorsInfo();
                         // The error string is formatted with no arguments under the invariant
                         // culture.
                         spaPackageItemImportError.Error.Errors.Add(string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.PackageTemplateDoesNotExist)));
+                        spaPackageImportResult.Packages.Add(spaPackageItemImportError);
+                    }
+                    else
+                    {
+                        spaPackageItemImportError.Error = new ImportErrorsInfo();
+                        spaPackageItemImportError.Error.Errors.Add(ex.Message);
                         spaPackageImportResult.Packages.Add(spaPackageItemImportError);
                     }
                 }
