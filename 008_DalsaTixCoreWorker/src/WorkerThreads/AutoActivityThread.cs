@@ -1319,7 +1319,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
             bool identificationSuccessful = autoActivitiesThreadPoolMgr.AddEntryToThreadPool(autoActivityInfo, threadData2, SystemWorkerTask, Priority, threadPoolId);
 
             // The non-short-circuit & evaluates both sides, and the add has already run on the
-            // line above. Outside integration server mode, a successful add is reported as an
+            // line above. Outside integration server mode, a true result (an invalid pool id) is reported as an
             // invalid pool error.
             if (!ApplicationSettings.IntegrationServerMode & identificationSuccessful)
             {
