@@ -262,9 +262,9 @@ namespace DalsaTix.FormsServer.Html.Controls
 					listData.AppendLine();
 					listData.Append("\t\t\t\t {");
 					listData.Append("'Text': ");
-					listData.Append("'" + EscapeScriptString(dataItem) + "', ");
+					listData.Append("'" + GeneralConstants.FormatText(dataItem) + "', ");
 					listData.Append("'Value': ");
-					listData.Append("'" + EscapeScriptString(dataItem) + "' ");
+					listData.Append("'" + GeneralConstants.FormatText(dataItem) + "' ");
 					listData.Append("},");
 				}
 			}
@@ -320,10 +320,10 @@ namespace DalsaTix.FormsServer.Html.Controls
 			else if (control.Items.Count > 0)
 			{
 				formOutput.ClientSideCode.AddInitializationCommentStatement("// Set Default Selection", IndentLevel.Three);
-				formOutput.ClientSideCode.AddInitializeStatement(String.Format(CultureInfo.InvariantCulture, SetValueJS, this.ControlVariableName, EscapeScriptString((string)control.Items[0])), IndentLevel.Three);
+				formOutput.ClientSideCode.AddInitializeStatement(String.Format(CultureInfo.InvariantCulture, SetValueJS, this.ControlVariableName, GeneralConstants.FormatText((string)control.Items[0])), IndentLevel.Three);
 				// The first item is cast to string, since Items is filled with strings in the loop
 				// above.
-				formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Value@", EscapeScriptString((string)control.Items[0]));
+				formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Value@", GeneralConstants.FormatText((string)control.Items[0]));
 			}
 			else if (control.StaticData.Count > 0)
 			{
@@ -386,10 +386,6 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.AddInitializeStatement(String.Format(CultureInfo.InvariantCulture, "{0}.resetData({0}fields, {0}data);", ControlVariableName),IndentLevel.Four);
             formOutput.ClientSideCode.AddInitializeStatement("}", IndentLevel.Three);
 
-		}
-		private static string EscapeScriptString(string value)
-		{
-			return value == null ? value : value.Replace("\\", "\\\\").Replace("'", "\\'");
 		}
 		/// <summary>
 		/// Deploys the client side code.

@@ -134,7 +134,7 @@ namespace DalsaTix.FormsServer.Html.Controls
                 // TitleText are escaped for the generated script.
                 formOutput.ClientSideCode.AddCommentStatement("// Set Summary TitleText", IndentLevel.Level3);
                     formOutput.ClientSideCode.AddCodeStatement(
-                        string.Format(CultureInfo.InvariantCulture, this.SetTitleTextJS, this.ControlVariableName, EscapeJsString(control.TitleText)), 
+                        string.Format(CultureInfo.InvariantCulture, this.SetTitleTextJS, this.ControlVariableName, GeneralConstants.FormatText(control.TitleText)), 
                         IndentLevel.Level3);
             }
 
@@ -155,15 +155,6 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, this.ShowControlJS, this.ControlVariableName), IndentLevel.Level3);
 
             formOutput.ClientSideCode.AppendToItem(this.ControlVariableName);
-        }
-
-        private static string EscapeJsString(string value)
-        {
-            return value
-                .Replace("\\", "\\\\")
-                .Replace("'", "\\'")
-                .Replace("\r", "\\r")
-                .Replace("\n", "\\n");
         }
     }
 }
