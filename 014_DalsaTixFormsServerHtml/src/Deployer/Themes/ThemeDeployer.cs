@@ -100,8 +100,9 @@ namespace DalsaTix.FormsServer.Html.Deployer.Themes
 
             if (!String.IsNullOrEmpty(defaultClassName) || !String.IsNullOrEmpty(hoverClassName))
             {
-                // This replaces the shared parser field with one built from the same content.
-                styleSheetParser = new StyleSheetParser(this.styleSheetContent);
+                // This replaces the shared parser field with one built from the same content; a
+                // missing style sheet is read as an empty one.
+                styleSheetParser = new StyleSheetParser(this.styleSheetContent ?? string.Empty);
 
                 if (!String.IsNullOrEmpty(defaultClassName))
                 {
@@ -1362,10 +1363,10 @@ namespace DalsaTix.FormsServer.Html.Deployer.Themes
             {
                 string result = s;
 
-                // Removes block comments and everything from "//" to the end of its line. Line
-                // breaks are removed only after this step, because the "//" pattern relies on them
-                // to know where to stop.
-                const string CommentsPattern = @"(/\*(.|[\r\n])*?\*/)|(//.*)";
+                // Removes block comments and everything from a "//" not preceded by ':' (as in a
+                // URL) to the end of its line. Line breaks are removed only after this step,
+                // because the "//" pattern relies on them to know where to stop.
+                const string CommentsPattern = @"(/\*(.|[\r\n])*?\*/)|((?<!:)//.*)";
 
                 Regex regEx = new Regex(CommentsPattern);
 
