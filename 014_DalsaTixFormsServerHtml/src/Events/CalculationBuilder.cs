@@ -152,11 +152,10 @@ namespace DalsaTix.FormsServer.Html.Events
 
                 case ValueSource.Given:
                     {
-                        // Single quotes are escaped first because Given values are placed inside
-                        // '...' in the script. The outer quote test then checks for escaped
-                        // quotes.
-                        value = value.Replace("'", "\\'");
-                        calculationElement = CheckQuotes(value) ? FormatQuotes(value) : value;
+                        // Outer quotes are removed first. Single quotes are then escaped because
+                        // Given values are placed inside '...' in the script.
+                        value = (value.Length > 1 && CheckQuotes(value)) ? FormatQuotes(value) : value;
+                        calculationElement = value.Replace("'", "\\'");
                         break;
                     }
             }
