@@ -88,7 +88,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 }
             }
             // Default call, for name Total: calculationRule_Total();
-            returnValue.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)));
+            returnValue.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))));
             return returnValue;
         }
         #endregion
