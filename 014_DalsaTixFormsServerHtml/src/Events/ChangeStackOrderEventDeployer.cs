@@ -159,7 +159,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
             // The plain, unsuffixed call is always emitted last, after all language-specific
             // conditions.
-            eventOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)), IndentLevel.Zero);
+            eventOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))), IndentLevel.Zero);
             return eventOutput;
         }
     }
