@@ -163,7 +163,7 @@ namespace DalsaTix.FormsServer.Html.Events
                     // This builds clearSelectionEvent_ followed by the event name, an underscore,
                     // the cleaned language and an underscore, matching the per-language functions
                     // that are expected to exist.
-                    formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, eventLanguage.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, String.Concat(FormEvent.Identity.Name, "_", GeneralConstants.ReplaceCharacters(eventLanguage.Language), "_"))), IndentLevel.Zero);
+                    formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, eventLanguage.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, String.Concat(GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name), "_", GeneralConstants.ReplaceCharacters(eventLanguage.Language), "_"))), IndentLevel.Zero);
                 }
             }
 
@@ -171,13 +171,13 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (eventLanguage.Language != "Default")
                 {
-                    formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, eventLanguage.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, String.Concat(FormEvent.Identity.Name, "_", GeneralConstants.ReplaceCharacters(eventLanguage.Language), "_"))), IndentLevel.Zero);
+                    formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, eventLanguage.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, String.Concat(GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name), "_", GeneralConstants.ReplaceCharacters(eventLanguage.Language), "_"))), IndentLevel.Zero);
                 }
             }
 
             // The default call comes last, after both sets of language conditions, so it serves as
             // the fallback in the generated branching.
-            formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallDefault, String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)), IndentLevel.Zero);
+            formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallDefault, String.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))), IndentLevel.Zero);
 
             return formEventDeployerOutput;
         }
