@@ -123,7 +123,7 @@ namespace DalsaTix.FormsServer.Html.Events
         public override FormEventDeployerOutput DeployClientSideScript(FormDeployerOutput output)
         {
             FormEventDeployerOutput retVal = base.Deploy(output);
-            retVal.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name), IndentLevel.L5);
+            retVal.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, CallFunctionValue, Constants.GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name)), IndentLevel.L5);
             return retVal;
         }
 
