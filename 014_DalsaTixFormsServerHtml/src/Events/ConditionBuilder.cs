@@ -220,13 +220,12 @@ namespace DalsaTix.FormsServer.Html.Events
         }
 
         /// <summary>
-        /// Also true for a single quote character alone, because it both starts and ends with that
-        /// quote.
+        /// False for a single quote character alone, since it cannot both open and close the value.
         /// </summary>
         private bool CheckQuotes(string value)
         {
-            if ((value.StartsWith("\"", StringComparison.OrdinalIgnoreCase) && value.EndsWith("\"", StringComparison.OrdinalIgnoreCase))
-                || (value.StartsWith("'", StringComparison.OrdinalIgnoreCase) && value.EndsWith("'", StringComparison.OrdinalIgnoreCase)))
+            if (value.Length > 1 && (value.StartsWith("\"", StringComparison.OrdinalIgnoreCase) && value.EndsWith("\"", StringComparison.OrdinalIgnoreCase))
+                || value.Length > 1 && (value.StartsWith("'", StringComparison.OrdinalIgnoreCase) && value.EndsWith("'", StringComparison.OrdinalIgnoreCase)))
             {
                 return true;
             }
@@ -234,8 +233,7 @@ namespace DalsaTix.FormsServer.Html.Events
         }
 
         /// <summary>
-        /// Assumes CheckQuotes passed. A one-character value makes the second Substring throw,
-        /// because its length would be -1.
+        /// Assumes CheckQuotes passed, which guarantees at least two characters.
         /// </summary>
         private string FormatQuotes(string value)
         {
