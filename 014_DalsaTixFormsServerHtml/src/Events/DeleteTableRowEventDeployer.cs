@@ -176,7 +176,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 if (language.Language != "Default")
                     deployerOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.Zero);
             }
-            deployerOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)), IndentLevel.Zero);
+            deployerOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))), IndentLevel.Zero);
             return deployerOutput;
         }
 
