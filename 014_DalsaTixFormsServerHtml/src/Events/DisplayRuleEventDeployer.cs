@@ -97,10 +97,10 @@ namespace DalsaTix.FormsServer.Html.Events
                 }
             }
 
-            // The default call uses the raw event name with no language suffix.
+            // The default call uses the event name with characters replaced and no language suffix.
             deployerOutput.ClientSideCode.AddCodeStatement(
                 String.Format(CultureInfo.InvariantCulture, FunctionCallDefault,
-                             String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)), IndentLevel.Zero);
+                             String.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))), IndentLevel.Zero);
 
             return deployerOutput;
         }
