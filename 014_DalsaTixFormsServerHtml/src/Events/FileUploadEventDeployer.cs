@@ -167,11 +167,11 @@ namespace DalsaTix.FormsServer.Html.Events
                                  String.Format(CultureInfo.InvariantCulture, FileUploadEventDeployer.CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", ControlVariableName)), IndentLevel.Zero);
                 }
             }
-            // The default call uses the raw event name and IndentLevel.Five, while the language
+            // The default call uses the cleaned event name and IndentLevel.Five, while the language
             // branches use IndentLevel.Zero.
             deployerOutput.ClientSideCode.AddCodeStatement(
                  String.Format(CultureInfo.InvariantCulture, FunctionCallDefault,
-                              String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name, ControlVariableName)), 
+                              String.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name), ControlVariableName)), 
                               IndentLevel.Five);
 
             return deployerOutput;
