@@ -142,9 +142,9 @@ namespace DalsaTix.FormsServer.Html.Events
                         CoreServicesCommunicator.CreateCoreCaptureConfigurationServiceChannelFactory())
                     {
                         var channel = channelFactory.CreateChannel();
-                        // An identity with no DisplayName is swapped for one keyed by DataSource,
+                        // An identity with no Name is swapped for one keyed by DataSource,
                         // so older actions that only name a data source still resolve a database.
-                        var fuzzyDatabaseIdentity = value.FuzzySearch.FuzzyDatabaseIdentity == null || string.IsNullOrEmpty(value.FuzzySearch.FuzzyDatabaseIdentity.DisplayName) ?
+                        var fuzzyDatabaseIdentity = value.FuzzySearch.FuzzyDatabaseIdentity == null || string.IsNullOrWhiteSpace(value.FuzzySearch.FuzzyDatabaseIdentity.Name) ?
                             new FuzzyDatabaseIdentity() { Name = value.FuzzySearch.DataSource } :
                             value.FuzzySearch.FuzzyDatabaseIdentity;
                         // The service call runs inside the using block because the channel comes
@@ -205,7 +205,7 @@ namespace DalsaTix.FormsServer.Html.Events
             }
 
             // The default call comes last as the fallback when no language condition matched.
-            result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)));
+            result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))));
             return result;
         }
         
@@ -303,7 +303,7 @@ namespace DalsaTix.FormsServer.Html.Events
             string fuzzyDb = string.Empty;
             string displayName = string.Empty;
 
-            // The name is checked here, while Deploy checks DisplayName, so an identity with a
+            // The name is checked here, as in Deploy, so an identity with a
             // DisplayName but no Name searches DataSource with an empty display name.
             if (fuzzySearchAction.FuzzySearch.FuzzyDatabaseIdentity != null && !string.IsNullOrWhiteSpace(fuzzySearchAction.FuzzySearch.FuzzyDatabaseIdentity.Name))
             {
