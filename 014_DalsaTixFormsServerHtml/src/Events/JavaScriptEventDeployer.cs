@@ -38,7 +38,7 @@ namespace DalsaTix.FormsServer.Html.Events
         /// <summary>
         /// Template Javascript code.
         /// </summary>
-        private const string Template = "\r\n                var JavaScriptEvent_@JAVASCRIPT_ACTION_NAME@ = function (userData) {\r\n                   Forms.Common.Common.LogMessage('@FormName@: Start of @JAVASCRIPT_ACTION_NAME@ : ');\r\n                    try\r\n                    {\r\n                      @JAVASCRIPT_CODE@\r\n                    }\r\n                    catch(err)\r\n                    {\r\n                      @EXCEPTION@\r\n                    }\r\n                \r\n                    Forms.Common.Common.LogMessage('@FormName@: Start of @JAVASCRIPT_ACTION_NAME@ : ');\r\n                };\r\n                @JavaScriptEvents@";
+        private const string Template = "\r\n                var JavaScriptEvent_@JAVASCRIPT_ACTION_NAME@ = function (userData) {\r\n                   Forms.Common.Common.LogMessage('@FormName@: Start of @JAVASCRIPT_ACTION_NAME@ : ');\r\n                    try\r\n                    {\r\n                      @JAVASCRIPT_CODE@\r\n                    }\r\n                    catch(err)\r\n                    {\r\n                      @EXCEPTION@\r\n                    }\r\n                \r\n                    Forms.Common.Common.LogMessage('@FormName@: End of @JAVASCRIPT_ACTION_NAME@ : ');\r\n                };\r\n                @JavaScriptEvents@";
 
         #endregion
 
