@@ -144,7 +144,7 @@ namespace DalsaTix.FormsServer.Html.Events
             results.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture,
                     FunctionCallDefault,
                     String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)));
-            results.ClientSideCode.ReplaceCodePlaceholder("@EVENT_NAME@", FormEvent.Identity.Name);
+            results.ClientSideCode.ReplaceCodePlaceholder("@EVENT_NAME@", GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name));
 
             return results;
         }
