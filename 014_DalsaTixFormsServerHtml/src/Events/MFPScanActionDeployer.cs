@@ -103,25 +103,25 @@ namespace DalsaTix.FormsServer.Html.Events
         /// </summary>
         private const string ScanSettingsVariablesRetrieve = @"
                     var resolutionValue = thisForm.formVariables.getFormVariableByName('Resolution');
-                    if (resolutionValue != null && resolutionValue != '')
+                    if (resolutionValue != null && resolutionValue.value != null && resolutionValue.value !== '')
                     {
                         scanVrsProfile.Resolution = parseInt(resolutionValue.value);
                     }
 
                     var colorValue = thisForm.formVariables.getFormVariableByName('ColorMode');
-                    if (colorValue != null && colorValue != '')
+                    if (colorValue != null && colorValue.value != null && colorValue.value !== '')
                     {
                         scanVrsProfile.ResultPixelType = parseInt(colorValue.value);
                     }
 
                     var sideValue = thisForm.formVariables.getFormVariableByName('SideMode');
-                    if (sideValue != null && sideValue != '')
+                    if (sideValue != null && sideValue.value != null && sideValue.value !== '')
                     {
                         scanVrsProfile.Duplex = parseInt(sideValue.value);
                     }
 
                     var sizeValue = thisForm.formVariables.getFormVariableByName('PaperSize');
-                    if (sizeValue != null && sizeValue != '')
+                    if (sizeValue != null && sizeValue.value != null && sizeValue.value !== '')
                     {
                         scanVrsProfile.PaperSize = parseInt(sizeValue.value);
                     }";
@@ -333,9 +333,7 @@ namespace DalsaTix.FormsServer.Html.Events
                     // In case the profile form variable is not existing then we use default profile id.
                     mfpScan.Replace(
                         "@RetrieveVRSProfileFromVariable@",
-                        !string.IsNullOrEmpty(ProfileIdFormVariableValue)
-                            ? ProfileIdFormVariableValue
-                            : "C525FA863EB74348961543C740ED00A0");
+                        ProfileIdFormVariableValue + " || 'C525FA863EB74348961543C740ED00A0'");
                 }
 
                 // C# booleans are written as JS literals. bool.ToString would give "True", which
@@ -462,8 +460,8 @@ namespace DalsaTix.FormsServer.Html.Events
                         FormEvent.Identity.Name)),
                 IndentLevel.NoIndent);
             // This runs after the default statement was added. Any @EVENT_NAME@ still in the code
-            // gets the raw action name, giving the plain mfpScan_<name>(userData) call.
-            outputObject.ClientSideCode.ReplaceCodePlaceholder("@EVENT_NAME@", FormEvent.Identity.Name);
+            // gets the sanitized action name, giving the plain mfpScan_<name>(userData) call.
+            outputObject.ClientSideCode.ReplaceCodePlaceholder("@EVENT_NAME@", GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name));
 
             return outputObject;
         }
