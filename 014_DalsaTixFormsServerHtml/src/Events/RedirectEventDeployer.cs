@@ -380,7 +380,7 @@ thisForm.dataHelper.setData('{0}', Forms.Constants.TYPE.{1}.value, {2});";
             }
 
             returnOutput.ClientSideCode.AddCodeStatement(
-                string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name, this.RedirectEventPrefix)),
+                string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name), this.RedirectEventPrefix)),
                 IndentLevel.None);
 
             var redirectAction = (RedirectAction)this.FormEvent;
