@@ -93,8 +93,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 var refreshCaptureFormEvent = new StringBuilder();
                 refreshCaptureFormEvent.Append(Template);
                 // The function name uses the sanitized event name. The client call below uses
-                // FormEvent.Identity.Name as it is, so the two only match when ReplaceCharacters
-                // leaves the name unchanged.
+                // the same sanitized name, so the two match.
                 refreshCaptureFormEvent.Replace(
                     EventName,
                     GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name));
@@ -134,7 +133,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         string.Format(
                             CultureInfo.InvariantCulture,
                             this.FunctionSyntax,
-                            FormEvent.Identity.Name);
+                            GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name));
 
             string functionCall =
                     string.Format(
