@@ -103,8 +103,7 @@ namespace DalsaTix.FormsServer.Html.Events
                                 }
                                 else
                                 {
-                                    settings.AppendFormat(
-                                    CultureInfo.InvariantCulture,
+                                    settings.Append(
                                     string.Format(
                                         CultureInfo.InvariantCulture,
                                         resetFormVarTemplateJs,
