@@ -179,7 +179,7 @@ namespace DalsaTix.FormsServer.Html.Events
             }
 
             // If neither of the two existed, then process the default value
-            eventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallDefault, String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)), IndentLevel.Level0);
+            eventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallDefault, String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name.ReplaceCharacters())), IndentLevel.Level0);
 
             return eventDeployerOutput;
         }
