@@ -168,7 +168,7 @@ namespace DalsaTix.FormsServer.Html.Events
             // The fallback call uses the unsuffixed function name that Deploy declares as
             // setDeviceEvent_<name>.
             result.ClientSideCode.AddCodeStatement(
-                string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name)), IndentLevel.Five);
+                string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name))), IndentLevel.Five);
 
             return result;
         }
