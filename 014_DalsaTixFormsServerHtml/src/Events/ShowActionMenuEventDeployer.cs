@@ -153,7 +153,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
             // The default call is always emitted last, after all per-language calls.
             returnValue.ClientSideCode.AddCodeStatement(
-                string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)),
+                string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))),
                 0);
 
             return returnValue;
