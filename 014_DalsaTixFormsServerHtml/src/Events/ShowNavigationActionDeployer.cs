@@ -137,14 +137,13 @@ namespace DalsaTix.FormsServer.Html.Events
             // language-specific function does not stop the script.
             FormEventDeployerOutput deployerOutput = base.Deploy(output);
             deployerOutput.ClientSideCode.AddCodeStatement(DefaultVariable, IndentLevel.Zero);
-            var tryCatchForDefault = "try { " + string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name) + "} catch (err) {}";
+            var tryCatchForDefault = "try { " + string.Format(CultureInfo.InvariantCulture, CallFunctionValue, Constants.GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name)) + "} catch (err) {}";
             foreach (EventLanguage language in FormEvent.Languages)
             {
                 if (language.Language != "Default")
                 {
-                    // The language suffix is added after the formatted call text, which already
-                    // ends with a newline.
-                    var tryCatchForLanguage = "try { " + string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name) + "_" + Constants.GeneralConstants.ReplaceCharacters(language.Language) + "_" + "} catch (err) {}";
+                    // The language suffix is added to the function name inside the formatted call text.
+                    var tryCatchForLanguage = "try { " + string.Format(CultureInfo.InvariantCulture, CallFunctionValue, Constants.GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + Constants.GeneralConstants.ReplaceCharacters(language.Language) + "_") + "} catch (err) {}";
                     deployerOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(), tryCatchForLanguage), IndentLevel.Zero);
                 }
             }
@@ -155,7 +154,7 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (language.Language != "Default")
                 {
-                    var tryCatchForLanguage2 = "try { " + string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name) + "_" + Constants.GeneralConstants.ReplaceCharacters(language.Language) + "_" + "} catch (err) {}";
+                    var tryCatchForLanguage2 = "try { " + string.Format(CultureInfo.InvariantCulture, CallFunctionValue, Constants.GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + Constants.GeneralConstants.ReplaceCharacters(language.Language) + "_") + "} catch (err) {}";
                     deployerOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(), tryCatchForLanguage2), IndentLevel.Zero);
                 }
             }
@@ -198,7 +197,10 @@ namespace DalsaTix.FormsServer.Html.Events
                 }
             }
             //  add the navigation menu's localised strings
-            LocalisationStrings[0].LocalisedStrings.AddRange(filteredLocalisationStringsCollection[0].LocalisedStrings);
+            if (filteredLocalisationStringsCollection.Count > 0)
+            {
+                LocalisationStrings[0].LocalisedStrings.AddRange(filteredLocalisationStringsCollection[0].LocalisedStrings);
+            }
         }
 
         /// <summary>
