@@ -109,7 +109,7 @@ namespace DalsaTix.FormsServer.Html.Events
         {
             FormEventDeployerOutput formEventOutput = base.Deploy(output);
             formEventOutput.ClientSideCode.AddCodeStatement(
-                   string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name), IndentLevel.Five);
+                   string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name)), IndentLevel.Five);
             return formEventOutput;
 
         }
