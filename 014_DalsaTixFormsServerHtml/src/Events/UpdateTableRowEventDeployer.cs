@@ -173,7 +173,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
             // The Default language is skipped in both loops and emitted last, as the fallback call
             // using the plain event name.
-            updateRowEventsOutPut.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)), IndentLevel.Zero);
+            updateRowEventsOutPut.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))), IndentLevel.Zero);
             
             return updateRowEventsOutPut;
         }
