@@ -53,6 +53,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
             this.HtmlMarkup.Markup.AddHtmlLine("<body> ", IndentLevel.Zero);
             this.HtmlMarkup.Markup.AddHtmlLine("<p>" + Strings.GetString(StringName.LocaliseDefaultDocument_MaintenanceMessage) + "</p>", IndentLevel.Two);
             this.HtmlMarkup.Markup.AddHtmlLine("</body> ", IndentLevel.Zero);
+            this.HtmlMarkup.Markup.AddHtmlLine("</html> ", IndentLevel.Zero);
         }
 
         #endregion
