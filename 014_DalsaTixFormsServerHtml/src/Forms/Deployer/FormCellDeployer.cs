@@ -263,8 +263,8 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
 				}
 				else
 				{
-					// The title is inserted between single quotes as written in the designer.
-					formCellDeployerOutput.ClientSideCode.ReplaceCodePlaceholder("@Title@", "title: '" + Cell.Title + "',");
+					// The title is inserted between single quotes, escaped for the script string.
+					formCellDeployerOutput.ClientSideCode.ReplaceCodePlaceholder("@Title@", "title: '" + GeneralConstants.FormatText(Cell.Title) + "',");
 				}
 			}
 			else
@@ -375,7 +375,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
 				}
 				else if (Cell.StyleSource == StyleSource.Standard)
 				{
-					if (!string.IsNullOrEmpty(Cell.Font.CssClass))
+					if (Cell.Font != null && !string.IsNullOrEmpty(Cell.Font.CssClass))
 					{
 						formCellDeployerOutput.ClientSideCode.AddCommentStatement("// Set style", IndentLevel.ClassLevel);
 						formCellDeployerOutput.ClientSideCode.AddCodeStatement(string.Format(
@@ -537,11 +537,11 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
 
 			formCellDeployerOutput.ClientSideCode.AddInitializeStatement(string.Format(CultureInfo.InvariantCulture, "{0}.isUserDefinedHidden = {1};", ControlVariableName, (!Cell.Visible).ToString().ToLowerInvariant()), IndentLevel.MethodLevel);
 
-			// Touch forms call disable and all other forms call enable, each with the argument
+			// Touch forms and all other forms call enable, each with the argument
 			// shown.
 			if (form.TouchEnabled)
 			{
-				formCellDeployerOutput.ClientSideCode.AddInitializeStatement(string.Format(CultureInfo.InvariantCulture, "{0}.disable(false);", ControlVariableName), IndentLevel.MethodLevel);
+				formCellDeployerOutput.ClientSideCode.AddInitializeStatement(string.Format(CultureInfo.InvariantCulture, "{0}.enable(false);", ControlVariableName), IndentLevel.MethodLevel);
 			}
 			else
 			{
