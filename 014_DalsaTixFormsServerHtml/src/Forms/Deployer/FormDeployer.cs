@@ -1183,7 +1183,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                         ExceptionHandler.ProcessException(ex);
                         string[] eventDetails = new string[2];
                         eventDetails[0] = eventDeployer.FormEvent.Identity.ActionType.ToString();
-                        eventDetails[0] = eventDeployer.FormEvent.Identity.Name;
+                        eventDetails[1] = eventDeployer.FormEvent.Identity.Name;
                         throw ExceptionHandler.CreateUserException(ErrorCode.EventDeploymentFailed, ex, eventDetails);
                     }
 
@@ -1379,7 +1379,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
         /// Added as control variables only for touch deployments whose form has an MFPScanSettings
         /// action.
         /// </summary>
-        private const string MfpScanSettingsVariables = " var txtResolution_6CBD5C4F03F64527A9757843DC2CB8D0 = this.controlManager.createTextBox('txtResolution_6CBD5C4F03F64527A9757843DC2CB8D0', null); \n\n\t var txtColor_1BDDA2B2E70D4FE7B13823129C7D16DA = this.controlManager.createTextBox('txtColor_1BDDA2B2E70D4FE7B13823129C7D16DA', null); \n\n\t  var txtSide_1BFAE21732AC46EEA1D242C07A2E8535 = this.controlManager.createTextBox('txtSide_1BFAE21732AC46EEA1D242C07A2E8535', null); \n\n\t var txtSize_391C761771AF4054B55472C5DDF25311 = this.controlManager.createTextBox('txtSize_391C761771AF4054B55472C5DDF25311', null); \n\n\t txtResolution_6CBD5C4F03F64527A9757843DC2CB8D0.setVisible(false); \n\n\t txtColor_1BDDA2B2E70D4FE7B13823129C7D16DA.setVisible(false);\n\n\t txtSide_1BFAE21732AC46EEA1D242C07A2E8535.setVisible(false); \n\n\t txtSide_1BFAE21732AC46EEA1D242C07A2E8535.setVisible(false);";
+        private const string MfpScanSettingsVariables = " var txtResolution_6CBD5C4F03F64527A9757843DC2CB8D0 = this.controlManager.createTextBox('txtResolution_6CBD5C4F03F64527A9757843DC2CB8D0', null); \n\n\t var txtColor_1BDDA2B2E70D4FE7B13823129C7D16DA = this.controlManager.createTextBox('txtColor_1BDDA2B2E70D4FE7B13823129C7D16DA', null); \n\n\t  var txtSide_1BFAE21732AC46EEA1D242C07A2E8535 = this.controlManager.createTextBox('txtSide_1BFAE21732AC46EEA1D242C07A2E8535', null); \n\n\t var txtSize_391C761771AF4054B55472C5DDF25311 = this.controlManager.createTextBox('txtSize_391C761771AF4054B55472C5DDF25311', null); \n\n\t txtResolution_6CBD5C4F03F64527A9757843DC2CB8D0.setVisible(false); \n\n\t txtColor_1BDDA2B2E70D4FE7B13823129C7D16DA.setVisible(false);\n\n\t txtSide_1BFAE21732AC46EEA1D242C07A2E8535.setVisible(false); \n\n\t txtSize_391C761771AF4054B55472C5DDF25311.setVisible(false);";
 
         private const string CallInitializeComponent = "me.initializeComponent();";
 
