@@ -70,8 +70,8 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
             // script is emitted at all.
             if (this.form.NavigationView.Enabled)
             {
-                string headerToolbarConfig = null;
-                string footerToolbarConfig = null;
+                string headerToolbarConfig = "null";
+                string footerToolbarConfig = "null";
                 // If several toolbars share a dock location, the last one wins the config variable
                 // name, although each one still writes its config block into the main code.
                 foreach (var toolbar in this.form.NavigationView.ToolBars)
@@ -86,9 +86,8 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
                     }
                 }
 
-                // The format arguments stay null when no header or footer toolbar exists, and a
-                // null argument formats as an empty string, leaving an empty argument slot in the
-                // createNavView call.
+                // The format arguments stay the script literal null when no header or footer
+                // toolbar exists, so the createNavView call always has both argument slots filled.
                 deployerOutput.ClientSideMainCode.AddCodeStatement("var controlManager = Ext.create('Forms.MobileControlManager', {});", IndentLevel.Align);
                 deployerOutput.ClientSideMainCode.AddCodeStatement(
                     string.Format(CultureInfo.InvariantCulture, "var navigationView = controlManager.createNavView('NavigationView', {0}, {1});",
