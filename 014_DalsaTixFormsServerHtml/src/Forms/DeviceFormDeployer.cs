@@ -25,9 +25,9 @@ namespace DalsaTix.FormsServer.Html.Forms
         /// <param name="folder">Folder.</param>
         public override FormDeployerOutput Deploy(string folder, DeployMode deployMode, SessionVariableCollection sessionVariables, bool isDefaultSite, LocalisationStringsCollection localisationStringsCollection)
         {
-            // Calls the base seven-argument Deploy directly, always with runtimeAssemblyOnly true
-            // and isCaptureActivity false, so it does not go through the override below.
-            return base.Deploy(folder, deployMode, sessionVariables, isDefaultSite, true, localisationStringsCollection, false);
+            // Calls the seven-argument Deploy, always with runtimeAssemblyOnly true
+            // and isCaptureActivity false, so it goes through the override below.
+            return Deploy(folder, deployMode, sessionVariables, isDefaultSite, true, localisationStringsCollection, false);
         }
 
         /// <summary>
