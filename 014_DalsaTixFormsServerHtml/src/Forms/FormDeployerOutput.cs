@@ -474,7 +474,7 @@ namespace DalsaTix.FormsServer.Html.Forms
         public void AddFormHeaderVariableOutput(double height)
         {
             ArgumentValidator.ValidateForNotNull("height", height);
-            string headerVariable = "var header = Ext.create('Forms.Custom.HeaderForm', {});".Replace("@Headerheight@", height.ToString(CultureInfo.InvariantCulture));
+            string headerVariable = "var header = Ext.create('Forms.Custom.HeaderForm', {height: @Headerheight@});".Replace("@Headerheight@", height.ToString(CultureInfo.InvariantCulture));
             ClientSideMainCode.ReplaceTemplatePlaceholder("@HeaderVariable@", headerVariable);
         }
 
