@@ -237,8 +237,8 @@ namespace DalsaTix.FormsServer.Html.Forms
             if (!multiviewForm.IsHorizontalNavigation)
             {
                 formOutput.ClientSideMainCode.ReplaceTemplatePlaceholder("@VNavigationVariable@", string.Empty);
-                // Height zero writes "0" and any other height writes "500".
-                if (Form.Height == 0)
+                // A nonzero height is written as is; height zero writes "500".
+                if (Form.Height != 0)
                 {
                     formOutput.ClientSideMainCode.ReplaceTemplatePlaceholder(menuHeightPlaceholder, Form.Height.ToString(CultureInfo.InvariantCulture));
                 }
@@ -384,14 +384,14 @@ namespace DalsaTix.FormsServer.Html.Forms
             if (multiviewForm.IsHorizontalNavigation)
             {
                 formOutput.Markup.RemoveFileNameScript("@HNavigationName@");
-                // Assumes a menu was found; navigationMenu is null when the form has no navigation
-                // id.
-                formOutput.Markup.ReplacePlaceholder("@MVNavModified@", navigationMenu.LastModifiedDate.ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture));
+                // navigationMenu is null when the form has no navigation id; an empty value is
+                // written then.
+                formOutput.Markup.ReplacePlaceholder("@MVNavModified@", navigationMenu != null ? navigationMenu.LastModifiedDate.ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture) : string.Empty);
             }
             else
             {
                 formOutput.Markup.RemoveFileNameScript("@VNavigationName@");
-                formOutput.Markup.ReplacePlaceholder("@MVNavModified@", navigationMenu.LastModifiedDate.ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture));
+                formOutput.Markup.ReplacePlaceholder("@MVNavModified@", navigationMenu != null ? navigationMenu.LastModifiedDate.ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture) : string.Empty);
             }
             base.ReplaceHtmlMarkup(location, formOutput, isDefaultSite, sessionVariables);
         }
