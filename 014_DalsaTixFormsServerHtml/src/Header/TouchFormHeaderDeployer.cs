@@ -163,10 +163,17 @@ namespace DalsaTix.FormsServer.Html.Header
             formOutput.ClientSideCode.LoadFromTemplate(containerMobileTemplate);
             formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@ThisFormDeclaration@", DeclareThisForm);
 
-            // The background comes from the first cell of the first row of the first column. This
-            // throws if Columns, Rows or Cells is null or empty. IsThemePageColor is not
+            // The background comes from the first cell of the first row of the first column. It
+            // is left empty if Columns, Rows or Cells is null or empty. IsThemePageColor is not
             // consulted.
-            formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@BackgroundColor@", Constants.GeneralConstants.ConvertColor(Form.Columns[0].Rows[0].Cells[0].BackgroundColor));
+            string backgroundColor = string.Empty;
+            if (Form.Columns != null && Form.Columns.Count > 0 && Form.Columns[0].Rows != null && Form.Columns[0].Rows.Count > 0
+                && Form.Columns[0].Rows[0].Cells != null && Form.Columns[0].Rows[0].Cells.Count > 0)
+            {
+                backgroundColor = Constants.GeneralConstants.ConvertColor(Form.Columns[0].Rows[0].Cells[0].BackgroundColor);
+            }
+
+            formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@BackgroundColor@", backgroundColor);
         }
     }
 }
