@@ -151,7 +151,7 @@ namespace DalsaTix.FormsServer.Html
             catch (Exception exception)
             {
                 ExceptionHandler.ProcessException(exception);
-                context.Response.Write(exception.Message);
+                context.Response.Write(HttpUtility.HtmlEncode(exception.Message));
             }
         }
         
@@ -759,7 +759,7 @@ namespace DalsaTix.FormsServer.Html
                             break;
                     }
 
-                    context.Response.AddHeader("Content-Disposition", "attachement; filename=" + documentTitle);
+                    context.Response.AddHeader("Content-Disposition", "attachment; filename=\"" + (documentTitle ?? string.Empty).Replace("\"", "\\\"") + "\"");
                     context.Response.OutputStream.Write(document.DocumentStream, 0, document.DocumentStream.Length);
                     context.Response.Flush();
                     context.Response.End();
@@ -1076,6 +1076,11 @@ namespace DalsaTix.FormsServer.Html
             }
 
             string imagePath = FileAccessor.GetImagesOutputFolder + imageName;
+            if (!Path.GetFullPath(imagePath).StartsWith(Path.GetFullPath(FileAccessor.GetImagesOutputFolder), StringComparison.OrdinalIgnoreCase))
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
 
             bool isSuccess = false;
             if (!File.Exists(imagePath))
@@ -1185,6 +1190,7 @@ namespace DalsaTix.FormsServer.Html
                     catch (Exception e)
                     {
                         ExceptionHandler.ProcessException(e);
+                        return false;
                     }
 
                     return true;
@@ -1448,7 +1454,7 @@ namespace DalsaTix.FormsServer.Html
             {
                 string[] pathParts = HttpUtility.UrlDecode(path).Split(new string[] { "/" }, StringSplitOptions.None);
 
-                if (pathParts[pathParts.Length - 2].ToLowerInvariant().Contains("Loc".ToLowerInvariant()))
+                if (string.Equals(pathParts[pathParts.Length - 2].ToLowerInvariant(), "Loc".ToLowerInvariant(), StringComparison.Ordinal))
                 {
                     folderName = pathParts[pathParts.Length - 3];
                     isLocalisedForm = true;
