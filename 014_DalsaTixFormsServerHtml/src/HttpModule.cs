@@ -1,5 +1,6 @@
 using DalsaTix.Common;
 using DalsaTix.Common.Constants;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Http;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Factories;
@@ -131,9 +132,15 @@ namespace DalsaTix.FormsServer.Html
                     }
                 }
             }
+            catch (System.Threading.ThreadAbortException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
-                context.Response.Write(ex.Message);
+                // The error is logged, not written into the response; the request goes on to the
+                // handler, which answers an unknown site with 404.
+                ExceptionHandler.ProcessException(ex);
             }
         }
 
