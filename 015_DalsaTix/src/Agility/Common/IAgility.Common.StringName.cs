@@ -1173,7 +1173,7 @@ namespace Agility.Common
         /// <summary>
         /// Message for error.
         /// </summary>
-        InvalidRuleUnterminatedString = 231,
+        InvalidRuleUnterminatedString = 413,
 
         #region Database System Tasks
 
