@@ -2049,7 +2049,7 @@ namespace DalsaTix.Common.Constants
         /// <summary>
         /// Default background color of Activity Form's Action bar.
         /// </summary>
-        public const string ActivityFormActionBarColor = "#FF1C64B4FF";
+        public const string ActivityFormActionBarColor = "#FF1C64B4";
 
         /// <summary>
         /// The default foreground color.
