@@ -19,7 +19,7 @@ namespace DalsaTix.Common
 
         /// <summary>
         /// Each of these fields is per thread; a field initializer runs only on the first thread to
-        /// use the class, so on other threads these start as null, null, null, false and false.
+        /// use the class, so on other threads these start as null, null, null, false and null.
         /// </summary>
         [ThreadStatic]
         private static string tenantCode = null;
@@ -34,11 +34,11 @@ namespace DalsaTix.Common
         private static bool treatDataObjectListAsComplex = false;
 
         /// <summary>
-        /// Because of ThreadStatic, this value is true only on the first thread to use the class;
-        /// every other thread starts with false until it is set.
+        /// Because of ThreadStatic, this value starts as null on every thread; the property reads
+        /// null as true until it is set.
         /// </summary>
         [ThreadStatic]
-        private static bool addHeaderToDataObjectListField = true;
+        private static bool? addHeaderToDataObjectListField = null;
 
         /// <summary>
         /// Gets or sets the tenant code.
@@ -125,7 +125,7 @@ namespace DalsaTix.Common
         {
             get
             {
-                return TenantWorkerSettings.addHeaderToDataObjectListField;
+                return TenantWorkerSettings.addHeaderToDataObjectListField ?? true;
             }
 
             set
