@@ -815,8 +815,9 @@ namespace DalsaTix.Common.Utilities
             else
             {
                 // If the member is neither a public field nor a public property, GetProperty
-                // returns null and this line throws NullReferenceException.
-                isEnum = classType.GetProperty(memberName).PropertyType.IsEnum;
+                // returns null and the result is false.
+                PropertyInfo property = classType.GetProperty(memberName);
+                isEnum = property != null && property.PropertyType.IsEnum;
             }
 
             return isEnum;
