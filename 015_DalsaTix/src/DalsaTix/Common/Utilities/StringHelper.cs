@@ -223,9 +223,9 @@ namespace DalsaTix.Common.Utilities
             ArgumentValidator.ValidateStringForNotNullOrEmpty("value", value);
             string formattedValue = string.Empty;
             // Quotes are doubled before the check, so any quote in the value also causes wrapping.
-            // Line breaks alone do not cause wrapping.
+            // Line breaks also cause wrapping.
             value = value.Replace("\"", "\"\"");
-            if (value.Contains(",") || value.Contains("\""))
+            if (value.Contains(",") || value.Contains("\"") || value.Contains("\n") || value.Contains("\r"))
             {
                 formattedValue = "\"" + value + "\"";
             }
@@ -260,14 +260,13 @@ namespace DalsaTix.Common.Utilities
                 List<String> textArr = new List<String>(formatText.Split('{'));
                 // Each piece is split after its '}' so placeholders and literals sit in separate
                 // entries. The loop runs from the end so that Insert never shifts a piece not yet
-                // visited. It stops at the first piece, counting from the end, that has no '}' or
-                // ends with '}'. Pieces before that stay unsplit.
+                // visited. A piece that has no '}' or ends with '}' is skipped and stays unsplit.
                 for (Int32 i = textArr.Count - 1; i >= 0; i--)
                 {
                     curChar = textArr[i].IndexOf('}') + 1;
                     if (curChar <= 0 || textArr[i].Length - curChar <= 0)
                     {
-                        break;
+                        continue;
                     }
 
                     textArr.Insert(i + 1, textArr[i].Substring(curChar, textArr[i].Length - curChar));
