@@ -124,9 +124,8 @@ namespace DalsaTix.Integration.Common.Utilities
 
             if (regkey != null)
             {
-                // A missing INSTALLDIR value yields null, which makes EndsWith in the caller
-                // throw.
-                trimInstalledLocation = regkey.GetValue("INSTALLDIR") as string;
+                // A missing INSTALLDIR value yields an empty location.
+                trimInstalledLocation = regkey.GetValue("INSTALLDIR") as string ?? string.Empty;
                 regkey.Close();
             }
             else
@@ -135,7 +134,7 @@ namespace DalsaTix.Integration.Common.Utilities
 
                 if (regkey != null)
                 {
-                    trimInstalledLocation = regkey.GetValue("INSTALLDIR") as string;
+                    trimInstalledLocation = regkey.GetValue("INSTALLDIR") as string ?? string.Empty;
                     regkey.Close();
                 }
                 else
@@ -144,7 +143,7 @@ namespace DalsaTix.Integration.Common.Utilities
 
                     if (regkey != null)
                     {
-                        trimInstalledLocation = regkey.GetValue("INSTALLDIR") as string;
+                        trimInstalledLocation = regkey.GetValue("INSTALLDIR") as string ?? string.Empty;
                         regkey.Close();
                     }
                 }
