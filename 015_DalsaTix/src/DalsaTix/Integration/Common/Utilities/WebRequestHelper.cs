@@ -228,7 +228,7 @@ namespace DalsaTix.Integration.Common.Utilities
             object validationExecutionContextComponent = GetRequestStringPropertyByHeader("ValidationContext", () => TenantWorkerSettings.ValidationExecutionContextComponent);
             string batchId = WebRequestHelper.GetBatchId();
 
-            if (!string.IsNullOrEmpty(batchId) && validationContext == 0)
+            if (!string.IsNullOrEmpty(batchId) && validationExecutionContextComponent == null)
                 validationContext = 1; //for batch mode, default to persisted mode and let it later get to valid if this function gets called with the value
             else
             {
