@@ -67,9 +67,9 @@ namespace DalsaTix.Integration.Common.Xml
             // result.
             if (!string.IsNullOrEmpty(xml))
             {
-                // Only the declaration with a trailing space is matched, the same check that
-                // IsExternalEntitiesExist uses.
-                if (!xml.Contains("<!ENTITY "))
+                // A declaration followed by any whitespace is refused, as IsExternalEntitiesExist
+                // does.
+                if (!Regex.IsMatch(xml, @"<!ENTITY\s"))
                 {
                     xmlDoc = XDocument.Parse(xml);
                 }
@@ -115,11 +115,12 @@ namespace DalsaTix.Integration.Common.Xml
                 return false;
             }
 
-            // Input starting with "<" is treated as XML text and anything else as a file path, so
-            // XML with leading whitespace is opened as a file.
-            if (xml.StartsWith("<", StringComparison.OrdinalIgnoreCase))
+            // Input starting with "<" after any leading whitespace or byte order mark is treated as
+            // XML text and anything else as a file path.
+            string trimmedXml = xml.TrimStart('\uFEFF', ' ', '\t', '\r', '\n');
+            if (trimmedXml.StartsWith("<", StringComparison.OrdinalIgnoreCase))
             {
-                outputXml = xml;
+                outputXml = trimmedXml;
             }
             else
             {
@@ -134,7 +135,7 @@ namespace DalsaTix.Integration.Common.Xml
                 outputXml = fullXml;
             }
 
-            return outputXml.Contains("<!ENTITY ");
+            return Regex.IsMatch(outputXml, @"<!ENTITY\s");
         }
     }
 }
