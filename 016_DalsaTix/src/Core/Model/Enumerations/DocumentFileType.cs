@@ -26,14 +26,16 @@ namespace DalsaTix.Core.Model.Enumerations
         [EnumMember]
         tiff = 5,
         /// <summary>
-        /// wmp and dicom carry no EnumMember attribute, so DataContract serialization of either
-        /// value fails even though the numbers stay in sequence.
+        /// wmp and dicom carry the EnumMember attribute like the other values, and the numbers
+        /// stay in sequence.
         /// </summary>
+        [EnumMember]
         wmp = 6,
         [EnumMember]
         jbig2 = 7,
         [EnumMember]
         jpeg2000 = 8,
+        [EnumMember]
         dicom = 9,
         [EnumMember]
         docx = 10,
