@@ -92,21 +92,25 @@ namespace DalsaTix.Core.Model.Integration
             // because Convert.ToInt32 returns 0 for null.
             int endOfPath = Convert.ToInt32(ConfigurationManager.AppSettings["PathFileNameLimit"], CultureInfo.InvariantCulture);
             string fileExt = GetFileExtension(destinationFileName);
+            string baseName = fileExt == null ? destinationFileName : GetFileName(destinationFileName);
 
             // Two characters are reserved, one for the backslash and one for the dot before the
             // re-appended extension. For example, a limit of 100, a 40-character directory and
             // "pdf" leave 100 - 40 - 1 - 1 - 3 = 55.
-            int remaining = endOfPath - destinationDirectory.Length - 1 - 1 - fileExt.Length;
+            int remaining = endOfPath - destinationDirectory.Length - 1 - (fileExt == null ? 0 : 1 + fileExt.Length);
 
             // Only names longer than the room left are cut. The extension is added back
             // afterwards, so the final path length equals the limit.
-            if (destinationFileName.Length > remaining)
+            if (baseName.Length > remaining)
             {
                 // truncate rest of chars, albeit unedifying.
-                destinationFileName = destinationFileName.Substring(0, remaining);
+                destinationFileName = baseName.Substring(0, remaining);
                 // The caller's name is updated through ref, so it sees the truncated name with its
                 // extension.
-                destinationFileName += "." + fileExt;
+                if (fileExt != null)
+                {
+                    destinationFileName += "." + fileExt;
+                }
             }
 
             return destinationDirectory + @"\" + destinationFileName;
