@@ -461,6 +461,11 @@ namespace DalsaTix.Repository.SqlCommon
 					parameterValues.Add(BinaryConverter.ConvertStringToByte(identity));
 				}
 
+				if (parameterNames.Count == 0)
+				{
+					return aiProviders;
+				}
+
 				// The column order here differs from the other reads: settings are column 4 and
 				// the assistant flag is column 8.
 				string sql = @" SELECT UNIQUE_ID, NAME, DISPLAY_NAME, PROVIDER_TYPE, SETTINGS_XML, LAST_MODIFIED_RESOURCE, LAST_MODIFIED_DATETIME, USE_FOR_EXTRACTION, USE_FOR_COPILOT, USE_FOR_CLASSIFICATION FROM AI_PROVIDER 
