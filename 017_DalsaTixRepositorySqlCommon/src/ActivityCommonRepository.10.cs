@@ -496,7 +496,7 @@ namespace DalsaTix.Repository.SqlCommon
                     DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString);
                     DatabaseCommand command = databaseAccessor.GetSqlStringCommand(sqlString);
 
-                    databaseAccessor.AddInParameter(command, "@mappingXML", DbType.String, Convert.ToString(doc.InnerText, System.Globalization.CultureInfo.InvariantCulture));
+                    databaseAccessor.AddInParameter(command, "@mappingXML", DbType.String, Convert.ToString(doc.OuterXml, System.Globalization.CultureInfo.InvariantCulture));
                     databaseAccessor.AddInParameter(command, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(integrationActivityDetails.ProcessIdentity.Id));
                     databaseAccessor.AddInParameter(command, "@Version", DbType.Decimal, integrationActivityDetails.Version);
                     // The row is identified by process id, version and node id. DotNetActivity
