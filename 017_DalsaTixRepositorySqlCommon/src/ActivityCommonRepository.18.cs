@@ -318,11 +318,10 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				// The job id is checked only when the job filter is requested and an identity is
-				// given.
-				if (usingJobId && jobIdentity != null)
+				// The job id is checked whenever the job filter is requested.
+				if (usingJobId)
 				{
-					if (string.IsNullOrEmpty(jobIdentity.Id))
+					if (jobIdentity == null || string.IsNullOrEmpty(jobIdentity.Id))
 					{
 						throw ExceptionHandler.CreateUserException(ErrorCode.Exception, null);
 					}
