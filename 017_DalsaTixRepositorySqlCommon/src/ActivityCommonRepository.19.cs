@@ -170,7 +170,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlStatement);
                 dbAccessor.AddInParameter(dbCommand, "@JobId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(jobIdentity.Id));
-                dbAccessor.AddInParameter(dbCommand, "@ActivityStatus", System.Data.DbType.Int16, Convert.ToInt16(LiveActivityStatus.New, CultureInfo.InvariantCulture));
+                dbAccessor.AddInParameter(dbCommand, "@ActivityStatus", System.Data.DbType.Int16, Convert.ToInt16(status, CultureInfo.InvariantCulture));
                 ReadUniqueIDsOfActivities(dbAccessor, dbCommand, false, string.Empty, jobActivityIdentityCollection);
             }
             catch (DbException dbEx)
