@@ -131,9 +131,8 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(createSubJobActivityInsertCommand, "@Version", DbType.Decimal, createSubJobActivity.Process.Identity.Version);
                 databaseAccessor.AddInParameter(createSubJobActivityInsertCommand, "@NodeId", DbType.Int16, createSubJobActivity.Identity.Id);
                 
-                // This branch checks only for a null variable, so a variable with an empty id is
-                // bound as it stands rather than as NULL.
-                if (createSubJobActivity.SelectedVariable != null)
+                // A null variable or one with an empty id is stored as NULL, as for new jobs.
+                if (createSubJobActivity.SelectedVariable != null && !string.IsNullOrEmpty(createSubJobActivity.SelectedVariable.Id))
                 {
                     databaseAccessor.AddInParameter(createSubJobActivityInsertCommand, "@VarID", DbType.String, createSubJobActivity.SelectedVariable.Id);
                 }
@@ -444,12 +443,12 @@ namespace DalsaTix.Repository.SqlCommon
 
 				databaseAccessor.AddInParameter(requiredResourceCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processData.Identity.Id));
 				databaseAccessor.AddInParameter(requiredResourceCommand, "@Version", DbType.Decimal, processData.Identity.Version);
-				databaseAccessor.AddInParameter(requiredResourceCommand, "@NodeId", DbType.UInt16, activityNode.Identity.Id);
+				databaseAccessor.AddInParameter(requiredResourceCommand, "@NodeId", DbType.Int16, activityNode.Identity.Id);
 				databaseAccessor.AddInParameter(requiredResourceCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(requiredResource.Id));
 				databaseAccessor.AddInParameter(requiredResourceCommand, "@UsableRequired", DbType.String, "R");
 				databaseAccessor.AddInParameter(requiredResourceCommand, "@ServerId", DbType.Binary, BinaryConverter.ConvertStringToByte(processData.ServerId));
 				databaseAccessor.AddInParameter(requiredResourceCommand, "@SeqAssignOrder", DbType.Int16, 0);
-				databaseAccessor.AddInParameter(requiredResourceCommand, "@Excluded", DbType.UInt16, 0);
+				databaseAccessor.AddInParameter(requiredResourceCommand, "@Excluded", DbType.Int16, 0);
 
 				databaseAccessor.ExecuteNonQuery(requiredResourceCommand);
 			}
