@@ -144,13 +144,15 @@ namespace DalsaTix.Repository.SqlCommon
                     long seconds = 0;
                     if (summary.TakenTime != null)
                     {
-                        // When TakenTime has a value, only working time spent is computed on this
-                        // path. WorkingPendingTimeInSecs then stays 0.
+                        // When TakenTime has a value, working time spent is computed here, and
+                        // working pending time in the block below.
                         businessCalendar.GetWorkingSecondsBetweenDates((DateTime)summary.TakenTime, showPublishDate, ref seconds);
                         workingTimeSpent = new TimeSpan(0, 0, (int)seconds);
                     }
-                    else
+
+                    if (summary.PendingTime != null)
                     {
+                        seconds = 0;
                         if (summary.PendingTime != null && summary.TakenTime != null)
                         {
                             businessCalendar.GetWorkingSecondsBetweenDates((DateTime)summary.PendingTime, (DateTime)summary.TakenTime, ref seconds);
