@@ -321,7 +321,10 @@ namespace DalsaTix.Repository.SqlCommon
                             jobActivity.ResourceId = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(12));
                         }
 
-                        jobActivity.DataProcessId = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(13));
+                        if (!reader.IsDBNull(13))
+                        {
+                            jobActivity.DataProcessId = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(13));
+                        }
 
                         jobActivities.Add(jobActivity);
                     }
