@@ -448,9 +448,9 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(databaseCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobActivity.JobId));
                 databaseAccessor.AddInParameter(databaseCommand, "@Epc", DbType.Int16, jobActivity.EmbeddedProcessCount);
                 databaseAccessor.AddInParameter(databaseCommand, "@NodeId", DbType.Int16, jobActivity.NodeId);
-                // StaticResource is dereferenced here before the null check further down, so a
-                // null StaticResource fails at this line rather than reaching the user error.
-                databaseAccessor.AddInParameter(databaseCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resource.StaticResource.Id));
+                // A null StaticResource is stored as database null here; the check further down
+                // still decides whether an assigned resource exists.
+                databaseAccessor.AddInParameter(databaseCommand, "@ResourceId", DbType.Binary, resource.StaticResource != null ? (object)BinaryConverter.ConvertStringToByte(resource.StaticResource.Id) : DBNull.Value);
                 databaseAccessor.AddInParameter(databaseCommand, "@ServerId", DbType.Binary, BinaryConverter.ConvertStringToByte(ServerSettings.ServerId));
                 databaseAccessor.AddInParameter(databaseCommand, "@SubJobNodeId", DbType.Int16, resource.SubNodeId);
                 databaseAccessor.AddInParameter(databaseCommand, "@Status", DbType.Int16, (short)status);
@@ -540,10 +540,9 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     foreach (Variable activityVariable in variables)
                     {
-                        // Only variables with an identity and a non-blank id are stored. Trim is
-                        // called on the id itself, so an identity whose Id is null is not handled
-                        // by this check.
-                        if (activityVariable.Identity != null && !string.IsNullOrEmpty(activityVariable.Identity.Id.Trim()))
+                        // Only variables with an identity and a non-blank id are stored. An
+                        // identity whose Id is null is skipped like a blank one.
+                        if (activityVariable.Identity != null && activityVariable.Identity.Id != null && !string.IsNullOrEmpty(activityVariable.Identity.Id.Trim()))
                         {
                             DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
 
