@@ -316,12 +316,12 @@ namespace DalsaTix.Repository.SqlCommon
                             databaseAccessor.AddInParameter(dbCommand, "@InlineValue", DbType.String, DBNull.Value);
                         }
 
-                        // When an inline value is given, VARIABLE_ID is stored as NULL and the
-                        // literal text goes into INLINE_VALUE.
-                        if (isInlineValueDefined)
+                        // Otherwise VARIABLE_ID is stored as NULL and the literal text, if any,
+                        // goes into INLINE_VALUE.
+                        else
                         {
                             databaseAccessor.AddInParameter(dbCommand, "@VarId", DbType.String, DBNull.Value);
-                            databaseAccessor.AddInParameter(dbCommand, "@InlineValue", DbType.String, inputVariableMap.InlineValue);
+                            databaseAccessor.AddInParameter(dbCommand, "@InlineValue", DbType.String, isInlineValueDefined ? (object)inputVariableMap.InlineValue : DBNull.Value);
                         }
 
                         databaseAccessor.ExecuteNonQuery(dbCommand);
