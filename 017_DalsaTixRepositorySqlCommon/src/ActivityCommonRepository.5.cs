@@ -243,7 +243,7 @@ namespace DalsaTix.Repository.SqlCommon
 						"@SUBNODEID",
 						System.Data.DbType.Int16,
 						Convert.ToInt16(jobActivityIdentity.SubNodeId, CultureInfo.InvariantCulture));
-					databaseAccessor.ExecuteNonQuery(databaseCommand);
+					recordAffected = databaseAccessor.ExecuteNonQuery(databaseCommand);
 
 					if (recordAffected > 0)
 					{
