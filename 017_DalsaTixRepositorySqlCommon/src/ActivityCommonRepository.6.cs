@@ -266,8 +266,8 @@ namespace DalsaTix.Repository.SqlCommon
 
 						dbAccessor.ExecuteNonQuery(dbCommand);
 
-						// No escalation delete follows in this loop, so LIVE_ACTIVITY_ESCALATIONS
-						// rows for these sub-process counts stay in place.
+						// LIVE_ACTIVITY_ESCALATIONS rows for these sub-process counts are deleted
+						// at the end of this loop.
 						commandText = "DELETE FROM LIVE_ACTIVITY_RESOURCE WHERE JOB_ID = @JobId AND " +
 										"EMBEDDED_PROCESS_COUNT = @EPC";
 
@@ -279,6 +279,16 @@ namespace DalsaTix.Repository.SqlCommon
 						dbAccessor.ExecuteNonQuery(dbCommand);
 
 						commandText = "DELETE FROM LIVE_NODE_RESOURCE_SEQ WHERE JOB_ID = @JobId AND " +
+										"EMBEDDED_PROCESS_COUNT = @EPC";
+
+						dbCommand = dbAccessor.GetSqlStringCommand(commandText);
+
+						dbAccessor.AddInParameter(dbCommand, "@JobId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(jobId));
+						dbAccessor.AddInParameter(dbCommand, "@EPC", System.Data.DbType.Int16, Convert.ToInt16(epc, CultureInfo.InvariantCulture));
+
+						dbAccessor.ExecuteNonQuery(dbCommand);
+
+						commandText = "DELETE FROM LIVE_ACTIVITY_ESCALATIONS WHERE JOB_ID = @JobId AND " +
 										"EMBEDDED_PROCESS_COUNT = @EPC";
 
 						dbCommand = dbAccessor.GetSqlStringCommand(commandText);
@@ -548,20 +558,27 @@ namespace DalsaTix.Repository.SqlCommon
 					ResourceSummaryCollection resourceSummaryList = new ResourceSummaryCollection();
 					JobIdentity jobId = new JobIdentity() { Id = jobActivityIdentity.JobId, SubJobId = jobActivityIdentity.SubJobId };
 
-					// resourceSummaryList is replaced on every pass, so only the type of the last
-					// resource in the collection decides which lookup is used. If the collection
-					// is empty, the list stays empty and nothing matches.
+					// The job role lookup is used once if any resource in the collection is a job
+					// role, otherwise the group lookup is used once. If the collection is empty,
+					// the list stays empty and nothing matches.
+					bool jobRolePresent = false;
 					foreach (ResourceIdentity runtimeResource in resourcesPresentInJobRole)
 					{
 						if (runtimeResource.ResourceType == ResourceType.JobRole)
 						{
-							// handles the jobrole-group scenario
-							resourceSummaryList = jobRepository.GetAssociatedGroupsAndJobRoles(resourceIdentity, jobId);
+							jobRolePresent = true;
+							break;
 						}
-						else
-						{
-							resourceSummaryList = resourceRepository.GetRuntimeAssociatedGroups(resourceIdentity);
-						}
+					}
+
+					if (jobRolePresent)
+					{
+						// handles the jobrole-group scenario
+						resourceSummaryList = jobRepository.GetAssociatedGroupsAndJobRoles(resourceIdentity, jobId);
+					}
+					else if (resourcesPresentInJobRole.Count > 0)
+					{
+						resourceSummaryList = resourceRepository.GetRuntimeAssociatedGroups(resourceIdentity);
 					}
 
 					// Ids are compared ordinally. If several summaries match, resId ends up as the
