@@ -1015,6 +1015,10 @@ namespace DalsaTix.Repository.SqlCommon
 					{
 						possibleDuplicateAsset.Add(asset);
 					}
+					else
+					{
+						throw;
+					}
 				}
 			}
 
