@@ -298,7 +298,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// Forces the type to description-change, overwriting whatever type the caller set
 				// on the entry.
 				auditEntry.AuditType = AuditEntryType.TypeChangesDescription;
-				this.AddAuditEntry(auditEntry, String.Empty, auditEntryParameters);
+				this.AddAuditEntry(auditEntry, auditEntryParameters);
 			}
 			catch (DbException ex)
 			{
