@@ -349,7 +349,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // Adding startdatespecified
                 XmlElement temp = xmlDoc.CreateElement("startdatespecified");
-                temp.InnerText = useEndDate.ToString(CultureInfo.InvariantCulture);
+                temp.InnerText = "0";
                 newWorkPattern.AppendChild(temp);
 
                 // Adding startdate
@@ -458,7 +458,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // The escaped comment is also written back into the collection item, so the
                 // caller's copy matches the XML text.
                 FormatSpecialCharacters(ref comment);
-                tempNode12.InnerText = comment;
+                tempNode12.InnerXml = comment;
                 workDay.Comment = comment;
                 tempNode.AppendChild(tempNode12);
                 xmlBusinessCalendarNode.AppendChild(tempNode);
@@ -1035,13 +1035,13 @@ namespace DalsaTix.Repository.SqlCommon
         /// <param name="endDateTime">selected end date.</param>
         private void GetRuntimeCalendarStartAndEndDates(ref DateTime startDateTime, ref DateTime endDateTime)
         {
-            // Example: in 2024 this gives 2019-01-01 00:00 to 2029-12-31 00:00. The end is
-            // midnight, so rows later on the last day fall outside the range.
+            // Example: in 2024 this gives 2019-01-01 00:00 to 2029-12-31 23:59:59. The end is
+            // the last second of the year, so rows on the last day fall inside the range.
             int yearStart = DateTime.Now.Year - 5;
             int yearEnd = DateTime.Now.Year + 5;
 
             startDateTime = new DateTime(yearStart, 1, 1, 0, 0, 0);
-            endDateTime = new DateTime(yearEnd, 12, 31, 0, 0, 0);
+            endDateTime = new DateTime(yearEnd, 12, 31, 23, 59, 59);
         }
 
         /// <summary>
