@@ -139,14 +139,6 @@ namespace DalsaTix.Repository.SqlCommon
                     throw ExceptionHandler.CreateUserException(ErrorCode.EVENT_DEFINITION_DELETE_IN_USE, null);
                 }
 
-                // Deletion is refused while the definition has any process node mappings, so the
-                // mapping deletes further down only act on rows that the loaded definition did not
-                // list.
-                if (eventDefinition != null && eventDefinition.NodeMappings != null && eventDefinition.NodeMappings.Count > 0)
-                {
-                    throw ExceptionHandler.CreateUserException(ErrorCode.RECORD_VERSION_HISTORY_ENABLED, null);
-                }
-
                 // delete event data
                 var eventDefinitionDataCollection = eventDefinition.Data;
                 // The data rows are removed by event id, so a definition with no loaded data skips
