@@ -102,7 +102,7 @@ namespace DalsaTix.Repository.SqlCommon
 						// The state event value is copied into both StateEventIdVar and
 						// StateEventId, so both properties hold the same trimmed string after this
 						// row is read.
-						mapping.StateEventIdVar = Convert.ToString(dataReader.GetColumnValue(5), CultureInfo.InvariantCulture).Trim();
+						mapping.StateEventIdVar = Convert.ToString(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture).Trim();
 						mapping.StateEventId = mapping.StateEventIdVar;
 					}
 
