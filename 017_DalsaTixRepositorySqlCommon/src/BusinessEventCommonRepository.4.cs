@@ -359,9 +359,14 @@ namespace DalsaTix.Repository.SqlCommon
                     targetIdValues.Add(targetId);
                 }
 
+                if (targetIdParameterNames.Count == 0)
+                {
+                    return targetDefinitionCollection;
+                }
+
                 // This fragment is appended straight after the generated where clause, so it
                 // relies on that clause already having opened a WHERE.
-                commandText.Append("AND T.ID IN (" + string.Join(", ", targetIdParameterNames) + ")");
+                commandText.Append(" AND T.ID IN (" + string.Join(", ", targetIdParameterNames) + ")");
 
                 commandText.Append(" ORDER BY T.NAME");
 
@@ -423,7 +428,7 @@ namespace DalsaTix.Repository.SqlCommon
                         EventDefinitionIdentity identity = new EventDefinitionIdentity();
                         identity.Id = targetDef.EventId;
                         EventDefinition eventDef = GetEventDefinition(identity);
-                        if (eventDef.Data != null)
+                        if (eventDef != null && eventDef.Data != null)
                         {
                             foreach (EventDefinitionData evtDef in eventDef.Data)
                             {
