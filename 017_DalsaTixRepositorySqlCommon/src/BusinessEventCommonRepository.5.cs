@@ -315,6 +315,7 @@ namespace DalsaTix.Repository.SqlCommon
                         FROM ALERT_DEFINITION AS A 
                         LEFT OUTER JOIN AW_RESOURCE ON A.LAST_MODIFIED_RESOURCE_ID = AW_RESOURCE.RESOURCE_ID 
                         LEFT OUTER JOIN BUSINESS_PROCESS ON A.ALERT_PROCESS_ID = BUSINESS_PROCESS.PROCESS_ID 
+                        AND BUSINESS_PROCESS.VERSION = (SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID = A.ALERT_PROCESS_ID) 
                         WHERE A.ID in ( {0})", commaSeparatedList);
                 var sqlDataCommand = databaseAccessor.GetSqlStringCommand(sqlData);
                 AddIdentityParameters(databaseAccessor, sqlDataCommand, collection);
