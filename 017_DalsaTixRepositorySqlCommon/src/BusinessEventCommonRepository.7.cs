@@ -53,7 +53,7 @@ namespace DalsaTix.Repository.SqlCommon
                         if (count > 0)
                             additionalWhere.Append(" AND ");
                         bool isNumeric = IsNumericEventData(t.DataId, eventDefinition);
-                        additionalWhere.Append(GetColumnText(isNumeric, GetColumnNameForDataId(t.DataId)) + " " + t.Operator + " "
+                        additionalWhere.Append(GetColumnText(isNumeric, GetColumnNameForDataId(t.DataId)) + " " + GetComparisonOperator(t.Operator) + " "
                             + GetValueText(isNumeric, t.Value));
                         count++;
                     }
@@ -153,6 +153,24 @@ namespace DalsaTix.Repository.SqlCommon
                 return @"'" + text + @"'";
         }
 
+        private static string GetComparisonOperator(string value)
+        {
+            string op = value.Trim();
+            switch (op)
+            {
+                case "=":
+                case "<>":
+                case "!=":
+                case "<":
+                case ">":
+                case "<=":
+                case ">=":
+                    return op;
+                default:
+                    throw new ArgumentException("Unsupported comparison operator.", nameof(value));
+            }
+        }
+
         #endregion
 
 		#region GetStartDateBasedOnFrequency
@@ -215,7 +233,7 @@ namespace DalsaTix.Repository.SqlCommon
                         modifedDateTime = modifedDateTime - new TimeSpan(1, 0, 0, 0);
                     }
                     modifedDateTime = modifedDateTime + new TimeSpan(7, 0, 0, 0);
-                    return modifedDateTime;
+                    return new DateTime(modifedDateTime.Year, modifedDateTime.Month, modifedDateTime.Day, 0, 0, 0);
                 case Frequency.Monthly:
                     if (result.Month == 12)
                         return new DateTime(result.Year + 1, 1, 1, 0, 0, 0);
@@ -295,7 +313,7 @@ namespace DalsaTix.Repository.SqlCommon
                         if (count > 0)
                             additionalWhere.Append(" AND ");
                         bool isNumeric = IsNumericEventData(t.DataId, eventDefinition);
-                        additionalWhere.Append(GetColumnText(isNumeric, GetColumnNameForDataId(t.DataId)) + " " + t.Operator + " "
+                        additionalWhere.Append(GetColumnText(isNumeric, GetColumnNameForDataId(t.DataId)) + " " + GetComparisonOperator(t.Operator) + " "
                             + GetValueText(isNumeric, t.Value));
                         count++;
                     }
