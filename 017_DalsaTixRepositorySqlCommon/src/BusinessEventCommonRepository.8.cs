@@ -185,7 +185,7 @@ namespace DalsaTix.Repository.SqlCommon
 					// between the two statements can change which error is reported.
 					AlertDefinition existingAlert = GetAlertDefinition(alertDefinition.Identity);
 
-					if (existingAlert != null)
+					if (existingAlert == null)
 					{
 						//We check that this event exists, if not, return a different error message.
 						throw ExceptionHandler.CreateUserException(ErrorCode.IntegrityConstraintError, null);
@@ -400,7 +400,7 @@ namespace DalsaTix.Repository.SqlCommon
 			    {
 			        TargetDefinition existingtarget = GetTargetDefinition(targetDefinition.Identity);
 
-			        if (existingtarget != null)
+			        if (existingtarget == null)
 			        {
 			            //We check that this event exists, if not, return a different error message.
 			            throw ExceptionHandler.CreateUserException(ErrorCode.IntegrityConstraintError, null);
