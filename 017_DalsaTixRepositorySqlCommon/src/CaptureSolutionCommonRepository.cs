@@ -580,7 +580,7 @@ namespace DalsaTix.Repository.SqlCommon
                     if (resourceIdentity != null && !string.IsNullOrEmpty(resourceIdentity.Id))
                     {
                         strSQL += " AND CS.ID IN (Select ACCESS.OWNER_ID from ACCESS_TOKEN ACCESS where ACCESS.VERSION = CS.VERSION " +
-                                                   " AND ACCESS.ACCESS_TYPE IN (@AccessType) AND (ACCESS.RESOURCE_ID = @ResourceID OR " +
+                                                   " AND ACCESS.ACCESS_TYPE IN (@MaintenanceAccessType, @CreationAccessType) AND (ACCESS.RESOURCE_ID = @ResourceID OR " +
                                                    "ACCESS.RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID)) )";
                     }
                 }
@@ -609,14 +609,12 @@ namespace DalsaTix.Repository.SqlCommon
 
                 DatabaseCommand dbCommand = dba.GetSqlStringCommand(strSQL);
 
-                // @AccessType is bound as one string such as "1,2". IN (@AccessType) compares
-                // against that whole string, not against a list of separate values.
-                string accessTypeCommaSepString = BuildCommaSeparatedAccessTypesFromFilter(captureSolutionFilter);
-
-                // @ResourceId and @AccessType are always bound, even when the SQL does not use
-                // them.
+                // @ResourceId and the two access types are always bound, even when the SQL does not
+                // use them. An access type that the filter does not ask for is NULL, which IN never
+                // matches.
                 dba.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
-                dba.AddInParameter(dbCommand, "@AccessType", DbType.String, accessTypeCommaSepString);
+                dba.AddInParameter(dbCommand, "@MaintenanceAccessType", DbType.Int16, captureSolutionFilter.ApplyMaintenanceAccess ? (object)(short)AccessType.MaintenanceAccess : DBNull.Value);
+                dba.AddInParameter(dbCommand, "@CreationAccessType", DbType.Int16, captureSolutionFilter.ApplyCreationAccess ? (object)(short)AccessType.CreationAccess : DBNull.Value);
 
                 if (!captureSolutionFilter.ShowMFPSolutions)
                 {
@@ -782,7 +780,10 @@ namespace DalsaTix.Repository.SqlCommon
                             captureSolutionSummary.ProcessIdentity = new ProcessIdentity();
                             captureSolutionSummary.ProcessIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dr.GetColumnValue(10));
                             captureSolutionSummary.ProcessIdentity.Name = Convert.ToString(dr.GetColumnValue(11), CultureInfo.InvariantCulture).Trim();
-                            captureSolutionSummary.ProcessIdentity.Version = Convert.ToDouble(dr.GetColumnValue(12), CultureInfo.InvariantCulture);
+                            if (!dr.IsDBNull(12))
+                            {
+                                captureSolutionSummary.ProcessIdentity.Version = Convert.ToDouble(dr.GetColumnValue(12), CultureInfo.InvariantCulture);
+                            }
                         }
 
                         CaptureSolution captureSolutionForLog = (CaptureSolution)XmlConverter.ConvertFromXml(Convert.ToString(dr.GetColumnValue(13), CultureInfo.InvariantCulture), typeof(CaptureSolution));
@@ -1008,14 +1009,17 @@ namespace DalsaTix.Repository.SqlCommon
 
                         if (artefactType == CaptureSolutionArtefactType.BusinessProcess) //Process
                         {
-                            artefacts.ProcessIdentity.Id = BinaryConverter.ConvertByteToString((byte[])drs.GetColumnValue(7));
-                            artefacts.ProcessIdentity.Name = Convert.ToString(drs.GetColumnValue(8), CultureInfo.InvariantCulture).Trim();
-                            artefacts.ProcessIdentity.Version = Convert.ToDouble(drs.GetColumnValue(9), CultureInfo.InvariantCulture);
+                            if (!drs.IsDBNull(7))
+                            {
+                                artefacts.ProcessIdentity.Id = BinaryConverter.ConvertByteToString((byte[])drs.GetColumnValue(7));
+                                artefacts.ProcessIdentity.Name = Convert.ToString(drs.GetColumnValue(8), CultureInfo.InvariantCulture).Trim();
+                                artefacts.ProcessIdentity.Version = Convert.ToDouble(drs.GetColumnValue(9), CultureInfo.InvariantCulture);
+                            }
                         }
                         else if (artefactType == CaptureSolutionArtefactType.Form) //Form
                         {
                             // Form rows whose form no longer exists come back with NULL columns
-                            // and are skipped. Other types have no such check and fail on NULL.
+                            // and are skipped, as are such rows for the other types.
                             if (!drs.IsDBNull(10))
                             {
                                 FormIdentity formIdentity = new FormIdentity();
@@ -1027,15 +1031,21 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         else if (artefactType == CaptureSolutionArtefactType.ClassificationGroup) //ClsofierID
                         {
-                            artefacts.ClassificationGroupIdentity.Id = BinaryConverter.ConvertByteToString((byte[])drs.GetColumnValue(1));
-                            artefacts.ClassificationGroupIdentity.Name = Convert.ToString(drs.GetColumnValue(2), CultureInfo.InvariantCulture).Trim();
-                            artefacts.ClassificationGroupIdentity.Version = Convert.ToDouble(drs.GetColumnValue(3), CultureInfo.InvariantCulture);
+                            if (!drs.IsDBNull(1))
+                            {
+                                artefacts.ClassificationGroupIdentity.Id = BinaryConverter.ConvertByteToString((byte[])drs.GetColumnValue(1));
+                                artefacts.ClassificationGroupIdentity.Name = Convert.ToString(drs.GetColumnValue(2), CultureInfo.InvariantCulture).Trim();
+                                artefacts.ClassificationGroupIdentity.Version = Convert.ToDouble(drs.GetColumnValue(3), CultureInfo.InvariantCulture);
+                            }
                         }
                         else if (artefactType == CaptureSolutionArtefactType.DocumentGroup) //Doc Group Id
                         {
-                            artefacts.ExtractionGroupIdentity.Id = BinaryConverter.ConvertByteToString((byte[])drs.GetColumnValue(4));
-                            artefacts.ExtractionGroupIdentity.Name = Convert.ToString(drs.GetColumnValue(5), CultureInfo.InvariantCulture).Trim();
-                            artefacts.ExtractionGroupIdentity.Version = Convert.ToDouble(drs.GetColumnValue(6), CultureInfo.InvariantCulture);
+                            if (!drs.IsDBNull(4))
+                            {
+                                artefacts.ExtractionGroupIdentity.Id = BinaryConverter.ConvertByteToString((byte[])drs.GetColumnValue(4));
+                                artefacts.ExtractionGroupIdentity.Name = Convert.ToString(drs.GetColumnValue(5), CultureInfo.InvariantCulture).Trim();
+                                artefacts.ExtractionGroupIdentity.Version = Convert.ToDouble(drs.GetColumnValue(6), CultureInfo.InvariantCulture);
+                            }
                         }
                     }
                 }
@@ -1586,29 +1596,6 @@ namespace DalsaTix.Repository.SqlCommon
         #endregion
 
         #region Private Methods
-
-        /// <summary>
-        /// Builds "M", "C" or "M,C" from the two flags, using the numeric access-type values. Both
-        /// flags false gives an empty string.
-        /// </summary>
-        private string BuildCommaSeparatedAccessTypesFromFilter(CaptureSolutionFilter captureSolutionFilter)
-        {
-            string accessTypeCommaSepString = string.Empty;
-
-            if (captureSolutionFilter.ApplyMaintenanceAccess)
-            {
-                accessTypeCommaSepString = ((short)AccessType.MaintenanceAccess).ToString(CultureInfo.InvariantCulture);
-            }
-            if (captureSolutionFilter.ApplyCreationAccess)
-            {
-                if (!String.IsNullOrEmpty(accessTypeCommaSepString))
-                {
-                    accessTypeCommaSepString += ",";
-                }
-                accessTypeCommaSepString += ((short)AccessType.CreationAccess).ToString(CultureInfo.InvariantCulture);
-            }
-            return accessTypeCommaSepString;
-        }
 
         /// <summary>
         /// Rebuilds both access lists from the stored tokens for this version. Maintenance tokens
