@@ -245,7 +245,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         else if (databaseFilter.DatabaseConnectionType == DatabaseConnectionType.Live)
                         {
-                            throw ExceptionHandler.CreateSystemException(ErrorCode.PmCaseNotExists, null);
+                            throw ExceptionHandler.CreateUserException(ErrorCode.PmCaseNotExists, null);
                         }
                     }
                 }
