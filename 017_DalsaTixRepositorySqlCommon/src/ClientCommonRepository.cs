@@ -75,13 +75,12 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     while (databaseReader.Read())
                     {
-                        ModuleInfo moduleInfo = new ModuleInfo();
+                        // The stored XML in the fourth column is deserialized into the module that
+                        // is added to the collection.
+                        ModuleInfo moduleInfo = (ModuleInfo)(XmlConverter.ConvertFromXml(Convert.ToString(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture), typeof(ModuleInfo)));
                         moduleInfo.Id = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(0));
                         moduleInfo.Name = Convert.ToString(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
                         moduleInfo.ModuleType = (ModuleType)(Convert.ToInt16(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture));                        
-                        // The stored XML in the fourth column is deserialized into the module that
-                        // is added to the collection.
-                        moduleInfo = (ModuleInfo)(XmlConverter.ConvertFromXml(Convert.ToString(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture), typeof(ModuleInfo)));
 
                         moduleInfoCollection.Add(moduleInfo);
                     }
