@@ -113,14 +113,14 @@ namespace DalsaTix.Repository.SqlCommon
 
                 database.ExecuteNonQuery(databaseCommand);
 
-                // The result takes DesignTimeType from the input, not the value computed above.
-                // The value actually inserted is therefore not returned to the caller.
+                // The result takes DesignTimeType from the value computed above, which is the
+                // value actually inserted.
                 result = new CustomServiceGroup
                 {
                     Identity = customServiceGroup.Identity,
                     Category = customServiceGroup.Category,
                     LastModifiedDate = customServiceGroup.LastModifiedDate,
-                    DesignTimeType = customServiceGroup.DesignTimeType,
+                    DesignTimeType = designTimeType,
                     LastModifiedBy = resource
                 };
 
@@ -588,12 +588,6 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("customServiceIdentity", customServiceIdentity);
                 ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
-                // Form references are removed first, before the lock check. When the service is
-                // locked by someone else, those references are already gone when the exception is
-                // thrown.
-                FormIdentity formIdentity = new FormIdentity(customServiceIdentity.Id);
-                formIdentity.Version = customServiceIdentity.Version;
-                this.formRepository.DeleteFormReferences(formIdentity, false);
                 // Creating object of Database Access
                 DatabaseAccessor database = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 ProcessCommonRepository processCommonRepository = new ProcessCommonRepository();
@@ -607,6 +601,11 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.ProcessLockedByOtherResource, null);
                 }
+
+                // Form references are removed only after the lock check has passed.
+                FormIdentity formIdentity = new FormIdentity(customServiceIdentity.Id);
+                formIdentity.Version = customServiceIdentity.Version;
+                this.formRepository.DeleteFormReferences(formIdentity, false);
 
                 string sqlQuery = @"DELETE FROM ACTIVITY_TYPE_IMPL WHERE UNIQUE_ID = @customerServiceId ";
                 if (!isSolutionRollback)
