@@ -654,9 +654,9 @@ namespace DalsaTix.Repository.SqlCommon
 		public string HandleXmlValue(string xmlValue)
 		{
 			ArgumentValidator.ValidateForNotNull("xmlString", xmlValue);
-			// The order matters: "&amp;" is decoded first, so "&amp;lt;" turns into "&lt;" and
-			// then into "<". Changing the order changes what double-encoded input turns into.
-			return xmlValue.Replace("&amp;", "&").Replace("&gt;", ">").Replace("&lt;", "<").Replace("&apos;", "'");
+			// The order matters: "&amp;" is decoded last, so "&amp;lt;" turns into "&lt;" and
+			// stops there. Changing the order changes what double-encoded input turns into.
+			return xmlValue.Replace("&gt;", ">").Replace("&lt;", "<").Replace("&apos;", "'").Replace("&amp;", "&");
 			}
 
 		#endregion
