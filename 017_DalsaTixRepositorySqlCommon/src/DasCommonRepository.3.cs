@@ -49,9 +49,11 @@ namespace DalsaTix.Repository.SqlCommon
                 sqlCommand.Connection = new SqlConnection(connectionString);
             }
 
-            // The connection is opened here, before any parameter is parsed. A parse failure
-            // further down therefore leaves an opened connection behind, and a successful call
+            // The connection is opened here, before any parameter is parsed. A failure further
+            // down disposes the command and any connection it opened itself, and a successful call
             // returns the command with its connection already open.
+            try
+            {
             if (sqlCommand.Connection.State != ConnectionState.Open)
             {
                 sqlCommand.Connection.Open();
@@ -349,9 +351,9 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                             if (!string.IsNullOrEmpty(parameterXmlNode.ChildNodes[3].InnerXml))
                             {
-                                // The text is parsed as a signed byte (range -128..127) and then
+                                // The text is parsed as an unsigned byte (range 0..255) and then
                                 // sent with the TinyInt type.
-                                sqlParameter.Value = sbyte.Parse(parameterXmlNode.ChildNodes[3].InnerXml);
+                                sqlParameter.Value = byte.Parse(parameterXmlNode.ChildNodes[3].InnerXml);
                             }
                             else
                             {
@@ -479,7 +481,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                         break;
                     case DASDataType.Timespan:
-                        sqlParameter.SqlDbType = System.Data.SqlDbType.DateTime;
+                        sqlParameter.SqlDbType = System.Data.SqlDbType.Time;
                         if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
                             if (!string.IsNullOrEmpty(parameterXmlNode.ChildNodes[3].InnerXml))
@@ -677,9 +679,9 @@ namespace DalsaTix.Repository.SqlCommon
                         // parameters and DBNull values keep the size from child 4.
                         if (sqlParameter.Value != null && sqlParameter.Value.GetType() != typeof(DBNull))
                         {
-                            // Binary, Varbinary and Guid are kept out of the string handling
+                            // Binary, Varbinary, Image and Guid are kept out of the string handling
                             // because their values are not strings.
-                            if (int.Parse(parameterXmlNode.ChildNodes[1].InnerText) != (int)DASDataType.Binary && int.Parse(parameterXmlNode.ChildNodes[1].InnerText) != (int)DASDataType.Varbinary && int.Parse(parameterXmlNode.ChildNodes[1].InnerText) != (int)DASDataType.Guid)
+                            if (int.Parse(parameterXmlNode.ChildNodes[1].InnerText) != (int)DASDataType.Binary && int.Parse(parameterXmlNode.ChildNodes[1].InnerText) != (int)DASDataType.Varbinary && int.Parse(parameterXmlNode.ChildNodes[1].InnerText) != (int)DASDataType.Image && int.Parse(parameterXmlNode.ChildNodes[1].InnerText) != (int)DASDataType.Guid)
                             {
                                 // For the remaining kinds the value is cast back to string.
                                 // Whitespace-only text is left unchanged.
@@ -760,6 +762,17 @@ namespace DalsaTix.Repository.SqlCommon
             // repository when one was reused.
             sqlCommand.CommandText = procedureName;
             return sqlCommand;
+            }
+            catch
+            {
+                if (!object.ReferenceEquals(sqlCommand.Connection, this.connection))
+                {
+                    sqlCommand.Connection.Dispose();
+                }
+
+                sqlCommand.Dispose();
+                throw;
+            }
         }
     }
 }
