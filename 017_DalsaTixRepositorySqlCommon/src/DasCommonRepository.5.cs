@@ -58,6 +58,8 @@ namespace DalsaTix.Repository.SqlCommon
                 result.Connection.Open();
             }
 
+            try
+            {
             result.CommandType = CommandType.StoredProcedure;
             var xmldoc = XmlHelper.GetXmlDocument(procedureXml);
 
@@ -617,6 +619,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // Binary, guid and varbinary are not two times the size of normal types.
                         if (int.Parse(pNode.ChildNodes[1].InnerText) != (int)DASDataType.Binary &&
                             int.Parse(pNode.ChildNodes[1].InnerText) != (int)DASDataType.VarBinary &&
+                            int.Parse(pNode.ChildNodes[1].InnerText) != (int)DASDataType.LongVarBinary &&
                             int.Parse(pNode.ChildNodes[1].InnerText) != (int)DASDataType.Guid)
                         {
                             // All character, BSTR and Variant types get a fixed size of 4000 here,
@@ -736,6 +739,16 @@ namespace DalsaTix.Repository.SqlCommon
             result.CommandText = procedureName;
 
             return result;
+            }
+            catch
+            {
+                if (!ReferenceEquals(result.Connection, connection))
+                {
+                    result.Connection.Dispose();
+                }
+
+                throw;
+            }
         }
 
         /// <summary>
