@@ -11,6 +11,7 @@ namespace DalsaTix.Repository.SqlCommon
     using System.Security;
     using System.Security.Permissions;
     using System.Text;
+    using System.Text.RegularExpressions;
     using DalsaTix.Common.ErrorHandling;
     using DalsaTix.Common.Utilities;
     using DalsaTix.Core.Model.Constants;
@@ -241,8 +242,7 @@ namespace DalsaTix.Repository.SqlCommon
                     case DASDataType.Numeric:
                         // Parsed with the invariant culture, so "1234.5" is read the same on every
                         // server locale. A comma decimal such as "1234,5" is not read as a decimal
-                        // point. Double_Decimal and VarNumeric below parse with the current
-                        // culture instead.
+                        // point. VarNumeric below parses with the current culture instead.
                         odbcParam.Value = decimal.Parse(dasParamValue.Value.ToString(), CultureInfo.InvariantCulture);
                         break;
 
@@ -284,12 +284,12 @@ namespace DalsaTix.Repository.SqlCommon
                         throw ExceptionHandler.CreateUserException(ErrorCode.DatabaseSchemaToSQLMoneyDTNotSupportedBySysaVel, new UserException());
 
                     case DASDataType.Double_Decimal:
-                        { odbcParam.Value = decimal.Parse(dasParamValue.Value.ToString()); break; }
+                        { odbcParam.Value = decimal.Parse(dasParamValue.Value.ToString(), CultureInfo.InvariantCulture); break; }
 
                     case DASDataType.TinyInt:
-                        // TinyInt is parsed as signed, -128 to 127, so "200" throws here even
-                        // though the parameter is declared OdbcType.TinyInt.
-                        odbcParam.Value = sbyte.Parse(dasParamValue.Value.ToString());
+                        // TinyInt is parsed as unsigned, 0 to 255, matching the parameter's
+                        // declared OdbcType.TinyInt.
+                        odbcParam.Value = byte.Parse(dasParamValue.Value.ToString());
                         break;
 
                     case DASDataType.PositiveInt:
@@ -341,8 +341,10 @@ namespace DalsaTix.Repository.SqlCommon
 
                     case DASDataType.SmallDateTime:
                         // SmallDateTime values are parsed as time-of-day text such as "13:45:00",
-                        // even though GetOdbcDbType declares DateTime for them. This parse uses
-                        // the current culture, unlike the date parses.
+                        // so the parameter is switched to Time here although GetOdbcDbType
+                        // declares DateTime for them. This parse uses the current culture, unlike
+                        // the date parses.
+                        odbcParam.OdbcType = OdbcType.Time;
                         odbcParam.Value = TimeSpan.Parse(dasParamValue.Value.ToString());
                         break;
 
@@ -444,9 +446,9 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // ODBC binds parameters by position, not by name, so each named marker becomes
                 // "?". This only works because the parameters were added in the same order as
-                // their markers appear in the text. Replacing by plain text also hits any longer
-                // name that starts with this one: replacing "@Id" turns "@IdType" into "?Type".
-                odbcCommand.CommandText = odbcCommand.CommandText.Replace("@" + dasParamValue.Name, "?");
+                // their markers appear in the text. Only whole names are replaced: replacing
+                // "@Id" leaves "@IdType" alone.
+                odbcCommand.CommandText = Regex.Replace(odbcCommand.CommandText, "@" + Regex.Escape(dasParamValue.Name) + @"(?![\w@$#])", "?");
             }
         }
 
@@ -741,9 +743,9 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // OLE DB fills "?" markers by position, so this rename depends on the ordering
-                // done before the loop. It is a plain text replace, so a name that prefixes
-                // another name also changes part of the longer one.
-                oleDbCommand.CommandText = oleDbCommand.CommandText.Replace("@" + dasParamValue.Name, "?");
+                // done before the loop. Only whole names are replaced, so a name that prefixes
+                // another name leaves the longer one alone.
+                oleDbCommand.CommandText = Regex.Replace(oleDbCommand.CommandText, "@" + Regex.Escape(dasParamValue.Name) + @"(?![\w@$#])", "?");
             }
         }
 
