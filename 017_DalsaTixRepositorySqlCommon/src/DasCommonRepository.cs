@@ -159,9 +159,9 @@ namespace DalsaTix.Repository.SqlCommon
                                     dasField.Default = Convert.ToString(row[8], CultureInfo.InvariantCulture);
                                 }
 
-                                // The field is nullable only when the value reads "YES" in any
+                                // The field is nullable only when the value reads "YES" or "TRUE" in any
                                 // case. Anything else, including an empty value, gives false.
-                                if (Convert.ToString(row[10], CultureInfo.InvariantCulture).ToUpperInvariant() == "YES")
+                                if (Convert.ToString(row[10], CultureInfo.InvariantCulture).ToUpperInvariant() == "YES" || Convert.ToString(row[10], CultureInfo.InvariantCulture).ToUpperInvariant() == "TRUE")
                                 {
                                     dasField.IsNullable = true;
                                 }
@@ -343,9 +343,10 @@ namespace DalsaTix.Repository.SqlCommon
             }
 
             // The single | evaluates both operands. A view or an Oracle/Sybase OLE DB provider
-            // returns an empty list while the connection opened above is still open.
+            // returns an empty list after the connection opened above is closed.
             if (dasObjectType == DASObjectType.View | isOracleOrSyBase)
             {
+                this.connection.Close();
                 return arrayList;
             }
 
