@@ -188,6 +188,9 @@ namespace DalsaTix.Repository.SqlCommon {
                 // its controls and views. These must be removed before the dashboard row is
                 // deleted.
                 DashboardEntity dashboard = GetDashboard(dashboardIdentity);
+                if (dashboard == null) {
+                    return false;
+                }
                 LayoutTemplateRefEntity layoutTemplateRef = new LayoutTemplateRefEntity();
                 layoutTemplateRef.Id = dashboard.Layouts[0].Ref.Id;
                 layoutTemplateRef.Name = dashboard.Layouts[0].Ref.Name;
@@ -475,10 +478,9 @@ namespace DalsaTix.Repository.SqlCommon {
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Main);
 
 
-                // DISTINCT is needed because joining with ACCESS_TOKEN can return one dashboard
-                // once per matching token. DASHBOARD_DATA is cast to NVARCHAR(MAX) so it can take
-                // part in the DISTINCT.
-                commandTextBuilder.Append("SELECT DISTINCT ID, NAME, STATUS, CAST(DASHBOARD_DATA AS NVARCHAR(MAX)), CATEGORY_ID FROM DASHBOARD, ACCESS_TOKEN");
+                // ACCESS_TOKEN is checked through EXISTS, so each dashboard is returned once.
+                // DASHBOARD_DATA is cast to NVARCHAR(MAX) so it is read as text.
+                commandTextBuilder.Append("SELECT ID, NAME, STATUS, CAST(DASHBOARD_DATA AS NVARCHAR(MAX)), CATEGORY_ID FROM DASHBOARD");
 
                 bool bNeedAnd = false;
                 bool bNeedAccessToken = false;
@@ -510,14 +512,14 @@ namespace DalsaTix.Repository.SqlCommon {
                     else {
                         commandTextBuilder.Append(" WHERE ");
                     }
-                    // This joins each dashboard to its tokens. A dashboard is kept if the resource
+                    // This checks each dashboard's tokens. A dashboard is kept if the resource
                     // has a View token on it directly or through any group the resource belongs
                     // to.
-                    commandTextBuilder.Append(@"DASHBOARD.ID = ACCESS_TOKEN.OWNER_ID AND 
+                    commandTextBuilder.Append(@"EXISTS (SELECT 1 FROM ACCESS_TOKEN WHERE DASHBOARD.ID = ACCESS_TOKEN.OWNER_ID AND 
                                     ACCESS_TOKEN.ACCESS_TYPE = @AccessType AND 
                                     (ACCESS_TOKEN.RESOURCE_ID = @ResourceID 
                                     OR ACCESS_TOKEN.RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID FROM 
-                                    GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID))");
+                                    GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID)))");
 
                     bNeedAccessToken = true;
                     bNeedAnd = true;
@@ -725,6 +727,8 @@ namespace DalsaTix.Repository.SqlCommon {
             try {
                 // A copy is taken before the database is written. The copy is what is returned,
                 // carrying the LastModifiedDate stored in the row.
+                var originalModifiedDate = dashboardControlView.DashboardEntity.LastModifiedDate;
+                dashboardControlView.DashboardEntity.LastModifiedDate = DateTime.Now;
                 updatedDashboard = new DashboardEntity(dashboardControlView.DashboardEntity);
 
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.Main);
@@ -753,7 +757,7 @@ namespace DalsaTix.Repository.SqlCommon {
                     // Milliseconds are removed here too, to match the DATEADD/DATEPART trimming in
                     // the SQL above.
                     databaseAccessor.AddInParameter(dbCommand, "@ParamOriginalDateTimeModified",
-                    DbType.DateTime, DateHelper.RemoveMilliseconds(dashboardControlView.DashboardEntity.LastModifiedDate));
+                    DbType.DateTime, DateHelper.RemoveMilliseconds(originalModifiedDate));
                 }
 
                 int updated = databaseAccessor.ExecuteNonQuery(dbCommand);
