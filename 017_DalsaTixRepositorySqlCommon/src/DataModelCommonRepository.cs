@@ -913,6 +913,10 @@ namespace DalsaTix.Repository.SqlCommon
 						sqlQuery += " AND LAST_MODIFIED_DATE <= @EndLastModifiedDate";
 					}
 				}
+				else
+				{
+					sqlQuery = "SELECT UNIQUE_ID, NAME FROM DATA_MODEL WHERE 1 = 1";
+				}
 
 				// Only data models owned by the server are returned.
 				sqlQuery += " AND OWNER_ID = " + accessor.FormatGuid(DalsaTix.Core.Model.GlobalSettings.ServerId);
