@@ -65,6 +65,14 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         processImportItemValidationData.ModifiedData.Add(processImportItemValidationDataForVariant.ModifiedData[0]);
                     }
+
+                    if (processImportItemValidationDataForVariant.ImportErrorDetailsCollection != null)
+                    {
+                        foreach (ImportErrorDetails importErrorDetails in processImportItemValidationDataForVariant.ImportErrorDetailsCollection)
+                        {
+                            processImportItemValidationData.ImportErrorDetailsCollection.Add(importErrorDetails);
+                        }
+                    }
                 }
                 catch (DbException err)
                 {
@@ -114,6 +122,10 @@ namespace DalsaTix.Repository.SqlCommon
                         processImportDuplicateItem.Id = documentTypeVariant.VariantIdentity.Id;
                         processImportDuplicateItem.Name = documentTypeVariant.VariantIdentity.Name;
                         processImportItemValidationData.DuplicateData.Add(processImportDuplicateItem);
+                    }
+                    else
+                    {
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.Unknown, dbException);
                     }
                 }
                 else
