@@ -153,9 +153,9 @@ namespace DalsaTix.Repository.SqlCommon
                         // and the XML keeps its stored form whenever the test succeeds.
                         string strDecryptData = DecryptData(userName, GlobalSettings.SecurityKey);
                         // DecryptData returns empty both when decryption fails and when the node's
-                        // text is already empty. In either case the user name and the password are
-                        // blanked, so a mapping with an empty user name loses its password too.
-                        if (string.IsNullOrEmpty(strDecryptData))
+                        // text is already empty. Only a failed decryption of non-empty text blanks
+                        // the user name and the password, so an empty user name keeps its password.
+                        if (!string.IsNullOrEmpty(userName.InnerText) && string.IsNullOrEmpty(strDecryptData))
                         {
                             //If the user name cannot be decrypted with the current key, clear the credentials.
                             xmlDocument.SelectSingleNode(UserNamePath).InnerText = string.Empty;
