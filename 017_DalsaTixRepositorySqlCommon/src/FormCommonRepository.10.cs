@@ -300,8 +300,8 @@ namespace DalsaTix.Repository.SqlCommon
 						 LAST_MODIFIED_DATE_TIME, LOCKED_BY 
 						FROM FORM WHERE SOLUTION_ID = @SolutionID ORDER BY NAME ASC";
 
-			// Column 0 (ID) is taken with Convert.ToString here, not through BinaryConverter as
-			// form ids are in GetFormsUsingFormReference.
+			// Column 0 (ID) is taken through BinaryConverter here, as form ids are in
+			// GetFormsUsingFormReference.
 			try
 			{
 				//Initializing variables
@@ -322,7 +322,7 @@ namespace DalsaTix.Repository.SqlCommon
 					{
                         Form form = new Form();
                         form.FormIdentity = new FormIdentity();
-                        form.FormIdentity.Id = Convert.ToString(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                        form.FormIdentity.Id = BinaryConverter.ConvertByteToString((Byte[])reader.GetColumnValue(0));
                         form.FormIdentity.Name = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
 						form.FileName = Convert.ToString(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
 
@@ -440,9 +440,9 @@ namespace DalsaTix.Repository.SqlCommon
 
                         if (!reader.IsDBNull(15))
                         {
-                            // In this query LAST_MODIFIED_BY_USER is read as a string, while
-                            // RetrieveSolutions reads it as bytes.
-                            result.LastModifiedUser = Convert.ToString(reader.GetColumnValue(15), CultureInfo.InvariantCulture);
+                            // In this query LAST_MODIFIED_BY_USER is read as bytes, as
+                            // RetrieveSolutions reads it.
+                            result.LastModifiedUser = BinaryConverter.ConvertByteToString((Byte[])reader.GetColumnValue(15));
                         }
 
 						if (!reader.IsDBNull(14))
