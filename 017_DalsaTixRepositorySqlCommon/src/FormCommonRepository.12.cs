@@ -38,6 +38,10 @@ namespace DalsaTix.Repository.SqlCommon
             // The collection is created before the try so that it can be returned after the
             // follow-up loads below.
             SiteCollection siteCollection = new SiteCollection();
+            if (siteIdCollection.Count == 0)
+            {
+                return siteCollection;
+            }
             try
             {
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, Common.Database.DatabaseType.SqlServer);
