@@ -185,7 +185,7 @@ namespace DalsaTix.Repository.SqlCommon
             // row.
             const string getProcessIdentitiesSql = @"SELECT BP.PROCESS_NAME ,BP.PROCESS_ID FROM BUSINESS_PROCESS BP 
                                 JOIN FORM_REFERENCE FR ON FR.REF_ID = BP.PROCESS_ID
-                                WHERE  FR.REF_TYPE = @ReferenceType and FORM_ID = @Id AND FR.VERSION = @Version
+                                WHERE  FR.REF_TYPE = @ReferenceType and FORM_ID = @Id AND FR.VERSION = @Version AND FR.FORM_FACTOR = @FormFactor
                                 AND BP.VERSION = (select MAX(VERSION) from BUSINESS_PROCESS where PROCESS_ID=BP.PROCESS_ID)";
 
             var dbcmd = dba.GetSqlStringCommand(getProcessIdentitiesSql);
