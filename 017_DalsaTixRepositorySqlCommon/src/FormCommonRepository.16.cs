@@ -228,6 +228,10 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("identityCollection", identityCollection);
 
             CaptureControlLayoutCollection retsult = new CaptureControlLayoutCollection();
+            if (!identityCollection.Any())
+            {
+                return retsult;
+            }
             
             try
             {
