@@ -238,12 +238,12 @@ namespace DalsaTix.Repository.SqlCommon
                                                 HEADERFORM.NAME HEADER_FORM,
                                                 HORIZONTALNAV.NAME HORIZONTAL_NAV,
                                                 VERTICALNAV.NAME VERTICAL_NAV
-                                FROM THEME THEME 
+                                FROM (SELECT 1 AS ONE_ROW) ROWSOURCE
+                                                LEFT JOIN THEME THEME ON THEME.ID = 0x@ThemeId
                                                 LEFT JOIN FORM DEFAULTFORM ON DEFAULTFORM.ID = 0x@DefaultFormId
                                                 LEFT JOIN FORM HEADERFORM ON HEADERFORM.ID = 0x@HeaderFormId
                                                 LEFT JOIN NAVIGATION HORIZONTALNAV ON HORIZONTALNAV.NAV_ID = 0x@HorizontalNavId
-                                                LEFT JOIN NAVIGATION VERTICALNAV ON VERTICALNAV.NAV_ID = 0x@VerticalNavId
-                                WHERE THEME.ID = 0x@ThemeId)";
+                                                LEFT JOIN NAVIGATION VERTICALNAV ON VERTICALNAV.NAV_ID = 0x@VerticalNavId)";
 
             string placeholderBinId = "00000000000000000000000000000000";
 
@@ -281,9 +281,15 @@ namespace DalsaTix.Repository.SqlCommon
         /// </summary>
         private void RetrieveSiteConfigurationDetails(Site site)
         {
-            // Only the site identity is validated here. The settings and their identities must
-            // also be present, because the SQL builder and row fill dereference them.
+            // Only the site identity is validated here. Present settings must carry their
+            // identities, because the SQL builder and row fill dereference them.
             ArgumentValidator.ValidateForNotNull(nameof(site.SiteIdentity), site.SiteIdentity);
+
+            // A site stored without settings has no names to load.
+            if (site.Settings == null)
+            {
+                return;
+            }
 
             try
             {
@@ -321,11 +327,35 @@ namespace DalsaTix.Repository.SqlCommon
             if (databaseReader.Read())
             {
                 // The name columns are read in the same order as the select list of the subquery.
-                siteSettings.ThemeIdentity.Name = Convert.ToString(databaseReader.GetColumnValue(0), CultureInfo.InvariantCulture);
-                siteSettings.DefaultForm.Name = Convert.ToString(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
-                siteSettings.HeaderForm.Name = Convert.ToString(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture);
-                siteSettings.HorizontalNavigationMenu.Name = Convert.ToString(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture);
-                siteSettings.VerticalNavigationMenu.Name = Convert.ToString(databaseReader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                // A theme that no longer exists resets the theme identity, as before.
+                if (databaseReader.IsDBNull(0))
+                {
+                    siteSettings.ThemeIdentity = new ThemeIdentity();
+                }
+                else
+                {
+                    siteSettings.ThemeIdentity.Name = Convert.ToString(databaseReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                }
+
+                if (siteSettings.DefaultForm != null)
+                {
+                    siteSettings.DefaultForm.Name = Convert.ToString(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
+                }
+
+                if (siteSettings.HeaderForm != null)
+                {
+                    siteSettings.HeaderForm.Name = Convert.ToString(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                }
+
+                if (siteSettings.HorizontalNavigationMenu != null)
+                {
+                    siteSettings.HorizontalNavigationMenu.Name = Convert.ToString(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture);
+                }
+
+                if (siteSettings.VerticalNavigationMenu != null)
+                {
+                    siteSettings.VerticalNavigationMenu.Name = Convert.ToString(databaseReader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                }
             }
             else
             {
