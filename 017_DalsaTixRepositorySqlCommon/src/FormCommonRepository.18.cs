@@ -611,7 +611,7 @@ namespace DalsaTix.Repository.SqlCommon
 						if (dbReader.Read())
 						{
 							databaseDateTime = Convert.ToDateTime(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture);
-							lastModifiedUser1 = Convert.ToString(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture);
+							lastModifiedUser1 = dbReader.IsDBNull(1) ? string.Empty : BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(1));
 						}
 					}
 			
