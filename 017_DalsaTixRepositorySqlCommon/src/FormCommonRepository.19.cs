@@ -73,7 +73,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand command = sa.GetSqlStringCommand(sqlCommand);
 
                 sa.AddInParameter(command, "@SolutionID", System.Data.DbType.Int32, solutionId);
-                sa.AddInParameter(command, "@ResourceID", System.Data.DbType.Int32, resourceId);
+                sa.AddInParameter(command, "@ResourceID", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceId));
 
                 int rowsAffected = sa.ExecuteNonQuery(command);
                 if (rowsAffected == 0)
