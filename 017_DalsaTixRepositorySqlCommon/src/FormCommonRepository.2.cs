@@ -151,12 +151,15 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 dbAccessor.AddInParameter(dbCommand, "@Name", DbType.String, site.SiteIdentity.Name);
 
-                // When Settings is null no @Settings parameter is added at all, unlike @LockedBy,
-                // which is bound to DBNull.
+                // When Settings is null the @Settings parameter is bound to DBNull, like @LockedBy.
                 if (site.Settings != null)
                 {
                     string strXML = XmlConverter.ConvertToXml(site.Settings);
                     dbAccessor.AddInParameter(dbCommand, "@Settings", DbType.String, strXML);
+                }
+                else
+                {
+                    dbAccessor.AddInParameter(dbCommand, "@Settings", DbType.String, DBNull.Value);
                 }
 
                 if (site.LockedBy != null)
