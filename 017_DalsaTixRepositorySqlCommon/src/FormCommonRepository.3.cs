@@ -193,10 +193,10 @@ namespace DalsaTix.Repository.SqlCommon
                                 // Each provider name found is given a newly generated id. The
                                 // provider is identified in the row by its name.
                                 string genAIProviderId = BinaryConverter.GenerateGuid();
-                                if (nameValuePairs.FirstOrDefault(item => item.Name == genAIProviderId && item.Value == formFactor.ToString()) == null)
+                                if (nameValuePairs.FirstOrDefault(item => item.Name == genAIProviderName && item.Value == formFactor.ToString()) == null)
                                 {
                                     AddOrUpdateFormReference(form.FormIdentity, genAIProviderId, FormReferenceType.GenerativeAIProvider, genAIProviderName, true,isUpgrade, formFactor);
-                                    nameValuePairs.Add(new NameValuePair { Name = genAIProviderId, Value = formFactor.ToString() });
+                                    nameValuePairs.Add(new NameValuePair { Name = genAIProviderName, Value = formFactor.ToString() });
                                 }
                             }
                         }
@@ -290,7 +290,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // has another name, no reference is written and the fallback below is not tried.
                 if (parameter.Member[0].Name.ToUpperInvariant() == ("businessRuleIdentity").ToUpperInvariant() && parameter.Member[0].SubMember != null && parameter.Member[0].SubMember.Count > 0)
                 {
-                    string businessRuleId = formAction.Method.Parameters[0].Member[0].SubMember[0].Value;
+                    string businessRuleId = parameter.Member[0].SubMember[0].Value;
                     if (nameValuePairs.FirstOrDefault(item => item.Name == businessRuleId && item.Value == formTargetDevice.ToString()) == null)
                     {
                         AddFormReference(form.FormIdentity, businessRuleId, FormReferenceType.BusinessRule, string.Empty, true, "", formTargetDevice);
