@@ -62,7 +62,14 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseAccessor.AddInParameter(insertAccessTokenCommand, "@AccessType", DbType.Int16, resourceAccessToken.AccessType);
                     databaseAccessor.AddInParameter(insertAccessTokenCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceAccessToken.ResourceIdentity.Id));
                     databaseAccessor.AddInParameter(insertAccessTokenCommand, "@PermissionType", DbType.Int16, resourceAccessToken.PermissionType);
-                    databaseAccessor.ExecuteNonQuery(insertAccessTokenCommand);
+                    try
+                    {
+                        databaseAccessor.ExecuteNonQuery(insertAccessTokenCommand);
+                    }
+                    catch (DbException tokenEx) when (DatabaseAccessor.IsPrimaryKeyConstraintError(tokenEx, DatabaseType.LOCAL))
+                    {
+                        // This token row is already stored; move on to the next token.
+                    }
                 }
             }
             catch (DbException ex)
@@ -75,8 +82,8 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.LOCAL))
                 {
-                    // A primary key clash means this token row is already stored; the method
-                    // returns at once, so tokens later in the collection are not inserted.
+                    // A primary key clash means this token row is already stored; such clashes
+                    // are skipped per token inside the loop, so later tokens are still inserted.
                     return;
                 }
                 throw DalsaTix.Common.ErrorHandling.ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, ex);
@@ -199,12 +206,14 @@ namespace DalsaTix.Repository.SqlCommon
 
                 databaseAccessor.AddInParameter(insertCommand, "@AJAXEnabled", DbType.Int16, ajaxEnabled);
 
-                // @Settings is only added when Settings is not null.
+                // @Settings is stored as a database null when Settings is null.
                 if (solutionEntity.Settings != null)
                 {
                     string value = XmlConverter.ConvertToXml(solutionEntity.Settings);
                     databaseAccessor.AddInParameter(insertCommand, "@Settings", DbType.String, value);
                 }
+                else
+                    databaseAccessor.AddInParameter(insertCommand, "@Settings", DbType.String, DBNull.Value);
 
                 databaseAccessor.AddInParameter(insertCommand, "@HeaderWidthType", DbType.Int16, solutionEntity.HeaderWidthType);
 
