@@ -709,6 +709,10 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseCommand = databaseAccessor.GetSqlStringCommand(statement);
                     databaseAccessor.AddInParameter(databaseCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(formTemplateIdentity.Id));
                 }
+                else
+                {
+                    return 0;
+                }
                 using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
                     // As for forms, a template with no stored rows yields NULL from MAX and the
