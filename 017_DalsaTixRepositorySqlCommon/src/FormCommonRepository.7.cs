@@ -394,13 +394,15 @@ public partial class FormCommonRepository
                         }
 
                         // Get the ACL Security token to cache
-                        ACLSecurityToken aclSecurityToken = new ACLSecurityToken();
-                        aclSecurityToken.ResourceIdentity.Id = BinaryConverter.ConvertByteToString((Byte[])reader.GetColumnValue(14));
-                        // The column value is unboxed straight to short, so PERMISSION_TYPE must
-                        // come back as a 16-bit integer or the cast fails.
-                        aclSecurityToken.AccessType = (PermissionType)Enum.Parse(typeof(PermissionType), ((short)reader.GetColumnValue(15)).ToString(CultureInfo.InvariantCulture));
+                        if (!reader.IsDBNull(14) && !reader.IsDBNull(15)) {
+                            ACLSecurityToken aclSecurityToken = new ACLSecurityToken();
+                            aclSecurityToken.ResourceIdentity.Id = BinaryConverter.ConvertByteToString((Byte[])reader.GetColumnValue(14));
+                            // The column value is unboxed straight to short, so PERMISSION_TYPE must
+                            // come back as a 16-bit integer or the cast fails.
+                            aclSecurityToken.AccessType = (PermissionType)Enum.Parse(typeof(PermissionType), ((short)reader.GetColumnValue(15)).ToString(CultureInfo.InvariantCulture));
 
-                        lastFormSecurityTokens.Add(aclSecurityToken);
+                            lastFormSecurityTokens.Add(aclSecurityToken);
+                        }
 
                         // The summary from the last row of a form is the one handed to
                         // ProcessFormSecurity. Earlier rows of the same form only add their token.
