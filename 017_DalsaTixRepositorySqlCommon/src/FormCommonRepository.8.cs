@@ -139,12 +139,16 @@ namespace DalsaTix.Repository.SqlCommon
                                 query += " AND A.NAME = @FormName";
                             }
 
-                            DatabaseCommand command = db.GetSqlStringCommand(query);
-
                             if (isFormVersionSpecified && !runtimeFormIdentity.IsDebug)
                             {
                                 // Only consider the latest if the Form is Approved and if debug is not set to true
                                 query += " AND A.STATUS = @Status";
+                            }
+
+                            DatabaseCommand command = db.GetSqlStringCommand(query);
+
+                            if (isFormVersionSpecified && !runtimeFormIdentity.IsDebug)
+                            {
                                 db.AddInParameter(command, "@Status", System.Data.DbType.Int16, (short)FormStatus.Approved);
                             }
 
