@@ -371,6 +371,11 @@ namespace DalsaTix.Repository.SqlCommon
 							LAST_MODIFIED_BY_USER, LAST_MODIFIED_DATE_TIME, STYLESHEET_LOCATION, THEME.DESCRIPTION, THEME.STYLE_DATA							
                             FROM THEME INNER JOIN CATEGORY ON THEME.CATEGORY_ID = CATEGORY.CATEGORY_ID ";
 
+            if (!getAll && themeIds.Count == 0)
+            {
+                return themeCollection;
+            }
+
             if (!getAll)
             {
                 System.Collections.Generic.List<string> themeIdParameters = new System.Collections.Generic.List<string>();
@@ -544,7 +549,8 @@ namespace DalsaTix.Repository.SqlCommon
 
             ThemeCollection themesColl = new ThemeCollection();
             // This query does not join CATEGORY. Each theme's category is taken from the filter
-            // rather than from the row.
+            // rather than from the row, except for the all-categories id, where the row's
+            // CATEGORY_ID is used.
             string sqlStatement = @"SELECT ID, NAME, CATEGORY_ID, LAST_MODIFIED_BY_USER, LAST_MODIFIED_DATE_TIME, STYLE_DATA, DESCRIPTION, STYLESHEET_LOCATION                         
 						FROM THEME {0} ORDER BY NAME ASC";
 
@@ -592,7 +598,14 @@ namespace DalsaTix.Repository.SqlCommon
                         theme.ThemeIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(0));
                         theme.ThemeIdentity.Name = Convert.ToString(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture);
                         theme.CategoryIdentity = new CategoryIdentity();
-                        theme.CategoryIdentity = filter.Category;
+                        if (filter.Category.Id != "DF6F07856D1D47BBB68F35901162EAD1")
+                        {
+                            theme.CategoryIdentity = filter.Category;
+                        }
+                        else
+                        {
+                            theme.CategoryIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(2));
+                        }
 
                         // This test against DBNull.Value plays the same role as the IsDBNull
                         // checks used for the other nullable columns.
