@@ -642,8 +642,9 @@ namespace DalsaTix.Repository.SqlCommon
 
                     databaseAccessor.AddInParameter(dbCommand, "@Status", DbType.Int16, (int)form.Status);
 
-                    object obj = databaseAccessor.ExecuteScalar(dbCommand);
-                    // References are added only when the query returns a value. They are attached
+                    databaseAccessor.ExecuteNonQuery(dbCommand);
+                    object obj = form.FormIdentity.Id;
+                    // References are added only when the form has an Id. They are attached
                     // to a new form that carries just that Id and the actions.
                     if (obj != null)
                     {
