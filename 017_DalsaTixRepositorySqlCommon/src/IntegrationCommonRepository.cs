@@ -2286,7 +2286,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlCommand);
                 dbAccessor.AddInParameter(dbCommand, "@SiteID", DbType.Binary, BinaryConverter.ConvertStringToByte(mappedIntegrationEvent.Event.Identity.IntegrationSiteIdentity.Id));
-                dbAccessor.AddInParameter(dbCommand, "@EventSourceID", DbType.String, mappedIntegrationEvent.Event.EventSource.Identity.EventSourceId);
+                dbAccessor.AddInParameter(dbCommand, "@EventSourceID", DbType.String, mappedIntegrationEvent.Event.Identity.IntegrationEventSourceIdentity.EventSourceId);
                 dbAccessor.AddInParameter(dbCommand, "@EventRuntimeName", DbType.String, mappedIntegrationEvent.Event.Identity.RuntimeName);
                 dbAccessor.AddInParameter(dbCommand, "@EventDesigntimeName", DbType.String, mappedIntegrationEvent.Event.Name);
 
@@ -2321,7 +2321,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // For these add-ins the XML is built again only when EventMiscData is set.
                     // Otherwise @EventSource gets the XML built above, or an empty string if
                     // EventSource is null.
-                    if (mappedIntegrationEvent.Event.EventSource.EventMiscData != null)
+                    if (mappedIntegrationEvent.Event.EventSource != null && mappedIntegrationEvent.Event.EventSource.EventMiscData != null)
                     {
                         eventSource = XmlConverter.ConvertToXml(mappedIntegrationEvent.Event.EventSource);
                     }
