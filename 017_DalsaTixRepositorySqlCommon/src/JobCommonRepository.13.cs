@@ -420,14 +420,17 @@ namespace DalsaTix.Repository.SqlCommon
 					if (reader.Read())
 					{
 						jobStatus = new JobSummary();
-						jobStatus.AssociatedCaseId = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(2));
+						if (!reader.IsDBNull(2))
+						{
+							jobStatus.AssociatedCaseId = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(2));
+						}
 						jobStatus.JobType = (JobType)Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
 						jobStatus.JobStatus = (JobStatus)Convert.ToInt16(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
 						if (!reader.IsDBNull(3))
 						{
 							jobStatus.SkinId = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(3));
 						}
-						jobStatus.IsLive = false;
+						jobStatus.IsLive = true;
 						if (!reader.IsDBNull(4))
 						{
 							jobStatus.TestDebugMode = (TestDebugMode)Convert.ToInt16(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
@@ -447,7 +450,10 @@ namespace DalsaTix.Repository.SqlCommon
 						if (reader.Read())
 						{
 							jobStatus = new JobSummary();
-							jobStatus.AssociatedCaseId = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(2));
+							if (!reader.IsDBNull(2))
+							{
+								jobStatus.AssociatedCaseId = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(2));
+							}
 							jobStatus.JobType = (JobType)Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
 							jobStatus.JobStatus = (JobStatus)Convert.ToInt16(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
 							if (!reader.IsDBNull(3))
