@@ -366,7 +366,7 @@ namespace DalsaTix.Repository.SqlCommon
                     while (jobRolesReader.Read())
                     {
                         Role role = new Role();
-                        role.RoleType = RoleType.Floating;
+                        role.RoleType = roleType;
                         role.Identity.Name = Convert.ToString(jobRolesReader.GetColumnValue(2), CultureInfo.InvariantCulture).Trim();
                         role.Identity.Id = BinaryConverter.ConvertByteToString((byte[])jobRolesReader.GetColumnValue(0));
                         role.DynamicRoleId = BinaryConverter.ConvertByteToString((byte[])jobRolesReader.GetColumnValue(1));
