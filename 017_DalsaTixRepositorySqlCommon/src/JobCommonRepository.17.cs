@@ -356,9 +356,8 @@ namespace DalsaTix.Repository.SqlCommon
                {
                   ProcessIdentity processIdentity = new ProcessIdentity();
                   processIdentity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
-                  // VERSION is read here as a short, while the job queries above read it as a
-                  // double.
-                  processIdentity.Version = Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
+                  // VERSION is read here as a double, as in the job queries above.
+                  processIdentity.Version = Convert.ToDouble(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
                   jobIdentityAndProcess.ProcessIdentity = processIdentity;
 
                   // SUB_JOB_ID is NULL when no sub-job is linked to this embedded process. The
