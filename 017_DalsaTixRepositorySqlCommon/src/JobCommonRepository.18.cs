@@ -278,6 +278,11 @@ using DalsaTix.Core.Model.CaseProcesses;
       }
       catch (Exception e)
       {
+        if (e is UserException || e is SystemException)
+        {
+          throw;
+        }
+
         throw ExceptionHandler.CreateSystemException(ErrorCode.General, e);
       }
 
