@@ -477,10 +477,6 @@ namespace DalsaTix.Repository.SqlCommon
                         jobSamplingAndChecking.SelectedForSampling = Convert.ToInt16(datareader.GetColumnValue(2), CultureInfo.InvariantCulture);
                         jobSamplingAndChecking.SelectedForChecking = Convert.ToInt16(datareader.GetColumnValue(3), CultureInfo.InvariantCulture);
                         jobSamplingAndChecking.ProcessIdentity.Id = BinaryConverter.ConvertByteToString((byte[])datareader.GetColumnValue(4));
-                        if (!datareader.IsDBNull(5))
-                        {
-                            jobSamplingAndChecking.ProcessIdentity.Id = BinaryConverter.ConvertByteToString((byte[])datareader.GetColumnValue(5));
-                        }
                     }
                     return jobSamplingAndChecking;
                 }
