@@ -69,7 +69,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// <summary>
         /// Returns an empty string, not null, when no row is found. A usable creator id selects the
         /// lookup by resource. Without one, the lookup goes through the job's CREATOR column, and
-        /// more than one row can match, but only the first row read is returned.
+        /// only the first row read is returned.
         /// </summary>
         public string GetJobCreatorSupervisorEmailAddress(ResourceIdentity creatorIdentity, JobIdentity jobIdentity)
         {
@@ -88,7 +88,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    query = " SELECT AW_RESOURCE.EMAIL_ADDRESS FROM AW_RESOURCE WHERE SUPERVISOR_ID = (SELECT SUPERVISOR_ID FROM JOB LEFT JOIN AW_RESOURCE ON\r\n" +
+                    query = " SELECT AW_RESOURCE.EMAIL_ADDRESS FROM AW_RESOURCE WHERE RESOURCE_ID = (SELECT SUPERVISOR_ID FROM JOB LEFT JOIN AW_RESOURCE ON\r\n" +
                                "                               JOB.CREATOR = AW_RESOURCE.RESOURCE_ID WHERE JOB.JOB_ID= @jobId)";
                 }
 
