@@ -359,7 +359,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         foreach (NodeIdentity embeddedNode in embeddedNodes)
                         {
-                            if (embeddedNodes.GetNodeUsingId(embeddedNode.Id) == null)
+                            if (targetNodes.GetNodeUsingId(embeddedNode.Id) == null)
                             {
                                 throw ExceptionHandler.CreateUserException(ErrorCode.XpdlCouldNotUpgradeJob, null);
                             }
