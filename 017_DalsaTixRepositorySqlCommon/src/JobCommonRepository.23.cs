@@ -441,11 +441,16 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         job = new Job();
                         job.Id = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(0));
-                        // Unlike GetHoldJobDetails, NULL times are not checked here; a NULL
-                        // HOLD_TIME or ACTIVATION_TIME makes Convert.ToDateTime throw
-                        // InvalidCastException, which the DbException catch does not handle.
-                        job.HoldTime = Convert.ToDateTime(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
-                        job.ActivationTime = Convert.ToDateTime(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                        // As in GetHoldJobDetails, NULL hold and activation times keep the Job
+                        // defaults.
+                        if (!databaseReader.IsDBNull(1))
+                        {
+                            job.HoldTime = Convert.ToDateTime(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
+                        }
+                        if (!databaseReader.IsDBNull(2))
+                        {
+                            job.ActivationTime = Convert.ToDateTime(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                        }
                         job.ExpFinishTime = Convert.ToDateTime(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture);
                     }
                 }
@@ -546,16 +551,22 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(databaseCommand, "@activationTime", System.Data.DbType.DateTime, Convert.ToDateTime(activationDate, CultureInfo.InvariantCulture));
             }
 
-            // The reader is disposed by the using block; a NULL time column throws, as in
-            // GetHoldJobList.
+            // The reader is disposed by the using block; NULL hold and activation times keep the
+            // Job defaults, as in GetHoldJobList.
             using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
             {
                 while (databaseReader.Read())
                 {
                     Job job = new Job();
                     job.Id = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(0));
-                    job.HoldTime = Convert.ToDateTime(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
-                    job.ActivationTime = Convert.ToDateTime(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                    if (!databaseReader.IsDBNull(1))
+                    {
+                        job.HoldTime = Convert.ToDateTime(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
+                    }
+                    if (!databaseReader.IsDBNull(2))
+                    {
+                        job.ActivationTime = Convert.ToDateTime(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                    }
                     job.ExpFinishTime = Convert.ToDateTime(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture);
                     jobCollection.Add(job);
                 }
