@@ -295,6 +295,9 @@ namespace DalsaTix.Repository.SqlCommon
                             {
                                 var docTypeFields = Convert.ToString(dr.GetColumnValue(4), CultureInfo.InvariantCulture);
                                 jobDocument.Fields = (DocumentSetDocTypeFieldCollection)XmlConverter.ConvertFromXml(docTypeFields, typeof(DocumentSetDocTypeFieldCollection));
+
+                                //Convert each field value to correct data type
+                                jobDocument.Fields.ConvertFieldValuesBasedOnFieldType();
                             }
 
                             if (!dr.IsDBNull(5))
