@@ -214,12 +214,15 @@ namespace DalsaTix.Repository.SqlCommon
                             {
                                 sourceMilestoneDate = srcMilestone.ActualDate.Value;
                             }
+                            else if (srcMilestone.TargetFinishTime != null)
+                            {
+                                // The actual date wins over the target finish time.
+                                sourceMilestoneDate = srcMilestone.TargetFinishTime.Value;
+                            }
                             else
                             {
-                                // The actual date wins over the target finish time. If the source
-                                // milestone has neither, Value throws InvalidOperationException,
-                                // which the DbException handler below does not catch.
-                                sourceMilestoneDate = srcMilestone.TargetFinishTime.Value;
+                                // If the source milestone has neither, the dependent milestone is skipped.
+                                continue;
                             }
                             //set the dependent milestone date based on the source milestone date
                             UpdateTargetFinishTime(dependentMilestone, sourceMilestoneDate);
