@@ -102,11 +102,11 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                // This reads the stored counter from the archive database, not a count of rows. If
+                // This reads the stored counter from the live database, not a count of rows. If
                 // no row matches, the method returns 0.
                 string databaseQuery = "SELECT EMBEDDED_PROCESS_COUNT FROM EMBEDDED_PROCESS WHERE JOB_ID = @JobId AND NODE_ID = @NodeId AND PROCESS_ID =  @ProcessId";
 
-                DatabaseAccessor databaseAccessor = new DatabaseAccessor(ArchiveDBConnectionString);
+                DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString);
                 DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseQuery);
 
                 databaseAccessor.AddInParameter(databaseCommand, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobId));
