@@ -434,11 +434,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (useLiveDatabase)
                 {
-                    LiveJobEvents(jobIdentity);
+                    jobEvents = LiveJobEvents(jobIdentity);
                 }
                 else
                 {
-                    FinishedJobEvents(jobIdentity);
+                    jobEvents = FinishedJobEvents(jobIdentity);
                 }
             }
 
@@ -538,7 +538,10 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         sqlStatement += @" AND JOB.CREATOR IN (@ResourceId)";
                         resourceId = jobCountFilter.Resource.Id;
-                        sqlStatement += @" AND JOB.CREATION_TIME >= " + GetDateAsString((DateTime)jobCountFilter.DueDate);
+                        if (jobCountFilter.DueDate != null)
+                        {
+                            sqlStatement += @" AND JOB.CREATION_TIME >= " + GetDateAsString((DateTime)jobCountFilter.DueDate);
+                        }
                     }
                 }
 
