@@ -268,6 +268,7 @@ public bool CopyJobToLiveDB(JobDetailsToMoveTo jobDetailsToMoveToLive)
 			{
 				return true;
 			}
+			throw;
 		}
 		AddJobVariableCollection(jobDetailsToMoveToLive.VariableCollection);
 		AddJobNoteCollection(jobDetailsToMoveToLive.JobNoteCollection);
