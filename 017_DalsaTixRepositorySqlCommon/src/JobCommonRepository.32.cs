@@ -88,7 +88,7 @@ namespace DalsaTix.Repository.SqlCommon
                         job.ProcessId = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(0));
                         job.ProcessVersion = Convert.ToDouble(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture);
                         job.ParentProcessId = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(2));
-                        job.ParentProcessVersion = (double)Convert.ToInt16(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
+                        job.ParentProcessVersion = Convert.ToDouble(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
                         job.ArchiveFinishedJob = Convert.ToInt16(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture);
                         job.AssociatedCaseId = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(5));
                         job.JobStatus = (JobStatus)Convert.ToInt16(dataReader.GetColumnValue(6), CultureInfo.InvariantCulture);
@@ -490,7 +490,7 @@ namespace DalsaTix.Repository.SqlCommon
                    (SELECT EMBEDDED_PROCESS_COUNT,	NODE_ID,	PROCESS_ID,	VERSION, STATUS, SUB_JOB_ID,SUB_JOB_RESOURCE_ID, PROCESS_NAME, SKIN_ID 
 							FROM EMBEDDED_PROCESS WITH (NOLOCK) WHERE JOB_ID =@JobId AND PARENT_IDENTIFIER = @ParentIdentifier
                    UNION ALL SELECT E1.EMBEDDED_PROCESS_COUNT,	E1.NODE_ID,	E1.PROCESS_ID,	E1.VERSION, E1.STATUS, E1.SUB_JOB_ID,E1.SUB_JOB_RESOURCE_ID, E1.PROCESS_NAME, E1.SKIN_ID 
-						FROM EMBEDDED_PROCESS E1 WITH(NOLOCK) INNER JOIN EPC E2 ON E1.PARENT_IDENTIFIER = E2.EMBEDDED_PROCESS_COUNT ) SELECT * FROM EPC;";
+						FROM EMBEDDED_PROCESS E1 WITH(NOLOCK) INNER JOIN EPC E2 ON E1.PARENT_IDENTIFIER = E2.EMBEDDED_PROCESS_COUNT AND E1.JOB_ID = @JobId ) SELECT * FROM EPC;";
             // The anchor takes the direct children of parentEmbeddedProcessCount. The recursive
             // part then adds every row whose PARENT_IDENTIFIER matches a count already found, so
             // all depths come back as one flat list. Example: parent count 2 with children 5 and
