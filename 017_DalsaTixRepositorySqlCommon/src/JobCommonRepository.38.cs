@@ -509,6 +509,7 @@ namespace DalsaTix.Repository.SqlCommon
 				DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand( sqlString );
 				databaseAccessor.AddInParameter( dbCommand, "@dependencyInclude", DbType.Int16, 0 );
 				databaseAccessor.AddInParameter(dbCommand, "@JOBId", DbType.Binary, BinaryConverter.ConvertStringToByte( jobIdentity.Id ) );
+				databaseAccessor.ExecuteNonQuery( dbCommand );
 			}
 			catch (DbException exception)
 			{
