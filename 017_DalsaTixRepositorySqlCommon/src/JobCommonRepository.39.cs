@@ -306,7 +306,7 @@ namespace DalsaTix.Repository.SqlCommon
 				ArgumentValidator.ValidateStringForNotNullOrEmpty("variableId", variableId);
 				jobIdentity.Id = jobId;
 				//get the process identity from DB.
-				processIdentity = this.ReadProcessIdAndVersion(jobIdentity, DatabaseConnectionType.Archive);
+				processIdentity = this.ReadProcessIdAndVersion(jobIdentity, DatabaseConnectionType.Live);
 				MilestoneCollection milestones = processCommonRepository.GetMapMilestones(processIdentity);
 				//// Loop each milestone definition, if there is matching milestone variable then update the milestone.
 				if (milestones != null)
