@@ -265,11 +265,9 @@ namespace DalsaTix.Repository.SqlCommon
                         string valueAsString = Convert.ToString(field.Value, CultureInfo.InvariantCulture);
                         if (field.FieldType == VariableType.Double)
                         {
-                            // Double fields are stored as the Int16 value of the number.
-                            // Convert.ToInt16 rounds half to even, so 2.5 becomes 2 and 3.5
-                            // becomes 4. A value outside -32768..32767 throws OverflowException,
-                            // which the DbException catch does not wrap.
-                            valueAsString = Convert.ToInt16(field.Value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+                            // Double fields are stored as the round-trip text of the double
+                            // value, written with the invariant culture.
+                            valueAsString = Convert.ToDouble(field.Value, CultureInfo.InvariantCulture).ToString("R", CultureInfo.InvariantCulture);
                         }
                         else if (field.FieldType == VariableType.DateTimeGMT || field.FieldType == VariableType.DateTimeGMTRounded)
                         {
