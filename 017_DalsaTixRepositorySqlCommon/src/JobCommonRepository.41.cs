@@ -123,21 +123,21 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     dba = new DatabaseAccessor(dbConnectionType);
 
-                    // This runs before the status mapping below. It skips AwaitingCaseCompletion
-                    // and AwaitingCompletionTerminated but not AwaitingCompletion, so with
-                    // archiving on those jobs become Terminated here and the next statement no
-                    // longer matches them.
+                    // This runs before the status mapping below. It skips AwaitingCaseCompletion,
+                    // AwaitingCompletion and AwaitingCompletionTerminated, so the next statement
+                    // still maps those jobs.
                     if (GlobalSettings.ServerSettings.ArchiveFinishedJobs)
                     {
                         SQLStatement = @"UPDATE JOB SET JOB_STATUS = @jobStatus ,
                                     FINISH_TIME = @finishTime
-                                    WHERE ASSOCIATED_CASE_ID = @AssociatedCaseId AND JOB_STATUS NOT IN (@statusAwCaseCompletion, @statusTerminated, @statusAwCompletionTerminated, @statusCompleted)";
+                                    WHERE ASSOCIATED_CASE_ID = @AssociatedCaseId AND JOB_STATUS NOT IN (@statusAwCaseCompletion, @statusAwCompletion, @statusTerminated, @statusAwCompletionTerminated, @statusCompleted)";
                         dbCom = dba.GetSqlStringCommand(SQLStatement.ToString());
 
                         dba.AddInParameter(dbCom, "@jobStatus", DbType.Int16, Convert.ToInt16(JobStatus.Terminated, System.Globalization.CultureInfo.InvariantCulture));
                         dba.AddInParameter(dbCom, "@AssociatedCaseId", System.Data.DbType.Binary, Utilities.BinaryConverter.ConvertStringToByte(associatedCaseId));
                         dba.AddInParameter(dbCom, "@finishTime", DbType.DateTime, System.DateTime.Now);
                         dba.AddInParameter(dbCom, "@statusAwCaseCompletion", DbType.Int16, Convert.ToInt16(JobStatus.AwaitingCaseCompletion, System.Globalization.CultureInfo.InvariantCulture));
+                        dba.AddInParameter(dbCom, "@statusAwCompletion", DbType.Int16, Convert.ToInt16(JobStatus.AwaitingCompletion, System.Globalization.CultureInfo.InvariantCulture));
                         dba.AddInParameter(dbCom, "@statusTerminated", DbType.Int16, Convert.ToInt16(JobStatus.Terminated, System.Globalization.CultureInfo.InvariantCulture));
                         dba.AddInParameter(dbCom, "@statusAwCompletionTerminated", DbType.Int16, Convert.ToInt16(JobStatus.AwaitingCompletionTerminated, System.Globalization.CultureInfo.InvariantCulture));
                         dba.AddInParameter(dbCom, "@statusCompleted", DbType.Int16, Convert.ToInt16(JobStatus.Completed, System.Globalization.CultureInfo.InvariantCulture));
@@ -396,13 +396,13 @@ namespace DalsaTix.Repository.SqlCommon
                         else if(supervisor != null)
                         {
                             // When the supervisor is a group, any member of it may reassign the
-                            // job. This comparison is ordinal and case-sensitive, unlike the owner
-                            // and supervisor checks above.
+                            // job. This comparison ignores case, like the owner and supervisor
+                            // checks above.
                             if (supervisor.ResourceType == ResourceType.Group)
                             {
                                 managedGroupMembers = resourceCommonRepository.GetGroupResourceMembers(supervisor, 0);
                                 if (managedGroupMembers.FirstOrDefault((member) =>
-                                    member.Identity.Id.Equals(loggedOnResourceId, StringComparison.Ordinal)) != null)
+                                    member.Identity.Id.Equals(loggedOnResourceId, StringComparison.OrdinalIgnoreCase)) != null)
                                     systemClient = true;
                             }
                         }
