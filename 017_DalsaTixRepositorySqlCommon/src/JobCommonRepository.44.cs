@@ -348,8 +348,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DateTime initiatedTargetTime = newTargetDate; // This is added such that fxcop won't complain with unused initialized value
                 // The monitored date is the target plus the escalation's tolerance in seconds. For
                 // a target of 10:00:00 and a tolerance of 3600, the monitored date is 11:00:00.
-                newTargetDate = newTargetDate.AddSeconds(escalation.Trigger.Tolerance);
-                initiatedTargetTime = newTargetDate;
+                initiatedTargetTime = newTargetDate.AddSeconds(escalation.Trigger.Tolerance);
                 sqlCommand = "UPDATE JOB_MILESTONE_ESCALATIONS SET MONITOR_TARGET_DATE = @monitorTargetDate WHERE JOB_ID = @jobId " +
                              "AND MILESTONE =@milestone AND JOB_MLS_ESCALATION_ID = @milestoneId";
 
@@ -358,7 +357,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 databaseAccessor.AddInParameter(sqlStringCommand, "@monitorTargetDate", DbType.DateTime, initiatedTargetTime);
                 databaseAccessor.AddInParameter(sqlStringCommand, "@jobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobId));
-                databaseAccessor.AddInParameter(sqlStringCommand, "@milestone", DbType.String, Convert.ToString(milestoneName, System.Globalization.CultureInfo.InvariantCulture));
+                databaseAccessor.AddInParameter(sqlStringCommand, "@milestone", DbType.String, Convert.ToString(escalation.Identity.Name, System.Globalization.CultureInfo.InvariantCulture));
                 // EscalationId must fit in a short; Convert.ToInt16 throws on larger values or
                 // non-numeric text.
                 databaseAccessor.AddInParameter(sqlStringCommand, "@milestoneId", DbType.Int16, Convert.ToInt16(escalation.EscalationId, System.Globalization.CultureInfo.InvariantCulture));
