@@ -96,6 +96,10 @@ namespace DalsaTix.Repository.SqlCommon
                                     db.AddInParameter(sqlCommand, "@SubNodeId", DbType.Int16, Convert.ToInt16(summary.SubNodeId, CultureInfo.InvariantCulture));
                                     db.ExecuteNonQuery(sqlCommand);
                                 }
+                                else
+                                {
+                                    throw;
+                                }
                             }
                         }
                     }
