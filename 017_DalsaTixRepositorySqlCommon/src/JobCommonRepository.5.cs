@@ -587,13 +587,12 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                         catch (DbException ex)
                         {
-                            // When ignoreDuplicates is set, any DbException from this single
-                            // insert is skipped and the loop moves on to the next role, not only
-                            // primary key violations.
-                            if (ignoreDuplicates) continue;
+                            // When ignoreDuplicates is set, a primary key violation from this
+                            // single insert is skipped and the loop moves on to the next role.
+                            if (ignoreDuplicates && DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer)) continue;
 
-                            // Without ignoreDuplicates, a duplicate link is reported as a user
-                            // error and any other database failure as a system error.
+                            // Otherwise, a duplicate link is reported as a user error and any
+                            // other database failure as a system error.
                             if (DatabaseAccessor.IsPrimaryKeyConstraintError(ex, DatabaseType.SqlServer))
                             {
                                 throw ExceptionHandler.CreateUserException(ErrorCode.DB_PRIMARY_KEY_CONSTRAINT_ERROR, ex);
