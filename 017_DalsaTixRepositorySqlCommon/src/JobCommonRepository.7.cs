@@ -408,7 +408,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    databaseAccessor.AddInParameter(sqlCommand, "@LAST_MODIFIED_DATE", DbType.DateTime, job.LastModifiedTime);
+                    databaseAccessor.AddInParameter(sqlCommand, "@LAST_MODIFIED_DATE", DbType.DateTime, System.DBNull.Value);
                 }
                 if (!string.IsNullOrEmpty(job.SkinId))
                 {
