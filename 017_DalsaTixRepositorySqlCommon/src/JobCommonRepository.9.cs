@@ -304,7 +304,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    sqlStmt = "DELETE FROM JOB WHERE JOB_ID = @jobId OR ASSOCIATED_CASE_ID = @jobId ";
+                    sqlStmt = "DELETE FROM JOB WHERE (JOB_ID = @jobId OR ASSOCIATED_CASE_ID = @jobId) ";
                 }
 
 
@@ -538,24 +538,29 @@ namespace DalsaTix.Repository.SqlCommon
                 // are removed below.
                 if (dynamicFloatingRoleCollection.Count > 0)
                 {
-                    DatabaseParameterCollection parameterCollectionForInOperatorOnDynamicRoleId = new DatabaseParameterCollection();
+                    List<IEnumerable<string>> chunkedDynamicRoleIdCollection = ChunkJobIdBulkDataCollection(dynamicFloatingRoleCollection.Select(x => x.DynamicRoleId).ToList(), 2095);
 
-                    // One IN clause and one parameter collection serve both the AW_RESOURCE and
-                    // the GROUP_MEMBERS delete. The parameters are added to each command
-                    // separately.
-                    string inOperatorParametersForDynamicRoleId = new CommonSqlGenerator().GenerateSqlForInOperator(dynamicFloatingRoleCollection.Select(x => BinaryConverter.ConvertStringToByte(x.DynamicRoleId)), DbType.Binary, parameterCollectionForInOperatorOnDynamicRoleId);
-                    sqlStmt = "DELETE FROM AW_RESOURCE WHERE RESOURCE_ID " + inOperatorParametersForDynamicRoleId;
+                    for (int roleIndex = 0; roleIndex < chunkedDynamicRoleIdCollection.Count; roleIndex++)
+                    {
+                        DatabaseParameterCollection parameterCollectionForInOperatorOnDynamicRoleId = new DatabaseParameterCollection();
 
-                    dbCommand = dbAccessor.GetSqlStringCommand(sqlStmt);
-                    dbAccessor.AddInParameters(dbCommand, parameterCollectionForInOperatorOnDynamicRoleId);
-                    dbAccessor.ExecuteNonQuery(dbCommand);
+                        // For each chunk, one IN clause and one parameter collection serve both the
+                        // AW_RESOURCE and the GROUP_MEMBERS delete. The parameters are added to each
+                        // command separately.
+                        string inOperatorParametersForDynamicRoleId = new CommonSqlGenerator().GenerateSqlForInOperator(chunkedDynamicRoleIdCollection[roleIndex].Select(x => BinaryConverter.ConvertStringToByte(x)), DbType.Binary, parameterCollectionForInOperatorOnDynamicRoleId);
+                        sqlStmt = "DELETE FROM AW_RESOURCE WHERE RESOURCE_ID " + inOperatorParametersForDynamicRoleId;
 
-                    // Removes membership rows of the same dynamic roles whose resources were just
-                    // deleted.
-                    sqlStmt = "DELETE FROM GROUP_MEMBERS WHERE GROUP_RESOURCE_ID " + inOperatorParametersForDynamicRoleId;
-                    dbCommand = dbAccessor.GetSqlStringCommand(sqlStmt);
-                    dbAccessor.AddInParameters(dbCommand, parameterCollectionForInOperatorOnDynamicRoleId);
-                    dbAccessor.ExecuteNonQuery(dbCommand);
+                        dbCommand = dbAccessor.GetSqlStringCommand(sqlStmt);
+                        dbAccessor.AddInParameters(dbCommand, parameterCollectionForInOperatorOnDynamicRoleId);
+                        dbAccessor.ExecuteNonQuery(dbCommand);
+
+                        // Removes membership rows of the same dynamic roles whose resources were just
+                        // deleted.
+                        sqlStmt = "DELETE FROM GROUP_MEMBERS WHERE GROUP_RESOURCE_ID " + inOperatorParametersForDynamicRoleId;
+                        dbCommand = dbAccessor.GetSqlStringCommand(sqlStmt);
+                        dbAccessor.AddInParameters(dbCommand, parameterCollectionForInOperatorOnDynamicRoleId);
+                        dbAccessor.ExecuteNonQuery(dbCommand);
+                    }
                 }
 
                 //ISACA Security audit, create potentially large sql inline commands in chunks
