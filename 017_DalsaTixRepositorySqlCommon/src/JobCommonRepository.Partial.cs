@@ -208,11 +208,11 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 }
 
-                if (jobFilter.UseLiveDB && !IsJobIdExistsInLiveDB(jobIdentity))
+                if (istestDebugMode && jobFilter.UseLiveDB && !IsJobIdExistsInLiveDB(jobIdentity))
                 {
-                    // Runs only when the live database is in use but the job id is not found in
-                    // it.
-                    InternalGetJobDetails(jobIdentity, callerResId, filter, false, false);
+                    // Runs only in test/debug mode when the live database is in use but the job id
+                    // is not found in it.
+                    jobProperties = InternalGetJobDetails(jobIdentity, callerResId, filter, false, false);
                 }
             }
             return jobProperties;
