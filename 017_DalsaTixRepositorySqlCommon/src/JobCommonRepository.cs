@@ -170,10 +170,10 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 databaseAccessor.AddInParameter(databaseCommand, "@ExpectedCost", DbType.Decimal, job.ExpectedCost);
                 databaseAccessor.AddInParameter(databaseCommand, "@ExpectedDurationInSecs", DbType.Int32, job.ExpectedDurationInSeconds);
-                databaseAccessor.AddInParameter(databaseCommand, "@AssessedForSampling", DbType.Int16, job.ActualDurationInSeconds);
-                databaseAccessor.AddInParameter(databaseCommand, "@AssessedForChecking", DbType.Int16, job.ActualDurationInSeconds);
-                databaseAccessor.AddInParameter(databaseCommand, "@SelectedForSampling", DbType.Int16, job.ActualDurationInSeconds);
-                databaseAccessor.AddInParameter(databaseCommand, "@SelectedForChecking", DbType.Int16, job.ActualDurationInSeconds);
+                databaseAccessor.AddInParameter(databaseCommand, "@AssessedForSampling", DbType.Int16, job.AssessedForSampling);
+                databaseAccessor.AddInParameter(databaseCommand, "@AssessedForChecking", DbType.Int16, job.AssessedForChecking);
+                databaseAccessor.AddInParameter(databaseCommand, "@SelectedForSampling", DbType.Int16, job.SelectedForSampling);
+                databaseAccessor.AddInParameter(databaseCommand, "@SelectedForChecking", DbType.Int16, job.SelectedForChecking);
                 databaseAccessor.AddInParameter(databaseCommand, "@Score", DbType.Int32, job.Score);
                 databaseAccessor.AddInParameter(databaseCommand, "@CaptureEnabled", DbType.Int16, job.CaptureEnabled);
                 if (job.SimInfo != null)
