@@ -557,8 +557,18 @@ namespace DalsaTix.Repository.SqlCommon
                         linkedServer.Settings.TargetServerCredentials.Password = CryptoHelper.EncryptAsHexString(linkedServer.Settings.TargetServerCredentials.Password, newSecurityKey, aesSaltValue);
                         isEncrptionDone = true;
                     }
+                    if (linkedServer.Settings.CurrentServerCredentialType == CredentialType.CertificateCredentials && (linkedServer.Settings.CurrentServerClientCertificate != null) && !string.IsNullOrWhiteSpace(linkedServer.Settings.CurrentServerClientCertificate.CertificatePassword))
+                    {
+                        linkedServer.Settings.CurrentServerClientCertificate.CertificatePassword = CryptoHelper.EncryptAsHexString(PasswordEncryption.Decrypt(linkedServer.Settings.CurrentServerClientCertificate.CertificatePassword, aesSaltValue, oldSecurityKey), newSecurityKey, aesSaltValue);
+                        isEncrptionDone = true;
+                    }
+                    if (linkedServer.Settings.TargetServerCredentialType == CredentialType.CertificateCredentials && (linkedServer.Settings.TargetServerClientCertificate != null) && !string.IsNullOrWhiteSpace(linkedServer.Settings.TargetServerClientCertificate.CertificatePassword))
+                    {
+                        linkedServer.Settings.TargetServerClientCertificate.CertificatePassword = CryptoHelper.EncryptAsHexString(PasswordEncryption.Decrypt(linkedServer.Settings.TargetServerClientCertificate.CertificatePassword, aesSaltValue, oldSecurityKey), newSecurityKey, aesSaltValue);
+                        isEncrptionDone = true;
+                    }
 
-                    // Rows with no user-credential password are never written back, so their
+                    // Rows with no stored password are never written back, so their
                     // settings XML stays exactly as it was stored.
                     if (isEncrptionDone)
                     {
