@@ -130,6 +130,7 @@ namespace DalsaTix.Repository.SqlCommon
                     activityNodeEntity = new SkinNodeEntity();
                     activityNodeEntity.NodeID = nodeIdentity.Id;
                     activityNodeEntity.NodeType = Convert.ToString((int)nodeIdentity.NodeType, CultureInfo.InvariantCulture);
+                    activityNodeEntity.Resources = new ActivityResources();
 
                     if (dr.Read())
                     {
@@ -201,7 +202,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 activityNode.Resources.SameAsResource = activityCommonRepository.GetPreviousActivityResourceInfo(processData.Identity, nodeIdentity);
 
-                if (activityNode.Resources.SameAsResource != null)
+                if (activityNode.Resources.SameAsResource != null && activityNodeEntity.Resources.SameAsResource != null)
                 {
                     // This relies on the same-as holder created from USE_PREVIOUS_USER; if
                     // resource info exists but that column was not 1, or no ACTIVITY row was read,
@@ -223,8 +224,12 @@ namespace DalsaTix.Repository.SqlCommon
                 GetActivityNodeExtraData(processData, activityNode);
                 // The milestone from GetActivityNodeExtraData replaces this new instance, and is
                 // null when BP_NODE has no milestone.
-                activityNodeEntity.TargetDueDate.Milestone = new Milestones.MilestoneSummary();
-                activityNodeEntity.TargetDueDate.Milestone = activityNode.LagDuration.Milestone;
+                // With no ACTIVITY row the due date stays unset, so there is nothing to copy onto.
+                if (activityNodeEntity.TargetDueDate != null)
+                {
+                    activityNodeEntity.TargetDueDate.Milestone = new Milestones.MilestoneSummary();
+                    activityNodeEntity.TargetDueDate.Milestone = activityNode.LagDuration.Milestone;
+                }
                 activityCommonRepository.GetActivityDueDateTriggers(processData.ProcessSummary, activityNode);
                 activityNodeEntity.ActivityTriggers = activityNode.DueDateTriggers;                
             }
@@ -409,11 +414,10 @@ namespace DalsaTix.Repository.SqlCommon
                         SkinNodeEntity skinNode = (SkinNodeEntity)XmlConverter.ConvertFromXml(
                             Convert.ToString(dr.GetColumnValue(0), CultureInfo.InvariantCulture), typeof(SkinNodeEntity));
 
-                        skinNode.NodeID = node.Identity.Id;
-                        skinNode.NodeType = Convert.ToString((int)node.Identity.NodeType, CultureInfo.InvariantCulture);
-
                         if (skinNode != null)
                         {
+                            skinNode.NodeID = node.Identity.Id;
+                            skinNode.NodeType = Convert.ToString((int)node.Identity.NodeType, CultureInfo.InvariantCulture);
                             // Returns false when the skin has no row for this node, leaving the
                             // embedded node unchanged.
                             containsOverridenProperties = skinNode.SetOverriddenEmbeddedNodeProperties(node);
