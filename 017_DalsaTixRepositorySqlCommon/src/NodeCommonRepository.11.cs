@@ -443,9 +443,12 @@ namespace DalsaTix.Repository.SqlCommon
                     dbAccessor.AddInParameter(dbCommand, "@BranchingDefNodeID", DbType.Int16, DBNull.Value);
                 }
 
-                // The runtime settings are rebuilt from scratch out of the node's current flags,
-                // each set with a bitwise OR so they combine.
-                node.RuntimeSettings = 0;
+                // The flags rebuilt below are cleared and then set again from the node's current
+                // values, each with a bitwise OR so they combine; other stored flags are kept.
+                node.RuntimeSettings &= ~((int)NodeRuntimeSettings.MULTIPLE_STATE_NODE
+                    | (int)NodeRuntimeSettings.SCORING_EVALUATION_AVAILABLE
+                    | (int)NodeRuntimeSettings.SCORING_EVALUATION_COMPLETED
+                    | (int)NodeRuntimeSettings.BRANCHING_RULE_XOR);
                 // Two or more states mark the node as a multiple state node, which matches the
                 // origin states written at the end.
                 if (node.States.Count > 1)
