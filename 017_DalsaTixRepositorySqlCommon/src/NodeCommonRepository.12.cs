@@ -274,7 +274,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // With no state variable given, STATE_IDENTIFIER_VAR_ID is stored as null.
                 if (!string.IsNullOrEmpty(eventProcessNodeMapping.StateEventIdVar))
                 {
-                    dbAccessor.AddInParameter(dbCmd, "@StateID", DbType.String, eventProcessNodeMapping.StateEventId);
+                    dbAccessor.AddInParameter(dbCmd, "@StateID", DbType.String, eventProcessNodeMapping.StateEventIdVar);
                 }
                 else
                 {
