@@ -45,9 +45,12 @@ namespace DalsaTix.Repository.SqlCommon
 				// The mapping is filled with the process identity and the node's current input and
 				// output variables before it is serialized. It therefore reflects the node as it
 				// is at save time.
-				activityNode.DigitalAssistantRuleData.VariableMapping.ProcessIdentity = activityNode.Process.Identity;
-				activityNode.DigitalAssistantRuleData.VariableMapping.ActivityOutputVariables = activityNode.OutputVariables.ConvertToVariableValueCollection();
-				activityNode.DigitalAssistantRuleData.VariableMapping.ActivityInputVariables = activityNode.InputVariables.ConvertToVariableValueCollection();
+				if (activityNode.DigitalAssistantRuleData.VariableMapping != null)
+				{
+					activityNode.DigitalAssistantRuleData.VariableMapping.ProcessIdentity = activityNode.Process.Identity;
+					activityNode.DigitalAssistantRuleData.VariableMapping.ActivityOutputVariables = activityNode.OutputVariables.ConvertToVariableValueCollection();
+					activityNode.DigitalAssistantRuleData.VariableMapping.ActivityInputVariables = activityNode.InputVariables.ConvertToVariableValueCollection();
+				}
 
 				// Only database exceptions are translated. Null references in the node graph
 				// surface unchanged.
