@@ -298,7 +298,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 						// For case processes, the variable belongs to the associated case and is
 						// looked up with version 0 to get its display name.
-						if (activityNode.Process.ProcessType == ProcessType.Case)
+						if (activityNode.Process.ProcessType == ProcessType.Case && activityNode.LagDuration.DynamicVariable != null)
 						{
 							activityDynamicDueDateVariableIdentity.OwnerId = activityNode.Process.AssociatedCase.CaseId;
 							activityDynamicDueDateVariableIdentity.Version = 0;
