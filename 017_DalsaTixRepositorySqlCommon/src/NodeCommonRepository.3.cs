@@ -85,10 +85,10 @@ namespace DalsaTix.Repository.SqlCommon
                             assemblyParameters = (parameters)Declaration.Deserialize(reader);
                         }
 
-                        // Rows whose mapping has no parameters are skipped entirely, so they never
-                        // appear in the returned collection.
+                        // Rows whose mapping has no owner parameter (element 1) are skipped, so they
+                        // never appear in the returned collection.
                         if (assemblyParameters != null && assemblyParameters.param != null
-                            && assemblyParameters.param.Count != 0 && assemblyParameters.param[0] != null)
+                            && assemblyParameters.param.Count > 1 && assemblyParameters.param[1] != null)
                         {
                             // The owner parameter's members are read by position: index 1 holds
                             // the input variable list and index 2 holds the script list.
