@@ -281,12 +281,13 @@ namespace DalsaTix.Repository.SqlCommon
 					while (reader.Read())
 					{
 						// Unlike the other methods, there is no null check before building the
-						// association here. Every XML detail row produces an entry, and its name
-						// and usage come from whichever of the checks below match last.
+						// association here. Every XML detail row produces an entry, and its variable
+						// id and usage come from whichever of the checks below match last.
 						ActivityType activityType = (ActivityType)(Convert.ToInt16(reader.GetColumnValue(9), CultureInfo.InvariantCulture));
 						VariableAssociation identity = new VariableAssociation();
 						identity.AssociationType = AssociationType.Literal;
 						identity.Identity = new VariableIdentity();
+						identity.Identity.Name = string.Empty;
 						identity.Identity.DisplayName = string.Empty;
 						identity.Id = processIdentity.Id;
 						identity.Name = processIdentity.Name;
@@ -296,37 +297,37 @@ namespace DalsaTix.Repository.SqlCommon
 
 						// The value variable applies only when ACTION_ON (column 1) is 0, 1 or 2,
 						// which select the document, plain value or node usage. Any other
-						// ACTION_ON leaves the name and usage untouched by this block.
+						// ACTION_ON leaves the variable id and usage untouched by this block.
 						if (!(reader.IsDBNull(4)))
 						{
 							if (Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture) == 0)
 							{
-								identity.Identity.Name = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
+								identity.Identity.Id = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
 								identity.Usage = Usage.XMLValueDocSource;
 							}
 							if (Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture) == 1)
 							{
-								identity.Identity.Name = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
+								identity.Identity.Id = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
 								identity.Usage = Usage.XMLValueSource;
 							}
 							if (Convert.ToInt16(reader.GetColumnValue(1), CultureInfo.InvariantCulture) == 2)
 							{
-								identity.Identity.Name = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
+								identity.Identity.Id = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
 								identity.Usage = Usage.XMLValueNodeSource;
 							}
 						}
 						// An XML document variable replaces any value variable set above, because
-						// only one name and usage are kept per row.
+						// only one variable id and usage are kept per row.
 						if (!(reader.IsDBNull(2)))
 						{
-							identity.Identity.Name = Convert.ToString(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
+							identity.Identity.Id = Convert.ToString(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
 							identity.Usage = Usage.XMLDocSource;
 						}
 						// The schema variable is checked last, so it takes precedence over both
 						// the XML document variable and the value variable.
 						if (!(reader.IsDBNull(7)))
 						{
-							identity.Identity.Name = Convert.ToString(reader.GetColumnValue(7), CultureInfo.InvariantCulture);
+							identity.Identity.Id = Convert.ToString(reader.GetColumnValue(7), CultureInfo.InvariantCulture);
 							identity.Usage = Usage.XMLSchemaSource;
 						}
 						variableAssociationCollection.Add(identity);
