@@ -226,12 +226,15 @@ namespace DalsaTix.Repository.SqlCommon
                             activityResource.DynamicResourceVariable.DisplayName = variableRepository.GetVariableDisplayName(activityResource.DynamicResourceVariable);
                         }
 
-                        // This server-owned lookup runs for every row, and its display name is the
-                        // one that remains on the resource.
+                        // For other process types, or when the case holds no such variable, the
+                        // display name comes from the server-owned variable.
+                        if (string.IsNullOrEmpty(activityResource.DynamicResourceVariable.DisplayName))
+                        {
                         VariableIdentity variableIdentity = new VariableIdentity();
                         variableIdentity.Id = activityResource.DynamicResourceVariable.Id;
                         variableIdentity.OwnerId = GlobalSettings.ServerId;
                         activityResource.DynamicResourceVariable.DisplayName = variableRepository.GetVariableDisplayName(variableIdentity);
+                        }
 
                         activityResource.SequentialOrder = Convert.ToInt16(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture);
 
@@ -568,7 +571,7 @@ namespace DalsaTix.Repository.SqlCommon
                 processActivityIdentity.Version = node.Process.Identity.Version;
                 processActivityIdentity.NodeId = node.Identity.Id;
 
-                activityRepository.GetActivityInputOutputVariables(processActivityIdentity, variableInputOutput, null);
+                inputOutputVariables = activityRepository.GetActivityInputOutputVariables(processActivityIdentity, variableInputOutput, null);
 
 
             }
