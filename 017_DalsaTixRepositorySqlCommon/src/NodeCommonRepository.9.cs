@@ -118,8 +118,8 @@ SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Just
                 DatabaseAccessor dbAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.System);
 
                 // The escalations are ordered by time, so the earliest trigger comes first.
-                // Because the WHERE clause filters on BUSINESS_PROCESS.VERSION, only rows that
-                // have a matching exception map process at its highest version are returned.
+                // Rows with an exception map are returned only when the map process matches at
+                // its highest version. Rows with no exception map are always returned.
                 const string queryGetActivityDueDateTriggers = @" SELECT ACTIVITY_DUEDATE_ESCALATIONS.NODE_ESCALATION_ID,
 							        ACTIVITY_DUEDATE_ESCALATIONS.ESCALATION_TIME_IN_SECONDS,
 							        ACTIVITY_DUEDATE_ESCALATIONS.EXCEPTION_MAP_ID, 
@@ -129,8 +129,9 @@ SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Just
 							        ON ACTIVITY_DUEDATE_ESCALATIONS.EXCEPTION_MAP_ID = BUSINESS_PROCESS.PROCESS_ID 
 							    WHERE ACTIVITY_DUEDATE_ESCALATIONS.PROCESS_ID = @ProcessID AND 
 							        ACTIVITY_DUEDATE_ESCALATIONS.VERSION = @Version AND NODE_ID = @NodeId AND
+							        (ACTIVITY_DUEDATE_ESCALATIONS.EXCEPTION_MAP_ID IS NULL OR
 							        BUSINESS_PROCESS.VERSION = (SELECT MAX(VERSION) FROM BUSINESS_PROCESS BP WHERE 
-							        BP.PROCESS_ID = BUSINESS_PROCESS.PROCESS_ID)
+							        BP.PROCESS_ID = BUSINESS_PROCESS.PROCESS_ID))
 							    ORDER BY ACTIVITY_DUEDATE_ESCALATIONS.ESCALATION_TIME_IN_SECONDS";
 
                 DatabaseCommand cmdGetActivityDueDateTriggers = dbAccessor.GetSqlStringCommand(queryGetActivityDueDateTriggers);
