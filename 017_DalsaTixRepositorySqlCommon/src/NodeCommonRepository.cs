@@ -289,20 +289,18 @@ namespace DalsaTix.Repository.SqlCommon
                             isActivity = true;
                         }
 
-                        // node.Identity is only replaced when the second query returns a row;
-                        // otherwise the node keeps its default identity rather than the one read
-                        // from BP_NODE.
+                        // node.Identity is set from BP_NODE before the second query runs, so the
+                        // node keeps that identity even when the second query returns no row.
                         if (isExecute)
                         {
+                            node.Identity = nodeIdentity;
                             using (Common.Database.DatabaseReader dr_1 = dbAccessor.ExecuteReader(dbCommand_1))
                             {
                                 if (dr_1.Read())
                                 {
                                     nodeIdentity.Name = Convert.ToString(dr_1.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
-                                    // node.Identity has not been assigned yet at this point, so
-                                    // this compares against the default identity's type, not the
-                                    // one just read.
-                                    if (node.EmbeddedProcess != null && node.Identity.NodeType == NodeType.LinkedProcess)
+                                    // This compares against the type just read from BP_NODE.
+                                    if (node.EmbeddedProcess != null && nodeIdentity.NodeType == NodeType.LinkedProcess)
                                     {
                                         node.EmbeddedProcess.Name = nodeIdentity.Name;
                                     }
