@@ -80,7 +80,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(runOnceCommand, "@ACCESS_TOKEN", DbType.String, oAuthServer.AccessTokenInfo.AccessToken);
                 databaseAccessor.AddInParameter(runOnceCommand, "@ACCESS_TOKEN_EXPIRY", DbType.DateTime, oAuthServer.AccessTokenInfo.AccessTokenExpiry);
                 databaseAccessor.AddInParameter(runOnceCommand, "@REFRESH_TOKEN", DbType.String, oAuthServer.AccessTokenInfo.RefreshToken);
-                databaseAccessor.AddInParameter(runOnceCommand, "@REFRESH_TOKEN_EXPIRY", DbType.String, oAuthServer.AccessTokenInfo.RefreshTokenExpiry);
+                databaseAccessor.AddInParameter(runOnceCommand, "@REFRESH_TOKEN_EXPIRY", DbType.DateTime, oAuthServer.AccessTokenInfo.RefreshTokenExpiry);
                 databaseAccessor.AddInParameter(runOnceCommand, "@ENABLED", DbType.String, oAuthServer.AccessTokenInfo.IsServerEnabled);
                 
                 if (oAuthServer.AccessTokenInfo.DisabledReason != null)
