@@ -376,6 +376,10 @@ namespace DalsaTix.Repository.SqlCommon
 			ArgumentValidator.ValidateForNotNull("personaIds", personaIds);
 
 			var personaCollection = new PersonaCollection();
+			if (personaIds.Count == 0)
+			{
+				return personaCollection;
+			}
 			string commandText = string.Empty;
 			try
 			{
