@@ -46,7 +46,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // Only the newest version of the process is read. The image file name is pulled
                 // out of SETTINGS_XML as text and is null when the element is absent.
-                sqlCommand = @"SELECT PROCESS_NAME, DESCRIPTION, SETTINGS_XML.query('(/BusinessProcessSettings/CustomServiceImageFileName/text())')
+                sqlCommand = @"SELECT PROCESS_NAME, DESCRIPTION, SETTINGS_XML.value('(/BusinessProcessSettings/CustomServiceImageFileName/text())[1]', 'nvarchar(max)')
    	                    FROM BUSINESS_PROCESS 
 				        WHERE PROCESS_ID = @ProcessID AND VERSION = (SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID=@ProcessID)";
 
