@@ -303,7 +303,7 @@ namespace DalsaTix.Repository.SqlCommon
 					// returned.
 					businessRuleIdCommaSeparated = categoryIdCollection.GetCommaSeparatedValues(true);
 
-					sqlStatement = "SELECT CATEGORY.CATEGORY_ID, CATEGORY.NAME, CATEGORY.DESCRIPTION,CATEGORY.PARENT_CATEGORY_ID, CATEGORY.LAST_MODIFIED_DATE, CATEGORY.LAST_MODIFIED_RESOURCE FROM CATEGORY, BUSINESS_PROCESS WHERE CATEGORY.CATEGORY_ID IN(" + businessRuleIdCommaSeparated + ")";
+					sqlStatement = "SELECT CATEGORY.CATEGORY_ID, CATEGORY.NAME, CATEGORY.DESCRIPTION,CATEGORY.PARENT_CATEGORY_ID, CATEGORY.LAST_MODIFIED_DATE, CATEGORY.LAST_MODIFIED_RESOURCE FROM CATEGORY WHERE CATEGORY.CATEGORY_ID IN(" + businessRuleIdCommaSeparated + ")";
 					this.GetCategoriesForMap(databaseAccessor, sqlStatement, categoryIdCollection, categories);
 				}
 			}
@@ -460,7 +460,14 @@ namespace DalsaTix.Repository.SqlCommon
 
 				if (processIdentity.Version > 0)
 				{
-					databaseQuery += "AND VERSION = @Version ";
+					if (string.IsNullOrEmpty(processIdentity.Name) && string.IsNullOrEmpty(processIdentity.Id))
+					{
+						databaseQuery += " WHERE VERSION = @Version ";
+					}
+					else
+					{
+						databaseQuery += "AND VERSION = @Version ";
+					}
 				}
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(databaseQuery);
