@@ -434,10 +434,12 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else if (suppressErrors == true)
                     {
-                        // A missing node with suppressErrors set returns NodeType.Invalid. The ref
-                        // argument is replaced by a new collection holding only this warning, so
-                        // any warnings the caller passed in are dropped.
-                        loadProcessWarnings = new StringCollection();
+                        // A missing node with suppressErrors set returns NodeType.Invalid. The
+                        // warning is added to the ref argument, which is created when null.
+                        if (loadProcessWarnings == null)
+                        {
+                            loadProcessWarnings = new StringCollection();
+                        }
                         // stateNameForRestartNode may be null, since it defaults to null. It is
                         // only used to format this warning text.
                         loadProcessWarnings.Add(ErrorStrings.GetErrorString(ErrorCode.NodeIdNotFound, stateNameForRestartNode));
@@ -667,9 +669,9 @@ namespace DalsaTix.Repository.SqlCommon
                         ProcessIdentity mapIdentity = new ProcessIdentity();
                         mapIdentity.Id = BinaryConverter.ConvertByteToString(((byte[])reader.GetColumnValue(0)));
                         mapIdentity.Name = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
-                        // Version is read through Convert.ToInt32, so the value stored in the
-                        // identity is a whole number.
-                        mapIdentity.Version = Convert.ToInt32(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                        // Version is read through Convert.ToDouble, so the value stored in the
+                        // identity keeps any fractional part.
+                        mapIdentity.Version = Convert.ToDouble(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
                         mapIdentityCollection.Add(mapIdentity);
                     }
                 }
