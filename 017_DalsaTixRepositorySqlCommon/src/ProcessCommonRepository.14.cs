@@ -315,6 +315,10 @@ namespace DalsaTix.Repository.SqlCommon
                             ProcessStatusType.Deleted, false);
                         processIdentity.Version = status.LatestVersion;
                     }
+                    else
+                    {
+                        throw;
+                    }
                 }
 
 				DatabaseAccessor databaseAccessObj =
