@@ -82,10 +82,11 @@ namespace DalsaTix.Repository.SqlCommon
                         }
 
                         processData.AssociatedCase = new CaseIdentity();
-                        // The cast to byte[] assumes ASSOCIATED_CASE_ID is not null; a DBNull
-                        // value would fail the cast with InvalidCastException, which the
-                        // DbException handler below does not catch.
-                        processData.AssociatedCase.CaseId = BinaryConverter.ConvertByteToString((byte[])(datareader.GetColumnValue(5)));
+                        // ASSOCIATED_CASE_ID may be null, in which case CaseId is left unset.
+                        if (!datareader.IsDBNull(5))
+                        {
+                            processData.AssociatedCase.CaseId = BinaryConverter.ConvertByteToString((byte[])(datareader.GetColumnValue(5)));
+                        }
                     }
                 }
 
@@ -115,7 +116,10 @@ namespace DalsaTix.Repository.SqlCommon
                             processData.Identity.Version = Convert.ToDouble(datareader.GetColumnValue(1), CultureInfo.InvariantCulture);
                             jobTypeVariable = Convert.ToInt16(datareader.GetColumnValue(2), CultureInfo.InvariantCulture);
                             processData.AssociatedCase = new CaseIdentity();
-                            processData.AssociatedCase.CaseId = BinaryConverter.ConvertByteToString((byte[])(datareader.GetColumnValue(3)));
+                            if (!datareader.IsDBNull(3))
+                            {
+                                processData.AssociatedCase.CaseId = BinaryConverter.ConvertByteToString((byte[])(datareader.GetColumnValue(3)));
+                            }
                         }
                         else
                         {
