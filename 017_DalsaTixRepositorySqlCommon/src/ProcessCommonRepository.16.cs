@@ -170,7 +170,7 @@ namespace DalsaTix.Repository.SqlCommon
             // validate the parameters
             ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("Process Id", processIdentity.Id);
-            // A new Duration is returned when no row is found.
+            // A user exception is thrown when no row is found.
             Duration expectedDuration = new Duration();
             try
             {
@@ -193,7 +193,7 @@ namespace DalsaTix.Repository.SqlCommon
                     else
                     {
                         // Create the user exception saying that the process does not exist with the given id.
-                        ExceptionHandler.CreateUserException(ErrorCode.ProcessNotExistWithGivenProcessId, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ProcessNotExistWithGivenProcessId, null);
                     }
                 }
             }
