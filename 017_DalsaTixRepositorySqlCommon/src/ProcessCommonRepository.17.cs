@@ -513,7 +513,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                         // The completed event is handled independently, so one activity can yield
                         // two associations: one for pending and one for completed.
-                        if (!fireEventReader.IsDBNull(3) && Convert.ToInt16(fireEventReader.GetColumnValue(3), CultureInfo.InvariantCulture) == (short)fireEventScope.Process)
+                        if (!fireEventReader.IsDBNull(2) && !fireEventReader.IsDBNull(3) && Convert.ToInt16(fireEventReader.GetColumnValue(3), CultureInfo.InvariantCulture) == (short)fireEventScope.Process)
                         {
                             ActivityType activityType = (ActivityType)Convert.ToInt16(fireEventReader.GetColumnValue(5), CultureInfo.InvariantCulture);
 
