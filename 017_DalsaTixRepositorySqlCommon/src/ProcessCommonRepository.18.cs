@@ -365,13 +365,15 @@ namespace DalsaTix.Repository.SqlCommon
 			try
 			{
 				DatabaseAccessor databaseAccessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.MainInstance);
-				// When a case id is present, the entity version follows the latest process version
-				// rather than processSummary.Identity.Version. Without a case, or with an empty
-				// case id, the supplied version is used.
+				// When a case id is present, the case's entities are read at the case's latest
+				// version rather than processSummary.Identity.Version. Without a case, or with an
+				// empty case id, the process's own entities at the supplied version are read.
+				string ownerId = processSummary.Identity.Id;
 				if (null != processSummary.AssociatedCase)
 				{
 					if (!string.IsNullOrEmpty(processSummary.AssociatedCase.CaseId))
 					{
+						ownerId = processSummary.AssociatedCase.CaseId;
 						strDBCommand =
                         @"SELECT ENTITY_ID,NAME ,DESCRIPTION FROM ENTITY WHERE OWNER_ID=@ProcessID AND VERSION=(SELECT MAX(VERSION) FROM BUSINESS_PROCESS WHERE PROCESS_ID=@ProcessID)";
 
@@ -391,7 +393,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(strDBCommand);
-				databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processSummary.AssociatedCase.CaseId));
+				databaseAccessor.AddInParameter(databaseCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(ownerId));
 				databaseAccessor.AddInParameter(databaseCommand, "@Version", DbType.Decimal, processSummary.Identity.Version);
 
 				using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
