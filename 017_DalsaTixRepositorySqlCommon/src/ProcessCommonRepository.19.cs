@@ -449,7 +449,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // When no rule was found at all, the second query is skipped and an empty
                 // collection is returned.
-                if (whereIsSelected == true)
+                if (whereIsSelected == true && whereClause.Length > 0)
                 {
                     sqlString = @"SELECT UNIQUE_ID,VERSION,CATEGORY_ID,NAME, DESCRIPTION, LAST_MODIFIED_DATE,
 							 LAST_MODIFIED_BY_USER,RULE_TYPE,PROCESS_ID,RULE_DATA FROM 
@@ -484,7 +484,11 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         foreach (BusinessRule businessRule in businessRuleCollection)
                         {
-                            businessRules.FindBusinessRule(businessRule.Identity.Id).Version = businessRule.Version;
+                            BusinessRule loadedRule = businessRules.FindBusinessRule(businessRule.Identity.Id);
+                            if (loadedRule != null)
+                            {
+                                loadedRule.Version = businessRule.Version;
+                            }
                         }
                     }
                 }
