@@ -27,9 +27,9 @@ namespace DalsaTix.Integration.Common.Utilities
         /// <returns>long date format</returns>
         public static string GetLongDateFormat(string locale)
         {
-            // The first of all 'F' patterns is used; new CultureInfo throws for an unknown or null
+            // The first of all 'D' patterns is used; new CultureInfo throws for an unknown or null
             // locale.
-            return new CultureInfo(locale).DateTimeFormat.GetAllDateTimePatterns('F')[0];
+            return new CultureInfo(locale).DateTimeFormat.GetAllDateTimePatterns('D')[0];
         }
 
         /// <summary>
