@@ -222,7 +222,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 }
             }
             formEventDeployerOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, FunctionCallDefault,
-               string.Format(System.Globalization.CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name)), IndentLevel.Zero);
+               string.Format(System.Globalization.CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name))), IndentLevel.Zero);
 
             return formEventDeployerOutput;
         }
