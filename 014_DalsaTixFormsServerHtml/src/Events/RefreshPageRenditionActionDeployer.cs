@@ -119,7 +119,7 @@ namespace DalsaTix.FormsServer.Html.Events
             // Always emitted, and always last. It targets the function name with no language
             // suffix.
             formEventDeployerOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, FunctionCallDefault,
-               string.Format(System.Globalization.CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name)), IndentLevel.Zero);
+               string.Format(System.Globalization.CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name))), IndentLevel.Zero);
 
             return formEventDeployerOutput;
         }
