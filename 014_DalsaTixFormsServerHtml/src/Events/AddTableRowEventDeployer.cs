@@ -286,7 +286,7 @@ namespace DalsaTix.FormsServer.Html.Events
             clientSideCodeHtml.ClientSideCode.AddCodeStatement(
                    string.Format(CultureInfo.InvariantCulture, 
                                  FunctionCallDefault,
-                                 string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name)), 
+                                 string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name))), 
                    CodeGenerators.IndentLevel.Level0);
 
             // The default call is the last one added, after all the localized variants.
