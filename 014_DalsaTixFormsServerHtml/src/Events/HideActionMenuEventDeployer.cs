@@ -118,7 +118,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 String.Format(
                     CultureInfo.InvariantCulture,
                     FunctionCallDefault,
-                    String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)));
+                    String.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))));
             return deployment;
         }
     }
