@@ -781,7 +781,7 @@ namespace DalsaTix.FormsServer.Html.Forms.Deployer
             // @BackgroundColor@, @BackgroundImage@ and @BackgroundImageSize@. The replacements
             // after this line fill them in, so it has to be inserted first.
             formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@ConfigSettings@", configSettings);
-            formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@FormTitle@", Form.Title);
+            formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@FormTitle@", GeneralConstants.FormatText(Form.Title));
             formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@FormVersion@", Form.FormIdentity.Version.ToString(CultureInfo.InvariantCulture));
 
             if (Form.FormLayout == FormLayout.Fixed)
