@@ -138,6 +138,37 @@ namespace Tests.FormsServerHtml
         }
 
         [Fact]
+        public void ApostrophesInTheFormsTitleAndACollapsibleCellsTitleLeaveTheDeployedScriptValid()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Form form = FormWith(FormType.SimpleForm, ("txtName", FormControlType.TextBox));
+            ServerSettingsCache.RemoveItem();
+            form.Title = "Today's orders";
+            Cell cell = form.Columns[0].Rows[0].Cells[0];
+            cell.Collapsible = true;
+            cell.Title = "Buyer's details";
+
+            // DeployedScript checks that the script parses.
+            Assert.Contains("txtName", FormScriptTests.DeployedScript(form, FormTargetDevice.Browser));
+        }
+
+        [Fact]
+        public void AnActionWhoseNameHasASpaceIsCalledByTheNameItsFunctionIsDeclaredUnder()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Form form = FormWith(FormType.SimpleForm, ("txtName", FormControlType.TextBox), ("btnSend", FormControlType.Button));
+            ServerSettingsCache.RemoveItem();
+            var action = new UpdateControlAction { Controls = new ControlIdentityCollection { new ControlIdentity(null, "txtName") { ControlType = ParameterSource.Form } } };
+            action.Identity.Name = "Refresh name";
+            action.Identity.ActionType = FormActionType.UpdateControlAction;
+            form.Actions.Add(action);
+            form.GetFormControl("btnSend").FormControlEvents.Find(e => e.EventType == FormEventType.Clicked).Actions.Add(new FormActionSummary { Identity = action.Identity });
+
+            // DeployedScript checks that the script parses; the function is declared as updateControlAction_Refresh_name.
+            Assert.Contains("updateControlAction_Refresh_name();", FormScriptTests.DeployedScript(form, FormTargetDevice.Browser, true));
+        }
+
+        [Fact]
         public void ANumericTextBoxsLimitsAreWrittenWithAPointOnAServerWhoseCultureUsesADecimalComma()
         {
             ServerSettingsCache.AddItem(new ServerSettings());
