@@ -174,9 +174,8 @@ namespace DalsaTix.FormsServer.Html.Events
                 {
                     // The function name for a language is the event name, an underscore, the
                     // cleaned language and a trailing underscore, for example Clear_fr_, which
-                    // gives clearEvent_Clear_fr_(). The event name itself is not cleaned here,
-                    // unlike in Deploy.
-                    formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, eventLanguage.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, String.Concat(FormEvent.Identity.Name, "_", GeneralConstants.ReplaceCharacters(eventLanguage.Language), "_"))), IndentLevel.Zero);
+                    // gives clearEvent_Clear_fr_(); the event name is cleaned as in Deploy.
+                    formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, eventLanguage.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, String.Concat(GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name), "_", GeneralConstants.ReplaceCharacters(eventLanguage.Language), "_"))), IndentLevel.Zero);
                 }
             }
 
@@ -184,7 +183,7 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (eventLanguage.Language != "Default")
                 {
-                    formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, eventLanguage.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, String.Concat(FormEvent.Identity.Name, "_", GeneralConstants.ReplaceCharacters(eventLanguage.Language), "_"))), IndentLevel.Zero);
+                    formEventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, eventLanguage.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, String.Concat(GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name), "_", GeneralConstants.ReplaceCharacters(eventLanguage.Language), "_"))), IndentLevel.Zero);
                 }
             }
 
