@@ -83,7 +83,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 {
                     deployerOutput.ClientSideCode.AddCodeStatement(
                              String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(),
-                                  String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.Zero);
+                                  String.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.Zero);
                 }
             }
 
@@ -93,7 +93,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 {
                     deployerOutput.ClientSideCode.AddCodeStatement(
                              String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(),
-                                 String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.Zero);
+                                 String.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.Zero);
                 }
             }
 
