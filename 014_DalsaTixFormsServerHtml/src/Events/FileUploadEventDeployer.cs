@@ -154,7 +154,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 {
                     deployerOutput.ClientSideCode.AddCodeStatement(
                              String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(),
-                                  String.Format(CultureInfo.InvariantCulture, FileUploadEventDeployer.CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", ControlVariableName)), IndentLevel.Zero);
+                                  String.Format(CultureInfo.InvariantCulture, FileUploadEventDeployer.CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", ControlVariableName)), IndentLevel.Zero);
                 }
             }
 
@@ -164,7 +164,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 {
                     deployerOutput.ClientSideCode.AddCodeStatement(
                              String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(),
-                                 String.Format(CultureInfo.InvariantCulture, FileUploadEventDeployer.CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", ControlVariableName)), IndentLevel.Zero);
+                                 String.Format(CultureInfo.InvariantCulture, FileUploadEventDeployer.CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", ControlVariableName)), IndentLevel.Zero);
                 }
             }
             // The default call uses the cleaned event name and IndentLevel.Five, while the language
