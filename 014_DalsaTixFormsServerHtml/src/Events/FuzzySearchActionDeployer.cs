@@ -192,7 +192,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 {
                     // A language call gets the suffix _<language>_; for an event Check with
                     // language fr-FR this gives validationEvent_Check_<cleaned fr-FR>_().
-                    result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, eventLanguage.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")));
+                    result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, eventLanguage.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")));
                 }
             }
 
@@ -200,7 +200,7 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (eventLanguage.Language != "Default")
                 {
-                    result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, eventLanguage.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")));
+                    result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, eventLanguage.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")));
                 }
             }
 
