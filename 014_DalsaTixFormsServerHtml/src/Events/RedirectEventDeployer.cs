@@ -360,7 +360,7 @@ thisForm.dataHelper.setData('{0}', Forms.Constants.TYPE.{1}.value, {2});";
                             CultureInfo.InvariantCulture,
                             FunctionCallConditionLevel1,
                             language.Language.ToLowerInvariant(),
-                            string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", this.RedirectEventPrefix)),
+                            string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", this.RedirectEventPrefix)),
                         IndentLevel.None);
                 }
             }
@@ -374,7 +374,7 @@ thisForm.dataHelper.setData('{0}', Forms.Constants.TYPE.{1}.value, {2});";
                             CultureInfo.InvariantCulture,
                             FunctionCallConditionLevel2,
                             language.Language.ToLowerInvariant(),
-                            string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", this.RedirectEventPrefix)),
+                            string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", this.RedirectEventPrefix)),
                         IndentLevel.None);
                 }
             }
