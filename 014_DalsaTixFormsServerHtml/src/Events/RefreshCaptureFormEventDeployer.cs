@@ -162,7 +162,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 {
                     // The language suffix wraps the sanitized language between underscores. For
                     // example, "Refresh1" with "de" gives Refresh1_de_.
-                    eventName = FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_";
+                    eventName = GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_";
                     string jsSyntax =
                         string.Format(
                             CultureInfo.InvariantCulture,
