@@ -165,7 +165,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 // "Default" is skipped; the default call is added after both loops.
                 if (language.Language != "Default")
                 {
-                    eventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + language.Language.ReplaceCharacters() + "_")), IndentLevel.Level0);
+                    eventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name.ReplaceCharacters() + "_" + language.Language.ReplaceCharacters() + "_")), IndentLevel.Level0);
                 }
             }
 
@@ -174,7 +174,7 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (language.Language != "Default")
                 {
-                    eventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + language.Language.ReplaceCharacters() + "_")), IndentLevel.Level0);
+                    eventDeployerOutput.ClientSideCode.AddCodeStatement(String.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(), String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name.ReplaceCharacters() + "_" + language.Language.ReplaceCharacters() + "_")), IndentLevel.Level0);
                 }
             }
 
