@@ -142,7 +142,7 @@ namespace DalsaTix.FormsServer.Html.Events
                     // The condition uses the lower-cased language, while the function name uses
                     // the ReplaceCharacters form.
                     result.ClientSideCode.AddCodeStatement(
-                        string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, languageStructure.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(languageStructure.Language) + "_")),
+                        string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, languageStructure.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(languageStructure.Language) + "_")),
                         0);
                 }
             }
@@ -156,7 +156,7 @@ namespace DalsaTix.FormsServer.Html.Events
                             CultureInfo.InvariantCulture, 
                             FunctionCallConditionLevel2, 
                             languageStructure.Language.ToLowerInvariant(),
-                            string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(languageStructure.Language) + "_")),
+                            string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(languageStructure.Language) + "_")),
                         0);
                 }
             }
@@ -166,7 +166,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 string.Format(
                     CultureInfo.InvariantCulture, 
                     FunctionCallDefault, 
-                    string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name)),
+                    string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name))),
                 0);
             
             return result;
