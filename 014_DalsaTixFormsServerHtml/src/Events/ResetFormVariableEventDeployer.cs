@@ -175,7 +175,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 {
                     // Language-specific functions are named event name + "_" + sanitized language
                     // + "_". The language code is lower-cased for the runtime condition check.
-                    result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunction, this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.None);
+                    result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunction, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.None);
                 }
             }
 
@@ -183,11 +183,11 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (language.Language != "Default")
                 {
-                    result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunction, this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.None);
+                    result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunction, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")), IndentLevel.None);
                 }
             }
             
-            result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunction, this.FormEvent.Identity.Name)), IndentLevel.None);
+            result.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunction, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name))), IndentLevel.None);
            
             return result;
         }
