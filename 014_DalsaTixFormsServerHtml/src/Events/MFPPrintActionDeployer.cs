@@ -62,7 +62,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
         public static string GetCallBackFunctionName(string actionName)
         {
-            return CallBackFunctionNameFormat.Replace("@EVENT_NAME@", actionName);
+            return CallBackFunctionNameFormat.Replace("@EVENT_NAME@", GeneralConstants.ReplaceCharacters(actionName));
         }
 
         public override FormEventDeployerOutput Deploy(FormDeployerOutput output)
@@ -77,7 +77,7 @@ namespace DalsaTix.FormsServer.Html.Events
 
                 StringBuilder code = new StringBuilder();
                 code.Append(Template);
-                // The callback name is resolved first with the unaltered action name, while the
+                // The callback name is resolved first, as the event batch names it; the
                 // remaining @EVENT_NAME@ tokens get the ReplaceCharacters form.
                 code.Replace("@CallBack@", GetCallBackFunctionName(FormEvent.Identity.Name));
                 code.Replace("@DocUrl@", GeneralConstants.FormatText(action.DocumentUrl.Name));
@@ -122,7 +122,7 @@ namespace DalsaTix.FormsServer.Html.Events
                     // becomes mfpPrint_Print1_ plus ReplaceCharacters("fr") plus "_", called as
                     // (userData).
                     results.ClientSideCode.ReplaceCodePlaceholder("@EVENT_NAME@",
-                        FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(eventLang.Language) + "_");
+                        GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(eventLang.Language) + "_");
                 }
             }
 
@@ -136,7 +136,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         eventLang.Language.ToLowerInvariant(),
                         CallFunctionValue));
                     results.ClientSideCode.ReplaceCodePlaceholder("@EVENT_NAME@",
-                        FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(eventLang.Language) + "_");
+                        GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(eventLang.Language) + "_");
                 }
             }
 
