@@ -232,11 +232,10 @@ namespace DalsaTix.FormsServer.Html.Events
         /// </returns>
         public static string GetCallBackFunctionName(string actionName)
         {
-            // Only the @EVENT_NAME@ token is substituted, and the name is used exactly as given.
-            // Deploy passes the raw action name here, while the template body is built from the
-            // name after ReplaceCharacters. The two names only line up when ReplaceCharacters
-            // leaves the action name unchanged.
-            return CallBackFunctionNameFormat.Replace("@EVENT_NAME@", actionName);
+            // Only the @EVENT_NAME@ token is substituted, with the name after ReplaceCharacters
+            // like the template body, so the batch that defines the callback and the scan that
+            // calls it get the same usable name.
+            return CallBackFunctionNameFormat.Replace("@EVENT_NAME@", GeneralConstants.ReplaceCharacters(actionName));
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Globalization", "CA1308:NormalizeStringsToUppercase", Justification = "This is Required")]
@@ -258,9 +257,8 @@ namespace DalsaTix.FormsServer.Html.Events
 
                 mfpScan.Append(Template);
                 // @CallBack@ has to be substituted before @EVENT_NAME@ further down. The callback
-                // format carries its own @EVENT_NAME@ token, which is filled here from the raw
-                // action name. If the order were swapped, the late @EVENT_NAME@ pass would rewrite
-                // this token with the ReplaceCharacters name instead.
+                // format carries its own @EVENT_NAME@ token, which is filled here through
+                // GetCallBackFunctionName, the name the event batch defines the callback with.
                 mfpScan.Replace("@CallBack@", GetCallBackFunctionName(FormEvent.Identity.Name));
 
                 // Check if docId and folderId are set.
@@ -426,7 +424,7 @@ namespace DalsaTix.FormsServer.Html.Events
                     // action "Scan1" with language "fr" gives mfpScan_Scan1_fr_(userData).
                     outputObject.ClientSideCode.ReplaceCodePlaceholder(
                         "@EVENT_NAME@",
-                        FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_");
+                        GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_");
                 }
             }
 
@@ -444,7 +442,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         IndentLevel.NoIndent);
                     outputObject.ClientSideCode.ReplaceCodePlaceholder(
                         "@EVENT_NAME@",
-                        FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_");
+                        GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_");
                 }
             }
 
