@@ -260,7 +260,7 @@ namespace DalsaTix.FormsServer.Html.Events
                            CultureInfo.InvariantCulture, 
                            FunctionCallConditionLevel1,
                            lang.Language.ToLowerInvariant(),
-                           string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_")),
+                           string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_")),
                         CodeGenerators.IndentLevel.Level0);
                 }
             }
@@ -277,7 +277,7 @@ namespace DalsaTix.FormsServer.Html.Events
                            CultureInfo.InvariantCulture, 
                            FunctionCallConditionLevel2,
                            lang.Language.ToLowerInvariant(),
-                           string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_")),
+                           string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_")),
                         CodeGenerators.IndentLevel.Level0);
                 }
             }
