@@ -95,7 +95,7 @@ namespace DalsaTix.FormsServer.Html.Events
                             CultureInfo.InvariantCulture,
                             FunctionCallConditionLevel1,
                             language.Language.ToLowerInvariant(),
-                            String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")));
+                            String.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")));
                 }
             }
 
@@ -110,7 +110,7 @@ namespace DalsaTix.FormsServer.Html.Events
                             CultureInfo.InvariantCulture,
                             FunctionCallConditionLevel2,
                             language.Language.ToLowerInvariant(),
-                            String.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")));
+                            String.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_")));
                 }
             }
 
