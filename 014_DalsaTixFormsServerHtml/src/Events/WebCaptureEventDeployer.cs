@@ -206,7 +206,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         string.Format(System.Globalization.CultureInfo.InvariantCulture, FunctionCallConditionLevel1,
                             currentLanguage.Language.ToLowerInvariant(),
                             string.Format(System.Globalization.CultureInfo.InvariantCulture, CallFunctionValue
-                            , this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(currentLanguage.Language) + "_")), IndentLevel.Zero);
+                            , GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(currentLanguage.Language) + "_")), IndentLevel.Zero);
                 }
             }
 
@@ -218,7 +218,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         string.Format(System.Globalization.CultureInfo.InvariantCulture, FunctionCallConditionLevel2,
                             currentLanguage.Language.ToLowerInvariant(),
                             string.Format(System.Globalization.CultureInfo.InvariantCulture, CallFunctionValue
-                            , this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(currentLanguage.Language) + "_")), IndentLevel.Zero);
+                            , GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(currentLanguage.Language) + "_")), IndentLevel.Zero);
                 }
             }
             formEventDeployerOutput.ClientSideCode.AddCodeStatement(string.Format(System.Globalization.CultureInfo.InvariantCulture, FunctionCallDefault,
