@@ -101,7 +101,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         string.Format(System.Globalization.CultureInfo.InvariantCulture, FunctionCallConditionLevel1,
                             currentLanguage.Language.ToLowerInvariant(),
                             string.Format(System.Globalization.CultureInfo.InvariantCulture, CallFunctionValue
-                            , this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(currentLanguage.Language) + "_")), IndentLevel.Zero);
+                            , GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(currentLanguage.Language) + "_")), IndentLevel.Zero);
                 }
             }
 
@@ -113,7 +113,7 @@ namespace DalsaTix.FormsServer.Html.Events
                         string.Format(System.Globalization.CultureInfo.InvariantCulture, FunctionCallConditionLevel2,
                             currentLanguage.Language.ToLowerInvariant(),
                             string.Format(System.Globalization.CultureInfo.InvariantCulture, CallFunctionValue
-                            , this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(currentLanguage.Language) + "_")), IndentLevel.Zero);
+                            , GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(currentLanguage.Language) + "_")), IndentLevel.Zero);
                 }
             }
             // Always emitted, and always last. It targets the function name with no language
