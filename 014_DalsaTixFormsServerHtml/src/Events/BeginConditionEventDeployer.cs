@@ -74,9 +74,9 @@ namespace DalsaTix.FormsServer.Html.Events
                 // Default is excluded from the localized calls and handled once at the end.
                 if (lang.Language != "Default")
                 {
-                    // The name here keeps the raw event name plus the replaced language, matching
+                    // The name here is the replaced event name plus the replaced language, matching
                     // the naming used for the localized functions.
-                    string eventCallToGenerate = eventCallBuilder.GenerateEventCall(this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_");
+                    string eventCallToGenerate = eventCallBuilder.GenerateEventCall(GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_");
 
                     clientSideCodeHtml.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, lang.Language.ToLowerInvariant(), this.DeployConditionalEvent(eventCallToGenerate)), CodeGenerators.IndentLevel.Level0);
                 }
@@ -87,16 +87,16 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (lang.Language != "Default")
                 {
-                    string eventCallToGenerate = eventCallBuilder.GenerateEventCall(this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_");
+                    string eventCallToGenerate = eventCallBuilder.GenerateEventCall(GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(lang.Language) + "_");
 
                     clientSideCodeHtml.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, lang.Language.ToLowerInvariant(), this.DeployConditionalEvent(eventCallToGenerate)), CodeGenerators.IndentLevel.Level0);
                 }
             }
 
             // add the default method call here
-            string eventCallDefaultToGenerate = eventCallBuilder.GenerateEventCall(this.FormEvent.Identity.Name);
+            string eventCallDefaultToGenerate = eventCallBuilder.GenerateEventCall(GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name));
 
-            // The default call uses the plain event name and comes after all localized variants.
+            // The default call uses the replaced event name and comes after all localized variants.
             clientSideCodeHtml.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, this.DeployConditionalEvent(eventCallDefaultToGenerate)), CodeGenerators.IndentLevel.Level0);
 
             return clientSideCodeHtml;
