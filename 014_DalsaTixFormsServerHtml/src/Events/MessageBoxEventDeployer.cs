@@ -405,7 +405,7 @@ namespace DalsaTix.FormsServer.Html.Events
                     // with level 2. The language is lowercased for the condition but goes through
                     // ReplaceCharacters for the function name, e.g. "Ask1_fr_FR_" for language
                     // fr-FR if that character is replaced.
-                    messagebox.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", MessageBoxEventName)), IndentLevel.None);
+                    messagebox.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", MessageBoxEventName)), IndentLevel.None);
                 }
             }
 
@@ -413,13 +413,13 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (language.Language != "Default")
                 {
-                    messagebox.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", MessageBoxEventName)), IndentLevel.None);
+                    messagebox.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, language.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(language.Language) + "_", MessageBoxEventName)), IndentLevel.None);
                 }
             }
 
             // The default call comes last so it acts as the fallback after every language-specific
             // condition.
-            messagebox.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name, MessageBoxEventName)), IndentLevel.None);
+            messagebox.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallDefault, string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name), MessageBoxEventName)), IndentLevel.None);
 
             return messagebox;
         }
