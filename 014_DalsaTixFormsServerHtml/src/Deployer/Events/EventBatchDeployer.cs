@@ -1643,11 +1643,11 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
             }
             else if (fuzzySearchAction != null)
             {
-                methodSignature = string.Format(CultureInfo.InvariantCulture, BatchMethodFuzzyCallBackSignature, actionName);
+                methodSignature = string.Format(CultureInfo.InvariantCulture, BatchMethodFuzzyCallBackSignature, GeneralConstants.ReplaceCharacters(actionName));
             }
             else if (alternativeSearchAction != null)
             {
-                methodSignature = string.Format(CultureInfo.InvariantCulture, BatchMethodFuzzyCallBackSignature, actionName);
+                methodSignature = string.Format(CultureInfo.InvariantCulture, BatchMethodFuzzyCallBackSignature, GeneralConstants.ReplaceCharacters(actionName));
             }
             else if (mfpScanAction != null)
             {
@@ -1690,7 +1690,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
                 // The message-box callback name includes the control, the click action and the
                 // batch number. Each button and batch then gets a distinct callback with the
                 // @MESSAGE_BOX_BATCH_COUNTER@ value substituted in the event code.
-                methodSignature = string.Format(CultureInfo.InvariantCulture, BatchMethodMessageBoxCallBackSignature, actionName, controlEventName, batchCounter);
+                methodSignature = string.Format(CultureInfo.InvariantCulture, BatchMethodMessageBoxCallBackSignature, GeneralConstants.ReplaceCharacters(actionName), controlEventName, batchCounter);
             }
             else
             {
@@ -1708,7 +1708,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
                     }
                 }
 
-                methodSignature = string.Format(CultureInfo.InvariantCulture, BatchMethodRedirectCallBackSignature, actionName, controlEventName);
+                methodSignature = string.Format(CultureInfo.InvariantCulture, BatchMethodRedirectCallBackSignature, GeneralConstants.ReplaceCharacters(actionName), controlEventName);
             }
 
             var batchMethodName = string.Format(CultureInfo.InvariantCulture, BatchMethodCallBackName, actionName, batchCounter);
