@@ -4,6 +4,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.FormsServer.Html.Controls;
+using DalsaTix.FormsServer.Html.Deployer.Themes;
 using DalsaTix.FormsServer.Html.Events;
 using DalsaTix.FormsServer.Html.Forms;
 using DalsaTix.FormsServer.Html.Forms.Deployer;
@@ -86,6 +87,38 @@ namespace Tests.FormsServerHtml
             Assert.Contains("Forms.MessageHelper.DisplayAlert(Forms.Constants.PRODUCT_NAME, Ext.String.format(", function);
             Assert.DoesNotContain("@EXCEPTION@", function);
             Assert.Contains("closeEvent_CloseOrder();", call.ClientSideCode.Code);
+        }
+
+        [Fact]
+        public void AnActionWhoseNameHoldsASpaceIsCalledByTheNameItsFunctionIsDefinedWith()
+        {
+            var action = new ClearAction { Controls = new ControlIdentityCollection(), Languages = new EventLanguageCollection { new EventLanguage { Id = "fr", Language = "fr" } } };
+            action.Identity.Name = "Clear order";
+            FormEventDeployer deployer = FormEventDeployerFactory.CreateFormEventDeployer(FormActionType.Clear, action, null, MakeForm(), FormTargetDevice.Desktop, null);
+            var form = new FormDeployerOutput();
+            form.ClientSideCode.LoadFromTemplate("@ClearEvents@");
+
+            deployer.Deploy(form);
+            string call = deployer.DeployClientSideScript(null).ClientSideCode.Code;
+
+            Assert.Contains("var clearEvent_Clear_order = function ()", form.ClientSideCode.Template);
+            Assert.Contains("clearEvent_Clear_order();", call);
+            Assert.Contains("clearEvent_Clear_order_fr_();", call);
+        }
+
+        [Fact]
+        public void ACustomMenuTakesTheDeclarationsAfterAnAbsoluteUrlInItsStyleSheet()
+        {
+            var styles = new ThemeDeployer(new Theme(), ".menu { background: url(http://host/a.png); color: navy; }").DeployDefaultMenu("menu", null, "7");
+            Assert.Contains("color: navy !important;", styles.NoIconMenuItemTextCss[1]);
+        }
+
+        [Fact]
+        public void ACustomMenuOfAThemeWithoutAStyleSheetStillGetsItsRules()
+        {
+            var styles = new ThemeDeployer(new Theme(), null).DeployDefaultMenu("menu", "menu", "7");
+            Assert.Equal(".x-menu.kta-menu-body_7 .x-menu-body", styles.KtaMenuBodyCss[0]);
+            Assert.Equal(2, styles.NoIconMenuItemLinkItemTextCss.Count);
         }
     }
 }
