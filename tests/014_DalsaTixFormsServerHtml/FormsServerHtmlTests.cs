@@ -120,5 +120,20 @@ namespace Tests.FormsServerHtml
             Assert.Equal(".x-menu.kta-menu-body_7 .x-menu-body", styles.KtaMenuBodyCss[0]);
             Assert.Equal(2, styles.NoIconMenuItemLinkItemTextCss.Count);
         }
+
+        [Fact]
+        public void AFormVariableWhoseDefaultHoldsABraceIsResetToIt()
+        {
+            Form form = MakeForm();
+            form.FormVariables.Add(new FormVariable { Identity = new FormVariableIdentity { Name = "Note" }, VariableType = "String", Value = "{none}" });
+            var action = new ResetFormVariableAction { Controls = new ControlIdentityCollection { new ControlIdentity { ControlName = "Note" } } };
+            action.Identity.Name = "Reset";
+            var output = new FormDeployerOutput();
+            output.ClientSideCode.LoadFromTemplate("@ResetFormVariableEvents@");
+
+            FormEventDeployerFactory.CreateFormEventDeployer(FormActionType.ResetFormVariables, action, null, form, FormTargetDevice.Desktop, null).Deploy(output);
+
+            Assert.Contains("setData('Note',Forms.Constants.TYPE.FORM_VARIABLE.value,'{none}')", output.ClientSideCode.Template);
+        }
     }
 }
