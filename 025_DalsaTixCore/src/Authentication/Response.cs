@@ -58,7 +58,7 @@ namespace DalsaTix.Core.Authentication
             // XML External Entity (XXE) disabled
             this.xmlDoc.XmlResolver = null;
 
-            if (!xml.Contains("<!ENTITY "))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(xml, @"<!ENTITY\s"))
             {
                 this.xmlDoc.LoadXml(xml);
             }
