@@ -639,7 +639,7 @@ namespace DalsaTix.Common.Constants
         /// <summary>
         /// Activity form action bar color.
         /// </summary>
-        public const string ActivityFormActionBarColor = "#FF1C64B4FF";
+        public const string ActivityFormActionBarColor = "#FF1C64B4";
 
         /// <summary>
         /// Automation request form id.
