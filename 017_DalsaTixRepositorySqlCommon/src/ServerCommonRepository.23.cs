@@ -459,6 +459,10 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("threadpoolsCollection", threadPoolsCollection);
 
             ThreadPoolCollection threadPoolCollection = new ThreadPoolCollection();
+            if (threadPoolsCollection.Count == 0)
+            {
+                return threadPoolCollection;
+            }
             
             try
             {
@@ -470,8 +474,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // The suffix is taken from poolIds.Count before the Add below, so names run
                     // @PoolId0, @PoolId1, @PoolId2 and each lines up with the value at the same
-                    // index. Three ids give "IN (@PoolId0,@PoolId1,@PoolId2)". An empty collection
-                    // gives "IN ()" with no parameters.
+                    // index. Three ids give "IN (@PoolId0,@PoolId1,@PoolId2)".
                     poolIdParameterNames.Add("@PoolId" + poolIds.Count.ToString(CultureInfo.InvariantCulture));
                     poolIds.Add(poolId);
                 }
