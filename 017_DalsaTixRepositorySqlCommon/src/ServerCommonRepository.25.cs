@@ -38,6 +38,10 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("workAllocationRuleIdCollection", workAllocationRuleIdCollection);
 
             WorkAllocationRuleEntityCollection entityCollection = new WorkAllocationRuleEntityCollection();
+            if (workAllocationRuleIdCollection.Count == 0)
+            {
+                return entityCollection;
+            }
             try
             {
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SQLEVERYWHERE);
