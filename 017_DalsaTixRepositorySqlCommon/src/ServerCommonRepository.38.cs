@@ -324,6 +324,10 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("importConnectionIds", importConnectionIds);
 
             ImportSourceCollection importSources = new ImportSourceCollection();
+            if (importConnectionIds.Count == 0)
+            {
+                return importSources;
+            }
             try
             {
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.ASDB);
@@ -375,6 +379,10 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("importSourceIds", importSourceIds);
 
             ImportSourceCollection importSources = new ImportSourceCollection();
+            if (importSourceIds.Count == 0)
+            {
+                return importSources;
+            }
             try
             {
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.ASDB);
