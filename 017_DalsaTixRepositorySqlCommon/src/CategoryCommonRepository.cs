@@ -1412,6 +1412,10 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("categoryIds", categoryIds);
 
             CategoryCollection categoryCollection = new CategoryCollection();
+            if (categoryIds.Count == 0)
+            {
+                return categoryCollection;
+            }
 
             string sqlCommand = string.Empty;
 
@@ -1421,9 +1425,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 StringBuilder parameterNames = new StringBuilder();
                 // One numbered parameter per id, for example three ids give "@CategoryId0,
-                // @CategoryId1, @CategoryId2". This keeps ids out of the SQL text. An empty
-                // collection gives "IN ()", which the server rejects as a syntax error, surfacing
-                // as ConfigOperationFailed.
+                // @CategoryId1, @CategoryId2". This keeps ids out of the SQL text.
                 for (int index = 0; index < categoryIds.Count; index++)
                 {
                     if (index > 0)
