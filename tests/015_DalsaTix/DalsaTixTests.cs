@@ -49,5 +49,17 @@ namespace Tests.DalsaTixIntegration
             Assert.Equal("2", document.SelectSingleNode("/settings/add/@value").Value);
             Assert.Throws<UserException>(() => XmlHelper.GetXmlDocument("<!DOCTYPE a [<!ENTITY e SYSTEM \"file:///etc/passwd\">]><a>&e;</a>", null));
         }
+
+        [Fact]
+        public void XmlTextWithALeadingLineBreakIsParsed()
+        {
+            Assert.Equal("a", XmlHelper.GetXmlDocument("\r\n<a>1</a>", null).DocumentElement.Name);
+        }
+
+        [Fact]
+        public void CsvValuesWithALineBreakAreQuoted()
+        {
+            Assert.Equal("\"line 1\nline 2\"", StringHelper.FormatValueForCSV("line 1\nline 2"));
+        }
     }
 }
