@@ -61,7 +61,10 @@ namespace DalsaTix.Repository.SqlCommon
             }
 
             // Only a connection that is not already open is opened, so a shared open connection is
-            // left as it is.
+            // left as it is. A failure further down disposes the command and any connection it
+            // opened itself.
+            try
+            {
             if (cmd.Connection.State != ConnectionState.Open)
             {
                 cmd.Connection.Open();
@@ -626,6 +629,17 @@ namespace DalsaTix.Repository.SqlCommon
             }
 
             return cmd;
+            }
+            catch
+            {
+                if (!object.ReferenceEquals(cmd.Connection, this.connection))
+                {
+                    cmd.Connection.Dispose();
+                }
+
+                cmd.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
