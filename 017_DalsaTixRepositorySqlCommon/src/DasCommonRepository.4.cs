@@ -369,11 +369,9 @@ namespace DalsaTix.Repository.SqlCommon
 
                         break;
                     case DASDataType.time:
-                        parameter.OdbcType = OdbcType.DateTime;
+                        parameter.OdbcType = OdbcType.Time;
                         if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
-                            // The value is parsed as a TimeSpan although the ODBC type is
-                            // DateTime.
                             parameter.Value = TimeSpan.Parse(node.ChildNodes[3].InnerXml);
                         }
 
