@@ -535,9 +535,7 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                             if (!string.IsNullOrEmpty(parameterXmlNode.ChildNodes[3].InnerXml))
                             {
-                                // No culture or style is given here, so the current culture
-                                // decides the separators.
-                                sqlParameter.Value = decimal.Parse(parameterXmlNode.ChildNodes[3].InnerXml);
+                                sqlParameter.Value = decimal.Parse(parameterXmlNode.ChildNodes[3].InnerXml, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             else
                             {
