@@ -281,7 +281,7 @@ namespace DalsaTix.Repository.SqlCommon
                         parameter.OdbcType = OdbcType.Decimal;
                         if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
-                            parameter.Value = decimal.Parse(node.ChildNodes[3].InnerXml);
+                            parameter.Value = decimal.Parse(node.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
 
                         break;
@@ -406,7 +406,7 @@ namespace DalsaTix.Repository.SqlCommon
                         parameter.OdbcType = OdbcType.Decimal;
                         if (paramDirection == DASParamDirection.Input || paramDirection == DASParamDirection.InputOutput)
                         {
-                            parameter.Value = decimal.Parse(node.ChildNodes[3].InnerXml);
+                            parameter.Value = decimal.Parse(node.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
 
                         break;
