@@ -340,10 +340,7 @@ namespace DalsaTix.Repository.SqlCommon
                         oledbProcParam.OleDbType = OleDbType.Decimal;
                         if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
-                            // Decimal and Nume values are parsed with the current culture, while
-                            // Currency and Money use the invariant culture. Decimal separators in
-                            // the XML must therefore match the thread culture for these two types.
-                            oledbProcParam.Value = decimal.Parse(pNode.ChildNodes[3].InnerXml);
+                            oledbProcParam.Value = decimal.Parse(pNode.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
 
                         break;
@@ -471,7 +468,7 @@ namespace DalsaTix.Repository.SqlCommon
                         oledbProcParam.OleDbType = OleDbType.VarNumeric;
                         if (direction == DASParamDirection.Input || direction == DASParamDirection.InputOutput)
                         {
-                            oledbProcParam.Value = decimal.Parse(pNode.ChildNodes[3].InnerXml);
+                            oledbProcParam.Value = decimal.Parse(pNode.ChildNodes[3].InnerXml, CultureInfo.InvariantCulture);
                         }
 
                         break;
