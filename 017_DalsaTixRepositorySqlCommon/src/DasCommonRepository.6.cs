@@ -508,10 +508,7 @@ namespace DalsaTix.Repository.SqlCommon
                     case DASDataType.adDecimal:
                         if (!string.IsNullOrEmpty(dasParamValues[i].Value.ToString()))
                         {
-                            // Unlike the other numeric cases, adDecimal is parsed with the current
-                            // culture. So "1,5" means 1.5 under a comma-decimal locale, but 15
-                            // under the invariant culture because of AllowThousands.
-                            sqlCommand.Parameters["@" + dasParamValues[i].Name].Value = decimal.Parse(dasParamValues[i].Value.ToString(), NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.CurrentCulture);
+                            sqlCommand.Parameters["@" + dasParamValues[i].Name].Value = decimal.Parse(dasParamValues[i].Value.ToString(), NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
                         }
                         else
                         {
