@@ -242,7 +242,7 @@ namespace DalsaTix.Repository.SqlCommon
                     case DASDataType.Numeric:
                         // Parsed with the invariant culture, so "1234.5" is read the same on every
                         // server locale. A comma decimal such as "1234,5" is not read as a decimal
-                        // point. VarNumeric below parses with the current culture instead.
+                        // point.
                         odbcParam.Value = decimal.Parse(dasParamValue.Value.ToString(), CultureInfo.InvariantCulture);
                         break;
 
@@ -373,7 +373,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
 
                     case DASDataType.VarNumeric:
-                        odbcParam.Value = decimal.Parse(dasParamValue.Value.ToString());
+                        odbcParam.Value = decimal.Parse(dasParamValue.Value.ToString(), CultureInfo.InvariantCulture);
                         break;
 
                     case DASDataType.VarChar:
@@ -711,7 +711,7 @@ namespace DalsaTix.Repository.SqlCommon
                         break;
 
                     case OleDbType.VarNumeric:
-                        oleDbParam.Value = decimal.Parse(dasParamValue.Value.ToString());
+                        oleDbParam.Value = decimal.Parse(dasParamValue.Value.ToString(), CultureInfo.InvariantCulture);
                         break;
 
                     case OleDbType.Binary:
