@@ -306,10 +306,9 @@ namespace DalsaTix.Repository.SqlCommon
             // Figure out all the positions the params appear in the string
             foreach (var param in dasParamValues)
             {
-                // The name is used as a regex pattern with no escaping and no word boundary. So
-                // "@Id" also matches inside "@IdList", and a name that contains regex
-                // metacharacters changes what is matched.
-                Regex rx = new Regex("@" + param.Name);
+                // Only whole names match, as in the marker replacement: "@Id" does not match
+                // inside "@IdList".
+                Regex rx = new Regex("@" + Regex.Escape(param.Name) + @"(?![\w@$#])");
 
                 foreach (Match m in rx.Matches(sql))
                 {
@@ -324,7 +323,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 // Subtracting the two indices cannot overflow, because both are non-negative
                 // string offsets. List.Sort is not stable, but two distinct matches never share an
-                // index unless two names match at the same '@', for example "Id" and "IdList".
+                // index.
                 return x.Item2 - y.Item2;
             });
 
