@@ -52,6 +52,15 @@ namespace Tests.RepositorySqlCommon
         }
 
         [Fact]
+        public void AParameterWhoseNameBeginsAnotherParametersNameKeepsItsOwnValue()
+        {
+            var values = new DASParamValueCollection { new DASParamValue("Id", DASDataType.Integer, "1"), new DASParamValue("IdTo", DASDataType.Integer, "3") };
+            var rows = new DasCommonRepository().ExecuteQuery(ConnectionString, true, "SELECT customer FROM das_orders WHERE id = @Id OR id = @IdTo ORDER BY id", values);
+
+            Assert.Equal(new[] { "Ann", "Cid" }, rows.Tables[0].Rows.Cast<DataRow>().Select(row => (string)row[0]));
+        }
+
+        [Fact]
         public void ColumnsOfATableAreDescribed()
         {
             var fields = new DasCommonRepository().RetrieveFieldInfo(ConnectionString, "das_orders", DASObjectType.Table).Cast<DASField>().ToList();
