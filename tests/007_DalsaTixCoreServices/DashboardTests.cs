@@ -47,5 +47,14 @@ namespace Tests.CoreServices
             LayoutRect rect = read.Layouts[0].Rows[0].Columns[0].Control.LayoutRect;
             Assert.Equal(new[] { 800.0, 600.0 }, new[] { rect.Width, rect.Height });
         }
+
+        [Fact]
+        public void DeletingADashboardThatIsNoLongerStoredAnswersFalse()
+        {
+            using (new RecordingDatabase())
+            {
+                Assert.False(new DashboardService().DeleteDashboard(Session, new DashboardRefEntity { Id = BinaryConverter.GenerateGuid() }));
+            }
+        }
     }
 }
