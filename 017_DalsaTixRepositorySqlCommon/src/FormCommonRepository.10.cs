@@ -570,9 +570,8 @@ namespace DalsaTix.Repository.SqlCommon
 				//Command using query string created above
 				DatabaseCommand command = dbAccessor.GetSqlStringCommand(queryString);
 
-				// The user is passed as a string here. Other queries in this class read the same
-				// column as binary.
-				dbAccessor.AddInParameter(command, "@UserID", DbType.String, lastModifiedUser);
+				// The user is passed as binary, as other queries in this class read the same column.
+				dbAccessor.AddInParameter(command, "@UserID", DbType.Binary, BinaryConverter.ConvertStringToByte(lastModifiedUser));
 
 				result = new SolutionEntityCollection();
 				
@@ -588,7 +587,7 @@ namespace DalsaTix.Repository.SqlCommon
 						solution.DeployDirectory = Convert.ToString(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
 						solution.TemplateId = Convert.ToInt32(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
 						solution.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(5), CultureInfo.InvariantCulture);
-						solution.LastModifiedUser = Convert.ToString(reader.GetColumnValue(6), CultureInfo.InvariantCulture);
+						solution.LastModifiedUser = BinaryConverter.ConvertByteToString((Byte[])reader.GetColumnValue(6));
 						result.Add(solution);
 					}
 				}
