@@ -189,7 +189,7 @@ namespace DalsaTix.Repository.SqlCommon
         /// Parses calculation-node parameter XML into one rule per expression. Member 1 of the
         /// second param lists the variables and member 2 lists the expressions; in each expression,
         /// sub-member 0 is the script, 2 the target variable and 3 the business-calendar flag. An
-        /// empty collection is returned when the parameters or the first param are missing.
+        /// empty collection is returned when the parameters or the second param are missing.
         /// </summary>
         private RuleMetaDataCollection ProcessExpressionNodeParameterXml(string parametersXML, RuleMetaData nodeRuleMetaData)
         {
@@ -208,8 +208,8 @@ namespace DalsaTix.Repository.SqlCommon
 
             if (parameters == null
                 || parameters.param == null
-                || parameters.param.Count == 0
-                || (parameters.param[0] == null))
+                || parameters.param.Count < 2
+                || (parameters.param[1] == null))
             {
                 return ruleMetaDataCollection;
             }
