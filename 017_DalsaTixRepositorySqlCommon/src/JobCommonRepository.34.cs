@@ -255,7 +255,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (!reader.IsDBNull(4))
                     {
-                        job.ProcessVersion = Convert.ToInt16(reader.GetColumnValue(4), System.Globalization.CultureInfo.InvariantCulture);
+                        job.ProcessVersion = Convert.ToDouble(reader.GetColumnValue(4), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     if (!reader.IsDBNull(5))
