@@ -216,7 +216,7 @@ namespace DalsaTix.Repository.SqlCommon
             // validate the parameters
             ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("Process Id", processIdentity.Id);
-            // Stays null when no process row is found, and the caller receives null.
+            // A user exception is thrown when no process row is found.
             ProcessSummary processSummary = null;
 
             try
@@ -292,11 +292,10 @@ namespace DalsaTix.Repository.SqlCommon
                     else
                     {
                         // Create the user exception saying that the process does not exist with the given id.
-                        ExceptionHandler.CreateUserException(ErrorCode.ProcessNotExistWithGivenProcessId, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.ProcessNotExistWithGivenProcessId, null);
                     }
 
-                    // The skin is looked up whether or not the process row was found. Its override
-                    // is applied only to a summary that exists.
+                    // The skin is looked up only for a process row that was found.
                     SkinPropertyData skinPropertyData = this.GetSkinPropertyData(skinId);
 
                     // A skin overrides the display name only when it supplies a non-empty process
