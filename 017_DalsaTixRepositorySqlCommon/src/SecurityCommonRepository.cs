@@ -371,7 +371,14 @@ namespace DalsaTix.Repository.SqlCommon
                     target.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceAccess.ResourceIdentity.Id));
                     target.AddInParameter(dbCommand, "@PermissionType", DbType.Int16, resourceAccess.PermissionType);
 
-                    target.ExecuteNonQuery(dbCommand);
+                    try
+                    {
+                        target.ExecuteNonQuery(dbCommand);
+                    }
+                    catch (DbException tokenException) when (DatabaseAccessor.IsPrimaryKeyConstraintError(tokenException, DatabaseType.Default))
+                    {
+                        // This token row is already stored; move on to the next token.
+                    }
                 }
             }
             catch (DbException dbException)
