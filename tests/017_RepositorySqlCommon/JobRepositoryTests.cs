@@ -1,0 +1,46 @@
+using System;
+using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Repository.SqlCommon;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.RepositorySqlCommon
+{
+    /// <summary>
+    /// The job readers on rows of the live JOB table, whose case, skin and hold time columns may be NULL.
+    /// </summary>
+    public class JobRepositoryTests
+    {
+        private const string Job = "0123456789ABCDEF0123456789ABCDEF";
+        private const string Process = "FEDCBA9876543210FEDCBA9876543210";
+
+        [Fact]
+        public void ALiveJobWithoutACaseIsReadAsLive()
+        {
+            using (new RecordingDatabase { Rows = c => RecordingDatabase.Row((short)JobStatus.Active, (short)JobType.NormalJob, DBNull.Value, DBNull.Value, DBNull.Value) })
+            {
+                Assert.True(new JobCommonRepository().GetJobInfo(Job).IsLive);
+            }
+        }
+
+        [Fact]
+        public void AnOnHoldJobWithoutHoldTimesIsListed()
+        {
+            using (new RecordingDatabase { Rows = c => RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(Job), DBNull.Value, DBNull.Value, DateTime.Today) })
+            {
+                Assert.Equal(Job, Assert.Single(new JobCommonRepository().GetHoldJobsList(Job, false, DateTime.Today)).Id);
+            }
+        }
+
+        [Fact]
+        public void TheSamplingInfoOfAJobWithASkinNamesItsProcess()
+        {
+            var row = RecordingDatabase.Row((short)0, (short)0, (short)0, (short)0, BinaryConverter.ConvertStringToByte(Process), BinaryConverter.ConvertStringToByte(Job));
+            using (new RecordingDatabase { Rows = c => row })
+            {
+                Assert.Equal(Process, new JobCommonRepository().GetJobSamplingAndChecklingInfo(new DalsaTix.Core.Model.Jobs.JobIdentity { Id = Job }).ProcessIdentity.Id);
+            }
+        }
+    }
+}
