@@ -515,7 +515,7 @@ namespace DalsaTix.Repository.SqlCommon
                     embeddedProcess.JobId = jobId;
                     embeddedProcess.NodeId = Convert.ToInt16(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture);
                     embeddedProcess.ProcessId = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(2));
-                    embeddedProcess.ProcessVersion = (double)Convert.ToInt16(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
+                    embeddedProcess.ProcessVersion = Convert.ToDouble(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
                     embeddedProcess.Status = (EmbeddedProcessStatus)Convert.ToInt16(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture);
                     if (!dataReader.IsDBNull(5))
                     {
