@@ -265,7 +265,7 @@ namespace DalsaTix.Repository.SqlCommon
                 dbAccessor.AddInParameter(insertCmd, "@SelectedForChecking", DbType.Boolean, job.SelectedForChecking);
                 dbAccessor.AddInParameter(insertCmd, "@ExpectedCost", DbType.Decimal, job.ExpectedCost);
                 dbAccessor.AddInParameter(insertCmd, "@ExpectedDurationInSeconds", DbType.Int32, job.ExpectedDurationInSeconds);
-                dbAccessor.AddInParameter(insertCmd, "@LastModifiedDate", DbType.DateTime, job.LastModifiedTime);
+                dbAccessor.AddInParameter(insertCmd, "@LastModifiedDate", DbType.DateTime, job.LastModifiedTime != DateTime.MinValue ? (object)job.LastModifiedTime : DBNull.Value);
                 dbAccessor.AddInParameter(insertCmd, "@Score", DbType.Int32, job.Score);
                 dbAccessor.AddInParameter(insertCmd, "@SLA_STATUS2_DATE", DbType.DateTime, job.SlaStatus2Date);
                 dbAccessor.AddInParameter(insertCmd, "@SLA_STATUS3_DATE", DbType.DateTime, job.SlaStatus3Date);
