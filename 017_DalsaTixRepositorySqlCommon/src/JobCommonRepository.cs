@@ -159,7 +159,7 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddInParameter(databaseCommand, "@SlaStatus4Date", DbType.DateTime, job.SlaStatus4Date);
                 databaseAccessor.AddInParameter(databaseCommand, "@SlaStatus5Date", DbType.DateTime, job.SlaStatus5Date);
                 databaseAccessor.AddInParameter(databaseCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(job.CategoryId));
-                databaseAccessor.AddInParameter(databaseCommand, "@LastModifiedTime", DbType.DateTime, job.LastModifiedTime);
+                databaseAccessor.AddInParameter(databaseCommand, "@LastModifiedTime", DbType.DateTime, job.LastModifiedTime != DateTime.MinValue ? (object)job.LastModifiedTime : DBNull.Value);
                 if (string.IsNullOrEmpty(job.SkinId))
                 {
                     databaseAccessor.AddInParameter(databaseCommand, "@SkinId", DbType.Binary, DBNull.Value);
