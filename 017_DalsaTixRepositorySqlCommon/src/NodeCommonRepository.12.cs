@@ -362,8 +362,8 @@ namespace DalsaTix.Repository.SqlCommon
         {
             ArgumentValidator.ValidateForNotNull("activityNode", activityNode);
             ArgumentValidator.ValidateForNotNull("variableStore", variableStore);
-            // Nothing is recorded unless a rule id is set.
-            if (activityNode.DigitalAssistantRuleData != null && activityNode.DigitalAssistantRuleData.DigitalAssistantRuleId != null)
+            // Nothing is recorded unless a rule id and a variable mapping are set.
+            if (activityNode.DigitalAssistantRuleData != null && activityNode.DigitalAssistantRuleData.DigitalAssistantRuleId != null && activityNode.DigitalAssistantRuleData.VariableMapping != null)
             {
                 VariableIdentityCollection sourceMappingIdentityCollection = new VariableIdentityCollection();
 
