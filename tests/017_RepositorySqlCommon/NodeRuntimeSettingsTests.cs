@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Repository.SqlCommon;
@@ -37,6 +38,17 @@ namespace Tests.RepositorySqlCommon
             Assert.True(loaded.ShouldEvaluateScoreWhenAvailable);
             Assert.True(loaded.ShouldEvaluateScoreWhenCompleted);
             Assert.True(loaded.BranchingRules.BranchingRuleXor);
+        }
+
+        [Fact]
+        public void TheStoredEventProcessedFlagIsKeptWhenTheNodeIsSavedAgain()
+        {
+            short processed = (short)NodeRuntimeSettings.AVAILABLE_EVENT_PROCESSED;
+            using (var database = new RecordingDatabase { Rows = c => c.CommandText.Contains("SELECT RUNTIME_SETTINGS") ? RecordingDatabase.Row(processed) : new DataTable() })
+            {
+                new NodeCommonRepository().AddNode(NewNode());
+                Assert.Equal(processed, Convert.ToInt16(database.Parameter("INSERT INTO BP_NODE", "@RuntimeSettings")));
+            }
         }
     }
 }
