@@ -236,6 +236,23 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void AJobRestartedFromTheBeginningNoLongerCountsItsEarlierHistoryAsDependencies()
+        {
+            int earlier = 0;
+            this.flow.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.OrdinaryActivity }, { 4, NodeType.EndPoint } };
+            this.flow.links = new List<Tuple<short, short>> { Tuple.Create((short)1, (short)2), Tuple.Create((short)2, (short)3), Tuple.Create((short)3, (short)4) };
+            this.Run(sdk =>
+            {
+                var job = this.CreateJobs(1)[0];
+                this.flow.CompleteActivity();
+                earlier = this.flow.Database["JOB_HISTORY"].Count;
+                new JobService().RestartJob(Session, new DalsaTix.Core.Model.Activities.JobActivityIdentity { JobId = job.Id, NodeId = -1 }, new DalsaTix.Core.Model.Activities.ProcessActivityIdentityCollection(), (short)RestartType.RestartFromBeginning);
+            });
+
+            Assert.All(this.flow.Database["JOB_HISTORY"].Take(earlier), h => Assert.Equal(0, Convert.ToInt16(h["DEPENDENCY_INCLUDE"])));
+        }
+
+        [Fact]
         public void ACaseRestartedAtItsCurrentStageOrFromTheBeginningGoesOnToItsEnd()
         {
             this.flow.nodes = new Dictionary<short, NodeType> { { 1, NodeType.StartPoint }, { 2, NodeType.OrdinaryActivity }, { 3, NodeType.OrdinaryActivity }, { 4, NodeType.EndPoint } };

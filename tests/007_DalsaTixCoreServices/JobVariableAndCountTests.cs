@@ -72,6 +72,20 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void TheJobsAResourceCreatedAreCountedWhenNoDueDateIsGiven()
+        {
+            JobCountCollection counts = null;
+            this.Run(() =>
+            {
+                this.flow.CreateJob();
+                var creator = new DalsaTix.Core.Model.Resources.ResourceIdentity { Id = BinaryConverter.ConvertByteToString((byte[])this.flow.Database["JOB"][0]["CREATOR"]) };
+                counts = new JobService().GetJobCountsUsingFilterCriteria(Session, new JobCountFilter { GetJobsCreated = true, Resource = creator });
+            });
+
+            Assert.Equal(1, Assert.Single(counts).Count);
+        }
+
+        [Fact]
         public void JobsAreListedByTheirStatusThroughAFilterAMergedFilterAndASavedQuery()
         {
             var listed = new List<string>();
