@@ -655,16 +655,14 @@ namespace DalsaTix.Repository.SqlCommon
                         databaseAccessor.AddInParameter(databaseCommand, "@Version", DbType.Decimal, createNewJobActivity.Process.Identity.Version);
                         databaseAccessor.AddInParameter(databaseCommand, "@NodeId", DbType.Int16, createNewJobActivity.Identity.Id);
 
-                        // When both a target variable and an inline value are present, both
-                        // branches run and the parameters are added twice. The effect depends on
-                        // how DatabaseAccessor treats duplicate names, which is not shown here.
+                        // When both a target variable and an inline value are present, the target
+                        // variable is stored, as the job start uses it first.
                         if (isValidTargetVariable)
                         {
                             databaseAccessor.AddInParameter(databaseCommand, "@VarId", DbType.String, variableMapping.TargetVariable.Identity.Id);
                             databaseAccessor.AddInParameter(databaseCommand, "@InlineValue", DbType.String, DBNull.Value);
                         }
-
-                        if (isValidInlineValue)
+                        else
                         {
                             databaseAccessor.AddInParameter(databaseCommand, "@VarId", DbType.String, DBNull.Value);
                             databaseAccessor.AddInParameter(databaseCommand, "@InlineValue", DbType.String, variableMapping.InlineValue);
