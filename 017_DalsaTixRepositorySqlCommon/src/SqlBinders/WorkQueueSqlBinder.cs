@@ -1228,7 +1228,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders
 					jobActivity.AssociatedCase.CaseReference = caseReference;
 				}
 
-				jobActivity.DataProcessId = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(index++));
+				jobActivity.DataProcessId = BinaryConverter.ConvertByteToString(databaseReader.GetColumnValue(index++) as byte[]);
 
 				jobActivity.LiveActivityType = (LiveActivityType)Convert.ToInt32(databaseReader.GetColumnValue(index++), CultureInfo.InvariantCulture);
 				jobActivity.NodeType = Convert.ToInt16(databaseReader.GetColumnValue(index++), CultureInfo.InvariantCulture);
