@@ -369,7 +369,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // Adding enddatespecified
                 XmlElement temp2 = xmlDoc.CreateElement("enddatespecified");
-                temp2.InnerText = useEndDate.ToString(CultureInfo.InvariantCulture);
+                temp2.InnerText = "0";
                 newWorkPattern.AppendChild(temp2);
 
                 newElement = xmlDoc.CreateElement("enddate");
@@ -378,6 +378,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (wp.EndDate.HasValue)
                 {
                     newElement.InnerText = VariableConverter.ConvertToUniversalTime(wp.EndDate.Value, VariableDateFormat.DateTimeFormat24Hr).ToString();
+                    temp2.InnerText = useEndDate.ToString(CultureInfo.InvariantCulture);
                 }
 
                 newWorkPattern.AppendChild(newElement);
