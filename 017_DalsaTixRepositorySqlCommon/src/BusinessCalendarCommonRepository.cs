@@ -732,7 +732,7 @@ namespace DalsaTix.Repository.SqlCommon
                 XmlElement xmlWorkDayComment = xmlDoc.CreateElement("comment");
                 string comment = calendarDay.Comment;
                 FormatSpecialCharacters(ref comment);
-                xmlWorkDayComment.InnerText = comment;
+                xmlWorkDayComment.InnerXml = comment;
                 calendarDay.Comment = comment;
                 calendarDayEle.AppendChild(xmlWorkDayComment);
 
@@ -1019,7 +1019,7 @@ namespace DalsaTix.Repository.SqlCommon
                 XmlElement xmlNonWorkingDayComment = xmlDoc.CreateElement("comment");
                 string comment = calendarDay.Comment;
                 FormatSpecialCharacters(ref comment);
-                xmlNonWorkingDayComment.InnerText = comment;
+                xmlNonWorkingDayComment.InnerXml = comment;
                 calendarDay.Comment = comment;
                 calendarDayEle.AppendChild(xmlNonWorkingDayComment);
 
