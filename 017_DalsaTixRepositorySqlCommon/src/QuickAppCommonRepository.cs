@@ -510,7 +510,7 @@ namespace DalsaTix.Repository.SqlCommon
                     if (resourceIdentity != null && !string.IsNullOrEmpty(resourceIdentity.Id))
                     {
                         sql += @" AND QA.ID IN (Select ACCESS.OWNER_ID from ACCESS_TOKEN ACCESS where ACCESS.VERSION = QA.VERSION " +
-                                   " AND ACCESS.ACCESS_TYPE IN (@AccessType) AND (ACCESS.RESOURCE_ID = @ResourceID OR ACCESS.RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID)) " +
+                                   " AND ACCESS.ACCESS_TYPE IN (@MaintenanceAccessType, @CreationAccessType) AND (ACCESS.RESOURCE_ID = @ResourceID OR ACCESS.RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID)) " +
                                    " )";
                     }
                 }
@@ -548,13 +548,10 @@ namespace DalsaTix.Repository.SqlCommon
                 sql = sql + " ORDER BY QA.NAME ASC";
                 var dbCommand = databaseAccessor.GetSqlStringCommand(sql);
 
-                // Example: with both maintenance and creation access requested, this yields the
-                // two numeric codes joined by a comma. With neither requested, it yields an empty
-                // string.
-                string accessTypes = BuildCommaSeparatedAccessTypesFromFilter(quickAppFilter);
-
+                // An access type that the filter does not ask for is NULL, which IN never matches.
                 databaseAccessor.AddInParameter(dbCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
-                databaseAccessor.AddInParameter(dbCommand, "@AccessType", DbType.String, accessTypes);
+                databaseAccessor.AddInParameter(dbCommand, "@MaintenanceAccessType", DbType.Int16, quickAppFilter.ApplyMaintenanceAccess ? (object)(short)AccessType.MaintenanceAccess : DBNull.Value);
+                databaseAccessor.AddInParameter(dbCommand, "@CreationAccessType", DbType.Int16, quickAppFilter.ApplyCreationAccess ? (object)(short)AccessType.CreationAccess : DBNull.Value);
 
                 // @CategoryId is bound unless the resolved category is the global one, matching
                 // when the SQL above referenced it.
@@ -725,24 +722,6 @@ namespace DalsaTix.Repository.SqlCommon
             }
 
             return quickAppIdentityCollection;
-        }
-
-        private string BuildCommaSeparatedAccessTypesFromFilter(QuickAppFilter quickAppFilter)
-        {
-            string accessTypes = string.Empty;
-            if (quickAppFilter.ApplyMaintenanceAccess)
-            {
-                accessTypes = ((short)AccessType.MaintenanceAccess).ToString(CultureInfo.InvariantCulture);
-            }
-            if (quickAppFilter.ApplyCreationAccess)
-            {
-                if (!string.IsNullOrEmpty(accessTypes))
-                {
-                    accessTypes += ",";
-                }
-                accessTypes += ((short)AccessType.CreationAccess).ToString(CultureInfo.InvariantCulture);
-            }
-            return accessTypes;
         }
 
         /// <summary>
