@@ -149,7 +149,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 // uses the sanitised language with underscores on both sides, e.g. "Ev" and
                 // "en-GB" give "setDeviceEvent_Ev_<sanitised en-GB>_();".
                 result.ClientSideCode.AddCodeStatement(
-                    string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, eventLanguage.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")), IndentLevel.None);
+                    string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, eventLanguage.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")), IndentLevel.None);
             }
 
             // Second pass over the same languages. The level-two conditions must follow all
@@ -162,7 +162,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 }
 
                 result.ClientSideCode.AddCodeStatement(
-                    string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, eventLanguage.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, this.FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")), IndentLevel.None);
+                    string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, eventLanguage.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(this.FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")), IndentLevel.None);
             }
 
             // The fallback call uses the unsuffixed function name that Deploy declares as

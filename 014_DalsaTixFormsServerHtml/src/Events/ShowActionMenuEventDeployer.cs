@@ -117,7 +117,7 @@ namespace DalsaTix.FormsServer.Html.Events
                 if (eventLanguage.Language != "Default")
                 {
                     // The condition uses the lowercased language, so "en-US" is tested as "en-us".
-                    // The called function name takes the raw event name plus the cleaned language
+                    // The called function name takes the cleaned event name plus the cleaned language
                     // and a trailing underscore.
                     returnValue.ClientSideCode.AddCodeStatement(
                         string.Format(
@@ -127,7 +127,7 @@ namespace DalsaTix.FormsServer.Html.Events
                             string.Format(
                                 CultureInfo.InvariantCulture,
                                 CallFunctionValue,
-                                FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")),
+                                GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")),
                         0);
                 }
             }
@@ -146,7 +146,7 @@ namespace DalsaTix.FormsServer.Html.Events
                             string.Format(
                                 CultureInfo.InvariantCulture,
                                 CallFunctionValue,
-                                FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")),
+                                GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(eventLanguage.Language) + "_")),
                                 0);
                 }
             }

@@ -159,7 +159,7 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (evtlang.Language != "Default")
                 {
-                    updateRowEventsOutPut.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, evtlang.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(evtlang.Language) + "_")), IndentLevel.Zero);
+                    updateRowEventsOutPut.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel1, evtlang.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(evtlang.Language) + "_")), IndentLevel.Zero);
                 }
             }
 
@@ -167,7 +167,7 @@ namespace DalsaTix.FormsServer.Html.Events
             {
                 if (evtlang.Language != "Default")
                 {
-                    updateRowEventsOutPut.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, evtlang.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, FormEvent.Identity.Name + "_" + GeneralConstants.ReplaceCharacters(evtlang.Language) + "_")), IndentLevel.Zero);
+                    updateRowEventsOutPut.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, FunctionCallConditionLevel2, evtlang.Language.ToLowerInvariant(), string.Format(CultureInfo.InvariantCulture, CallFunctionValue, GeneralConstants.ReplaceCharacters(FormEvent.Identity.Name) + "_" + GeneralConstants.ReplaceCharacters(evtlang.Language) + "_")), IndentLevel.Zero);
                 }
             }
 
