@@ -153,7 +153,11 @@ namespace DalsaTix.Repository.SqlCommon
                 return @"'" + text + @"'";
         }
 
-        private static string GetComparisonOperator(string value)
+        /// <summary>
+        /// Returns a criterion's operator for the generated SQL, refusing any text that is not a
+        /// plain comparison operator; ServerCommonRepository's alert and target SQL use it too.
+        /// </summary>
+        internal static string GetComparisonOperator(string value)
         {
             string op = value.Trim();
             switch (op)

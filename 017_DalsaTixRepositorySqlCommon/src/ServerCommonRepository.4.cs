@@ -638,7 +638,7 @@ namespace DalsaTix.Repository.SqlCommon
                         bool numericData = IsNumericEventData(crit.DataId, eventDef);
 
                         additionalCriteriaBuilder.Append(GetColumnText(numericData, GetColumnNameForDataId(crit.DataId))
-                                                         + " " + GetComparisonOperator(crit.Operator) + " "
+                                                         + " " + BusinessEventCommonRepository.GetComparisonOperator(crit.Operator) + " "
                                                          + GetValueText(numericData, crit.Value));
                         criteriaCounter++;
                     }
@@ -657,28 +657,6 @@ namespace DalsaTix.Repository.SqlCommon
                 "DATETIME_RAISED >= @ParamDateTimeRaised AND EVENT_ID = 0x" + alertDefinition.EventId +
                 " AND ACTIVE = 1 GROUP BY EVENT_ID");
             return (builder.ToString());
-        }
-
-        /// <summary>
-        /// Returns a criterion's operator for the generated SQL, refusing any text that is not a
-        /// plain comparison operator.
-        /// </summary>
-        private static string GetComparisonOperator(string value)
-        {
-            string op = value.Trim();
-            switch (op)
-            {
-                case "=":
-                case "<>":
-                case "!=":
-                case "<":
-                case ">":
-                case "<=":
-                case ">=":
-                    return op;
-                default:
-                    throw new ArgumentException("Unsupported comparison operator.", nameof(value));
-            }
         }
 
         #endregion GenerateSqlForAlertDefinitionData

@@ -228,7 +228,7 @@ namespace DalsaTix.Repository.SqlCommon
                         whereClause.Append(" AND ");
                     }
                     var isNumeric = this.IsNumericEventData(criteria.DataId, eventDefinition);
-                    whereClause.Append(GetColumnText(isNumeric, GetColumnNameForDataId(criteria.DataId)) + " " + GetComparisonOperator(criteria.Operator) + " " + GetValueText(isNumeric, criteria.Value));
+                    whereClause.Append(GetColumnText(isNumeric, GetColumnNameForDataId(criteria.DataId)) + " " + BusinessEventCommonRepository.GetComparisonOperator(criteria.Operator) + " " + GetValueText(isNumeric, criteria.Value));
                     index++;
                 }
             }
