@@ -100,7 +100,7 @@ namespace DalsaTix.Repository.SqlCommon
                     if (isRollBackDataRequired)
                     {
                         rollBackCaptureControlLayout = new CaptureControlLayout();
-                        rollBackCaptureControlLayout.Identity = CreateInstanceOf(captureControlLayout.Identity);
+                        rollBackCaptureControlLayout.Identity = new CaptureControlLayoutIdentity();
                         rollBackCaptureControlLayout.Identity.Id = captureControlLayout.Identity.Id;
                         rowUpdated = this.ExecuteCaptureControlLayoutDataReaderForUpdate(rollBackCaptureControlLayout, databaseAccessor, databaseCommand);
                     }
@@ -133,14 +133,6 @@ namespace DalsaTix.Repository.SqlCommon
             // This is null unless rollback data was required. When it was, it holds the values the
             // row had before this update.
             return rollBackCaptureControlLayout;
-        }
-
-        /// <summary>
-        /// Returns a new, empty instance of the same declared type as the given object.
-        /// </summary>
-        private static T CreateInstanceOf<T>(T template) where T : new()
-        {
-            return new T();
         }
 
         #endregion UpdateCaptureControlLayout
