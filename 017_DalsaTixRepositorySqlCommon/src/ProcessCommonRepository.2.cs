@@ -384,10 +384,10 @@ namespace DalsaTix.Repository.SqlCommon
                 if (processNote.CreatedDate == default(DateTime))
                 {
                     databaseAccessor.AddInParameter(dbCommand, "@CreationDate", DbType.DateTime, now);
-                    // The milliseconds come from a second DateTime.Now read, not from processNow.
+                    // The milliseconds come from the same processNow read as the creation date.
                     // For example, 10:15:30.457 gives CreationDate 10:15:30 and
                     // CreationDateMilliSecs 457.
-                    databaseAccessor.AddInParameter(dbCommand, "@CreationDateMilliSecs", DbType.Int32, DateTime.Now.Millisecond);
+                    databaseAccessor.AddInParameter(dbCommand, "@CreationDateMilliSecs", DbType.Int32, processNow.Millisecond);
 
                 }
                 else
