@@ -60,6 +60,10 @@ namespace DalsaTix.Repository.SqlCommon
                             ProcessVersion processVersion = GetLatestMapVersion(processIdentity, ProcessStatusType.Unreleased, false);
                             processIdentity.Version = processVersion.LatestVersion;
                         }
+                        else
+                        {
+                            throw;
+                        }
                     }
                 }
 
