@@ -83,6 +83,10 @@ namespace DalsaTix.Repository.SqlCommon
                         ProcessVersion processVersion = this.GetLatestMapVersion(processIdentity, ProcessStatusType.CheckedIn, false);
                         processIdentity.Version = processVersion.LatestVersion;
                     }
+                    else
+                    {
+                        throw;
+                    }
                 }
 
                 // GUIDs are rendered by the accessor as SQL literals and placed directly into the
