@@ -146,7 +146,7 @@ namespace DalsaTix.Repository.SqlCommon
 				// When the map has no associated case, the process's own id and version are used
 				// instead. The case parameters then always hold a value, and the third join branch
 				// matches the process's own variables again.
-				if (associatedCase == null || (associatedCase == null && string.IsNullOrEmpty(associatedCase.CaseId)))
+				if (associatedCase == null || string.IsNullOrEmpty(associatedCase.CaseId))
 				{
 					associatedCase = new CaseIdentity();
 					associatedCase.CaseId = processIdentity.Id;
@@ -326,7 +326,7 @@ namespace DalsaTix.Repository.SqlCommon
 				
 				CaseIdentity associatedCase = GetAssociatedCaseIdAndVersionOfMap(processIdentity);
 
-				if(associatedCase == null || (associatedCase == null && string.IsNullOrEmpty(associatedCase.CaseId)))
+				if(associatedCase == null || string.IsNullOrEmpty(associatedCase.CaseId))
 				{
 					associatedCase = new CaseIdentity();
 					associatedCase.CaseId = processIdentity.Id;
