@@ -171,6 +171,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					while (rdr.Read())
 					{
+						if (rdr.IsDBNull(0)) continue;
 						ProcessIdentity associatedMap = new ProcessIdentity();
 						associatedMap.Id = BinaryConverter.ConvertByteToString((byte[])rdr.GetColumnValue(0));
 						// AddUnique keeps the collection free of duplicate case ids when the
