@@ -312,7 +312,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         // The checked-in version is tried first. If the map has none
                         // (ProcessNotUnReleased), the checked-out version is used instead. Any
-                        // other UserException is absorbed and the query below runs with version 0.
+                        // other UserException propagates to the caller.
                         // An exception from the second lookup propagates.
                         var latestVersion = GetLatestMapVersion(processIdentity, ProcessStatusType.Checkin, false);
                         processIdentity.Version = latestVersion.LatestVersion;
@@ -327,6 +327,10 @@ namespace DalsaTix.Repository.SqlCommon
                             var latestVersion = GetLatestMapVersion(processIdentity, ProcessStatusType.Checkout, false);
                             processIdentity.Version = latestVersion.LatestVersion;
 
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
 
