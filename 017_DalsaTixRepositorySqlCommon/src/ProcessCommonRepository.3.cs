@@ -301,6 +301,10 @@ namespace DalsaTix.Repository.SqlCommon
                         throw;
                     }
                 }
+                else
+                {
+                    throw;
+                }
             }
             // Set after the add or update because the identity object may have been replaced in
             // the catch block. The returned identity therefore always carries the process version.
