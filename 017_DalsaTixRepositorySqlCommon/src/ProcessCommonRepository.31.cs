@@ -518,8 +518,9 @@ namespace DalsaTix.Repository.SqlCommon
 
                 using (var objDataReader = dbAccessor.ExecuteReader(objCommand))
                 {
-                    // Output values are read while the reader is still open; a null or empty value
+                    // Output values are read after the reader is closed; a null or empty value
                     // leaves that field unchanged.
+                    objDataReader.Close();
                     var obj = dbAccessor.GetOutputParameterValue(objCommand, "@NumJobsWithinDuration");
                     if (obj != null && !string.IsNullOrEmpty(obj.ToString()))
                     {
