@@ -76,7 +76,7 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseAccessor.AddInParameter(databaseCommand, "@SkinId", DbType.Binary, BinaryConverter.ConvertStringToByte(skinId));
                     using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
                     {
-                        if (databaseReader.Read())
+                        if (databaseReader.Read() && !databaseReader.IsDBNull(0))
                         {
                             cachedVersion = Convert.ToDouble(databaseReader.GetColumnValue(0), System.Globalization.CultureInfo.InvariantCulture);
                             cachedProcessId = skinId;
@@ -97,6 +97,8 @@ namespace DalsaTix.Repository.SqlCommon
                     processIdentity.Id = processId;
 
                     version = this.GetLatestMapVersion(processIdentity, ProcessStatusType.Pending).LatestVersion;
+                    if (string.IsNullOrEmpty(skinId))
+                        cachedVersion = version;
                 }
 
                 sqlScript = @"SELECT CACHED_MAPCONTROL_XML FROM CACHED_MAP_DATA WHERE PROCESS_ID  = @ProcessId
