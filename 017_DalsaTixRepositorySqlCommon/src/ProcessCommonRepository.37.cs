@@ -75,6 +75,11 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString);
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (categoryIds == null)
+                    {
+                        return customServiceGroupIdentityCollection;
+                    }
+
                     // The category filter takes precedence. When UseCategoryFilter and
                     // UseModifiedDateFilter are both set, this query has no date predicate, but
                     // the date parameters are still bound below.
