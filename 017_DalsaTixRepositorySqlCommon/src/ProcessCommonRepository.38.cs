@@ -261,9 +261,9 @@ namespace DalsaTix.Repository.SqlCommon
 
                 using (DatabaseReader dataReader = database.ExecuteReader(mapIdCommand))
                 {
-                    // Stops at the first row that yields a map; UNION gives no guaranteed row
-                    // order, so when both levels exist either one can be returned.
-                    while (dataReader.Read() && exceptionMapInfo == null)
+                    // Stops at the first row that yields a process-level map; UNION gives no
+                    // guaranteed row order, so a server-level map is kept only until one is found.
+                    while (dataReader.Read() && (exceptionMapInfo == null || exceptionMapInfo.ServerLevel))
                     {
                         for (int index = 0; index < 2; index++)
                         {
