@@ -293,6 +293,10 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                             databaseAccessor.AddInParameter(command, "@ActionRestartNodeId", DbType.String, state.Action.RestartAtNodeAsString);
                         }
+                        else
+                        {
+                            databaseAccessor.AddInParameter(command, "@ActionRestartNodeId", DbType.String, DBNull.Value);
+                        }
                     }
                     else if ((state.Action.RestartAtNode != null) && (state.Action.RestartAtNode.ParentNode != null))
                     {
@@ -304,9 +308,9 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else
                     {
-                        // Otherwise only the restart node's id is stored, written as text.
+                        // Otherwise only the restart node's id is stored, written as text, or NULL when there is no restart node.
                         databaseAccessor.AddInParameter(command, "@ActionRestartNodeId", DbType.String, 
-                            state.Action.RestartAtNode.Id.ToString(CultureInfo.CurrentCulture));
+                            state.Action.RestartAtNode != null ? (object)state.Action.RestartAtNode.Id.ToString(CultureInfo.CurrentCulture) : DBNull.Value);
                     }
 
                     if (state.Action.BusinessEvent != null && !String.IsNullOrEmpty(state.Action.BusinessEvent.EventIdentifier.Id))
@@ -494,7 +498,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // On import, an exception is written only when its process version is
                         // above zero. Outside import, every exception that is not excluded is
                         // written.
-                        if ((isImport && processException.Process.Version > 0) || !isImport)
+                        if ((isImport && processException.Process != null && processException.Process.Version > 0) || !isImport)
                         {
                             // Codes reported by ProcessConstants.IsExcludedException never get a
                             // row, whether importing or not.
