@@ -283,7 +283,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // Here the given ID is matched as PS.SKIN_ID, and BP_NODE rows are reached
                     // through PS.TEMPLATE_PROCESS_ID. The name read as column 2 is the skin name,
                     // not the process name.
-                    strBuilder.Append("SELECT  BPN.PROCESS_ID,  BPN.VERSION, \tPS.NAME,  BPN.NODE_ID,  BPN.EMBEDDED_ITEM  \r\n                            FROM  BP_NODE BPN, BUSINESS_PROCESS BP,  PROCESS_SKIN PS  \r\n                            WHERE  BPN.PROCESS_ID = BP.PROCESS_ID  AND BPN.VERSION = BP.VERSION AND  BPN.PROCESS_ID = PS.TEMPLATE_PROCESS_ID ");
+                    strBuilder.Append("SELECT  BPN.PROCESS_ID,  BPN.VERSION, \tPS.NAME,  BPN.NODE_ID,  BPN.EMBEDDED_ITEM, PS.SKIN_ID  \r\n                            FROM  BP_NODE BPN, BUSINESS_PROCESS BP,  PROCESS_SKIN PS  \r\n                            WHERE  BPN.PROCESS_ID = BP.PROCESS_ID  AND BPN.VERSION = BP.VERSION AND  BPN.PROCESS_ID = PS.TEMPLATE_PROCESS_ID ");
 
                     if (isValidVersion)
                     {
@@ -342,7 +342,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                             // A renamed node name from the skin is preferred. GetNodeName2
                             // supplies the name when the skin gives none.
-                            if (!GetNodeNameFromSkin(processActivitySummaryNotFound.ProcessActivityIdentity.ProcessId,
+                            if (!GetNodeNameFromSkin(BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(5)),
                                                                 processActivitySummaryNotFound.ProcessActivityIdentity.NodeId, out nodeName))
                             {
                                 nodeName = GetNodeName2(processIdentityLocal, processActivitySummaryNotFound.ProcessActivityIdentity.NodeId);
