@@ -84,8 +84,8 @@ namespace DalsaTix.Repository.SqlCommon
                         // Ids and values are trimmed so they compare without surrounding padding.
                         varMapping.SourceVariable.Identity.Id = Convert.ToString(dr.GetColumnValue(0),CultureInfo.InvariantCulture).Trim();
                         varMapping.TargetVariable.Identity.Id = Convert.ToString(dr.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();                        
-                        varMapping.TargetVariable.VariableType = (VariableType)Convert.ToInt16(dr.GetColumnValue(2), CultureInfo.InvariantCulture);
-                        varMapping.TargetVariable.Value = Convert.ToString(dr.GetColumnValue(3), CultureInfo.InvariantCulture).Trim();                        
+                        varMapping.SourceVariable.VariableType = (VariableType)Convert.ToInt16(dr.GetColumnValue(2), CultureInfo.InvariantCulture);
+                        varMapping.SourceVariable.Value = Convert.ToString(dr.GetColumnValue(3), CultureInfo.InvariantCulture).Trim();                        
                         mapInitCollection.Add(varMapping);
                     }
                 }
