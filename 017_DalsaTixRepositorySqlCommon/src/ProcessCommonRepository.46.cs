@@ -420,7 +420,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // DECISION_NAME is used only when AddActivityTypeAndName returns false.
                 string strQuery = "SELECT ACTIVITY_VARIABLE.VAR_ID, ACTIVITY_VARIABLE.INPUT_OUTPUT, BP_NODE.COMBINED_ACTIVITY_TYPE," +
 					" BP_NODE.EMBEDDED_ITEM, ACTIVITY.ACTIVITY_TYPE, " +
-                    "ACTIVITY.ACTIVITY_NAME, DECISION.DECISION_NAME, ACTIVITY.NODE_ID FROM " +
+                    "ACTIVITY.ACTIVITY_NAME, DECISION.DECISION_NAME, BP_NODE.NODE_ID FROM " +
 					" ACTIVITY_VARIABLE, {oj BP_NODE LEFT OUTER JOIN ACTIVITY ON " +
 					" (BP_NODE.PROCESS_ID = ACTIVITY.PROCESS_ID AND BP_NODE.VERSION = ACTIVITY.VERSION " +
 					"AND BP_NODE.NODE_ID = ACTIVITY.NODE_ID) LEFT OUTER JOIN DECISION ON " +
@@ -447,7 +447,8 @@ namespace DalsaTix.Repository.SqlCommon
 						short inputOuput = Convert.ToInt16(dataReader.GetColumnValue(1),CultureInfo.InvariantCulture);
 						int combinedType = Convert.ToInt32(dataReader.GetColumnValue(2),CultureInfo.InvariantCulture);
 						string embeddedItem = Convert.ToString(dataReader.GetColumnValue(3),CultureInfo.InvariantCulture).Trim();
-						short activityType = Convert.ToInt16(dataReader.GetColumnValue(4),CultureInfo.InvariantCulture);
+						// A decision node has no ACTIVITY row, so its activity type is NULL; it reads as -1.
+						short activityType = dataReader.IsDBNull(4) ? (short)-1 : Convert.ToInt16(dataReader.GetColumnValue(4),CultureInfo.InvariantCulture);
 						string name = Convert.ToString(dataReader.GetColumnValue(5),CultureInfo.InvariantCulture).Trim();
 						string decisionName = Convert.ToString(dataReader.GetColumnValue(6),CultureInfo.InvariantCulture).Trim();
 						// Narrowed to Int16; a NODE_ID outside -32768..32767 throws
