@@ -199,14 +199,14 @@ BP_NODE.NODE_ID AND	DYN_RES_ACTIVITY_VARIABLE.PROCESS_ID= @ProcessId AND DYN_RES
                       while (reader.Read())
                       {
                           // When both process columns are set, column 1 (PROCESS_NAME_VAR_ID)
-                          // overwrites column 0 (PROCESS_ID_VAR_ID), and only the name variable is
-                          // compared. Either column gives the usage NewJob_ProcessName.
+                          // replaces column 0 (PROCESS_ID_VAR_ID) only when column 0 does not match
+                          // varId. Either column gives the usage NewJob_ProcessName.
                           string dbVarId = string.Empty;
                           if (!reader.IsDBNull(0))
                           {
                               dbVarId = Convert.ToString(reader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
                           }
-                          if (!reader.IsDBNull(1))
+                          if (!reader.IsDBNull(1) && string.Compare(varId, dbVarId, StringComparison.OrdinalIgnoreCase) != 0)
                           {
                               dbVarId = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
                           }
