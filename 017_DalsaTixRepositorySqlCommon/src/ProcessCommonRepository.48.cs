@@ -45,7 +45,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Rows come only from new-job outputs of this process version whose VARIABLE_ID
                 // equals varId. BP_NODE supplies the combined type and embedded item; ACTIVITY is
                 // outer joined to BP_NODE using the ODBC {oj ...} escape.
-                const string SelectQuery = @"SELECT ACTIVITY_NEW_JOB_OUTPUT.VARIABLE_ID, BP_NODE.COMBINED_ACTIVITY_TYPE, BP_NODE.EMBEDDED_ITEM, ACTIVITY.ACTIVITY_TYPE,ACTIVITY.ACTIVITY_NAME, ACTIVITY.NODE_ID  FROM ACTIVITY_NEW_JOB_OUTPUT, {oj BP_NODE  LEFT OUTER JOIN ACTIVITY ON  (BP_NODE.PROCESS_ID = ACTIVITY.PROCESS_ID and BP_NODE.VERSION = ACTIVITY.VERSION and BP_NODE.NODE_ID = ACTIVITY.NODE_ID)} WHERE  ACTIVITY_NEW_JOB_OUTPUT.PROCESS_ID= BP_NODE.PROCESS_ID AND ACTIVITY_NEW_JOB_OUTPUT.VERSION= BP_NODE.VERSION AND ACTIVITY_NEW_JOB_OUTPUT.NODE_ID= BP_NODE.NODE_ID AND ACTIVITY_NEW_JOB_OUTPUT.PROCESS_ID= @ProcessId AND ACTIVITY_NEW_JOB_OUTPUT.VERSION=@Version AND ACTIVITY_NEW_JOB_OUTPUT.VARIABLE_ID = @VarId";
+                const string SelectQuery = @"SELECT ACTIVITY_NEW_JOB_OUTPUT.VARIABLE_ID, BP_NODE.COMBINED_ACTIVITY_TYPE, BP_NODE.EMBEDDED_ITEM, ACTIVITY.ACTIVITY_TYPE,ACTIVITY.ACTIVITY_NAME, ACTIVITY_NEW_JOB_OUTPUT.NODE_ID  FROM ACTIVITY_NEW_JOB_OUTPUT, {oj BP_NODE  LEFT OUTER JOIN ACTIVITY ON  (BP_NODE.PROCESS_ID = ACTIVITY.PROCESS_ID and BP_NODE.VERSION = ACTIVITY.VERSION and BP_NODE.NODE_ID = ACTIVITY.NODE_ID)} WHERE  ACTIVITY_NEW_JOB_OUTPUT.PROCESS_ID= BP_NODE.PROCESS_ID AND ACTIVITY_NEW_JOB_OUTPUT.VERSION= BP_NODE.VERSION AND ACTIVITY_NEW_JOB_OUTPUT.NODE_ID= BP_NODE.NODE_ID AND ACTIVITY_NEW_JOB_OUTPUT.PROCESS_ID= @ProcessId AND ACTIVITY_NEW_JOB_OUTPUT.VERSION=@Version AND ACTIVITY_NEW_JOB_OUTPUT.VARIABLE_ID = @VarId";
                 DatabaseCommand dbCommand = dBaccess.GetSqlStringCommand(SelectQuery);
                 // The process id string is sent as binary, and the version as a decimal.
                 dBaccess.AddInParameter(dbCommand, "@ProcessId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
@@ -59,7 +59,7 @@ namespace DalsaTix.Repository.SqlCommon
                         string varIdOut = Convert.ToString(dbReader.GetColumnValue(0), System.Globalization.CultureInfo.InvariantCulture).Trim();
                         int nodeType = Convert.ToInt32(dbReader.GetColumnValue(1), System.Globalization.CultureInfo.InvariantCulture);
                         string nodeName = Convert.ToString(dbReader.GetColumnValue(2), System.Globalization.CultureInfo.InvariantCulture).Trim();
-                        short nodeType1 = Convert.ToInt16(dbReader.GetColumnValue(3), System.Globalization.CultureInfo.InvariantCulture);
+                        short nodeType1 = dbReader.IsDBNull(3) ? (short)0 : Convert.ToInt16(dbReader.GetColumnValue(3), System.Globalization.CultureInfo.InvariantCulture);
                         string nodeName1 = Convert.ToString(dbReader.GetColumnValue(4), System.Globalization.CultureInfo.InvariantCulture).Trim();
                         short nodeId = Convert.ToInt16(dbReader.GetColumnValue(5), System.Globalization.CultureInfo.InvariantCulture);
 
@@ -142,10 +142,8 @@ namespace DalsaTix.Repository.SqlCommon
                             nodeAssociations.Add(variableAssocn);
                         }
 
-                        // Unlike the XML variable id check above, this match is exact against the
-                        // upper-cased varId, so a stored schema id counts only when it is held in
-                        // upper case.
-                        if (!string.IsNullOrEmpty(schemaVarId) && varId.ToUpperInvariant() == schemaVarId)
+                        // As with the XML variable id check above, this match ignores case.
+                        if (!string.IsNullOrEmpty(schemaVarId) && string.Compare(varId, schemaVarId, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             VariableAssociation variableAssocn = new VariableAssociation();
                             variableAssocn.AssociationType = AssociationType.Usage;
@@ -158,9 +156,9 @@ namespace DalsaTix.Repository.SqlCommon
                             nodeAssociations.Add(variableAssocn);
                         }
 
-                        // Same exact upper-case match as for the schema id. One row can add up to
+                        // Same case-insensitive match as for the schema id. One row can add up to
                         // three associations, one for each column that names the variable.
-                        if (!string.IsNullOrEmpty(valueVarId) && varId.ToUpperInvariant() == valueVarId)
+                        if (!string.IsNullOrEmpty(valueVarId) && string.Compare(varId, valueVarId, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             VariableAssociation variableAssocn = new VariableAssociation();
                             variableAssocn.AssociationType = AssociationType.Usage;
