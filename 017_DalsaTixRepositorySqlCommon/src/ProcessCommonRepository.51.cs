@@ -370,7 +370,7 @@ namespace DalsaTix.Repository.SqlCommon
                         commandText = @"SELECT DISTINCT BUSINESS_PROCESS.PROCESS_ID, BUSINESS_PROCESS.PROCESS_NAME,
 				                BUSINESS_PROCESS.VERSION FROM BUSINESS_PROCESS {0} WHERE (BUSINESS_PROCESS.STATUS = 2 
                                 OR BUSINESS_PROCESS.STATUS = 0) {1} {2}";
-                        commandText = string.Format(CultureInfo.InvariantCulture, commandText, categoryTableScript, categoryClause, querySecurityClause);
+                        commandText = string.Format(CultureInfo.InvariantCulture, commandText, categoryTableScript, categoryClause, querySecurityClause.Replace("BP1.", "BUSINESS_PROCESS."));
                     }
                 }
                 else
