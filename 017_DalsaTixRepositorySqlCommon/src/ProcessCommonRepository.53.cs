@@ -510,7 +510,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 if (processSummary.ProcessType == ProcessType.Case)
                                 {
                                     VariableIdentity caseVariableIdentity = new VariableIdentity();
-                                    caseVariableIdentity.Name = state.Action.SelectedVariable.Id;
+                                    caseVariableIdentity.Id = state.Action.SelectedVariable.Id;
                                     caseVariableIdentity.OwnerId = processSummary.AssociatedCase.CaseId;
                                     caseVariableIdentity.Version = 0;
 
