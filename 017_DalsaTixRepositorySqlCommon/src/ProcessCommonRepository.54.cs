@@ -88,7 +88,7 @@ namespace DalsaTix.Repository.SqlCommon
                   !string.IsNullOrEmpty(processSummary.AssociatedCase.CaseId))
               {
                 VariableIdentity variableIdentity = new VariableIdentity();
-                variableIdentity.Name = mapping.SourceVariable.Identity.Name;
+                variableIdentity.Id = mapping.SourceVariable.Identity.Id;
                 variableIdentity.OwnerId = processSummary.AssociatedCase.CaseId;
                 //This indicates, it is a live instance so why passing the version, 
                 //it initiates the 0.0 version so that it gets the live instance.
@@ -104,7 +104,7 @@ namespace DalsaTix.Repository.SqlCommon
                 VariableIdentity variableIdentity = new VariableIdentity();
                 variableIdentity.Id = mapping.SourceVariable.Identity.Id;
                 // The server variable is looked up by id under the server's own owner id, whereas
-                // the case lookup above is keyed by variable name.
+                // the case lookup above uses the case id as owner.
                 variableIdentity.OwnerId = GlobalSettings.ServerId;
                 variableIdentity.Version = 0;
                 mapping.SourceVariable.Identity.DisplayName =
