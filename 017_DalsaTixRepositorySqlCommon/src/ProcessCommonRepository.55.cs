@@ -320,7 +320,10 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 while (databaseReader.Read())
                 {
-                    maxVersion = Convert.ToDouble(databaseReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                    if (!databaseReader.IsDBNull(0))
+                    {
+                        maxVersion = Convert.ToDouble(databaseReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                    }
                 }
             }
             return maxVersion;
