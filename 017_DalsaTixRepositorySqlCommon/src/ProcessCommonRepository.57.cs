@@ -192,9 +192,9 @@ namespace DalsaTix.Repository.SqlCommon
 
 			using (var dataReader = databaseAccessor.ExecuteReader(databaseCommand))
 			{
-				// Only the first UNIQUE_ID row is used. A map with no BUSINESS_RULE row adds
+				// Every UNIQUE_ID row is used. A map with no BUSINESS_RULE row adds
 				// nothing.
-				if (dataReader.Read())
+				while (dataReader.Read())
 				{
 					businessRuleUniqueId = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(0));
 
