@@ -49,7 +49,7 @@ namespace DalsaTix.Repository.SqlCommon
                                                         ,DOTNET_ACTIVITY_DETAIL.METHOD_NAME
                                FROM DOTNET_ACTIVITY_DETAIL
                                WHERE DOTNET_ACTIVITY_DETAIL.CLASS_NAME = 'TaldeRo.Sdk.BusinessRuleService' AND 
-                                (DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule' OR DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule3' )
+                                (DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule' OR DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule2' OR DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule3' )
                                 AND DOTNET_ACTIVITY_DETAIL.PROCESS_ID = @BusinessRule 
                                AND DOTNET_ACTIVITY_DETAIL.VERSION = @Version";
 
