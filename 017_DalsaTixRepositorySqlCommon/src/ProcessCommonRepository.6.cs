@@ -518,6 +518,10 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     isProcessMissing = true;
                 }
+                else
+                {
+                    throw;
+                }
             }
 
             // Dependency checks apply only when the latest version is being deleted.
