@@ -522,6 +522,10 @@ namespace DalsaTix.Repository.SqlCommon
                             // their empty defaults and the error is still thrown.
                             if (reader.Read())
                             {
+                                if (!reader.IsDBNull(0))
+                                {
+                                    modifiedAt = Convert.ToDateTime(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
+                                }
 
                                 if (!reader.IsDBNull(1))
                                 {
