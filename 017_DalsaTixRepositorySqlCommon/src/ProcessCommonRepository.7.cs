@@ -547,6 +547,29 @@ namespace DalsaTix.Repository.SqlCommon
                         dbAccessor.AddInParameter(sqlCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(id));
                         dbAccessor.ExecuteNonQuery(sqlCommand);
 
+                        //Delete Skin Rule Variable for the skin
+                        commandText = "DELETE FROM PROCESS_SKIN_RULE_VARIABLE WHERE SKIN_ID=@ProcessId";
+                        sqlCommand = dbAccessor.GetSqlStringCommand(commandText);
+                        dbAccessor.AddInParameter(sqlCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(id));
+                        dbAccessor.ExecuteNonQuery(sqlCommand);
+
+                        //Delete Variable for the skin
+                        commandText = "DELETE FROM VARIABLE WHERE OWNER_ID=@ProcessId";
+                        sqlCommand = dbAccessor.GetSqlStringCommand(commandText);
+                        dbAccessor.AddInParameter(sqlCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(id));
+                        dbAccessor.ExecuteNonQuery(sqlCommand);
+
+                        //Delete skill levels for the skin
+                        commandText = "DELETE FROM RES_PROCESS_SKILL_LEVEL WHERE PROCESS_ID=@ProcessId";
+                        sqlCommand = dbAccessor.GetSqlStringCommand(commandText);
+                        dbAccessor.AddInParameter(sqlCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(id));
+                        dbAccessor.ExecuteNonQuery(sqlCommand);
+
+                        commandText = "DELETE FROM SKILL_LEVEL_PROCESS_RATIO WHERE PROCESS_ID=@ProcessId";
+                        sqlCommand = dbAccessor.GetSqlStringCommand(commandText);
+                        dbAccessor.AddInParameter(sqlCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(id));
+                        dbAccessor.ExecuteNonQuery(sqlCommand);
+
                         #region ------ Delete UILOCALISATION ------
                         commandText = "Delete from UI_LOCALISATION WHERE OWNER_ID = @ProcessId";
 
