@@ -67,7 +67,7 @@ namespace DalsaTix.Repository.SqlCommon
                     ProcessTemplate processTemplateData = new ProcessTemplate();
                     processTemplateData.Id = itemProcessData.Id;
                     processTemplateData.Name = itemProcessData.Name;
-                    processTempDetailsIdentity = new ProcessIdentity() { Id = itemProcessData.Id, Name = itemProcessData.Name };
+                    processTempDetailsIdentity = new ProcessIdentity() { Id = itemProcessData.Id, Name = itemProcessData.Name, Version = itemProcessData.Version };
                     processTemplateData.ProcessSummary = GetProcessNameAndCategoryForIdAndVersion(processTempDetailsIdentity);
                     DeleteAssociatedSkinsForTemplate(processTemplateData);
                     // The case id is passed as the associated case, so reference checks are made
@@ -123,11 +123,15 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 catch (UserException ex)
                 {
-                    // Only this message marks the entry as missing; other user errors are also
-                    // caught here and not rethrown, leaving the group maximum at 0.
+                    // Only this message marks the entry as missing; other user errors are
+                    // rethrown.
                     if (ex.Message == ErrorStrings.GetErrorString(ErrorCode.BusinessProcessIsNotValid))
                     {
                         isFragmentNotFoundException = true;
+                    }
+                    else
+                    {
+                        throw;
                     }
                 }
 
