@@ -221,6 +221,10 @@ namespace DalsaTix.Repository.SqlCommon
 
                               validationData.DuplicateData.Add(duplicateItem);
                             }
+                            else
+                            {
+                                throw;
+                            }
                         }
                     }
                 }
