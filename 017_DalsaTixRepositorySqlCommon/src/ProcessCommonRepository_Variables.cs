@@ -154,11 +154,11 @@ namespace DalsaTix.Repository.SqlCommon
 
 
                 dbCommand = database.GetSqlStringCommand(strSqlCommand);
-                database.AddInParameter(dbCommand, "@ProcessID", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
+                database.AddInParameter(dbCommand, "@ProcessId", DbType.Binary, BinaryConverter.ConvertStringToByte(processIdentity.Id));
                 database.AddInParameter(dbCommand, "@Version", DbType.Decimal, processIdentity.Version);
 
-                // This instance is created once, outside the loop. Its Actions are checked on
-                // every row, not only on rows that were deserialized.
+                // Rows that are not deserialized get a fresh empty instance. Its Actions are
+                // checked on every row.
                 CompositeCaptureActivitySettings _objCaptureActivitySettings = new CompositeCaptureActivitySettings();
 
                 using (DatabaseReader dbReader = database.ExecuteReader(dbCommand))
@@ -169,6 +169,8 @@ namespace DalsaTix.Repository.SqlCommon
                         // equals ActivityType.CompositeCaptureActivity.
                         if (!dbReader.IsDBNull(0) && Convert.ToInt16(dbReader.GetColumnValue(2), CultureInfo.InvariantCulture) == (short)ActivityType.CompositeCaptureActivity)
                             _objCaptureActivitySettings = (CompositeCaptureActivitySettings)XmlConverter.ConvertFromXml(Convert.ToString(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim(), typeof(CompositeCaptureActivitySettings));
+                        else
+                            _objCaptureActivitySettings = new CompositeCaptureActivitySettings();
 
                         strName = Convert.ToString(dbReader.GetColumnValue(1), CultureInfo.InvariantCulture);
 
@@ -308,10 +310,8 @@ namespace DalsaTix.Repository.SqlCommon
                             mapAssociations.AddUniqueVariableAssociation(objVariableAssociation);
                         }
 
-                        // The schema, value and node checks compare the upper-cased variable id to
-                        // the stored column as it is. They match only when the stored value equals
-                        // that upper-cased form.
-                        if (!string.IsNullOrEmpty(strSchemaVarID) && strId.ToUpperInvariant() == strSchemaVarID)
+                        // The schema, value and node checks also compare case-insensitively.
+                        if (!string.IsNullOrEmpty(strSchemaVarID) && string.Compare(strId, strSchemaVarID, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             VariableAssociation objVariableAssociation = new VariableAssociation();
                             objVariableAssociation.AssociationType = AssociationType.Referral;
@@ -324,7 +324,7 @@ namespace DalsaTix.Repository.SqlCommon
                             objVariableAssociation.Id = strId;
                             mapAssociations.AddUniqueVariableAssociation(objVariableAssociation);
                         }
-                        if (!string.IsNullOrEmpty(strValueVarID) && strId.ToUpperInvariant() == strValueVarID)
+                        if (!string.IsNullOrEmpty(strValueVarID) && string.Compare(strId, strValueVarID, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             VariableAssociation objVariableAssociation = new VariableAssociation();
                             objVariableAssociation.AssociationType = AssociationType.Referral;
@@ -338,7 +338,7 @@ namespace DalsaTix.Repository.SqlCommon
                             mapAssociations.AddUniqueVariableAssociation(objVariableAssociation);
                         }
 
-                        if (!string.IsNullOrEmpty(strNodeVarID) && strId.ToUpperInvariant() == strNodeVarID)
+                        if (!string.IsNullOrEmpty(strNodeVarID) && string.Compare(strId, strNodeVarID, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             VariableAssociation objVariableAssociation = new VariableAssociation();
                             objVariableAssociation.AssociationType = AssociationType.Referral;
