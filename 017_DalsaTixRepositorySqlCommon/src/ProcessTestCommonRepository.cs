@@ -319,6 +319,10 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     existingTestCase.TestCaseIdentity = new TestCaseIdentity();
                     existingTestCase.TestCaseIdentity.Id = testCaseIdentity.Id;
+                    // Child rows are read and removed before the parent row, so a cascade cannot
+                    // remove them before their rows are returned.
+                    existingTestCase.ActivityConfigurations = DeleteTestActivityConfigurations(testCaseIdentity, true);
+                    existingTestCase.ScriptSteps = DeleteTestScriptActions(testCaseIdentity, true);
                     // The reader helper returns 1 or 0, standing in for the affected-row count, so
                     // the same > 0 check works for both paths.
                     recordsCount = ExecuteTestCaseDataReaderForDelete(databaseAccessor, dbCommand, existingTestCase);
@@ -327,19 +331,17 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     recordsCount = databaseAccessor.ExecuteNonQuery(dbCommand);
                 }
-                // The child rows are deleted only when the test case row existed. A missing test
-                // case raises TestCaseNotFound and leaves the children untouched.
+                // Without rollback data, the child rows are deleted only when the test case row
+                // existed. A missing test case raises TestCaseNotFound.
                 if (recordsCount > 0)
                 {
-                    // Activity settings and script steps are removed explicitly, and their rows
-                    // are returned when rollback data is wanted. This lets the whole test case be
-                    // rebuilt after the parent row is gone.
-                    var existingTestActivityConfigurations = DeleteTestActivityConfigurations(testCaseIdentity, getRollbackLogData);
-                    var existingScriptSteps = DeleteTestScriptActions(testCaseIdentity, getRollbackLogData);
-                    if (getRollbackLogData)
+                    // Activity settings and script steps are removed explicitly. On the rollback
+                    // path they were already removed and returned before the parent delete, so
+                    // the whole test case can be rebuilt after the parent row is gone.
+                    if (!getRollbackLogData)
                     {
-                        existingTestCase.ActivityConfigurations = existingTestActivityConfigurations;
-                        existingTestCase.ScriptSteps = existingScriptSteps;
+                        DeleteTestActivityConfigurations(testCaseIdentity, false);
+                        DeleteTestScriptActions(testCaseIdentity, false);
                     }
                     // Execution results for this test case are removed for every user, not only
                     // the caller.
@@ -1263,8 +1265,8 @@ namespace DalsaTix.Repository.SqlCommon
 
                 databaseAccessor.AddInParameter(dbCommand, "@Id", DbType.Binary, BinaryConverter.ConvertStringToByte(id));
                 object processIdentity = databaseAccessor.ExecuteScalar(dbCommand);
-                // A NULL PROCESS_ID yields null instead of an identity.
-                if (processIdentity != DBNull.Value)
+                // A missing row or a NULL PROCESS_ID yields null instead of an identity.
+                if (processIdentity != null && processIdentity != DBNull.Value)
                 {
                     return new ProcessIdentity { Id = BinaryConverter.ConvertByteToString((byte[])processIdentity) };
                 }
@@ -1444,16 +1446,19 @@ namespace DalsaTix.Repository.SqlCommon
                         testCase.LastModifiedOn = Convert.ToDateTime(dataReader.GetColumnValue(4), System.Globalization.CultureInfo.InvariantCulture);
                         testCase.Description = Convert.ToString(dataReader.GetColumnValue(5), System.Globalization.CultureInfo.InvariantCulture);
 
-                        // Unlike GetTestCase, INIT_DATA is read here without a DBNull check, and
-                        // with a different last converter flag.
-                        testCase.InitializationData = JsonConverter.ConvertFromJson<TestInitData>(Convert.ToString(dataReader.GetColumnValue(6), System.Globalization.CultureInfo.InvariantCulture), false, false, true);
-                        foreach (var variableValue in testCase.InitializationData.InitializationVariables)
+                        // Unlike GetTestCase, INIT_DATA is read here with a different last
+                        // converter flag.
+                        if (!dataReader.IsDBNull(6))
                         {
-                            if (variableValue.VariableType == VariableType.InternalRegexList || variableValue.VariableType == VariableType.RegexList)
+                            testCase.InitializationData = JsonConverter.ConvertFromJson<TestInitData>(Convert.ToString(dataReader.GetColumnValue(6), System.Globalization.CultureInfo.InvariantCulture), false, false, true);
+                            foreach (var variableValue in testCase.InitializationData.InitializationVariables)
                             {
-                                if (variableValue.Value != null)
+                                if (variableValue.VariableType == VariableType.InternalRegexList || variableValue.VariableType == VariableType.RegexList)
                                 {
-                                    variableValue.Value = Convert.ToString(variableValue.Value, System.Globalization.CultureInfo.InvariantCulture);
+                                    if (variableValue.Value != null)
+                                    {
+                                        variableValue.Value = Convert.ToString(variableValue.Value, System.Globalization.CultureInfo.InvariantCulture);
+                                    }
                                 }
                             }
                         }
@@ -2165,11 +2170,12 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     databaseAccessor.AddInParameter(dbCommand, "@Description", DbType.String, testCase.Description.Trim());
                 }
-                // Created and last-modified dates are set from separate DateTime.Now calls.
+                // Created and last-modified dates are set from a single DateTime.Now read.
                 // GetNumberOfTestScriptsCreatedBetweenDates counts a row only while the two are
                 // equal.
-                databaseAccessor.AddInParameter(dbCommand, "@CreatedDate", DbType.DateTime, DateTime.Now);
-                databaseAccessor.AddInParameter(dbCommand, "@LastModifiedDate", DbType.DateTime, DateTime.Now);
+                var currentDateTime = DateTime.Now;
+                databaseAccessor.AddInParameter(dbCommand, "@CreatedDate", DbType.DateTime, currentDateTime);
+                databaseAccessor.AddInParameter(dbCommand, "@LastModifiedDate", DbType.DateTime, currentDateTime);
                 databaseAccessor.AddInParameter(dbCommand, "@LastModifiedBy", DbType.Binary, BinaryConverter.ConvertStringToByte(testCase.LastModifiedUser.Id));
                 if (testCase.InitializationData == null)
                 {
