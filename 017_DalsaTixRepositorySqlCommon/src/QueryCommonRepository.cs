@@ -363,7 +363,7 @@ namespace DalsaTix.Repository.SqlCommon
                     commandText += " AND Q.QUERY_ID IN (SELECT DISTINCT QUERY_ID FROM QUERY_ACCESS WHERE RESOURCE_ID IN (@ResourceId, " + groupParameters.ToString() + ") {1} ) {0}";
                 }
                 else
-                    commandText += " {0}";
+                    commandText += " AND Q.QUERY_ID IN (SELECT DISTINCT QUERY_ID FROM QUERY_ACCESS WHERE RESOURCE_ID = @ResourceId {1} ) {0}";
 
                 if (queryType != QueryType.PlainQuery)
                 {
@@ -377,8 +377,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 string additionalCondition = string.Empty;
-                // The access type condition goes into the access subquery, so it only takes effect
-                // when the group subquery was added.
+                // The access type condition goes into the access subquery.
                 if (querySearchFilter.UseAccessType)
                 {
                     additionalCondition = " AND ACCESS_TYPE = @AccessType";
@@ -513,7 +512,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // The closing parenthesis is added in both branches, so that the ACCESS_TYPE
                     // check stays inside the QUERY_ACCESS subquery.
-                    whereClauseQueryString += " AND QUERY_ID IN (Select QA.QUERY_ID from QUERY_ACCESS QA where QA.RESOURCE_ID = @ResourceID OR QA.RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID)";
+                    whereClauseQueryString += " AND QUERY_ID IN (Select QA.QUERY_ID from QUERY_ACCESS QA where (QA.RESOURCE_ID = @ResourceID OR QA.RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceID))";
 
                     if (querySearchFilter.UseAccessType == true)
                     {
@@ -671,7 +670,7 @@ namespace DalsaTix.Repository.SqlCommon
                         query.Category = new CategoryIdentity();
                         query.Category.Id = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(4));
 
-                        if (!databaseReader.IsDBNull(4))
+                        if (!databaseReader.IsDBNull(5))
                         {
                             //Populate query data only if present
                             string sXML = Convert.ToString(databaseReader.GetColumnValue(5), CultureInfo.InvariantCulture);
@@ -901,6 +900,10 @@ namespace DalsaTix.Repository.SqlCommon
         {
             ArgumentValidator.ValidateForNotNull("collection", queryIds);
             QueryCollection queriesCollection = new QueryCollection();
+            if (queryIds.Count == 0)
+            {
+                return queriesCollection;
+            }
             try
             {
                 StringBuilder queryIdParameters = new StringBuilder();
@@ -955,7 +958,7 @@ namespace DalsaTix.Repository.SqlCommon
                         query.ResourcePermissions = permissions.Item1;
                         query.FunctionalAccess = permissions.Item2;
 
-                        if (!databaseReader.IsDBNull(4))
+                        if (!databaseReader.IsDBNull(5))
                         {
                             string sXML = Convert.ToString(databaseReader.GetColumnValue(5), CultureInfo.InvariantCulture);
                             query.Data = (QueryData)XmlConverter.ConvertFromXml(sXML, typeof(QueryData));
@@ -1260,9 +1263,19 @@ namespace DalsaTix.Repository.SqlCommon
                                WHERE FR.REF_ID = @QueryId and 
 							   FR.VERSION=(select MAX(VERSION) from FORM where ID= F.ID)";
 
+                string queryId = queryIdentity.Id;
+                if (string.IsNullOrEmpty(queryId))
+                {
+                    QueryIdentity lookupIdentity = new QueryIdentity();
+                    lookupIdentity.Name = queryIdentity.Name;
+                    lookupIdentity.QueryType = queryIdentity.QueryType;
+                    this.GetQueryId(lookupIdentity);
+                    queryId = lookupIdentity.Id;
+                }
+
                 DatabaseCommand databaseCommand = null;
                 databaseCommand = databaseAccessor.GetSqlStringCommand(commandText);
-                databaseAccessor.AddInParameter(databaseCommand, "@QueryId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(queryIdentity.Id));
+                databaseAccessor.AddInParameter(databaseCommand, "@QueryId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(queryId));
 
                 using (DatabaseReader databaseReader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
@@ -1489,7 +1502,7 @@ namespace DalsaTix.Repository.SqlCommon
                     currentQuery.Category = new CategoryIdentity();
                     currentQuery.Category.Id = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(3));
 
-                    if (!databaseReader.IsDBNull(3))
+                    if (!databaseReader.IsDBNull(4))
                     {
                         //Populate query data only if present
                         string sXML = Convert.ToString(databaseReader.GetColumnValue(4), CultureInfo.InvariantCulture);
