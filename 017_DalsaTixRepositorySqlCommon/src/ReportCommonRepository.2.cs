@@ -240,6 +240,7 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                             report.LastModifiedBy = "Unknown";
                         }
+                        report.DateTimeModified = Convert.ToDateTime(reader.GetColumnValue(4), System.Globalization.CultureInfo.InvariantCulture);
                         // Columns are read by position. Index 5 is the cast VERSION, and the
                         // SELECT list must stay in this order for the indexes to hold.
                         report.Version = Convert.ToDouble(reader.GetColumnValue(5), System.Globalization.CultureInfo.InvariantCulture);
