@@ -437,6 +437,18 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                            // do not do anything, supplying same values
                         }
+                        catch (FormatException)
+                        {
+                           // do not do anything, supplying same values
+                        }
+                        catch (OverflowException)
+                        {
+                           // do not do anything, supplying same values
+                        }
+                        catch (ArgumentOutOfRangeException)
+                        {
+                           // do not do anything, supplying same values
+                        }
                      }
 
                      if (data2 is string)
