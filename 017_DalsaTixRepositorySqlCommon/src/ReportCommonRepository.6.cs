@@ -76,6 +76,7 @@ namespace DalsaTix.Repository.SqlCommon
                     throw ExceptionHandler.CreateUserException(ErrorCode.LoginFailed, null);
                 }
                 DatabaseAccessor db = new DatabaseAccessor(this.MainDBConnectionString);
+                DateTime originalDateTimeModified = report.DateTimeModified;
                 DateTime dateTime = DateTime.Now;
                 DateTime truncatedDateTime = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
                 report.DateTimeModified = truncatedDateTime;
@@ -115,8 +116,8 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (!overwrite)
                 {
-                    // checked "LAST_MODIFIED" with the given date
-                    sqlString = sqlString + " AND LAST_MODIFIED_DATE = @OriginalDateTimeModified";
+                    // checked "LAST_MODIFIED" with the given date: no stored version is newer than the imported one
+                    sqlString = sqlString.Replace("INSERT INTO REPORT(", "IF NOT EXISTS (SELECT 1 FROM REPORT WHERE ID = @Id AND LAST_MODIFIED_DATE_TIME > @OriginalDateTimeModified) INSERT INTO REPORT(");
                 }
 
                 DatabaseCommand sqlCommand = db.GetSqlStringCommand(sqlString);
@@ -145,7 +146,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (!overwrite)
                 {
-                    db.AddInParameter(sqlCommand, "@OriginalDateTimeModified", DbType.DateTime, report.DateTimeModified);
+                    db.AddInParameter(sqlCommand, "@OriginalDateTimeModified", DbType.DateTime, originalDateTimeModified);
                 }
 
                 db.AddInParameter(sqlCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(report.CategoryIdentity.Id));
@@ -235,6 +236,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 DatabaseAccessor db = new DatabaseAccessor(this.MainDBConnectionString);
+                DateTime originalDateTimeModified = report.DateTimeModified;
                 DateTime dateTime = DateTime.Now;
                 DateTime truncatedDateTime = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
                 report.DateTimeModified = truncatedDateTime;
@@ -280,7 +282,7 @@ namespace DalsaTix.Repository.SqlCommon
                 if (!overwrite)
                 {
                     // checked "LAST_MODIFIED" with the given date
-                    sqlString = sqlString + " AND LAST_MODIFIED_DATE = @OriginalDateTimeModified";
+                    sqlString = sqlString.Replace("INSERT INTO REPORT(", "IF (SELECT MAX(LAST_MODIFIED_DATE_TIME) FROM REPORT WHERE ID = @Id) = @OriginalDateTimeModified INSERT INTO REPORT(");
                 }
 
                 DatabaseCommand sqlCommand = db.GetSqlStringCommand(sqlString);
@@ -309,7 +311,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (!overwrite)
                 {
-                    db.AddInParameter(sqlCommand, "@OriginalDateTimeModified", DbType.DateTime, report.DateTimeModified);
+                    db.AddInParameter(sqlCommand, "@OriginalDateTimeModified", DbType.DateTime, originalDateTimeModified);
                 }
 
                 db.AddInParameter(sqlCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(report.CategoryIdentity.Id));
@@ -407,6 +409,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
 
                     DatabaseAccessor db = new DatabaseAccessor(this.MainDBConnectionString);
+                    DateTime originalDateTimeModified = report.DateTimeModified;
                     DateTime dateTime = DateTime.Now;
                     DateTime truncatedDateTime = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
                     report.DateTimeModified = truncatedDateTime;
@@ -451,8 +454,8 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (!overwrite)
                     {
-                        // checked "LAST_MODIFIED" with the given date
-                        sqlString = sqlString + " AND LAST_MODIFIED_DATE = @OriginalDateTimeModified";
+                        // checked "LAST_MODIFIED" with the given date on the row of the version reverted to (later versions are newer)
+                        sqlString = sqlString.Replace("INSERT INTO REPORT(", "IF EXISTS (SELECT 1 FROM REPORT WHERE ID = @Id AND LAST_MODIFIED_DATE_TIME = @OriginalDateTimeModified) INSERT INTO REPORT(");
                     }
 
                     DatabaseCommand sqlCommand = db.GetSqlStringCommand(sqlString);
@@ -480,7 +483,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (!overwrite)
                     {
-                        db.AddInParameter(sqlCommand, "@OriginalDateTimeModified", DbType.DateTime, report.DateTimeModified);
+                        db.AddInParameter(sqlCommand, "@OriginalDateTimeModified", DbType.DateTime, originalDateTimeModified);
                     }
 
                     db.AddInParameter(sqlCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(report.CategoryIdentity.Id));
