@@ -123,6 +123,7 @@ namespace DalsaTix.Repository.SqlCommon
         // Drops the sub-second part so the value kept on the report matches what is written to the
         // datetime column, e.g. 10:15:30.789 becomes 10:15:30.
         DateTime adjustedCurrentTime = new DateTime(currentTime.Year, currentTime.Month, currentTime.Day, currentTime.Hour, currentTime.Minute, currentTime.Second);
+        DateTime originalDateTimeModified = report.DateTimeModified;
         report.DateTimeModified = adjustedCurrentTime;
         report.LastModifiedBy = requestingUser.Id;
 
@@ -199,15 +200,16 @@ namespace DalsaTix.Repository.SqlCommon
         {
           if (!overwrite)
           {
-            sqlString += " AND LAST_MODIFIED_DATE = @OriginalDateTimeModified";
+            sqlString = "IF EXISTS (SELECT 1 FROM REPORT WHERE ID = @Id AND LAST_MODIFIED_DATE_TIME > @OriginalDateTimeModified) RAISERROR('The report has been modified since it was loaded.', 16, 1) ELSE BEGIN " + sqlString + " END";
           }
         }
         else
         {
-          // Apply optimistic version control per row
+          // Apply optimistic version control per row: the row of the version published keeps
+          // the date it was loaded with (later versions are newer).
           if (!overwrite)
           {
-            sqlString += " AND LAST_MODIFIED_DATE = @OriginalDateTimeModified";
+            sqlString = "IF NOT EXISTS (SELECT 1 FROM REPORT WHERE ID = @Id AND LAST_MODIFIED_DATE_TIME = @OriginalDateTimeModified) RAISERROR('The report has been modified since it was loaded.', 16, 1) ELSE BEGIN " + sqlString + " END";
           }
         }
 
@@ -251,7 +253,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
           if (!overwrite)
           {
-            commonDataAccessor.AddInParameter(commonCommand, "@OriginalDateTimeModified", DbType.DateTime, report.DateTimeModified);
+            commonDataAccessor.AddInParameter(commonCommand, "@OriginalDateTimeModified", DbType.DateTime, originalDateTimeModified);
           }
         }
 
