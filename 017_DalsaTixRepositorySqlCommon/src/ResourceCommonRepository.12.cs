@@ -273,6 +273,11 @@ namespace DalsaTix.Repository.SqlCommon
                     parameterValues.Add(BinaryConverter.ConvertStringToByte(id));
                 }
 
+                if (parameterValues.Count == 0)
+                {
+                    return resourceCollection;
+                }
+
                 string sqlCommand = "SELECT AW_RESOURCE.RESOURCE_ID, AW_RESOURCE.RESOURCE_NAME, AW_RESOURCE.LAST_MODIFIED_DATE," +
                                     "AW_RESOURCE.LAST_MODIFIED_RESOURCE_ID, RESOURCE.RESOURCE_NAME FROM AW_RESOURCE" +
                                     @"
@@ -297,7 +302,8 @@ namespace DalsaTix.Repository.SqlCommon
                         resource.Identity.Name = Convert.ToString(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture);
                         resource.LastModifiedDate = Convert.ToDateTime(dataReader.GetColumnValue(2), CultureInfo.InvariantCulture);
                         resource.LastModifiedUser = new ResourceIdentity();
-                        resource.LastModifiedUser.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(3));
+                        resource.LastModifiedUser.Id = dataReader.IsDBNull(3) ? string.Empty :
+                            BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(3));
                         resource.LastModifiedUser.Name = Convert.ToString(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture);
 
                         resourceCollection.Add(resource);
@@ -414,7 +420,7 @@ namespace DalsaTix.Repository.SqlCommon
                         }
 
                         resource.AssociatedResources = this.GetMembersOf3(resourceId, onlyGetExternal);
-                        resource.ExtensionFields = this.GetResourceExtension(resourceIdentity);
+                        resource.ExtensionFields = this.GetResourceExtension(resource.Identity);
                     }
                     else
                     {
