@@ -285,15 +285,18 @@ namespace DalsaTix.Repository.SqlCommon
 
                     if (reader.Read())
                     {
-                        // Only WorkerGroup yields a WorkerGroupResource. Every other type,
-                        // including the other group types, is built as a WorkerResource.
+                        // Group types yield a WorkerGroupResource. Every other type is built as
+                        // a WorkerResource.
                         var resourceType = (ResourceType)Convert.ToInt16(
                             reader.GetColumnValue(0),
                             System.Globalization.CultureInfo.InvariantCulture);
 
 
                         //Decide the resource type and create the object accordingly
-                        if (resourceType == ResourceType.WorkerGroup)
+                        if (resourceType == ResourceType.WorkerGroup ||
+                            resourceType == ResourceType.ApplicationGroup ||
+                            resourceType == ResourceType.ComputerGroup ||
+                            resourceType == ResourceType.ApplicationComputerGroup)
                         {
                             resource = new WorkerGroupResource();
                             workerGroupResource = resource as WorkerGroupResource;
