@@ -111,22 +111,23 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         if (loanedResourceCollection[j].Resource != null && resId == loanedResourceCollection[j].Resource.Id)
                         {
-                            // Hours and minutes are added to the existing values on their own,
-                            // with no carry from minutes into hours, so the stored Minutes can
-                            // reach 60 or more.
+                            // Today's whole minutes are added to the existing minutes, and whole
+                            // hours in that sum carry into Hours, so Minutes stays below 60.
                             loanedResourceCollection[j].ActivitiesCompletedActualDuration.Hours =
-                                loanedResourceCollection[j].ActivitiesCompletedActualDuration.Hours + totalTimeSpent / 60 / 60;
-                            // Whole minutes left after removing whole hours, e.g. 5430 s gives 1 h
-                            // and (5430 - 3600) / 60 = 30 min. The remaining 30 s are dropped.
+                                loanedResourceCollection[j].ActivitiesCompletedActualDuration.Hours +
+                                (loanedResourceCollection[j].ActivitiesCompletedActualDuration.Minutes + totalTimeSpent / 60) / 60;
+                            // Whole minutes left after carrying whole hours, e.g. 5430 s gives
+                            // 90 min, so 1 h and 30 min. The remaining 30 s are dropped.
                             loanedResourceCollection[j].ActivitiesCompletedActualDuration.Minutes =
-                                loanedResourceCollection[j].ActivitiesCompletedActualDuration.Minutes +
-                                (totalTimeSpent - 3600 * (totalTimeSpent / 60 / 60)) / 60;
+                                (loanedResourceCollection[j].ActivitiesCompletedActualDuration.Minutes +
+                                totalTimeSpent / 60) % 60;
                             loanedResourceCollection[j].TotalActivitiesCompleted = loanedResourceCollection[j].TotalActivitiesCompleted + totalActivities;
                             loanedResourceCollection[j].ActivitiesCompletedTargetDuration.Hours =
-                                loanedResourceCollection[j].ActivitiesCompletedTargetDuration.Hours + totalTargetTimeSpent / 60 / 60;
+                                loanedResourceCollection[j].ActivitiesCompletedTargetDuration.Hours +
+                                (loanedResourceCollection[j].ActivitiesCompletedTargetDuration.Minutes + totalTargetTimeSpent / 60) / 60;
                             loanedResourceCollection[j].ActivitiesCompletedTargetDuration.Minutes =
-                                loanedResourceCollection[j].ActivitiesCompletedTargetDuration.Minutes +
-                                (totalTargetTimeSpent - 3600 * (totalTargetTimeSpent / 60 / 60)) / 60;
+                                (loanedResourceCollection[j].ActivitiesCompletedTargetDuration.Minutes +
+                                totalTargetTimeSpent / 60) % 60;
                             resIdMatched = true;
                         }
                     }
