@@ -307,6 +307,7 @@ namespace DalsaTix.Repository.SqlCommon
                     existingResourceId.Name = resource.Name;
                     existingResourceId.Id = null;
                     executeStatement = false;
+                    existingResources.Add(existingResourceId);
                 }
 
                 if (executeStatement)
