@@ -502,8 +502,16 @@ namespace DalsaTix.Repository.SqlCommon {
                             }
                         }
                         if (!isMatchFound) {
-                            rResource.OnLoanDate = actualDate;
-                            resources.Add(rResource);
+                            ResourceOnLoan dayResource = new ResourceOnLoan();
+                            dayResource.Identity.Id = rResource.Identity.Id;
+                            dayResource.Identity.Name = rResource.Identity.Name;
+                            dayResource.OnLoanToGroup.Id = rResource.OnLoanToGroup.Id;
+                            dayResource.OnLoanToGroup.Name = rResource.OnLoanToGroup.Name;
+                            dayResource.DayOfWeek = rResource.DayOfWeek;
+                            dayResource.TotalDurationInMinutes = rResource.TotalDurationInMinutes;
+                            dayResource.EmailAddress = rResource.EmailAddress;
+                            dayResource.OnLoanDate = actualDate;
+                            resources.Add(dayResource);
                         }
                     }
                 }
