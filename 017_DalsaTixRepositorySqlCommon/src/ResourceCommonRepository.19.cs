@@ -449,6 +449,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                 // This will generate the list of resources required to satisfy the resourcesIncluded param.
                 string resourcesList = GenerateResourceList(databaseAccessor, resourcesIncluded, resourceSummaryCollection, resourceIdentity.Id);
+                if (string.IsNullOrEmpty(resourcesList))
+                {
+                    return totalActivities;
+                }
+
                 // The number of Ids varies, so they are written into the text as FormatGuid
                 // returns them, not passed as parameters.
                 sp_sql += " AND LIVE_ACTIVITY_RESOURCE.ASSIGNED_RESOURCE_ID IN (";
