@@ -421,7 +421,7 @@ namespace DalsaTix.Repository.SqlCommon
 					while (databaseReader.Read())
 					{
 						Role r = new Role();
-                        r.RoleType = RoleType.Standard;
+                        r.RoleType = roleType;
 						r.Identity.Name = Convert.ToString(databaseReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
 						r.Identity.Id = BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(1));
 						// Each role triggers a separate member query, so the number of database
