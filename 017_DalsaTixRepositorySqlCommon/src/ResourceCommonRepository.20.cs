@@ -503,8 +503,9 @@ namespace DalsaTix.Repository.SqlCommon
 
 						if (returnCategoryName)
 						{
-							resource.Category.Name = dataReader.IsDBNull(10) ? String.Empty :
-								Convert.ToString(dataReader.GetColumnValue(10), CultureInfo.InvariantCulture).TrimEnd();
+							int categoryNameIndex = returnEmailId ? 10 : 9;
+							resource.Category.Name = dataReader.IsDBNull(categoryNameIndex) ? String.Empty :
+								Convert.ToString(dataReader.GetColumnValue(categoryNameIndex), CultureInfo.InvariantCulture).TrimEnd();
 						}
 						resources.Add(resource);
 					}
