@@ -36,8 +36,9 @@ namespace DalsaTix.Repository.SqlCommon
                 // Truncated to whole seconds so the value written to CREATION_DATE and CHANGE_DATE
                 // is exactly the value later compared against CHANGE_DATE. For example,
                 // 10:15:42.873 becomes 10:15:42.
-                currentDateTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month,
-                    DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
+                DateTime now = DateTime.Now;
+                currentDateTime = new DateTime(now.Year, now.Month,
+                    now.Day, now.Hour, now.Minute, now.Second);
 
                 DateTime changeDate = currentDateTime;
 
@@ -328,8 +329,9 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DateTime currentDateTime;
-                currentDateTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month,
-                    DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
+                DateTime now = DateTime.Now;
+                currentDateTime = new DateTime(now.Year, now.Month,
+                    now.Day, now.Hour, now.Minute, now.Second);
                 // Every column is overwritten. A null EndDate clears END_DATE and sets
                 // USE_END_DATE to false rather than keeping the stored values.
                 string updateQuery = @"UPDATE DELEGATION SET DELEGATEE = @DelegateeId, DELEGATEE_SERVER_ID = @ServerId, 
