@@ -752,7 +752,7 @@ namespace DalsaTix.Repository.SqlCommon
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (DbException ex)
 			{
 				throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorSQLStoredProcedureExecutionFailed, ex);
 			}
