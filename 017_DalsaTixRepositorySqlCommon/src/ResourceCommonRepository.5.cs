@@ -268,7 +268,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             // Only levels 2 to 11, or exactly 99, are accepted. For example, 1 and 12 are
             // rejected, while 99 is passed through to the query.
-            if ((managerialLevel > 11) || ((managerialLevel < 2) && (managerialLevel != 99)))
+            if (((managerialLevel > 11) && (managerialLevel != 99)) || (managerialLevel < 2))
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.SupervisorIdOutOfRange, null);
             }
