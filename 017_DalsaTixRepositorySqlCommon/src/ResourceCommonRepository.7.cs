@@ -98,7 +98,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // category columns come from a LEFT OUTER JOIN, so CATEGORY.NAME may be
                         // NULL and is defaulted to an empty string.
                         resource.Category = new CategoryIdentity();
-                        resource.Category.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(10));
+                        resource.Category.Id = reader.IsDBNull(10) ? String.Empty : BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(10));
                         resource.Category.Name = reader.IsDBNull(11) ? String.Empty : Convert.ToString(reader.GetColumnValue(11)).TrimEnd();
 
                         resourceCollection.Add(resource);
@@ -295,7 +295,7 @@ namespace DalsaTix.Repository.SqlCommon
         {
             ArgumentValidator.ValidateForNotNull("Resource Identity", resourceId);
             ArgumentValidator.ValidateStringForNotNullOrEmpty("Resource Id", resourceId.Id);
-            const string GetAssociatedMapsSql = @" SELECT AR.PROCESS_ID, BP.PROCESS_NAME, MAX(AR.VERSION) FROM ACTIVITY_RESOURCE AR INNER JOIN BUSINESS_PROCESS BP ON AR.PROCESS_ID = BP.PROCESS_ID AND AR.VERSION = BP.VERSION WHERE AR.RESOURCE_ID = @ResourceId GROUP BY AR.PROCESS_ID, BP.PROCESS_NAME, AR.VERSION ORDER BY BP.PROCESS_NAME";
+            const string GetAssociatedMapsSql = @" SELECT AR.PROCESS_ID, BP.PROCESS_NAME, MAX(AR.VERSION) FROM ACTIVITY_RESOURCE AR INNER JOIN BUSINESS_PROCESS BP ON AR.PROCESS_ID = BP.PROCESS_ID AND AR.VERSION = BP.VERSION WHERE AR.RESOURCE_ID = @ResourceId GROUP BY AR.PROCESS_ID, BP.PROCESS_NAME ORDER BY BP.PROCESS_NAME";
 
             try
             {
@@ -533,7 +533,7 @@ namespace DalsaTix.Repository.SqlCommon
         public ResourceIdentity GetResourceIdAndName(ResourceIdentity resourceIdentity)
         {
             ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
-            ArgumentValidator.ValidateStringForNotNullOrEmpty("Resource Id", resourceIdentity.Id);
+            ArgumentValidator.ValidateStringForNotNullOrEmpty("Resource Name", resourceIdentity.Name);
 
             ResourceIdentity result = null;
 
