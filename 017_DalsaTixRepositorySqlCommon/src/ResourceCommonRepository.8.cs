@@ -244,7 +244,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 				// Each filter bound must fall in 1 to 10; anything outside raises
 				// InvalidSkillFilter or InvalidSecurityFilter before any query runs.
-				if (resourceFilter.SkillLevelMin < 1 || resourceFilter.SkillLevelMax > 10)
+				if (resourceFilter.SkillLevelMin < 1 || resourceFilter.SkillLevelMin > 10)
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.InvalidSkillFilter, null);
 				}
