@@ -256,8 +256,8 @@ namespace DalsaTix.Repository.SqlCommon
                         summary.Identity.Id = BinaryConverter.ConvertByteToString((Byte[])reader.GetColumnValue(0));
                         summary.Identity.Name = reader.IsDBNull(1) ? string.Empty : Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).TrimEnd();
                         summary.ResourceType = Convert.ToInt16(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
-                        summary.SkillLevelMin = Convert.ToInt32(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
-                        summary.SkillLevelMax = Convert.ToInt32(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                        summary.SkillLevelMin = Convert.ToInt32(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                        summary.SkillLevelMax = Convert.ToInt32(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
                         summary.SecurityLevel = Convert.ToInt32(reader.GetColumnValue(5), CultureInfo.InvariantCulture);
                         summary.Server.Id = BinaryConverter.ConvertByteToString((Byte[])reader.GetColumnValue(6));
                         summary.Server.Name = reader.IsDBNull(7) ? string.Empty : Convert.ToString(reader.GetColumnValue(7), CultureInfo.InvariantCulture).TrimEnd();
