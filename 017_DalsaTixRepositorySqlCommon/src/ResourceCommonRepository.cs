@@ -523,10 +523,10 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     catch (SqlException sqlExp)
                     {
-                        // When ignoreDuplicates is set, every SqlException for this role is
-                        // dropped, not only key clashes, and the loop moves on to the next role.
+                        // When ignoreDuplicates is set, a key clash for this role is dropped and
+                        // the loop moves on to the next role. Other SQL failures are still raised.
                         // Member rows not yet inserted for this role are skipped.
-                        if (!ignoreDuplicates)
+                        if (!ignoreDuplicates || !DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SqlServer))
                         {
                             if (DatabaseAccessor.IsPrimaryKeyConstraintError(sqlExp, DatabaseType.SqlServer))
                             {
