@@ -148,7 +148,8 @@ namespace DalsaTix.Repository.SqlCommon
 		{
             // With import false, a theme with the same name is an error. With import true, no name
             // check is made. A primary key clash then either updates the stored theme (overwrite)
-            // or leaves it as is and returns normally.
+            // or leaves it as is and returns normally, as a name clash does; any other database
+            // error is raised.
             ProcessImportItemValidationData createTheme = new ProcessImportItemValidationData();
 
             bool allowRollback = DalsaTix.Core.Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback;
@@ -247,6 +248,8 @@ namespace DalsaTix.Repository.SqlCommon
                             }
                         }
                     }
+                    else if (!DatabaseAccessor.IsUniqueConstraintError(ex, DatabaseType.SqlServer))
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.DataLibraryError, ex);
                 }
                 else
                 {
