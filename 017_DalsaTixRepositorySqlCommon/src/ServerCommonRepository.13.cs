@@ -102,6 +102,11 @@ namespace DalsaTix.Repository.SqlCommon
                     stringBuilder.Append((short)WorkerTaskType.TaskType);
 				}
 
+				if (isFirstTime)
+				{
+					return false;
+				}
+
 				// The StringBuilder goes into the {0} slot of the query text. @RecordsToDelete and
 				// @Status are still bound as parameters below.
 				sqlQuery = string.Format(CultureInfo.InvariantCulture, sqlQuery, stringBuilder);
@@ -749,7 +754,7 @@ namespace DalsaTix.Repository.SqlCommon
 						}
 						foreach (var entityField in dataField.Field.EntityListField)
 						{
-							if (entityField.EntityID.InstanceID == sppEntityInstanceIdentity.Id)
+							if (entityField.EntityID != null && entityField.EntityID.InstanceID == sppEntityInstanceIdentity.Id)
 							{
 								return true;
 							}
