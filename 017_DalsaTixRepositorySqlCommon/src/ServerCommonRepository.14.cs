@@ -394,6 +394,10 @@ namespace DalsaTix.Repository.SqlCommon
                         }
                     }
                 }
+                if (serverSettings == null)
+                {
+                    return null;
+                }
                 if (isReportingInitialized)
                 {
                     // This runs after the reader's using block has ended, so the reader is already
