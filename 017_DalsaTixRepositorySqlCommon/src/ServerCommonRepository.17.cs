@@ -53,7 +53,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 ENTITY_DEFINITION.LAST_MODIFIED_BY_USER, 
                                 AW_RESOURCE.RESOURCE_NAME
                             FROM ENTITY_DEFINITION
-                            JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID");
+                            LEFT OUTER JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID");
 
                 bool isGettingWithCurrentIds = false;
                 bool isGettingForCurrentCategory = false;
@@ -150,8 +150,8 @@ namespace DalsaTix.Repository.SqlCommon
 
                         entityDefinition.LastModifiedDate = Convert.ToDateTime(reader.GetColumnValue(7), CultureInfo.InvariantCulture);
                         // Column 9 is the resource name from the join, not the user id in column
-                        // 8, so LastModifiedUser holds a display name here. The inner join also
-                        // drops definitions whose last modifying user has no AW_RESOURCE row.
+                        // 8, so LastModifiedUser holds a display name here, and is empty when the
+                        // last modifying user has no AW_RESOURCE row.
                         entityDefinition.LastModifiedUser = Convert.ToString(reader.GetColumnValue(9), CultureInfo.InvariantCulture);
 
                         entityDefinitions.Add(entityDefinition);
@@ -359,11 +359,11 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                             businessRule.ProcessIdentity = new ProcessIdentity();
                             businessRule.ProcessIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(7));
-                            // The process identity copies the rule name, and its version is taken
-                            // from Identity.Version before that is set from column 8 below, so it
-                            // holds the version the caller passed, not the one read.
+                            // The process identity copies the rule name, and its version is read
+                            // from column 8, the same stored version that is set on the rule
+                            // identity below.
                             businessRule.ProcessIdentity.Name = businessRule.Identity.Name;
-                            businessRule.ProcessIdentity.Version = businessRule.Identity.Version;
+                            businessRule.ProcessIdentity.Version = Convert.ToDouble(dataReader.GetColumnValue(8), CultureInfo.InvariantCulture);
                         }
                         businessRule.Version = businessRule.Identity.Version = Convert.ToDouble(dataReader.GetColumnValue(8), CultureInfo.InvariantCulture);
                         businessRule.LastModifiedUserName = Convert.ToString(dataReader.GetColumnValue(9), CultureInfo.InvariantCulture);
