@@ -74,6 +74,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // With no category Id, the default category is used. This parameter only goes
                     // to the name check; the insert below reads CategoryIdentity.Id again.
+                    webService.CategoryIdentity.Id = "201F370CA5164F76ADDD8EEEFF666AF7";
                     databaseAccessor.AddInParameter(databaseCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte("201F370CA5164F76ADDD8EEEFF666AF7"));
                 }
 
@@ -302,7 +303,7 @@ namespace DalsaTix.Repository.SqlCommon
             catch (DbException dbExec)
             {
                 // On import, a database error that is neither a primary key clash nor a unique
-                // clash is not rethrown, and the method returns empty validation data.
+                // clash is rethrown as a system error.
                 if (isImport)
                 {
 					if (DatabaseAccessor.IsPrimaryKeyConstraintError(dbExec, DatabaseType.SqlServer))
@@ -337,6 +338,10 @@ namespace DalsaTix.Repository.SqlCommon
 						// further clash goes back through this handler. The validation data this
 						// call returns is what the outer call returns.
 						this.AddLookup(lookup, lastModifiedResource, isImport, overwrite, ref currentLookup);
+                    }
+                    else
+                    {
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseUpdateFailed, dbExec);
                     }
                 }
                 else
@@ -424,6 +429,10 @@ namespace DalsaTix.Repository.SqlCommon
 							duplicateItem.Name = currencyCode.Name;
 							validationData.DuplicateData.Add(duplicateItem);
 						}
+					}
+					else
+					{
+						throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseUpdateFailed, dbExec);
 					}
                 }
                 else
@@ -575,6 +584,10 @@ namespace DalsaTix.Repository.SqlCommon
                         // clash goes through the same path again.
                         entityDefinition.Identity.Name = DalsaTix.Common.Utilities.StringHelper.GetDuplicateName(entityDefinition.Identity.Name, i++, 40);
                         AddEntityDefinition(entityDefinition, lastModifiedResource, isImport, overwrite, dataFormat, isImportingFrom55);
+                    }
+                    else
+                    {
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseUpdateFailed, dbExec);
                     }
                 }
                 else
