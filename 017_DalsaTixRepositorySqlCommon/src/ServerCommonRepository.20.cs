@@ -71,8 +71,9 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     while (dataReader.Read())
                     {
-                        // The Id property is never set from column 0 here, even though that column
-                        // is selected.
+                        // The Id property is set from column 0.
+                        eventDefinition.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(0));
+
                         eventDefinition.CategoryId = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(1));
 
                         eventDefinition.Name = Convert.ToString(dataReader.GetColumnValue(2), CultureInfo.InvariantCulture);
@@ -133,17 +134,16 @@ namespace DalsaTix.Repository.SqlCommon
                 eventDefinition.Data = eventDefinitionDataCollection;
 
                 // Only mappings whose process and activity rows are at their highest version are
-                // returned. The closing parenthesis puts the E.VERSION filter inside the ACTIVITY
-                // subquery's WHERE clause, so it restricts that subquery rather than the outer
-                // row.
+                // returned. The E.VERSION filter keeps the latest mapping version for this event
+                // and process, and restricts the outer row.
                 query = @"SELECT E.ID, E.PROCESS_ID, E.NODE_ID, E.VERSION, P.PROCESS_NAME, A.ACTIVITY_NAME, E.STATE_IDENTIFIER_VAR_ID
                         FROM EVENT_PROCESS_NODE AS E
                         JOIN BUSINESS_PROCESS AS P ON P.PROCESS_ID = E.PROCESS_ID
                         JOIN ACTIVITY AS A ON (A.PROCESS_ID = E.PROCESS_ID AND  A.node_ID = E.NODE_ID)
                         WHERE E.EVENT_ID = @EventDefId
                         AND P.VERSION = (SELECT MAX(BUSINESS_PROCESS.VERSION) from BUSINESS_PROCESS WHERE BUSINESS_PROCESS.PROCESS_ID = E.PROCESS_ID)
-                        AND A.VERSION = (SELECT MAX(ACTIVITY.VERSION) from ACTIVITY WHERE ACTIVITY.PROCESS_ID = E.PROCESS_ID
-                        AND E.VERSION = (SELECT MAX(VERSION) FROM EVENT_PROCESS_NODE))";
+                        AND A.VERSION = (SELECT MAX(ACTIVITY.VERSION) from ACTIVITY WHERE ACTIVITY.PROCESS_ID = E.PROCESS_ID)
+                        AND E.VERSION = (SELECT MAX(EPN.VERSION) FROM EVENT_PROCESS_NODE AS EPN WHERE EPN.EVENT_ID = E.EVENT_ID AND EPN.PROCESS_ID = E.PROCESS_ID)";
 
                 dbCommand = databaseAccessor.GetSqlStringCommand(query);
 
