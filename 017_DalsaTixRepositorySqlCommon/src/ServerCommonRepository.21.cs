@@ -256,6 +256,10 @@ namespace DalsaTix.Repository.SqlCommon
 		{
 			ArgumentValidator.ValidateForNotNull("collection", collection);
 			DotNetReferenceCollection dotNetRefCollection = new DotNetReferenceCollection();
+			if (collection.Count == 0)
+			{
+				return dotNetRefCollection;
+			}
 				try
 				{
 					DatabaseParameterCollection referenceIdParameters = new DatabaseParameterCollection();
