@@ -311,7 +311,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         filterByDateRange = true;
                         parameterCount += 2;
-                        query += " AND (CREATION_DATE >= @FromDate AND CREATION_DATE <= @ToDate)";
+                        query += " AND (CREATION_DATE >= @FromDate AND CREATION_DATE < @ToDate)";
                     }
                     else if (noteFilter.From.HasValue)
                     {
@@ -341,9 +341,9 @@ namespace DalsaTix.Repository.SqlCommon
                         // The time of day is dropped, so filtering starts at midnight of the From
                         // day.
                         databaseAccessor.AddInParameter(databaseCommand, "@FromDate", DbType.DateTime, noteFilter.From.Value.Date);
-                        // The upper bound is midnight after the To day, compared with <=. For
+                        // The upper bound is midnight after the To day, compared with <. For
                         // example, From 3 Mar 10:15 and To 5 Mar 08:00 give the bounds 3 Mar 00:00
-                        // and 6 Mar 00:00. Every note created on 5 Mar is included, and so is one
+                        // and 6 Mar 00:00. Every note created on 5 Mar is included, but not one
                         // stamped exactly 6 Mar 00:00.
                         databaseAccessor.AddInParameter(databaseCommand, "@ToDate", DbType.DateTime, noteFilter.To.Value.Date.AddDays(1));
                     }
