@@ -134,16 +134,19 @@ namespace DalsaTix.Repository.SqlCommon
                                 // The key-field conditions are built from the definition's Entity,
                                 // which is the empty default when no definition id was supplied.
                                 AddKeyFieldSearchCondition(sppEntityDefinition.Entity, 1, stringBuilder, modified10000);
+                                modified10000 = true;
                             }
 
                             if (!string.IsNullOrEmpty(sppEntityInstancesIdentity.KeyField2))
                             {
                                 AddKeyFieldSearchCondition(sppEntityDefinition.Entity, 2, stringBuilder, modified10000);
+                                modified10000 = true;
                             }
 
                             if (!string.IsNullOrEmpty(sppEntityInstancesIdentity.KeyField3))
                             {
                                 AddKeyFieldSearchCondition(sppEntityDefinition.Entity, 3, stringBuilder, modified10000);
+                                modified10000 = true;
                             }
                         }
                     }
@@ -364,7 +367,7 @@ namespace DalsaTix.Repository.SqlCommon
                     AND MEMBER_RESOURCE_ID = @paramResourceId";
 
                 var sqlStatmentcommand = database.GetSqlStringCommand(sqlString);
-                database.AddInParameter(sqlStatmentcommand, "@paramResourceId", System.Data.DbType.Binary, resourceIdentity.Id);
+                database.AddInParameter(sqlStatmentcommand, "@paramResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceIdentity.Id));
 
                 using (var databaseReader = database.ExecuteReader(sqlStatmentcommand))
                 {
