@@ -366,6 +366,11 @@ namespace DalsaTix.Repository.SqlCommon
                     parameterIndex++;
                 }
 
+                if (parameterIndex == 0)
+                {
+                    return regularExpressionСollection;
+                }
+
                 strQuery = @"SELECT ID, NAME, EXPRESSION FROM REGULAR_EXPRESSION WHERE ID IN (" + idParameters.ToString() + ") ORDER BY NAME ASC";
 
                 DatabaseAccessor db = new DatabaseAccessor(this.MainDBConnectionString);
@@ -546,7 +551,7 @@ namespace DalsaTix.Repository.SqlCommon
             // names Id. Whitespace-only values count as blank here.
             if (string.IsNullOrWhiteSpace(validatorIdentity.Id) && string.IsNullOrWhiteSpace(validatorIdentity.Name))
             {
-                ArgumentValidator.ValidateStringForNotNullOrEmpty("Id", validatorIdentity.Id);
+                ArgumentValidator.ValidateStringForNotNullOrEmpty("Id", validatorIdentity.Id == null ? null : validatorIdentity.Id.Trim());
             }
 
             // An empty validator is returned, rather than null, when no row matches.
@@ -586,7 +591,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 using (DatabaseReader reader = db.ExecuteReader(command))
                 {
-                    if (reader.Read())
+                    while (reader.Read())
                     {
                         if (loopCounter > 0)
                         {
