@@ -174,7 +174,7 @@ namespace DalsaTix.Repository.SqlCommon
 				{
 					if (objReader.Read())
 					{
-						processIdentity.Id = Convert.ToString(objReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+						processIdentity.Id = objReader.IsDBNull(0) ? string.Empty : BinaryConverter.ConvertByteToString((byte[])objReader.GetColumnValue(0));
 						// The version is read as a double and bound as DbType.Double in the next
 						// query, so both queries use the same type.
 						processIdentity.Version = Convert.ToDouble(objReader.GetColumnValue(1), CultureInfo.InvariantCulture);
