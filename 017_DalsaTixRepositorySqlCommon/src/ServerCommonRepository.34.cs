@@ -74,7 +74,10 @@ namespace DalsaTix.Repository.SqlCommon
 				foreach ( TextCode textCode in textCodes )
 				{
 					LocalisedString localisedText = localisedTextCodes.FindLocalisedStringBasedOnId ( textCode.UniqueID );
-					textCode.LocalisedText = localisedText.Value;
+					if ( localisedText != null )
+					{
+						textCode.LocalisedText = localisedText.Value;
+					}
 				}
 				return true;
 			}
@@ -450,7 +453,7 @@ namespace DalsaTix.Repository.SqlCommon
 							UpdateOldPdfGenerationProfile(serverSettings.CaptureProfiles.PdfGenerationProfiles);
 						}
 
-						if (serverSettingsFilter != null && serverSettingsFilter.UseScanVrsProfileCheck)
+						if (serverSettingsFilter != null && serverSettingsFilter.UseScanVrsProfileCheck && serverSettings.CaptureProfiles != null)
 						{
 							serverSettings.CaptureProfiles.ScanVrsProfiles = GetFilteredScanVrsProfilesUsingAccessCheck(serverSettingsFilter.Resource,
 							serverSettings.CaptureProfiles.ScanVrsProfiles) ;
@@ -512,6 +515,11 @@ namespace DalsaTix.Repository.SqlCommon
 					{
 						getCategoryEntityDataCommand += " AND LAST_MODIFIED_DATE <= @EndLastModifiedDate";
 					}
+				}
+
+				if (getCategoryEntityDataCommand == null)
+				{
+					return sPPEntityDefinitionIdCollection;
 				}
 
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(getCategoryEntityDataCommand);
@@ -587,6 +595,11 @@ namespace DalsaTix.Repository.SqlCommon
 					{
 						getFormatterDataCommand += " AND LAST_MODIFIED_DATE <= @EndLastModifiedDate";
 					}
+				}
+
+				if (getFormatterDataCommand == null)
+				{
+					return formatterIdCollection;
 				}
 
 				DatabaseCommand command = databaseAccessor.GetSqlStringCommand(getFormatterDataCommand);
