@@ -111,6 +111,7 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateForNotNull("sessionId", sessionId);
             ArgumentValidator.ValidateForNotNull("sppEntityDefinition", taldeRoEntityDefinition);
 
+            Session session = null;
             try
             {
                 string resourceId = string.Empty;
@@ -118,7 +119,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 IUserRepository userRepository = RepositoryFactory.CreateUserRepository();
                 var sessionSummary = new SessionSummary(sessionId);
-                Session session = userRepository.ValidateSession(sessionSummary);
+                session = userRepository.ValidateSession(sessionSummary);
 
                 if (session.IsValid == false)
                 {
@@ -178,7 +179,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 AddEntityDefinitionRelationships(taldeRoEntityDefinition);
             }
-            catch (UserException exception)
+            catch (UserException exception) when (session == null || session.IsValid)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.ResourceDoesNotExist, exception);
             }
@@ -302,9 +303,8 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    targetDefinition.CategoryIdentity.Id = "201F370CA5164F76ADDD8EEEFF666AF7";
                     dbAccessor.AddInParameter(dbCommand, "@CatId", DbType.Binary,
-                                              BinaryConverter.ConvertStringToByte(targetDefinition.CategoryIdentity.Id));
+                                              BinaryConverter.ConvertStringToByte("201F370CA5164F76ADDD8EEEFF666AF7"));
                 }
 
                 //Name
