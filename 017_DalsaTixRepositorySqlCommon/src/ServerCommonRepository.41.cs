@@ -158,7 +158,10 @@ namespace DalsaTix.Repository.SqlCommon
                     importVariable.ImportSourceXSLExpression = existingImportVariable.ImportSourceXSLExpression;
                   }
                 }
-                source.DestinationMapping.MappedVariables.Clear();
+                if (source.DestinationMapping.MappedVariables != null)
+                {
+                  source.DestinationMapping.MappedVariables.Clear();
+                }
                 source.DestinationMapping.MappedVariables = combinedMappedVariable;
               }
               catch (Exception ex)
@@ -298,7 +301,7 @@ namespace DalsaTix.Repository.SqlCommon
         reportingSetting.AppendChild(runDailyTo);
 
         XmlElement purgeInterval = xmlDoc.CreateElement("PurgeInterval");
-        purgeInterval.InnerText = serverSettings.ReportingSettings.PurgeInterval.Hours.ToString(CultureInfo.InvariantCulture);
+        purgeInterval.InnerText = serverSettings.ReportingSettings.PurgeInterval.Days.ToString(CultureInfo.InvariantCulture);
         reportingSetting.AppendChild(purgeInterval);
 
         XmlElement documentRetentionTime = xmlDoc.CreateElement("DocumentRetentionTime");
