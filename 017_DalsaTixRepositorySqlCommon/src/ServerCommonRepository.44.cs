@@ -89,7 +89,8 @@ namespace DalsaTix.Repository.SqlCommon
                 dbAccessor.AddInParameter(dbCommand, "@KeyField1", DbType.String, keyField1);
                 dbAccessor.AddInParameter(dbCommand, "@KeyField2", DbType.String, keyField2);
                 dbAccessor.AddInParameter(dbCommand, "@KeyField3", DbType.String, keyField3);
-                dbAccessor.AddInParameter(dbCommand, "@NewDateTimeModified", DbType.DateTime, DateTime.Now);
+                var newDateTimeModified = DateTime.Now;
+                dbAccessor.AddInParameter(dbCommand, "@NewDateTimeModified", DbType.DateTime, newDateTimeModified);
                 dbAccessor.AddInParameter(
                     dbCommand,
                     "@ModifiedBy",
@@ -124,7 +125,7 @@ namespace DalsaTix.Repository.SqlCommon
                     throw ExceptionHandler.CreateUserException(ErrorCode.EntityInstanceDoesNotExist);
                 }
 
-                entityInstance.LastModifiedDate = DateTime.Now;
+                entityInstance.LastModifiedDate = newDateTimeModified;
 
                 // The audit entry is written only after a row was updated, and always as JSON
                 // whatever dataFormat was passed.
@@ -507,7 +508,7 @@ namespace DalsaTix.Repository.SqlCommon
 
                 var numberOfRowsAffected = dbAccessor.ExecuteNonQuery(dbCommand);
 
-                serverSettings.LastModifiedDate = now;
+                serverSettings.LastModifiedDate = isImport && serverSettings.LastModifiedDate != DateTime.MinValue ? serverSettings.LastModifiedDate : now;
 
                 ServerSettingsUpdateCommon(serverSettings);
 
@@ -625,10 +626,6 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 CheckIfWorkQueueDefinitionValid(workQueueDefinition);
 
-                // Existing field rows are removed before the definition row is updated. They are
-                // re-inserted from Fields afterwards.
-                DeleteWorkQueueDefinitionFieldData(workQueueDefinition.Id);
-
                 var dbAccessor = new DatabaseAccessor(MainDBConnectionString);
                 var dbCommand = dbAccessor.GetSqlStringCommand(sqlText);
 
@@ -652,6 +649,9 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.WorkQueueDefinitionNotFound);
                 }
+                // Existing field rows are removed after the definition row is updated. They are
+                // re-inserted from Fields afterwards.
+                DeleteWorkQueueDefinitionFieldData(workQueueDefinition.Id);
                 // One row is inserted per field, in list order, with each field's own Position. An
                 // empty list leaves the definition with no field rows.
                 for (var index = 0; index < workQueueDefinition.Fields.Count; ++index)
@@ -709,8 +709,9 @@ namespace DalsaTix.Repository.SqlCommon
                     dbAccessor.AddInParameter(dbCommand, "@FieldScope", DbType.Int16, workQueueDefinition.Fields[index].Scope);
                     dbAccessor.ExecuteNonQuery(dbCommand);
                 }
+                updated = true;
             }
-            catch (Exception exception)
+            catch (DbException exception)
             {
                 throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseAccessDataAccessExceptionOccurred,exception);
             }
