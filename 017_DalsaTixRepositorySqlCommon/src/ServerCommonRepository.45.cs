@@ -282,7 +282,9 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                     else if (variableSummary.SimpleVariableType == SimpleVariableType.Attachment)
                     {
-                        value = VariableConverter.ConvertToUniversalTime(variableSummary.Value, VariableDateFormat.DayMonthYearHoursMinutesSeconds).ToString();
+                        value = (variableSummary.IsSecure && !hasEncryptedSecureValue)
+                            ? CryptoHelper.EncryptAsHexString(Convert.ToString(variableSummary.Value, CultureInfo.InvariantCulture), GlobalSettings.SecurityKey, ApplicationSettings.SecurityIV)
+                            : Convert.ToString(variableSummary.Value, CultureInfo.InvariantCulture);
                     }
                     else if (variableSummary.IsSecure && !hasEncryptedSecureValue)
                     {
@@ -312,7 +314,7 @@ namespace DalsaTix.Repository.SqlCommon
                     // hours-minutes-seconds format.
                     value = VariableConverter.ConvertToUniversalTime(variableSummary.Value, VariableDateFormat.DayMonthYearHoursMinutesSeconds).ToString();
                 }
-                else if (variableSummary.IsSecure && !string.IsNullOrEmpty(Convert.ToString(variableSummary.Value, CultureInfo.InvariantCulture)))
+                else if (variableSummary.IsSecure && !hasEncryptedSecureValue && !string.IsNullOrEmpty(Convert.ToString(variableSummary.Value, CultureInfo.InvariantCulture)))
                 {
                     value = CryptoHelper.EncryptAsHexString(Convert.ToString(variableSummary.Value, CultureInfo.InvariantCulture), GlobalSettings.SecurityKey, ApplicationSettings.SecurityIV);
 
