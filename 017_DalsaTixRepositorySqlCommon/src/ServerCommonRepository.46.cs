@@ -534,8 +534,9 @@ namespace DalsaTix.Repository.SqlCommon
                 accessor.AddInParameter(dbCommand, "@Description", DbType.String, Convert.ToString(reference.Description, CultureInfo.InvariantCulture));
                 accessor.AddInParameter(dbCommand, "@ServerRef", DbType.Int16, Convert.ToInt16(reference.ServerRef, CultureInfo.InvariantCulture));
                 accessor.AddInParameter(dbCommand, "@LastModifiedUser", DbType.String, Convert.ToString(reference.LastModifiedUser, CultureInfo.InvariantCulture));
-                if (isImport && reference.LastModifiedDate != default(DateTime))
+                if (isImport && existedReference.LastModifiedDate != default(DateTime))
                 {
+                    reference.LastModifiedDate = existedReference.LastModifiedDate;
                     accessor.AddInParameter(dbCommand, "@LastModifiedDate", DbType.DateTime, reference.LastModifiedDate);
                 }
                 else
