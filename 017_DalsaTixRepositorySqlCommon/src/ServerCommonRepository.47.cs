@@ -66,8 +66,9 @@ namespace DalsaTix.Repository.SqlCommon
                         {
                             condition = true;
                         }
-                        // Criteria with no Id are forced to the DateNow function before the SQL is
-                        // generated, so new criteria are treated as date-now filters.
+                        // Criteria with no Id are new. They are given the DateNow (NotUsed)
+                        // function before the SQL is generated, which marks them as additional
+                        // filter criteria when the definition is read back.
                         if (!condition)
                         {
                             criteria.Function = (Int16)DataFunctions.DateNow;
@@ -659,8 +660,8 @@ namespace DalsaTix.Repository.SqlCommon
 				else
 				{
 					// A menu with no localisation strings gets its base-language strings added
-					// under the current id.
-					AddBaseLanguageLocalisationData(navigationMenu.Identity.Id, 0.0, navigationMenu.LocalisedStringCollection);
+					// under the effective id, the new one if given or otherwise the current one.
+					AddBaseLanguageLocalisationData((string.IsNullOrEmpty(newNavigationMenuId) ? navigationMenu.Identity.Id : newNavigationMenuId), 0.0, navigationMenu.LocalisedStringCollection);
 				}
 
 				// Form references are moved to the effective id, the new one if given or otherwise
