@@ -99,7 +99,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 
 				bool isNumericColumn = IsNumericEventData(criteria.DataId, eventDefinition);
-				dataCriteraBulider.Append(GetColumnText(isNumericColumn, GetColumnNameForDataId(criteria.DataId)) + " " + criteria.Operator + " " + GetValueText(isNumericColumn, criteria.Value));
+				dataCriteraBulider.Append(GetColumnText(isNumericColumn, GetColumnNameForDataId(criteria.DataId)) + " " + BusinessEventCommonRepository.GetComparisonOperator(criteria.Operator) + " " + GetValueText(isNumericColumn, criteria.Value));
 				count++;
 				}
 			}
