@@ -219,7 +219,7 @@ namespace DalsaTix.Repository.SqlCommon
                                     serverSettings.ReportingSettings.ReportingEscalationSettings.EscalationProcess.Id.ToString(CultureInfo.InvariantCulture);
                             }
                         }
-                        else
+                        else if (serverSettings.ReportingSettings.ReportingEscalationSettings != null)
                         {
                             XmlElement reportingEscalationSettings = captureSettingsDocument.CreateElement("ReportingEscalationSettings");
 
@@ -298,7 +298,7 @@ namespace DalsaTix.Repository.SqlCommon
                     reportingSettingsNode.AppendChild(reportingNode2);
 
                     XmlElement reportingNode3 = captureSettingsDocument.CreateElement("PurgeInterval");
-                    reportingNode3.InnerText = serverSettings.ReportingSettings.PurgeInterval.Hours.ToString(CultureInfo.InvariantCulture);
+                    reportingNode3.InnerText = serverSettings.ReportingSettings.PurgeInterval.Days.ToString(CultureInfo.InvariantCulture);
                     reportingSettingsNode.AppendChild(reportingNode3);
 
                     XmlElement reportingNode4 = captureSettingsDocument.CreateElement("DocumentRetentionTime");
