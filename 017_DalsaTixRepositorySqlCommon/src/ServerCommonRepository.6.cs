@@ -303,6 +303,10 @@ namespace DalsaTix.Repository.SqlCommon {
                         } else {
                             throw ExceptionHandler.CreateUserException(ErrorCode.RegularExpressionAlreadyExists, sqlEx);
                         }
+                    } else if (DatabaseAccessor.IsUniqueConstraintError(sqlEx, DatabaseType.SqlServer)) {
+                        throw ExceptionHandler.CreateUserException(ErrorCode.RegularExpressionWithNameExists, sqlEx);
+                    } else {
+                        throw ExceptionHandler.CreateSystemException(ErrorCode.DatabaseError, sqlEx);
                     }
                 } else {
                     // Outside import, a name clash becomes RegularExpressionWithNameExists and any
