@@ -416,10 +416,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 }
                                 databaseAccessor.AddInParameter(cmd, "@DisplayName", DbType.String, description);
                                 databaseAccessor.AddInParameter(cmd, "@EntityID", DbType.Binary, BinaryConverter.ConvertStringToByte(entity.Identity.Id));
-                                if (processDataEntity.Identity.Version == 0)
-                                {
-                                    databaseAccessor.AddInParameter(cmd, "@Category_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(processDataEntity.Category.Id));
-                                }
+                                databaseAccessor.AddInParameter(cmd, "@Category_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(processDataEntity.Category.Id));
                                 isNewVariable = false;
                                 databaseAccessor.ExecuteNonQuery(cmd);
                             }
@@ -609,7 +606,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             catch (SqlException)
             {
-
+                throw;
             }
         }
     }
