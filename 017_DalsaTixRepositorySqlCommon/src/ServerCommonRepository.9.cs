@@ -496,7 +496,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // Create the command object and set its text
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(sqlString);
 
-                databaseAccessor.AddInParameter(command, "@CriteriaId", System.Data.DbType.Binary, BinaryConverter.GenerateGuid());
+                databaseAccessor.AddInParameter(command, "@CriteriaId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(BinaryConverter.GenerateGuid()));
                 // Criteria without a data id are tied to the alert definition itself. The id is
                 // also written back to criteria.
                 if (string.IsNullOrEmpty(criteria.DataId))
@@ -544,7 +544,7 @@ namespace DalsaTix.Repository.SqlCommon
             if (isNumeric)
             {
                 // For example, 12.5 becomes CAST(12.5 AS Decimal(38,5)).
-                returnValue = "CAST(" + value.ToString() + " AS Decimal(38,5))";
+                returnValue = "CAST(" + Convert.ToString(value, CultureInfo.InvariantCulture) + " AS Decimal(38,5))";
             }
             else
             {
@@ -660,7 +660,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     while (reader.Read())
                     {
-                        colName = colName + (string)reader.GetColumnValue(0);
+                        colName = colName + Convert.ToString(reader.GetColumnValue(0), CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -697,7 +697,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         if (keyfield1 == null)
                         {
-                            keyfield1 = dataFieldEntity.Field.Value.ToString();
+                            keyfield1 = dataFieldEntity.Field.Value != null ? dataFieldEntity.Field.Value.ToString() : null;
                         }
                     }
                     else if (keyfield2 == null)
