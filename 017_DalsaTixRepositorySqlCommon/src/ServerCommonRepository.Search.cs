@@ -190,9 +190,9 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // locked status
-                if (null != searchItem && null != searchItem.LockedByResource)
+                if (null != searchItem && null != searchItem.LockedByResource && !string.IsNullOrEmpty(searchItem.LockedByResource.Id))
                 {
-                    // Here a non-null LockedByResource alone selects the owner filter, and
+                    // Here a LockedByResource with a non-empty Id selects the owner filter, and
                     // LockedStatus is then ignored.
                     commandText.Append(" AND PROCESS_SKIN.LOCKED_BY = ");
                     commandText.Append(dbAccessor.FormatGuid(searchItem.LockedByResource.Id));
@@ -302,7 +302,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
 
                 // locked status
-                if (null != searchItem && null != searchItem.LockedByResource)
+                if (null != searchItem && null != searchItem.LockedByResource && !string.IsNullOrEmpty(searchItem.LockedByResource.Id))
                 {
                     commandText.Append(" AND SPA_PACKAGE.LOCKED_BY = ");
                     commandText.Append(dbAccessor.FormatGuid(searchItem.LockedByResource.Id));
