@@ -183,9 +183,8 @@ namespace DalsaTix.Repository.SqlCommon {
                         // replaced by a fixed date the way schedule start times are.
                         dbAccessor.AddInParameter(sqlCommand, "@StartTime", DbType.DateTime, delegation.StartTime);
                         dbAccessor.AddInParameter(sqlCommand, "@TimeToStartInMins", DbType.Int32, delegation.TimeToStartInMins);
-                        // TimeToEndInMins is bound as Int16 here, while TimeToStartInMins is bound
-                        // as Int32.
-                        dbAccessor.AddInParameter(sqlCommand, "@TimeToEndInMins", DbType.Int16, delegation.TimeToEndInMins);
+                        // TimeToEndInMins is bound as Int32, the same as TimeToStartInMins.
+                        dbAccessor.AddInParameter(sqlCommand, "@TimeToEndInMins", DbType.Int32, delegation.TimeToEndInMins);
                         dbAccessor.ExecuteNonQuery(sqlCommand);
                     }
                 }
