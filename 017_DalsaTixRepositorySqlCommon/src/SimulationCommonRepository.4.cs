@@ -80,19 +80,23 @@ namespace DalsaTix.Repository.SqlCommon
                         simResultActivity.NumberOfTimesPerformed = Convert.ToInt32(dbReader.GetColumnValue(4), System.Globalization.CultureInfo.InvariantCulture);
 
                         simResultActivity.AverageCost = Convert.ToDouble(dbReader.GetColumnValue(5), System.Globalization.CultureInfo.InvariantCulture);
-                        int totalDurationInSeconds = Convert.ToInt32(dbReader.GetColumnValue(6), System.Globalization.CultureInfo.InvariantCulture);
+                        int totalDurationInSeconds = dbReader.IsDBNull(6) ? 0 :
+                            Convert.ToInt32(dbReader.GetColumnValue(6), System.Globalization.CultureInfo.InvariantCulture);
                         int numberOfJobsUsedToCalcDuration = Convert.ToInt32(dbReader.GetColumnValue(7), System.Globalization.CultureInfo.InvariantCulture);
 
                         // The duration average divides column 6 by column 7 so that rows with no
                         // recorded working time do not pull the average down.
-                        double averageDuration = totalDurationInSeconds / numberOfJobsUsedToCalcDuration;
+                        double averageDuration = numberOfJobsUsedToCalcDuration == 0 ? 0 :
+                            (double)totalDurationInSeconds / numberOfJobsUsedToCalcDuration;
                         simResultActivity.AverageDurationInMins = (int)RoundDoubleToLong(averageDuration);
 
-                        int totalLagTimeInSeconds = Convert.ToInt32(dbReader.GetColumnValue(8), System.Globalization.CultureInfo.InvariantCulture);
+                        int totalLagTimeInSeconds = dbReader.IsDBNull(8) ? 0 :
+                            Convert.ToInt32(dbReader.GetColumnValue(8), System.Globalization.CultureInfo.InvariantCulture);
                         int numberOfJobsUsedToCalcLagTime = Convert.ToInt32(dbReader.GetColumnValue(9), System.Globalization.CultureInfo.InvariantCulture);
                         // The waiting-time average pairs column 8 with column 9 in the same way as
                         // the duration average.
-                        double averageLagTime = totalLagTimeInSeconds / numberOfJobsUsedToCalcLagTime;
+                        double averageLagTime = numberOfJobsUsedToCalcLagTime == 0 ? 0 :
+                            (double)totalLagTimeInSeconds / numberOfJobsUsedToCalcLagTime;
                         simResultActivity.AverageLagTimeInMins = (int)RoundDoubleToLong(averageLagTime);
 
                         simResultsActivity.Add(simResultActivity);
