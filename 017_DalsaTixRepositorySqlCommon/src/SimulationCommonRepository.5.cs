@@ -288,7 +288,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // COUNT always returns exactly one row, so this branch runs whenever the
                         // query succeeds, and a branch with no matching history gives a pending
                         // count of 0 rather than leaving the caller's value.
-                        pendingCount1 = Convert.ToInt16(jobHistReader.GetColumnValue(0), System.Globalization.CultureInfo.InvariantCulture);
+                        pendingCount1 = Convert.ToInt64(jobHistReader.GetColumnValue(0), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -324,7 +324,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     if (jobHistReader2.Read())
                     {
-                        pendingCount2 = Convert.ToInt16(jobHistReader2.GetColumnValue(0), System.Globalization.CultureInfo.InvariantCulture);
+                        pendingCount2 = Convert.ToInt64(jobHistReader2.GetColumnValue(0), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
