@@ -109,6 +109,7 @@ namespace DalsaTix.Repository.SqlCommon
 						counter++;
 					}
 
+					if (!string.IsNullOrEmpty(nodes))
 					{
 						DatabaseAccessor dbAccessor = new DatabaseAccessor(SimulatorDBConnectionString);
 						// The id list is part of the SQL text rather than a parameter. The SIM_ID
@@ -345,8 +346,8 @@ namespace DalsaTix.Repository.SqlCommon
 					{
 						// When no row matches, durationInMins keeps the caller's value, so the
 						// value passed in acts as the default. The stored value goes through
-						// Int16, so only durations within that range convert.
-						durationInMins = Convert.ToInt16(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+						// Int64, matching the type of durationInMins.
+						durationInMins = Convert.ToInt64(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture);
 					}
 				}
 			}
