@@ -79,8 +79,8 @@ namespace DalsaTix.Repository.SqlCommon
                                     @AveragePercentAvailable, @AveragePercentTime)";
 				DatabaseCommand cmdInsert = insertDao.GetSqlStringCommand(insertSql);
 				insertDao.AddInParameter(cmdInsert, "@SimId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
-				insertDao.AddInParameter(cmdInsert, "@SimName", System.Data.DbType.String, FormatString(simulationResultSummary.SimulationName));
-				insertDao.AddInParameter(cmdInsert, "@CatName", System.Data.DbType.String, FormatString(simulationResultSummary.CategoryName));
+				insertDao.AddInParameter(cmdInsert, "@SimName", System.Data.DbType.String, simulationResultSummary.SimulationName);
+				insertDao.AddInParameter(cmdInsert, "@CatName", System.Data.DbType.String, simulationResultSummary.CategoryName);
 				insertDao.AddInParameter(cmdInsert, "@StartTime", System.Data.DbType.DateTime, simulationResultSummary.StartTime);
 				insertDao.AddInParameter(cmdInsert, "@EndTime", System.Data.DbType.DateTime, simulationResultSummary.EndTime);
 				insertDao.AddInParameter(cmdInsert, "@NumberCreated", System.Data.DbType.Int32, simulationResultSummary.NumberOfJobsCreated);
@@ -149,7 +149,7 @@ namespace DalsaTix.Repository.SqlCommon
 					// The process version is stored as a Double, so for example 2.1 is stored as a
 					// number rather than as text.
 					insertDao.AddInParameter(cmdInsert, "@Version", System.Data.DbType.Double, process.Identity.Version);
-					insertDao.AddInParameter(cmdInsert, "@ProcessName", System.Data.DbType.String, FormatString(process.Identity.Name));
+					insertDao.AddInParameter(cmdInsert, "@ProcessName", System.Data.DbType.String, process.Identity.Name);
 					insertDao.AddInParameter(cmdInsert, "@ExpectedToCreate", System.Data.DbType.Int32, process.JobsExpectedToCreate);
 					insertDao.AddInParameter(cmdInsert, "@TotalCreated", System.Data.DbType.Int32, process.TotalJobsCreated);
 					insertDao.AddInParameter(cmdInsert, "@ExceptionsCreated", System.Data.DbType.Int32, process.TotalExceptionsCreated);
@@ -205,8 +205,8 @@ namespace DalsaTix.Repository.SqlCommon
 					insertDao.AddInParameter(cmdInsert, "@ParentProcessId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(associatedMap.ParentProcess.Id));
 					insertDao.AddInParameter(cmdInsert, "@Version", System.Data.DbType.Double, associatedMap.AssociatedProcess.Version);
 					insertDao.AddInParameter(cmdInsert, "@ParentVersion", System.Data.DbType.Double, associatedMap.ParentProcess.Version);
-					insertDao.AddInParameter(cmdInsert, "@ProcessName", System.Data.DbType.String, FormatString(associatedMap.AssociatedProcess.Name));
-					insertDao.AddInParameter(cmdInsert, "@ParentProcessName", System.Data.DbType.String, FormatString(associatedMap.ParentProcess.Name));
+					insertDao.AddInParameter(cmdInsert, "@ProcessName", System.Data.DbType.String, associatedMap.AssociatedProcess.Name);
+					insertDao.AddInParameter(cmdInsert, "@ParentProcessName", System.Data.DbType.String, associatedMap.ParentProcess.Name);
 					// The map type is bound as Int16, so AssociatedProcessType must convert to a
 					// small integer.
 					insertDao.AddInParameter(cmdInsert, "@MapType", System.Data.DbType.Int16, associatedMap.AssociatedProcessType);
@@ -251,11 +251,11 @@ namespace DalsaTix.Repository.SqlCommon
 					// Binding is by parameter name, so the order here does not matter.
 					insertDao.AddInParameter(cmdInsert, "@ProcessId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceJob.ProcessIdentity.Id));
 					insertDao.AddInParameter(cmdInsert, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resourceJob.ResourceIdentity.Id));
-					insertDao.AddInParameter(cmdInsert, "@ResourceName", System.Data.DbType.String, FormatString(resourceJob.ResourceIdentity.Name));
-					insertDao.AddInParameter(cmdInsert, "@NTUserId", System.Data.DbType.String, FormatString(resourceJob.ResourceIdentity.UserId));
+					insertDao.AddInParameter(cmdInsert, "@ResourceName", System.Data.DbType.String, resourceJob.ResourceIdentity.Name);
+					insertDao.AddInParameter(cmdInsert, "@NTUserId", System.Data.DbType.String, resourceJob.ResourceIdentity.UserId);
 					// MAP_NAME is filled from the process name, matching how the activity tables
 					// fill it.
-					insertDao.AddInParameter(cmdInsert, "@MapName", System.Data.DbType.String, FormatString(resourceJob.ProcessIdentity.Name));
+					insertDao.AddInParameter(cmdInsert, "@MapName", System.Data.DbType.String, resourceJob.ProcessIdentity.Name);
 					insertDao.AddInParameter(cmdInsert, "@NumberOfJobsCreated", System.Data.DbType.Int32, resourceJob.NumberOfJobsCreated);
 					insertDao.ExecuteNonQuery(cmdInsert);
 				}
@@ -301,10 +301,10 @@ namespace DalsaTix.Repository.SqlCommon
 					DatabaseCommand cmdInsert = insertDao.GetSqlStringCommand(insertSql);
 					insertDao.AddInParameter(cmdInsert, "@SimId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
 					insertDao.AddInParameter(cmdInsert, "@ResourceId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(resource.Identity.Id));
-					insertDao.AddInParameter(cmdInsert, "@ResourceName", System.Data.DbType.String, FormatString(resource.Identity.Name));
-					// The resource's user id is stored as text in NT_USER_ID, escaped like the
+					insertDao.AddInParameter(cmdInsert, "@ResourceName", System.Data.DbType.String, resource.Identity.Name);
+					// The resource's user id is stored as text in NT_USER_ID, bound like the
 					// other names.
-					insertDao.AddInParameter(cmdInsert, "@NTUserId", System.Data.DbType.String, FormatString(resource.Identity.UserId));
+					insertDao.AddInParameter(cmdInsert, "@NTUserId", System.Data.DbType.String, resource.Identity.UserId);
 					insertDao.AddInParameter(cmdInsert, "@NumberOfJobsCreated", System.Data.DbType.Int32, resource.TotalNumberOfJobsCreated);
 					insertDao.AddInParameter(cmdInsert, "@TotalActivitiesPerformed", System.Data.DbType.Int32, resource.TotalActivitiesPerformed);
 					insertDao.AddInParameter(cmdInsert, "@BusyStateDuration", System.Data.DbType.Int32, resource.BusyStateDurationInMins);
@@ -356,10 +356,10 @@ namespace DalsaTix.Repository.SqlCommon
 					// NODE_ID is bound as Int16, so node ids must fit in a 16-bit signed integer
 					// (up to 32767).
 					insertDao.AddInParameter(cmdInsert, "@NodeId", System.Data.DbType.Int16, resourceActivity.ActivityIdentity.NodeId);
-					insertDao.AddInParameter(cmdInsert, "@ResourceName", System.Data.DbType.String, FormatString(resourceActivity.ResourceIdentity.Name));
-					insertDao.AddInParameter(cmdInsert, "@NTUserId", System.Data.DbType.String, FormatString(resourceActivity.ResourceIdentity.UserId));
-					insertDao.AddInParameter(cmdInsert, "@MapName", System.Data.DbType.String, FormatString(resourceActivity.ActivityIdentity.ProcessName));
-					insertDao.AddInParameter(cmdInsert, "@ActivityName", System.Data.DbType.String, FormatString(resourceActivity.ActivityIdentity.ActivityName));
+					insertDao.AddInParameter(cmdInsert, "@ResourceName", System.Data.DbType.String, resourceActivity.ResourceIdentity.Name);
+					insertDao.AddInParameter(cmdInsert, "@NTUserId", System.Data.DbType.String, resourceActivity.ResourceIdentity.UserId);
+					insertDao.AddInParameter(cmdInsert, "@MapName", System.Data.DbType.String, resourceActivity.ActivityIdentity.ProcessName);
+					insertDao.AddInParameter(cmdInsert, "@ActivityName", System.Data.DbType.String, resourceActivity.ActivityIdentity.ActivityName);
 					insertDao.AddInParameter(cmdInsert, "@NumberPerformed", System.Data.DbType.Int32, resourceActivity.NumberOfTimesPerformed);
 					insertDao.ExecuteNonQuery(cmdInsert);
 				}
@@ -404,14 +404,14 @@ namespace DalsaTix.Repository.SqlCommon
 					insertDao.AddInParameter(cmdInsert, "@SimId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(simulationId));
 					insertDao.AddInParameter(cmdInsert, "@ProcessId", System.Data.DbType.Binary, BinaryConverter.ConvertStringToByte(activity.Identity.ProcessId));
 					insertDao.AddInParameter(cmdInsert, "@NodeId", System.Data.DbType.Int16, activity.Identity.NodeId);
-					insertDao.AddInParameter(cmdInsert, "@ActivityName", System.Data.DbType.String, FormatString(activity.Identity.ActivityName));
+					insertDao.AddInParameter(cmdInsert, "@ActivityName", System.Data.DbType.String, activity.Identity.ActivityName);
 					insertDao.AddInParameter(cmdInsert, "@NumberPerformed", System.Data.DbType.Int32, activity.NumberOfTimesPerformed);
 					insertDao.AddInParameter(cmdInsert, "@AverageCost", System.Data.DbType.Double, activity.AverageCost);
 					insertDao.AddInParameter(cmdInsert, "@AverageLagTime", System.Data.DbType.Int32, activity.AverageLagTimeInMins);
 					insertDao.AddInParameter(cmdInsert, "@AverageDuration", System.Data.DbType.Int32, activity.AverageDurationInMins);
 					// MAP_NAME is the last column in the INSERT list but is bound by name, so its
 					// position in this sequence is irrelevant.
-					insertDao.AddInParameter(cmdInsert, "@MapName", System.Data.DbType.String, FormatString(activity.Identity.ProcessName));
+					insertDao.AddInParameter(cmdInsert, "@MapName", System.Data.DbType.String, activity.Identity.ProcessName);
 					insertDao.ExecuteNonQuery(cmdInsert);
 				}
 			}
