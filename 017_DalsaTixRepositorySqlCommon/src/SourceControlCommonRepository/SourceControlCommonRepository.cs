@@ -1546,7 +1546,7 @@ namespace DalsaTix.Repository.SqlCommon.SourceControlCommonRepository
                                 LEFT JOIN AW_RESOURCE RES ON FORM_TEMPLATE.LOCKED_BY = RES.RESOURCE_ID
                                 LEFT OUTER JOIN  SOURCE_CONTROL_ITEM ON SOURCE_CONTROL_ITEM.ITEM_ID = FORM_TEMPLATE.ID ,
                                 CATEGORY
-                                WHERE FORM_TEMPLATE.CATEGORY_ID = CATEGORY.CATEGORY_ID AND FORM_TEMPLATE.VERSION = (SELECT MAX(VERSION) FROM FORM_TEMPLATE WHERE ID = FORM_TEMPLATE.ID)");
+                                WHERE FORM_TEMPLATE.CATEGORY_ID = CATEGORY.CATEGORY_ID AND FORM_TEMPLATE.VERSION = (SELECT MAX(VERSION) FROM FORM_TEMPLATE FORM_TEMPLATE2 WHERE FORM_TEMPLATE2.ID = FORM_TEMPLATE.ID)");
 
                 bool isNameNotNull = false;
                 if (sourceControlItemFilter != null && !String.IsNullOrEmpty(sourceControlItemFilter.Name))
