@@ -1280,8 +1280,8 @@ namespace DalsaTix.Repository.SqlCommon
 
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
-                    // Only the first row is read.
-                    if (reader.Read())
+                    // Every matching row is read, so a name shared by several packages is detected.
+                    while (reader.Read())
                     {
                         spaPackageIdentity = new SpaPackageIdentity();
                         spaPackageIdentity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
@@ -1289,7 +1289,7 @@ namespace DalsaTix.Repository.SqlCommon
                         spaPackageIdentity.Version = Convert.ToDouble(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
                         spaPackageIdentityCollection.Add(spaPackageIdentity);
                     }
-                    else
+                    if (spaPackageIdentityCollection.Count == 0)
                     {
                         // No match becomes the user-facing not-found error.
                         throw ExceptionHandler.CreateUserException(ErrorCode.PackageNotFoundByName, null);
