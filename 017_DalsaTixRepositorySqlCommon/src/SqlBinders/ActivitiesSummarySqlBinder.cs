@@ -147,8 +147,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders
 
         /// <summary>
         /// When the given column exists and is not null, its bytes become DataProcessId and
-        /// ProcessId is copied from GroupByHiddenValue. This needs column 2 to have been non-null;
-        /// otherwise ToString on null throws.
+        /// ProcessId is copied from GroupByHiddenValue. When column 2 was null, ProcessId is set
+        /// to null.
         /// </summary>
         private void RetrieveAdditionalDataForLocalization(DatabaseReader databaseReader, JobActivitiesSummary activitiesSummary, short columnIndex)
         {
@@ -158,7 +158,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlBinders
             {
                 Object returnData = databaseReader.GetColumnValue(columnIndex);
                 activitiesSummary.DataProcessId = BinaryConverter.ConvertByteToString((byte[])returnData);
-                activitiesSummary.ProcessId = activitiesSummary.GroupByHiddenValue.ToString();
+                activitiesSummary.ProcessId = activitiesSummary.GroupByHiddenValue == null ? null : activitiesSummary.GroupByHiddenValue.ToString();
             }            
         }
 
