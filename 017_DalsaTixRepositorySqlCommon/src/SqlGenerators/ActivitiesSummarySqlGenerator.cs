@@ -341,9 +341,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         /// <returns>A group by SQL for selecting count of completed activities</returns>
         public string GenerateCompletedGroupBySql(GroupByFieldPositionInSql positionInSql)
         {
-            // Status and Health selects for completed work return constants with an aggregate, so
-            // a GROUP BY clause is neither needed nor emitted.
-            if (activityGroupByStandardField == ActivityStandardField.Status || activityGroupByStandardField == ActivityStandardField.ActivityHealth)
+            // Status, Health and Priority selects for completed work return constants with an
+            // aggregate, so a GROUP BY clause is neither needed nor emitted.
+            if (activityGroupByStandardField == ActivityStandardField.Status || activityGroupByStandardField == ActivityStandardField.ActivityHealth || activityGroupByStandardField == ActivityStandardField.Priority || activityGroupByStandardField == ActivityStandardField.JobPriority)
             {
                 return string.Empty;
             }
@@ -361,9 +361,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         /// <returns>A group by SQL for selecting count of archived activities</returns>
         public string GenerateArchivedGroupBySql(GroupByFieldPositionInSql positionInSql)
         {
-            // This mirrors the completed case. The archived Status and Health selects are constant
-            // rows.
-            if (activityGroupByStandardField == ActivityStandardField.Status || activityGroupByStandardField == ActivityStandardField.ActivityHealth)
+            // This mirrors the completed case. The archived Status, Health and Priority selects are
+            // constant rows.
+            if (activityGroupByStandardField == ActivityStandardField.Status || activityGroupByStandardField == ActivityStandardField.ActivityHealth || activityGroupByStandardField == ActivityStandardField.Priority || activityGroupByStandardField == ActivityStandardField.JobPriority)
             {
                 return string.Empty;
             }
