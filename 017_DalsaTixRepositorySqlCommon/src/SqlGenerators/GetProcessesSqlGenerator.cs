@@ -215,7 +215,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
 			if (useStatus)
 			{
-				sbSql.Append(" BP1.STATUS = @Status AND ");
+				sbSql.Append(allVersions ? " BP1.STATUS = @Status " : " BP1.STATUS = @Status AND ");
 			}
 
 			if (!allVersions)
