@@ -37,7 +37,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 			}
 			if (filter.UseNoteType)
 			{
-				whereClause += string.Format(CultureInfo.InvariantCulture, " AND {0}.NOTE_TYPE_ID={1} ", tableName, filter.NoteTypeId);
+				whereClause += string.Format(CultureInfo.InvariantCulture, " AND {0}.NOTE_TYPE_ID=@NoteTypeID ", tableName);
 			}
 			return whereClause;
 		}
