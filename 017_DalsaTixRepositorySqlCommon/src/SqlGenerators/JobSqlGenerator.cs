@@ -581,7 +581,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 {
                     // The flag is only ever set to true here, never reset. On a reused instance it
                     // stays true for later queries.
-                    if (jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.StatePercentage))
+                    if (jobFilter.SortOptions.Exists(x => x.JobField != null && x.JobField.FieldType == JobStandardField.StatePercentage))
                     {
                         this.isStatePercentageSpecifiedInSorting = true;
                     }
@@ -1285,7 +1285,14 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         // BUSINESS_PROCESS_STATE is joined only in the live store. The join is
                         // added when the state percentage is requested or when this field was
                         // found in the sort options.
-                        sql = " BUSINESS_PROCESS_STATE.STATE_PERCENT ";
+                        if (useLiveDatabase)
+                        {
+                            sql = " BUSINESS_PROCESS_STATE.STATE_PERCENT ";
+                        }
+                        else
+                        {
+                            sql = " FINISHED_JOB.JOB_PERCENT ";
+                        }
                     }
 
                     break;
@@ -1789,7 +1796,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                     string variableValueAsString = this.GetVariableValueAsString(variableValue.Value);
 
-                    bool isString = (variableValue.Value.GetType().FullName == "System.String");
+                    bool isString = (variableValue.Value == null || variableValue.Value.GetType().FullName == "System.String");
 
                     // Each variable gets its own indexed parameter names, for example
                     // @VarIdFilter0 and @VarValueFilter0, then @VarIdFilter1. This keeps several
@@ -2124,11 +2131,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             {
                 // We use version only if user has specified version explicitly.
                 // Query with version and retrieve from archive and live database is slow.
-                sql = sql + " AND " + this.jobTable + ".VERSION =" + process.Version.ToString() + " ";
+                sql = sql + " AND " + this.jobTable + ".VERSION =" + process.Version.ToString(CultureInfo.InvariantCulture) + " ";
             }
             else
             {
-                sql = sql + " AND " + this.jobTable + ".VERSION <>" + excludedVersion.ToString() + " ";
+                sql = sql + " AND " + this.jobTable + ".VERSION <>" + excludedVersion.ToString(CultureInfo.InvariantCulture) + " ";
             }
 
             return sql;
