@@ -228,8 +228,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             // A missing category id, or this one fixed id, means no category filter.
             // BUSINESS_PROCESS is added only when both a category filter and a process name filter
             // are present.
-            bool applyFilterToProcess = !string.IsNullOrEmpty(jobFilter.Category.Id) && jobFilter.Category.Id != "DF6F07856D1D47BBB68F35901162EAD1";
-            bool hasProcessNameFilter = !string.IsNullOrEmpty(jobFilter.Process.Name);
+            bool applyFilterToProcess = jobFilter != null && !string.IsNullOrEmpty(jobFilter.Category.Id) && jobFilter.Category.Id != "DF6F07856D1D47BBB68F35901162EAD1";
+            bool hasProcessNameFilter = jobFilter != null && !string.IsNullOrEmpty(jobFilter.Process.Name);
             string tableName = string.Empty;
 
             if (applyFilterToProcess && hasProcessNameFilter)
@@ -239,7 +239,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             // For archived data the caller's table is used, and the process-table rule above plays
             // no part.
-            if (jobFilter.UseLiveDB)
+            if (useLiveDB)
             {
                 return " FROM " + tableName + " ";
             }
@@ -805,7 +805,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     break;
 
                 case JobStandardField.SuspendReason:
-                    column = ".SUSPEND_REASON";
+                    column = isLive ? ".SUSPEND_REASON" : "SUSPEND_REASON";
                     break;
             }
 
