@@ -77,6 +77,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         sqlFinalPart = "COUNT(";
                         break;                       
                 }
+                // Without an aggregate the value is returned as it is, with no bracket added.
+                if (function != (int)DalsaTix.Core.Model.Server.DisplayField.Functions.COUNT)
+                {
+                    return sqlPart;
+                }
                 // Text-like values are wrapped without a cast, because COUNT works on any type.
                 sqlFinalPart += sqlPart;
                 sqlFinalPart += ")"; 
@@ -779,6 +784,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     case (int)DalsaTix.Core.Model.Server.DisplayField.Functions.COUNT:
                         sqlFinalPart = "COUNT(";
                         break;
+                    default:
+                        return sqlPart;
                 }
                 sqlFinalPart += sqlPart;
                 sqlFinalPart += ")";
