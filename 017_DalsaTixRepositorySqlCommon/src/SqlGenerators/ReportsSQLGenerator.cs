@@ -448,13 +448,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     fieldLabel += displyfld.ID;
                     fieldLabel += " AS '";
 
-                    if (report.TypeOfReport == "GRAPHICAL" && fieldLabel.LastIndexOf("'" + displyfld.DisplayName + "'", StringComparison.Ordinal) > -1)
+                    if (report.TypeOfReport == "GRAPHICAL" && selectClause.LastIndexOf("'" + EscapeSqlLiteral(displyfld.DisplayName) + "'", StringComparison.Ordinal) > -1)
                     {
                         fieldLabel += "Value";
                     }
                     else
                     {
-                        fieldLabel += displyfld.DisplayName;
+                        fieldLabel += EscapeSqlLiteral(displyfld.DisplayName);
                     }
 
                     fieldLabel += "'";
@@ -601,7 +601,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     bool allowFilter = false;
                     foreach (FilterField fltr in rtFilterFields)
                     {
-                        if (fltr.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || fltr.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL")
+                        if (fltr.Operator != null && (fltr.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || fltr.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL"))
                         {
                             allowFilter = true;
                         }
@@ -660,7 +660,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     bool allowFilter = false;
                     foreach (FilterField fltr in rtFilterFields)
                     {
-                        if (fltr.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || fltr.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL")
+                        if (fltr.Operator != null && (fltr.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || fltr.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL"))
                         {
                             if (fltr.Operator != null && fltr.Operator.Length > 0)
                             {
@@ -689,7 +689,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     {
                         bool validFld = false;
 
-                        if (filterFld.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || filterFld.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL")
+                        if (filterFld.Operator != null && (filterFld.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || filterFld.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL"))
                         {
                             if (filterFld.Operator != null && filterFld.Operator.Length > 0)
                             {
