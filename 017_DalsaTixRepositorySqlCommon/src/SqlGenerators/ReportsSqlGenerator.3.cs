@@ -471,6 +471,24 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators {
 					}
 				}
 			}else {
+				if((sqlCurrent.IndexOf("FROM PI_WORKER ", StringComparison.Ordinal) == -1 &&
+					sqlCurrent.IndexOf("JOIN PI_WORKER ", StringComparison.Ordinal) == -1) &&
+					(sqlCurrent.IndexOf("FROM RESOURCE_DATA ", StringComparison.Ordinal) > -1 ||
+					sqlCurrent.IndexOf("JOIN RESOURCE_DATA ", StringComparison.Ordinal) > -1)) {
+					var fromIndex = sqlCurrent.IndexOf("FROM ", StringComparison.Ordinal);
+					if (fromIndex > -1) {
+						var endIndex = sqlCurrent.IndexOf("WITH (NOLOCK)", fromIndex,
+							StringComparison.Ordinal);
+						var tableNames = sqlCurrent.Substring(fromIndex + "FROM ".Length,
+							endIndex - (fromIndex + "FROM ".Length));
+						var tableNameabr = tableNames.Split(' ');
+
+						sqlCurrent = sqlCurrent.Substring(0, endIndex) +
+							" JOIN PI_WORKER WRK ON " + tableNameabr[1] + ".RESOURCE_ID = WRK.WORKER_ID " +
+							sqlCurrent.Substring(endIndex + "WITH (NOLOCK)".Length,
+								sqlCurrent.Length - (endIndex + "WITH (NOLOCK)".Length) - 1);
+					}
+				}
 				if(haveResData) {
 					sb = new StringBuilder(" AND WRK.CATEGORY_ID IN (");
 				} else {
