@@ -78,7 +78,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     bool isValidFilter = false;
                     foreach (FilterField runtimefield in runtimeFilterFields)
                     {
-                        if (runtimefield.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || runtimefield.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL")
+                        if (runtimefield.Operator != null && (runtimefield.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || runtimefield.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL"))
                         {
                             isValidFilter = true;
                         }
@@ -95,7 +95,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 }
             }
 
-            if ((filterFields != null && filterFields.Count > 0) || (runtimeFilterFields!=null && runtimeFilterFields.Count > 0))
+            if ((filterFields != null && filterFields.Count > 0 && !isDummyFilter) || (runtimeFilterFields!=null && runtimeFilterFields.Count > 0))
             {
                 filterFieldsSQLPart += "WHERE ";
 
@@ -186,7 +186,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         }
                     }
                     
-                    if(report.WQDefName==null || report.WQDefName.Length==0 || report.FilterFields==null || report.FilterFields.Count==0)
+                    if(report.WQDefName==null || report.WQDefName.Length==0 || report.FilterFields==null || report.FilterFields.Count==noOfDummyFilters)
                         filterFieldsSQLPart += ")";
                 }
 
@@ -197,7 +197,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     bool runtimeFilterFound = false;
                     foreach (FilterField field in runtimeFilterFields)
                     {
-                        if (field.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || field.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL")
+                        if (field.Operator != null && (field.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" || field.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL"))
                         {
                             if (field.Operator != null && field.Operator.Length > 0)
                             {
@@ -232,8 +232,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                         bool validFilter = false;
                         if (field.Name != "NUM_CREATED_DUMMY" && field.Name != "NUM_COMPLETED_DUMMY")
                         {
-                            if (field.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" ||
-                                field.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL")
+                            if (field.Operator != null && (field.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NULL" ||
+                                field.Operator.ToUpper(CultureInfo.InvariantCulture) == "IS NOT NULL"))
                             {
                                 if (field.Operator != null && field.Operator.Length > 0)
                                     validFilter = true;
@@ -357,6 +357,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     break;
                 case (int)SQLDBTypes.VarChar:
                 case (int)SQLDBTypes.NVarChar:
+                    formattedValue = "'" + EscapeSqlLiteral(val) + "'";
+                    break;
                 case (int)SQLDBTypes.Int:
                 case (int)SQLDBTypes.Float:
                     formattedValue = val;
