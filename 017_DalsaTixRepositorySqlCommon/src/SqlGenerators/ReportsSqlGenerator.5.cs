@@ -72,9 +72,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                             metaDataColumn = "fld_";
                             metaDataColumn += filterField.ID;
                             metaDataColumn += ",";
-                            // This test searches for the bare ID rather than the "fld_<ID>," entry
-                            // that the display-field loop checks for.
-                            if (strPivotColumns.IndexOf(filterField.ID, StringComparison.Ordinal) < 1)
+                            // This test searches for the same "fld_<ID>," entry that the
+                            // display-field loop checks for.
+                            if (strPivotColumns.IndexOf(metaDataColumn, StringComparison.Ordinal) == -1)
                             {
                                 strPivotColumns += metaDataColumn;
                             }
@@ -95,7 +95,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                             metaDataColumn = "fld_";
                             metaDataColumn += runtimeFilterField.ID;
                             metaDataColumn += ",";
-                            if (strPivotColumns.IndexOf(runtimeFilterField.ID, StringComparison.Ordinal) < 1)
+                            if (strPivotColumns.IndexOf(metaDataColumn, StringComparison.Ordinal) == -1)
                             {
                                 strPivotColumns += metaDataColumn;
                             }
