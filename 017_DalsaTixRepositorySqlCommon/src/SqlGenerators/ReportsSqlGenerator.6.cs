@@ -422,11 +422,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                             currCol += ff.ID;
                                             currCol += ",";
 
-                                            // A filter field is added only when its bare ID is not
-                                            // found past position 0 of the list. This is meant to
+                                            // A filter field is added only when the exact
+                                            // "fld_<ID>," text is not in the list yet. This is meant to
                                             // skip custom fields that already came in from the
                                             // display fields.
-                                            if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                            if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                                 cols += currCol;
                                         }
                                     }
@@ -1136,13 +1136,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     }
                 }
             }
+            // A custom field named only by a filter also picks this branch: its ResourceData block
+            // joins the pivot to RESDATA1, the main table of a resource data report.
             else if (tmpTablesList.LastIndexOf("ResourceExtension") != -1)
             {
                 if (tmpTablesList.LastIndexOf("Job") != -1)
                 {
                     // Each block here declares its own builder string. A pivot built by one block
                     // is found by the tempSQL checks in the next, through the text "FROM
-                    // PI_ENTITY_INSTANCE_VIEW " inside the derived table.
+                    // PI_ENTITY_INSTANCE_VIEW)" inside the derived table.
                     string EntityInstanceViewTable = string.Empty;
 
                     if (currentSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1
@@ -1212,7 +1214,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     // is not built a second time.
                     if (currentSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1
                         && currentSQL.LastIndexOf("JOIN PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1
-                        && tempSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1
+                        && tempSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW)", StringComparison.Ordinal) == -1
                         && tempSQL.LastIndexOf("JOIN PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1)
                     {
                         EntityInstanceViewTable += @"(SELECT instanceid, definitionid, attributevalue, FIELDID FROM PI_ENTITY_INSTANCE_VIEW) up PIVOT (MAX(ATTRIBUTEVALUE) FOR FIELDID IN (";
@@ -1332,8 +1334,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                         tempSQL += " JOIN " + EntityInstanceViewTable + " EIV ON WRK.WORKER_ID = EIV.INSTANCEID ";
                     }
-                    else if (currentSQL.LastIndexOf("FROM RESOURCE_DATA ", StringComparison.Ordinal) == -1
-                             && currentSQL.LastIndexOf("JOIN RESOURCE_DATA ", StringComparison.Ordinal) == -1)
+                    else if (currentSQL.LastIndexOf("FROM PI_WORKER ", StringComparison.Ordinal) == -1
+                             && currentSQL.LastIndexOf("JOIN PI_WORKER ", StringComparison.Ordinal) == -1)
                         tempSQL += " JOIN PI_WORKER WRK ON WRK.WORKER_ID = EIV.INSTANCEID ";
                 }
 
