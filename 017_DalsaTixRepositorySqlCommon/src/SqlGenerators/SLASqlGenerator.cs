@@ -38,8 +38,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (slaLevel < 0 || slaLevel > 4)
             {
                 //SLA level "ALL"
-                sla.Append(" (( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ")AND ( CURRENT_TIMESTAMP <= " + tableName +
-                           ".SLA_STATUS2_DATE ))OR ( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME >= " + tableName +
+                sla.Append(" (( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ")AND ( CURRENT_TIMESTAMP <= " + tableName +
+                           ".SLA_STATUS2_DATE ))OR ( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME >= " + tableName +
                            ".SLA_STATUS2_DATE ))");
                 return sla.ToString();
             }
@@ -56,9 +56,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // SLA_STATUS3_DATE.
                 statusLevel = slaLevel + 1;
                 //Expired or I.P +Active or C.P, I.P+Active +"Level" statuses
-                sla.Append(" (( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND ( CURRENT_TIMESTAMP >= " + tableName +
+                sla.Append(" (( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND ( CURRENT_TIMESTAMP >= " + tableName +
                            ".SLA_STATUS" + statusLevel + "_DATE ))" +
-                           "  OR ( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME >= " + tableName +
+                           "  OR ( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME >= " + tableName +
                            ".SLA_STATUS" + statusLevel + "_DATE ))");
 
                 // A next level of 0 means no higher level is configured, so the window has no
@@ -66,9 +66,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 if (nextLevel > 0)
                 {
                     statusLevel = nextLevel + 1;
-                    sla.Append(" AND (( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND ( CURRENT_TIMESTAMP <=" + tableName +
+                    sla.Append(" AND (( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND ( CURRENT_TIMESTAMP <=" + tableName +
                                ".SLA_STATUS" + statusLevel + "_DATE ))" +
-                               " OR ( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME <= " + tableName +
+                               " OR ( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME <= " + tableName +
                                ".SLA_STATUS" + statusLevel + "_DATE ))");
                 }
             }
@@ -79,16 +79,16 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 if (nextLevel > 0)
                 {
                     statusLevel = nextLevel + 1;
-                    sla.Append(" (( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND ( CURRENT_TIMESTAMP <=" + tableName +
+                    sla.Append(" (( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND ( CURRENT_TIMESTAMP <=" + tableName +
                                ".SLA_STATUS" + statusLevel + "_DATE ))" +
-                               " OR (JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME <= " + tableName + ".SLA_STATUS" +
+                               " OR (JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME <= " + tableName + ".SLA_STATUS" +
                                statusLevel + "_DATE ))");
                 }
                 else
                 {
-                    sla.Append(" (( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND ( CURRENT_TIMESTAMP >= " + tableName +
+                    sla.Append(" (( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND ( CURRENT_TIMESTAMP >= " + tableName +
                                ".SLA_STATUS2_DATE ))" +
-                               " OR ( JOB_STATUS IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME >= " + tableName +
+                               " OR ( JOB_STATUS NOT IN (" + GetJobStatusToQueryOn() + ") AND FINISH_TIME >= " + tableName +
                                ".SLA_STATUS2_DATE ))");
                 }
 
