@@ -64,7 +64,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 // parentheses keep the OR'd pairs from binding to the conditions before it. For
                 // example, two pairs give " AND ( (OWNER_ID= a AND VERSION=1) OR (OWNER_ID= b AND
                 // VERSION=2) ) ".
-                result = " AND ( " + result + " ) ";
+                if (!string.IsNullOrEmpty(result))
+                {
+                    result = " AND ( " + result + " ) ";
+                }
             }
             return result;
         }
