@@ -288,7 +288,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                             fieldConditionExpression = " { fn CONVERT(FIELD" + workQueueField.Position.ToString() + "VALUE,SQL_DECIMAL)} ";
                             // Numbers are inserted as written. Any other text is turned into a
                             // quoted literal.
-                            fieldValueExpression = " { fn CONVERT(" + this.FormatNumericSqlValue(fieldValue) + ",SQL_DECIMAL)}";
+                            fieldValueExpression = singleFilter.OperatorValue == OperatorType.IN && fieldValue != null
+                                ? string.Join(",", fieldValue.Split(',').Select(item => " { fn CONVERT(" + this.FormatNumericSqlValue(item) + ",SQL_DECIMAL)}"))
+                                : " { fn CONVERT(" + this.FormatNumericSqlValue(fieldValue) + ",SQL_DECIMAL)}";
 
                             if (workQueueField.FieldType == VariableType.Boolean)
                             {
@@ -356,7 +358,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 if (workQueueField.FieldType == VariableType.DateTime
                                       || workQueueField.FieldType == VariableType.DateTimeFixed)
                                 {
-                                    if (fieldValue != null)
+                                    if (!string.IsNullOrEmpty(fieldValue))
                                     {
                                         fieldValueExpression = this.GetDateFieldFilterValue(fieldValue.Trim());
 
@@ -380,7 +382,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 }
 
                                 // Reached by strings with an empty value and by dates with a null
-                                // value. Both produce a plain quoted literal.
+                                // or empty value. Both produce a plain quoted literal.
                                 fieldValueExpression = "'" + fieldValue + "'";
                             }
 
@@ -482,8 +484,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             {
                 string fieldValueExpression;
                 // Checked before the expression case, so "@Today" alone has no offset. This
-                // comparison is case-sensitive, while IsDateExpression is not.
-                if (fieldValue.Trim() == TodayReserved)
+                // comparison ignores letter case, like IsDateExpression.
+                if (string.Equals(fieldValue.Trim(), TodayReserved, StringComparison.OrdinalIgnoreCase))
                 {
                     fieldValueExpression
                         = DatabaseAccessor.GetDateFieldSqlString("Date", "GETDATE()");
