@@ -386,7 +386,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 activityFilter.SortOptions[0].ActivityField != null &&
                 activityFilter.SortOptions[0].ActivityField.FieldType != ActivityStandardField.None))
             {
-                if (activityFilter.SortOptions.Exists(x => x.ActivityField.FieldType == ActivityStandardField.WorkType))
+                if (activityFilter.SortOptions.Exists(x => x.ActivityField != null && x.ActivityField.FieldType == ActivityStandardField.WorkType))
                 {
                     return true;
                 }
@@ -618,7 +618,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (activityFilter == null || (activityFilter != null && activityFilter.GetQueryActivitiesCount == false))
             {
 
-                if (!ApplicationSettings.IsMultitenantDeployment && activityFilter.UseMachineName)
+                if (!ApplicationSettings.IsMultitenantDeployment && activityFilter != null && activityFilter.UseMachineName)
                 {
                     if (mainActivitySummarySqlGenerator != null && mainActivitySummarySqlGenerator.AggregateType == AggregateType.Activity)
                     {
@@ -645,7 +645,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                 bool useSkillSecurityFlag = true;
 
-                if (activityFilter.UseActivityDesignType && activityFilter.IsAnAutomaticDesignNodeType)
+                if (activityFilter != null && activityFilter.UseActivityDesignType && activityFilter.IsAnAutomaticDesignNodeType)
                 {
                     useSkillSecurityFlag = false;
                 }
