@@ -191,9 +191,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 }
                 else
                 {
-                    // This plain form has no NOLOCK hint and no trailing space. Whatever is
-                    // appended next starts directly after "LIVE_ACTIVITY".
-                    sqlResult.Append(" FROM LIVE_ACTIVITY");
+                    // This plain form has no NOLOCK hint. The trailing space keeps whatever is
+                    // appended next apart from "LIVE_ACTIVITY".
+                    sqlResult.Append(" FROM LIVE_ACTIVITY ");
                     if (!DalsaTix.Common.Configuration.ApplicationSettings.IsMultitenantDeployment
                         && activityFilter.UseMachineName)
                     {
@@ -245,7 +245,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             }
 
             // Join the case job, because we need the data.
-            sqlResult.Append(" LEFT OUTER JOIN CASE_INSTANCE WITH (NOLOCK) ON JOB.ASSOCIATED_CASE_ID = CASE_INSTANCE.JOB_ID");
+            if (sqlResult.ToString().Contains(", JOB WITH (NOLOCK)"))
+            {
+                sqlResult.Append(" LEFT OUTER JOIN CASE_INSTANCE WITH (NOLOCK) ON JOB.ASSOCIATED_CASE_ID = CASE_INSTANCE.JOB_ID");
+            }
 
             // The resource promote data only makes sense if we are looking for work items.
             isWorkTypeList = true;
@@ -494,9 +497,9 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 }
                 else
                 {
-                    // This plain form has no NOLOCK hint and no trailing space, so the next append
-                    // follows the table name directly.
-                    sqlResult.Append(" FROM JOB_HISTORY");
+                    // This plain form has no NOLOCK hint. The trailing space keeps the next append
+                    // apart from the table name.
+                    sqlResult.Append(" FROM JOB_HISTORY ");
                 }
 
                 // In the non-embedded path, AW_RESOURCE is always added. It uses an outer join for
@@ -524,7 +527,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             }
 
             // Join the case job, because we need the data.
-            sqlResult.Append(" LEFT OUTER JOIN CASE_INSTANCE WITH (NOLOCK) ON JOB.ASSOCIATED_CASE_ID = CASE_INSTANCE.JOB_ID");
+            if (sqlResult.ToString().Contains(", JOB WITH (NOLOCK)"))
+            {
+                sqlResult.Append(" LEFT OUTER JOIN CASE_INSTANCE WITH (NOLOCK) ON JOB.ASSOCIATED_CASE_ID = CASE_INSTANCE.JOB_ID");
+            }
 
             // The resource promote data only makes sense if we are looking for work items.
             isWorkTypeList = true;
