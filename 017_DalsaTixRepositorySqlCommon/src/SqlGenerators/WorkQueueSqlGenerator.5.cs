@@ -234,7 +234,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             }
             else if (activityFilter != null && activityFilter.MFPFilterCriteria == MFPFilterCriteriaType.ItemsInRetry)
             {
-                sbWhere.Append(" AND LIVE_ACTIVITY.MFP_READY IN (" + Convert.ToInt16(MFPReady.DocumentFatalFailure, System.Globalization.CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + "," + Convert.ToInt16(MFPReady.DocumentFatalFailure, System.Globalization.CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + ")");
+                sbWhere.Append((isFirstClause ? " " : " AND ") + "LIVE_ACTIVITY.MFP_READY IN (" + Convert.ToInt16(MFPReady.DocumentFailure, System.Globalization.CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + "," + Convert.ToInt16(MFPReady.DocumentFatalFailure, System.Globalization.CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + ")");
+                isFirstClause = false;
             }
             else if (isFirstClause)
             {
@@ -569,10 +570,13 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             // starting with exactly " AND".
             if (sbWhere.ToString() == " WHERE ")
             {
-                otherClauses.Remove(0, 4);
-                // Cleared because the collected clauses, when present, now supply the first
-                // condition, and later helpers must prefix theirs with AND.
-                isFirstClause = false;
+                // Cleared only when collected clauses are present, because they then supply the
+                // first condition, and later helpers must prefix theirs with AND.
+                isFirstClause = otherClauses.Length == 0;
+                if (!isFirstClause)
+                {
+                    otherClauses.Remove(0, 4);
+                }
             }
 
             sbWhere.Append(otherClauses.ToString());
