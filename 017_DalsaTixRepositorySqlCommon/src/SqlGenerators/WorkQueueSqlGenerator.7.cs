@@ -208,7 +208,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     // Only a fault whose code name is this number is swallowed, leaving the clause
                     // built so far without the case-job condition; any other fault is rethrown
                     // with its stack intact.
-                    if (ex.Code.Name != (-2147199983).ToString(CultureInfo.CurrentCulture))
+                    if (ex.Code.Name != (-2147199983).ToString(CultureInfo.InvariantCulture))
                     {
                         throw;
                     }
@@ -699,6 +699,11 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
                         viewFilter.Append(" \tJOB_HISTORY.RESOURCE_ID = AW_RESOURCE.RESOURCE_ID AND (JOB_HISTORY.RESOURCE_ID IN (@HistoryResourceIdFilter))");
                     }
+                }
+
+                if (viewFilter.ToString() == " WHERE ")
+                {
+                    skipAndStatement = true;
                 }
             }
             else
