@@ -26,8 +26,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 	{
         /// <summary>
         /// Builds the filter for completed work and sets several flags on activityFilter as a side
-        /// effect, so the caller sees a changed filter. A null filter gives only the generic SQL,
-        /// but the NodeId check at the end reads activityFilter without a null test.
+        /// effect, so the caller sees a changed filter. A null filter gives only the generic SQL.
         /// </summary>
         private string GenericCompletedConstructSqlStatement(ResourceIdentity resource, JobActivityFilter activityFilter, ref DatabaseParameterInfoCollection parameters)
         {
@@ -207,7 +206,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             }
 
             //add this in as a global filter after all the others exist.
-            if (activityFilter.NodeId > 0)
+            if (activityFilter != null && activityFilter.NodeId > 0)
             {
                 workQueueSql.Append(" AND JOB_HISTORY.NODE_ID = ");
                 // NodeId is an integer appended straight into the SQL; the > 0 test means zero or
@@ -221,7 +220,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
         /// <summary>
         /// Same as the completed variant, but every column is qualified with the FINISHED_JOB
         /// tables and the archived helper methods are used. It has the same side effects on
-        /// activityFilter and the same unguarded NodeId read.
+        /// activityFilter.
         /// </summary>
         private string GenericArchivedConstructSqlStatement(ResourceIdentity resource, JobActivityFilter activityFilter, ref DatabaseParameterInfoCollection parameters)
         {
@@ -375,7 +374,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             }
 
             //add this in as a global filter after all the others exist.
-            if (activityFilter.NodeId > 0)
+            if (activityFilter != null && activityFilter.NodeId > 0)
             {
                 workQueueSql.Append(" AND FINISHED_JOB_HISTORY.NODE_ID = ");
                 workQueueSql.Append(activityFilter.NodeId);
