@@ -363,6 +363,9 @@ namespace DalsaTix.Repository.SqlCommon {
         public TaggedItemCollection GetTaggedItems(TaggedItemFilter filter) {
             ArgumentValidator.ValidateForNotNull("filter", filter);
             TaggedItemCollection taggedItems = new TaggedItemCollection();
+            if (filter.TagIdentities.Count == 0) {
+                return taggedItems;
+            }
             try {
                 // For Process
                 string StoredProcedureName1 = @"SELECT BP.PROCESS_ID, BP.PROCESS_NAME FROM BUSINESS_PROCESS BP JOIN TAGGED_ITEM TG ON
