@@ -153,9 +153,11 @@ namespace DalsaTix.Repository.SqlCommon
                 }
             }
 
-			// This call is made even when filter is null. The not-null check at the start of that
-			// method then receives the null filter.
-			GetTimePeriodsFromActivityHistory(filter, ref tenantActivityStatsDetails, getStatsForCaptureActivities);
+			// This call is made only when a filter is given, so a null filter returns empty stats.
+			if (filter != null)
+			{
+				GetTimePeriodsFromActivityHistory(filter, ref tenantActivityStatsDetails, getStatsForCaptureActivities);
+			}
 
             return tenantActivityStatsDetails;
         }
