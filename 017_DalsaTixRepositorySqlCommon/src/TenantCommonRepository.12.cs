@@ -251,7 +251,7 @@ namespace DalsaTix.Repository.SqlCommon
                 // SET_TIME is local server time, not UTC.
                 databaseAccessor.AddInParameter(databaseCommand, "@SetTime", DbType.DateTime, DateTime.Now);
                 databaseAccessor.AddInParameter(databaseCommand, "@TenantCode", DbType.String, ApplicationSettings.TenantCode);
-                databaseAccessor.AddInParameter(databaseCommand, "@Volume_used", DbType.Int32, documentVolume);
+                databaseAccessor.AddInParameter(databaseCommand, "@Volume_used", DbType.Int64, documentVolume);
                 databaseAccessor.AddInParameter(databaseCommand, "@Deployment_Name", DbType.String, ApplicationSettings.DeploymentName);
                 databaseAccessor.AddInParameter(databaseCommand, "@Environment_name", DbType.String, ApplicationSettings.EnvironmentName);
                 databaseAccessor.ExecuteNonQuery(databaseCommand);
