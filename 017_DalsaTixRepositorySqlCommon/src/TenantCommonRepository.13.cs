@@ -129,7 +129,7 @@ namespace DalsaTix.Repository.SqlCommon
               { //Assume these values are not set for real updates to inprogress tasks (which should all have Transformation Server set)
                 // Point the worker settings at the task's tenant and environment so the history
                 // write targets them. The finally block puts the caller's values back.
-                TenantWorkerSettings.TenantCode = workerTaskToComplete.TenantIdentity.Code;
+                TenantWorkerSettings.TenantCode = workerTaskToComplete.TenantIdentity?.Code;
                 TenantWorkerSettings.EnvironmentName = workerTaskToComplete.EnvironmentName;
 
                 workerTaskToComplete.MachineName = ApplicationSettings.MachineName.DnsHostName;
