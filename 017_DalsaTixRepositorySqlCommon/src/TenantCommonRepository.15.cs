@@ -198,9 +198,9 @@ namespace DalsaTix.Repository.SqlCommon  {
                 var dbCommand = dbAccessor.GetSqlStringCommand(cmdText);
 
                 dbAccessor.AddInParameter(dbCommand, "@DeploymentName", DbType.String, ApplicationSettings.DeploymentName);
-                // This test uses IsNullOrEmpty while the insert path uses IsNullOrWhiteSpace, so a
-                // whitespace-only ID reaches the converter here.
-                dbAccessor.AddInParameter(dbCommand, "@CoreWorkerProfileId", DbType.Binary, String.IsNullOrEmpty(deploymentSummary.CoreWorkerServiceProfileId) ? (object)DBNull.Value : BinaryConverter.ConvertStringToByte(deploymentSummary.CoreWorkerServiceProfileId));
+                // This test uses IsNullOrWhiteSpace like the insert path, so a blank ID is stored
+                // as NULL.
+                dbAccessor.AddInParameter(dbCommand, "@CoreWorkerProfileId", DbType.Binary, String.IsNullOrWhiteSpace(deploymentSummary.CoreWorkerServiceProfileId) ? (object)DBNull.Value : BinaryConverter.ConvertStringToByte(deploymentSummary.CoreWorkerServiceProfileId));
 
                 if(!string.IsNullOrWhiteSpace(deploymentSummary.TransServerServiceProfileId))
                     dbAccessor.AddInParameter(dbCommand, "@TransServerProfileId", DbType.Binary, BinaryConverter.ConvertStringToByte(deploymentSummary.TransServerServiceProfileId));
