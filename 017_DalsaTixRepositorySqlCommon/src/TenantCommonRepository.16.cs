@@ -39,7 +39,7 @@ namespace DalsaTix.Repository.SqlCommon
             // be left out, or the SQL would contain ", ," or a trailing comma.
             bool isFilterByTenantAndEnv = !string.IsNullOrEmpty(tenantCode) && !string.IsNullOrEmpty(environmentName);
             // Get the expected number of rows, in which the required data is to be filtered
-            string sql = "SELECT TOP " + this.GetRecordsCountForLoggedOnUsersAndDocumentVolume(tableName).ToString() + "DATE_SET_TIME, HOUR_SET_TIME, SUM(MAX_COUNT) AS TOTAL_COUNT FROM " + @" (select CONVERT(date, SET_TIME) AS DATE_SET_TIME,
+            string sql = "SELECT DATE_SET_TIME, HOUR_SET_TIME, TOTAL_COUNT FROM (SELECT TOP " + this.GetRecordsCountForLoggedOnUsersAndDocumentVolume(tableName).ToString() + " DATE_SET_TIME, HOUR_SET_TIME, SUM(MAX_COUNT) AS TOTAL_COUNT FROM " + @" (select CONVERT(date, SET_TIME) AS DATE_SET_TIME,
                           FLOOR(DATEPART(HOUR, SET_TIME)/" + this.GetInterval(hours, days).ToString() + ") * " + this.GetInterval(hours, days).ToString() + " AS HOUR_SET_TIME, " + this.GetGroupByClause(tenantCode, environmentName);
             // This adds a comma only when GetGroupByClause produced columns to separate from the
             // MAX(...) expression.
@@ -80,7 +80,7 @@ namespace DalsaTix.Repository.SqlCommon
             // The inner query takes the MAX per bucket for each remaining tenant or environment
             // column. The outer query then sums those maxima, so each bucket gets one total across
             // all the groups the filters left open.
-            sql = sql + this.GetGroupByClause(tenantCode, environmentName) + @") INNER_SELECT GROUP BY DATE_SET_TIME, HOUR_SET_TIME ORDER BY DATE_SET_TIME, HOUR_SET_TIME";
+            sql = sql + this.GetGroupByClause(tenantCode, environmentName) + @") INNER_SELECT GROUP BY DATE_SET_TIME, HOUR_SET_TIME ORDER BY DATE_SET_TIME DESC, HOUR_SET_TIME DESC) LATEST_SELECT ORDER BY DATE_SET_TIME, HOUR_SET_TIME";
 
             return sql;
         }
