@@ -390,9 +390,7 @@ namespace DalsaTix.Repository.SqlCommon
                         FailedNonSystemTasks failedNonSystemTask = new FailedNonSystemTasks();
                         failedNonSystemTask.WorkerTaskType = new CoreWorkerTaskType();
                         failedNonSystemTask.WorkerTaskType.TaskType = (WorkerTaskType)Convert.ToInt32(databaseReader.GetColumnValue(0), CultureInfo.InvariantCulture);
-                        // Count is narrowed to Int16, so a type with more than 32767 failed tasks
-                        // overflows the conversion.
-                        failedNonSystemTask.Count = Convert.ToInt16(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
+                        failedNonSystemTask.Count = Convert.ToInt64(databaseReader.GetColumnValue(1), CultureInfo.InvariantCulture);
 
                         failedNonSystemTasks.Add(failedNonSystemTask);
                     }
