@@ -473,6 +473,10 @@ namespace DalsaTix.Repository.SqlCommon
                     databaseAccessor.AddInParameter(command, "@NEW_DATA_XML", DbType.Xml,
                                                     XmlConverter.ConvertToXml(tenantAction.NewTenantData));
                 }
+                else
+                {
+                    databaseAccessor.AddInParameter(command, "@NEW_DATA_XML", DbType.Xml, DBNull.Value);
+                }
 
                 if (tenantAction.PreviousTenantData != null)
                 {
