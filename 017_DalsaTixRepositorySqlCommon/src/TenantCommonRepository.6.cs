@@ -290,6 +290,8 @@ namespace DalsaTix.Repository.SqlCommon
 					{
 						if (dbReader.Read())
 							isOffline = Convert.ToByte(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+						else
+							isTenantOnline = false;
 						if (isOffline != 0)
 						{
 							isTenantOnline = false;
@@ -430,9 +432,10 @@ namespace DalsaTix.Repository.SqlCommon
 						if (string.Equals(environmentName, "live", StringComparison.OrdinalIgnoreCase))
 							return !tenantData.DisallowDesignerAccess;
 
-						foreach (TenantEnvironment env in tenantData.AdditionalEnvironments)
-							if (string.Equals(environmentName, env.EnvironmentIdentity.Name, StringComparison.OrdinalIgnoreCase))
-								return env.DesignerAccess;
+						if (tenantData.AdditionalEnvironments != null)
+							foreach (TenantEnvironment env in tenantData.AdditionalEnvironments)
+								if (string.Equals(environmentName, env.EnvironmentIdentity.Name, StringComparison.OrdinalIgnoreCase))
+									return env.DesignerAccess;
 					}
 
 				}
