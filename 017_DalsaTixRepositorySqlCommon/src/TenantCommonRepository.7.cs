@@ -240,14 +240,13 @@ namespace DalsaTix.Repository.SqlCommon
                     XmlNode notificationNode = serverConfig.SelectSingleNode("//LogonNotification");
                     if (notificationNode != null)
                     {
-                        // These XPath expressions start with "//" and so search the whole document
-                        // from its root, not only beneath the found node; the first matching
-                        // element anywhere in the settings is used. A missing child element makes
+                        // These XPath expressions start with ".//" and so search only beneath the
+                        // found node; the first matching element within it is used. A missing child element makes
                         // SelectSingleNode return null and InnerText throws
                         // NullReferenceException, which is not caught here.
-                        notification.Title = notificationNode.SelectSingleNode("//Title").InnerText;
-                        notification.Description = notificationNode.SelectSingleNode("//Description").InnerText;
-                        notification.DisplayForAllTenants = bool.Parse(notificationNode.SelectSingleNode("//DisplayForAllTenants").InnerText);
+                        notification.Title = notificationNode.SelectSingleNode(".//Title").InnerText;
+                        notification.Description = notificationNode.SelectSingleNode(".//Description").InnerText;
+                        notification.DisplayForAllTenants = bool.Parse(notificationNode.SelectSingleNode(".//DisplayForAllTenants").InnerText);
                     }
                 }
             }
@@ -277,21 +276,21 @@ namespace DalsaTix.Repository.SqlCommon
                     XmlNode notificationNode = serverConfig.SelectSingleNode("//AutoUpgradeConfiguration");
                     if (notificationNode != null)
                     {
-                        // Child lookups use "//" and therefore search the whole settings document,
-                        // not just this node. A missing element throws NullReferenceException, and
+                        // Child lookups use ".//" and therefore search only beneath this node.
+                        // A missing element throws NullReferenceException, and
                         // a non-boolean flag text makes bool.Parse throw FormatException; neither
                         // is translated by the DbException handler.
-                        configuration.UserName = notificationNode.SelectSingleNode("//UserName").InnerText;
+                        configuration.UserName = notificationNode.SelectSingleNode(".//UserName").InnerText;
                         // An empty password element leaves Password unset, so callers see its
                         // default value rather than a decrypted empty string.
-                        if (!string.IsNullOrEmpty(notificationNode.SelectSingleNode("//Password").InnerText))
+                        if (!string.IsNullOrEmpty(notificationNode.SelectSingleNode(".//Password").InnerText))
                         {
-                            configuration.Password = DalsaTix.Common.Security.PasswordEncryption.Decrypt(notificationNode.SelectSingleNode("//Password").InnerText, "<FIRST_LAYER_KEY>", ApplicationSettings.AesKey);
+                            configuration.Password = DalsaTix.Common.Security.PasswordEncryption.Decrypt(notificationNode.SelectSingleNode(".//Password").InnerText, "<FIRST_LAYER_KEY>", ApplicationSettings.AesKey);
                         }
 
-                        configuration.SetupPath = notificationNode.SelectSingleNode("//SetupPath").InnerText;
-                        configuration.IsSecuredConnection = bool.Parse(notificationNode.SelectSingleNode("//IsSecuredConnection").InnerText);
-                        configuration.IsSilentUpgrade = bool.Parse(notificationNode.SelectSingleNode("//IsSilentUpgrade").InnerText);
+                        configuration.SetupPath = notificationNode.SelectSingleNode(".//SetupPath").InnerText;
+                        configuration.IsSecuredConnection = bool.Parse(notificationNode.SelectSingleNode(".//IsSecuredConnection").InnerText);
+                        configuration.IsSilentUpgrade = bool.Parse(notificationNode.SelectSingleNode(".//IsSilentUpgrade").InnerText);
                     }
                 }
             }
