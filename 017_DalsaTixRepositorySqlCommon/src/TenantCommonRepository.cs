@@ -406,10 +406,9 @@ namespace DalsaTix.Repository.SqlCommon
                         if (masterNode != null)
                         {
                             var BlobStorageConfigurationNode = masterNode.SelectSingleNode("BlobStorageConfiguration");
-                            // The BlobStorageConfiguration node is used without a null check. If
-                            // it is missing, a NullReferenceException is thrown, and the catch
-                            // below does not handle it because it only catches DbException.
-                            XmlNode blobStorageNode = BlobStorageConfigurationNode.SelectSingleNode("BlobStorage");
+                            // If the BlobStorageConfiguration node is missing, no blob storage
+                            // entry is added.
+                            XmlNode blobStorageNode = BlobStorageConfigurationNode == null ? null : BlobStorageConfigurationNode.SelectSingleNode("BlobStorage");
                             if (blobStorageNode != null)
                             {
                                 BlobStorageSettings blobStorageSetting = new BlobStorageSettings();
