@@ -391,13 +391,12 @@ namespace DalsaTix.Repository.SqlCommon
 
         public bool DoesEmailExistsInBlackList(string emailAddress)
         {
-            // Only null is rejected; an empty string still runs the query, and matches any
-            // blacklist row whose DOMAIN_NAME is empty.
+            // Only null is rejected; an empty string still runs the query.
             ArgumentValidator.ValidateForNotNull("emailAddress", emailAddress);
            
             bool exists = false;
 
-            string sqlCmd = @"SELECT * FROM EMAIL_DOMAIN_BLACKLIST WHERE @EmailAddress LIKE '%' + DOMAIN_NAME";
+            string sqlCmd = @"SELECT * FROM EMAIL_DOMAIN_BLACKLIST WHERE @EmailAddress LIKE CASE WHEN LEFT(DOMAIN_NAME, 1) IN ('@', '.') THEN '%' ELSE '%[.@]' END + DOMAIN_NAME";
             try
             {
                 DatabaseAccessor accessor = new DatabaseAccessor(this.MasterTenantDBConnectionString, DatabaseType.SqlServer);
