@@ -128,18 +128,23 @@ namespace DalsaTix.Repository.SqlCommon
 
                         tenant.DataCenter = datacenter;
 
-                        var storageAccount = new StorageAccount();                        
-                        var storageAccountIdentity = new StorageAccountIdentity();
-                        storageAccountIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(15));
-                        storageAccountIdentity.Name = Convert.ToString(dataReader.GetColumnValue(16), CultureInfo.InvariantCulture);
-                        storageAccount.Identity = storageAccountIdentity;
-                        // This first assignment holds the stored, encrypted value. The next line
-                        // replaces it with the decrypted string.
-                        storageAccount.ConnectionString = Convert.ToString(dataReader.GetColumnValue(17), CultureInfo.InvariantCulture);                        
-                        // Decryption is keyed on the storage account Id, so the Id has to be read
-                        // before this call.
-                        storageAccount.ConnectionString = PasswordEncryption.DecryptBasedOnId(storageAccount.ConnectionString, storageAccountIdentity.Id,ApplicationSettings.AesKey);
-                        tenant.StorageAccount = storageAccount;
+                        // STORAGE_ACCOUNT is left-joined, so its columns are DBNull when the tenant
+                        // has no storage account; StorageAccount then stays unset.
+                        if (!dataReader.IsDBNull(15))
+                        {
+                            var storageAccount = new StorageAccount();                        
+                            var storageAccountIdentity = new StorageAccountIdentity();
+                            storageAccountIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dataReader.GetColumnValue(15));
+                            storageAccountIdentity.Name = Convert.ToString(dataReader.GetColumnValue(16), CultureInfo.InvariantCulture);
+                            storageAccount.Identity = storageAccountIdentity;
+                            // This first assignment holds the stored, encrypted value. The next line
+                            // replaces it with the decrypted string.
+                            storageAccount.ConnectionString = Convert.ToString(dataReader.GetColumnValue(17), CultureInfo.InvariantCulture);                        
+                            // Decryption is keyed on the storage account Id, so the Id has to be read
+                            // before this call.
+                            storageAccount.ConnectionString = PasswordEncryption.DecryptBasedOnId(storageAccount.ConnectionString, storageAccountIdentity.Id,ApplicationSettings.AesKey);
+                            tenant.StorageAccount = storageAccount;
+                        }
 
                         var statuses = new TenantStatuses();
                         // LIVE_STATUS is read as Int16 and cast to TenantStatus. Stored values
