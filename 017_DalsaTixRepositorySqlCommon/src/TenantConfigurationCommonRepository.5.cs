@@ -331,9 +331,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                         tenant.TenantStorageAccountIdentity = new StorageAccountIdentity();
                         // The storage account is joined with LEFT OUTER JOIN, so columns 7 and 8
-                        // may be DBNull for a tenant without one; the byte[] cast below relies on
-                        // the column holding a value.
-                        tenant.TenantStorageAccountIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(7));
+                        // may be DBNull for a tenant without one; the Id is then left unset.
+                        if (!dbReader.IsDBNull(7))
+                        {
+                            tenant.TenantStorageAccountIdentity.Id = BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(7));
+                        }
                         tenant.TenantStorageAccountIdentity.Name = Convert.ToString(dbReader.GetColumnValue(8), CultureInfo.InvariantCulture);
 
                         TenantData data = (TenantData)XmlConverter.ConvertFromXml(Convert.ToString(dbReader.GetColumnValue(9), CultureInfo.InvariantCulture), typeof(TenantData));
