@@ -142,7 +142,7 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 }
             }
-            catch (Exception ex)
+            catch (DbException ex)
             {
                 throw ExceptionHandler.CreateSystemException(ErrorCode.ErrorTrapRaised, ex);
             }
