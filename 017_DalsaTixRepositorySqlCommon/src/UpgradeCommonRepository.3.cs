@@ -176,6 +176,10 @@ namespace DalsaTix.Repository.SqlCommon
                        objectItem.RuntimeSettings.VariableDisplayPropertiesCollection.Count == 0)
                     {
                         isLabelTextEmpty = true;
+                        if (objectItem.RuntimeSettings.VariableDisplayPropertiesCollection == null)
+                        {
+                            objectItem.RuntimeSettings.VariableDisplayPropertiesCollection = new VariableDisplayPropertiesCollection();
+                        }
                     }
                     else
                     {
