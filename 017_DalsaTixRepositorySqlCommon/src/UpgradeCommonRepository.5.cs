@@ -409,7 +409,7 @@ namespace DalsaTix.Repository.SqlCommon
             command.CommandTimeout = 0;
             try
             {
-                dbAccessor.AddInParameter(command, "@jobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobHistory.JobId));
+                dbAccessor.AddInParameter(command, "@JobId", DbType.Binary, BinaryConverter.ConvertStringToByte(jobHistory.JobId));
                 dbAccessor.AddInParameter(command, "@NodeId", DbType.Int16, jobHistory.NodeId);
                 dbAccessor.AddInParameter(command, "@EmbeddedProcessCount", DbType.Int16, jobHistory.EmbeddedProcessCount);
                 dbAccessor.AddInParameter(command, "@Settime", DbType.DateTime, jobHistory.SetTime);
