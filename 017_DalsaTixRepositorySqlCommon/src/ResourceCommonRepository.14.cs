@@ -611,15 +611,15 @@ namespace DalsaTix.Repository.SqlCommon
                         if (teamResourceCollection[i].Resource != null
                             && resourceId == teamResourceCollection[i].Resource.Id)
                         {
-                            // Seconds are split into whole hours and leftover whole minutes, so
-                            // 4500 s adds 1 hour and 15 minutes. Seconds under a minute are
-                            // dropped, so 3725 s adds 1 h 2 m. Minutes are added without carrying
-                            // into hours, so adding 15 to an existing 50 leaves Minutes at 65.
-                            teamResourceCollection[i].ActivitiesCompletedActualDuration.Hours = teamResourceCollection[i].ActivitiesCompletedActualDuration.Hours + (actualDurationInSeconds / 60 / 60);
-                            teamResourceCollection[i].ActivitiesCompletedActualDuration.Minutes = teamResourceCollection[i].ActivitiesCompletedActualDuration.Minutes + ((actualDurationInSeconds - (60 * 60 * (actualDurationInSeconds / 60 / 60))) / 60);
+                            // Whole minutes are added to the existing minutes, and whole hours in
+                            // that sum carry into Hours, so 4500 s adds 1 hour and 15 minutes,
+                            // and adding 15 minutes to an existing 50 gives one hour more and 5
+                            // minutes. Seconds under a minute are dropped, so 3725 s adds 1 h 2 m.
+                            teamResourceCollection[i].ActivitiesCompletedActualDuration.Hours = teamResourceCollection[i].ActivitiesCompletedActualDuration.Hours + ((teamResourceCollection[i].ActivitiesCompletedActualDuration.Minutes + actualDurationInSeconds / 60) / 60);
+                            teamResourceCollection[i].ActivitiesCompletedActualDuration.Minutes = (teamResourceCollection[i].ActivitiesCompletedActualDuration.Minutes + actualDurationInSeconds / 60) % 60;
                             teamResourceCollection[i].TotalActivitiesCompleted += totalActivity;
-                            teamResourceCollection[i].ActivitiesCompletedTargetDuration.Hours = teamResourceCollection[i].ActivitiesCompletedTargetDuration.Hours + (targetDurationInSeconds / 60 / 60);
-                            teamResourceCollection[i].ActivitiesCompletedTargetDuration.Minutes = teamResourceCollection[i].ActivitiesCompletedTargetDuration.Minutes + ((targetDurationInSeconds - (60 * 60 * (targetDurationInSeconds / 60 / 60))) / 60);
+                            teamResourceCollection[i].ActivitiesCompletedTargetDuration.Hours = teamResourceCollection[i].ActivitiesCompletedTargetDuration.Hours + ((teamResourceCollection[i].ActivitiesCompletedTargetDuration.Minutes + targetDurationInSeconds / 60) / 60);
+                            teamResourceCollection[i].ActivitiesCompletedTargetDuration.Minutes = (teamResourceCollection[i].ActivitiesCompletedTargetDuration.Minutes + targetDurationInSeconds / 60) % 60;
                             match = true;
                         }
                     }
