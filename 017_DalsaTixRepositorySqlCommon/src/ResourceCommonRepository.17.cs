@@ -341,6 +341,11 @@ namespace DalsaTix.Repository.SqlCommon
         {
             ArgumentValidator.ValidateForNotNull("resourceIds", resourceIds);
             ResourceSummaryCollection resources = new ResourceSummaryCollection();
+            if (resourceIds.Count == 0)
+            {
+                return resources;
+            }
+
             try
             {
                 // C1 is the resource's own category and C2 its working category. Both joins are
