@@ -376,7 +376,7 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 databaseAccessor.AddInParameter(databaseCommand, "@MACHINE_NAME", DbType.String, workerTask.MachineName);
             }
-            databaseAccessor.AddInParameter(databaseCommand, "@TENANT_CODE", DbType.String, workerTask.TenantIdentity.Code);
+            databaseAccessor.AddInParameter(databaseCommand, "@TENANT_CODE", DbType.String, workerTask.TenantIdentity == null ? DBNull.Value : (object)workerTask.TenantIdentity.Code);
             databaseAccessor.AddInParameter(databaseCommand, "@ENVIRONMENT_NAME", DbType.String,
                                             workerTask.EnvironmentName);
             databaseAccessor.AddInParameter(databaseCommand, "@DEPLOYMENT_NAME", DbType.String,
