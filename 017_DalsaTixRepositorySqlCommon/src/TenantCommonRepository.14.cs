@@ -43,22 +43,21 @@ namespace DalsaTix.Repository.SqlCommon
                 // DisplayForAllTenants stays missing.
                 if (root.GetElementsByTagName("LogonNotification").Count > 0)
                 {
-                    // The "//" path returns the first Title element anywhere in the settings
-                    // document, not only one under LogonNotification. Any element added earlier in
-                    // the document with that name is the one that gets overwritten.
-                    System.Xml.XmlNode logonNotificationTitleNode = root.SelectSingleNode("//Title");
+                    // The paths look only beneath LogonNotification, where GetNotificationSettings
+                    // reads these values.
+                    System.Xml.XmlNode logonNotificationTitleNode = root.SelectSingleNode("//LogonNotification//Title");
                     if (logonNotificationTitleNode != null)
                     {
                         logonNotificationTitleNode.InnerText = Convert.ToString(logonNotification.Title, CultureInfo.InvariantCulture);
                     }
 
-                    System.Xml.XmlNode logonNotificationDescriptionNode = root.SelectSingleNode("//Description");
+                    System.Xml.XmlNode logonNotificationDescriptionNode = root.SelectSingleNode("//LogonNotification//Description");
                     if (logonNotificationDescriptionNode != null)
                     {
                         logonNotificationDescriptionNode.InnerText = Convert.ToString(logonNotification.Description, CultureInfo.InvariantCulture);
                     }
 
-                    System.Xml.XmlNode displayForAllTenantsNode = root.SelectSingleNode("//DisplayForAllTenants");
+                    System.Xml.XmlNode displayForAllTenantsNode = root.SelectSingleNode("//LogonNotification//DisplayForAllTenants");
                     if (displayForAllTenantsNode != null)
                     {
                         // Booleans are written with invariant culture as "True" or "False", so
@@ -115,15 +114,15 @@ namespace DalsaTix.Repository.SqlCommon
                 // that are already present are replaced. No missing child is created.
                 if (root.GetElementsByTagName("AutoUpgradeConfiguration").Count > 0)
                 {
-                    // "//UserName" matches the first UserName element anywhere in the document,
-                    // not necessarily the one inside AutoUpgradeConfiguration.
-                    System.Xml.XmlNode noteTitle = root.SelectSingleNode("//UserName");
+                    // The paths look only beneath AutoUpgradeConfiguration, where
+                    // GetAutoUpgradeConfiguration reads these values.
+                    System.Xml.XmlNode noteTitle = root.SelectSingleNode("//AutoUpgradeConfiguration//UserName");
                     if (noteTitle != null)
                     {
                         noteTitle.InnerText = Convert.ToString(autoUpgradeConfiguration.UserName, CultureInfo.InvariantCulture);
                     }
 
-                    System.Xml.XmlNode noteParagraph1 = root.SelectSingleNode("//Password");
+                    System.Xml.XmlNode noteParagraph1 = root.SelectSingleNode("//AutoUpgradeConfiguration//Password");
                     if (noteParagraph1 != null)
                     {
                         // The value is stored as plain element text in SETTINGS_XML, exactly as it
@@ -131,13 +130,13 @@ namespace DalsaTix.Repository.SqlCommon
                         noteParagraph1.InnerText = Convert.ToString(autoUpgradeConfiguration.Password, CultureInfo.InvariantCulture);
                     }
 
-                    System.Xml.XmlNode noteParagraph2 = root.SelectSingleNode("//SetupPath");
+                    System.Xml.XmlNode noteParagraph2 = root.SelectSingleNode("//AutoUpgradeConfiguration//SetupPath");
                     if (noteParagraph2 != null)
                     {
                         noteParagraph2.InnerText = Convert.ToString(autoUpgradeConfiguration.SetupPath, CultureInfo.InvariantCulture);
                     }
 
-                    System.Xml.XmlNode noteParagraph3 = root.SelectSingleNode("//IsSecuredConnection");
+                    System.Xml.XmlNode noteParagraph3 = root.SelectSingleNode("//AutoUpgradeConfiguration//IsSecuredConnection");
                     if (noteParagraph3 != null)
                     {
                         // Booleans are stored as "True" or "False" because they are converted with
@@ -145,7 +144,7 @@ namespace DalsaTix.Repository.SqlCommon
                         noteParagraph3.InnerText = Convert.ToString(autoUpgradeConfiguration.IsSecuredConnection, CultureInfo.InvariantCulture);
                     }
 
-                    System.Xml.XmlNode noteParagraph4 = root.SelectSingleNode("//IsSilentUpgrade");
+                    System.Xml.XmlNode noteParagraph4 = root.SelectSingleNode("//AutoUpgradeConfiguration//IsSilentUpgrade");
                     if (noteParagraph4 != null)
                     {
                         noteParagraph4.InnerText = Convert.ToString(autoUpgradeConfiguration.IsSilentUpgrade, CultureInfo.InvariantCulture);
