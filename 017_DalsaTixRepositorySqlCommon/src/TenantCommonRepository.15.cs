@@ -251,7 +251,7 @@ namespace DalsaTix.Repository.SqlCommon  {
             dbAccessor.AddInParameter(dbCommand, "@TenantCode", DbType.String, tenantActivityHistory.TenantCode);
             dbAccessor.AddInParameter(dbCommand, "@Name", DbType.String, tenantActivityHistory.Name);
 
-            dbAccessor.AddInParameter(dbCommand, "@designTimeType", DbType.Int32, tenantActivityHistory.DesignTimeType);
+            dbAccessor.AddInParameter(dbCommand, "@DesignTimeType", DbType.Int32, tenantActivityHistory.DesignTimeType);
             dbAccessor.AddInParameter(dbCommand, "@Status", DbType.Int16, (Int16)tenantActivityHistory.ActivityStatus);
 
             dbAccessor.AddInParameter(dbCommand, "@Time_Locked_In_Seconds", DbType.Int32, tenantActivityHistory.TimeLockedInSeconds);

@@ -280,7 +280,7 @@ namespace DalsaTix.Repository.SqlCommon
                 var deploymentIdentity = GlobalSettings.GetDeploymentTypeIdentity();
                 databaseAccessor.AddInParameter(sqlCommand, "@DeploymentType", DbType.Int16, deploymentIdentity.DeploymentType);
                 // The enum is cast to short to match the Int16 parameter type used for TASK_TYPE.
-                databaseAccessor.AddInParameter(sqlCommand, "@tasktype", DbType.Int16, (short)workerTaskType);
+                databaseAccessor.AddInParameter(sqlCommand, "@TaskType", DbType.Int16, (short)workerTaskType);
 
                 databaseAccessor.ExecuteNonQuery(sqlCommand);
             }
