@@ -98,7 +98,7 @@ namespace DalsaTix.Repository.SqlCommon
                 jobNote.CreationDate = DateTime.Now;
                 jobNote.ResourceId = "7DF43CCDF24611D2804B00104B71BD10";
                 // Millisecond is always 0 to 999, so the Int16 conversion cannot overflow.
-                jobNote.CreationDateInMilliseconds = Convert.ToInt16(DateTime.Now.Millisecond);
+                jobNote.CreationDateInMilliseconds = Convert.ToInt16(jobNote.CreationDate.Value.Millisecond);
                 jobNote.ResourceName = "TaldeRo";
 
                 // The same JobNote instance is reused for every job. Only JobId and JobNoteText

@@ -135,7 +135,7 @@ namespace DalsaTix.Repository.SqlCommon
                     if (note.CreatedDate == default(DateTime))
                     {
                         da_notes.AddInParameter(cmd_notes, "@CreationDate", DbType.DateTime, d);
-                        da_notes.AddInParameter(cmd_notes, "@CreationDateMilliSecs", DbType.Int32, DateTime.Now.Millisecond + count);
+                        da_notes.AddInParameter(cmd_notes, "@CreationDateMilliSecs", DbType.Int32, now.Millisecond + count);
                     }
                     else
                     {
