@@ -94,6 +94,8 @@ namespace DalsaTix.Repository.SqlCommon
 					dAccess.AddOutParameter(dCmd, "@NodesInDuration", System.Data.DbType.Int32, 4);
 					using (DatabaseReader reader = dAccess.ExecuteReader(dCmd))
 					{
+						// Output values are filled in only once the reader is closed.
+						reader.Close();
 						Object obj = dAccess.GetOutputParameterValue(dCmd, "@PercentOccurences");
 
 						// DBNull.ToString() returns an empty string, so a NULL output leaves the
