@@ -76,12 +76,10 @@ namespace DalsaTix.Repository.SqlCommon
                             processVariable = Convert.ToString(reader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
                         }
 
-                        // Column 1 overrides column 0 whenever it is not NULL, so the name
-                        // variable wins over the id variable. With PROCESS_ID_VAR_ID "A",
-                        // PROCESS_NAME_VAR_ID "B" and varId "A", processVariable ends as "B" and
-                        // this row adds no DEFINE_PROCESS_NAME entry. With PROCESS_NAME_VAR_ID
-                        // NULL it stays "A" and the entry is added.
-                        if (!reader.IsDBNull(1))
+                        // Column 1 replaces column 0 only when column 0 does not match varId.
+                        // With PROCESS_ID_VAR_ID "A", PROCESS_NAME_VAR_ID "B" and varId "A",
+                        // processVariable stays "A" and the DEFINE_PROCESS_NAME entry is added.
+                        if (!reader.IsDBNull(1) && varId != processVariable)
                         {
                             processVariable = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
                         }
