@@ -595,6 +595,11 @@ namespace DalsaTix.Repository.SqlCommon
 
 				if (packageArtifactFilter.UseCategoryFilter)
 				{
+					if (categories == null)
+					{
+						return assetIdentityCollection;
+					}
+
 					sql = @"SELECT UNIQUE_ID, NAME, ASSET_TYPE FROM CUSTOMER_ASSET WHERE
                             CATEGORY_ID in ( " + categories + ")";
 				}

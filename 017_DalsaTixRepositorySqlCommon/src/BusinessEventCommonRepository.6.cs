@@ -46,6 +46,11 @@ namespace DalsaTix.Repository.SqlCommon
                 cmdText = "SELECT ID, NAME FROM ALERT_DEFINITION WHERE CATEGORY_ID in ( " + categoryIdsString + ")";
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (categoryIdsString == null)
+                    {
+                        return alertIdentities;
+                    }
+
                     cmdText = "SELECT ID, NAME FROM ALERT_DEFINITION WHERE CATEGORY_ID in ( " + categoryIdsString + ")";
                 }
                 else if (packageArtifactFilter.UseModifiedDateFilter && categoryIdsString != null)
@@ -113,6 +118,11 @@ namespace DalsaTix.Repository.SqlCommon
                 var dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlAuthentication);
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (categoryIdsString == null)
+                    {
+                        return eventIdentities;
+                    }
+
                     cmdText = "SELECT ID, NAME FROM EVENT_DEFINITION WHERE CATEGORY_ID in ( " + categoryIdsString + ")";
                 }
                 else if (packageArtifactFilter.UseModifiedDateFilter && categoryIdsString != null)
@@ -181,6 +191,11 @@ namespace DalsaTix.Repository.SqlCommon
                 var dbAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlAuthentication);
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (categoryIdsString == null)
+                    {
+                        return targetIdentities;
+                    }
+
                     cmdText = "SELECT ID, NAME FROM TARGET_DEFINITION WHERE CATEGORY_ID in ( " + categoryIdsString + ")";
                 }
                 else if (packageArtifactFilter.UseModifiedDateFilter && categoryIdsString != null)

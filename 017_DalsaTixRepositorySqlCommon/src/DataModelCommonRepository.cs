@@ -894,6 +894,11 @@ namespace DalsaTix.Repository.SqlCommon
 				DatabaseAccessor accessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.CurrentType);
 				if (packageArtifactFilter.UseCategoryFilter)
 				{
+					if (categoriesCommaSeparated == null)
+					{
+						return dataModelIdentities;
+					}
+
 					sqlQuery = "SELECT UNIQUE_ID, NAME FROM DATA_MODEL WHERE CATEGORY_ID in ( " + categoriesCommaSeparated + ")";
 				}
 				else if (packageArtifactFilter.UseModifiedDateFilter && categoriesCommaSeparated != null)

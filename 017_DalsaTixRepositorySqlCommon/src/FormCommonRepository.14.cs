@@ -37,6 +37,9 @@ namespace DalsaTix.Repository.SqlCommon {
 				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				if (packageArtifactFilter.UseCategoryFilter) {
+					if (categories == null)
+						return formIdentityCollection;
+
 					commandText = @"SELECT F.ID, F.NAME, F.VERSION FROM FORM F WHERE
                             F.CATEGORY_ID in ( " + categories + ") AND F.VERSION = (SELECT MAX(VERSION) FROM FORM WHERE ID = F.ID AND STATUS = " +
 										1.ToString(CultureInfo.InvariantCulture) + ")";
@@ -94,6 +97,9 @@ namespace DalsaTix.Repository.SqlCommon {
 				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				if (packageArtifactFilter.UseCategoryFilter) {
+					if (categories == null)
+						return navigationMenuIdentityCollection;
+
 					commandText = @"SELECT NAV_ID, NAME FROM NAVIGATION WHERE
                             CATEGORY_ID in ( " + categories + ")";
 				}
@@ -147,6 +153,9 @@ namespace DalsaTix.Repository.SqlCommon {
 				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				if (packageArtifactFilter.UseCategoryFilter) {
+					if (categories == null)
+						return siteIdentityCollection;
+
 					commandText = @"SELECT ID, NAME FROM SITE WHERE
                             CATEGORY_ID in ( " + categories + ")";
 				}
@@ -204,6 +213,9 @@ namespace DalsaTix.Repository.SqlCommon {
                             CATEGORY_ID in ( " + categories + ")";
 
 				if (packageArtifactFilter.UseCategoryFilter) {
+					if (categories == null)
+						return themeIdentityCollection;
+
 					commandText = @"SELECT ID, NAME FROM THEME WHERE
                             CATEGORY_ID in ( " + categories + ")";
 				}
@@ -258,6 +270,9 @@ namespace DalsaTix.Repository.SqlCommon {
 				DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 				// create sql string command
 				if (packageArtifactFilter.UseCategoryFilter) {
+					if (categories == null)
+						return formIdentityCollection;
+
 					commandText = @"SELECT F.ID, F.NAME, F.VERSION FROM FORM_TEMPLATE F WHERE
                             F.CATEGORY_ID in ( " + categories + ") AND F.VERSION = (SELECT MAX(VERSION) FROM FORM_TEMPLATE WHERE ID = F.ID)";
 				}

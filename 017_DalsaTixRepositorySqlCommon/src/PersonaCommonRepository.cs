@@ -696,6 +696,11 @@ namespace DalsaTix.Repository.SqlCommon
 				// build command
 				if (packageArtifactFilter.UseCategoryFilter)
 				{
+					if (commaSeparatedCategories == null)
+					{
+						return call;
+					}
+
 					commandText = @"SELECT PERSONA_ID, NAME FROM PERSONA WHERE
                             CATEGORY_ID in ( " + commaSeparatedCategories + ")";
 				}

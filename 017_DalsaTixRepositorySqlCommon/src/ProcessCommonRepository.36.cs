@@ -315,12 +315,17 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Database);
 
                 // UseCategoryFilter takes precedence: when it is set the date range is not added
-                // to the text, although its parameters are still added below. This branch needs at
-                // least one category, since otherwise the IN list is empty. If neither flag is
+                // to the text, although its parameters are still added below. With no category
+                // this branch returns nothing, as its IN list would be empty. If neither flag is
                 // set, sqlText stays null and the string.Format call below throws
                 // ArgumentNullException.
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (commaSeparatedCategoryIds == null)
+                    {
+                        return processIdentitysCollection;
+                    }
+
                     // The version must equal the highest released version of the same PROCESS_ID,
                     // so each process appears at its latest released version even when newer
                     // unreleased versions exist. The released status is written into the text as
@@ -433,10 +438,15 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Database);
 
                 // Same branch rules as GetProcessIdentitiesForCategories: the category branch wins
-                // over the date branch, it needs a non-empty category list, and one of the two
-                // flags must be set for any query text to exist.
+                // over the date branch, it returns nothing for an empty category list, and one of
+                // the two flags must be set for any query text to exist.
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (commaSeparatedCategoryIds == null)
+                    {
+                        return businessRuleIdentityCollection;
+                    }
+
                     // A rule matches only when its VERSION equals the latest released version of
                     // the process named by its PROCESS_ID, read from BUSINESS_PROCESS rather than
                     // BUSINESS_RULE. No reader-access condition is applied to rules.
@@ -513,6 +523,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (commaSeparatedCategoryIds == null)
+                    {
+                        return customServiceIdentityCollection;
+                    }
+
                     // A custom service's UNIQUE_ID is matched as a PROCESS_ID in BUSINESS_PROCESS,
                     // so a service is listed only at the version equal to its latest released
                     // version.

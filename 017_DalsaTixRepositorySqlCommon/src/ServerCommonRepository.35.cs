@@ -50,6 +50,11 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor accessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType);
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (commaSeparatedCategories == null)
+                    {
+                        return globalValidatorIdentities;
+                    }
+
                     sqlCommand = @"SELECT ID, NAME FROM FIELD_VALIDATOR WHERE
                             CATEGORY_ID in ( " + commaSeparatedCategories + ")";
                 }
@@ -138,6 +143,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (commaSeparatedCategories == null)
+                    {
+                        return lookupIdentities;
+                    }
+
                     sqlCommand = @"SELECT ID, NAME FROM STATIC_DATA_LIST WHERE
                             CATEGORY_ID in ( " + commaSeparatedCategories + ")";
                 }
@@ -216,6 +226,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (commaSeparatedCategories == null)
+                    {
+                        return workAllocationIdentities;
+                    }
+
                     sqlCommand = @"SELECT RULE_ID, RULE_NAME FROM WORK_ALLOCATION_RULE WHERE
                             CATEGORY_ID in ( " + commaSeparatedCategories + ")";
                 }

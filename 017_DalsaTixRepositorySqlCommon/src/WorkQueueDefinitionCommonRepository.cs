@@ -2006,11 +2006,16 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
-                // UseCategoryFilter takes precedence over the date filter and needs at least one
-                // category. With no categories, the date filter applies to every definition. One
+                // UseCategoryFilter takes precedence over the date filter; with no category it
+                // returns nothing. With no categories, the date filter applies to every definition. One
                 // of the two flags has to be set to produce a query.
                 if (packageArtifactFilter.UseCategoryFilter)
                 {
+                    if (categoriesFilter == null)
+                    {
+                        return workQueueDefinitionIdentityCollection;
+                    }
+
                     packageExportFilter = @"SELECT DEFINITION_ID, DEFINITION_NAME FROM WORK_QUEUE_DEFINITION WHERE
                             CATEGORY_ID in ( " + categoriesFilter + ")";
                 }
