@@ -124,6 +124,11 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlGetJobNotesByJobIdString);
+                if (filter.UseNoteType)
+                {
+                    dbAccessor.AddInParameter(dbCommand, "@NoteTypeID", DbType.Binary, BinaryConverter.ConvertStringToByte(filter.NoteTypeId));
+                }
+
                 using (DatabaseReader datareader = dbAccessor.ExecuteReader(dbCommand))
                 {
                     while (datareader.Read())
