@@ -124,6 +124,11 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 DatabaseCommand dbCommand = dbAccessor.GetSqlStringCommand(sqlGetJobNotesByJobIdString);
+                if (filter.ResourceFilter == ResourceFilterType.IncludeResource || filter.ResourceFilter == ResourceFilterType.ExcludeResource)
+                {
+                    dbAccessor.AddInParameter(dbCommand, "@ResourceID", DbType.Binary, BinaryConverter.ConvertStringToByte(filter.ResourceId));
+                }
+
                 if (filter.UseNoteType)
                 {
                     dbAccessor.AddInParameter(dbCommand, "@NoteTypeID", DbType.Binary, BinaryConverter.ConvertStringToByte(filter.NoteTypeId));

@@ -27,10 +27,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 			switch (filter.ResourceFilter)
 			{
 				case ResourceFilterType.IncludeResource:
-					whereClause = string.Format(CultureInfo.InvariantCulture, " AND {0}.RESOURCE_ID={1} ", tableName, filter.ResourceId);
+					whereClause = string.Format(CultureInfo.InvariantCulture, " AND {0}.RESOURCE_ID=@ResourceID ", tableName);
 					break;
 				case ResourceFilterType.ExcludeResource:
-					whereClause = string.Format(CultureInfo.InvariantCulture, " AND {0}.RESOURCE_ID<>{1} ", tableName, filter.ResourceId);
+					whereClause = string.Format(CultureInfo.InvariantCulture, " AND {0}.RESOURCE_ID<>@ResourceID ", tableName);
 					break;
 				case ResourceFilterType.AllResource:
 					break;
