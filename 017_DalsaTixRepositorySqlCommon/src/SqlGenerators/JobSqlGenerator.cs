@@ -2081,7 +2081,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (this.useVersion)
             {
                 // The version is written as a literal number, not as a parameter.
-                return " AND BUSINESS_PROCESS.VERSION =" + version.ToString() + " ";
+                return " AND BUSINESS_PROCESS.VERSION =" + version.ToString(CultureInfo.InvariantCulture) + " ";
             }
             else
             {
