@@ -331,21 +331,21 @@ using DalsaTix.Repository.SqlCommon.SqlGenerators;
         private bool IsSortingEnabledAndUpdateReturnFieldsBasedOnSortOptions(JobFilter jobFilter)
         {
             // Custom sorting applies only when the server setting is on and the first sort option
-            // names a real field. Every later option must also have a JobField, because the
-            // lambdas below dereference it.
+            // names a real field. A later option without a JobField matches none of the fields
+            // below.
             if (ServerSettings.ServerEntity.CustomSorting.EnableJobListCustomSorting && jobFilter.SortOptions != null && jobFilter.SortOptions.Count > 0 && jobFilter.SortOptions[0].JobField != null && jobFilter.SortOptions[0].JobField.FieldType != JobStandardField.JobFieldNotUsed)
             {
                 // Each flag is OR-ed with its current value. Sorting can switch extra details on
                 // but never turns off one the caller asked for.
-                jobFilter.ReturnAdvancedJobDetails = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.ActiveUserName) || jobFilter.ReturnAdvancedJobDetails;
-                jobFilter.ReturnOwnerDetails = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.OwnerUserName) || jobFilter.ReturnOwnerDetails;
-                jobFilter.ReturnPriority = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.JobPriorityField) || jobFilter.ReturnPriority;
-                jobFilter.ReturnScore = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.Score) || jobFilter.ReturnScore;
-                jobFilter.ReturnStatePercentage = jobFilter.SortOptions.Exists(x => x.JobField.FieldType == JobStandardField.ProcessCompletionPercentage) || jobFilter.ReturnStatePercentage;
+                jobFilter.ReturnAdvancedJobDetails = jobFilter.SortOptions.Exists(x => x.JobField != null && x.JobField.FieldType == JobStandardField.ActiveUserName) || jobFilter.ReturnAdvancedJobDetails;
+                jobFilter.ReturnOwnerDetails = jobFilter.SortOptions.Exists(x => x.JobField != null && x.JobField.FieldType == JobStandardField.OwnerUserName) || jobFilter.ReturnOwnerDetails;
+                jobFilter.ReturnPriority = jobFilter.SortOptions.Exists(x => x.JobField != null && x.JobField.FieldType == JobStandardField.JobPriorityField) || jobFilter.ReturnPriority;
+                jobFilter.ReturnScore = jobFilter.SortOptions.Exists(x => x.JobField != null && x.JobField.FieldType == JobStandardField.Score) || jobFilter.ReturnScore;
+                jobFilter.ReturnStatePercentage = jobFilter.SortOptions.Exists(x => x.JobField != null && x.JobField.FieldType == JobStandardField.ProcessCompletionPercentage) || jobFilter.ReturnStatePercentage;
 
                 // Work queue sort fields must exist in the work queue definition so the query
                 // returns the column being sorted on.
-                List<JobSortOptions> workQueueSortOptions = jobFilter.SortOptions.FindAll(x => x.JobField.FieldType == JobStandardField.WorkQueue);
+                List<JobSortOptions> workQueueSortOptions = jobFilter.SortOptions.FindAll(x => x.JobField != null && x.JobField.FieldType == JobStandardField.WorkQueue);
 
                 if (workQueueSortOptions != null)
                 {

@@ -515,7 +515,7 @@ namespace DalsaTix.Core.Model.Jobs
                 int result = 0;
                 // SortOptions must hold at least one entry, otherwise this index is out of range.
                 JobSortOptions sortOption = this.SortOptions[(int)currentSortIndex];
-                switch (sortOption.JobField.FieldType)
+                switch (sortOption.JobField?.FieldType)
                 {
                     case JobStandardField.JobProcessNameField:
                         if (sortOption.SortOrder == JobSortOrder.Ascending)
