@@ -182,7 +182,7 @@ namespace DalsaTix.Repository.SqlCommon
 												simActProb = simActProbCollection.FirstOrDefault(item => item.Node.NodeId == Convert.ToInt16(nodeSummary.Identity.Id, CultureInfo.InvariantCulture));
 
 												if (simActProb != null)
-													simActProb.NodePendingCount = Convert.ToInt16(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture);
+													simActProb.NodePendingCount = Convert.ToInt64(dbReader.GetColumnValue(0), CultureInfo.InvariantCulture);
 											}
 										}
 									}
