@@ -111,10 +111,8 @@ namespace DalsaTix.Repository.SqlCommon
                         if (!dr.IsDBNull(2))
                             simPWorkload.UseHistoricalWorkloads = Convert.ToBoolean(dr.GetColumnValue(2), CultureInfo.InvariantCulture);
 
-                        // Convert.ToInt16 throws an OverflowException for stored values above
-                        // 32767, and that exception falls outside the DbException handler.
                         if (!dr.IsDBNull(3))
-                            simPWorkload.JobCreationTimeInMins = Convert.ToInt16(dr.GetColumnValue(3), CultureInfo.InvariantCulture);
+                            simPWorkload.JobCreationTimeInMins = Convert.ToInt32(dr.GetColumnValue(3), CultureInfo.InvariantCulture);
 
                         if (!dr.IsDBNull(4))
                             simPWorkload.NumberOfJobsToCreate = Convert.ToInt16(dr.GetColumnValue(4), CultureInfo.InvariantCulture);

@@ -532,8 +532,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 						if (!dbReader.IsDBNull(13))
 						{
-							// DURATION_IN_MINS is read through Int16 here.
-							simulation.Timeframe.DurationInMins = Convert.ToInt16(dbReader.GetColumnValue(13), CultureInfo.InvariantCulture);
+							simulation.Timeframe.DurationInMins = Convert.ToInt32(dbReader.GetColumnValue(13), CultureInfo.InvariantCulture);
 						}
 
 						if (!dbReader.IsDBNull(14))
