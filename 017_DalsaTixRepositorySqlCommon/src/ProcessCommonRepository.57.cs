@@ -65,7 +65,7 @@ namespace DalsaTix.Repository.SqlCommon
                             ON BUSINESS_PROCESS.PROCESS_ID = DOTNET_ACTIVITY_DETAIL.PROCESS_ID
 	                        AND BUSINESS_PROCESS.VERSION = DOTNET_ACTIVITY_DETAIL.VERSION
                             WHERE DOTNET_ACTIVITY_DETAIL.CLASS_NAME = 'TaldeRo.Sdk.BusinessRuleService' AND 
-                             (DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule' OR DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule3' ) 
+                             (DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule' OR DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule2' OR DOTNET_ACTIVITY_DETAIL.METHOD_NAME = 'EvaluateBusinessRule3' ) 
                             AND BUSINESS_RULE.PROCESS_ID = @BusinessRule";
 
 				var databaseCommand = databaseAccessor.GetSqlStringCommand(SqlStatement);
@@ -83,8 +83,8 @@ namespace DalsaTix.Repository.SqlCommon
 							var mappingXML = Convert.ToString(dataReader.GetColumnValue(2), CultureInfo.InvariantCulture);
 							if (!string.IsNullOrEmpty(mappingXML))
 							{
-								// The query returns EvaluateBusinessRule and EvaluateBusinessRule3
-								// rows. Only EvaluateBusinessRule rows use the flat param/value
+								// The query returns EvaluateBusinessRule, EvaluateBusinessRule2 and
+								// EvaluateBusinessRule3 rows. The first two use the flat param/value
 								// layout here; every other row goes through the serialized
 								// parameters layout.
 								if (methodName == "EvaluateBusinessRule" || methodName == "EvaluateBusinessRule2")
