@@ -453,7 +453,7 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseAccessor dataAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 // Query to get sub process / web service Activity Variables
                 string queryMappedOutputVariables = @"SELECT ACTIVITY_NEW_JOB_OUTPUT.VARIABLE_ID, BP_NODE.COMBINED_ACTIVITY_TYPE, BP_NODE.EMBEDDED_ITEM, ACTIVITY.ACTIVITY_TYPE,ACTIVITY.ACTIVITY_NAME, 
-                                ACTIVITY.NODE_ID,VARIABLE.VAR_ID, VARIABLE.DISPLAY_NAME FROM VARIABLE, ACTIVITY_NEW_JOB_OUTPUT, {oj BP_NODE  LEFT OUTER JOIN ACTIVITY ON  (BP_NODE.PROCESS_ID = ACTIVITY.PROCESS_ID
+                                ACTIVITY_NEW_JOB_OUTPUT.NODE_ID,VARIABLE.VAR_ID, VARIABLE.DISPLAY_NAME FROM VARIABLE, ACTIVITY_NEW_JOB_OUTPUT, {oj BP_NODE  LEFT OUTER JOIN ACTIVITY ON  (BP_NODE.PROCESS_ID = ACTIVITY.PROCESS_ID
                                  and BP_NODE.VERSION = ACTIVITY.VERSION and BP_NODE.NODE_ID = ACTIVITY.NODE_ID)} WHERE  ACTIVITY_NEW_JOB_OUTPUT.PROCESS_ID= BP_NODE.PROCESS_ID 
                                  AND ACTIVITY_NEW_JOB_OUTPUT.VERSION= BP_NODE.VERSION AND ACTIVITY_NEW_JOB_OUTPUT.NODE_ID= BP_NODE.NODE_ID AND
                                   ACTIVITY_NEW_JOB_OUTPUT.PROCESS_ID= @ProcessId AND ACTIVITY_NEW_JOB_OUTPUT.VERSION=@Version 
@@ -471,7 +471,7 @@ namespace DalsaTix.Repository.SqlCommon
                         string variableId = Convert.ToString(dataReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
                         Int32 combinedActivityType = Convert.ToInt32(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture);
                         string embedditem = Convert.ToString(dataReader.GetColumnValue(2), CultureInfo.InvariantCulture).Trim();
-                        Int16 activityType = Convert.ToInt16(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
+                        Int16 activityType = dataReader.IsDBNull(3) ? (short)0 : Convert.ToInt16(dataReader.GetColumnValue(3), CultureInfo.InvariantCulture);
                         string activityName = Convert.ToString(dataReader.GetColumnValue(4), CultureInfo.InvariantCulture).Trim();
                         Int16 nodeId = Convert.ToInt16(dataReader.GetColumnValue(5), CultureInfo.InvariantCulture);
                         string variableServerId = Convert.ToString(dataReader.GetColumnValue(6), CultureInfo.InvariantCulture).Trim();

@@ -375,7 +375,7 @@ namespace DalsaTix.Repository.SqlCommon
 								BP_NODE.EMBEDDED_ITEM,
 								ACTIVITY.ACTIVITY_TYPE,
 								ACTIVITY.ACTIVITY_NAME, 
-								ACTIVITY.NODE_ID, BUSINESS_PROCESS.PROCESS_NAME 
+								ACTIVITY_NEW_JOB_OUTPUT.NODE_ID, BUSINESS_PROCESS.PROCESS_NAME 
 								 FROM 
 								ACTIVITY_NEW_JOB_OUTPUT, BUSINESS_PROCESS, 
 								{oj BP_NODE 
@@ -403,7 +403,7 @@ namespace DalsaTix.Repository.SqlCommon
                         var activityType = Convert.ToInt32(reader.GetColumnValue(1), CultureInfo.InvariantCulture);
                         var embedItem = Convert.ToString(reader.GetColumnValue(2), CultureInfo.InvariantCulture).Trim();
 
-                        var subProcessType = Convert.ToInt16(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
+                        var subProcessType = reader.IsDBNull(3) ? (short)0 : Convert.ToInt16(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
 
                         var activityName = Convert.ToString(reader.GetColumnValue(4), CultureInfo.InvariantCulture).Trim();
 
