@@ -429,8 +429,12 @@ namespace DalsaTix.Repository.SqlCommon
                         querySummary.IsShared = Convert.ToBoolean(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture);
                         querySummary.QueryType = (QueryType)Convert.ToInt16(databaseReader.GetColumnValue(4), CultureInfo.InvariantCulture);
 
-                        QueryData queryData = XmlConverter.ConvertFromXml<QueryData>(Convert.ToString(databaseReader.GetColumnValue(5), CultureInfo.InvariantCulture));
-                        querySummary.ReturnQueryTotal = queryData.ReturnQueryTotal;
+                        if (!databaseReader.IsDBNull(5))
+                        {
+                            QueryData queryData = XmlConverter.ConvertFromXml<QueryData>(Convert.ToString(databaseReader.GetColumnValue(5), CultureInfo.InvariantCulture));
+                            querySummary.ReturnQueryTotal = queryData.ReturnQueryTotal;
+                        }
+
                         querySummaryCollection.Add(querySummary);
                     }
                 }
