@@ -358,7 +358,7 @@ namespace DalsaTix.Repository.SqlCommon
                 
                 // Tokens are removed before the app rows and in a separate command. If the row
                 // delete then fails, the tokens are already gone.
-                DeleteAccessTokens(identity);
+                DeleteAccessTokens(deleteAllVersions ? new QuickAppIdentity { Id = identity.Id } : identity);
 
                 var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
                 sql = @"DELETE FROM QUICK_APP 
@@ -399,15 +399,14 @@ namespace DalsaTix.Repository.SqlCommon
             var databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
             string sql = string.Empty;
             // Version 0 removes tokens for every version. Any other value removes tokens for that
-            // version and all earlier ones. For example, 2.0 removes the tokens of 1.0, 1.5 and
-            // 2.0.
+            // version only. For example, 2.0 removes the tokens of 2.0.
             if (identity.Version == 0)
             {
                 sql = @"DELETE FROM ACCESS_TOKEN WHERE OWNER_ID = @QuickAppId";
             }
             else
             {
-                sql = @"DELETE FROM ACCESS_TOKEN WHERE OWNER_ID = @QuickAppId AND VERSION <= @Version";
+                sql = @"DELETE FROM ACCESS_TOKEN WHERE OWNER_ID = @QuickAppId AND VERSION = @Version";
             }
 
             var dbCommand = databaseAccessor.GetSqlStringCommand(sql);
@@ -479,6 +478,10 @@ namespace DalsaTix.Repository.SqlCommon
                     if (categoryIdentity.Id != GlobalCategoryId)
                     {
                         sql += " AND QA.CATEGORY_ID = @CategoryId ";
+                    }
+                    else //Show all the processes in the user's categories
+                    {
+                        sql += " AND QA.CATEGORY_ID IN ( " + GetCommaSeparatedCategoryIdsWhichUserHasAccess(resourceIdentity) + " )";
                     }
 
                     
