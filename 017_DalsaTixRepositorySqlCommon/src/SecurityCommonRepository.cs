@@ -1508,7 +1508,7 @@ namespace DalsaTix.Repository.SqlCommon
             SecurityRoleCollection securityRoleCollection = new SecurityRoleCollection();
             StringCollection securityRoleIdCollection = new StringCollection();
 
-            string SQL = @"SELECT SR.ID, SR.CATEGORY_ID FROM SECURITY_ROLE_TOKEN SRT INNER JOIN SECURITY_ROLE SR ON SRT.ROLE_ID = SR.ID AND SRT.TOKEN_ID  IN ";
+            string SQL = @"SELECT DISTINCT SR.ID, SR.CATEGORY_ID FROM SECURITY_ROLE_TOKEN SRT INNER JOIN SECURITY_ROLE SR ON SRT.ROLE_ID = SR.ID AND SRT.TOKEN_ID  IN ";
 
             // The token ids are formatted by StringHelper.FormatGuid and placed directly into the
             // SQL text. The same text is passed on and reused in the token query of
@@ -1534,6 +1534,10 @@ namespace DalsaTix.Repository.SqlCommon
                 securityTokenIdList += ")";
                 SQL += securityTokenIdList;
             }
+            else
+            {
+                return securityRoleCollection;
+            }
 
             try
             {
@@ -1545,8 +1549,7 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     while (dbReader.Read())
                     {
-                        // A role linked to several of the given tokens appears once per link in
-                        // this list.
+                        // A role linked to several of the given tokens appears once in this list.
                         string securityRoleId = BinaryConverter.ConvertByteToString((byte[])dbReader.GetColumnValue(0));
                         securityRoleIdCollection.Add(securityRoleId);
                     }
@@ -1600,6 +1603,10 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     // remove the trailing ','
                     groupList = groupList.Remove(groupList.Length - 1, 1);
+                }
+                else
+                {
+                    groupList.Append("NULL");
                 }
 
                 SQL = string.Format(CultureInfo.InvariantCulture, SQL, groupList.ToString());
@@ -1810,6 +1817,10 @@ namespace DalsaTix.Repository.SqlCommon
 
                 securityTokenIdList += ")";
                 SQL += securityTokenIdList;
+            }
+            else
+            {
+                return securityTokenCollection;
             }
 
             SQL += " ORDER BY NAME ASC";
@@ -2338,8 +2349,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             try
             {
-                // Each id is loaded separately. An id listed twice, because the role matched
-                // several tokens, yields the role twice.
+                // Each id is loaded separately. An id listed twice yields the role twice.
                 foreach (string roleId in securityRoleIdCollection)
                 {
                     // Get the SecurityRole information
