@@ -803,10 +803,8 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				// The inner join means a definition whose LAST_MODIFIED_BY_USER has no AW_RESOURCE
-				// row is reported as not existing.
 				sql = @"SELECT ENTITY_DEFINITION.ID FROM ENTITY_DEFINITION
-                            JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID
+                            LEFT OUTER JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID
                             WHERE ENTITY_DEFINITION.ID = @EntityId";
 
 				var databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);

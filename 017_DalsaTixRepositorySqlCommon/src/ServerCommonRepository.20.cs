@@ -421,7 +421,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 ENTITY_DEFINITION.LAST_MODIFIED_BY_USER, 
                                 AW_RESOURCE.RESOURCE_NAME
                             FROM ENTITY_DEFINITION
-                            JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID
+                            LEFT OUTER JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID
                             WHERE ENTITY_DEFINITION.ID = @EntityId";
 
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(query);

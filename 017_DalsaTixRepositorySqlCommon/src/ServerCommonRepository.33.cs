@@ -128,9 +128,8 @@ namespace DalsaTix.Repository.SqlCommon
                 var commaSeperatedValues = identityCollection.GetCommaSeparatedValues(true);
 
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Instance);
-                // The inner JOIN to AW_RESOURCE means a definition whose LAST_MODIFIED_BY_USER has
-                // no matching resource row is not returned at all. Rules and lookups use an outer
-                // join instead.
+                // The outer join keeps a definition whose LAST_MODIFIED_BY_USER has no matching
+                // resource row; its LastModifiedUserName is then empty.
                 entityId = @"SELECT ENTITY_DEFINITION.ID,
                                 ENTITY_DEFINITION.CATEGORY_ID, 
                                 ENTITY_DEFINITION.NAME,
@@ -143,7 +142,7 @@ namespace DalsaTix.Repository.SqlCommon
                                 ENTITY_DEFINITION.ENTITY_TYPE, 
                                 AW_RESOURCE.RESOURCE_NAME
                             FROM ENTITY_DEFINITION
-                            JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID
+                            LEFT OUTER JOIN AW_RESOURCE ON ENTITY_DEFINITION.LAST_MODIFIED_BY_USER = AW_RESOURCE.RESOURCE_ID
                             WHERE ENTITY_DEFINITION.ID IN ( " + commaSeperatedValues + ")";
 
                 DatabaseCommand dbCommand = databaseAccessor.GetSqlStringCommand(entityId);
