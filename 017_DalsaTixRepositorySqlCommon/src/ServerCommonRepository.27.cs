@@ -132,7 +132,7 @@ namespace DalsaTix.Repository.SqlCommon
                             if (!string.IsNullOrEmpty(sppEntityInstancesIdentity.KeyField1))
                             {
                                 // The key-field conditions are built from the definition's Entity,
-                                // which is the empty default when no definition id was supplied.
+                                // which is null when no definition id was supplied.
                                 AddKeyFieldSearchCondition(sppEntityDefinition.Entity, 1, stringBuilder, modified10000);
                                 modified10000 = true;
                             }

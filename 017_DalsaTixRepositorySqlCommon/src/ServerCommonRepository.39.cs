@@ -442,8 +442,8 @@ namespace DalsaTix.Repository.SqlCommon
             // names both use that slot. For example, storage index 3 appends
             // "ENTITY_INSTANCE.KeyField3 LIKE @KeyField3". The caller must add the matching
             // @KeyFieldN parameter. Because the operator is LIKE, any wildcards have to be in the
-            // parameter value.
-            int storageIndex = entity.GetKeyFieldStorageIndex(keyFieldIndex);
+            // parameter value. Without a definition entity the key field keeps its own number.
+            int storageIndex = entity == null ? keyFieldIndex : entity.GetKeyFieldStorageIndex(keyFieldIndex);
             string keyFieldColumnName = "KeyField" + storageIndex.ToString();
             string sqlInputVariableName = "@KeyField" + storageIndex.ToString();
 
