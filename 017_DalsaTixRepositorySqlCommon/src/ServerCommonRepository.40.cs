@@ -226,6 +226,7 @@ namespace DalsaTix.Repository.SqlCommon
                         foreach (var entityFieldValues in entityListFieldValues)
                         {
 
+                            entityKeyFields = new EntityField();
                             entityListfield = entityFieldValues.EntityID;
 
                             if (!string.IsNullOrEmpty(entityListfield.InstanceID))
