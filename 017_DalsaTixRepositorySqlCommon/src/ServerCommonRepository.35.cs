@@ -80,6 +80,11 @@ namespace DalsaTix.Repository.SqlCommon
                     }
                 }
 
+                if (sqlCommand == null)
+                {
+                    return globalValidatorIdentities;
+                }
+
                 DatabaseCommand selectCmd = accessor.GetSqlStringCommand(sqlCommand);
 
 
