@@ -152,6 +152,10 @@ namespace DalsaTix.Repository.SqlCommon
                     identityParameterNames.Add("@Id" + identityParameterNames.Count.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     identityParameterValues.Add(BinaryConverter.ConvertStringToByte(identity));
                 }
+                if (identityParameterNames.Count == 0)
+                {
+                    return globalFieldValidatorsCollectionResult;
+                }
                 var commaSeperatedStringofResources = String.Join(", ", identityParameterNames);
                 sqlQuery = "SELECT FIELD_VALIDATOR.ID, FIELD_VALIDATOR.NAME, FIELD_VALIDATOR.DATA_XML, FIELD_VALIDATOR.CATEGORY_ID, FIELD_VALIDATOR.LAST_MODIFIED_DATE, FIELD_VALIDATOR.LAST_MODIFIED_USER, FIELD_VALIDATOR.VALIDATOR_TYPE, RESOURCE.RESOURCE_NAME FROM FIELD_VALIDATOR " +
                              "LEFT OUTER JOIN AW_RESOURCE RESOURCE ON RESOURCE.RESOURCE_ID = FIELD_VALIDATOR.LAST_MODIFIED_USER \r\n                " +

@@ -53,6 +53,10 @@ namespace DalsaTix.Repository.SqlCommon
                 // The returned text is inserted verbatim between the parentheses of the IN list
                 // below, so it must already form a valid SQL value list.
                 var commaSeperatedValues = collection.GetCommaSeparatedValues(true);
+                if (string.IsNullOrEmpty(commaSeperatedValues))
+                {
+                    return businessRuleCollection;
+                }
 
 
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Instance);
@@ -126,6 +130,10 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 var commaSeperatedValues = identityCollection.GetCommaSeparatedValues(true);
+                if (string.IsNullOrEmpty(commaSeperatedValues))
+                {
+                    return entityDefinitionsCollection;
+                }
 
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Instance);
                 // The outer join keeps a definition whose LAST_MODIFIED_BY_USER has no matching
@@ -229,6 +237,10 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 var commaSeperatedValues = identityCollection.GetCommaSeparatedValues(true);
+                if (string.IsNullOrEmpty(commaSeperatedValues))
+                {
+                    return LookupCollection;
+                }
 
 
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.Instance);
@@ -288,6 +300,10 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 var commaSeperatedValues = collection.GetCommaSeparatedValues(true);
+                if (string.IsNullOrEmpty(commaSeperatedValues))
+                {
+                    return navigationMenuCollection;
+                }
                 var navigationMenusSql = @"SELECT NAV_ID, NAME, CATEGORY_ID, NAV_CONTROL_ID, NAVIGATION_DATA, LAST_MODIFIED_DATE_TIME, INTERNAL_MODIFIED_DATE_TIME,
 							LAST_MODIFIED_BY_USER FROM NAVIGATION
                             WHERE NAV_ID IN ( " + commaSeperatedValues + ")";
