@@ -437,6 +437,7 @@ namespace DalsaTix.Repository.SqlCommon
                         databaseAccessor.AddInParameter(cmd, "@DisplayName", DbType.String, description);
                         databaseAccessor.AddInParameter(cmd, "@EntityID", DbType.Binary, BinaryConverter.ConvertStringToByte("4FEE4E069417475DAC5D2C2E5C95CA49"));
                         databaseAccessor.AddInParameter(cmd, "@Category_ID", DbType.Binary, BinaryConverter.ConvertStringToByte(processDataEntity.Category.Id));
+                        databaseAccessor.AddInParameter(cmd, "@IsSecure", DbType.Boolean, false);
                         databaseAccessor.ExecuteNonQuery(cmd);
                     }
                 }
