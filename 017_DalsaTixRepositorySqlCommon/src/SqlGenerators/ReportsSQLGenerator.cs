@@ -490,7 +490,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 {
                     foreach (FilterField filterfld in report.FilterFields)
                     {
-                        if (displayAndFilterFields.IndexOf(filterfld.ID, StringComparison.Ordinal) < 1)
+                        if (displayAndFilterFields.IndexOf("fld_" + filterfld.ID + ",", StringComparison.Ordinal) == -1
+                            && displayAndFilterFields.IndexOf(EntityFieldColumn(filterfld.ID) + ",", StringComparison.Ordinal) == -1)
                         {
                             displayAndFilterFields += EntityFieldColumn(filterfld.ID);
                             displayAndFilterFields += ",";
@@ -502,7 +503,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 {
                     foreach (FilterField filterfld in report.RuntimeFilterFields)
                     {
-                        if (displayAndFilterFields.IndexOf(filterfld.ID, StringComparison.Ordinal) < 1)
+                        if (displayAndFilterFields.IndexOf("fld_" + filterfld.ID + ",", StringComparison.Ordinal) == -1
+                            && displayAndFilterFields.IndexOf(EntityFieldColumn(filterfld.ID) + ",", StringComparison.Ordinal) == -1)
                         {
                             displayAndFilterFields += EntityFieldColumn(filterfld.ID);
                             displayAndFilterFields += ",";

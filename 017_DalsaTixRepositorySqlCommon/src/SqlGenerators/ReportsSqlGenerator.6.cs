@@ -446,7 +446,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                             currCol += ff.ID;
                                             currCol += ",";
 
-                                            if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                            if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                                 cols += currCol;
                                         }
                                     }
@@ -512,7 +512,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                             currCol += ",";
 
 
-                                            if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                            if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                                 cols += currCol;
                                         }
                                     }
@@ -531,7 +531,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                             currCol += ",";
 
 
-                                            if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                            if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                                 cols += currCol;
                                         }
                                     }
@@ -584,7 +584,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                         currCol += ",";
 
 
-                                        if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                        if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                             cols += currCol;
                                     }
                                 }
@@ -603,7 +603,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                         currCol += ",";
 
 
-                                        if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                        if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                             cols += currCol;
                                     }
                                 }
@@ -834,7 +834,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                         currCol += ",";
 
 
-                                        if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                        if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                             cols += currCol;
                                     }
                                 }
@@ -853,7 +853,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                         currCol += ",";
 
 
-                                        if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                        if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                             cols += currCol;
                                     }
                                 }
@@ -1100,7 +1100,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                         currCol += ",";
 
 
-                                        if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                        if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                             cols += currCol;
                                     }
                                 }
@@ -1119,7 +1119,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                         currCol += ",";
 
 
-                                        if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                        if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                             cols += currCol;
                                     }
                                 }
@@ -1173,7 +1173,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 {
                                     string currCol = "fld_" + ff.ID + ",";
 
-                                    if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                    if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                         cols += currCol;
                                 }
                             }
@@ -1188,7 +1188,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 {
                                     string currCol = "fld_" + ff.ID + ",";
 
-                                    if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                    if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                         cols += currCol;
                                 }
                             }
@@ -1240,7 +1240,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 {
                                     string currCol = "fld_" + ff.ID + ",";
 
-                                    if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                    if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                         cols += currCol;
                                 }
                             }
@@ -1255,7 +1255,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 {
                                     string currCol = "fld_" + ff.ID + ",";
 
-                                    if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                    if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                         cols += currCol;
                                 }
                             }
@@ -1307,7 +1307,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 {
                                     string currCol = "fld_" + ff.ID + ",";
 
-                                    if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                    if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                         cols += currCol;
                                 }
                             }
@@ -1322,7 +1322,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 {
                                     string currCol = "fld_" + ff.ID + ",";
 
-                                    if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                    if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                         cols += currCol;
                                 }
                             }
@@ -1372,7 +1372,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 {
                                     string currCol = "fld_" + ff.ID + ",";
 
-                                    if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                    if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                         cols += currCol;
                                 }
                             }
@@ -1387,7 +1387,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                                 {
                                     string currCol = "fld_" + ff.ID + ",";
 
-                                    if (cols.IndexOf(ff.ID, StringComparison.Ordinal) < 1)
+                                    if (cols.LastIndexOf(currCol, StringComparison.Ordinal) == -1)
                                         cols += currCol;
                                 }
                             }
