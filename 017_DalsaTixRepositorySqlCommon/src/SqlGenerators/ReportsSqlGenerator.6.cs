@@ -1281,7 +1281,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     // trailing space and no JOIN check.
                     if (currentSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW", StringComparison.Ordinal) == -1
                         && currentSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW", StringComparison.Ordinal) == -1
-                        && tempSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1
+                        && tempSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW)", StringComparison.Ordinal) == -1
                         && tempSQL.LastIndexOf("JOIN PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1)
                     {
                         EntityInstanceViewTable += @"(SELECT instanceid, definitionid, attributevalue, FIELDID FROM PI_ENTITY_INSTANCE_VIEW) up PIVOT (MAX(ATTRIBUTEVALUE) FOR FIELDID IN (";
@@ -1346,7 +1346,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                     // Only "FROM PI_ENTITY_INSTANCE_VIEW" is checked in currentSQL here as well.
                     if (currentSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW", StringComparison.Ordinal) == -1
                         && currentSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW", StringComparison.Ordinal) == -1
-                        && tempSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1
+                        && tempSQL.LastIndexOf("FROM PI_ENTITY_INSTANCE_VIEW)", StringComparison.Ordinal) == -1
                         && tempSQL.LastIndexOf("JOIN PI_ENTITY_INSTANCE_VIEW ", StringComparison.Ordinal) == -1)
                     {
                         EntityInstanceViewTable += @"(SELECT instanceid, definitionid, attributevalue, FIELDID FROM PI_ENTITY_INSTANCE_VIEW) up PIVOT (MAX(ATTRIBUTEVALUE) FOR FIELDID IN (";
