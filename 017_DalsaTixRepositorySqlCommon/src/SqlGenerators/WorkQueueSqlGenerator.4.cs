@@ -289,7 +289,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             if (activityFilter != null && activityFilter.Case != null)
             {
                 // Reading the case properties can raise a FaultException. Only a fault whose code
-                // name equals this number, formatted with the current culture, is swallowed, and
+                // name equals this number, formatted with the invariant culture, is swallowed, and
                 // any other fault is rethrown. When it is swallowed, isCaseReference and isCase
                 // keep whatever values they held before this call.
                 try
@@ -303,7 +303,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
                 }
                 catch (System.ServiceModel.FaultException caseFilteringEx)
                 {
-                    if (caseFilteringEx.Code.Name != (-2147199983).ToString(System.Globalization.CultureInfo.CurrentCulture))
+                    if (caseFilteringEx.Code.Name != (-2147199983).ToString(System.Globalization.CultureInfo.InvariantCulture))
                     {
                         throw;
                     }
