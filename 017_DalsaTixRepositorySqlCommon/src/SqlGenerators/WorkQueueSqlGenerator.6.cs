@@ -189,11 +189,15 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
             // AND", are cut from the job state part so it can follow WHERE directly. For example,
             // " AND FINISHED_JOB_HISTORY.MACHINE_NAME = @MachineName " becomes "
             // FINISHED_JOB_HISTORY.MACHINE_NAME = @MachineName ". This relies on that part
-            // starting with " AND".
+            // starting with " AND". When that part is empty, the flag stays set, so the next
+            // fragment still leaves out its AND.
             if (sqlForResourceFilter.ToString() == " WHERE ")
             {
-                sqlForJobStateAndJobRagAndMachine.Remove(0, 4);
-                isPreviousFilterPresent = false;
+                isPreviousFilterPresent = sqlForJobStateAndJobRagAndMachine.Length == 0;
+                if (!isPreviousFilterPresent)
+                {
+                    sqlForJobStateAndJobRagAndMachine.Remove(0, 4);
+                }
             }
 
             // The job state part is appended only after the resource part, so any WHERE comes
