@@ -1,0 +1,110 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DalsaTix.Common.Caching;
+using DalsaTix.Core.Model.Activities;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Resources;
+using DalsaTix.Core.Model.Server;
+using DalsaTix.Core.Model.Tags;
+using DalsaTix.Repository.SqlCommon;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.RepositorySqlCommon
+{
+    /// <summary>
+    /// The SQL that 017 writes from the filters a user gives: an entity report's display, saved and
+    /// runtime filter fields (ReportCommonRepository.GenerateTextReportSQLScript, which 025's
+    /// ReportReader and 007's ReportService ask), a job list's due date, a list of completed work
+    /// and a search for tagged items.
+    /// </summary>
+    public class ReportAndWorkQueueFilterSqlTests
+    {
+        private const string Definition = "00112233445566778899AABBCCDDEEFF";
+
+        private static Report EntityReport(params string[] displayIds)
+        {
+            var report = new Report { ReportFlavour = (short)ReportFlavour.EntityReport, TypeOfReport = "TABULAR", DisplayFields = new DisplayFieldCollection() };
+            foreach (string id in displayIds)
+            {
+                report.DisplayFields.Add(new DisplayField { ID = id, DisplayName = "Field " + id, TableName = Definition, DataType = (int)DataType.Text });
+            }
+
+            return report;
+        }
+
+        private static FilterField Filter(string id, string op, string value) =>
+            new FilterField { ID = id, Operator = op, Value = value, DataType = (int)DataType.Text, LogicalOperator = "AND" };
+
+        /// <summary>The columns the pivot of the entity view gives (its FOR FIELDID IN list).</summary>
+        private static string[] PivotColumns(string sql) =>
+            Regex.Match(sql, @"FOR FIELDID IN \((.*?)\) \)").Groups[1].Value.Split(',').Select(c => c.Trim().Trim('[', ']')).ToArray();
+
+        [Fact]
+        public void ARuntimeFilterLeftUnsetIsSkippedAndTheOthersApply()
+        {
+            Report report = EntityReport("12");
+            report.RuntimeFilterFields = new FilterFieldCollection { Filter("12", null, null), Filter("12", "=", "Open") };
+
+            string sql = new ReportCommonRepository().GenerateTextReportSQLScript(null, report, 0, false, 0);
+
+            Assert.Contains("[fld_12] = 'Open'", sql);
+        }
+
+        [Fact]
+        public void AFilterOnAFieldWhoseIdIsPartOfADisplayedOnesGetsItsOwnPivotColumn()
+        {
+            Report report = EntityReport("12");
+            report.FilterFields = new FilterFieldCollection { Filter("1", "=", "Open") };
+            report.RuntimeFilterFields = new FilterFieldCollection { Filter("2", "=", "High") };
+
+            string sql = new ReportCommonRepository().GenerateTextReportSQLScript(null, report, 0, false, 0);
+
+            Assert.Contains("[fld_1] = 'Open'", sql);
+            Assert.Contains("[fld_2] = 'High'", sql);
+            Assert.Equal(new[] { "fld_12", "fld_1", "fld_2" }, PivotColumns(sql));
+        }
+    
+        [Fact]
+        public void AJobListDueFromTodayWrittenInLowerCaseAsksAsForTheToken()
+        {
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            Assert.Equal(JobQueries("@Today"), JobQueries("@today"));
+        }
+
+        /// <summary>The queries a job list due from the given day runs.</summary>
+        private static string JobQueries(string dueFrom)
+        {
+            using (var database = new RecordingDatabase())
+            {
+                new JobCommonRepository().GetJobs(new ResourceIdentity { Id = Definition }, new JobFilter { DueDateFromExpression = dueFrom });
+                Assert.Contains(database.Commands, c => c.CommandText.Contains("EXPECTED_FINISH_TIME) >="));
+                return string.Join("\n", database.Commands.Select(c => c.CommandText));
+            }
+        }
+
+        [Fact]
+        public void CompletedCoreWorkerWorkWithNoFurtherFilterIsListed()
+        {
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            var filter = new JobActivityFilter { CompletedWork = true, AssignedResourceFilter = DynamicResourceFilterType.CoreWorkerService, MaxActivitiesCount = 10 };
+            using (var database = new RecordingDatabase())
+            {
+                Assert.Empty(new ActivityCommonRepository().GetActivities(new ResourceIdentity { Id = Definition }, filter).JobActivitySummaryCollection);
+                Assert.Contains(database.Commands, c => c.CommandText.Contains("FROM JOB_HISTORY"));
+            }
+        }
+
+        [Fact]
+        public void ASearchForItemsWithNoTagsRunsNoQueryAndFindsNothing()
+        {
+            using (var database = new RecordingDatabase())
+            {
+                Assert.Empty(new TagCommonRepository().GetTaggedItems(new TaggedItemFilter()));
+                Assert.Empty(database.Commands);
+            }
+        }
+    }
+}
