@@ -312,21 +312,23 @@ namespace DalsaTix.Repository.SqlCommon
                 // The owner ids are gathered first so the reader is closed before any association
                 // is built.
                 VariableIdentityCollection ownerIDs = new VariableIdentityCollection();
-                string processName = string.Empty;
+                System.Collections.Generic.List<string> processNames = new System.Collections.Generic.List<string>();
                 using (DatabaseReader dataReader = dbAccessor.ExecuteReader(dbCmd))
                 {
                     while (dataReader.Read())
                     {
                         VariableIdentity ownerID = new VariableIdentity();
                         ownerID.Id = Convert.ToString(dataReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim();
-                        // processName is overwritten on each row, so every association below
-                        // carries the name from the last row read.
-                        processName = Convert.ToString(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
+                        // The process name of each row is kept alongside its owner id, so every
+                        // association below carries the name from its own row.
+                        processNames.Add(Convert.ToString(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim());
                         ownerIDs.Add(ownerID);
                     }
                 }
+                int ownerIndex = 0;
                 foreach (VariableIdentity ownerID in ownerIDs)
                 {
+                    string processName = processNames[ownerIndex++];
                     // Rows with a blank owner id add no association.
                     if (!string.IsNullOrEmpty(ownerID.Id))
                     {
