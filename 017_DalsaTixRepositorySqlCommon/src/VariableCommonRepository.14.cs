@@ -238,11 +238,15 @@ namespace DalsaTix.Repository.SqlCommon
             if (variableInfo.InitializeDataObjectVariableValue)
             {
                 // When RetrieveDataObjectJsonValue is false, the initialised data object is
-                // computed but not stored in variable.Value, which keeps the value as read.
+                // stored in variable.Value as it is, without conversion to JSON.
                 string updatedDataObject = oDataObjectProcessor.InitializeDataObjectVariable(varValue, string.Empty, null, false, null, null, null);
                 if (variableInfo.RetrieveDataObjectJsonValue)
                 {
                     variable.Value = oDataObjectProcessor.ConvertVariableValueToJson(updatedDataObject);
+                }
+                else
+                {
+                    variable.Value = updatedDataObject;
                 }
             }
             else if (!string.IsNullOrEmpty(fieldId))
