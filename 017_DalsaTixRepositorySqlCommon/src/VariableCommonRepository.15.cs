@@ -562,7 +562,7 @@ namespace DalsaTix.Repository.SqlCommon
                         // The value is converted to the stored type before the second attempt; if
                         // that attempt also fails, the caller gets VariableUpdateFailed rather
                         // than a silent no-op.
-                        VariableConverter.ConvertVariableValue(updatedVariable.Value, variable.VariableType, string.Empty, string.Empty, false, false, false, false, false, false, false);
+                        internalStructure.SimpleVariable.Value = VariableConverter.ConvertVariableValue(updatedVariable.Value, variable.VariableType, string.Empty, string.Empty, false, false, false, false, false, false, false);
 
                         //Update the variable again
                         isUpdateSuccessful = InternalUpdateVariableValue(internalStructure, null, hasVariableUpdatePermission, 0, true);
