@@ -411,10 +411,9 @@ namespace DalsaTix.Repository.SqlCommon
                         updateVariableValue.SimpleVariable.Identity.Version = updateVariableValue.ProcessSummary.AssociatedCase.Version;
                     }
 
-                    InternalUpdateVariableValue(updateVariableValue, null, false, 0, true);
-                    // A case-data field is reported as updated whatever
-                    // InternalUpdateVariableValue returns.
-                    numberOfRowsUpdated = true;
+                    // A case-data field is reported as updated only when
+                    // InternalUpdateVariableValue matches a row.
+                    numberOfRowsUpdated = InternalUpdateVariableValue(updateVariableValue, null, false, 0, true);
                 }
 
                 if (!numberOfRowsUpdated && parentVariableSummary.VariableType == VariableType.Entity)
