@@ -121,7 +121,8 @@ namespace DalsaTix.Repository.SqlCommon
             if (retrieveVariableValue.ComplexVariable.ComplexValue == null
                 || updateVariableValue.ComplexVariable == null
                 || updateVariableValue.ComplexVariable.ComplexValue.Rows.Count != retrieveVariableValue.ComplexVariable.ComplexValue.Rows.Count
-                || updateVariableValue.ComplexVariable.ComplexValue.Rows[0].Cells.Count != retrieveVariableValue.ComplexVariable.ComplexValue.Rows[0].Cells.Count)
+                || (updateVariableValue.ComplexVariable.ComplexValue.Rows.Count > 0
+                    && updateVariableValue.ComplexVariable.ComplexValue.Rows[0].Cells.Count != retrieveVariableValue.ComplexVariable.ComplexValue.Rows[0].Cells.Count))
             {
                 throw ErrorHandling.ExceptionHandler.CreateUserException(ErrorHandling.ErrorCode.RepositoryMRCompVarStructureInvalid, null);
             }
@@ -543,6 +544,7 @@ namespace DalsaTix.Repository.SqlCommon
                 updateVariableValue.SimpleVariable.Identity = new VariableIdentity();
                 updateVariableValue.SimpleVariable.Identity.Id = key;
                 updateVariableValue.SimpleVariable.Identity.OwnerId = fieldVariable.ParentVariableSummary.Identity.OwnerId;
+                updateVariableValue.SimpleVariable.Identity.Version = fieldVariable.ParentVariableSummary.Identity.Version;
                 updateVariableValue.SimpleVariable.Value = updatedValue;
                 updateVariableValue.SimpleVariable.VariableType = VariableType.DataObject;
                 // One write per parent. A missing parent is skipped without error, because
