@@ -132,14 +132,14 @@ namespace DalsaTix.Repository.SqlCommon
                                 }
 
                                 // The summary is added to the results only when
-                                // CheckIfVarTypeIsTheSame returns true for the row stored under
+                                // CheckIfVarTypeIsTheSame returns false for the row stored under
                                 // the job id. No other path adds anything to the results.
                                 if (checkForTypeClashes)
                                 {
                                     VariableSummary variableSummaryModel = new VariableSummary();
                                     variableSummaryModel = variable.ConvertVariableToVariableSummary(variable);
                                     
-                                    if (CheckIfVarTypeIsTheSame(jobIdentity.Id, variableSummaryModel))
+                                    if (!CheckIfVarTypeIsTheSame(jobIdentity.Id, variableSummaryModel))
                                     {
                                         results.Add(variableSummaryModel);
                                     }
@@ -155,9 +155,8 @@ namespace DalsaTix.Repository.SqlCommon
                                     updateVariableValue.SimpleVariable = new Variable();
                                     updateVariableValue.SimpleVariable.Identity = new VariableIdentity();
                                     updateVariableValue.SimpleVariable.Identity.Id = variable.Identity.Id;
-                                    // The update always targets the job id as owner, even when the
-                                    // insert used the variable's own owner id.
-                                    updateVariableValue.SimpleVariable.Identity.OwnerId = jobIdentity.Id;
+                                    // The update targets the same owner id that the insert used.
+                                    updateVariableValue.SimpleVariable.Identity.OwnerId = useVariableOwnerId ? variable.Identity.OwnerId : jobIdentity.Id;
                                     updateVariableValue.SimpleVariable.Value = variable.Value;
                                     updateVariableValue.SimpleVariable.VariableType = variable.VariableType;
                                     if (useVariableOwnerId)
@@ -553,7 +552,7 @@ namespace DalsaTix.Repository.SqlCommon
 						SELECT @JobId, VAR_ID,  @ZeroVersion, VAR_TYPE, VAR_VALUE,
 						DISPLAY_NAME, @IS_SECURE FROM VARIABLE WHERE OWNER_ID = @OwnerId and
 						VERSION = @Version AND VAR_TYPE <> @VarType
-						AND VAR_ID NOT IN (SELECT VAR_ID FROM VARIABLE WHERE OWNER_ID = @OwnerId)";
+						AND VAR_ID NOT IN (SELECT VAR_ID FROM VARIABLE WHERE OWNER_ID = @JobId)";
 
                 DatabaseCommand cmd = accessor.GetSqlStringCommand(sql);
 
