@@ -863,7 +863,7 @@ namespace DalsaTix.Repository.SqlCommon
                             = new DatabaseAccessor(MainDBConnectionString, DatabaseType);
 
                         string sqlStatement = "INSERT INTO VARIABLE_MEMBERS (OWNER_ID,VERSION,VAR_ID,ROW_POSITION, COLUMN_POSITION, MEM_VAR_OWNER_ID, MEM_VAR_VERSION, MEM_VAR_ID, MEMBER_TYPE, MEM_VAR_VALUE)" +
-										                        @"VALUES (@OwnerId, @VARIABLEID, @VERSION, @ROWPOSITION, @COLPOSITION, @MEMVAROWNERID, @MEMVARVERSION, @MEMVARID, @MEMBERTYPE, @MEMVARVALUE)";
+										                        @"VALUES (@OwnerId, @VERSION, @VARIABLEID, @ROWPOSITION, @COLPOSITION, @MEMVAROWNERID, @MEMVARVERSION, @MEMVARID, @MEMBERTYPE, @MEMVARVALUE)";
 
                         DatabaseCommand saveVariableMemberCommand
                             = databaseAccessor.GetSqlStringCommand(sqlStatement);
