@@ -102,7 +102,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         databaseAccessor.AddInParameter(databaseCommand, "@VARVALUE", DbType.String, DBNull.Value);
                     }
-                    else if (variableSummary.VariableType == VariableType.Long)
+                    else if (variableSummary.VariableType == VariableType.LongDate)
                     {
                         databaseAccessor.AddInParameter(databaseCommand, "@VARVALUE", DbType.String, VariableConverter.ConvertToUniversalTime(variableSummary.Value, VariableDateFormat.DateTime).ToString());
                     }
