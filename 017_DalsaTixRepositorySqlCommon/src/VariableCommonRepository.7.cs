@@ -364,7 +364,7 @@ using DalsaTix.Core.Model.Interfaces.Repository;
                 {
                     // The ODBC {oj} outer join keeps process nodes that have no matching ACTIVITY
                     // row.
-                    query += ", VARIABLE.DISPLAY_NAME, VARIABLE.VAR_ID FROM VARIABLE, ACTIVITY_RULE_INPUT ARI,{oj BP_NODE LEFT OUTER JOIN ACTIVITY ON  " +
+                    query += ", VARIABLE.DISPLAY_NAME, VARIABLE.VAR_ID FROM VARIABLE, ACTIVITY_RULE_INPUT ARI," + (string.IsNullOrEmpty(variableOwnerId) ? "BUSINESS_PROCESS, " : string.Empty) + "{oj BP_NODE LEFT OUTER JOIN ACTIVITY ON  " +
                             "(BP_NODE.PROCESS_ID = ACTIVITY.PROCESS_ID AND  BP_NODE.VERSION = ACTIVITY.VERSION AND  BP_NODE.NODE_ID = ACTIVITY.NODE_ID)} ";
                 }
                 else if (!string.IsNullOrEmpty(variableOwnerId))
