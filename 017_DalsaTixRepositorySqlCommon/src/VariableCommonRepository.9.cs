@@ -542,6 +542,10 @@ namespace DalsaTix.Repository.SqlCommon
 					variableInfo.XmlExpressionVariable.Identity.Id = variable.Identity.Id;
 					variableInfo.XmlExpressionVariable.Identity.OwnerId = jobFilter.Id;
 
+					variableInfo.SimpleVariable = new Variable( );
+					variableInfo.SimpleVariable.Identity.OwnerId = jobFilter.Process.Id;
+					variableInfo.SimpleVariable.Identity.Version = jobFilter.Process.Version;
+
 					if ( InternalGetXmlExpVariableValue( variableInfo ) )
 					{
 						variable.Value = variableInfo.XmlExpressionVariable.Value;
