@@ -296,6 +296,7 @@ namespace DalsaTix.Repository.SqlCommon
 
             if (localisationStrings != null && localisationStrings.Count > 0)
             {
+                localisationStringsToDelete = true;
                 foreach (LocalisationStrings localisationString in localisationStrings)
                 {
                     // Each language set is searched for the entry whose id equals the session
@@ -303,12 +304,11 @@ namespace DalsaTix.Repository.SqlCommon
                     LocalisedString localisedString = localisationString.LocalisedStrings.FindLocalisedStringBasedOnId(localisedStringId);
                     localisationString.LocalisedStrings.Remove(localisedString);
 
-                    if (localisationString.LocalisedStrings.Count == 0)
+                    if (localisationString.LocalisedStrings.Count != 0)
                     {
-                        localisationStringsToDelete = true;
-                        // Once any language set is left empty, the whole localisation is deleted
-                        // below, so the remaining sets are not searched.
-                        break;
+                        // The whole localisation is deleted below only when every language set
+                        // is left empty.
+                        localisationStringsToDelete = false;
                     }
                 }
             }
@@ -320,8 +320,8 @@ namespace DalsaTix.Repository.SqlCommon
             }
             else
             {
-                // When no set was emptied, the shortened collection is saved back, so the removal
-                // of the entry is stored.
+                // When any set still holds entries, the shortened collection is saved back, so the
+                // removal of the entry is stored.
                 serverRepo.SaveLocalisationStrings(localisationIdentity, localisationStrings);
             }
         }
