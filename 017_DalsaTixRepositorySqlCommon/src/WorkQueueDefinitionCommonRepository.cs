@@ -767,6 +767,7 @@ namespace DalsaTix.Repository.SqlCommon
 					while (redaer.Read())
 					{
 						workQueueDefinitionSummary = new WorkQueueDefinitionSummary();
+						workqueueDefinitionFieldCollection = new WorkQueueDefinitionFieldCollection();
 						workQueueDefinitionSummary.Name = Convert.ToString(redaer.GetColumnValue(0), CultureInfo.InvariantCulture);
 						workQueueDefinitionSummary.UpdateId = BinaryConverter.ConvertByteToString((Byte[])redaer.GetColumnValue(1));
 						// Ordinals 0 and 1 are DEFINITION_NAME and UPDATE_ID, so field k is read
@@ -872,6 +873,7 @@ namespace DalsaTix.Repository.SqlCommon
 					while (redaer.Read())
 					{
 						workQueueDefinitionSummary = new WorkQueueDefinitionSummary();
+						workqueueDefinitionFieldCollection = new WorkQueueDefinitionFieldCollection();
 						workQueueDefinitionSummary.Identity = new WorkQueueDefinitionIdentity();
 						workQueueDefinitionSummary.Name = Convert.ToString(redaer.GetColumnValue(0), CultureInfo.InvariantCulture);
 						workQueueDefinitionSummary.Identity.Name = workQueueDefinitionSummary.Name; // Add this for easier use on the client side.
@@ -1565,8 +1567,7 @@ namespace DalsaTix.Repository.SqlCommon
 
 				queryStringBuilder = new StringBuilder("SELECT DEFINITION_ID, DEFINITION_NAME FROM WORK_QUEUE_DEFINITION ");
 				// A fixed resource id lifts the category-access restriction, and all definitions
-				// are listed. @ResourceId is bound only when the restriction is present in the
-				// text.
+				// are listed. @ResourceId is bound only when the text refers to it.
 				if (!string.IsNullOrEmpty(workQueueDefinitionFilter.ResourceIdentity.Id) && !string.Equals(workQueueDefinitionFilter.ResourceIdentity.Id, "7DF43CCDF24611D2804B00104B71BD10", StringComparison.OrdinalIgnoreCase))
 				{
 					queryStringBuilder.Append(" WHERE CATEGORY_ID IN (SELECT CATEGORY_ID FROM CATEGORY_ACCESS WHERE RESOURCE_ID = @ResourceId OR RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID  FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceId))");
@@ -1574,7 +1575,8 @@ namespace DalsaTix.Repository.SqlCommon
 
 				if (workQueueDefinitionFilter.ApplyMaintenanceAccess)
 				{
-					queryStringBuilder.Append(" AND DEFINITION_ID IN (Select ACCESS.OWNER_ID from ACCESS_TOKEN ACCESS where ACCESS.ACCESS_TYPE IN (@AccessType) AND (ACCESS.RESOURCE_ID = @ResourceId OR ACCESS.RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceId)) )");
+					queryStringBuilder.Append(queryStringBuilder.ToString().IndexOf(" WHERE ", StringComparison.OrdinalIgnoreCase) > -1 ? " AND" : " WHERE");
+					queryStringBuilder.Append(" DEFINITION_ID IN (Select ACCESS.OWNER_ID from ACCESS_TOKEN ACCESS where ACCESS.ACCESS_TYPE IN (@AccessType) AND (ACCESS.RESOURCE_ID = @ResourceId OR ACCESS.RESOURCE_ID IN (SELECT GROUP_RESOURCE_ID FROM GROUP_MEMBERS WHERE MEMBER_RESOURCE_ID = @ResourceId)) )");
 				}
 
 				if (!string.IsNullOrWhiteSpace(workQueueDefinitionFilter.SearchText))
@@ -1593,7 +1595,7 @@ namespace DalsaTix.Repository.SqlCommon
 				}
 				queryStringBuilder.Append(" ORDER BY DEFINITION_NAME");
 				DatabaseCommand databaseCommand = databaseAccessor.GetSqlStringCommand(queryStringBuilder.ToString());
-				if (!string.IsNullOrEmpty(workQueueDefinitionFilter.ResourceIdentity.Id) && !string.Equals(workQueueDefinitionFilter.ResourceIdentity.Id, "7DF43CCDF24611D2804B00104B71BD10", StringComparison.OrdinalIgnoreCase))
+				if ((!string.IsNullOrEmpty(workQueueDefinitionFilter.ResourceIdentity.Id) && !string.Equals(workQueueDefinitionFilter.ResourceIdentity.Id, "7DF43CCDF24611D2804B00104B71BD10", StringComparison.OrdinalIgnoreCase)) || workQueueDefinitionFilter.ApplyMaintenanceAccess)
 				{
 					databaseAccessor.AddInParameter(databaseCommand, "@ResourceId", DbType.Binary, BinaryConverter.ConvertStringToByte(workQueueDefinitionFilter.ResourceIdentity.Id));
 				}
@@ -2641,7 +2643,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ProcessIdentityCollection processIdentities = new ProcessIdentityCollection();
                 using (DatabaseReader processReader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
-                    if (processReader.Read())
+                    while (processReader.Read())
                     {
                         ProcessIdentity identity = new ProcessIdentity();
                         identity.Id = BinaryConverter.ConvertByteToString((byte[])processReader.GetColumnValue(0));
@@ -2666,6 +2668,11 @@ namespace DalsaTix.Repository.SqlCommon
                         if (ignoreAssociatedProcess && associatedProcess.Id == processIdentity.Id)
                         {
                             isInUse = false;
+                        }
+
+                        if (isInUse)
+                        {
+                            break;
                         }
                     }
                 }
@@ -2839,11 +2846,10 @@ namespace DalsaTix.Repository.SqlCommon
             {
                 this.CheckIfWorkQueueDefinitionValid(workQueueDefinition);
 
-                // The fields are deleted before the definition row is updated, and they are
-                // written again only after that update has hit a row. When getRollbackLogData is
-                // set, the deleted rows come back through an OUTPUT clause and become the previous
-                // field set recorded in currentWorkQueueDefinition.
-                WorkQueueDefinitionFieldCollection deletedWorkQueueDefinitionFields = this.DeleteWorkQueueDefinitionFields(workQueueDefinition.Identity, getRollbackLogData);
+                // The fields are deleted and written again only after the definition row update
+                // has hit a row. When getRollbackLogData is set, the deleted rows come back
+                // through an OUTPUT clause and become the previous field set recorded in
+                // currentWorkQueueDefinition.
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
                 string queryString = @"UPDATE WORK_QUEUE_DEFINITION SET DEFINITION_NAME = @Name, CATEGORY_ID = @CategoryId , 
                            CHANGE_DATE = @ChangeDate , META_DATA = @MetaData";
@@ -2898,7 +2904,6 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     currentWorkQueueDefinition.Identity = new WorkQueueDefinitionIdentity();
                     currentWorkQueueDefinition.Identity.Id = workQueueDefinition.Identity.Id;
-                    currentWorkQueueDefinition.Fields = deletedWorkQueueDefinitionFields;
                     result = ExecuteWorkQueueDefinitionDataReaderForUpdate(currentWorkQueueDefinition, databaseAccessor, databaseCommand);
                 }
                 else
@@ -2910,6 +2915,11 @@ namespace DalsaTix.Repository.SqlCommon
                 if (result <= 0)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.InvalidWorkqueueDefinitionIdChangeDate);
+                }
+                WorkQueueDefinitionFieldCollection deletedWorkQueueDefinitionFields = this.DeleteWorkQueueDefinitionFields(workQueueDefinition.Identity, getRollbackLogData);
+                if (getRollbackLogData)
+                {
+                    currentWorkQueueDefinition.Fields = deletedWorkQueueDefinitionFields;
                 }
 				this.AddWorkqueueDefinitionFields(workQueueDefinition.Identity, workQueueDefinition.Fields);
                 // This check leaves out live jobs. Its result is returned so the caller learns
