@@ -45,7 +45,7 @@ namespace DalsaTix.Scripting.DotNetAssembly
                     //This first one just handles DLL names with no paths, should use physical path.
                     if (methodInputs.ClrCompId.Contains(":")) //handles Windows physical paths
                     {
-                        methodInputs.ProcessedVariables.Assembly = Assembly.LoadFrom(filePath);
+                        methodInputs.ProcessedVariables.Assembly = Assembly.LoadFrom(methodInputs.ClrCompId);
                     }
                     else
                     {
