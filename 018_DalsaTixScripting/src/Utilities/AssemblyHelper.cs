@@ -104,7 +104,7 @@ namespace DalsaTix.Scripting.Utilities
 						{
 							// Invariant culture means "1.5" parses as one and a half whatever the
 							// server's regional settings are.
-							lsingleParametersArray[lintloopCount] = Convert.ToSingle(methodInputsArray.GetValue(lintloopCount).ToString(), CultureInfo.InvariantCulture);
+							lsingleParametersArray[lintloopCount] = Convert.ToSingle(Convert.ToString(methodInputsArray.GetValue(lintloopCount), CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 						}
 
 						methodInputs = lsingleParametersArray;
@@ -114,7 +114,7 @@ namespace DalsaTix.Scripting.Utilities
 						ldecimalParametersArray = new decimal[methodInputsArray.Length];
 						for (int lintloopCount = 0; lintloopCount < methodInputsArray.Length; lintloopCount++)
 						{
-							ldecimalParametersArray[lintloopCount] = Convert.ToDecimal(methodInputsArray.GetValue(lintloopCount).ToString(), CultureInfo.InvariantCulture);
+							ldecimalParametersArray[lintloopCount] = Convert.ToDecimal(Convert.ToString(methodInputsArray.GetValue(lintloopCount), CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 						}
 
 						methodInputs = ldecimalParametersArray;
@@ -124,7 +124,7 @@ namespace DalsaTix.Scripting.Utilities
 						ldatetimeParametersArray = new DateTime[methodInputsArray.Length];
 						for (int lintloopCount = 0; lintloopCount < methodInputsArray.Length; lintloopCount++)
 						{
-							ldatetimeParametersArray[lintloopCount] = Convert.ToDateTime(methodInputsArray.GetValue(lintloopCount).ToString(), CultureInfo.InvariantCulture);
+							ldatetimeParametersArray[lintloopCount] = Convert.ToDateTime(Convert.ToString(methodInputsArray.GetValue(lintloopCount), CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 						}
 
 						methodInputs = ldatetimeParametersArray;
