@@ -25,10 +25,18 @@ namespace DalsaTix.Scripting.Utilities
 					// having at least that many cells; each column is reduced on its own.
 					for (int columnCount = hitPolicyOutputColumnsArray[0].Length, i = 0; columnCount > i; i++)
 					{
-						// Each column starts from its value in the first row. InvariantCulture
+						// Each column starts from its value in the first row that has one. InvariantCulture
 						// makes text values parse with '.' as the decimal separator whatever the
 						// server's culture.
-						numericValue = Convert.ToDouble(hitPolicyOutputColumnsArray[0][i], System.Globalization.CultureInfo.InvariantCulture);
+						numericValue = 0;
+						for (int k = 0; outputRows > k; k++)
+						{
+							if (hitPolicyOutputColumnsArray[k][i] != null)
+							{
+								numericValue = Convert.ToDouble(hitPolicyOutputColumnsArray[k][i], System.Globalization.CultureInfo.InvariantCulture);
+								break;
+							}
+						}
 						for (int j = 0; outputRows > j; j++)
 						{
 							// Empty cells are skipped, so with rows [1, 5], [3, null], [2, 7] the
@@ -60,7 +68,15 @@ namespace DalsaTix.Scripting.Utilities
 			{
 				// With a single output column, each row holds one scalar value rather than an
 				// array of cells.
-				numericValue = Convert.ToDouble(hitPolicyOutputColumnsArray[0], System.Globalization.CultureInfo.InvariantCulture);
+				numericValue = 0;
+				for (int k = 0; outputRows > k; k++)
+				{
+					if (hitPolicyOutputColumnsArray[k] != null)
+					{
+						numericValue = Convert.ToDouble(hitPolicyOutputColumnsArray[k], System.Globalization.CultureInfo.InvariantCulture);
+						break;
+					}
+				}
 				for (int i = 0; outputRows > i; i++)
 				{
 					if (hitPolicyOutputColumnsArray[i] != null)
