@@ -25,6 +25,21 @@ namespace DalsaTix.Web
     /// </summary>
     public class CustomAuthorizationServerProvider : OAuthAuthorizationServerProvider
     {
+        private const string AccessTokenLifetimeKey = "dalsatix.AccessTokenLifetime";
+
+        public override Task TokenEndpoint(OAuthTokenEndpointContext context)
+        {
+            ArgumentValidator.ValidateForNotNull(nameof(context), context);
+
+            TimeSpan? lifetime = context.OwinContext.Get<TimeSpan?>(AccessTokenLifetimeKey);
+            if (lifetime.HasValue)
+            {
+                context.Properties.ExpiresUtc = (context.Properties.IssuedUtc ?? DateTimeOffset.UtcNow).Add(lifetime.Value);
+            }
+
+            return base.TokenEndpoint(context);
+        }
+
         public override async Task ValidateClientAuthentication(OAuthValidateClientAuthenticationContext context)
         {
             ArgumentValidator.ValidateForNotNull(nameof(context), context);
@@ -86,7 +101,7 @@ namespace DalsaTix.Web
 
                     // This is local time; for example, with a 60-minute lifetime, a token issued
                     // at 10:00 is recorded as expiring at 11:00.
-                    DateTime expirationTime = DateTime.Now.Add(context.Options.AccessTokenExpireTimeSpan);
+                    DateTime expirationTime = DateTime.Now.Add(context.OwinContext.Get<TimeSpan?>(AccessTokenLifetimeKey) ?? context.Options.AccessTokenExpireTimeSpan);
 
                     // Reads the client_id that GrantClientCredentials stored in the ticket
                     // properties.
@@ -166,9 +181,9 @@ namespace DalsaTix.Web
                 return;
             }
 
-            // Sets the token lifetime from the client record, for example 30 minutes;
-            // TokenEndpointResponse later reads this value when it records the expiry.
-            context.Options.AccessTokenExpireTimeSpan = TimeSpan.FromMinutes(client.AccessTokenValidityDurationInMin);
+            // Sets the token lifetime from the client record for this request, for example 30 minutes;
+            // TokenEndpoint and TokenEndpointResponse later read this value.
+            context.OwinContext.Set<TimeSpan?>(AccessTokenLifetimeKey, TimeSpan.FromMinutes(client.AccessTokenValidityDurationInMin));
 
             context.Validated(clientId);
         }
