@@ -245,10 +245,11 @@ namespace DalsaTix.Web
                 
                 Uri originServerUri = new Uri(origin);
                 // Only same-host origins are followed, so the script below can never send the user
-                // to another host. Only the host is compared; scheme and port are not. A relative
+                // to another host. The host is compared and the scheme must be http or https; the
+                // port is not checked. A relative
                 // or malformed origin makes the Uri constructor throw, and Page_Load's catch
                 // handles it.
-                if (!HttpContext.Current.Request.Url.Host.Equals(originServerUri.Host, StringComparison.OrdinalIgnoreCase))
+                if ((originServerUri.Scheme != Uri.UriSchemeHttp && originServerUri.Scheme != Uri.UriSchemeHttps) || !HttpContext.Current.Request.Url.Host.Equals(originServerUri.Host, StringComparison.OrdinalIgnoreCase))
                 {
                     Logger.LogMessage("Federated Security Logging: Origin host does not match redirect host: " + originServerUri.Host + " - " + HttpContext.Current.Request.Url.Host, LogCategory.Debug);
                     throw ExceptionHandler.CreateUserException(ErrorCode.InvalidRedirectOrigin, null);
