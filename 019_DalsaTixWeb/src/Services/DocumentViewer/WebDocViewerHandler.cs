@@ -192,7 +192,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
 
             var documentId = annotationFileName[1];
             var sessionId = GetSessionId(annotationFileName[0]);
-            if (GetRequestedContent(annotationFileName[2]) == ContentRequestType.Pages)
+            if (GetRequestedContent(annotationFileName[4]) == ContentRequestType.Pages)
             {
                 using (var coreCaptureDocumentServiceChannelFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
                 {
@@ -450,7 +450,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
                                     bool allowEditMasks = false,
                                     string webAddress = "")
         {
-            string filePath = Path.Combine(this.saveLocation, documentId + DataExt);
+            string filePath = Path.Combine(this.saveLocation, Path.GetFileName(documentId) + DataExt);
 
             using (var coreCaptureDocumentServiceChannelFactory = CoreServicesCommunicator.CreateCoreCaptureDocumentServiceChannelFactory())
             {
@@ -950,7 +950,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
 
             try
             {
-                return new FileStream(filePath, FileMode.Open);
+                return new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
             }
             catch (Exception ex)
             {
@@ -1057,7 +1057,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
 
         private bool IsValidURL(string url)
         {
-            var pattern = @"(http(s)?:\/\/.)?(www\.)?[-a-zA-Z0-9@:%._\+~#=]{2,256}\.[a-z]{2,6}\b([-a-zA-Z0-9@:%_\+.~#?&//=]*)";
+            var pattern = @"^(http(s)?:\/\/.)?(www\.)?[-a-zA-Z0-9@:%._\+~#=]{2,256}\.[a-z]{2,6}\b([-a-zA-Z0-9@:%_\+.~#?&//=]*)";
             return Regex.IsMatch(url, pattern);
         }
 
