@@ -26,10 +26,11 @@ namespace BugFix627021
                     Console.WriteLine(@"Try #{1}: Replace the file: {0}", fileToReplace, i);
                     fileCopier.Copy(Resource.Newtonsoft_Json, fileToReplace);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Console.Error.WriteLine(@"Try #{0} failed: {1}", i, ex.Message);
                     // Any failure, including a failed write, moves on to the next attempt.
-                    // Reaching line 35 means the copy succeeded.
+                    // Reaching the break below means the copy succeeded.
                     continue;
                 }
                 break;
@@ -41,9 +42,11 @@ namespace BugFix627021
         {
             try
             {
-                var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Galtarix\TransformationServer\");
-                var keyValue = (string)key.GetValue("InstallLocation");
-                return keyValue;
+                using (var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Galtarix\TransformationServer\"))
+                {
+                    var keyValue = (string)key.GetValue("InstallLocation");
+                    return keyValue;
+                }
             }
             catch (Exception)
             {
