@@ -117,9 +117,13 @@ namespace ComReg
                     CreateNoWindow = true
                 };
                 process.StartInfo = startInfo;
-                // Start does not wait for regsvr32 to finish, so the printed result reflects only
-                // whether the process was launched.
+                // regsvr32 is waited for, so the printed result reflects its exit code.
                 var success = process.Start();
+                if (success)
+                {
+                    process.WaitForExit();
+                    success = process.ExitCode == 0;
+                }
 
                 Console.WriteLine("Process exit: " + (success? "success" : "No success"));
 
@@ -128,6 +132,7 @@ namespace ComReg
                 {
                     Thread.Sleep(5000);
                 }
+                process.Dispose();
             }
         }
 
