@@ -89,6 +89,7 @@ namespace Galtarix.Server.ExtractionProcess {
       // call travels back with the returned task.
       _server.Metrics = schedulerTask.Metrics;
 
+      _processedInfo = null;
       int serverInstance = schedulerTask.ServerInstance;
 
       ModifiedInfo oModifiedInfo = null;
