@@ -854,24 +854,25 @@ namespace DalsaTix.Core.ActiveDirectory
                 // An org unit gets its parent's id as ParentOrganizationalUnitId. Any other object
                 // gets its parent org unit as OrganizationalUnitId, and that parent is added if it
                 // is not yet known.
+                using (DirectoryEntry parent = entry.Parent)
                 if (entry.SchemaClassName.ToLower(CultureInfo.CurrentCulture) == "organizationalunit")
                 {
                     // In case we are retrieving organizational unit we need to get it's parent
-                    if (entry.Parent != null && entry.Parent.SchemaClassName.ToLower(CultureInfo.CurrentCulture) == "organizationalunit")
+                    if (parent != null && parent.SchemaClassName.ToLower(CultureInfo.CurrentCulture) == "organizationalunit")
                     {
-                        directoryObject.ParentOrganizationalUnitId = ActiveDirectoryHelper.GetPropertyValue(entry.Parent, "objectGUID");
+                        directoryObject.ParentOrganizationalUnitId = ActiveDirectoryHelper.GetPropertyValue(parent, "objectGUID");
                     }
                 }
                 else 
                     // Now resources dont have the OU directly, it's parent is the OU
-                    if (entry.Parent != null && entry.Parent.SchemaClassName.ToLower(CultureInfo.CurrentCulture) == "organizationalunit")
+                    if (parent != null && parent.SchemaClassName.ToLower(CultureInfo.CurrentCulture) == "organizationalunit")
                     {
-                        directoryObject.OrganizationalUnitId = ActiveDirectoryHelper.GetPropertyValue(entry.Parent, "objectGUID");
+                        directoryObject.OrganizationalUnitId = ActiveDirectoryHelper.GetPropertyValue(parent, "objectGUID");
                         if (!organizationalUnits.FindObject(directoryObject.OrganizationalUnitId))
                         {
                             // getMembers is false, so adding the parent does not start another
                             // search of its contents.
-                            this.AddObject(entry.Parent.SchemaClassName, entry.Parent.Path, false);
+                            this.AddObject(parent.SchemaClassName, parent.Path, false);
                         }
                     }
                     else 
@@ -1209,6 +1210,7 @@ namespace DalsaTix.Core.ActiveDirectory
             // Constructing a DirectoryEntry does not contact the server; reading Guid forces the
             // bind. Connection and path errors are therefore raised here and reach the catch in
             // Initialize.
+            this.Uninitialize();
             rootDSE = new DirectoryEntry(path, userName, password, authentication);
             return rootDSE.Guid;
         }
