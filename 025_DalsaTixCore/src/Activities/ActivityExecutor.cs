@@ -178,8 +178,8 @@ namespace DalsaTix.Core.Activities
             this.OverrideBaseProcessForCreateNewJobActivity(job, node);
             if (job.AssociatedCaseJob != null && !string.IsNullOrEmpty(job.AssociatedCaseJob.CaseId))
             {
-                // The outer catch below is empty and takes every exception, so the rethrows inside
-                // never leave this method. A failed case lookup or version lookup falls through
+                // The outer catch below passes on every exception that reaches it, so the rethrows
+                // inside leave this method. A version lookup error tolerated below falls through
                 // with version still at -1.
                 try
                 {
@@ -189,6 +189,7 @@ namespace DalsaTix.Core.Activities
                         // The version is assigned only when this call returns normally. If it
                         // throws, version keeps its -1 sentinel.
                         version = jobReader.GetCompatibleVersionOfFragmentForCase(jobIdentity, node.CreateJobProcess);
+                        createdJobVersionExists = version != -1d;
                     }
                     catch (UserException ex)
                     {
@@ -214,6 +215,7 @@ namespace DalsaTix.Core.Activities
                 }
                 catch (System.Exception)
                 {
+                    throw;
                 }
             }
 
@@ -287,6 +289,11 @@ namespace DalsaTix.Core.Activities
                         VariableIdentityCollection inputVariables = new VariableIdentityCollection();
                         VariableReader reader = new VariableReader();
                         VariableIdentity caseIdentity = new VariableIdentity();
+                        if (job.AssociatedCaseJob == null || string.IsNullOrEmpty(job.AssociatedCaseJob.CaseId))
+                        {
+                            job.AssociatedCaseJob = jobReader.GetCaseIdForJob(jobIdentity);
+                        }
+
                         caseIdentity.OwnerId = job.AssociatedCaseJob.CaseId;
                         caseIdentity.Version = 0d;
                         inputVariables.Add(caseIdentity);
