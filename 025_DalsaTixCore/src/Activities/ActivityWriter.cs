@@ -2403,9 +2403,13 @@ namespace DalsaTix.Core.Activities
                                     ScanVrsProfile scanVrsProfile = serverReader.GetScanVrsProfile(scanVrsProfileIdentity);
                                     runtimeAction.ImageProcessingActivitySettings = new ImageProcessingRuntimeActivitySettings() { ScanVrsProfile = scanVrsProfile };
                                 }
+                                else
+                                {
+                                    runtimeAction.ImageProcessingActivitySettings = new ImageProcessingRuntimeActivitySettings();
+                                }
 
                                 // If neither a profile nor a profile variable is set,
-                                // ImageProcessingActivitySettings is still null at this point.
+                                // runtime settings without a profile are used.
                                 runtimeAction.ImageProcessingActivitySettings.ConvertPageImagesToTiff = action.ImageProcessingActivitySettings.ConvertPageImagesToTiff;
                                 runtimeAction.ImageProcessingActivitySettings.GenerateImageThumbnails = action.ImageProcessingActivitySettings.GenerateImageThumbnails;
                                 runtimeAction.ImageProcessingActivitySettings.SavePagePdfData = action.ImageProcessingActivitySettings.SavePagePdfData;
