@@ -169,7 +169,7 @@ namespace AsOccContract
         /// one element per cell, each named by the header item at that index. Example: header
         /// [A,B], row [1,2], rowID "r", tableName "T" gives &lt;T&gt;, then
         /// &lt;r&gt;&lt;A&gt;1&lt;/A&gt;&lt;B&gt;2&lt;/B&gt;&lt;/r&gt;, then &lt;/T&gt;, one per
-        /// line. Names and values are inserted as given.
+        /// line. Names are inserted as given; values are XML-escaped.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.NamingRules", "SA1300:ElementMustBeginWithUpperCaseLetter", Justification = "Reviewed.")]
         public string getXMLRRT(string rowID) // tableRows are added to XML with tag "rowID"
@@ -186,7 +186,7 @@ namespace AsOccContract
                 for (int i = 0; i < tableRow.Count(); i++)
                 {
                     xmlFormat = xmlFormat + "<" + this.headerRow.GetItem(i) + ">";
-                    xmlFormat += tableRow.GetItem(i);
+                    xmlFormat += System.Security.SecurityElement.Escape(tableRow.GetItem(i));
                     xmlFormat = xmlFormat + "</" + this.headerRow.GetItem(i) + ">";
                 }
 
@@ -220,7 +220,7 @@ namespace AsOccContract
             {
                 for (int i = 0; i < tableRow.Count(); i++)
                 {
-                    csvFormat = csvFormat + "\"" + tableRow.GetItem(i) + "\"";
+                    csvFormat = csvFormat + "\"" + (tableRow.GetItem(i) ?? string.Empty).Replace("\"", "\"\"") + "\"";
                     if (i != tableRow.Count() - 1)
                     {
                         csvFormat += ";";
