@@ -115,7 +115,7 @@ namespace DalsaTix.Core
 							throw userException;
 						}
 					}
-					else if (ex is ChannelTerminatedException || ex is EndpointNotFoundException || ex is CommunicationException)
+					else if ((ex is ChannelTerminatedException || ex is EndpointNotFoundException || ex is CommunicationException) && !(ex is ServerTooBusyException))
 					{
 						RetryCommunicationException(supportedMethodError, ex, exceptionCode, ref createProcess);
 					}
