@@ -288,7 +288,10 @@ namespace DalsaTix.Core.Assets
 			{
 				if (GlobalSettings.GetBlobStorageType == BlobStorageType.AzureAsync)
 				{
-					CloudStorageHelper.DeleteBlob(new Galtarix.CEBPM.DataLayer.Api.Cloud.BlobIdentity(Convert.ToUInt16(assetToUpdateFromDB.Identity.StorageId), System.Text.Encoding.ASCII.GetString(assetToUpdateFromDB.AssetData)));
+					if (assetToUpdateFromDB.AssetData != null)
+					{
+						CloudStorageHelper.DeleteBlob(new Galtarix.CEBPM.DataLayer.Api.Cloud.BlobIdentity(Convert.ToUInt16(assetToUpdateFromDB.Identity.StorageId), System.Text.Encoding.ASCII.GetString(assetToUpdateFromDB.AssetData)));
+					}
 				}
 				else
 				{
