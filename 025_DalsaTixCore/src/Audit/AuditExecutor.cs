@@ -112,8 +112,8 @@ namespace DalsaTix.Core.Audit
             else
             {
                 // Without a date range, the entry keeps the description of its own type and gets
-                // two arguments: the resource name and "All".
-                dataFormats = new Object[] { resource.Name, Strings.GetString(StringName.All) };
+                // two arguments: the resource name and the removed type's description.
+                dataFormats = new Object[] { resource.Name, auditTypeDescription };
             }
             auditWriter.AddAuditEntry(auditEntry, dataFormats);
         }
