@@ -145,7 +145,8 @@ namespace DalsaTix.Core.Audit
                     var auditRepo = RepositoryFactory.CreateAuditRepository();
                     // The entry carries the updated resource's name, and the ancestor's name is
                     // passed as the entry parameter.
-                    auditEntry.ResourceName = lastModifiedResource.Name;
+                    if (!string.IsNullOrEmpty(lastModifiedResource.Name))
+                        auditEntry.ResourceName = lastModifiedResource.Name;
                     auditRepo.AddAuditEntry(auditEntry, resource.Name);
                     transactionScope.Complete();
                 }
@@ -179,7 +180,8 @@ namespace DalsaTix.Core.Audit
                 using (TransactionScope transactionScope = TransactionFactory.CreateTransaction(TransactionScopeOption.RequiresNew))
                 {
                     var auditRepo = RepositoryFactory.CreateAuditRepository();
-                    auditEntry.ResourceName = lastModifiedResource.Name;
+                    if (!string.IsNullOrEmpty(lastModifiedResource.Name))
+                        auditEntry.ResourceName = lastModifiedResource.Name;
                     auditRepo.AddAuditEntry(auditEntry, resource.Name);
                     transactionScope.Complete();
                 }
