@@ -130,7 +130,7 @@ namespace DalsaTix.Core.Authentication
                 if (authenticationProvider.HasRequestSignature())
                 {
                     SecurityReader reader = new SecurityReader();
-                    samlRequestSignatureSettings = reader.GetSamlSignatureSettings(authenticationProviderIdentity);
+                    samlRequestSignatureSettings = reader.GetSamlSignatureSettings(authenticationProvider.Identity);
                 }
 
                 string url = accountSettings.SingleSignInLocation;
