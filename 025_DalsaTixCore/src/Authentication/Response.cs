@@ -213,7 +213,7 @@ namespace DalsaTix.Core.Authentication
 
                 RSA rsaPrivateKey = null;
 
-                foreach (XmlNode encryptedAssertionNode in encryptedAssertionsNodes)
+                foreach (XmlNode encryptedAssertionNode in encryptedAssertionsNodes.Cast<XmlNode>().ToList())
                 {
                     responseRootElement.AppendChild(decryptedXml.ImportNode(encryptedAssertionNode, true));
 
