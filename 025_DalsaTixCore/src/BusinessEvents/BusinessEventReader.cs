@@ -444,8 +444,7 @@ namespace DalsaTix.Core.BusinessEvents
                         variableToGet.Identity.Version = 0;
                         variableToGet.Identity.Id = currentEvent.VariableId;
                         variableReader.GetVariableValueForRuntimeEvent(associatedJob, variables, variableToGet);
-                        // When the variable has no value, valueToPush keeps whatever the previous
-                        // row set, so a column can repeat an earlier value instead of null.
+                        // When the variable has no value, the column is recorded as null.
                         if (variableToGet.Value != null)
                         {
                             string textValue = (string)VariableConverter.ConvertVariableValue(variableToGet.Value, VariableType.String, string.Empty, string.Empty, false, false, false, false, false, false, false);
@@ -454,6 +453,10 @@ namespace DalsaTix.Core.BusinessEvents
                             // handed to the writer as literal text, so each value must already be
                             // a quoted literal or the word null.
                             valueToPush = "'" + (textValue ?? string.Empty).Replace("'", "''") + "'";
+                        }
+                        else
+                        {
+                            valueToPush = "null";
                         }
                     }
                     else
