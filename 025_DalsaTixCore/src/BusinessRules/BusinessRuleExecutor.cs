@@ -207,7 +207,7 @@ namespace DalsaTix.Core.BusinessRules
 
                                 ruleOutput.Type = VariableConverter.GetSimpleVariableTypeFromVariableType(VariableConverter.GetTypeOfValue(ruleOutput.Value, VariableType.Static));
 
-                                ParameterDetails ruleParameter = businessRule.Rule.Inputs.Find(x => x.Name == ruleVariable.Id);
+                                ParameterDetails ruleParameter = businessRule.Rule.Outputs.Find(x => x.Name == ruleVariable.Id);
                                 if (ruleParameter != null && ruleParameter.ParameterDetailsType == (short)VariableType.Xml)
                                 {
                                     ruleOutput.Type = SimpleVariableType.Xml;
