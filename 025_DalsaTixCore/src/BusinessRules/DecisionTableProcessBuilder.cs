@@ -664,10 +664,10 @@ namespace DalsaTix.Core.BusinessRules
             data.DecisionTableConditions = new DecisionTableConditionCollection();
             int DecisionTableLength = 0;
             // The row count is the largest number found in any node name other than start, end and
-            // surface nodes; a name with no digits throws FormatException.
+            // surface nodes; names with no digits, such as the script nodes, are skipped.
             process.Nodes.ForEach(x =>
             {
-                if (x.NodeType != NodeType.StartNode && x.NodeType != NodeType.EndNode && x.NodeType != NodeType.SurfaceNode)
+                if (x.NodeType != NodeType.StartNode && x.NodeType != NodeType.EndNode && x.NodeType != NodeType.SurfaceNode && System.Text.RegularExpressions.Regex.IsMatch(x.Identity.Name, @"\d+"))
                 {
                     DecisionTableLength = Math.Max(Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(x.Identity.Name, @"\d+").Value, CultureInfo.InvariantCulture), DecisionTableLength);
                 }
