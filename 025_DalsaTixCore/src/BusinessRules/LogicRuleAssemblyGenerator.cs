@@ -113,7 +113,7 @@ namespace DalsaTix.Core.BusinessRules
 				// depend on the server's regional settings.
 				CodeGenerator.AddCodeStatement(inputVariableName.ToString() + ".ParameterDetailsType = " + parameterDetail.ParameterDetailsType.ToString(CultureInfo.InvariantCulture) + ";", IndentLevel.Three);
 
-				CodeGenerator.AddCodeStatement(inputVariableName.ToString() + ".DefaultValue = ruleRuntimeInputs.GetValueForRuleInput(param1.Name);", IndentLevel.Three);
+				CodeGenerator.AddCodeStatement(inputVariableName.ToString() + ".DefaultValue = ruleRuntimeInputs.GetValueForRuleInput(" + inputVariableName.ToString() + ".Name);", IndentLevel.Three);
 
 				CodeGenerator.AddCodeStatement("inputParametersWithValues.Add(" + inputVariableName.ToString() + ");", IndentLevel.Three);
 
@@ -138,7 +138,7 @@ namespace DalsaTix.Core.BusinessRules
 
 				CodeGenerator.AddCodeStatement(outputVariableName.ToString() + ".Name = " + parameterDetail.Name.ToString() + ";", IndentLevel.Three);
 
-				CodeGenerator.AddCodeStatement(outputVariableName.ToString() + ".ParameterDetailsType = parameterDetail.ParameterDetailsType.ToString();", IndentLevel.Three);
+				CodeGenerator.AddCodeStatement(outputVariableName.ToString() + ".ParameterDetailsType = " + parameterDetail.ParameterDetailsType.ToString(CultureInfo.InvariantCulture) + ";", IndentLevel.Three);
 
 				// The numeric type is cast to VariableType so the helper can choose how to write
 				// the default value literal for that type.
