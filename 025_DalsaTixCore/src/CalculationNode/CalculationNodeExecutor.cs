@@ -135,7 +135,7 @@ namespace DalsaTix.Core.CalculationNode
                 oVariable.Identity = new AgilityVariables.VariableIdentity();
                 oVariable.Identity.Id = value.VarId;
 
-                if (value.Value != null && value.VariableType == VariableType.DateTime || value.VariableType == VariableType.TimeZone)
+                if (value.Value != null && (value.VariableType == VariableType.DateTime || value.VariableType == VariableType.TimeZone))
                 {
                     oVariable.Value = DateHelper.ConvertJsonDateStringToDateTime(Convert.ToString(value.Value, CultureInfo.InvariantCulture));                    
                 }
