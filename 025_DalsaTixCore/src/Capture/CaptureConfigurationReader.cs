@@ -278,8 +278,8 @@ namespace DalsaTix.Core.Capture
 
 			// This Id is the built-in default document type, which is built in memory and never
 			// read from the repository. An empty Id combined with the default name is matched to
-			// the same type. If Id is null, Equals throws before the name is checked.
-			if (documentTypeIdentity.Id.Equals("298D0A0CFE2342A4BB66E240E9E2967D", StringComparison.OrdinalIgnoreCase)
+			// the same type. A null Id is treated like an empty one.
+			if (string.Equals(documentTypeIdentity.Id, "298D0A0CFE2342A4BB66E240E9E2967D", StringComparison.OrdinalIgnoreCase)
 				|| (string.IsNullOrEmpty(documentTypeIdentity.Id) && documentTypeIdentity.Name.Equals("Default Document Type", StringComparison.OrdinalIgnoreCase)))
 			{
 				documentType = this.GetDefaultDocumentType(documentTypeIdentity);
@@ -1608,10 +1608,10 @@ namespace DalsaTix.Core.Capture
 			ArgumentValidator.ValidateForNotNull("projectIdentity", projectIdentity);
 			PackageHelper packageHelper = new PackageHelper();
 			const string TransFormationPathPrefix = "TransformationProjects";
-			// Version is formatted here with the current culture, unlike the invariant format used
+			// Version is formatted here with the invariant culture, like the format used
 			// when reading in Export. The two must produce the same text for the extraction to
 			// find the entry.
-			var projectFilePrefix = projectIdentity.Id + "_" + projectIdentity.Version.ToString();
+			var projectFilePrefix = projectIdentity.Id + "_" + projectIdentity.Version.ToString(CultureInfo.InvariantCulture);
 			var blobPath = TransFormationPathPrefix + "/" + projectFilePrefix;
 
 			if (zippedStream != null)
@@ -1987,6 +1987,11 @@ namespace DalsaTix.Core.Capture
 							}
 						}
 					}
+
+					if (mappedValidatorCount == 5)
+					{
+						break;
+					}
 				}
 			}
 
@@ -2304,11 +2309,11 @@ namespace DalsaTix.Core.Capture
 					ValidatorIdentity checkIdentity = null;
 					// Field validators are matched with an ordinal Id comparison.
 					checkIdentity = captureField.Validators.FirstOrDefault(x => string.Compare(x.Id, validatorIdentity.Id, StringComparison.Ordinal) == 0);
-					if (checkIdentity is null && captureField.FieldType == CaptureFieldType.Table)
+					if (checkIdentity is null && captureField.FieldType == CaptureFieldType.Table && captureField is TableField tableField)
 					{
-						// Validators are also looked for on table columns. The cast assumes that a
-						// Table-typed field is always a TableField.
-						checkIdentity = (captureField as TableField).FieldColumns
+						// Validators are also looked for on table columns. A Table-typed field that
+						// is not a TableField has no columns to search.
+						checkIdentity = tableField.FieldColumns
 							.Cast<CaptureField>()
 							.SelectMany(column => column.Validators.Cast<ValidatorIdentity>(), (column, identity) => new { column, identity })
 							.Where(a => a.identity.Id == validatorIdentity.Id)
