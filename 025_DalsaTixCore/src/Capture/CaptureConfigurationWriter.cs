@@ -781,9 +781,9 @@ namespace DalsaTix.Core.Capture
             // First throws if no document type lacks a parent id, so a group must always contain a
             // root document type.
             DocumentType rootDocType = documentGroup.DocumentTypes.First(x => x.ParentDocumentType == null || string.IsNullOrEmpty(x.ParentDocumentType.Id));
-            // The root and its direct children are skipped. Only types nested at least two levels
-            // deep have their template image taken from an ancestor.
-            IEnumerable<DocumentType> nonRootDocTypesWithNonNullParent = documentGroup.DocumentTypes.Where(x => x.ParentDocumentType != null && x.ParentDocumentType.Id != rootDocType.Identity.Id);
+            // The root is skipped. Every other type with a parent has its template image taken
+            // from an ancestor.
+            IEnumerable<DocumentType> nonRootDocTypesWithNonNullParent = documentGroup.DocumentTypes.Where(x => x.ParentDocumentType != null && x.Identity.Id != rootDocType.Identity.Id);
             foreach (DocumentType d in nonRootDocTypesWithNonNullParent)
             {
                 d.TemplateImage = this.GetTemplateImage(documentGroup, d);
