@@ -177,7 +177,7 @@ namespace DalsaTix.Core.Capture
                 }
                 else
                 {
-                    ExceptionHandler.CreateUserException(ErrorCode.FieldFormatterIdentityIsInvalid, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.FieldFormatterIdentityIsInvalid, null);
                 }
             }
         }
