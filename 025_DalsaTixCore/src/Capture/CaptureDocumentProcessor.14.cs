@@ -327,7 +327,6 @@ namespace DalsaTix.Core.Capture
                     connection.CloseProxy();
                 }
             }
-            connection.CloseProxy();
             return coreResult;
         }
 
