@@ -126,8 +126,12 @@ namespace DalsaTix.Core.Capture
                     if (data != null)
                     {
                         // Raw bytes take precedence over a stream opened from filePath just above.
-                        // That earlier stream is no longer referenced after this assignment, so
-                        // the finally block never disposes it.
+                        // That earlier stream is disposed here before it is replaced.
+                        var previousStreamData = documentDataInput.StreamData as StreamData;
+                        if (previousStreamData != null && previousStreamData.Stream != null)
+                        {
+                            previousStreamData.Stream.Dispose();
+                        }
                         documentDataInput.StreamData = new StreamData { Stream = new MemoryStream(data) };
                     }
 
@@ -169,7 +173,7 @@ namespace DalsaTix.Core.Capture
                 // The stream set here comes from the file path or from the byte array, and it is
                 // disposed on success and on failure. This is where the FileStream opened for
                 // in-memory creation gets closed.
-                var streamData = documentDataInput.StreamData as StreamData;
+                var streamData = documentDataInput == null ? null : documentDataInput.StreamData as StreamData;
                 if (streamData != null)
                 {
                     streamData.Stream.Dispose();
