@@ -408,13 +408,21 @@ namespace DalsaTix.Core.Capture
             using (ISdkService documentService = GetSdkDocumentServicesForImage(coreInfo))
             {
                 string mimeType;
-                Stream imageStream = documentService.GetImage(realImageId, out mimeType, desiredWidth, desiredHeight, desiredFormat);
-                docImage.MimeType = mimeType;
-                // The buffer is sized from the stream length. A single Read fills it, and checked
-                // makes a length above int.MaxValue throw OverflowException instead of wrapping to
-                // a negative size.
-                docImage.Image = new byte[imageStream.Length];
-                imageStream.Read(docImage.Image, 0, checked((int)imageStream.Length));
+                using (Stream imageStream = documentService.GetImage(realImageId, out mimeType, desiredWidth, desiredHeight, desiredFormat))
+                {
+                    docImage.MimeType = mimeType;
+                    // The buffer is sized from the stream length. Repeated reads fill it, and checked
+                    // makes a length above int.MaxValue throw OverflowException instead of wrapping to
+                    // a negative size.
+                    docImage.Image = new byte[imageStream.Length];
+                    int total = 0;
+                    int count = checked((int)imageStream.Length);
+                    int read;
+                    while (total < count && (read = imageStream.Read(docImage.Image, total, count - total)) > 0)
+                    {
+                        total += read;
+                    }
+                }
             }
 
             return docImage;
