@@ -54,12 +54,14 @@ namespace DalsaTix.Core.Capture
             // Holds one slot per input field, null when the name is not in the folder type, so the
             // second pass can pair results with inputs by index.
             List<CaptureField> captureFields = new List<CaptureField>(fields.Count);
+            List<RuntimeField> runtimeFieldSlots = new List<RuntimeField>(fields.Count);
             foreach (var field in fields)
             {
                 CaptureField captureField = FindFieldInFolderType(folderType, field.Name);
                 if (captureField == null)
                 {
                     captureFields.Add(null);
+                    runtimeFieldSlots.Add(null);
                 }
                 else
                 {
@@ -70,6 +72,7 @@ namespace DalsaTix.Core.Capture
                     runtimeField.Value = field.Value;
 
                     runtimeFields.Add(runtimeField);
+                    runtimeFieldSlots.Add(runtimeField);
                 }
             }
 
@@ -122,6 +125,7 @@ namespace DalsaTix.Core.Capture
                         // validators and the caller's collection then see the formatted form, for
                         // example a trailing percent sign.
                         field.Value = formattingResult.FormattedText;
+                        runtimeFieldSlots[i].Value = formattingResult.FormattedText;
                     }
                 }
 
