@@ -57,9 +57,12 @@ namespace DalsaTix.Core.Capture
 
       // The registry's MIME database is tried first; a missing key, a missing "Extension" value,
       // or a blank value all leave the extension empty, which sends the lookup to MimeAssistant.
-      var openSubKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("MIME\\Database\\Content Type\\" + mimeType, false);
-      var val = openSubKey != null ? openSubKey.GetValue("Extension", null) : null;
-      extension = val != null ? val.ToString() : string.Empty;
+      using (var openSubKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("MIME\\Database\\Content Type\\" + mimeType, false))
+      {
+        var val = openSubKey != null ? openSubKey.GetValue("Extension", null) : null;
+        extension = val != null ? val.ToString() : string.Empty;
+      }
+
       // Whitespace counts as not found, so a registry value of "  " still falls back to
       // MimeAssistant rather than being returned.
       if (string.IsNullOrWhiteSpace(extension))
@@ -197,7 +200,7 @@ namespace DalsaTix.Core.Capture
           // A field given only by name has its Id filled in from the loaded field groups. The
           // match ignores case through ToUpperInvariant, so "Amount" matches "AMOUNT", and the
           // first match across all groups wins.
-          if (string.IsNullOrEmpty(fieldIdentity.Id))
+          if (string.IsNullOrEmpty(fieldIdentity.Id) && fieldGroups != null)
           {
             CaptureField matchedField = (from fieldGroup in fieldGroups from captureField in fieldGroup.Fields select new { fieldGroup, captureField }).Where(pair => pair.captureField.Name.ToUpperInvariant() == fieldIdentity.Name.ToUpperInvariant()).Select(pair => pair.captureField).FirstOrDefault();
             if (matchedField != null)
@@ -470,7 +473,7 @@ namespace DalsaTix.Core.Capture
 
         foreach (RuntimeFieldIdentity fieldIdentity in fieldIdentities)
         {
-          if (string.IsNullOrEmpty(fieldIdentity.Id))
+          if (string.IsNullOrEmpty(fieldIdentity.Id) && fieldGroups != null)
           {
             // A field given only by name gets its Id from the first case-insensitive name match
             // across the groups, written back onto the caller's identity.
