@@ -92,8 +92,9 @@ namespace DalsaTix.Core.Capture {
                     // Process input variables are checked first; the variable reader below is used
                     // only when the variable id is not among them.
                     if (processInitVariables.InputVariables.Find((JobVariable var) => var.Id == captureSettings.ClassificationGroupVarId) != null) {
-                        // Throws if the matching variable has a null Value.
-                        classificationGroupId = processInitVariables.InputVariables.Find((JobVariable var) => var.Id == captureSettings.ClassificationGroupVarId).Value.ToString();
+                        // A matching variable with a null Value gives a null id.
+                        JobVariable classificationGroupVar = processInitVariables.InputVariables.Find((JobVariable var) => var.Id == captureSettings.ClassificationGroupVarId);
+                        classificationGroupId = classificationGroupVar.Value != null ? classificationGroupVar.Value.ToString() : null;
                     } else {
                         var variableFilter = new VariableFilter {
                             ProcessIdentity = processIdentity,
