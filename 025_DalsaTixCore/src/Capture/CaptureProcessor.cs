@@ -597,16 +597,14 @@ namespace DalsaTix.Core.Capture
                 if (String.IsNullOrEmpty(runtimeField.Id))
                 {
                     var fieldId = this.GetFieldIdFromSystemFields(output.IsFolder, runtimeField.Name);
-                    // In this overload the first miss ends pass one immediately, so later fields
-                    // are resolved only in pass two, against the type's fields. A system field
-                    // that comes after the first miss must therefore also exist on the type, or
-                    // the call throws.
+                    // A miss sets the flag and leaves that field for pass two, against the type's
+                    // fields. Later fields are still resolved against system fields here.
                     if (String.IsNullOrEmpty(fieldId))
                     {
                         noDocOrFolder = true;
                         if (noDocOrFolder)
                         {
-                            break;
+                            continue;
                         }
                         continue;
                     }
@@ -1117,7 +1115,7 @@ namespace DalsaTix.Core.Capture
                     }
 
                     //Run through each capture field
-                    foreach (SimpleField captureField in fieldGroup.Fields)
+                    foreach (var captureField in fieldGroup.Fields)
                     {
                         //If field is simple, choice, currency, numeric or date
                         switch (captureField.FieldType)
