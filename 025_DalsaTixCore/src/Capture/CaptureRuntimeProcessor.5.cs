@@ -238,7 +238,7 @@ namespace DalsaTix.Core.Capture
                     string outputDirectory = FileAccessor.GetDocumentOutputFilePath(string.Empty, captureInfo.DocumentId + ".tiff");
                     // An existing file for this document is left untouched, so repeated page
                     // additions do not overwrite the first copy.
-                    if (!File.Exists(Path.Combine(outputDirectory, captureInfo.DocumentId + ".tiff")))
+                    if (!File.Exists(outputDirectory))
                     {
                         using (FileStream fileStream = new FileStream(outputDirectory, FileMode.Create, FileAccess.ReadWrite))
                         {
@@ -444,9 +444,9 @@ namespace DalsaTix.Core.Capture
                                 }, RetryType.SdkOperation, ApplicationSettings.WcfServiceRetryCount);
 
                                 // A chunk is sent once it reaches MaxServerTransferBinarySize or
-                                // at the last mapping, so one chunk may exceed the limit by up to
-                                // one binary.
-                                if (stream.Length >= ApplicationSettings.MaxServerTransferBinarySize || i == (transferInfo.TransferStatus.BinaryMappings.Count - 1))
+                                // at the last mapping to be fetched, so one chunk may exceed the
+                                // limit by up to one binary.
+                                if (stream.Length >= ApplicationSettings.MaxServerTransferBinarySize || !transferInfo.TransferStatus.BinaryMappings.Skip(i + 1).Any(m => m.Value == null))
                                 {
                                     stream.Position = 0;
                                     CallTransferBinary(linkedServer, transferInfo, stream, binaryOffSetCollection, transferBatchId);
