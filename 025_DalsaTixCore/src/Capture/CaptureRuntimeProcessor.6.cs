@@ -48,6 +48,8 @@ namespace DalsaTix.Core.Capture
                 newBatch = true;
             }
 
+            transferBinaryInfo.BatchId = transferBinaryData.BatchId;
+
             var contextData = CaptureDsUtility.GetCurrentContextData();
             Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo commonInfo = new Galtarix.CEBPM.ThinClient.DocumentServices.CommonInfo(ActivityType.ImportExport, transferBinaryData.TransferBatchId, transferBinaryData.BatchId, CaptureContextData.Current.ActivityContext.NodeId, CaptureContextData.Current.ActivityContext.EmbeddedProcessCount, CaptureContextData.Current.ActivityContext.ActivityInstanceId,
                     transferBinaryData.UserCredentials.UserName, GlobalSettings.ServerName, new byte[0], string.Empty);
@@ -85,6 +87,10 @@ namespace DalsaTix.Core.Capture
                             {
                                 memoryStream.Write(buffer, 0, readLength);
                             }
+                            else
+                            {
+                                throw new EndOfStreamException();
+                            }
                         }
 
                         // The position is rewound so the import reads the chunk from its start
@@ -93,7 +99,7 @@ namespace DalsaTix.Core.Capture
                         var retVal = sdkServices.ImportBinary(memoryStream, binaryOffset.MimeType);
 
                         // Every import reports a batch id, and the last one wins. Without any
-                        // offsets, BatchId stays unset even though a new id was generated above.
+                        // offsets, BatchId keeps the id set above.
                         transferBinaryInfo.BatchId = retVal.BatchId;
                         transferBinaryInfo.BinaryMappings.Add(new BinaryMapping()
                         {
@@ -234,7 +240,7 @@ namespace DalsaTix.Core.Capture
                 batchEditData = MergeDocuments(sessionId, coreCommonInfo, reportingData, documentIds, changeContainer, batchEditData, scopedTc.ThinClientApi);
                 // Post-edit updates are fetched for the first document id only. When the list is
                 // empty, Updates is left unset.
-                var fromIds = ((System.Collections.IEnumerable)documentIds).Cast<object>().Select(x => x.ToString()).ToArray();
+                var fromIds = ((System.Collections.IEnumerable)documentIds)?.Cast<object>().Select(x => x.ToString()).ToArray();
                 if (fromIds != null && fromIds.Count() > 0)
                 {
                     batchEditData.Updates = GetPostBatchEditUpdates(sourceDocumentId, parentFolderId, fromIds[0], thinClient: scopedTc.ThinClientApi);
@@ -478,9 +484,9 @@ namespace DalsaTix.Core.Capture
                     ITable table = field.Table;
                     // Candidate rows are every index after the edited row. For example, rowIndex 1
                     // in a 5-row table gives indexes 2, 3 and 4. If the table has no more rows
-                    // after rowIndex, the count is 0 and the range is empty. Range throws if
-                    // rowIndex is greater than or equal to the row count.
-                    interpolatedRowIndexes = Enumerable.Range(rowIndex + 1, table.Rows.Count - rowIndex - 1);
+                    // after rowIndex, the count is 0 and the range is empty. The range is also
+                    // empty if rowIndex is greater than or equal to the row count.
+                    interpolatedRowIndexes = Enumerable.Range(rowIndex + 1, Math.Max(0, table.Rows.Count - rowIndex - 1));
 
                     List<int> placeRowIds = new List<int>();
                     foreach (var index in interpolatedRowIndexes)
