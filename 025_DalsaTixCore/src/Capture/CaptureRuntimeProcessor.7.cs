@@ -298,7 +298,7 @@ namespace DalsaTix.Core.Capture
                 captureField ??= g.Fields.Find(f => f.Identity.Id == ignoredField.Id);
             });
 
-            if (captureField.FieldType == CaptureFieldType.Table)
+            if (captureField?.FieldType == CaptureFieldType.Table)
             {
                 var table = (TableField)captureField;
                 foreach (var maskedColumn in ignoredField.MaskedColumns)
