@@ -463,8 +463,9 @@ namespace DalsaTix.Core.Capture
                 CaptureConfigurationWriter captureWriter = new CaptureConfigurationWriter();
                 foreach (DocumentGroup documentGroup in documentGroupCollection)
                 {
+                    onLineFolderId = string.Empty;
                     // Online learning folders are created only for activity type 2; other
-                    // activities keep onLineFolderId as it is.
+                    // activities leave onLineFolderId empty.
                     if (activityType == 2)
                     {
                         if (documentGroup.IsOnlineLearningEnabled && documentGroup.OnlineLearningSettings != null)
@@ -501,8 +502,8 @@ namespace DalsaTix.Core.Capture
 
                     foreach (DocumentType documentType in documentGroup.DocumentTypes)
                     {
-                        // onLineFolderId is not reset per group, so a group without online
-                        // learning inherits the folder id of the previous group that had one.
+                        // onLineFolderId is reset per group, so a group without online
+                        // learning gets an empty folder id.
                         documentType.OnlineLearningFolderId = onLineFolderId;
                         documentType.AutomaticOnlineLearningEnabled = documentGroup.OnlineLearningSettings != null && documentGroup.OnlineLearningSettings.IsAutomaticOnlineLearningEnabled;
 
