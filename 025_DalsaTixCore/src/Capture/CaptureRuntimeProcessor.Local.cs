@@ -507,7 +507,7 @@ namespace DalsaTix.Core.Capture
                 }
             }
 
-            if (coreCommonInfo.ActivityType == (short)CaptureActivityType.Index && result.SourceResult != null)
+            if (coreCommonInfo.ActivityType == (short)CaptureActivityType.Index && result.SourceResult != null && result.SourceResult.Document != null)
             {
                 ValidateDocument(sessionId, result.SourceResult.Document, tc);
             }
