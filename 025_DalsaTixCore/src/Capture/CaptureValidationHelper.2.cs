@@ -361,7 +361,7 @@ namespace DalsaTix.Core.Capture
             {
                 var changedFields = fieldIdentities.Where(fid => field.Id.Equals(fid.Id, StringComparison.OrdinalIgnoreCase)).ToArray();
                 var isFieldChanged = changedFields.Any();
-                var regularField = fieldIdentities.FirstOrDefault(f => !f.IsTableCell());
+                var regularField = changedFields.FirstOrDefault(f => !f.IsTableCell());
 
                 if (field.Table != null && field.Table.Rows != null)
                 {
