@@ -27,7 +27,7 @@ namespace DalsaTix.Core.Capture
                 var relevantFieldValidationsForMultiRule = fieldValidationsForMultiRuleInUpdated.Where(a => a.SetExtractionConfident).ToList();
                 if (!relevantFieldValidationsForMultiRule.Any())
                 {
-                    return;
+                    continue;
                 }
 
                 List<int> allRows;
@@ -282,9 +282,9 @@ namespace DalsaTix.Core.Capture
                 tableFieldForColumn.Table = new RuntimeTableField();
                 tableFieldForColumn.Table.Rows = new RuntimeTableRowCollection();
                 tableFieldForColumn.Table.ChangedCells = new RuntimeTableCellCollection();
-                // The first cell seen for a table field creates the table entry and records only
-                // that cell's column and row.
-                tableFieldForColumn.Table.ChangedCells.Add(new RuntimeTableCell { Column = field.TableColumn, Row = field.TableRow });
+                // The first cell seen for a table field creates the table entry and records
+                // that cell's column, row, value and flags.
+                tableFieldForColumn.Table.ChangedCells.Add(new RuntimeTableCell { Column = field.TableColumn, Row = field.TableRow, Value = galtarixBaseField.Value, Valid = galtarixBaseField.Valid, ExtractionConfident = isConfirmed || galtarixBaseField.ExtractionConfident, ForcedValid = galtarixBaseField.ForcedValid });
                 fieldsToBeValidated.Add(tableFieldForColumn);
                 return;
             }
