@@ -173,7 +173,9 @@ namespace DalsaTix.Core.Capture {
 													// for a field outside a table, TableRow decides
 													// which row is used.
 													RuntimeTableCell firstOrDefault = (from row in this.allFields.FirstOrDefault(x => x.FieldType == FieldType.Table && x.Id == tableId).Table.Rows from c in row.Cells where c.Column == columnIndex && c.Row == runtimeField.TableRow select c).FirstOrDefault();
-													businessRuleInput.Value = firstOrDefault.Value;
+													if (firstOrDefault != null) {
+														businessRuleInput.Value = firstOrDefault.Value;
+													}
 												}
 											}
 										}
