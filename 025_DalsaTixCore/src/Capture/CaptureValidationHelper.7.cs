@@ -194,6 +194,11 @@ namespace DalsaTix.Core.Capture
                 }
             }
 
+            if (field == null)
+            {
+                return;
+            }
+
             // A passing rule may also clear uncertain extraction, but only when the caller allows
             // it; a failing rule never sets this flag back.
             if (ruleIsValid && canValidationRuleMakeUncertainExtractionResultsValid)
