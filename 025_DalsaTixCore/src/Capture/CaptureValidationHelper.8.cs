@@ -332,7 +332,7 @@ namespace DalsaTix.Core.Capture
             string tableId = null;
             // For a table or a table cell, the runtime id is used as the table id and the capture
             // field's id as the column inside it.
-            if ((captureField != null && captureField.FieldType == CaptureFieldType.Table) || runtimeField.IsTableCell())
+            if (captureField != null && (captureField.FieldType == CaptureFieldType.Table || runtimeField.IsTableCell()))
             {
                 tableId = fieldId;
                 fieldId = captureField.Identity.Id;
