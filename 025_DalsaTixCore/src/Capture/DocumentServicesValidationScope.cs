@@ -25,7 +25,16 @@ namespace DalsaTix.Core.Capture
                 InitializeService(commonInfo, dataLayerRepository);
                 if (localSdkService != null)
                 {
-                    localSdkService.BeginLocalChangesOverData(dataLayerRepository, dataLayerDocument);
+                    try
+                    {
+                        localSdkService.BeginLocalChangesOverData(dataLayerRepository, dataLayerDocument);
+                    }
+                    catch (System.Exception)
+                    {
+                        sdkService.Dispose();
+                        sdkService = null;
+                        throw;
+                    }
                 }
             });
         }
