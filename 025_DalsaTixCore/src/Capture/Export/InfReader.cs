@@ -123,7 +123,7 @@ namespace DalsaTix.Core.Capture.Export
             // Values longer than 4999 characters are truncated by the API, since the buffer holds
             // 5000 including the terminator.
             var sb = new StringBuilder(5000);
-            GetPrivateProfileString(ConvertExtendAscii(section), key, string.Empty, sb, 5000, infFilePath);
+            GetPrivateProfileString(section, key, string.Empty, sb, 5000, infFilePath);
             return sb.ToString();
         }
 
