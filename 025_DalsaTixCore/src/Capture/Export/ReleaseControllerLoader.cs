@@ -146,6 +146,7 @@ namespace DalsaTix.Core.Capture.Export
                                  // non-remain-loaded id unchanged.
                                  default:
                                     // Failed to open release script
+                                    Marshal.FinalReleaseComObject(controller);
                                     throw ExceptionHandler.CreateUserException(ErrorCode.FailedToOpenReleaseScript, null);
                              }
                         }
