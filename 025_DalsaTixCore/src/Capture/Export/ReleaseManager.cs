@@ -161,6 +161,11 @@ namespace DalsaTix.Core.Capture.Export
                     throw ExceptionHandler.CreateUserException(ErrorCode.UNKNOWN_RELEASE_EXCEPTION);
                 }
             }
+            catch
+            {
+                failure = true;
+                throw;
+            }
             finally
             {
                 // Clear the static image map after the script runs, whether it succeeded or threw,
@@ -570,11 +575,11 @@ namespace DalsaTix.Core.Capture.Export
         private void PopulateGaltarixPDFFiles(Document document, short includeAnnotations)
         {
             this.releaseDataAdapter.GaltarixPDFFiles.RemoveAll();
-            // Remove a PDF folder left from an earlier document by this instance. Directory.Delete
-            // without recursion throws if the folder still has files.
+            // Remove a PDF folder left from an earlier document by this instance, together with
+            // any files still in it.
             if (!string.IsNullOrEmpty(this.pdfFolder) && Directory.Exists(this.pdfFolder))
             {
-                Directory.Delete(this.pdfFolder);
+                Directory.Delete(this.pdfFolder, true);
             }
 
             // The extension names system field must exist and hold a list of strings; First throws
