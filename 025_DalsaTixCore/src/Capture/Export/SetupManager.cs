@@ -408,7 +408,7 @@ namespace DalsaTix.Core.Capture.Export
                     // Only the two "batch class exists" outcomes are rethrown unchanged, and the
                     // terminate event is not sent for them. For any other failure the terminate
                     // event is sent; if it returns OK or a warning to ignore, the first exception
-                    // is not rethrown and NotifyEvents returns normally.
+                    // is rethrown.
                     if (errorCode == CoreErrorCode.ExportConnectorAddBatchClassExists
                         || errorCode == CoreErrorCode.ExportConnectorAddBatchClassExistsWithDocTypeIndex)
                     {
@@ -429,6 +429,8 @@ namespace DalsaTix.Core.Capture.Export
                                 // The original failure is kept as the inner exception.
                                 throw ExceptionHandler.CreateUserException(CoreErrorCode.ExportConnectorSetupNotifyAddEventsFailed, e);
                         }
+
+                        throw;
                     }
                 }
             };
