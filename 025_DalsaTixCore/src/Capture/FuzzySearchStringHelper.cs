@@ -204,10 +204,10 @@ namespace DalsaTix.Core.Capture
         /// <returns>search word after remove</returns>
         private string RemoveIgnorableCharFromSearchWord(string searchWord, string removedCharacters)
         {
-            // The characters are placed in a regex character class without escaping, so characters
-            // such as "]", "\\", "^" or "-" take their class meaning. For example "-" between two
-            // characters becomes a range.
-            return Regex.Replace(searchWord, "[" + removedCharacters + "]", string.Empty);
+            // The characters are escaped before being placed in a regex character class, so characters
+            // such as "]", "\\", "^" or "-" are matched literally.
+            string escapedCharacters = Regex.Escape(removedCharacters).Replace("]", @"\]").Replace("-", @"\-");
+            return Regex.Replace(searchWord, "[" + escapedCharacters + "]", string.Empty);
         }
 
         /// <summary>
