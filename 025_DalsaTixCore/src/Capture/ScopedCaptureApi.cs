@@ -24,6 +24,7 @@ namespace DalsaTix.Core.Capture
     internal class ScopedCaptureApi : IDisposable
     {
         private bool batchCacheHybridModeBefore = false;
+        private bool hybridCacheScopeBegun = false;
         private string captureContextKeyBefore = null;
         private bool objectOwned;
 
@@ -304,11 +305,12 @@ namespace DalsaTix.Core.Capture
                     documentApi = DocumentServicesFactory.GetSdkDocumentServiceBatch(contextData, batchId, configManager, true, null, commonInfo);
                     cacheScopeControl = documentApi.GetSecondLevelCacheScope();
                 }
-                // The cache scope is begun under the same ManageHybridCacheLifeScope test that
-                // EndHybridCacheScope uses, so begin and end always pair up.
+                // EndHybridCacheScope ends the cache scope only when it was begun here, so begin
+                // and end always pair up.
                 if (ManageHybridCacheLifeScope && cacheScopeControl != null)
                 {
                     cacheScopeControl.BeginSecondLevelCacheScope();
+                    hybridCacheScopeBegun = true;
                 }
             }
             else if (createScope)
@@ -347,9 +349,9 @@ namespace DalsaTix.Core.Capture
         }
 
         /// <summary>
-        /// Wraps initialization and disposal. On any exception the cache scope is ended and the
-        /// previous context state restored, then the original exception is rethrown with its stack
-        /// intact.
+        /// Wraps initialization and disposal. On any exception the cache scope is ended, the
+        /// services and reporting scope are released and the previous context state restored,
+        /// then the original exception is rethrown with its stack intact.
         /// </summary>
         private void SafeCall(Action theCall)
         {
@@ -368,9 +370,42 @@ namespace DalsaTix.Core.Capture
                 {
                     // In finally so the context state is restored even if logging or ending the
                     // cache scope throws.
-                    RestorePreviousState();
+                    try
+                    {
+                        ReleaseOnFailure();
+                    }
+                    finally
+                    {
+                        RestorePreviousState();
+                    }
                 }
                 throw;
+            }
+        }
+
+        private void ReleaseOnFailure()
+        {
+            try
+            {
+                localSdkService = null;
+                if (documentApi != null)
+                {
+                    documentApi.Dispose();
+                    documentApi = null;
+                }
+                if (thinClientApi != null)
+                {
+                    thinClientApi.Dispose();
+                    thinClientApi = null;
+                }
+            }
+            finally
+            {
+                if (reportingSystemCallModeScope != null)
+                {
+                    reportingSystemCallModeScope.Dispose();
+                    reportingSystemCallModeScope = null;
+                }
             }
         }
 
@@ -383,13 +418,14 @@ namespace DalsaTix.Core.Capture
         }
 
         /// <summary>
-        /// Safe to call more than once only as far as EndSecondLevelCacheScope tolerates it. Both
-        /// Dispose and SafeCall's failure path call it.
+        /// Safe to call more than once: the cache scope is ended only once and only if it was
+        /// begun here. Both Dispose and SafeCall's failure path call it.
         /// </summary>
         private void EndHybridCacheScope()
         {
-            if (ManageHybridCacheLifeScope)
+            if (ManageHybridCacheLifeScope && hybridCacheScopeBegun)
             {
+                hybridCacheScopeBegun = false;
                 ICacheLifeScopeControl cacheScopeControl = null;
                 // documentApi is checked first. At most one of the two services is set.
                 if (documentApi != null)
