@@ -136,7 +136,6 @@ namespace DalsaTix.Core.CaptureSolutions
 					catch (System.Exception)
 					{
 						captureSolution.EmailImportSettings.IsOAuthServerConnected = false;
-						captureSolution.EmailImportSettings.OAuthServerIdentity = null;
 					}
 				}
 
