@@ -177,7 +177,7 @@ namespace DalsaTix.Core.CaptureSolutions
 
                 // Without a new process, the saved-process result is rebuilt from the incoming
                 // process identity, so the process association below always has an id.
-                if (generateNewProcess)
+                if (generateNewProcess || newCaptureSolutionCreated || captureSolution.CustomizeWorkflow)
                 {
                     result.ProcessIdentity = savedProcess.Identity;
                 }
