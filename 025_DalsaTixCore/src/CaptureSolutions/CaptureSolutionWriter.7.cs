@@ -363,8 +363,7 @@ namespace DalsaTix.Core.CaptureSolutions
             {
                 processedNodes.Add((int)currentNode.Identity.Id);
 
-                // The start node itself gets no position and does not recurse into its
-                // destinations. Calling this with a start node as currentNode places nothing.
+                // The start node itself gets no position, but its destinations are still placed.
                 if (currentNode.NodeType != DalsaTix.Core.Model.Enumerations.NodeType.StartNode)
                 {
                     if (currentNode.NodeType == DalsaTix.Core.Model.Enumerations.NodeType.EndNode) {
@@ -397,8 +396,9 @@ namespace DalsaTix.Core.CaptureSolutions
                     }
 
                     verticalPosition += yMargin;
+                }
 
-                    if (currentNode.Destinations.Count > 0) {
+                if (currentNode.Destinations.Count > 0) {
                         // Assign destinations recurse with a copy of the position. Their subtree
                         // therefore does not push the main column down. Other destinations share
                         // verticalPosition and advance it in turn.
@@ -415,7 +415,6 @@ namespace DalsaTix.Core.CaptureSolutions
                             }
                         }
                     }
-                }
             }
         }
 
@@ -441,7 +440,7 @@ namespace DalsaTix.Core.CaptureSolutions
             int originNodeId = currentNode.Origins[0].Identity.Id;
             Node originNode = process.Nodes.Find(x => x.Identity.Id == originNodeId);
 
-            if (originNode.Destinations[0].Identity.Id != originNodeId)
+            if (originNode.Destinations[0].Identity.Id != currentNode.Identity.Id)
             {
                 return originNode.Destinations[0].Identity.Id;
             }
