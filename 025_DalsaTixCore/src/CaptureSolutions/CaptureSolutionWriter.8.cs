@@ -391,7 +391,7 @@ namespace DalsaTix.Core.CaptureSolutions {
       FormIdentity generatedFormIdentity = null;
 
       // Only a missing form file is treated as "not generated". Any other UserException code is
-      // also swallowed and yields null, which makes the form look unbuilt. Exceptions of other
+      // rethrown, and exceptions of other
       // kinds propagate.
       try {
         FormReader formReader = new FormReader();
@@ -400,6 +400,7 @@ namespace DalsaTix.Core.CaptureSolutions {
         if (ex.ErrorCode == ErrorCode.FormFileNotFound) {
           return generatedFormIdentity;
         }
+        throw;
       }
       return generatedFormIdentity;
     }
