@@ -120,9 +120,9 @@ namespace DalsaTix.Core.CaptureSolutions
                 return;
             }
 
-            // The server is deleted only when the identity exists but its Id is empty.
+            // The server is deleted only when the identity exists and its Id is not empty.
             if (null != captureSolution.EmailImportSettings.OAuthServerIdentity &&
-                string.IsNullOrEmpty(captureSolution.EmailImportSettings.OAuthServerIdentity.Id))
+                !string.IsNullOrEmpty(captureSolution.EmailImportSettings.OAuthServerIdentity.Id))
             {
                 var sw = new DalsaTix.Core.OAuthServer.OAuthServerWriter();
                 var id = captureSolution.EmailImportSettings.OAuthServerIdentity;
