@@ -134,8 +134,7 @@ namespace DalsaTix.Core.Client
                         catch (UserException retrieveException)
                         {
                             // Only this error code is turned into a "deleted" entry; other
-                            // UserExceptions are swallowed too, leaving an entry with whatever
-                            // fields were set before the failure.
+                            // UserExceptions are rethrown.
                             if ((int)retrieveException.ErrorCode == -2147199536)
                             {
                                 // The requested id is kept so the caller can still match the entry
@@ -145,10 +144,14 @@ namespace DalsaTix.Core.Client
                                 documentType.FieldGroups = new FieldGroupCollection();
                                 documentType.FieldGroups.Add(CaptureConfigurationConstants.GetDocumentTypeSystemFieldGroup());
                             }
+                            else
+                            {
+                                throw;
+                            }
                         }
                     }
-                    // An entry is added for every input id, whether the read succeeded, hit the
-                    // deleted code or failed otherwise.
+                    // An entry is added for every input id whose read succeeded or hit the
+                    // deleted code.
                     list.Add(documentType);
                 }
             }
@@ -236,13 +239,17 @@ namespace DalsaTix.Core.Client
                         catch (UserException retrieveException)
                         {
                             // Only this code produces a "deleted" entry; other UserExceptions are
-                            // swallowed and the partly filled entry is still added.
+                            // rethrown.
                             if ((int)retrieveException.ErrorCode == -2147199511)
                             {
                                 folderType.Id = folderTypeId.Id;
                                 folderType.Name = Strings.GetString(StringName.TypeDeleted);
                                 folderType.FieldGroups = new FieldGroupCollection();
                                 folderType.FieldGroups.Add(CaptureConfigurationConstants.GetFolderTypeSystemFieldGroup());
+                            }
+                            else
+                            {
+                                throw;
                             }
                         }
                     }
