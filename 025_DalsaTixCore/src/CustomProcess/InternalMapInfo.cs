@@ -238,13 +238,19 @@ namespace DalsaTix.Core.CustomProcess
                         int foundCount = 0;
                         // A previous step whose only successor is an end node drops that link
                         // here. The end node is then reattached after the new node through
-                        // nextNodeKey.
+                        // nextNodeKey, or removed from the map when the new node names another
+                        // next step and no other step leads to it.
                         if (prevNode.NextNodes.Count == 1)
                         {
-                            InternalNode endNodeInfo = (InternalNode)prevNode.NextNodes.GetByIndex(count++);
+                            InternalNode endNodeInfo = (InternalNode)prevNode.NextNodes.GetByIndex(count);
                             if (endNodeInfo.NodeType == NodeTypes.EndNode)
                             {
                                 prevNode.NextNodes.Remove(endNodeInfo.Key);
+                                if (endNodeInfo.Key != nextNodeKey)
+                                {
+                                    endNodeInfo.PreviousNodes.Remove(prevNode.Key);
+                                    if (endNodeInfo.PreviousNodes.Count == 0) this.Nodes.Remove(endNodeInfo.Key);
+                                }
                             }
                         }
                         while (count < prevNode.NextNodes.Count)
