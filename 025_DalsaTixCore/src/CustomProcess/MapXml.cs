@@ -376,9 +376,8 @@ namespace DalsaTix.Core.CustomProcess
             try
             {
               
-                // With a job, processNameOrJobId is not read, and baseMapProcessId must already
-                // hold the id from an earlier call on this instance. Otherwise IsMapStatusValid
-                // receives null.
+                // With a job, processNameOrJobId holds the job id, and baseMapProcessId is
+                // resolved from it.
                 if (withJob)
                 {
                     operationType = OperationTypes.DeleteNodesFromJob;
@@ -405,6 +404,10 @@ namespace DalsaTix.Core.CustomProcess
                         {
                             throw ExceptionHandler.CreateUserException(CPErrorCode.KCC_ERR_PROCESS_MAP_DOES_NOT_EXIST); 
                         }
+                    }
+                    else
+                    {
+                        mapXmlCommon.GetProcessIDVerForJobID(processNameOrJobId.Trim(), ref baseMapProcessId, ref mapVersion);
                     }
 
                     if (!mapXmlCommon.IsMapStatusValid(baseMapProcessId))
@@ -496,7 +499,7 @@ namespace DalsaTix.Core.CustomProcess
                 if (VerifyAccess(sessionId, ref strResourceId, ref strAccessType))
                 {
                     // InitializeNewMapData assigns a fresh GUID as the process id. The real id is
-                    // set only afterwards, in the non-job branch, so this order matters.
+                    // set only afterwards, so this order matters.
                     mapInfo = new InternalMapInfo();
 
                     InitializeNewMapData();
@@ -531,9 +534,16 @@ namespace DalsaTix.Core.CustomProcess
                             throw ExceptionHandler.CreateUserException(CPErrorCode.KCC_ERR_PROCESS_MAP_DOES_NOT_EXIST); 
                         }
                     }
+                    else
+                    {
+                        string jobProcessId = null;
+                        double jobMapVersion = 0;
+                        mapXmlCommon.GetProcessIDVerForJobID(processName.Trim(), ref jobProcessId, ref jobMapVersion);
+                        mapInfo.ProcessId = jobProcessId;
+                    }
 
-                    // In the job branch no process id is set after the GUID from
-                    // InitializeNewMapData, so the status check receives that generated id.
+                    // In the job branch the process id is resolved from the job id given as the
+                    // identity name.
                     if (!mapXmlCommon.IsMapStatusValid(mapInfo.ProcessId))
                     {
                         throw ExceptionHandler.CreateUserException(CPErrorCode.MapNotValid); 
@@ -642,6 +652,10 @@ namespace DalsaTix.Core.CustomProcess
 							{
 								throw ExceptionHandler.CreateUserException(CPErrorCode.DuplicateMapName); 
 							}
+						}
+						else
+						{
+							throw ExceptionHandler.CreateUserException(CPErrorCode.KCC_ERR_INVALID_PROCESS_IDENTITY); 
 						}
 					}
 
