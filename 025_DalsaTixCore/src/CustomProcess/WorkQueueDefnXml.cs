@@ -54,9 +54,8 @@ namespace DalsaTix.Core.CustomProcess
                 xmlWorkQueueDef.AppendChild(tagElement);
 
                 tagElement = xmlMainDoc.CreateElement("workqueuedefinitioncategoryname");
-                // The category name element holds the category's Id rather than its name, so it
-                // always repeats the value of workqueuedefinitioncategoryid.
-                valuetext = xmlMainDoc.CreateTextNode(workQCategory.Identity.Id);
+                // The category name element holds the category's name.
+                valuetext = xmlMainDoc.CreateTextNode(workQCategory.Identity.Name);
                 tagElement.AppendChild(valuetext);
                 xmlWorkQueueDef.AppendChild(tagElement);
 
