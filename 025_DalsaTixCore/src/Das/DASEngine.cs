@@ -957,6 +957,7 @@ namespace DalsaTix.Core.Das
             returnsMultipleRows = false;
 
             XmlDocument xmlDoc = XmlHelper.GetXmlDocument(sqlXml);
+            inputParams = inputParams ?? new DASParamValueCollection();
             connectionString = GetConnectionStringFromSqlXml(xmlDoc, inputParams);
 
             // Get the parameters tags
