@@ -287,19 +287,25 @@ namespace DalsaTix.Core.Das
     private void WriteToEventLog(Exception ex)
     {
       this.eventLog = new System.Diagnostics.EventLog(this.eventLogName);
-      // Creating an event source needs administrative rights. Without them, logging itself may
-      // throw, and that exception replaces the original one.
-      if (!System.Diagnostics.EventLog.SourceExists("TaldeRo"))
+      try
       {
-        System.Diagnostics.EventLog.CreateEventSource(
-          "TaldeRo",
-          this.eventLogName);
-      }
+        // Creating an event source needs administrative rights. Without them, logging itself may
+        // throw, and that exception replaces the original one.
+        if (!System.Diagnostics.EventLog.SourceExists("TaldeRo"))
+        {
+          System.Diagnostics.EventLog.CreateEventSource(
+            "TaldeRo",
+            this.eventLogName);
+        }
 
-      this.eventLog.Source = "TaldeRo";
-      // The entry holds the message and the stack trace only. Inner exceptions are not logged.
-      this.eventLog.WriteEntry(ex.Message + ". " + ex.StackTrace, System.Diagnostics.EventLogEntryType.Error);
-      this.eventLog.Dispose();
+        this.eventLog.Source = "TaldeRo";
+        // The entry holds the message and the stack trace only. Inner exceptions are not logged.
+        this.eventLog.WriteEntry(ex.Message + ". " + ex.StackTrace, System.Diagnostics.EventLogEntryType.Error);
+      }
+      finally
+      {
+        this.eventLog.Dispose();
+      }
     }
 
     /// <summary>
@@ -1043,16 +1049,18 @@ namespace DalsaTix.Core.Das
                 // output. The second loop then handles only one output per list.
                 if (attributeIDCounterDictionary.Keys.Contains(processDataElements[0]))
                 {
-                  // count increases only for dotted two-part ids, and the stored value is compared
-                  // with keyCounter below.
-                  attributeIDCounterDictionary[processDataElements[0]] = count++;
+                  // count increases once per output, like keyCounter below, and the stored value is
+                  // compared with keyCounter below.
+                  attributeIDCounterDictionary[processDataElements[0]] = count;
                 }
                 else
                 {
-                  attributeIDCounterDictionary.Add(processDataElements[0], count++);
+                  attributeIDCounterDictionary.Add(processDataElements[0], count);
                 }
               }
             }
+
+            count++;
           }
 
           bool primaryKeyTwoSet = false;
@@ -1106,7 +1114,7 @@ namespace DalsaTix.Core.Das
                     }
                   }
 
-                  if (processDataField.Field.Type == SPPEnums.ProcessDataType.List)
+                  else if (processDataField.Field.Type == SPPEnums.ProcessDataType.List)
                   {
                     Dictionary<string, string> outputListColumnMap = this.GetOutputListColumnMappings(item, attributeID);
                     // A list output with no column part, or a field without a List definition,
