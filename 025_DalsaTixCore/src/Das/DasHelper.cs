@@ -846,6 +846,7 @@ namespace DalsaTix.Core.Das
                         else
                         {
                             keepLooping = true;
+                            checkExtraResultsets = true;
                             counter = checked(counter + 1);
                             break;
                         }
@@ -1598,7 +1599,7 @@ namespace DalsaTix.Core.Das
                         // Each earlier insert added two quote characters. The captured index comes
                         // from the unmodified statement, so a shift is needed once something has
                         // been inserted.
-                        position = capture.Index + 2;
+                        position = capture.Index + (2 * counter);
                     }
                     else
                     {
