@@ -45,9 +45,12 @@ namespace DalsaTix.Core.DataModel {
             functionParameters.Add("type", "object");
 
             if (!string.IsNullOrEmpty(dataModelFieldId)) {
-                // A field id that is not found makes GetField return null, and the following
-                // field.Type access then throws.
+                // A field id that is not found makes GetField return null, which is reported
+                // as an argument error.
                 DataModelField field = GetField(dataModelFieldId, dataModel.Data.Fields);
+                if (field == null) {
+                    throw new ArgumentException("Data model field '" + dataModelFieldId + "' was not found in data model '" + dataModelId + "'.", nameof(dataModelFieldId));
+                }
                 StringCollection required = new StringCollection {
                     "ReturnedValue"
                 };
