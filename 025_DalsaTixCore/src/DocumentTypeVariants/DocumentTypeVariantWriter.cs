@@ -169,6 +169,7 @@ namespace DalsaTix.Core.DocumentTypeVariants
 			ArgumentValidator.ValidateForNotNull("resource", resource);
 
 			VariantIdentity variantIdentity = null;
+			bool unlock = false;
 			try
 			{
 				using (TransactionScope transaction = TransactionFactory.CreateTransaction())
@@ -183,12 +184,14 @@ namespace DalsaTix.Core.DocumentTypeVariants
 						if (resourceVariantLock == null || resourceVariantLock.Id == null)
 						{
 							LockVariant(variantIdentity, resource);
+							unlock = true;
 						}
 						else if (!StringHelper.CompareStrings(resourceVariantLock.Id, resource.Id))
 						{
 							try
 							{
 								LockVariant(variantIdentity, resource); // re-locked in the same transaction
+								unlock = true;
 							}
 							catch (UserException userExc)
 							{
@@ -221,11 +224,10 @@ namespace DalsaTix.Core.DocumentTypeVariants
 			catch (System.Exception)
 			{
 				//If something wrong happened during process, we have to unlock DocVariant, so user can operate with this doc variant
-				if (variantIdentity != null)
+				if (variantIdentity != null && unlock)
 				{
-					// This unlocks whenever the variant was found. That includes the case where
-					// the user already held the lock before this call, so a failed delete also
-					// releases a lock this method did not take.
+					// This unlocks only when this call took the lock. A lock the user already
+					// held before this call is kept.
 					UnlockVariant(variantIdentity, false, resource);
 				}
 				throw;
@@ -833,10 +835,14 @@ namespace DalsaTix.Core.DocumentTypeVariants
                         {
                             // A child whose document type no longer exists is reported in the same
                             // list as children that already have the variant. Other UserException
-                            // codes from the save are caught here and not added to the list.
+                            // codes from the save are rethrown.
                             if ((int)userExc.ErrorCode == (int)ErrorCode.APPLICATION_DOCUMENT_TYPE_DOESNT_EXIST)
                             {
                                 childDocumentTypesWithVariant.Add(documentType);
+                            }
+                            else
+                            {
+                                throw;
                             }
                         }
                     }
