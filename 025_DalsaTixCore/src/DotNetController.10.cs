@@ -197,7 +197,7 @@ namespace DalsaTix.Core
                                 // The element type is taken from the last instance created. The
                                 // typed array therefore matches the class the component expects,
                                 // not object[].
-                                objArray[0] = classObjectArray.ToArray(localClassObject.GetType());
+                                objArray[0] = localClassObject != null ? classObjectArray.ToArray(localClassObject.GetType()) : classObjectArray.ToArray();
                                 tempObj[j + 1, memberCounter] = objArray;
                                 memberCounter++;
                             }
@@ -279,8 +279,9 @@ namespace DalsaTix.Core
                                 tempClassInstance = null;
                                 CreatePopulateClass(clrCompRefType, clrCompId, m.type, objectArrayTemp, ref tempClassInstance, isSimpleType);
                                 //// For Moving to next column
-                                tempObj[0, memberCounter] = m.name;
-                                tempObj[1, memberCounter] = tempClassInstance;
+                                memberCounter--;
+                                tempObj[j, memberCounter] = m.name;
+                                tempObj[j + 1, memberCounter] = tempClassInstance;
                                 memberCounter++;
                             }
                         }
@@ -596,9 +597,8 @@ namespace DalsaTix.Core
         {
             object[,] tempObjTest = (object[,])clrCompInputs;
             int len = tempObjTest.GetLength(1);
-            // Sized one smaller than the number of variable columns. Unfilled slots stay null, and
-            // more than len - 1 checklist columns would overflow it.
-            string[] tempTest = new string[len - 1];
+            // Sized to the number of variable columns. Unfilled slots stay null.
+            string[] tempTest = new string[len];
             int arrayCount = 0;
             for (int i = 0; i < len; i++)
             {
@@ -713,7 +713,7 @@ namespace DalsaTix.Core
                                                 // The document stream is copied into memory, so the
                                                 // caller receives a byte array even for Stream
                                                 // mapping.
-                                                Stream stream = CaptureVariableProcessor.GetCaptureDocumentFileData(tempObjTest[2, i] as string, documentFileType, false) as Stream;
+                                                using (Stream stream = CaptureVariableProcessor.GetCaptureDocumentFileData(tempObjTest[2, i] as string, documentFileType, false) as Stream)
                                                 using (var ms = new MemoryStream())
                                                 {
                                                     stream.CopyTo(ms);
