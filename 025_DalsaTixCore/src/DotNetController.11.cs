@@ -858,20 +858,24 @@ namespace DalsaTix.Core
                 parameterType = "System" + "." + parameterType;
             }
 
-            // Drops the last character, which callers supply as the trailing "?"
-            // (GetDataTypeForNullableType always appends one). For example "System.Int32?" becomes
+            // Drops the trailing "?" (GetDataTypeForNullableType always appends one to the property
+            // type; a parameter type may omit it). For example "System.Int32?" becomes
             // "System.Int32", then "System.Nullable`1[System.Int32]".
             propertyType = propertyType.Substring(0, propertyType.Length - 1);
-            parameterType = parameterType.Substring(0, parameterType.Length - 1);
+            if (parameterType.EndsWith("?", StringComparison.Ordinal))
+            {
+                parameterType = parameterType.Substring(0, parameterType.Length - 1);
+            }
+
             propertyType = string.Format(System.Globalization.CultureInfo.InvariantCulture, "System.Nullable`1[{0}]", propertyType);
             parameterType = string.Format(System.Globalization.CultureInfo.InvariantCulture, "System.Nullable`1[{0}]", parameterType);
             // Type.GetType returns null when the built name does not resolve, and CompareType then
             // rejects it, so unknown names never match.
             Type type1 = Type.GetType(propertyType);
             Type type2 = Type.GetType(parameterType);
-            // Both sides only need to be in the supported nullable set; the underlying types are
-            // not compared with each other, so "Int32?" against "Int64?" also returns true.
-            if (CompareType(type1) && CompareType(type2))
+            // Both sides must resolve to the same type in the supported nullable set, so "Int32?"
+            // against "Int64?" returns false.
+            if (type1 == type2 && CompareType(type1))
             {
                 return true;
             }
