@@ -752,12 +752,14 @@ namespace DalsaTix.Core
                     if (references[0].Warnings == ServiceDescriptionImportWarnings.UnsupportedBindingsIgnored)
                     {
                         var downloadLocation = proxyFilePath.Replace(".dll", string.Empty);
-                        var downloadFileName = fileName.Replace(".dll", ".xml");
+                        var downloadFileName = Path.GetFileName(proxyFilePath).Replace(".dll", ".xml");
                         this.handleUnSupportedBinding(references, downloadLocation, downloadFileName, client);
 
                         // A fresh provider, compile unit and discovery client are used for the
                         // second pass because the first pass already added a namespace and
                         // resolved documents into the old ones.
+                        client.Dispose();
+                        compiler.Dispose();
                         compiler = CodeDomProvider.CreateProvider("C#");
                         unit = new CodeCompileUnit();
                         client = new DiscoveryClientProtocol();
@@ -1006,15 +1008,15 @@ namespace DalsaTix.Core
                 //take into consideration that the array can 
                 //have a lower bounds value greater than zero
                 int colLowerBounds = referencesArray.GetLowerBound(1);
-                // The column count comes from the bounds, so bounds 0..2 give 3. Only row 0 is
-                // read; a null input returns null.
+                // The column count comes from the bounds, so bounds 0..2 give 3. Only the
+                // first row is read; a null input returns null.
                 int colSize = ((referencesArray.GetUpperBound(1) + 1) - colLowerBounds);
 
                 referenceAssemblies = new string[colSize];
 
                 for (int counter = 0; counter < colSize; counter++)
                 {
-                    referenceAssemblies[counter] = referencesArray[0, counter].ToString();
+                    referenceAssemblies[counter] = referencesArray[referencesArray.GetLowerBound(0), counter + colLowerBounds].ToString();
                 }
             }
 
