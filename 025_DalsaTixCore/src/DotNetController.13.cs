@@ -93,9 +93,8 @@ namespace DalsaTix.Core
             }
             catch (NotImplementedException ex)
             {
-                // The created user exception is not thrown, so a NotImplementedException leaves
-                // compilerResults as the empty instance set above.
-                Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.UnknownErrorOccurredCallAdministrator, ex);
+                // A NotImplementedException is rethrown to the caller as a user exception.
+                throw Common.ErrorHandling.ExceptionHandler.CreateUserException(ErrorCode.UnknownErrorOccurredCallAdministrator, ex);
             }
         }
 
