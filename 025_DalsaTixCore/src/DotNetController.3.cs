@@ -693,9 +693,9 @@ namespace DalsaTix.Core
                             if ((inputType == SPPDataType.Long) || (inputType == SPPDataType.Short) || (validGuidLen && inputType == SPPDataType.Double))
                             {
                                 var resultsetRowsAffected = xmlResult.SelectSingleNode(ResultSetRowsAffected);
-                                // The count is always written to column 1, regardless of addCount,
+                                // The count is written to the column whose type was checked above,
                                 // and a missing rows-affected node throws.
-                                outputValues.SetValue(resultsetRowsAffected.InnerText, 2, 1);
+                                outputValues.SetValue(resultsetRowsAffected.InnerText, 2, 1 + addCount);
                             }
                             else
                             {
