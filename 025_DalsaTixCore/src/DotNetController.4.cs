@@ -257,6 +257,7 @@ namespace DalsaTix.Core
             ref object clrCompOutputs,
             int expectedDurationInSeconds)
         {
+            System.Exception restfulUserException = null;
             try
             {
                 // When the event runs on the application server the whole body is skipped, so the
@@ -312,7 +313,8 @@ namespace DalsaTix.Core
                         {
                             // Any failure while parsing, decrypting or re-serialising is surfaced
                             // as user error AGX0001, with the cause kept as the inner exception.
-                            throw ExceptionHandler.CreateUserException(ErrorCode.AGX0001, ex);
+                            restfulUserException = ExceptionHandler.CreateUserException(ErrorCode.AGX0001, ex);
+                            throw restfulUserException;
                         }
                     }
 
@@ -409,7 +411,7 @@ namespace DalsaTix.Core
             {
                 // Errors raised through reflection arrive wrapped, so the inner exception is
                 // rethrown to give callers the error from the invoked code.
-                if (ex.InnerException != null)
+                if (ex.InnerException != null && !ReferenceEquals(ex, restfulUserException))
                 {
                     throw ex.InnerException;
                 }
@@ -750,7 +752,7 @@ namespace DalsaTix.Core
             // call.
             if (string.IsNullOrEmpty(webServiceInfo.WebServiceId))
             {
-                return path + "Generated Assemblies\\Webservice Proxies" + webServiceInfo.WebServiceName + ".dll";
+                return path + "Generated Assemblies\\Webservice Proxies\\" + webServiceInfo.WebServiceName + ".dll";
             }
             else
             {
