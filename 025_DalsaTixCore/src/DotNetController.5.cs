@@ -64,7 +64,7 @@ namespace DalsaTix.Core
                 IAssetService assetService = assetServiceFactory.CreateChannel();
 
                 DateTime dateOfLastUpdateOnOriginalAssembly = assetService.GetAssetLastUpdatedTime(GlobalSettings.SystemSessionId, new AssetIdentity() { Name = clrCompId, AssetType = AssetType.DotNetAssembly });
-                assemblyNameLastUpdatedTime = dateOfLastUpdateOnOriginalAssembly.ToString("yyyy-MM-dd hh-mm-ss");
+                assemblyNameLastUpdatedTime = dateOfLastUpdateOnOriginalAssembly.ToString("yyyy-MM-dd HH-mm-ss");
                 // The final path combines the stored path with the formatted time. This name must
                 // be built the same way wherever the file is looked up, or the cached copy will be
                 // missed.
@@ -275,7 +275,7 @@ namespace DalsaTix.Core
                 // The values in the cell are copied one by one into a new collection of the
                 // requested type. The cell's own array is not returned.
                 DotNetGenericCollection collection = new DotNetGenericCollection(collectionType, 0);
-                int count = (testObject[2, i] as object[]).Length;
+                int count = (testObject[2, i] as object[])?.Length ?? 0;
                 for (int j = 0; j < count; j++)
                 {
                     collection.Add((testObject[2, i] as object[])[j]);
