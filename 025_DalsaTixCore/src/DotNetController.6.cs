@@ -325,10 +325,13 @@ namespace DalsaTix.Core
                                         // to find the inner members
                                         foreach (member inuseInnerSubMember1 in inuseSubMember.member1)
                                         {
-                                            // Every pass starts from the first match of the
-                                            // array's name, and later passes look just past it, so
-                                            // only the first two instances are distinguished.
-                                            t1inuseColumnNum = propertyNames.IndexOf(inuseSubMember.name);
+                                            // The first pass starts from the first match of the
+                                            // array's name, and later passes look just past the
+                                            // previous match, so each instance is read in order.
+                                            if (innerCounter == 0)
+                                            {
+                                                t1inuseColumnNum = propertyNames.IndexOf(inuseSubMember.name);
+                                            }
 
                                             if (innerCounter > 0)
                                             {
@@ -520,7 +523,7 @@ namespace DalsaTix.Core
                         }
 
                         // The first row holds the mapped field names, the following rows hold the values
-                        object[,] objOutParams = new object[mappedNames.Count, noOfOutputs + 1];
+                        object[,] objOutParams = new object[MemberInUse(member.member1) ? mappedNames.Count : totalColumns, noOfOutputs + 1];
 
                         // Turns the column-by-row table into row-by-column, with names in row 0;
                         // e.g. 3 mapped fields and 2 outputs give a 3 by 3 array becoming 3 rows
@@ -559,7 +562,7 @@ namespace DalsaTix.Core
                             foreach (member inuseMember in member.member1)
                             {
                                 // Finds this member's column by name and field; an array member or
-                                // an unmatched pair yields -1, and writing to column -1 throws.
+                                // an unmatched pair yields -1 and is not written.
                                 int GetColumnIndex()
                                 {
                                     for (int ColumnIndex = 0; ColumnIndex < mappedNames.Count; ColumnIndex++)
@@ -593,6 +596,11 @@ namespace DalsaTix.Core
                                 {
                                     // For each column: e.g. probability, createdon etc
                                     int columnIndex = GetColumnIndex();
+
+                                    if (columnIndex < 0)
+                                    {
+                                        continue;
+                                    }
 
                                     // Values start at row 1 because row 0 holds the names.
                                     if (inuseColumnNames.Length > 1)
