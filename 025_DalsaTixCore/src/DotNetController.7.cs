@@ -66,6 +66,7 @@ namespace DalsaTix.Core
             foreach (Model.DotNetController.member member in parameterMembers)
             {
                 boolClassProcessed = false;
+                dataObjectAlreadyIn = false;
                 var memberName = member.field;
                 var memberType = member.type;
                 if (memberType == null) memberType = string.Empty;
@@ -350,9 +351,9 @@ namespace DalsaTix.Core
                                     for (int arrIndex = 0; (arrIndex < memVal.Count); arrIndex++)
                                     {
                                         // Elements of a non-byte simple array are converted to
-                                        // strings. A null element would throw here. Byte arrays
+                                        // strings. A null element stays null. Byte arrays
                                         // are kept as they are, so binary data stays intact.
-                                        values[arrIndex] = (memVal[arrIndex]).ToString();
+                                        values[arrIndex] = memVal[arrIndex] == null ? null : (memVal[arrIndex]).ToString();
                                     }
 
                                     memberValue = values;
