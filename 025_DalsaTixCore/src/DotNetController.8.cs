@@ -44,6 +44,11 @@ namespace DalsaTix.Core
 
             object objectParentMember = null;
             object objMemValue = objOutputs[2, index];
+            if (objMemValue == null)
+            {
+                return null;
+            }
+
             // The walk starts from the type of the raw output. Each resolved segment replaces both
             // the value and its type.
             valueType = objOutputs[2, index].GetType();
@@ -354,13 +359,13 @@ namespace DalsaTix.Core
                         isDocumentMapping,
                         mem.documentfiletype))
                     {
+                        // No member matched, so the data comes from the output object itself.
+                        outputFieldMemberValue = outputsValue;
+
                         // Decode base64 values of document. When a custom dll returns the
                         // document, it is Base64 encoded.
                         if (isDocumentMapping)
                         {
-                            // Here outputFieldMemberValue is still whatever the failed matches
-                            // left in it. The decoded data therefore comes from that variable, not
-                            // from outputsValue.
                             outputFieldMemberValue = this.DecodeBase64ResponseData(outputFieldMemberValue);
                         }
 
