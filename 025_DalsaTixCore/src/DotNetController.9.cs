@@ -769,9 +769,12 @@ namespace DalsaTix.Core
 
             if (collectionType != null)
             {
-                // With a null collectionType the container stays null, so the non-table path fails
-                // as soon as it has an element to add.
+                // With a null collectionType the container falls back to an object array.
                 genCollContainerForasArray = new DotNetGenericCollection(collectionType, 0);
+            }
+            else
+            {
+                genCollContainerForasArray = new DotNetGenericCollection(typeof(object[]), 0);
             }
 
             string datatypeWithoutExpression = stringDataType.Replace("&", string.Empty);
