@@ -820,8 +820,8 @@ namespace DalsaTix.Core
                                 // without a type search.
                                 if (!String.IsNullOrEmpty(refTypeId) && refTypeId.Contains("[]"))
                                 {
-                                    refTypeId = refTypeId.Replace("[]", string.Empty);
-                                    if (DataTypeHelper.IsSimpleType(refTypeId))
+                                    string elementTypeId = refTypeId.Replace("[]", string.Empty);
+                                    if (DataTypeHelper.IsSimpleType(elementTypeId))
                                     {
                                         string paramName = "d";
                                         object paramValue = "ReturnedStringArray";
