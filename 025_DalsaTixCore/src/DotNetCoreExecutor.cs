@@ -76,6 +76,10 @@ namespace DalsaTix.Core
                     throw ExceptionHandler.ProcessExceptionAsFault(exp);
                 }
             }
+            finally
+            {
+                File.Delete(tempPath);
+            }
 
             return null;
 
@@ -309,7 +313,10 @@ namespace DalsaTix.Core
                
                 if (assemblyLocation == 3)
                 {
+                    string tempPath = "";
                     assemblyLocation = 0;
+
+                    assemblyName = dotNetController.WriteAssemblyFromStore(assemblyName, null, ref tempPath);
                 }
 
                 var dotNetCoreResponse = new DotNetCoreResponseData();
