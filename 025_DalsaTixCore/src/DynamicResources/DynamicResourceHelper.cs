@@ -167,9 +167,9 @@ namespace DalsaTix.Core.DynamicResources
 
             try
             {
-                // The entry is built from a fresh identity, so the Name validated above is not
-                // used when the entry is added.
-                groupResourceNameIdentity = new ResourceIdentity();
+                // The entry is built from the stored resource id found for the Name validated
+                // above.
+                groupResourceNameIdentity = new ResourceReader().GetIdFromResourceName(groupResourceName);
                 updatedDynamicResourceXml = this.AddResource(groupResourceNameIdentity, existingDynamicResourceXml);
             }
             catch (Exception)
@@ -356,7 +356,7 @@ namespace DalsaTix.Core.DynamicResources
 
                 if (nodelist != null && nodelist.Count > 0)
                 {
-                    foreach (XmlNode resourceNode in nodelist)
+                    foreach (XmlNode resourceNode in nodelist.Cast<XmlNode>().ToList())
                     {
                         // Matching compares the inner XML of <resourceid> with the id exactly, so
                         // differences in case or whitespace count as a different resource. All
