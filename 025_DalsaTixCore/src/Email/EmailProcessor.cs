@@ -500,7 +500,7 @@ namespace DalsaTix.Core.Email
                     imageSource = imageSource.Replace("src=", string.Empty);
                     imageSource = imageSource.Replace(@"""", string.Empty);
 
-                    if (!imageSource.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+                    if (!imageSource.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !imageSource.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                     {
                         imageStream = new MemoryStream(File.ReadAllBytes(imageSource));
 
@@ -513,11 +513,11 @@ namespace DalsaTix.Core.Email
                         imageStream.Flush();
                     }
                 }
+
+                smtp.Send(message);
             }
             finally
             {
-                smtp.Send(message);
-
                 if (imageStream != null)
                 {
                     imageStream.Close();
@@ -663,9 +663,9 @@ namespace DalsaTix.Core.Email
                                     }
                                 }
                             }
-                            else if (Convert.ToInt16(recipient.RecipientType) == 2 && recipient.EmailTarget != null && recipient.EmailTarget is object[,])
+                            else if (recipient.EmailTarget is object[,])
                             {
-                                for (int j = 0; j < ((object[,])recipient.EmailTarget).Length; j++)
+                                for (int j = 0; j < ((object[,])recipient.EmailTarget).GetLength(1); j++)
                                 {
                                     string resourceId = Convert.ToString(((object[,])recipient.EmailTarget)[0, j], CultureInfo.InvariantCulture);
 
@@ -765,6 +765,10 @@ namespace DalsaTix.Core.Email
                 {
                     throw new ArgumentOutOfRangeException(ErrorStrings.GetErrorString(ErrorCode.SmtpPortValueOutOfRange, 1, 65535));
                 }
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                throw;
             }
             catch (Exception ex)
             {
