@@ -146,7 +146,7 @@ namespace DalsaTix.Core.Email
         {
             ArgumentValidator.ValidateForNotNull(nameof(message), message);
             ArgumentValidator.ValidateForNotNull(nameof(message), smtp);
-            var getNotImageRegex = new Regex("src[^>]*[^/].(?:jpeg|bmp|gif|tiff)(?:\"|')");
+            var getNotImageRegex = new Regex("src[^>]*[^/].(?:jpeg|jpg|png|bmp|gif|tiff)(?:\"|')");
             Stream stream = null;
             try
             {
@@ -157,6 +157,7 @@ namespace DalsaTix.Core.Email
                     string fileName = match.Value;
                     fileName = fileName.Replace("src=", string.Empty);
                     fileName = fileName.Replace("\"", string.Empty);
+                    fileName = fileName.Replace("'", string.Empty);
                     if (!fileName.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !fileName.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                     {
                         stream = new MemoryStream(File.ReadAllBytes(fileName));
@@ -165,7 +166,7 @@ namespace DalsaTix.Core.Email
                         {
                             stream.CopyTo(ms);
                             ms.Position = 0;
-                            bodyBuilder.Attachments.Add(ext, ms.ToArray()).ContentId = imgContentId;
+                            bodyBuilder.Attachments.Add(Path.GetFileName(fileName), ms.ToArray()).ContentId = imgContentId;
                         }
 
 #pragma warning disable CA1062 // Validate arguments of public methods
@@ -188,10 +189,10 @@ namespace DalsaTix.Core.Email
 
                 ////set message body
                 message.Body = bodyBuilder.ToMessageBody();
+                smtp.Send(message);
             }
             finally
             {
-                smtp.Send(message);
                 if (stream != null)
                 {
                     stream.Close();
