@@ -603,12 +603,24 @@ namespace DalsaTix.Core.Exception
         {
             CustomExceptionSummary processLevelCustomExceptionSummary = this.GetProcessLevelExceptionMapId(processIdentity, exceptionConstant);
 
-            // When the process defines no map, the shared server-level summary is reused for every
-            // job. Each call adds that job's id to the same ExceptionParameters, so later jobs
-            // also carry the ids of earlier ones.
-            if (processLevelCustomExceptionSummary == null)
+            // When the process defines no map, a fresh copy of the shared server-level summary is
+            // used for each job, so every job gets its own ExceptionParameters.
+            if (processLevelCustomExceptionSummary == null || string.IsNullOrEmpty(processLevelCustomExceptionSummary.MapId))
             {
-                processLevelCustomExceptionSummary = customServerExceptionSummary;
+                processLevelCustomExceptionSummary = null;
+
+                if (customServerExceptionSummary != null)
+                {
+                    processLevelCustomExceptionSummary = new CustomExceptionSummary();
+                    processLevelCustomExceptionSummary.ExceptionCode = customServerExceptionSummary.ExceptionCode;
+                    processLevelCustomExceptionSummary.InitializationVariables = customServerExceptionSummary.InitializationVariables;
+                    processLevelCustomExceptionSummary.MapId = customServerExceptionSummary.MapId;
+                    processLevelCustomExceptionSummary.MapName = customServerExceptionSummary.MapName;
+                    processLevelCustomExceptionSummary.MapVersion = customServerExceptionSummary.MapVersion;
+                    processLevelCustomExceptionSummary.OwnerProcessId = customServerExceptionSummary.OwnerProcessId;
+                    processLevelCustomExceptionSummary.ServerLevel = customServerExceptionSummary.ServerLevel;
+                    processLevelCustomExceptionSummary.RaisedBy = customServerExceptionSummary.RaisedBy;
+                }
             }
             else
             {
