@@ -317,6 +317,11 @@ namespace DalsaTix.Core.Forms
                             processActivities.Add(processActivity);
 
                         }
+                        else
+                        {
+                            string errorMessage = string.Format(CultureInfo.CurrentCulture, Strings.GetString(StringName.AreNotValidInputVariablesErrorMessage), currentActivity.Process.Name);
+                            RegenerateFormsResult.Errors.Add(errorMessage);
+                        }
                     }
                     else
                     {
