@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Forms
                 Source = "form",
                 Field = string.Format(CultureInfo.InvariantCulture, "{0}.fieldEditOperation.isVerified", formControl.Name),
                 DataType = "System.Boolean",
-                Name = "isFolder",
+                Name = "isVerified",
                 Value = string.Empty,
                 Selection = false
             };
