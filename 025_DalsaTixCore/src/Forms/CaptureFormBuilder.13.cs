@@ -331,9 +331,9 @@ namespace DalsaTix.Core.Forms
                             // properties leave MinValue or MaxValue null or empty.
                             newControl.MinValue = "-9223372036854775808";
                             newControl.MaxValue = "9223372036854775807";
-                            // Number and LongNumber fields use the Alphanumeric field type. Only
-                            // the long-range bounds below limit their value.
-                            newControl.FieldType = FieldTypesTextBox.Alphanumeric;
+                            // Number and LongNumber fields use the Numeric field type, and the
+                            // long-range bounds below limit their value.
+                            newControl.FieldType = FieldTypesTextBox.Numeric;
                             if (!string.IsNullOrEmpty(jobVariable.VariableDisplayProperties.MinValue))
                             {
                                 newControl.MinValue = jobVariable.VariableDisplayProperties.MinValue;
