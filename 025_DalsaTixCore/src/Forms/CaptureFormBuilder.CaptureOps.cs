@@ -414,9 +414,10 @@ namespace DalsaTix.Core.Forms
                             CaptureField otherColumnField = tableField.FieldColumns.FirstOrDefault(x => x.Identity.Id == columnWithSameNameAndDifferentId.Identity.Id);
                             RegenerationFieldStatus otherColumnFieldRegenerationFieldStatus = GetRegenerationFieldStatusForTableColumn(otherColumnField, tableControl.Columns);
                             if (otherColumnFieldRegenerationFieldStatus == RegenerationFieldStatus.Removed ||
+                                otherColumnFieldRegenerationFieldStatus == RegenerationFieldStatus.Renamed ||
                                 otherColumnFieldRegenerationFieldStatus == RegenerationFieldStatus.RenamedAndTypeChanged)
                             {
-                                // The old holder of the name is going away or changing fully, so
+                                // The old holder of the name is going away or being renamed, so
                                 // this column is allowed and the loop moves on to the next one.
                                 continue;
                             }
