@@ -194,11 +194,12 @@ namespace DalsaTix.Core.Forms
                                     // common form conflict.
                                     if (buildFormData.Navigation == null)
                                     {
-                                        Form existingForm = GetCaptureForm(sessionId, captureActivity.FormIdentity);
+                                        FormIdentity lookupIdentity = captureActivity.FormIdentity ?? new FormIdentity() { Name = newForm.FormIdentity.Name };
+                                        Form existingForm = GetCaptureForm(sessionId, lookupIdentity);
                                         if (this.CheckIfScanActivityFormDoesntExists(existingForm))
                                         {
                                             buildFormResult.DesktopFormExists = existingForm.FormType.IsMFPFormType();
-                                            buildFormResult.FormName = captureActivity.FormIdentity.Name;
+                                            buildFormResult.FormName = lookupIdentity.Name;
                                             buildFormResult.MFPFormExists = false;
                                             buildFormResult.ErrorMessage = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.CaptureActivityFormAlreadyExists), newForm.FormIdentity.Name);
                                         }
@@ -668,7 +669,7 @@ namespace DalsaTix.Core.Forms
             Form activeForm = GetCaptureForm(sessionId, captureActivity.FormIdentity);
             // The existing form's identity, category, last-modified details and tablet form are
             // copied only when it has no scan control.
-            if (this.CheckIfScanActivityFormDoesntExists(activeForm))
+            if (activeForm is CaptureScanActivityForm && this.CheckIfScanActivityFormDoesntExists(activeForm))
             {
                 CaptureScanActivityForm mfpForm = activeForm as CaptureScanActivityForm;
                 newForm.CategoryId = mfpForm.CategoryId;
