@@ -340,8 +340,8 @@ namespace DalsaTix.Core.Forms
                             canGenerateForm = validationCaptureActivitySettings.ClassificationGroup != null || !string.IsNullOrEmpty(validationCaptureActivitySettings.ClassificationGroupVarId);
                         }
 
-                        // When the classification group check fails, nothing is saved and no error
-                        // is added, because the error branch below handles only invalid variables.
+                        // When the classification group check fails, nothing is saved and an error
+                        // is added.
                         if (canGenerateForm)
                         {
                             this.currentProcessIdentity = this.currentActivity.Process;
@@ -364,12 +364,16 @@ namespace DalsaTix.Core.Forms
                             processActivityAssociatedFile.ProcessActivity = new ProcessActivityIdentity { ActivityName = this.currentActivity.Node.Identity.Name, NodeId = this.currentActivity.Node.Identity.Id, ProcessId = this.currentActivity.Process.Id };
                             this.processActivities.Add(processActivityAssociatedFile);
                         }
+                        else
+                        {
+                            string error = string.Format(CultureInfo.CurrentCulture, Strings.GetString(StringName.ValidationFormHasNonValidationControls), this.currentActivity.Node.Identity.Name);
+                            RegenerateFormsResult.Errors.Add(error);
+                        }
                     }
                     else
                     {
-                        // The message is filled with the process name here, whereas GenerateForm
-                        // fills it with the activity name.
-                        string error = string.Format(CultureInfo.CurrentCulture, Strings.GetString(StringName.ValidationFormHasNonValidationControls), this.currentActivity.Process.Name);
+                        // The message is filled with the activity name, as in GenerateForm.
+                        string error = string.Format(CultureInfo.CurrentCulture, Strings.GetString(StringName.ValidationFormHasNonValidationControls), this.currentActivity.Node.Identity.Name);
                         RegenerateFormsResult.Errors.Add(error);
                     }
                 }
