@@ -516,9 +516,8 @@ namespace DalsaTix.Core.Forms
             {                
                 createNewJobForm.Columns[0].Rows.Add(formRow);
             }
-            // A new row is returned even when one already exists and the new row was not added.
-            // Height changes on it then do not reach the form.
-            return formRow;
+            // The first row of the form is returned, whether it was just added or already existed.
+            return createNewJobForm.Columns[0].Rows[0];
         }
 
         /// <summary>
@@ -1343,8 +1342,7 @@ namespace DalsaTix.Core.Forms
                 if (formEvent.EventType == FormEventType.Clicked)
                 {
                     // If createnewjob is not attached to this click event, submitActionSummary is
-                    // null. IndexOf then returns -1, and Insert(-1, ...) throws
-                    // ArgumentOutOfRangeException.
+                    // null. IndexOf then returns -1, and the capture actions are appended instead.
                     FormActionSummary submitActionSummary = formEvent.GetFormAction(submitActions.Identity.Name, submitActions.Identity.ActionType);
                     
                     // if the capture variables exist, we need to upload any attached documents
@@ -1360,7 +1358,14 @@ namespace DalsaTix.Core.Forms
                             // shifts it one place right. Two new actions A and B therefore end up
                             // in the order A, B, createnewjob.
                             int index = formEvent.Actions.IndexOf(submitActionSummary);
-                            formEvent.Actions.Insert(index, actionSummary);
+                            if (index > -1)
+                            {
+                                formEvent.Actions.Insert(index, actionSummary);
+                            }
+                            else
+                            {
+                                formEvent.Actions.Add(actionSummary);
+                            }
                         }
                     }
                 }
@@ -1643,6 +1648,7 @@ namespace DalsaTix.Core.Forms
                 // Same method name: the existing createnewjob action is kept and only its
                 // parameters are merged. This preserves any designer edits to the mappings.
                 existingAction.Method.Parameters = RetainEventParameters(eventAction.Method.Parameters, existingAction.Method.Parameters, false);
+                eventAction = existingAction;
             }
             else
             {
