@@ -234,7 +234,7 @@ namespace DalsaTix.Core.Forms
                             // If all new forms created have failed, and document is already locked by self than the error is not displayed earlier. So, need to display it at the end here.
                             if (doesUpdateFormsSucceed)
                             {
-                                if (isProblemFound && lockOwner != null && !string.IsNullOrEmpty(lockOwner.Id) && lockOwner.Id.Equals(owner.Id, StringComparison.OrdinalIgnoreCase))
+                                if (!isProblemFound && lockOwner != null && !string.IsNullOrEmpty(lockOwner.Id) && lockOwner.Id.Equals(owner.Id, StringComparison.OrdinalIgnoreCase))
                                 {
                                     string docTypeIsLockedMsg = string.Format(CultureInfo.InvariantCulture, formBuilderErrorMessage, Strings.GetString(StringName.Document), documentType.Name, Strings.GetString(StringName.AllFormsAlreadyExist));
                                     buildResult.ErrorMessage = docTypeIsLockedMsg;
@@ -313,7 +313,7 @@ namespace DalsaTix.Core.Forms
 
                     // The check runs before any form is rebuilt. When it returns true, the current
                     // result is returned and nothing is saved or linked.
-                    if (this.CheckIfFieldNameAlreadyExistsInForm(form, documentType.FieldGroups))
+                    if (documentType != null && this.CheckIfFieldNameAlreadyExistsInForm(form, documentType.FieldGroups))
                     {
                         return this.RegenerateFormsResult;
                     }
