@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Forms
                 // The header label is matched by its name, "label" plus the entity name.
                 // Regenerating therefore does not add a second header, but a renamed entity does
                 // get a new label beside the old one.
-                if (!cell.CellControls.Exists(cellControl => { return cellControl.Name == "label" + this.buildFormData.Entity.Identity.Name; }))
+                if (!cell.CellControls.Exists(cellControl => { return cellControl.Name == headerLabelControl.Name; }))
                 {
                     cell.CellControls.Add(headerLabelControl);
                 }
