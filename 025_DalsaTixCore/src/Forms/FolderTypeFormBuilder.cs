@@ -380,7 +380,7 @@ namespace DalsaTix.Core.Forms
                     // When a field name on the folder type collides with a name already used on
                     // the form, nothing is rebuilt. The result returned at that point holds
                     // whatever CheckIfFieldNameAlreadyExistsInForm recorded.
-                    if (this.CheckIfFieldNameAlreadyExistsInForm(form, folderType.FieldGroups))
+                    if (folderType != null && this.CheckIfFieldNameAlreadyExistsInForm(form, folderType.FieldGroups))
                     {
                         return this.RegenerateFormsResult;
                     }
@@ -527,7 +527,7 @@ namespace DalsaTix.Core.Forms
             bool regenerate = false;
             if (regenerateFormOptions.OverwriteExisting)
             {
-                this.BuildFolderForm(folder, newForm, formSuffix, regenerate, false);
+                this.BuildFolderForm(folder, newForm, formSuffix, regenerate, regenerateFormOptions.OverwriteExisting);
                 if (saveToRepository)
                 {
                     this.SaveForm(sessionId, regenerateFormOptions.Release, newForm, regenerateFormOptions);
