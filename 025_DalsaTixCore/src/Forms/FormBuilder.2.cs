@@ -96,7 +96,9 @@ namespace DalsaTix.Core.Forms
             }
 
             // New code to update form variables that are of type Data Model
-            List<FormVariable> formVariablesMatchingDataModelType = template.FormData.FormVariables.FindAll(x => x.VariableType.ToString() == FormVariableType.Qualification.ToString());
+            List<FormVariable> formVariablesMatchingDataModelType = (template.FormData != null && template.FormData.FormVariables != null)
+                ? template.FormData.FormVariables.FindAll(x => x.VariableType.ToString() == FormVariableType.Qualification.ToString())
+                : new List<FormVariable>();
             DataObjectProcessor dataObjectProcessor = new DataObjectProcessor();
             foreach (var formVariable in formVariablesMatchingDataModelType)
             {
@@ -234,9 +236,9 @@ namespace DalsaTix.Core.Forms
 
                     foreach (LocalisedString localisedString in otherLanguage.LocalisedStrings)
                     {
-                        // Looks up by id alone across all languages. The value taken is the base
-                        // value (cnt.Value), not the text of otherLanguage.
-                        var control = rweb.FirstOrDefault(a => a.key == localisedString.Id);
+                        // Looks up by id within otherLanguage. The value taken is the text of
+                        // otherLanguage (l.Value), not the base value.
+                        var control = rweb.FirstOrDefault(a => a.key == localisedString.Id && a.lang == otherLanguage.Language);
 
                         if (control != null)
                         {
@@ -244,7 +246,7 @@ namespace DalsaTix.Core.Forms
                             // overwritten. Source ids that the target form lacks are not added.
                             var locString2 = localisedStrings.FirstOrDefault(a => a.Id == control.key);
                             if (locString2 != null)
-                                locString2.Value = control.value;
+                                locString2.Value = control.basevalue;
                         }
 
                     }
@@ -361,8 +363,8 @@ namespace DalsaTix.Core.Forms
 
             bool doAnyOtherChanges = false;
 
-            // Changes happen only when at least one token list is present. The branches below,
-            // however, enumerate both lists.
+            // Changes happen only when at least one token list is present. The branches below
+            // skip a list that is null.
             if (buildFormData.OldResourceAccessTokens != null || buildFormData.NewResourceAccessTokens != null)
                 doAnyOtherChanges = true;
 
@@ -372,6 +374,7 @@ namespace DalsaTix.Core.Forms
                 // removed. Each token is added only if no existing token has the same resource id.
                 if (!form.IsRegenerateForm)
                 {
+                    if (buildFormData.NewResourceAccessTokens != null)
                     buildFormData.NewResourceAccessTokens.ForEach(delegate(ResourceAccess resourceAccessToken)
                     {
                         if (form.ResourceAccessTokens.FindIndex(delegate (ResourceAccess resourceAccess)
@@ -390,6 +393,7 @@ namespace DalsaTix.Core.Forms
                 // When regenerating, old tokens are removed first, then new ones are added.
                 // Because of this order, a resource that appears in both lists ends up with the
                 // new token. Only the first match per old token is removed.
+                if (buildFormData.OldResourceAccessTokens != null)
                 buildFormData.OldResourceAccessTokens.ForEach(delegate(ResourceAccess resourceAccessToken)
                                       {
                                           int index = form.ResourceAccessTokens.FindIndex(delegate(ResourceAccess resourceAccess)
@@ -401,6 +405,7 @@ namespace DalsaTix.Core.Forms
                                               form.ResourceAccessTokens.RemoveAt(index);
                                       });
 
+                if (buildFormData.NewResourceAccessTokens != null)
                 buildFormData.NewResourceAccessTokens.ForEach(delegate(ResourceAccess resourceAccessToken)
                 {
                     if (form.ResourceAccessTokens.FindIndex(delegate(ResourceAccess resourceAccess)
