@@ -133,10 +133,9 @@ namespace DalsaTix.Core.Forms
                     }
                     else
                     {
-                        // In relative layout the existing columns get PercentageWidth, but the
-                        // share is still computed from form.Width rather than 100, so 1300 / 2
-                        // gives 650, not a percentage of 50.
-                        double columnWidth = Math.Round((form.Width) / (form.Columns.Count + 1));
+                        // In relative layout the existing columns get PercentageWidth as an equal
+                        // share of 100, so 1 existing column gives 100 / 2 = 50 percent.
+                        double columnWidth = Math.Round(100.0 / (form.Columns.Count + 1));
                         form.Columns.ForEach(x =>
                         {
                             x.PercentageWidth = columnWidth;
