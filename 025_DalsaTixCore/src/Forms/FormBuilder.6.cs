@@ -194,8 +194,8 @@ namespace DalsaTix.Core.Forms
 
         /// <summary>
         /// Expects each member to have at least three submembers: index 0 holds the name and index
-        /// 2 holds the parameter whose Field and Selection are copied. Old members are indexed
-        /// without a count or null check, so an old member with fewer than three submembers throws.
+        /// 2 holds the parameter whose Field and Selection are copied. Old members with fewer
+        /// than three submembers are skipped.
         /// </summary>
         private static void RetainSubMembers(MemberCollection newMembers, MemberCollection oldMembers)
         {
@@ -215,6 +215,11 @@ namespace DalsaTix.Core.Forms
                             foreach (Member oldMember in oldMembers)
                             {
                                 string oldName = string.Empty;
+                                if (oldMember.SubMember == null || oldMember.SubMember.Count < 3)
+                                {
+                                    continue;
+                                }
+
                                 Member oldSubMemberName = oldMember.SubMember[0];
                                 if (!string.IsNullOrEmpty(oldSubMemberName.Value) && !string.IsNullOrEmpty(oldSubMemberName.Value))
                                 {
