@@ -814,6 +814,8 @@ namespace DalsaTix.Core.Forms
                     // If form variant has been deleted during previous session, report it as already deleted.
                     throw ExceptionHandler.CreateUserException(ErrorCode.FormVariantDeleted, null);
                 }
+
+                throw;
             }
             catch (System.Exception)
             {
