@@ -94,14 +94,15 @@ namespace DalsaTix.Core.Forms
         MFPScanCNJForm scanModuleForm = null;
         ProcessSummary currentProcess = processDef;
 
-        // A process without capture gets an error message and no form. The result object is never
-        // added to buildResult, so callers only receive the returned (empty) collection.
+        // A process without capture gets an error message and no form. Only results with an error
+        // message are added to buildResult, so an empty collection means every process succeeded.
         if (!currentProcess.CaptureEnabled)
         {
           string errorMessage = string.Format(CultureInfo.CurrentCulture,
                                               Strings.GetString(StringName.SelectedProcess0HasNullValueForCaptureSattingsError),
                                               currentProcess.Identity.Name);
           processFormFormResult.ErrorMessage = errorMessage;
+          buildResult.Add(processFormFormResult);
           continue;
         }
 
@@ -138,6 +139,7 @@ namespace DalsaTix.Core.Forms
             processFormFormResult.ErrorMessage = string.Format(CultureInfo.InvariantCulture,
                                                         ErrorStrings.GetErrorString(ErrorCode.FormWithName0Exists),
                                                         scanModuleForm.FormIdentity.Name);
+            buildResult.Add(processFormFormResult);
           }
           else
           {
