@@ -51,14 +51,19 @@ namespace DalsaTix.Core.Forms
             catch (FaultException ex)
             {
                 BuildFormResult result = new BuildFormResult();
-                // Only a duplicate-item fault becomes a result entry; any other FaultException is
-                // caught and dropped, so the caller gets an empty collection just as on success.
+                // A duplicate-item fault becomes a form-exists result entry; any other FaultException
+                // becomes a result entry carrying the fault's own message.
                 if (ex.Code != null && ex.Code.Name == ErrorCode.DuplicateItemNew.ToString("d"))
                 {
                     // The message names the form with the resolved name, so a blank input name is
                     // reported as "New form".
                     result.ErrorMessage = String.Format(System.Globalization.CultureInfo.InvariantCulture, 
                         ErrorStrings.GetErrorString(ErrorCode.MFPAlreadyExists), mfpForm.FormIdentity.Name);
+                    buildFormResults.Add(result);
+                }
+                else
+                {
+                    result.ErrorMessage = ex.Message;
                     buildFormResults.Add(result);
                 }
             }
