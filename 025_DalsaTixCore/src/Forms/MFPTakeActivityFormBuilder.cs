@@ -928,7 +928,7 @@ namespace DalsaTix.Core.Forms
                         cell4.CellControls.Add(buttonComplete);
                     }
 
-                    if (this.buildFormData != null && this.buildFormData.AddSaveButton)
+                    if (this.buildFormData != null && this.buildFormData.AddSaveButton && this.includeSaveButton)
                     {
                         isSaveActivityBTNAdded = this.AddSaveButton(takeActivityForm, ref controlCount, ref totalHeight, cell4);
                     }
@@ -1241,12 +1241,14 @@ namespace DalsaTix.Core.Forms
             ////We need to clear the controls dictionary to avoid wrong mapping
             //// if there is an old variable in the form, because controls dictionary is a global one.
             this.controlsNamesList = new Dictionary<string, string>();
+            int controlsBeforeVariables = cell2.CellControls.Count;
             // Inputs are created before outputs, so input controls get the lower tab indexes. Both
             // passes share controlCount.
             this.CreateControls(takeActivityForm, cell2, ref controlCount, totalHeight, inputOutputVariables.InputVariables, false);
             // Output controls are created enabled, because the user fills them. Input controls are
             // read-only.
             this.CreateControls(takeActivityForm, cell2, ref controlCount, totalHeight, inputOutputVariables.OutputVariables, true);
+            totalHeight += cell2.CellControls.Skip(controlsBeforeVariables).Sum(x => x.Height);
 
             if (takeActivityForm.FormVariables == null)
             {
@@ -1390,7 +1392,8 @@ namespace DalsaTix.Core.Forms
                             {
                                 // Case variables are appended to the process variables so that
                                 // lookups by id also find case-level variables. A variable to
-                                // render takes its type and names from the last match found there.
+                                // render takes its type and names from the first match, so the
+                                // process's own variable wins, as at run time.
                                 process.Variables.Add(variable);
                             }
 
