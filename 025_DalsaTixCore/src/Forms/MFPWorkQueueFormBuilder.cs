@@ -914,9 +914,9 @@ namespace DalsaTix.Core.Forms
                 workQueueForm.Columns[0].Rows[1].Cells.Add(dummyCell);
             }
 
-            // The display index is taken after any insertion, so a new dummy cell gets 1 and not
-            // 0.
-            dummyCell.DisplayIndex = workQueueForm.Columns[0].Rows[1].Cells.Count;
+            // The display index is taken after any insertion, so a new dummy cell gets 0 and the
+            // refresh cell that follows gets 1.
+            dummyCell.DisplayIndex = workQueueForm.Columns[0].Rows[1].Cells.Count - 1;
 
             // Create the Cell that we will use to hold our controls.
             Cell refreshCell = new Cell();
@@ -1094,9 +1094,8 @@ namespace DalsaTix.Core.Forms
                 {
                     // Integer division: columnCount is long, so 878 / columnCount truncates before
                     // widening to double, e.g. 7 columns give 125, not 125.43. When UseColumn is
-                    // false for every entry, columnCount is 0 and this division throws
-                    // DivideByZeroException.
-                    percentage = 878 / columnCount;
+                    // false for every entry, columnCount is 0 and the full width is used.
+                    percentage = 878 / Math.Max(columnCount, 1);
                 }
 
 
