@@ -33,7 +33,11 @@ namespace DalsaTix.Core.Forms
             else
             {
                 // Just share the space evenly across each column...
-                column.Width = newForm.Width / newForm.Columns.Count;
+                column.Width = newForm.Width / (newForm.Columns.Count + 1);
+                foreach (FormColumn existingColumn in newForm.Columns)
+                {
+                    existingColumn.Width = column.Width;
+                }
             }
 
             column.Height = newForm.Height;
