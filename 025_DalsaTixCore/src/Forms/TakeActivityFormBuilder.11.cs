@@ -45,18 +45,25 @@ namespace DalsaTix.Core.Forms
             // identity, audit fields and tablet form, and becomes tablet-primary.
             if (CheckIfTakeActivityFormDoesntExists(captureForm))
             {
-                // The cast is not checked for null. The capture form must be a SimpleForm here, or
-                // the property reads below throw.
+                // Only a capture form found as a SimpleForm is merged in; when none is stored the
+                // form is returned unchanged.
                 SimpleForm simpleform = captureForm as SimpleForm;
-                takeActivityForm.CategoryId = simpleform.CategoryId;
-                takeActivityForm.FormIdentity = simpleform.FormIdentity;
-                takeActivityForm.LastModifiedByUser = simpleform.LastModifiedByUser;
-                takeActivityForm.LastModifiedDateTime = simpleform.LastModifiedDateTime;
-                takeActivityForm.TabletForm = CreateDefaultForm(captureForm.FormIdentity, FormType.SimpleFormType, FormTargetDevice.Tablet) as SimpleForm;
-                // This assignment replaces the default tablet form made on the line above, so the
-                // stored form's tablet form wins, even when it is null.
-                takeActivityForm.TabletForm = simpleform.TabletForm;
-                takeActivityForm.PrimaryForm = FormTargetDevice.Tablet;
+                if (simpleform != null)
+                {
+                    takeActivityForm.CategoryId = simpleform.CategoryId;
+                    takeActivityForm.FormIdentity = simpleform.FormIdentity;
+                    takeActivityForm.LastModifiedByUser = simpleform.LastModifiedByUser;
+                    takeActivityForm.LastModifiedDateTime = simpleform.LastModifiedDateTime;
+                    takeActivityForm.TabletForm = CreateDefaultForm(captureForm.FormIdentity, FormType.SimpleFormType, FormTargetDevice.Tablet) as SimpleForm;
+                    // The stored form's tablet form replaces the default made on the line above
+                    // only when it exists.
+                    if (simpleform.TabletForm != null)
+                    {
+                        takeActivityForm.TabletForm = simpleform.TabletForm;
+                    }
+
+                    takeActivityForm.PrimaryForm = FormTargetDevice.Tablet;
+                }
             }
 
             return takeActivityForm;
