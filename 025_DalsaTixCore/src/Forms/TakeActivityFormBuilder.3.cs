@@ -250,9 +250,8 @@ namespace DalsaTix.Core.Forms
 					requestAutomationRuleButton.ControlLayout = 2;
 					requestAutomationRuleButton.CausesValidation = false;
 				}
-				// This adds the cancel button's height again, not the automation request button's
-				// height.
-				totalHeight += cancelButton.Height;
+				// This adds the automation request button's height.
+				totalHeight += requestAutomationRuleButton.Height;
 
 				FormAction actiondocPickeronDoubleClickRedirect = takeActivityForm.Actions.FirstOrDefault(item => item.Identity.Name == "redirAutomationRequest");
 				FormActionIdentity actiondocPickeronDoubleClickRedirectIdentity = actiondocPickeronDoubleClickRedirect.Identity;
