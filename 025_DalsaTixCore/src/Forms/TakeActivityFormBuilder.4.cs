@@ -325,7 +325,7 @@ namespace DalsaTix.Core.Forms
                     buttonMoreOptions.IsPrimaryButton = true;
                     buttonMoreOptions.Height = 30;
                 }
-                totalHeight += buttonCancel.Height;
+                totalHeight += buttonMoreOptions.Height;
 
                 var requestRuleAction = takeActivityForm.Actions.FirstOrDefault(item => item.Identity.Name == "redirAutomationRequest").Identity;
                 var automationRequestRedirect = new FormActionSummary { Identity = requestRuleAction };
@@ -335,7 +335,8 @@ namespace DalsaTix.Core.Forms
                 customActionMenuItemId.Name = automationRequestRedirect.Identity.Name;
                 menuItem.Actions.Add(automationRequestRedirect);
                 menuItem.Identity = customActionMenuItemId;
-                buttonMoreOptions.MenuItems.Add(menuItem);
+                if (!buttonMoreOptions.MenuItems.Any(m => m.Identity != null && m.Identity.Name == menuItem.Identity.Name))
+                    buttonMoreOptions.MenuItems.Add(menuItem);
 
                 // The menu item is attached to the button whatever the flag is, but the button is
                 // placed in Cell4 only when it is new and the automation rule option is requested.
