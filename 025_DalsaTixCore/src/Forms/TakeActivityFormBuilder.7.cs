@@ -96,7 +96,7 @@ namespace DalsaTix.Core.Forms
 
                 // The lookups run over the merged list, so case variables are included whenever a
                 // case was merged above.
-                if (process.Variables != null && process.Variables.Count > 0)
+                if (process != null && process.Variables != null && process.Variables.Count > 0)
                 {
                     societalizedVariables = GetDocumentTypeFieldsAndAttributes(process.Variables);
                     societalizedFormVariables = GetFolderTypeFieldsAndAttributes(process.Variables);
@@ -138,7 +138,7 @@ namespace DalsaTix.Core.Forms
                 // variable is present.
                 if (variablesToGenerateControls.FirstOrDefault(item => item.Identity.Id.Contains(underscoreDocTypeDocumentContainerId)) != null)
                 {
-                    if (process.Data.DocumentProcessRules != null && process.Data.DocumentProcessRules.Count > 0)
+                    if (process != null && process.Data != null && process.Data.DocumentProcessRules != null && process.Data.DocumentProcessRules.Count > 0)
                     {
                         // The process's own document rules are applied first, with the last flag
                         // false.
@@ -184,7 +184,7 @@ namespace DalsaTix.Core.Forms
                     }
 
                     // Mapping the document set form field variable name, but only for take activity forms.
-                    if (process.Data.HasDocumentSet && !isOutputVariable)
+                    if (process != null && process.Data != null && process.Data.HasDocumentSet && !isOutputVariable)
                     {
                         DocumentSetProcessor docSetProcessor = new DocumentSetProcessor();
                         docSetProcessor.SetDocumentSetFieldVariable(process.Data.Identity.Id, variable);
