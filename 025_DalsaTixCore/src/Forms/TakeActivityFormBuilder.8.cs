@@ -121,16 +121,19 @@ namespace DalsaTix.Core.Forms
                         foreach (var variable in variableCollection)
                         {
                             DocumentVariableValue documentVariableValue = new DocumentVariableValue();
-                            // Re-reads every collected document variable, including those whose
-                            // value was skipped above as null or blank, so such a value reaches
-                            // ToString here.
+                            // Re-reads every collected document variable; those whose value was
+                            // skipped above as null or blank are skipped here too.
+                            if ((variable.Value == null) || string.IsNullOrWhiteSpace(variable.Value.ToString()))
+                            {
+                                continue;
+                            }
                             documentVariableValue = (DocumentVariableValue)this.DeSerialize(variable.Value.ToString(), documentVariableValue.GetType());
                             // Only type ids found while collecting are looked up, and the match is
                             // ordinal and case-sensitive; a variable whose type is absent from the
                             // returned summaries yields null here.
                             var documentTypeSummary2 = documentTypeSummary2Collection.FirstOrDefault(item => item.Id.Equals(documentVariableValue.DocumentType, StringComparison.Ordinal));
 
-                            if (documentTypeSummary2.FieldGroups != null)
+                            if (documentTypeSummary2 != null && documentTypeSummary2.FieldGroups != null)
                             {
                                 foreach (FieldGroup fieldGroup in documentTypeSummary2.FieldGroups)
                                 {
@@ -227,13 +230,17 @@ namespace DalsaTix.Core.Forms
                         foreach (var variable in variableCollection)
                         {                            
                             FolderVariableValue folderVariableValue = new FolderVariableValue();
-                            // Like the document case, this re-reads every folder variable,
-                            // whatever its value; a folder type missing from the lookup leaves
+                            // Like the document case, this re-reads every folder variable whose
+                            // value is not blank; a folder type missing from the lookup leaves
                             // folderTypeSummary2 null.
+                            if ((variable.Value == null) || string.IsNullOrWhiteSpace(variable.Value.ToString()))
+                            {
+                                continue;
+                            }
                             folderVariableValue = (FolderVariableValue)this.DeSerialize(variable.Value.ToString(), folderVariableValue.GetType());
                             var folderTypeSummary2 = folderTypeSummary2Collection.FirstOrDefault(item => item.Id.Equals(folderVariableValue.FolderType, StringComparison.Ordinal));
 
-                            if (folderTypeSummary2.FieldGroups != null)
+                            if (folderTypeSummary2 != null && folderTypeSummary2.FieldGroups != null)
                             {
                                 foreach (FieldGroup fieldGroup in folderTypeSummary2.FieldGroups)
                                 {
