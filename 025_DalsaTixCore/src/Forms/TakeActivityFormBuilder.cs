@@ -168,7 +168,7 @@ namespace DalsaTix.Core.Forms
                             {
                                 // Only simple forms are looked up; for a navigation form the
                                 // stored form is not read and the generic message below is used.
-                                Form captureForm = this.GetCaptureForm(sessionId, currentActivity.FormIdentity);
+                                Form captureForm = this.GetCaptureForm(sessionId, currentActivity.FormIdentity ?? form.FormIdentity);
 
                                 // The message chosen depends on whether the stored form already
                                 // holds the take-activity content; a tablet form on it also sets
@@ -178,7 +178,7 @@ namespace DalsaTix.Core.Forms
                                     if (captureForm.TabletForm != null)
                                     {
                                         formDetails.MFPFormExists = true;
-                                        formDetails.FormName = currentActivity.FormIdentity.Name;
+                                        formDetails.FormName = form.FormIdentity.Name;
                                     }
                                     formDetails.ErrorMessage =
                                     string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(unchecked((ErrorCode)0x800458E5)), form.FormIdentity.Name);
@@ -216,6 +216,8 @@ namespace DalsaTix.Core.Forms
                             result.Add(res);
                             continue;
                         }
+
+                        throw;
                     }
 
                     // Only forms that were saved reach this point; each is linked to its step by
