@@ -1111,7 +1111,7 @@ namespace DalsaTix.Core.Forms
             showHideTimeFormatLabel.Rule.DisplaySettings.Add(new DisplaySetting()
             {
                 Id = "lblDateFormat",
-                Setting = DisplayRuleSetting.Enable,
+                Setting = DisplayRuleSetting.Show,
                 ControlType = FormControlType.Label
             });
             showHideTimeFormatLabel.Rule.DisplaySettingsFalse = new DisplaySettingCollection();
