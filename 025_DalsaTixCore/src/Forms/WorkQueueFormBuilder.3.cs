@@ -119,7 +119,6 @@ namespace DalsaTix.Core.Forms
             {
                 Member id = CreateMember("Id", "inline", "System.String", buildFormData.WorkType.Id, string.Empty);
                 workQueueDefinitionParameter.SubMember.Add(id);
-                jobActivityFilter3Parameter.Member.Add(workQueueDefinitionParameter);
 
                 workQueueDefinitionName = CreateMember("Name", "inline", "System.String", buildFormData.WorkType.Name, string.Empty);
                 workQueueDefinitionParameter.SubMember.Add(workQueueDefinitionName);
