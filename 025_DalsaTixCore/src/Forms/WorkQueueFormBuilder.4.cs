@@ -1736,7 +1736,7 @@ namespace DalsaTix.Core.Forms
                 addButton.Name = "butAdd";
                 addButton.Text = Strings.GetString(StringName.Add);
                 addButton.Height = 22;
-                addButton.TabIndex = controlCount++;
+                addButton.TabIndex = controlCount;
             }
 
             addButton.Width = 60;
