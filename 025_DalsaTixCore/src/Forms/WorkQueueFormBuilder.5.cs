@@ -90,8 +90,8 @@ namespace DalsaTix.Core.Forms
                 {
                     // cols is a long, so 878 / cols is integer division and the fraction is
                     // dropped before the result becomes a double. With 7 used columns, 878 / 7
-                    // gives 125, not 125.43.
-                    width = 878 / cols;
+                    // gives 125, not 125.43. With no used column the full width is used.
+                    width = 878 / Math.Max(cols, 1);
                 }
 
                 foreach (var col in this.buildFormData.WorkQueueColumns)
@@ -150,9 +150,9 @@ namespace DalsaTix.Core.Forms
                     foreach (var res in result.ToList())
                     {
                         // Kept columns have their visibility reset here rather than taken from the
-                        // new definitions. Only these three titles are hidden; every other kept
-                        // column, "JobID" included, becomes visible.
-                        if (res.Title == "CustomData" || res.Title == "JobState" || res.Title == "Version")
+                        // new definitions. Only these four titles are hidden; every other kept
+                        // column becomes visible.
+                        if (res.Title == "CustomData" || res.Title == "JobState" || res.Title == "Version" || res.Title == "JobID")
                         {
                             res.Visible = false;
                         }
