@@ -50,10 +50,11 @@ namespace DalsaTix.Core.GenerativeAI
                             NullValueHandling = NullValueHandling.Ignore,
                             MissingMemberHandling = MissingMemberHandling.Ignore
                         });
-                // Any of the three lists being empty rejects the JSON with the same error as a
+                // Any of the three lists being missing or empty rejects the JSON with the same error as a
                 // parse failure, so a table always has at least one input, one output and one
                 // condition row.
-                if (returnedDecisionTable.InputVariables.Count == 0 || returnedDecisionTable.OutputVariables.Count == 0 || returnedDecisionTable.Conditions.Count == 0)
+                if (returnedDecisionTable == null || returnedDecisionTable.InputVariables == null || returnedDecisionTable.OutputVariables == null || returnedDecisionTable.Conditions == null
+                    || returnedDecisionTable.InputVariables.Count == 0 || returnedDecisionTable.OutputVariables.Count == 0 || returnedDecisionTable.Conditions.Count == 0)
                 {
                     throw ExceptionHandler.CreateSystemException(ErrorCode.AiJsonInvalid);
                 }
@@ -140,7 +141,7 @@ namespace DalsaTix.Core.GenerativeAI
                 // from the text, and the rule is parsed again.
                 if (!variables.Exists(x => x.Identity.Id == variableIdentity.Id))
                 {
-                    text = text.Replace(variableIdentity.Id, string.Empty);
+                    text = Regex.Replace(text, @"\b" + Regex.Escape(variableIdentity.Id) + @"\b", string.Empty);
                     removed = true;
                 }
             }
@@ -303,6 +304,10 @@ namespace DalsaTix.Core.GenerativeAI
 
                 BusinessRuleOutput decisionTableBROutput = new BusinessRuleOutput();
                 var outputVariable = decisionTable.Variables.FindVariable(condition.Outcome.OutputVariable);
+                if (outputVariable == null)
+                {
+                    throw ExceptionHandler.CreateSystemException(ErrorCode.AiJsonInvalid);
+                }
 
                 decisionTableBROutput.Name = condition.Outcome.OutputVariable.ToUpperInvariant();
                 decisionTableBROutput.Type = VariableConverter.GetSimpleVariableTypeFromVariableType(outputVariable.VariableType);
