@@ -398,7 +398,7 @@ namespace DalsaTix.Core.GenerativeAI
             {
                 if (!variables.Exists(x => x.Identity.Id == item.Id))
                 {
-                    text = text.Replace(item.Id, string.Empty);
+                    text = Regex.Replace(text, @"\b" + Regex.Escape(item.Id) + @"\b", string.Empty);
                     removedSomeVariables = true;
                 }
             }
