@@ -603,10 +603,28 @@ namespace DalsaTix.Core.ImportExport
                     {
                         try
                         {
-                            // Unlike the worker branch, a group counts as missing only through
-                            // ResourceNotFoundInDatabase. An empty return value is not treated as
-                            // missing.
-                            resourceReader.GetResourceId4(workerGroupRes.Identity.Name, (int)ResourceType.GroupResource, workerGroupRes.Category.Id);
+                            // As in the worker branch, a group counts as missing when the lookup
+                            // returns an empty id or throws ResourceNotFoundInDatabase.
+                            if (string.IsNullOrEmpty(resourceReader.GetResourceId4(workerGroupRes.Identity.Name, (int)ResourceType.GroupResource, workerGroupRes.Category.Id)))
+                            {
+                                try
+                                {
+                                    categoryReader.GetCategoryDetails(new CategoryIdentity(workerGroupRes.Category.Id, string.Empty));
+                                }
+                                catch
+                                {
+                                    workerGroupRes.Category.Id = "201F370CA5164F76ADDD8EEEFF666AF7";
+                                }
+
+                                try
+                                {
+                                    ////You can not create a system worker group.
+                                    resourceWriter.AddGroupResource(workerGroupRes, lastModifiedResource, true, isImport, false);
+                                }
+                                catch
+                                {
+                                }
+                            }
                         }
                         catch (Common.ErrorHandling.UserException ex)
                         {
@@ -679,6 +697,11 @@ namespace DalsaTix.Core.ImportExport
             dashboardResources.Add(allResourceEntities);
 
             var resourceReader = new ResourceReader();
+
+            if (entityDefinition.AccessRights == null)
+            {
+                return entityDefinition;
+            }
 
             foreach (Core.Model.Dashboards.DashboardResourcesEntity sectionResourcesEntity in entityDefinition.AccessRights)
             {
