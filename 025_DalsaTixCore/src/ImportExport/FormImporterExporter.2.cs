@@ -212,7 +212,7 @@ namespace DalsaTix.Core.ImportExport {
 
               // A null identity from the header import makes the code look up an existing form
               // with the same name instead.
-              headerIdentity = ImportLegacyHeaderForm(lastModifiedResource, warnings, folderIdentity, exportedForm);
+              headerIdentity = ImportLegacyHeaderForm(lastModifiedResource, warnings, categoryIdentity, exportedForm);
 
               try
               {
