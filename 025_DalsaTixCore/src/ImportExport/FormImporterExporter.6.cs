@@ -511,11 +511,11 @@ namespace DalsaTix.Core.ImportExport
             mapLookups = processReader.GetStaticDataListsAssociatedWithMap(formInfo.Entities);
 
             var formLookups = GetLookupsUsedInFormControls(form, mapLookups);
-            // Lookups are appended with AddRange, so a list used by more than one form variant can
-            // be added more than once.
+            // Lookups are appended with AddUniqueRange, so a list used by more than one form variant
+            // is stored once.
             if (formLookups.Count > 0)
             {
-                formInfo.StaticLists.AddRange(formLookups);
+                formInfo.StaticLists.AddUniqueRange(formLookups);
             }
 
             // get Source Profiles
