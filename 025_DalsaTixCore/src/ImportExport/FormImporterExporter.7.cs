@@ -205,8 +205,12 @@ namespace DalsaTix.Core.ImportExport
                     if (dataFieldEntity.Field.Type == ProcessDataType.EntityList)
                     {
                         // An entity list is stored as XML of an array, and only its first element
-                        // is used to find the definition; an empty array makes the index fail.
+                        // is used to find the definition; an empty array skips the field.
                         EntityField[] entityFields = (EntityField[])XmlConverter.ConvertFromXml(dataFieldEntity.Field.Value.ToString(), typeof(EntityField[]));
+                        if (entityFields.Length == 0)
+                        {
+                            continue;
+                        }
                         entityDefID = entityFields[0].EntityID.DefinitionID;
                     }
                     else
