@@ -103,12 +103,12 @@ namespace DalsaTix.Core.ImportExport
                     }
 
                     // Version is reset to 0 on whichever service object cService holds at this
-                    // point, which may be the one read for an earlier action when this action
-                    // carried no service id.
-                    cService.Identity.Version = 0;
-
+                    // point when it has an identity, which may be the one read for an earlier
+                    // action when this action carried no service id.
                     if (cService != null && cService.Identity != null)
                     {
+                        cService.Identity.Version = 0;
+
                         // Services are added with AddUnique, so a service used by several actions
                         // is gathered once.
                         formInfo.CustomServices.AddUnique(cService);
@@ -130,14 +130,14 @@ namespace DalsaTix.Core.ImportExport
                     // get all custom services groups
                     CustomServiceGroupCollection cServiceGroups = new CustomServiceGroupCollection();
                     // All groups are read on each custom service action, and every gathered
-                    // service is matched against them again, so groups are added with Add and can
-                    // appear more than once.
+                    // service is matched against them again, so groups are added only when not
+                    // already present.
                     cServiceGroups = custActReadper.GetCustomServiceGroups(new CustomServiceGroupFilter() { SearchText = string.Empty }, null);
 
                     foreach (CustomService cService1 in formInfo.CustomServices)
                     {
                         CustomServiceGroup cGroup = cServiceGroups.FirstOrDefault(a => a.Identity.Id == cService1.Identity.Group.Id);
-                        if (cGroup != null)
+                        if (cGroup != null && !formInfo.CustomServiceGroups.Any(g => g.Identity.Id == cGroup.Identity.Id))
                         {
                             formInfo.CustomServiceGroups.Add(cGroup);
                         }
@@ -390,7 +390,7 @@ namespace DalsaTix.Core.ImportExport
 
         /// <summary>
         /// Adds security tokens and then roles. Duplicates are updated when Overwrite is set, and
-        /// otherwise reported for tokens. Rollback entries are kept only when the server allows
+        /// otherwise reported. Rollback entries are kept only when the server allows
         /// solution rollback and a log was passed.
         /// </summary>
         ProcessImportDuplicateItemCollection ImportSecurityItemsData(FormImportOptions formImportOptions, ref RollbackLog rollbackLog)
@@ -445,48 +445,55 @@ namespace DalsaTix.Core.ImportExport
                     }
                 }
 
-                // Roles are only imported inside the token branch, so no roles are added when
-                // tokens are not imported or none exist.
-                if (formImportOptions.ImportSecurityRoles && formInfo.SecurityRoles != null && formInfo.SecurityRoles.Count > 0)
+            }
+
+            // Roles are imported whether or not tokens are imported.
+            if (formImportOptions.ImportSecurityRoles && formInfo.SecurityRoles != null && formInfo.SecurityRoles.Count > 0)
+            {
+                //Need to check and see if any of the data already exists
+                foreach (SecurityRole securityRole in formInfo.SecurityRoles)
                 {
-                    //Need to check and see if any of the data already exists
-                    foreach (SecurityRole securityRole in formInfo.SecurityRoles)
+                    try
                     {
-                        try
+                        // Without ImportRoleMembers the role is added with no member
+                        // resources; this clears the collection on the imported role object
+                        // itself.
+                        if (!formImportOptions.ImportRoleMembers)
                         {
-                            // Without ImportRoleMembers the role is added with no member
-                            // resources; this clears the collection on the imported role object
-                            // itself.
-                            if (!formImportOptions.ImportRoleMembers)
-                            {
-                                securityRole.Resources.Clear();
-                            }
-
-                            securityRepository.AddSecurityRole(securityRole);
-                            if (allowSolutionRollback && rollbackLog != null)
-                            {
-                                rollbackLog.InitializeNewItems();
-                                rollbackLog.NewItems.AddUniqueSecurityRole(securityRole.Identity);
-                            }
+                            securityRole.Resources.Clear();
                         }
-                        catch (UserException exception)
-                        {
-                            // A duplicate role with Overwrite off is neither updated nor reported.
-                            if (exception.ErrorCode == ErrorCode.DuplicateSecurityRoleId || exception.ErrorCode == ErrorCode.DuplicateEntityId)
-                            {
-                                if (formImportOptions.Overwrite)
-                                {
-                                    // update the role even if;
-                                    // its inside a transaction and solution rollback enabled
 
-                                    bool includeSystemData = allowSolutionRollback && (rollbackLog != null);
-                                    SecurityRole securityRolePriorToUpdate = securityRepository.UpdateSecurityRole(securityRole, includeSystemData);
-                                    if (allowSolutionRollback && rollbackLog != null)
-                                    {
-                                        rollbackLog.InitializeModifiedItems();
-                                        rollbackLog.ModifiedItems.AddUniqueSecurityRole(securityRolePriorToUpdate);
-                                    }
+                        securityRepository.AddSecurityRole(securityRole);
+                        if (allowSolutionRollback && rollbackLog != null)
+                        {
+                            rollbackLog.InitializeNewItems();
+                            rollbackLog.NewItems.AddUniqueSecurityRole(securityRole.Identity);
+                        }
+                    }
+                    catch (UserException exception)
+                    {
+                        // A duplicate role with Overwrite off is reported as a duplicate.
+                        if (exception.ErrorCode == ErrorCode.DuplicateSecurityRoleId || exception.ErrorCode == ErrorCode.DuplicateEntityId)
+                        {
+                            if (formImportOptions.Overwrite)
+                            {
+                                // update the role even if;
+                                // its inside a transaction and solution rollback enabled
+
+                                bool includeSystemData = allowSolutionRollback && (rollbackLog != null);
+                                SecurityRole securityRolePriorToUpdate = securityRepository.UpdateSecurityRole(securityRole, includeSystemData);
+                                if (allowSolutionRollback && rollbackLog != null)
+                                {
+                                    rollbackLog.InitializeModifiedItems();
+                                    rollbackLog.ModifiedItems.AddUniqueSecurityRole(securityRolePriorToUpdate);
                                 }
+                            }
+                            else
+                            {
+                                ProcessImportDuplicateItem duplicateItem = new ProcessImportDuplicateItem();
+                                duplicateItem.Id = securityRole.Identity.Id;
+                                duplicateItem.Name = securityRole.Identity.Id;
+                                duplicateItems.Add(duplicateItem);
                             }
                         }
                     }
@@ -497,8 +504,9 @@ namespace DalsaTix.Core.ImportExport
 
         /// <summary>
         /// Saves each data model as owned by this server and unlocked, publishing it when its
-        /// imported status is Published. A duplicate adds a formatted message; any other user error
-        /// is caught and dropped.
+        /// imported status is Published. A duplicate name adds a formatted message and a model whose
+        /// id already exists is left as it is; any other user error is turned into a system
+        /// exception and stops the import.
         /// </summary>
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "required")]
         StringCollection ImportDataModels()
@@ -531,6 +539,7 @@ namespace DalsaTix.Core.ImportExport
 
                         duplicateItemsMsg.Add(msg);
                     }
+                    else if (exception.ErrorCode != ErrorCode.DataModelIdExists) { throw ExceptionHandler.CreateSystemException(ErrorCode.UnknownError, exception); }
                 }
             }
 
