@@ -109,10 +109,9 @@ namespace DalsaTix.Core.ImportExport
                         WorkerResource resource = new WorkerResource(identity);
                         try
                         {
-                            // This replaces the placeholder built from the identity. If the read
-                            // throws a UserException with any other code, the exception is
-                            // swallowed and the placeholder, which holds only the identity, is
-                            // exported instead.
+                            // This replaces the placeholder built from the identity. A
+                            // UserException from the read is passed on, so the placeholder, which
+                            // holds only the identity, is never exported.
                             resource = resourceReader.GetWorkerResource(identity, true);
                             // ExtraSettings is cleared so that it is not written into the export.
                             resource.ExtraSettings = null;
@@ -123,6 +122,7 @@ namespace DalsaTix.Core.ImportExport
                             {
                                 throw ExceptionHandler.CreateUserException(string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.FailedToRetrieveInfo), "Resource", identity.Name));
                             }
+                            throw;
                         }
                         if (resources != null)
                         {
@@ -151,13 +151,13 @@ namespace DalsaTix.Core.ImportExport
                         }
                         catch (UserException exception)
                         {
-                            // Only a missing group identity becomes a user-facing error. Any other
-                            // UserException is swallowed, and the group may or may not have been
-                            // added depending on where the failure happened.
+                            // A missing group identity becomes a user-facing error. Any other
+                            // UserException is passed on.
                             if (exception.ErrorCode == ErrorCode.ResourceGroupIdentityNotFound)
                             {
                                 throw ExceptionHandler.CreateUserException(string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.FailedToRetrieveInfo), "GroupResource", identity.Name));
                             }
+                            throw;
                         }
                     }
                 }
@@ -253,10 +253,9 @@ namespace DalsaTix.Core.ImportExport
 
                     bool resourceIdExists = resourceReader.ValidateResourceId(workerResource.Identity);
                     bool canResourceWithSameEmailBeAddedOrUpdated = true;
-                    // The email check only runs when the id already exists. Since such resources
-                    // are skipped at the next step anyway, a new resource is added without any
-                    // email conflict check.
-                    if (!string.IsNullOrWhiteSpace(workerResource.EmailAddress) & resourceIdExists)
+                    // The email check runs for a resource whose id does not exist yet, the only
+                    // kind added at the next step.
+                    if (!string.IsNullOrWhiteSpace(workerResource.EmailAddress) & !resourceIdExists)
                     {
                         canResourceWithSameEmailBeAddedOrUpdated =
                                 resourceReader.CanResourceBeAddedOrUpdatedWithSameEmail(workerResource.EmailAddress, workerResource.Identity.Id);
