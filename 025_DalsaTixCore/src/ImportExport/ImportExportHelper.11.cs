@@ -179,6 +179,11 @@ namespace DalsaTix.Core.ImportExport
             if (process.Data.Settings.VariableDisplayPropertiesCollection == null ||
                 process.Data.Settings.VariableDisplayPropertiesCollection.Count == 0)
             {
+                if (process.Data.Settings.VariableDisplayPropertiesCollection == null)
+                {
+                    process.Data.Settings.VariableDisplayPropertiesCollection = new VariableDisplayPropertiesCollection();
+                }
+
                 addDataForAllVariables = true;
             }
             else
