@@ -111,8 +111,7 @@ namespace DalsaTix.Core.ImportExport
                 {
                     ActivityNode activityNode = (ActivityNode)node;
                     // One AllowedProcess is created per node and added at most once. Because of
-                    // the duplicate checks, each id appears only once per process, except on the
-                    // custom service fallback path.
+                    // the duplicate checks, each id appears only once per process.
                     AllowedProcess allowedProcess = new AllowedProcess();
 
                     switch (activityNode.NodeType)
@@ -229,13 +228,14 @@ namespace DalsaTix.Core.ImportExport
             {
                 // Assumes a "customServiceExecutionData" parameter is present when
                 // "customServiceIdentity" is absent or has no members; Find returns null otherwise
-                // and the Member access throws. Unlike the branch above, this path adds the id
-                // without checking whether it is already in the list.
+                // and the Member access throws. Like the branch above, this path adds the id
+                // only when it is not already in the list.
                 Member customServiceRequestMember = parameterEntity.param.Find(x => x.Name == "customServiceExecutionData").Member.Find(x => x.Name == "CustomServiceIdentity");
                 if (customServiceRequestMember != null)
                 {
                     Member customServiceSubMember = customServiceRequestMember.SubMember.SingleOrDefault(delegate (Member param) { return param.Name == "Id"; });
-                    if (customServiceSubMember != null && !string.IsNullOrEmpty(customServiceSubMember.Value))
+                    if (customServiceSubMember != null && !string.IsNullOrEmpty(customServiceSubMember.Value) &&
+                        allowedProcesses.Find(delegate (AllowedProcess item) { return item.Id == customServiceSubMember.Value; }) == null)
                     {
                         allowedProcess.Id = customServiceSubMember.Value;
                         allowedProcess.ProcessType = (short)ProcessType.CUSTOM_SERVICE;
