@@ -488,7 +488,7 @@ namespace DalsaTix.Core.Email
         {
             ArgumentValidator.ValidateForNotNull("message", message);
             ArgumentValidator.ValidateForNotNull("message", smtp);
-            Regex r = new Regex("src[^>]*[^/].(?:jpeg|bmp|gif|tiff)(?:\"|')");
+            Regex r = new Regex("src[^>]*[^/].(?:jpeg|jpg|png|bmp|gif|tiff)(?:\"|')");
             Stream imageStream = null;
             try
             {
@@ -499,6 +499,7 @@ namespace DalsaTix.Core.Email
                     string imageSource = match.Value;
                     imageSource = imageSource.Replace("src=", string.Empty);
                     imageSource = imageSource.Replace(@"""", string.Empty);
+                    imageSource = imageSource.Replace("'", string.Empty);
 
                     if (!imageSource.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !imageSource.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                     {
