@@ -47,7 +47,16 @@ namespace DalsaTix.Core.Capture
                 InitializeService(commonInfo, dataLayerRepository);
                 if (localSdkService != null)
                 {
-                    localSdkService.BeginLocalChangesOverData(dataLayerRepository, dataLayerFolder);
+                    try
+                    {
+                        localSdkService.BeginLocalChangesOverData(dataLayerRepository, dataLayerFolder);
+                    }
+                    catch (System.Exception)
+                    {
+                        sdkService.Dispose();
+                        sdkService = null;
+                        throw;
+                    }
                 }
             });
         }
@@ -60,7 +69,16 @@ namespace DalsaTix.Core.Capture
                 InitializeService(commonInfo, null);
                 if (localSdkService != null)
                 {
-                    localSdkService.BeginLocalChangesOverData(objectId, isFolder);
+                    try
+                    {
+                        localSdkService.BeginLocalChangesOverData(objectId, isFolder);
+                    }
+                    catch (System.Exception)
+                    {
+                        sdkService.Dispose();
+                        sdkService = null;
+                        throw;
+                    }
                     // Only this overload marks the object as owned, and only when a local service
                     // exists.
                     objectOwned = true;
