@@ -139,9 +139,9 @@ namespace DalsaTix.Core.Capture
             // treated as the merge target.
             this.SaveChanges(sessionId, coreCommonInfo, changeContainer, tc);
 
-            // Throws if documentIds is null or not enumerable, so the null checks that follow
-            // never see a null array.
-            var galtarixDocumentIds = ((IEnumerable)documentIds).Cast<object>().Select(x => x.ToString()).ToArray();
+            // A null documentIds gives a null array, so no merge runs and the incoming result is
+            // returned.
+            var galtarixDocumentIds = ((IEnumerable)documentIds)?.Cast<object>().Select(x => x.ToString()).ToArray();
             if (galtarixDocumentIds != null)
             {
                 result = tc.MergeDocuments(galtarixDocumentIds);
