@@ -1969,6 +1969,10 @@ namespace DalsaTix.Core.SpaPackage
                         // For a collection field only the first element's definition id is read,
                         // so all elements are taken to share one entity type.
                         EntityField[] entityFields = DalsaTix.Common.Xml.XmlConverter.ConvertFromXml(dataField.Field.Value.ToString(), typeof(EntityField[])) as EntityField[];
+                        if (entityFields.Length == 0)
+                        {
+                            continue;
+                        }
                         entityId = entityFields[0].EntityID.DefinitionID;
                     }
                     else
