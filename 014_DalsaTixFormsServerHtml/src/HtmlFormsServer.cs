@@ -2573,9 +2573,12 @@ namespace DalsaTix.FormsServer.Html
                     if (dataField.Field.Type == ProcessDataType.EntityCollection)
                     {
                         // Entity collection field values are stored as XML arrays. Only the first
-                        // element's definition id is used, so the array must hold at least one
-                        // element or indexing throws.
+                        // element's definition id is used; an empty array skips the field.
                         EntityField[] entityFields = (EntityField[])XmlConverter.ConvertFromXml(dataField.Field.Value.ToString(), typeof(EntityField[]));
+                        if (entityFields.Length == 0)
+                        {
+                            continue;
+                        }
                         entityDefitinitionId = entityFields[0].EntityID.DefinitionID;
                     }
                     else
