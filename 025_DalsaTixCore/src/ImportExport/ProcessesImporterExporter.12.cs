@@ -182,6 +182,10 @@ namespace DalsaTix.Core.ImportExport
 							string errorMessage = string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.UnableToImportDataModel), model.Identity.Name);
 							dataModelExistErrorMessages.Add(errorMessage);
 						}
+						else if (aeUserException.ErrorCode != ErrorCode.DuplicateDataModel)
+						{
+							throw;
+						}
 					}
 					// The model is recorded as imported even when saving failed on an id clash.
 					// Later steps therefore treat it as present.
