@@ -677,7 +677,11 @@ namespace DalsaTix.Core.Forms
                 newForm.LastModifiedByUser = mfpForm.LastModifiedByUser;
                 newForm.LastModifiedDateTime = mfpForm.LastModifiedDateTime;
                 newForm.TabletForm = (CaptureScanActivityForm)CreateDefaultForm(activeForm.FormIdentity, FormType.CaptureActivityScan, FormTargetDevice.Tablet);
-                newForm.TabletForm = mfpForm.TabletForm;
+                if (mfpForm.TabletForm != null)
+                {
+                    newForm.TabletForm = mfpForm.TabletForm;
+                }
+
                 // With a tablet form attached, the tablet becomes the primary target device.
                 newForm.PrimaryForm = FormTargetDevice.Tablet;
             }
