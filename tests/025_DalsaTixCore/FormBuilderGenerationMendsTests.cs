@@ -9,6 +9,7 @@ using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.BuildForms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Controls.MobileControls;
+using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Nodes;
@@ -145,6 +146,35 @@ namespace Tests.Core
 
                 Assert.NotNull(result);
                 Assert.Empty(session.Saved);
+            }
+        }
+
+        [Fact]
+        public void RegeneratingACreateNewJobFormWhoseButtonNoLongerCreatesTheJobPutsTheDocumentUploadBackOnTheButton()
+        {
+            Repositories.Register<IProcessRepository>().On("GetMapTypeAndVersion", a => ProcessType.New);
+            var data = new BuildCNJFormData
+            {
+                Processes = new ProcessSummaryCollection { new ProcessSummary { Identity = new ProcessIdentity { Id = "0123456789ABCDEF0123456789ABCDEF", Name = "Claims" } } },
+            };
+
+            using (var session = new FormServiceSession())
+            using (new RecordingDatabase())
+            {
+                var inputs = new JobVariableCollection
+                {
+                    new JobVariable { Id = "DOC", DisplayName = "Doc", VariableType = VariableType.Document, Value = new DocumentVariableValue { DocumentType = "D1" }.GetValue(DataFormat.Xml) },
+                };
+                session.Services.Host<IProcessService>("ProcessService").On("GetProcessInitialization2", a => new ProcessInitialization { InputVariables = inputs });
+                FormBuilderFactory.CreateFormBuilder(FormType.NewJob, data).GenerateForm(FormServiceSession.Id);
+
+                // The designer took every action off the create button's click.
+                Form form = Assert.Single(session.Saved);
+                Func<Form, FormEvent> click = f => f.GetFormControl("createNewJobButton").FormControlEvents.First(e => e.EventType == FormEventType.Clicked);
+                click(form).Actions.Clear();
+                FormBuilderFactory.CreateFormBuilder(FormType.NewJob, data).RegenerateForm(FormServiceSession.Id, form, new RegenerateFormOptions { OverwriteExisting = true });
+
+                Assert.Contains(click(session.Saved[1]).Actions, a => a.Identity.Name == "fileUpload_for_DOC");
             }
         }
     }
