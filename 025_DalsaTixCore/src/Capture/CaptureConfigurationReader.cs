@@ -2051,6 +2051,11 @@ namespace DalsaTix.Core.Capture
 						break;
 					}
 				}
+
+				if (mappedValidatorCount == 5)
+				{
+					break;
+				}
 			}
 
 			return isFormatterInUse;
@@ -2345,6 +2350,11 @@ namespace DalsaTix.Core.Capture
 							break;
 						}
 					}
+				}
+
+				if (mappedValidatorCount == 5)
+				{
+					break;
 				}
 			}
 
