@@ -434,7 +434,11 @@ namespace DalsaTix.Core.Capture
                                     stream.Seek(startPosition, SeekOrigin.Begin);
                                     BinaryData binaryData = ds.GetBinary(entry.Key);
                                     byte[] buffer = new byte[binaryData.Data.Length];
-                                    binaryData.Data.Read(buffer, 0, (int)binaryData.Data.Length);
+                                    int total = 0, read;
+                                    while (total < buffer.Length && (read = binaryData.Data.Read(buffer, total, buffer.Length - total)) > 0)
+                                    {
+                                        total += read;
+                                    }
                                     stream.Write(buffer, 0, (int)binaryData.Data.Length);
                                     // The recorded offset is the end of this binary within the
                                     // current chunk. For binaries of 100 and 50 bytes, the offsets
