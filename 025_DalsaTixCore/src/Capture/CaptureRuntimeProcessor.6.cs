@@ -353,7 +353,11 @@ namespace DalsaTix.Core.Capture
                 using (System.IO.Stream stream = documentService.GetImageMasked(imageId, out mimeType, desiredWidth, desiredHeight, desiredFormat))
                 {
                     result = new byte[stream.Length];
-                    stream.Read(result, 0, (int)stream.Length);
+                    int total = 0, read;
+                    while (total < result.Length && (read = stream.Read(result, total, result.Length - total)) > 0)
+                    {
+                        total += read;
+                    }
                 }
 
                 retImage.Image = result;
@@ -375,7 +379,11 @@ namespace DalsaTix.Core.Capture
                 using (var stream = scopedTc.GetThumbnailImageMasked(originalImageId, thumbnailImageId, out mimeType, desiredWidth, desiredHeight, desiredFormat))
                 {
                     image = new byte[stream.Length];
-                    stream.Read(image, 0, (int)stream.Length);
+                    int total = 0, read;
+                    while (total < image.Length && (read = stream.Read(image, total, image.Length - total)) > 0)
+                    {
+                        total += read;
+                    }
                 }
 
                 retImage.Image = image;
