@@ -134,7 +134,7 @@ namespace DalsaTix.Scripting.Utilities
 						ldoubleParametersArray = new double[methodInputsArray.Length];
 						for (int lintloopCount = 0; lintloopCount < methodInputsArray.Length; lintloopCount++)
 						{
-							ldoubleParametersArray[lintloopCount] = Convert.ToDouble(methodInputsArray.GetValue(lintloopCount).ToString(), CultureInfo.InvariantCulture);
+							ldoubleParametersArray[lintloopCount] = Convert.ToDouble(Convert.ToString(methodInputsArray.GetValue(lintloopCount), CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 						}
 
 						methodInputs = ldoubleParametersArray;
