@@ -98,6 +98,38 @@ namespace Microsoft.Owin
         public override string ToString() => this.Value ?? string.Empty;
     }
 
+    /// <summary>The request's OWIN environment, with typed access to its entries.</summary>
+    public interface IOwinContext
+    {
+        IDictionary<string, object> Environment { get; }
+
+        T Get<T>(string key);
+
+        IOwinContext Set<T>(string key, T value);
+    }
+
+    public class OwinContext : IOwinContext
+    {
+        public OwinContext(IDictionary<string, object> environment)
+        {
+            this.Environment = environment;
+        }
+
+        public IDictionary<string, object> Environment { get; }
+
+        public T Get<T>(string key)
+        {
+            object value;
+            return this.Environment.TryGetValue(key, out value) ? (T)value : default(T);
+        }
+
+        public IOwinContext Set<T>(string key, T value)
+        {
+            this.Environment[key] = value;
+            return this;
+        }
+    }
+
     /// <summary>Read-only form or query values.</summary>
     public interface IReadableStringCollection : IEnumerable<KeyValuePair<string, string[]>>
     {
@@ -194,10 +226,13 @@ namespace Microsoft.Owin.Security.OAuth
     /// <summary>State shared by the contexts: the options, the error set by the provider, whether it validated.</summary>
     public abstract class BaseValidatingContext
     {
-        protected BaseValidatingContext(OAuthAuthorizationServerOptions options)
+        protected BaseValidatingContext(IOwinContext context, OAuthAuthorizationServerOptions options)
         {
+            this.OwinContext = context;
             this.Options = options;
         }
+
+        public IOwinContext OwinContext { get; }
 
         public OAuthAuthorizationServerOptions Options { get; }
 
@@ -234,7 +269,7 @@ namespace Microsoft.Owin.Security.OAuth
     {
         private readonly string authorizationHeader;
 
-        public OAuthValidateClientAuthenticationContext(OAuthAuthorizationServerOptions options, IReadableStringCollection parameters, string authorizationHeader) : base(options)
+        public OAuthValidateClientAuthenticationContext(IOwinContext context, OAuthAuthorizationServerOptions options, IReadableStringCollection parameters, string authorizationHeader) : base(context, options)
         {
             this.Parameters = parameters;
             this.authorizationHeader = authorizationHeader;
@@ -299,7 +334,7 @@ namespace Microsoft.Owin.Security.OAuth
 
     public class OAuthValidateTokenRequestContext : BaseValidatingContext
     {
-        public OAuthValidateTokenRequestContext(OAuthAuthorizationServerOptions options, TokenEndpointRequest tokenRequest, string clientId) : base(options)
+        public OAuthValidateTokenRequestContext(IOwinContext context, OAuthAuthorizationServerOptions options, TokenEndpointRequest tokenRequest, string clientId) : base(context, options)
         {
             this.TokenRequest = tokenRequest;
             this.ClientId = clientId;
@@ -312,7 +347,7 @@ namespace Microsoft.Owin.Security.OAuth
 
     public class OAuthGrantClientCredentialsContext : BaseValidatingContext
     {
-        public OAuthGrantClientCredentialsContext(OAuthAuthorizationServerOptions options, string clientId, IList<string> scope) : base(options)
+        public OAuthGrantClientCredentialsContext(IOwinContext context, OAuthAuthorizationServerOptions options, string clientId, IList<string> scope) : base(context, options)
         {
             this.ClientId = clientId;
             this.Scope = scope;
@@ -331,16 +366,42 @@ namespace Microsoft.Owin.Security.OAuth
         }
     }
 
+    /// <summary>The ticket about to be issued; the provider may change its properties, such as ExpiresUtc.</summary>
+    public class OAuthTokenEndpointContext
+    {
+        public OAuthTokenEndpointContext(IOwinContext context, OAuthAuthorizationServerOptions options, AuthenticationTicket ticket, TokenEndpointRequest tokenRequest)
+        {
+            this.OwinContext = context;
+            this.Options = options;
+            this.Identity = ticket.Identity;
+            this.Properties = ticket.Properties;
+            this.TokenRequest = tokenRequest;
+        }
+
+        public IOwinContext OwinContext { get; }
+
+        public OAuthAuthorizationServerOptions Options { get; }
+
+        public ClaimsIdentity Identity { get; }
+
+        public AuthenticationProperties Properties { get; }
+
+        public TokenEndpointRequest TokenRequest { get; }
+    }
+
     public class OAuthTokenEndpointResponseContext
     {
-        public OAuthTokenEndpointResponseContext(OAuthAuthorizationServerOptions options, AuthenticationTicket ticket, string accessToken)
+        public OAuthTokenEndpointResponseContext(IOwinContext context, OAuthAuthorizationServerOptions options, AuthenticationTicket ticket, string accessToken)
         {
+            this.OwinContext = context;
             this.Options = options;
             this.Identity = ticket.Identity;
             this.Properties = ticket.Properties;
             this.AccessToken = accessToken;
             this.TokenIssued = accessToken != null;
         }
+
+        public IOwinContext OwinContext { get; }
 
         public OAuthAuthorizationServerOptions Options { get; }
 
@@ -369,6 +430,8 @@ namespace Microsoft.Owin.Security.OAuth
             context.SetError("unauthorized_client");
             return Task.FromResult(0);
         }
+
+        public virtual Task TokenEndpoint(OAuthTokenEndpointContext context) => Task.FromResult(0);
 
         public virtual Task TokenEndpointResponse(OAuthTokenEndpointResponseContext context) => Task.FromResult(0);
     }
@@ -415,7 +478,8 @@ namespace Microsoft.Owin.Security.OAuth
             string[] authorization;
             headers.TryGetValue("Authorization", out authorization);
 
-            var clientContext = new OAuthValidateClientAuthenticationContext(this.options, parameters, authorization == null ? null : authorization.FirstOrDefault());
+            var owinContext = new OwinContext(environment);
+            var clientContext = new OAuthValidateClientAuthenticationContext(owinContext, this.options, parameters, authorization == null ? null : authorization.FirstOrDefault());
             await this.options.Provider.ValidateClientAuthentication(clientContext).ConfigureAwait(false);
             HttpContext.Current = context;
             if (!clientContext.IsValidated)
@@ -425,7 +489,7 @@ namespace Microsoft.Owin.Security.OAuth
             }
 
             var tokenRequest = new TokenEndpointRequest(parameters);
-            var requestContext = new OAuthValidateTokenRequestContext(this.options, tokenRequest, clientContext.ClientId);
+            var requestContext = new OAuthValidateTokenRequestContext(owinContext, this.options, tokenRequest, clientContext.ClientId);
             await this.options.Provider.ValidateTokenRequest(requestContext).ConfigureAwait(false);
             HttpContext.Current = context;
             if (!requestContext.IsValidated)
@@ -441,7 +505,7 @@ namespace Microsoft.Owin.Security.OAuth
             }
 
             string scope = parameters.Get("scope");
-            var grantContext = new OAuthGrantClientCredentialsContext(this.options, clientContext.ClientId, scope == null ? new List<string>() : scope.Split(' ').ToList());
+            var grantContext = new OAuthGrantClientCredentialsContext(owinContext, this.options, clientContext.ClientId, scope == null ? new List<string>() : scope.Split(' ').ToList());
             await this.options.Provider.GrantClientCredentials(grantContext).ConfigureAwait(false);
             HttpContext.Current = context;
             if (!grantContext.IsValidated || grantContext.Ticket == null)
@@ -450,10 +514,13 @@ namespace Microsoft.Owin.Security.OAuth
                 return;
             }
 
-            // The provider may change the lifetime while validating the client, so it is read now.
+            // As Katana does, the ticket gets the configured lifetime, and the provider's TokenEndpoint may then change
+            // its expiry for this request.
             AuthenticationTicket ticket = grantContext.Ticket;
             ticket.Properties.IssuedUtc = DateTimeOffset.UtcNow;
             ticket.Properties.ExpiresUtc = ticket.Properties.IssuedUtc.Value.Add(this.options.AccessTokenExpireTimeSpan);
+            await this.options.Provider.TokenEndpoint(new OAuthTokenEndpointContext(owinContext, this.options, ticket, tokenRequest)).ConfigureAwait(false);
+            HttpContext.Current = context;
 
             byte[] random = new byte[32];
             using (var generator = RandomNumberGenerator.Create())
@@ -463,13 +530,13 @@ namespace Microsoft.Owin.Security.OAuth
 
             string accessToken = Convert.ToBase64String(random).TrimEnd('=').Replace('+', '-').Replace('/', '_');
 
-            await this.options.Provider.TokenEndpointResponse(new OAuthTokenEndpointResponseContext(this.options, ticket, accessToken)).ConfigureAwait(false);
+            await this.options.Provider.TokenEndpointResponse(new OAuthTokenEndpointResponseContext(owinContext, this.options, ticket, accessToken)).ConfigureAwait(false);
 
             Write(environment, 200, string.Format(
                 CultureInfo.InvariantCulture,
                 "{{\"access_token\":\"{0}\",\"token_type\":\"bearer\",\"expires_in\":{1}}}",
                 accessToken,
-                (long)this.options.AccessTokenExpireTimeSpan.TotalSeconds));
+                (long)(ticket.Properties.ExpiresUtc.Value - ticket.Properties.IssuedUtc.Value).TotalSeconds));
         }
 
         private static void WriteError(IDictionary<string, object> environment, string error, string description)
