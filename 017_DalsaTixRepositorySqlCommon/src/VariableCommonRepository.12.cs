@@ -208,9 +208,9 @@ namespace DalsaTix.Repository.SqlCommon
                         }
 
                         // This is the same override as in the sub-process lookup: the name
-                        // variable wins when both are set. DEFINE_EP_PROCESS_ID is the only usage
-                        // recorded, whichever column matched.
-                        if (!reader.IsDBNull(1))
+                        // variable wins unless the id variable already holds varId.
+                        // DEFINE_EP_PROCESS_ID is the only usage recorded, whichever column matched.
+                        if (!reader.IsDBNull(1) && varId != processVariable)
                         {
                             processVariable = Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).Trim();
                         }
