@@ -1,8 +1,11 @@
 using System.Data;
 using System.Linq;
 using DalsaTix.Common.Caching;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
+using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Core.Model.WorkQueueDefinitions;
@@ -13,7 +16,8 @@ using Xunit;
 namespace Tests.RepositorySqlCommon
 {
     /// <summary>
-    /// What 017 reads of a variable's usages in complex variables and of a job's work queue fields, as the rows answer.
+    /// What 017 reads of a variable's usages in complex variables and of a job's work queue fields, and whether it lets
+    /// a work queue definition go, as the rows answer.
     /// </summary>
     public class VariableAndWorkQueueDefinitionMendTests
     {
@@ -61,6 +65,31 @@ namespace Tests.RepositorySqlCommon
             Assert.Equal(2, summaries.Count);
             Assert.Equal("Open", Assert.Single(summaries[0].Fields).Value);
             Assert.Equal("Paid", Assert.Single(summaries[1].Fields).Value);
+        }
+
+        [Fact]
+        public void AWorkQueueDefinitionThatTheMiddleOfThreeProcessesStillUsesIsNotDeleted()
+        {
+            const string Definition = "33333333333333333333333333333333";
+            string[] processes = { "44444444444444444444444444444444", "55555555555555555555555555555555", "66666666666666666666666666666666" };
+            var referrers = new DataTable();
+            referrers.Columns.Add("PROCESS_ID", typeof(byte[]));
+            referrers.Columns.Add("NAME", typeof(string));
+            foreach (string process in processes)
+            {
+                referrers.Rows.Add(BinaryConverter.ConvertStringToByte(process), "Claims");
+            }
+
+            Repositories.Register<IProcessRepository>().On("GetLatestMapVersion", args => new ProcessVersion { LatestVersion = 1 });
+            using (var database = new RecordingDatabase())
+            {
+                database.Rows = c => c.CommandText.Contains("SELECT DISTINCT BUSINESS_PROCESS.PROCESS_ID") ? referrers
+                    : c.CommandText.Contains("SELECT DEFINITION_ID FROM BUSINESS_PROCESS") && BinaryConverter.ConvertByteToString((byte[])c.Parameters["@ProcessMapId"].Value) == processes[1] ? RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(Definition))
+                    : new DataTable();
+                var error = Assert.Throws<UserException>(() => new WorkQueueDefinitionCommonRepository().DeleteWorkQueueDefinition(new WorkQueueDefinitionIdentity { Id = Definition }, false, null));
+                Assert.Equal(ErrorCode.CanNotDeleteWorkqueueDefinition, error.ErrorCode);
+                Assert.DoesNotContain(database.Commands, c => c.CommandText.StartsWith("DELETE FROM WORK_QUEUE_DEFINITION"));
+            }
         }
     }
 }
