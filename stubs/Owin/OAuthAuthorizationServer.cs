@@ -101,8 +101,6 @@ namespace Microsoft.Owin
     /// <summary>The request's OWIN environment, with typed access to its entries.</summary>
     public interface IOwinContext
     {
-        IDictionary<string, object> Environment { get; }
-
         T Get<T>(string key);
 
         IOwinContext Set<T>(string key, T value);
@@ -110,22 +108,22 @@ namespace Microsoft.Owin
 
     public class OwinContext : IOwinContext
     {
+        private readonly IDictionary<string, object> environment;
+
         public OwinContext(IDictionary<string, object> environment)
         {
-            this.Environment = environment;
+            this.environment = environment;
         }
-
-        public IDictionary<string, object> Environment { get; }
 
         public T Get<T>(string key)
         {
             object value;
-            return this.Environment.TryGetValue(key, out value) ? (T)value : default(T);
+            return this.environment.TryGetValue(key, out value) ? (T)value : default(T);
         }
 
         public IOwinContext Set<T>(string key, T value)
         {
-            this.Environment[key] = value;
+            this.environment[key] = value;
             return this;
         }
     }
@@ -369,24 +367,15 @@ namespace Microsoft.Owin.Security.OAuth
     /// <summary>The ticket about to be issued; the provider may change its properties, such as ExpiresUtc.</summary>
     public class OAuthTokenEndpointContext
     {
-        public OAuthTokenEndpointContext(IOwinContext context, OAuthAuthorizationServerOptions options, AuthenticationTicket ticket, TokenEndpointRequest tokenRequest)
+        public OAuthTokenEndpointContext(IOwinContext context, AuthenticationTicket ticket)
         {
             this.OwinContext = context;
-            this.Options = options;
-            this.Identity = ticket.Identity;
             this.Properties = ticket.Properties;
-            this.TokenRequest = tokenRequest;
         }
 
         public IOwinContext OwinContext { get; }
 
-        public OAuthAuthorizationServerOptions Options { get; }
-
-        public ClaimsIdentity Identity { get; }
-
         public AuthenticationProperties Properties { get; }
-
-        public TokenEndpointRequest TokenRequest { get; }
     }
 
     public class OAuthTokenEndpointResponseContext
@@ -519,7 +508,7 @@ namespace Microsoft.Owin.Security.OAuth
             AuthenticationTicket ticket = grantContext.Ticket;
             ticket.Properties.IssuedUtc = DateTimeOffset.UtcNow;
             ticket.Properties.ExpiresUtc = ticket.Properties.IssuedUtc.Value.Add(this.options.AccessTokenExpireTimeSpan);
-            await this.options.Provider.TokenEndpoint(new OAuthTokenEndpointContext(owinContext, this.options, ticket, tokenRequest)).ConfigureAwait(false);
+            await this.options.Provider.TokenEndpoint(new OAuthTokenEndpointContext(owinContext, ticket)).ConfigureAwait(false);
             HttpContext.Current = context;
 
             byte[] random = new byte[32];
