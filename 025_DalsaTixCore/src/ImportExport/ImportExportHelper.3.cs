@@ -75,24 +75,39 @@ namespace DalsaTix.Core.ImportExport
                 }
                 catch (Common.ErrorHandling.UserException ex)
                 {
-                    // Only NoRowsAffectedPerOperation is reported as an import error.
-                    // QueryAlreadyExists with overwrite off is skipped without any entry, and so
-                    // is any other UserException code.
+                    // NoRowsAffectedPerOperation and a failed overwrite update are reported as
+                    // import errors. QueryAlreadyExists with overwrite off is skipped without any
+                    // entry, and so is any other UserException code.
                     Model.SpaPackages.SpaPackageItemImportError<QueryIdentity> importError = new SpaPackageItemImportError<QueryIdentity>();
                     var addImportError = false;
                     if (ex.ErrorCode == Common.ErrorHandling.ErrorCode.QueryAlreadyExists)
                     {
                         if (overwrite)
                         {
-                            Queries.QueryWriter queryWriter = new Queries.QueryWriter();
-                            // UpdateQuery returns the stored query, which is what the
-                            // modified-items log keeps for restoring.
-                            var dbquery = queryWriter.UpdateQuery(query, resource, true);
-
-                            if (Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && spaPackageImportResult.RollbackLog != null)
+                            try
                             {
-                                spaPackageImportResult.RollbackLog.InitializeModifiedItems();
-                                spaPackageImportResult.RollbackLog.ModifiedItems.AddUniqueQueries(dbquery);
+                                Queries.QueryWriter queryWriter = new Queries.QueryWriter();
+                                // UpdateQuery returns the stored query, which is what the
+                                // modified-items log keeps for restoring.
+                                var dbquery = queryWriter.UpdateQuery(query, resource, true);
+
+                                if (Model.GlobalSettings.ServerSettings.ServerEntity.AllowSolutionRollback && spaPackageImportResult.RollbackLog != null)
+                                {
+                                    spaPackageImportResult.RollbackLog.InitializeModifiedItems();
+                                    spaPackageImportResult.RollbackLog.ModifiedItems.AddUniqueQueries(dbquery);
+                                }
+                            }
+                            catch (System.Exception updateEx)
+                            {
+                                importError.Identity = new QueryIdentity()
+                                {
+                                    Id = query.Identity.Id,
+                                    Name = query.Identity.Name
+                                };
+                                importError.Error = new Model.Processes.ImportErrorsInfo();
+                                importError.Error.Errors = new Model.StringCollection();
+                                importError.Error.Errors.Add(updateEx.Message);
+                                spaPackageImportResult.Queries.Add(importError);
                             }
                         }
                     }
@@ -178,9 +193,8 @@ namespace DalsaTix.Core.ImportExport
                                 Name = item.Name
                             };
                             importError.Warning = new Model.Processes.ImportWarningsInfo();
-                            // The message names the incoming item, not the duplicate entry. So
-                            // several warnings from one import all carry the same name.
-                            importError.Warning.Warnings.Add(string.Format(CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.ItemAlreadyExists), checklistItem.Identity.Name));
+                            // The message names each duplicate entry.
+                            importError.Warning.Warnings.Add(string.Format(CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.ItemAlreadyExists), item.Name));
                             spaPackageImportResult.ChecklistItems.Add(importError);
                         }
                     }
@@ -240,7 +254,7 @@ namespace DalsaTix.Core.ImportExport
                                 Name = item.Name
                             };
                             importError.Warning = new Model.Processes.ImportWarningsInfo();
-                            // Unlike the checklist item warning, this one names each duplicate
+                            // Like the checklist item warning, this one names each duplicate
                             // entry.
                             importError.Warning.Warnings.Add(string.Format(CultureInfo.InvariantCulture, Common.ErrorHandling.ErrorStrings.GetErrorString(Common.ErrorHandling.ErrorCode.ItemAlreadyExists), item.Name));
                             spaPackageImportResult.CheckLists.Add(importError);
