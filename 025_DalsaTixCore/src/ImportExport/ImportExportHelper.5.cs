@@ -321,6 +321,8 @@ namespace DalsaTix.Core.ImportExport {
             } catch (UserException ex) {
                 if (ex.ErrorCode == ErrorCode.ExportConnectorNewNameNotDefined) {
                     warningsCollection.Add(ex.Message);
+                } else {
+                    throw;
                 }
             }
 
@@ -392,9 +394,8 @@ namespace DalsaTix.Core.ImportExport {
             RollbackLog rollbackLog = spaPackageImportResult != null ? spaPackageImportResult.RollbackLog : null;
             if (documentGroups != null) {
                 // The groups are assigned before the zoom settings import, because that step reads
-                // captureDataExport.DocumentGroups. Because the same collection is assigned, the
-                // Find check in the next call sees every group as present already and adds nothing
-                // more.
+                // captureDataExport.DocumentGroups. The list is reset after that step, so that the
+                // next call adds each group once.
                 captureDataExport.DocumentGroups = documentGroups;
             }
 
@@ -402,6 +403,7 @@ namespace DalsaTix.Core.ImportExport {
             // export is filled in and saved in one call, and rollback details are recorded from
             // its results. Formatters, validators and regular expressions are saved after that.
             this.ImportFieldZoomSettings(captureDataExport, resource, isOverwriteImportData, ref rollbackLog);
+            captureDataExport.DocumentGroups = new DocumentGroupCollection();
             this.UpdateCaptureDataExportWithDocumentAndFolderTypes(documentGroups, folderTypes, captureDataExport, importOptions, true);
             // This assignment replaces the result list, so SaveCaptureDataExport and
             // AddCaptureRollbackDetails append to the profile results.
