@@ -335,6 +335,13 @@ namespace DalsaTix.Core.ImportExport
                         spaPackageImportError.Error.Errors.Add(string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.CaptureControlLayoutNameExists), captureControlLayout.Identity.Name));
                         spaPackageImportResult.CaptureControlLayouts.Add(spaPackageImportError);
                     }
+                    else if (ex.ErrorCode != ErrorCode.CaptureControlLayoutNotAllowedToUpdateInThisContext)
+                    {
+                        // handled gracefully
+                        spaPackageImportError.Error = new ImportErrorsInfo();
+                        spaPackageImportError.Error.Errors.Add(ex.Message);
+                        spaPackageImportResult.CaptureControlLayouts.Add(spaPackageImportError);
+                    }
                 }
                 catch (System.Exception ex)
                 {
