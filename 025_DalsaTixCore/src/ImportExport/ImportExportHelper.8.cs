@@ -150,22 +150,32 @@ namespace DalsaTix.Core.ImportExport
                                 {
                                     isNavigationToAdd = false;
                                     var oldNavigation = repository.GetNavigationMenu(idOrName, false);
+                                    bool overwriteMenu = overwrite;
                                     // If the same-named menu is in another category, the incoming
-                                    // menu is added as a new one. Setting overwrite to false
-                                    // afterwards stops the update below for SPA imports. Because
-                                    // overwrite is a parameter, the false value also carries over
-                                    // to every later menu in the loop.
+                                    // menu is added as a new one. Setting overwriteMenu to false
+                                    // afterwards stops the update below for SPA imports. The
+                                    // false value applies to this menu only.
                                     if (!string.Equals(oldNavigation.Category.Id, menu.Category.Id, StringComparison.OrdinalIgnoreCase))
                                     {
                                         repository.AddNavigationMenu(menu, formIdentityCollection, true);
-                                        overwrite = false;
+                                        overwriteMenu = false;
                                     }
 
-                                    if (overwrite || !isSpaPackageImport)
+                                    if (overwriteMenu || !isSpaPackageImport)
                                     {
                                         var oldNavigationMenu = oldNavigation;
                                         string idToUpdateWith = menu.Identity.Id;
                                         var navigation = oldNavigation;
+                                        // When the incoming menu has no Id, a new GUID is
+                                        // generated. It is written to menu.Identity before that
+                                        // identity is swapped for idOrName below.
+                                        if (String.IsNullOrEmpty(menu.Identity.Id))
+                                        {
+                                            string newMenuId = BinaryConverter.GenerateGuid();
+                                            menu.Identity.Id = newMenuId;
+                                            idToUpdateWith = newMenuId;
+                                        }
+
                                         // navigation now refers to the incoming menu, not the old
                                         // one. Its Identity is swapped for the stored identity so
                                         // the repository updates the existing record, and
@@ -173,15 +183,6 @@ namespace DalsaTix.Core.ImportExport
                                         // on.
                                         navigation = menu;
                                         navigation.Identity = idOrName;
-                                        // When the incoming menu has no Id, a new GUID is
-                                        // generated. It is written to menu.Identity, which at this
-                                        // point is the same object as idOrName.
-                                        if (String.IsNullOrEmpty(menu.Identity.Id))
-                                        {
-                                            string newMenuId = BinaryConverter.GenerateGuid();
-                                            menu.Identity.Id = newMenuId;
-                                            idToUpdateWith = newMenuId;
-                                        }
 
                                         repository.UpdateNavigationMenu(navigation, idToUpdateWith, formIdentityCollection, true);
 
@@ -312,9 +313,8 @@ namespace DalsaTix.Core.ImportExport
             TemplateInfo templatesInfo = null;
 
             const string prefixText = "/DocumentTemplates/";
-            // templates is used here before the null check below, so a null dictionary fails at
-            // this point rather than being skipped.
-            var templatesInfoXml = templates.FirstOrDefault(x => string.Compare(x.Key, prefixText + "DocumentTemplatesInfo.xml", StringComparison.OrdinalIgnoreCase) == 0);
+            // A null templates dictionary gives an empty entry here, so no info XML is read.
+            var templatesInfoXml = (templates ?? new Dictionary<string, byte[]>()).FirstOrDefault(x => string.Compare(x.Key, prefixText + "DocumentTemplatesInfo.xml", StringComparison.OrdinalIgnoreCase) == 0);
             if (templatesInfoXml.Value != null)
             {
                 templatesInfo = (TemplateInfo)XmlConverter.ConvertFromXml(Encoding.ASCII.GetString(templatesInfoXml.Value), typeof(TemplateInfo));
@@ -445,8 +445,7 @@ namespace DalsaTix.Core.ImportExport
                     {
                         if (!isSpaPackage || (assets != null && assets.Find(x => data.Key.EndsWith(x.Identity.Name, StringComparison.OrdinalIgnoreCase)) != null))
                         {
-                            // The asset built here is not added to tempAssets, so SaveAsserts
-                            // below receives an empty collection.
+                            // The asset built here is added to tempAssets for SaveAsserts below.
                             var asset = new Asset();
                             asset.Identity.Name = data.Key.Replace(prefixText, string.Empty).Replace("$&!", " ");
                             asset.Identity.AssetType = AssetType.Miscellaneous;
@@ -460,6 +459,8 @@ namespace DalsaTix.Core.ImportExport
                                     asset.Category = image.Category;
                                 }
                             }
+
+                            tempAssets.Add(asset);
                         }
                     }
                 }
