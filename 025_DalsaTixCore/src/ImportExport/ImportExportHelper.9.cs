@@ -252,7 +252,14 @@ namespace DalsaTix.Core.ImportExport
             else
             {
                 //If No reporting tag already exist , then no need to overwrite anything
-                reportingTagsInDb.AddRange(reportingTags);
+                if (reportingTagsInDb == null)
+                {
+                    reportingTagsInDb = reportingTags;
+                }
+                else
+                {
+                    reportingTagsInDb.AddRange(reportingTags);
+                }
             }
 
             //And Now Save Reporting Tags
@@ -368,9 +375,9 @@ namespace DalsaTix.Core.ImportExport
                 spaPackageImportResult.RollbackLog.ModifiedItems.NodeColors.AddRange(nodeColorCollectionInDb);
             }
 
-            // When the server has no node colours yet, the import loop is skipped and no colours
-            // are added. An empty store therefore stays empty after import.
-            if (nodeColorCollectionInDb != null && nodeColorCollectionInDb.Count > 0)
+            // When the server has no node colour collection, the import loop is skipped and no
+            // colours are added.
+            if (nodeColorCollectionInDb != null)
             {
                 foreach (var nodeColor in importedNodeColorCollection)
                 {
