@@ -740,7 +740,7 @@ namespace DalsaTix.Core.ImportExport
 				{
 					// Any missing referenced definitions are fetched and merged with the ones
 					// already loaded before expansion.
-					GetEntityDefinitionsList(entityListOrCollectionIdentityCollection, entityVariables, entityDefinitions);
+					fields = GetEntityDefinitionsList(entityListOrCollectionIdentityCollection, entityVariables, entityDefinitions);
 				}
 				else
 				{
@@ -945,9 +945,9 @@ namespace DalsaTix.Core.ImportExport
 					FolderTypeIdentityCollection folderTypeCollection = new FolderTypeIdentityCollection();
 					foreach (Variable item in result)
 					{
-						folderVariableCollection.Add(item);
 						if ((item.Value != null) && (!string.IsNullOrWhiteSpace(item.Value.ToString())))
 						{
+							folderVariableCollection.Add(item);
 							FolderVariableValue value = new FolderVariableValue();
 							value = (FolderVariableValue)DeSerialize(item.Value.ToString(), value.GetType());
 							if ((value != null) && !string.IsNullOrEmpty(value.FolderType))
@@ -1015,9 +1015,9 @@ namespace DalsaTix.Core.ImportExport
 					DocumentTypeIdentityCollection documentTypeCollection = new DocumentTypeIdentityCollection();
 					foreach (Variable item in result)
 					{
-						documentVariableCollection.Add(item);
 						if ((item.Value != null) && (!string.IsNullOrWhiteSpace(item.Value.ToString())))
 						{
+							documentVariableCollection.Add(item);
 							DocumentVariableValue value = new DocumentVariableValue();
 							value = (DocumentVariableValue)DeSerialize(item.Value.ToString(), value.GetType());
 							if ((value != null) && !string.IsNullOrEmpty(value.DocumentType))
