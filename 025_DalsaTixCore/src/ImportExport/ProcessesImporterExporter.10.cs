@@ -477,7 +477,7 @@ namespace DalsaTix.Core.ImportExport
                 //After save, server generates new template id.
                 //Old Template id will be updated to require checklist activities and
                 //checklist variables.
-                UpdateChecklistVariables(processMapsXmlNode, duplicateChecklistTemplateCollection);
+                UpdateChecklistVariables(processMapsXmlNode, duplicateChecklistItemCollection, duplicateChecklistTemplateCollection);
 
             }
 
@@ -495,7 +495,7 @@ namespace DalsaTix.Core.ImportExport
             return importedProcessIds;
         }
 
-        private void UpdateChecklistVariables(XPathNavigator processMapsXmlNode, ProcessImportItemValidationData duplicateChecklistTemplateCollection)
+        private void UpdateChecklistVariables(XPathNavigator processMapsXmlNode, ProcessImportItemValidationData duplicateChecklistItemCollection, ProcessImportItemValidationData duplicateChecklistTemplateCollection)
         {
             XPathNodeIterator globalVariableNodeIterator = processMapsXmlNode.Select("//processmap//variableslist//variable");
             while (globalVariableNodeIterator.MoveNext())
@@ -507,15 +507,22 @@ namespace DalsaTix.Core.ImportExport
                 int varType = varTypeNode.ValueAsInt;
                 if (varType == (int)VariableType.ChecklistData)
                 {
-                    // The variable's value is parsed and edited as a separate XmlDocument. The
-                    // changes are not written back into processMapsXmlNode here.
+                    // The variable's value is parsed and edited as a separate XmlDocument. When
+                    // templates or items got new ids, the changes are written back into the
+                    // varvalue node afterwards.
                     XmlDocument checklistXmlDocument = XmlHelper.GetXmlDocument(XmlConverter.ConvertInvalidFormattedXmlIfRequired(globalVariableNodeIterator.Current.SelectSingleNode("varvalue").Value), null);
                     XmlNode templateId = checklistXmlDocument.SelectSingleNode("Checklist//TemplateID");
                     if (templateId != null && duplicateChecklistTemplateCollection.ModifiedData != null && duplicateChecklistTemplateCollection.ModifiedData.Count > 0)
                     {
-                        // Only the first modified template's new id is applied, to every checklist
-                        // variable and to every one of its item IDs.
-                        templateId.InnerText = duplicateChecklistTemplateCollection.ModifiedData[0].NewGuid;
+                        // The new id of the template whose old id matches is applied.
+                        foreach (ProcessImportOldAndNewId data in duplicateChecklistTemplateCollection.ModifiedData)
+                        {
+                            if (templateId.InnerText == Convert.ToString(data.OldId, CultureInfo.InvariantCulture))
+                            {
+                                templateId.InnerText = data.NewGuid;
+                                break;
+                            }
+                        }
                     }
 
                     XmlNodeList checklistItemsNode = checklistXmlDocument.SelectNodes("Checklist//CheckListItems//CheckListItem");
@@ -524,11 +531,24 @@ namespace DalsaTix.Core.ImportExport
                         foreach (XmlNode checklistItemNode in checklistItemsNode)
                         {
                             XmlNode checklistItemId = checklistItemNode.SelectSingleNode("ID");
-                            if (checklistItemId != null && duplicateChecklistTemplateCollection.ModifiedData != null && duplicateChecklistTemplateCollection.ModifiedData.Count > 0)
+                            if (checklistItemId != null && duplicateChecklistItemCollection.ModifiedData != null && duplicateChecklistItemCollection.ModifiedData.Count > 0)
                             {
-                                checklistItemId.InnerText = duplicateChecklistTemplateCollection.ModifiedData[0].NewGuid;
+                                // Each item id takes the new id of the item whose old id matches.
+                                foreach (ProcessImportOldAndNewId data in duplicateChecklistItemCollection.ModifiedData)
+                                {
+                                    if (checklistItemId.InnerText == Convert.ToString(data.OldId, CultureInfo.InvariantCulture))
+                                    {
+                                        checklistItemId.InnerText = data.NewGuid;
+                                        break;
+                                    }
+                                }
                             }
                         }
+                    }
+
+                    if ((duplicateChecklistTemplateCollection.ModifiedData != null && duplicateChecklistTemplateCollection.ModifiedData.Count > 0) || (duplicateChecklistItemCollection.ModifiedData != null && duplicateChecklistItemCollection.ModifiedData.Count > 0))
+                    {
+                        globalVariableNodeIterator.Current.SelectSingleNode("varvalue").SetValue(checklistXmlDocument.OuterXml);
                     }
                 }
             }
@@ -592,10 +612,20 @@ namespace DalsaTix.Core.ImportExport
                 {
                     VariableCollection xmlExpVariables = new VariableCollection(processSummary);
                     XmlConverter.ConvertFromXml(new XmlData(serverxVariablesListNode, xmlData), xmlExpVariables, converterFilter);
-                    // When expression variables exist, this result replaces the duplicates
-                    // reported for the plain server variables, so only the expression duplicates
-                    // are returned.
-                    duplicateSummaryDataCollection = importExportHelper.SaveExpressionVariables(processIdentity, xmlExpVariables, false, null);
+                    // When expression variables exist, their duplicates are added to the duplicates
+                    // reported for the plain server variables.
+                    VariableSummaryCollection duplicateExpressionCollection = importExportHelper.SaveExpressionVariables(processIdentity, xmlExpVariables, false, null);
+                    if (duplicateSummaryDataCollection == null)
+                    {
+                        duplicateSummaryDataCollection = duplicateExpressionCollection;
+                    }
+                    else if (duplicateExpressionCollection != null)
+                    {
+                        foreach (VariableSummary expressionSummary in duplicateExpressionCollection)
+                        {
+                            duplicateSummaryDataCollection.Add(expressionSummary);
+                        }
+                    }
                 }
 
                 // The ref collection collects server variables across calls. AddUniqueVariables is
