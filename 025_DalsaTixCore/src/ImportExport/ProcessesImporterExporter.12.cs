@@ -480,7 +480,7 @@ namespace DalsaTix.Core.ImportExport
 							}
 						}
 
-						if (!string.IsNullOrEmpty(contentVarValue))
+						if (procContentTextNode != null && !string.IsNullOrEmpty(contentVarValue))
 						{
 							// The matched display name becomes the stored text. For example,
 							// contentvar "v1" with a process variable v1 named "Order total" gives
@@ -517,7 +517,7 @@ namespace DalsaTix.Core.ImportExport
 							}
 						}
 
-						if (!string.IsNullOrEmpty(urlVarValue))
+						if (procUrlTextNode != null && !string.IsNullOrEmpty(urlVarValue))
 						{
 							procDatas.Current.SelectSingleNode("//processmap//procdata//urltext").SetValue(urlVarValue);
 						}
@@ -563,7 +563,7 @@ namespace DalsaTix.Core.ImportExport
 							}
 						}
 
-						if (!string.IsNullOrEmpty(contentVarValue))
+						if (contentTextNode != null && !string.IsNullOrEmpty(contentVarValue))
 						{
 							contentTextNode.SetValue(contentVarValue);
 						}
@@ -602,7 +602,7 @@ namespace DalsaTix.Core.ImportExport
 							}
 						}
 
-						if (!string.IsNullOrEmpty(urlVarValue))
+						if (urlTextNode != null && !string.IsNullOrEmpty(urlVarValue))
 						{
 							urlTextNode.SetValue(urlVarValue);
 						}
@@ -641,6 +641,8 @@ namespace DalsaTix.Core.ImportExport
 						if (designTimeValue == item.Key.DesignTimeType)
 						{
 							designTimeValue = item.Value.DesignTimeType;
+							designTypeNode.SetValue(designTimeValue.ToString(CultureInfo.InvariantCulture));
+							break;
 						}
 
 						designTypeNode.SetValue(designTimeValue.ToString(CultureInfo.InvariantCulture));
