@@ -295,12 +295,12 @@ namespace DalsaTix.Core.ImportExport
 										if (memberNode.Attributes["name"].InnerText == "Id")
 										{
 											BusinessRuleIdentity businessRuleIdentity = new BusinessRuleIdentity();
-											// An Id member that has no value attribute ends the
-											// whole method, not just the current node, so the
-											// nodes that follow are not examined.
+											// An Id member that has no value attribute is skipped,
+											// and the members and nodes that follow are still
+											// examined.
 											if (memberNode.Attributes["value"] == null)
 											{
-												return;
+												continue;
 											}
 											businessRuleIdentity.Id = memberNode.Attributes["value"].InnerText;
 											bruleIdentityCollection.AddUnique(businessRuleIdentity);
