@@ -118,7 +118,7 @@ namespace DalsaTix.Core.ImportExport
 			if (exportOptions.IsSpaExport)
 			{
 				// In a package export the pools go to the package helper instead of the XML.
-				exportOptions.SpaPackageExportHelper.ThreadPools.AddUniqueData(webServicesThreadPoolCollection);
+				exportOptions.SpaPackageExportHelper.ThreadPools.AddUniqueData(allAssignedProcessThreadPoolList);
 			}
 			else
 			{
@@ -557,11 +557,11 @@ namespace DalsaTix.Core.ImportExport
 					}
 					else if (action.ActionType == CpuServerActionType.Scanning)
 					{
-						// A fixed scan profile is added with Add, not AddUnique, so repeats are
-						// kept; when the profile comes from a variable, an identity holding only
+						// A fixed scan profile is added with AddUnique, so each is kept once;
+						// when the profile comes from a variable, an identity holding only
 						// the variable's display name is recorded instead.
 						if (action.ImageProcessingActivitySettings.ScanVrsProfile != null)
-							scanProfiles.Add(action.ImageProcessingActivitySettings.ScanVrsProfile);
+							scanProfiles.AddUnique(action.ImageProcessingActivitySettings.ScanVrsProfile);
 						else if (action.ImageProcessingActivitySettings.ScanVrsProfileVariable != null)
 						{
 							var profile = new ScanVrsProfileIdentity();
