@@ -123,7 +123,7 @@ namespace DalsaTix.Core.ImportExport
                     businessRuleProcess = serverRepository.GetProcessIdentityForBusinessRule(businessRuleFieldValidator.BusinessRule);
                     businessRuleFieldValidator.BusinessRule.Version = businessRuleProcess.Version;
                 }
-                catch (UserException invalidConnectionException)
+                catch (SystemException invalidConnectionException)
                 {
                     if (invalidConnectionException.ErrorCode == ErrorCode.InvalidConnection)
                     {
@@ -426,7 +426,7 @@ namespace DalsaTix.Core.ImportExport
                 if (!isSpaImport)
                 {
                     Dictionary<CustomServiceGroup, CustomServiceGroup> duplicateCustomServiceGroupDictionary = null;
-                    duplicateItemCollection = ImportAndSaveCustomServiceGroups(navigatorProcessMaps, xmlData, ref duplicateCustomServiceGroupDictionary);
+                    var customServiceGroupDuplicateItems = ImportAndSaveCustomServiceGroups(navigatorProcessMaps, xmlData, ref duplicateCustomServiceGroupDictionary);
                 }
 
                 if (!isSpaImport)
@@ -434,9 +434,8 @@ namespace DalsaTix.Core.ImportExport
                     processImportOutput.DataModelWarningCollection = ImportAndSaveDataModels(navigatorProcessMaps, xmlData, processImportOptions);
                 }              
 
-                // This reads the duplicates from the business rule import only while
-                // duplicateItemCollection still holds them; it is reassigned by the custom service
-                // group import in non-SPA runs.
+                // This reads the duplicates from the business rule import, which
+                // duplicateItemCollection still holds at this point.
                 GetDuplicateBusinessRuleCollection(duplicateItemCollection, processImportOptions, processImportOutput.BusinessRulesWarningCollection);
                 if (!isSpaImport)
                 {
