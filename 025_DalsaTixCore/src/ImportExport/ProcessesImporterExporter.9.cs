@@ -72,8 +72,8 @@ namespace DalsaTix.Core.ImportExport
             if (captureDataExport.Version == null && !string.IsNullOrWhiteSpace(databaseVersion))
             {
                 databaseVersion = DBHelper.FormatDBVersion(databaseVersion);
-                if (string.Compare(databaseVersion, "7.3.1.0",
-                        StringComparison.OrdinalIgnoreCase) >= 0)
+                if (DBHelper.GetProductVersionInfo(databaseVersion).Compare(new ProductVersionInfo(7, 3, 1, 0)) !=
+                        ProductVersionComparisonResult.Lesser)
                 {
                     captureDataExport.Version =
                         new ProductVersionInfo(7, 3, 1, 0);
