@@ -183,10 +183,14 @@ namespace DalsaTix.Core.ImportExport
                         {
                             // Only the "no process version with export version" error is handled,
                             // by falling back to the fragment's latest authored version. Any other
-                            // UserException is swallowed and leaves the version at 0.
+                            // UserException is rethrown.
                             if (exception.ErrorCode == ErrorCode.NoProcessVersionWithExportVersion)
                             {
                                 latestFragmentProcessVersion = processReader.GetLatestProcessVersion(processIdentity, ProcessStatusType.Authored, loadFromCache: false).LatestVersion;
+                            }
+                            else
+                            {
+                                throw;
                             }
                         }
                     }
