@@ -156,11 +156,10 @@ namespace DalsaTix.Core.ImportExport
                     }
                 }
             } catch (UserException userException) {
-                // Overwriting happens only for CategoryAlreadyExists raised from inside the try
-                // block. When the rule already exists, the error code is
-                // WorkAllocationRuleAlreadyExit, which takes the error branch instead, whatever
-                // the overwrite setting.
-                if (userException.ErrorCode == ErrorCode.CategoryAlreadyExists) {
+                // A rule whose id already exists fails the insert with DuplicateWorkAllocationRule;
+                // with overwrite set it is updated. A name held by another rule gives
+                // WorkAllocationRuleAlreadyExit, which takes the error branch.
+                if (userException.ErrorCode == ErrorCode.DuplicateWorkAllocationRule && overwrite) {
                     if (overwrite) {
                         WorkAllocationRuleEntity currentWorkAllocationRuleEntity = serverWriter.UpdateWorkAllocationRule(workAllocationRuleEntity, false, true);
 
@@ -301,9 +300,9 @@ namespace DalsaTix.Core.ImportExport
                     var imageInfoData = imageFiles.FirstOrDefault(x => string.Compare(x.Key, prefixText + "ImagesInfo.xml", StringComparison.OrdinalIgnoreCase) == 0);
 
                     if (imageInfoData.Value != null) {
-                        // The info file is decoded as ASCII, so any non-ASCII characters in it do
-                        // not survive the conversion.
-                        imagesInfo = (ImagesInfo)XmlConverter.ConvertFromXml(System.Text.Encoding.ASCII.GetString(imageInfoData.Value), typeof(ImagesInfo));
+                        // The info file is decoded as UTF-8, so non-ASCII characters in it
+                        // survive the conversion.
+                        imagesInfo = (ImagesInfo)XmlConverter.ConvertFromXml(System.Text.Encoding.UTF8.GetString(imageInfoData.Value), typeof(ImagesInfo));
                     }
 
                     foreach (var data in imageFiles) {
@@ -378,15 +377,12 @@ namespace DalsaTix.Core.ImportExport
                                 asset.Identity.Name = data.Key.Replace(prefixText, string.Empty).Replace("$&!", " ");
 
                                 asset.Identity.AssetType = AssetType.DocumentTemplates;
-                                // The type is overwritten right away. With an info file it is
-                                // replaced by the stored identity, and without one it is reset to
-                                // DocumentTemplates below.
+                                // The type is overwritten right away. When the info file lists
+                                // this template it is replaced by the stored identity; otherwise
+                                // it is reset to DocumentTemplates below.
                                 asset.Identity.AssetType = AssetType.DotNetdll;
-                                if (templateInfo != null) {
-                                    // If the info file exists but does not list this template,
-                                    // Find returns null and the next line throws. Nothing catches
-                                    // that inside this method.
-                                    AssetSummary assetSummary = templateInfo.DocumentTemplates.Find(x => string.Compare(x.Identity.Name, asset.Identity.Name, StringComparison.OrdinalIgnoreCase) == 0);
+                                AssetSummary assetSummary = templateInfo != null ? templateInfo.DocumentTemplates.Find(x => string.Compare(x.Identity.Name, asset.Identity.Name, StringComparison.OrdinalIgnoreCase) == 0) : null;
+                                if (assetSummary != null) {
                                     asset.Identity = assetSummary.Identity;
                                     asset.Description = assetSummary.Description;
                                     asset.Category = assetSummary.Category;
