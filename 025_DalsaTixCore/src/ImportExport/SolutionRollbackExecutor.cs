@@ -1073,10 +1073,9 @@ namespace DalsaTix.Core.ImportExport
 								overridableSettings.Add(setting);
 							}
 							setRequest.SessionId = GlobalSettings.SystemSessionId;
-							// The old package data is always taken from the first device log,
-							// whatever deviceLog the loop is currently on. With more than one log,
-							// every iteration restores the same old data.
-							setRequest.PackageData = rollbackLog.ModifiedItems.DeviceLogs[0].OldPackageDataXml;
+							// The old package data is taken from the device log the loop is
+							// currently on, so each device log restores its own old data.
+							setRequest.PackageData = deviceLog.OldPackageDataXml;
 							setRequest.OverridableSettings = overridableSettings;	
 							// All three overwrite flags are set, so the restored package replaces
 							// device profiles, devices and device settings in full.
