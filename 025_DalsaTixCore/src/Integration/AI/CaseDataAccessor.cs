@@ -129,7 +129,7 @@ namespace DalsaTix.Core.Integration.AI
                         // Only reached when key case details were requested; the job's own process
                         // identity is always added to the metadata request before any other, so
                         // its metadata is expected to be found by name.
-                        ProcessMetadata current = processes.FirstOrDefault(item => item.ProcessIdentity.Name == caseData.CaseDetails.ProcessName);
+                        ProcessMetadata current = processes.FirstOrDefault(item => item.ProcessIdentity.Name.Trim() == caseData.CaseDetails.ProcessName);
                         caseData.CaseDetails.ProcessDescription = current.ProcessDescription;
                     }
 
