@@ -41,9 +41,11 @@ namespace DalsaTix.Core.Integration.AutoStore
 
         /// <summary>
         /// Shared by every document of a folder run. SubmitDocumentInFolder clears it first so
-        /// tables from one document do not go out with the next.
+        /// tables from one document do not go out with the next, and then puts the folder's own
+        /// tables back.
         /// </summary>
         private AsOccContract.TableCollection tableCollection = new AsOccContract.TableCollection();
+        private AsOccContract.TableCollection folderTables = new AsOccContract.TableCollection();
         private Folder folder;
 
         public AutoStoreCommunicator(string sessionId, string integrationSitePath, string documentId, string folderId, DocumentFileType fileType, bool submitRejectedDocuments, AutoStoreAuthenticationType connectionMode)
@@ -71,6 +73,10 @@ namespace DalsaTix.Core.Integration.AutoStore
                     // sent in this run.
                     folderFields = PopulateFolderOrDocumentFields(folder.Fields);
                     folderFields.AddRange(PopulateSystemFields(folder.SystemFields, true));
+                    foreach (AsOccContract.Table table in tableCollection)
+                    {
+                        folderTables.Add(table);
+                    }
 
                     // Resubmission runs only if the folder's rejection field is true and the
                     // caller asked for rejected documents. Otherwise only documents that are not
@@ -175,9 +181,13 @@ namespace DalsaTix.Core.Integration.AutoStore
 
             if (documentFile != null)
             {
-                // Clears tables from the previous document before this document's table fields add
-                // theirs.
+                // Clears tables from the previous document and keeps the folder's tables before this
+                // document's table fields add theirs.
                 tableCollection.Clear();
+                foreach (AsOccContract.Table table in folderTables)
+                {
+                    tableCollection.Add(table);
+                }
                 tableDocumentId = document.Id;
 
                 //Document Fields
@@ -260,7 +270,9 @@ namespace DalsaTix.Core.Integration.AutoStore
                         tableFieldIdentity.Name = runtimeField.Name;
                         tableFieldIdentity.Id = runtimeField.Id;
 
-                        using (var tableValues = GetDoumentTableFieldWithColumnName(tableFieldIdentity))
+                        // Folder fields are populated before any document id is set; their table rows
+                        // come from the folder's own table field.
+                        using (var tableValues = string.IsNullOrEmpty(tableDocumentId) ? GetFolderTableField(runtimeField.Table) : GetDoumentTableFieldWithColumnName(tableFieldIdentity))
                         {
                             // Uses only the first table of the DataSet. The header row follows
                             // column order, and each row's cells are read in the same order.
@@ -381,6 +393,28 @@ namespace DalsaTix.Core.Integration.AutoStore
                     return dataSet;
                 }
             }
+        }
+
+        /// <summary>
+        /// GetDocumentTableFieldValue reads document fields only, so a folder table is built from
+        /// the folder's table field: column names from its column mappings, and each row's cell
+        /// values in column order.
+        /// </summary>
+        private static DataSet GetFolderTableField(RuntimeTableField table)
+        {
+            var dataSet = new DataSet { Locale = CultureInfo.InvariantCulture };
+            DataTable dataTable = dataSet.Tables.Add();
+            foreach (ColumnMapping column in table.ColumnMappings)
+            {
+                dataTable.Columns.Add(column.Name, typeof(object));
+            }
+
+            foreach (RuntimeTableRow row in table.Rows)
+            {
+                dataTable.Rows.Add(row.Cells.Select(cell => cell.Value).ToArray());
+            }
+
+            return dataSet;
         }
 
         //returns document to Fix Document Errors Queue
