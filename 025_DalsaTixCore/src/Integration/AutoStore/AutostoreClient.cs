@@ -155,7 +155,18 @@ namespace DalsaTix.Core.Integration.AutoStore
         {
             if (client != null)
             {
-                client.Close();
+                try
+                {
+                    client.Close();
+                }
+                catch (CommunicationException)
+                {
+                    client.Abort();
+                }
+                catch (TimeoutException)
+                {
+                    client.Abort();
+                }
             }
         }
 
