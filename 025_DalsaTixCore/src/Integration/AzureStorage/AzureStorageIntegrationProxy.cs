@@ -145,9 +145,8 @@ namespace DalsaTix.Core.Integration.AzureStorage
                 if (siteSetting != null && !string.IsNullOrEmpty(siteSetting.Value) && string.IsNullOrEmpty(setting.Value))
                 {
                     //retrieves the credentials from the external storage.
-                    sasTokenValue = GetCredentialsFromExternalStorage(site?.IntegrationSiteSettings[4]);
-                    // The lookup passes the setting at position 4, not the one found by name, so
-                    // it relies on settings keeping a fixed order.
+                    sasTokenValue = GetCredentialsFromExternalStorage(siteSetting);
+                    // The lookup passes the secret reference setting found by name.
                     site.IntegrationSiteSettings.Find(x => x.Name == "StorageAccountAccessKey").Value = sasTokenValue;
                 }
             }
@@ -160,9 +159,8 @@ namespace DalsaTix.Core.Integration.AzureStorage
                 if (siteSetting != null && !string.IsNullOrEmpty(siteSetting.Value) && string.IsNullOrEmpty(setting.Value))
                 {
                     //retrieves the credentials from the external storage.
-                    sasTokenValue = GetCredentialsFromExternalStorage(site?.IntegrationSiteSettings[6]);
-                    // Position 6 is assumed to hold the SAS URL secret reference; reordering the
-                    // settings would fetch the wrong value.
+                    sasTokenValue = GetCredentialsFromExternalStorage(siteSetting);
+                    // The lookup passes the SAS URL secret reference setting found by name.
                     site.IntegrationSiteSettings.Find(x => x.Name == "BlobServiceSASUrl").Value = sasTokenValue;
                 }
             }
