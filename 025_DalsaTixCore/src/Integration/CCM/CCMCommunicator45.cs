@@ -955,7 +955,7 @@ namespace DalsaTix.Core.Integration.CCM
                     if ( modeOfOperation == CCMModeOfOperation.Create )
                     {
                         // dataBackboneXM is being sent with &amp; after bad replacement by CCM and so converting it back
-                        dataBackboneXml = HttpUtility.UrlDecode( dataBackboneXml );
+                        dataBackboneXml = dataBackboneXml.Replace( "&amp;amp;", "&amp;" );
                         byte[] dataBackboneData = Encoding.UTF8.GetBytes( dataBackboneXml );
                         bool differentTemplateVersion = false;
                         string documentPackDataBase64 = null;
