@@ -316,8 +316,8 @@ namespace DalsaTix.Core.Integration.CCM
                 foreach (OrganisationalMetaData metadataItem in organizationalMetadata)
                 {
                     XmlNode metaDataNode = metadataXmlDocument.CreateNode(XmlNodeType.Element, metadataItem.Name, null);
-                    // Unlike CreateMetaDataForDistribution, a null MetaDataValue throws here.
-                    metaDataNode.InnerText = metadataItem.MetaDataValue.ToString();
+                    // As in CreateMetaDataForDistribution, a null MetaDataValue becomes an empty string.
+                    metaDataNode.InnerText = metadataItem.MetaDataValue != null ? metadataItem.MetaDataValue.ToString() : string.Empty;
                     organisationalMetadataNode.AppendChild(metaDataNode);
                 }
 
@@ -475,11 +475,15 @@ namespace DalsaTix.Core.Integration.CCM
                         }
                     }
 
+                    // A slot whose document could not be fetched adds no element.
+                    if (decodedStream == null)
+                    {
+                        continue;
+                    }
+
                     attrMimeType.Value = mimetype;
 
                     documentNode.Attributes.Append(attrMimeType);
-                    // If the capture processor returned no stream, decodedStream is still null and
-                    // ToBase64String throws ArgumentNullException.
                     documentNode.AppendChild(documentXmlDocument.CreateTextNode(Convert.ToBase64String(decodedStream)));
                     treeNode.AppendChild(documentNode);
                 }
