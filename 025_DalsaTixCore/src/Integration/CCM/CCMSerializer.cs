@@ -31,13 +31,12 @@ namespace DalsaTix.Core.Integration.CCM
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(T));
                         // Deserialize wraps XML errors in InvalidOperationException, so a response
-                        // that cannot be parsed also yields the default instance and the error is
-                        // not raised.
+                        // that cannot be parsed raises that error to the caller.
                         result = (T)serializer.Deserialize(reader);
                     }
                     catch (InvalidOperationException)
                     {
-                        return result;
+                        throw;
                     }
                 }                        
             }
