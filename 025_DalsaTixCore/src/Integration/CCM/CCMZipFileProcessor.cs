@@ -121,6 +121,7 @@ namespace DalsaTix.Core.Integration.CCM
                                 using (StreamReader reader = new StreamReader(entryStream))
                                 {
                                     fileContent = reader.ReadToEnd();
+                                    break;
                                 }
                             }
                         }
@@ -248,9 +249,11 @@ namespace DalsaTix.Core.Integration.CCM
                         {
                             using (MemoryStream decompressFileStream = new MemoryStream())
                             {
-                                // The entry stream from Open is not disposed here; it stays open
-                                // until the archive is disposed.
-                                entry.Open().CopyTo(decompressFileStream);
+                                // The entry stream from Open is disposed once it has been copied.
+                                using (Stream entryStream = entry.Open())
+                                {
+                                    entryStream.CopyTo(decompressFileStream);
+                                }
                                 returnData.Data = decompressFileStream.ToArray();
                             }
                         }
