@@ -90,7 +90,8 @@ namespace DalsaTix.Core.Integration.Cmis
                 isHttpsBinding = setting != null ? setting.Value.StartsWith("https", StringComparison.OrdinalIgnoreCase) : false;
             }
 
-            switch (Convert.ToInt16(CmisHelper.GetIntegrationSettingsValue(integrationSite, "Authentication"), CultureInfo.InvariantCulture.NumberFormat))
+            string authenticationSetting = CmisHelper.GetIntegrationSettingsValue(integrationSite, "Authentication");
+            switch (string.IsNullOrEmpty(authenticationSetting) ? -1 : Convert.ToInt16(authenticationSetting, CultureInfo.InvariantCulture.NumberFormat))
             {
                 case (0):
                     binding.Security.Mode = BasicHttpSecurityMode.TransportWithMessageCredential;
@@ -264,7 +265,8 @@ namespace DalsaTix.Core.Integration.Cmis
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "cmis", Justification = "This is required")]
         public static void AddEndpointBehavior(IntegrationSite integrationSite, object cmisService)
         {
-            int authentication = Convert.ToInt16(CmisHelper.GetIntegrationSettingsValue(integrationSite, "Authentication"), CultureInfo.InvariantCulture);
+            string authenticationSetting = CmisHelper.GetIntegrationSettingsValue(integrationSite, "Authentication");
+            int authentication = string.IsNullOrEmpty(authenticationSetting) ? -1 : Convert.ToInt16(authenticationSetting, CultureInfo.InvariantCulture);
             if (authentication == 3)
             {
                 RepositoryServicePortClient repository = cmisService as RepositoryServicePortClient;
