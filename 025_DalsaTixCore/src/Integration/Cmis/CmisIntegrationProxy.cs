@@ -141,9 +141,9 @@ namespace DalsaTix.Core.Integration.Cmis
             ArgumentValidator.ValidateForNotNull("integrationSite", integrationSite);
             ArgumentValidator.ValidateForNotNull("integrationEvent", integrationEvent);
             IntegrationDataCollection integrationData = null;
+            RepositoryServicePortClient repositoryService = null;
             try
             {
-                RepositoryServicePortClient repositoryService = null;
                 IntegrationSite tempSite = null;
                 if (integrationSite != null)
                 {
@@ -209,6 +209,10 @@ namespace DalsaTix.Core.Integration.Cmis
                 // a user exception with this error code.
                 throw ExceptionHandler.CreateUserException(ErrorCode.IntegrationEventMetadataListError, e, e.Message);
             }
+            finally
+            {
+                CloseClient(repositoryService);
+            }
 
             return integrationData;
         }
@@ -235,13 +239,14 @@ namespace DalsaTix.Core.Integration.Cmis
                 return folders;
             }
 
+            RepositoryServicePortClient repositoryService = null;
             try
             {
                 // An empty folder id means the repository root. The root id is written back into
                 // the caller's folder identity, so the caller sees it after the call.
                 if (string.IsNullOrEmpty(repositoryFolder.Identity.Id))
                 {
-                    RepositoryServicePortClient repositoryService = GetRepositoryService(integrationSite);
+                    repositoryService = GetRepositoryService(integrationSite);
                     RepositoryService.cmisExtensionType info = new RepositoryService.cmisExtensionType();
                     cmisRepositoryInfoType repositoryInfo = repositoryService.getRepositoryInfo(repositoryFolder.Identity.RepositoryId, info);
                     repositoryFolder.Identity.Id = repositoryInfo.rootFolderId;
@@ -272,6 +277,10 @@ namespace DalsaTix.Core.Integration.Cmis
                 // Any service failure produces an empty or partly built collection instead of an
                 // error, so callers cannot tell a failure from an empty folder.
                 return folders;
+            }
+            finally
+            {
+                CloseClient(repositoryService);
             }
             return folders;
         }
@@ -447,7 +456,7 @@ namespace DalsaTix.Core.Integration.Cmis
                 // Credentials are filled in through ref, so both strings start empty in case the
                 // helper sets only one.
                 CmisHelper.GetUserCredentials(integrationSite, ref username, ref password);
-                // A new, undisposed WCF client is made on each call. The same binding, credentials
+                // A new WCF client is made on each call, and callers close it. The same binding, credentials
                 // and behaviour setup is repeated in the object and navigation factories below.
                 repositoryClient = new RepositoryServicePortClient(CmisHelper.GetServiceBinding(integrationSite), new System.ServiceModel.EndpointAddress(CmisHelper.GetRepositoryServiceUrl(integrationSite)));
                 CmisHelper.SetServiceCredentials(username, password, repositoryClient.ClientCredentials, integrationSite);
@@ -513,10 +522,11 @@ namespace DalsaTix.Core.Integration.Cmis
         private cmisRepositoryEntryType[] GetRepositories(IntegrationSite integrationsite)
         {
             cmisRepositoryEntryType[] repositories = null;
+            RepositoryServicePortClient repositoryService = null;
 
             try
             {
-                RepositoryServicePortClient repositoryService = GetRepositoryService(integrationsite);
+                repositoryService = GetRepositoryService(integrationsite);
                 RepositoryService.cmisExtensionType extension = new RepositoryService.cmisExtensionType();
                 repositories = repositoryService.getRepositories(extension);
             }
@@ -527,6 +537,10 @@ namespace DalsaTix.Core.Integration.Cmis
                 ExceptionHandler.ProcessExceptionAsFault(ex, true);
                 return null;
             }
+            finally
+            {
+                CloseClient(repositoryService);
+            }
 
             // An empty array is turned into null, giving callers a single "no repositories" value
             // to check.
@@ -536,6 +550,33 @@ namespace DalsaTix.Core.Integration.Cmis
             }
 
             return repositories;
+        }
+
+        private static void CloseClient(System.ServiceModel.ICommunicationObject client)
+        {
+            if (client == null)
+            {
+                return;
+            }
+            try
+            {
+                if (client.State == System.ServiceModel.CommunicationState.Faulted)
+                {
+                    client.Abort();
+                }
+                else
+                {
+                    client.Close();
+                }
+            }
+            catch (System.ServiceModel.CommunicationException)
+            {
+                client.Abort();
+            }
+            catch (TimeoutException)
+            {
+                client.Abort();
+            }
         }
 
         private IntegrationRepositoryFolderCollection GetFoldersFromObjects(cmisObjectInFolderContainerType[] objects, string repositoryId, bool getChilds)
