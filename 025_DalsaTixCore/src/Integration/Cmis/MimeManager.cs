@@ -16,10 +16,10 @@ namespace DalsaTix.Core.Integration.Cmis
             const int MaxContent = 4096;
             IntPtr outPtr;
 
-            // The checked cast throws OverflowException for files over int.MaxValue bytes rather
-            // than wrapping around. Only the first 4096 bytes are examined; for example, a
+            // The length is limited to MaxContent before the cast, so large files cannot
+            // overflow. Only the first 4096 bytes are examined; for example, a
             // 10000-byte file sends 4096.
-            int fileSize = checked((int)new FileInfo(file).Length);
+            int fileSize = (int)Math.Min(new FileInfo(file).Length, MaxContent);
             if (fileSize > MaxContent)
             {
                 fileSize = MaxContent;
