@@ -576,9 +576,11 @@ namespace DalsaTix.Core.Integration.DynamicCrm
                         else if (crmField.FieldType == "Lookup")
                         {
                             EntityReference entityRef = new EntityReference();
-                            // The reference is built with an id and no entity type. A value that
-                            // is not a GUID string throws a FormatException.
+                            // The entity type is taken from the lookup's first target. A value
+                            // that is not a GUID string throws a FormatException.
                             entityRef.Id = Guid.Parse(crmField.AttributeValue.ToString());
+                            var lookupResponse = (RetrieveAttributeResponse)organizationService.Execute(new RetrieveAttributeRequest { EntityLogicalName = action.LogicalEntityName, LogicalName = crmField.AttributeName, RetrieveAsIfPublished = true });
+                            entityRef.LogicalName = ((LookupAttributeMetadata)lookupResponse.AttributeMetadata).Targets[0];
                             entity.Attributes.Add(crmField.AttributeName, entityRef);
                         }
                         else if (crmField.FieldType == "Picklist")
