@@ -32,9 +32,9 @@ namespace DalsaTix.Core.Integration.Exchange
                 {
                     string currentSyncState = workerTaskData?.SyncState;
                     string folderId = mappedEventItem.Event.EventSource.FolderId;
-                    // A null folder id falls back to the Inbox for computing the initial position
-                    // only.
-                    FolderId folderIdToSearch = folderId == null ? new FolderId(WellKnownFolderName.Inbox) : new FolderId(folderId);
+                    // A null folder id falls back to the Inbox, both for computing the initial
+                    // position and for reading the changes.
+                    string folderIdToSearch = folderId ?? "inbox";
                     GraphServiceClient graphClient = new GraphServiceClient(new DelegateAuthenticationProvider(requestMessage =>
                     {
                         requestMessage.Headers.Authorization = new AuthenticationHeaderValue("bearer", token);
@@ -45,22 +45,18 @@ namespace DalsaTix.Core.Integration.Exchange
                         // With no stored position and legacy mail not wanted, the whole folder is
                         // paged through once only to reach its delta token, so existing messages
                         // raise no events and only mail arriving after this point is processed.
-                        currentSyncState = GetCurrentSyncState(graphClient, currentSyncState, folderIdToSearch.UniqueId).Result;
+                        currentSyncState = GetCurrentSyncState(graphClient, currentSyncState, folderIdToSearch).Result;
                     }
                     bool moreChangesAvailable = false; List<QueryOption> queryOptions = new List<QueryOption>();
                     do
                     {
-                        // A stored position overrides the query options at the top of every pass,
-                        // including after a $skiptoken was set below; the next page request then
-                        // resends the delta token rather than the skip token.
-                        if (currentSyncState != null)
+                        // A stored position sets the query options on the first pass only; later
+                        // passes use the $skiptoken set below.
+                        if (currentSyncState != null && !moreChangesAvailable)
                         {
                             queryOptions = new List<QueryOption> { new QueryOption("$deltatoken", currentSyncState) };
                         }
-                        // Here folderId is the raw event source value, while the baseline token
-                        // above came from folderIdToSearch; when the source has no folder id the
-                        // two can point at different folders.
-                        var pageData = graphClient.Me.MailFolders[folderId].Messages.Delta().Request(queryOptions).Header("Prefer", " odata.maxpagesize=20000").GetAsync().Result;
+                        var pageData = graphClient.Me.MailFolders[folderIdToSearch].Messages.Delta().Request(queryOptions).Header("Prefer", " odata.maxpagesize=20000").GetAsync().Result;
                         if (pageData.NextPageRequest != null)
                         {
                             queryOptions = new List<QueryOption> { new QueryOption("$skiptoken", pageData.NextPageRequest.QueryOptions[0].Value) };
@@ -345,12 +341,11 @@ namespace DalsaTix.Core.Integration.Exchange
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("emailMsg", emailMsg);
             if (!emailMsg.CreatedDateTime.HasValue)
             {
-                // A missing timestamp is replaced with the current UTC time, and only the long
-                // time part is kept, so the date is lost, e.g. "3:05:12 PM" under the current
-                // culture.
-                return DateTime.UtcNow.ToLongTimeString();
+                // A missing timestamp is replaced with the current UTC time, formatted as date
+                // and time under the current culture.
+                return DateTime.UtcNow.ToString();
             }
-            return emailMsg.CreatedDateTime.Value.UtcDateTime.ToLongTimeString();
+            return emailMsg.CreatedDateTime.Value.UtcDateTime.ToString();
         }
 
         /// <summary>
@@ -363,9 +358,9 @@ namespace DalsaTix.Core.Integration.Exchange
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("emailMsg", emailMsg);
             if (!emailMsg.ReceivedDateTime.HasValue)
             {
-                return DateTime.UtcNow.ToLongTimeString();
+                return DateTime.UtcNow.ToString();
             }
-            return emailMsg.ReceivedDateTime.Value.UtcDateTime.ToLongTimeString();
+            return emailMsg.ReceivedDateTime.Value.UtcDateTime.ToString();
         }
 
         /// <summary>
@@ -378,9 +373,9 @@ namespace DalsaTix.Core.Integration.Exchange
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("emailMsg", emailMsg);
             if (!emailMsg.SentDateTime.HasValue)
             {
-                return DateTime.UtcNow.ToLongTimeString();
+                return DateTime.UtcNow.ToString();
             }
-            return emailMsg.SentDateTime.Value.UtcDateTime.ToLongTimeString();
+            return emailMsg.SentDateTime.Value.UtcDateTime.ToString();
         }
 
         /// <summary>
