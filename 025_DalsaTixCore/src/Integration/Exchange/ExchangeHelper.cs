@@ -149,8 +149,9 @@ namespace DalsaTix.Core.Integration.Exchange
 
                                 RuntimeDocument rd = new RuntimeDocument();
                                 
-                                // Reads the MIME content without calling
-                                // Load(ItemSchema.MimeContent), unlike the on-disk branch below.
+                                // Loads the MIME content with Load(ItemSchema.MimeContent), as the
+                                // on-disk branch below does.
+                                fileAttachment.Load(ItemSchema.MimeContent);
                                 rd.Data = fileAttachment.Item.MimeContent.Content;
                                 rd.FolderTypeId = folderTypeId;
                                 rd.MimeType = fileAttachment.ContentType;
@@ -164,7 +165,7 @@ namespace DalsaTix.Core.Integration.Exchange
                                 // commas inside the character class are literal, so commas in the
                                 // name are also removed. For example, "Re: a,b" becomes "Re ab",
                                 // and ".eml" is then appended.
-                                string fileName = Regex.Replace(fileAttachment.Name, "[\\\",:,/,\\\\,*,?,<,>,|]", string.Empty);
+                                string fileName = Regex.Replace(fileAttachment.Name ?? string.Empty, "[\\\",:,/,\\\\,*,?,<,>,|]", string.Empty);
                                 File.WriteAllBytes(path + "\\" + fileName + ".eml", fileAttachment.Item.MimeContent.Content);
                                 binaryAttachments[ctr] = path + "\\" + fileName + ".eml";
                             }
