@@ -77,23 +77,25 @@ namespace DalsaTix.Core.Integration.Exchange
 				if (string.IsNullOrEmpty(integrationSite.UserName))
 				{
 					results.IsValidSite = false;
-					// This message is added only when nothing has been recorded yet. The site is
-					// still marked invalid either way.
+					// The heading is added only when nothing has been recorded yet. The message is
+					// always added.
 					if (errorSummery.Length == 0)
 					{
-						errorSummery = errorSummery.AppendLine(ErrorStrings.GetErrorString((ErrorCode)ServerError.UserNameisRequired));
+						errorSummery = errorSummery.AppendLine(ErrorStrings.GetErrorString((ErrorCode)ServerError.ArgumentisEmpty));
 					}
+					errorSummery = errorSummery.AppendLine(ErrorStrings.GetErrorString((ErrorCode)ServerError.UserNameisRequired));
 				}
 
 				if (string.IsNullOrEmpty(integrationSite.Password))
 				{
 					results.IsValidSite = false;
-					// Uses the same rule as the user-name check: the message is written only if
+					// Uses the same rule as the user-name check: the heading is written only if
 					// the summary is still empty.
 					if (errorSummery.Length == 0)
 					{
-						errorSummery = errorSummery.AppendLine(ErrorStrings.GetErrorString((ErrorCode)ServerError.PasswordisRequired));
+						errorSummery = errorSummery.AppendLine(ErrorStrings.GetErrorString((ErrorCode)ServerError.ArgumentisEmpty));
 					}
+					errorSummery = errorSummery.AppendLine(ErrorStrings.GetErrorString((ErrorCode)ServerError.PasswordisRequired));
 				}
 			}
 
