@@ -290,14 +290,17 @@ namespace DalsaTix.Core.Integration.GIT
                 {
                     var rootInfFilePaths = Directory.GetFiles(workingDir, "*.inf");
 
-                    itemXml = populateSourceControlItem(rootInfFilePaths[0], getItemsFilter.Name, getItemsFilter.WorkingFolder,
-                        repository, sourceControlItems, SourceControlItemType.CaptureProject, getItemXml);
-
-                    if (getItemXml)
+                    if (rootInfFilePaths.Length > 0)
                     {
-                        itemXml.ItemPath = workingDir;
-                        itemXml.ItemRelativePath = getItemsFilter.WorkingFolder;
-                        itemCollection.Add(itemXml);
+                        itemXml = populateSourceControlItem(rootInfFilePaths[0], getItemsFilter.Name, getItemsFilter.WorkingFolder,
+                            repository, sourceControlItems, SourceControlItemType.CaptureProject, getItemXml);
+
+                        if (getItemXml)
+                        {
+                            itemXml.ItemPath = workingDir;
+                            itemXml.ItemRelativePath = getItemsFilter.WorkingFolder;
+                            itemCollection.Add(itemXml);
+                        }
                     }
                     string[] folderNames = Directory.GetDirectories(workingDir);
                     foreach (string folder in folderNames)
@@ -446,6 +449,7 @@ namespace DalsaTix.Core.Integration.GIT
             {
                 string xmlInfo = item.Identity.Id + ".inf";
                 string xmlInfoFilePath = Path.Combine(item.ItemPath, xmlInfo);
+                ensurePathInFolder(item.ItemPath, xmlInfoFilePath);
                 validateIfFileExistsInSourceControl(xmlInfoFilePath);
 
                 string[] itemInfo = File.ReadAllText(xmlInfoFilePath).Split('¶');
@@ -590,6 +594,7 @@ namespace DalsaTix.Core.Integration.GIT
         {
             string xmlName = item.Identity.Id + ".xml";
             string xmlFilePath = Path.Combine(itemFolder, xmlName);
+            ensurePathInFolder(itemFolder, xmlFilePath);
             validateIfFileExistsInSourceControl(xmlFilePath);
             item.ItemXml = File.ReadAllText(xmlFilePath);
 
@@ -665,7 +670,7 @@ namespace DalsaTix.Core.Integration.GIT
             }
 
             string transformationProjectPath = Path.Combine(parentDir.FullName, "TransformationProjects");
-            if (Directory.Exists(transformationProjectPath))
+            if (Directory.Exists(transformationProjectPath) && captureProjectData.ProjectInfo != null)
             {
                 string projectVersion = item.Identity.Id + "_" + captureProjectData.ProjectInfo.Identity.Version.ToString(CultureInfo.InvariantCulture);
                 string[] projectsFolder = Directory.GetDirectories(transformationProjectPath);
@@ -1016,7 +1021,7 @@ namespace DalsaTix.Core.Integration.GIT
             }
             catch (WebException we)
             {
-                if(we.Status == WebExceptionStatus.SecureChannelFailure)
+                if(we.Status == WebExceptionStatus.ProtocolError && (we.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     throw ExceptionHandler.CreateUserException(ErrorCode.GITIntegrationInvalidTokenException);
                 }
