@@ -246,10 +246,9 @@ namespace DalsaTix.Core.Integration.Garrotix.JsonClasses
 					{
 						foreach(var field in d.Fields)
 						{
-							// Assumes Signers is non-null when a document has fields, since this
-							// lookup runs outside the Signers null check. A field whose SignerId
+							// A missing Signers list leaves every field without a signer. A field whose SignerId
 							// matches no signer keeps a null SignerId rather than failing.
-							var signer = package.Signers.FirstOrDefault(x => x.Id == field.SignerId);
+							var signer = package.Signers!=null ? package.Signers.FirstOrDefault(x => x.Id == field.SignerId) : null;
 							var signingField = new Model.Integration.Garrotix.SigningDocumentField { Id = field.Id, Name = field.FieldName, SignerId = signer!=null ? signer.Id : null };
 
 							// Field types other than "TextField" and "CheckBox" are dropped, and
