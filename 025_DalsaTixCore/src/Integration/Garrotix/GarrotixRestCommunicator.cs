@@ -55,7 +55,7 @@ namespace DalsaTix.Core.Integration.Garrotix
                 // The response is not read. Only whether the server answers without a WebException
                 // decides validity, so any non-error status counts as a reachable site with a
                 // valid key.
-                request.GetResponse();
+                request.GetResponse().Close();
                 providerValidationResults.IsValidSite = true;
 
             }
@@ -332,10 +332,9 @@ namespace DalsaTix.Core.Integration.Garrotix
             string path = string.Format(CultureInfo.InvariantCulture, "cirrus/rest/v8/packages/{0}/documents/{1}", templateId, documentId);
             var baseUri = new Uri(garroTixServer.WebServiceUrl);
             var uriBuilder = new UriBuilder(baseUri);
-            // This replaces the whole path instead of appending to the base path as the other
-            // calls do, so any path segment in the configured WebServiceUrl is dropped for this
-            // request.
-            uriBuilder.Path = path;
+            // This appends to the base path as the other calls do, so any path segment in the
+            // configured WebServiceUrl is kept for this request.
+            uriBuilder.Path += path;
             var request = (HttpWebRequest)WebRequest.Create(uriBuilder.Uri);
             request.Method = "GET";
             HttpUtilities.SetHttpRequestLimit(ref request);
@@ -544,9 +543,8 @@ namespace DalsaTix.Core.Integration.Garrotix
             object responseObject = null;
             string responseText = string.Empty;
 
-            // The error and creation bodies are decoded with the system default code page, unlike
-            // GetResponse, which uses UTF-8.
-            using (StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.Default))
+            // The error and creation bodies are decoded as UTF-8, like GetResponse.
+            using (StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
             {
                 responseText = sr.ReadToEnd();
             }
