@@ -81,11 +81,11 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             }
 
             // If neither a process nor a custom service is configured, output is still the empty
-            // instance. Response.ToString() then depends on Response having been set.
+            // instance. Response may then be null, and ResponseData is null as well.
             output.GenerativeAIDebugInfo = new GenerativeAIDebugInfo()
             {
                 InputData = getBodyInputs.InputPrompt,
-                ResponseData = output.Response.ToString(),
+                ResponseData = output.Response?.ToString(),
             };
             return output;
         }
