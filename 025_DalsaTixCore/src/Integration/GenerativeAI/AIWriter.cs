@@ -148,8 +148,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                     if (process.Status == GeneratedItemStatus.Success)
                     {
                         // Any failure while building the process is reported as an error message,
-                        // while Status stays Complete. The decision table getter, by contrast,
-                        // also sets Status to Failed.
+                        // and Status is set to Failed, as in the decision table getter.
                         try
                         {
                             process.Process = new ProcessBuilder().Build(itemToGenerate, resource);
@@ -158,6 +157,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                         catch
                         {
                             process.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.AIGenerate_ProcessModelToHTMLFail);
+                            process.Status = GeneratedItemStatus.Failed;
                         }
                     }
                     else
@@ -885,7 +885,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             #region " Updates Integration References "
 
             // References are written only when at least one OAuth server is used. With none,
-            // existing references are left as they are.
+            // existing references are removed.
             if (integrationReferenceCollection.Count > 0)
             {
                 new IntegrationWriter().UpdateIntegrationReferences(
@@ -893,6 +893,10 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                     IntegrationType.AIRagIntegrationSetting,
                     integrationReferenceCollection
                 );
+            }
+            else
+            {
+                RepositoryFactory.CreateIntegrationRepository().DeleteIntegrationReferences(aiRagIntegrationSettings.Identity.Id);
             }
 
             #endregion
