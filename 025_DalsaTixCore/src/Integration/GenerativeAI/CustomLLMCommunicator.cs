@@ -241,12 +241,11 @@ namespace DalsaTix.Core.Integration.GenerativeAI
 
             VariableCollection initVars = processReader.GetInitVarList(processIdentity, false, false, false, out validate, out initGroup, false);
 
-            // The guard accepts two variables, yet indexes 2 and 3 are read right after it, so a
-            // process with only two or three init variables fails with an index error rather than
-            // this user error.
-            if (initVars.Count < 2)
+            // Indexes 0 to 3 are read right after this guard, so fewer than four init variables
+            // is reported as this user error.
+            if (initVars.Count < 4)
             {
-                // process requires two init variables
+                // process requires four init variables
 
                 throw ExceptionHandler.CreateUserException(ErrorCode.AI_JOB_INVALID_CUSTOM_MODEL_PROCESS_INPUT_PARAMETERS, null);
             }
