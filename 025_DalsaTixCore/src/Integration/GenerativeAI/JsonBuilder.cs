@@ -221,6 +221,8 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             var sanitizedSteps = new JArray();
             foreach (var step in nextSteps)
             {
+                if (!step.HasValues)
+                    continue;
                 // Both paths at 0 replace the whole entry with an AICondition that has empty text
                 // and -1 on both paths, dropping the original condition text.
                 if (step["truepath"].ToString() == "0" && step["falsepath"].ToString() == "0")
