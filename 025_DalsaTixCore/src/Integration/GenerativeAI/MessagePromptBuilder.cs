@@ -102,10 +102,6 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                         }
                         else
                         {
-                            // lastSystemPrompt carries over between passes, so a prompt that is
-                            // neither system instructions nor a schema definition (or is a schema
-                            // definition while functions are on) is sent with the previous
-                            // prompt's text under its own role, or empty text if none came before.
                             lastSystemPrompt = systemPrompts.GuidancePrompts[i].Content;
                         }
                     }
@@ -114,6 +110,12 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                         // Without function calling the schema is appended right after the prompt
                         // text, with no separator.
                         lastSystemPrompt = systemPrompts.GuidancePrompts[i].Content + schema.JsonSchema;
+                    }
+                    else
+                    {
+                        // A prompt that is neither system instructions nor a schema definition
+                        // (or is a schema definition while functions are on) is not sent here.
+                        addService = false;
                     }
                     if (addService == true)
                     {
