@@ -60,8 +60,8 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                     }
                     catch (TaskCanceledException)
                     {
-                        //If the cancellation was requested by user, the handler would have cancelled as there was no communication between Dalsatix and AI Gateway. Throw an user exception.
-                        throw ExceptionHandler.CreateUserException(ErrorCode.AIRequestCancelled, null);
+                        //The synchronous call has no caller token, so a cancellation here comes from the HTTP timeout. It is passed on so that it is reported as a timeout.
+                        throw;
                     }
 
                 }, RetryType.AllExceptTimeout, retryCount);
@@ -150,7 +150,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
             HttpStatusCode statusCode = HttpStatusCode.OK;
             string responseText = "";
             var tcs = new TaskCompletionSource<bool>();
-            cancellationToken.Register(() => tcs.TrySetResult(true));
+            using CancellationTokenRegistration tcsRegistration = cancellationToken.Register(() => tcs.TrySetResult(true));
             var timoutCts = new CancellationTokenSource();
 
             try
@@ -166,13 +166,13 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                             // The linked source cancels the HTTP call when either the caller's
                             // token or the local timeout source fires. The finally block cancels
                             // and disposes the timeout source after all attempts.
-                            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(timoutCts.Token, cancellationToken);
+                            using var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(timoutCts.Token, cancellationToken);
                             Logger.LogMessage("Generative AI :: REQUEST :: Posting to AI with Timeout: {0} and RetryCount: {1}", timeout, retryCount);
                             // ResponseHeadersRead returns as soon as the headers arrive, so the
                             // body can be read as a stream instead of being buffered first.
                             using (HttpResponseMessage response = await AIHttpClient.SendAsync(HttpMethod.Post, new Uri(apiUrl), HttpCompletionOption.ResponseHeadersRead, cancellationTokenSource.Token, headers, stringContent))
                             {
-                                responseText = await response.Content.ReadAsStringAsync();
+                                if (!response.IsSuccessStatusCode) { responseText = await response.Content.ReadAsStringAsync(); }
 
                                 // On a proxy failure, the body may wrap the real payload in a
                                 // "Value" property. It is unwrapped first, and
@@ -182,7 +182,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                                     if (JsonConverter.IsJsonFormat(responseText))
                                     {
                                         JObject jsonResponse = JObject.Parse(responseText);
-                                        responseText = (jsonResponse["Value"]).ToString();
+                                        responseText = jsonResponse["Value"]?.ToString() ?? responseText;
                                     }
                                     ProcessAIProxyResponse(responseText);
                                 }
@@ -207,10 +207,9 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                                 Stream stream = await response.Content.ReadAsStreamAsync();
                                 using (StreamReader reader = new StreamReader(stream))
                                 {
-                                    // Disposing this writer also disposes outputStream. The stream
-                                    // is therefore closed after the first attempt that reaches
-                                    // this point.
-                                    using (StreamWriter writer = new StreamWriter(outputStream))
+                                    // The writer leaves outputStream open, so a retry or a later
+                                    // prompt can still write to it; the caller owns and closes it.
+                                    using (StreamWriter writer = new StreamWriter(outputStream, new UTF8Encoding(false, true), 1024, true))
                                     {
                                         // Tool call state lives across stream lines because one
                                         // call's name, id and arguments arrive spread over several
@@ -598,25 +597,25 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 JObject jsonResponse = JObject.Parse(responseText);
 
                 // Known error codes map to specific user-facing codes. Otherwise the provider's
-                // own message is shown. The body is assumed to contain an "error" object.
-                if ((jsonResponse["error"]["code"]).ToString() == "context_length_exceeded")
+                // own message is shown. The body may lack an "error" object.
+                if (jsonResponse["error"]?["code"]?.ToString() == "context_length_exceeded")
                 {
                     output.ErrorCode = ErrorCode.OpenAIRequestTooLarge;
                     output.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.OpenAIRequestTooLarge);
                 }
-                else if ((jsonResponse["error"]["code"]).ToString() == "image_parse_error")
+                else if (jsonResponse["error"]?["code"]?.ToString() == "image_parse_error")
                 {
                     output.ErrorCode = ErrorCode.AIUnableToExtractJson;
                     output.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.AIUnableToExtractJson);
                 }
-                else if ((jsonResponse["error"]["message"]).ToString() == "Invalid content type. image_url is only supported by certain models.")
+                else if (jsonResponse["error"]?["message"]?.ToString() == "Invalid content type. image_url is only supported by certain models.")
                 {
                     output.ErrorCode = ErrorCode.OpenAIOperationOnlySupportedForVisionModels;
                     output.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.OpenAIOperationOnlySupportedForVisionModels);
                 }
                 else
                 {
-                    output.ErrorMessage = (jsonResponse["error"]["message"]).ToString();
+                    output.ErrorMessage = jsonResponse["error"]?["message"]?.ToString();
                 }
             }
 
@@ -636,14 +635,14 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 {
                     // The code can arrive as "invalid_api_key" or as the string "401", and both
                     // mean an invalid key.
-                    if ((jsonResponse["error"]["code"]).ToString() == "invalid_api_key" || (jsonResponse["error"]["code"]).ToString() == Convert.ToString(401, CultureInfo.InvariantCulture))
+                    if (jsonResponse["error"]["code"]?.ToString() == "invalid_api_key" || jsonResponse["error"]["code"]?.ToString() == Convert.ToString(401, CultureInfo.InvariantCulture))
                     {
                         output.ErrorCode = ErrorCode.OpenAIInvalidApiKey;
                         output.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.OpenAIInvalidApiKey);
                     }
                     else
                     {
-                        output.ErrorMessage = (jsonResponse["error"]["message"]).ToString();
+                        output.ErrorMessage = jsonResponse["error"]["message"]?.ToString();
                     }
                 }
                 else if (jsonResponse["statusCode"] != null)
@@ -678,7 +677,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                 else
                 {
                     output.ErrorCode = ErrorCode.HttpStatusNotFound;
-                    output.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.HttpStatusNotFound) + jsonResponse["error"]["message"].ToString();
+                    output.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.HttpStatusNotFound) + jsonResponse["error"]?["message"]?.ToString();
                 }
             }
 
@@ -714,7 +713,7 @@ namespace DalsaTix.Core.Integration.GenerativeAI
                     else
                     {
                         output.ErrorCode = ErrorCode.OpenAIOtherErrorValidations;
-                        output.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.OpenAIOtherErrorValidations, (jsonResponse["error"]["message"]).ToString());
+                        output.ErrorMessage = ErrorStrings.GetErrorString(ErrorCode.OpenAIOtherErrorValidations, jsonResponse["error"]["message"]?.ToString());
                     }
                 }
             }
