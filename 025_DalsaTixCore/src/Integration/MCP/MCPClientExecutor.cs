@@ -241,9 +241,11 @@ namespace DalsaTix.Core.Integration.MCP
         {
             foreach (KeyValuePair<string, MCPServerCommunicator> connection in connections)
             {
-                // Throws KeyNotFoundException for a connected server whose tool list was never
-                // fetched.
-                List<AIFunction> aIFunctionDefinitions = mcpServerTools[connection.Value.MCPServerId];
+                // A connected server whose tool list was never fetched is skipped.
+                if (!mcpServerTools.TryGetValue(connection.Value.MCPServerId, out AIFunctionCollection aIFunctionDefinitions))
+                {
+                    continue;
+                }
                 foreach (AIFunction aIFunctionDefinition in aIFunctionDefinitions)
                 {
                     // The name match ignores case, so "Search" and "search" count as the same
