@@ -37,7 +37,7 @@ namespace DalsaTix.Core.Integration.MCP
             var lines = responseText.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var line in lines)
             {
-                string jsonCandidate = line;
+                string jsonCandidate = line.TrimEnd('\r');
                 int jsonStartIndex = jsonCandidate.IndexOf("{");
                 // Text before the first brace is cut off, e.g. "data: {\"id\":1}" becomes
                 // "{\"id\":1}".
