@@ -123,6 +123,10 @@ namespace DalsaTix.Core.Integration.MCP
                 Logger.LogMessage($"Error in SendRequest: {ex.Message}");
                 throw;
             }
+            finally
+            {
+                mcpServerResponse?.Dispose();
+            }
 
             return mcpOutput;
         }
@@ -194,6 +198,10 @@ namespace DalsaTix.Core.Integration.MCP
             {
                 Logger.LogMessage($"Error in SendRequestAsync: {ex.Message}");
                 throw;
+            }
+            finally
+            {
+                mcpServerResponse?.Dispose();
             }
 
             return mcpOutput;
