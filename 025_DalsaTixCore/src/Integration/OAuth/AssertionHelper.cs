@@ -359,10 +359,18 @@ namespace DalsaTix.Core.Integration.OAuth
 
             JwtSecurityTokenHandler tokenHandler = new JwtSecurityTokenHandler();
             // Only the standard claims are logged, so custom claims stay out of the log. An
-            // assertion that cannot be parsed makes ReadJwtToken throw from inside the error
-            // handler, hiding the original exception.
-            string auditClaims = string.Join(",", tokenHandler.ReadJwtToken(assertion).Claims.Where(x => x.Type == "iss" || x.Type == "aud" || x.Type == "exp" || x.Type == "nbf" || x.Type == "sub" || x.Type == "jti" || x.Type == "iat"));
-            string auditToken = $"alg: {tokenHandler.ReadJwtToken(assertion).Header.Alg}, kid: {tokenHandler.ReadJwtToken(assertion).Header.Kid}, signature: {tokenHandler.ReadJwtToken(assertion).RawSignature}, {auditClaims}";
+            // assertion that cannot be parsed is logged without token details, so the original
+            // exception is kept.
+            string auditToken;
+            try
+            {
+                string auditClaims = string.Join(",", tokenHandler.ReadJwtToken(assertion).Claims.Where(x => x.Type == "iss" || x.Type == "aud" || x.Type == "exp" || x.Type == "nbf" || x.Type == "sub" || x.Type == "jti" || x.Type == "iat"));
+                auditToken = $"alg: {tokenHandler.ReadJwtToken(assertion).Header.Alg}, kid: {tokenHandler.ReadJwtToken(assertion).Header.Kid}, signature: {tokenHandler.ReadJwtToken(assertion).RawSignature}, {auditClaims}";
+            }
+            catch (Exception)
+            {
+                auditToken = string.Empty;
+            }
 
             // The secret itself is never logged; only a mask shows whether one was supplied.
             Logger.Log(LogMessage.OAuthClientAssertionValidationError, LogCategory.OAuth, "ValidateJwtAssertion", ex.Message, auditToken, validIssuer, validAudience, string.IsNullOrEmpty(sharedSecret) ? "" : "********", jsonWebKeys, certificates, maxValidityDurationInMin);
