@@ -204,23 +204,44 @@ namespace DalsaTix.Core.Integration.OAuth
         {
             T responseObject = default(T);
 
-            // Every retry writes the same body to the same HttpWebRequest. A request whose stream
-            // was already sent cannot be reused, so retries after a completed send may throw
-            // instead of resending.
+            // Every retry writes the same body. A request whose stream was already sent cannot be
+            // reused, so each retry sends a new copy of the original HttpWebRequest.
+            HttpWebRequest currentRequest = null;
             RetryHandler.ExecuteAction(() =>
             {
-                using (var stream = request.GetRequestStream())
+                currentRequest = currentRequest == null ? request : CloneRequest(request);
+
+                using (var stream = currentRequest.GetRequestStream())
                 {
                     stream.Write(postData, 0, postData.Length);
                 }
 
-                using (var webResponse = (HttpWebResponse)request.GetResponse())
+                using (var webResponse = (HttpWebResponse)currentRequest.GetResponse())
                 {
                     responseObject = this.ReadResponse<T>(webResponse);
                 }
             }, RetryType.OAuth, retryCount);
 
             return responseObject;
+        }
+
+        private static HttpWebRequest CloneRequest(HttpWebRequest source)
+        {
+            HttpWebRequest clone = WebRequest.Create(source.RequestUri) as HttpWebRequest;
+            clone.Method = source.Method;
+            clone.Accept = source.Accept;
+            clone.ContentType = source.ContentType;
+            clone.ContentLength = source.ContentLength;
+            HttpUtilities.SetHttpRequestLimit(ref clone);
+            foreach (string name in source.Headers.AllKeys)
+            {
+                if (!WebHeaderCollection.IsRestricted(name))
+                {
+                    clone.Headers.Add(name, source.Headers[name]);
+                }
+            }
+
+            return clone;
         }
 
         private void ProcessWebException(WebException webEx, out string configurationError)
