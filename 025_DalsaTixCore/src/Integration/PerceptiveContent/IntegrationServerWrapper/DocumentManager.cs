@@ -10,7 +10,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.IntegrationServerWrapper
 {
     /// <summary>
     /// Wraps the repository's document endpoints. Every call goes through the one shared caller, so
-    /// any custom header added here also travels on that caller's later requests.
+    /// any custom header added here travels on that caller's next request only.
     /// </summary>
     public class DocumentManager
     {
@@ -123,11 +123,12 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.IntegrationServerWrapper
 
             switch (versionInfo)
             {
-                // A CheckedIn request is met by adding to version control and then checking out,
-                // in that order. Checkout needs the document to be under version control first.
+                // A CheckedIn request is met by adding to version control, checking out and then
+                // checking in, in that order. Checkout needs the document to be under version control first.
                 case PerceptiveDocumentVersioningState.CheckedIn:
                     this.AddDocToVersionControl(addDocumentResult.PerceptiveContentDocumentId);
                     this.CheckoutDocument(addDocumentResult.PerceptiveContentDocumentId);
+                    this.CheckInDocument(addDocumentResult.PerceptiveContentDocumentId);
                     break;
 
                 case PerceptiveDocumentVersioningState.InVersionControl:
