@@ -23,7 +23,13 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.IntegrationServerWrapper
         {
             var integrationServerResponse = this.caller.MakeRequest<DocumentTypes>(MethodType.Get, "/v1/documentType", customUrlParams: null, data: null);
 
-            return integrationServerResponse.Response.AllDocumentTypes;
+            var response = integrationServerResponse.Response;
+            if (response == null)
+            {
+                return new DocumentTypeIdentityCollection();
+            }
+
+            return response.AllDocumentTypes;
         }
 
         /// <summary>
