@@ -34,6 +34,7 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
     public IntegrationServerCaller(string baseURL, UserCredentials credentials, PerceptiveContentConstants.Encoding encoding)
     {
       this.baseURL = baseURL;
+      this.Encoding = encoding;
 
       if (credentials != null)
       {
