@@ -53,8 +53,9 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
           var stream = body as System.IO.Stream;
           // The whole stream is read into memory from its current position; Length must fit in an
           // int.
-          var buffer = new byte[stream.Length];
-          stream.Read(buffer, 0, (int)stream.Length);
+          var memory = new System.IO.MemoryStream();
+          stream.CopyTo(memory);
+          var buffer = memory.ToArray();
           this.request.AddParameter("application/octet-stream", buffer, ParameterType.RequestBody);
         }
         else if (typeof(IntegrationServerMultipartRequest).IsAssignableFrom(body.GetType()))
