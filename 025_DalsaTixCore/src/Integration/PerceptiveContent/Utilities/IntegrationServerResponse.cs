@@ -55,9 +55,9 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.Utilities
 
       if (response.Content != null)
       {
-        // The content type must equal application/json exactly, so a value with a charset suffix
-        // falls into the text branch.
-        if ("application/json".Equals(response.ContentType, System.StringComparison.OrdinalIgnoreCase))
+        // The media type must equal application/json; parameters such as a charset suffix are
+        // ignored.
+        if ("application/json".Equals((response.ContentType ?? string.Empty).Split(';')[0].Trim(), System.StringComparison.OrdinalIgnoreCase))
         {
           this.Response = (new JsonDeserializer()).Deserialize<TResponseBody>(response);
         }
