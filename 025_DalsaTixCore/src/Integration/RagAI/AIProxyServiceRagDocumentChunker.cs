@@ -54,8 +54,8 @@ namespace DalsaTix.Core.Integration.RagAI
             settings.AzureAISearchIndex = azureAISearchIndex.Name;
 
             // The placeholder text only makes the proxy return one real embedding. Its
-            // EmbeddingCount is the dimension count for the index's model. A failure other than
-            // the authorisation code is thrown by CreateEmbeddingObject, not returned here.
+            // EmbeddingCount is the dimension count for the index's model. A failure, also one
+            // left after the renewed key, is thrown by CreateEmbeddingObject, not returned here.
             var embeddingGenrated = CreateEmbeddingObject(aiRagIntegrationSettings, "Dummy Data for Model", settings, new RagOutput(), aiProxyServiceInfo);
             return embeddingGenrated.EmbeddingCount;
         }
@@ -98,6 +98,10 @@ namespace DalsaTix.Core.Integration.RagAI
                 // The body must be rebuilt, not resent. Its Data part is encrypted with the API
                 // key, so a body built with the old key would not match the renewed one.
                 result = InternalCreateEmbeddings(aiRagIntegrationSettings, chunk, settings, analysedOutput, aiProxyServiceInfo);
+                if (result.ErrorCode == ErrorCode.OpenAiApiRequestFailed || !string.IsNullOrEmpty(result.ErrorMessage))
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.FailedToGetEmbeddings, null, analysedOutput.CaptureDocumentId, result.ErrorMessage);
+                }
             }
             else if (!string.IsNullOrEmpty(result.ErrorMessage))
             {
@@ -356,7 +360,7 @@ namespace DalsaTix.Core.Integration.RagAI
             analyzeResultInput.ResultId = resultId;
             analyzeResultInput.ProductLine = "TaldeRo";
             analyzeResultInput.ProductFeature = "Knowledge Base";
-            analyzeResultInput.UtcTimestamp = DateTime.Now;
+            analyzeResultInput.UtcTimestamp = DateTime.UtcNow;
 
             var dataRaw = analyzeResultInput.GetAsJson();
             // Here the whole analyze input is encrypted, and the encrypted string itself is the
