@@ -232,11 +232,15 @@ namespace DalsaTix.Core.Integration.RagAI
             string fullUrl = this.ProcessInputs(integrationSettings, searchSettings, queryText, false, out AzureRagAIProviderSearchSettings azureRagAIProviderSearchSettings, out RequestInput requestInput, generateNewKey, CancellationToken.None, false);
 
             RagOutput ragOutputResult = new RequestResponse().GetResponse(integrationSettings, new Uri(fullUrl), requestInput);
-            // Only the retry code is passed back here. Other errors in the output go on to result
-            // processing.
-            if (ragOutputResult.ErrorCode == ErrorCode.AIProxyServiceRetry)
+            // The retry code and any error message are passed back here before result processing.
+            if (ragOutputResult.ErrorCode == ErrorCode.AIProxyServiceRetry || !string.IsNullOrWhiteSpace(ragOutputResult.ErrorMessage))
             {
-                ragSearchResult.ErrorCode = ragOutputResult.ErrorCode.Value;
+                if (ragOutputResult.ErrorCode.HasValue)
+                {
+                    ragSearchResult.ErrorCode = ragOutputResult.ErrorCode.Value;
+                }
+
+                ragSearchResult.ErrorMessage = ragOutputResult.ErrorMessage;
                 return ragSearchResult;
             }
 
@@ -327,10 +331,10 @@ namespace DalsaTix.Core.Integration.RagAI
         private string ProcessInputs(AIRagIntegrationSettings integrationSettings, RagSearchSettings searchSettings, string queryText, bool streamOutput, out AzureRagAIProviderSearchSettings azureRagAIProviderSearchSettings, out RequestInput requestInput, bool generateNewKey, CancellationToken cancellationToken, bool isFromChatControl)
         {
             azureRagAIProviderSearchSettings = integrationSettings.RagConfigurationSettings.RagAIProviderSearchSettings.AzureRagAIProviderSearchSettings;
-            // When async calls are on, the async endpoint replaces both the stream and the plain
-            // endpoints, even for streamed requests.
+            // When async calls are on, the async endpoint replaces the plain endpoint. Streamed
+            // requests keep the stream endpoint.
             string postUrlFormat = streamOutput ? "{0}/api/v1/knowledge-base/search/stream" : "{0}/api/v1/knowledge-base/search";
-            if (GlobalSettings.AIProxyServiceUseAsyncCalls)
+            if (GlobalSettings.AIProxyServiceUseAsyncCalls && !streamOutput)
             {
                 postUrlFormat = "{0}/api/v1/knowledge-base/search/async";
             }
