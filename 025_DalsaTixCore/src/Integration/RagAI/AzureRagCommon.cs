@@ -319,13 +319,12 @@ namespace DalsaTix.Core.Integration.RagAI
                     indexFieldValue = rf.IndexFieldValue;
                 }
 
-                string indexFieldOperation = fieldId + GetIndexFieldOperatorSymbol(rf);
+                string indexFieldOperation = fieldId + GetIndexFieldOperatorSymbol(rf, indexFieldValue);
 
                 if (indexFieldValue == null)
                 {
                     // A null value gives, for example, "AGE eq null". For Any or AntiSearch this
-                    // line is only reached after the operator lookup has already read the raw
-                    // value.
+                    // line is only reached after the operator lookup has already read the value.
                     filterExpression = filterExpression + indexFieldOperation + " null";
                 }
                 else
@@ -353,18 +352,17 @@ namespace DalsaTix.Core.Integration.RagAI
                             filterExpression = filterExpression + indexFieldOperation + " " + boolVal;
                             break;
                         default:
-                            // Numbers and dates are written unquoted with the current culture,
-                            // unlike the string case. DateTime values arrive here as the ISO text
-                            // made during value validation.
-                            filterExpression += string.Format("{0} {1}", indexFieldOperation, indexFieldValue);
+                            // Numbers and dates are written unquoted with the invariant culture.
+                            // DateTime values arrive here as the ISO text made during value
+                            // validation.
+                            filterExpression += string.Format(CultureInfo.InvariantCulture, "{0} {1}", indexFieldOperation, indexFieldValue);
                             break;
                     }
                 }
                 i++;
                 // The joiner is added only between filters, so N filters get N-1 joiners. Filters
-                // skipped as "NONE" do not advance i, so a skipped last filter leaves a trailing "
-                // and " or " or ".
-                if (ragSearchSettings.RagFilters.Count > i)
+                // skipped as "NONE" are counted on neither side, so no joiner is left trailing.
+                if (ragSearchSettings.RagFilters.Count(f => f.IndexFieldId.ToUpperInvariant() != "NONE") > i)
                 {
                     filterExpression += (ragSearchSettings.FilterOperator == LogicalOperatorType.And ? " and " : " or ");
                 }
@@ -383,7 +381,7 @@ namespace DalsaTix.Core.Integration.RagAI
         }
 
         #region Helper Methods
-        private static string GetIndexFieldOperatorSymbol(RagFilter ragFilter)
+        private static string GetIndexFieldOperatorSymbol(RagFilter ragFilter, object indexFieldValue)
         {
             // Operators not listed below fall back to " eq ".
             string filterOperationSymbol = " eq ";
@@ -408,17 +406,16 @@ namespace DalsaTix.Core.Integration.RagAI
                     filterOperationSymbol = " le ";
                     break;
                 case IndexFieldOperatorType.AntiSearch:
-                    // AntiSearch and Any read IndexFieldValue straight from the filter, which
-                    // GetFilterExpression may have decrypted into a separate value. A null here
-                    // throws NullReferenceException, since only the decrypted copy is null-checked
-                    // before this call.
-                    if (ragFilter.IndexFieldValue.ToString().Contains('|'))
+                    // AntiSearch and Any read the value passed in, which GetFilterExpression may
+                    // have decrypted. A null here throws NullReferenceException, since the value
+                    // is null-checked only after this call.
+                    if (indexFieldValue.ToString().Contains('|'))
                         filterOperationSymbol = "/all(k: not search.in(k, '{0}','|'))";
                     else
                         filterOperationSymbol = "/all(t:t ne '{0}')";
                     break;
                 case IndexFieldOperatorType.Any:
-                    if (ragFilter.IndexFieldValue.ToString().Contains('|'))
+                    if (indexFieldValue.ToString().Contains('|'))
                         filterOperationSymbol = "/any(k: search.in(k, '{0}','|'))";
                     else
                         filterOperationSymbol = "/any(t:t eq '{0}')";
