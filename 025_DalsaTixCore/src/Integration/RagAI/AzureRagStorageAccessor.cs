@@ -483,10 +483,10 @@ namespace DalsaTix.Core.Integration.RagAI
                 HttpMethod = System.Net.Http.HttpMethod.Post,
                 RetryCount = aiRagIntegrationSettings.RagConfigurationSettings.RagAIProviderSearchSettings.AzureRagAIProviderSearchSettings.RetryCount
             };
-            new RequestResponse().GetResponse(aiRagIntegrationSettings, new Uri(url), reqInput);
-            if (!string.IsNullOrEmpty(ragOutput.ErrorMessage))
+            RagOutput uploadOutput = new RequestResponse().GetResponse(aiRagIntegrationSettings, new Uri(url), reqInput);
+            if (!string.IsNullOrEmpty(uploadOutput.ErrorMessage))
             {
-                throw ExceptionHandler.CreateUserException(SystemErrorCodes.FailedEmbeddingDocumentWithError, null, ragOutput.CaptureDocumentId, ragOutput.ErrorMessage);
+                throw ExceptionHandler.CreateUserException(SystemErrorCodes.FailedEmbeddingDocumentWithError, null, ragOutput.CaptureDocumentId, uploadOutput.ErrorMessage);
             }
         }
         #endregion
