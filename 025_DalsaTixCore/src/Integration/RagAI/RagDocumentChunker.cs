@@ -265,13 +265,22 @@ namespace DalsaTix.Core.Integration.RagAI
                         }
 
                         // The buffer plus the next paragraph decides whether to flush first, so a
-                        // chunk never grows past the limit by appending.
+                        // chunk never grows past the limit by appending. A paragraph over the
+                        // limit on its own is added whole after the flush, and an empty buffer
+                        // before it is not flushed as an empty chunk.
                         var sectionContent = chunkContent?.ToString() + paragraph.content;
-                        if (sectionContent.Length > chunkLength)
+                        if (sectionContent.Length > chunkLength && (paragraph.content.Length <= chunkLength || !string.IsNullOrWhiteSpace(chunkContent.ToString())))
                         {
                             AddChunksToDictionary(sectionChunkData, sectionIndex, pageNumber, overlapSize, ref chunkContent, ref chunkHeading, ref minX, ref minY, ref urX, ref urY, coordinatesUnit);
                             //Need to decrement paraIndex as current paragraph has not been processed yet.
-                            paraIndex--;
+                            if (paragraph.content.Length <= chunkLength)
+                            {
+                                paraIndex--;
+                            }
+                            else
+                            {
+                                chunkContent.Append(paragraph.content + Environment.NewLine);
+                            }
                         }
                         else
                         {
@@ -330,14 +339,14 @@ namespace DalsaTix.Core.Integration.RagAI
         {
             ArgumentValidator.ValidateStringForNotNullOrEmpty(nameof(paragraphContent), paragraphContent);
             ArgumentValidator.ValidateForNotNull(nameof(polygon), polygon);
-            // This holds the content length, and the loop steps through it in chunkSize strides.
+            // This holds the content length, and the loop steps through it piece by piece.
             int totalChunks = paragraphContent.Length;
             List<Paragraph> paragraphList = new List<Paragraph>();
-            for (int startIndex = 0; startIndex < totalChunks; startIndex += chunkSize)
+            for (int startIndex = 0; startIndex < totalChunks; )
             {
                 // The first piece takes chunkSize characters and later pieces take chunkSize minus
-                // overlapSize, while the start still moves by chunkSize. With 70000 characters,
-                // 32000 and 10, the pieces are 0..32000, 32000..63990 and 64000..70000.
+                // overlapSize, and the start moves by the length taken. With 70000 characters,
+                // 32000 and 10, the pieces are 0..32000, 32000..63990 and 63990..70000.
                 String chunkText = paragraphContent.Substring(startIndex,
                     Math.Min(startIndex == 0 ? chunkSize : (chunkSize - overlapSize),
                     paragraphContent.Length - startIndex));
@@ -362,6 +371,7 @@ namespace DalsaTix.Core.Integration.RagAI
                         }
                     }
                 });
+                startIndex += chunkText.Length;
             }
 
             return paragraphList;
@@ -428,9 +438,9 @@ namespace DalsaTix.Core.Integration.RagAI
             // Whitespace is collapsed first so that the Environment.NewLine entry below matches
             // only literal leftovers, not line breaks.
             content = Regex.Replace(content, @"\s+", " ").Trim();
-            // In this pattern "." is a regex wildcard, so any character followed by " ," is
-            // removed, not only a period.
-            content = Regex.Replace(content, ". ,", "");
+            // In this pattern the period is escaped, so only a literal period followed by " ," is
+            // removed.
+            content = Regex.Replace(content, @"\. ,", "");
             content = content.Replace("..", ".");
             content = content.Replace(". .", ".");
             // Apart from the control characters "\a" and "\b", most entries are a literal
