@@ -28,7 +28,7 @@ namespace DalsaTix.Core.Integration.RagAI
                     return new AIProxyServiceRagSearchExecutor();
                 // If you create or want to use a new RagSearchExecutor service, add a case for it above this comment.    
                 default:
-                    throw ExceptionHandler.CreateUserException(ErrorCode.RAGSearchExecutorNotSupported, null);
+                    throw ExceptionHandler.CreateUserException(ErrorCode.RAGSearchExecutorNotSupported, null, aIRagSearchType);
             }
         }
     }
