@@ -670,7 +670,7 @@ namespace DalsaTix.Core.Integration.RagAI
         {
             var response = RagHttpClient.SendAsyncWithGetAwaiter(requestInput.HttpMethod, url, requestInput.Timeout, requestInput.Headers);
             string responseText = response.Content.ReadAsStringAsync().Result;
-            if (JsonConverter.IsJsonFormat(responseText))
+            if (response.IsSuccessStatusCode && JsonConverter.IsJsonFormat(responseText))
             {
                 var jsonHttpResponse = JObject.Parse(responseText);
                 string currentStatus = jsonHttpResponse["status"].ToString();
