@@ -346,7 +346,7 @@ namespace DalsaTix.Core.Integration
                         }
                         else
                         {
-                            this.serverConnection = new ServerConnection(this.ServerAddress, this.OrganizationName, this.DeviceDomain, this.DeviceUserName, this.DevicePassword, true, this.IsSecure);
+                            this.serverConnection = new ServerConnection(this.ServerAddress, this.OrganizationName, this.DeviceDomain, this.DeviceUserName, this.DevicePassword, this.UseDeviceCredentials, this.IsSecure);
                         }
                     }
                     else
