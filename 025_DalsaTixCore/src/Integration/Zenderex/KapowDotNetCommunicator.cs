@@ -123,9 +123,9 @@ namespace DalsaTix.Core.Integration.Zenderex
                     {
                         KapowRobotIdentity kapowRobotIdentity = new KapowRobotIdentity();
                         kapowRobotIdentity.Project.Name = projectIdentity.Name;
-                        // The ".robot" text is removed wherever it appears in the name, not only
-                        // at the end.
-                        kapowRobotIdentity.Name = robot.Name.Replace(".robot", string.Empty);
+                        // The ".robot" text is removed only when it appears at the end of the
+                        // name.
+                        kapowRobotIdentity.Name = robot.Name.EndsWith(".robot", StringComparison.Ordinal) ? robot.Name.Substring(0, robot.Name.Length - ".robot".Length) : robot.Name;
                         collection.Add(kapowRobotIdentity);
                     }
                 }
