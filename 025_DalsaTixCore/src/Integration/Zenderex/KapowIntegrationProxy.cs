@@ -494,8 +494,7 @@ namespace DalsaTix.Core.Integration.Zenderex
         /// <summary>
         /// Runs a robot with queue timeout and priority, a known signature, and handler objects for
         /// the assembly output, robot and controller, all passed through to the communicator. The
-        /// steps match ExecuteRobot, except that the site settings are handed over exactly as
-        /// loaded.
+        /// steps match ExecuteRobot.
         /// </summary>
         public KapowRobotOutputCollection ExecuteRobot3(string sessionId, IntegrationSiteIdentity siteIdentity, KapowRobotIdentity robotIdentity, KapowRobotInputCollection robotInputCollection, int queueTimeout, int queuePriority, KapowRobotSignature kapowRobotSignature, object assemblyOutputHandler, object robotHandler, object controllerHandler, DalsaTix.Scripting.DotNetAssembly.AssemblyMethodParameters methodParameters)
         {
@@ -521,9 +520,10 @@ namespace DalsaTix.Core.Integration.Zenderex
                 //Resolve the communication type
                 if (site.IntegrationSiteSettings != null && site.IntegrationSiteSettings.Count > 0)
                 {
+                    site.IntegrationSiteSettings = GetExternalStorageSiteSettings(site.IntegrationSiteSettings);
 
-                    // The communication type is read directly from the loaded settings. No
-                    // external storage lookup runs in this method.
+                    // The communication type is read after credentials are resolved from external
+                    // storage.
                     IntegrationSiteSetting commType = site.IntegrationSiteSettings.Find(x => x.Name == "Kapow Communication Type");
 
                     if (commType != null && commType.Value != null)
