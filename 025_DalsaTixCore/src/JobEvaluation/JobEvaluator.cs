@@ -984,7 +984,7 @@ namespace DalsaTix.Core.JobEvaluation
 				if (!sleepingAssignmentFound)
 				{
 					//Was not expecting this to ever happen.
-					ExceptionHandler.CreateUserException(ErrorCode.SleepingEmbeddedProcessNotFound, null);
+					throw ExceptionHandler.CreateUserException(ErrorCode.SleepingEmbeddedProcessNotFound, null);
 				}
 			}
 
@@ -1270,6 +1270,7 @@ namespace DalsaTix.Core.JobEvaluation
 			epInfoEPC.EmbeddedProcessCount = count;
 
 			//add the current embedded process to the front of the list
+			effectedProcessList.Clear();
 			effectedProcessList.Insert(0, epInfoEPC);
 
 			embeddedProcessCollection.GetEmbeddedEmbeddedProcessCounts(count, effectedProcessList);
@@ -2158,13 +2159,14 @@ namespace DalsaTix.Core.JobEvaluation
 							{
 								EmbeddedProcessInfo epInfoEPC = new EmbeddedProcessInfo();
 								epInfoEPC.EmbeddedProcessCount = embeddedProcess.EmbeddedProcessCount;
+								this.effectedProcessList.Clear();
 								this.effectedProcessList.Insert(0, epInfoEPC);
 								this.embeddedProcessCollection.GetEmbeddedEmbeddedProcessCounts(embeddedProcess.EmbeddedProcessCount, this.effectedProcessList);
 								foreach (EmbeddedProcessInfo epInfo in this.effectedProcessList)
 								{
 									epInfoEPC = new EmbeddedProcessInfo();
 									epInfoEPC.EmbeddedProcessCount = epInfo.EmbeddedProcessCount;
-									epInfo.Action = 3;
+									epInfoEPC.Action = 3;
 									evaluationOutcome.EmbeddedInfoList.Insert(0, epInfoEPC);
 								}
 							}
@@ -3842,6 +3844,10 @@ namespace DalsaTix.Core.JobEvaluation
 				evaluationOutcome.CreateCloseCaseEvent = performStatus.CreateCloseCaseEvent;
 				if ((performStatus.CaseCompletion != null) && (performStatus.CaseCompletion.CompletionEventMap != null))
 					evaluationOutcome.CreateCloseCaseEventMapId = performStatus.CaseCompletion.CompletionEventMap.Id;
+				if (performStatus.JobCompletionProcess != null)
+				{
+					evaluationOutcome.CreateJobCompletionMapId = performStatus.JobCompletionProcess.Id;
+				}
 				evaluationOutcome.TerminateAssocJobs = performStatus.TerminateAssocJobs;
 			}
 
