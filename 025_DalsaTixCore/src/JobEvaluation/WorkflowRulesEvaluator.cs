@@ -659,7 +659,7 @@ namespace DalsaTix.Core.JobEvaluation
             {
                 // A delegate is added here only when this whole condition holds for its delegator
                 // id.
-                if (resource.DelegatorResourceId != null && string.IsNullOrEmpty(resource.DelegatorResourceId.Id) &&
+                if (resource.DelegatorResourceId != null && !string.IsNullOrEmpty(resource.DelegatorResourceId.Id) &&
                         delegates.FindResource(resource.DelegatorResourceId.Id) == null)
                 {
                     usableResources.Add(resource);
