@@ -90,7 +90,7 @@ namespace DalsaTix.Core.JobEvents
             if (reevaluateActivityConditions)
             {
                 JobReader jobReader = new JobReader();
-                jobReader.GetAndReevaluateAwaitingEventActIfRequired(jobEvent.JobIdentity, true);
+                jobActivities = jobReader.GetAndReevaluateAwaitingEventActIfRequired(jobEvent.JobIdentity, true);
             }
 
             return jobActivities;
