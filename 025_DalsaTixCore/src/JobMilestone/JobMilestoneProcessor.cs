@@ -27,9 +27,9 @@ namespace DalsaTix.Core.JobMilestone
     public class JobMilestoneProcessor
     {
         /// <summary>
-        /// Builds one escalation entry per trigger defined on the process map. Each entry's date is
-        /// the milestone's target finish shifted by the trigger time, either in working time or in
-        /// plain clock time.
+        /// Builds one escalation entry per trigger defined on the process map whose milestone the
+        /// job has. Each entry's date is the milestone's target finish shifted by the trigger time,
+        /// either in working time or in plain clock time.
         /// </summary>
         public JobMilestoneEscalationCollection CalculateEscalationDateForMilestones(Model.Jobs.Job job, ProcessIdentity parentProcessIdentity, JobMilestoneCollection jobMilestones, bool subJob)
         {
@@ -51,8 +51,7 @@ namespace DalsaTix.Core.JobMilestone
             // The calendar is only loaded when calendar mode is on; otherwise it stays unused.
             if (DalsaTix.Core.Model.GlobalSettings.UseBusinessCalendar == true)
                 bizCal.ReadFromSharedProperties();
-            // These are declared outside the loop, so a trigger whose milestone is missing reuses
-            // the previous trigger's date, or DateTime.MinValue for the first one.
+            // These are declared outside the loop and are set again for each matched trigger.
             DateTime targetdatetime = new DateTime();
             DateTime futuretime = new DateTime();
             TimeSpan ts = new TimeSpan();
@@ -95,10 +94,10 @@ namespace DalsaTix.Core.JobMilestone
                                 futuretime = targetdatetime;
                                 futuretime = futuretime.Add(ts);
                             }
+                            // An entry is added only when a job milestone matched the trigger.
+                            escalateableMilestones.Add(new JobMilestoneEscalation(job.VariableOwnerId, me, futuretime));
                         }
                     }
-                    // An entry is added for every trigger, even when no job milestone matched it.
-                    escalateableMilestones.Add(new JobMilestoneEscalation(job.VariableOwnerId, me, futuretime));
                 }
             }
             return escalateableMilestones;
@@ -230,7 +229,7 @@ namespace DalsaTix.Core.JobMilestone
                 {
                     if ((!cleanList.Contains(tempRelMilestoneSummary.Identity.Name) && !cleanListA.Contains(tempRelMilestoneSummary.Identity.Name)))
                     {
-                        cleanListA.Add(tempRelMilestoneSummary.Identity.Name);
+                        cleanListA.Insert(0, tempRelMilestoneSummary.Identity.Name);
                     }
                     tempRelMilestoneSummary = ((DalsaTix.Core.Model.Milestones.Milestone)relativeMilestones[tempRelMilestoneSummary.Identity.Name]).RelativeToMilestone;
                 }
