@@ -1344,6 +1344,7 @@ namespace DalsaTix.Core.Jobs
 
                     ActivityProcessor activityProcessor = new ActivityProcessor();
                     activityProcessor.UpdateLiveActivityDueDate(identity, newDueDate, true, summary.ActivityType);
+                    summary.ActivityDueDate = newDueDate;
                 }
             }
             else
