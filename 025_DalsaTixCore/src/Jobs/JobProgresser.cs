@@ -871,9 +871,8 @@ namespace DalsaTix.Core.Jobs
                 {
                     jobEvaluationResults = new JobEvaluationResults();
                     jobEvaluationResults.PendingActivities = this.GetNextActivity(evaluationTaskData.Job.Id, debugNode.NodeId, debugNode.EmbeddedProcessCount);
+                    continueProcessing = false;
                 }
-
-                continueProcessing = false;
             }
 
             return continueProcessing;
@@ -917,7 +916,7 @@ namespace DalsaTix.Core.Jobs
             {
                 // check if is there embedded activity in the list of activities
                 List<LiveActivity> embeddedActivities = liveActivities.FindAll(x => x.Identity.EmbeddedProcessCount > 0);
-                if (embeddedActivities.Count > 0)
+                if (embeddedActivities.Count > 0 && jobTestDebugInput.NextBreakpoints.Count > 0)
                 {
                     // Use the first breakpoint in the queue
                     JobBreakpoint breakpoint = jobTestDebugInput.NextBreakpoints[0];
