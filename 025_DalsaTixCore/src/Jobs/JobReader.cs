@@ -1087,8 +1087,15 @@ namespace DalsaTix.Core.Jobs
 
             // Complex values are converted to arrays in the requested data format as the last
             // step, after the values have been filled in.
-            VariableConverter.ConvertDynamicComplexValueToRespectiveArray(inputOutputVariables.InputVariables, dataFormat);
-            VariableConverter.ConvertDynamicComplexValueToRespectiveArray(inputOutputVariables.OutputVariables, dataFormat);
+            if (inputOutputVariables != null && inputOutputVariables.InputVariables != null)
+            {
+                VariableConverter.ConvertDynamicComplexValueToRespectiveArray(inputOutputVariables.InputVariables, dataFormat);
+            }
+
+            if (inputOutputVariables != null && inputOutputVariables.OutputVariables != null)
+            {
+                VariableConverter.ConvertDynamicComplexValueToRespectiveArray(inputOutputVariables.OutputVariables, dataFormat);
+            }
 
             return inputOutputVariables;
         }
