@@ -515,8 +515,12 @@ namespace DalsaTix.Core.Jobs
                     bool refreshlocalVariables = false;
                     // Variables from the new process are added to the job's internal list. Later
                     // they are stored under VariableOwnerId with the Variable change type.
+                    ProcessIdentity newProcessIdentity = new ProcessIdentity();
+                    newProcessIdentity.Id = restartProcessActivityIdentity.ProcessId;
+                    newProcessIdentity.Version = restartProcessActivityIdentity.Version;
+                    newProcessIdentity.Name = restartProcessActivityIdentity.ProcessName;
                     jobVarProcessor.AddNewProcessVariablesToInternalVariableList(job,
-                                                                                    job.ProcessIdentity,
+                                                                                    newProcessIdentity,
                                                                                     refreshlocalVariables,
                                                                                     null);
                     embeddedProcessCount = job.EmbeddedProcessCount;
