@@ -262,10 +262,9 @@ namespace DalsaTix.Core.Jobs
 			}
 
 			NodeCollection nodesList = new NodeCollection();
-			// The loop reads originalActivities.Count even when the collection came back null,
-			// because only the delete above is guarded; each rebuilt node keeps the original node
-			// id so the live activities map back to the same positions in the process.
-			for (int i = 0; i < originalActivities.Count; i++)
+			// The loop is skipped when the collection came back null; each rebuilt node keeps the
+			// original node id so the live activities map back to the same positions in the process.
+			for (int i = 0; originalActivities != null && i < originalActivities.Count; i++)
 			{
 				NodeType activityNodeType = Enums.GetNodeTypeFromActivityType(Enums.GetActivityTypeFromLiveActivityType(originalActivities[i].ActivityType));
 
