@@ -256,8 +256,8 @@ namespace DalsaTix.Core.Jobs
 
             ICaseRepository caseRepository = RepositoryFactory.CreateCaseRepository();
 
-            // No Complete is called on this scope, so its work commits only if the nested calls
-            // manage their own completion or an outer transaction does.
+            // The role lookup and the resource replacement commit together when this scope
+            // completes.
             using (var txnScope = TransactionFactory.CreateTransaction())
             {
                 ResourceIdentityCollection resourceCollection = new ResourceIdentityCollection();
@@ -291,6 +291,7 @@ namespace DalsaTix.Core.Jobs
 
                 //Now assign resources to tasks
                 ReplaceLiveActivityResources(jobActivityIdentity, resourceCollection);
+                txnScope.Complete();
             }
         }
 
@@ -686,8 +687,8 @@ namespace DalsaTix.Core.Jobs
             IJobRepository jobRepository = RepositoryFactory.CreateJobRepository();
             IResourceRepository resourceRepository = RepositoryFactory.CreateResourceRepository();
 
-            // Complete is never called on this scope, so unless an outer transaction commits these
-            // writes, they are rolled back when it is disposed.
+            // The status change and last-active-time update commit together when this scope
+            // completes.
             using (var transaction = TransactionFactory.CreateTransaction())
             {
                 // The job is suspended first, whether or not the resource is the logged-on user.
@@ -703,6 +704,8 @@ namespace DalsaTix.Core.Jobs
                     //for the activity have declined the activity.
                     HaveAllUsableResourcesDeclinedActivity(jobActivityIdentity, processIdentity);
                 }
+
+                transaction.Complete();
             }
         }
     }
