@@ -645,11 +645,12 @@ namespace DalsaTix.Core.Jobs
                 int updatedJobRowCount = this.UpdateJobStatusToDeArchiving(jobIdentity);
 
                 // Zero rows updated means the job is not in a state that can move to de-archiving,
-                // usually because another worker has already claimed it. Returning inside the
-                // using block skips Complete, so the status change is rolled back along with the
-                // rest.
+                // usually because another worker has already claimed it. Nothing was changed, so
+                // the scope is completed before returning and any ambient transaction is not
+                // aborted.
                 if (updatedJobRowCount == 0)
                 {
+                    transaction.Complete();
                     return false;
                 }
 
