@@ -177,7 +177,7 @@ namespace DalsaTix.Core.Jobs
                     noteCreatorSupervisorId = supervisorResourceIdentity.Id;
                 }
             }
-            while (!string.IsNullOrEmpty(supervisorResourceIdentity.Id));
+            while (supervisorResourceIdentity != null && !string.IsNullOrEmpty(supervisorResourceIdentity.Id));
 
             return false;
         }
@@ -468,7 +468,7 @@ namespace DalsaTix.Core.Jobs
                     switch ((EmbeddedProcessStatus)embeddedProcessInfo.Action)
                     {
                         case EmbeddedProcessStatus.Start:
-                            LiveActivitySummaryCollection activitiesForProcess = activityWriter.GetActivitiesForProcessMinInfo(jobIdentity);
+                            LiveActivitySummaryCollection activitiesForProcess = activityWriter.GetActivitiesForProcessMinInfo(new JobIdentity(jobIdentity.Id, jobIdentity.SubJobId, embeddedProcessInfo.EmbeddedProcessCount));
                             if (activitiesForProcess != null)
                             {
                                 foreach (LiveActivitySummary activity in activitiesForProcess)
