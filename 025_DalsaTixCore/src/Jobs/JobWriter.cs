@@ -360,7 +360,7 @@ namespace DalsaTix.Core.Jobs
                     if (0 == UpdateJobStatus(job.JobIdentity, JobStatus.CompletedSynchronously, 0))
                     {
                         //couldn't update job status. This condition is not supported in this method.
-                        ExceptionHandler.CreateUserException(ErrorCode.FePersistOperationFailed, null);
+                        throw ExceptionHandler.CreateUserException(ErrorCode.FePersistOperationFailed, null);
                     }
 
                     // Counts as one updated row, so the follow-up processing below runs.
@@ -718,7 +718,7 @@ namespace DalsaTix.Core.Jobs
             jobNote.NoteTypeId = jobNote.NoteTypeId.TrimEnd(); // remove possible trailing spaces
             if (string.IsNullOrEmpty(jobNote.NoteTypeId))
             {
-                ExceptionHandler.CreateUserException(ErrorCode.NullOrEmptyValue);
+                throw ExceptionHandler.CreateUserException(ErrorCode.NullOrEmptyValue);
             }
 
             //Additional validation
