@@ -45,7 +45,7 @@ namespace DalsaTix.Core.JsonExpression
             try
             {
                 // A JSON value that is neither array nor object, such as a bare number, parses
-                // here but fails below because the object cast yields null.
+                // here and is evaluated below as a single token.
                 jsonToken = Newtonsoft.Json.Linq.JToken.Parse(jsonValue);
             }
             catch (System.Exception exception)
@@ -64,10 +64,9 @@ namespace DalsaTix.Core.JsonExpression
             }
             else
             {
-                JObject jsonObject = jsonToken as JObject;
                 // SelectToken throws if the path matches more than one token, and returns null
                 // when nothing matches.
-                newJsonToken = jsonObject.SelectToken(jsonVariableValue.JsonExpression.ExpressionText);
+                newJsonToken = jsonToken.SelectToken(jsonVariableValue.JsonExpression.ExpressionText);
             }
 
             if (newJsonToken == null)
@@ -76,7 +75,9 @@ namespace DalsaTix.Core.JsonExpression
             }
 
             // Convert the new json token into a value that can be used to set the variable
-            return ConvertVariableFromString(newJsonToken.ToString(), variableId, jsonVariableValue.ReturnType, ref variableType);
+            JValue newJsonValue = newJsonToken as JValue;
+            string newJsonText = newJsonValue != null ? newJsonValue.ToString(null, CultureInfo.InvariantCulture) : newJsonToken.ToString();
+            return ConvertVariableFromString(newJsonText, variableId, jsonVariableValue.ReturnType, ref variableType);
         }
 
         /// <summary>
@@ -113,13 +114,25 @@ namespace DalsaTix.Core.JsonExpression
                 throw ExceptionHandler.CreateUserException(ErrorCode.ActivityProcessingJsonVariableGetValueUsingJsonExpressionNoResults);
             }
 
-            // The value is replaced only when the path ends at a property value; paths to array
-            // items or the root leave the JSON unchanged and still return it re-serialized.
-            if (token.Parent.Type == JTokenType.Property)
+            // The value is replaced in place for property values and array items; a path to the
+            // root returns the new value serialized.
+            if (token.Parent != null && token.Parent.Type == JTokenType.Property)
             {
                 // Json Expression Path to property
                 var jsonProperty = token.Parent as JProperty;
                 ConvertAndSetJPropertyValueWithReturnDataType(jsonExpression.ReturnType, jsonProperty, newValue);
+            }
+            else
+            {
+                // Json Expression Path to array item or root
+                var valueHolder = new JProperty(string.Empty, string.Empty);
+                ConvertAndSetJPropertyValueWithReturnDataType(jsonExpression.ReturnType, valueHolder, newValue);
+                if (token.Parent == null)
+                {
+                    return JsonConvert.SerializeObject(valueHolder.Value, Formatting.None);
+                }
+
+                token.Replace(valueHolder.Value);
             }
 
             // Serializing without formatting returns compact JSON, so whitespace from the input is
@@ -291,9 +304,8 @@ namespace DalsaTix.Core.JsonExpression
                     property.Value = Convert.ToDecimal(newValue, CultureInfo.InvariantCulture);
                     break;
                 case JsonExpressionVarReturnType.MonetaryCurrency:
-                    // MonetaryCurrency is written as a double, while reading parses it as a
-                    // decimal.
-                    property.Value = Convert.ToDouble(newValue, CultureInfo.InvariantCulture);
+                    // MonetaryCurrency is written as a decimal, matching how reading parses it.
+                    property.Value = Convert.ToDecimal(newValue, CultureInfo.InvariantCulture);
                     break;
                 case JsonExpressionVarReturnType.Single:
                     property.Value = Convert.ToSingle(newValue, CultureInfo.InvariantCulture);
