@@ -2215,7 +2215,7 @@ namespace DalsaTix.Core.Localization
 
                 foreach (JobActivitySummary jobActivitySummary in jobActivitySummaryCollection)
                 {
-                    if (jobActivitySummary.ProcessId != jobActivitySummary.DataProcessId)
+                    if (jobActivitySummary.ProcessId != jobActivitySummary.DataProcessId && !string.IsNullOrEmpty(jobActivitySummary.DataProcessId))
                     {
                         // The data process is always read with version 0. This matches the
                         // version-0 Skin identity added in GetAllProcessIdsfromworkqueue.
