@@ -125,13 +125,13 @@ namespace DalsaTix.Core.MessageConnector
 			_binaryContent = new ReadBinaryContent();
 			_binaryContent.Correlation = _correlation;
 			_binaryContent.Length = count.ToString(CultureInfo.InvariantCulture);
-			// The requested position adds the buffer offset to the stream position, so it depends
-			// on offset as well as on how far the stream has been read.
-			_binaryContent.Position = (_position + offset).ToString(CultureInfo.InvariantCulture);
+			// The requested position is the stream position, so it depends only on how far the
+			// stream has been read.
+			_binaryContent.Position = _position.ToString(CultureInfo.InvariantCulture);
 
 			// Example: with a size of 1000, a position of 900, an offset of 0 and a count of 100,
 			// this read reaches 1000 and asks the service to close the reference after it.
-			if (_position + offset + count >= _attachmentSize)
+			if (_position + count >= _attachmentSize)
 			{
 				_binaryContent.CloseReferenceAfterRead = (int)DataBoolean.True;
 			}
@@ -154,13 +154,12 @@ namespace DalsaTix.Core.MessageConnector
 				throw new DalsaTix.Common.ErrorHandling.SystemException("Empty or null BinaryContent returned in case of BinaryReference");
 			}
 
-			// The part is copied to the start of the buffer whatever offset was passed, and CopyTo
-			// throws if the part is longer than the buffer.
-			binaryContentPart.BinaryContentPart.CopyTo(buffer, 0);
+			// The part is copied into the buffer at the given offset, and CopyTo
+			// throws if the part does not fit in the buffer.
+			binaryContentPart.BinaryContentPart.CopyTo(buffer, offset);
 
-			// The position moves by offset plus the requested count, not by the number of bytes
-			// returned.
-			_position += offset + count;
+			// The position moves by the number of bytes returned.
+			_position += binaryContentPart.BinaryContentPart.Length;
 
 			_doEndReached = binaryContentPart.EndReached;
 
@@ -216,9 +215,9 @@ namespace DalsaTix.Core.MessageConnector
 				return;
 			}
 
-			// The reference is closed explicitly only when the service reported the end while the
-			// last request had not already asked it to close the reference.
-			if (disposing && _doEndReached && _binaryContent.CloseReferenceAfterRead == (int)DataBoolean.False)
+			// The reference is closed explicitly unless the last request had already asked the
+			// service to close the reference.
+			if (disposing && (_binaryContent == null || _binaryContent.CloseReferenceAfterRead == (int)DataBoolean.False))
 			{
 				CloseBinaryReference closeBinaryReference = new CloseBinaryReference();
 				closeBinaryReference.Correlation = _correlation;
