@@ -462,11 +462,15 @@ namespace DalsaTix.Core.MessageConnector
         }
 
         /// <summary>
-        /// A new channel factory is created on each call, and the one before it is left for the
-        /// finalizer.
+        /// A new channel factory is created on each call, and the one before it is disposed.
         /// </summary>
         private void Initialization()
         {
+            if (channelFactoryConfiguration != null)
+            {
+                channelFactoryConfiguration.Dispose();
+            }
+
             channelFactoryConfiguration = CoreServicesCommunicator.CreateCoreCaptureConfigurationServiceChannelFactory();
             captureConfigurationService = channelFactoryConfiguration.CreateChannel();
         }
