@@ -85,11 +85,13 @@ namespace DalsaTix.Core.MessageConnector
                             }
                             if (ft.ChildFolderTypes != null && ft.ChildFolderTypes.Count > 0)
                             {
-                                // Returns the result of the first child that has children of its
-                                // own, so sibling types after that child are never checked. If
-                                // that subtree has no match, the recursive call raises the mapping
-                                // exception or returns null.
-                                return FindChildFolderType(ft, folderTypeName);
+                                // Searches this child's subtree and returns only on a match, so
+                                // sibling types after that child are still checked.
+                                FolderType found = SearchChildFolderTypes(ft, folderTypeName);
+                                if (found != null)
+                                {
+                                    return found;
+                                }
                             }
                         }
                     }
@@ -173,9 +175,13 @@ namespace DalsaTix.Core.MessageConnector
                         // We do not know which one it is (because we do not know who to fetch it)
                         // so we fetch it here.
                         FolderVariableValue folderValue = (FolderVariableValue)XmlConverter.ConvertFromXml(jobVariable.Value.ToString(), typeof(FolderVariableValue));
-                        // If folderType is null here, this dereference throws
-                        // NullReferenceException, which the outer catch turns into a
-                        // UserException.
+                        // If folderType is null here, a new FolderType is created to hold the
+                        // values.
+                        if (folderType == null)
+                        {
+                            folderType = new FolderType();
+                        }
+
                         folderType.Identity.Id = folderValue.FolderType;
                         folderType.Name = folderValue.FolderName;
                     }
@@ -358,6 +364,28 @@ namespace DalsaTix.Core.MessageConnector
             {
                 throw new XmlMappingException(message);
             }
+        }
+
+        private static FolderType SearchChildFolderTypes(FolderType parent, string folderTypeName)
+        {
+            foreach (FolderType ft in parent.ChildFolderTypes)
+            {
+                if (ft.Identity.Name == folderTypeName)
+                {
+                    return ft;
+                }
+
+                if (ft.ChildFolderTypes != null && ft.ChildFolderTypes.Count > 0)
+                {
+                    FolderType found = SearchChildFolderTypes(ft, folderTypeName);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+
+            return null;
         }
 
         private void Initialization()
