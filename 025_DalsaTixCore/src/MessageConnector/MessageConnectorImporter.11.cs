@@ -177,7 +177,10 @@ namespace DalsaTix.Core.MessageConnector
                 }
                 // Clears the variables added above even when creation fails, so a later use of the
                 // same initialization object does not carry them over.
-                processWithDocumentsInitialization.InputVariables.Clear();
+                if (processWithDocumentsInitialization != null)
+                {
+                    processWithDocumentsInitialization.InputVariables.Clear();
+                }
             }
             TraceMessage("Exiting Create ...");
         }
@@ -352,6 +355,7 @@ namespace DalsaTix.Core.MessageConnector
                         errorMessage = string.Format(CultureInfo.InvariantCulture, "Empty or null BinaryContent returned in case of BinaryReference");
                         TraceMessage(errorMessage, LogCategory.Error);
                         SetLastError(errorMessage);
+                        captureDocumentService.DeleteBinaryChunks(GlobalSettings.SystemSessionId, chunkId);
                         return null;
                     }
                     //Store the chunk by StoreBinaryChunk API which will initially store the bytes in File System
@@ -571,8 +575,9 @@ namespace DalsaTix.Core.MessageConnector
             }
             catch (System.Exception ex)
             {
-                // On failure the bytes gathered so far are still returned, and the last error is
+                // On failure no bytes are returned, and the last error is
                 // recorded for the caller.
+                fileBytes = null;
                 TraceMessage(string.Format(CultureInfo.InvariantCulture, errorMessage, ex.Message), LogCategory.Error);
                 SetLastError(errorMessage);
             }
