@@ -111,13 +111,15 @@ namespace DalsaTix.Core.MessageConnector
             try
             {
                 string ext = Path.GetExtension(fileName);
-                //// Get the mime type corresponding to the extention.
-                string strMimeType = ext.ToMimeType();
                 //// If there's no extension, then change it to a gerneral bin extension
                 if (string.IsNullOrEmpty(ext))
                 {
                     fileName = Path.ChangeExtension(fileName, "bin");
+                    ext = Path.GetExtension(fileName);
                 }
+
+                //// Get the mime type corresponding to the extention.
+                string strMimeType = ext.ToMimeType();
 
                 TraceMessage($"Mime type -> {strMimeType}", LogCategory.Debug);
                 return strMimeType;
@@ -210,6 +212,10 @@ namespace DalsaTix.Core.MessageConnector
                     }
                 }
 
+                return null;
+            }
+            catch (ArgumentException)
+            {
                 return null;
             }
             catch (Exception)
@@ -385,7 +391,7 @@ namespace DalsaTix.Core.MessageConnector
             }
             finally
             {
-                proxy.Dispose();
+                proxy?.Dispose();
             }
         }
 
