@@ -198,7 +198,7 @@ namespace DalsaTix.Core.MessageConnector
             }
             finally
             {
-                channelFactory.Dispose();
+                channelFactory?.Dispose();
             }
         }
 
@@ -397,7 +397,7 @@ namespace DalsaTix.Core.MessageConnector
             }
             finally
             {
-                channelFactory.Dispose();
+                channelFactory?.Dispose();
             }
         }
 
