@@ -115,9 +115,9 @@ namespace DalsaTix.Core.MessageConnector
                         }
                         else
                         {
-                            // The duplicate test is a substring search on the joined text. With to
-                            // = "1234", a later "23" is also skipped.
-                            if (!to.ToString().Contains(recipient.Address[0].Number))
+                            // The duplicate test compares whole numbers in the joined text. With to
+                            // = "1234", a later "23" is still added.
+                            if (!to.ToString().Split(',').Contains(recipient.Address[0].Number))
                             {
                                 to = to + "," + recipient.Address[0].Number;
                             }
@@ -535,13 +535,13 @@ namespace DalsaTix.Core.MessageConnector
                         {
                             if (recipient.Type == RecipientTypeType.BCC)
                             {
-                                // A BCC number is kept only if its text is not already found in
+                                // A BCC number is kept only if the same number is not already in
                                 // the TO, CC or earlier BCC text. Recipients are handled in header
                                 // order, so a TO or CC that comes after the BCC entry is not yet
                                 // in the text and cannot cause a skip.
-                                if (!tos.ToString().Contains(recipient2.Number)
-                                    && !cc.ToString().Contains(recipient2.Number)
-                                    && !bcc.ToString().Contains(recipient2.Number))
+                                if (!tos.ToString().Split(',').Contains(recipient2.Number)
+                                    && !cc.ToString().Split(',').Contains(recipient2.Number)
+                                    && !bcc.ToString().Split(',').Contains(recipient2.Number))
                                 {
                                     this.AppendString2Builder(builder, recipient2.Number, ",");
                                 }
@@ -628,7 +628,7 @@ namespace DalsaTix.Core.MessageConnector
                 { "MessageID", this.PopulateMessageID(response).ToString() },
                 { "MessageImportingError", this.PopulateErrorInfo(response).ToString() },
                 { "MessageOriginatorName", this.PopulateMessageOriginatorName(response).ToString() },
-                { "MessageOriginatorNumber", this.PopulateOriginatorNumber(response).ToString() },
+                { "MessageOriginatorNumber", (this.PopulateOriginatorNumber(response) ?? string.Empty).ToString() },
                 { "MessageOriginatorService", this.PopulateMessageOriginatorService(response).ToString() },
                 { "MessageOwnerReference", this.PopulateMessageOwnerReference(response).ToString() },
                 { "MessageReceptionTimeCreated", this.PopulateTimeCreated(response).ToString() },
@@ -637,7 +637,7 @@ namespace DalsaTix.Core.MessageConnector
                 { "MessageRecipientService", this.PopulateMessageRecipientService(response).ToString() },
                 { "MessageRoutingNumber", this.PopulateRoutingNumber(response).ToString() },
                 { "MessageSuspectedDuplication", this.PopulateSuspectedDuplication(response).ToString() },
-                { "Subject", this.PopulateSubject(response).ToString() },
+                { "Subject", (this.PopulateSubject(response) ?? string.Empty).ToString() },
                 { "To", this.PopulateTo(response).ToString() }
             };
             // XDocument.ToString() leaves out the declaration, so it is written separately and
