@@ -60,7 +60,7 @@ namespace DalsaTix.Core.MessageConnector
             {
                 recipients = response.MessageEntry.Routing.OriginalRecipientList;
             }
-            else if (response.MessageEntry.Recipient != null && response.MessageEntry.Recipient.Address != null
+            else if (response.MessageEntry != null && response.MessageEntry.Recipient != null && response.MessageEntry.Recipient.Address != null
                 && response.MessageEntry.Recipient.Address.Length > 0 && !string.IsNullOrEmpty( response.MessageEntry.Recipient.Address[0].Number ))
             {
                 recipients = response.MessageEntry.Recipient.Address[0].Number;
@@ -563,6 +563,7 @@ namespace DalsaTix.Core.MessageConnector
                     // else create folder with one document for each docDataInput (each doc input could have multiple pages)
                     if ((int)GeneratedVariableType.DocumentVariable == (int)docVariable.VariableType)
                     {
+                        int docIndex = 0;
                         foreach (DocumentDataInput dataInput in runtimeCollection)
                         {
                             var singleDocCollection = new DocumentDataInputCollection
@@ -571,10 +572,16 @@ namespace DalsaTix.Core.MessageConnector
                         };
 
                             var jobId = BinaryConverter.GenerateGuid();
-                            // Each call creates one document, so the rejected-list index is
-                            // compared against a single-item collection. Index 0 always refers to
-                            // this one document, whichever input it came from.
-                            var docCreatedList = CreateDocumentsStandard( folderRuntimeFieldCollection, folderType, singleDocCollection, successfullyValidated, rejectedList, jobId, documentServices );
+                            // Each call creates one document, so only this input's rejected
+                            // entry is passed on, under index 0, the position of that one
+                            // document in the single-item result.
+                            var singleRejectedList = new Dictionary<int, DocumentSourceFile>();
+                            if (rejectedList.TryGetValue( docIndex++, out var rejectedSource ))
+                            {
+                                singleRejectedList.Add( 0, rejectedSource );
+                            }
+
+                            var docCreatedList = CreateDocumentsStandard( folderRuntimeFieldCollection, folderType, singleDocCollection, successfullyValidated, singleRejectedList, jobId, documentServices );
 
                             initData = new ProcessWithDocumentsInitialization();
                             initData.Documents = new RuntimeDocumentCollection();
