@@ -68,14 +68,19 @@ namespace DalsaTix.Core.MessageConnector
                             try
                             {
                                 folderType = importFolder.FindFolderType(processInitializationVariable);
-                                var contextData = CaptureContextData.Current;
-                                var jobId = BinaryConverter.GenerateGuid();
-                                contextData.BeginActivityExecution(new TaldeRoActivityContextBase { ActivityType = ReportingActivityType.CreateFolder, JobId = jobId.ToString() });
                             }
                             catch (XmlMappingException e)
                             {
+                                // Under MapFieldsAndIgnoreMismatch a folder type that is not found
+                                // is only logged, and the folder is created with an unnamed type,
+                                // as when no fields are mapped.
                                 Logger.LogMessage(e.Message, LogCategory.Error);
+                                folderType = new DalsaTix.Core.Model.Capture.FolderType();
                             }
+
+                            var contextData = CaptureContextData.Current;
+                            var jobId = BinaryConverter.GenerateGuid();
+                            contextData.BeginActivityExecution(new TaldeRoActivityContextBase { ActivityType = ReportingActivityType.CreateFolder, JobId = jobId.ToString() });
                         }
                         else
                         {
@@ -124,7 +129,10 @@ namespace DalsaTix.Core.MessageConnector
                         }
                         finally
                         {
-                            cscdf.Dispose();
+                            if (cscdf != null)
+                            {
+                                cscdf.Dispose();
+                            }
                         }
 
                         // If we have created the folder(s) for the xml, then store the list of all created folders.
@@ -290,16 +298,17 @@ namespace DalsaTix.Core.MessageConnector
                 this.SetFolderReviewValid(folderFields);
 
                 // In StringInIndexedFields mode each input is created by its own CreateDocuments2
-                // call, using a one-item collection. The same full rejectedList is passed to every
-                // call.
+                // call, using a one-item collection. Each call receives only the rejected entry for
+                // its own input, keyed by position 0.
                 if ((int)JobVariableType.StringInIndexedFields == (int)processInitializationVariable.VariableType)
                 {
+                    int docIndex = 0;
                     foreach (DocumentDataInput doc in documentData)
                     {
                         DocumentDataInputCollection docdata = new DocumentDataInputCollection();
                         docdata.Add(doc);
 
-                        var importCaptureObjectsWithDocuments = this.CreateImportCaptureObjectsWithDocuments(folderFields, folderTypeId, docdata, rejectedList, parentCaptureObject, captureDocumentService: cscdService);
+                        var importCaptureObjectsWithDocuments = this.CreateImportCaptureObjectsWithDocuments(folderFields, folderTypeId, docdata, SelectRejectedForSingleInput(rejectedList, docIndex++), parentCaptureObject, captureDocumentService: cscdService);
                         importCaptureObjects.AddRange(importCaptureObjectsWithDocuments);
                     }
                 }
@@ -464,12 +473,13 @@ namespace DalsaTix.Core.MessageConnector
 
                 if ((int)JobVariableType.StringInIndexedFields == (int)jobVariable.VariableType)
                 {
+                    int docIndex = 0;
                     foreach (DocumentDataInput doc in documentData)
                     {
                         var docdata = new DocumentDataInputCollection();
                         docdata.Add(doc);
 
-                        var importCaptureObjectsWithBatchPageTags = this.CreateImportCaptureObjectsWithBatchPageTags(folderFields, docdata, rejectedList, captureDocumentService: cscdService);
+                        var importCaptureObjectsWithBatchPageTags = this.CreateImportCaptureObjectsWithBatchPageTags(folderFields, docdata, SelectRejectedForSingleInput(rejectedList, docIndex++), captureDocumentService: cscdService);
                         importCaptureObjects.AddRange(importCaptureObjectsWithBatchPageTags);
                     }
                 }
@@ -548,6 +558,18 @@ namespace DalsaTix.Core.MessageConnector
             }
 
             return importCaptureObjects;
+        }
+
+        private static Dictionary<int, DocumentSourceFile> SelectRejectedForSingleInput(Dictionary<int, DocumentSourceFile> rejectedList, int index)
+        {
+            var single = new Dictionary<int, DocumentSourceFile>();
+            DocumentSourceFile dsf;
+            if (rejectedList.TryGetValue(index, out dsf))
+            {
+                single.Add(0, dsf);
+            }
+
+            return single;
         }
 
         private DocumentSourceFile CreateDsfForUpdate(DocumentDataInput di)
