@@ -20,9 +20,8 @@ namespace DalsaTix.Core.MessageConnector
 	public class Serializer
 	{
 		/// <summary>
-		/// Shared across all instances and keyed by the full type name followed by the short names
-		/// of the extra types, so two lists of extra types whose short names join to the same text
-		/// share one cached serializer.
+		/// Shared across all instances and keyed by the full type name followed by the full names
+		/// of the extra types, each preceded by a separator.
 		/// </summary>
 		private static Hashtable serializersTable = new Hashtable();
 
@@ -102,9 +101,9 @@ namespace DalsaTix.Core.MessageConnector
 
 				foreach (Type t in extraType)
 				{
-					// Example: a type with full name A.B and extra types X and Y gives the key
-					// A.BXY.
-					key = key + t.Name;
+					// Example: a type with full name A.B and extra types N.X and N.Y gives the key
+					// A.B;N.X;N.Y.
+					key = key + ";" + t.FullName;
 				}
 
 				// Hashtable allows many readers and one writer, and two threads that miss the
@@ -173,7 +172,7 @@ namespace DalsaTix.Core.MessageConnector
 
 				foreach (Type t in extraType)
 				{
-					key = key + t.Name;
+					key = key + ";" + t.FullName;
 				}
 
 				serializer = (XmlSerializer)serializersTable[key];
