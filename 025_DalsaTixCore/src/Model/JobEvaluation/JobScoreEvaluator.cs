@@ -105,7 +105,12 @@ namespace DalsaTix.Core.Model.JobEvaluation
             ArgumentValidator.ValidateForNotNull("job", job);
             ArgumentValidator.ValidateForNotNull("processIdentity", processIdentity);
 
-            // A null processVariables is not checked before GetScore, which reads its Count.
+            // A null processVariables is replaced by an empty collection, which GetScore fills.
+            if (processVariables == null)
+            {
+                processVariables = new VariableCollection();
+            }
+
             int evaluatedScore = this.GetScore(job, processIdentity, processVariables);
 
             // Update the score into case
@@ -173,9 +178,9 @@ namespace DalsaTix.Core.Model.JobEvaluation
 
             // Evaluate the score
             ProcessAssemblyExecutor assemblyExecutor = new ProcessAssemblyExecutor();
-            // The score is always computed with the job's own process identity, whatever
-            // processIdentity was used to load the variables.
-            return assemblyExecutor.EvaluateScore(variables, job.ProcessIdentity);
+            // The score is computed with the same processIdentity that was used to load the
+            // variables.
+            return assemblyExecutor.EvaluateScore(variables, processIdentity);
         }
     }
 }
