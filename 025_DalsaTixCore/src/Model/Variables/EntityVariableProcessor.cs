@@ -92,18 +92,17 @@ namespace DalsaTix.Core.Model.Variables
             ArgumentValidator.ValidateStringForNotNullOrEmpty("instanceId", instanceId);
             XmlData newXml = new XmlData(entityVariableXml);
             XPathNavigator xpathNavigator = newXml.XmlDocument.CreateNavigator();
-            // The InstanceID and IsPreviousValue nodes are looked up relative to the navigator's
-            // root position, so they are found only where that relative path matches.
+            // The InstanceID and IsPreviousValue nodes are looked up under the root element.
             if (xpathNavigator != null && xpathNavigator.Value != null)
             {
-                XPathNavigator instanceIdNode = xpathNavigator.SelectSingleNode("InstanceID");
+                XPathNavigator instanceIdNode = xpathNavigator.SelectSingleNode("/*/InstanceID");
                 if (instanceIdNode != null)
                 {
                     // A missing InstanceID node is skipped silently rather than created.
                     instanceIdNode.SetValue(instanceId);
                 }
 
-                XPathNavigator isPreviousValueNode = xpathNavigator.SelectSingleNode("IsPreviousValue");
+                XPathNavigator isPreviousValueNode = xpathNavigator.SelectSingleNode("/*/IsPreviousValue");
                 if (isPreviousValueNode != null)
                 {
                     // Clearing the flag marks the value as current rather than a previous
@@ -135,9 +134,15 @@ namespace DalsaTix.Core.Model.Variables
                 if (newVariable.StartsWith("<", StringComparison.OrdinalIgnoreCase))
                 {
                     string oldVariable = (string)VariableConverter.ConvertVariableValue(exitingVariableValue, VariableType.EntityVariable, string.Empty, string.Empty, false, false, false, false, false, false, false);
-                    // The new variable's whole string is passed as the instance id written into
-                    // the old variable's XML.
-                    this.UpdateInstanceIdInEntityVariable(oldVariable, newVariable);
+                    // The instance id read from the new variable's XML is written into the old
+                    // variable's XML.
+                    EntityVariable newEntityVariable = new EntityVariable();
+                    newEntityVariable.Value = newVariable;
+                    newEntityVariable.ConvertFromXml();
+                    if (!string.IsNullOrEmpty(newEntityVariable.InstanceId))
+                    {
+                        this.UpdateInstanceIdInEntityVariable(oldVariable, newEntityVariable.InstanceId);
+                    }
                     // Assigns the local parameter only, so the caller's new value object is not
                     // replaced.
                     newVariableValue = oldVariable;
