@@ -191,8 +191,9 @@ namespace DalsaTix.Core.Monitor
                                 // the next one.
                                 try
                                 {
-                                    // The same summary object is reused for every resource in the
+                                    // A fresh summary is read for every resource in the
                                     // loop.
+                                    serverLevelCustomException = exceptionProcessor.GetServerLevelExceptionMapDetails("EXP0001");
                                     serverLevelCustomException.ExceptionCode = "EXP0001";
                                     serverLevelCustomException.ExceptionParameters.AddVariable(string.Empty, resource.Id);
 
