@@ -43,11 +43,11 @@ namespace DalsaTix.Core.Monitor
             if (activityOverrunSummaryCollection != null && activityOverrunSummaryCollection.Count > 0)
             {
 				CustomExceptionProcessor processor = new CustomExceptionProcessor();
-				// The server-level EXP0013 map is looked up once and shared by every overdue
-				// activity in this pass.
-				CustomExceptionSummary serverLevelException = processor.GetServerLevelExceptionMapDetails("EXP0013");
-                    // When no server-level mapping exists, overdue activities are skipped
-                    // entirely, but the escalation pass below still runs.
+				// The server-level EXP0013 map is looked up once here; an activity that falls back
+				// to it reads its own copy.
+				CustomExceptionSummary serverLevelException = processor.GetServerLevelExceptionMapDetails("EXP0013") ?? new CustomExceptionSummary();
+                    // When no server-level mapping exists, an empty summary is used so that
+                    // process-level mappings still apply; the escalation pass below still runs.
                     if (serverLevelException != null)
                     {
 						// The code is set before the loop because ProcessOverdueActivities uses it
@@ -103,9 +103,10 @@ namespace DalsaTix.Core.Monitor
             else if (serverLevelException != null && !string.IsNullOrEmpty(serverLevelException.MapId))
             {
                 customExceptionSummary = new CustomExceptionSummary();
-                // This assigns the shared server-level summary itself, so ServerLevel and
-                // OwnerProcessId are written onto the object used by later activities.
-                customExceptionSummary = serverLevelException;
+                // A fresh copy of the server-level map is read for each activity, so ServerLevel,
+                // OwnerProcessId and parameters are not written onto the shared summary.
+                customExceptionSummary = processor.GetServerLevelExceptionMapDetails(serverLevelException.ExceptionCode) ?? new CustomExceptionSummary { MapId = serverLevelException.MapId, MapVersion = serverLevelException.MapVersion };
+                customExceptionSummary.ExceptionCode = serverLevelException.ExceptionCode;
                 customExceptionSummary.ServerLevel = true;
                 customExceptionSummary.OwnerProcessId = activityOverrunSummary.ProcessOwnerId;
                 shouldProcessException = true;
