@@ -39,7 +39,8 @@ namespace DalsaTix.Core.Monitor
             var monitorReader = new MonitorReader();
             
             CustomExceptionProcessor customExceptionProcessor = new CustomExceptionProcessor();
-            // The server-level EXP0006 mapping is read once and reused across every batch.
+            // The server-level EXP0006 mapping is read once here; each activity without a
+            // process-level mapping reads its own copy of it.
             CustomExceptionSummary customServerExceptionSummary = customExceptionProcessor.GetServerLevelExceptionMapDetails("EXP0006");
             ActivityOverrunSummaryCollection activityOverrunSummaryCollection = null;
             // Batches are read until one comes back smaller than BatchSize; each processed
@@ -70,11 +71,12 @@ namespace DalsaTix.Core.Monitor
                         processIdentity.Version = activityOverrunSummary.ProcessVersion;
                         CustomExceptionSummary customExceptionSummary = processor.GetProcessLevelExceptionMapId(processIdentity, "EXP0006");
 
-                        // Without a process-level mapping the shared server-level summary is used,
-                        // and it is flagged as server level.
+                        // Without a process-level mapping a fresh copy of the server-level summary
+                        // is used, and it is flagged as server level.
                         if (customExceptionSummary == null)
                         {
-                            customExceptionSummary = customServerExceptionSummary;
+                            customExceptionSummary = processor.GetServerLevelExceptionMapDetails("EXP0006");
+                            customExceptionSummary.ExceptionCode = customServerExceptionSummary.ExceptionCode;
                             customExceptionSummary.ServerLevel = true;
                         }
                         else
