@@ -1059,7 +1059,7 @@ namespace DalsaTix.Core.Nodes
                         {
                             nodeRuntimeData.ActivityNode.Resources.UsableResources.Add(dynamicResource);
                         }
-                        else if (nodeRuntimeData.ActivityNode.Resources.AdvanceWorkflowRules.UseAdvanceWorkflowRules == true)
+                        else if (dynamicResource.Excluded == true && nodeRuntimeData.ActivityNode.Resources.AdvanceWorkflowRules.UseAdvanceWorkflowRules == true)
                         {
                             nodeRuntimeData.ActivityNode.Resources.AdvanceWorkflowRules.ExcludedResources.Add(dynamicResource);
                         }
