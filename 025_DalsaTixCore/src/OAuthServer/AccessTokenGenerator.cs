@@ -202,7 +202,18 @@ namespace DalsaTix.Core.OAuthServer
                 if (new OAuthServerWriter().LockAccessToken(oAuthServer.Identity, oAuthServer.Settings.TimeoutPeriodInMin))
                 {
                     accessTokenInfo = new OAuthServerReader().GetAccessTokenInfo(oAuthServer.Identity);
-                    if (CanUseExistingAccessToken(accessTokenInfo, minimumValidityDurationInSeconds))
+                    bool canUseExisting;
+                    try
+                    {
+                        canUseExisting = CanUseExistingAccessToken(accessTokenInfo, minimumValidityDurationInSeconds);
+                    }
+                    catch
+                    {
+                        UnlockAccessToken(oAuthServer.Identity);
+                        throw;
+                    }
+
+                    if (canUseExisting)
                     {
                         // The stored token is good enough, so the lock is released at once and
                         // nothing is regenerated.
