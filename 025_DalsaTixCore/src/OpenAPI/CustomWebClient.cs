@@ -31,9 +31,9 @@ namespace DalsaTix.Core.OpenAPI
         /// <returns>WebRequest</returns>
         protected override WebRequest GetWebRequest(Uri address)
         {
-            // The address must be http or https, or this cast fails. A fresh request is built
-            // instead of calling the base method, so Credentials has to be copied over by hand.
-            var request = (HttpWebRequest)WebRequest.Create(address);
+            // The address must be http or https, or this cast fails. The request is built
+            // by the base method, and Credentials is also set here.
+            var request = (HttpWebRequest)base.GetWebRequest(address);
             request.ClientCertificates.Add(this.certificate);
             request.Credentials = this.Credentials;
             return request;
