@@ -87,10 +87,9 @@ public class PersonaReader
 	{
 		using (var ts = TransactionFactory.CreateTransaction(System.Transactions.TransactionScopeOption.Suppress))
 		{
-			// The repository's return value is discarded, and the same instance that was passed in
-			// is returned. Any result therefore reaches the caller only if the repository changes
-			// that instance.
-			RepositoryFactory.CreatePersonaRepository().GetPersonaIdentity(personaIdentity);
+			// The identity returned by the repository replaces the one passed in, and is what
+			// the caller receives.
+			personaIdentity = RepositoryFactory.CreatePersonaRepository().GetPersonaIdentity(personaIdentity);
 			ts.Complete();
 		}
 		return personaIdentity;
