@@ -27,7 +27,7 @@ namespace DalsaTix.Core.ProcessTest
     /// <summary>
     /// Writes process test data. Each method wraps its repository calls in a scope with
     /// TransactionScopeOption.Required, so the calls join a caller's ambient transaction when one
-    /// exists and otherwise start a new one.
+    /// exists and otherwise start a new one. The insert attempt in SaveTestCase uses RequiresNew.
     /// </summary>
     public class ProcessTestWriter
     {
@@ -44,10 +44,10 @@ namespace DalsaTix.Core.ProcessTest
             var testPlanRepository = RepositoryFactory.CreateProcessTestRepository();
 
             // The method tries an insert first and falls back to an update. The add runs in its
-            // own scope so a failed insert does not roll back the update that follows.
+            // own transaction so a failed insert does not roll back the update that follows.
             try
             {
-                using (TransactionScope transactionScope = Database.TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
+                using (TransactionScope transactionScope = Database.TransactionFactory.CreateTransaction(TransactionScopeOption.RequiresNew))
                 {
                     testCaseIdentity = testPlanRepository.AddTestCase(testCase);
 
@@ -62,7 +62,7 @@ namespace DalsaTix.Core.ProcessTest
                 {
                     // This runs in a fresh scope because the first scope was disposed without
                     // Complete. If the method was called inside an outer transaction, Required
-                    // joins that transaction, and it may already be doomed by the failed insert.
+                    // joins that transaction, which the failed insert did not touch.
                     using (TransactionScope transactionScope = Database.TransactionFactory.CreateTransaction(TransactionScopeOption.Required))
                     {
                         testCaseIdentity = testPlanRepository.UpdateTestCase(testCase);
