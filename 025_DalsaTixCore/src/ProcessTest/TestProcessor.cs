@@ -666,7 +666,8 @@ namespace DalsaTix.Core.ProcessTest
                                 false,
                                 false,
                                 false),
-                        VariableType = variable.VariableType
+                        VariableType = variable.VariableType,
+                        IsSecure = variable.IsSecure
                     };
 
                     variables.Add(variableValue);
