@@ -794,7 +794,7 @@ namespace DalsaTix.Core.Processes
 							{
 								lockGranted = false;
 								MultipleDeleteError mapDeleteError = new MultipleDeleteError();
-                                mapDeleteError.FailedReason = "Unable to delete map as it is in use by " + processLockedBy.Name;
+                                mapDeleteError.FailedReason = "Unable to delete map as it is in use by " + processLockedBy?.Name;
 								mapDeleteError.MapName = map.Name;
 								mapDeleteError.MapVersion = map.Version;
 								mapDeleteError.MapId = map.Id;
@@ -1004,7 +1004,7 @@ namespace DalsaTix.Core.Processes
 				{
 					try
 					{
-						this.LockSkin(lockedResourceId, skin);
+						this.LockSkin(resourceIdentity.Id, skin);
 					}
 					catch (UserException ex)
 					{
