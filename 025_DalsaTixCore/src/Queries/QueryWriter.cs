@@ -65,7 +65,7 @@ public class QueryWriter
                   queryName = queryReader.GetQueryName(query.Identity.Id);
                }
                // Throwing before Complete rolls the scope back, so no update happens.
-               throw ExceptionHandler.CreateUserException(ErrorCode.SpaQueryAccessDenied, null, query.Identity.Name);
+               throw ExceptionHandler.CreateUserException(ErrorCode.SpaQueryAccessDenied, null, queryName ?? query.Identity.Name);
             }
          }
          // Reached only for the administrator id or after the permission check succeeds.
