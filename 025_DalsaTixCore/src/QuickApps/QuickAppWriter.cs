@@ -1978,12 +1978,16 @@ namespace DalsaTix.Core.QuickApps
                                 // matching name, and the last name in the list wins. For example,
                                 // with "Claims_Review_1" then "Claims_Review_2" returned, the new
                                 // form is named "Claims_Review_3". A name whose last token is not
-                                // a number makes short.Parse throw.
-                                var nameSuffix = short.Parse(tokens[tokens.Length - 1], CultureInfo.InvariantCulture);
-                                formFamilyName = (short)(nameSuffix + 1);
-                                captureActivity.FormIdentity.Name = activityNode.AssociatedFile + "_" + formFamilyName.ToString(CultureInfo.InvariantCulture);
+                                // a number is skipped; when none has one, the suffix is "_1".
+                                short nameSuffix;
+                                if (short.TryParse(tokens[tokens.Length - 1], NumberStyles.Integer, CultureInfo.InvariantCulture, out nameSuffix))
+                                {
+                                    formFamilyName = (short)(nameSuffix + 1);
+                                }
                             }
                         }
+
+                        captureActivity.FormIdentity.Name = activityNode.AssociatedFile + "_" + formFamilyName.ToString(CultureInfo.InvariantCulture);
                     }
                 }
                 else
