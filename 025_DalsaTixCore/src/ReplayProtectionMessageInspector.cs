@@ -65,7 +65,7 @@ namespace DalsaTix.Core
 
                         if (request != null && request.Headers != null)
                         {
-                            hasRequestTokenHeader = request.Headers.FindHeader("RequestToken", string.Empty) > 0;
+                            hasRequestTokenHeader = request.Headers.FindHeader("RequestToken", string.Empty) >= 0;
                         }
 
                         // if no request token header, check the HTTP headers
@@ -281,6 +281,8 @@ namespace DalsaTix.Core
             Message message = messageBuffer.CreateMessage();
             request = messageBuffer.CreateMessage();
 
+            using (messageBuffer)
+            using (message)
             using (XmlDictionaryReader reader = message.GetReaderAtBodyContents())
             {
                 if ((reader == null || reader.EOF))
