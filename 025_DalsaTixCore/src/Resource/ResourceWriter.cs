@@ -71,10 +71,10 @@ namespace DalsaTix.Core.Resource
             ArgumentValidator.ValidateForNotNull("resource", resource);
 
             // set the resource id and reset some values
-            ResourceIdentity resourceIdentity = this.SetNewResourceInfo(resource);
-            // This is set after the identity snapshot was taken, so the type is written onto the
-            // resource itself and not onto the returned identity object.
+            // This is set before the identity snapshot is taken, so the type is carried by both
+            // the resource and the returned identity object.
             resource.Identity.ResourceType = ResourceType.Group;
+            ResourceIdentity resourceIdentity = this.SetNewResourceInfo(resource);
 
             var auditHelper = new AuditWriter();
             try
@@ -393,19 +393,17 @@ namespace DalsaTix.Core.Resource
 
             // Success audit entries are written after the update transaction has completed, so a
             // failure while auditing cannot roll the update back.
-            AddAuditEntryForResourceResetAndUpdateResInGroups(resourceSettingsSummary.Resource, lastModifiedResource, addToGroups, processor);
+            AddAuditEntryForResourceResetAndUpdateResInGroups(resourceSettingsSummary.Resource, lastModifiedResource, addToGroups ?? new ResourceIdentityCollection(), processor);
         }
 
         private void AddAuditEntryForResourceResetAndUpdateResInGroups(ResourceIdentity resource, ResourceIdentity lastModifiedResource, ResourceIdentityCollection groupsForResToAdd, ResourceProcessor processor)
         {
             ArgumentValidator.ValidateForNotNull("resource", resource);
-            // This validation throws when addToGroups is null, even though the caller accepts a
-            // null collection. In that case the update has already been committed before the
-            // exception is raised.
+            // The caller passes an empty collection in place of a null addToGroups, so this
+            // validation does not throw after the update has been committed.
             ArgumentValidator.ValidateForNotNull("groupsForResToAdd", groupsForResToAdd);
             var auditHelper = new AuditWriter();
-            // This scope is never completed, so whether the audit rows it writes persist depends
-            // on how AuditWriter and TransactionFactory enlist in the ambient transaction.
+            // This scope is completed once all the audit rows it writes have been added.
             using (TransactionScope scope = TransactionFactory.CreateTransaction())
             {
                 // The name is looked up only when the caller left it empty, so the audit
@@ -422,6 +420,7 @@ namespace DalsaTix.Core.Resource
                 auditHelper.AddAuditEntry(ae, null);
 
                 processor.AddAuditEntryForUpdateResInGrp(resource, lastModifiedResource, groupsForResToAdd, null);
+                scope.Complete();
             }
         }
 
@@ -1027,12 +1026,13 @@ namespace DalsaTix.Core.Resource
             using (TransactionScope scope = TransactionFactory.CreateTransaction())
             {
                 RepositoryFactory.CreateResourceRepository().UpdateResourceProfile(resourceProfile, gitUserSettings);
-                // A profile counts as empty when the picture is not a MemoryStream or the picture
-                // name is null or empty.
-                bool isEmptyProfile = !(resourceProfile.ProfilePicture is System.IO.MemoryStream) || string.IsNullOrEmpty(resourceProfile.ProfilePictureName);
+                // A profile counts as empty when the picture is not a MemoryStream, holds no bytes
+                // (the picture is unchanged, as the repository takes it), or the picture name is
+                // null or empty.
+                bool isEmptyProfile = !(resourceProfile.ProfilePicture is System.IO.MemoryStream) || resourceProfile.ProfilePicture.Length == 0 || string.IsNullOrEmpty(resourceProfile.ProfilePictureName);
                 // The blob is named after the trimmed resource id, so each resource has one
                 // picture blob that is overwritten on each upload.
-                if (ConfigSettings.IsAzure() && isEmptyProfile)
+                if (ConfigSettings.IsAzure() && !isEmptyProfile)
                 {
                     Model.Azure.Blob blob = new Model.Azure.Blob();
                     blob.BlobName = resourceProfile.Identity.Id.Trim();
