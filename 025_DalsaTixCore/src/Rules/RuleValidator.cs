@@ -56,9 +56,10 @@ namespace DalsaTix.Core.Rules
                 return condValidationResult;
             }
 
-            // The generator field is shared by the instance, so each call appends to the same code
-            // buffer; the order of begin, body and end namespaces must be kept for the emitted
+            // Each call starts from a fresh generator so no code from earlier calls is kept; the
+            // order of begin, body and end namespaces must be kept for the emitted
             // code to compile.
+            processAssemblyGenerator = new ProcessAssemblyGenerator();
             processAssemblyGenerator.BeginNamespaces();
             processAssemblyGenerator.CodeGenerator.AddNewLine();
             processAssemblyGenerator.PopulateRuleVariables(ruleMetaData.Rule.RuleInputs);
