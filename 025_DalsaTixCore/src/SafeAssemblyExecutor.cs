@@ -81,7 +81,7 @@ namespace DalsaTix.Core
         [SuppressMessage("StyleCop.CSharp.ReadabilityRules", "SA1101:PrefixLocalCallsWithThis", Justification = "Reviewed.")]
         ~SafeAssemblyExecutor()
         {
-            Dispose(true);
+            Dispose(false);
         }
         #endregion
 
@@ -194,14 +194,15 @@ namespace DalsaTix.Core
                 int maxRetryCount = ApplicationSettings.TenantExecutorProcessShutdownRetryCount;
                 Model.ScriptSecurity.TenantProcessInfo tenantProcessInfo = null;
                 int retryCount = 0;
+                bool processHasExited = false;
                 // Because this is a do-while, at least one pass runs. If the configured retry
-                // count is zero or less, the throw branch below is always taken.
+                // count is zero or less, only that one pass runs.
                 do
                 {
                     // An entry is removed only after its process has exited, so a pass that times
                     // out picks from the same list again.
                     tenantProcessInfo = Model.ScriptSecurity.ExecutorProcesses.GetLastUsedTenantAndProcessId();
-                    bool processHasExited = TimeboxedWaitForProcessToExit(tenantProcessInfo.ExecutorProcessId);
+                    processHasExited = TimeboxedWaitForProcessToExit(tenantProcessInfo.ExecutorProcessId);
 
                     retryCount++;
 
@@ -214,9 +215,9 @@ namespace DalsaTix.Core
                 }
                 while (retryCount < maxRetryCount);
 
-                // retryCount below maxRetryCount means the loop left through break after a slot
+                // processHasExited means the loop left through break after a slot
                 // was freed.
-                if (retryCount < maxRetryCount)
+                if (processHasExited)
                 {
                     CreateExecutorProcessInstance(exeName, isDotNetCoreCall);
                 }
@@ -536,6 +537,12 @@ namespace DalsaTix.Core
                 // slot can be reused at once.
                 if (processId > 0)
                 {
+                    if (this.process != null)
+                    {
+                        this.process.Dispose();
+                        this.process = null;
+                    }
+
                     this.process = Process.GetProcessById(processId);
                 }
                 else
@@ -559,7 +566,7 @@ namespace DalsaTix.Core
                 try
                 {
                     // Any SystemException while waiting is also treated as exited.
-                    result = this.process.WaitForExit(ApplicationSettings.TenantExecutorProcessWaitForShutdownIntervalInSeconds);
+                    result = this.process.WaitForExit(ApplicationSettings.TenantExecutorProcessWaitForShutdownIntervalInSeconds * 1000);
                 }
                 catch (System.SystemException)
                 {
@@ -621,6 +628,12 @@ namespace DalsaTix.Core
                 // assembly name, environment name, creation handle name. A value containing a
                 // space would shift every later argument.
                 startInfo.Arguments = string.Intern(tenantCode + " " + this.eventName + " " + this.executableName + " " + this.environmentName + " ") + waitHandleName;
+                if (this.process != null)
+                {
+                    this.process.Dispose();
+                    this.process = null;
+                }
+
                 this.process = Process.Start(startInfo);
 
                 // wait to gurantee that the process is open
