@@ -692,7 +692,7 @@ namespace DalsaTix.Core.Security
                     jobVariableCollection.Add(jobVariable);
 
                     jobVariable = new JobVariable { Id = processInitVarCollection[1].Identity.Id };
-                    jobVariable.Value = VariableConverter.ConvertVariableValue(passcode, processInitVarCollection[0].VariableType, processIdentity.Name, processInitVarCollection[0].Identity.DisplayName, false, false, false, false, false, false, false);
+                    jobVariable.Value = VariableConverter.ConvertVariableValue(passcode, processInitVarCollection[1].VariableType, processIdentity.Name, processInitVarCollection[1].Identity.DisplayName, false, false, false, false, false, false, false);
                     jobVariableCollection.Add(jobVariable);
                 }
             }
