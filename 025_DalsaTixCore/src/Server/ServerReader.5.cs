@@ -713,6 +713,10 @@ namespace DalsaTix.Core.Server
                 // lookup, because the repository works only with JobScheduleIdentity.
                 jobScheduleIdentity.PopulateJobScheduleIdentityFromScheduleIdentity(scheduleIdentity);
                 jobScheduleIdentity = repository.GetJobScheduleIdentity(jobScheduleIdentity);
+                if (jobScheduleIdentity != null)
+                {
+                    scheduleIdentity.ScheduleType = jobScheduleIdentity.ScheduleType;
+                }
                 scope.Complete();
             }
             return scheduleIdentity;
