@@ -547,10 +547,12 @@ namespace DalsaTix.Core.Server
         {
             ArgumentValidator.ValidateForNotNull("entityInstanceIdentity", entityInstanceIdentity);
             SPPEntityInstance sppEntityInstance = null;
-            // The optional language argument is always overwritten with the current thread's
-            // culture name, so any value a caller passes is ignored; the repository receives names
-            // such as "en-US" taken from the request thread.
-            language = System.Threading.Thread.CurrentThread.CurrentCulture.ToString();
+            // When no language is passed, the current thread's culture name is used instead, so
+            // the repository receives names such as "en-US" taken from the request thread.
+            if (string.IsNullOrEmpty(language))
+            {
+                language = System.Threading.Thread.CurrentThread.CurrentCulture.ToString();
+            }
 
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
