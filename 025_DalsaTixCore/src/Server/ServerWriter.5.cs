@@ -126,6 +126,12 @@ namespace DalsaTix.Core.Server
                         writer.UpdateTextCode(textCode, resource, true);
                     }
                 }
+                else
+                {
+                    // Any other owner type, such as a work queue definition, an activity or a
+                    // verification process on import, has only its strings stored.
+                    serverRepository.SaveLocalisationStrings(localisationIdentity, localisationStrings);
+                }
 
                 // Complete is reached only if no step threw. If any step throws, disposing the
                 // scope without Complete rolls back all writes above, including the saved strings.
