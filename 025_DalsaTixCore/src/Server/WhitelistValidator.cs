@@ -1,5 +1,9 @@
 using System;
+using System.Data.Common;
+using System.Data.SqlClient;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.IO;
 using Agility.Common.Validation;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Model;
@@ -28,8 +32,9 @@ namespace DalsaTix.Core.Server
                 foreach (var sqlserver in whitelists.ConnectionStrings)
                 {
                     // This is a prefix match, so an entry also admits any longer string that
-                    // begins with it. An empty entry admits every string.
-                    if (connectionString.StartsWith(sqlserver, StringComparison.OrdinalIgnoreCase))
+                    // begins with it, as long as no later key overrides one of the entry's
+                    // settings. An empty entry admits every string.
+                    if (connectionString.StartsWith(sqlserver, StringComparison.OrdinalIgnoreCase) && KeepsWhitelistedSettings(connectionString, sqlserver))
                     {
                         return;
                     }
@@ -57,7 +62,7 @@ namespace DalsaTix.Core.Server
                 {
                     // This is a prefix match against each allowed URL, so an allowed base address
                     // admits every path beneath it.
-                    if (serviceUrl.StartsWith(webservice, StringComparison.OrdinalIgnoreCase))
+                    if (serviceUrl.StartsWith(webservice, StringComparison.OrdinalIgnoreCase) && IsAtUrlBoundary(serviceUrl, webservice))
                     {
                         return;
                     }
@@ -115,6 +120,13 @@ namespace DalsaTix.Core.Server
             string programFilesX86 = Environment.ExpandEnvironmentVariables("%ProgramFiles(x86)%").ToUpperInvariant();
             string systemRoot = Environment.ExpandEnvironmentVariables("%SystemRoot%").ToUpperInvariant();
 
+            // A rooted path is normalised first (for example "C:/Windows/./x" to "C:\Windows\x");
+            // anything else, such as a folder id, is tested as given.
+            if (Path.IsPathRooted(destinationPath))
+            {
+                destinationPath = Path.GetFullPath(destinationPath);
+            }
+
             destinationPath = destinationPath.ToUpperInvariant();
 
             // The test is a substring match anywhere in the path, not only at its start. A
@@ -126,6 +138,54 @@ namespace DalsaTix.Core.Server
             }
 
             return isValidPath;
+        }
+
+        private static bool KeepsWhitelistedSettings(string connectionString, string sqlserver)
+        {
+            try
+            {
+                DbConnectionStringBuilder requested;
+                DbConnectionStringBuilder allowed;
+                try
+                {
+                    requested = new SqlConnectionStringBuilder(connectionString);
+                    allowed = new SqlConnectionStringBuilder(sqlserver);
+                }
+                catch (ArgumentException)
+                {
+                    // OLE DB and ODBC strings hold keys that SqlClient does not know; their keys
+                    // are read as written.
+                    requested = new DbConnectionStringBuilder { ConnectionString = connectionString };
+                    allowed = new DbConnectionStringBuilder { ConnectionString = sqlserver };
+                }
+
+                // The last value of a key is the one used, so each setting of the entry must still
+                // begin with the entry's value once later keys are read.
+                foreach (string key in allowed.Keys)
+                {
+                    object value;
+                    if (allowed.ShouldSerialize(key) && (!requested.TryGetValue(key, out value) || !Convert.ToString(value, CultureInfo.InvariantCulture).StartsWith(Convert.ToString(allowed[key], CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase)))
+                    {
+                        return false;
+                    }
+                }
+
+                return true;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        private static bool IsAtUrlBoundary(string url, string prefix)
+        {
+            if (url.Length == prefix.Length || prefix.Length == 0 || "/?#".IndexOf(prefix[prefix.Length - 1]) >= 0)
+            {
+                return true;
+            }
+
+            return "/?#:".IndexOf(url[prefix.Length]) >= 0;
         }
     }
 }
