@@ -309,13 +309,13 @@ namespace DalsaTix.Core.Simulation
                     nodecoll.Add(node);
                     if (node.BranchingRules != null)
                     {
+                        if (!nodeIdCol.Any(destinationNode => destinationNode.Id == node.BranchingRules.DefaultNode.Id))
                         nodeIdCol.Add(node.BranchingRules.DefaultNode);
                         foreach (BranchingRule rule in node.BranchingRules.Rules)
                         {
                             // Only destinations whose Id is not already collected are added, so
                             // each node is reported at most once. The default node is added
-                            // without this check, so it can appear twice if a rule also targets
-                            // it.
+                            // with the same check.
                             if (!nodeIdCol.Any(destinationNode => destinationNode.Id == rule.DestinationNode.Id))
                             nodeIdCol.Add(rule.DestinationNode);
 
