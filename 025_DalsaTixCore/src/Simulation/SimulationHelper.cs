@@ -224,12 +224,12 @@ namespace DalsaTix.Core.Simulation
                     AllocateWork(simulation, simulationService, simStartTime,
                                             useBusinessCalendar, businessCalendar, activeSimulationDelegations);
 
+                    // Delegations are read again after the clock moves, so the next tick starts
+                    // with the set that is active at its own time.
+                    IncreaseSimulationTime(simulation, ref simStartTime, useBusinessCalendar, businessCalendar);
+
                     // Re-Retrieve resource delegations.
                     activeSimulationDelegations = simulation.ResourceDelegations.GetActiveDelegations(simStartTime);
-
-                    // Delegations are read again before the clock moves, so the next tick starts
-                    // with the set that is active at the time just processed.
-                    IncreaseSimulationTime(simulation, ref simStartTime, useBusinessCalendar, businessCalendar);
 
                     numberOfTimesSimulationRun += 1;
                 }
@@ -500,7 +500,10 @@ namespace DalsaTix.Core.Simulation
                         {
                             // Disposed in finally so that a failed job creation does not leave the
                             // factory open before the exception moves on.
-                            jobServiceFactory.Dispose();
+                            if (jobServiceFactory != null)
+                            {
+                                jobServiceFactory.Dispose();
+                            }
                         }
 
                     }
@@ -904,7 +907,7 @@ namespace DalsaTix.Core.Simulation
                 associatedResult.AssociatedProcess.Id = exceptionResult.AssociatedProcess.Id;
                 associatedResult.AssociatedProcess.Version = exceptionResult.AssociatedProcess.Version;
 
-                mapName = GetMapName(simulation, parentProcessId, parentVersion, processReader);
+                mapName = GetMapName(simulation, exceptionResult.AssociatedProcess.Id, exceptionResult.AssociatedProcess.Version, processReader);
 
                 associatedResult.AssociatedProcess.Name = mapName;
                 associatedResult.AssociatedProcessType = 1; // exception
@@ -928,7 +931,7 @@ namespace DalsaTix.Core.Simulation
                 associatedResult.AssociatedProcess.Id = createNewJobResult.AssociatedProcess.Id;
                 associatedResult.AssociatedProcess.Version = createNewJobResult.AssociatedProcess.Version;
 
-                mapName = GetMapName(simulation, parentProcessId, parentVersion, processReader);
+                mapName = GetMapName(simulation, createNewJobResult.AssociatedProcess.Id, createNewJobResult.AssociatedProcess.Version, processReader);
 
                 associatedResult.AssociatedProcess.Name = mapName;
                 associatedResult.AssociatedProcessType = 0; // create new job
@@ -1216,7 +1219,7 @@ namespace DalsaTix.Core.Simulation
 
                 bool activityTaken = false;
 
-                // An empty queue is the only case where the index moves forward without taking an
+                // An empty queue moves the index forward without taking an
                 // activity.
                 if (workqueue == null || workqueue.Count == 0)
                 {
@@ -1312,6 +1315,13 @@ namespace DalsaTix.Core.Simulation
                             index++;
                         }
                     }
+                }
+
+                // When every queued activity would overrun the next schedule start, the resource
+                // takes nothing this tick and the index moves on.
+                if (!activityTaken && workqueue != null && workqueue.Count > 0)
+                {
+                    index++;
                 }
             }
         }
