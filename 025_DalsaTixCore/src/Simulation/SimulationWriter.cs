@@ -39,7 +39,7 @@ namespace DalsaTix.Core.Simulation
             }
             catch (UserException userException)
             {
-                throw ExceptionHandler.CreateUserException(ErrorCode.SaveSimulationResultsFailed, userException);
+                throw ExceptionHandler.CreateUserException(ErrorCode.DeleteSimFullResultsFailed, userException);
             }
             catch (DbException databaseException)
             {
@@ -120,7 +120,7 @@ namespace DalsaTix.Core.Simulation
             }
             catch (System.Exception exception)
             {
-                throw ExceptionHandler.CreateSystemException(ErrorCode.DeleteSimFullResultsFailed, exception);
+                throw ExceptionHandler.CreateSystemException(ErrorCode.SaveSimulationResultsFailed, exception);
             }
         }
 
