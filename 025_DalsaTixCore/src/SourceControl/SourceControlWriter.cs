@@ -549,6 +549,10 @@ namespace DalsaTix.Core.SourceControl
                         {
                             isNewItem = true;
                         }
+                        else
+                        {
+                            throw;
+                        }
                     }
 
                     item.Identity.Version = packageIdentity.Version;
@@ -960,7 +964,7 @@ namespace DalsaTix.Core.SourceControl
                 captureDataExport.CaptureProjects = captureProjectDataCollection;
                 // A shared group carries its classification group as an associated item. It is
                 // imported in the same call so that the two stay consistent.
-                if (extractionGroup.IsShared && item.AssociatedItems.Count > 0)
+                if (extractionGroup.IsShared && item.AssociatedItems.Exists(data => data.AssociatedItemType == AssociatedItemType.ClfXml))
                 {
                     var clfXml = item.AssociatedItems.Find(data => data.AssociatedItemType == AssociatedItemType.ClfXml).ItemXml;
                     var clfGroup = (ClassificationGroup)XmlConverter.ConvertFromXml(clfXml, typeof(ClassificationGroup));
@@ -1692,7 +1696,10 @@ namespace DalsaTix.Core.SourceControl
                     if (documentType.Identity != null && !string.IsNullOrEmpty(documentType.Identity.Id))
                     {
                         documentTypeIdentities.Add(documentType.Identity);
-                        documentTypeVariants = DocumentTypeVariantReader.GetLatestActiveAndAboveDocTypeVariants(documentType.Identity.Id);
+                        foreach (var documentTypeVariant in DocumentTypeVariantReader.GetLatestActiveAndAboveDocTypeVariants(documentType.Identity.Id))
+                        {
+                            documentTypeVariants.Add(documentTypeVariant);
+                        }
                     }
                 }
             }
