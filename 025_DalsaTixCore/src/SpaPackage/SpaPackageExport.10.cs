@@ -304,6 +304,10 @@ namespace DalsaTix.Core.SpaPackage
                     foreach (ImportExportPackageSummary<FormTemplateIdentity> formTemplateIdentitySummary in spaPackageImportExportData.FormTemplates)
                     {
                         FormTemplate formTemplate = allFormTemplates.FirstOrDefault(x => x.Identity.Id == formTemplateIdentitySummary.Identity.Id);
+                        if (formTemplate == null)
+                        {
+                            continue;
+                        }
                         
                         formTemplateIdentitySummary.LastModified = formTemplate.LastModifiedDate;
                         // A new ResourceIdentity is built with AutomaticallyPopulate set to false,
