@@ -407,25 +407,24 @@ namespace DalsaTix.Core.SpaPackage
                     {
                         if (folderType.Forms.ScanForm != null && !string.IsNullOrEmpty(folderType.Forms.ScanForm.Id))
                         {
-                            // Unlike the document group path, forms are added without a uniqueness
-                            // check and their versions are left as they are, so a form shared by
-                            // several folder types can appear more than once.
-                            formCollection.Add(folderType.Forms.ScanForm);
+                            // Unlike the document group path, form versions are left as they are;
+                            // a form shared by several folder types is added only once.
+                            formCollection.AddUniqueForm(folderType.Forms.ScanForm);
                         }
 
                         if (folderType.Forms.ValidationForm != null && !string.IsNullOrEmpty(folderType.Forms.ValidationForm.Id))
                         {
-                            formCollection.Add(folderType.Forms.ValidationForm);
+                            formCollection.AddUniqueForm(folderType.Forms.ValidationForm);
                         }
 
                         if (folderType.Forms.VerificationForm != null && !string.IsNullOrEmpty(folderType.Forms.VerificationForm.Id))
                         {
-                            formCollection.Add(folderType.Forms.VerificationForm);
+                            formCollection.AddUniqueForm(folderType.Forms.VerificationForm);
                         }
 
                         if (folderType.Forms.DocumentReviewForm != null && !string.IsNullOrEmpty(folderType.Forms.DocumentReviewForm.Id))
                         {
-                            formCollection.Add(folderType.Forms.DocumentReviewForm);
+                            formCollection.AddUniqueForm(folderType.Forms.DocumentReviewForm);
                         }
                     }
                 }
@@ -507,11 +506,14 @@ namespace DalsaTix.Core.SpaPackage
                     {                        
                         // The call above raises UserException; only this one error code turns into
                         // a package warning for the document types, and any other code is
-                        // swallowed here, leaving extractionGroupDocumentTypes null so no document
-                        // groups are collected.
+                        // passed on to the caller.
                         if ((int)ex.ErrorCode == -2147199549)
                         {
                             this.AddWaringsToPackageAssociationsForDocumentTypes(spaPackageData, assocDocTypes);
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
 
@@ -528,15 +530,15 @@ namespace DalsaTix.Core.SpaPackage
                             {                                
                                 // Only this error code records a warning naming the group; any
                                 // other UserException is swallowed without one. In both cases
-                                // extractionGroup keeps its value from the previous iteration (or
-                                // null on the first), and that value is what gets added below.
+                                // this entry is skipped.
                                 if ((int)ex.ErrorCode == -2147199549)
                                 {
                                     this.AddWaringsToPackageAssociationsForDocumentGroup(spaPackageData, documentGroup.DocumentGroup.Name);
                                 }
+
+                                continue;
                             }
-                            // Runs whether or not the read above succeeded, so the added value may
-                            // be null or the group read for an earlier entry.
+                            // Runs only when the read above succeeded.
                             docGroups.AddUniqueDocumentGroup(extractionGroup);
                         }
                     }
