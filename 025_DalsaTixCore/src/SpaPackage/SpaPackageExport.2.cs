@@ -234,11 +234,10 @@ namespace DalsaTix.Core.SpaPackage
             {
                 CaptureSolutionReader reader = new CaptureSolutionReader();
                 CaptureSolution solution = reader.GetCaptureSolution(sessionId, captureSolutionIdentity, resourceIdentity, isExport);
-                if (solution.AzureBlobStorageImportSettings != null && solution.AzureBlobStorageImportSettings.Enabled)
+                if (solution.AzureBlobStorageImportSettings != null)
                 {
                     // The storage account access key is blanked on the exported copy so the
-                    // package never carries it. This happens only when blob import is enabled.
-                    // With blob import disabled, the settings are exported as read.
+                    // package never carries it. This happens whether or not blob import is enabled.
                     solution.AzureBlobStorageImportSettings.StorageAccountAccessKey = string.Empty;
                 }
                 spaPackageExportHelper.CaptureSolution = solution;
