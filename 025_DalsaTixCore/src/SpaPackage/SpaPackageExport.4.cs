@@ -144,7 +144,7 @@ namespace DalsaTix.Core.SpaPackage
                 CultureInfo.InvariantCulture,
                 ErrorStrings.GetErrorString(ErrorCode.ImportObjectNotFound),
                 "GlobalFieldValidator",
-                validator.Identity.Name));
+                string.Join(", ", validators.Where(x => !validatorDefinitions.Any(v => v.Identity != null && v.Identity.Id == x.Id)).Select(x => x.Name))));
           }
           if (validator.Validator.FieldValidatorType == FieldValidatorType.RegularExpression)
           {
