@@ -229,7 +229,7 @@ namespace DalsaTix.Core.SpaPackage
         /// <returns>Return the given stream</returns>
         public Stream ExportCustomServicePackage(Stream memoryStream, SpaPackageImportExportData spaPackageImportExportData, SpaPackageExportHelper spaPackageExportHelper)
         {
-            if (spaPackageExportHelper != null && spaPackageExportHelper.CustomServiceGroups.Count > 0 && spaPackageImportExportData != null)
+            if (spaPackageExportHelper != null && spaPackageExportHelper.CustomServices.Count > 0 && spaPackageImportExportData != null)
             {
                 foreach (var customServicesGroups in spaPackageExportHelper.CustomServices)
                 {
