@@ -82,8 +82,12 @@ namespace DalsaTix.Core.SpaPackage
             {
                 foreach (CurrencyCode currencyCode in spaPackageExportHelper.CurrencyCodes)
                 {
-                    // Currency codes have no lookup against the existing list. Every entry in the
-                    // helper is appended on every call.
+                    // Currency codes already in the summary, matched by Code, are skipped.
+                    if (spaPackageImportExportData.CurrencyCodes.Find(x => x.Identity.Code == currencyCode.Code) != null)
+                    {
+                        continue;
+                    }
+
                     ImportExportPackageSummary<CurrencyCode> spaPackageImportExportDataCurrencyCode = new ImportExportPackageSummary<CurrencyCode>();
                     // The whole CurrencyCode object is stored as the identity, not a separate
                     // identity type as the other kinds use.
