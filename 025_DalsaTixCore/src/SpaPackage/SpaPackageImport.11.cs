@@ -140,6 +140,7 @@ namespace DalsaTix.Core.SpaPackage
                         foreach (ImportErrorDetails importErrorDetails in importResult.ImportErrorDetailsCollection)
                         {
                             SpaPackageItemImportError<NavigationMenuIdentity> navigationImportError = new SpaPackageItemImportError<NavigationMenuIdentity>();
+                            navigationImportError.Identity = new NavigationMenuIdentity();
                             navigationImportError.Identity.Id = importErrorDetails.Id;
                             navigationImportError.Identity.Name = importErrorDetails.Name;
                             navigationImportError.Error = new ImportErrorsInfo();
@@ -235,7 +236,7 @@ namespace DalsaTix.Core.SpaPackage
                 // If there are reporting tags to add
                 if (tagsToAdd.Count > 0)
                 {
-                    this.importExportHelper.SaveReportingTags(exportedReportingTags, overwriteNonVersionedItems);
+                    this.importExportHelper.SaveReportingTags(tagsToAdd, overwriteNonVersionedItems);
                 }
             }
         }
