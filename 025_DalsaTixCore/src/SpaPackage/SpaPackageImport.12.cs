@@ -221,6 +221,9 @@ namespace DalsaTix.Core.SpaPackage
                             // The value UpdateCategory returns is stored as a modified item, so
                             // rollback can restore the earlier state.
                             var oldCategory = categoryWriter.UpdateCategory(category, true, true);
+                            importedCategoryItem.OriginalElementId = importedCategoryItem.ExistingElementId = category.Identity.Id;
+                            importedCategoryItem.OriginalElementName = importedCategoryItem.ExistingElementName = category.Identity.Name;
+                            importedCategoryItem.Valid = true;
 
                             if (allowSolutionRollback)
                             {
@@ -237,6 +240,7 @@ namespace DalsaTix.Core.SpaPackage
             }
             catch (UserException ex)
             {
+                importItem = false;
                 SpaPackageItemImportError<CategoryIdentity> categoryImportError = new SpaPackageItemImportError<CategoryIdentity>();
                 categoryImportError.Identity = category.Identity;
 
@@ -337,6 +341,12 @@ namespace DalsaTix.Core.SpaPackage
                                     {
                                         resourceImportError.Error = new ImportErrorsInfo();
                                         resourceImportError.Error.Errors.Add(string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.CategoryWithIdAlreadyExists)));
+                                        spaPackageImportResult.Resources.Add(resourceImportError);
+                                    }
+                                    else
+                                    {
+                                        resourceImportError.Error = new ImportErrorsInfo();
+                                        resourceImportError.Error.Errors.Add(ex.Message);
                                         spaPackageImportResult.Resources.Add(resourceImportError);
                                     }
                                 }
@@ -454,7 +464,7 @@ namespace DalsaTix.Core.SpaPackage
                                 }
                                 else
                                 {
-                                    if (portalResource.AssociatedResources.Contains(associatedresource))
+                                    if (this.importedResources.Any(res => res.Valid && res.ExistingElementId == associatedresource.Id))
                                     {
                                         associatedResources.Add(associatedresource);
                                     }
