@@ -155,12 +155,14 @@ namespace DalsaTix.Core.SpaPackage
                     // need to update.
                     foreach (KeyValuePair<CustomServiceGroup, CustomServiceGroup> cgs in customServiceGroups)
                     {
-                        // Once a match is found, designTimeType holds the new value, so later
-                        // pairs are compared against it. For example, with mappings 10001→10005
-                        // and 10005→10009, a node of 10001 ends up as 10009 if the pairs come in
-                        // that order.
+                        // Once a match is found, the new value is written and the remaining
+                        // pairs are skipped, so a node is renumbered at most once.
                         if (designTimeType == cgs.Key.DesignTimeType)
+                        {
                             designTimeType = cgs.Value.DesignTimeType;
+                            designTimeTypeNode.SetValue(designTimeType.ToString(CultureInfo.InvariantCulture));
+                            break;
+                        }
 
                         // The value is written back on every pass through the pairs. A node with
                         // no matching key still gets its original number rewritten in invariant
