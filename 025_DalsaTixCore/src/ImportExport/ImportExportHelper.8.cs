@@ -252,9 +252,9 @@ namespace DalsaTix.Core.ImportExport
                 var imagesInfoXml = images.FirstOrDefault(x => string.Compare(x.Key, prefixText + "ImagesInfo.xml", StringComparison.OrdinalIgnoreCase) == 0);
                 if (imagesInfoXml.Value != null)
                 {
-                    // The metadata XML is decoded as ASCII, so any non-ASCII characters in it are
-                    // not kept.
-                    imagesInfo = (ImagesInfo)XmlConverter.ConvertFromXml(Encoding.ASCII.GetString(imagesInfoXml.Value), typeof(ImagesInfo));
+                    // The metadata XML is decoded as UTF-8, so non-ASCII characters in it are
+                    // kept.
+                    imagesInfo = (ImagesInfo)XmlConverter.ConvertFromXml(Encoding.UTF8.GetString(imagesInfoXml.Value), typeof(ImagesInfo));
                 }
 
                 foreach (var data in images)
@@ -333,15 +333,13 @@ namespace DalsaTix.Core.ImportExport
                             asset.Identity.Name = data.Key.Replace(prefixText, string.Empty).Replace("$&!", " ");
                             asset.Identity.AssetType = AssetType.FormFormat; // set default, will override below in case of repeat imports
                             // This overwrites the FormFormat value set on the line above. When
-                            // templatesInfo is null, the else branch sets the type back to
-                            // FormFormat.
+                            // the info file does not list the template, the else branch sets the
+                            // type back to FormFormat.
                             asset.Identity.AssetType = AssetType.DotNetAssembly;
 
-                            if (templatesInfo != null)
+                            var item = templatesInfo != null ? templatesInfo.DocumentTemplates.Find(x => string.Compare(x.Identity.Name, asset.Identity.Name, StringComparison.OrdinalIgnoreCase) == 0) : null;
+                            if (item != null)
                             {
-                                var item = templatesInfo.DocumentTemplates.Find(x => string.Compare(x.Identity.Name, asset.Identity.Name, StringComparison.OrdinalIgnoreCase) == 0);
-                                // item is used without a null check, so a template file that has
-                                // no entry in DocumentTemplatesInfo.xml throws here.
                                 asset.Identity = item.Identity;
                                 asset.Description = item.Description;
                                 asset.Category = item.Category;
