@@ -240,6 +240,7 @@ namespace DalsaTix.Core.Integration.Cmis
             }
 
             RepositoryServicePortClient repositoryService = null;
+            NavigationServicePortClient navigationService = null;
             try
             {
                 // An empty folder id means the repository root. The root id is written back into
@@ -252,7 +253,7 @@ namespace DalsaTix.Core.Integration.Cmis
                     repositoryFolder.Identity.Id = repositoryInfo.rootFolderId;
                 }
 
-                NavigationServicePortClient navigationService = GetNavigationService(integrationSite);
+                navigationService = GetNavigationService(integrationSite);
                 NavigationService.cmisExtensionType extension = new NavigationService.cmisExtensionType();
                 cmisObjectInFolderContainerType[] cmisObjectInFolderContainerTypes = null;
 
@@ -281,6 +282,7 @@ namespace DalsaTix.Core.Integration.Cmis
             finally
             {
                 CloseClient(repositoryService);
+                CloseClient(navigationService);
             }
             return folders;
         }
@@ -292,6 +294,7 @@ namespace DalsaTix.Core.Integration.Cmis
         public IntegrationEventCategoryCollection GetIntegrationEventCategories(IntegrationEventCategory eventCategory, IntegrationSiteSummary integrationSite)
         {
             IntegrationEventCategoryCollection integrationEventCategories = null;
+            ObjectServicePortClient objectService = null;
 
             try
             {
@@ -320,7 +323,6 @@ namespace DalsaTix.Core.Integration.Cmis
                     {
                         cmisRepositoryEntryType[] repositories = null;
                         repositories = GetRepositories(tempSite);
-                        ObjectServicePortClient objectService = null;
                         objectService = GetObjectService(tempSite);
                         // Each repository costs one object-service call. Repositories whose root
                         // folder refuses document creation, or that fail the check, are left out.
@@ -347,6 +349,10 @@ namespace DalsaTix.Core.Integration.Cmis
             catch (System.Exception ex)
             {
                 throw ExceptionHandler.CreateUserException(ErrorCode.IntegrationEventCategoryListError, ex, ex.Message);
+            }
+            finally
+            {
+                CloseClient(objectService);
             }
 
             // Returns null when a category is given but the site is null or has no
