@@ -228,9 +228,9 @@ namespace DalsaTix.Core.Integration.Exchange
         public static string GetDateTimeCreated(EmailMessage emailMsg)
         {
             ArgumentValidator.ValidateForNotNull("emailMsg", emailMsg);
-            // Only the long time-of-day string is kept, formatted in the current thread culture.
-            // The date part is lost. The same applies to the received and sent values below.
-            string dateTimeCreated = emailMsg.DateTimeCreated.ToLongTimeString();
+            // Date and time are kept, formatted in the current thread culture. The same applies to
+            // the received and sent values below.
+            string dateTimeCreated = emailMsg.DateTimeCreated.ToString();
             return dateTimeCreated;
         }
 
@@ -238,7 +238,7 @@ namespace DalsaTix.Core.Integration.Exchange
         public static string GetDateTimeReceived(EmailMessage emailMsg)
         {
             ArgumentValidator.ValidateForNotNull("emailMsg", emailMsg);
-            string dateTimeReceived = emailMsg.DateTimeReceived.ToLongTimeString();
+            string dateTimeReceived = emailMsg.DateTimeReceived.ToString();
             return dateTimeReceived;
         }
 
@@ -246,7 +246,7 @@ namespace DalsaTix.Core.Integration.Exchange
         public static string GetDateTimeSent(EmailMessage emailMsg)
         {
             ArgumentValidator.ValidateForNotNull("emailMsg", emailMsg);
-            string dateTimeSent = emailMsg.DateTimeSent.ToLongTimeString();
+            string dateTimeSent = emailMsg.DateTimeSent.ToString();
 
             return dateTimeSent;
         }
