@@ -139,7 +139,7 @@ namespace DalsaTix.Core.Integration.AI
                         // description; they are skipped rather than failing the whole document.
                         caseData.History.ForEach(history =>
                         {
-                            ProcessMetadata processMetadata = processes.FirstOrDefault(item => item.ProcessIdentity.Name == history.ProcessName);
+                            ProcessMetadata processMetadata = processes.FirstOrDefault(item => item.ProcessIdentity.Name.Trim() == history.ProcessName);
                             if (processMetadata != null)
                             {
                                 history.ProcessDescription = processMetadata.ProcessDescription;
