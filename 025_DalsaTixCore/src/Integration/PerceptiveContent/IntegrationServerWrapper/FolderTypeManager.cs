@@ -23,6 +23,11 @@ namespace DalsaTix.Core.Integration.PerceptiveContent.IntegrationServerWrapper
         public FolderTypeIdentityCollection GetFolderTypes()
         {
             var response = this.caller.MakeRequest<FolderTypes>(MethodType.Get, "v1/folderType", customUrlParams: null, data: null);
+            if (response.Response == null)
+            {
+                return new FolderTypeIdentityCollection();
+            }
+
             return response.Response.AllFolderTypes;
         }
 
