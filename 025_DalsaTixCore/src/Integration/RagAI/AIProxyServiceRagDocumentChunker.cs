@@ -141,6 +141,10 @@ namespace DalsaTix.Core.Integration.RagAI
                 // InternalGetDocumentObjectModel through generateNewKey. Nothing is written back
                 // to a caller-held info object.
                 resultObject = InternalGetDocumentObjectModel(analysedOutput, aiRagIntegrationSettings, settings, true);
+                if (resultObject.ErrorCode == ErrorCode.OpenAiApiRequestFailed || !string.IsNullOrEmpty(resultObject.ErrorMessage))
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.FailedToGetDocumentRagModel, null, analysedOutput.CaptureDocumentId, resultObject.ErrorMessage);
+                }
             }
             else if (!string.IsNullOrEmpty(resultObject.ErrorMessage))
             {
