@@ -614,6 +614,18 @@ namespace DalsaTix.Core.Integration.RagAI
                 return ragSearchResult;
             }
 
+            // Any other error message is passed back before result processing.
+            if (!string.IsNullOrWhiteSpace(ragOutput.ErrorMessage))
+            {
+                if (ragOutput.ErrorCode.HasValue)
+                {
+                    ragSearchResult.ErrorCode = ragOutput.ErrorCode.Value;
+                }
+
+                ragSearchResult.ErrorMessage = ragOutput.ErrorMessage;
+                return ragSearchResult;
+            }
+
             ragSearchResult = ProcessRagSearchResult(returnDocumentReferencesJson, ragOutput);
 
             return ragSearchResult;
