@@ -684,6 +684,12 @@ namespace DalsaTix.Core.Integration.RagAI
                     count++;
                     response = RagHttpClient.SendAsyncWithGetAwaiter(requestInput.HttpMethod, url, requestInput.Timeout, requestInput.Headers);
                     responseText = response.Content.ReadAsStringAsync().Result;
+                    // A failed poll is returned as it is, so GetResponse handles its status.
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        return response;
+                    }
+
                     jsonHttpResponse = JObject.Parse(responseText);
                     currentStatus = jsonHttpResponse["status"].ToString();
                 }
