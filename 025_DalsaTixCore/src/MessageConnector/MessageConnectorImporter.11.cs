@@ -398,13 +398,13 @@ namespace DalsaTix.Core.MessageConnector
             catch (System.Exception ex)
             {
                 //error case of delete the binarychunks from file system which might have been written to file system in case of any error above
-                captureDocumentService.DeleteBinaryChunks(GlobalSettings.SystemSessionId, chunkId);
+                captureDocumentService?.DeleteBinaryChunks(GlobalSettings.SystemSessionId, chunkId);
                 TraceMessage(string.Format(CultureInfo.InvariantCulture, errorMessage, ex.Message), LogCategory.Error);
                 SetLastError(errorMessage);
             }
             finally
             {
-                captureDocumentServiceChannelFactory.Dispose();
+                captureDocumentServiceChannelFactory?.Dispose();
             }
             return uploadedChunksDataId;
         }
@@ -467,7 +467,7 @@ namespace DalsaTix.Core.MessageConnector
             }
             finally
             {
-                streamingServiceChannelFactory.Dispose();
+                streamingServiceChannelFactory?.Dispose();
             }
             return uploadedBinaryDataId;
         }
@@ -583,7 +583,7 @@ namespace DalsaTix.Core.MessageConnector
             }
             finally
             {
-                captureDocumentServiceChannelFactory.Dispose();
+                captureDocumentServiceChannelFactory?.Dispose();
             }
             return fileBytes;
         }
