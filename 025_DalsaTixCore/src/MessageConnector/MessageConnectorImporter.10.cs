@@ -439,7 +439,7 @@ namespace DalsaTix.Core.MessageConnector
 			}
 			finally
 			{
-				captureDocumentServiceChannelFactory.Dispose();
+				captureDocumentServiceChannelFactory?.Dispose();
 			}
 		}
 
@@ -506,7 +506,7 @@ namespace DalsaTix.Core.MessageConnector
 			}
 			finally
 			{
-				coreServiceChannelFactory.Dispose();
+				coreServiceChannelFactory?.Dispose();
 			}
 			// Returns null when the process defines no transfer variable; callers treat that as an
 			// error.
