@@ -620,16 +620,14 @@ namespace DalsaTix.Core.Services
             {
                 string extension = System.IO.Path.GetExtension(fileName);
 
-                // The lookup is done on the extension alone, so blob names without an extension
-                // get whatever MimeAssistant returns for an empty extension.
-                string contentType = MimeAssistant.GetMimeType(extension);
-
+                // A blob name without an extension is looked up with the general bin extension.
                 if (string.IsNullOrEmpty(extension))
                 {
-                    // Only the local copy of the name changes, so it has no effect on the value
-                    // returned.
                     fileName = Path.ChangeExtension(fileName, "bin");
+                    extension = System.IO.Path.GetExtension(fileName);
                 }
+
+                string contentType = MimeAssistant.GetMimeType(extension);
 
                 return contentType;
             }
