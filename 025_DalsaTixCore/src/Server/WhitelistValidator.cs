@@ -92,7 +92,7 @@ namespace DalsaTix.Core.Server
             }
             else if (!string.IsNullOrWhiteSpace(whitelists.PublicHostUrl))
             {
-                if (requestUrl.StartsWith(whitelists.PublicHostUrl, StringComparison.OrdinalIgnoreCase))
+                if (requestUrl.StartsWith(whitelists.PublicHostUrl, StringComparison.OrdinalIgnoreCase) && IsAtUrlBoundary(requestUrl, whitelists.PublicHostUrl))
                 {
                     result = true;
                 }
