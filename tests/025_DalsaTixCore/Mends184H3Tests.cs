@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Threading;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Core.Integration.GenerativeAI;
 using DalsaTix.Core.Integration.MCP;
@@ -42,6 +45,51 @@ namespace Tests.Core
             Assert.Equal(-1, (int)last["truepath"]);
             Assert.Equal(-1, (int)last["falsepath"]);
             Assert.Equal(2, (int)steps[0]["nextsteps"][0]["truepath"]);
+        }
+
+        [Fact]
+        public void AStreamedAnswerLeavesTheCallersStreamOpenForItsNextWrite()
+        {
+            // The model's server: a listener on a free local port, streaming one answer as server-sent events.
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            string server = "http://localhost:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            var http = new System.Net.HttpListener();
+            http.Prefixes.Add(server);
+            http.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    var context = http.GetContext();
+                    byte[] body = System.Text.Encoding.UTF8.GetBytes("data: {\"choices\":[{\"delta\":{\"content\":\"Hello\"}}]}\n\ndata: [DONE]\n\n");
+                    context.Response.ContentType = "text/event-stream";
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }) { IsBackground = true }.Start();
+
+            try
+            {
+                var provider = new AIProvider { Summary = new AIProviderSummary { AIProviderType = AIProviderType.ChatGPT } };
+                using (var stream = new MemoryStream())
+                {
+                    var output = new RequestResponse().GetResponseAsync(provider, "{}", null, true, false, null, "key", server + "v1/chat/completions", false, 30, 0, CancellationToken.None, stream).GetAwaiter().GetResult();
+
+                    Assert.Equal("Hello", output.ResponseText);
+                    // The service writes its closing line (used tokens, tool calls) after the answer, and a tool call sends the next prompt to the same stream.
+                    Assert.True(stream.CanWrite);
+                    stream.WriteByte(1);
+                }
+            }
+            finally
+            {
+                http.Stop();
+            }
         }
 
         [Fact]
