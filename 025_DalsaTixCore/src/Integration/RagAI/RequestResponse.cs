@@ -222,7 +222,7 @@ namespace DalsaTix.Core.Integration.RagAI
                             if (JsonConverter.IsJsonFormat(responseText))
                             {
                                 var jsonHttpResponse = JObject.Parse(responseText);
-                                responseText = jsonHttpResponse["Value"].ToString();
+                                responseText = jsonHttpResponse["Value"]?.ToString() ?? responseText;
                             }
                             responsestring = ProcessAIProxyError(responseText, output, requestInput.RagOperationType, statusCode, response.StatusCode);
                         }
@@ -258,7 +258,7 @@ namespace DalsaTix.Core.Integration.RagAI
                         output.StatusCode = HttpStatusCode.OK;
                         using (var stream = await response.Content.ReadAsStreamAsync())
                         using (var streamReader = new StreamReader(stream))
-                        using (var streamWriter = new StreamWriter(outputStream))
+                        using (var streamWriter = new StreamWriter(outputStream, new UTF8Encoding(false, true), 1024, true))
                         {
                             var currentToolCallIndex = -1;
                             var previousToolCallIndex = -1;
