@@ -211,7 +211,7 @@ namespace DalsaTix.Core.Integration.Cmis
             }
             finally
             {
-                CloseClient(repositoryService);
+                WcfExceptionHandler.CloseOrAbortServiceChannel(repositoryService);
             }
 
             return integrationData;
@@ -281,8 +281,8 @@ namespace DalsaTix.Core.Integration.Cmis
             }
             finally
             {
-                CloseClient(repositoryService);
-                CloseClient(navigationService);
+                WcfExceptionHandler.CloseOrAbortServiceChannel(repositoryService);
+                WcfExceptionHandler.CloseOrAbortServiceChannel(navigationService);
             }
             return folders;
         }
@@ -352,7 +352,7 @@ namespace DalsaTix.Core.Integration.Cmis
             }
             finally
             {
-                CloseClient(objectService);
+                WcfExceptionHandler.CloseOrAbortServiceChannel(objectService);
             }
 
             // Returns null when a category is given but the site is null or has no
@@ -545,7 +545,7 @@ namespace DalsaTix.Core.Integration.Cmis
             }
             finally
             {
-                CloseClient(repositoryService);
+                WcfExceptionHandler.CloseOrAbortServiceChannel(repositoryService);
             }
 
             // An empty array is turned into null, giving callers a single "no repositories" value
@@ -556,33 +556,6 @@ namespace DalsaTix.Core.Integration.Cmis
             }
 
             return repositories;
-        }
-
-        private static void CloseClient(System.ServiceModel.ICommunicationObject client)
-        {
-            if (client == null)
-            {
-                return;
-            }
-            try
-            {
-                if (client.State == System.ServiceModel.CommunicationState.Faulted)
-                {
-                    client.Abort();
-                }
-                else
-                {
-                    client.Close();
-                }
-            }
-            catch (System.ServiceModel.CommunicationException)
-            {
-                client.Abort();
-            }
-            catch (TimeoutException)
-            {
-                client.Abort();
-            }
         }
 
         private IntegrationRepositoryFolderCollection GetFoldersFromObjects(cmisObjectInFolderContainerType[] objects, string repositoryId, bool getChilds)
