@@ -153,21 +153,7 @@ namespace DalsaTix.Core.Integration.AutoStore
 
         private void CloseClient()
         {
-            if (client != null)
-            {
-                try
-                {
-                    client.Close();
-                }
-                catch (CommunicationException)
-                {
-                    client.Abort();
-                }
-                catch (TimeoutException)
-                {
-                    client.Abort();
-                }
-            }
+            WcfExceptionHandler.CloseOrAbortServiceChannel(client);
         }
 
         #endregion
