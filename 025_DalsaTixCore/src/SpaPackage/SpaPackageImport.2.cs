@@ -182,7 +182,7 @@ namespace DalsaTix.Core.SpaPackage
                                     spaPackageImportResult.Resources.Add(importError);
                                     continue;
                                 }
-                                else
+                                else if (String.IsNullOrWhiteSpace(wr.EmailAddress))
                                 {
                                     validWorkerResources.Add(wr);
                                 }
