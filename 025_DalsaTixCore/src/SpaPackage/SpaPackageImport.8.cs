@@ -290,13 +290,19 @@ namespace DalsaTix.Core.SpaPackage
                                 // above.
                                 spaImportErrors.Identity = entity.Identity;
 
-                                // Only a missing category is recorded. Any other UserException
-                                // thrown inside this try block is caught and leaves no entry in
-                                // the result.
+                                // A missing category is recorded with the import category error.
+                                // Any other UserException thrown inside this try block is
+                                // recorded with its own message.
                                 if (userException.ErrorCode == ErrorCode.CategoryDoesNotExist)
                                 {
                                     spaImportErrors.Error = new ImportErrorsInfo();
                                     spaImportErrors.Error.Errors.Add(string.Format(CultureInfo.InvariantCulture, ErrorStrings.GetErrorString(ErrorCode.ImportCategoryDoesNotExist)));
+                                    spaPackageImportResult.WorkAllocationRules.Add(spaImportErrors);
+                                }
+                                else
+                                {
+                                    spaImportErrors.Error = new ImportErrorsInfo();
+                                    spaImportErrors.Error.Errors.Add(userException.Message);
                                     spaPackageImportResult.WorkAllocationRules.Add(spaImportErrors);
                                 }
                             }
