@@ -194,9 +194,7 @@ namespace DalsaTix.Core.SpaPackage
                                         else
                                         {
                                             // The same name with a different version is only a
-                                            // warning, and the import continues. This same
-                                            // processItem object can be added to Processes a
-                                            // second time further down.
+                                            // warning, and the import continues.
                                             if (processReader.ProcessMapNameExists(identity))
                                             {
                                                 processItem.Warning = new ImportWarningsInfo();
@@ -215,13 +213,12 @@ namespace DalsaTix.Core.SpaPackage
 
                                             int indexItem = spaPackageImportResult.ClassificationGroups.FindIndex(x => x.Identity.Id == classificationGroupIdentity.Id);
                                             // A classification group that is already in the result
-                                            // is accepted only when it has no error and its
-                                            // Warning has a Warnings list. A null Warning here
-                                            // throws a NullReferenceException, which lands in the
-                                            // general catch.
+                                            // is accepted only when it has no error and either no
+                                            // Warning or a Warning with a Warnings list.
                                             bool isCaptureProcess = (indexItem > -1
                                                 && spaPackageImportResult.ClassificationGroups[indexItem].Error == null
-                                                && spaPackageImportResult.ClassificationGroups[indexItem].Warning.Warnings != null) ? true : false;
+                                                && (spaPackageImportResult.ClassificationGroups[indexItem].Warning == null
+                                                    || spaPackageImportResult.ClassificationGroups[indexItem].Warning.Warnings != null)) ? true : false;
                                             if ((indexItem == -1) || (isCaptureProcess))
                                             {
                                                 // This lookup is done only for its side effects. It
@@ -250,7 +247,7 @@ namespace DalsaTix.Core.SpaPackage
                                     catch (UserException uex)
                                     {
                                         // User exceptions with codes not handled below are
-                                        // swallowed without a result entry. Execution then
+                                        // recorded as errors with their message. Execution then
                                         // continues to the queue and rollback steps.
                                         switch (uex.ErrorCode)
                                         {
@@ -279,6 +276,15 @@ namespace DalsaTix.Core.SpaPackage
                                                 // import. The group name is added so the message
                                                 // identifies the group.
                                                 throw ExceptionHandler.CreateUserException(ErrorCode.ClassificationGroupNameClash, null, classificationGroupIdentity.Name);
+                                            default:
+                                                SpaPackageItemImportError<ProcessIdentity> otherError = new SpaPackageItemImportError<ProcessIdentity>()
+                                                {
+                                                    Identity = identity,
+                                                    Error = new ImportErrorsInfo()
+                                                };
+                                                otherError.Error.Errors.Add(uex.Message);
+                                                spaPackageImportResult.Processes.Add(otherError);
+                                                break;
                                         }
                                     }
 
@@ -351,10 +357,8 @@ namespace DalsaTix.Core.SpaPackage
 
                                         if (processItem.Error != null || processItem.Warning != null)
                                         {
-                                            // Avoids a second entry for the same id. Processes
-                                            // with the same id but different versions can
-                                            // therefore share one entry.
-                                            if (spaPackageImportResult.Processes.FindIndex(x => x.Identity.Id == processItem.Identity.Id) == -1)
+                                            // Avoids a second entry for the same id and version.
+                                            if (spaPackageImportResult.Processes.FindIndex(x => x == processItem || (x.Identity.Id == processItem.Identity.Id && x.Identity.Version == processItem.Identity.Version)) == -1)
                                             {
                                                 spaPackageImportResult.Processes.Add(processItem);
                                             }
