@@ -259,10 +259,9 @@ namespace DalsaTix.Core.SpaPackage
             {
                 if (variable.Identity.TypeOfValue == VariableType.DateTime)
                 {
-                    // Because && binds tighter than ||, the non-empty check guards only the 32763
-                    // branch. System default variables are converted even when their value is
-                    // empty, and Convert.ToDateTime then throws a FormatException.
-                    if (variable.Identity.VariableType == VariableType.SystemDefaultVariable || (int)variable.Identity.VariableType == 32763 && !string.IsNullOrEmpty(Convert.ToString(variable.Identity.Value, CultureInfo.InvariantCulture)))
+                    // The non-empty check guards both the system default and the 32763 branches,
+                    // so an empty value is never passed to Convert.ToDateTime.
+                    if ((variable.Identity.VariableType == VariableType.SystemDefaultVariable || (int)variable.Identity.VariableType == 32763) && !string.IsNullOrEmpty(Convert.ToString(variable.Identity.Value, CultureInfo.InvariantCulture)))
                     {
                         // Drops every character above code point 127 before parsing, so only ASCII
                         // characters reach the parser. Non-ASCII marks some clients put in
@@ -853,9 +852,12 @@ namespace DalsaTix.Core.SpaPackage
                                 if (formatter.FormatterType == FieldFormatterType.BusinessRule)
                                 {
                                     BusinessRuleIdentity businessRuleIdentity = ((BusinessRuleFormatter)formatter.Formatter).BusinessRule;
-                                    // Requires packageData.BusinessRules to be non-null whenever a
-                                    // formatter of business-rule type is present. A null list
-                                    // makes this lookup throw.
+                                    // A missing business rules list is created before the lookup
+                                    // when a formatter of business-rule type is present.
+                                    if (packageData.BusinessRules == null)
+                                    {
+                                        packageData.BusinessRules = new BusinessRuleIdentityCollection();
+                                    }
                                     if (packageData.BusinessRules.Find(x => x.Id == businessRuleIdentity.Id) == null)
                                     {
                                         // A rule used by a formatter but not listed in the package
