@@ -1337,9 +1337,9 @@ namespace DalsaTix.Core.Synchronous
             {
                 this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessIdVariable = new VariableIdentity();", IndentLevel.ThreeTabs);
                 this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessIdVariable.Id =  \"" + activity.EmbeddedProcessIdVariable.Id.ToString() + "\";", IndentLevel.ThreeTabs);
-                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessIdVariable.Name =  \"" + activity.EmbeddedProcessIdVariable.Name.ToString() + "\";", IndentLevel.ThreeTabs);
-                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessIdVariable.DisplayName =  \"" + activity.EmbeddedProcessIdVariable.DisplayName.ToString() + "\";", IndentLevel.ThreeTabs);
-                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessIdVariable.OwnerId =  \"" + activity.EmbeddedProcessIdVariable.OwnerId.ToString() + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessIdVariable.Name =  @\"" + activity.EmbeddedProcessIdVariable.Name.ToString().Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessIdVariable.DisplayName =  @\"" + activity.EmbeddedProcessIdVariable.DisplayName.ToString().Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessIdVariable.OwnerId =  @\"" + activity.EmbeddedProcessIdVariable.OwnerId.ToString().Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
                 this.CodeGenerator.AddCodeStatement("activity.IsDynamicProcess = true;", IndentLevel.ThreeTabs);
             }
             else if (activity.EmbeddedProcessNameVariable != null && !string.IsNullOrEmpty(activity.EmbeddedProcessNameVariable.Id))
@@ -1503,7 +1503,7 @@ namespace DalsaTix.Core.Synchronous
             }
             else
             {
-                this.CodeGenerator.AddCodeStatement(varMappingId + ".InlineValue = \"" + varMapping.InlineValue.ToString() + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement(varMappingId + ".InlineValue = @\"" + varMapping.InlineValue.ToString().Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
             }
         }
 
@@ -1647,7 +1647,7 @@ namespace DalsaTix.Core.Synchronous
             if (!string.IsNullOrEmpty(expression.SchemaText))
             {
                 string schemaText = expression.SchemaText.Replace("\"", "\"\""); // possible SQL statement
-                this.CodeGenerator.AddCodeStatement(propertyTag + ".SchemaText = @\"" + schemaText.ToString(CultureInfo.InvariantCulture).Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement(propertyTag + ".SchemaText = @\"" + schemaText.ToString(CultureInfo.InvariantCulture) + "\";", IndentLevel.ThreeTabs);
             }
 
             if (expression.SourceVariable != null)
@@ -1814,7 +1814,7 @@ namespace DalsaTix.Core.Synchronous
             // needs the assembly to be regenerated.
             this.CodeGenerator.AddCodeStatement("activity.Process.Identity.Id =  @\"" + node.Process.Identity.Id.ToString(CultureInfo.InvariantCulture) + "\";", IndentLevel.ThreeTabs);
             this.CodeGenerator.AddCodeStatement("activity.Process.Identity.Version =  " + node.Process.Identity.Version.ToString() + ";", IndentLevel.ThreeTabs);
-            this.CodeGenerator.AddCodeStatement("activity.Process.Identity.Name =  @\"" + node.Process.Identity.Name + "\";", IndentLevel.ThreeTabs);
+            this.CodeGenerator.AddCodeStatement("activity.Process.Identity.Name =  @\"" + node.Process.Identity.Name?.Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
             this.CodeGenerator.AddCodeStatement("activity.Identity.Id =  " + node.Identity.Id.ToString() + ";", IndentLevel.ThreeTabs);
             // The name goes into a normal quoted string, so special characters are escaped first.
             string name = StringHelper.EscapeSpecialCharacters(node.Identity.Name.ToString());
