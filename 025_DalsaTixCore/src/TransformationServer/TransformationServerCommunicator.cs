@@ -702,7 +702,7 @@ namespace DalsaTix.Core.TransformationServer
             }
             else if (ex is ChannelTerminatedException
               || ex is EndpointNotFoundException
-              || ex is CommunicationException)
+              || (ex is CommunicationException && !(ex is FaultException)))
             {
                 Logger.LogMessage("Connection issues with Transformation Server: " + ex + "\n Trial# " + Convert.ToString(callCount, CultureInfo.InvariantCulture), LogCategory.Error);
                 // The error is logged, not thrown. This branch never throws, so it retries until
