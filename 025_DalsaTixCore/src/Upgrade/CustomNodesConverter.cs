@@ -212,7 +212,10 @@ namespace DalsaTix.Core.Upgrade
                     if (modified != null)
                     {
                         // Append session id variable.
-                        inputVariables.AppendChild("<inputvariable><varid>SPP_SYSTEM_SESSION_ID</varid></inputvariable>");
+                        if (inputVariables.SelectSingleNode("inputvariable[varid='SPP_SYSTEM_SESSION_ID']") == null)
+                        {
+                            inputVariables.AppendChild("<inputvariable><varid>SPP_SYSTEM_SESSION_ID</varid></inputvariable>");
+                        }
 
                         // Append SPP_SMTP_SERVER if Email.SendEmail used
                         if (string.Compare(className, "Singularity.Spp.Email", StringComparison.OrdinalIgnoreCase) == 0
@@ -762,13 +765,13 @@ namespace DalsaTix.Core.Upgrade
         /// <returns>new method name</returns>
         private string ConvertToCorrectCRMAction(string methodName)
         {
-            // Matching here is exact and case-sensitive. Any other method name returns an empty
+            // Matching here ignores case. Any other method name returns an empty
             // string.
-            switch(methodName)
+            switch(methodName.ToUpperInvariant())
             {
-                case "RetrieveCRMRecord":
+                case "RETRIEVECRMRECORD":
                     return "GetCrmRecord";
-                case "ProcessCRM":
+                case "PROCESSCRM":
                     return "ProcessCrmNode";
             }
             return string.Empty;
