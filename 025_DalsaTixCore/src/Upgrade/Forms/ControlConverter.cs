@@ -321,7 +321,7 @@ namespace DalsaTix.Core.Upgrade.Forms
                             dataControl = fieldGroup.field[0];
                         }
 
-                        if (string.Compare(dataControl.properties.panelid, control.fieldid, StringComparison.OrdinalIgnoreCase) == 0 && dataControl.properties.type != "panel")
+                        if (string.Compare(dataControl.properties.panelid, control.fieldid, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             if (dataControl.properties.type == "panel")
                             {
