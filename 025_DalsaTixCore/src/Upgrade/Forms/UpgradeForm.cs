@@ -175,11 +175,13 @@ namespace DalsaTix.Core.Upgrade.Forms
 					currentMultiviewForm.IsHorizontalNavigation = true;
 					// useHorizontalNavigation = true as isHorizontalNavigation is true otherwise would be vertical.
 					currentForm.UseHorizontalNavigation = true; 
+					currentForm.UseVerticalNavigation = false;
 				}
 				else
 				{
 					currentMultiviewForm.IsHorizontalNavigation = false;
 					currentForm.UseVerticalNavigation = true; 
+					currentForm.UseHorizontalNavigation = false;
 				}
 				// Menu text and position are copied only when legacy info was supplied. Otherwise
 				// they keep the multiview form's defaults.
