@@ -114,7 +114,8 @@ namespace DalsaTix.Core.Upgrade
 				variableId.MemberType = "System.String";
 				// The variable id reuses the field of the target variable, so Value and VariableId
 				// name the same variable.
-				variableId.Source = value.Value;
+				variableId.Source = "inline";
+				variableId.Value = value.Value;
 				arrayOfComplexVariableMapping.SubMember.Add(variableId);
 
 				varMembersParam.Member.Add(arrayOfComplexVariableMapping);
