@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using DalsaTix.Core.Model.Skins;
 using SPPBusinessProcess;
 using DalsaTix.Common.Xml;
@@ -41,9 +42,9 @@ namespace DalsaTix.Core.Upgrade
                 skinXml = skinXml.Replace("<CategoryID", "<CategoryId");
                 skinXml = skinXml.Replace("</CategoryID", "</CategoryId");
 
-                // Runs on the whole text after the renames, so every "==" anywhere in the XML,
-                // including inside element values, is reduced to a single "=".
-                skinXml = skinXml.Replace("==", "=");
+                // Runs on the markup after the renames, so every "==" inside a tag is reduced
+                // to a single "=", while element values are left as they are.
+                skinXml = Regex.Replace(skinXml, "<[^>]*>", m => m.Value.Replace("==", "="));
             }
             return skinXml;
         }
