@@ -1017,11 +1017,10 @@ namespace DalsaTix.Core.Upgrade
             param8.DataType = "System.Boolean";
             param8.Direction = "in";
             param8.Selection = false;
-            // deleteFolder turns true whenever a seventh saved entry exists. That entry's value is
-            // not read.
+            // deleteFolder takes the seventh saved entry's value when that entry exists.
             if (result.param.Length > 6)
             {
-                param8.Value = true.ToString();
+                param8.Value = result.param[6].value;
             }
             else
             {
