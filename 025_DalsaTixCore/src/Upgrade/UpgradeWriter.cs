@@ -407,9 +407,9 @@ namespace DalsaTix.Core.Upgrade
 						}
 					}
 				}
-				// Removal runs from the end of the recorded list so that removing one entry shifts
-				// fewer of the indices still waiting.
-				duplicateEntryIndexCollection.Reverse();//needed for decresing index
+				// Removal runs from the highest recorded index down so that removing one entry shifts
+				// none of the indices still waiting.
+				duplicateEntryIndexCollection.Sort((a, b) => b.CompareTo(a));//needed for decresing index
 				foreach (var decreasingIndex in duplicateEntryIndexCollection)
 				{
 					retentionPolicyCollection.RemoveAt(decreasingIndex);
