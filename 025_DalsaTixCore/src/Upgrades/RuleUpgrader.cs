@@ -218,9 +218,9 @@ namespace DalsaTix.Core.Upgrades
                         ruleParser.UpgradeSignDocActivityDocumentTemplatesToRuleObjects(settings);
                         ruleMetaData.Rule.Script = XmlConverter.ConvertToXml(settings);
 
-                        // parser is the outer instance and is never used in this branch, so
-                        // IsValid reflects only earlier rules and not this conversion.
-                        if (!parser.IsValid)
+                        // ruleParser performed the conversion above, so its IsValid reflects
+                        // this conversion.
+                        if (!ruleParser.IsValid)
                         {
                             this.BuildRuleValidationError(ruleMetaData);
                         }
