@@ -651,6 +651,11 @@ namespace DalsaTix.Core.Users
             // case-insensitively, so a lower-case "bearer " prefix is left in place.
             var accessToken = accessTokenHeaderValue.Replace("Bearer ", string.Empty).Trim();
             var accessTokenParts = accessToken.Split(new[] { " CertificateThumbnail " }, StringSplitOptions.RemoveEmptyEntries);
+            if (accessTokenParts.Length == 0)
+            {
+                throw ExceptionHandler.CreateUserException(ErrorCode.InvalidSessionId);
+            }
+
             accessToken = accessTokenParts[0].Trim();
 
             ResourceIdentity resource = null;
