@@ -5,6 +5,7 @@ namespace DalsaTix.Core.Variables
     using DalsaTix.Integration.Common.Xml;
     using System;
     using System.Globalization;
+    using System.Security;
     using System.Text;
     using System.Xml;
     using System.Diagnostics.CodeAnalysis;
@@ -172,7 +173,7 @@ namespace DalsaTix.Core.Variables
             StringBuilder displayTextSB = new StringBuilder();
             displayTextSB.Append("<DisplayText>");
             // The checklist display text must be non-null here, because ToString on null throws.
-            displayTextSB.Append(this.checkList.DisplayText.ToString());
+            displayTextSB.Append(SecurityElement.Escape(this.checkList.DisplayText.ToString()));
             displayTextSB.Append("</DisplayText>");
 
 
@@ -181,13 +182,13 @@ namespace DalsaTix.Core.Variables
             foreach (ChecklistItem clItem in this.checkList.ChecklistItems)
             {
                 checklistItemsSB.Append("<CheckListItem>");
-                // Name and display text are written as they are, with no escaping. Values
-                // containing markup characters such as "<" or "&" change the resulting XML.
-                checklistItemsSB.Append("<Name>" + clItem.Name + "</Name>");
-                checklistItemsSB.Append("<DisplayText>" + clItem.DisplayText + "</DisplayText>");
+                // Name and display text are escaped, so markup characters such as "<" or "&"
+                // are written as entities.
+                checklistItemsSB.Append("<Name>" + SecurityElement.Escape(clItem.Name) + "</Name>");
+                checklistItemsSB.Append("<DisplayText>" + SecurityElement.Escape(clItem.DisplayText) + "</DisplayText>");
                 if (!string.IsNullOrEmpty(clItem.Comments))
                 {
-                    // Only comments go through FormatSpecialCharacters. Empty or null comments
+                    // Comments go through FormatSpecialCharacters. Empty or null comments
                     // produce no Comments element, and the reader accepts that because the element
                     // is optional.
                     checklistItemsSB.Append("<Comments>" + XmlConverter.FormatSpecialCharacters(clItem.Comments) + "</Comments>");
@@ -200,7 +201,7 @@ namespace DalsaTix.Core.Variables
                     foreach (TemplateColumn templateColumn in clItem.TemplateColumns)
                     {
                         checklistItemsSB.Append("<TemplateColumn>");
-                        checklistItemsSB.Append("<DisplayText>" + templateColumn.DisplayText + "</DisplayText>");
+                        checklistItemsSB.Append("<DisplayText>" + SecurityElement.Escape(templateColumn.DisplayText) + "</DisplayText>");
                         // The flag is always written back as 1 or 0. A read and write round trip
                         // therefore turns a stored "2" into "1".
                         checklistItemsSB.Append("<Status>" + Convert.ToInt16(templateColumn.Status).ToString() + "</Status>");
@@ -222,8 +223,8 @@ namespace DalsaTix.Core.Variables
                 foreach (ChecklistItem clItem in this.checkList.ReviewItems)
                 {
                     reviewItemsSB.Append("<CheckListItem>");
-                    reviewItemsSB.Append("<Name>" + clItem.Name + "</Name>");
-                    reviewItemsSB.Append("<DisplayText>" + clItem.DisplayText + "</DisplayText>");
+                    reviewItemsSB.Append("<Name>" + SecurityElement.Escape(clItem.Name) + "</Name>");
+                    reviewItemsSB.Append("<DisplayText>" + SecurityElement.Escape(clItem.DisplayText) + "</DisplayText>");
                     if (!string.IsNullOrEmpty(clItem.Comments))
                     {
                         reviewItemsSB.Append("<Comments>" + XmlConverter.FormatSpecialCharacters(clItem.Comments) + "</Comments>");
@@ -234,7 +235,7 @@ namespace DalsaTix.Core.Variables
                         foreach (TemplateColumn templateColumn in clItem.TemplateColumns)
                         {
                             reviewItemsSB.Append("<TemplateColumn>");
-                            reviewItemsSB.Append("<DisplayText>" + templateColumn.DisplayText + "</DisplayText>");
+                            reviewItemsSB.Append("<DisplayText>" + SecurityElement.Escape(templateColumn.DisplayText) + "</DisplayText>");
                             reviewItemsSB.Append("<Status>" + Convert.ToInt16(templateColumn.Status).ToString() + "</Status>");
                             reviewItemsSB.Append("</TemplateColumn>");
                         }
