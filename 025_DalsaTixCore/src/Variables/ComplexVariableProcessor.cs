@@ -148,7 +148,7 @@ namespace DalsaTix.Core.Variables
                         // largest number sets how many fixed cells each output row gets; for
                         // "Column3" and "Column7" that is 7. Entries that are null or the text
                         // "null" are not counted here.
-                        int maxListIndexInColumnsParam = updateComplexVariableAction.ColumnData.Where(x => x.Value != null && x.Value.ToString() != "null").Max(y => Convert.ToInt32(y.Value.ToString().Replace("Column", string.Empty), CultureInfo.InvariantCulture));
+                        int maxListIndexInColumnsParam = updateComplexVariableAction.ColumnData.Where(x => x.Value != null && x.Value.ToString() != "null").Select(y => Convert.ToInt32(y.Value.ToString().Replace("Column", string.Empty), CultureInfo.InvariantCulture)).DefaultIfEmpty(0).Max();
                         // The cap of 20 matches the twenty fixed columns a table row can hold.
                         if (maxListIndexInColumnsParam > 20)
                         {
@@ -522,7 +522,7 @@ namespace DalsaTix.Core.Variables
             {
                 // A 1-based position past the last row throws DeleteRowIndexOutOfRange. The same
                 // happens when there is no table.
-                if (variableValue != null && variableValue.Rows.Count > updateComplexVariableAction.RowIndex - 1)
+                if (variableValue != null && updateComplexVariableAction.RowIndex > 0 && variableValue.Rows.Count > updateComplexVariableAction.RowIndex - 1)
                 {
                     ComplexVariableRow rowToDelete = variableValue.Rows[updateComplexVariableAction.RowIndex - 1];
                     variableValue.Rows.Remove(rowToDelete);
@@ -568,7 +568,7 @@ namespace DalsaTix.Core.Variables
             }
             else
             {
-                if (variableValue != null && variableValue.Rows.Count > updateComplexVariableAction.RowIndex - 1)
+                if (variableValue != null && updateComplexVariableAction.RowIndex > 0 && variableValue.Rows.Count > updateComplexVariableAction.RowIndex - 1)
                 {
                     ComplexVariableRow rowToUpdate = variableValue.Rows[updateComplexVariableAction.RowIndex - 1];
 
@@ -616,7 +616,7 @@ namespace DalsaTix.Core.Variables
             switch (cell.VariableType)
             {
                 case VariableType.Double:
-                    return Convert.ToInt16(cell.ExplicitValue, CultureInfo.InvariantCulture) == Convert.ToInt16(column.Value, CultureInfo.InvariantCulture);
+                    return Convert.ToDouble(cell.ExplicitValue, CultureInfo.InvariantCulture) == Convert.ToDouble(column.Value, CultureInfo.InvariantCulture);
                 case VariableType.Int:
                     return Convert.ToInt32(cell.ExplicitValue, CultureInfo.InvariantCulture) == Convert.ToInt32(column.Value, CultureInfo.InvariantCulture);
                 case VariableType.Float:
