@@ -1111,7 +1111,7 @@ namespace DalsaTix.Core.Variables
                                                                                   var.Identity.DisplayName, false, false, false, false, false, false);
                 }
             }
-            return (System.DateTime)dynamicExpectedFinishTime;
+            return dynamicExpectedFinishTime.GetValueOrDefault();
         }
 
         /// <summary>
