@@ -151,10 +151,10 @@ namespace DalsaTix.Core.Variables {
                             if (!ProcessDocumentFolderSystemField(docOrFolder, @var, AllVariables)) {
                                 //returns true if either document or folder field is found and tries to add it.
                                 ProcessDocumentFolderFieldOrFieldAttributes(docOrFolder, @var);
-                                // Each capture variable in the loop overwrites this result, so a
-                                // later capture variable that finds nothing can reset it to null.
-                                variable = AllVariables.Find(x => ruleInput.Id.Trim() == x.Identity.Id.Trim());
                             }
+                            // Each capture variable in the loop overwrites this result, so a
+                            // later capture variable that finds nothing can reset it to null.
+                            variable = AllVariables.Find(x => ruleInput.Id.Trim() == x.Identity.Id.Trim());
                         }
                     }
 
@@ -212,16 +212,16 @@ namespace DalsaTix.Core.Variables {
                             FolderTypeIdentity folderTypeIdentity = new FolderTypeIdentity {
                                 Id = id
                             };
-                            // A folder or document type that is not found makes this line throw,
-                            // unlike PopulatecaptureVariables, which skips missing types.
-                            fieldGroupCollection = reader.GetFolderType(folderTypeIdentity).FieldGroups;
+                            // A folder or document type that is not found leaves no field groups,
+                            // like PopulatecaptureVariables, which skips missing types.
+                            fieldGroupCollection = reader.GetFolderType(folderTypeIdentity)?.FieldGroups;
                         }
 
                         //retrieve src or dest document fields of transferred Variable
                         if (docOrFolder == CaptureVariableType.DocumentType) {
                             DocumentTypeIdentity documentTypeIdentity = new DocumentTypeIdentity();
                             documentTypeIdentity.Id = id;
-                            fieldGroupCollection = reader.GetDocumentType(documentTypeIdentity).FieldGroups;
+                            fieldGroupCollection = reader.GetDocumentType(documentTypeIdentity)?.FieldGroups;
                         }
                         if (fieldGroupCollection != null) {
                             foreach (FieldGroup fieldGroup in fieldGroupCollection) {
