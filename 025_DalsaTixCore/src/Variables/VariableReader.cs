@@ -905,13 +905,13 @@ namespace DalsaTix.Core.Variables
 
                 bool canAdd = true;
 
-                // canAdd is declared outside the loop and is set again only when an association
-                // has an id, so an association without an id takes the value left by the previous
-                // association (true before the first one).
+                // canAdd is declared outside the loop and is reset to true for each association,
+                // so an association without an id is always added.
                 foreach (VariableAssociation association in processAssociations)
                 {
+                    canAdd = true;
                     // Only associations that carry a variable id are checked against the process;
-                    // the rest are added, subject to the carried-over flag above.
+                    // the rest are added.
                     if (!string.IsNullOrEmpty(association.Id))
                     {
                         // We have a variable and need to check if it still exists in the process. If not then we do not need to show it.
