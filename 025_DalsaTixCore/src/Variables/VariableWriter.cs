@@ -110,7 +110,7 @@ namespace DalsaTix.Core.Variables
                         // For a job inside a case, queue variables are keyed to the case id for
                         // case-level processes, and to the job's own id otherwise. Outside a case,
                         // the key is the variable owner id.
-                        if (!string.IsNullOrEmpty(job.AssociatedCaseJob.CaseId))
+                        if (!string.IsNullOrEmpty(job.AssociatedCaseJob?.CaseId))
                         {
                             //For Case Level, The queue variables should be stored against case or it should have the same jobid
                             if(job.ProcessType == ProcessType.Case)
