@@ -41,7 +41,7 @@ public class WcfProxyExecutor
 
         // The class must derive directly from ClientBase<T>; an indirect base is rejected. The
         // name must be the full name under the namespace made from the service name.
-        if (!clientType.BaseType.IsGenericType)
+        if (clientType == null || !clientType.BaseType.IsGenericType)
         {
             throw new ArgumentException("webServiceProxyClassName is not a valid WCF proxy class", "webServiceProxyClassName");
         }
