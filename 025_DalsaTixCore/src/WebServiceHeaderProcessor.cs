@@ -232,9 +232,9 @@ namespace DalsaTix.Core
             foreach (var header in httpHeaders)
             {
                 // HttpWebRequest rejects Content-Type in its Headers collection, so that header
-                // must be set through the ContentType property. The comparison is case-sensitive,
-                // so "content-type" still goes to Headers.Add.
-                if (header.Name == "Content-Type")  
+                // must be set through the ContentType property. The comparison is case-insensitive,
+                // so "content-type" is also set through that property.
+                if (string.Equals(header.Name, "Content-Type", StringComparison.OrdinalIgnoreCase))
                     request.ContentType = header.Value;
                 else
                     request.Headers.Add(header.Name, header.Value);
