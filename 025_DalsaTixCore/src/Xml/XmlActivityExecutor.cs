@@ -465,7 +465,7 @@ namespace DalsaTix.Core.Xml
 
         /// <summary>
         /// Explicit namespace bindings win. Otherwise the referenced expression's bindings are
-        /// used, and these may be null.
+        /// used, and null bindings become an empty string.
         /// </summary>
         private string GetXmlExpressionNamesapce()
         {
@@ -477,7 +477,7 @@ namespace DalsaTix.Core.Xml
             XmlExpression xmlExpression = GetXmlExpression();
             if (xmlExpression != null)
             {
-                return xmlExpression.NamespaceBindings;
+                return xmlExpression.NamespaceBindings ?? string.Empty;
             }
 
             return string.Empty;
@@ -512,12 +512,18 @@ namespace DalsaTix.Core.Xml
         }
 
         /// <summary>
-        /// Defaults to 0 when there is no explicit expression, even if an expression variable
-        /// supplies the text.
+        /// Without an explicit expression the referenced expression variable's type is used, and
+        /// 0 when there is neither.
         /// </summary>
         private short GetXmlExpressionType()
         {
-            return this.xmlActivityNode.ExplicitExpression != null ? this.xmlActivityNode.ExplicitExpression.ExpressionType : (short)0;
+            if (this.xmlActivityNode.ExplicitExpression != null)
+            {
+                return this.xmlActivityNode.ExplicitExpression.ExpressionType;
+            }
+
+            XmlExpression xmlExpression = GetXmlExpression();
+            return xmlExpression != null ? xmlExpression.ExpressionType : (short)0;
         }
 
         /// <summary>
