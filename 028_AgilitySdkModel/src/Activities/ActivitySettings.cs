@@ -47,6 +47,7 @@ namespace Agility.Sdk.Model.Activities
     [XmlInclude(typeof(Agility.Sdk.Model.Activities.CaptureActivities.CompositeCaptureActivitySettings))]
     [XmlInclude(typeof(Agility.Sdk.Model.Activities.CaptureActivities.VerificationCaptureActivitySettings))]
     [XmlInclude(typeof(Agility.Sdk.Model.Integration.Garrotix.SignDocumentsActivitySettings))]
+    [XmlInclude(typeof(Agility.Sdk.Model.Integration.Garrotix.SignDocumentsActivitySettings2))]
     [XmlInclude(typeof(Agility.Sdk.Model.Integration.CCM.CCMComposeActivityConfiguration))]
     [XmlInclude(typeof(Agility.Sdk.Model.Integration.CCM.CCMDistributeActivityConfiguration))]
     [XmlInclude(typeof(Agility.Sdk.Model.Activities.CaptureActivities.DocumentConversionCaptureActivitySettings))]
