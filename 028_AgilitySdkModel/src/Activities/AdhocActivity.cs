@@ -27,6 +27,7 @@ namespace Agility.Sdk.Model.Activities
         /// </summary>
         public AdhocActivity()
         {
+            this.UsableResources = new Resources.ResourceIdentityCollection();
         }
 
         #endregion
@@ -117,8 +118,8 @@ namespace Agility.Sdk.Model.Activities
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.ActivityOfType coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            // JobIdentity and UsableResources are filled in place, not replaced. Both must hold
-            // instances before this call, since the constructor creates neither.
+            // JobIdentity and UsableResources are filled in place, not replaced. JobIdentity must
+            // hold an instance before this call, since the constructor does not create it.
             JobIdentity.ConvertFromCoreModel(coreModelObject.JobIdentity);
             HelpText = coreModelObject.HelpText;
             NodeName = coreModelObject.NodeName;
