@@ -298,7 +298,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
 				this.CreateJobProcess.ConvertFromCoreModel(coreModelObj.CreateJobProcess);
 			if (coreModelObj.InputMappedVariables != null)
 				this.InputMappedVariables.ConvertFromCoreModel(coreModelObj.InputMappedVariables);
-			if (this.OutputMappedVariables != null)
+			if (coreModelObj.OutputMappedVariables != null)
 				this.OutputMappedVariables.ConvertFromCoreModel(coreModelObj.OutputMappedVariables);
 			if (coreModelObj.SelectedVariable != null)
 				this.SelectedVariable.ConvertFromCoreModel(coreModelObj.SelectedVariable);
