@@ -17,9 +17,9 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// <summary>Initializes a new instance of the <see cref="ImageProcessingActivity"/> class.</summary>
         public ImageProcessingActivity()
         {
-            // The node type is Scan, the same value DocumentConversionActivity uses; the settings
-            // class set below tells the two steps apart.
-            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.Scan;
+            // ConvertToCoreModel has the factory build the core node from this type and casts it to
+            // the core ImageProcessingActivity.
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.ImageProcessing;
             // The typed properties of this class cast ActivitySettings to
             // ImageProcessingActivitySettings, so it must always hold that type or every getter
             // and setter throws InvalidCastException.
@@ -39,7 +39,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // Both constructors must set the same fields; a node built for a process must match
             // one built empty.
-            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.Scan;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.ImageProcessing;
             // This replaces any settings object the base constructor may have created, so the
             // casts in the properties below hold.
             this.ActivitySettings = new ImageProcessingActivitySettings();
