@@ -215,10 +215,14 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
             AllowRotateReorderImportedImages = scanCaptureActivitySettings.AllowRotateReorderImportedImages;
             ScanCaptureOption =
                 (short)scanCaptureActivitySettings.ScanCaptureOption;
-            // AfterScanEvent is filled in place and not recreated. It throws if it was set to null
-            // or skipped when the object was deserialized.
+            // AfterScanEvent is filled in place and not recreated. It is created on demand if it was
+            // set to null or skipped when the object was deserialized.
             if (scanCaptureActivitySettings.AfterScanEvent != null)
             {
+                if (AfterScanEvent == null)
+                {
+                    AfterScanEvent = new EventIdentity();
+                }
                 AfterScanEvent.ConvertFromCoreModel(scanCaptureActivitySettings.AfterScanEvent);
             }
         }
