@@ -50,10 +50,11 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
                 return ((VerificationCaptureActivitySettings)ActivitySettings).AllowCompleteActivityWithInvalidFields;
             }
 
-            // Unlike DefaultDisplayPageRendition, this setter raises no change notification.
+            // Like DefaultDisplayPageRendition, this setter raises a change notification.
             set
             {
                 ((VerificationCaptureActivitySettings)ActivitySettings).AllowCompleteActivityWithInvalidFields = value;
+                OnPropertyChanged("AllowCompleteActivityWithInvalidFields");
             }
         }
 
