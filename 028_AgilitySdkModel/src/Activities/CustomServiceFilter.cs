@@ -116,7 +116,11 @@ namespace Agility.Sdk.Model.Activities
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Activities.CustomServiceFilter coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            Category.ConvertFromCoreModel(coreModelObject.Category);
+            if (coreModelObject.Category != null)
+            {
+                Category = new CategoryIdentity();
+                Category.ConvertFromCoreModel(coreModelObject.Category);
+            }
 
             // The group is replaced only when the core object has one; otherwise the current group
             // stays.
