@@ -61,9 +61,9 @@ namespace Agility.Sdk.Model.Activities
         {
             // This type has no constructor, so every reference property starts null.
             DalsaTix.Core.Model.Activities.CustomServiceGroup coreModelObject = new DalsaTix.Core.Model.Activities.CustomServiceGroup();
-            // Identity is required here, because a null Identity throws NullReferenceException.
+            // Identity gives a null core Identity when it is null.
             // Category and LastModifiedBy may be null.
-            coreModelObject.Identity = this.Identity.ConvertToCoreModel();
+            coreModelObject.Identity = this.Identity?.ConvertToCoreModel();
             coreModelObject.LastModifiedDate = this.LastModifiedDate;
             coreModelObject.DesignTimeType = this.DesignTimeType;
             // The null-conditional operator gives a null core Category when Category is null.
