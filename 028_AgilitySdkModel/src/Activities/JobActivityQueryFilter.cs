@@ -242,9 +242,9 @@ namespace Agility.Sdk.Model.Activities
             // design type comes back as the same number.
             if (coreModelObject.CustomServiceGroupDesignTimeType >= 10001)
             {
-                // Writing the backing field skips the ActivityDesignType change notification that
-                // the else branch raises.
-                this.activityDesignType = coreModelObject.CustomServiceGroupDesignTimeType;
+                // Going through the setter raises the ActivityDesignType change notification, as
+                // the else branch does.
+                this.ActivityDesignType = coreModelObject.CustomServiceGroupDesignTimeType;
             }
             else
             {
