@@ -29,13 +29,13 @@ namespace Agility.Sdk.Model.Activities
         #region ICoreModelConvertible<DalsaTix.Core.Model.Activities.JobActivityUserFilter> Members
 
         /// <summary>
-        /// ResourceIdentity has no null check, so a filter sent without a resource throws here.
+        /// ResourceIdentity is optional; a filter sent without a resource gets the empty identity the core filter holds by default.
         /// </summary>
         public CoreModel.Activities.JobActivityUserFilter ConvertToCoreModel()
         {
             return new CoreModel.Activities.JobActivityUserFilter()
             {
-               ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel(),
+               ResourceIdentity = this.ResourceIdentity == null ? new CoreModel.Resources.ResourceIdentity() : this.ResourceIdentity.ConvertToCoreModel(),
                StatusFilter = (CoreModel.Enumerations.ActivityStatusFilters)this.StatusFilter
 
             };
@@ -44,9 +44,13 @@ namespace Agility.Sdk.Model.Activities
         public void ConvertFromCoreModel(CoreModel.Activities.JobActivityUserFilter coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            // Fills the existing ResourceIdentity in place. Deserialization does not run
+            // Fills ResourceIdentity in place. Deserialization does not run
             // constructors, so after deserialization this property is null unless the resource
-            // member was sent.
+            // member was sent; in that case a new instance is created first.
+            if (this.ResourceIdentity == null)
+            {
+                this.ResourceIdentity = new ResourceIdentity();
+            }
             this.ResourceIdentity.ConvertFromCoreModel(coreModelObject.ResourceIdentity);
             this.StatusFilter = (Int16)coreModelObject.StatusFilter;
         }
