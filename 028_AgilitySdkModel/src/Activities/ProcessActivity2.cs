@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Activities
         /// <returns>Core model.</returns>
         public new CoreModel.ProcessActivity ConvertToCoreModel()
         {
-            var core = new CoreModel.ProcessActivity();
+            var core = base.ConvertToCoreModel();
             core.HelpText = this.HelpText;
             return core;
         }
