@@ -111,6 +111,13 @@ namespace Agility.Sdk.Model.Activities
         {
             ArgumentValidator.ValidateForNotNull("nodeToMap", nodeToMap);
             base.MapProperties(nodeToMap);
+            var scriptNode = nodeToMap as VBDotNetScriptActivity;
+            if (scriptNode != null)
+            {
+                this.Script = scriptNode.Script;
+                this.StartMethod = scriptNode.StartMethod;
+                this.ClassNamespace = scriptNode.ClassNamespace;
+            }
         }
 
         /// <summary>
