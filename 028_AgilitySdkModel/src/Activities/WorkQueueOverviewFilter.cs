@@ -23,9 +23,8 @@ namespace Agility.Sdk.Model.Activities
         /// </summary>
         public WorkQueueOverviewFilter()
         {
-            // Category is created here because ConvertToCoreModel calls
-            // Category.ConvertToCoreModel with no null check, so a caller that sets Category to
-            // null makes that call throw.
+            // Category is created here so a new filter starts with an empty category identity;
+            // ConvertToCoreModel treats a null Category the same way.
             Category = new CategoryIdentity();
         }
 
@@ -97,7 +96,7 @@ namespace Agility.Sdk.Model.Activities
                 GetIndividualWorkload = GetIndividualWorkload,
                 GetWorkQueueDefinitionWorkloads = GetWorkQueueDefinitionWorkloads,
                 StartDate = StartDate,
-                CategoryIdentity = Category.ConvertToCoreModel()
+                CategoryIdentity = (Category ?? new CategoryIdentity()).ConvertToCoreModel()
             };
 
         }
