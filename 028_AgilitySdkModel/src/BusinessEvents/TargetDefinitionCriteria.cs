@@ -9,7 +9,7 @@ namespace Agility.Sdk.Model.BusinessEvents
   /// DataId, DataName and Function change without notification.
   /// </summary>
   [DataContract(Name = "TargetDefinitionCriteria", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-  public class TargetDefinitionCriteria : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.TargetDefinitionCriteria>, INotifyPropertyChanged
+  public class TargetDefinitionCriteria : Interfaces.CoreModelConversion.ICoreModelConvertible<DalsaTix.Core.Model.BusinessEvents.TargetDefinitionCriteria>, INotifyPropertyChanged, IExtensibleDataObject
   {
     public event PropertyChangedEventHandler PropertyChanged;
     [DataMember(Name = "Id", Order = 1, IsRequired = false)]
