@@ -75,7 +75,7 @@ namespace Agility.Sdk.Model.BusinessRules
             result.StartParenthesis = this.StartParenthesis;
 
             result.Value = this.Value;
-            result.Operator = ConditionOperator;
+            result.Operator = string.IsNullOrEmpty(this.Operator) ? ConditionOperator : this.Operator;
 
             return result;
         }
