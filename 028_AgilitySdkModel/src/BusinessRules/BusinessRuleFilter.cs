@@ -139,6 +139,7 @@ namespace Agility.Sdk.Model.BusinessRules
             this.UseStatus = coreModelObject.UseStatus;
             this.Status = (short)coreModelObject.Status;
             this.IgnoreMaintenanceAccess = coreModelObject.IgnoreMaintenanceAccess;
+            this.RuleType = (short)coreModelObject.RuleType;
             this.UseBusinessDataAccess = coreModelObject.UseBusinessDataAccess;
             this.RulesWithBusinessDataOnly = coreModelObject.RulesWithBusinessDataOnly;
             this.IgnoreACL = coreModelObject.IgnoreACL;
