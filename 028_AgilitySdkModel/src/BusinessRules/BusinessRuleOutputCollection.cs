@@ -36,7 +36,10 @@ namespace Agility.Sdk.Model.BusinessRules
             foreach (var orderedOutput in orderOfRuleOutputs)
             {
                 BusinessRuleOutput foundOutput = sortedOutputs.Find(x => x.Name == orderedOutput.Id);
-                this.Add(foundOutput);
+                if (foundOutput != null)
+                {
+                    this.Add(foundOutput);
+                }
             }
 
             // The %Logging_Data% output is added after all ordered outputs, so when present it
