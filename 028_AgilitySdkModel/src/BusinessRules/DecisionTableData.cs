@@ -63,7 +63,10 @@ namespace Agility.Sdk.Model.BusinessRules
             ret.CollectPolicyOperator = (DalsaTix.Common.CollectPolicyOperator)this.CollectPolicyOperator;
             ret.HitPolicyType = (HitPolicyType)this.HitPolicyType;
             // The variables are written into the collection the new core object already holds.
-            this.ShowOnTableVariables.ConvertCollectionToCoreModel(ret.ShowOnTableVariables);
+            if (this.ShowOnTableVariables != null)
+            {
+                this.ShowOnTableVariables.ConvertCollectionToCoreModel(ret.ShowOnTableVariables);
+            }
 
             return ret;
         }
