@@ -35,7 +35,7 @@ namespace Agility.Sdk.Model.BusinessRules
         {
             var ret = new DalsaTix.Core.Model.BusinessRules.DecisionTableWithData();
 
-            ret.DecisionTable = this.DecisionTable.ConvertToCoreModel();
+            ret.DecisionTable = this.DecisionTable == null ? ret.DecisionTable : this.DecisionTable.ConvertToCoreModel();
             // The short is cast to PermissionType without a range check, so undefined numbers pass
             // through unchanged.
             ret.MaintenanceAccessPermission = (DalsaTix.Core.Model.Enumerations.PermissionType)this.MaintenanceAccessPermission;
