@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.BusinessRules
             // through unchanged.
             var ret = new DalsaTix.Core.Model.BusinessRules.DigitalAssistantRuleWithData
             {
-                DigitalAssistantRule = DigitalAssistantRule.ConvertToCoreModel(),
+                DigitalAssistantRule = (DigitalAssistantRule ?? new DigitalAssistantRule()).ConvertToCoreModel(),
                 MaintenanceAccessPermission = (DalsaTix.Core.Model.Enumerations.PermissionType)this.MaintenanceAccessPermission
             };
             return ret;
