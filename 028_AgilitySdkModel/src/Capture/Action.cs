@@ -131,6 +131,14 @@ namespace Agility.Sdk.Model.Capture
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             Name = coreModelObject.Name;
             ActionType = (short)coreModelObject.ActionType;
+            if (imageProcessingActivitySettings == null)
+            {
+                imageProcessingActivitySettings = new ImageProcessingActivitySettings();
+            }
+            if (separationClassificationCaptureActivitySettings == null)
+            {
+                separationClassificationCaptureActivitySettings = new SeparationClassificationCaptureActivitySettings();
+            }
             ImageProcessingActivitySettings.ConvertFromCoreModel(coreModelObject.ImageProcessingActivitySettings);
             separationClassificationCaptureActivitySettings.ConvertFromCoreModel(coreModelObject.SeparationClassificationCaptureActivitySettings);
         }
