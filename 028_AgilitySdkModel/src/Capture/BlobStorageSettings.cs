@@ -71,14 +71,14 @@ namespace Agility.Sdk.Model.Capture
     {
       // StorageType is cast from short to BlobStorageType without a range check, so an undefined
       // number reaches the core object unchanged. Each nested settings object is converted by
-      // calling into it, so all three must be non-null when this runs.
+      // calling into it; a nested object that is null converts to null.
       return new DalsaTix.Core.Model.Capture.BlobStorageSettings()
       {
         Id = Id,
         StorageType = (DalsaTix.Core.Model.Enumerations.BlobStorageType) StorageType,
-        AzureSettings = AzureSettings.ConvertToCoreModel(),
-        AmazonSettings = AmazonSettings.ConvertToCoreModel(),
-        FileStreamStorageSettings = FileStreamStorageSettings.ConvertToCoreModel(),
+        AzureSettings = AzureSettings?.ConvertToCoreModel(),
+        AmazonSettings = AmazonSettings?.ConvertToCoreModel(),
+        FileStreamStorageSettings = FileStreamStorageSettings?.ConvertToCoreModel(),
         TrainingSetsFileGroup = TrainingSetsFileGroup
       };
     }
