@@ -23,6 +23,13 @@ namespace Agility.Sdk.Model.Capture
             this.RuleIdentity = new Agility.Sdk.Model.BusinessRules.BusinessRuleIdentity();
         }
 
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.ProcessIdentity = new Agility.Sdk.Model.Processes.ProcessIdentity();
+            this.RuleIdentity = new Agility.Sdk.Model.BusinessRules.BusinessRuleIdentity();
+        }
+
         [DataMember(Name="ProcessIdentity", Order=0, IsRequired=false)]
         public Agility.Sdk.Model.Processes.ProcessIdentity ProcessIdentity { get; set; }
 
