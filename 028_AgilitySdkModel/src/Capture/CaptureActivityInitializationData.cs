@@ -124,15 +124,15 @@ namespace Agility.Sdk.Model.Capture
         {
             return new DalsaTix.Core.Model.Capture.CaptureActivityInitializationData
             {
-                UsedDocumentTypes = (DalsaTix.Core.Model.Capture.DocumentTypeCollection)this.UsedDocumentTypes.ConvertToCoreModel(),
-                DocumentTypes = (DalsaTix.Core.Model.Capture.DocumentTypeCollection)this.DocumentTypes.ConvertToCoreModel(),
-                DocumentType = this.DocumentType.ConvertToCoreModel(),
-                FolderTypes = (DalsaTix.Core.Model.Capture.FolderTypeCollection)this.FolderTypes.ConvertToCoreModel(),
-                ScanVrsProfiles = (DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileCollection)this.ScanVrsProfiles.ConvertToCoreModel(),
-                SeparationProfiles = (DalsaTix.Core.Model.Capture.Separation.SeparationProfileCollection)this.SeparationProfiles.ConvertToCoreModel(),
-                BarcodePatchcodeProfile = this.BarcodePatchcodeProfile.ConvertToCoreModel(),
-                CapturePermissions = this.CapturePermissions.ConvertToCoreModel(),
-                JobActivity = this.JobActivity.ConvertToCoreModel(),
+                UsedDocumentTypes = this.UsedDocumentTypes == null ? null : (DalsaTix.Core.Model.Capture.DocumentTypeCollection)this.UsedDocumentTypes.ConvertToCoreModel(),
+                DocumentTypes = this.DocumentTypes == null ? null : (DalsaTix.Core.Model.Capture.DocumentTypeCollection)this.DocumentTypes.ConvertToCoreModel(),
+                DocumentType = this.DocumentType == null ? null : this.DocumentType.ConvertToCoreModel(),
+                FolderTypes = this.FolderTypes == null ? null : (DalsaTix.Core.Model.Capture.FolderTypeCollection)this.FolderTypes.ConvertToCoreModel(),
+                ScanVrsProfiles = this.ScanVrsProfiles == null ? null : (DalsaTix.Core.Model.Capture.Scanning.ScanVrsProfileCollection)this.ScanVrsProfiles.ConvertToCoreModel(),
+                SeparationProfiles = this.SeparationProfiles == null ? null : (DalsaTix.Core.Model.Capture.Separation.SeparationProfileCollection)this.SeparationProfiles.ConvertToCoreModel(),
+                BarcodePatchcodeProfile = this.BarcodePatchcodeProfile == null ? null : this.BarcodePatchcodeProfile.ConvertToCoreModel(),
+                CapturePermissions = this.CapturePermissions == null ? null : this.CapturePermissions.ConvertToCoreModel(),
+                JobActivity = this.JobActivity == null ? null : this.JobActivity.ConvertToCoreModel(),
                 Document = this.Document,
                 Folder = this.Folder,
 
