@@ -20,6 +20,15 @@ namespace Agility.Sdk.Model.Capture
             this.ProjectInfo = new ProjectInfo();
         }
 
+        /// <summary>
+        /// Gives a deserialized instance the same default ProjectInfo as the constructor.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.ProjectInfo = new ProjectInfo();
+        }
+
         [DataMember(Name = "ProjectInfo", Order = 1, IsRequired = false)]
         public ProjectInfo ProjectInfo
         {
