@@ -16,8 +16,8 @@ namespace Agility.Sdk.Model.Capture
         #region Properties
 
         /// <summary>
-        /// Optional member; if a payload leaves it out, the collection created by the constructor
-        /// stays in place.
+        /// Optional member; if a payload leaves it out, it is null, because the serializer does
+        /// not run the constructor.
         /// </summary>
         [DataMember(Name = "BlobStorageSettings", Order = 1, IsRequired = false)]
         public BlobStorageSettingsCollection BlobStorageSettings { get; set; }
@@ -30,7 +30,7 @@ namespace Agility.Sdk.Model.Capture
         /// </summary>
         public CaptureStorageSettings()
         {
-            // Created here so conversion can count and fill it without a null check.
+            // Created here so ConvertFromCoreModel can fill it without a null check.
             this.BlobStorageSettings = new BlobStorageSettingsCollection();
         }
         #endregion
@@ -63,7 +63,7 @@ namespace Agility.Sdk.Model.Capture
 
             // When the collection is empty nothing is added and the core object keeps its own
             // default settings list.
-            if(this.BlobStorageSettings.Count > 0)
+            if(this.BlobStorageSettings != null && this.BlobStorageSettings.Count > 0)
             {
                 foreach(var item in this.BlobStorageSettings.ConvertToCoreModel())
                 {
