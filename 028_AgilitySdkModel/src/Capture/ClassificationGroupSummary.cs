@@ -91,8 +91,8 @@ namespace Agility.Sdk.Model.Capture
             this.LockedBy = new SdkResource.ResourceIdentity();
             this.LockedByModule = 0;
             this.LastModifiedBy = new SdkResource.ResourceIdentity();
-            // This is local time at construction. ConvertToCoreModel never copies
-            // LastModifiedDate, so this default stays on the SDK side.
+            // This is local time at construction. ConvertToCoreModel copies
+            // LastModifiedDate to the core object.
             this.LastModifiedDate = DateTime.Now;
         }
 
@@ -194,6 +194,7 @@ namespace Agility.Sdk.Model.Capture
             if (this.LastModifiedBy != null)
                 coreModelObject.LastModifiedBy = this.LastModifiedBy.ConvertToCoreModel();
 
+            coreModelObject.LastModifiedDate = this.LastModifiedDate;
             coreModelObject.IsSharedProject = this.IsSharedProject;
 
             return coreModelObject;
