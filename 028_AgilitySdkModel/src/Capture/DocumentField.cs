@@ -66,8 +66,13 @@ namespace Agility.Sdk.Model.Capture
             // has already been overwritten.
             this.RuntimeField = coreModelObject.RuntimeField;
 
-            // Converts into the existing FieldDefinition instance rather than creating a new one,
-            // so FieldDefinition must be non-null here and keeps its identity.
+            // Converts into the existing FieldDefinition instance when one is present, so it keeps
+            // its identity; a new instance is created only when none has been set.
+            if (this.FieldDefinition == null)
+            {
+                this.FieldDefinition = new CaptureField();
+            }
+
             this.FieldDefinition.ConvertFromCoreModel(coreModelObject.FieldDefinition);
         }
         #endregion
