@@ -91,6 +91,7 @@ namespace Agility.Sdk.Model.Capture
             {
                 coreModelObject.LastModifiedBy = this.LastModifiedBy.ConvertToCoreModel();
             }
+            coreModelObject.LastModifiedDate = this.LastModifiedDate;
             coreModelObject.IsSharedProject = this.IsSharedProject;
             return coreModelObject;
         }
@@ -105,9 +106,13 @@ namespace Agility.Sdk.Model.Capture
             this.SourceControlStatus = (Int16)coreModelObject.SourceControlStatus;
             if (coreModelObject.LockedBy != null)
             {
-                // Converts into the existing LockedBy, which must not be null here. LastModifiedBy
-                // below is created when missing. LockedByModule changes only when the core has a
+                // Converts into LockedBy, which is created when missing, as is LastModifiedBy
+                // below. LockedByModule changes only when the core has a
                 // lock owner.
+                if (this.LockedBy == null)
+                {
+                    this.LockedBy = new ResourceIdentity();
+                }
                 this.LockedBy.ConvertFromCoreModel(coreModelObject.LockedBy);
                 this.LockedByModule = (Int16)coreModelObject.LockedByModule;
             }
