@@ -75,9 +75,10 @@ namespace Agility.Sdk.Model.Capture
             this.DocumentTypeId = coreModelObject.DocumentTypeId;
             
             // A null core collection leaves the current fields untouched. Otherwise the core
-            // fields are converted into the existing collection, which must be non-null.
+            // fields are converted into the existing collection, which is created first if null.
             if (coreModelObject.CustomZoomFields != null)
             {
+                this.CustomZoomFields = this.CustomZoomFields ?? new FieldCustomZoomCollection();
                 this.CustomZoomFields.ConvertFromCoreModel(coreModelObject.CustomZoomFields);
             }
            
