@@ -17,8 +17,8 @@ namespace Agility.Sdk.Model.Capture
         /// </summary>
         public DocumentTypeSummary3()
         {
-            // ConvertToCoreModel calls Identity.ConvertToCoreModel without a check, so Identity
-            // must be non-null before converting to the core model.
+            // Identity starts non-null so that a new summary converts to the core model
+            // with an identity.
             this.Identity = new DocumentTypeIdentity();
             this.ChildDocumentTypes =new DocumentTypeSummary3Collection(); 
         }
@@ -48,7 +48,7 @@ namespace Agility.Sdk.Model.Capture
         {
             var coreModelData =new CoreModel.Capture.DocumentTypeSummary3();
 
-            coreModelData.Identity=this.Identity.ConvertToCoreModel();
+            coreModelData.Identity = this.Identity == null ? null : this.Identity.ConvertToCoreModel();
 
             // Children are themselves DocumentTypeSummary3 items, so the tree can nest to any
             // depth. A null or empty child list is not copied.
