@@ -22,6 +22,15 @@ namespace Agility.Sdk.Model.Capture
       this.FolderFields = new RuntimeFieldCollection();
     }
 
+    [OnDeserializing]
+    private void OnDeserializing(StreamingContext context)
+    {
+      this.ProcessIdentity = new Processes.ProcessIdentity();
+      this.JobInitialization = new Jobs.JobInitialization();
+      this.DocumentFields = new RuntimeFieldCollection();
+      this.FolderFields = new RuntimeFieldCollection();
+    }
+
     /// <summary>
     /// Order and Name fix the element order and names on the wire, so changing either breaks
     /// compatibility with existing clients.
