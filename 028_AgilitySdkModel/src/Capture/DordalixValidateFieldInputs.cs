@@ -45,7 +45,9 @@ namespace Agility.Sdk.Model.Capture
 			
             Id = coreModelObject.Id;
             IsFolder = coreModelObject.IsFolder;
-            // Field is filled in place rather than replaced, so it must already hold an instance.
+            // Field is filled in place rather than replaced, so an instance is created when none is held.
+            if (Field == null)
+                Field = new DordalixFieldInput();
             Field.ConvertFromCoreModel(coreModelObject.Field);
         }
         #endregion ICoreModelConvertible
