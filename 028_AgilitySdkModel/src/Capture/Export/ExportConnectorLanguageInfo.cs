@@ -7,9 +7,13 @@ namespace Agility.Sdk.Model.Capture.Export
     [DataContract(Name = "ExportConnectorLanguageInfo", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class ExportConnectorLanguageInfo : ICoreModelConvertible<DalsaTix.Core.Model.Capture.Export.ExportConnectorLanguageInfo>
     {
+        [DataMember]
         public string Name { get; set; }
+        [DataMember]
         public string DisplayName { get; set; }
+        [DataMember]
         public string CultureInfoName { get; set; }
+        [DataMember]
         public string Description { get; set; }
 
         /// <summary>
