@@ -105,8 +105,8 @@ namespace Agility.Sdk.Model.Capture
             // A null core identity leaves the carrier's identity unchanged.
             if (coreModelObject.Identity != null) { Identity.ConvertFromCoreModel(coreModelObject.Identity); }
 
-            // The collection is also filled in place, so it must already exist, as Initialize
-            // ensures.
+            // The collection is also filled in place, so it is created first when absent.
+            if (this.PropertyCollection == null) { this.PropertyCollection = new FieldSystemPropertyCollection(); }
             this.PropertyCollection.ConvertFromCoreModel(coreModelObject.PropertyCollection);
         }
 
