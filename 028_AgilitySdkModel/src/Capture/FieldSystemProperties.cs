@@ -185,8 +185,13 @@ namespace Agility.Sdk.Model.Capture
             // A null core alternatives collection leaves the carrier's alternatives as they were.
             if (coreModelObject.DocumentFieldAlternatives != null)
             {
-                // This converts into the carrier's existing collection, which must be set before
-                // the call.
+                // This converts into the carrier's collection, which is created first when it is
+                // not set.
+                if (this.DocumentFieldAlternatives == null)
+                {
+                    this.DocumentFieldAlternatives = new FieldAlternative2Collection();
+                }
+
                 this.DocumentFieldAlternatives.ConvertFromCoreModel(coreModelObject.DocumentFieldAlternatives);
             }
         }
