@@ -93,8 +93,11 @@ namespace Agility.Sdk.Model.Capture
             coreModelObject.TypeXml = this.TypeXml;
             coreModelObject.Valid = this.Valid;
             coreModelObject.Verified = this.Verified;
-            // FolderType is converted without a null check, so it must be set before this call.
-            coreModelObject.FolderType = this.FolderType.ConvertToCoreModel();
+            // FolderType is converted only when set; otherwise the core folder type is left unset.
+            if (this.FolderType != null)
+            {
+                coreModelObject.FolderType = this.FolderType.ConvertToCoreModel();
+            }
             coreModelObject.CreatedAt = this.CreatedAt;
             coreModelObject.LastAccessedAt = this.LastAccessedAt;
 
