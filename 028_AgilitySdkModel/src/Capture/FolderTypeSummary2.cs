@@ -80,6 +80,7 @@ namespace Agility.Sdk.Model.Capture
             // one. It needs a non-null FieldGroups on this object, and on the core object as
             // created by its constructor.
             this.FieldGroups.ConvertCollectionToCoreModel(coreObject.FieldGroups);
+            coreObject.IsRootFolder = this.IsRootFolder;
             return coreObject;
         }
 
