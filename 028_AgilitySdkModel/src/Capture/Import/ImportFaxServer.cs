@@ -297,6 +297,7 @@ namespace Agility.Sdk.Model.Capture.Import
 			this.WindowsPassword = model.WindowsPassword;
 			this.UserName = model.UserName;
 			this.Password = model.Password;
+			this.ConnectorPassword = model.ConnectorPassword;
 			this.Connector = model.Connector;
 			this.Name = model.Name;
 			this.PollCycleInSeconds = model.PollCycleInSeconds;
