@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.Capture.Import
 		/// </summary>
 		public ImportSourceSummary()
 		{
-			// Identity is created here because both conversions dereference it without a null
+			// Identity is created here because ConvertFromCoreModel dereferences it without a null
 			// check. DataContractSerializer does not run constructors, so a received object has
 			// whatever Identity was sent.
 			this.Identity = new ImportSourceIdentity();
@@ -38,7 +38,10 @@ namespace Agility.Sdk.Model.Capture.Import
 		public DalsaTix.Core.Model.Capture.Import.ImportSourceSummary ConvertToCoreModel()
 		{
 			DalsaTix.Core.Model.Capture.Import.ImportSourceSummary summary = new DalsaTix.Core.Model.Capture.Import.ImportSourceSummary();
+			if (this.Identity != null)
+			{
 			summary.Identity = this.Identity.ConvertToCoreModel();
+			}
 			// A summary with no connection identity stays null in the core model rather than
 			// getting an empty identity.
 			if (this.ImportConnectionIdentity != null)
