@@ -26,6 +26,16 @@ namespace Agility.Sdk.Model.Capture.Import
 			this.Identity = new MessageConnectorPoolIdentity();
 			this.MessageConnectorCollection = new ImportMessageConnectorCollection();
         }
+
+        /// <summary>
+        /// Deserialization skips the constructor, so the same defaults are created here.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+			this.Identity = new MessageConnectorPoolIdentity();
+			this.MessageConnectorCollection = new ImportMessageConnectorCollection();
+        }
         #endregion
 
         /// <summary>
