@@ -67,7 +67,7 @@ namespace Agility.Sdk.Model.Capture
         public DalsaTix.Core.Model.Capture.LockedItem ConvertToCoreModel()
         {
             return  new DalsaTix.Core.Model.Capture.LockedItem { 
-						Identity = Identity.ConvertToCoreModel(), 
+						Identity = Identity == null ? null : Identity.ConvertToCoreModel(), 
 						ItemTypeName = ItemTypeName , 
 						LockedBy = LockedBy , 
 						LockedAt = LockedAt , 
