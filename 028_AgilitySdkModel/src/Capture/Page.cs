@@ -153,7 +153,7 @@ namespace Agility.Sdk.Model.Capture
         /// <summary>
         /// Builds a new core page from this one. Scalar members are copied directly. Annotations,
         /// Barcodes and Words are converted after the core instance exists, because their items go
-        /// into the collections that instance exposes.
+        /// into the collections that instance exposes. KeyValuePredictions get a new core collection.
         /// </summary>
         public DalsaTix.Core.Model.Capture.Page ConvertToCoreModel()
         {
@@ -185,6 +185,11 @@ namespace Agility.Sdk.Model.Capture
             this.Barcodes.ConvertCollectionToCoreModel(coreModelInstance.Barcodes);
 
             this.Words.ConvertCollectionToCoreModel(coreModelInstance.Words);
+
+            if (this.KeyValuePredictions != null)
+            {
+                coreModelInstance.KeyValuePredictions = this.KeyValuePredictions.ConvertToCoreModel<DalsaTix.Core.Model.Capture.KeyValuePredictionCollection>();
+            }
 
             return coreModelInstance;
         }
