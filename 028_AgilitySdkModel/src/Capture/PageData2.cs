@@ -248,7 +248,7 @@ namespace Agility.Sdk.Model.Capture
             // Barcodes go only into a collection the base conversion already created. If
             // coreModel.Barcodes is null, no barcodes are carried over, even when UseBarcodes is
             // true.
-            if (coreModel.Barcodes != null)
+            if (coreModel.Barcodes != null && Barcodes != null)
             {
                 // This fills the core model's existing collection in place instead of assigning a
                 // new reference to coreModel.Barcodes.
