@@ -67,11 +67,13 @@ namespace Agility.Sdk.Model.Capture
         {
             DalsaTix.Core.Model.Capture.PageProperties page = new DalsaTix.Core.Model.Capture.PageProperties();
             page.Id = this.Id;
-            // PropertyCollection is read here without a null check, so it must be set before
-            // converting.
-            foreach (DalsaTix.Core.Model.Capture.FieldSystemProperty property in this.PropertyCollection.ConvertToCoreModel())
+            // A null PropertyCollection is treated as holding no properties.
+            if (this.PropertyCollection != null)
             {
-                page.PropertyCollection.Add(property);
+                foreach (DalsaTix.Core.Model.Capture.FieldSystemProperty property in this.PropertyCollection.ConvertToCoreModel())
+                {
+                    page.PropertyCollection.Add(property);
+                }
             }
 
             return page;
@@ -86,8 +88,12 @@ namespace Agility.Sdk.Model.Capture
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.Id = coreModelObject.Id;
-            // This converts into the existing collection rather than replacing it, so the carrier
-            // must already hold one.
+            // This converts into the existing collection rather than replacing it; one is created
+            // first if the carrier holds none.
+            if (this.PropertyCollection == null)
+            {
+                this.PropertyCollection = new FieldSystemPropertyCollection();
+            }
             this.PropertyCollection.ConvertFromCoreModel(coreModelObject.PropertyCollection);
         }
 
