@@ -66,6 +66,11 @@ namespace Agility.Sdk.Model.Capture {
         /// </summary>
         public DalsaTix.Core.Model.Capture.Projects.ProjectDefinition ConvertToCoreModel() {
 
+            // A deserialized definition may lack Info; the core default Info is kept then.
+            if (this.Info == null) {
+                return new DalsaTix.Core.Model.Capture.Projects.ProjectDefinition { ProjectFile = this.ProjectFile };
+            }
+
             return new DalsaTix.Core.Model.Capture.Projects.ProjectDefinition {
                 Info = this.Info.ConvertToCoreModel(),
                 Identity = this.Identity.ConvertToCoreModel(),
