@@ -315,6 +315,9 @@ namespace Agility.Sdk.Model.Capture {
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Capture.Projects.ProjectInfo coreModelObject) {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            if (this.Identity == null) {
+                this.Identity = new ProjectIdentity();
+            }
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
             this.Name = coreModelObject.Name;
             // Status is assigned twice in this method, with the same value both times.
