@@ -169,6 +169,7 @@ namespace Agility.Sdk.Model.Capture
             DocumentTypeId = coreModelObject.DocumentTypeId;
             FolderTypeId = coreModelObject.FolderTypeId;
             Base64Data = coreModelObject.Base64Data;
+            DocumentTypeName = coreModelObject.DocumentTypeName;
             // These collections are filled in place without null checks, so they must still hold
             // the instances the constructor created.
             RuntimeFields.ConvertFromCoreModel(coreModelObject.RuntimeFields);
@@ -177,6 +178,10 @@ namespace Agility.Sdk.Model.Capture
             ReturnAllFields = coreModelObject.ReturnAllFields;
             DeleteDocument = coreModelObject.DeleteDocument;
             PageDataList.ConvertFromCoreModel(coreModelObject.PageDataList);
+            if (coreModelObject.DocumentGroup != null)
+            {
+                DocumentGroup.ConvertFromCoreModel(coreModelObject.DocumentGroup);
+            }
         }
         #endregion ICoreModelConvertible
 
