@@ -181,8 +181,7 @@ namespace Agility.Sdk.Model.Capture {
         }
 
         /// <summary>
-        /// Name and Value come from the RuntimeField base. Id is not copied to the core model, even
-        /// though ConvertFromCoreModel reads it.
+        /// Id, Name and Value come from the RuntimeField base.
         /// </summary>
         public DalsaTix.Core.Model.Capture.RuntimeFieldData ConvertToCoreModel() {
             var coreModel = new DalsaTix.Core.Model.Capture.RuntimeFieldData {
@@ -190,6 +189,7 @@ namespace Agility.Sdk.Model.Capture {
                 Inherited = this.Inherited,
                 IsFolder = this.IsFolder,
                 IsReadOnly = this.IsReadOnly,
+                Id = base.Id,
                 Name = base.Name,
                 NumKeyStrokes = this.NumKeyStrokes,
                 Table = this.Table != null ? this.Table.ConvertToCoreModel() : null,
