@@ -31,14 +31,20 @@ namespace Agility.Sdk.Model.Capture
 		public ExtensionDataObject ExtensionData { get; set; }
 
 		/// <summary>
-		/// Rows and ChangedCells must both be set before this is called. Their items are written
+		/// A null Rows or ChangedCells is skipped. Their items are written
 		/// into the collections of the new core object rather than replacing them.
 		/// </summary>
 		public CoreModels.Capture.RuntimeTableField ConvertToCoreModel()
 		{
 			var coreModelObject = new CoreModels.Capture.RuntimeTableField();
-			Rows.ConvertCollectionToCoreModel(coreModelObject.Rows);
-			ChangedCells.ConvertCollectionToCoreModel(coreModelObject.ChangedCells);
+			if (Rows != null)
+			{
+				Rows.ConvertCollectionToCoreModel(coreModelObject.Rows);
+			}
+			if (ChangedCells != null)
+			{
+				ChangedCells.ConvertCollectionToCoreModel(coreModelObject.ChangedCells);
+			}
 			return coreModelObject;
 		}
 
