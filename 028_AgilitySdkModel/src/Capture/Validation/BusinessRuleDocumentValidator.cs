@@ -90,9 +90,9 @@ namespace Agility.Sdk.Model.Capture.Validation
             set
             {
                 businessRuleValidatorInputs = value;
-                // The event is raised under the data member name BusinessRuleInputs, so listeners
-                // must match that string, not the property name.
-                OnPropertyChanged("BusinessRuleInputs");
+                // The event is raised under the property name, not the data member name
+                // BusinessRuleInputs.
+                OnPropertyChanged("BusinessRuleValidatorInputs");
             }
         }
 
