@@ -90,9 +90,8 @@ namespace Agility.Sdk.Model.Capture.Validation
             set
             {
                 businessRuleValidatorInputs = value;
-                // Raised as BusinessRuleInputs, matching the data member rather than the property,
-                // so bindings that filter by property name will not match it.
-                OnPropertyChanged("BusinessRuleInputs");
+                // Raised with the property name, not the data member name, so bindings match it.
+                OnPropertyChanged("BusinessRuleValidatorInputs");
             }
         }
 
