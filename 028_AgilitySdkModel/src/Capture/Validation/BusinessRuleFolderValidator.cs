@@ -67,11 +67,13 @@ namespace Agility.Sdk.Model.Capture.Validation
             {
                 coreBusinessRuleFolderValidator.BusinessRule = BusinessRule.ConvertToCoreModel();
             }
-            // BusinessRuleValidatorInputs must be non-null here. Unlike BusinessRule, it is not
-            // checked.
-            foreach ( global::DalsaTix.Core.Model.Capture.Validation.BusinessRuleValidatorInput tmpBusinessRuleValidatorInput in BusinessRuleValidatorInputs.ConvertToCoreModel() )
+            // Like BusinessRule, BusinessRuleValidatorInputs is only converted when non-null.
+            if ( BusinessRuleValidatorInputs != null )
             {
-            	coreBusinessRuleFolderValidator.BusinessRuleValidatorInputs.Add(tmpBusinessRuleValidatorInput);
+                foreach ( global::DalsaTix.Core.Model.Capture.Validation.BusinessRuleValidatorInput tmpBusinessRuleValidatorInput in BusinessRuleValidatorInputs.ConvertToCoreModel() )
+                {
+                	coreBusinessRuleFolderValidator.BusinessRuleValidatorInputs.Add(tmpBusinessRuleValidatorInput);
+                }
             }
 
             return coreBusinessRuleFolderValidator ;
