@@ -83,7 +83,15 @@ namespace Agility.Sdk.Model.Capture.Variant
             this.VariantIdentity.ConvertFromCoreModel(coreModelObject.VariantIdentity);
             if (coreModelObject.LockedBy != null)
             {
+                if (LockedBy == null)
+                {
+                    LockedBy = new ResourceIdentity();
+                }
                 LockedBy.ConvertFromCoreModel(coreModelObject.LockedBy);
+            }
+            else
+            {
+                LockedBy = null;
             }
 
             if (coreModelObject.Category != null)
