@@ -146,15 +146,20 @@ namespace Agility.Sdk.Model.CaptureSolutions
         #region ICoreModelConvertible Members
 
         /// <summary>
-        /// ClassificationGroupIdentity, ExtractionGroupIdentity and ProcessIdentity are
-        /// dereferenced without a null check, so a message that omits any of them throws here;
-        /// FormIdentities alone is guarded.
+        /// ClassificationGroupIdentity, ExtractionGroupIdentity and ProcessIdentity are converted
+        /// only when present, so a message that omits any of them leaves the core value unset.
         /// </summary>
         public DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionArtefacts ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionArtefacts();
-            coreModelObject.ClassificationGroupIdentity = this.ClassificationGroupIdentity.ConvertToCoreModel();
-            coreModelObject.ExtractionGroupIdentity = this.ExtractionGroupIdentity.ConvertToCoreModel();
+            if (this.ClassificationGroupIdentity != null)
+            {
+                coreModelObject.ClassificationGroupIdentity = this.ClassificationGroupIdentity.ConvertToCoreModel();
+            }
+            if (this.ExtractionGroupIdentity != null)
+            {
+                coreModelObject.ExtractionGroupIdentity = this.ExtractionGroupIdentity.ConvertToCoreModel();
+            }
             // The core form collection is always created, so a missing FormIdentities becomes an
             // empty collection rather than null.
             coreModelObject.FormIdentities = new DalsaTix.Core.Model.Forms.FormIdentityCollection();
@@ -162,7 +167,10 @@ namespace Agility.Sdk.Model.CaptureSolutions
             {
                 coreModelObject.FormIdentities.AddRange(this.FormIdentities.ConvertToCoreModel());
             }
-            coreModelObject.ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel();
+            if (this.ProcessIdentity != null)
+            {
+                coreModelObject.ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel();
+            }
             return coreModelObject;
         }
 
