@@ -91,8 +91,8 @@ namespace Agility.Sdk.Model.CaptureSolutions
             coreModelObject.Enabled = this.Enabled;
             coreModelObject.ExpectedDuration = this.ExpectedDuration;
 
-            // AssignedResources must not be null here, because it is converted without a check.
-            var assignedResourceIdentities = this.AssignedResources.ConvertToCoreModel();
+            // A null AssignedResources is converted as an empty collection.
+            var assignedResourceIdentities = (this.AssignedResources ?? new ResourceIdentityCollection()).ConvertToCoreModel();
             // An empty collection leaves the core AssignedResources at whatever the core
             // constructor sets. A new collection is made only when there is at least one identity.
             if (assignedResourceIdentities.Count > 0)
