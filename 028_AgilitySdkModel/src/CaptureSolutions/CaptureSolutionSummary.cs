@@ -196,9 +196,9 @@ namespace Agility.Sdk.Model.CaptureSolutions
             coreModelObject.Description = this.Description;
             coreModelObject.LastModified = this.LastModified;
             // LastModifiedBy, Id, ProcessIdentity and ClassificationGroupIdentity are converted
-            // unconditionally. Clearing any of them makes this method throw.
-            coreModelObject.LastModifiedBy = this.LastModifiedBy.ConvertToCoreModel();
-            coreModelObject.Id = this.Id.ConvertToCoreModel();
+            // when present. A null member leaves the core member at its default.
+            if (this.LastModifiedBy != null) coreModelObject.LastModifiedBy = this.LastModifiedBy.ConvertToCoreModel();
+            if (this.Id != null) coreModelObject.Id = this.Id.ConvertToCoreModel();
             // A null ScanCNJForm leaves the core form at its default.
             if (this.ScanCNJForm != null)
             {
@@ -217,8 +217,8 @@ namespace Agility.Sdk.Model.CaptureSolutions
             }
 
             coreModelObject.ScanCNJFormLink = this.ScanCNJFormLink;
-            coreModelObject.ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel();
-            coreModelObject.ClassificationGroupIdentity = this.ClassificationGroupIdentity.ConvertToCoreModel();
+            if (this.ProcessIdentity != null) coreModelObject.ProcessIdentity = this.ProcessIdentity.ConvertToCoreModel();
+            if (this.ClassificationGroupIdentity != null) coreModelObject.ClassificationGroupIdentity = this.ClassificationGroupIdentity.ConvertToCoreModel();
             // A plain numeric cast that is not range-checked. A short value with no matching
             // PermissionType member is still carried over as that number.
             coreModelObject.ResourcePermissionType = (global::DalsaTix.Core.Model.Enumerations.PermissionType)this.ResourcePermissionType;
@@ -257,14 +257,14 @@ namespace Agility.Sdk.Model.CaptureSolutions
             }
 
             // Setting LockedBy to null here drops the constructor's instance. A later
-            // ConvertFromCoreModel on this same object with a non-null LockedBy would then
-            // dereference null.
+            // ConvertFromCoreModel on this same object with a non-null LockedBy creates a new one.
             if (coreModelObject.LockedBy == null)
             {
                 this.LockedBy = null; 
             }
             else
             {
+                if (this.LockedBy == null) this.LockedBy = new ResourceIdentity();
                 this.LockedBy.ConvertFromCoreModel(coreModelObject.LockedBy);
             }
 
