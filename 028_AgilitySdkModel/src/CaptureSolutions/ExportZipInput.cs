@@ -26,6 +26,16 @@ namespace Agility.Sdk.Model.CaptureSolutions
         }
 
         /// <summary>
+        /// Applies the default flag value before deserialization, since the constructor is not run.
+        /// </summary>
+        /// <param name="context">The streaming context.</param>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.ExportPagesAndSourceFile = true;
+        }
+
+        /// <summary>
         /// Gets or sets the FolderId.
         /// </summary>
         /// <value>The FolderId.</value>
