@@ -51,9 +51,12 @@ namespace Agility.Sdk.Model.CaptureSolutions.Extraction
 				FieldName = this.FieldName,
 			};
 
-			// Nothing here guards against null, so a deserialized conflict whose
-			// ConflictingDocuments was left out fails at this line.
-			result.ConflictingDocuments.AddRange(this.ConflictingDocuments);
+			// A deserialized conflict may have left ConflictingDocuments out, so a null
+			// collection is skipped.
+			if (this.ConflictingDocuments != null)
+			{
+				result.ConflictingDocuments.AddRange(this.ConflictingDocuments);
+			}
 
 			return result;
 		}
