@@ -109,8 +109,8 @@ namespace Agility.Sdk.Model.CaptureSolutions
 
             if (coreModelObject.Columns != null)
             {
-                // Columns are appended, not replaced. Converting into the same object twice
-                // duplicates them: two columns converted twice gives four.
+                // Columns are replaced, so converting into the same object twice keeps one copy.
+                this.Columns = new StringCollection();
                 this.Columns.AddRange(coreModelObject.Columns);
             }
         }
