@@ -74,11 +74,12 @@ namespace Agility.Sdk.Model.CaptureSolutions.Validation
         {
             var coreModelType = new DalsaTix.Core.Model.CaptureSolutions.Validation.CaptureSolutionValidationResult();
             coreModelType.IsValid = this.IsValid;
-            // MatchingArtefactTypes is not initialized anywhere in this class, and it is read here
-            // without a null check, so it must be assigned before conversion.
-            coreModelType.MatchingArtefactTypes = new CaptureSolutionArtefactType[this.MatchingArtefactTypes.Count()];
+            // MatchingArtefactTypes is not initialized anywhere in this class; when it is not
+            // assigned, conversion yields an empty type list.
+            var matchingArtefactTypes = this.MatchingArtefactTypes ?? new short[0];
+            coreModelType.MatchingArtefactTypes = new CaptureSolutionArtefactType[matchingArtefactTypes.Count()];
             var tempLoopValue = new List<DalsaTix.Core.Model.Enumerations.CaptureSolutionArtefactType>();
-            foreach (var artefactType in this.MatchingArtefactTypes)
+            foreach (var artefactType in matchingArtefactTypes)
             {
                 // Each code is cast straight to the core enumeration, in the same order, without
                 // checking that it names a defined member.
