@@ -809,7 +809,7 @@ namespace Agility.Sdk.Model.Categories
             }
             // Like the other members, this converts the server variables held by the core object
             // into this instance's collection.
-            if (this.ServerVariables != null)
+            if (coreModelObject.ServerVariables != null)
             {
                 this.ServerVariables.ConvertFromCoreModel(coreModelObject.ServerVariables);
             }
