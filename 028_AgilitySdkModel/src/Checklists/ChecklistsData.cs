@@ -100,8 +100,18 @@ namespace Agility.Sdk.Model.Checklists
             // The argument is checked first, so a null argument fails here and not partway through
             // the copy.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            // Fills the existing collections in place without replacing them. Both properties must
-            // already hold instances, or the call throws.
+            // Fills the existing collections in place without replacing them. A property that does
+            // not yet hold an instance gets a new, empty collection first.
+            if (ChecklistItems == null)
+            {
+                ChecklistItems = new ChecklistItemCollection();
+            }
+
+            if (ChecklistTemplates == null)
+            {
+                ChecklistTemplates = new ChecklistTemplateCollection();
+            }
+
             ChecklistItems.ConvertFromCoreModel(coreModelObject.ChecklistItems);
             ChecklistTemplates.ConvertFromCoreModel(coreModelObject.ChecklistTemplates);
         }
