@@ -184,8 +184,8 @@ namespace Agility.Sdk.Model.Client
             // Converted in place into the existing SatelliteAssembly, which must be non-null.
             this.SatelliteAssembly.ConvertFromCoreModel(coreModelObject.SatelliteAssembly);
 
-            // Adds to the current list instead of replacing it. Entries already in
-            // RequiredAssemblies stay, and a second call adds the items again.
+            // Replaces the current list, so RequiredAssemblies holds only the core object's items.
+            this.RequiredAssemblies = new List<AssemblyInfo>();
             for (int i = 0; i < coreModelObject.RequiredAssemblies.Count; i++)
             {
                 AssemblyInfo item = new AssemblyInfo();
