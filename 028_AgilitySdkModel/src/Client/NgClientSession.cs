@@ -165,8 +165,8 @@ namespace Agility.Sdk.Model.Client
     /// 
     public DalsaTix.Core.Model.Client.NgClientSession ConvertToCoreModel()
     {
-      // AuthorizeForGIT and Modules are not copied here, but ConvertFromCoreModel reads them both.
-      // A round trip therefore loses them on the core side.
+      // AuthorizeForGIT and Modules are copied here, and ConvertFromCoreModel reads them both.
+      // A round trip therefore keeps them on the core side.
       DalsaTix.Core.Model.Client.NgClientSession coreModelObject = new DalsaTix.Core.Model.Client.NgClientSession
       {
         ReserveLicenseUsed = this.ReserveLicenseUsed,
@@ -176,6 +176,8 @@ namespace Agility.Sdk.Model.Client
         IsValid = this.IsValid,
         EnvironmentProperties = this.EnvironmentProperties.ConvertToCoreModel(),
         ResourceProfile = this.ResourceProfile.ConvertToCoreModel(),
+        Modules = new DalsaTix.Core.Model.Client.ModuleInfoCollection(),
+        AuthorizeForGIT = this.AuthorizeForGIT,
         IsGITConfigured = this.IsGITConfigured,
         NotificationText = this.NotificationText,
         NotificationTitle = this.NotificationTitle,
@@ -186,6 +188,7 @@ namespace Agility.Sdk.Model.Client
         UpgradeLicenseURL = this.UpgradeLicenseURL,
         EnableWordCloudControl = this.EnableWordCloudControl
       };
+      coreModelObject.Modules.AddRange(this.Modules.ConvertToCoreModel());
 
       return coreModelObject;
     }
