@@ -24,6 +24,15 @@ namespace Agility.Sdk.Model.Compare
 
         public ExtensionDataObject ExtensionData { get; set; }
 
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            if (this.ChildArtefacts == null)
+            {
+                this.ChildArtefacts = new ChildArtefactCompareResultCollection();
+            }
+        }
+
         public CoreModel.ArtefactCompareResult ConvertToCoreModel()
         {
             var model = new CoreModel.ArtefactCompareResult();
