@@ -116,7 +116,7 @@ namespace Agility.Sdk.Model.Dashboards
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1021:Does Not Require OutParameter", Justification="Mathed should return two primitive types")]
         public void AdjustForAspectRatio(double width, double height, out double outWidth, out double outHeight)
         {
-            // Outputs start at zero and are only assigned by the recursive calls; a form factor
+            // Outputs start at zero and are assigned once the size fits; a form factor
             // other than WebMobileC or WebMobileB leaves both at 0.
             outWidth = 0;
             outHeight = 0;
@@ -128,6 +128,8 @@ namespace Agility.Sdk.Model.Dashboards
                 if (calcWidth <= height)
                 {
                     height = calcWidth;
+                    outWidth = width;
+                    outHeight = height;
                 }
                 else
                 {
@@ -146,6 +148,8 @@ namespace Agility.Sdk.Model.Dashboards
                 if (calcHeight <= width)
                 {
                     width = calcHeight;
+                    outWidth = width;
+                    outHeight = height;
                 }
                 else
                 {
