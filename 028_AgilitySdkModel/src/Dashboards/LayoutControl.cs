@@ -59,7 +59,7 @@ namespace Agility.Sdk.Model.Dashboards
         {
             var control = new DalsaTix.Core.Model.Dashboards.LayoutControl()
             {
-                LayoutRect = this.LayoutRect.ConvertToCoreModel(), DashboardControlId = this.DashboardControlId
+                LayoutRect = this.LayoutRect != null ? this.LayoutRect.ConvertToCoreModel() : null, DashboardControlId = this.DashboardControlId
             };
             return control;
         }
