@@ -72,13 +72,15 @@ namespace Agility.Sdk.Model.Dashboards
         /// <returns></returns>
         public DalsaTix.Core.Model.Dashboards.LayoutTemplateRow ConvertToCoreModel()
         {
-            var retval = new DalsaTix.Core.Model.Dashboards.LayoutTemplateRow();
-            retval.HeightPercent = this.HeightPercent;
-            // Columns are added into the core row's existing collection, so that collection is
-            // expected to be non-null.
-            foreach (var col in this.Columns.ConvertToCoreModel())
+            // The sized constructor creates the core row's Columns collection; the default one
+            // leaves it null.
+            var retval = new DalsaTix.Core.Model.Dashboards.LayoutTemplateRow(this.HeightPercent);
+            if (this.Columns != null)
             {
-                retval.Columns.Add(col);
+                foreach (var col in this.Columns.ConvertToCoreModel())
+                {
+                    retval.Columns.Add(col);
+                }
             }
             return retval;
         }
