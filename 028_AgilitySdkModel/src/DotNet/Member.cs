@@ -50,6 +50,8 @@ namespace Agility.Sdk.Model.DotNet
                 this.MemberType = member.MemberType;
                 this.Name = member.Name;
                 this.MappedVariableType = member.MappedVariableType;
+                this.DocumentMappingType = member.DocumentMappingType;
+                this.DocumentFileType = member.DocumentFileType;
                 this.Selection = member.Selection;
                 this.Source = member.Source;
                 this.Index = member.Index;
@@ -327,6 +329,8 @@ namespace Agility.Sdk.Model.DotNet
                 this.Source = coreModelObject.Source;
                 this.Value = coreModelObject.Value;
                 this.Index = coreModelObject.Index;
+                if (this.SubMember == null)
+                    this.SubMember = new MemberCollection();
                 this.SubMember.ConvertFromCoreModel(coreModelObject.SubMember);
                 this.DocumentFileType = coreModelObject.DocumentFileType;
                 this.DocumentMappingType = coreModelObject.DocumentMappingType;
