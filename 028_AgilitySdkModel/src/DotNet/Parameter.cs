@@ -403,6 +403,8 @@ namespace Agility.Sdk.Model.DotNet
                 this.Subfield = parameter.Subfield;
                 this.SubfieldSource = parameter.SubfieldSource;
                 this.Value = parameter.Value;
+                this.DocumentMappingType = parameter.DocumentMappingType;
+                this.DocumentFileType = parameter.DocumentFileType;
             }
         }
         #endregion
