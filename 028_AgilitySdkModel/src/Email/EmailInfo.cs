@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.Email
     /// Email information class
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk", Name = "EmailData")]
-    public class EmailInfo : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Email.EmailInfo>
+    public class EmailInfo : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.Email.EmailInfo>
     {
         /// <summary>
         /// The from field.
@@ -446,13 +446,13 @@ namespace Agility.Sdk.Model.Email
                     if (coreModelObject.Body.RuleInputs != null)
                     {
                         // A fresh collection replaces the old one, so earlier variables are
-                        // dropped. Each new variable gets only the RuleInput Id, and its Value
-                        // stays at its default.
+                        // dropped. Each new variable gets the RuleInput Id and Value.
                         this.BodyVariables = new InputVariableCollection();
                         foreach (DalsaTix.Core.Model.Rules.RuleInput i in coreModelObject.Body.RuleInputs)
                         {
                             InputVariable coreItem = new InputVariable();
                             coreItem.Id = i.Id;
+                            coreItem.Value = i.Value;
                             this.BodyVariables.Add(coreItem);
                         }
                     }
@@ -474,6 +474,7 @@ namespace Agility.Sdk.Model.Email
                         {
                             InputVariable coreItem = new InputVariable();
                             coreItem.Id = i.Id;
+                            coreItem.Value = i.Value;
                             this.SubjectVariables.Add(coreItem);
                         }
                     }
