@@ -177,11 +177,11 @@ namespace Agility.Sdk.Model.Email
         {
             if (coreModelObject != null)
             {
-                // Only the first sender is kept and any further From recipients are dropped. Every
-                // EmailTarget read here must be non-null, because ToString is called on it.
+                // Only the first sender is kept and any further From recipients are dropped. The
+                // sender EmailTarget may be null; the To, CC and Bcc targets below must be non-null.
                 if (coreModelObject.FromField != null && ((System.Collections.Generic.List<DalsaTix.Core.Model.Email.Recipient>)coreModelObject.FromField).Count > 0)
                 {
-                    this.FromField = ((System.Collections.Generic.List<DalsaTix.Core.Model.Email.Recipient>)coreModelObject.FromField)[0].EmailTarget.ToString();
+                    this.FromField = System.Convert.ToString(((System.Collections.Generic.List<DalsaTix.Core.Model.Email.Recipient>)coreModelObject.FromField)[0].EmailTarget);
                 }
                 // An empty or null core list leaves the current collection untouched instead of
                 // clearing it.
