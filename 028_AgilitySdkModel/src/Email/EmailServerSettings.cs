@@ -28,8 +28,8 @@ namespace Agility.Sdk.Model.Email
         /// </summary>
         public EmailServerSettings()
         {
-            // The credentials are created here because ConvertToCoreModel and ConvertFromCoreModel
-            // both call into SmtpCredentials without a null check. DataContractSerializer does not
+            // The credentials are created here so that a newly constructed instance starts with an
+            // empty credentials object. DataContractSerializer does not
             // run this constructor. A deserialized instance whose payload omits SmtpCredentials
             // therefore has it null, as does one where null was assigned through the setter.
             this.SmtpCredentials = new EmailServerCredentials();
@@ -147,12 +147,12 @@ namespace Agility.Sdk.Model.Email
         /// <returns>DalsaTix.Core.Model.Email.EmailServerSettings</returns>
         public DalsaTix.Core.Model.Email.EmailServerSettings ConvertToCoreModel()
         {
-            // SmtpCredentials must be non-null here. The other values are copied as they stand,
+            // A null SmtpCredentials gives empty core credentials. The other values are copied as they stand,
             // with no range check on the port number.
             DalsaTix.Core.Model.Email.EmailServerSettings coreModelObject = new DalsaTix.Core.Model.Email.EmailServerSettings()
             {
                 SmtpServerName = this.SmtpServerName,
-                SmtpCredentials = this.SmtpCredentials.ConvertToCoreModel(),
+                SmtpCredentials = this.SmtpCredentials != null ? this.SmtpCredentials.ConvertToCoreModel() : new DalsaTix.Core.Model.Email.EmailServerCredentials(),
                 SmtpPortNumber = this.SmtpPortNumber,
                 UseSsl = this.UseSsl,
                 InternationalCharacterSupport = this.InternationalCharacterSupport
@@ -175,7 +175,12 @@ namespace Agility.Sdk.Model.Email
             // clearing them.
             if (coreModelObject.SmtpCredentials != null)
             {
-                // The existing credentials object is updated in place, not replaced. Anyone
+                if (this.SmtpCredentials == null)
+                {
+                    this.SmtpCredentials = new EmailServerCredentials();
+                }
+
+                // An existing credentials object is updated in place, not replaced. Anyone
                 // holding a reference to it sees the new values, and no PropertyChanged is raised
                 // for SmtpCredentials.
                 this.SmtpCredentials.ConvertFromCoreModel(coreModelObject.SmtpCredentials);
