@@ -34,8 +34,9 @@ namespace Agility.Sdk.Model.Entities
             // The source is checked before it is read.
             ArgumentValidator.ValidateForNotNull("entityDefinitionIdentity", entityDefinitionIdentity);
 
-            // Only the id is copied. Name stays null on the new instance whatever the source held.
+            // The id and the name are copied from the source.
             this.EntityDefinitionId = entityDefinitionIdentity.EntityDefinitionId;
+            this.Name = entityDefinitionIdentity.Name;
         }
 
         /// <summary>
