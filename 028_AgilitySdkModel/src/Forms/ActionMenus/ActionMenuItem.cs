@@ -62,7 +62,7 @@ public class ActionMenuItem : IExtensibleDataObject, INotifyPropertyChanged, ICo
         set
         {
             this.name = value;
-            OnPropertyChanged("Text");
+            OnPropertyChanged("Name");
         }
     }
 
