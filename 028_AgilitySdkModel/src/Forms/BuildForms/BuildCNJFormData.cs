@@ -88,7 +88,14 @@ namespace Agility.Sdk.Model.Forms.BuildForms
 
             // The shared base options are copied before the process list.
             base.ConvertFromCoreModel(coreModelObject);
-            this.Processes.ConvertFromCoreModel(coreFormData.Processes);
+            if (coreFormData != null)
+            {
+                if (this.Processes == null)
+                {
+                    this.Processes = new Processes.ProcessSummaryCollection();
+                }
+                this.Processes.ConvertFromCoreModel(coreFormData.Processes);
+            }
         }
         #endregion 
     }//End Class
