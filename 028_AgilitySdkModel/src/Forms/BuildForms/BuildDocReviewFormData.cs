@@ -138,7 +138,14 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             base.ConvertFromCoreModel(coreModelObject);
             CaptureActivities.ConvertFromCoreModel(coreModel.CaptureActivities);
 
-            this.Navigation.ConvertFromCoreModel(coreModel.Navigation);
+            if (coreModel.Navigation != null)
+            {
+                if (this.Navigation == null)
+                {
+                    this.Navigation = new Navigation.NavigationMenuIdentity();
+                }
+                this.Navigation.ConvertFromCoreModel(coreModel.Navigation);
+            }
             // Going this way, position and text are always copied, whether or not the core model
             // has a navigation menu.
             this.NavigationPosition = coreModel.NavigationPosition;
