@@ -366,14 +366,16 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             this.IncludeMFPForm = coreModelObject.IncludeMFPForm;
             this.IncludeDesktopForm = coreModelObject.IncludeDesktopForm;
 
-            // The identities are refreshed in place, not replaced. A null core identity leaves the
+            // The identities are refreshed in place, and created first when missing. A null core identity leaves the
             // current values untouched.
             if (coreModelObject.FormIdentity != null)
             {
+                if (this.FormIdentity == null) { this.FormIdentity = new FormIdentity(); }
                 this.FormIdentity.ConvertFromCoreModel(coreModelObject.FormIdentity);
             }
             if (coreModelObject.CategoryIdentity != null)
             {
+                if (this.CategoryIdentity == null) { this.CategoryIdentity = new Agility.Sdk.Model.Categories.CategoryIdentity(); }
                 this.CategoryIdentity.ConvertFromCoreModel(coreModelObject.CategoryIdentity);
             }
 
