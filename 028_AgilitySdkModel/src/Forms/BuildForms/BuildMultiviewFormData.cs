@@ -130,6 +130,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             DalsaTix.Core.Model.Forms.BuildForms.BuildMultiviewFormData baseFormData = coreModelObject as DalsaTix.Core.Model.Forms.BuildForms.BuildMultiviewFormData;
             // Base fields are copied before the multiview fields.
             base.ConvertFromCoreModel(coreModelObject);
+            if (this.Navigation == null)
+            {
+                this.Navigation = new NavigationMenuIdentity();
+            }
+
             this.Navigation.ConvertFromCoreModel(baseFormData.Navigation);
             this.MultiviewFormName = baseFormData.MultiviewFormName;
             this.MultiviewMenuName = baseFormData.MultiviewMenuName;
