@@ -147,6 +147,11 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             // The nodes are filled into the collection this instance holds, which the constructor
             // creates.
             this.Nodes.ConvertFromCoreModel(baseFormData.Nodes);
+            if (this.Navigation == null)
+            {
+                this.Navigation = new NavigationMenuIdentity();
+            }
+
             this.Navigation.ConvertFromCoreModel(baseFormData.Navigation);
             this.NavigationPosition = (short)baseFormData.NavigationPosition;
             this.NavigationMenuText = baseFormData.NavigationMenuText;
