@@ -513,8 +513,8 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             DalsaTix.Core.Model.Forms.BuildForms.BuildStandardFormData baseFormData = coreModelObject;
             // Base fields are copied before anything specific to the standard form.
             base.ConvertFromCoreModel(coreModelObject);
-            // Each nested object is converted into the instance already on this object rather than
-            // into a new one.
+            // Each nested object is converted into the instance already on this object, which is
+            // created first when missing.
             if (baseFormData.CategoryIdentity != null)
             {
                 this.CategoryIdentity.ConvertFromCoreModel(baseFormData.CategoryIdentity);
@@ -522,16 +522,31 @@ namespace Agility.Sdk.Model.Forms.BuildForms
 
             if (baseFormData.HorizontalNavigation != null)
             {
+                if (this.HorizontalNavigation == null)
+                {
+                    this.HorizontalNavigation = new Agility.Sdk.Model.Navigation.NavigationMenuIdentity();
+                }
+
                 this.HorizontalNavigation.ConvertFromCoreModel(baseFormData.HorizontalNavigation);
             }
 
             if (baseFormData.VerticalNavigation != null)
             {
+                if (this.VerticalNavigation == null)
+                {
+                    this.VerticalNavigation = new Agility.Sdk.Model.Navigation.NavigationMenuIdentity();
+                }
+
                 this.VerticalNavigation.ConvertFromCoreModel(baseFormData.VerticalNavigation);
             }
 
             if (baseFormData.HeaderForm != null)
             {
+                if (this.HeaderForm == null)
+                {
+                    this.HeaderForm = new FormIdentity();
+                }
+
                 this.HeaderForm.ConvertFromCoreModel(baseFormData.HeaderForm);
             }
 
@@ -549,9 +564,9 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             this.UseVerticalNavigation = baseFormData.UseVerticalNavigation;
             this.UseHeader = baseFormData.UseHeader;
             this.UseTemplateLayout = baseFormData.UseTemplateLayout;
-            // Writes the field directly, so no LayoutType change notification is raised, unlike
+            // Writes through the property, so a LayoutType change notification is raised, like
             // for the other members.
-            this.layoutType = (short)baseFormData.LayoutType;
+            this.LayoutType = (short)baseFormData.LayoutType;
             this.NumberOfRows = baseFormData.NumberOfRows;
             this.NumberOfColumns = baseFormData.NumberOfColumns;
         }
