@@ -115,7 +115,7 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             // Activities is always a new collection, so the core object holds only the items
             // converted from this instance, in the same order.
             buildTakeActivityFormData.Activities = new ObservableCollection<DalsaTix.Core.Model.Forms.TakeActivityProcessActivityHelper>();
-            foreach (var activity in this.Activities)
+            foreach (var activity in this.Activities ?? new Collection<TakeActivityProcessActivityHelper>())
             {
                 buildTakeActivityFormData.Activities.Add(activity.ConvertToCoreModel());
             }
