@@ -26,8 +26,8 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// </summary>
         public BuildVerificationFormData()
         {
-            // Nodes starts non-null because ConvertFromCoreModel converts into it without a null
-            // check. DataContractSerializer skips constructors, so a deserialized instance has
+            // Nodes starts non-null so ConvertFromCoreModel can convert into it.
+            // DataContractSerializer skips constructors, so a deserialized instance has
             // Nodes only if the payload carries it.
             this.Nodes = new CaptureActivityNodeHelperCollection();
         }
@@ -134,8 +134,13 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             // Convert the base class
             base.ConvertFromCoreModel(coreModelObject);
 
-            // The nodes are converted into the collection created by the constructor, which must
-            // still be non-null here.
+            // The nodes are converted into the collection created by the constructor, or into a
+            // new one when deserialization left it null.
+            if (this.Nodes == null)
+            {
+                this.Nodes = new CaptureActivityNodeHelperCollection();
+            }
+
             this.Nodes.ConvertFromCoreModel(buildVerificationFormData.Nodes);
             // The existing instance is reused so references to it stay valid. After this block
             // Navigation is never null.
