@@ -214,6 +214,28 @@ namespace Agility.Sdk.Model.Forms.BuildForms
 
             this.Process.ConvertFromCoreModel(captureProcessActivityNodeHelper.Process);
             this.UseNode = captureProcessActivityNodeHelper.UseNode;
+
+            if (captureProcessActivityNodeHelper.FormIdentity == null)
+            {
+                this.FormIdentity = null;
+            }
+            else
+            {
+                var formIdentityValue = new FormIdentity();
+                formIdentityValue.ConvertFromCoreModel(captureProcessActivityNodeHelper.FormIdentity);
+                this.FormIdentity = formIdentityValue;
+            }
+
+            if (captureProcessActivityNodeHelper.CategoryIdentity == null)
+            {
+                this.CategoryIdentity = null;
+            }
+            else
+            {
+                var categoryIdentityValue = new CategoryIdentity();
+                categoryIdentityValue.ConvertFromCoreModel(captureProcessActivityNodeHelper.CategoryIdentity);
+                this.CategoryIdentity = categoryIdentityValue;
+            }
         }
 
         /// <summary>
