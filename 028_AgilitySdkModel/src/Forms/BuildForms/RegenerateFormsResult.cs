@@ -43,12 +43,12 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         {
             var result = new DalsaTix.Core.Model.Forms.BuildForms.RegenerateFormsResult();
 
-            foreach (var error in this.Errors)
+            foreach (var error in this.Errors ?? new StringCollection())
             {
                 result.Errors.Add(error);
             }
 
-            foreach (var warning in this.Warnings)
+            foreach (var warning in this.Warnings ?? new StringCollection())
             {
                 result.Warnings.Add(warning);
             }
