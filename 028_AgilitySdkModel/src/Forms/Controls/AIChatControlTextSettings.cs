@@ -16,8 +16,8 @@ namespace Agility.Sdk.Model.Forms.Controls
         /// </summary>
         public AIChatControlTextSettings()
         {
-            // Defaults ensure a new instance converts to core without null checks: WelcomeMessage
-            // must not be null for ConvertToCoreModel.
+            // Defaults for a new instance. ConvertToCoreModel sends a null WelcomeMessage as an
+            // empty rule.
             OverrideDefaultMessage = false;
             WelcomeMessage = new Rule();
             InputHelpText = string.Empty;
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             return new DalsaTix.Core.Model.Forms.AIChatControlTextSettings()
             {
                 OverrideDefaultMessage = this.OverrideDefaultMessage,
-                WelcomeMessage = this.WelcomeMessage.ConvertToCoreModel(),
+                WelcomeMessage = (this.WelcomeMessage ?? new Rule()).ConvertToCoreModel(),
                 InputHelpText = this.InputHelpText
             };
         }
