@@ -383,6 +383,7 @@ namespace Agility.Sdk.Model.Forms.Controls
                 this.Epc.ConvertFromCoreModel(coreActivityActionButton.Epc);
             }
             this.IsPrimaryButton = coreActivityActionButton.IsPrimaryButton;
+            this.Visible = coreActivityActionButton.Visible;
         }
 
         /// <summary>
