@@ -311,7 +311,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             // must match the core enum values. For example, 2 becomes the member whose value is 2,
             // and an undefined number passes through as a raw value.
             CoreModelButtonControl.TextAlignment = (CoreModel.TextAlignment)this.TextAlignment;
-            CoreModelButtonControl.Font = Font.ConvertToCoreModel();
+            CoreModelButtonControl.Font = (this.Font ?? new FontInfo()).ConvertToCoreModel();
             CoreModelButtonControl.ShowValidationSummary = this.ShowValidationSummary;
             CoreModelButtonControl.IsPrimaryButton = this.IsPrimaryButton;
             CoreModelButtonControl.IsSubmitButton = this.IsSubmitButton;
