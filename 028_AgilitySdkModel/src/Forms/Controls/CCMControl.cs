@@ -432,9 +432,9 @@ namespace Agility.Sdk.Model.Forms.Controls
             ccmControl.DistributionType = (DalsaTix.Core.Model.Enumerations.CCMDistributionType)this.DistributionType;
 
             // Recipients and metadata are appended to whatever collections the new core control
-            // already holds. Recipients must not be null here, or the loop throws. A collection
+            // already holds. A collection that is missing is treated as empty. A collection
             // that is empty simply converts nothing.
-            foreach (Recipient modelSDKExtName in this.Recipients)
+            foreach (Recipient modelSDKExtName in this.Recipients ?? new RecipientCollection())
             {
                 ModelCoreModelEmailRecipient coremodelExtname = new ModelCoreModelEmailRecipient();
                 // The freshly constructed item above is replaced by the converted result, so only
@@ -443,7 +443,7 @@ namespace Agility.Sdk.Model.Forms.Controls
                 ccmControl.Recipients.Add(coremodelExtname);
             }
             
-            foreach (OrganisationalMetaData modelSDKExtName in this.OrganisationalMetaData)
+            foreach (OrganisationalMetaData modelSDKExtName in this.OrganisationalMetaData ?? new OrganisationalMetaDataCollection())
             {
                 ModelCoreModelOrganisationalMetaData coremodelExtname = new ModelCoreModelOrganisationalMetaData();
                 coremodelExtname = modelSDKExtName.ConvertToCoreModel();
@@ -454,7 +454,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             // new empty one before filling. Any entries the core constructor created are
             // discarded, and the order of this control's list is kept.
             ccmControl.DocumentsConfiguration = new DalsaTix.Core.Model.Integration.CCM.CCMDocumentFormConfigurationCollection();
-            foreach (CCMDocumentFormConfiguration modelSDKExtName in this.DocumentsConfiguration)
+            foreach (CCMDocumentFormConfiguration modelSDKExtName in this.DocumentsConfiguration ?? new CCMDocumentFormConfigurationCollection())
             {
                 ModelCoreModelDocumentConfiguration coremodelExtname = new ModelCoreModelDocumentConfiguration();
                 coremodelExtname = modelSDKExtName.ConvertToCoreModel();
