@@ -355,13 +355,12 @@ namespace Agility.Sdk.Model.Forms.Controls
             this.HintText = CoreCalendarControl.HintText;
             this.Font.ConvertFromCoreModel(CoreCalendarControl.Font);
 
-            // DateTime.MinValue on the core side marks an unset limit. It is converted as if it
-            // were local time, so the stored value is marked UTC and its exact value depends on
-            // the server's time zone offset.
+            // DateTime.MinValue on the core side marks an unset limit. It is marked UTC but keeps
+            // its value, so it still reads as unset when converted back.
             if (CoreCalendarControl.MinDate == DateTime.MinValue)
             {
                 DateTime minDate = DateTime.MinValue;
-                this.MinDate = minDate.ToUniversalTime();
+                this.MinDate = DateTime.SpecifyKind(minDate, DateTimeKind.Utc);
             }
             else
             {
@@ -373,7 +372,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             if (CoreCalendarControl.MaxDate == DateTime.MinValue)
             {
                 DateTime maxDate = DateTime.MinValue;
-                this.MaxDate = maxDate.ToUniversalTime();
+                this.MaxDate = DateTime.SpecifyKind(maxDate, DateTimeKind.Utc);
             }
             else
             {
