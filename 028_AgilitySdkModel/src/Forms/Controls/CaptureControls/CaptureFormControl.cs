@@ -219,6 +219,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             ServerCaptureModel.CaptureFormControl coreModelObject = new ServerCaptureModel.CaptureFormControl(
                 this.FormIdentity.ConvertToCoreModel(),
                 (ServerEnum.FormControlType)this.ControlType);
+            coreModelObject = (ServerCaptureModel.CaptureFormControl)base.ConvertToCoreModel(coreModelObject);
 
             // Plain assignments on the server object, so the order of the two flags here does not
             // trigger the client-side pairing rule.
@@ -264,8 +265,8 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         /// <returns>converted object. - instance of FormControl.</returns>
         public ServerModel.FormControl ConvertToCoreModel(ServerCaptureModel.CaptureFormControl coreModelObject)
         {
-            // Unlike the parameterless overload, this one copies base FormControl properties into
-            // a caller-supplied server object before adding the capture fields.
+            // This overload copies base FormControl properties into a caller-supplied server
+            // object before adding the capture fields.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // The cast assumes the base conversion returns the same instance it was given.
