@@ -286,11 +286,12 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             }
             set
             {
-                // Unlike the other setters, this one raises no PropertyChanged, so bindings on
-                // AutoCompleteMatchType are not refreshed when it changes.
+                // Unlike most other setters, this one raises PropertyChanged only when the value
+                // actually changes.
                 if (this.autoCompleteMatchType != value)
                 {
                     this.autoCompleteMatchType = value;
+                    OnPropertyChanged("AutoCompleteMatchType");
                 }
             }
         }
