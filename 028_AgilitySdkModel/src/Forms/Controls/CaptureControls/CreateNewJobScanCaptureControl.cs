@@ -395,7 +395,10 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             {
                 targetFormControl.DocumentVariant = DocumentVariant.ConvertToCoreModel();
             }
-            targetFormControl.ToolBarSettings = ToolBarSettings.ConvertToCoreModel();
+            if (ToolBarSettings != null)
+            {
+                targetFormControl.ToolBarSettings = ToolBarSettings.ConvertToCoreModel();
+            }
             if(CaptureControlLayout != null)
             {
                 targetFormControl.CaptureControlLayout = CaptureControlLayout.ConvertToCoreModel();
@@ -447,6 +450,10 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             {
                 // This converts into the existing RejectionReasons object. When the server value
                 // is null, the current RejectionReasons is left as it was.
+                if (RejectionReasons == null)
+                {
+                    RejectionReasons = new LookupIdentity();
+                }
                 RejectionReasons.ConvertFromCoreModel(targetFormControl.RejectionReasons);
             }
             // Going the other way, the enum value is stored as its numeric value. A value written
@@ -657,14 +664,14 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         private void Initialize()
         {
             // ConvertFromCoreModel converts into this instance in place rather than creating a new
-            // one, so RejectionReasons has to exist before that method is called.
+            // one, so RejectionReasons is created here ahead of that method.
             RejectionReasons = new LookupIdentity();
             DisableMergeDocumentConfirmation = false;
             DisableSplitDocumentConfirmation = false;
             PreventCreatingEmptyJob = false;
             DisableHotKeys = false;
-            // ConvertToCoreModel and ConvertFromCoreModel both dereference ToolBarSettings without
-            // a null check, so it must be set before either conversion runs.
+            // ConvertFromCoreModel dereferences ToolBarSettings without a null check, so it must
+            // be set before that conversion runs.
             ToolBarSettings = new ToolBarSettings();
             AutoCompleteMatchType = 0;
         }
