@@ -316,7 +316,10 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 			set
 			{
 				if (autoCompleteMatchType != value)
+				{
 					autoCompleteMatchType = value;
+					this.OnPropertyChanged("AutoCompleteMatchType");
+				}
 			}
 		}
 
