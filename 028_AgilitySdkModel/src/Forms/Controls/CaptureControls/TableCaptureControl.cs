@@ -303,6 +303,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
             tableCaptureControl.Text = this.Text;
             tableCaptureControl.AutoFitColumns = this.AutoFitColumns;
             tableCaptureControl.ShowToolBar = this.ShowToolBar;
+            tableCaptureControl.TextAlignment = (DalsaTix.Core.Model.Enumerations.TextAlignment)this.TextAlignment;
             tableCaptureControl.Font = this.Font.ConvertToCoreModel();
             tableCaptureControl.PersistentOCRHighlight = this.PersistentOCRHighlight;
             tableCaptureControl.AlignRowOcrZones = this.AlignRowOcrZones;
