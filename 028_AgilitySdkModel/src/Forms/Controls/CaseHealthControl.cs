@@ -362,7 +362,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             CoreModelCaseHealthControl.BorderColor = this.BorderColor;
             CoreModelCaseHealthControl.BorderWidth = this.BorderWidth;
             CoreModelCaseHealthControl.BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)this.BorderStyle;
-            CoreModelCaseHealthControl.Font = this.Font.ConvertToCoreModel();
+            CoreModelCaseHealthControl.Font = (this.Font ?? new FontInfo()).ConvertToCoreModel();
             CoreModelCaseHealthControl.Visible = this.Visible;
             CoreModelCaseHealthControl.ClientIdMode = (DalsaTix.Core.Model.Enumerations.ClientIdMode)this.ClientIdMode;
             CoreModelCaseHealthControl.EnableTheming = this.EnableTheming;
@@ -388,6 +388,11 @@ namespace Agility.Sdk.Model.Forms.Controls
             // When the core control has no JobId, the current JobId is kept rather than cleared.
             if (CoreCaseHealthControl.JobId != null)
             {
+                if (this.JobId == null)
+                {
+                    this.JobId = new MappedItem();
+                }
+
                 this.JobId.ConvertFromCoreModel(CoreCaseHealthControl.JobId);
             }
 
@@ -396,6 +401,11 @@ namespace Agility.Sdk.Model.Forms.Controls
             this.BorderWidth = CoreCaseHealthControl.BorderWidth;
             // A direct cast back to short, so each enum's numeric value round-trips unchanged.
             this.BorderStyle = (short)CoreCaseHealthControl.BorderStyle;
+            if (this.Font == null)
+            {
+                this.Font = new FontInfo();
+            }
+
             this.Font.ConvertFromCoreModel(CoreCaseHealthControl.Font);
             this.Visible = CoreCaseHealthControl.Visible;
             this.ClientIdMode = (short)CoreCaseHealthControl.ClientIdMode;
