@@ -153,19 +153,19 @@ namespace Agility.Sdk.Model.Forms.Controls
 
             base.ConvertFromCoreModel(coreModelObject);
 
-            // Core values are copied into the MappedItems that Initialize created, not assigned
-            // over them. A null core member keeps the SDK value already there.
+            // Core values are copied into the existing MappedItems (created here when absent), not
+            // assigned over them. A null core member keeps the SDK value already there.
             if (coreObject.SessionId != null)
             {
-                SessionId.ConvertFromCoreModel(coreObject.SessionId);
+                (SessionId ?? (SessionId = new MappedItem())).ConvertFromCoreModel(coreObject.SessionId);
             }
             if (coreObject.JobId != null)
             {
-                JobId.ConvertFromCoreModel(coreObject.JobId);
+                (JobId ?? (JobId = new MappedItem())).ConvertFromCoreModel(coreObject.JobId);
             }
             if (coreObject.CaseReference != null)
             {
-                CaseReference.ConvertFromCoreModel(coreObject.CaseReference);
+                (CaseReference ?? (CaseReference = new MappedItem())).ConvertFromCoreModel(coreObject.CaseReference);
             }
 
             Visible = coreObject.Visible;
