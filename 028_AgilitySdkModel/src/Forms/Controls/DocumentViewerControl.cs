@@ -482,7 +482,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             set
             {
                 showPreviousPage = value;
-                OnPropertyChanged("showPreviousPage");
+                OnPropertyChanged("ShowPreviousPage");
             }
         }
 
@@ -841,7 +841,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             set
             {
                 showStartScan = value;
-                OnPropertyChanged("ShowScanNew");
+                OnPropertyChanged("ShowStartScan");
             }
         }
 
@@ -872,7 +872,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             set
             {
                 importExistingImage = value;
-                OnPropertyChanged("importExistingImage");
+                OnPropertyChanged("ImportExistingImage");
             }
         }
 
@@ -1022,7 +1022,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             set
             {
                 allowEditDrawLine = value;
-                OnPropertyChanged("AllowEditDrawText");
+                OnPropertyChanged("AllowEditDrawLine");
             }
         }
 
