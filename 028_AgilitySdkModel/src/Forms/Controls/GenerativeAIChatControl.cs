@@ -253,9 +253,12 @@ namespace Agility.Sdk.Model.Forms.Controls
 
             coreModelObject.SearchType = (DalsaTix.Core.Model.Enumerations.AISearchType)SearchType;
 
-            // There is no null check here. This line requires AIRagSettings to be non-null, which
-            // Initialize sets up for constructed instances.
-            coreModelObject.AIRagSettings = AIRagSettings.ConvertToCoreModel();
+            // Initialize sets up AIRagSettings for constructed instances; a deserialized instance
+            // may carry none.
+            if (AIRagSettings != null)
+            {
+                coreModelObject.AIRagSettings = AIRagSettings.ConvertToCoreModel();
+            }
             if (CaseInputData != null)
             {
                 coreModelObject.CaseInputData = new DalsaTix.Core.Model.Integration.AI.CaseInputData();
