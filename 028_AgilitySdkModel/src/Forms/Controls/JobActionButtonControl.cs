@@ -290,8 +290,8 @@ namespace Agility.Sdk.Model.Forms.Controls
             // references keep working.
             this.Font.ConvertFromCoreModel(coreJobActionButton.Font);
             this.ImagePath = coreJobActionButton.ImagePath;
-            // The field is assigned directly, so no LoadImageFromStore event is raised.
-            this.loadFromStore = coreJobActionButton.LoadFromStore;
+            // Assigned through the property, so a LoadImageFromStore event is raised on change.
+            this.LoadImageFromStore = coreJobActionButton.LoadFromStore;
             this.JobActionButtonOptions.ConvertFromCoreModel(coreJobActionButton.JobActionButtonOptions);
             // Ids absent from the core model are not cleared here. A previously set JobId or
             // SessionId survives.
