@@ -173,7 +173,7 @@ namespace Agility.Sdk.Model.Forms.Controls
 			this.Actions = new JobListActionItemCollection();
 			this.ShowJobSearch = true;
 			// JobPropertiesFormUrl is not created here, so with this constructor it stays null
-			// unless set. ConvertFromCoreModel fills it in place only when it is non-null.
+			// unless set. ConvertFromCoreModel creates it when the core value is set.
 			this.SuspendReason = new MappedItem();
 		}		
 		
@@ -1277,6 +1277,8 @@ namespace Agility.Sdk.Model.Forms.Controls
 			this.JobPropertiesPageUrl = coreModelObj.JobPropertiesPageUrl;
 			if (coreModelObj.JobPropertiesFormUrl != null)
 			{
+				if (this.JobPropertiesFormUrl == null)
+					this.JobPropertiesFormUrl = new MappedForm();
 				this.JobPropertiesFormUrl.ConvertFromCoreModel(coreModelObj.JobPropertiesFormUrl);
 			}
 			this.ShowQueryEditor = coreModelObj.ShowQueryEditor;
