@@ -40,9 +40,15 @@ namespace Agility.Sdk.Model.Forms.Controls
       /// </summary>
       public LabelControl()
       {
-         // DataContractSerializer does not run this or any constructor, so a deserialized label
-         // whose message left out Font has Font null. The conversion methods below both
+         // DataContractSerializer does not run this or any constructor, so OnDeserializing below
+         // gives a deserialized label its default Font. The conversion methods below both
          // dereference Font.
+         font = new FontInfo();
+      }
+
+      [OnDeserializing]
+      private void OnDeserializing(StreamingContext context)
+      {
          font = new FontInfo();
       }
 
