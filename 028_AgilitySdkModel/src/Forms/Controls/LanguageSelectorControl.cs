@@ -392,9 +392,9 @@ namespace Agility.Sdk.Model.Forms.Controls
          // The short-to-enum casts here are unchecked. A value such as 99 with no named member
          // reaches the core model as 99.
          retValue.BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)this.BorderStyle;
-         // Font must be non-null at this point. The constructors ensure it, but an instance
-         // created by deserialization might not have it.
-         retValue.Font = this.Font.ConvertToCoreModel();
+         // The constructors set Font, but an instance created by deserialization might not have
+         // it, so a default FontInfo is converted in that case.
+         retValue.Font = (this.Font ?? new FontInfo()).ConvertToCoreModel();
          retValue.Visible = this.Visible;
          retValue.ClientIdMode = (DalsaTix.Core.Model.Enumerations.ClientIdMode)this.ClientIdMode;
          retValue.EnableTheming = this.EnableTheming;
