@@ -232,10 +232,10 @@ namespace Agility.Sdk.Model.Forms.Controls
             coreModelObject.BackColor = this.BackColor;
             coreModelObject.BorderColor = this.BorderColor;
             coreModelObject.BorderWidth = this.BorderWidth;
-            // Font is used without a null check, so a null Font throws NullReferenceException. The
+            // A null Font is sent as a default FontInfo, since ConvertFromCoreModel reads it. The
             // SessionId, ResourceId and Identity below are checked instead, and when null they are
             // left at the core object's default.
-            coreModelObject.Font = this.Font.ConvertToCoreModel();
+            coreModelObject.Font = (this.Font ?? new FontInfo()).ConvertToCoreModel();
             coreModelObject.BorderStyle = (DalsaTix.Core.Model.Enumerations.BorderStyle)this.BorderStyle;
             if (this.SessionId != null)
                 coreModelObject.SessionId = this.SessionId.ConvertToCoreModel();
