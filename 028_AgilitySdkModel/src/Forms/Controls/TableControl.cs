@@ -268,12 +268,12 @@ namespace Agility.Sdk.Model.Forms.Controls
             {
                 return multipleSelect;
             }
-            // The notification is raised under the name "MultiSelect", not the property name.
-            // Bindings listening for "MultipleSelect" will not see this change.
+            // The notification is raised under the property name.
+            // Bindings listening for "MultipleSelect" see this change.
             set
             {
                 multipleSelect = value;
-                OnPropertyChanged("MultiSelect");
+                OnPropertyChanged("MultipleSelect");
             }
         }
 
