@@ -320,8 +320,8 @@ namespace Agility.Sdk.Model.Forms.Controls
         }
 
         /// <summary>
-        /// The field name differs from the property name. The conversion methods read and write the
-        /// field directly, bypassing the setter.
+        /// The field name differs from the property name. ConvertToCoreModel reads the field
+        /// directly, bypassing the getter.
         /// </summary>
         private bool loadFromStore;
         /// <summary>
@@ -431,9 +431,9 @@ namespace Agility.Sdk.Model.Forms.Controls
                 this.Font.ConvertFromCoreModel(toolBarControlItem.Font);
             }
             this.ImagePath = toolBarControlItem.ImagePath;
-            // This assigns the field directly, so unlike the other members no LoadImageFromStore
+            // This assigns through the property, so like the other members a LoadImageFromStore
             // change notification is raised.
-            this.loadFromStore = toolBarControlItem.LoadFromStore;
+            this.LoadImageFromStore = toolBarControlItem.LoadFromStore;
             this.ItemType = (short)toolBarControlItem.ItemType;
         }
 
