@@ -138,6 +138,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             set
             {
                 this.fadeToColor = value;
+                OnPropertyChanged("FadeToColor");
             }
         }
 
@@ -173,7 +174,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Assigning through the properties rather than the fields is what raises the change
-            // events: one each for ColorCode, Value and Operator.
+            // events: one each for ColorCode, Value, Operator and FadeToColor.
             ColorCode = coreModelObject.ColorCode;
             Value = coreModelObject.Value;
             Operator = coreModelObject.Operator;
