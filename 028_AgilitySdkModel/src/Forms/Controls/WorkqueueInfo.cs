@@ -62,8 +62,8 @@ namespace Agility.Sdk.Model.Forms.Controls
                 coreModelObject.Identity = this.Identity.ConvertToCoreModel();
             }
 
-            // Columns must be non-null. An empty collection adds nothing to the core Columns.
-            foreach (var value in this.Columns)
+            // A null or empty collection adds nothing to the core Columns.
+            foreach (var value in this.Columns ?? new WorkQueueColumnIdentityCollection())
             {
                 coreModelObject.Columns.Add(value.ConvertToCoreModel());
             }
