@@ -445,6 +445,8 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Identity.ConvertFromCoreModel(realType.Identity);
             this.Script = realType.Script;
             this.IsReadOnly = realType.IsReadOnly;
+            this.Method.ConvertFromCoreModel(realType.Method);
+            this.ExcludeFromVariablesDeployedForm = realType.ExcludeFromVariablesDeployedForm;
         }
     }
 
@@ -864,6 +866,7 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Identity.ConvertFromCoreModel(realType.Identity);
             this.Method.ConvertFromCoreModel(realType.Method);
             this.Description = realType.Description;
+            this.ExcludeFromVariablesDeployedForm = realType.ExcludeFromVariablesDeployedForm;
             this.Languages.ConvertFromCoreModel(realType.Languages);
         }
     }
