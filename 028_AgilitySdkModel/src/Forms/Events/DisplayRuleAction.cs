@@ -106,6 +106,8 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Description = displayRuleAction.Description;
             this.Languages.ConvertFromCoreModel(displayRuleAction.Languages);
             this.Identity.ConvertFromCoreModel(displayRuleAction.Identity);
+            this.Method.ConvertFromCoreModel(displayRuleAction.Method);
+            this.ExcludeFromVariablesDeployedForm = displayRuleAction.ExcludeFromVariablesDeployedForm;
             // Rule is filled in place, so if it was set to null after construction this call has
             // no target.
             this.Rule.ConvertFromCoreModel(displayRuleAction.Rule);
