@@ -69,14 +69,19 @@ public class ElseConditionAction : FormAction, IExtensibleDataObject, INotifyPro
         Languages.ConvertFromCoreModel(coreModel.Languages);
         Description = coreModel.Description;
         Identity.ConvertFromCoreModel(coreModel.Identity);
+        Method.ConvertFromCoreModel(coreModel.Method);
+        ExcludeFromVariablesDeployedForm = coreModel.ExcludeFromVariablesDeployedForm;
 
         // Rebuilt from scratch, so any conditions held before this call are discarded.
         FiringCondition = new ConditionCollection();
-        foreach (var coreModelFiringCondition in coreModel.FiringCondition)
+        if (coreModel.FiringCondition != null)
         {
-            var sdkCondition = new Condition();
-            sdkCondition.ConvertFromCoreModel(coreModelFiringCondition);
-            FiringCondition.Add(sdkCondition);
+            foreach (var coreModelFiringCondition in coreModel.FiringCondition)
+            {
+                var sdkCondition = new Condition();
+                sdkCondition.ConvertFromCoreModel(coreModelFiringCondition);
+                FiringCondition.Add(sdkCondition);
+            }
         }
     }
 }
