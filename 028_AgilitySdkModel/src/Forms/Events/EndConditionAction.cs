@@ -58,16 +58,21 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Languages.ConvertFromCoreModel((DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Forms.Events.EventLanguage>)endCondtion.Languages);
             this.Description = endCondtion.Description;
             this.Identity.ConvertFromCoreModel(endCondtion.Identity);
+            this.Method.ConvertFromCoreModel(endCondtion.Method);
+            this.ExcludeFromVariablesDeployedForm = endCondtion.ExcludeFromVariablesDeployedForm;
             // This is a new collection, so conditions held before the call are discarded rather
             // than merged.
             this.FiringCondition = new ConditionCollection();
 
             // Each core condition becomes a fresh SDK Condition, and the core order is kept.
-            foreach (DalsaTix.Core.Model.Forms.Condition condition in (List<DalsaTix.Core.Model.Forms.Condition>)endCondtion.FiringCondition)
+            if (endCondtion.FiringCondition != null)
             {
-                Condition conditionModel = new Condition();
-                conditionModel.ConvertFromCoreModel(condition);
-                this.FiringCondition.Add(conditionModel);                
+                foreach (DalsaTix.Core.Model.Forms.Condition condition in (List<DalsaTix.Core.Model.Forms.Condition>)endCondtion.FiringCondition)
+                {
+                    Condition conditionModel = new Condition();
+                    conditionModel.ConvertFromCoreModel(condition);
+                    this.FiringCondition.Add(conditionModel);                
+                }
             }         
         }
     }
