@@ -49,8 +49,8 @@ namespace Agility.Sdk.Model.Forms.Events
 
         public EventOutputData()
         {
-            // Starts with an empty collection so conversion can use it without a null check; a
-            // deserialized null in its place would make conversion throw.
+            // Starts with an empty collection; a deserialized instance may carry none, which
+            // ConvertToCoreModel treats as empty.
             EventOutputs = new EventOutputCollection();
         }
 
@@ -97,10 +97,14 @@ namespace Agility.Sdk.Model.Forms.Events
         public DalsaTix.Core.Model.Forms.Events.EventOutputData ConvertToCoreModel()
         {
             var coreModel = new DalsaTix.Core.Model.Forms.Events.EventOutputData();
-            // Appends to the core model's own collection and does not assign a new one.
-            foreach (DalsaTix.Core.Model.Forms.Events.EventOutput eventOutput in this.EventOutputs.ConvertToCoreModel())
+            // Appends to the core model's own collection and does not assign a new one. A null
+            // collection adds nothing.
+            if (this.EventOutputs != null)
             {
-                coreModel.EventOutputs.Add(eventOutput);
+                foreach (DalsaTix.Core.Model.Forms.Events.EventOutput eventOutput in this.EventOutputs.ConvertToCoreModel())
+                {
+                    coreModel.EventOutputs.Add(eventOutput);
+                }
             }
 
             return coreModel;
