@@ -84,6 +84,7 @@ public class FormVariantAction : FormAction, IExtensibleDataObject, INotifyPrope
         // Identity and Languages are filled in place, so they must already exist.
         this.Identity.ConvertFromCoreModel(coreModel.Identity);
         this.Description = coreModel.Description;
+        this.ExcludeFromVariablesDeployedForm = coreModel.ExcludeFromVariablesDeployedForm;
         this.Languages.ConvertFromCoreModel(coreModel.Languages);
 
         // Without a core variant, the current FormVariant is kept.
