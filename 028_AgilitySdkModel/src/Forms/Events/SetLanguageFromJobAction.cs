@@ -47,6 +47,7 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Method.ConvertFromCoreModel(coreModelObject.Method);
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
             this.Description = coreModelObject.Description;
+            this.ExcludeFromVariablesDeployedForm = coreModelObject.ExcludeFromVariablesDeployedForm;
             this.Languages.ConvertFromCoreModel((DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Forms.Events.EventLanguage>)coreModelObject.Languages);                   
         }
     }
