@@ -114,8 +114,8 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Languages.ConvertFromCoreModel(coreObject.Languages);
             // Base Class Properties
             this.Identity.ConvertFromCoreModel(coreObject.Identity);
-            // ExcludeFromVariablesDeployedForm is not copied back, so the SDK instance keeps
-            // whatever value it already had.
+            // ExcludeFromVariablesDeployedForm is copied back along with the other base fields.
+            this.ExcludeFromVariablesDeployedForm = coreObject.ExcludeFromVariablesDeployedForm;
             this.Method.ConvertFromCoreModel(coreObject.Method);
             this.Description = coreObject.Description;
             this.Id = coreObject.Id;
