@@ -89,7 +89,10 @@ namespace Agility.Sdk.Model.Forms
             coreModel.FormInfoXml = this.FormInfoXml;
             // Items are added into the collection the new core object already holds, rather than
             // assigning a new collection.
-            this.ExportedForms.ConvertCollectionToCoreModel(coreModel.ExportedForms);
+            if (this.ExportedForms != null)
+            {
+                this.ExportedForms.ConvertCollectionToCoreModel(coreModel.ExportedForms);
+            }
 
             // When ExportedProcesses is null, the core value is left as the core constructor set
             // it.
