@@ -20,6 +20,12 @@ namespace Agility.Sdk.Model.Forms {
 			this.PercentageWidth = 100;
 		}
 
+		[OnDeserializing]
+		private void OnDeserializing (StreamingContext context) {
+			// The serializer skips the constructor, so Rows is created here as well.
+			rows = new RowCollection ();
+		}
+
 		#endregion
 
 		#region INotifyPropertyChanged
