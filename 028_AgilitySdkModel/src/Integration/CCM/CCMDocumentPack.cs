@@ -21,10 +21,27 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// </summary>
         public CCMDocumentPack()
         {
-            // Both members start null, so Identity and DocumentTemplates must be assigned before
-            // either conversion method is called, because each method dereferences them.
-            this.DocumentTemplates = null;
-            this.Identity = null;
+            // Both members start empty, so either conversion method can be called before
+            // Identity and DocumentTemplates are assigned.
+            this.DocumentTemplates = new CCMDocumentTemplateIdentityCollection();
+            this.Identity = new CCMDocumentPackTemplateIdentity();
+        }
+
+        /// <summary>
+        /// Gives empty values to optional members that were absent from the message.
+        /// </summary>
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            if (this.documentTemplates == null)
+            {
+                this.documentTemplates = new CCMDocumentTemplateIdentityCollection();
+            }
+
+            if (this.identity == null)
+            {
+                this.identity = new CCMDocumentPackTemplateIdentity();
+            }
         }
 
         #endregion
@@ -94,7 +111,8 @@ namespace Agility.Sdk.Model.Integration.CCM
             pack.Identity = this.Identity.ConvertToCoreModel();
 
             // Template identities are converted and appended in enumeration order, which keeps the
-            // SDK order in the core pack.
+            // SDK order in the core pack, whose constructor leaves DocumentTemplates null.
+            pack.DocumentTemplates = new DalsaTix.Core.Model.Integration.CCM.CCMDocumentTemplateIdentityCollection();
             foreach (var template in this.DocumentTemplates)
             {
                 var coreIdentity = new DalsaTix.Core.Model.Integration.CCM.CCMDocumentTemplateIdentity();
