@@ -1331,7 +1331,7 @@ namespace DalsaTix.Core.Synchronous
             // Either a process-id variable or a process-name variable marks the process as
             // dynamic. If both are set, the id variable wins.
             this.CodeGenerator.AddCodeStatement("activity.ProcessIdentity.Id =  \"" + activity.ProcessIdentity.Id.ToString() + "\";", IndentLevel.ThreeTabs);
-            this.CodeGenerator.AddCodeStatement("activity.ProcessIdentity.Name =  @\"" + activity.ProcessIdentity.Name.ToString() + "\";", IndentLevel.ThreeTabs);
+            this.CodeGenerator.AddCodeStatement("activity.ProcessIdentity.Name =  @\"" + activity.ProcessIdentity.Name.ToString().Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
 
             if (activity.EmbeddedProcessIdVariable != null && !string.IsNullOrEmpty(activity.EmbeddedProcessIdVariable.Id))
             {
@@ -1346,9 +1346,9 @@ namespace DalsaTix.Core.Synchronous
             {
                 this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessNameVariable = new VariableIdentity();", IndentLevel.ThreeTabs);
                 this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessNameVariable.Id =  \"" + activity.EmbeddedProcessNameVariable.Id.ToString() + "\";", IndentLevel.ThreeTabs);
-                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessNameVariable.Name =  \"" + activity.EmbeddedProcessNameVariable.Name.ToString() + "\";", IndentLevel.ThreeTabs);
-                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessNameVariable.DisplayName =  \"" + activity.EmbeddedProcessNameVariable.DisplayName.ToString() + "\";", IndentLevel.ThreeTabs);
-                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessNameVariable.OwnerId =  \"" + activity.EmbeddedProcessNameVariable.OwnerId.ToString() + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessNameVariable.Name =  @\"" + activity.EmbeddedProcessNameVariable.Name.ToString().Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessNameVariable.DisplayName =  @\"" + activity.EmbeddedProcessNameVariable.DisplayName.ToString().Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
+                this.CodeGenerator.AddCodeStatement("activity.EmbeddedProcessNameVariable.OwnerId =  @\"" + activity.EmbeddedProcessNameVariable.OwnerId.ToString().Replace("\"", "\"\"") + "\";", IndentLevel.ThreeTabs);
                 this.CodeGenerator.AddCodeStatement("activity.IsDynamicProcess = true;", IndentLevel.ThreeTabs);
             }
 
