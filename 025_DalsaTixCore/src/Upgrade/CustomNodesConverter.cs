@@ -219,7 +219,8 @@ namespace DalsaTix.Core.Upgrade
 
                         // Append SPP_SMTP_SERVER if Email.SendEmail used
                         if (string.Compare(className, "Singularity.Spp.Email", StringComparison.OrdinalIgnoreCase) == 0
-                            && string.Compare(methodName, "SendEmail3", StringComparison.OrdinalIgnoreCase) == 0)
+                            && string.Compare(methodName, "SendEmail3", StringComparison.OrdinalIgnoreCase) == 0
+                            && inputVariables.SelectSingleNode("inputvariable[varid='SPP_SMTP_SERVER']") == null)
                         {                           
                             // This check uses the old names read before they are overwritten
                             // below, so only steps that were originally Email.SendEmail3 get the
