@@ -562,7 +562,7 @@ namespace DalsaTix.Core
 
             Type webServiceProxyClass = assembly.GetType(webServiceProxyClassName);
             // Only classes that derive directly from ClientBase<T> are accepted as WCF proxies.
-            if (!webServiceProxyClass.BaseType.IsGenericType)
+            if (webServiceProxyClass == null || !webServiceProxyClass.BaseType.IsGenericType)
             {
                 throw new ArgumentException("WebServiceProxyClassName is not a valid WCF proxy class", "WebServiceProxyClassName");
             }
