@@ -18,9 +18,9 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         /// <summary>Initializes a new instance of the <see cref="DocumentConversionActivity"/> class.</summary>
         public DocumentConversionActivity()
         {
-            // The node type is Scan, the same value ImageProcessingActivity uses, so the node type
-            // alone does not tell the two steps apart; the settings class set below does.
-            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.Scan;
+            // ConvertToCoreModel has the factory build the core node from this type and casts it to
+            // the core DocumentConversionActivity.
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DocumentConversion;
             // The typed properties of this class cast ActivitySettings to
             // DocumentConversionCaptureActivitySettings, so it must always hold that type or every
             // getter and setter throws InvalidCastException.
@@ -37,7 +37,7 @@ namespace Agility.Sdk.Model.Activities.CaptureActivities
         {
             // Both constructors must set the same fields; a node built for a process must match
             // one built empty, apart from the process passed to the base constructor.
-            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.Scan;
+            this.NodeType = (short)DalsaTix.Core.Model.Enumerations.NodeType.DocumentConversion;
             // This replaces any settings object the base constructor may have created, so the
             // casts in the properties below hold.
             this.ActivitySettings = new DocumentConversionCaptureActivitySettings();
