@@ -103,11 +103,16 @@ namespace Agility.Sdk.Model.Activities
         /// <param name="nodeToMap">Node to map</param>
         public void MapProperties(Nodes.Node nodeToMap)
         {
-            // Script, StartMethod and ClassNamespace are not copied here; only the base node
-            // fields are mapped.
             ArgumentValidator.ValidateForNotNull("nodeToMap", nodeToMap);
 
             base.MapProperties(nodeToMap);
+            var scriptNode = nodeToMap as CSharpScriptActivity;
+            if (scriptNode != null)
+            {
+                this.Script = scriptNode.Script;
+                this.StartMethod = scriptNode.StartMethod;
+                this.ClassNamespace = scriptNode.ClassNamespace;
+            }
         }
 
         /// <summary>
