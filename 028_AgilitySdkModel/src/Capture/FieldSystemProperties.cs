@@ -149,9 +149,14 @@ namespace Agility.Sdk.Model.Capture
                 PageIndex = this.PageIndex,
             };
             // Alternatives are copied only when present. When they are null, the core model's
-            // alternatives are not touched.
+            // alternatives are not touched; otherwise its collection is created first when not set.
             if (DocumentFieldAlternatives != null)
             {
+                if (fieldSystemProperties.DocumentFieldAlternatives == null)
+                {
+                    fieldSystemProperties.DocumentFieldAlternatives = new DalsaTix.Core.Model.Capture.FieldAlternativeCollection();
+                }
+
                 foreach (DalsaTix.Core.Model.Capture.FieldAlternative fieldAlternative in this.DocumentFieldAlternatives.ConvertToCoreModel())
                 {
                     fieldSystemProperties.DocumentFieldAlternatives.Add(fieldAlternative);
