@@ -138,12 +138,18 @@ namespace Agility.Sdk.Model.Capture
             coreModelObject.Rejected = this.Rejected;
             coreModelObject.RejectionReason = this.RejectionReason;
             coreModelObject.TotalTime = this.TotalTime;
-            // DocumentType and DocTypeVariantIdentity are converted without null checks, so both
-            // must be set before this call.
-            coreModelObject.DocumentType = this.DocumentType.ConvertToCoreModel();
+            // DocumentType and DocTypeVariantIdentity are converted only when set; otherwise the
+            // core values are left unset.
+            if (this.DocumentType != null)
+            {
+                coreModelObject.DocumentType = this.DocumentType.ConvertToCoreModel();
+            }
             coreModelObject.MimeType = this.MimeType;
             coreModelObject.FileName = this.FileName;
-            coreModelObject.DocTypeVariantIdentity = this.DocTypeVariantIdentity.ConvertToCoreModel();
+            if (this.DocTypeVariantIdentity != null)
+            {
+                coreModelObject.DocTypeVariantIdentity = this.DocTypeVariantIdentity.ConvertToCoreModel();
+            }
             // Passed through as given rather than counted from Pages.
             coreModelObject.NumberOfPages = this.NumberOfPages;
             coreModelObject.CreatedAt = this.CreatedAt;
