@@ -38,14 +38,14 @@ namespace Agility.Sdk.Model.Capture.Validation
         }
 
         /// <summary>
-        /// The wire name is BusinessRuleInputs, and the setter raises its change notification under
-        /// that name too, not under the property name.
+        /// The wire name is BusinessRuleInputs; the setter raises its change notification under the
+        /// property name.
         /// </summary>
         [ DataMember( Name="BusinessRuleInputs" , Order=2 , IsRequired=false ) ]
         public global::Agility.Sdk.Model.Capture.Validation.BusinessRuleValidatorInputCollection BusinessRuleValidatorInputs
         {
             get { return businessRuleValidatorInputs ; }
-            set { businessRuleValidatorInputs = value ; OnPropertyChanged( "BusinessRuleInputs" ) ; }
+            set { businessRuleValidatorInputs = value ; OnPropertyChanged( "BusinessRuleValidatorInputs" ) ; }
         }
 
         public BusinessRuleFolderValidator()
