@@ -30,8 +30,7 @@ namespace Agility.Sdk.Model.Capture.Validation
         /// </summary>
         public BusinessRuleDocumentValidator()
         {
-            // Both must be non-null: ConvertToCoreModel enumerates the inputs without a check and
-            // ConvertFromCoreModel fills both in place.
+            // Both must be non-null: ConvertFromCoreModel fills both in place.
             this.BusinessRule = new Agility.Sdk.Model.BusinessRules.BusinessRuleIdentity();
             this.BusinessRuleValidatorInputs = new BusinessRuleValidatorInputCollection();
             // Identity is inherited; it is set here as well so this subtype starts with its own
@@ -112,11 +111,14 @@ namespace Agility.Sdk.Model.Capture.Validation
                 coreBusinessRuleDocumentValidator.BusinessRule = this.BusinessRule.ConvertToCoreModel();
             }
 
-            // No null check here, so BusinessRuleValidatorInputs must be non-null; items are
-            // appended to the core object's collection.
-            foreach (var item in this.BusinessRuleValidatorInputs.ConvertToCoreModel())
+            // Like BusinessRule, the inputs are only converted when non-null; items are appended
+            // to the core object's collection.
+            if (this.BusinessRuleValidatorInputs != null)
             {
-                coreBusinessRuleDocumentValidator.BusinessRuleValidatorInputs.Add(item);
+                foreach (var item in this.BusinessRuleValidatorInputs.ConvertToCoreModel())
+                {
+                    coreBusinessRuleDocumentValidator.BusinessRuleValidatorInputs.Add(item);
+                }
             }
 
             return coreBusinessRuleDocumentValidator;
