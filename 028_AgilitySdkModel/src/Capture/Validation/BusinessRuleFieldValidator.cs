@@ -31,8 +31,7 @@ namespace Agility.Sdk.Model.Capture.Validation
         /// </summary>
         public BusinessRuleFieldValidator()
         {
-            // Both must be non-null: ConvertToCoreModel loops over the inputs unchecked and
-            // ConvertFromCoreModel fills both in place.
+            // Both must be non-null: ConvertFromCoreModel fills both in place.
             this.BusinessRule = new BusinessRuleIdentity();
             this.BusinessRuleValidatorInputs = new BusinessRuleValidatorInputCollection();
             // Identity comes from the base class and is given a fresh instance here too.
@@ -111,11 +110,14 @@ namespace Agility.Sdk.Model.Capture.Validation
                 coreBusinessRuleFieldValidator.BusinessRule = this.BusinessRule.ConvertToCoreModel();
             }
 
-            // Enumerated without a null check, so the inputs collection must be non-null;
-            // converted items are added to the core object's own collection.
-            foreach (var item in this.BusinessRuleValidatorInputs.ConvertToCoreModel())
+            // Like BusinessRule, the inputs are only converted when non-null; converted items are
+            // added to the core object's own collection.
+            if (this.BusinessRuleValidatorInputs != null)
             {
-                coreBusinessRuleFieldValidator.BusinessRuleValidatorInputs.Add(item);
+                foreach (var item in this.BusinessRuleValidatorInputs.ConvertToCoreModel())
+                {
+                    coreBusinessRuleFieldValidator.BusinessRuleValidatorInputs.Add(item);
+                }
             }
 
             return coreBusinessRuleFieldValidator;
