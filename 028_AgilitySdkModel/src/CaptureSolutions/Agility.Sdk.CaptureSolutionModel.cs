@@ -459,8 +459,8 @@ namespace Agility.Sdk.Model.CaptureSolutions
         }
 
         /// <summary>
-        /// Copies a core field onto this instance. BarcodeTypeIds is replaced, but Keywords and
-        /// Columns are appended to, so reusing an instance accumulates duplicates in those two.
+        /// Copies a core field onto this instance. BarcodeTypeIds, Keywords and Columns are
+        /// replaced, so reusing an instance does not accumulate duplicates.
         /// </summary>
         public void ConvertFromCoreModel(DalsaTix.Core.Model.CaptureSolutions.DocumentField coreModelObject)
         {
@@ -498,11 +498,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
                 this.BarcodeTypeIds.AddRange(coreModelObject.BarcodeTypeIds);
             }
 
-            if (this.Keywords == null)
-            {
-                this.Keywords = new StringCollection();
-            }
-
+            this.Keywords = new StringCollection();
             if (coreModelObject.Keywords != null)
             {
                 this.Keywords.AddRange(coreModelObject.Keywords);
@@ -513,11 +509,7 @@ namespace Agility.Sdk.Model.CaptureSolutions
             this.IsPredefinedDocumentType = coreModelObject.IsPredefinedDocumentType;
             this.PredefinedDocumentTypeLocatorSubfieldName = coreModelObject.PredefinedDocumentTypeLocatorSubfieldName;
 
-            if (this.Columns == null)
-            {
-                this.Columns = new StringCollection();
-            }
-
+            this.Columns = new StringCollection();
             if (coreModelObject.Columns != null)
             {
                 this.Columns.AddRange(coreModelObject.Columns);
