@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.DotNetController
     [SuppressMessage("Microsoft.Naming", 
         "CA1709:CorrectTheCasing", 
         Justification = "arrayelement is a proper name for us.")]
-    [DataContract(Name = "arrayelementCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
+    [CollectionDataContract(Name = "arrayelementCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
     public class arrayelementCollection : BaseCollection<arrayelement, CoreModel.arrayelement>
     {
     }
