@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.DotNetController
     [SuppressMessage("Microsoft.Naming", 
         "CA1709:CorrectTheCasing", 
         Justification = "arrayelement is a proper name for us.")]
-    [DataContract(Name = "arrayelementfieldCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
+    [CollectionDataContract(Name = "arrayelementfieldCollection", Namespace = "http://www.vendor.example/agility/services/sdk")]
     public class arrayelementfieldCollection : BaseCollection<arrayelementfield, CoreModel.arrayelementfield>
     {
     }
