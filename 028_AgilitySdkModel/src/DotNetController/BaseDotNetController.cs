@@ -243,7 +243,7 @@ namespace Agility.Sdk.Model.DotNetController {
     [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("StyleCop.CSharp.NamingRules", "SA1300:ElementMustBeginWithUpperCaseLetter", Justification="it is a proper name for us.")]
     [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Naming", "CA1704:Correctthespelling", Justification="arrayelement is a proper name for us.")]
     [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Naming", "CA1709:CorrectTheCasing", Justification="arrayelement is a proper name for us.")]
-    [DataContractAttribute(Name="paramCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
+    [CollectionDataContractAttribute(Name="paramCollection", Namespace="http://www.galtarix.com/agility/services/sdk")]
     public class paramCollection : Agility.Sdk.Model.BaseCollection<param, DalsaTix.Core.Model.DotNetController.param> {
         
         /// <summary>
