@@ -25,8 +25,8 @@ namespace Agility.Sdk.Model.Forms.BuildForms
         /// </summary>
         public BuildValidationFormData()
         {
-            // Nodes starts non-null because ConvertFromCoreModel converts into it without a null
-            // check. DataContractSerializer does not run constructors, so a deserialized instance
+            // Nodes starts non-null so ConvertFromCoreModel can convert into it.
+            // DataContractSerializer does not run constructors, so a deserialized instance
             // holds only what the payload carries.
             this.Nodes = new CaptureActivityNodeHelperCollection();
         }
@@ -133,7 +133,13 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             // Convert the base class
             base.ConvertFromCoreModel(coreModelObject);
 
-            // This converts into the existing collection, which must not be null at this point.
+            // This converts into the existing collection, or into a new one when deserialization
+            // left it null.
+            if (this.Nodes == null)
+            {
+                this.Nodes = new CaptureActivityNodeHelperCollection();
+            }
+
             this.Nodes.ConvertFromCoreModel(buildValidationFormData.Nodes);
             // An existing Navigation is reused and one is created only when missing, so Navigation
             // is non-null afterwards.
