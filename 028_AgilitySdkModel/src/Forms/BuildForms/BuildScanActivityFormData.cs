@@ -145,7 +145,12 @@ namespace Agility.Sdk.Model.Forms.BuildForms
             // Base fields are copied before the scan activity fields.
             base.ConvertFromCoreModel(coreModelObject);
             // The nodes are filled into the collection this instance holds, which the constructor
-            // creates.
+            // creates, or into a new one when deserialization left it null.
+            if (this.Nodes == null)
+            {
+                this.Nodes = new CaptureActivityNodeHelperCollection();
+            }
+
             this.Nodes.ConvertFromCoreModel(baseFormData.Nodes);
             if (this.Navigation == null)
             {
