@@ -47,7 +47,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
         public CaptureFormControl()
         {
             // The parameterless constructor runs this, so ToolBarSettings is non-null on every
-            // instance created through code; the conversions below dereference it without a null
+            // instance created through code; ConvertFromCoreModel dereferences it without a null
             // check.
             this.Initialize();
         }
@@ -242,9 +242,11 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
                 coreModelObject.ActivityVariant = this.ActivityVariant.ConvertToCoreModel();
             }
 
-            // No null check: relies on the constructor having created ToolBarSettings, so
-            // assigning null to it first makes this throw.
-            coreModelObject.ToolBarSettings = this.ToolBarSettings.ConvertToCoreModel();
+            // A null ToolBarSettings (deserialized without one) leaves the server default.
+            if (this.ToolBarSettings != null)
+            {
+                coreModelObject.ToolBarSettings = this.ToolBarSettings.ConvertToCoreModel();
+            }
 
             if (this.CaptureControlLayout != null)
             {
@@ -287,7 +289,10 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
                 coreModelObject.ActivityVariant = this.ActivityVariant.ConvertToCoreModel();
             }
 
-            coreModelObject.ToolBarSettings = this.ToolBarSettings.ConvertToCoreModel();
+            if (this.ToolBarSettings != null)
+            {
+                coreModelObject.ToolBarSettings = this.ToolBarSettings.ConvertToCoreModel();
+            }
 
             if (this.CaptureControlLayout != null)
             {
