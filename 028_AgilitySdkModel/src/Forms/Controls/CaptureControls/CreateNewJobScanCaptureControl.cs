@@ -332,11 +332,12 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 
             set
             {
-                // A value is stored only when it differs from the current one. This setter raises
-                // no PropertyChanged notification.
+                // A value is stored, and PropertyChanged raised, only when it differs from the
+                // current one.
                 if (autoCompleteMatchType != value)
                 {
                     autoCompleteMatchType = value;
+                    OnPropertyChanged(nameof(AutoCompleteMatchType));
                 }
             }
         }
