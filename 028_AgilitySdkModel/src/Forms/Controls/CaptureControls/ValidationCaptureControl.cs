@@ -263,6 +263,7 @@ namespace Agility.Sdk.Model.Forms.Controls.CaptureControls
 				if (this.autoCompleteMatchType != value)
 				{
 					this.autoCompleteMatchType = value;
+					this.OnPropertyChanged("AutoCompleteMatchType");
 				}
 			}
 		}
