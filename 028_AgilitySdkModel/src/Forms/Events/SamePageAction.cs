@@ -95,8 +95,7 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Method.ConvertFromCoreModel(coreObject.Method);
             this.Description = coreObject.Description;
 
-            // ExcludeFromVariablesDeployedForm is set when converting to core but not read back
-            // here, so it keeps its current SDK value.
+            this.ExcludeFromVariablesDeployedForm = coreObject.ExcludeFromVariablesDeployedForm;
             this.Languages.ConvertFromCoreModel(coreObject.Languages);
             // Method conversion from Core to SDK.
             if (this.Method != null && this.Method.Parameters != null)
