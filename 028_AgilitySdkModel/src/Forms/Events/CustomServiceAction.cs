@@ -54,6 +54,7 @@ public class CustomServiceAction : FormAction, IExtensibleDataObject, ICoreModel
         this.Method.ConvertFromCoreModel(coreModelObject.Method);
         this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
         this.Description = coreModelObject.Description;
+        this.ExcludeFromVariablesDeployedForm = coreModelObject.ExcludeFromVariablesDeployedForm;
         this.Languages.ConvertFromCoreModel(coreModelObject.Languages);
     }
 }
