@@ -63,6 +63,7 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Languages.ConvertFromCoreModel(dbQueryAction.Languages);
             this.Identity.ConvertFromCoreModel(dbQueryAction.Identity);
             this.Description = coreModelObject.Description;
+            this.ExcludeFromVariablesDeployedForm = coreModelObject.ExcludeFromVariablesDeployedForm;
 
             if (this.FiringCondition != null)
             {
