@@ -62,6 +62,7 @@ namespace Agility.Sdk.Model.Forms.Events
             // null, and the first member access below throws.
             DalsaTix.Core.Model.Forms.Events.RedirectAction redirectAction = coreModelObject as DalsaTix.Core.Model.Forms.Events.RedirectAction;
             this.Description = coreModelObject.Description;
+            this.ExcludeFromVariablesDeployedForm = coreModelObject.ExcludeFromVariablesDeployedForm;
             // When the core side has no Redirect or ProcessReturnData, the local one is left as it
             // was rather than cleared.
             if (redirectAction.Redirect != null)
@@ -80,8 +81,9 @@ namespace Agility.Sdk.Model.Forms.Events
                 }
                 this.ProcessReturnData.ConvertFromCoreModel(redirectAction.ProcessReturnData);
             }
-            // Only Description, Redirect, ProcessReturnData, Languages and Identity are read back.
-            // The base flags, Method and FiringCondition keep their current values.
+            // Only Description, ExcludeFromVariablesDeployedForm, Redirect, ProcessReturnData,
+            // Languages and Identity are read back. The other base flags, Method and
+            // FiringCondition keep their current values.
             this.Languages.ConvertFromCoreModel(redirectAction.Languages);
             this.Identity.ConvertFromCoreModel(redirectAction.Identity);
         }
