@@ -115,6 +115,7 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Method.ConvertFromCoreModel(restfulCoreModel.Method);
             ConvertRuleScriptXMLToJson(this.Method);
             this.Description = restfulCoreModel.Description;
+            this.ExcludeFromVariablesDeployedForm = restfulCoreModel.ExcludeFromVariablesDeployedForm;
             this.Id = restfulCoreModel.Id;
             this.Name = restfulCoreModel.Name;
         }
