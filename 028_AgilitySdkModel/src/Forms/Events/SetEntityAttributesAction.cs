@@ -79,6 +79,7 @@ namespace Agility.Sdk.Model.Forms.Events
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
             this.Method.ConvertFromCoreModel(coreModelObject.Method);
             this.Description = coreModelObject.Description;
+            this.ExcludeFromVariablesDeployedForm = coreModelObject.ExcludeFromVariablesDeployedForm;
 
             // Languages
             this.Languages.ConvertFromCoreModel((DalsaTix.Core.Model.BaseCollection<DalsaTix.Core.Model.Forms.Events.EventLanguage>)coreModelObject.Languages);
