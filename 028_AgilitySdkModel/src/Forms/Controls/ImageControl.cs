@@ -210,9 +210,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             base.ConvertFromCoreModel(coreModelObject);
 
             this.ImageSource = control.ImageSource;
-            // Writing the field directly skips the change notification for LoadImageFromStore,
-            // unlike the other properties restored here.
-            this.loadFromStore = control.LoadFromStore;
+            this.LoadImageFromStore = control.LoadFromStore;
             this.AlternateText = control.AlternateText;
             this.ResizeToFit = control.ResizeToFit;
             this.TextAlignment = (short)control.TextAlignment;
