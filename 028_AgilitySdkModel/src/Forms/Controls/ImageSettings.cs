@@ -150,9 +150,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             // unchanged.
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ImageSource = coreModelObject.ImageSource;
-            // Writes the field directly, so LoadImageFromStore raises no PropertyChanged here,
-            // while the other three assignments do.
-            this.loadFromStore = coreModelObject.LoadFromStore;
+            this.LoadImageFromStore = coreModelObject.LoadFromStore;
             this.AlternateText = coreModelObject.AlternateText;
             this.WebCaptureButtonTheme = (Int16)coreModelObject.WebCaptureButtonTheme;
         }
