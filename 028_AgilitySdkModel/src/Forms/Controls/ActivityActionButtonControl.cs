@@ -355,8 +355,8 @@ namespace Agility.Sdk.Model.Forms.Controls
             // ActivityActionButtonOptions change event is raised. Existing references stay valid.
             this.Font.ConvertFromCoreModel(coreActivityActionButton.Font);
             this.ImagePath = coreActivityActionButton.ImagePath;
-            // The field is set directly, so no LoadImageFromStore event is raised.
-            this.loadFromStore = coreActivityActionButton.LoadFromStore;
+            // Set through the property, so a LoadImageFromStore event is raised on change.
+            this.LoadImageFromStore = coreActivityActionButton.LoadFromStore;
             this.ActivityActionButtonOptions.ConvertFromCoreModel(coreActivityActionButton.ActivityActionButtonOptions);
             // A null id in the core model leaves the current value as it is rather than clearing
             // it.
