@@ -674,7 +674,7 @@ namespace DalsaTix.Core.Services
                 {
                     // Processes are versioned, so the entry identifies the process version that
                     // failed.
-                    if (processItem.Error.Errors.Count > 0)
+                    if (processItem.Error != null && processItem.Error.Errors.Count > 0)
                     {
                         string errorDescription = processItem.Error.FailedReason;
                         processItem.Error.Errors.ForEach(error =>
