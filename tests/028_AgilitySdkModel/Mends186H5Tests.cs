@@ -12,7 +12,7 @@ namespace Tests.SdkModel
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
-        private static T Read<T>(string message) =>
+        internal static T Read<T>(string message) =>
             (T)new DataContractSerializer(typeof(T)).ReadObject(XmlReader.Create(new StringReader(message)));
 
         [Fact]

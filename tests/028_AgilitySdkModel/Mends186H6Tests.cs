@@ -1,6 +1,5 @@
 using System.IO;
 using System.Runtime.Serialization;
-using System.Xml;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Dashboards;
 using Agility.Sdk.Model.DotNetController;
@@ -14,11 +13,6 @@ namespace Tests.SdkModel
     /// <summary>Cases for the mends of issue 186 checked by helper 6 (SDK model conversions).</summary>
     public class Mends186H6Tests
     {
-        private static T Read<T>(string message)
-        {
-            return (T)new DataContractSerializer(typeof(T)).ReadObject(XmlReader.Create(new StringReader(message)));
-        }
-
         [Fact]
         public void CoreAssociationsWithoutServerVariablesConvertToTheSdk()
         {
@@ -44,7 +38,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ATemplateRowReceivedWithoutColumnsConvertsToTheCore()
         {
-            var row = Read<LayoutTemplateRow>("<LayoutTemplateRow xmlns=\"http://www.galtarix.com/agility/services/sdk\"><HeightPercent>50</HeightPercent></LayoutTemplateRow>");
+            var row = Mends186H5Tests.Read<LayoutTemplateRow>("<LayoutTemplateRow xmlns=\"http://www.galtarix.com/agility/services/sdk\"><HeightPercent>50</HeightPercent></LayoutTemplateRow>");
 
             var core = row.ConvertToCoreModel();
 
@@ -65,7 +59,7 @@ namespace Tests.SdkModel
         [Fact]
         public void EmailSettingsReceivedWithoutCredentialsGiveCoreSettingsWithCredentials()
         {
-            var settings = Read<EmailServerSettings>("<EmailServerSettings xmlns=\"http://www.galtarix.com/agility/services/sdk\"><SmtpServerName>mail.example</SmtpServerName></EmailServerSettings>");
+            var settings = Mends186H5Tests.Read<EmailServerSettings>("<EmailServerSettings xmlns=\"http://www.galtarix.com/agility/services/sdk\"><SmtpServerName>mail.example</SmtpServerName></EmailServerSettings>");
 
             var core = settings.ConvertToCoreModel();
 
