@@ -35,8 +35,8 @@ namespace Agility.Sdk.Model.Integration.CCM
         #region Properties
 
         /// <summary>
-        /// Nothing creates this collection, so it stays null until assigned. Both conversion
-        /// methods enumerate or call into it, so it must be set first.
+        /// This collection stays null until assigned or until ConvertFromCoreModel creates it.
+        /// ConvertToCoreModel enumerates it, so it must be set first.
         /// </summary>
         private CCMDocumentFormConfigurationCollection documentsConfiguration;
 
@@ -81,6 +81,11 @@ namespace Agility.Sdk.Model.Integration.CCM
         public void ConvertFromCoreModel(DalsaTix.Core.Model.Integration.CCM.CCMInteractiveSessionStartSettings coreModelObject)
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+
+            if (this.documentsConfiguration == null)
+            {
+                this.documentsConfiguration = new CCMDocumentFormConfigurationCollection();
+            }
 
             // The core documents are loaded into the existing collection instead of replacing it.
             // The setter is not called, so no PropertyChanged is raised for
