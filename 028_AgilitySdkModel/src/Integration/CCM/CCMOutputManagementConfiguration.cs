@@ -111,9 +111,9 @@ namespace Agility.Sdk.Model.Integration.CCM
                 this.Sender.ConvertFromCoreModel(coreModelObject.Sender);
             }
 
-            // When Recipients is non-null it is replaced by a new collection filled from the core
-            // object. When it is null it stays null and the core recipients are not read.
-            if (this.Recipients != null)
+            // A new collection filled from the core object replaces Recipients only when the core
+            // object has recipients. Otherwise the current Recipients is kept.
+            if (coreModelObject.Recipients != null)
             {
                 this.Recipients = new CCMRecipientCollection();
 
