@@ -31,11 +31,10 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// </summary>
         public CCMProject()
         {
-            // Identity and Packs start as null, unlike in the sibling contracts. Both must be
-            // assigned before either conversion method is called, because both methods dereference
-            // them.
-            this.identity = null;
-            this.packs = null;
+            // Identity and Packs start as empty instances, because both conversion methods
+            // dereference them.
+            this.identity = new CCMProjectIdentity();
+            this.packs = new CCMPackCollection();
         }
 
         /// <summary>
