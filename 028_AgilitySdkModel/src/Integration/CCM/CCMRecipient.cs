@@ -73,7 +73,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             this.RecipientType = coreModelObject.RecipientType;
-            if (this.ContactItems != null)
+            if (coreModelObject.ContactItems != null)
             {
                 this.ContactItems = new CCMContactItemCollection();
                 this.ContactItems.ConvertFromCoreModel(coreModelObject.ContactItems);
