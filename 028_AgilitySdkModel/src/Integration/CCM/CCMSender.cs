@@ -64,11 +64,8 @@ namespace Agility.Sdk.Model.Integration.CCM
             /// Validate arguments
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            if (this.ContactItems != null)
-            {
-                this.ContactItems = new CCMContactItemCollection();
-                this.ContactItems.ConvertFromCoreModel(coreModelObject.ContactItems);
-            }
+            this.ContactItems = new CCMContactItemCollection();
+            this.ContactItems.ConvertFromCoreModel(coreModelObject.ContactItems);
         }
     }
 }
