@@ -29,8 +29,8 @@ namespace Agility.Sdk.Model.Integration.CCM
         /// </summary>
         public CCMServer()
         {
-            // Identity and Projects start as null. Both must be assigned before either conversion
-            // method runs, because both methods dereference them.
+            // Identity and Projects start as null. ConvertToCoreModel dereferences both, so they
+            // must be assigned before it runs; ConvertFromCoreModel creates them when absent.
             this.identity = null;
             this.projects = null;
         }
@@ -88,9 +88,7 @@ namespace Agility.Sdk.Model.Integration.CCM
             // Identity must be non-null here.
             ccmServer.Identity = this.Identity.ConvertToCoreModel();
 
-            // Projects must be non-null. Each project is converted in order, and each project in
-            // turn needs its own Identity and Packs assigned, since CCMProject also starts them as
-            // null.
+            // Projects must be non-null. Each project is converted in order.
             foreach (CCMProject csProj in this.Projects)
             {
                 Core.CCMProject coreProj = new Core.CCMProject();
@@ -110,8 +108,10 @@ namespace Agility.Sdk.Model.Integration.CCM
             /// Validate arguments
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            // Fills the existing Identity and Projects in place, so no PropertyChanged is raised
-            // for those two properties here.
+            // Fills Identity and Projects in place, creating them when absent, so no PropertyChanged
+            // is raised for those two properties here.
+            this.identity = this.identity ?? new IntegrationSiteIdentity2();
+            this.projects = this.projects ?? new CCMProjectCollection();
             this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
             this.Projects.ConvertFromCoreModel(coreModelObject.Projects);
         }
