@@ -244,9 +244,12 @@ namespace Agility.Sdk.Model.Integration
             coreModelObject.HasChild = HasChild;
             coreModelObject.IsAlreadyLoaded = IsAlreadyLoaded;
 
-            // Requires ChildElements to be non-null. The core object's own ChildElements
-            // collection is passed as the target.
-            ChildElements.ConvertCollectionToCoreModel(coreModelObject.ChildElements);
+            // A null ChildElements, which deserialization leaves when the member is absent, is
+            // skipped. Otherwise the core object's own ChildElements collection is the target.
+            if (ChildElements != null)
+            {
+                ChildElements.ConvertCollectionToCoreModel(coreModelObject.ChildElements);
+            }
 
             coreModelObject.AttributeType = AttributeType;
             coreModelObject.AttributeValue = AttributeValue;
