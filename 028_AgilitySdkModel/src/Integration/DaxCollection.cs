@@ -251,8 +251,8 @@ namespace Agility.Sdk.Model.Integration
         private DaxFieldCollection childDaxFields;
 
         /// <summary>
-        /// Instances built in code start with an empty child list. Both conversion methods work
-        /// through ChildDaxFields and need it non-null.
+        /// Instances built in code start with an empty child list. ConvertFromCoreModel works
+        /// through ChildDaxFields and needs it non-null.
         /// </summary>
         public DaxField()
         {
@@ -346,7 +346,10 @@ namespace Agility.Sdk.Model.Integration
             daxField.AttributeValue = this.AttributeValue;
             daxField.FieldType = this.Type;
             daxField.VariableName = this.VariableId;
-            this.ChildDaxFields.ConvertCollectionToCoreModel(daxField.ChildDaxFields);
+            if (this.ChildDaxFields != null)
+            {
+                this.ChildDaxFields.ConvertCollectionToCoreModel(daxField.ChildDaxFields);
+            }
 
             return daxField;
         }
