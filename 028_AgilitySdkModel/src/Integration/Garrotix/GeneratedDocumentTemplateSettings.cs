@@ -26,8 +26,8 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         public GeneratedDocumentTemplateSettings()
         {
             // Only instances built in code get these instances, since deserialization does not run
-            // the constructor. Recipients and SigningMethods must be non-null for either
-            // conversion.
+            // the constructor. Recipients and SigningMethods must be non-null for
+            // ConvertFromCoreModel.
             this.Recipients = new DocumentRecipientCollection();
             this.SigningMethods = new SigningMethodCollection();
             this.EmailBody = new DynamicInlineText();
@@ -140,12 +140,18 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             result.DocumentTemplateName = this.DocumentTemplateName;
             // Writes into result.Recipients instead of assigning a collection, and the same is
             // done for SigningMethods below.
-            this.Recipients.ConvertCollectionToCoreModel(result.Recipients);
+            if (this.Recipients != null)
+            {
+                this.Recipients.ConvertCollectionToCoreModel(result.Recipients);
+            }
             if (InputDocument != null)
             {
                 result.InputDocument = InputDocument.ConvertToCoreModel();
             }
-            this.SigningMethods.ConvertCollectionToCoreModel(result.SigningMethods);
+            if (this.SigningMethods != null)
+            {
+                this.SigningMethods.ConvertCollectionToCoreModel(result.SigningMethods);
+            }
             // No check is made that the short names a GarrotixDocumentSigningOrder member; any
             // value passes through unchanged.
             result.SigningOrder = (DalsaTix.Core.Model.Enumerations.GarrotixDocumentSigningOrder)this.SigningOrder;
