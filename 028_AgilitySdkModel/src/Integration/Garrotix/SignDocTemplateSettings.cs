@@ -20,7 +20,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
     /// </summary>
     public SignDocTemplateSettings()
     {
-      // The converters dereference Recipients and Documents without a null check, so the
+      // ConvertFromCoreModel dereferences Recipients and Documents without a null check, so the
       // constructor must create them; a deserialized instance keeps these only if the payload or
       // serializer supplies them.
       Recipients = new DocumentRecipientCollection();
@@ -97,8 +97,15 @@ namespace Agility.Sdk.Model.Integration.Garrotix
 
       // Recipients and Documents are filled into the collections the core model already owns
       // rather than assigned, so the core model's constructor must create them.
-      this.Recipients.ConvertCollectionToCoreModel(coreModel.Recipients);
-      this.Documents.ConvertCollectionToCoreModel(coreModel.Documents);
+      if (this.Recipients != null)
+      {
+        this.Recipients.ConvertCollectionToCoreModel(coreModel.Recipients);
+      }
+
+      if (this.Documents != null)
+      {
+        this.Documents.ConvertCollectionToCoreModel(coreModel.Documents);
+      }
 
       // EmailBody maps to EmailBodyRule and EmailSubject to EmailSubjectRule; the SDK text is
       // turned into a rule, not copied as a string.
