@@ -31,8 +31,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
              // after deserialization a member missing from the payload stays null.
              Recipients = new DocumentRecipientCollection();
              Documents = new SigningDocumentCollection();
-             // EmailBody and EmailSubject must stay non-null, because ConvertToCoreModel calls
-             // them with no null check.
+             // EmailBody and EmailSubject start non-null as well.
              EmailBody = new Rules.Rule();
              EmailSubject = new Rules.Rule();
         }
@@ -102,10 +101,15 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             {
                 this.Documents.ConvertCollectionToCoreModel(coreModelObject.Documents);
             }
-            // Precondition: EmailSubject and EmailBody are non-null. Unlike the members above,
-            // they are not guarded.
-            coreModelObject.EmailSubjectRule = this.EmailSubject.ConvertToCoreModel();
-            coreModelObject.EmailBodyRule = this.EmailBody.ConvertToCoreModel();
+            // EmailSubject and EmailBody are guarded like the members above.
+            if (null != this.EmailSubject)
+            {
+                coreModelObject.EmailSubjectRule = this.EmailSubject.ConvertToCoreModel();
+            }
+            if (null != this.EmailBody)
+            {
+                coreModelObject.EmailBodyRule = this.EmailBody.ConvertToCoreModel();
+            }
             return coreModelObject;
         }
 
