@@ -39,6 +39,17 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             GarrotixTemplate = new SignDocTemplateSettings();
             GeneratedDocumentTemplate = new GeneratedDocumentTemplateSettings();
         }
+
+        /// <summary>
+        /// Gives both templates the same defaults as the constructor, which deserialization skips.
+        /// </summary>
+        /// <param name="context">Streaming context</param>
+        [OnDeserializing]
+        private void InitializeTemplatesOnDeserializing(StreamingContext context)
+        {
+            GarrotixTemplate = new SignDocTemplateSettings();
+            GeneratedDocumentTemplate = new GeneratedDocumentTemplateSettings();
+        }
         #endregion Constructors and Destructor
 
         #region Public Properties
