@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         /// </summary>
         public SigningDocument()
         {
-            // Both field lists start non-null, because both conversion methods call them without
+            // Both field lists start non-null, because ConvertFromCoreModel calls them without
             // checks.
             TextFields = new SigningDocumentFieldCollection();
             CheckboxFields = new SigningDocumentFieldCollection();
@@ -80,10 +80,15 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             coreModelObject.Name = this.Name;
             coreModelObject.Id = this.Id;
             // The fields are written into the collections that the new core object already owns.
-            // Precondition: TextFields and CheckboxFields are non-null, which deserialization does
-            // not guarantee when the member is absent.
-            this.TextFields.ConvertCollectionToCoreModel(coreModelObject.TextFields);
-            this.CheckboxFields.ConvertCollectionToCoreModel(coreModelObject.CheckboxFields);
+            // A null collection, which deserialization leaves when the member is absent, is skipped.
+            if (null != this.TextFields)
+            {
+                this.TextFields.ConvertCollectionToCoreModel(coreModelObject.TextFields);
+            }
+            if (null != this.CheckboxFields)
+            {
+                this.CheckboxFields.ConvertCollectionToCoreModel(coreModelObject.CheckboxFields);
+            }
             // InputDocument is optional and only converted when set.
             if (null != this.InputDocument)
             {
