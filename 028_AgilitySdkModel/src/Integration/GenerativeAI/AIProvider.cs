@@ -41,8 +41,9 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
         public DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider ConvertToCoreModel()
         {
             DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider returnObject = new DalsaTix.Core.Model.Integration.GenerativeAI.AIProvider();
-            // Summary is converted with no null check. Only Settings is treated as optional on the
+            // Summary is validated as present before conversion. Only Settings is treated as optional on the
             // way in.
+            ArgumentValidator.ValidateForNotNull(nameof(this.Summary), this.Summary);
             returnObject.Summary = this.Summary.ConvertToCoreModel();
             //allow settings to be null coming in from paylaod
             if (this.Settings != null) // settings can be null if it is just summary save
