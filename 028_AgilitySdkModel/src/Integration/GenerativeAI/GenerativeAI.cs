@@ -178,6 +178,7 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
             coreModel.ErrorMessage = this.ErrorMessage;
             coreModel.ExecutionFailed = this.ExecutionFailed;
             coreModel.RemovedItemCount = this.RemovedItemCount;
+            coreModel.ErrorCode = this.ErrorCode == 0 ? (DalsaTix.Common.ErrorHandling.ErrorCode?)null : (DalsaTix.Common.ErrorHandling.ErrorCode)this.ErrorCode;
             // Assumes GenerativeAIDebugInfo is not null. The constructor sets it, but
             // DataContractSerializer does not run constructors, so a deserialised instance without
             // this member reaches here with null.
