@@ -67,7 +67,11 @@ namespace Agility.Sdk.Model.Integration.GenerativeAI
             // This is a plain cast. A value with no matching enum member still converts and keeps
             // its number.
             coreModelObject.AIProviderType = (Enumerations.AIProviderType)AIProviderType;
-            coreModelObject.Identity = Identity.ConvertToCoreModel();
+            if (Identity != null)
+            {
+                coreModelObject.Identity = Identity.ConvertToCoreModel();
+            }
+
             coreModelObject.UseForCoPilot = UseForCoPilot;
 
             // LastModifiedBy is optional here. When it is null, the core object's LastModifiedBy
