@@ -42,7 +42,7 @@ namespace Agility.Sdk.Model.Integration
             set
             {
                 // The setter accepts null and raises the event even for the same value. A null
-                // Identity makes ConvertToCoreModel fail.
+                // Identity is skipped by ConvertToCoreModel.
                 this.identity = value;
                 this.OnPropertyChanged("Identity");
             }
@@ -87,8 +87,11 @@ namespace Agility.Sdk.Model.Integration
         {
             DalsaTix.Core.Model.Integration.IntegrationAssociation integrationAssociationCore = new DalsaTix.Core.Model.Integration.IntegrationAssociation();
 
-            // Identity is dereferenced without a check.
-            integrationAssociationCore.Identity = this.Identity.ConvertToCoreModel();
+            // Identity is converted only when present.
+            if (this.Identity != null)
+            {
+                integrationAssociationCore.Identity = this.Identity.ConvertToCoreModel();
+            }
             // The Int16 to enum cast is not range-checked, so any value reaches the core object.
             integrationAssociationCore.AssociationType = (IntegrationAssociationType)this.AssociationType;
 
