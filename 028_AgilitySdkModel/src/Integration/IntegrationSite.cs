@@ -1,6 +1,7 @@
 namespace Agility.Sdk.Model.Integration
 {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.Serialization;
@@ -173,20 +174,20 @@ namespace Agility.Sdk.Model.Integration
             // The SDK settings list is rebuilt. It is left untouched when the core list is null.
             if (coreModelObject.IntegrationSiteSettings != null) {
                 this.IntegrationSiteSettings = new IntegrationSiteSettingCollection();
+                var originalValues = new List<string>();
                 // The variable rewrite applies only when the add-in id equals this string exactly,
-                // using ordinal, case-sensitive comparison. It reads Identity.AddInId, so both
-                // must be set whenever settings are present.
-                if (coreModelObject.Identity.AddInId.Id == "A8D90EC3527C4A67989C191E24AB429A") // AddIn.USC.InstalledSiteId
+                // using ordinal, case-sensitive comparison. It is skipped when Identity or its AddInId is null.
+                if (coreModelObject.Identity != null && coreModelObject.Identity.AddInId != null && coreModelObject.Identity.AddInId.Id == "A8D90EC3527C4A67989C191E24AB429A") // AddIn.USC.InstalledSiteId
                 {
                     // This rewrites Value on the caller's core setting objects, not on copies.
-                    // Afterwards the core model holds JSON, and converting the same core object a
-                    // second time would hand JSON to the XML reader.
+                    // The original values are put back once the SDK copy has been made.
                     foreach (var uscSetting in coreModelObject.IntegrationSiteSettings) {
                         // Setting names are matched without regard to case, and every setting here
                         // must have a non-null Name. Other settings pass through unchanged.
                         if (uscSetting.Name.Equals("CredentialsSecretNameVars", StringComparison.OrdinalIgnoreCase)) {
                             // The Value of this setting is expected to be the XML form of the core
                             // VariableIdentityCollection.
+                            originalValues.Add(uscSetting.Value);
                             var coreVariablesCollection = (VariableIdentityCollection)DalsaTix.Common.Xml.XmlConverter.ConvertFromXml(uscSetting.Value, typeof(VariableIdentityCollection));
 
                             Agility.Sdk.Model.Variables.VariableIdentityCollection variablesCollection = new Agility.Sdk.Model.Variables.VariableIdentityCollection();
@@ -202,6 +203,14 @@ namespace Agility.Sdk.Model.Integration
                 // Runs after the rewrite, so the SDK copy receives the JSON form of the credential
                 // variables.
                 this.IntegrationSiteSettings.ConvertFromCoreModel(coreModelObject.IntegrationSiteSettings);
+
+                // Restore the caller's core setting values in the order they were rewritten.
+                int index = 0;
+                foreach (var uscSetting in coreModelObject.IntegrationSiteSettings) {
+                    if (index < originalValues.Count && uscSetting.Name.Equals("CredentialsSecretNameVars", StringComparison.OrdinalIgnoreCase)) {
+                        uscSetting.Value = originalValues[index++];
+                    }
+                }
             }
 
             // A null core resource keeps the current SDK LastModifiedResource.
