@@ -27,10 +27,17 @@ namespace Agility.Sdk.Model.Integration
         public IntegrationSiteSummary()
         {
             // Both converters use Identity and IntegrationSiteSettings without null checks, so
-            // these must be non-null. A deserialized summary gets neither from this constructor,
-            // because the serializer skips it.
+            // these must be non-null. The serializer skips this constructor, so OnDeserializing
+            // creates both for a deserialized summary.
             this.Identity = new IntegrationSiteIdentity();
             this.WebServiceUrl = string.Empty;
+            this.IntegrationSiteSettings = new IntegrationSiteSettingCollection();
+        }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.identity = new IntegrationSiteIdentity();
             this.IntegrationSiteSettings = new IntegrationSiteSettingCollection();
         }
         #region events
