@@ -106,9 +106,13 @@ namespace Agility.Sdk.Model.Integration.PerceptiveContent
             // Throws on null before anything is assigned, so no fields are partly overwritten.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            // Properties are copied back only into a collection that already exists on this
-            // object. A newly constructed instance has none, so its CustomProperties stay null
-            // after conversion.
+            // Properties are copied back into this object's collection, which is created first
+            // when a newly constructed instance has none and the server object holds some.
+            if (this.CustomProperties == null && coreModelObject.CustomProperties != null)
+            {
+                this.CustomProperties = new IntegrationDataCollection();
+            }
+
             if (this.CustomProperties != null)
             {
                 this.CustomProperties.ConvertFromCoreModel(coreModelObject.CustomProperties);
