@@ -133,8 +133,8 @@ namespace Agility.Sdk.Model.Integration.RagAI
                     coreModel.DocumentChunks.Add(item.ConvertToCoreModel());
                 }
             }
-            // ErrorCode is not copied to the core model, so a value set here never reaches the
-            // core object.
+            // ErrorCode is copied to the core model along with the error message.
+            coreModel.ErrorCode = ErrorCode == 0 ? (DalsaTix.Common.ErrorHandling.ErrorCode?)null : (DalsaTix.Common.ErrorHandling.ErrorCode)ErrorCode;
             coreModel.ErrorMessage = ErrorMessage;
             coreModel.ResultId = ResultId;
             coreModel.PromptResultPollIntervalInMilliseconds = PromptResultPollIntervalInMilliseconds;
