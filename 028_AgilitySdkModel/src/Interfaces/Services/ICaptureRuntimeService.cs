@@ -295,6 +295,8 @@ namespace Agility.Sdk.Model.Interfaces.Services
         object RestoreDocumentProblem(string sessionId, String documentId, CommonInfo commonInfo, ReportingData reportingData
             );
 
+        [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
         object RestoreDocumentProblem2(string sessionId, String sourceDocumentId, String sourceFolderId, String destinationDocId, String destinationFolderId, String parentFolderId, CommonInfo commonInfo, ReportingData reportingData);
 
         [OperationContract]
