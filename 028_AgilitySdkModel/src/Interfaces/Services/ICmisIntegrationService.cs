@@ -308,6 +308,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
         /// <param name="query">Search criteria.</param>
         /// <param name="documentType">Specifies the definition of a document, that is, the kind of information it contains and how it is used.</param>
         /// <returns>list of documents matching the sent parameters</returns>    
+        [OperationContract]
         StringCollection FindDocuments3(string sessionId, IntegrationSiteIdentity siteIdentity, IntegrationEventCategory list, IntegrationEventCategoryCollection parentCategories, Agility.Sdk.Model.Rules.Rule searchCriteria, VariableValue3Collection variables, string query, string documentType);
 
         /// <summary>
@@ -322,6 +323,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
         /// <param name="query">Search criteria.</param>
         /// <param name="documentType">Specifies the definition of a document, that is, the kind of information it contains and how it is used.</param>
         /// <returns>list of documents matching the sent parameters</returns>    
+        [OperationContract]
         StringCollection FindDocuments4(string sessionId, IntegrationSiteIdentity2 siteIdentity, IntegrationEventCategory list, IntegrationEventCategoryCollection parentCategories, Agility.Sdk.Model.Rules.Rule searchCriteria, VariableValue3Collection variables, string query, string documentType);
     }
 }
