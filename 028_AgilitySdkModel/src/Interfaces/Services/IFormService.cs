@@ -786,6 +786,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
         /// <param name="formFilter">Form filter</param>
         /// <returns>Form summaries</returns>
         [OperationContract]
+        [FaultContract(typeof(CustomExceptionDetail))]
         FormSummary4Collection GetForms3(string sessionId, FormFilter2 formFilter);
 
         /// <summary>
