@@ -119,6 +119,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
 			DocumentFieldCollection documentFields);
 
 		/// <remarks/>
+		[OperationContract]
 		string AddDocument2(
 			string sessionId,
 			AddTrimDocumentInput documentInput);
@@ -139,6 +140,7 @@ namespace Agility.Sdk.Model.Interfaces.Services
 			string recNumber);
 
 		/// <remarks/>
+		[OperationContract]
 		string CheckIn2(
 			string sessionId,
 			AddTrimDocumentInput documentInput);
