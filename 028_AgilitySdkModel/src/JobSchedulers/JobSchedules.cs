@@ -13,7 +13,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     public class JobSchedules : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.JobSchedulers.JobSchedules>
     {
         /// <summary>
-        /// Both members are created up front because both conversion methods use them without null
+        /// Both members are created up front because ConvertFromCoreModel uses them without null
         /// checks.
         /// </summary>
         public JobSchedules()
@@ -43,12 +43,18 @@ namespace Agility.Sdk.Model.JobSchedulers
             var coreJobSchedules = new DalsaTix.Core.Model.JobSchedulers.JobSchedules();
             // Items are copied one by one into the core object's own collection rather than
             // replacing it.
-            foreach (var jobSchedule in JobScheduleCollection.ConvertToCoreModel())
+            if (JobScheduleCollection != null)
             {
-                coreJobSchedules.JobScheduleCollection.Add(jobSchedule);
+                foreach (var jobSchedule in JobScheduleCollection.ConvertToCoreModel())
+                {
+                    coreJobSchedules.JobScheduleCollection.Add(jobSchedule);
+                }
             }
-            // Throws if LastJobSchedule has been set to null.
-            coreJobSchedules.LastJobSchedule = LastJobSchedule.ConvertToCoreModel();
+            // A null LastJobSchedule leaves the core object's value as it is.
+            if (LastJobSchedule != null)
+            {
+                coreJobSchedules.LastJobSchedule = LastJobSchedule.ConvertToCoreModel();
+            }
             return coreJobSchedules;
         }
 
