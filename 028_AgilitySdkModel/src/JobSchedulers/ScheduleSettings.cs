@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     {
         public ScheduleSettings()
         {
-            // Created eagerly because ConvertToCoreModel dereferences it without a null check.
+            // Created eagerly so a new instance always carries deployment settings.
             DeploymentScheduleSettings = new DeploymentScheduleSettings();
         }
 
@@ -30,8 +30,8 @@ namespace Agility.Sdk.Model.JobSchedulers
         public CoreJobSchedulers.ScheduleSettings ConvertToCoreModel()
         {
             var returnValue = new CoreJobSchedulers.ScheduleSettings();
-            // Throws if DeploymentScheduleSettings has been set to null.
-            returnValue.DeploymentScheduleSettings = DeploymentScheduleSettings.ConvertToCoreModel();
+            // Default deployment settings are used if DeploymentScheduleSettings is null.
+            returnValue.DeploymentScheduleSettings = (DeploymentScheduleSettings ?? new DeploymentScheduleSettings()).ConvertToCoreModel();
             return returnValue;
 
         }
