@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.JobSchedulers
     {
         /// <summary>
         /// Identity and InitParameters are created here because ConvertFromCoreModel writes into
-        /// Identity in place and ConvertToCoreModel dereferences it without a null check.
+        /// Identity in place.
         /// </summary>
         public UpdatedSchedule()
         {
@@ -107,9 +107,9 @@ namespace Agility.Sdk.Model.JobSchedulers
             coreObject.BusinessProcessId = BusinessProcessId;
             coreObject.DaysOfWeek = DaysOfWeek;
             coreObject.EndByDate = EndByDate;
-            // Throws NullReferenceException if a caller has set Identity to null, because it is
-            // not guarded like Category.
-            coreObject.Identity = Identity.ConvertToCoreModel();
+            // A null Identity (for example when the element was omitted on the wire) converts as
+            // the same empty identity the constructor would have created.
+            coreObject.Identity = (Identity ?? new ScheduleIdentity()).ConvertToCoreModel();
             // Always assigns a collection, so the core object gets an empty one rather than null
             // when InitParameters is null or empty.
             var coreInitParams = new DalsaTix.Core.Model.Variables.VariableCollection();
