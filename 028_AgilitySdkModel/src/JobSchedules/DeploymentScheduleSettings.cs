@@ -107,7 +107,7 @@ namespace Agility.Sdk.Model.JobSchedules
             // The flat core options are split back into form options, process options and device
             // options. Both sub-option objects are always newly created, so earlier values on them
             // are discarded.
-            if (coreModelObject.DeploymentImportOptions != null)
+            if (coreModelObject.DeploymentImportOptions != null && DeploymentSettings?.ImportOptions != null)
             {
                 // This dereferences DeploymentSettings and its ImportOptions, which depend on the
                 // core object's DeploymentSettings and on what
