@@ -38,9 +38,9 @@ namespace Agility.Sdk.Model.Jobs
         {
             var coreModelObject = new CoreJobModel.JobBreakpoint();
 
-            // JobBreakpointIdentity has no default and is not checked, so converting a breakpoint
-            // whose identity was never set throws.
-            coreModelObject.JobBreakpointIdentity = this.JobBreakpointIdentity.ConvertToCoreModel();
+            // JobBreakpointIdentity has no default, so a breakpoint whose identity was never set
+            // converts with no identity.
+            coreModelObject.JobBreakpointIdentity = this.JobBreakpointIdentity != null ? this.JobBreakpointIdentity.ConvertToCoreModel() : null;
             coreModelObject.Enabled = this.Enabled;
             return coreModelObject;
         }
