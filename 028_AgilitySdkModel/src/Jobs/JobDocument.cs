@@ -238,10 +238,10 @@ namespace Agility.Sdk.Model.Jobs
             helper.Source = Source;
             helper.Description = Description;
             helper.Comment = Comment;
-            // Status is converted without a null check, unlike DocumentType and RuleData. Status
-            // must therefore be non-null before this call, for example after a deserialized
-            // message that omitted it.
-            helper.Status = Status.ConvertToCoreModel();
+            // Status is converted only when present, like DocumentType and RuleData, since a
+            // deserialized message may omit it.
+            if (Status != null)
+                helper.Status = Status.ConvertToCoreModel();
             helper.RestrictedDocument = RestrictedDocument;
             if (RuleData != null)
                 helper.RuleData = RuleData.ConvertToCoreModel();
@@ -265,11 +265,12 @@ namespace Agility.Sdk.Model.Jobs
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.DocumentId = coreModelObject.DocumentId;
             this.Name = coreModelObject.Name;
-            // A DocumentType instance is created only when the core value is null. Otherwise the
-            // existing instance is overwritten in place, so it must already be non-null.
-            if (coreModelObject.DocumentType == null)
+            // A DocumentType instance is created when the core value or the current instance is
+            // null. Otherwise the existing instance is overwritten in place.
+            if (coreModelObject.DocumentType == null || DocumentType == null)
                 DocumentType = new DocumentTypeIdentity();
-            DocumentType.ConvertFromCoreModel(coreModelObject.DocumentType);
+            if (coreModelObject.DocumentType != null)
+                DocumentType.ConvertFromCoreModel(coreModelObject.DocumentType);
             this.Description = coreModelObject.Description;
             this.DateRequired = coreModelObject.DateRequired;
             this.DateReceived = coreModelObject.DateReceived;
@@ -279,11 +280,12 @@ namespace Agility.Sdk.Model.Jobs
             // Status is filled in place rather than replaced, so it must be non-null here.
             this.Status.ConvertFromCoreModel(coreModelObject.Status);
             this.RestrictedDocument = coreModelObject.RestrictedDocument;
-            // The same pattern as DocumentType applies: a new instance is created only when the
-            // core value is null, and an existing one is reused and overwritten.
-            if (coreModelObject.RuleData == null)
+            // The same pattern as DocumentType applies: a new instance is created when the
+            // core value or the current instance is null, and an existing one is reused and overwritten.
+            if (coreModelObject.RuleData == null || RuleData == null)
                 RuleData = new DocumentProcessRuleData();
-            RuleData.ConvertFromCoreModel(coreModelObject.RuleData);
+            if (coreModelObject.RuleData != null)
+                RuleData.ConvertFromCoreModel(coreModelObject.RuleData);
             if (coreModelObject.JobDocumentIdentity != null)
             {
                 JobDocumentIdentity = new JobDocumentIdentity();
