@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Jobs
     /// Used to serialize the JobDocumentRule.
     /// </summary>
     [DataContract(Name = "JobDocumentRule", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class JobDocumentRule : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobDocumentRule>
+    public class JobDocumentRule : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Jobs.JobDocumentRule>, INotifyPropertyChanged
     {
         /// <summary>
         /// Constructor for <see cref="JobDocumentRule"/>.
@@ -299,12 +299,12 @@ namespace Agility.Sdk.Model.Jobs
             // PropertyChanged once per assignment for any attached listener.
             this.Name = coreModelObject.Name;
 
-            if (coreModelObject.DocumentType == null)
+            if (coreModelObject.DocumentType != null && this.DocumentType == null)
             {
                 this.DocumentType = new DocumentTypeIdentity();
                 this.DocumentType.ConvertFromCoreModel(coreModelObject.DocumentType);
             }
-            else
+            else if (coreModelObject.DocumentType != null)
             {
                 this.DocumentType.ConvertFromCoreModel(coreModelObject.DocumentType);
             }
@@ -317,12 +317,12 @@ namespace Agility.Sdk.Model.Jobs
             this.Status = coreModelObject.Status;
             this.RestrictedDocument = coreModelObject.RestrictedDocument;
 
-            if (coreModelObject.RuleData == null)
+            if (coreModelObject.RuleData != null && this.RuleData == null)
             {
                 this.RuleData = new DocumentProcessRuleData();
                 this.RuleData.ConvertFromCoreModel(coreModelObject.RuleData);
             }
-            else
+            else if (coreModelObject.RuleData != null)
             {
                 this.RuleData.ConvertFromCoreModel(coreModelObject.RuleData);
             }
