@@ -494,10 +494,10 @@ namespace Agility.Sdk.Model.Jobs
             // Copied unchanged, including null.
             SubJobId = coreModelObject.SubJobId;
 
-            // The nested converters fill the existing SDK objects in place. They do not create new
-            // ones.
+            // The nested converters fill the existing SDK objects in place. New ones are created
+            // only when none exist yet.
             if(coreModelObject.Case != null)
-                Case.ConvertFromCoreModel(coreModelObject.Case);
+                (Case = Case ?? new CaseProcesses.CaseIdentity()).ConvertFromCoreModel(coreModelObject.Case);
             
             StartTimeFrom = coreModelObject.StartTimeFrom;
             StartTimeTo = coreModelObject.StartTimeTo;
@@ -505,24 +505,24 @@ namespace Agility.Sdk.Model.Jobs
             FinishTimeTo = coreModelObject.FinishTimeTo;
 
             if(coreModelObject.Creator != null)
-                Creator.ConvertFromCoreModel(coreModelObject.Creator);
+                (Creator = Creator ?? new Resources.ResourceIdentity()).ConvertFromCoreModel(coreModelObject.Creator);
             
             IsWorkerResource = coreModelObject.IsWorkerResource;
 
             if(coreModelObject.Process != null)
-                Process.ConvertFromCoreModel(coreModelObject.Process);
+                (Process = Process ?? new Processes.ProcessIdentity()).ConvertFromCoreModel(coreModelObject.Process);
             
             // Enum-to-short casts reverse the casts in ConvertToCoreModel. A core value outside
             // short range would wrap silently.
             JobStatus = (short) coreModelObject.JobStatus;
 
             if(coreModelObject.OriginServer != null)
-                OriginServer.ConvertFromCoreModel(coreModelObject.OriginServer);
+                (OriginServer = OriginServer ?? new Server.ServerIdentity()).ConvertFromCoreModel(coreModelObject.OriginServer);
             
             MaxNumberToRetrieve = coreModelObject.MaxNumberToRetrieve;
 
             if(coreModelObject.Category != null)
-                Category.ConvertFromCoreModel(coreModelObject.Category);
+                (Category = Category ?? new Categories.CategoryIdentity()).ConvertFromCoreModel(coreModelObject.Category);
             
             SearchInSubcategories = coreModelObject.SearchInSubcategories;
             UseJobPriority = coreModelObject.UseJobPriority;
@@ -531,13 +531,13 @@ namespace Agility.Sdk.Model.Jobs
             DueDateTo = coreModelObject.DueDateTo;
 
             if(coreModelObject.WorkQueueDefinition != null)
-                WorkQueueDefinition.ConvertFromCoreModel(coreModelObject.WorkQueueDefinition.Identity);
+                (WorkQueueDefinition = WorkQueueDefinition ?? new WorkQueueDefinitions.WorkQueueDefinitionIdentity()).ConvertFromCoreModel(coreModelObject.WorkQueueDefinition.Identity);
             
             if(coreModelObject.FieldFilter != null)
-                FieldFilter.ConvertFromCoreModel(coreModelObject.FieldFilter);
+                (FieldFilter = FieldFilter ?? new WorkQueueDefinitions.FieldFilter()).ConvertFromCoreModel(coreModelObject.FieldFilter);
             
             if(coreModelObject.JobOwner != null)
-                JobOwner.ConvertFromCoreModel(coreModelObject.JobOwner);
+                (JobOwner = JobOwner ?? new Resources.ResourceIdentity()).ConvertFromCoreModel(coreModelObject.JobOwner);
             
             JobState = coreModelObject.JobState;
             // Uses the same short encoding that ConvertToCoreModel casts back.
@@ -563,16 +563,16 @@ namespace Agility.Sdk.Model.Jobs
             UseScoreFilter = coreModelObject.UseScoreFilter;
 
             if(coreModelObject.ScoreFilter != null)
-                ScoreFilter.ConvertFromCoreModel(coreModelObject.ScoreFilter);
+                (ScoreFilter = ScoreFilter ?? new Sdk.Model.Activities.ScoreFilter()).ConvertFromCoreModel(coreModelObject.ScoreFilter);
             
             ReturnScore = coreModelObject.ReturnScore;
             
-            // Collections are filled through the existing SDK instances, not rebuilt.
+            // Collections are filled through the existing SDK instances, created only when absent.
             if (coreModelObject.JobIdsFilter != null)
-                JobIdsFilter.ConvertFromCoreModel(coreModelObject.JobIdsFilter);
+                (JobIdsFilter = JobIdsFilter ?? new JobIdentityCollection()).ConvertFromCoreModel(coreModelObject.JobIdsFilter);
 
             if(coreModelObject.SortOptions != null)
-                SortOptions.ConvertFromCoreModel(coreModelObject.SortOptions);
+                (SortOptions = SortOptions ?? new Queries.JobSortOptionsCollection()).ConvertFromCoreModel(coreModelObject.SortOptions);
         }
 
         /// <summary>
