@@ -29,9 +29,7 @@ namespace Agility.Sdk.Model.Jobs
         /// </summary>
         public JobHistory()
         {
-            // These three are created up front because ConvertFromCoreModel writes into
-            // ActivityType.FormattedAsText and ActivityType.Value without creating ActivityType
-            // first.
+            // These three are created up front so that a new instance already has them set.
             Status = new JobHistoryStatus();
             NodeType = new NodeType();
             ActivityType = new ActivityType();
@@ -47,8 +45,7 @@ namespace Agility.Sdk.Model.Jobs
         public JobHistory(Node node)
         {
             // When node is null nothing is initialised, so Status, NodeType and ActivityType stay
-            // null. A later ConvertFromCoreModel then fails on ActivityType, and
-            // ConvertToCoreModel fails on every one of them.
+            // null. A later ConvertToCoreModel then fails on every one of them.
             if (node != null)
             {
                 Node           = new JobNodeIdentity();
@@ -91,7 +88,7 @@ namespace Agility.Sdk.Model.Jobs
                           ResourceIdentity resourceIdentity)
         {
             // Unlike the other constructors, this one leaves NodeType and ActivityType null, so
-            // they must be assigned before either conversion is used.
+            // they must be assigned before ConvertToCoreModel is used.
             Node                = jobNodeIdentity;
             Process             = processIdentity; 
             Status              = new JobHistoryStatus();
@@ -300,6 +297,10 @@ namespace Agility.Sdk.Model.Jobs
             }
 
             NodeType = new Nodes.NodeType();
+            if (ActivityType == null)
+            {
+                ActivityType = new ActivityType();
+            }
             // Node type values of 10001 and above are not in the core NodeType enumeration. For
             // them the raw value is kept and the display text comes from the node's own name,
             // which is also copied into the activity text. For example, 10005 keeps Value 10005
@@ -308,8 +309,7 @@ namespace Agility.Sdk.Model.Jobs
             {
                 NodeType.Value = coreModelObject.NodeType;
                 NodeType.FormattedAsText = coreModelObject.NodeName;
-                // This line runs before ActivityType is replaced, so ActivityType must already
-                // exist on this instance. This only holds after the default or Node constructor.
+                // ActivityType is created above when this instance does not have one yet.
                 ActivityType.FormattedAsText = NodeType.FormattedAsText;
             }
             else
