@@ -16,6 +16,12 @@ namespace Agility.Sdk.Model.Jobs
             JobMetaDetails = new MetaFieldDetailsCollection();
         }
 
+        [OnDeserializing]
+        private void InitializeJobMetaDetailsOnDeserializing(StreamingContext context)
+        {
+            JobMetaDetails = new MetaFieldDetailsCollection();
+        }
+
         [DataMember(Order = 3, IsRequired = false)]
         public MetaFieldDetailsCollection JobMetaDetails { get; set; }
 
