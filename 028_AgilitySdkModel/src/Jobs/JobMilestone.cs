@@ -86,9 +86,9 @@ namespace Agility.Sdk.Model.Jobs
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             Name = coreModelObject.Name;
-            // Reads .Value, so the core TargetFinishTime must have a value. A null here throws
-            // InvalidOperationException after Name has already been assigned.
-            TargetDateTime = coreModelObject.TargetFinishTime.Value;
+            // An unset core TargetFinishTime becomes DateTime.MinValue, matching what
+            // ConvertToCoreModel sends for an unset value.
+            TargetDateTime = coreModelObject.TargetFinishTime.GetValueOrDefault();
             // Stays nullable. Null keeps the meaning that the milestone is outstanding.
             ActualDateTime = coreModelObject.ActualDate;
             DisplayName = coreModelObject.DisplayName;
