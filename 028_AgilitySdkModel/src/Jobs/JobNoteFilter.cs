@@ -57,7 +57,7 @@ namespace  Agility.Sdk.Model.Jobs
         /// <inheritdoc />
         public DalsaTix.Core.Model.Jobs.JobNoteFilter ConvertToCoreModel()
         {
-            // UseNoteType is always sent as false, regardless of whether NoteTypeId is set.
+            // UseNoteType is sent as true only when NoteTypeId is set.
             var jobNoteFilter = new DalsaTix.Core.Model.Jobs.JobNoteFilter();
 
             jobNoteFilter.NoteTypeId = NoteTypeId;
@@ -68,7 +68,7 @@ namespace  Agility.Sdk.Model.Jobs
             // The short is cast to the core enumeration with no range check, so any value passes
             // through.
             jobNoteFilter.ResourceFilter = (DalsaTix.Core.Model.Enumerations.ResourceFilterType)ResourceFilter;
-            jobNoteFilter.UseNoteType = false;
+            jobNoteFilter.UseNoteType = !String.IsNullOrEmpty(NoteTypeId);
 
             return jobNoteFilter;
         }
