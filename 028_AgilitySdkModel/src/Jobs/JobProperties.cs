@@ -269,8 +269,8 @@ namespace Agility.Sdk.Model.Jobs
         public DalsaTix.Core.Model.Jobs.JobProperties ConvertToCoreModel()
         {
             var helper = new DalsaTix.Core.Model.Jobs.JobProperties();
-            // ProcessIdentity, Creator, AssociatedCase, ExpectedDuration, Owner, Status, JobType,
-            // TimeSpent, SLAStatus, Variables, Milestones, Events and Roles are all dereferenced
+            // ProcessIdentity, Creator, AssociatedCase, Status, JobType,
+            // SLAStatus, Variables, Milestones, Events and Roles are all dereferenced
             // without null checks. Every one of them must be non-null before this method runs.
             helper.ProcessIdentity = ProcessIdentity.ConvertToCoreModel();
             helper.Creator = Creator.ConvertToCoreModel();
@@ -281,11 +281,13 @@ namespace Agility.Sdk.Model.Jobs
             helper.Cost = Cost;
             helper.ExpectedCost = ExpectedCost;
             // Only the Seconds value of the converted period reaches the core model.
-            helper.ExpectedDurationInSeconds = ExpectedDuration.ConvertToCoreModel().Seconds;
+            if (ExpectedDuration != null)
+                helper.ExpectedDurationInSeconds = ExpectedDuration.ConvertToCoreModel().Seconds;
             helper.ExpectedFinishDate = ExpectedFinishDateTime;
             helper.FinishDate = FinishDateTime;
             helper.HoldTime = HoldDateTime;
-            helper.Owner = Owner.ConvertToCoreModel();
+            if (Owner != null)
+                helper.Owner = Owner.ConvertToCoreModel();
             helper.JobPercent = PercentageComplete;
             helper.JobSpend = Spend;
             // A C# enum cast does not validate its input. A numeric value with no matching core
@@ -293,7 +295,8 @@ namespace Agility.Sdk.Model.Jobs
             helper.JobStatus = (core.JobStatus)Status.Value;
             helper.JobState = State;
             helper.JobType = (core.JobType)JobType.Value;
-            helper.TimeSpentInSecs = TimeSpent.ConvertToCoreModel().Seconds;
+            if (TimeSpent != null)
+                helper.TimeSpentInSecs = TimeSpent.ConvertToCoreModel().Seconds;
             helper.StartTime = StartDateTime;
             // These lines write into the SLAStatus object the core model already holds instead of
             // assigning a new one. Value maps to Level and FormattedAsText maps to Name, and
