@@ -77,11 +77,13 @@ namespace Agility.Sdk.Model.Jobs
             }
             jobWithDocumentsInitialization.StartDate = StartDate;
 
+            if (Documents != null)
             foreach (var documentField in Documents.ConvertToCoreModel())
             {
                 jobWithDocumentsInitialization.Documents.Add(documentField);
             }
 
+            if (FolderFields != null)
             foreach (var folderField in FolderFields.ConvertToCoreModel())
             {
                 jobWithDocumentsInitialization.FolderFields.Add(folderField);
