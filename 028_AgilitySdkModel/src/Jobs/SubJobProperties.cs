@@ -27,6 +27,7 @@ namespace Agility.Sdk.Model.Jobs
             Process = new ProcessIdentity();
             Variables = new JobVariableCollection();
             History = new JobHistoryCollection();
+            ProcessType = new ProcessType();
             Roles = new JobRoleCollection();
         }
 
