@@ -140,7 +140,10 @@ namespace Agility.Sdk.Model.Jobs
                 subJobProperties.History.Add(jobHistory);
             }
 
-            subJobProperties.ProcessType = this.ProcessType.ConvertToCoreModel();
+            if (this.ProcessType != null)
+            {
+                subJobProperties.ProcessType = this.ProcessType.ConvertToCoreModel();
+            }
             subJobProperties.ExpectedFinishDateTime = this.ExpectedFinishDateTime;
 
             // Roles is given a new RoleCollection here instead of relying on one from the core
