@@ -24,6 +24,13 @@ namespace Agility.Sdk.Model.Jobs
             Process = new ProcessIdentity();
         }
 
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            Category = new CategoryIdentity();
+            Process = new ProcessIdentity();
+        }
+
         /// <summary>
         /// Gets or sets StartTimeFrom
         /// </summary>
