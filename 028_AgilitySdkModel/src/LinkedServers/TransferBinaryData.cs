@@ -18,8 +18,8 @@ namespace Agility.Sdk.Model.LinkedServers
         /// </summary>
         public TransferBinaryData()
         {
-            // ConvertToCoreModel and ConvertFromCoreModel use both members without a null check,
-            // so they rely on these defaults. The data contract serializer does not run this
+            // ConvertFromCoreModel uses both members without a null check,
+            // so it relies on these defaults. The data contract serializer does not run this
             // constructor when it deserializes a message.
             this.BinaryOffsets = new BinaryOffsetCollection();
             this.UserCredentials = new UserCredentials();
@@ -108,9 +108,9 @@ namespace Agility.Sdk.Model.LinkedServers
 
             // Offsets are written into the collection the new core object already holds; that
             // collection is never replaced here.
-            this.BinaryOffsets.ConvertCollectionToCoreModel(result.BinaryOffsets);
+            (this.BinaryOffsets ?? new BinaryOffsetCollection()).ConvertCollectionToCoreModel(result.BinaryOffsets);
 
-            result.UserCredentials = this.UserCredentials.ConvertToCoreModel();
+            result.UserCredentials = (this.UserCredentials ?? new UserCredentials()).ConvertToCoreModel();
             return result;
         }
 
