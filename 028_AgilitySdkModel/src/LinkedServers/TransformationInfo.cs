@@ -14,8 +14,8 @@ namespace Agility.Sdk.Model.LinkedServers
         /// </summary>
         public TransformationInfo()
         {
-            // ConvertFromCoreModel fills this instance in place, so it depends on this default
-            // being present.
+            // ConvertFromCoreModel fills this instance in place, and creates one when it is
+            // absent.
             this.TransferBinaryInfo = new TransferBinaryInfo();
         }
 
@@ -81,6 +81,11 @@ namespace Agility.Sdk.Model.LinkedServers
             // to null.
             if (coreModelObject.TransferBinaryInfo != null)
             {
+                if (this.TransferBinaryInfo == null)
+                {
+                    this.TransferBinaryInfo = new TransferBinaryInfo();
+                }
+
                 this.TransferBinaryInfo.ConvertFromCoreModel(coreModelObject.TransferBinaryInfo);
             }
 
