@@ -23,8 +23,8 @@ namespace Agility.Sdk.Model.Management
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors", MessageId = "Agility.Sdk.Model.Server.ServiceType.#.ctor()")]
         public MachineServiceProfile()
         {
-            // ServiceType is created here because both conversions use it without a null check.
-            // Setting it to null makes either conversion throw NullReferenceException.
+            // ServiceType is created here because ConvertFromCoreModel uses it without a null check.
+            // Setting it to null makes that conversion throw NullReferenceException.
             this.ServiceType = new Agility.Sdk.Model.Server.ServiceType();
         }
 
@@ -100,8 +100,11 @@ namespace Agility.Sdk.Model.Management
             // MachineName is copied as is, including null. MachineId is always copied, so an unset
             // id is sent as 0.
             returnValue.MachineName = this.MachineName;
-            // Unlike Identity, ServiceType is converted without a guard.
-            returnValue.ServiceType = this.ServiceType.ConvertToCoreModel();
+            // Like Identity, ServiceType is converted only when set.
+            if (this.ServiceType != null)
+            {
+                returnValue.ServiceType = this.ServiceType.ConvertToCoreModel();
+            }
            
             return returnValue;
         }
