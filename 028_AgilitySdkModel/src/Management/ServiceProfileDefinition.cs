@@ -24,8 +24,8 @@ namespace Agility.Sdk.Model.Management
     {
         /// <summary>
         /// This constructor runs only for instances created in code. The serializer skips it, so a
-        /// received message that omits TaskType yields a null TaskType, and ConvertToCoreModel
-        /// needs it set.
+        /// received message that omits TaskType yields a null TaskType, which ConvertToCoreModel
+        /// treats as a default task type.
         /// </summary>
         public WorkerTaskHistorySettings()
         {
@@ -55,7 +55,7 @@ namespace Agility.Sdk.Model.Management
             DalsaTix.Core.Model.Management.WorkerTaskHistorySettings coreModelObject =
                 new DalsaTix.Core.Model.Management.WorkerTaskHistorySettings()
                 {
-                    TaskType = (WorkerTaskType)this.TaskType.TaskType,
+                    TaskType = (WorkerTaskType)(this.TaskType != null ? this.TaskType.TaskType : new Server.WorkerTaskType().TaskType),
                     RetentionPeriodInSeconds = this.RetentionPeriodInSeconds
                 };
 
