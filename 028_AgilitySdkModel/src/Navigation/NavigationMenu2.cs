@@ -267,9 +267,12 @@ namespace Agility.Sdk.Model.Navigation
 			}
 			// Reads the field directly; it holds the same value as the Language property.
 			entity.Language = this.language;
-			// Fills the new entity's StringMappings in place. LocalisedStrings must be non-null
-			// here, as in ConvertFromCoreModel.
-			this.LocalisedStrings.ConvertCollectionToCoreModel(entity.StringMappings);
+			// Fills the new entity's StringMappings in place. A null LocalisedStrings, as after
+			// deserializing a message without it, leaves them untouched.
+			if ((this.LocalisedStrings != null))
+			{
+				this.LocalisedStrings.ConvertCollectionToCoreModel(entity.StringMappings);
+			}
 			return entity;
 		}
 		
