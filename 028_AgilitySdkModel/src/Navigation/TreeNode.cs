@@ -24,8 +24,8 @@ namespace Agility.Sdk.Model.Navigation
         /// </summary>		
         public TreeNode()
         {
-            // The constructor creates all three collections because ConvertFromCoreModel fills
-            // Mappings without a null check. DataContractSerializer does not run constructors, so
+            // The constructor creates all three collections so a new node starts with empty
+            // collections. DataContractSerializer does not run constructors, so
             // on a deserialized instance a collection missing from the message stays null.
             mappings = new ParamMappingCollection();
             accessList = new UserAccess();
@@ -442,8 +442,8 @@ namespace Agility.Sdk.Model.Navigation
                 return this.mappings;
             }
 
-            // Null may be assigned. ConvertToCoreModel then skips mappings, but
-            // ConvertFromCoreModel uses Mappings without a check.
+            // Null may be assigned. ConvertToCoreModel then skips mappings, and
+            // ConvertFromCoreModel creates a new collection.
             set
             {
                 this.mappings = value;
@@ -649,8 +649,12 @@ namespace Agility.Sdk.Model.Navigation
             this.AccessKey = coreModelObject.accesskey;            
             this.Width = coreModelObject.width;            
             this.Height = coreModelObject.height;           
-            // Requires Mappings to be non-null. The constructor sets it, but the setter or
-            // deserialization can leave it null.
+            // The constructor sets Mappings, but the setter or deserialization can leave it null.
+            if (this.Mappings == null)
+            {
+                this.Mappings = new ParamMappingCollection();
+            }
+
             this.Mappings.ConvertFromCoreModel(coreModelObject.mappings);
             
             // The existing AccessList, Nodes and Parent instances are reused and filled in place,
