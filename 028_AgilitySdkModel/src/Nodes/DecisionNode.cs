@@ -42,8 +42,8 @@ namespace Agility.Sdk.Model.Nodes
         /// </summary>
         public DecisionNode()
         {
-            // TruePath starts as an empty identity because ConvertFromCoreModel converts into it
-            // without creating one, while Outcome starts null and is created on demand.
+            // TruePath starts as an empty identity, while Outcome starts null; ConvertFromCoreModel
+            // creates either one on demand.
             // Deserialization skips constructors, so a received instance may have no TruePath.
             this.truePath = new NodeIdentity();
             // New decisions start marked as needing validation.
@@ -297,9 +297,14 @@ namespace Agility.Sdk.Model.Nodes
 
             if (decisionNode.TruePath != null)
             {
-                // This converts into the existing TruePath, which must be non-null here. A missing
+                // This converts into the existing TruePath, creating one first if it is null. A missing
                 // path on the entity clears TruePath, whereas a missing Outcome below leaves the
                 // current one in place.
+                if (this.TruePath == null)
+                {
+                    this.TruePath = new NodeIdentity();
+                }
+
                 this.TruePath.ConvertFromCoreModel(decisionNode.TruePath);
             }
             else
