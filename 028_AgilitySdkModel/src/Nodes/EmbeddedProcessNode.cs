@@ -177,10 +177,13 @@ namespace Agility.Sdk.Model.Nodes
 
             // EmbeddedName mirrors the process identity Id, matching what ConvertToCoreModel
             // writes.
-            EmbeddedName = embeddedProcessNode.ProcessIdentity.Id;
-
             if (embeddedProcessNode.ProcessIdentity != null)
             {
+                EmbeddedName = embeddedProcessNode.ProcessIdentity.Id;
+                if (ProcessIdentity == null)
+                {
+                    ProcessIdentity = new ProcessIdentity();
+                }
                 ProcessIdentity.ConvertFromCoreModel(embeddedProcessNode.ProcessIdentity);
             }
 
