@@ -952,6 +952,7 @@ namespace Agility.Sdk.Model.Nodes
                 DesignTimeType = nodeToMap.DesignTimeType;
                 InheritNodeGroupColorFromSystem = nodeToMap.InheritNodeGroupColorFromSystem;
                 NodeColorGroup = nodeToMap.NodeColorGroup;
+                ConditionPathDescription = nodeToMap.ConditionPathDescription;
             }
         }
 
