@@ -180,9 +180,22 @@ namespace Agility.Sdk.Model.Nodes
             this.IsDependentNodeOptional = coreModelObject.IsDependentNodeOptional;
             this.IsLibraryItem = coreModelObject.IsLibraryItem;
             this.LibraryItemName = coreModelObject.LibraryItemName;
-            // Both nested objects are filled in place rather than replaced, so no PropertyChanged
-            // is raised for Identity or EmbeddedProcess, and each must already be non-null.
-            this.EmbeddedProcess.ConvertFromCoreModel(coreModelObject.EmbeddedProcess);
+            // Identity is filled in place rather than replaced, so no PropertyChanged is raised
+            // for it, and it must already be non-null. EmbeddedProcess is filled in place when it
+            // exists, created when missing, and set to null when the core object has none.
+            if (coreModelObject.EmbeddedProcess == null)
+            {
+                this.EmbeddedProcess = null;
+            }
+            else
+            {
+                if (this.EmbeddedProcess == null)
+                {
+                    this.EmbeddedProcess = new ProcessIdentity();
+                }
+
+                this.EmbeddedProcess.ConvertFromCoreModel(coreModelObject.EmbeddedProcess);
+            }
             this.IsAutomaticActivity = coreModelObject.IsAutomaticActivity;
         }
 
