@@ -236,7 +236,7 @@ namespace Agility.Sdk.Model.Nodes
             activityNode.Identity.Name = this.Name;
 
             activityNode.NodeDescription = this.Description;
-            activityNode.TargetDuration = this.TargetDuration.ConvertToCoreModel();
+            activityNode.TargetDuration = (this.TargetDuration ?? new Duration()).ConvertToCoreModel();
             activityNode.ExpectedCost = this.ExpectedCost;
             activityNode.AssociatedFile = this.AssociateFile;
 
