@@ -200,6 +200,7 @@ namespace Agility.Sdk.Model.Nodes
             {
                 restartAtNode.id = sourceRestartAtNode.Id;
                 restartAtNode.Name = sourceRestartAtNode.Name;
+                restartAtNode.NodeType = sourceRestartAtNode.NodeType;
                 restartAtNode.ParentNode = sourceRestartAtNode.ParentNode;
                 restartAtNode.ProcessIdentity = sourceRestartAtNode.ProcessIdentity;
             }
