@@ -51,14 +51,14 @@ namespace Agility.Sdk.Model.Package
         /// </returns>
         public virtual DalsaTix.Core.Model.Package.ImportPackageParameter ConvertToCoreModel()
         {
-            // PackageImportOptions must be set before calling this, because it is dereferenced
-            // without a null check. The StreamData array reference is passed on as is, so the core
+            // PackageImportOptions is optional; when it is not set, the core object gets no
+            // import options. The StreamData array reference is passed on as is, so the core
             // object shares the same bytes.
             return new DalsaTix.Core.Model.Package.ImportPackageParameter()
             {
                 SessionId = this.SessionId,
                 StreamData = this.StreamData,
-                PackageImportOptions = this.PackageImportOptions.ConvertToCoreModel()
+                PackageImportOptions = this.PackageImportOptions == null ? null : this.PackageImportOptions.ConvertToCoreModel()
             };
         }
 
