@@ -265,9 +265,35 @@ namespace Agility.Sdk.Model.Package
         {
             // Throws when the core object is null, before any member of this object is touched.
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            // ProcessExportOption is not created here, so this call needs it to be set already,
-            // and it passes on the core value even when that is null.
-            ProcessExportOption.ConvertFromCoreModel(coreModelObject.ProcessExportOption);
+            // ProcessExportOption is created when needed and mapped only when the core value is set.
+            if (coreModelObject.ProcessExportOption != null)
+            {
+                if (ProcessExportOption == null)
+                {
+                    ProcessExportOption = new ProcessExportOptions();
+                }
+                ProcessExportOption.ConvertFromCoreModel(coreModelObject.ProcessExportOption);
+            }
+            if (coreModelObject.DashboardExportImportOptions != null)
+            {
+                DashboardExportImportOptions = new DashboardExportImportOptions();
+                DashboardExportImportOptions.ConvertFromCoreModel(coreModelObject.DashboardExportImportOptions);
+            }
+            if (coreModelObject.AlertExportOption != null)
+            {
+                AlertExportOptions = new AlertExportOptions();
+                AlertExportOptions.ConvertFromCoreModel(coreModelObject.AlertExportOption);
+            }
+            if (coreModelObject.ReportExportOptions != null)
+            {
+                ReportExportOptions = new ReportExportOptions();
+                ReportExportOptions.ConvertFromCoreModel(coreModelObject.ReportExportOptions);
+            }
+            if (coreModelObject.FormExportOptions != null)
+            {
+                FormExportOptions = new FormExportOptions();
+                FormExportOptions.ConvertFromCoreModel(coreModelObject.FormExportOptions);
+            }
             // Each collection is replaced by a new one, so entries from an earlier conversion are
             // never merged with the core values.
             this.Processes = new ProcessIdentityCollection();
@@ -301,6 +327,17 @@ namespace Agility.Sdk.Model.Package
                     Name = SdkAlertIdentity.Name
                 };
                 this.Alerts.Add(SdkalertIdentity);
+            }
+
+            this.Events = new BusinessEvents.EventDefinitionIdentityCollection();
+            foreach (DalsaTix.Core.Model.BusinessEvents.EventDefinitionIdentity coreEventIdentity in coreModelObject.Events)
+            {
+                var sdkEventIdentity = new BusinessEvents.EventDefinitionIdentity()
+                {
+                    Id = coreEventIdentity.Id,
+                    Name = coreEventIdentity.Name
+                };
+                this.Events.Add(sdkEventIdentity);
             }
 
             this.Targets = new BusinessEvents.TargetDefinitionIdentityCollection();
@@ -352,15 +389,14 @@ namespace Agility.Sdk.Model.Package
             }
 
             this.Reports = new Reports.ReportIdentityCollection();
-            // This loop reads the core Skins collection, so Reports is filled from skin identities
-            // and the core Reports collection is not read here.
-            foreach (DalsaTix.Core.Model.Skins.SkinIdentity SdkSkinIdentity in coreModelObject.Skins)
+            // This loop reads the core Reports collection.
+            foreach (DalsaTix.Core.Model.Server.ReportIdentity coreReportIdentity in coreModelObject.Reports)
             {
                 Reports.ReportIdentity sdkReportIdentity = new Reports.ReportIdentity()
                 {
-                    Id = SdkSkinIdentity.Id,
-                    Name = SdkSkinIdentity.Name,
-                    Version = SdkSkinIdentity.Version
+                    Id = coreReportIdentity.Id,
+                    Name = coreReportIdentity.Name,
+                    Version = coreReportIdentity.Version
                 };
                 this.Reports.Add(sdkReportIdentity);
             }
@@ -469,13 +505,15 @@ namespace Agility.Sdk.Model.Package
         public override void ConvertFromCoreModel(DalsaTix.Core.Model.Package.PackageExportOptions coreModelObject)
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            // The base conversion calls ConvertFromCoreModel on the base ProcessExportOption,
-            // which must already be non-null.
+            // The base conversion maps the base ProcessExportOption, creating it when needed.
             base.ConvertFromCoreModel(coreModelObject);
             if (coreModelObject.ProcessExportOption != null)
             {
-                // This needs the ProcessExportOptions2 instance to exist already, because it is
-                // not created here.
+                // The ProcessExportOptions2 instance is created here when it is not set yet.
+                if (ProcessExportOption == null)
+                {
+                    ProcessExportOption = new ProcessExportOptions2();
+                }
                 ProcessExportOption.ConvertFromCoreModel(coreModelObject.ProcessExportOption);
             }
         }
