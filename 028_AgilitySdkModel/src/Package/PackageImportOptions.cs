@@ -40,10 +40,11 @@ namespace Agility.Sdk.Model.Package
         /// </summary>
         public virtual DalsaTix.Core.Model.Package.PackageImportOptions ConvertToCoreModel()
         {
-            // Throws when ProcessImportOptions is null, because this type never creates one.
+            // This type never creates ProcessImportOptions; when it is not set, the core object gets
+            // default process options, as the core constructor gives.
             return new DalsaTix.Core.Model.Package.PackageImportOptions() 
             {
-                ProcessImportOptions = ProcessImportOptions.ConvertToCoreModel()
+                ProcessImportOptions = ProcessImportOptions != null ? ProcessImportOptions.ConvertToCoreModel() : new DalsaTix.Core.Model.Processes.ProcessImportOptions()
             };
         }
 
@@ -54,8 +55,12 @@ namespace Agility.Sdk.Model.Package
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             
-            // Requires ProcessImportOptions to be set already; the core value is passed on even
+            // Creates ProcessImportOptions when missing; the core value is passed on even
             // when null.
+            if (ProcessImportOptions == null)
+            {
+                ProcessImportOptions = new ProcessImportOptions();
+            }
             ProcessImportOptions.ConvertFromCoreModel(coreModelObject.ProcessImportOptions);
         }
 
@@ -116,8 +121,7 @@ namespace Agility.Sdk.Model.Package
         /// </summary>
         public new ExtensionDataObject ExtensionData { get; set; }
         /// <summary>
-        /// This builds a new core object and does not call the base conversion, which would throw
-        /// when ProcessImportOptions is null.
+        /// This builds a new core object and does not call the base conversion.
         /// </summary>
         public override DalsaTix.Core.Model.Package.PackageImportOptions ConvertToCoreModel()
         {
@@ -284,17 +288,24 @@ namespace Agility.Sdk.Model.Package
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             // The base chain can replace its own hidden properties, but this type's properties are
-            // only updated in place below.
+            // only updated in place below, being created first when missing.
             base.ConvertFromCoreModel(coreModelObject);
             if (coreModelObject.ProcessImportOptions != null)
             {
-                // This property is never recreated here, so it must not be null when the core has
-                // process options, and a deserialized instance, which skips the constructor, can
-                // still hold null.
+                // A deserialized instance, which skips the constructor, can still hold null, so
+                // the property is created when missing.
+                if (ProcessImportOptions == null)
+                {
+                    ProcessImportOptions = new ProcessImportOptions3();
+                }
                 ProcessImportOptions.ConvertFromCoreModel(coreModelObject.ProcessImportOptions);
             }
             if (coreModelObject.FormImportOptions != null)
             {
+                if (FormImportOptions == null)
+                {
+                    FormImportOptions = new Forms.Events.FormImportOptions3();
+                }
                 FormImportOptions.ConvertFromCoreModel(coreModelObject.FormImportOptions);
             }
         }
