@@ -12,7 +12,7 @@ namespace Agility.Sdk.Model.Processes
     /// Defines access control list details for the processes.
     /// </summary>
     [DataContract(Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class AclInfo
+    public class AclInfo : IExtensibleDataObject
     {
         [DataMember(
             Name = "AclType",
