@@ -172,10 +172,18 @@ namespace Agility.Sdk.Model.Processes
             // PropertyChanged is raised for them. Only the scalar setters below raise it.
             if (coreModelObject.CaptureProcessSettings != null)
             {
+                if (captureProcessSettings == null)
+                {
+                    captureProcessSettings = new ProcessCaptureSettings();
+                }
                 CaptureProcessSettings.ConvertFromCoreModel(coreModelObject.CaptureProcessSettings);
             }
             if (coreModelObject.RetentionPolicySettings != null)
             {
+                if (retentionPolicySettings == null)
+                {
+                    retentionPolicySettings = new RetentionPolicySettings();
+                }
                 RetentionPolicySettings.ConvertFromCoreModel(coreModelObject.RetentionPolicySettings);
             }
             // Assigning through the properties raises PropertyChanged once per member, even when
