@@ -64,12 +64,12 @@ namespace Agility.Sdk.Model.Processes
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             AssociatedFile = coreModelObject.AssociatedFile;
-            this.ProcessActivity.ConvertFromCoreModel(coreModelObject.ProcessActivity);
+            (this.ProcessActivity ?? (this.ProcessActivity = new ProcessActivityIdentity())).ConvertFromCoreModel(coreModelObject.ProcessActivity);
             // When the core object has no OldProcessActivity, the client value stays as it was
             // before the call.
             if (coreModelObject.OldProcessActivity != null)
             {
-                this.OldProcessActivity.ConvertFromCoreModel(coreModelObject.OldProcessActivity);
+                (this.OldProcessActivity ?? (this.OldProcessActivity = new ProcessActivityIdentity())).ConvertFromCoreModel(coreModelObject.OldProcessActivity);
             }
         }
 
