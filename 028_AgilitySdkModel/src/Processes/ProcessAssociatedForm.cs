@@ -67,13 +67,15 @@ namespace Agility.Sdk.Model.Processes
             AssociatedFormName = coreModelObject.AssociatedFormName;
             if (coreModelObject.FormIdentity != null)
             {
-                // This is converted in place, so FormIdentity and ProcessIdentity must already be
-                // assigned. Nothing in this class creates them.
+                // This is converted in place, so FormIdentity and ProcessIdentity are created
+                // here when they are not yet assigned.
+                FormIdentity = FormIdentity ?? new FormIdentity();
                 FormIdentity.ConvertFromCoreModel(coreModelObject.FormIdentity);
             }
 
             if (coreModelObject.ProcessIdentity != null)
             {
+                ProcessIdentity = ProcessIdentity ?? new ProcessIdentity();
                 ProcessIdentity.ConvertFromCoreModel(coreModelObject.ProcessIdentity);
             }
         }
