@@ -62,9 +62,10 @@ namespace Agility.Sdk.Model.Processes
         public DalsaTix.Core.Model.Processes.ProcessDocumentExportOptions ConvertToCoreModel()
         {
             DalsaTix.Core.Model.Processes.ProcessDocumentExportOptions coreModelObject = new DalsaTix.Core.Model.Processes.ProcessDocumentExportOptions();
-            // Writes into the core object's own collection. ProcessesToExport must be non-null,
-            // and after deserialization without the element it is not.
-            ProcessesToExport.ConvertCollectionToCoreModel(coreModelObject.ProcessesToExport);
+            // Writes into the core object's own collection. ProcessesToExport is null after
+            // deserialization without the element, and then nothing is written.
+            if (ProcessesToExport != null)
+                ProcessesToExport.ConvertCollectionToCoreModel(coreModelObject.ProcessesToExport);
             coreModelObject.ExportResources = ExportResources;
             coreModelObject.ExportGroupResourceMembers = ExportGroupResourceMembers;
             coreModelObject.ExportCategories = ExportCategories;
