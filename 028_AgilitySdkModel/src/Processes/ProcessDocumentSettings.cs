@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.Processes
     /// raises PropertyChanged, so bound views follow changes.
     /// </summary>
     [DataContract(Name = "ProcessDocumentSettings", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class ProcessDocumentSettings : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessDocumentSettings>
+    public class ProcessDocumentSettings : INotifyPropertyChanged, IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Processes.ProcessDocumentSettings>
     {
         #region Members
         
@@ -268,9 +268,10 @@ namespace Agility.Sdk.Model.Processes
             coreModelObject.OutputFormat = (MapDocumentFormat)this.OutputFormat;
             coreModelObject.AssociatedDataToDocument = (AssociatedMapDocument)AssociatedDataToDocument;
             coreModelObject.DataToDocument = (ParentMapDocument)this.DataToDocument;
-            // Fills the core object's existing Processes collection. Processes must be non-null,
-            // and deserialization without that element leaves it null.
-            Processes.ConvertCollectionToCoreModel(coreModelObject.Processes);
+            // Fills the core object's existing Processes collection when Processes is set.
+            // Deserialization without that element leaves it null.
+            if (Processes != null)
+                Processes.ConvertCollectionToCoreModel(coreModelObject.Processes);
             coreModelObject.LeftHeaderImageUrl = this.LeftHeaderImageUrl;
             coreModelObject.LeftHeaderText = this.LeftHeaderText;
             coreModelObject.RightHeaderImageUrl = this.RightHeaderImageUrl;
