@@ -131,8 +131,9 @@ namespace Agility.Sdk.Model.Processes
       // ProcessIdentity is built, so no instance is shared with an earlier value.
       if (coreModelObject.Process != null)
       {
-        this.process = new ProcessIdentity();
-        this.Process.ConvertFromCoreModel(coreModelObject.Process);
+        var processIdentity = new ProcessIdentity();
+        processIdentity.ConvertFromCoreModel(coreModelObject.Process);
+        this.Process = processIdentity;
       }
     }
 
