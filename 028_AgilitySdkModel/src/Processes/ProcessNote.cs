@@ -37,9 +37,8 @@ namespace Agility.Sdk.Model.Processes
       // message carried them.
       this.Creator = new ResourceIdentity();
       this.ActionedByResource = new ResourceIdentity();
-      // This holds DateTime.MinValue, not null. HasValue is therefore already true on a new note,
-      // and ConvertToCoreModel copies 0001-01-01 unless ActionedDate is set to null.
-      this.ActionedDate = new Nullable<DateTime>(default(DateTime));
+      // This starts null, so ConvertToCoreModel leaves the core actioned date unset on a new note.
+      this.ActionedDate = null;
       this.CreatedDate = default(DateTime);
       this.Identity = new ProcessNoteIdentity();
     }
