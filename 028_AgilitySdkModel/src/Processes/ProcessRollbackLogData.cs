@@ -77,9 +77,11 @@ namespace Agility.Sdk.Model.Processes
         public DalsaTix.Core.Model.Processes.ProcessRollbackLogData ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Processes.ProcessRollbackLogData();
-            // ProcessIdentity is converted without a null check, so it must be set before this
-            // call. The collections below are skipped when null.
-            coreModelObject.ProcessIdentity = ProcessIdentity.ConvertToCoreModel();
+            // ProcessIdentity and the collections below are skipped when null.
+            if (ProcessIdentity != null)
+            {
+                coreModelObject.ProcessIdentity = ProcessIdentity.ConvertToCoreModel();
+            }
             if (ProcessNotes != null)
             {
                 foreach (
