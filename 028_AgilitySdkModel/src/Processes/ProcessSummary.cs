@@ -265,6 +265,7 @@ namespace Agility.Sdk.Model.Processes
       {
         processSummary.LastModified = this.LastModified.ConvertToCoreModel();
       }
+      processSummary.LastModifiedDate = this.LastModifiedDate;
       // The cast does not check that the short is a defined ProcessType member. Any value passes
       // through, so both sides must share numbering.
       processSummary.ProcessType = (DalsaTix.Core.Model.Enumerations.ProcessType)this.ProcessType;
