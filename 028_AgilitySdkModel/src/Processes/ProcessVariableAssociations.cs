@@ -22,7 +22,7 @@ namespace Agility.Sdk.Model.Processes
         {
             // Both collections start non-null so the conversion methods can call into them
             // directly. The data contract serializer does not run this constructor, so a
-            // deserialized instance whose message omits a member holds null in that property.
+            // deserialized instance gets any omitted member created after deserialization.
             MapAssociations = new VariableAssociationCollection();
             NodeAssociations = new VariableAssociationCollection();
         }
@@ -50,6 +50,19 @@ namespace Agility.Sdk.Model.Processes
         /// The extension data.
         /// </summary>
         public ExtensionDataObject ExtensionData { get; set; }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            if (MapAssociations == null)
+            {
+                MapAssociations = new VariableAssociationCollection();
+            }
+            if (NodeAssociations == null)
+            {
+                NodeAssociations = new VariableAssociationCollection();
+            }
+        }
 
         /// <summary>
         /// Converts ProcessVariableAssociations to a Core Model ProcessVariableAssociations object.
