@@ -56,9 +56,9 @@ namespace Agility.Sdk.Model.Processes.Test
 			// the display properties and the secure flag to the same core object.
 			VariableValue coreModelVariableValue = base.ConvertToCoreModel();
 			coreModelVariableValue.DisplayName = DisplayName;
-			// Relies on VariableDisplayProperties being set, as the constructor does for instances
-			// built in code.
-			coreModelVariableValue.VariableDisplayProperties = VariableDisplayProperties.ConvertToCoreModel();
+			// Falls back to default display properties, as the constructor sets for instances
+			// built in code, when deserialization left them unset.
+			coreModelVariableValue.VariableDisplayProperties = (VariableDisplayProperties ?? new VariableDisplayProperties()).ConvertToCoreModel();
 			coreModelVariableValue.IsSecure = IsSecure;
 			return coreModelVariableValue;
 		}
