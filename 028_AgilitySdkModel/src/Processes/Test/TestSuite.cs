@@ -18,8 +18,8 @@ namespace Agility.Sdk.Model.Processes.Test
         /// </summary>
         public TestSuite()
         {
-            // Processes must stay non-null, because ConvertToCoreModel enumerates it with no null
-            // check.
+            // Processes must stay non-null, because ConvertFromCoreModel fills it in place with no
+            // null check.
             TestSuiteIdentity = new TestSuiteIdentity();
             CategoryIdentity = new CategoryIdentity();
             Processes = new ProcessIdentityCollection();
@@ -61,7 +61,7 @@ namespace Agility.Sdk.Model.Processes.Test
         /// </summary>
         public CoreTestSuite ConvertToCoreModel()
         {
-            // Identities are converted only when present, but Processes is always enumerated.
+            // Identities and Processes are converted only when present.
             CoreTestSuite internalModelObject = new CoreTestSuite();
             if (TestSuiteIdentity != null)
             {
@@ -72,12 +72,15 @@ namespace Agility.Sdk.Model.Processes.Test
                 internalModelObject.CategoryIdentity = CategoryIdentity.ConvertToCoreModel();
             }
 
-            // A Processes value set to null throws here, unlike the guarded members above.
-            foreach (CoreProcessIdentity x in Processes.ConvertToCoreModel())
+            // A Processes value set to null is skipped, like the guarded members above.
+            if (Processes != null)
             {
-                // Items are appended, so the core collection is assumed to already exist and start
-                // empty.
-                internalModelObject.Processes.Add(x);
+                foreach (CoreProcessIdentity x in Processes.ConvertToCoreModel())
+                {
+                    // Items are appended, so the core collection is assumed to already exist and start
+                    // empty.
+                    internalModelObject.Processes.Add(x);
+                }
             }
 
             return internalModelObject;
