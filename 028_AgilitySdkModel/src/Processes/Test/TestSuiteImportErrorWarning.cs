@@ -16,9 +16,8 @@ namespace Agility.Sdk.Model.Processes.Test
         /// </summary>
         public TestSuiteImportErrorWarning()
         {
-            // The collections start empty so that ConvertToCoreModel can call them without a null
-            // check; deserialization that leaves a member out keeps these defaults only if the
-            // serializer runs this constructor.
+            // The collections start empty. Deserialization does not run this constructor, so a
+            // member the message leaves out stays null, which ConvertToCoreModel skips.
             this.TestSuiteIdentity = new TestSuiteIdentity();
             this.Errors = new ImportErrorsInfoCollection();
             this.Warnings = new ImportWarningsInfoCollection();
@@ -63,10 +62,17 @@ namespace Agility.Sdk.Model.Processes.Test
                 coreModelObject.TestSuite = this.TestSuiteIdentity.ConvertToCoreModel();
             }
 
-            // Unlike the identity, Errors and Warnings are used without a null check, so setting
-            // either to null makes this conversion throw.
-            this.Errors.ConvertCollectionToCoreModel(coreModelObject.Errors);
-            this.Warnings.ConvertCollectionToCoreModel(coreModelObject.Warnings);
+            // Like the identity, a null Errors or Warnings leaves the core collection as the core
+            // constructor set it.
+            if (this.Errors != null)
+            {
+                this.Errors.ConvertCollectionToCoreModel(coreModelObject.Errors);
+            }
+
+            if (this.Warnings != null)
+            {
+                this.Warnings.ConvertCollectionToCoreModel(coreModelObject.Warnings);
+            }
 
             return coreModelObject;
         }
