@@ -67,11 +67,10 @@ namespace
 
         public DalsaTix.Core.Model.QuickApps.QuickAppFilter ConvertToCoreModel()
         {
-            // CategoryIdentity is read without a null check. The constructor sets it, so it is
-            // null only if a caller sets it to null.
+            // A missing CategoryIdentity is treated like the default one the constructor sets.
             return new DalsaTix.Core.Model.QuickApps.QuickAppFilter()
             {
-                CategoryIdentity = CategoryIdentity.ConvertToCoreModel(),
+                CategoryIdentity = (CategoryIdentity ?? new CategoryIdentity()).ConvertToCoreModel(),
                 SearchText = this.SearchText,
                 Status = this.Status,
                 UseStatus = this.UseStatus,
