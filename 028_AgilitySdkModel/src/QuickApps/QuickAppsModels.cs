@@ -217,9 +217,11 @@ namespace Agility.Sdk.Model.QuickApps
             {
                 coreModel.LastModifiedBy = this.LastModifiedBy.ConvertToCoreModel();
             }
-            // LockedBy has no null guard, so a payload that explicitly sends it as null throws
-            // here.
-            coreModel.LockedBy = this.LockedBy.ConvertToCoreModel();
+            // A client may send no LockedBy, and in that case the core default is kept.
+            if (this.LockedBy != null)
+            {
+                coreModel.LockedBy = this.LockedBy.ConvertToCoreModel();
+            }
             coreModel.PackageId = this.PackageId;
             coreModel.AppType = (QuickAppType)this.AppType;
             coreModel.ResourcePermissionType = (PermissionType)this.ResourcePermissionType;
