@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.RecentItems
 {
     /// <summary>
     /// One entry of a user's recently accessed items. The constructor creates Identity and
-    /// LastAccessedResource because both conversions dereference them without null checks.
+    /// LastAccessedResource because ConvertFromCoreModel dereferences them without null checks.
     /// </summary>
     [DataContract(Name = "RecentItem", Namespace = "http://www.galtarix.com/agility/services/sdk")]
     public class RecentItem : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.RecentItems.RecentItem>
@@ -43,12 +43,12 @@ namespace Agility.Sdk.Model.RecentItems
         {
             return new DalsaTix.Core.Model.RecentItems.RecentItem
                 {
-                    Identity = this.Identity.ConvertToCoreModel(),
+                    Identity = (this.Identity ?? new RecentItemIdentity()).ConvertToCoreModel(),
                     RecentItemType =
                         (DalsaTix.Core.Model.Enumerations.RecentItemType)
                         this.RecentItemType,
                     LastAccessedDate = this.LastAccessedDate,
-                    LastAccessedResource = this.LastAccessedResource.ConvertToCoreModel()
+                    LastAccessedResource = (this.LastAccessedResource ?? new ResourceIdentity()).ConvertToCoreModel()
                 };
         }
 
