@@ -16,7 +16,7 @@ namespace Agility.Sdk.Model.References.DotNet
         #region Constructor
         /// <summary>
         /// SearchText starts empty rather than null, and Category starts as an instance, because
-        /// both conversion methods use Category without a null check. Deserialized instances skip
+        /// ConvertFromCoreModel fills Category without a null check. Deserialized instances skip
         /// this constructor.
         /// </summary>
         public DotNetReferenceFilter()
@@ -49,9 +49,9 @@ namespace Agility.Sdk.Model.References.DotNet
         /// <returns>Core dotnet reference filter object</returns>
         public Core.DotNetReferenceFilter ConvertToCoreModel()
         {
-            // Category is converted unconditionally, so a filter whose Category was set to null
-            // throws NullReferenceException here.
-            var coreObject = new Core.DotNetReferenceFilter() { SearchText = this.SearchText, Category = this.Category.ConvertToCoreModel() };
+            // Category is converted unconditionally; a null Category is converted as an empty
+            // one, matching the constructor default.
+            var coreObject = new Core.DotNetReferenceFilter() { SearchText = this.SearchText, Category = (this.Category ?? new CategoryIdentity()).ConvertToCoreModel() };
 
             return coreObject;
         }
