@@ -138,7 +138,7 @@ namespace Agility.Sdk.Model.References.WebServices
             this.HttpVerb = (short)coreModelObject.HttpVerb;
             // Request is read through ToString(), so the string form of the core value is stored.
             // The opposite direction assigns the string directly.
-            this.Request = coreModelObject.Request.ToString();
+            this.Request = coreModelObject.Request?.ToString();
             this.RequestType = (short)coreModelObject.RequestType;
             this.SuspendJobOnError = coreModelObject.SuspendJobOnError;
             this.Uri = coreModelObject.Uri;
@@ -230,12 +230,11 @@ namespace Agility.Sdk.Model.References.WebServices
             result.ResponseData = this.ResponseData;
             result.RequestData = this.RequestData;
             result.RequestUrl = this.RequestUrl;
-            // Nothing here checks the SDK header collections for null, unlike the output data
-            // conversion. They are expected to hold the instances the constructor created. The
-            // headers are written into the collections the new core object already exposes; those
-            // collections are not replaced.
-            this.RequestHeaders.ConvertCollectionToCoreModel(result.RequestHeaders);
-            this.ResponseHeaders.ConvertCollectionToCoreModel(result.ResponseHeaders);
+            // A null SDK header collection, as left by deserialization of a message without it,
+            // is skipped. The headers are written into the collections the new core object
+            // already exposes; those collections are not replaced.
+            this.RequestHeaders?.ConvertCollectionToCoreModel(result.RequestHeaders);
+            this.ResponseHeaders?.ConvertCollectionToCoreModel(result.ResponseHeaders);
             // StatusCode needs no cast, unlike the enum-typed members.
             result.StatusCode = this.StatusCode;
             
@@ -1075,7 +1074,7 @@ namespace Agility.Sdk.Model.References.WebServices
             this.CategoryId = coreModelObject.CategoryId;
             this.HttpVerb = (short)coreModelObject.HttpVerb;
             // The string form of the core Request is stored, as in RestfulServiceInfo.
-            this.Request = coreModelObject.Request.ToString();
+            this.Request = coreModelObject.Request?.ToString();
             this.RequestType = (short)coreModelObject.RequestType;
             this.SuspendJobOnError = coreModelObject.SuspendJobOnError;
             this.Uri = coreModelObject.Uri;
