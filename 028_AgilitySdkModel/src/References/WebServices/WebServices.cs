@@ -525,9 +525,8 @@ namespace Agility.Sdk.Model.References.WebServices
             set
             {
                 this.categoryIdentity = value;
-                // The event name passed here differs from the property name CategoryIdentity, so
-                // listeners filtering on the property name receive "Category".
-                this.OnPropertyChanged("Category");
+                // The event reports the property name CategoryIdentity.
+                this.OnPropertyChanged("CategoryIdentity");
             }
         }
 
