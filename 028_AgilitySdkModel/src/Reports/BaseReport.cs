@@ -103,7 +103,7 @@ namespace Agility.Sdk.Model.Reports {
             DalsaTix.Core.Model.Reports.ReportExportOptions coreModel = new DalsaTix.Core.Model.Reports.ReportExportOptions();
             coreModel.ExportAssociatedProcess = this.ExportAssociatedProcess;
             coreModel.ExportLinkedReports = this.ExportLinkedReports;
-            coreModel.ProcessExportOptions = this.ProcessExportOptions.ConvertToCoreModel();
+            coreModel.ProcessExportOptions = this.ProcessExportOptions == null ? null : this.ProcessExportOptions.ConvertToCoreModel();
             return coreModel;
         }
         
@@ -116,7 +116,14 @@ namespace Agility.Sdk.Model.Reports {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
             this.ExportAssociatedProcess = coreModelObject.ExportAssociatedProcess;
             this.ExportLinkedReports = coreModelObject.ExportLinkedReports;
-            this.ProcessExportOptions.ConvertFromCoreModel(coreModelObject.ProcessExportOptions);
+            if (coreModelObject.ProcessExportOptions != null)
+            {
+                if (this.ProcessExportOptions == null)
+                {
+                    this.ProcessExportOptions = new ProcessExportOptions();
+                }
+                this.ProcessExportOptions.ConvertFromCoreModel(coreModelObject.ProcessExportOptions);
+            }
         }
         
         /// <summary>
