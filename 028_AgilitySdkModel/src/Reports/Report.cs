@@ -242,10 +242,10 @@ namespace Agility.Sdk.Model.Reports
                 report.LinkedReportName = LinkedReport.Name;
             }
 
-            // Only the resource name goes across here. ConvertFromCoreModel puts this same core
-            // string into PrimaryResource.Id, so a round trip moves the value from Name to Id.
+            // Only the resource name goes across here, or the Id when the name is empty:
+            // ConvertFromCoreModel puts this same core string into PrimaryResource.Id.
             if (PrimaryResource != null)
-                report.PrimaryResource = PrimaryResource.Name;
+                report.PrimaryResource = string.IsNullOrEmpty(PrimaryResource.Name) ? PrimaryResource.Id : PrimaryResource.Name;
 
             // DateTime is a value type and is always copied. An unset date reaches the core model
             // as DateTime.MinValue.
@@ -383,8 +383,8 @@ namespace Agility.Sdk.Model.Reports
                 LinkedReport.Name = coreModelObject.LinkedReportName;
             }
 
-            // The core PrimaryResource string goes into Id here, while ConvertToCoreModel writes
-            // it from Name. See the note in that method.
+            // The core PrimaryResource string goes into Id here, which ConvertToCoreModel reads
+            // when Name is empty. See the note in that method.
             if (!string.IsNullOrEmpty(coreModelObject.PrimaryResource))
             {
                 PrimaryResource = new ResourceIdentity();
