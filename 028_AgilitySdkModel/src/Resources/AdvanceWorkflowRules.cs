@@ -22,8 +22,8 @@ namespace Agility.Sdk.Model.Resources
         /// </summary>
         public AdvanceWorkflowRules()
         {
-            // ConvertFromCoreModel fills this variable in place without a null check. It must not
-            // be null when the core object carries a variable.
+            // ConvertFromCoreModel fills this variable in place. It creates the variable first when
+            // it is null and the core object carries a variable.
             this.NoOfResourcesRequiredVariable = new VariableIdentity();
             this.ConcurrentActivityAccess = true;
             this.NoOfResourcesRequired = -1;
@@ -205,7 +205,11 @@ namespace Agility.Sdk.Model.Resources
             NoOfResourcesRequired = coreModelObject.NoOfResourcesRequired;
             NoOfResourcesRequiredValue = coreModelObject.NoOfResourcesRequiredValue;
             if (coreModelObject.NoOfResourcesRequiredVariable != null)
+            {
+                if (NoOfResourcesRequiredVariable == null)
+                    NoOfResourcesRequiredVariable = new VariableIdentity();
                 NoOfResourcesRequiredVariable.ConvertFromCoreModel(coreModelObject.NoOfResourcesRequiredVariable);
+            }
 
             // An empty core condition leaves the current ExitCondition here unchanged rather than
             // clearing it.
