@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.Resources
     /// Class for defining delegation preferences
     /// </summary>
     [DataContractAttribute(Name = "DelegationOptions", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class DelegationOptions : INotifyPropertyChanged, ICoreModelConvertible<coreResources.DelegationOptions>
+    public class DelegationOptions : INotifyPropertyChanged, ICoreModelConvertible<coreResources.DelegationOptions>, IExtensibleDataObject
     {
         /// <summary>
         /// Event for property changed
