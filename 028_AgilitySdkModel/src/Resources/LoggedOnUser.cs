@@ -71,11 +71,12 @@ namespace Agility.Sdk.Model.Resources
         public DalsaTix.Core.Model.Resources.LoggedOnUser ConvertToCoreModel()
         {
             // Resource and LogOnProtocol are dereferenced without a null check, so a user missing
-            // either one throws here. The core model keeps only the resource name, so the
-            // identity's Id and type are lost in this direction.
+            // either one throws here. The core model receives the resource name, id and type.
             DalsaTix.Core.Model.Resources.LoggedOnUser coreModelObject = new DalsaTix.Core.Model.Resources.LoggedOnUser()
             {
                 ResourceName = this.Resource.ConvertToCoreModel().Name,
+                ResourceId = this.Resource.Id,
+                ResourceType = (DalsaTix.Core.Model.Enumerations.ResourceType)this.Resource.ResourceType,
                 NTName = this.UserId,
                 SessionId = this.SessionId,
                 LogOnProtocol = this.LogOnProtocol.ConvertToCoreModel(),
