@@ -110,8 +110,8 @@ namespace Agility.Sdk.Model.Resources
         public DalsaTix.Core.Model.Resources.ResourceAccess ConvertToCoreModel()
         {
             DalsaTix.Core.Model.Resources.ResourceAccess access = new DalsaTix.Core.Model.Resources.ResourceAccess();
-            // ResourceIdentity is dereferenced without a check here, so it must be non-null.
-            access.ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel();
+            // A null ResourceIdentity is converted as an empty identity, as the constructor would create.
+            access.ResourceIdentity = (this.ResourceIdentity ?? new ResourceIdentity()).ConvertToCoreModel();
             // An enum cast does not validate. Any short, say 99, becomes an AccessType value even
             // if no member has it.
             access.AccessType = (DalsaTix.Core.Model.Enumerations.AccessType)this.AccessType;
