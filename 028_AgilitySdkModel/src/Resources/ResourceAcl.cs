@@ -124,6 +124,15 @@ namespace Agility.Sdk.Model.Resources
             }
         }
 
+        /// <summary>
+        /// Creates the ResourceIdentity before deserialization, since the serializer does not run the constructor.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.resourceIdentity = new ResourceIdentity();
+        }
+
         #endregion
     }
 }
