@@ -24,8 +24,8 @@ namespace Agility.Sdk.Model.Resources
         private string userId;
         
         /// <summary>
-        /// Identity and Server are created here because both converters call into them without null
-        /// checks.
+        /// Identity and Server are created here because ConvertFromCoreModel calls into them without
+        /// null checks.
         /// </summary>
         public ResourceDetails()
         {
@@ -146,8 +146,8 @@ namespace Agility.Sdk.Model.Resources
             // through these converters, and a deserialized instance holds false.
             return new DalsaTix.Core.Model.Resources.ResourceDetails
                        {
-                           Identity = this.Identity.ConvertToCoreModel(), 
-                           Server = this.Server.ConvertToCoreModel(), 
+                           Identity = (this.Identity ?? new ResourceIdentity()).ConvertToCoreModel(), 
+                           Server = (this.Server ?? new ServerIdentity()).ConvertToCoreModel(), 
                            EmailAddress = this.EmailAddress, 
                            UserId = this.UserId, 
                            Found = this.Found, 
