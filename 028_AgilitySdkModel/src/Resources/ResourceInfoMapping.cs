@@ -17,7 +17,7 @@ namespace Agility.Sdk.Model.Resources
 
         public ResourceInfoMapping()
         {
-            // Created here because ConvertToCoreModel calls TargetVariable without a null check.
+            // Created here so a new instance starts with an empty TargetVariable.
             this.TargetVariable = new VariableSummary();
         }
 
@@ -74,11 +74,11 @@ namespace Agility.Sdk.Model.Resources
         /// <returns></returns>
         public DalsaTix.Core.Model.Resources.ResourceInfoMapping ConvertToCoreModel()
         {
-            // TargetVariable must be non-null here; ResourceAttribute is copied as a plain short.
+            // A null TargetVariable is converted as an empty one; ResourceAttribute is copied as a plain short.
             return new DalsaTix.Core.Model.Resources.ResourceInfoMapping
                        {
                            ResourceAttribute = this.ResourceAttribute, 
-                           TargetVariable = this.TargetVariable.ConvertToCoreModel()
+                           TargetVariable = (this.TargetVariable ?? new VariableSummary()).ConvertToCoreModel()
                        };
 
         }
