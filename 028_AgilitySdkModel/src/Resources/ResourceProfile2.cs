@@ -130,8 +130,8 @@ namespace Agility.Sdk.Model.Resources
         {
             DalsaTix.Core.Model.Resources.ResourceProfile2 coreModelObject =  new DalsaTix.Core.Model.Resources.ResourceProfile2
             {
-                Identity = this.Identity.ConvertToCoreModel(),
-                WorkingCategory = this.WorkingCategory.ConvertToCoreModel(),
+                Identity = (this.Identity ?? new ResourceIdentity()).ConvertToCoreModel(),
+                WorkingCategory = (this.WorkingCategory ?? new Categories.CategoryIdentity()).ConvertToCoreModel(),
                 DisplayName = this.DisplayName,
                 ProfilePictureName = this.ProfilePictureName,
                 UseRecentList = this.UseRecentList,
