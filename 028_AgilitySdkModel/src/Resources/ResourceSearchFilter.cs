@@ -148,8 +148,8 @@ namespace Agility.Sdk.Model.Resources
 
             if (coreModelObject.Server != null)
             {
-                // Unlike the other members, Server is not recreated here, so it must be non-null
-                // whenever the core filter carries a server.
+                // Like the other members, Server is recreated here if it is null.
+                this.Server = this.Server ?? new ServerIdentity();
                 this.Server.ConvertFromCoreModel(coreModelObject.Server);
             }
 
