@@ -50,9 +50,10 @@ namespace Agility.Sdk.Model.Resources
 		{
 			var result = new DalsaTix.Core.Model.Resources.ResourcesResult();
 			result.Resources = new DalsaTix.Core.Model.Resources.ResourceSummaryCollection();
-			// This requires Resources to be set. No constructor creates the collection, so it has
-			// to come from deserialization or ConvertFromCoreModel.
-			this.Resources.ForEach(resource => result.Resources.Add(resource.ConvertToCoreModel()));
+			// Resources may be unset. No constructor creates the collection, so it only
+			// comes from deserialization or ConvertFromCoreModel; otherwise the result stays empty.
+			if (this.Resources != null)
+				this.Resources.ForEach(resource => result.Resources.Add(resource.ConvertToCoreModel()));
 			result.TotalCount = this.TotalCount;
 			result.PageSize = this.PageSize;
 			return result;
