@@ -120,10 +120,15 @@ namespace Agility.Sdk.Model.Resources
             // Assigned before the activity check, so it is copied even when SpecificActivity is
             // null.
             this.SameAsType = (short)coreModelObject.SameAsType;
-            // Tested on this object, not on the source: when SpecificActivity is null here, both
-            // activity fields stay as they are.
-            if (this.SpecificActivity != null)
+            // Tested on the source: when its SpecificActivity is null, both activity fields stay
+            // as they are.
+            if (coreModelObject.SpecificActivity != null)
             {
+                if (this.SpecificActivity == null)
+                {
+                    this.SpecificActivity = new NodeIdentity();
+                }
+
                 this.SpecificActivity.ConvertFromCoreModel(coreModelObject.SpecificActivity);
                 this.SpecificActivityResourceType = (short)coreModelObject.SpecificActivityResourceType;
             }
