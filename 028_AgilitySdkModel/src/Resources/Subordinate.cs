@@ -68,10 +68,10 @@ namespace Agility.Sdk.Model.Resources
         public DalsaTix.Core.Model.Resources.Subordinate ConvertToCoreModel()
         {
             DalsaTix.Core.Model.Resources.Subordinate subordinate = new DalsaTix.Core.Model.Resources.Subordinate();
-            // Identity and Server are dereferenced without checks, so both must be non-null. That
-            // holds after new, but not after deserializing a message that lacks them.
-            subordinate.Identity = this.Identity.ConvertToCoreModel();
-            subordinate.Server = this.Server.ConvertToCoreModel();
+            // Identity and Server may be null after deserializing a message that lacks them, so the
+            // same defaults the constructor creates are converted in their place.
+            subordinate.Identity = (this.Identity ?? new ResourceIdentity()).ConvertToCoreModel();
+            subordinate.Server = (this.Server ?? new Sdk.Model.Server.ServerIdentity()).ConvertToCoreModel();
             subordinate.ManagerialLevel = this.ManagerialLevel;
             subordinate.EmailAddress = this.EmailAddress;
             return subordinate;
