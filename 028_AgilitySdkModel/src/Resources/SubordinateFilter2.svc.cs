@@ -69,7 +69,11 @@ namespace Agility.Sdk.Model.Resources
       this.UseManagerialLevel = coreModelObject.UseManagerialLevel;
       this.UseCategory = coreModelObject.UseCategory;
       this.ManagerialLevel = coreModelObject.ManagerialLevel;
-      // CategoryIdentity is never created here. When it is null, the core category is not copied.
+      // CategoryIdentity is created here when it is null and the core model has a category.
+      if (this.CategoryIdentity == null && coreModelObject.CategoryIdentity != null)
+      {
+        this.CategoryIdentity = new Agility.Sdk.Model.Categories.CategoryIdentity();
+      }
       if (this.CategoryIdentity != null)
       {
         this.CategoryIdentity.ConvertFromCoreModel(coreModelObject.CategoryIdentity);
