@@ -57,8 +57,8 @@ namespace Agility.Sdk.Model.Resources
 			DalsaTix.Core.Model.Resources.Supervisor coreModelObject;
 			coreModelObject = new DalsaTix.Core.Model.Resources.Supervisor
 			{
-				Identity = this.Identity.ConvertToCoreModel(),
-				Server = this.Server.ConvertToCoreModel(),
+				Identity = (this.Identity ?? new ResourceIdentity()).ConvertToCoreModel(),
+				Server = (this.Server ?? new Agility.Sdk.Model.Server.ServerIdentity()).ConvertToCoreModel(),
 				ManagerialLevel = this.ManagerialLevel,
 				EmailAddress = this.EmailAddress
 			};
