@@ -59,9 +59,11 @@ namespace Agility.Sdk.Model.Resources
         public DalsaTix.Core.Model.Resources.SupervisorFilter ConvertToCoreModel()
         {
             DalsaTix.Core.Model.Resources.SupervisorFilter filter = new DalsaTix.Core.Model.Resources.SupervisorFilter();
-            // ResourceIdentity is dereferenced without a check and must be non-null. A null
-            // CategoryIdentity is simply left off the core filter.
-            filter.ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel();
+            // A null ResourceIdentity or CategoryIdentity is simply left off the core filter.
+            if (this.ResourceIdentity != null)
+            {
+                filter.ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel();
+            }
             if (this.CategoryIdentity != null)
             {
                 filter.CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel();
