@@ -89,8 +89,11 @@ namespace Agility.Sdk.Model.Resources
         this.LastModifiedUser.ConvertFromCoreModel(coreModelObject.LastModifiedUser);
       }
      
-      // WorkAllocationRule is updated only when this object already holds an instance. It is never
-      // created here.
+      // WorkAllocationRule is created here when the core object has one and this object does not.
+      if (coreData.WorkAllocationRule != null && this.WorkAllocationRule == null)
+      {
+        this.WorkAllocationRule = new WorkAllocationRuleIdentity();
+      }
       if (this.WorkAllocationRule != null)
       {
         this.WorkAllocationRule.ConvertFromCoreModel(coreData.WorkAllocationRule);
