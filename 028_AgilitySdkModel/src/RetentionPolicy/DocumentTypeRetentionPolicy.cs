@@ -36,8 +36,8 @@ namespace Agility.Sdk.Model.RetentionPolicy
         public DocumentTypeRetentionPolicy()
         {
             // A new policy starts with a one-year duration and KeepDocumentsForever set to true.
-            // ConvertFromCoreModel writes into the existing duration object, so RetentionDuration
-            // must be non-null when it runs.
+            // ConvertFromCoreModel writes into the existing duration object, and creates one first
+            // when RetentionDuration is null.
             this.RetentionDuration = new RetentionPolicyDuration();
             this.KeepDocumentsForever = true;
         }
@@ -164,6 +164,11 @@ namespace Agility.Sdk.Model.RetentionPolicy
         {
             // The check comes first, so a null source changes nothing and raises no events.
             ArgumentValidator.ValidateForNotNull(nameof(coreModelObject), coreModelObject);
+
+            if (this.RetentionDuration == null)
+            {
+                this.RetentionDuration = new RetentionPolicyDuration();
+            }
 
             this.DocumentTypeId = coreModelObject.DocumentTypeId;
             this.RetentionMode = (short)coreModelObject.RetentionMode;
