@@ -388,6 +388,7 @@ namespace Agility.Sdk.Model.Roles {
             {
                 coreModel.Supervisor = this.Supervisor.ConvertToCoreModel();
             }
+            coreModel.DynamicRoleId = this.DynamicRoleId;
             coreModel.EmailAddress = this.EmailAddress;
             coreModel.MaxSkillLevel = this.MaxSkillLevel;
             coreModel.MinSkillLevel = this.MinSkillLevel;
