@@ -81,13 +81,22 @@ namespace Agility.Sdk.Model.Rules
             {
                 // On success the caller's reference points to a new instance, and the instance
                 // passed in is dropped unchanged.
-                rule = JsonConvert.DeserializeObject<Rule>(oldFormat);
+                var parsed = JsonConvert.DeserializeObject<Rule>(oldFormat);
+
+                if (parsed == null)
+                {
+                    rule.Script = oldFormat;
+
+                    return false;
+                }
+
+                rule = parsed;
 
                 return true;
             }
             catch (Exception ex)
             {
-                // Only JSON or XML parse errors mark the text as the old expression format. The
+                // Only JSON or XML parse errors, or text that yields no rule, mark the text as the old expression format. The
                 // text is kept word for word as the script, the inputs are left untouched, and
                 // false is returned.
                 if (ex is JsonException || ex is XmlException)
