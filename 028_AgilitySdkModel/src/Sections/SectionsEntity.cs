@@ -29,7 +29,7 @@ namespace Agility.Sdk.Model.Sections
             DalsaTix.Core.Model.Sections.SectionsEntity coreSections = new DalsaTix.Core.Model.Sections.SectionsEntity();
 
             // Items are added to the core entity's own Sections in enumeration order.
-            foreach (var item in this.Sections.ConvertToCoreModel())
+            foreach (var item in (this.Sections ?? new SectionCollection()).ConvertToCoreModel())
             {
                 coreSections.Sections.Add(item);
             }
@@ -41,6 +41,11 @@ namespace Agility.Sdk.Model.Sections
         {
             // Null is rejected before anything changes, so Sections stays as it was.
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+
+            if (this.Sections == null)
+            {
+                this.Sections = new SectionCollection();
+            }
 
             this.Sections.ConvertFromCoreModel(coreModelObject.Sections);
         }
