@@ -76,6 +76,11 @@ namespace Agility.Sdk.Model.Server
             this.NotificationLimit = coreModelObject.NotificationLimit;
             if (coreModelObject.NotificationProcess != null)
             {
+                if (this.NotificationProcess == null)
+                {
+                    this.NotificationProcess = new ProcessIdentity();
+                }
+
                 this.NotificationProcess.ConvertFromCoreModel(coreModelObject.NotificationProcess);
             }
         }     
