@@ -76,7 +76,12 @@ namespace Agility.Sdk.Model.Server
             this.NotificationLimit = coreModelObject.NotificationLimit;
             if (coreModelObject.NotificationProcess != null)
             {
-                // Updated in place, so listeners on this object see only the NotificationLimit
+                if (this.NotificationProcess == null)
+                {
+                    this.NotificationProcess = new ProcessIdentity();
+                }
+
+                // An existing process is updated in place, so listeners on this object see only the NotificationLimit
                 // change, not a NotificationProcess change.
                 this.NotificationProcess.ConvertFromCoreModel(coreModelObject.NotificationProcess);
             }
