@@ -34,7 +34,10 @@ namespace Agility.Sdk.Model.Server
         {
             Cm.Server.FailedNonSystemTasks local_cm = new Cm.Server.FailedNonSystemTasks();
             local_cm.Count = this.Count;
-            local_cm.WorkerTaskType = this.WorkerTaskType.ConvertToCoreModel();
+            if (this.WorkerTaskType != null)
+            {
+                local_cm.WorkerTaskType = this.WorkerTaskType.ConvertToCoreModel();
+            }
             return local_cm;
         }
         
