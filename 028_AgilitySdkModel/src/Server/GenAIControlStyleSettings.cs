@@ -101,8 +101,12 @@ namespace Agility.Sdk.Model.Server
             this.HeaderColor = coreModelObject.HeaderColor;
             this.FadeToColor = coreModelObject.FadeToColor;
             this.HeaderFontColor = coreModelObject.HeaderFontColor;
-            if(this.Icon != null)
+            if(coreModelObject.Icon != null)
             {
+				if(this.Icon == null)
+				{
+					this.Icon = new Agility.Sdk.Model.Assets.AssetIdentity();
+				}
 				this.Icon.ConvertFromCoreModel(coreModelObject.Icon);
 			}
 		}
