@@ -12,10 +12,16 @@ namespace Agility.Sdk.Model.Server
     {
         /// <summary>
         /// Starts with an empty list so the conversions have a collection to work on. The
-        /// serializer does not run constructors, so a received message without LocalisedStrings
-        /// leaves it null.
+        /// serializer does not run constructors, so OnDeserializing does the same for a
+        /// received message.
         /// </summary>
         public LocalisationStrings()
+        {
+            this.LocalisedStrings = new LocalisedStringCollection();
+        }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
         {
             this.LocalisedStrings = new LocalisedStringCollection();
         }
