@@ -10,10 +10,16 @@ namespace Agility.Sdk.Model.Server
     public class NoteType : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.Server.NoteType>
     {
         /// <summary>
-        /// Gives ConvertToCoreModel an object to read Id from. A deserialized NoteType without
-        /// LastModifiedResource has it null, since constructors don't run.
+        /// Gives ConvertToCoreModel an object to read Id from. A deserialized NoteType gets it from
+        /// OnDeserializing instead, since constructors don't run.
         /// </summary>
         public NoteType()
+        {
+            this.LastModifiedResource = new ResourceIdentity();
+        }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
         {
             this.LastModifiedResource = new ResourceIdentity();
         }
