@@ -604,7 +604,10 @@ namespace Agility.Sdk.Model.Server
             // This comes after the ServerEntity conversion earlier in this method, so the cast
             // from the SDK short value is the last write to FormMinificationType. Moving it above
             // that conversion would let the conversion's value win.
-            sdkModel.ServerSettings.ServerEntity.FormMinificationType = (global::DalsaTix.Common.FormMinificationType)this.ServerEntity.FormMinificationType;
+            if (this.ServerEntity != null)
+            {
+                sdkModel.ServerSettings.ServerEntity.FormMinificationType = (global::DalsaTix.Common.FormMinificationType)this.ServerEntity.FormMinificationType;
+            }
 
             return sdkModel;
         }
@@ -623,7 +626,7 @@ namespace Agility.Sdk.Model.Server
             this.ArchiveFinishedJobs = coreModelObject.ServerSettings.ArchiveFinishedJobs;
             this.AuditLog = coreModelObject.ServerSettings.AuditLog;
             this.BamSystemSessionId = coreModelObject.ServerSettings.BamSystemSessionId;
-            if (coreModelObject.ServerSettings.BusinessProcessException != null)
+            if (coreModelObject.ServerSettings.BusinessProcessException != null && this.BusinessProcessException != null)
             {
                 // Fills the existing collection instead of assigning a new one, so the setter and
                 // its change notification are bypassed.
@@ -700,7 +703,10 @@ namespace Agility.Sdk.Model.Server
             this.SkillLevel = coreModelObject.ServerSettings.SkillLevel;
             this.CaptureSettings = coreModelObject.ServerSettings.CaptureSettings;
             this.EmailPasswordChanged = coreModelObject.ServerSettings.EmailPasswordChanged;
-            this.ReportingSettings.ConvertFromCoreModel(coreModelObject.ServerSettings.ReportingSettings);
+            if (this.ReportingSettings != null)
+            {
+                this.ReportingSettings.ConvertFromCoreModel(coreModelObject.ServerSettings.ReportingSettings);
+            }
             this.UseFederatedSecurity = coreModelObject.ServerSettings.UseFederatedSecurity;
 
             // Each license member is converted only when both sides are non-null. Otherwise this
@@ -725,7 +731,10 @@ namespace Agility.Sdk.Model.Server
             this.BlobStorageType = (short)coreModelObject.ServerSettings.BlobStorageType;
             // This comes after ServerEntity.ConvertFromCoreModel, so this cast is the final value
             // of FormMinificationType. Keep it after that call.
-            this.ServerEntity.FormMinificationType = (short)coreModelObject.ServerSettings.ServerEntity.FormMinificationType;
+            if (this.ServerEntity != null)
+            {
+                this.ServerEntity.FormMinificationType = (short)coreModelObject.ServerSettings.ServerEntity.FormMinificationType;
+            }
         }
 
         #endregion
