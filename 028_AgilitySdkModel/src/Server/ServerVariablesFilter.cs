@@ -67,8 +67,8 @@ namespace Agility.Sdk.Model.Server
         {
             return new DalsaTix.Core.Model.Server.ServerVariablesFilter
             {
-                CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel(),
-                ServerIdentity = this.ServerIdentity.ConvertToCoreModel(),
+                CategoryIdentity = (this.CategoryIdentity ?? new CategoryIdentity()).ConvertToCoreModel(),
+                ServerIdentity = (this.ServerIdentity ?? new ServerIdentity()).ConvertToCoreModel(),
                 SearchText = this.SearchText,
                 RetrieveValue = false
             };
