@@ -50,9 +50,11 @@ namespace Agility.Sdk.Model.Server
 			DalsaTix.Core.Model.Server.SystemSettings temp = new DalsaTix.Core.Model.Server.SystemSettings();
 
 			temp.BamSessionId = BamSessionId;
-			// ServerSettings is dereferenced without a check, so it must be non-null before this
-			// call.
-			temp.ServerSettings = ServerSettings.ConvertToCoreModel();
+			// A null ServerSettings leaves the core model's own value in place.
+			if (ServerSettings != null)
+			{
+				temp.ServerSettings = ServerSettings.ConvertToCoreModel();
+			}
 
 			return temp;
 		}
