@@ -127,14 +127,14 @@ namespace Agility.Sdk.Model.Server
 			var whitelist = new DalsaTix.Core.Model.Server.Whitelists();
 			whitelist.AllowAll = this.AllowAll;
 
-			// Both collections must be non-null here. The constructor sets them to empty
-			// collections.
-			foreach (var connectionString in this.ConnectionStrings)
+			// Either collection may be null on a deserialized instance and is then treated as
+			// empty.
+			foreach (var connectionString in this.ConnectionStrings ?? new StringCollection())
 			{
 				whitelist.ConnectionStrings.Add(connectionString);
 			}
 
-			foreach (var url in this.Urls)
+			foreach (var url in this.Urls ?? new StringCollection())
 			{
 				whitelist.Urls.Add(url);
 			}
