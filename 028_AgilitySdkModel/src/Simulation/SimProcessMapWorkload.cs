@@ -212,10 +212,13 @@ namespace Agility.Sdk.Model.Simulation
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "This is required")]
         public SimulationProcessWorkload GetCopy()
         {
-            // MemberwiseClone makes a shallow copy. The clone shares ProcessIdentity and
-            // ExtensionData with the source. Because the PropertyChanged delegate field is copied
-            // too, the clone notifies the source's current subscribers.
-            return (this.MemberwiseClone() as SimulationProcessWorkload);
+            // MemberwiseClone makes a shallow copy. The clone shares ExtensionData with the
+            // source, gets its own ProcessIdentity and starts with no PropertyChanged subscribers.
+            SimulationProcessWorkload copy = this.MemberwiseClone() as SimulationProcessWorkload;
+            copy.PropertyChanged = null;
+            copy.ProcessIdentity = new ProcessIdentity();
+            copy.ProcessIdentity.ConvertFromCoreModel(this.ProcessIdentity.ConvertToCoreModel());
+            return copy;
         }
         #endregion ICoreModelConvertible Members
 
