@@ -18,7 +18,7 @@ namespace Agility.Sdk.Model.Skins
     [DataContract(Name = "SkinPropertyData", Namespace = "http://www.galtarix.com/agility/services/sdk", IsReference = false)]
     public class SkinPropertyData : IExtensibleDataObject, ICoreModelConvertible<SkinPropertyDataEntity>
     {
-        private double _expectedCost;
+        private double? _expectedCost;
         private Duration _duration;
         private RagStatus _rag;
 
@@ -27,8 +27,7 @@ namespace Agility.Sdk.Model.Skins
         /// </summary>
         public SkinPropertyData()
         {
-            // This has no effect on the value, because the setter drops null. ExpectedCost stays 0
-            // until a value is assigned.
+            // ExpectedCost stays unset (null) until a value is assigned.
             ExpectedCost = null;
             Duration = new Duration();
             Triggers = new TriggerCollection();
@@ -77,10 +76,9 @@ namespace Agility.Sdk.Model.Skins
         public double? ExpectedCost
         {
             get { return this._expectedCost; }
-            // A null assignment is ignored, so ExpectedCost can never be cleared once set; it
-            // keeps the last non-null value, or 0 if none was ever given. The getter therefore
-            // never returns null.
-            set { if (value.HasValue) { this._expectedCost = value.Value; } }
+            // A null assignment clears ExpectedCost, so the getter returns null when no cost is
+            // set.
+            set { this._expectedCost = value; }
         }
 
         /// <summary>
@@ -171,8 +169,7 @@ namespace Agility.Sdk.Model.Skins
             coreModelObject.ExpectedCostModified = this.ExpectedCostModified;
             coreModelObject.RagSettingModified = this.RagSettingModified;
             coreModelObject.ProcessOwnerModified = this.ProcessOwnerModified;
-            // This always passes a value, never null, because the getter returns the backing
-            // field.
+            // This passes null when no cost is set.
             coreModelObject.ExpectedCost = this.ExpectedCost;
             coreModelObject.ThreadPool = this.ThreadPool;
             coreModelObject.ThreadPoolModified = this.ThreadPoolModified;
@@ -230,8 +227,7 @@ namespace Agility.Sdk.Model.Skins
             this.ExpectedCostModified = coreModelObject.ExpectedCostModified;
             this.RagSettingModified = coreModelObject.RagSettingModified;
             this.ProcessOwnerModified = coreModelObject.ProcessOwnerModified;
-            // If the core value is null, the setter ignores it and the current ExpectedCost is
-            // kept.
+            // If the core value is null, ExpectedCost is cleared.
             this.ExpectedCost = coreModelObject.ExpectedCost;
             this.ThreadPool = coreModelObject.ThreadPool;
             this.ThreadPoolModified = coreModelObject.ThreadPoolModified;
@@ -431,8 +427,7 @@ namespace Agility.Sdk.Model.Skins
             coreModelObject.Id = this.Id;
             coreModelObject.Name = this.Name;
             coreModelObject.Version = this.Version;
-            // Description is not copied into the core object, although ConvertFromCoreModel reads
-            // it back.
+            coreModelObject.Description = this.Description;
             coreModelObject.RuleData = this.RuleData;
             if (this.ProcessTemplate != null)
             {
