@@ -67,8 +67,7 @@ namespace Agility.Sdk.Model.SpaPackages
 		#region ICoreModelConvertbible<PackageComparisonSummary<TIdentityClass>> Members
 
 		/// <summary>
-		/// LeftItemLastModifiedDate must have a value here; .Value throws InvalidOperationException
-		/// when it is null, while the right date passes through as is.
+		/// Both dates pass through as is, including null.
 		/// </summary>
 		public DalsaTix.Core.Model.SpaPackages.PackageComparisonSummary<TIdentityClass> ConvertToCoreModel()
 		{
@@ -76,7 +75,7 @@ namespace Agility.Sdk.Model.SpaPackages
 			{
 				ItemState = (DalsaTix.Core.Model.Enumerations.PackageItemState)this.ItemState,
 				LeftItem = this.LeftItem,
-				LeftItemLastModifiedDate = new DateTime?(this.LeftItemLastModifiedDate.Value),
+				LeftItemLastModifiedDate = this.LeftItemLastModifiedDate,
 				LeftItemLastModifiedResource = this.LeftItemLastModifiedResource.ConvertToCoreModel(),
 				RightItem = this.RightItem,
 				RightItemLastModifiedDate = this.RightItemLastModifiedDate,
