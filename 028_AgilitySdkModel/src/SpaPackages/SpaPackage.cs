@@ -65,6 +65,7 @@ namespace Agility.Sdk.Model.SpaPackages
 				LastModifiedResource = spaPackage.LastModifiedResource;
 				Data = spaPackage.Data;
 				Comments = string.Empty;
+				ResourceAccessTokens = new ResourceAccessCollection();
 			}
 		}
 
