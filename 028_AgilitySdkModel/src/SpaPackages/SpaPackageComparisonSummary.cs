@@ -879,6 +879,16 @@ namespace Agility.Sdk.Model.SpaPackages
         #region Private Methods
 
         /// <summary>
+        /// Deserialization does not run the constructor, so the private conversion collections are
+        /// created here before the members are read.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            InitializePrivateFields();
+        }
+
+        /// <summary>
         /// Creates one internal collection per item kind. Both conversion methods call into every
         /// one of these without a null check, so a kind added to either method needs its line here
         /// as well.
