@@ -1384,6 +1384,8 @@ namespace Agility.Sdk.Model.SpaPackages {
 
                 PdfGenerationProfiles = new PackageComparisonSummaryCollection<PdfGenerationProfileIdentity>();
 
+                DocumentConversionProfiles = new PackageComparisonSummaryCollection<DocumentConversionProfileIdentity>();
+
                 Personas = new PackageComparisonSummaryCollection<PersonaIdentity>();
 
                 Processes = new PackageComparisonSummaryCollection<ProcessIdentity>();
