@@ -251,6 +251,13 @@ namespace Agility.Sdk.Model.SpaPackages
                 SystemExportOptions = spaPackageData.SystemExportOptions;
                 Packages = new SpaPackageIdentityCollection();
                 FormTemplates = new Forms.FormTemplateIdentityCollection();
+                DocumentConversionProfiles = new Capture.Import.DocConversionProfileIdentityCollection();
+                MissingAssociations = new SpaPackageItemCollection();
+                ErrorList = new SpaPackageItemErrorCollection();
+                ImportConnections = new Capture.Import.ImportConnectionIdentityCollection();
+                ImportSources = new Capture.Import.ImportSourceSummaryCollection();
+                OAuthServers = new OAuthServer.OAuthServerIdentityCollection();
+                DataModels = new Server.DataModelIdentityCollection();
                 // This is a new object rather than the source's, so only ProtectAllItems is
                 // carried over. Any item list inside the source's ProtectedItemsData starts over
                 // empty here. The next line reads spaPackageData.ProtectedItemsData directly, so
@@ -265,23 +272,32 @@ namespace Agility.Sdk.Model.SpaPackages
                 IncludeDevices = spaPackageData.IncludeDevices;
                 IncludeDeviceProfiles = spaPackageData.IncludeDeviceProfiles;
                 IncludeDeviceSettings = spaPackageData.IncludeDeviceSettings;
-                // Deployments is the very same collection object as the source's, not a copy. The
-                // clean-up loop below therefore changes the deployments seen by both instances.
-                Deployments = spaPackageData.Deployments;
+                // Deployments is a separate copy of the source's, made through the core model. The
+                // clean-up loop below therefore changes only this instance's deployments.
+                Deployments = new PackageDeploymentCollection();
+                if (spaPackageData.Deployments != null)
+                {
+                    var coreCopy = new DalsaTix.Core.Model.SpaPackages.SpaPackageData();
+                    foreach (var coreDeployment in spaPackageData.Deployments.ConvertToCoreModel())
+                    {
+                        coreCopy.Deployments.Add(coreDeployment);
+                    }
+                    Deployments.ConvertFromCoreModel(coreCopy.Deployments);
+                }
                 // Both custom service collections are shared by reference with the source. The
                 // second one reads the source's backing field instead of the property, which
                 // returns the same value.
                 CustomServiceIdentities = spaPackageData.CustomServiceIdentities;
                 CustomServiceGroupIdentities = spaPackageData.customServiceGroupIdentities;
                 //If package is set to not include settings, remove settings from deployment data.
-                if (!this.IncludeDeviceSettings && spaPackageData.Deployments != null)
+                if (!this.IncludeDeviceSettings && Deployments != null)
                 {
                     // This step has to come after IncludeDeviceSettings is copied above, because
-                    // the test reads this instance's flag. It walks the source's Deployments,
-                    // which is the same object as this instance's Deployments. Every
+                    // the test reads this instance's flag. It walks this instance's own
+                    // Deployments. Every
                     // PackageDeployment in it must have a non-null PackageDeploymentItems, or the
                     // loop throws.
-                    foreach (PackageDeployment deployment in spaPackageData.Deployments)
+                    foreach (PackageDeployment deployment in Deployments)
                     {
                         // A null or already empty DeviceOverridableSettings is left as it is. Only
                         // a collection with at least one entry is replaced.
@@ -1007,8 +1023,8 @@ namespace Agility.Sdk.Model.SpaPackages
         [DataMember(Name = "Deployments", Order = 44, IsRequired = false)]
         public PackageDeploymentCollection Deployments
         {
-            // The copy constructor shares this collection with the source package and may replace
-            // device settings inside its deployments.
+            // The copy constructor gives this instance its own copy of the source's collection and
+            // may replace device settings inside its deployments.
             get { return deployments; }
             set
             {
@@ -2048,8 +2064,7 @@ namespace Agility.Sdk.Model.SpaPackages
 
             if (coreModelObject.Deployments != null)
             {
-                // The incoming deployments are merged into the current collection object. After
-                // the copy constructor, that object is shared with the source package.
+                // The incoming deployments are merged into the current collection object.
                 Deployments.ConvertFromCoreModel(coreModelObject.Deployments);
             }
 
