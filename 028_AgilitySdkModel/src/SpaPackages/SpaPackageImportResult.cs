@@ -730,6 +730,8 @@ namespace Agility.Sdk.Model.SpaPackages
             coreModelObject.Processes.AddRange(_Processes.ConvertToCoreModel());
 
             _RegularExpressions.AddToCollection(RegularExpressions);
+            coreModelObject.RegularExpressions.AddRange(_RegularExpressions.ConvertToCoreModel());
+
             _Resources.AddToCollection(this.Resources);
             coreModelObject.Resources.AddRange(_Resources.ConvertToCoreModel());
 
@@ -960,12 +962,13 @@ namespace Agility.Sdk.Model.SpaPackages
             _PageRenditions.ConvertFromCoreModel((IEnumerable<SpaPackages.SpaPackageItemImportError<DalsaTix.Core.Model.Capture.PageRendition>>)coreModelObject.PageRenditions);
             this.PageRenditions = _PageRenditions.ConvertToSdkCollection();
 
-            // Packages and DeviceSettings are both loaded into their bridges here, but only
-            // Packages is copied back to a public property in this method.
+            // Packages and DeviceSettings are both loaded into their bridges here, and both are
+            // copied back to their public properties in this method.
             _Packages.ConvertFromCoreModel(coreModelObject.Packages);
             _DeviceSettings.ConvertFromCoreModel(coreModelObject.DeviceSettings);
 
             this.Packages = _Packages.ConvertToSdkCollection();
+            this.DeviceSettings = _DeviceSettings.ConvertToSdkCollection();
 
             _CustomServiceGroups.ConvertFromCoreModel(coreModelObject.CustomServiceGroups);
             this.CustomServiceGroups = _CustomServiceGroups.ConvertToSdkCollection();
