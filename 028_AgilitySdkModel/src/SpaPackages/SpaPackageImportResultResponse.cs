@@ -715,13 +715,15 @@ namespace Agility.Sdk.Model.SpaPackages
             _CurrencyCodes.AddToCollection(CurrencyCodes);
             result.CurrencyCodes.AddRange(_CurrencyCodes.ConvertToCoreModel());
 
-            // QuickApp is copied member by member into the single-item converter. This reads
-            // QuickApp directly, so it relies on QuickApp being non-null, which the constructor
-            // guarantees but a deserialized message omitting it does not.
-            _QuickApp.Identity = QuickApp.Identity;
-            _QuickApp.Error = QuickApp.Error;
-            _QuickApp.Warning = QuickApp.Warning;
-            _QuickApp.Duplicate = QuickApp.Duplicate;
+            // QuickApp is copied member by member into the single-item converter. The copy is
+            // skipped when QuickApp is null, as a deserialized message omitting it leaves it.
+            if (QuickApp != null)
+            {
+                _QuickApp.Identity = QuickApp.Identity;
+                _QuickApp.Error = QuickApp.Error;
+                _QuickApp.Warning = QuickApp.Warning;
+                _QuickApp.Duplicate = QuickApp.Duplicate;
+            }
             result.QuickApp = _QuickApp.ConvertToCoreModel();
 
             // Each CaptureSolution part is converted only when both the container and that part
@@ -1132,6 +1134,7 @@ namespace Agility.Sdk.Model.SpaPackages
             // sets its Identity, Error and Warning without creating the container.
             CaptureSolution = new SpaPackageItemImportError<CaptureSolutionIdentity>();
             LocalDotNetAssemblies = new SpaPackageItemImportErrorCollection<Agility.Sdk.Model.References.DotNet.DotNetReferenceIdentity>();
+            ReportingTags = new SpaPackageItemImportErrorCollection<Agility.Sdk.Model.Capture.ReportingTag>();
             // Sensible defaults
             HasTestPlanErrors = false;
             // AIAgentProviders starts empty like the other collections. It is placed after the
