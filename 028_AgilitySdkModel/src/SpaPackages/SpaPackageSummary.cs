@@ -370,6 +370,11 @@ namespace Agility.Sdk.Model.SpaPackages
 
 			if (coreModelObject.ResourceAccessTokens != null)
 			{
+				if (this.ResourceAccessTokens == null)
+				{
+					this.ResourceAccessTokens = new ResourceAccessCollection();
+				}
+
 				this.ResourceAccessTokens.ConvertFromCoreModel(coreModelObject.ResourceAccessTokens);
 			}
 
