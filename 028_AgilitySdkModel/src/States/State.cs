@@ -138,10 +138,16 @@ namespace Agility.Sdk.Model.States
                 this.Identity.ConvertFromCoreModel(coreModelObject.Identity);
             }
 
-            // Action, by contrast, is filled in place. The existing StateAction must therefore be
-            // non-null; it keeps its subscribers, and no Action change is raised on this object.
+            // Action, by contrast, is filled in place. An existing StateAction keeps its
+            // subscribers, and no Action change is raised on this object; a null one is first
+            // replaced by a new StateAction.
             if (coreModelObject.Action != null)
             {
+                if (this.Action == null)
+                {
+                    this.Action = new StateAction();
+                }
+
                 this.Action.ConvertFromCoreModel(coreModelObject.Action);
             }
         }
