@@ -69,12 +69,12 @@ namespace Agility.Sdk.Model.States
         /// <returns>The core model</returns>
         public DalsaTix.Core.Model.States.StateHistory ConvertToCoreModel()
         {
-            // Precondition: StateIdentity and ResourceIdentity must both be set. A StateHistory
-            // made with new has both null, and converting it throws NullReferenceException.
+            // StateIdentity and ResourceIdentity are optional. A StateHistory made with new has
+            // both null, and an unset one converts to null.
             return new DalsaTix.Core.Model.States.StateHistory
             {
-                StateIdentity = this.StateIdentity.ConvertToCoreModel(),
-                ResourceIdentity = this.ResourceIdentity.ConvertToCoreModel(),
+                StateIdentity = this.StateIdentity == null ? null : this.StateIdentity.ConvertToCoreModel(),
+                ResourceIdentity = this.ResourceIdentity == null ? null : this.ResourceIdentity.ConvertToCoreModel(),
                 PerformedTime = this.PerformedTime
             };
         }
