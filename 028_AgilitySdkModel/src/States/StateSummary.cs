@@ -10,7 +10,7 @@ namespace Agility.Sdk.Model.States
     /// Summary information about a state
     /// </summary>
     [DataContract(Name = "StateSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
-    public class StateSummary : IExtensibleDataObject, ICoreModelConvertible<DalsaTix.Core.Model.States.StateSummary>
+    public class StateSummary : IExtensibleDataObject, INotifyPropertyChanged, ICoreModelConvertible<DalsaTix.Core.Model.States.StateSummary>
     {
         /// <summary>
         /// Backing fields. Each property setter raises PropertyChanged for its own name, even when
@@ -29,9 +29,9 @@ namespace Agility.Sdk.Model.States
         /// </summary>
         public StateSummary()
         {
-            // ConvertFromCoreModel fills Identity in place instead of replacing it, so it needs a
-            // non-null Identity here. The data contract serializer skips constructors, so this
-            // default applies only to instances made with new.
+            // ConvertFromCoreModel fills this Identity in place instead of replacing it. The data
+            // contract serializer skips constructors, so this default applies only to instances
+            // made with new.
             this.Identity = new StateIdentity();
         }
 
@@ -140,10 +140,15 @@ namespace Agility.Sdk.Model.States
         {
             Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
-            // Identity is updated in place. Subscribers of the existing StateIdentity see its Name
-            // and DisplayName change, while this object raises no Identity change.
+            // Identity is updated in place, and created first when missing. Subscribers of an existing
+            // StateIdentity see its Name and DisplayName change, while this object raises an Identity
+            // change only when it has to create one.
             if (coreModelObject.Identity != null)
             {
+                if (this.Identity == null)
+                {
+                    this.Identity = new StateIdentity();
+                }
                 this.Identity.ConvertFromCoreModel(coreModelObject.Identity);                
             }
 
