@@ -214,6 +214,10 @@ namespace Agility.Sdk.Model.Tenants
             {
                 coreModelObject.ReportingStagingConnectionStrings = this.ReportingStagingConnectionStrings.ConvertToCoreModel();
             }
+            if (this.SimulatorConnectionStrings != null)
+            {
+                coreModelObject.SimulatorConnectionStrings = this.SimulatorConnectionStrings.ConvertToCoreModel();
+            }
             if (this.MainConnectionStrings != null)
             {
                 coreModelObject.MainConnectionStrings = this.MainConnectionStrings.ConvertToCoreModel();
@@ -296,6 +300,11 @@ namespace Agility.Sdk.Model.Tenants
             {
                 this.ReportingStagingConnectionStrings = new DeploymentConnectionStrings();
                 this.ReportingStagingConnectionStrings.ConvertFromCoreModel(coreModelObject.ReportingStagingConnectionStrings);
+            }
+            if (coreModelObject.SimulatorConnectionStrings != null)
+            {
+                this.SimulatorConnectionStrings = new DeploymentConnectionStrings();
+                this.SimulatorConnectionStrings.ConvertFromCoreModel(coreModelObject.SimulatorConnectionStrings);
             }
             if (coreModelObject.MainConnectionStrings != null)
             {
