@@ -14,8 +14,8 @@ namespace Agility.Sdk.Model.Tenants
         /// </summary>
         public TenantUpgradeData()
         {
-            // DataContractSerializer skips this constructor. A deserialized instance only has
-            // TenantIdentity and TenantDBServer if the message supplied them.
+            // DataContractSerializer skips this constructor, so the OnDeserializing callback
+            // runs Initialize in its place before the message members are applied.
             this.Initialize();
         }
         #region Properties
@@ -68,7 +68,8 @@ namespace Agility.Sdk.Model.Tenants
         public DalsaTix.Core.Model.Tenants.TenantUpgradeData ConvertToCoreModel()
         {
             // TenantIdentity and TenantDBServer are dereferenced unchecked, so both must be
-            // non-null before calling. The constructor guarantees this for objects built in code.
+            // non-null before calling. The constructor and the OnDeserializing callback guarantee
+            // this unless a caller or the message sets them to null.
             var coreModelObject = new DalsaTix.Core.Model.Tenants.TenantUpgradeData
             {
                 TenantIdentity = this.TenantIdentity.ConvertToCoreModel(),
@@ -110,6 +111,12 @@ namespace Agility.Sdk.Model.Tenants
         {
             this.TenantDBServer = new TenantDBServer();
             this.TenantIdentity = new TenantIdentity();
+        }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.Initialize();
         }
 
         #endregion
