@@ -93,9 +93,10 @@ namespace Agility.Sdk.Model.Users
             foreach (var item in globalWidgets)
                 result.GlobalWidgets.Add(item);   
         
-            // MobileDeviceSettings is not created by the constructor, so this call needs it to
-            // have been set first.
-            result.MobileDeviceSettings = MobileDeviceSettings.ConvertToCoreModel();
+            // MobileDeviceSettings is not created by the constructor, so it is converted only
+            // when it has been set.
+            if (MobileDeviceSettings != null)
+                result.MobileDeviceSettings = MobileDeviceSettings.ConvertToCoreModel();
 
 
             return result;
@@ -109,11 +110,17 @@ namespace Agility.Sdk.Model.Users
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             // Each collection fills itself from the matching core collection; MobileDeviceSettings
-            // must already be set before this runs.
+            // is filled only when the core object has mobile settings, and created here when it
+            // has not been set.
             CustomWidgets.ConvertFromCoreModel(coreModelObject.CustomWidgets);
             Desktops.ConvertFromCoreModel(coreModelObject.Desktops);
             GlobalWidgets.ConvertFromCoreModel(coreModelObject.GlobalWidgets);
-            MobileDeviceSettings.ConvertFromCoreModel(coreModelObject.MobileDeviceSettings);
+            if (coreModelObject.MobileDeviceSettings != null)
+            {
+                if (MobileDeviceSettings == null)
+                    MobileDeviceSettings = new MobileDeviceSettings();
+                MobileDeviceSettings.ConvertFromCoreModel(coreModelObject.MobileDeviceSettings);
+            }
         }
 
         #endregion
