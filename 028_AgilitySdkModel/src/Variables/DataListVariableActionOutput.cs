@@ -27,6 +27,16 @@ namespace Agility.Sdk.Model.Variables
         #endregion Constructor
 
         /// <summary>
+        /// Sets up the mappings collection before the deserializer fills the members.
+        /// </summary>
+        /// <param name="context">The streaming context.</param>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            this.VariableMappings = new DataListFieldMappingCollection();
+        }
+
+        /// <summary>
         /// Gets or sets the value of the datalist variable.
         /// </summary>  
         [DataMember(Name = "DataListVariableValue", Order = 0, IsRequired = false)]
