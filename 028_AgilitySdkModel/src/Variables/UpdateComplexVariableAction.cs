@@ -50,8 +50,8 @@ namespace Agility.Sdk.Model.Variables
 
         /// <summary>
         /// Creates every member that the conversions fill in place. ConvertToCoreModel allows null
-        /// ColumnData and SearchCriteria but calls both process identities directly, so those two
-        /// must stay non-null.
+        /// ColumnData, SearchCriteria and process identities; ConvertFromCoreModel fills all four
+        /// in place, so they must stay non-null for it.
         /// </summary>
         public UpdateComplexVariableAction()
         {
@@ -191,10 +191,10 @@ namespace Agility.Sdk.Model.Variables
 
             updateComplexVariableAction.VariableId = this.VariableId;
 
-            // Neither identity is checked for null here. They come from the constructor and must
-            // not be replaced with null before converting.
-            updateComplexVariableAction.CurrentProcessIdentity = this.CurrentProcessIdentity.ConvertToCoreModel();
-            updateComplexVariableAction.AssociatedCaseProcessIdentity = this.AssociatedCaseProcessIdentity.ConvertToCoreModel();
+            // A missing identity is converted as a new default one, the same as the constructor
+            // creates, since deserialization does not run the constructor.
+            updateComplexVariableAction.CurrentProcessIdentity = (this.CurrentProcessIdentity ?? new Processes.ProcessIdentity()).ConvertToCoreModel();
+            updateComplexVariableAction.AssociatedCaseProcessIdentity = (this.AssociatedCaseProcessIdentity ?? new Processes.ProcessIdentity()).ConvertToCoreModel();
 
             return updateComplexVariableAction;
         }
