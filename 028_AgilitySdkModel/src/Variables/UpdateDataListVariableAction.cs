@@ -173,10 +173,16 @@ namespace Agility.Sdk.Model.Variables
                 this.SearchCriteria.ConvertCollectionToCoreModel(coreItem.SearchCriteria);
             }
 
-            // Both identities must be non-null, as the constructor leaves them; a null here throws
-            // NullReferenceException.
-            coreItem.CurrentProcessIdentity = CurrentProcessIdentity.ConvertToCoreModel();
-            coreItem.AssociatedCaseProcessIdentity = AssociatedCaseProcessIdentity.ConvertToCoreModel();
+            // A null identity skips conversion, which leaves the core item's own identity as
+            // the core constructor made it.
+            if (CurrentProcessIdentity != null)
+            {
+                coreItem.CurrentProcessIdentity = CurrentProcessIdentity.ConvertToCoreModel();
+            }
+            if (AssociatedCaseProcessIdentity != null)
+            {
+                coreItem.AssociatedCaseProcessIdentity = AssociatedCaseProcessIdentity.ConvertToCoreModel();
+            }
 
             coreItem.DataModelId = DataModelId;
             coreItem.IsTopLevelMapping = IsTopLevelMapping;
