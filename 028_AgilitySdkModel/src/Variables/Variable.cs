@@ -222,7 +222,7 @@ namespace Agility.Sdk.Model.Variables
         public virtual CoreModel.Variables.Variable ConvertToCoreModel()
         {
             // Identity must be non-null. Grouping and ProcessSummary are copied only when their
-            // Identity is set, which the overload taking a target object does not check.
+            // Identity is set, which the overload taking a target object checks only for ProcessSummary.
             CoreModel.Variables.Variable coreModelVariable = new CoreModel.Variables.Variable();
 
             coreModelVariable.VariableType = (CoreModel.Enumerations.VariableType)this.VariableType;
@@ -321,10 +321,11 @@ namespace Agility.Sdk.Model.Variables
             {
                 coreModelObject.Grouping = this.Grouping.ConvertToCoreModel();
             }
-            if (this.ProcessSummary != null)
+            if (this.ProcessSummary != null && ProcessSummary.Identity != null)
             {
                 coreModelObject.ProcessSummary = this.ProcessSummary.ConvertToCoreModel();
             }
+            coreModelObject.IsDateExpression = IsDateExpression;
 
             if (!string.IsNullOrEmpty(this.DerivedExpression))
             {
