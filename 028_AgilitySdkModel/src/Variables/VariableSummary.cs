@@ -82,6 +82,8 @@ namespace Agility.Sdk.Model.Variables
                 this.VariableBaseType = varSummary.VariableBaseType;
                 this.VariableType = varSummary.VariableType;
                 this.ValueChanged = varSummary.ValueChanged;
+                this.IsSecure = varSummary.IsSecure;
+                this.ErrorCodeMappingType = varSummary.ErrorCodeMappingType;
             }
         }
 
