@@ -261,6 +261,7 @@ namespace Agility.Sdk.Model.Variables
             DecimalPrecision = coreModelObject.DecimalPrecision;
             LabelText = coreModelObject.LabelText;
             ShowTime = coreModelObject.ShowTime;
+            IsSecure = coreModelObject.IsSecure;
         }
 
         #endregion
