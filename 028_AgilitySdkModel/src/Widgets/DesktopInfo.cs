@@ -19,7 +19,7 @@ namespace Agility.Sdk.Model.Widgets
         public DesktopInfo()
         {
             // Name and Description start as empty strings rather than null; DesktopWidgets is not
-            // created here, so it must be assigned before conversion.
+            // created here and may be null until assigned or converted from the core model.
             Name = string.Empty;
             Description = string.Empty;
         }
@@ -84,10 +84,13 @@ namespace Agility.Sdk.Model.Widgets
                              };
 
             // Widgets are copied one by one into the collection of the new core object.
-            var desktopWidgets =  DesktopWidgets.ConvertToCoreModel();
+            if (DesktopWidgets != null)
+            {
+                var desktopWidgets =  DesktopWidgets.ConvertToCoreModel();
 
-            foreach (var item in desktopWidgets)
-                result.DesktopWidgets.Add(item);
+                foreach (var item in desktopWidgets)
+                    result.DesktopWidgets.Add(item);
+            }
 
             return result;
         }
@@ -100,7 +103,12 @@ namespace Agility.Sdk.Model.Widgets
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
             Description = coreModelObject.Description;
-            DesktopWidgets.ConvertFromCoreModel(coreModelObject.DesktopWidgets);
+            if (coreModelObject.DesktopWidgets != null)
+            {
+                if (DesktopWidgets == null)
+                    DesktopWidgets = new DesktopWidgetCollection();
+                DesktopWidgets.ConvertFromCoreModel(coreModelObject.DesktopWidgets);
+            }
             Name = coreModelObject.Name;
             // The enum is narrowed back to short, which matches the cast used when converting to
             // the core model.
