@@ -115,9 +115,16 @@ namespace Agility.Sdk.Model.Widgets
             NeedsSaved = coreModelObject.NeedsSaved;
         
             Order = coreModelObject.Order;
-            // Widget is updated in place, so it has to be set before this call; the properties set
-            // above are already changed if it fails.
-            Widget.ConvertFromCoreModel(coreModelObject.Widget);
+            // Widget is updated in place, or created when unset; a missing core widget leaves it
+            // null.
+            if (coreModelObject.Widget == null)
+                Widget = null;
+            else
+            {
+                if (Widget == null)
+                    Widget = new WidgetInfo();
+                Widget.ConvertFromCoreModel(coreModelObject.Widget);
+            }
             Width = coreModelObject.Width;
             XPosition = coreModelObject.XPosition;
             YPosition = coreModelObject.YPosition;
