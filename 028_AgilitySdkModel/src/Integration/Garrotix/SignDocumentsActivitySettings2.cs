@@ -38,6 +38,17 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             GarrotixTemplate = new SignDocTemplateSettings2();
             GeneratedDocumentTemplate = new GeneratedDocumentTemplateSettings2();
         }
+
+        /// <summary>
+        /// Gives both templates the same defaults as the constructor, which deserialization skips.
+        /// </summary>
+        /// <param name="context">Streaming context</param>
+        [OnDeserializing]
+        private void InitializeTemplatesOnDeserializing(StreamingContext context)
+        {
+            GarrotixTemplate = new SignDocTemplateSettings2();
+            GeneratedDocumentTemplate = new GeneratedDocumentTemplateSettings2();
+        }
         #endregion Constructors and Destructor
 
         #region Public Properties
