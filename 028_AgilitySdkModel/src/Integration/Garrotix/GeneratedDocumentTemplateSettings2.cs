@@ -26,7 +26,7 @@ namespace Agility.Sdk.Model.Integration.Garrotix
         /// </summary>
         public GeneratedDocumentTemplateSettings2()
         {
-            // The constructor creates the collections and rules because both conversions use them
+            // The constructor creates the collections and rules, which ConvertFromCoreModel uses
             // without a null check. Deserialized instances skip the constructor, so a message that
             // lacks Recipients, SigningMethods, EmailSubject or EmailBody leaves those members
             // null.
@@ -140,15 +140,20 @@ namespace Agility.Sdk.Model.Integration.Garrotix
             var result = new DalsaTix.Core.Model.Integration.Garrotix.GeneratedDocumentTemplateSettings();
 
             result.DocumentTemplateName = this.DocumentTemplateName;
-            // Fills the core object's own Recipients collection instead of assigning one, so
-            // Recipients on this side must be non-null here. The same holds for SigningMethods
-            // below.
-            this.Recipients.ConvertCollectionToCoreModel(result.Recipients);
+            // Fills the core object's own Recipients collection instead of assigning one, and the
+            // same is done for SigningMethods below.
+            if (this.Recipients != null)
+            {
+                this.Recipients.ConvertCollectionToCoreModel(result.Recipients);
+            }
             if (InputDocument != null)
             {
                 result.InputDocument = InputDocument.ConvertToCoreModel();
             }
-            this.SigningMethods.ConvertCollectionToCoreModel(result.SigningMethods);
+            if (this.SigningMethods != null)
+            {
+                this.SigningMethods.ConvertCollectionToCoreModel(result.SigningMethods);
+            }
             // The cast does not check that SigningOrder names a GarrotixDocumentSigningOrder value;
             // any short passes through.
             result.SigningOrder = (DalsaTix.Core.Model.Enumerations.GarrotixDocumentSigningOrder)this.SigningOrder;
