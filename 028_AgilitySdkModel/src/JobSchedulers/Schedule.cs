@@ -26,8 +26,8 @@ namespace Agility.Sdk.Model.JobSchedulers
 
         public Schedule()
         {
-            // Identity is created up front because both conversions dereference it without a null
-            // check.
+            // Identity is created up front because ConvertFromCoreModel dereferences it without a
+            // null check.
             this.InitParameters = new VariableMappingCollection();
             Identity = new ScheduleIdentity();
         }
@@ -98,8 +98,8 @@ namespace Agility.Sdk.Model.JobSchedulers
             coreModel.BusinessProcessName = BusinessProcessName;
             coreModel.DaysOfWeek = DaysOfWeek;
             coreModel.EndByDate = EndByDate;
-            // Throws if a caller or deserialization has set Identity to null.
-            coreModel.Identity = Identity.ConvertToCoreModel();
+            // A null Identity converts as the empty identity the constructor would have created.
+            coreModel.Identity = (Identity ?? new ScheduleIdentity()).ConvertToCoreModel();
             var variableCollection = new CoreVariables.VariableCollection();
             if (InitParameters != null)
             {
