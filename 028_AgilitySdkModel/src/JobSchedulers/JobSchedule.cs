@@ -126,8 +126,8 @@ namespace Agility.Sdk.Model.JobSchedulers
             }
             coreObject.DaysOfWeek = DaysOfWeek;
             coreObject.EndByDate = EndByDate;
-            // Throws if Identity has been set to null.
-            coreObject.Identity = Identity.ConvertToCoreModel();
+            // A null Identity converts as the empty identity the constructor would have created.
+            coreObject.Identity = (Identity ?? new JobScheduleIdentity()).ConvertToCoreModel();
             var coreInitParams = new DalsaTix.Core.Model.Variables.VariableCollection();
             if (InitParameters != null)
             {
