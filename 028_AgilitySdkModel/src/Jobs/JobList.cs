@@ -22,6 +22,12 @@ namespace  Agility.Sdk.Model.Jobs
             Jobs = new JobSummaryCollection();
         }
 
+        [OnDeserializing]
+        private void InitializeJobsOnDeserializing(StreamingContext context)
+        {
+            Jobs = new JobSummaryCollection();
+        }
+
         /// <summary>
         /// Get or set the collection of jobs.
         /// </summary>
@@ -51,7 +57,7 @@ namespace  Agility.Sdk.Model.Jobs
         public DalsaTix.Core.Model.Jobs.JobList ConvertToCoreModel()
         {
             var coreModelObject = new DalsaTix.Core.Model.Jobs.JobList();
-            // Jobs must be non-null here. The constructor sets it, but a deserialised or
+            // Jobs must be non-null here. The constructor and deserialisation set it, but a
             // caller-assigned null would throw.
             foreach (var job in Jobs.ConvertToCoreModel())
                 coreModelObject.JobDetails.Add(job);
