@@ -274,11 +274,13 @@ namespace Agility.Sdk.Model.Jobs
             result.Budget = Budget;
             result.Cost = Cost;
             result.ExpectedCost = ExpectedCost;
-            result.ExpectedDurationInSeconds = ExpectedDuration.ConvertToCoreModel().Seconds;
+            if (ExpectedDuration != null)
+                result.ExpectedDurationInSeconds = ExpectedDuration.ConvertToCoreModel().Seconds;
             result.ExpectedFinishDate = ExpectedFinishDateTime;
             result.FinishDate = FinishDateTime;
             result.HoldTime = HoldDateTime;
-            result.Owner = Owner.ConvertToCoreModel();
+            if (Owner != null)
+                result.Owner = Owner.ConvertToCoreModel();
             // PercentageComplete is a short and is copied without range checking.
             result.JobPercent = PercentageComplete;
             result.JobSpend = Spend;
@@ -290,7 +292,8 @@ namespace Agility.Sdk.Model.Jobs
             // the SDK and core.
             result.JobType = (DalsaTix.Core.Model.Enumerations.JobType)JobType.Value;
             //Conversion from SDK model Timeperiod to core model TimeSpan
-            result.TimeSpentInSecs = TimeSpent.ConvertToCoreModel().Seconds;
+            if (TimeSpent != null)
+                result.TimeSpentInSecs = TimeSpent.ConvertToCoreModel().Seconds;
             result.StartTime = StartDateTime;
             // The SLA fields are written into result.SLAStatus rather than a new object, so that
             // object must exist on a freshly built core JobProperties.
