@@ -16,8 +16,8 @@ namespace Agility.Sdk.Model.CaptureSolutions
         /// </summary>
         public CaptureSolutionFilter()
         {
-            // Only CategoryIdentity is pre-created, because both converters call into it without a
-            // null check. SearchText starts as null.
+            // Only CategoryIdentity is pre-created, because ConvertFromCoreModel calls into it
+            // without a null check. SearchText starts as null.
             this.CategoryIdentity = new Categories.CategoryIdentity();           
         }
 
@@ -96,9 +96,9 @@ namespace Agility.Sdk.Model.CaptureSolutions
         {
             var coreModelObject = new DalsaTix.Core.Model.CaptureSolutions.CaptureSolutionFilter();
 
-            // Throws if CategoryIdentity has been set to null. All other fields are plain value or
-            // string copies.
-            coreModelObject.CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel();            
+            // A null CategoryIdentity is converted as an empty one, as the constructor sets. All
+            // other fields are plain value or string copies.
+            coreModelObject.CategoryIdentity = (this.CategoryIdentity ?? new Categories.CategoryIdentity()).ConvertToCoreModel();            
             coreModelObject.SearchText = this.SearchText;
             // Status is copied as a raw short with no enum cast, so its meaning is defined by the
             // core filter.
