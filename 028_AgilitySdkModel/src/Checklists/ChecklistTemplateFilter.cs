@@ -48,9 +48,9 @@ namespace Agility.Sdk.Model.Checklists
         {
             DalsaTix.Core.Model.Checklists.ChecklistTemplateFilter baseObject = new DalsaTix.Core.Model.Checklists.ChecklistTemplateFilter();
             baseObject.SearchText = this.SearchText;
-            // CategoryIdentity must be non-null. It is converted into a new core object, not
-            // shared.
-            baseObject.CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel();
+            // A null CategoryIdentity is converted as the empty one the constructor sets. It is
+            // converted into a new core object, not shared.
+            baseObject.CategoryIdentity = (this.CategoryIdentity ?? new Agility.Sdk.Model.Categories.CategoryIdentity()).ConvertToCoreModel();
             return baseObject;
         }
 
