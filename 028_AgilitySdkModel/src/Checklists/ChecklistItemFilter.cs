@@ -48,9 +48,9 @@ namespace Agility.Sdk.Model.Checklists
         {
             DalsaTix.Core.Model.Checklists.ChecklistItemFilter baseObject = new DalsaTix.Core.Model.Checklists.ChecklistItemFilter();
             baseObject.SearchText = this.SearchText;
-            // Throws if CategoryIdentity has been set to null. The converted identity is a new
-            // core object.
-            baseObject.CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel();
+            // A null CategoryIdentity is converted as the empty one the constructor sets. The
+            // converted identity is a new core object.
+            baseObject.CategoryIdentity = (this.CategoryIdentity ?? new Agility.Sdk.Model.Categories.CategoryIdentity()).ConvertToCoreModel();
             return baseObject;
         }
 
