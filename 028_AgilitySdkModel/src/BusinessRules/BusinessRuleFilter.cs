@@ -113,8 +113,8 @@ namespace Agility.Sdk.Model.BusinessRules
         public DalsaTix.Core.Model.BusinessRules.BusinessRuleFilter ConvertToCoreModel()
         {
             var result = new DalsaTix.Core.Model.BusinessRules.BusinessRuleFilter();
-            // CategoryIdentity must be non-null here because it is converted without a check.
-            result.CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel();
+            // A null CategoryIdentity is converted as the empty one the constructor sets.
+            result.CategoryIdentity = (this.CategoryIdentity ?? new CategoryIdentity()).ConvertToCoreModel();
             result.SearchText = this.SearchText;
             // Status and RuleType travel as shorts and are cast unchecked to ProcessStatusType and
             // RuleTypeFilter, so out-of-range numbers pass through as they are.
