@@ -14,7 +14,7 @@ namespace Agility.Sdk.Model.BusinessEvents
       private CategoryIdentity categoryIdentity;
 
       /// <summary>
-      /// CategoryIdentity is created in the constructor so both conversions can dereference it. The
+      /// CategoryIdentity is created in the constructor so ConvertFromCoreModel can fill it. The
       /// data contract serializer does not run constructors, so an instance produced by
       /// deserialization keeps null here if the incoming message omits the member.
       /// </summary>
@@ -57,11 +57,11 @@ namespace Agility.Sdk.Model.BusinessEvents
       /// <returns>The alert definition filter in the core model representation</returns>
       public DalsaTix.Core.Model.BusinessEvents.AlertDefinitionFilter ConvertToCoreModel()
       {
-         // This throws a NullReferenceException if CategoryIdentity was set to null, either
-         // directly or by deserializing a message that lacks the member.
+         // A null CategoryIdentity, set directly or left by deserializing a message that lacks
+         // the member, is converted as the empty one the constructor sets.
          return new DalsaTix.Core.Model.BusinessEvents.AlertDefinitionFilter
          {
-            CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel(),
+            CategoryIdentity = (this.CategoryIdentity ?? new CategoryIdentity()).ConvertToCoreModel(),
             SearchText = this.SearchText
          };
       }
