@@ -18,9 +18,8 @@ namespace Agility.Sdk.Model.Skins
         /// </summary>
         public SkinFilter()
         {
-            // ConvertToCoreModel and ConvertFromCoreModel use CategoryIdentity without a null
-            // check, so it must stay non-null. DataContractSerializer does not run this
-            // constructor on deserialization.
+            // ConvertFromCoreModel uses CategoryIdentity without a null check, so it must stay
+            // non-null. DataContractSerializer does not run this constructor on deserialization.
             this.CategoryIdentity = new CategoryIdentity();
             // Defaults to empty text rather than null for newly built filters.
             // ConvertFromCoreModel may still set it to null.
@@ -92,8 +91,8 @@ namespace Agility.Sdk.Model.Skins
         {
             var filter = new DalsaTix.Core.Model.Skins.SkinFilter();
 
-            // Unchecked: a null CategoryIdentity throws NullReferenceException here.
-            filter.CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel();
+            // A null CategoryIdentity is converted as the empty one the constructor sets.
+            filter.CategoryIdentity = (this.CategoryIdentity ?? new CategoryIdentity()).ConvertToCoreModel();
             filter.SearchText = this.SearchText;
 
             return filter;
