@@ -236,8 +236,8 @@ namespace Agility.Sdk.Model.References.WebServices
        /// </summary>
         public WebServiceReferenceFilter()
         {
-            // Both conversions dereference CategoryIdentity without a null check. It is therefore
-            // created here, and assigning null to it makes either conversion throw.
+            // ConvertFromCoreModel dereferences CategoryIdentity without a null check. It is
+            // therefore created here, and assigning null to it makes that conversion throw.
             this.CategoryIdentity = new CategoryIdentity();
             this.SearchText = string.Empty;
         }
@@ -261,7 +261,7 @@ namespace Agility.Sdk.Model.References.WebServices
             return new DalsaTix.Core.Model.References.WebServices.WebServiceReferenceFilter
             {
                 SearchText = this.SearchText,
-                CategoryIdentity = this.CategoryIdentity.ConvertToCoreModel()
+                CategoryIdentity = (this.CategoryIdentity ?? new CategoryIdentity()).ConvertToCoreModel()
             };
         }
 
