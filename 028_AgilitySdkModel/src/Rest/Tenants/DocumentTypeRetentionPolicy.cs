@@ -105,11 +105,15 @@ namespace Agility.Sdk.Model.Rest.Tenants
         {
             ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
 
+            if (this.RetentionDuration == null)
+            {
+                this.RetentionDuration = new RetentionPolicyDuration();
+            }
+
             this.DocumentTypeId = coreModelObject.DocumentTypeId;
             this.RetentionMode = (short)coreModelObject.RetentionMode;
-            // This relies on RetentionDuration not being null. A DTO whose duration was set to
-            // null, or a null core duration, throws here after the earlier fields have already
-            // been written.
+            // A null core duration throws here after the earlier fields have already been
+            // written.
             this.RetentionDuration.ConvertFromCoreModel(coreModelObject.RetentionDuration);
             this.KeepDocumentsForever = coreModelObject.KeepDocumentsForever;
             this.Id = coreModelObject.Id;
