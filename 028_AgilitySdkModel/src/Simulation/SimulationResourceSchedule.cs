@@ -109,10 +109,12 @@ namespace Agility.Sdk.Model.Simulation
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "This is required")]
         public SimulationResourceSchedule GetCopy()
         {
-            // Shallow copy: the clone shares Identity and ExtensionData with the source, so
-            // changing the clone's Identity fields changes the source's too. The PropertyChanged
-            // delegate is copied as well, so the clone notifies the source's subscribers.
-            return (this.MemberwiseClone() as SimulationResourceSchedule);
+            // Shallow copy: the clone shares ExtensionData with the source, gets its own Identity
+            // and starts with no PropertyChanged subscribers.
+            SimulationResourceSchedule copy = this.MemberwiseClone() as SimulationResourceSchedule;
+            copy.PropertyChanged = null;
+            copy.Identity = new ResourceIdentity(this.Identity);
+            return copy;
         }
         #endregion Public Methods
 
