@@ -15,7 +15,7 @@ namespace Tests.SdkModel
     public class Mends186H8Tests
     {
         /// <summary>The value as a service reads it from the message another party wrote, without the members named.</summary>
-        private static T OverTheWire<T>(T value, params string[] droppedMembers)
+        internal static T OverTheWire<T>(T value, params string[] droppedMembers)
         {
             var serializer = new DataContractSerializer(typeof(T));
             var message = new XDocument();

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Runtime.Serialization;
 using Agility.Sdk.Model.Server;
 using Agility.Sdk.Model.SpaPackages;
 using Xunit;
@@ -43,11 +41,7 @@ namespace Tests.SdkModel
         {
             var sent = new SpaPackageComparisonSummary();
             sent.Processes.Add(new PackageComparisonSummary<Agility.Sdk.Model.Processes.ProcessIdentity> { LeftItem = new Agility.Sdk.Model.Processes.ProcessIdentity { Id = "P1" } });
-            var serializer = new DataContractSerializer(typeof(SpaPackageComparisonSummary));
-            var stream = new MemoryStream();
-            serializer.WriteObject(stream, sent);
-            stream.Position = 0;
-            var received = (SpaPackageComparisonSummary)serializer.ReadObject(stream);
+            var received = Mends186H8Tests.OverTheWire(sent);
 
             Assert.Equal("P1", Assert.Single(received.ConvertToCoreModel().Processes).LeftItem.Id);
         }
