@@ -2484,7 +2484,7 @@ namespace DalsaTix.Core.Synchronous
             }
 
             int count = 0;
-            // 017 stores the variables of a node other than a script under the Output direction (ActivityCommonRepository.5.cs): they are its inputs too.
+            // 017 stores the variables of a node other than a script under the Output direction (ActivityCommonRepository.DeleteActivity.cs): they are its inputs too.
             foreach (Variable variable in System.Linq.Enumerable.Concat(inputVariables, outputVariables))
             {
                 // Inputs without a job variable are looked up among the server variables, else they are system variables (as JobVariableProcessor fills a calculation's inputs).
