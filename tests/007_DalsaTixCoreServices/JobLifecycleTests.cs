@@ -34,7 +34,7 @@ namespace Tests.CoreServices
 {
     /// <summary>
     /// A job's life through 007's own operations on 017's repositories over the recording database. The processes are
-    /// stored as the designer stores them (017 NodeCommonRepository.11: every activity kind as OrdinaryActivity in BP_NODE,
+    /// stored as the designer stores them (017 NodeCommonRepository.AddNode: every activity kind as OrdinaryActivity in BP_NODE,
     /// the nodes after the start marked START_NODE_STATUS 1, an activity's own row in ACTIVITY): "Flow", start 1, ordinary
     /// activity "Review" 2, end 3 (or "Review" 2, "Approve" 3, end 4); "Branch", start 1, decision 2, end 3 or end 4. The
     /// jobs' JOB, LIVE_ACTIVITY, JOB_HISTORY and WORKER_TASK rows are kept as SQL Server keeps them.
