@@ -158,7 +158,7 @@ namespace Tests.CoreServices
             Assert.Equal("Review", listed.NodeName);
             Assert.Equal(LiveActivityStatus.Pending, listed.LiveActivityStatus);
 
-            // The queue filtered on the listed activity's type, as a work queue field of that type asks it (007 ActivityService.6).
+            // The queue filtered on the listed activity's type, as a work queue field of that type asks it (007 ActivityService.QueryFilters).
             var typed = Task.Run(() => new ActivityService().GetWorkQueue(session, new JobActivityFilter { MaxActivitiesCount = 10, ActivityTypeFilters = Enums.GetActivityTypeFilterFromLiveActivityType(listed.LiveActivityType) }));
             Assert.True(typed.Wait(TimeSpan.FromMinutes(1)));
             Assert.Equal("Review", Assert.Single(typed.Result.JobActivitySummaryCollection).NodeName);

@@ -110,7 +110,7 @@ namespace DalsaTix.Core.Model.Enumerations
         Succeeded = 43,
         [EnumMember]
         SucceededForStarter = 44,
-        // The states that 007's tenant creation leaves a tenant in (TenantConfigurationService.8, .4): Creating while
+        // The states that 007's tenant creation leaves a tenant in (TenantConfigurationService.WorkerTasksAndLogOn, .ExecuteAddTenant): Creating while
         // its create action runs, Active once created, InActive when the creation failed.
         [EnumMember]
         TenantCreated = Active,
