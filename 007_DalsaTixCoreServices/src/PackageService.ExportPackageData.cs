@@ -703,7 +703,7 @@ namespace DalsaTix.Core.Services
                     spaPackageExport.ExportFieldZoomSettings(spaPackageExportHelper);
                 }
 
-                // Fix for issue 568073 where Classification Groups were referenced in exported processes, but they were not included in the export package. 
+                // Classification Groups referenced in exported processes are included in the export package.
                 if (exportOptions != null)
                 {
                     // The document types of the collected extraction groups are used to pull in
