@@ -22,17 +22,17 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 182 checked by helper 2.</summary>
+    /// <summary>CLR component fractions on a comma-decimal server, decision table collect operators, the fragment version a case job creates, AutoStore table tags and a busy script server.</summary>
     [Collection("Repositories")]
-    public class Mends182H2Tests
+    public class ClrComponentAndCaseJobMendTests
     {
         [Fact]
         public void ClrComponentArraysOfFractionsKeepTheirValueOnACommaDecimalServer()
         {
             var parameters = new AssemblyMethodParameters
             {
-                ClrCompId = typeof(Mends182H2Totals).Assembly.FullName,
-                ClrTypeId = typeof(Mends182H2Totals).FullName,
+                ClrCompId = typeof(ClrComponentTotals).Assembly.FullName,
+                ClrTypeId = typeof(ClrComponentTotals).FullName,
                 ClrMethodId = "Total",
                 DuplicateMethodNo = 1,
                 ClrCompInputs = new object[,]
@@ -151,7 +151,7 @@ namespace Tests.Core
         }
     }
 
-    public class Mends182H2Totals
+    public class ClrComponentTotals
     {
         public decimal Total(float[] singles, decimal[] decimals, double[] doubles)
         {
