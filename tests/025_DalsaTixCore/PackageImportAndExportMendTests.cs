@@ -19,11 +19,11 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 184 checked by helper 1 (package import and export).</summary>
+    /// <summary>Work allocation rules, add-document node rules and queries as a package import or export saves and reads them.</summary>
     [Collection("Repositories")]
-    public sealed class Mends184H1Tests : IDisposable
+    public sealed class PackageImportAndExportMendTests : IDisposable
     {
-        public Mends184H1Tests() => DependencyInjector.Uninitialize();
+        public PackageImportAndExportMendTests() => DependencyInjector.Uninitialize();
 
         public void Dispose() => DependencyInjector.Uninitialize();
 
