@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 184 checked by helper 2.</summary>
-    public class Mends184H2Tests
+    /// <summary>The binding of a CMIS site and the organisational metadata of a CCM output management request.</summary>
+    public class CmisBindingAndCcmOutputMendTests
     {
         [Fact]
         public void ACmisSiteWithoutAnAuthenticationSettingStillGetsItsBinding()
