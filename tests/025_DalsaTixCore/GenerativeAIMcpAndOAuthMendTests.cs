@@ -16,9 +16,9 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 184 checked by helper 3.</summary>
+    /// <summary>Generated processes, streamed model answers, MCP event streams and OAuth client assertions.</summary>
     [Collection("Repositories")]
-    public class Mends184H3Tests
+    public class GenerativeAIMcpAndOAuthMendTests
     {
         [Fact]
         public void AModelAnswerThatIsNoProcessIsReportedAsAFailedGeneration()
