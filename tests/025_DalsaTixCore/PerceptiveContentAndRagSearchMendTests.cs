@@ -15,8 +15,8 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 184 checked by helper 4.</summary>
-    public class Mends184H4Tests
+    /// <summary>Perceptive Content document types read from JSON, RAG search filters and the text a RAG chunker keeps.</summary>
+    public class PerceptiveContentAndRagSearchMendTests
     {
         [Fact]
         public void PerceptiveDocumentTypesAreReadFromAJsonAnswerWithACharset()
