@@ -19,9 +19,9 @@ using JobMilestone = DalsaTix.Core.Model.Jobs.JobMilestone;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 184 checked by helper 5.</summary>
+    /// <summary>Job milestone escalations and target dates, and JSON expressions on a comma-decimal server.</summary>
     [Collection("Repositories")]
-    public class Mends184H5Tests
+    public class JobMilestoneAndJsonExpressionMendTests
     {
         private static readonly DateTime Start = new DateTime(2026, 3, 2, 9, 0, 0);
 
