@@ -11,9 +11,9 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 184 checked by helper 6.</summary>
+    /// <summary>The exception jobs the overrun monitor raises, and the folder types and charsets a message import finds.</summary>
     [Collection("Repositories")]
-    public class Mends184H6Tests
+    public class OverrunMonitorAndMessageImportMendTests
     {
         [Fact]
         public void EachOverrunExceptionJobCarriesOnlyItsOwnActivity()
