@@ -14,9 +14,9 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 184 checked by helper 7.</summary>
+    /// <summary>The token lock of a disabled OAuth server, and entity instances and localisation strings as the server reader and writer handle them.</summary>
     [Collection("Repositories")]
-    public class Mends184H7Tests
+    public class OAuthTokenAndServerReaderWriterMendTests
     {
         [Fact]
         public void ADisabledOAuthServerReleasesTheTokenLockItTook()
