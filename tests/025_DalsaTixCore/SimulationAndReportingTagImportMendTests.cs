@@ -27,9 +27,9 @@ using SimulationHelper = DalsaTix.Core.Simulation.SimulationHelper;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 184 checked by helper 8.</summary>
+    /// <summary>Simulation work allocation and associated process results, and the reporting tags a package import saves.</summary>
     [Collection("Repositories")]
-    public class Mends184H8Tests
+    public class SimulationAndReportingTagImportMendTests
     {
         [Fact]
         public void AResourceWhoseQueuedActivityWouldRunIntoItsNextScheduleTakesNothingAndTheTickEnds()
