@@ -20,11 +20,11 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 186 checked by helper 1 (package import and upgrade).</summary>
+    /// <summary>Resources and work allocation rules as a package import checks them, and the custom nodes the 5.5 to 6.0 upgrade converts.</summary>
     [Collection("Repositories")]
-    public sealed class Mends186H1Tests : IDisposable
+    public sealed class PackageImportAndCustomNodeUpgradeMendTests : IDisposable
     {
-        public Mends186H1Tests() => DependencyInjector.Uninitialize();
+        public PackageImportAndCustomNodeUpgradeMendTests() => DependencyInjector.Uninitialize();
 
         public void Dispose() => DependencyInjector.Uninitialize();
 
