@@ -22,11 +22,11 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Cases for the mends of issue 186 checked by helper 2 (upgrade and variables).</summary>
+    /// <summary>Retention policies the upgrade keeps, and checklist, rule, table and associated variables.</summary>
     [Collection("Repositories")]
-    public sealed class Mends186H2Tests : IDisposable
+    public sealed class UpgradeAndVariableMendTests : IDisposable
     {
-        public Mends186H2Tests() => DependencyInjector.Uninitialize();
+        public UpgradeAndVariableMendTests() => DependencyInjector.Uninitialize();
 
         public void Dispose() => DependencyInjector.Uninitialize();
 
