@@ -8,8 +8,8 @@ using CoreNodeType = DalsaTix.Core.Model.Enumerations.NodeType;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 186 checked by helper 3 (SDK activities and business rules).</summary>
-    public class Mends186H3Tests
+    /// <summary>SDK activities and business rule parts as they convert to the core model.</summary>
+    public class SdkActivityAndBusinessRuleConversionTests
     {
         [Fact]
         public void ANewImageProcessingStepConvertsToAnImageProcessingCoreNode()
