@@ -7,8 +7,8 @@ using CoreCapture = DalsaTix.Core.Model.Capture;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the capture model mends of issue 186 checked by helper 4.</summary>
-    public class Mends186H4Tests
+    /// <summary>SDK scan job inputs, document fields, runtime fields and folders as they convert to and from the core model.</summary>
+    public class SdkCaptureModelConversionTests
     {
         [Fact]
         public void AScanJobMessageWithOnlyDocumentFieldsConvertsToTheCore()
