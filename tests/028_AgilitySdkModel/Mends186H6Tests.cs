@@ -38,7 +38,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ATemplateRowReceivedWithoutColumnsConvertsToTheCore()
         {
-            var row = Mends186H5Tests.Read<LayoutTemplateRow>("<LayoutTemplateRow xmlns=\"http://www.galtarix.com/agility/services/sdk\"><HeightPercent>50</HeightPercent></LayoutTemplateRow>");
+            var row = SdkCaptureCarrierConversionTests.Read<LayoutTemplateRow>("<LayoutTemplateRow xmlns=\"http://www.galtarix.com/agility/services/sdk\"><HeightPercent>50</HeightPercent></LayoutTemplateRow>");
 
             var core = row.ConvertToCoreModel();
 
@@ -59,7 +59,7 @@ namespace Tests.SdkModel
         [Fact]
         public void EmailSettingsReceivedWithoutCredentialsGiveCoreSettingsWithCredentials()
         {
-            var settings = Mends186H5Tests.Read<EmailServerSettings>("<EmailServerSettings xmlns=\"http://www.galtarix.com/agility/services/sdk\"><SmtpServerName>mail.example</SmtpServerName></EmailServerSettings>");
+            var settings = SdkCaptureCarrierConversionTests.Read<EmailServerSettings>("<EmailServerSettings xmlns=\"http://www.galtarix.com/agility/services/sdk\"><SmtpServerName>mail.example</SmtpServerName></EmailServerSettings>");
 
             var core = settings.ConvertToCoreModel();
 

@@ -32,7 +32,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ADynamicsAxFieldSentWithoutChildFieldsConverts()
         {
-            var field = Mends186H5Tests.Read<DaxField>("<DaxField xmlns=\"" + Sdk + "\"><AttributeName>CustAccount</AttributeName><VariableId>V1</VariableId></DaxField>");
+            var field = SdkCaptureCarrierConversionTests.Read<DaxField>("<DaxField xmlns=\"" + Sdk + "\"><AttributeName>CustAccount</AttributeName><VariableId>V1</VariableId></DaxField>");
 
             var core = field.ConvertToCoreModel();
 
@@ -43,7 +43,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ASignDocumentsActivitySentWithoutItsTemplatesConverts()
         {
-            var settings = Mends186H5Tests.Read<SignDocumentsActivitySettings>("<SignDocumentsActivitySettings xmlns=\"" + Sdk + "\"><TemplateType>1</TemplateType></SignDocumentsActivitySettings>");
+            var settings = SdkCaptureCarrierConversionTests.Read<SignDocumentsActivitySettings>("<SignDocumentsActivitySettings xmlns=\"" + Sdk + "\"><TemplateType>1</TemplateType></SignDocumentsActivitySettings>");
 
             var core = (DalsaTix.Core.Model.Integration.Garrotix.SignDocumentsActivitySettings)settings.ConvertToCoreModel();
 
@@ -55,7 +55,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ASigningDocumentSentWithoutItsFieldListsConverts()
         {
-            var document = Mends186H5Tests.Read<SigningDocument>("<SigningDocument xmlns=\"" + Sdk + "\"><Id>D1</Id><Name>Contract</Name></SigningDocument>");
+            var document = SdkCaptureCarrierConversionTests.Read<SigningDocument>("<SigningDocument xmlns=\"" + Sdk + "\"><Id>D1</Id><Name>Contract</Name></SigningDocument>");
 
             var core = document.ConvertToCoreModel();
 
@@ -66,7 +66,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ANewProviderSummarySentWithoutAnIdentityConverts()
         {
-            var summary = Mends186H5Tests.Read<AIProviderSummary>("<AIProviderSummary xmlns=\"" + Sdk + "\"><DisplayName>Gpt</DisplayName><AIProviderType>1</AIProviderType></AIProviderSummary>");
+            var summary = SdkCaptureCarrierConversionTests.Read<AIProviderSummary>("<AIProviderSummary xmlns=\"" + Sdk + "\"><DisplayName>Gpt</DisplayName><AIProviderType>1</AIProviderType></AIProviderSummary>");
 
             var core = summary.ConvertToCoreModel();
 

@@ -48,7 +48,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ASiteSummaryReceivedWithoutIdentityOrSettingsConverts()
         {
-            var summary = Mends186H5Tests.Read<IntegrationSiteSummary>("<IntegrationSiteSummary xmlns=\"" + Sdk + "\"><WebServiceUrl>http://ecm</WebServiceUrl></IntegrationSiteSummary>");
+            var summary = SdkCaptureCarrierConversionTests.Read<IntegrationSiteSummary>("<IntegrationSiteSummary xmlns=\"" + Sdk + "\"><WebServiceUrl>http://ecm</WebServiceUrl></IntegrationSiteSummary>");
 
             var core = summary.ConvertToCoreModel();
 
@@ -58,7 +58,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ScheduleSettingsReceivedWithoutDeploymentSettingsConvert()
         {
-            var settings = Mends186H5Tests.Read<ScheduleSettings>("<ScheduleSettings xmlns=\"" + Sdk + "\"/>");
+            var settings = SdkCaptureCarrierConversionTests.Read<ScheduleSettings>("<ScheduleSettings xmlns=\"" + Sdk + "\"/>");
 
             Assert.NotNull(settings.ConvertToCoreModel().DeploymentScheduleSettings);
         }
@@ -66,7 +66,7 @@ namespace Tests.SdkModel
         [Fact]
         public void AJobDocumentReceivedWithoutStatusConverts()
         {
-            var document = Mends186H5Tests.Read<JobDocument>("<JobDocument xmlns=\"" + Sdk + "\"><Name>Invoice</Name></JobDocument>");
+            var document = SdkCaptureCarrierConversionTests.Read<JobDocument>("<JobDocument xmlns=\"" + Sdk + "\"><Name>Invoice</Name></JobDocument>");
 
             Assert.Equal("Invoice", document.ConvertToCoreModel().Name);
         }

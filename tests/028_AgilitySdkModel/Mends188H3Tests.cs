@@ -24,7 +24,7 @@ namespace Tests.SdkModel
         [Fact]
         public void AJobListWithoutMetadataDetailsConverts()
         {
-            var list = Mends186H5Tests.Read<JobList2>("<JobList2 xmlns=\"" + Sdk + "\"><Jobs/><JobCount>3</JobCount></JobList2>");
+            var list = SdkCaptureCarrierConversionTests.Read<JobList2>("<JobList2 xmlns=\"" + Sdk + "\"><Jobs/><JobCount>3</JobCount></JobList2>");
 
             Assert.Equal(3, list.ConvertToCoreModel().JobCount);
         }
@@ -32,7 +32,7 @@ namespace Tests.SdkModel
         [Fact]
         public void AJobRequestWithoutDocumentsConverts()
         {
-            var request = Mends186H5Tests.Read<JobWithDocumentsInitialization>(
+            var request = SdkCaptureCarrierConversionTests.Read<JobWithDocumentsInitialization>(
                 "<JobWithDocumentsInitialization xmlns=\"http://www.vendor.example/agility/services/sdk\"/>");
 
             Assert.Empty(request.ConvertToCoreModel().Documents);
@@ -41,7 +41,7 @@ namespace Tests.SdkModel
         [Fact]
         public void AnUpgradeFilterWithOnlyItsLowerBoundConverts()
         {
-            var filter = Mends186H5Tests.Read<UpgradeJobFilter>(
+            var filter = SdkCaptureCarrierConversionTests.Read<UpgradeJobFilter>(
                 "<UpgradeJobFilter xmlns=\"" + Sdk + "\"><Id>2024-05-01T00:00:00</Id></UpgradeJobFilter>");
 
             Assert.Equal(new DateTime(2024, 5, 1), filter.ConvertToCoreModel().StartTimeFrom);

@@ -47,7 +47,7 @@ namespace Tests.SdkModel
         [Fact]
         public void DocumentExportOptionsSentWithoutAProcessListConvert()
         {
-            var options = Mends186H5Tests.Read<ProcessDocumentExportOptions>("<ProcessDocumentExportOptions xmlns=\"" + Sdk + "\"><ExportResources>true</ExportResources><Path>out</Path></ProcessDocumentExportOptions>");
+            var options = SdkCaptureCarrierConversionTests.Read<ProcessDocumentExportOptions>("<ProcessDocumentExportOptions xmlns=\"" + Sdk + "\"><ExportResources>true</ExportResources><Path>out</Path></ProcessDocumentExportOptions>");
 
             var core = options.ConvertToCoreModel();
 
@@ -58,7 +58,7 @@ namespace Tests.SdkModel
         [Fact]
         public void RollbackDataSentWithoutAProcessIdentityConverts()
         {
-            var data = Mends186H5Tests.Read<ProcessRollbackLogData>("<ProcessRollbackLogData xmlns=\"" + Sdk + "\"><ProcessNotes/></ProcessRollbackLogData>");
+            var data = SdkCaptureCarrierConversionTests.Read<ProcessRollbackLogData>("<ProcessRollbackLogData xmlns=\"" + Sdk + "\"><ProcessNotes/></ProcessRollbackLogData>");
 
             var core = data.ConvertToCoreModel();
 

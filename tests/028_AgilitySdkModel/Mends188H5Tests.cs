@@ -14,7 +14,7 @@ namespace Tests.SdkModel
         [Fact]
         public void VariableAssociationsSentWithoutTheirListsConvert()
         {
-            var associations = Mends186H5Tests.Read<ProcessVariableAssociations>("<ProcessVariableAssociations xmlns=\"" + Sdk + "\"/>");
+            var associations = SdkCaptureCarrierConversionTests.Read<ProcessVariableAssociations>("<ProcessVariableAssociations xmlns=\"" + Sdk + "\"/>");
 
             var core = associations.ConvertToCoreModel();
 
@@ -25,7 +25,7 @@ namespace Tests.SdkModel
         [Fact]
         public void AQuickAppFilterSentWithoutACategoryConverts()
         {
-            var filter = Mends186H5Tests.Read<QuickAppFilter>("<QuickAppFilter xmlns=\"" + Sdk + "\"><SearchText>Invoices</SearchText></QuickAppFilter>");
+            var filter = SdkCaptureCarrierConversionTests.Read<QuickAppFilter>("<QuickAppFilter xmlns=\"" + Sdk + "\"><SearchText>Invoices</SearchText></QuickAppFilter>");
 
             var core = filter.ConvertToCoreModel();
 

@@ -14,7 +14,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ASupervisorSearchByCategoryOnlyConverts()
         {
-            var filter = Mends186H5Tests.Read<SupervisorFilter>("<SupervisorFilter xmlns=\"" + Sdk + "\"><CategoryIdentity><Id>C1</Id></CategoryIdentity><ManagerialLevel>5</ManagerialLevel></SupervisorFilter>");
+            var filter = SdkCaptureCarrierConversionTests.Read<SupervisorFilter>("<SupervisorFilter xmlns=\"" + Sdk + "\"><CategoryIdentity><Id>C1</Id></CategoryIdentity><ManagerialLevel>5</ManagerialLevel></SupervisorFilter>");
 
             var core = filter.ConvertToCoreModel();
 
@@ -43,7 +43,7 @@ namespace Tests.SdkModel
         [Fact]
         public void SectionsSentWithoutTheirListConvertToAnEmptyList()
         {
-            var entity = Mends186H5Tests.Read<SectionsEntity>("<SectionsEntity xmlns=\"" + Sdk + "\"/>");
+            var entity = SdkCaptureCarrierConversionTests.Read<SectionsEntity>("<SectionsEntity xmlns=\"" + Sdk + "\"/>");
 
             Assert.Empty(entity.ConvertToCoreModel().Sections);
         }

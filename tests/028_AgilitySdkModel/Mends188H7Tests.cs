@@ -12,7 +12,7 @@ namespace Tests.SdkModel
         [Fact]
         public void ANoteTypeSentWithoutItsLastModifiedResourceConverts()
         {
-            var noteType = Mends186H5Tests.Read<NoteType>("<NoteType xmlns=\"" + Sdk + "\"><Id>N1</Id><Description>Call back</Description></NoteType>");
+            var noteType = SdkCaptureCarrierConversionTests.Read<NoteType>("<NoteType xmlns=\"" + Sdk + "\"><Id>N1</Id><Description>Call back</Description></NoteType>");
 
             var core = noteType.ConvertToCoreModel();
 

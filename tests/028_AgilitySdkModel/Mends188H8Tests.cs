@@ -39,7 +39,7 @@ namespace Tests.SdkModel
         [Fact]
         public void UpgradeDataSentWithoutItsTenantConverts()
         {
-            var data = Mends186H5Tests.Read<TenantUpgradeData>("<TenantUpgradeData xmlns=\"" + Sdk + "\"><DeploymentName>Box1</DeploymentName></TenantUpgradeData>");
+            var data = SdkCaptureCarrierConversionTests.Read<TenantUpgradeData>("<TenantUpgradeData xmlns=\"" + Sdk + "\"><DeploymentName>Box1</DeploymentName></TenantUpgradeData>");
 
             Assert.Equal("Box1", data.ConvertToCoreModel().DeploymentName);
         }

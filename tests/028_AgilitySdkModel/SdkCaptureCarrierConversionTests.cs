@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 186 checked by helper 5 (capture and capture solution carriers).</summary>
-    public class Mends186H5Tests
+    /// <summary>SDK capture and capture solution carriers (export requests, project definitions, runtime fields and documents) as they convert.</summary>
+    public class SdkCaptureCarrierConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
