@@ -10,8 +10,8 @@ using CoreEnums = DalsaTix.Core.Model.Enumerations;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 186 checked by helper 6 (SDK model conversions).</summary>
-    public class Mends186H6Tests
+    /// <summary>SDK category associations, dashboard layouts, e-mail settings and .NET members as they convert or travel on the wire.</summary>
+    public class SdkLayoutEmailAndCategoryConversionTests
     {
         [Fact]
         public void CoreAssociationsWithoutServerVariablesConvertToTheSdk()
