@@ -7,8 +7,8 @@ using CoreEnums = DalsaTix.Core.Model.Enumerations;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 186 checked by helper 7 (SDK build form data and form controls).</summary>
-    public class Mends186H7Tests
+    /// <summary>SDK build form data and form controls as they convert to and from the core model.</summary>
+    public class SdkBuildFormAndControlConversionTests
     {
         [Fact]
         public void TheBuildInfoOfAScanFormReadsBackItsNavigationAndTheFormOfEachNode()
