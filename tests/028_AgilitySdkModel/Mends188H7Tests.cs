@@ -41,7 +41,7 @@ namespace Tests.SdkModel
         {
             var sent = new SpaPackageComparisonSummary();
             sent.Processes.Add(new PackageComparisonSummary<Agility.Sdk.Model.Processes.ProcessIdentity> { LeftItem = new Agility.Sdk.Model.Processes.ProcessIdentity { Id = "P1" } });
-            var received = Mends186H8Tests.OverTheWire(sent);
+            var received = SdkFormActionAndCcmPackConversionTests.OverTheWire(sent);
 
             Assert.Equal("P1", Assert.Single(received.ConvertToCoreModel().Processes).LeftItem.Id);
         }

@@ -11,8 +11,8 @@ using CoreEvents = DalsaTix.Core.Model.Forms.Events;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 186 checked by helper 8 (SDK form controls, form actions and CCM packs).</summary>
-    public class Mends186H8Tests
+    /// <summary>SDK form controls, form actions and CCM packs as they convert to and from the core model.</summary>
+    public class SdkFormActionAndCcmPackConversionTests
     {
         /// <summary>The value as a service reads it from the message another party wrote, without the members named.</summary>
         internal static T OverTheWire<T>(T value, params string[] droppedMembers)
