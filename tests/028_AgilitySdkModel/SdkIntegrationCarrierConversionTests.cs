@@ -7,8 +7,8 @@ using CoreCCM = DalsaTix.Core.Model.Integration.CCM;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 188 checked by helper 1 (CCM, Dynamics AX, Garrotix signing and generative AI carriers).</summary>
-    public class Mends188H1Tests
+    /// <summary>SDK CCM, Dynamics AX, Garrotix signing and generative AI carriers as they convert.</summary>
+    public class SdkIntegrationCarrierConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
