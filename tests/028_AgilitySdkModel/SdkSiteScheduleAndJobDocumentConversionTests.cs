@@ -10,8 +10,8 @@ using CoreVariables = DalsaTix.Core.Model.Variables;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 188 checked by helper 2 (integration sites, schedules, job documents and SDK service contracts).</summary>
-    public class Mends188H2Tests
+    /// <summary>SDK integration sites, schedules, job documents and service contracts.</summary>
+    public class SdkSiteScheduleAndJobDocumentConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
