@@ -5,8 +5,8 @@ using CoreJobs = DalsaTix.Core.Model.Jobs;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 188 checked by helper 3 (job carriers and filters).</summary>
-    public class Mends188H3Tests
+    /// <summary>SDK job carriers and filters as they convert.</summary>
+    public class SdkJobAndJobFilterConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
