@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 188 checked by helper 4 (node, package option and process carriers).</summary>
-    public class Mends188H4Tests
+    /// <summary>SDK associated files, package options and process carriers as they convert.</summary>
+    public class SdkProcessAndPackageOptionConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
