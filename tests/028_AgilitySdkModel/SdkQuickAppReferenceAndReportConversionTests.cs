@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 188 checked by helper 5 (process, quick app, reference, report and resource carriers).</summary>
-    public class Mends188H5Tests
+    /// <summary>SDK process, quick app, reference, report and resource carriers as they convert.</summary>
+    public class SdkQuickAppReferenceAndReportConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
