@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 188 checked by helper 6 (resources, roles, rules and sections).</summary>
-    public class Mends188H6Tests
+    /// <summary>SDK resources, roles, rules and sections as they convert.</summary>
+    public class SdkResourceRoleRuleAndSectionConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
