@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 188 checked by helper 7 (server settings carriers and package comparisons).</summary>
-    public class Mends188H7Tests
+    /// <summary>SDK server settings carriers and package comparisons as they convert.</summary>
+    public class SdkServerSettingsAndPackageComparisonConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
