@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Tests.SdkModel
 {
-    /// <summary>Cases for the mends of issue 188 checked by helper 8 (package import results, tenants, user settings and desktops).</summary>
-    public class Mends188H8Tests
+    /// <summary>SDK package import results, tenants, user settings and desktops as they convert.</summary>
+    public class SdkImportResultTenantAndUserSettingsConversionTests
     {
         private const string Sdk = "http://www.galtarix.com/agility/services/sdk";
 
