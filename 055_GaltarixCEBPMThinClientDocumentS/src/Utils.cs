@@ -491,13 +491,13 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices
             // -1 for both sizes means keep the image size, capped by the configured maximums.
             if (desiredWidth == -1 && desiredHeight == -1)
             {
-                //Bug 24051 - Image Resize(-1,-1) issue fixed - when both desiredWidth and desiredHeight are -1,just resize it to max dimensions
+                //when both desiredWidth and desiredHeight are -1,just resize it to max dimensions
                 width = Math.Min(ConfigurationManager.ResizeMaxWidth, imageFile.Size.Width);
                 height = Math.Min(ConfigurationManager.ResizeMaxHeight, imageFile.Size.Height);
             }
             else if (imageFile.ColorDepth == 1)
             {
-                //Bug#16854 (IMG) Resizing has no effect for images that are smaller than the thumbnail
+                //Resizing has no effect for images that are smaller than the thumbnail
                 //The smallest thumbnails used to be 600x600. Since this is bi-tonal, we have to cut it off to something reasonable.
                 if (width < 600 && width < imageFile.Size.Width && height < 600 && height < imageFile.Size.Height)
                 {

@@ -199,7 +199,7 @@ namespace DalsaTix.Core.Model.Activities
                 PoolId = 0;
             }
 
-            //VSTS Bug#213602, In certain cases, Create Subjob activity becomes Manual instead of Auto because node is of Create Subjob type
+            //In certain cases, Create Subjob activity becomes Manual instead of Auto because node is of Create Subjob type
             //but Activity type is assigned value Manual 
             if (activityNodeToBecomePending.NodeType == NodeType.CreateSubJobActivity
                 && activityNodeToBecomePending.Resources != null

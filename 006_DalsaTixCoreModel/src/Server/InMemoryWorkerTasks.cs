@@ -208,7 +208,7 @@ namespace DalsaTix.Core.Model.Server
                 return workerTaskCollection; // return blank collection for takenworker details
             }
 
-            // this lock statement resolves issue#23477 where the in-memory components were forgetting tasks when adding new ones
+            // this lock statement keeps the in-memory components from forgetting tasks when adding new ones
             lock (mutex)
             {
                 // now inefficient but will do will not be many tasks in collection
@@ -251,7 +251,7 @@ namespace DalsaTix.Core.Model.Server
                 throw new ArgumentNullException( "workerTask" );
             }
 
-            // this lock statement resolves issue#23477 where the in-memory components were forgetting tasks when adding new ones
+            // this lock statement keeps the in-memory components from forgetting tasks when adding new ones
             lock( mutex )
             {
                 // now inefficient but will do will not be many tasks in collection
@@ -298,7 +298,7 @@ namespace DalsaTix.Core.Model.Server
 		/// </summary>
 		public static void ResetTimedOutWorkerTasks()
 		{
-            // this lock statement resolves issue#23477 where the in-memory components were forgetting tasks when adding new ones
+            // this lock statement keeps the in-memory components from forgetting tasks when adding new ones
             lock (mutex)
             {
                 // now inefficient but will do will not be many tasks in collection
@@ -375,7 +375,7 @@ namespace DalsaTix.Core.Model.Server
                         }
                         else
                         {
-                            // this lock statement resolves issue#23477 where the in-memory components were forgetting tasks when adding new ones
+                            // this lock statement keeps the in-memory components from forgetting tasks when adding new ones
                             lock (mutex)
                             {
                                 // Removes local tasks that are no longer in the tenant snapshot.

@@ -62,7 +62,7 @@ namespace DalsaTix.Core.Model.Targets
         public bool ShowSeconds { get; set; }
 
         // Dynamic Variable Identity added for Targetted Completion Times 
-        [DataMember(Name = "DynamicVariable", Order = 8, EmitDefaultValue = false)] // BUG85307
+        [DataMember(Name = "DynamicVariable", Order = 8, EmitDefaultValue = false)]
         public VariableIdentity DynamicVariable { get; set; }
 
         [DataMember(Name = "Milestone", Order = 9, EmitDefaultValue = false)]

@@ -58,7 +58,7 @@ using DalsaTix.Core;
 
 namespace DalsaTix.Core.SpaPackage
 {
-    [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Bug 621240-Required to update the package Data with latest Data")]
+    [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Required to update the package Data with latest Data")]
     public class SpaPackageReader
     {
 

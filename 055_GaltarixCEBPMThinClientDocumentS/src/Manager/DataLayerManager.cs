@@ -868,7 +868,7 @@ namespace Galtarix.CEBPM.ThinClient.DocumentServices.Manager
 
             string xml = doc.TypeXml;
 
-            // fix for bug 3255, 3269 + 3270: for a scan activity, when the user hits the 'reject document button', the type is null.
+            // for a scan activity, when the user hits the 'reject document button', the type is null.
             // then set it to the default one and clear all fields. 
             if (string.IsNullOrEmpty(xml) && string.Equals(doc.TypeName, sessionData.DefaultDocTypeName))
             {

@@ -1762,11 +1762,10 @@ namespace Galtarix.DORDALIX.Services.Implementation._api
                             // as the user is passed on to the Sdk activities as an environment variable.
                             // The visible destinations from the profile are ignored.
                             //
-                            // Feature #594:The utilities (Print... etc.) made it into the profile for some reason.
+                            // The utilities (Print... etc.) made it into the profile for some reason.
                             // Here we explicitly clear them.
                             visibleDestinations.Clear();
 
-                            // New feature #612
                             // If the user has a limited lincense and they have more licenses than the checkedoutlicense
                             // then we must actually contact TaldeRo in order to get the new shortcuts. The
                             // the limited user can will trigger the coming and goings of the individual user licenses
