@@ -793,7 +793,7 @@ namespace DalsaTix.Core.Services
                 importExportHelper.GetTagsForArtifacts(spaPackageExportHelper.TaggedItems, null, null, spaPackageExportHelper.FolderTypes,
                         spaPackageExportHelper.ExtractionGroups, spaPackageExportHelper.ClassificationGroups, spaPackageExportHelper.DataModels);
 
-				// Add missing Business Rule's parent processes. TFS issue: 390171
+				// Add missing Business Rule's parent processes.
 
 				foreach (BusinessRule rule in spaPackageExportHelper.BusinessRules)
 				{

@@ -524,7 +524,7 @@ namespace DalsaTix.Core.Services
             AddDeployment(dataCenter.SystemSessionId, dataCenter.LiveHostName, dataCenter.ProductVersion, deploymentSummary);
 
             // Need to update datacenters of additional deployments as well
-            //TFS ID : 70160 : Change host name for all environments in a deployment
+            //Change host name for all environments in a deployment
             if (dataCenter.AdditionalDeployments != null && dataCenter.AdditionalDeployments.Count > 0)
             {
                 foreach (var additionalDeployment in dataCenter.AdditionalDeployments)

@@ -265,7 +265,6 @@ namespace DalsaTix.Repository.SqlCommon
                         // The LocalDate value is passed through the same universal-time conversion
                         // as TimeZoneDate, with the Enterprise date format.
                         case SimpleVariableType.LocalDate:
-                            // TfsBug 9458.
                             // Universal time is already available in SimpleValue. Therefore VarValue
                             // saved in table in the server will be the Universal time recieved from the client.
                             databaseAccessor.AddInParameter(

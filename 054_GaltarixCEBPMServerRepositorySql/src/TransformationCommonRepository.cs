@@ -390,7 +390,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
                 documentGroupIdentity.Version = docGroupSummary.Version;
             }
 
-            //Find the superset of ClassificationGroups which link to this DocumentGroup - TFS 3018:
+            //Find the superset of ClassificationGroups which link to this DocumentGroup:
             //1. Links released DocGroup to released ClassificationGroup
             ClassificationGroupIdentityCollection relatedCGs = RelatedClassificationGroups(documentGroupIdentity, true);
 
@@ -599,15 +599,14 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
                                 // that selects, and the release is saved from that loaded object.
                                 foundCG = GetClassificationGroup(new ClassificationGroupIdentity { Id = cg.Id, Version = -1 });
 
-                                //TFS 5361 Check for write access of classification group and release if user has the rights
-                                //TFS 6855: This verification is for the first (And could be the only) lock of the classgroup.
+                                //Check for write access of classification group and release if user has the rights
+                                //This verification is for the first (And could be the only) lock of the classgroup.
                                 PermissionType permission = AccessToken.GetResourcePermissionType(resourceIdentity, AccessType.ReadWrite, foundCG.Identity.Id, foundCG.Identity.Version);
                                 // A user with no permission at all on the classification group is
                                 // skipped silently. No CaptureError is recorded for it.
                                 if (permission == PermissionType.None)
                                     continue;
 
-                                //TFS 6899
                                 //If there is One doc-group associated to it and none in lock-state then we can release it (but only those).
                                 bool docgroupFoundInLockedState = foundCG.DocumentGroups.All(dg => dg.Id != documentGroup.Identity.Id);
                                 if (docgroupFoundInLockedState)
@@ -1720,7 +1719,7 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon
         /// contain references to mismatched versions of others.</param>
         /// <param name="allowSavedVersions">If true, then Version zero is treated as a valid, unsaved version of the object. Otherwise,
         /// Version zero means the highest version in the database.</param>
-        /// <param name="excludeTrainingSets">TFS 3018 - we need not export training sets, (differentiated from sample sets),
+        /// <param name="excludeTrainingSets">We need not export training sets, (differentiated from sample sets),
         /// as these are an optional artifact intended for training and testing classifiers.</param>
         /// <returns>A CaptureDataExport that contains the latest version of requested objects, or if identities are specifically requested, those objects.
         /// </returns>

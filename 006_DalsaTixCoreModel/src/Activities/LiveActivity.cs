@@ -628,7 +628,7 @@ namespace DalsaTix.Core.Model.Activities
             {                     
                 if (useBusinessCalendar)
                 {
-                    // TFS item - 219196: Lag time applies to the start milestone(pending time), not to the finish milestone
+                    // Lag time applies to the start milestone(pending time), not to the finish milestone
                     if (lagTimeIsNegative)
                     {
                         DueDate = businessCalendar.GetPastDateUsingWorkingTime(DueDateMilestone.TargetFinishTime.Value, lagDuration.Days, lagDuration.Hours, lagDuration.Minutes, lagDuration.Seconds);
@@ -640,7 +640,7 @@ namespace DalsaTix.Core.Model.Activities
                 }
                 else
                 {
-                    // TFS item - 219196: Lag time applies to the start milestone(pending time), not to the finish milestone
+                    // Lag time applies to the start milestone(pending time), not to the finish milestone
                     TimeSpan lagDurationToAdd = new TimeSpan();
 
                     // Starts from zero so the lag can be added with its sign. For example, a

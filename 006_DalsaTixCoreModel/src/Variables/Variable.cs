@@ -669,7 +669,7 @@ namespace DalsaTix.Core.Model.Variables
                 }
             }
 
-            // if we are importing a process, and the import option to include categories is not checked, the categories will be defaulted to Misc Data (TFSID 52485)
+            // if we are importing a process, and the import option to include categories is not checked, the categories will be defaulted to Misc Data
             XPathNavigator categoryIdNode = xmlData.XmlNode.SelectSingleNode("categoryid");
             if (categoryIdNode != null)
             {

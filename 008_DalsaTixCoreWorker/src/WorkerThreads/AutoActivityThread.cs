@@ -1372,7 +1372,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             ActivityExceptionInput activityExceptionInput = new ActivityExceptionInput(exception, executing, methodName, assemblyId, activityType, processName, activityName, jobActivity, jobActivityIdentity) { CustomData = customData };
 
-            //// VSTS 330768: checking for cancel flag before calling another WCF service 
+            //// checking for cancel flag before calling another WCF service 
             if (GetCancelFlag())
             {
                 return 0;
@@ -1380,7 +1380,7 @@ namespace DalsaTix.Core.Worker.WorkerThreads
 
             ActivityExceptionProcessor.SetErrorInfo(activityExceptionInput);
 
-            //// VSTS 330768: checking for cancel flag before calling another WCF service 
+            //// checking for cancel flag before calling another WCF service 
             if (GetCancelFlag())
             {
                 return 0;

@@ -547,7 +547,7 @@ namespace DalsaTix.Core.Forms
                 // Create the TableCaptureControl
                 tableControl = CreateTableControl(form.FormIdentity, field.DisplayName, field.Identity.Id);
 
-                // Override the default tab index. See ticket#36249.
+                // Override the default tab index.
                 if (form.UseBrowserTabOrder)
                 {
                     // With browser tab order every table gets tab index 0 and the caller's counter

@@ -248,7 +248,6 @@ namespace DalsaTix.Core.Forms
             dataObjectVariable = existingVariable;
          }
 
-         //Ticket #155492
          if (importListAsTable)
          {
             AddObjectField(dataObjectBuildForm, control1, cell1, listField, null, null, controlPostfix, controlReadOnly, ref rowHeight, ref controlCount);

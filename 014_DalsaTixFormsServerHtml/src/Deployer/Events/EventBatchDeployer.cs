@@ -229,7 +229,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         /// <param name="formTargetDevice">Target Device.</param>
         /// <param name="eventDeployer">Event Deployer.</param>
         /// <returns>Deployment output.</returns>
-        // PBI#176818 - Added formControl parameter for each event in a batch.
+        // Added formControl parameter for each event in a batch.
         // FormControl is required to retrieve whether BarcodeScannerType is set to KeyboardEvent or GS1FontDecode.
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.CodeGenerators.JavaScriptCodeGenerator.AppendToCode(System.String)", Justification = "I need to use a constant here.")]
         public static DeployerOutput GenerateClientSideBatchCalls(DeployerOutput formOutput, FormActionSummaryCollection eventsToCall, string actionName, FormControl formControl, Form form, FormActionCollection events, FormTargetDevice formTargetDevice, EventDeployment.EventDeployer eventDeployer)
@@ -275,7 +275,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         /// <returns>
         /// Deployment output.
         /// </returns>
-        /// // PBI#176818 - Added formControl parameter for each event in a batch.
+        /// // Added formControl parameter for each event in a batch.
         /// FormControl is required to retrieve whether BarcodeScannerType is set to KeyboardEvent or GS1FontDecode.
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.CodeGenerators.JavaScriptCodeGenerator.AppendToCode(System.String)", Justification = "I need to use a constant here.")]
         public static DeployerOutput GenerateClientSideBatchCalls(DeployerOutput formOutput, FormActionSummaryCollection eventsToCall, string actionName, FormControl formControl, Form form, FormActionCollection events, FormTargetDevice formTargetDevice, string setupCode, EventDeployment.EventDeployer eventDeployer)
@@ -558,7 +558,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         /// <param name="beginConditionCounter">
         /// Pass by reference begin condtion counter
         /// </param>
-        /// PBI#176818 - Added formControl parameter for each event in a batch.
+        /// Added formControl parameter for each event in a batch.
         /// <remarks>FormControl is required to retrieve whether BarcodeScannerType is set to KeyboardEvent or GS1FontDecode.</remarks>
         private static void ProcessClientEventsBatch(string actionName, FormControl formControl, Form form, DeployerOutput batchEventScript, EventBatch batchOfEvents, int batchCounter, FormTargetDevice formTargetDevice, EventDeployment.EventDeployer eventDeployer, bool lastBatch, ref int beginConditionCounter)
         {
@@ -665,7 +665,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         /// </param>
         /// <param name="formTargetDevice">Form target device.</param>
         [SuppressMessage("Microsoft.Globalization", "CA1308:NormalizeStringsToUppercase", Justification = "This is fine here")]
-        // PBI#176818 - Added formControl parameter for each event in a batch.
+        // Added formControl parameter for each event in a batch.
         // FormControl is required to retrieve whether BarcodeScannerType is set to KeyboardEvent or GS1FontDecode.
         private static void ProcessClientEventServerBatch(string actionName, FormControl formControl, Form form, DeployerOutput batchEventScript, EventBatch batchOfEvents, int batchCounter, FormTargetDevice formTargetDevice, EventDeployment.EventDeployer eventDeployer, bool lastBatch, ref int beginConditionCounter)
         {
@@ -757,7 +757,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         /// The pass by reference begin condtion counter
         /// </param>
         /// <param name="formTargetDevice">The target device of the form.</param>
-        // PBI#176818 - Added formControl parameter for each event in a batch.
+        // Added formControl parameter for each event in a batch.
         // FormControl is required to retrieve whether BarcodeScannerType is set to KeyboardEvent or GS1FontDecode.
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Required")]
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.CodeGenerators.JavaScriptCodeGenerator.AppendToCode(System.String)", Justification = "I need to use a constant here.")]
@@ -1351,7 +1351,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
                 }
             }
 
-            // PBI#145132 - Enforce the first action of a sequence of redirect events to batch on its own to resolve
+            // Enforce the first action of a sequence of redirect events to batch on its own to resolve
             // timing issue between FormVisibility and FormEnablement
             var redirectAction = formEvent as RedirectAction;
             if (redirectAction != null)
@@ -1404,7 +1404,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
                 return true;
             }
 
-            // PBI#170257 - To handle message box events in batch by checking the client script modifications to handle client callback after
+            // To handle message box events in batch by checking the client script modifications to handle client callback after
             // ending all the events - return back to caller.
             if (formEvent is MessageBoxAction)
             {
@@ -1427,7 +1427,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         /// The pass by reference begin condtion counter
         /// </param>
         /// <param name="formTargetDevice">Form target device.</param>
-        /// PBI#176818 - Added formControl parameter for each event in a batch.
+        /// Added formControl parameter for each event in a batch.
         /// <remarks>FormControl is required to retrieve whether BarcodeScannerType is set to KeyboardEvent or GS1FontDecode.</remarks>
         private static void CallThisBatch(DeployerOutput batchEventScript, string actionName, int batchCounter, EventBatch batchOfEvents, FormControl formControl, Form form, ref int beginConditionCounter, FormTargetDevice formTargetDevice)
         {
@@ -1570,7 +1570,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         {
             DeployerOutput outputBatch = new DeployerOutput();
 
-            // PBI#173778 - Modify the message box event deployer script to handle callbacks in conditionals further
+            // Modify the message box event deployer script to handle callbacks in conditionals further
             var isCallBackExpected = batchEventScript.ClientSideCode.Code.IndexOf(string.Format(CultureInfo.InvariantCulture, GeneralConstants.ResumeLayouIdeaholder + "\r\n" + GeneralConstants.BeginConditionIdeaholder, counter), StringComparison.Ordinal) == -1;
 
             // For OnLoad events the success code is only added when no conditional callback follows the resume layout placeholder.
@@ -1617,7 +1617,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
         /// <param name="form">The form the event batch is part of.</param>
         /// <param name="formTargetDevice">The targeted device for this form.</param>
         /// <returns>The name of the call back created.</returns>
-        /// PBI#176818 - Added formControl parameter for each event in a batch.
+        /// Added formControl parameter for each event in a batch.
         /// <remarks>FormControl is required to retrieve whether BarcodeScannerType is set to KeyboardEvent or GS1FontDecode.</remarks>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "added extra conditions")]
         [SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters", MessageId = "DalsaTix.Common.CodeGenerators.JavaScriptCodeGenerator.AppendToCode(System.String)", Justification = "I need to use a constant here.")]
@@ -1697,7 +1697,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
                 var controlEventName = string.Empty;
                 if (eventDeployer != null)
                 {
-                    // PBI#168819 - Fix for function name deployment for callback for redirect actions.
+                    // Fix for function name deployment for callback for redirect actions.
                     if (eventDeployer.ControlType != FormControlType.None)
                     {
                         controlEventName = eventDeployer.ControlName;
@@ -1888,7 +1888,7 @@ namespace DalsaTix.FormsServer.Html.Deployer.Events
             var messageBoxEventDeployer = eventDeployer as MessageBoxButtonEventDeployer;
             if (messageBoxEventDeployer != null)
             {
-                // PBI#173030 - Fix lookup functionality in callback to handle new events in message box call back methods
+                // Fix lookup functionality in callback to handle new events in message box call back methods
                 string messageBoxActionCodeToAdd = @"var callback = userData.ShowMessageCallback;
 					    if (callback) {
 					        userData.ShowMessageCallback = null;

@@ -533,7 +533,7 @@ namespace Agility.Sdk.Model.Forms.Controls
         [DataMember(Name = "IgnoreServerTimeZoneConversion", IsRequired = false)]
         public bool IgnoreServerTimeZoneConversion { get; set; }
 
-        #region JIRA-VMDOC-200 Methods - BEGIN       
+        #region Methods - BEGIN       
         
         [DataMember(Name = "ValueWhenEmpty", IsRequired = false)]
         public string ValueWhenEmpty
@@ -558,7 +558,7 @@ namespace Agility.Sdk.Model.Forms.Controls
             set; 
         }
 
-        #endregion JIRA-VMDOC-200 Methods - END
+        #endregion Methods - END
       
         #endregion
         #endregion
@@ -698,7 +698,7 @@ namespace Agility.Sdk.Model.Forms.Controls
 
             coreTableControlColumn.IgnoreServerTimeZoneConversion = this.IgnoreServerTimeZoneConversion;
             
-            #region JIRA-VMDOC-200 additions 
+            #region additions 
             coreTableControlColumn.ValueWhenEmpty = this.ValueWhenEmpty;
             coreTableControlColumn.CurrencyCode = this.CurrencyCode;
             #endregion
@@ -788,7 +788,7 @@ namespace Agility.Sdk.Model.Forms.Controls
 
             this.IgnoreServerTimeZoneConversion = coreModelObject.IgnoreServerTimeZoneConversion;
             
-            #region JIRA-VMDOC-200 additions 
+            #region additions 
             this.ValueWhenEmpty = coreModelObject.ValueWhenEmpty;
             this.CurrencyCode =  coreModelObject.CurrencyCode;
             #endregion

@@ -49,7 +49,7 @@ namespace DalsaTix.Core.Upgrade.Forms
         public string MenuText { get; set; }
 
         /// <summary>
-        /// Gets/Sets the FormWithFolder collection, this a new addition to support Forum Folders for Ticket 172806
+        /// Gets/Sets the FormWithFolder collection, this a new addition to support Forum Folders
         /// </summary>
         [DataMember]
         public FormWithFolderCollection FormWithFolderCollection { get; set; } 
