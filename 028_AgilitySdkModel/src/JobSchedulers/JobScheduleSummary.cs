@@ -1,197 +1,154 @@
+#region Namespaces
+
 using System;
 using System.Runtime.Serialization;
-
-using Agility.Sdk.Model.Interfaces.CoreModelConversion;
 using Agility.Common.Validation;
-
-using CoreModel=DalsaTix.Core.Model.JobSchedulers;
-
+using Agility.Sdk.Model.Categories;
+using Agility.Sdk.Model.Interfaces.CoreModelConversion;
+using Agility.Sdk.Model.Processes;
+using Agility.Sdk.Model.Resources;
+using CoreProcesses = DalsaTix.Core.Model.Processes;
+using CoreJobSchedulers = DalsaTix.Core.Model.JobSchedulers;
+#endregion
 
 namespace Agility.Sdk.Model.JobSchedulers
 {
     /// <summary>
-    /// Contains high level summary information about an instance of a JobSchedule.  This object
-    /// is the return type of the <see cref="JobScheduler.GetList"/> method.
+    /// Service-facing summary of a job schedule, converted to and from the server model. Reference
+    /// members that are null on one side stay null on the other.
     /// </summary>
-    [DataContract(Name="JobScheduleSummary")]
-    public class JobScheduleSummary : IExtensibleDataObject, ICoreModelConvertible<CoreModel.JobScheduleSummary>
+    [DataContract(Name = "JobScheduleSummary", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+    public class JobScheduleSummary : IExtensibleDataObject, ICoreModelConvertible<CoreJobSchedulers.JobScheduleSummary>
     {
-		/// <summary>
-		/// The unique identity of the scheduled task.
-		/// </summary>
-		[DataMember(Name="Identity", Order=1, IsRequired=false)]
-		public JobScheduleIdentity Identity{get;set;}
 
-		/// <summary>
-		/// The name of the scheduled task.
-		/// </summary>
-		[DataMember(Name="Name", Order=2, IsRequired=false)]
-		public string Name{get;set;}
+        #region Constructor
 
-		/// <summary>
-		/// A description of the scheduled task.
-		/// </summary>
-		[DataMember(Name="Description", Order=3, IsRequired=false)]
-		public string Description{get;set;}
-
-		/// <summary>
-		/// The scheduled start time and date for the first occurrence of the task.
-		/// </summary>
-		[DataMember(Name="Schedule", Order=4, IsRequired=false)]
-		public DateTime Schedule{get;set;}
-
-		/// <summary>
-		/// Provides information about the scheduling of the occurrences of the task.
-		/// </summary>
-		[DataMember(Name="SchedulingOptions", Order=5, IsRequired=false)]
-		public JobSchedulingOptions SchedulingOptions{get;set;}
-
-		/// <summary>
-		/// The recurrence options indicate how long the job schedule will recur for.
-		/// </summary>
-		[DataMember(Name="RecurOptions", Order=6, IsRequired=false)]
-		public JobScheduleRecurOptions RecurOptions{get;set;}
-		
-		/// <summary>
-		/// The job templates which is collection of template that is associated with a specific JobSchedule.
-		/// </summary>
-		[DataMember(Name="JobTemplateCollection", Order=7, IsRequired=false)]
-		public JobTemplateCollection JobTemplateCollection {get;set;}
-        
-        /// <summary>
-        /// Get  / Set The DestinationPath in which documents are stored.
-        /// </summary>
-        [DataMember(Name="ArchivePath", Order=8, IsRequired=false)]
-        public string ArchivePath { get; set; }
-        
-        /// <summary>
-        /// Get / Set DestinationStorageType where in documents are stored.,Local or AWS or Azure.
-        /// </summary>
-        [DataMember(Name="ArchiveStorageType", Order=9, IsRequired=false)]
-        public DocumentStorageType ArchiveStorageType { get; set; }
-        
-        /// <summary>
-        /// Get / Set deletion of documents
-        /// </summary>
-        [DataMember(Name="DeleteDocuments", Order=10, IsRequired=false)]
-        public bool DeleteDocuments { get; set; }
-
-		/// <summary>
-		/// Add Unique History Id of JobScheduler.
-		/// </summary>
-		[DataMember(Name = "UniqueHistoryId", Order = 11, IsRequired = false)]
-		public Guid UniqueHistoryId { get; set; }
-
-		/// <summary>
-		/// Info related to a failed job id.
-		/// </summary>
-		[DataMember(Name = "JobCreationInfo", Order = 12, IsRequired = false)]
-		public string JobCreationInfo { get; set; }
-
-		/// <summary>
-		/// Parent Resource ID of this Schedule
-		/// </summary>
-		[DataMember(Name = "ParentResourceId", Order = 13, IsRequired = false)]
-		public int ParentResourceId { get; set; }
-
-		/// <summary>
-		/// TimeZone information for this Schedule
-		/// </summary>
-		[DataMember(Name = "TimeZone", Order = 14, IsRequired = false)]
-		public string TimeZone { get; set; }
-
-		/// <summary>
-		/// The extension data for this object as required by .NET 4.0
-		/// extensible data objects.
-		/// </summary>        
-		public ExtensionDataObject ExtensionData { get; set; }
-
-        /// <summary>
-        /// Convert to the Core Model representation.
-        /// </summary>
-        /// <returns>Converted JobScheduleSummary instance.</returns>
-        public CoreModel.JobScheduleSummary ConvertToCoreModel()
+        public JobScheduleSummary()
         {
-            // Identity is dereferenced without a null check, so it must be set before this
-            // conversion is called.
-            CoreModel.JobScheduleSummary coreSummary = new CoreModel.JobScheduleSummary
-                                                       {
-                                                           Identity = Identity.ConvertToCoreModel(),
-                                                           Name = Name,
-                                                           Description = Description,
-                                                           Schedule = Schedule,
-                                                           ParentResourceId = ParentResourceId,
-														   TimeZone = TimeZone
-                                                       };
-            // When SchedulingOptions or RecurOptions is null, the core summary keeps its own
-            // default for that member.
-            if(SchedulingOptions != null)
-            {
-                coreSummary.SchedulingOptions = SchedulingOptions.ConvertToCoreModel();
-            }
-            if(RecurOptions != null)
-            {
-                coreSummary.RecurOptions = RecurOptions.ConvertToCoreModel();
-            }
+        }
 
-            // The SDK enum value is checked against the core DocumentStorageType by its numeric
-            // value. This means the two enums must keep the same numbers for matching storage
-            // types.
-            if (Enum.IsDefined(typeof(DalsaTix.Core.Model.Enumerations.DocumentStorageType),
-                               (int)ArchiveStorageType))
-            {
-                coreSummary.ArchiveStorageType = (DalsaTix.Core.Model.Enumerations.DocumentStorageType)ArchiveStorageType;
-            }
-            else
-            {
-                // A number with no matching core member falls back to Local rather than failing.
-                // For example, a value sent by a newer client that this server does not define is
-                // stored as Local.
-                coreSummary.ArchiveStorageType = DalsaTix.Core.Model.Enumerations.DocumentStorageType.Local;
-            }
+        #endregion
 
-            // Copied as is. The path is not checked against the storage type.
-            coreSummary.ArchivePath = ArchivePath;
-            coreSummary.DeleteDocuments = DeleteDocuments;
-			// A default Guid (all zeros) is passed through unchanged.
-			coreSummary.UniqueHistoryId = UniqueHistoryId;
-			coreSummary.JobCreationInfo = JobCreationInfo;
-			return coreSummary;
+        #region Properties
+
+        /// <summary>
+        /// Order values fix the element order in the serialized contract; changing them alters the
+        /// wire format for existing clients.
+        /// </summary>
+        [DataMember(Name = "Identity", Order = 1, IsRequired = false)]
+        public JobScheduleIdentity Identity { get; set; }
+
+        [DataMember(Name = "Process", Order = 2, IsRequired = false)]
+        public ProcessIdentity Process { get; set; }
+
+        /// <summary>
+        /// DateTime is a value type, so an absent element deserializes as DateTime.MinValue rather
+        /// than null.
+        /// </summary>
+        [DataMember(Name = "NextDueDate", Order = 3, IsRequired = false)]
+        public DateTime NextDueDate { get; set; }
+
+        [DataMember(Name = "LastModifiedDate", Order = 4, IsRequired = false)]
+        public DateTime LastModifiedDate { get; set; }
+
+        [DataMember(Name = "IsActive", Order = 5, IsRequired = false)]
+        public bool IsActive { get; set; }
+
+        [DataMember(Name = "Category", Order = 6, IsRequired = false)]
+        public CategoryIdentity Category { get; set; }
+
+        [DataMember(Name = "LockedBy", Order = 7, IsRequired = false)]
+        public ResourceIdentity LockedBy { get; set; }
+
+        #endregion
+
+        #region IExtensibleDataObject member
+
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        #endregion
+
+        #region ICoreModelConvertible<JobSchedulers.JobScheduleSummary> Members
+
+        /// <summary>
+        /// Builds a new core summary on every call. Null references are skipped, so the matching
+        /// core members keep their defaults.
+        /// </summary>
+        public CoreJobSchedulers.JobScheduleSummary ConvertToCoreModel()
+        {
+            CoreJobSchedulers.JobScheduleSummary coreJobScheduleSummary = new CoreJobSchedulers.JobScheduleSummary();
+            if (Process != null)
+            {
+                // This instance is replaced at once by the converted one on the next line; only
+                // the converted value survives.
+                coreJobScheduleSummary.Process = new CoreProcesses.ProcessIdentity();
+                coreJobScheduleSummary.Process = Process.ConvertToCoreModel();
+            }
+            if (Identity != null)
+            {
+                coreJobScheduleSummary.Identity = new CoreJobSchedulers.JobScheduleIdentity();
+                coreJobScheduleSummary.Identity = Identity.ConvertToCoreModel();
+            }
+            coreJobScheduleSummary.NextDueDate = NextDueDate;
+            coreJobScheduleSummary.LastModifiedDate = LastModifiedDate;
+            coreJobScheduleSummary.IsActive = IsActive;
+            if (Category != null)
+            {
+                coreJobScheduleSummary.Category = Category.ConvertToCoreModel();
+            }
+            if (LockedBy != null)
+            {
+                coreJobScheduleSummary.LockedBy = LockedBy.ConvertToCoreModel();
+            }
+            return coreJobScheduleSummary;
         }
 
         /// <summary>
-        /// Converts a <see cref="CoreModel.JobScheduleSummary"/> instance into its WCF/SDK
-        /// model representation.
+        /// The core object must not be null. Members whose core value is null are left unchanged
+        /// here rather than cleared.
         /// </summary>
-        /// <param name="coreModelObject">A <see cref="CoreModel.JobScheduleSummary"/> instance to convert.</param>
-        public void ConvertFromCoreModel(CoreModel.JobScheduleSummary coreModelObject)
+        public void ConvertFromCoreModel(CoreJobSchedulers.JobScheduleSummary coreModelObject)
         {
-            // Rejected when null before any member is replaced.
-            Agility.Common.Validation.ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
-            
-            // Identity is always replaced with a new instance. The identity converter then rejects
-            // a null core Identity.
-            Identity = new JobScheduleIdentity();
-            Identity.ConvertFromCoreModel(coreModelObject.Identity);
-            Name = coreModelObject.Name;
-            Description = coreModelObject.Description;
-            Schedule = coreModelObject.Schedule;
-            ParentResourceId = coreModelObject.ParentResourceId;
-            TimeZone = coreModelObject.TimeZone;
+            ArgumentValidator.ValidateForNotNull("coreModelObject", coreModelObject);
+            if (coreModelObject.Process != null)
+            {
+                Process = new ProcessIdentity();
+                Process.ConvertFromCoreModel(coreModelObject.Process);
+            }
+            if (coreModelObject.Identity != null)
+            {
+                Identity = new JobScheduleIdentity();
+                Identity.ConvertFromCoreModel(coreModelObject.Identity);
+            }
+            LastModifiedDate = coreModelObject.LastModifiedDate;
+            NextDueDate = coreModelObject.NextDueDate;
+            IsActive = coreModelObject.IsActive;
+            if (coreModelObject.Category != null)
+            {
+                Category = new CategoryIdentity();
+                Category.ConvertFromCoreModel(coreModelObject.Category);
+            }
+            if (coreModelObject.LockedBy != null)
+            {
+                LockedBy = new ResourceIdentity();
+                LockedBy.ConvertFromCoreModel(coreModelObject.LockedBy);
+            }
+        }
 
-            // New option objects are always created, so earlier option instances held by callers
-            // are not modified. Each nested converter receives the core value, including null, and
-            // applies its own null handling.
-            SchedulingOptions = new JobSchedulingOptions();
-            SchedulingOptions.ConvertFromCoreModel(coreModelObject.SchedulingOptions);
+        #endregion
+    }
 
-            RecurOptions = new JobScheduleRecurOptions();
-            RecurOptions.ConvertFromCoreModel(coreModelObject.RecurOptions);
-
-			// Copied last. No field depends on another, so the order here carries no meaning.
-			UniqueHistoryId = coreModelObject.UniqueHistoryId;
-			JobCreationInfo = coreModelObject.JobCreationInfo;
-		}
+	/// <summary>
+	/// A collection of <see cref="JobScheduleSummary"/> objects.
+	/// </summary>
+	[CollectionDataContract(Name="JobScheduleSummaryCollection", Namespace = "http://www.galtarix.com/agility/services/sdk")]
+	public class JobScheduleSummaryCollection : BaseCollection<JobScheduleSummary, CoreJobSchedulers.JobScheduleSummary>
+	{
+		/// <summary>
+		/// The default constructor.
+		/// </summary>
+        public JobScheduleSummaryCollection()
+        {
+        }
 	}
-    
 }
