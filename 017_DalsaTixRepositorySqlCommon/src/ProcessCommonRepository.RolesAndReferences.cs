@@ -111,9 +111,9 @@ namespace DalsaTix.Repository.SqlCommon
                     createResourceDb.AddInParameter(insertResourceCommand, "@WorkingCategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte("201F370CA5164F76ADDD8EEEFF666AF7"));
                     // Role resources start with no failed logons, not locked out, no forced
                     // password change, and (below) no password.
-                    createResourceDb.AddInParameter(insertResourceCommand, "@FailedLogonAttempts", DbType.Int16, (int)0);
-                    createResourceDb.AddInParameter(insertResourceCommand, "@IsLockedOut", DbType.Int16, (int)0);
-                    createResourceDb.AddInParameter(insertResourceCommand, "@ChangePasswordOnNextLogon", DbType.Int16, (int)0);
+                    createResourceDb.AddInParameter(insertResourceCommand, "@FailedLogonAttempts", DbType.Int16, 0);
+                    createResourceDb.AddInParameter(insertResourceCommand, "@IsLockedOut", DbType.Int16, 0);
+                    createResourceDb.AddInParameter(insertResourceCommand, "@ChangePasswordOnNextLogon", DbType.Int16, 0);
                     
                     // A supervisor with an empty Id is stored as NULL, the same as having no
                     // supervisor.

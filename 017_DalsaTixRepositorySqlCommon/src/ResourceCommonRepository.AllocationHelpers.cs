@@ -62,9 +62,9 @@ namespace DalsaTix.Repository.SqlCommon
                     // Resource columns can be null when the outer join finds no AW_RESOURCE row.
                     // The defaults are then skill max 1, skill min 10 and security 1, the widest
                     // skill range used elsewhere in this class.
-                    workerInformation.SkillLevelMax = reader.IsDBNull(2) ? (int)1 : Convert.ToInt32(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
-                    workerInformation.SkillLevelMin = reader.IsDBNull(3) ? (int)10 : Convert.ToInt32(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
-                    workerInformation.SecurityLevel = reader.IsDBNull(4) ? (int)1 : Convert.ToInt32(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                    workerInformation.SkillLevelMax = reader.IsDBNull(2) ? 1 : Convert.ToInt32(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                    workerInformation.SkillLevelMin = reader.IsDBNull(3) ? 10 : Convert.ToInt32(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
+                    workerInformation.SecurityLevel = reader.IsDBNull(4) ? 1 : Convert.ToInt32(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
                     workerInformation.TotalDurationInMinutes = reader.IsDBNull(5) ? (long)0 : Convert.ToInt64(reader.GetColumnValue(5), CultureInfo.InvariantCulture);
                     workerInformation.EmailAddress = reader.IsDBNull(6) ? string.Empty : (Convert.ToString(reader.GetColumnValue(6), CultureInfo.InvariantCulture)).TrimEnd();
                     summaryCollection.Add(workerInformation);
@@ -137,9 +137,9 @@ namespace DalsaTix.Repository.SqlCommon
                     workerInformationSummary = new AutoAllocationDetails();
                     workerInformationSummary.Identity.Id = BinaryConverter.ConvertByteToString((byte[])reader.GetColumnValue(0));
                     workerInformationSummary.Identity.Name = reader.IsDBNull(1) ? string.Empty : Convert.ToString(reader.GetColumnValue(1), CultureInfo.InvariantCulture).TrimEnd();
-                    workerInformationSummary.SkillLevelMax = reader.IsDBNull(2) ? (int)1 : Convert.ToInt32(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
-                    workerInformationSummary.SkillLevelMin = reader.IsDBNull(3) ? (int)10 : Convert.ToInt32(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
-                    workerInformationSummary.SecurityLevel = reader.IsDBNull(4) ? (int)1 : Convert.ToInt32(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                    workerInformationSummary.SkillLevelMax = reader.IsDBNull(2) ? 1 : Convert.ToInt32(reader.GetColumnValue(2), CultureInfo.InvariantCulture);
+                    workerInformationSummary.SkillLevelMin = reader.IsDBNull(3) ? 10 : Convert.ToInt32(reader.GetColumnValue(3), CultureInfo.InvariantCulture);
+                    workerInformationSummary.SecurityLevel = reader.IsDBNull(4) ? 1 : Convert.ToInt32(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
                     workerInformationSummary.TotalDurationInMinutes = reader.IsDBNull(5) ? (long)0 : Convert.ToInt64(reader.GetColumnValue(5), CultureInfo.InvariantCulture);
                     workerInformationSummary.EmailAddress = reader.IsDBNull(6) ? string.Empty : (Convert.ToString(reader.GetColumnValue(6), CultureInfo.InvariantCulture)).TrimEnd();
 
