@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.Serialization;
 using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Server;
@@ -69,9 +67,9 @@ namespace Tests.CoreModel
             var results = new RetrieveVariableValueCollection();
             results.Add(found);
 
-            Assert.Equal("C1", Assert.Single(RoundTrip(results).AllCategories).Id);
-            Assert.True(RoundTrip(new UpdateDataListVariableAction { IsSearchTopLevelMapping = true }).IsSearchTopLevelMapping);
-            Assert.Equal("Q1", RoundTrip(new VariableCollectionWithWorkqueueId { WorkQueueDefinitionId = "Q1" }).WorkQueueDefinitionId);
+            Assert.Equal("C1", Assert.Single(SdkModel.SdkFormActionAndCcmPackConversionTests.OverTheWire(results).AllCategories).Id);
+            Assert.True(SdkModel.SdkFormActionAndCcmPackConversionTests.OverTheWire(new UpdateDataListVariableAction { IsSearchTopLevelMapping = true }).IsSearchTopLevelMapping);
+            Assert.Equal("Q1", SdkModel.SdkFormActionAndCcmPackConversionTests.OverTheWire(new VariableCollectionWithWorkqueueId { WorkQueueDefinitionId = "Q1" }).WorkQueueDefinitionId);
         }
 
         private static Variable XmlExpressionVariableOf(double version)
@@ -79,17 +77,6 @@ namespace Tests.CoreModel
             var value = new XmlExpressionVariable();
             value.Expression.SourceVariable.Version = version;
             return new Variable { VariableType = VariableType.XmlExpression, Value = value };
-        }
-
-        private static T RoundTrip<T>(T value)
-        {
-            var serializer = new DataContractSerializer(typeof(T));
-            using (var stream = new MemoryStream())
-            {
-                serializer.WriteObject(stream, value);
-                stream.Position = 0;
-                return (T)serializer.ReadObject(stream);
-            }
         }
     }
 }

@@ -1,6 +1,3 @@
-using System.IO;
-using System.Runtime.Serialization;
-using System.Xml;
 using Agility.Sdk.Model.Capture;
 using Xunit;
 using CoreCapture = DalsaTix.Core.Model.Capture;
@@ -17,8 +14,7 @@ namespace Tests.SdkModel
             const string message = "<DordalixScanCreateNewJobInputs xmlns=\"http://www.galtarix.com/agility/services/sdk\">"
                 + "<DocumentTypeId>DT1</DocumentTypeId><ProcessIdentity><Id>P1</Id></ProcessIdentity>"
                 + "<DocumentFields><RuntimeField><Id>F1</Id></RuntimeField></DocumentFields></DordalixScanCreateNewJobInputs>";
-            var serializer = new DataContractSerializer(typeof(DordalixScanCreateNewJobInputs));
-            var inputs = (DordalixScanCreateNewJobInputs)serializer.ReadObject(XmlReader.Create(new StringReader(message)));
+            var inputs = SdkCaptureCarrierConversionTests.Read<DordalixScanCreateNewJobInputs>(message);
 
             var core = inputs.ConvertToCoreModel();
 

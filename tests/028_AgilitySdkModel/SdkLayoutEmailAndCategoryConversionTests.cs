@@ -1,5 +1,3 @@
-using System.IO;
-using System.Runtime.Serialization;
 using Agility.Sdk.Model.Categories;
 using Agility.Sdk.Model.Dashboards;
 using Agility.Sdk.Model.DotNetController;
@@ -84,12 +82,7 @@ namespace Tests.SdkModel
         {
             var parent = new member { name = "Customer" };
             parent.members.Add(new member { name = "Id", value = "7" });
-            var serializer = new DataContractSerializer(typeof(member));
-            var stream = new MemoryStream();
-
-            serializer.WriteObject(stream, parent);
-            stream.Position = 0;
-            var read = (member)serializer.ReadObject(stream);
+            var read = SdkFormActionAndCcmPackConversionTests.OverTheWire(parent);
 
             Assert.Equal("7", Assert.Single(read.members).value);
         }

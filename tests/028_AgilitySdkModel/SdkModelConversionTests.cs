@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.Serialization;
-using System.Xml;
 using Agility.Sdk.Model.CaseProcesses;
 using Agility.Sdk.Model.Forms;
 using Agility.Sdk.Model.Forms.Controls;
@@ -81,8 +78,7 @@ namespace Tests.SdkModel
         {
             const string message = "<WorkAllocationRuleData xmlns=\"http://www.galtarix.com/agility/services/sdk\">"
                 + "<ActivityName>Approve</ActivityName><FilterDetails /></WorkAllocationRuleData>";
-            var serializer = new DataContractSerializer(typeof(WorkAllocationRuleData));
-            var data = (WorkAllocationRuleData)serializer.ReadObject(XmlReader.Create(new StringReader(message)));
+            var data = SdkCaptureCarrierConversionTests.Read<WorkAllocationRuleData>(message);
 
             var core = data.ConvertToCoreModel();
 
