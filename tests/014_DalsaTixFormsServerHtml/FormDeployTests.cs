@@ -138,6 +138,18 @@ namespace Tests.FormsServerHtml
         }
 
         [Fact]
+        public void AnApostropheInARadioButtonListsDefaultValueLeavesTheDeployedScriptValid()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Form form = FormWith(FormType.SimpleForm, ("rblAnswer", FormControlType.RadioButtonList));
+            ServerSettingsCache.RemoveItem();
+            ((RadioButtonListControl)form.GetFormControl("rblAnswer")).DefaultValue = "Don't know";
+
+            // DeployedScript checks that the script parses.
+            Assert.Contains("rblAnswer", FormScriptTests.DeployedScript(form, FormTargetDevice.Browser));
+        }
+
+        [Fact]
         public void ApostrophesInTheFormsTitleAndACollapsibleCellsTitleLeaveTheDeployedScriptValid()
         {
             ServerSettingsCache.AddItem(new ServerSettings());

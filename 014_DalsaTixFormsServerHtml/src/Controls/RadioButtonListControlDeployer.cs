@@ -128,9 +128,10 @@ namespace DalsaTix.FormsServer.Html.Controls
             formOutput.ClientSideCode.ReplaceTemplatePlaceholder("@Items@", buttonsStr.ToString());
 
             formOutput.ClientSideCode.AddInitializationCommentStatement("// Set Default Value", IndentLevel.Three);
-            // DefaultValue goes inside single quotes without escaping. This is an initialization
-            // statement, kept apart from the code statements that follow.
-            formOutput.ClientSideCode.AddInitializeStatement(string.Format(CultureInfo.InvariantCulture, SetDefaultValueJS, ControlVariableName, control.DefaultValue), IndentLevel.Three);
+            // DefaultValue is encoded as script string content inside the single quotes, as the
+            // option values are. This is an initialization statement, kept apart from the code
+            // statements that follow.
+            formOutput.ClientSideCode.AddInitializeStatement(string.Format(CultureInfo.InvariantCulture, SetDefaultValueJS, ControlVariableName, System.Web.HttpUtility.JavaScriptStringEncode(control.DefaultValue)), IndentLevel.Three);
 
 
             //Set Columns - Only for Horizontal
