@@ -117,6 +117,16 @@ namespace Tests.DalsaTixWeb
             Assert.Contains("\"success\":true", this.site.Post("Services/DocumentViewer/ScanningHandler.ashx", "multipart/form-data; boundary=" + boundary, scan, null));
         }
 
+        [Fact]
+        public void AFileNamedByItsPathIsLookedForOnlyAfterTheCoreHasValidatedTheSession()
+        {
+            int validations = this.site.Calls.Count(call => call == "IUserService/ValidateSession");
+
+            // file: session (base64) __ document __ previous document __ delete cleared files __ content requested __ path; no such file here
+            Assert.ThrowsAny<WebException>(() => this.site.Get("Services/DocumentViewer/WebDocViewerHandler.ashx?request=docinfo&file=UzE%3D__D3__D3__false__FileFromExternalSource__C%3A%5CScans%5Cpage.tif"));
+            Assert.Equal(validations + 1, this.site.Calls.Count(call => call == "IUserService/ValidateSession"));
+        }
+
         /// <summary>The site, its host and the stand-in for the core services, started once for the tests.</summary>
         public sealed class Site : IDisposable
         {

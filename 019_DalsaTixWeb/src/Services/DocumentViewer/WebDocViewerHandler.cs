@@ -25,6 +25,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
     using DalsaTix.Core.Model.Enumerations;
     using DalsaTix.Core.Model.Factories;
     using DalsaTix.Core.Model.Interfaces.Services;
+    using DalsaTix.Core.Server;
     using DalsaTix.Integration.Common.Utilities;
     using Atalasoft.Annotate;
     using Atalasoft.Exceptions;
@@ -314,6 +315,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
                 case ContentRequestType.FileFromExternalSource:
                     if (this.IsValidLocalPath(sourceUrl) || this.IsValidSharePath(sourceUrl))
                     {
+                        this.ValidateExternalFile(sessionId, sourceUrl);
                         filePath = sourceUrl;
 
                         // get page count, page size, color depth and resolution
@@ -390,6 +392,7 @@ namespace DalsaTix.Web.Services.DocumentViewer
             {
                 if (this.IsValidLocalPath(sourceUrl) || this.IsValidSharePath(sourceUrl))
                 {
+                    this.ValidateExternalFile(sessionId, sourceUrl);
                     e.FilePath = sourceUrl;
                 }
                 else if (this.IsValidURL(sourceUrl) && !string.IsNullOrEmpty(documentId))
@@ -1040,6 +1043,26 @@ namespace DalsaTix.Web.Services.DocumentViewer
             catch (Exception)
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Checks a local or share file that a request names, as the core checks the file locations a client names: the
+        /// session must be valid and the file must lie outside the restricted folders.
+        /// </summary>
+        /// <param name="sessionId">The session of the request</param>
+        /// <param name="filePath">The local or share path of the file</param>
+        private void ValidateExternalFile(string sessionId, string filePath)
+        {
+            using (var userServiceChannelFactory = CoreServicesCommunicator.CreateCoreUserServiceChannelFactory())
+            {
+                var userService = userServiceChannelFactory.CreateChannel();
+                userService.ValidateSession(sessionId, false, AclType.None, PermissionType.NoAccess, LogOnProtocol.AuthenticationProvider, false);
+            }
+
+            if (!WhitelistValidator.ValidatePathForRestrictedFolder(filePath))
+            {
+                throw new CannotOpenFileException();
             }
         }
 
