@@ -38,5 +38,25 @@ namespace Tests.Core
             Assert.Contains(">North</Branch>", xml);
             Assert.Contains("<Region", xml);
         }
+
+        [Fact]
+        public void ACcmSiteOutsideTheUrlWhitelistIsRefusedBeforeItIsAskedForItsVersion()
+        {
+            var settings = new DalsaTix.Core.Model.Server.ServerSettings();
+            settings.ServerEntity.Whitelists.AllowAll = false;
+            settings.ServerEntity.Whitelists.Urls.Add("http://ccm.example");
+            DalsaTix.Common.Caching.ServerSettingsCache.UpdateItem(settings);
+            var site = new IntegrationSiteSummary { WebServiceUrl = "http://localhost" };
+            site.IntegrationSiteSettings.Add(new IntegrationSiteSetting { Name = "PortNumber", Value = "18479" });
+            try
+            {
+                var refused = Assert.ThrowsAny<System.Exception>(() => DalsaTix.Core.Integration.Factories.CCMCommunicatorFactory.CreateCommunicator(site));
+                Assert.Equal(DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.CSWhitelistInvalidWebService), refused.Message);
+            }
+            finally
+            {
+                DalsaTix.Common.Caching.ServerSettingsCache.RemoveItem();
+            }
+        }
     }
 }

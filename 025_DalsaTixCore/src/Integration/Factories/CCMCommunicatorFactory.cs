@@ -30,18 +30,18 @@ namespace DalsaTix.Core.Integration.Factories
         /// <returns>An instance of ISCcmCommunicator.</returns>
         public static ICCMCommunicator CreateCommunicator(IntegrationSiteSummary siteSummary)
         {
+            // The URL is checked against the whitelist before anything is sent to it, for both
+            // versions.
+            if (siteSummary != null && !string.IsNullOrEmpty(siteSummary.WebServiceUrl))
+            {
+                WhitelistValidator.ValidateForServiceUrlWhitelist(siteSummary.WebServiceUrl);
+            }
+
             // This asks the remote server for its version, so creating a communicator makes a
             // network call and throws when the server cannot be reached.
             if (IsServerRunningCCM50(siteSummary))
             {
                 return new CCMCommunicator50(siteSummary);
-            }
-
-            // Only the 4.5 path checks the URL whitelist. IsServerRunningCCM50 has already
-            // dereferenced siteSummary, so this null check never protects that earlier call.
-            if (siteSummary != null && !string.IsNullOrEmpty(siteSummary.WebServiceUrl))
-            {
-                WhitelistValidator.ValidateForServiceUrlWhitelist(siteSummary.WebServiceUrl);
             }
 
             return new CCMCommunicator45(siteSummary);
