@@ -371,6 +371,11 @@ namespace DalsaTix.Core.Services
                         }
                     }
 
+                    if (!string.IsNullOrEmpty(m.MessageConnectionUrl))
+                    {
+                        Core.Server.WhitelistValidator.ValidateForServiceUrlWhitelist(m.MessageConnectionUrl);
+                    }
+
                     tsl1Service.Url = m.MessageConnectionUrl;
 
                     TestFolderExport testFolderExport = new TestFolderExport();
@@ -446,6 +451,7 @@ namespace DalsaTix.Core.Services
                     this.ValidateSession(sessionId, aclType: AclType.Capture, permissionToCheck: PermissionType.Configure);
                 }
 
+                Core.Server.WhitelistValidator.ValidateForServiceUrlWhitelist(importMessageConnector.MessageConnectionUrl);
                 this.InternalTestMessageConnector(importMessageConnector, connectionMode);
             }
             catch (Exception ex)

@@ -119,6 +119,22 @@ namespace Tests.CoreServices
             });
         }
 
+        /// <summary>A message connector whose address is outside the server's URL whitelist is refused when it is tested.</summary>
+        [Fact]
+        public void AMessageConnectorOutsideTheUrlWhitelistIsRefusedWhenTested()
+        {
+            var whitelists = ServerSettingsCache.GetItem<ServerSettings>().ServerEntity.Whitelists;
+            whitelists.AllowAll = false;
+            whitelists.Urls.Add("http://localhost:18480/TotalAgility/");
+            this.Run(() =>
+            {
+                var connector = new ImportMessageConnector { MessageConnectionUrl = "http://localhost:18479/TotalAgility/Services/Core/MessageConnector.svc" };
+                var refused = Assert.ThrowsAny<System.ServiceModel.FaultException>(() => new ImportIntegrationService().TestMessageConnector(Session, connector, ImportConnectorConnectionMode.DirectMode));
+
+                Assert.Equal(DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.CSWhitelistInvalidWebService), refused.Message);
+            });
+        }
+
         /// <summary>An SDK connection of one file source with the settings given.</summary>
         private static Agility.Sdk.Model.Capture.Import.ImportConnection Connection(string name, Agility.Sdk.Model.Capture.Import.ImportSourceSettings settings)
         {
