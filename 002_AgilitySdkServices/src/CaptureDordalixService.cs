@@ -174,6 +174,7 @@ namespace Agility.Sdk.Services
                     }
                 }
 
+                DalsaTix.Core.Server.WhitelistValidator.ValidateForServiceUrlWhitelist(url);
                 var webRequest = WebRequest.CreateHttp(new Uri(url));
 
                 // We're logging in Full-Auth mode as a local process so we need not be concerned about using the webrequest credentials for print use

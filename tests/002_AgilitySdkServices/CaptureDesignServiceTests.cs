@@ -27,5 +27,27 @@ namespace Tests.AgilitySdkServices
                 Assert.Empty(core.CallsOf("SaveBasicDocumentGroup"));
             }
         }
+
+        /// <summary>A print resource at an address outside the server's URL whitelist is refused, and not fetched.</summary>
+        [Fact]
+        public void APrintResourceOutsideTheUrlWhitelistIsRefused()
+        {
+            var settings = new DalsaTix.Core.Model.Server.ServerSettings();
+            settings.ServerEntity.Whitelists.AllowAll = false;
+            settings.ServerEntity.Whitelists.Urls.Add("http://localhost:18480/prints/");
+            DalsaTix.Common.Caching.ServerSettingsCache.UpdateItem(settings);
+            try
+            {
+                using (new CoreServiceListener().Host<IUserService>("UserService").On("ValidateSession", a => new DalsaTix.Core.Model.Users.Session { SessionId = "S" }))
+                {
+                    var refused = Assert.ThrowsAny<System.ServiceModel.FaultException>(() => new Agility.Sdk.Services.CaptureDordalixService().GetPrintResource("S", "http://localhost:18441/core/prints/page.png"));
+                    Assert.Equal(DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.CSWhitelistInvalidWebService), refused.Message);
+                }
+            }
+            finally
+            {
+                DalsaTix.Common.Caching.ServerSettingsCache.RemoveItem();
+            }
+        }
     }
 }
