@@ -309,10 +309,12 @@ namespace DalsaTix.Core.Services
             }
         }
 
-        public MachineCoreWorkerServiceProfile GetDeploymentCoreWorkerServiceProfile()
+        public MachineCoreWorkerServiceProfile GetDeploymentCoreWorkerServiceProfile(string sessionId)
         {
             try
             {
+                TenantSessionValidator.ValidateDataCenterSystemSessionId(sessionId);
+
                 TenantReader tenantReader = new TenantReader();
 
                 return tenantReader.GetDeploymentCoreWorkerServiceProfile();

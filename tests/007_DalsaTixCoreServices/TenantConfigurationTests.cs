@@ -314,6 +314,20 @@ namespace Tests.CoreServices
             }
         }
 
+        [Fact]
+        public void TheDeploymentsCoreWorkerServiceProfileIsRefusedWithoutTheDataCentersSystemSession()
+        {
+            SystemSession = DataCenter;
+            try
+            {
+                Assert.Equal(((int)ErrorCode.SystemSessionRequired).ToString(), Fault(() => new TenantService().GetDeploymentCoreWorkerServiceProfile(Session)));
+            }
+            finally
+            {
+                SystemSession = null;
+            }
+        }
+
         /// <summary>The settings read so far (ApplicationSettings'), which a test gives a value it reads.</summary>
         private static ConcurrentDictionary<string, string> Settings => (ConcurrentDictionary<string, string>)typeof(ApplicationSettings).GetField("settingValues", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 

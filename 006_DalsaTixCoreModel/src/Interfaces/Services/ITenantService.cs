@@ -454,12 +454,9 @@ namespace DalsaTix.Core.Model.Interfaces.Services {
         [FaultContract(typeof(CustomExceptionDetail))]
         void SaveDeployment(string sessionId, DalsaTix.Core.Model.Tenants.DeploymentSummary deploymentSummary);
 
-        /// <summary>
-        /// Unlike GetDeploymentTransServerServiceProfile, this operation takes no sessionId.
-        /// </summary>
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
-        DalsaTix.Core.Model.Management.MachineCoreWorkerServiceProfile GetDeploymentCoreWorkerServiceProfile();
+        DalsaTix.Core.Model.Management.MachineCoreWorkerServiceProfile GetDeploymentCoreWorkerServiceProfile(string sessionId);
 
         [OperationContract]
         [FaultContract(typeof(CustomExceptionDetail))]
