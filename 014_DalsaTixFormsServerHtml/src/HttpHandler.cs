@@ -33,6 +33,7 @@ namespace DalsaTix.FormsServer.Html
     using DalsaTix.Core.Model.Interfaces.Services;
     using DalsaTix.Core.Model.Integration;
     using DalsaTix.Core.Model.Processes;
+    using DalsaTix.Core.Server;
     using DalsaTix.FormsServer.Html.Deployer;
     using DalsaTix.Integration.Common;
     using DalsaTix.Integration.Common.Utilities;
@@ -534,6 +535,11 @@ namespace DalsaTix.FormsServer.Html
                 if (string.IsNullOrWhiteSpace(destination))
                 {
                     throw new ArgumentException(ErrorStrings.GetErrorString(ErrorCode.NoUploadLocation, controlName));
+                }
+
+                if (!WhitelistValidator.ValidatePathForRestrictedFolder(destination))
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.Integration_Invalid_Restricted_Folder, null);
                 }
 
                 if (destination.IndexOf("\"", destination.Length - 1, StringComparison.OrdinalIgnoreCase) < 0)
