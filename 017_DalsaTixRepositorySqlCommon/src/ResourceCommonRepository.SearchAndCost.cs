@@ -140,7 +140,13 @@ namespace DalsaTix.Repository.SqlCommon
             try
             {
                 string storedPassword = string.Empty;
-                return GetResourceInfoAndPassword(resourceName, ref storedPassword);
+                ResourceIdentity resourceIdentity = GetResourceInfoAndPassword(resourceName, ref storedPassword);
+                if (storedPassword != password)
+                {
+                    throw ExceptionHandler.CreateUserException(ErrorCode.InvalidPassword, null);
+                }
+
+                return resourceIdentity;
             }
             catch (DbException dbException)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using DalsaTix.Common.Caching;
+using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
 using DalsaTix.Core.Model.Enumerations;
@@ -38,6 +39,18 @@ namespace Tests.RepositorySqlCommon
             }
 
             Assert.Equal("Ann", Assert.Single(resources).Identity.Name);
+        }
+
+        /// <summary>Ann's name with her password gives her identity; with another password it is refused.</summary>
+        [Fact]
+        public void AResourceIsIdentifiedOnlyWithItsOwnPassword()
+        {
+            var repository = new ResourceCommonRepository();
+            using (new RecordingDatabase { Rows = c => RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(Ann), "Ann", "spring") })
+            {
+                Assert.Equal(Ann, repository.GetResourceInfoAndValidatePassword("ann", "spring").Id);
+                Assert.Equal(ErrorCode.InvalidPassword, Assert.Throws<UserException>(() => repository.GetResourceInfoAndValidatePassword("ann", "summer")).ErrorCode);
+            }
         }
 
         [Fact]
