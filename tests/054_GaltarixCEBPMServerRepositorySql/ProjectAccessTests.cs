@@ -78,6 +78,17 @@ namespace Tests.ServerRepositorySql
             }
         }
 
+        /// <summary>An identity without a resource id may not open a stored project's folder.</summary>
+        [Fact]
+        public void AnIdentityWithoutItsIdMayNotOpenAProjectFolder()
+        {
+            using (new RecordingDatabase { Rows = command => command.CommandText.Contains("ID = @Id") ? RecordingDatabase.Row(1.0m) : new DataTable() })
+            {
+                var refused = Assert.Throws<UserException>(() => new ProjectCommonRepository().GetProjectFolderZip(new ResourceIdentity(), new ProjectIdentity { Id = new string('5', 32), Version = 1.0 }));
+                Assert.Equal(ErrorCode.E_CAPTURE_OBJECT_NOT_OWNED, refused.ErrorCode);
+            }
+        }
+
         // A project version is written to CAPTURE_OBJECT and CAPTURE_PROJECT in one command.
         static readonly Func<DbCommand, int> Changed = command => command.CommandText.Contains("CAPTURE_PROJECT") ? 2 : 1;
 

@@ -240,12 +240,12 @@ namespace Galtarix.CEBPM.Server.Repository.SqlCommon.Storage
         {
             objectExists = false;
 
-            // A missing identity or a non-GUID id grants access outright and only checks
-            // existence.
+            // A missing identity (the system's own call) grants access outright and only checks
+            // existence; an id that is empty or not a GUID is refused.
             if (resourceIdentity == null || !Guid.TryParse(resourceIdentity.Id, out Guid userGuid))
             {
                 objectExists = Exists(id, -1.0);
-                return true;
+                return resourceIdentity == null;
             }
 
             try
