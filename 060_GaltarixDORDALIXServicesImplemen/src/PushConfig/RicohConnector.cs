@@ -392,8 +392,9 @@ namespace Galtarix.DORDALIX.Services.Implementation.PushConfig
                     request = (HttpWebRequest)WebRequest.Create("https://" + settingsManager.DordalixSystem.ProxyServer);
                 }
 
-                //disable validation
-                request.ServerCertificateValidationCallback += ((sender, certificate, chain, sslPolicyErrors) => true);
+                // only a certificate that validates is taken; a request by ip can't match the host name, so only that check is left out there
+                request.ServerCertificateValidationCallback += ((sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == System.Net.Security.SslPolicyErrors.None
+                    || (requestbyIP && sslPolicyErrors == System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch));
 
                 var response = (HttpWebResponse)request.GetResponse();
                 response.Close();
