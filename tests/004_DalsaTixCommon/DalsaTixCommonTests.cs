@@ -147,6 +147,22 @@ namespace Tests.DalsaTixCommon
         }
 
         [Fact]
+        public void AValueEncryptedTwiceWithOneSaltGivesTwoCipherTextsThatBothDecrypt()
+        {
+            const string SecurityKey = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
+            string salt = Guid.NewGuid().ToString("N");
+
+            string first = CryptoHelper.Encrypt("top secret", salt, SecurityKey);
+            string second = CryptoHelper.Encrypt("top secret", salt, SecurityKey);
+
+            Assert.NotEqual(first, second);
+            Assert.Equal("top secret", CryptoHelper.Decrypt(first, salt, SecurityKey));
+            Assert.Equal("top secret", CryptoHelper.Decrypt(second, salt, SecurityKey));
+            Assert.Equal("top secret", CryptoHelper.Decrypt(CryptoHelper.EncryptAsHexString("top secret", SecurityKey, salt), salt, SecurityKey));
+            Assert.Throws<UserException>(() => CryptoHelper.Decrypt(first, Guid.NewGuid().ToString("N"), SecurityKey));
+        }
+
+        [Fact]
         public void IdsConvertBetweenTextAndBinary()
         {
             string id = BinaryConverter.GenerateGuid();

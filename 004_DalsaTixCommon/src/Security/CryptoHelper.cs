@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using System.Linq;
 using System.Security;
 using System.Security.Cryptography;
 using System.Text;
@@ -147,7 +148,11 @@ namespace DalsaTix.Common.Security
 
             if (!string.IsNullOrEmpty(value) && !string.IsNullOrEmpty(securityKey))
             {
-                encryptedString = EncryptAsHexString(value, securityKey, salt);
+                // A GCM nonce must never be used twice under one key: each value gets 16 random bytes,
+                // written in front of it, that go before the salt in its nonce.
+                ArgumentValidator.ValidateStringForNotNullOrEmpty("iVHexString", salt);
+                byte[] random = CreateRandomSalt(16);
+                encryptedString = ConvertByteArrayToHexString(random) + EncryptAsHexString(value, securityKey, ConvertByteArrayToHexString(random.Concat(ConvertHexStringToByteArray(salt)).ToArray()));
             }
 
             return encryptedString;
@@ -313,7 +318,15 @@ namespace DalsaTix.Common.Security
 
             byte[] key = ConvertHexStringToByteArray(keyHexString);
             byte[] iVkey = ConvertHexStringToByteArray(hexString);
-            return aesEncryptor.DecryptWithKey(dataToDecrypt, key, iVkey);
+            try
+            {
+                return aesEncryptor.DecryptWithKey(dataToDecrypt, key, iVkey);
+            }
+            catch (UserException) when (dataToDecrypt.Length > 16)
+            {
+                // Values written by Encrypt carry 16 random bytes in front, which go before the salt in their nonce.
+                return aesEncryptor.DecryptWithKey(dataToDecrypt.Skip(16).ToArray(), key, dataToDecrypt.Take(16).Concat(iVkey).ToArray());
+            }
         }
     }
 }
