@@ -4,6 +4,8 @@ using Org.BouncyCastle.Crypto.Modes;
 using Org.BouncyCastle.Crypto.Parameters;
 using System;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
 using System.Security;
 using System.Text;
 
@@ -13,6 +15,7 @@ namespace Transformation.Encryption
     {
         public const int DEFAULT_KEY_BIT_SIZE = 256; // Set default key bit size to 256
         public const int DEFAULT_MAC_BIT_SIZE = 128; // 128-bit MAC for AES-GCM
+        private const int NONCE_RANDOM_BYTE_SIZE = 12; // random part of the nonce of each message of an instance
 
 
         public byte[] KeyAsBytes;
@@ -127,7 +130,16 @@ namespace Transformation.Encryption
         public string EncryptUsingAesGcm(string text)
         {
             EnsureKeyAndInitVectorAreSet();
-            return EncryptUsingAesGcm(text, KeyAsBytes, InitVectorAsBytes, AesEncryptor.DEFAULT_KEY_BIT_SIZE, 0);
+            // A GCM nonce must never be used twice under one key: each message gets random bytes,
+            // written in front of it, that go before the init vector in its nonce.
+            var random = new byte[NONCE_RANDOM_BYTE_SIZE];
+            using (var generator = RandomNumberGenerator.Create())
+            {
+                generator.GetBytes(random);
+            }
+
+            var encrypted = Convert.FromBase64String(EncryptUsingAesGcm(text, KeyAsBytes, random.Concat(InitVectorAsBytes).ToArray(), AesEncryptor.DEFAULT_KEY_BIT_SIZE, 0));
+            return Convert.ToBase64String(random.Concat(encrypted).ToArray());
         }
 
         [SecurityCritical]
@@ -157,7 +169,17 @@ namespace Transformation.Encryption
         public string DecryptUsingAesGcm(string text)
         {
             EnsureKeyAndInitVectorAreSet();
-            return DecryptUsingAesGcm(text, KeyAsBytes, InitVectorAsBytes, AesEncryptor.DEFAULT_KEY_BIT_SIZE, 0);
+            try
+            {
+                return DecryptUsingAesGcm(text, KeyAsBytes, InitVectorAsBytes, AesEncryptor.DEFAULT_KEY_BIT_SIZE, 0);
+            }
+            catch (InvalidCipherTextException) when (Convert.FromBase64String(text).Length > NONCE_RANDOM_BYTE_SIZE)
+            {
+                // Messages written by EncryptUsingAesGcm(text) carry the random part of their nonce in front.
+                var message = Convert.FromBase64String(text);
+                return DecryptUsingAesGcm(Convert.ToBase64String(message, NONCE_RANDOM_BYTE_SIZE, message.Length - NONCE_RANDOM_BYTE_SIZE), KeyAsBytes,
+                    message.Take(NONCE_RANDOM_BYTE_SIZE).Concat(InitVectorAsBytes).ToArray(), AesEncryptor.DEFAULT_KEY_BIT_SIZE, 0);
+            }
         }
 
         public void EnsureKeyAndInitVectorAreSet()

@@ -24,6 +24,20 @@ namespace Tests.TransformationEncryption
         }
 
         [Fact]
+        public void OneEncryptorGivesTheSameMessageTwoCipherTextsAndDecryptsBothAndEarlierOnes()
+        {
+            var encryptor = new AesEncryptor("invoice key", "A0A1A2A3A4A5");
+
+            string first = encryptor.EncryptUsingAesGcm("Invoice 4711");
+            string second = encryptor.EncryptUsingAesGcm("Invoice 4711");
+
+            Assert.NotEqual(first, second);
+            Assert.Equal("Invoice 4711", encryptor.DecryptUsingAesGcm(first));
+            Assert.Equal("Invoice 4711", encryptor.DecryptUsingAesGcm(second));
+            Assert.Equal("Invoice 4711", encryptor.DecryptUsingAesGcm(AesEncryptor.EncryptUsingAesGcm("Invoice 4711", "invoice key", "A0A1A2A3A4A5")));
+        }
+
+        [Fact]
         public void ScryptHashIsStandardScryptWithItsParametersEncryptedBehindIt()
         {
             const string salt = "0123456789abcdef0123456789abcdef";
