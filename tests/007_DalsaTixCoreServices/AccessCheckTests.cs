@@ -11,6 +11,8 @@ using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.CaptureDesign;
 using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Component;
+using DalsaTix.Core.Model.DotNetController;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Jobs;
@@ -23,6 +25,7 @@ using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tags;
 using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Services;
+using DalsaTix.Core.Services.Integration;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Tests.Common;
 using Xunit;
@@ -88,6 +91,24 @@ namespace Tests.CoreServices
                     }
 
                     Assert.Equal("InvalidSessionId", Fault(() => new JobService().GetJobProcessIdentity("E1B2C3D4E5F60718293A4B5C6D7E8F90", job)));
+                }
+            });
+        }
+
+        /// <summary>A .NET component's verification and a script's validation through 007 are refused to an unknown session.</summary>
+        [Fact]
+        public void AComponentsVerificationAndAScriptsValidationAreRefusedToAnUnknownSession()
+        {
+            const string Unknown = "E1B2C3D4E5F60718293A4B5C6D7E8F90";
+            this.Run(() =>
+            {
+                using (new CoreServiceListener().Host<IUserService>("UserService").On("ValidateSession", a => this.users.ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4], (bool)a[5])))
+                {
+                    // The user service's fault, as the service passes it on.
+                    var service = new DotNetIntegrationService();
+                    Assert.Equal("InvalidSessionId", Assert.ThrowsAny<FaultException>(() => service.VerifyClrRComponent(Unknown, new ClrComponent { ComponentId = "System.dll" })).Message);
+                    Assert.Equal("InvalidSessionId", Assert.ThrowsAny<FaultException>(() => service.ValidateDotNetScript(Unknown, new DotNetScript { ScriptText = "namespace S { public class Run { } }" })).Message);
+                    Assert.Equal("InvalidSessionId", Assert.ThrowsAny<FaultException>(() => service.ValidateVBScript(Unknown, "x = 1")).Message);
                 }
             });
         }

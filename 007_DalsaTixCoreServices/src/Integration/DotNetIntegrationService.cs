@@ -131,6 +131,7 @@ namespace DalsaTix.Core.Services.Integration
 		{
 			try
 			{
+				ValidateSession(sessionId);
 				component = new DotNetController().VerifyClrComponent(component);
 			}
 			catch (Exception ex)
@@ -156,6 +157,7 @@ namespace DalsaTix.Core.Services.Integration
 				{
 					throw ExceptionHandler.CreateUserException(ErrorCode.SCRIPT_INVALID_DATA);
 				}
+				ValidateSession(sessionId);
 				script.ScriptText = StringHelper.HtmlDecode(script.ScriptText);
 				result = new DotNetController().ValidateDotNetScript(script);
 			}
@@ -274,6 +276,7 @@ namespace DalsaTix.Core.Services.Integration
 			var result = new VBScriptValidationResult();
 			try
 			{
+				ValidateSession(sessionId);
 				var scriptingEngine = new DalsaTix.Core.Scripting.ScriptingEngine();
 				object succeeded = new object();
 				object errorMessage = new object();
