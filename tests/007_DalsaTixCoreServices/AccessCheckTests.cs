@@ -19,6 +19,7 @@ using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Personas;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Queries;
+using DalsaTix.Core.Model.References.WebServices;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Security;
 using DalsaTix.Core.Model.Server;
@@ -109,6 +110,29 @@ namespace Tests.CoreServices
                     Assert.Equal("InvalidSessionId", Assert.ThrowsAny<FaultException>(() => service.VerifyClrRComponent(Unknown, new ClrComponent { ComponentId = "System.dll" })).Message);
                     Assert.Equal("InvalidSessionId", Assert.ThrowsAny<FaultException>(() => service.ValidateDotNetScript(Unknown, new DotNetScript { ScriptText = "namespace S { public class Run { } }" })).Message);
                     Assert.Equal("InvalidSessionId", Assert.ThrowsAny<FaultException>(() => service.ValidateVBScript(Unknown, "x = 1")).Message);
+                }
+            });
+        }
+
+        /// <summary>
+        /// A web service reference's stored password is refused decrypted to Bob, who may not edit references, and is read by the
+        /// administrator; Bob reads the reference with its password masked.
+        /// </summary>
+        [Fact]
+        public void AWebServicesPasswordIsRefusedDecryptedToAUserWhoMayNotEditReferencesAndMaskedIsReadByHim()
+        {
+            var reference = new WebServiceIdentity { Id = "C3B2C3D4E5F60718293A4B5C6D7E8F90", Name = "Rates", LatestProxyDllName = "Rates.dll" };
+            this.Run(() =>
+            {
+                this.AddUsers();
+                using (new CoreServiceListener().Host<IUserService>("UserService").On("ValidateSession", a => this.users.ValidateSession((string)a[0], (bool)a[1], (AclType)a[2], (PermissionType)a[3], (LogOnProtocol)a[4], (bool)a[5]))
+                    .Host<IServerService>("ServerService").On("GetWebServiceReference", a => new WebService { WebServiceIdentity = reference, WebServiceSettingsEntity = new WebServiceSettingsEntity { UserName = "rates", Password = "secret" } }))
+                {
+                    var service = new WebServiceIntegrationService();
+                    string bob = this.LogOn("bob");
+                    Assert.StartsWith("AccessDeniedExceptionCode6", Assert.ThrowsAny<FaultException>(() => service.GetWebServiceReference(bob, reference)).Message);
+                    Assert.Equal("secret", service.GetWebServiceReference(this.LogOn("administrator"), reference).WebServiceSettingsEntity.Password);
+                    Assert.Equal("***************", service.GetWebServiceReference(bob, reference, false, true).WebServiceSettingsEntity.Password);
                 }
             });
         }

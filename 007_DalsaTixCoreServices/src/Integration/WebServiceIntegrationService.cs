@@ -195,7 +195,9 @@ public class WebServiceIntegrationService : DefaultServiceBehavior, IWebServiceI
         WebService webService = new WebService();
         try
         {
-            ValidateSession(sessionId, false);
+            // The password leaves decrypted and unmasked only to a session that may edit the reference.
+            bool passwordShown = isDecryptPassword && !maskPassword;
+            ValidateSession(sessionId, false, passwordShown ? AclType.Design : AclType.All, passwordShown ? PermissionType.Write : PermissionType.Read);
             using (var serverChannelFactory = CoreServicesCommunicator.CreateCoreServerServiceChannelFactory())
             {
                 var channel = serverChannelFactory.CreateChannel();
