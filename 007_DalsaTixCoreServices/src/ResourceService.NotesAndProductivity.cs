@@ -536,7 +536,7 @@ namespace DalsaTix.Core.Services
         {
             try
             {
-                SessionValidator.Validate(ref sessionId, false);
+                SessionValidator.Validate(ref sessionId, false, AclType.User, PermissionType.Write);
 
                 RetryHandler.ExecuteAction(() => new ResourceWriter().DeactivateResource(resourceId, lastModifiedResource), RetryType.Database, ApplicationSettings.DatabaseRetryCount);
             }

@@ -125,9 +125,21 @@ namespace Tests.CoreServices
         [Fact]
         public void ADeactivatedUserIsRefusedLogOn()
         {
+            // Ann may write users, as the directory synchronisation that deactivates them must.
+            var rows = database.Rows;
+            database.Rows = c => c.CommandText.Contains("FROM ACCESS_CONTROL_ENTRY") ? Row((short)AclType.User, (short)PermissionType.ReadWrite) : rows(c);
             new ResourceService().DeactivateResource(LogOn("secret"), Ann, new ResourceIdentity { Id = Ann });
 
             Assert.Equal(DalsaTix.Common.ErrorHandling.ErrorStrings.GetErrorString(DalsaTix.Common.ErrorHandling.ErrorCode.ResourceNotActive), Assert.Throws<FaultException<CustomExceptionDetail>>(() => LogOn("secret")).Message);
+        }
+
+        /// <summary>Ann, who holds no right to write users, is refused deactivating another user, who stays active.</summary>
+        [Fact]
+        public void AUserWithoutWriteRightsOnUsersIsRefusedDeactivatingAnother()
+        {
+            Assert.StartsWith("AccessDenied", Assert.Throws<FaultException<CustomExceptionDetail>>(() => new ResourceService().DeactivateResource(LogOn("secret"), Supervisor, new ResourceIdentity { Id = Ann })).Message);
+
+            Assert.Equal(DBNull.Value, endDate);
         }
 
         [Fact]
