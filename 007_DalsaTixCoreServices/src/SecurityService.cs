@@ -72,7 +72,7 @@ namespace DalsaTix.Core.Services
             try
             {
                 //Verify their session
-                SessionValidator.Validate(ref sessionId, false, AclType.None, PermissionType.Read);
+                SessionValidator.Validate(ref sessionId, false, (AclType)aclType, PermissionType.Write);
                 SecurityWriter securityWriter = new SecurityWriter();
 
                 securityWriter.AddACLData(securityTokenCollection, (AclType)aclType);
@@ -791,7 +791,7 @@ namespace DalsaTix.Core.Services
                 }
                 else
                 {
-                    user = SessionValidator.Validate(ref sessionId, false, currentResourceAcl.AclType, PermissionType.Read);
+                    user = SessionValidator.Validate(ref sessionId, false, currentResourceAcl.AclType, PermissionType.Write);
                 }
 
                 ResourceWriter writer = new ResourceWriter();

@@ -158,6 +158,37 @@ namespace Tests.CoreServices
             });
         }
 
+        /// <summary>Ann, who may only read the workflow ACL, is refused replacing it with one that gives her full control.</summary>
+        [Fact]
+        public void AUserWhoMayOnlyReadAnAclIsRefusedReplacingIt()
+        {
+            var ann = new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = PermissionType.ReadOnly } };
+            this.Run(() =>
+            {
+                new SecurityService().AddACLData(SystemResource, ann, (short)AclType.Workflow);
+                ann[0].AccessType = PermissionType.FullControl;
+
+                Assert.Equal(((int)DalsaTix.Common.ErrorHandling.ErrorCode.AccessDeniedExceptionCode6).ToString(), Assert.Throws<FaultException<CustomExceptionDetail>>(() => new SecurityService().AddACLData(Ann, ann, (short)AclType.Workflow)).Code.Name);
+            });
+
+            Assert.Equal((short)PermissionType.ReadOnly, Convert.ToInt16(Assert.Single(this.store["ACCESS_CONTROL_ENTRY"])["ACCESS_PERMISSION"]));
+        }
+
+        /// <summary>Ann, who may only read the workflow ACL, is refused saving an entry of it that gives her full control.</summary>
+        [Fact]
+        public void AUserWhoMayOnlyReadAnAclIsRefusedSavingItsEntries()
+        {
+            this.Run(() =>
+            {
+                new SecurityService().AddACLData(SystemResource, new ACLSecurityTokenCollection { new ACLSecurityToken { ResourceIdentity = new ResourceIdentity { Id = Ann }, AccessType = PermissionType.ReadOnly } }, (short)AclType.Workflow);
+                var entries = new ResourceAclCollection { new ResourceAcl { ResourceIdentity = new ResourceIdentity { Id = Ann }, AclType = AclType.Workflow, PermissionType = PermissionType.FullControl } };
+
+                Assert.Equal(((int)DalsaTix.Common.ErrorHandling.ErrorCode.AccessDeniedExceptionCode6).ToString(), Assert.Throws<FaultException<CustomExceptionDetail>>(() => new SecurityService().SaveAclInfo(Ann, entries)).Code.Name);
+            });
+
+            Assert.Equal((short)PermissionType.ReadOnly, Convert.ToInt16(Assert.Single(this.store["ACCESS_CONTROL_ENTRY"])["ACCESS_PERMISSION"]));
+        }
+
         /// <summary>Version 1 of a process as saved (with the status given).</summary>
         private Dictionary<string, object> Saved(string id, ProcessType type, ProcessStatusType status)
         {
