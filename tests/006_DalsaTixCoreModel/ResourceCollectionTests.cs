@@ -1,3 +1,4 @@
+using DalsaTix.Core.Model.Client;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Simulation;
 using DalsaTix.Core.Model.Variables;
@@ -27,6 +28,14 @@ namespace Tests.CoreModel
             resources.RemoveResource("A");
 
             Assert.Equal("B", Assert.Single(resources).Identity.Id);
+        }
+
+        [Fact]
+        public void AClientWorkerResourceBuiltForAnIdentityCarriesThatIdentity()
+        {
+            var client = new ClientWorkerResource(new ResourceIdentity { Id = "R7", Name = "Ann" });
+
+            Assert.Equal("R7", client.WorkerResource.Identity.Id);
         }
     }
 }

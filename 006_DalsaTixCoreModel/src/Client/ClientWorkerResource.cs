@@ -19,7 +19,7 @@ namespace DalsaTix.Core.Model.Client
         {
             ArgumentValidator.ValidateForNotNull("resourceIdentity", resourceIdentity);
 
-            WorkerResource = new WorkerResource();
+            WorkerResource = new WorkerResource(resourceIdentity);
             AssociatedGroups = new ResourceIdentityCollection();
             Subordinates = new SubordinateCollection();
         }
