@@ -1,4 +1,5 @@
 using DalsaTix.Core.JobEvaluation;
+using DalsaTix.Core.Model.EmbeddedProcesses;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.JobEvaluation;
@@ -38,6 +39,18 @@ namespace Tests.Core
             Assert.True(MovesOn(true));
             Assert.Equal(2, nodes.CallsOf("GetRuntimeDataForNode").Count);
             Assert.Single(activities.CallsOf("GetLiveActivityResourceCount"));
+        }
+
+        [Fact]
+        public void RemovingAnEmbeddedProcessAlsoDropsThePendingNodesOfTheProcessesEmbeddedInIt()
+        {
+            Repositories.Register<IActivityRepository>();
+            var outer = new EmbeddedProcess { EmbeddedProcessCount = 1, NodeId = 5 };
+            outer.EmbeddedProcessCollection.Add(new EmbeddedProcess { EmbeddedProcessCount = 2, NodeId = 3 });
+            var pending = new NodeCollection { new Node { EmbeddedProcessCount = 1 }, new Node { EmbeddedProcessCount = 2 } };
+
+            Assert.True(new EmbeddedProcessInfoCollection().RemoveEmbeddedProcesses(new Job(), 5, 0, new EmbeddedProcessCollection { outer }, pending));
+            Assert.Empty(pending);
         }
     }
 }

@@ -87,11 +87,11 @@ namespace DalsaTix.Core.Model.EmbeddedProcesses
                     {
                         Add(epInfo);
                     }
-                }
 
-                // Only the last count visited in the loop is used here, so removal from the
-                // pending nodes depends on the order filled in above.
-                pendingNodes.RemoveNodeUsingEmbeddedProcessCount(endedNodeId);
+                    // The pending node of each process recorded, the found one and every one
+                    // embedded in it, is removed.
+                    pendingNodes.RemoveNodeUsingEmbeddedProcessCount(endedNodeId);
+                }
             }
 
             return isFound;
