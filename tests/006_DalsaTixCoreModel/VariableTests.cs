@@ -1,5 +1,6 @@
 using System;
 using DalsaTix.Core.Model.Categories;
+using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
@@ -70,6 +71,17 @@ namespace Tests.CoreModel
             Assert.Equal("C1", Assert.Single(SdkModel.SdkFormActionAndCcmPackConversionTests.OverTheWire(results).AllCategories).Id);
             Assert.True(SdkModel.SdkFormActionAndCcmPackConversionTests.OverTheWire(new UpdateDataListVariableAction { IsSearchTopLevelMapping = true }).IsSearchTopLevelMapping);
             Assert.Equal("Q1", SdkModel.SdkFormActionAndCcmPackConversionTests.OverTheWire(new VariableCollectionWithWorkqueueId { WorkQueueDefinitionId = "Q1" }).WorkQueueDefinitionId);
+        }
+
+        [Fact]
+        public void EntityFieldValuesReachTheirVariablesPastAFieldThatHasNoValueYet()
+        {
+            var fields = new InstanceFieldCollection { new InstanceField { VarId = "v1", FieldId = "f1" }, new InstanceField("i1", "f2", "v1", 8, string.Empty, new DataFieldEntity { Value = "ACME" }, false, "Name") };
+            var variables = new VariableCollection { new Variable { Identity = new VariableIdentity { Id = "v1_f1" } }, new Variable { Identity = new VariableIdentity { Id = "v1_f2" } } };
+
+            fields.SetValuesInvariableCollection(variables);
+
+            Assert.Equal("ACME", variables.FindVariable("v1_f2").Value);
         }
 
         private static Variable XmlExpressionVariableOf(double version)

@@ -21,11 +21,12 @@ namespace DalsaTix.Core.Model.Entities
             this.FieldId = string.Empty;
             this.ChildFieldId = string.Empty;
             this.ParentFieldProcessed = false;
+            this.Value = new DataFieldEntity();
         }
 
         /// <summary>
-        /// Value has no default, so the parameterless constructor leaves it null, and copying
-        /// values then throws.
+        /// Value is taken as given; the parameterless constructor starts it as an entity field
+        /// with no value.
         /// </summary>
         public InstanceField(string instanceID, string fieldID, string varID, Int16 type, string childFieldID, DataFieldEntity value, bool parentFieldProcessed, string fieldName)
         {

@@ -77,8 +77,6 @@ namespace DalsaTix.Core.Model.Entities
                     if (variable != null)
                     {
                         variable.VariableType = (Enumerations.VariableType)instanceField.VarType;
-                        // A null Value throws NullReferenceException here, once the variable has
-                        // been found.
                         variable.Value = instanceField.Value.Value;
                         variable.Identity.DisplayName = instanceField.FieldName;
                     }
