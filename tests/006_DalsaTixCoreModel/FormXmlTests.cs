@@ -44,5 +44,16 @@ namespace Tests.CoreModel
                 control => Assert.IsType<CheckBoxCaptureControl>(control),
                 control => Assert.IsType<WorkQueueControl>(control));
         }
+
+        [Fact]
+        public void ACaptureControlKeepsItsUndockedViewerCommandsWhenSettingsWithoutThemAreAssigned()
+        {
+            var control = new CaptureFormControl();
+
+            control.ToolBarSettings = new ToolBarSettings { UndockedImageViewerToolBarCommands = null };
+            control.ToolBarSettings = new ToolBarSettings();
+
+            Assert.NotEmpty(control.ToolBarSettings.UndockedImageViewerToolBarCommands);
+        }
     }
 }

@@ -196,8 +196,7 @@ namespace DalsaTix.Core.Model.Forms.Controls.CaptureControls
                         }
                     }
                 }
-                // Null undocked commands in the new settings make this list null rather than
-                // leaving it unchanged.
+                // Null undocked commands in the new settings leave this list unchanged.
                 currentLiveSettings.UndockedImageViewerToolBarCommands = UndockedImageToolbarSettings(
                    newSettings.UndockedImageViewerToolBarCommands, currentLiveSettings.UndockedImageViewerToolBarCommands);
             }
@@ -211,11 +210,10 @@ namespace DalsaTix.Core.Model.Forms.Controls.CaptureControls
         private static ToolBarCommandCollection UndockedImageToolbarSettings(ToolBarCommandCollection newUndockedImageViewerSettings
                         , ToolBarCommandCollection currentUndockedImageViewerSettings)
         {
-            ToolBarCommandCollection currentUndockedImageSettings = null;
-            // A null new list returns null, discarding the current list.
+            ToolBarCommandCollection currentUndockedImageSettings = currentUndockedImageViewerSettings;
+            // A null new list returns the current list as it is.
             if (newUndockedImageViewerSettings != null)
             {
-                currentUndockedImageSettings = currentUndockedImageViewerSettings;
                 var newSettingsUndockedImageViewerToolBarCommands =
                        newUndockedImageViewerSettings.ToDictionary(s => s.Command);
                 foreach (var currentSetting in currentUndockedImageSettings)
