@@ -2,7 +2,9 @@ using System.Linq;
 using DalsaTix.Core.MessageConnector;
 using DalsaTix.Core.Model.Capture;
 using DalsaTix.Core.Model.Exception;
+using DalsaTix.Core.Model.Capture.Import;
 using DalsaTix.Core.Model.Interfaces.Repository;
+using DalsaTix.Core.Model.MessageConnector;
 using DalsaTix.Core.Model.Monitor;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Monitor;
@@ -62,6 +64,23 @@ namespace Tests.Core
             var importer = new MessageConnectorImporter();
 
             Assert.Null(importer.MatchEncoding("<html><head><meta charset=x-unknown-6></head></html>", "charset=", "[>\"'/< \n]"));
+        }
+
+        [Fact]
+        public void ADirectModeInputWhosePollHitAConnectionErrorWaitsBeforeItIsPolledAgain()
+        {
+            var connection = new ImportConnection();
+            connection.Settings.MessageConnectorCollection.Add(new ImportMessageConnector { MessageConnectionUrl = "http://localhost:18491/MessageConnector" });
+            connection.ImportSources.Add(new ImportSource { Active = true, Settings = new FileSourceSettings() });
+            var configuration = new DirectModeConfiguration();
+            configuration.AddConnection(connection);
+            long now = DirectModeConfiguration.TickCount64;
+            DirectModePoll poll = configuration.GetNextInput(now, now);
+
+            poll.ConnectionError = "Connection refused";
+            configuration.InputDone(poll, DirectModeConfiguration.PollDelay.ErrorDelay, 0, poll.ConnectionError);
+
+            Assert.False(poll.Input.IsDueForPolling(DirectModeConfiguration.TickCount64));
         }
     }
 }

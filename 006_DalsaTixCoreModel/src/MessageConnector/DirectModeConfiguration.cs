@@ -31,7 +31,7 @@ namespace DalsaTix.Core.Model.MessageConnector
     /// <summary>
     /// Minimum number of seconds to block a message connector if an error is returned.
     /// </summary>
-    readonly int minConnectionErrorDelaySeconds;
+    readonly int minConnectionErrorDelaySeconds = 10;
 
     /// <summary>
     /// Maximum number of seconds to block a message connector after multiple successive errors.
