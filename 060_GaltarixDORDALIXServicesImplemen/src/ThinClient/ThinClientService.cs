@@ -1086,6 +1086,15 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
             var dao = DAOClassFactory.DefaultClassFactory.GetShortcutDAO();
             var shortcutUpdate = AdminShortcutHelper.Instance.Convert(request.AdminObject);
             Shortcut shortcut = DestinationServiceHelper.GetShortcut(shortcutUpdate.GlobalID, true);
+            if (shortcut.Namespace != DordalixSession.CurrentSession.CurrentUserIdentity)
+            {
+                // only the owning user should be able to update this personal shortcut
+                return new AdminObjectUpdateResponse<AdminShortcut>()
+                {
+                    ErrorCode = 1,
+                    ErrorMessage = ThinClientResources.PersonalShortcutError
+                };
+            }
             if (request.Fields != null && request.Fields.Count > 0)
             {
                 // convert date to standard format before storage
