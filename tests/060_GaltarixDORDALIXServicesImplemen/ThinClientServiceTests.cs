@@ -37,5 +37,26 @@ namespace Tests.GaltarixDORDALIXServicesImplementation
                 DordalixSession.CurrentSession = null;
             }
         }
+
+        [Fact]
+        public void AUserWhoMayDeleteDocumentsCannotDeleteAnotherUsersTransaction()
+        {
+            var dao = DAOClassFactory.DefaultClassFactory.GetTransactionDAO();
+            var transaction = dao.CreateNewModelObject();
+            transaction.UniqueID = Guid.NewGuid().ToString();
+            transaction.AssociatedUsers = new List<string> { "ann-" + Guid.NewGuid() };
+            dao.Insert(transaction);
+            SignIn("bob-" + Guid.NewGuid(), "DeleteDocument");
+            try
+            {
+                new ThinClientService().DeleteSelectedTransactions(null, new List<string> { transaction.UniqueID });
+
+                Assert.NotNull(dao.GetTransactionByUniqueID(transaction.UniqueID));
+            }
+            finally
+            {
+                DordalixSession.CurrentSession = null;
+            }
+        }
     }
 }

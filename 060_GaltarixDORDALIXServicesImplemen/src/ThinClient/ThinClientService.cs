@@ -573,6 +573,12 @@ namespace Galtarix.DORDALIX.Services.Implementation.ThinClient
 
         private void DeleteTransaction(string sessionID, Transaction transaction)
         {
+            // only a user of the transaction should be able to delete it
+            if (transaction.AssociatedUsers == null || !transaction.AssociatedUsers.Contains(DordalixSession.CurrentSession.CurrentUserIdentity, StringComparer.OrdinalIgnoreCase))
+            {
+                return;
+            }
+
             using (var transContext = TransactionContextFactory.CreateTransactionContext())
             {
                 QueueScheduler.Instance.ScheduleTransactionDeletion(transaction, true);
