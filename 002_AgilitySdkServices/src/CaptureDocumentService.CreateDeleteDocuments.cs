@@ -472,7 +472,7 @@ namespace Agility.Sdk.Services
             }
             catch (Exception ex)
             {
-                if (ignoreError)
+                if (!ignoreError)
                 {
                     throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
                 }
@@ -515,7 +515,7 @@ namespace Agility.Sdk.Services
             }
             catch (Exception ex)
             {
-                if (ignoreError)
+                if (!ignoreError)
                 {
                     throw ExceptionHandler.ProcessExceptionAsFault(ex, true);
                 }
