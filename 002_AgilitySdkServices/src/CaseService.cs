@@ -1863,15 +1863,20 @@ namespace Agility.Sdk.Services
                         {
                             StartDate = caseInitialization.StartDate
                         };
-                        foreach (InputVariable variable in caseInitialization.InputVariables)
-                        {
-                            DalsaTix.Core.Model.Variables.JobVariable jobVariable = new DalsaTix.Core.Model.Variables.JobVariable
-                            {
-                                Id = variable.Id,
-                                Value = variable.Value
-                            };
 
-                            coreProcessInitialization.InputVariables.Add(jobVariable);
+                        // A null InputVariables list is skipped, so only the start date is sent.
+                        if (caseInitialization.InputVariables != null)
+                        {
+                            foreach (InputVariable variable in caseInitialization.InputVariables)
+                            {
+                                DalsaTix.Core.Model.Variables.JobVariable jobVariable = new DalsaTix.Core.Model.Variables.JobVariable
+                                {
+                                    Id = variable.Id,
+                                    Value = variable.Value
+                                };
+
+                                coreProcessInitialization.InputVariables.Add(jobVariable);
+                            }
                         }
                     }
 

@@ -43,5 +43,21 @@ namespace Tests.AgilitySdkServices
                 Assert.ThrowsAny<FaultException>(() => sdk.DeleteDocuments("S", documents, null, false));
             }
         }
+
+        /// <summary>A case started with only a start date, no input variable list, reaches the core with that date.</summary>
+        [Fact]
+        public void ACaseStartedWithOnlyAStartDateReachesTheCoreWithIt()
+        {
+            var start = new DateTime(2031, 3, 3, 9, 0, 0);
+            using (var core = new CoreServiceListener().Host<IJobService>("JobService"))
+            {
+                new Agility.Sdk.Services.CaseService().CreateCaseAndProgress("S", new Sdk.Processes.ProcessIdentity { Id = Process }, "CASE-1", new Sdk.CaseProcesses.CaseInitialization { StartDate = start });
+
+                var sent = (CreateJobAndProgressInput)Assert.Single(core.CallsOf("CreateCaseAndProgress"))[1];
+                Assert.Equal(start, sent.ProcessInitialization.StartDate);
+                Assert.Empty(sent.ProcessInitialization.InputVariables);
+                Assert.Equal("CASE-1", sent.CaseIdentity.CaseReference);
+            }
+        }
     }
 }
