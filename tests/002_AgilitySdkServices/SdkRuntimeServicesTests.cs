@@ -10,14 +10,13 @@ using Sdk = Agility.Sdk.Model;
 namespace Tests.AgilitySdkServices
 {
     /// <summary>
-    /// The SDK's (002) capture document, case and entity services as their clients call them, handing on to the core's at the
+    /// The SDK's (002) capture document and case services as their clients call them, handing on to the core's at the
     /// listener.
     /// </summary>
     [Collection("Repositories")]
     public sealed class SdkRuntimeServicesTests : IDisposable
     {
         private const string Process = "C1C2C3D4E5F60718293A4B5C6D7E8F90";
-        private const string Instance = "E1E2E3E4E5E6E7E8E9EAEBECEDEEEFF0";
 
         public SdkRuntimeServicesTests() => DependencyInjector.Uninitialize();
 
