@@ -61,6 +61,18 @@ namespace Tests.CoreModel
             Assert.Equal(new DateTime(year, 1, 1, 14, 0, 0), past);
         }
 
+        [Fact]
+        public void AWorkPatternDayThatBecomesAWorkingDayIsAuditedAsNowAWorkingDay()
+        {
+            string id = "WP1", name = "Weekdays";
+            var earlier = new WorkPatternDay { IsWorkingDay = 0 };
+            var differences = new CalendarAuditCollection();
+
+            new WorkPatternDay { IsWorkingDay = 1 }.Compare(ref id, ref name, ref earlier, ref differences);
+
+            Assert.Equal("The day is now a working day.", Assert.Single(differences).WhatChanged);
+        }
+
         private static string CalendarXml(string resourceInfo)
         {
             return "<businesscalendar><workinghours><starttime1hours>9</starttime1hours><starttime1mins>0</starttime1mins><endtime1hours>12</endtime1hours><endtime1mins>0</endtime1mins>"

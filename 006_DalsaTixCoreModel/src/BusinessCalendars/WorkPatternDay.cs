@@ -190,7 +190,7 @@ namespace DalsaTix.Core.Model.BusinessCalendars
 				CalendarAudit calendarAudit = new CalendarAudit();
 				calendarAudit.WPId = workPatternId;
 				calendarAudit.WPName = workPatternName;
-				calendarAudit.WhatChanged = Strings.GetString(StringName.CalendarWPDayNoLongerWorkDayMessage);
+				calendarAudit.WhatChanged = Strings.GetString(StringName.CalendarWPDayIsWorkDayMessage);
 				calendarAudit.DayOfWeek = (short)this.DayOfWeek;
 				differences.Add(calendarAudit);
 			}
@@ -200,7 +200,7 @@ namespace DalsaTix.Core.Model.BusinessCalendars
 				CalendarAudit calendarAudit = new CalendarAudit();
 				calendarAudit.WPId = workPatternId;
 				calendarAudit.WPName = workPatternName;
-				calendarAudit.WhatChanged = Strings.GetString(StringName.CalendarWPDayIsWorkDayMessage);
+				calendarAudit.WhatChanged = Strings.GetString(StringName.CalendarWPDayNoLongerWorkDayMessage);
 				calendarAudit.DayOfWeek = (short)this.DayOfWeek;
 				differences.Add(calendarAudit);
 			}
