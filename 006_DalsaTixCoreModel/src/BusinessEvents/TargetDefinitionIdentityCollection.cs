@@ -6,12 +6,12 @@ namespace DalsaTix.Core.Model.BusinessEvents
     public class TargetDefinitionIdentityCollection : BaseCollection<TargetDefinitionIdentity>
     {
         /// <summary>
-        /// Adds only when the identity is non-null and no item already holds the same Id, so a null
-        /// or duplicate is silently skipped.
+        /// Adds only when the identity is non-null and no item already holds the same Id (the same
+        /// Name where both Ids are empty), so a null or duplicate is silently skipped.
         /// </summary>
         public void AddUnique(TargetDefinitionIdentity targetDefinitionIdentity)
         {
-            if (targetDefinitionIdentity != null && this.Find(x => x.Id == targetDefinitionIdentity.Id) == null)
+            if (targetDefinitionIdentity != null && this.Find(x => x.Id == targetDefinitionIdentity.Id && (!string.IsNullOrEmpty(x.Id) || x.Name == targetDefinitionIdentity.Name)) == null)
             {
                 this.Add(targetDefinitionIdentity);
             }
