@@ -172,7 +172,7 @@ namespace DalsaTix.Core.Model.Capture
             bool valueAsBoolean;
             // Every element read from here through isonlinelearningenabled is required. For a
             // missing one, SelectSingleNode returns null and the next member access throws. Only
-            // the three lists and comments further down are optional.
+            // the online learning settings, the three lists and comments further down are optional.
             XPathNavigator documentGrouElement = xmlData.XmlNode.SelectSingleNode("documentgroup");
 
             XPathNavigator documentGroupIdElement = documentGrouElement.SelectSingleNode("documentgroupid");
@@ -234,6 +234,13 @@ namespace DalsaTix.Core.Model.Capture
             XPathNavigator isOnlineLearningEnabledElement = documentGrouElement.SelectSingleNode("isonlinelearningenabled");
             valueAsBoolean = isOnlineLearningEnabledElement.ValueAsBoolean;
             this.IsOnlineLearningEnabled = valueAsBoolean;
+
+            XPathNavigator onlineLearningSettingsElement = documentGrouElement.SelectSingleNode("onlinelearningsettings");
+            if (onlineLearningSettingsElement != null)
+            {
+                this.OnlineLearningSettings = new OnlineLearningSettings();
+                XmlConverter.ConvertFromXml(new XmlData(onlineLearningSettingsElement, xmlData), this.OnlineLearningSettings, converterFilter);
+            }
 
             XPathNavigator documentTypeListElement = documentGrouElement.SelectSingleNode("documenttypelist");
             if (documentTypeListElement != null)
