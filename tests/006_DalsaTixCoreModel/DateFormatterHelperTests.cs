@@ -21,5 +21,13 @@ namespace Tests.CoreModel
             Assert.True(formatter.Validate("03/04/" + year));
             Assert.Equal(new DateTime(year, 3, 4), formatter.FormattedValue);
         }
+
+        [Fact]
+        public void AnAmountIsValidatedByAFormatterWhoseCurrenciesWereNeverSet()
+        {
+            var formatter = new AmountFormatter { NoOfDecimalPlaces = 2 };
+
+            Assert.True(formatter.Validate("12.50"));
+        }
     }
 }

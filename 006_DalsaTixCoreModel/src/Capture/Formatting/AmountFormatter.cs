@@ -589,8 +589,9 @@ namespace DalsaTix.Core.Model.Capture.Formatting
         {
             // The longest currency codes are tried first, so a longer code wins over a shorter one
             // it contains. Only the first match is removed, once. Each code is used as a regex
-            // pattern, so symbols such as '$' need escaping in the configuration.
-            var listItems = this.Currencies.OrderByDescending(item => item.Length);
+            // pattern, so symbols such as '$' need escaping in the configuration. A formatter
+            // whose currencies were never set removes none.
+            var listItems = (this.Currencies ?? new StringCollection()).OrderByDescending(item => item.Length);
             fieldText = fieldText.ToUpper(CultureInfo.InvariantCulture);
 
             foreach (var item in listItems)
