@@ -286,5 +286,12 @@ namespace Tests.DalsaTixCommon
             string logged = string.Join(Environment.NewLine, Directory.GetFiles(folder).Select(File.ReadAllText));
             Assert.Contains("audit and logging test", logged);
         }
+
+        [Fact]
+        public void AnAuditEntryGivenNoParametersKeepsTheTextOfItsPlaceholders()
+        {
+            Assert.Equal("Job {0} created.", AuditEntries.GetAuditEntryDescription(AuditEntryType.CreateJob, null));
+        }
+
     }
 }

@@ -37,7 +37,8 @@ namespace DalsaTix.Common.Audit
             // Add the associated description
             string auditEntryServerString = AuditEntryResources.ResourceManager.GetString(auditEntryType.ToString());
 
-            // A missing or empty resource is returned as is, without formatting.
+            // A missing or empty resource, or a null parameter array, gives the text as is,
+            // without formatting.
             if (!String.IsNullOrEmpty(auditEntryServerString))
             {
                 if (auditEntryParameters != null)
@@ -48,12 +49,6 @@ namespace DalsaTix.Common.Audit
                         CultureInfo.InvariantCulture,
                         auditEntryServerString,
                         auditEntryParameters);
-                }
-                else
-                {
-                    // Formatting with no arguments still runs, so a template holding a placeholder
-                    // throws FormatException and doubled braces collapse to single ones.
-                    auditEntryServerString = String.Format(CultureInfo.InvariantCulture, auditEntryServerString, Array.Empty<object>());
                 }
             }
 
