@@ -42,6 +42,13 @@ namespace DalsaTix.Common.CaptureContext
         [ThreadStatic]
         private static CaptureContextData threadStaticContext;            
 
+        /// <summary>
+        /// The WCF operation whose request the thread-static context was stored for; a pooled
+        /// thread serving another request does not read it.
+        /// </summary>
+        [ThreadStatic]
+        private static OperationContext threadStaticOperationContext;
+
         [DataMember]
         private TaldeRoActivityContext activityContext;
 
@@ -216,6 +223,7 @@ namespace DalsaTix.Common.CaptureContext
         public static void RestoreFromSerialized(string serializedContext)
         {
             threadStaticContext = (CaptureContextData)CustomSerializer.DeserializeBinary(serializedContext, string.Empty, string.Empty);
+            threadStaticOperationContext = OperationContext.Current;
         }
 
         public void ActivateCaptureDocumentCache(int activityCacheId)
@@ -321,11 +329,14 @@ namespace DalsaTix.Common.CaptureContext
             else
             {
                 threadStaticContext = context;
+                threadStaticOperationContext = OperationContext.Current;
             }
         }
 
         /// <summary>
         /// Under IIS the thread-static field is never consulted, even when Items has no entry.
+        /// Outside it, a context stored while the thread served another WCF request is not
+        /// returned to the request it serves now.
         /// </summary>
         private static CaptureContextData ReadContext()
         {
@@ -337,6 +348,12 @@ namespace DalsaTix.Common.CaptureContext
                     return (CaptureContextData) HttpContext.Current.Items[IISContextInstanceName];
                 }
 
+                return null;
+            }
+
+            var operationContext = OperationContext.Current;
+            if (operationContext != null && operationContext.RequestContext != null && operationContext != threadStaticOperationContext)
+            {
                 return null;
             }
 
