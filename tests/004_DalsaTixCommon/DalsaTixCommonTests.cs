@@ -18,6 +18,7 @@ using DalsaTix.Common.Logging;
 using DalsaTix.Common.Rules;
 using DalsaTix.Common.Security;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Common.Xml;
 using DalsaTix.Integration.Common.ErrorHandling;
 using Galtarix.TA.Logging;
 using Xunit;
@@ -293,6 +294,16 @@ namespace Tests.DalsaTixCommon
         public void AnAuditEntryGivenNoParametersKeepsTheTextOfItsPlaceholders()
         {
             Assert.Equal("Job {0} created.", AuditEntries.GetAuditEntryDescription(AuditEntryType.CreateJob, null));
+        }
+
+        [Fact]
+        public void TextHoldingAnEscapedEntityComesBackUnchangedFromEscapingAndUnescaping()
+        {
+            var text = new StringBuilder("if (a &lt; b && c > d)");
+            XmlConverter.FormatSpecialCharacters(text, true);
+            XmlConverter.FormatSpecialCharacters(text, false);
+
+            Assert.Equal("if (a &lt; b && c > d)", text.ToString());
         }
 
         [Fact]

@@ -198,11 +198,11 @@ namespace DalsaTix.Common.Xml
       }
       else
       {
-        xml.Replace("&amp;", "&");
         xml.Replace("&lt;", "<");
         xml.Replace("&gt;", ">");
         xml.Replace("&quot;", "\"");
         xml.Replace("&apos;", "'");
+        xml.Replace("&amp;", "&");
       }
     }
 
