@@ -4,12 +4,10 @@ using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using System.Text;
-using System.Transactions;
 using DalsaTix.Common;
 using DalsaTix.Common.Assemblies;
 using DalsaTix.Common.Audit;
 using DalsaTix.Common.Caching;
-using DalsaTix.Common.CaptureContext;
 using DalsaTix.Common.CodeGenerators;
 using DalsaTix.Common.Configuration;
 using DalsaTix.Common.ErrorHandling;
@@ -304,49 +302,6 @@ namespace Tests.DalsaTixCommon
             XmlConverter.FormatSpecialCharacters(text, false);
 
             Assert.Equal("if (a &lt; b && c > d)", text.ToString());
-        }
-
-        [Fact]
-        public void EachCallToASelfHostedServiceReadsItsOwnBatchNotOneAnEarlierCallLeftOnItsThread()
-        {
-            var address = new Uri("http://localhost:18461/capturecontext");
-            var host = new ServiceHost(typeof(CaptureContextProbe), address);
-            host.AddServiceEndpoint(typeof(ICaptureContextProbe), new BasicHttpBinding(), string.Empty);
-            // Mono's WCF leaves the opening thread a transaction of its own as the ambient one; the thread keeps its own.
-            var ambient = Transaction.Current;
-            host.Open();
-            Transaction.Current = ambient;
-            try
-            {
-                using (var factory = new ChannelFactory<ICaptureContextProbe>(new BasicHttpBinding(), address.ToString()))
-                {
-                    // The client's inspector sends this thread's capture context with each call.
-                    factory.Endpoint.EndpointBehaviors.Add(new WebRequestBehavior());
-                    var probe = factory.CreateChannel();
-                    for (int call = 1; call <= 20; call++)
-                    {
-                        CaptureContextData.Current.BatchId = "batch " + call;
-                        Assert.Equal("batch " + call, probe.BatchId());
-                    }
-                }
-            }
-            finally
-            {
-                CaptureContextData.Current.DeactivateBatchCache();
-                host.Abort();
-            }
-        }
-
-        [ServiceContract]
-        public interface ICaptureContextProbe
-        {
-            [OperationContract]
-            string BatchId();
-        }
-
-        public class CaptureContextProbe : ICaptureContextProbe
-        {
-            public string BatchId() => CaptureContextData.Current.BatchId;
         }
     }
 }

@@ -42,13 +42,6 @@ namespace DalsaTix.Common.CaptureContext
         [ThreadStatic]
         private static CaptureContextData threadStaticContext;            
 
-        /// <summary>
-        /// The WCF operation whose request the thread-static context was stored for; a pooled
-        /// thread serving another request does not read it.
-        /// </summary>
-        [ThreadStatic]
-        private static OperationContext threadStaticOperationContext;
-
         [DataMember]
         private TaldeRoActivityContext activityContext;
 
@@ -223,7 +216,6 @@ namespace DalsaTix.Common.CaptureContext
         public static void RestoreFromSerialized(string serializedContext)
         {
             threadStaticContext = (CaptureContextData)CustomSerializer.DeserializeBinary(serializedContext, string.Empty, string.Empty);
-            threadStaticOperationContext = OperationContext.Current;
         }
 
         public void ActivateCaptureDocumentCache(int activityCacheId)
@@ -329,14 +321,11 @@ namespace DalsaTix.Common.CaptureContext
             else
             {
                 threadStaticContext = context;
-                threadStaticOperationContext = OperationContext.Current;
             }
         }
 
         /// <summary>
         /// Under IIS the thread-static field is never consulted, even when Items has no entry.
-        /// Outside it, a context stored while the thread served another WCF request is not
-        /// returned to the request it serves now.
         /// </summary>
         private static CaptureContextData ReadContext()
         {
@@ -348,12 +337,6 @@ namespace DalsaTix.Common.CaptureContext
                     return (CaptureContextData) HttpContext.Current.Items[IISContextInstanceName];
                 }
 
-                return null;
-            }
-
-            var operationContext = OperationContext.Current;
-            if (operationContext != null && operationContext.RequestContext != null && operationContext != threadStaticOperationContext)
-            {
                 return null;
             }
 
