@@ -508,6 +508,9 @@ namespace DalsaTix.Repository.SqlCommon
             ArgumentValidator.ValidateNumberForNegative("NodeId", jobNodeIdentity.NodeId);
             ArgumentValidator.ValidateNumberForNegative("EmbeddedProcessCount", jobNodeIdentity.EmbeddedProcessCount);
             JobActivityIdentity activityIdentity = new JobActivityIdentity();
+            activityIdentity.JobId = jobNodeIdentity.JobId;
+            activityIdentity.NodeId = jobNodeIdentity.NodeId;
+            activityIdentity.EmbeddedProcessCount = jobNodeIdentity.EmbeddedProcessCount;
             foundResources = activityCommonRepository.GetLiveUsableResources(activityIdentity, resourceIdentityCollection, false, false);
          }
          catch (DbException ex)

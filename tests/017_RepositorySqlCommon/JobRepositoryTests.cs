@@ -42,5 +42,18 @@ namespace Tests.RepositorySqlCommon
                 Assert.Equal(Process, new JobCommonRepository().GetJobSamplingAndChecklingInfo(new DalsaTix.Core.Model.Jobs.JobIdentity { Id = Job }).ProcessIdentity.Id);
             }
         }
+
+        [Fact]
+        public void TheLiveUsableResourcesOfAJobNodeAreLookedUpForThatNode()
+        {
+            using (var database = new RecordingDatabase())
+            {
+                new JobCommonRepository().GetLiveUsableResources(new DalsaTix.Core.Model.Nodes.JobNodeIdentity { JobId = Job, NodeId = 3, EmbeddedProcessCount = 1 }, new DalsaTix.Core.Model.Resources.ResourceIdentityCollection());
+
+                Assert.Equal(BinaryConverter.ConvertStringToByte(Job), database.Parameter("LIVE_ACTIVITY_RESOURCE", "@JobId"));
+                Assert.Equal((short)3, database.Parameter("LIVE_ACTIVITY_RESOURCE", "@NodeId"));
+                Assert.Equal((short)1, database.Parameter("LIVE_ACTIVITY_RESOURCE", "@EPC"));
+            }
+        }
     }
 }
