@@ -595,22 +595,21 @@ namespace DalsaTix.Repository.SqlCommon
                 cmd.Parameters.Add(parameter);
             }
 
-            if (inParamsCount > 0)
+            if (cmd.Parameters.Count > 0)
             {
                 StringBuilder sbProcCall = new StringBuilder();
-                // The call text uses ODBC escape syntax with one "?" marker per counted input
-                // parameter; ODBC binds by position, so the XML order of parameters must match the
+                // The call text uses ODBC escape syntax with one "?" marker per bound parameter;
+                // ODBC binds by position, so the XML order of parameters must match the
                 // procedure's declared order.
                 sbProcCall.Append("{call " + QuoteOdbcProcedureName(procedureName) + " (");
 
-                // Only input and input-output parameters get a marker, so a procedure with pure
-                // output parameters gets fewer markers than cmd.Parameters holds. Example: two
-                // inputs and one output give "{call "name" (?, ?)}".
-                for (int i = 0; i < inParamsCount; i++)
+                // Input, input-output and output parameters each get a marker. Example: two
+                // inputs and one output give "{call "name" (?, ?, ?)}".
+                for (int i = 0; i < cmd.Parameters.Count; i++)
                 {
                     sbProcCall.Append("?");
 
-                    if (i < inParamsCount - 1)
+                    if (i < cmd.Parameters.Count - 1)
                     {
                         sbProcCall.Append(", ");
                     }
@@ -621,7 +620,7 @@ namespace DalsaTix.Repository.SqlCommon
             }
             else
             {
-                // With no input parameters the command text is only the quoted name, with no call
+                // With no parameters the command text is only the quoted name, with no call
                 // escape and no markers, and it relies on CommandType.StoredProcedure.
                 cmd.CommandText = QuoteOdbcProcedureName(procedureName);
             }
