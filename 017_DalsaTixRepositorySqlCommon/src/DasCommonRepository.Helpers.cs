@@ -123,13 +123,14 @@ namespace DalsaTix.Repository.SqlCommon
                     string connString = connectionString;
 
                     // check SQLServer connection string
-                    int startIndex = connString.Replace(" ", string.Empty).IndexOf("Provider=");
-                    int keyIndex = connString.IndexOf(";", startIndex);
-                    // provider holds the text from "Provider=" up to the next ';'. Example:
+                    string correctedString = connString.Replace(" ", string.Empty);
+                    int startIndex = correctedString.ToUpperInvariant().IndexOf("PROVIDER=");
+                    int keyIndex = correctedString.IndexOf(";", startIndex);
+                    // provider holds the space-free text from "Provider=" up to the next ';', or to
+                    // the end when none follows. Example:
                     // "Provider=Sybase.ASEOLEDBProvider;Data Source=x" gives
-                    // "Provider=Sybase.ASEOLEDBProvider". If there is no ';' after it, keyIndex is
-                    // -1 and Substring throws.
-                    string provider = connString.Substring(startIndex, keyIndex - startIndex);
+                    // "Provider=Sybase.ASEOLEDBProvider".
+                    string provider = keyIndex == -1 ? correctedString.Substring(startIndex) : correctedString.Substring(startIndex, keyIndex - startIndex);
 
                     // The check is case-sensitive, so it matches only the spellings "Sybase" and
                     // "sybase". Any other casing leaves isConnectedToSybase unchanged.
