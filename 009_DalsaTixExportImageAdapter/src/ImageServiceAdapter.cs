@@ -702,7 +702,7 @@ namespace DalsaTix.Export.ImageAdapter
                 case AC_IMAGE_TYPE.MTIFF_G32D:
                 case AC_IMAGE_TYPE.TIFF_G31D:
                 case AC_IMAGE_TYPE.TIFF_G32D:
-                    return AC.Enumerations.TiffCompressionType.PackBits;
+                    return AC.Enumerations.TiffCompressionType.Group3;
                 case AC_IMAGE_TYPE.MTIFF_G4:
                 case AC_IMAGE_TYPE.TIFF_G4:
                     return AC.Enumerations.TiffCompressionType.Group4;

@@ -1,9 +1,19 @@
+using System;
+using System.IO;
 using System.Linq;
+using DalsaTix.Common.Caching;
+using DalsaTix.Core.Model.Capture;
+using DalsaTix.Core.Model.Capture.Export;
+using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Services;
+using DalsaTix.Core.Model.Server;
 using DalsaTix.Export.ImageAdapter;
+using Tests.Common;
 using Xunit;
 
 namespace Tests.ExportImageAdapter
 {
+    [Collection("Repositories")]
     public class ImageAdapterTests
     {
         [Fact]
@@ -30,6 +40,32 @@ namespace Tests.ExportImageAdapter
 
             Assert.True(first > 0);
             Assert.Equal(first, types.Cast<object>().Count());
+        }
+
+        [Fact]
+        public void AGroup3FaxTiffIsAskedOfTheCaptureServiceWithGroup3Compression()
+        {
+            DalsaTix.Export.UtilsAdapter.LogManager.CreateInstance();
+            ServerSettingsCache.AddItem(new ServerSettings());
+            ImageServicesAdapter.documentImageDataMap.Clear();
+            ImageServicesAdapter.documentImageDataMap.Add(new DocumentImageData { DocumentId = "D1D2D3D4D5D6D7D8D9DADBDCDDDEDFE0" }, "Invoice");
+            try
+            {
+                using (var core = new CoreServiceListener().Host<ICaptureDocumentService>("CaptureDocumentService"))
+                {
+                    var adapter = new ImageServicesAdapter();
+                    adapter.AddAFile("Invoice", "Invoice");
+                    adapter.DoConvert(Path.Combine(Path.GetTempPath(), "fax-" + Guid.NewGuid().ToString("N")), (int)ImageServicesAdapter.AC_IMAGE_TYPE.MTIFF_G32D);
+
+                    var options = (FileRetrievingOptions)Assert.Single(core.CallsOf("GetDocumentFilesForExport"))[4];
+                    Assert.Equal(TiffCompressionType.Group3, options.TiffCompressionOption);
+                }
+            }
+            finally
+            {
+                ServerSettingsCache.RemoveItem();
+                ImageServicesAdapter.documentImageDataMap.Clear();
+            }
         }
     }
 }
