@@ -8,6 +8,8 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Forms;
 using DalsaTix.Core.Model.Forms.Controls;
 using DalsaTix.Core.Model.Forms.Events;
+using DalsaTix.Core.Model.Integration;
+using DalsaTix.Core.Model.Integration.CCM;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
@@ -202,6 +204,28 @@ namespace Tests.FormsServerHtml
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+        }
+
+        [Fact]
+        public void AComposerControlReadsItsMappedSessionIdOnlyOnceTheFormsDataHasLoaded()
+        {
+            ServerSettingsCache.AddItem(new ServerSettings());
+            Form form = FormWith(FormType.SimpleForm, ("txtSession", FormControlType.TextBox));
+            ServerSettingsCache.RemoveItem();
+            form.Columns[0].Rows[0].Cells[0].CellControls.Add(new CCMControl(form.FormIdentity)
+            {
+                Name = "ccmLetter",
+                ServerIdentity = new IntegrationSiteIdentity(),
+                DataBackboneProject = new CCMProjectIdentity(),
+                Template = new CCMTemplateIdentity(),
+                SessionId = new MappedItem("txtSession", ParameterSource.Form),
+            });
+
+            // DeployedScript checks that the script parses.
+            string script = FormScriptTests.DeployedScript(form, FormTargetDevice.Browser, true);
+            int loaded = script.IndexOf("thisForm.on('OnLoadCompleted'", System.StringComparison.Ordinal);
+            Assert.True(loaded >= 0);
+            Assert.True(script.IndexOf(".setSessionId(this.dataHelper.retrieveData('txtSession'", System.StringComparison.Ordinal) > loaded, script);
         }
     }
 }

@@ -96,9 +96,6 @@ namespace DalsaTix.FormsServer.Html.Controls
            
             IncludeSourceFiles(formOutput);
            
-            //Session Id Identity
-            DeploySessionId(formOutput, control);
-
             //Site Identity
             DeploySiteIdentity(formOutput, control);
 
@@ -121,10 +118,13 @@ namespace DalsaTix.FormsServer.Html.Controls
 
             DeployStorePackage(formOutput, control);
 
-            // The session is started inside the form's OnLoadCompleted handler, so the tracking
-            // and package ids below read their mapped field values only once the form has loaded;
-            // emitting them before this line would read fields before data is available.
+            // The session is started inside the form's OnLoadCompleted handler, so the session,
+            // tracking and package ids below read their mapped field values only once the form has
+            // loaded; emitting them before this line would read fields before data is available.
             formOutput.ClientSideCode.AddCodeStatement("thisForm.on('OnLoadCompleted', function () {", IndentLevel.IndentLevel3);
+
+            //Session Id Identity
+            DeploySessionId(formOutput, control);
 
             //Tracker Id
             DeployTrackerId(formOutput, control);
@@ -134,7 +134,7 @@ namespace DalsaTix.FormsServer.Html.Controls
 
             formOutput.ClientSideCode.AddCodeStatement(string.Format(CultureInfo.InvariantCulture, "{0}.startInteractiveSession();", ControlVariableName), IndentLevel.IndentLevel4);
 
-            // Closes the OnLoadCompleted handler; the tracker id, package id and
+            // Closes the OnLoadCompleted handler; the session id, tracker id, package id and
             // startInteractiveSession statements must stay between these two lines.
             formOutput.ClientSideCode.AddCodeStatement("});", IndentLevel.IndentLevel3);
 
