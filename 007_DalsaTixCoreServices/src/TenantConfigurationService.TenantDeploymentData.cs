@@ -105,12 +105,13 @@ namespace DalsaTix.Core.Services
             {
                 foreach (var deployment in dataCenter.AdditionalDeployments)
                 {
-                    // The last deployment that is newer than the live version wins, not the newest
-                    // overall. For example, with live at 8.0 and additional deployments at 8.2
-                    // then 8.1 in that order, 8.1 is selected.
+                    // The newest deployment that is newer than the live version wins. For example,
+                    // with live at 8.0 and additional deployments at 8.2 then 8.1 in that order,
+                    // 8.2 is selected.
                     if (DBHelper.GetProductVersionInfo(deployment.ProductVersion).Compare(currentDeloymenttVersion) == ProductVersionComparisonResult.Greater)
                     {
                         selectedDeployment = deployment;
+                        currentDeloymenttVersion = DBHelper.GetProductVersionInfo(deployment.ProductVersion);
                     }
                 }
             }

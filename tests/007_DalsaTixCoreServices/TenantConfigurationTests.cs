@@ -273,6 +273,33 @@ namespace Tests.CoreServices
         }
 
         [Fact]
+        public void TheServiceProfilesAreReadFromTheNewestDeploymentWhenANewerOneIsListedBeforeAnOlderOne()
+        {
+            // The data center's live host at 8.0, its additional deployments at 8.2 and then 8.1.
+            var master = Master();
+            var deployments = new AdditionalDeploymentCollection();
+            foreach (string name in new[] { "newest", "newer" })
+            {
+                deployments.Add(new AdditionalDeployment { Identity = new AdditionalDeploymentIdentity { Name = name }, HostName = "localhost:18486/" + name });
+            }
+
+            master["DATA_CENTER"][0]["ADDITIONAL_DEPLOYMENTS_XML"] = XmlConverter.ConvertToXml(deployments);
+            Func<string, string, CoreServiceListener> host = (site, version) => new CoreServiceListener("http://localhost:18486/" + site + "/Services/Sdk/").Host<ITenantService>("TenantService")
+                .On("GetDeploymentSummary", a => new Agility.Sdk.Model.Tenants.DeploymentSummary { ProductVersion = version })
+                .On("GetServiceProfiles", a => new Agility.Sdk.Model.Management.ServiceProfileSummaryCollection());
+            using (host("t86", "8.0.0.0"))
+            using (var newest = host("newest", "8.2.0.0"))
+            using (var newer = host("newer", "8.1.0.0"))
+            using (Run(master))
+            {
+                new TenantConfigurationService().GetServiceProfiles(AdministratorSession, new DataCenterIdentity { Id = DataCenter });
+
+                Assert.Single(newest.CallsOf("GetServiceProfiles"));
+                Assert.Empty(newer.CallsOf("GetServiceProfiles"));
+            }
+        }
+
+        [Fact]
         public void TheWorkerTaskTypesAreListedOnceEach()
         {
             using (new CoreServiceListener().Host<ITenantConfigurationService>("TenantConfigurationService", new TenantConfigurationService()))
