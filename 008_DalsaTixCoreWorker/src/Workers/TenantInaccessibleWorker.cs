@@ -6,6 +6,7 @@ using DalsaTix.Core.Model.Factories;
 using DalsaTix.Core.Model.Interfaces.Services;
 using DalsaTix.Core.Model.Tenants;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace DalsaTix.Core.Worker.Workers
@@ -23,16 +24,19 @@ namespace DalsaTix.Core.Worker.Workers
 				{
 					var tenantServiceClientProxy = clientFactory.CreateChannel();
 					var tenants = tenantServiceClientProxy.GetTenants(GlobalSettings.TenantsSystemSessionId);
+					var checks = new List<Task>();
 					foreach (var tenant in tenants)
 					{
 						if (IsTenantInAccessible(tenant.TenantStatuses))
 						{
-							// Checks are started without awaiting, so DoWork returns before they
-							// finish and their exceptions never reach the catch below; the proxy
-							// is shared by all of them.
-							Task.Run(() => tenantServiceClientProxy.IsTenantOnline(GlobalSettings.TenantsSystemSessionId, tenant.Identity, checkInaccessibleTenant: true));
+							// Checks run side by side on the shared proxy and are all waited for
+							// before the channel factory is disposed, so their failures reach the
+							// catch below.
+							checks.Add(Task.Run(() => tenantServiceClientProxy.IsTenantOnline(GlobalSettings.TenantsSystemSessionId, tenant.Identity, checkInaccessibleTenant: true)));
 						}
 					}
+
+					Task.WaitAll(checks.ToArray());
 				}
 			}
 			catch(System.Exception ex)
