@@ -75,5 +75,16 @@ namespace Tests.CoreModel
 
             Assert.Equal(5, decision.FalsePath.Id);
         }
+
+        [Fact]
+        public void CopiedImportOptionsKeepTheBusinessRulesAlreadyImported()
+        {
+            var options = new ProcessImportOptions();
+            options.ImportedBusinessRules.Add(new ProcessIdentity { Id = "R1", Version = 2 });
+
+            var copy = new ProcessImportOptions(options);
+
+            Assert.Equal("R1", Assert.Single(copy.ImportedBusinessRules).Id);
+        }
     }
 }

@@ -26,13 +26,12 @@ namespace DalsaTix.Core.Model.Processes
         public ProcessImportOptions(ProcessImportOptions processImportOptions)
         {
             // A null source is allowed and gives the same defaults as the parameterless
-            // constructor. Only the members assigned here carry over; every other flag takes its
-            // default, so ValidateSchema is true again even if the source had it false.
+            // constructor. Only the members assigned here and below carry over; every other flag
+            // takes its default, so ValidateSchema is true again even if the source had it false.
             if (processImportOptions != null)
             {
                 this.IncludeExportConnectorMappings = processImportOptions.IncludeExportConnectorMappings;
                 this.OverwriteExistingRoles = processImportOptions.OverwriteExistingRoles;
-                this.ImportedBusinessRules = processImportOptions.ImportedBusinessRules;
             }
 
             // Initialize replaces every collection property and QuickWorkflowProcessIdentity with
@@ -42,8 +41,9 @@ namespace DalsaTix.Core.Model.Processes
 
             if (processImportOptions != null)
             {
-                // Assigned after Initialize so the new ProcessIdentity created there does not
-                // replace the source's value.
+                // Assigned after Initialize so the new instances created there do not replace the
+                // source's values.
+                this.ImportedBusinessRules = processImportOptions.ImportedBusinessRules;
                 this.QuickWorkflowProcessIdentity = processImportOptions.QuickWorkflowProcessIdentity;
             }
         }
