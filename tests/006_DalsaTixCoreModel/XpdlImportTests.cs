@@ -1,6 +1,8 @@
 using System.Xml;
+using DalsaTix.Common.Caching;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Integration.Xpdl;
+using DalsaTix.Core.Model.Server;
 using Xunit;
 
 namespace Tests.CoreModel
@@ -55,6 +57,24 @@ namespace Tests.CoreModel
             nodes.ConvertFromXpdl(XpdlUtilityMethods.SelectNode(processNode, XpdlUtilityMethods.ConstructXPath("Activities"), package), new DalsaTix.Core.Model.Resources.ResourceCollection(), new XpdlNodeTransitionCollection(), package);
 
             Assert.Empty(nodes);
+        }
+
+        [Fact]
+        public void AHumanParticipantOfThePackageIsImportedAsAWorker()
+        {
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            var document = new XmlDocument();
+            document.LoadXml("<Package xmlns='http://www.wfmc.org/2008/XPDL2.1' Id='pkg' Name='Claims'><Participants>" +
+                "<Participant Id='jdoe' Name='John Doe'><ParticipantType Type='HUMAN'/></Participant></Participants></Package>");
+            var namespaces = new XmlNamespaceManager(document.NameTable);
+            namespaces.AddNamespace(XpdlUtilityMethods.Xpdl2NamespaceRegisterName, "http://www.wfmc.org/2008/XPDL2.1");
+            var package = new XpdlPackageLevelElement { NamespaceManager = namespaces };
+            var resources = new DalsaTix.Core.Model.Resources.ResourceCollection();
+
+            resources.ConvertFromXpdl(XpdlUtilityMethods.SelectNodeList(document.DocumentElement, XpdlUtilityMethods.ConstructXPath("Participants", "Participant"), package), "CAT1", true, package);
+
+            Assert.Equal(ResourceType.Worker, Assert.Single(resources).Identity.ResourceType);
+            Assert.Empty(package.WarningsAndErrors);
         }
     }
 }

@@ -189,7 +189,9 @@ namespace DalsaTix.Core.Model.Resources
 			string failedElementNames = string.Empty;
 			foreach (XmlNode resourceNode in resourceList)
       {
-        Resource tempResource = new Resource();
+        // Only a server-level node can convert to a worker, which the casts to WorkerResource
+        // need, so such a node starts as a WorkerResource.
+        Resource tempResource = serverLevel ? new WorkerResource() : new Resource();
         // Category and server are set before conversion, so values the conversion leaves alone
         // keep these defaults.
         tempResource.Category = new CategoryIdentity(categoryId, string.Empty);
