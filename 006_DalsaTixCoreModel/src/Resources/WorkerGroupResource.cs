@@ -307,8 +307,12 @@ namespace DalsaTix.Core.Model.Resources
         public void LoadFromRepository()
         {
             var resourceRepository = RepositoryFactory.CreateResourceRepository();
-            // The result of the repository call is not assigned to this instance here.
-            resourceRepository.GetWorkerGroupResource(this.Identity);
+            // Every public property, the base resource's included, takes the stored group's value.
+            var group = resourceRepository.GetWorkerGroupResource(this.Identity);
+            foreach (System.Reflection.PropertyInfo property in typeof(WorkerGroupResource).GetProperties())
+            {
+                property.SetValue(this, property.GetValue(group));
+            }
         }
 
         /// <summary>

@@ -496,8 +496,12 @@ namespace DalsaTix.Core.Model.Resources
         /// </summary>
         public void LoadFromRepository()
         {
-            // The repository result is discarded; nothing is assigned to this instance here.
-            RepositoryFactory.CreateResourceRepository().GetWorkerResource(Identity, false);
+            // Every public property, the base resource's included, takes the stored worker's value.
+            WorkerResource worker = RepositoryFactory.CreateResourceRepository().GetWorkerResource(Identity, false);
+            foreach (System.Reflection.PropertyInfo property in typeof(WorkerResource).GetProperties())
+            {
+                property.SetValue(this, property.GetValue(worker));
+            }
         }
 
         /// <summary>
