@@ -149,10 +149,11 @@ namespace DalsaTix.Core.Model.Targets
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", MessageId = "0#", Justification = "We are adding up all the compare artefacts so properties has to be a ref param")]
         public void CompareWith(ref ArtefactCompareResult properties, Duration durationToCompareWith)
         {
-            // Only Minutes and Seconds are compared. Days, Hours, the sign and the other members
-            // never produce an entry. Each differing field adds one Changed entry with this value
-            // first.
+            // Days, Hours, Minutes and Seconds are compared. The sign and the other members never
+            // produce an entry. Each differing field adds one Changed entry with this value first.
             ArgumentValidator.ValidateForNotNull("durationToCompareWith", durationToCompareWith);
+            CompareDays(ref properties, durationToCompareWith);
+            CompareHours(ref properties, durationToCompareWith);
             CompareMinutes(ref properties, durationToCompareWith);
             CompareSeconds(ref properties, durationToCompareWith);
         }
@@ -191,6 +192,22 @@ namespace DalsaTix.Core.Model.Targets
         {
             // initialise values
             this.Initialize();
+        }
+
+        private void CompareDays(ref ArtefactCompareResult properties, Duration durationToCompareWith)
+        {
+            if (this.Days != durationToCompareWith.Days)
+            {
+                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.Days), this.Days.ToString(CultureInfo.InvariantCulture), durationToCompareWith.Days.ToString(CultureInfo.InvariantCulture), ArtefactCompareResultStatus.Changed);
+            }
+        }
+
+        private void CompareHours(ref ArtefactCompareResult properties, Duration durationToCompareWith)
+        {
+            if (this.Hours != durationToCompareWith.Hours)
+            {
+                properties.ChildArtefacts.AddComparisonProperty(Strings.GetString(StringName.Hours), this.Hours.ToString(CultureInfo.InvariantCulture), durationToCompareWith.Hours.ToString(CultureInfo.InvariantCulture), ArtefactCompareResultStatus.Changed);
+            }
         }
 
         private void CompareMinutes(ref ArtefactCompareResult properties, Duration durationToCompareWith)
