@@ -9,6 +9,7 @@ using DalsaTix.Core.Model.Nodes;
 using DalsaTix.Core.Model.ProcessAssembly;
 using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Targets;
+using DalsaTix.Core.Model.Triggers;
 using Xunit;
 
 namespace Tests.CoreModel
@@ -42,6 +43,17 @@ namespace Tests.CoreModel
             read.ConvertFromXml(Read("<milestones>" + milestone.ConvertToXml(new XmlData(), new ProcessExportOptions()).Xml + "</milestones>"), null);
 
             Assert.True(read[0].TargetDuration.Negative);
+        }
+
+        [Fact]
+        public void AJobDurationTriggerKeepsItsToleranceThroughXml()
+        {
+            var triggers = new TriggerCollection { new Trigger { TriggerType = TriggerType.JobDuration, Tolerance = 3600, TargetDuration = new Duration(3600) } };
+            var read = new TriggerCollection();
+
+            read.ConvertFromXml(Read(triggers.ConvertToXml(new XmlData(), new ProcessExportOptions()).Xml), null);
+
+            Assert.Equal(3600, read[0].Tolerance);
         }
 
         [Fact]

@@ -3445,7 +3445,8 @@ namespace DalsaTix.Core.Model.Processes
                 XPathNavigator triggerTypeNavigator = triggersIterator.Current.SelectSingleNode("bpescalationtype");
                 trigger.TriggerType = (TriggerType)triggerTypeNavigator.ValueAsInt;
 
-                XPathNavigator toleranceNavigator = triggersIterator.Current.SelectSingleNode("bpescalationtolerance");
+                // Job duration triggers are written with their Tolerance in the time element.
+                XPathNavigator toleranceNavigator = trigger.TriggerType == TriggerType.JobDuration ? triggerExpectedDurationValueNavigator : triggersIterator.Current.SelectSingleNode("bpescalationtolerance");
                 if (toleranceNavigator != null)
                 {
                     trigger.Tolerance = toleranceNavigator.ValueAsInt;

@@ -20,7 +20,8 @@ namespace DalsaTix.Core.Model.Triggers
         /// <summary>
         /// Adds one Trigger per bpescalation child and returns null, so callers read the results
         /// from this collection. Each child must carry map name, map id, time, type and tolerance
-        /// elements. The time is an integer passed to Duration.
+        /// elements. The time is an integer passed to Duration, and is the Tolerance of a job
+        /// duration trigger.
         /// </summary>
         public object ConvertFromXml(XmlData xmlData, object converterFilter)
         {
@@ -43,7 +44,8 @@ namespace DalsaTix.Core.Model.Triggers
                 XPathNavigator type = nodeIterator.Current.SelectSingleNode("bpescalationtype");
                 trigger.TriggerType = (TriggerType)type.ValueAsInt;
 
-                XPathNavigator tolerance = nodeIterator.Current.SelectSingleNode("bpescalationtolerance");
+                // Job duration triggers are written with their Tolerance in the time element.
+                XPathNavigator tolerance = trigger.TriggerType == TriggerType.JobDuration ? time : nodeIterator.Current.SelectSingleNode("bpescalationtolerance");
                 trigger.Tolerance = tolerance.ValueAsInt;
 
                 Add(trigger);
