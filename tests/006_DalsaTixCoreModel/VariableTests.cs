@@ -84,6 +84,16 @@ namespace Tests.CoreModel
             Assert.Equal("ACME", variables.FindVariable("v1_f2").Value);
         }
 
+        [Fact]
+        public void ComparingBusinessDataVariablesLeavesTheirNames()
+        {
+            var left = new BusinessDataVariable { Identity = new VariableIdentity { Id = "b1", Name = "amount", DisplayName = "Amount" } };
+
+            left.CompareWith(new BusinessDataVariable { Identity = new VariableIdentity { Id = "b1", Name = "amount", DisplayName = "Amount" } }, 1, 2, true);
+
+            Assert.Equal("amount", left.Identity.Name);
+        }
+
         private static Variable XmlExpressionVariableOf(double version)
         {
             var value = new XmlExpressionVariable();

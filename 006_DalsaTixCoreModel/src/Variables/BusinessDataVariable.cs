@@ -151,8 +151,8 @@ namespace DalsaTix.Core.Model.Variables
 		private BusinessDataVariable CreateBusinessDataInstance()
 		{
 			var businessDataVariable = new BusinessDataVariable();
-			businessDataVariable.Identity = this.Identity;
-			// Compare output shows the display name in Name.
+			businessDataVariable.Identity = new VariableIdentity { Id = this.Identity.Id, Version = this.Identity.Version, OwnerId = this.Identity.OwnerId, DisplayName = this.Identity.DisplayName };
+			// Compare output shows the display name in Name; the variable's own identity keeps its Name.
 			businessDataVariable.Identity.Name = this.Identity.DisplayName;
 			businessDataVariable.VariableType = this.VariableType;
 			businessDataVariable.Description = this.Description;
