@@ -27,6 +27,8 @@ namespace DalsaTix.Core.Integration.Exchange
         #region StaticMembers
 
         private static List<ExchangeServiceInfo> exchangeServicesInfo = new List<ExchangeServiceInfo>();
+        // Each request thread keeps its own site, so concurrent calls for other sites do not replace it.
+        [ThreadStatic]
         private static IntegrationSite mainSite = null;
         public static List<ExchangeServiceInfo> ExchangeServicesInfo
         {
