@@ -217,20 +217,6 @@ namespace DalsaTix.Core.Services
                 }
             }
 
-            if (tempSpaPackagedata.DocumentTypeVariantCollection.Count > 0)
-            {
-                spaPackagedata.DocumentTypeVariantCollection.AddUniqueRange(tempSpaPackagedata
-                    .DocumentTypeVariantCollection);
-                foreach (var variant in tempSpaPackagedata.DocumentTypeVariantCollection)
-                {
-                    packageItemAssociation.AssociatedItems.Add(new AssociatedItem
-                    {
-                        Id = variant.VariantIdentity.Id, Name = variant.VariantIdentity.Name,
-                        ItemType = (int) SpaPackageItemType.DocumentTypeVariants
-                    });
-                }
-            }
-
             if (tempSpaPackagedata.Entities.Count > 0)
             {
                 spaPackagedata.Entities.AddUniqueRange(tempSpaPackagedata.Entities);
@@ -311,18 +297,6 @@ namespace DalsaTix.Core.Services
                     packageItemAssociation.AssociatedItems.Add(new AssociatedItem
                     {
                         Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.Form
-                    });
-                }
-            }
-
-            if (tempSpaPackagedata.FormTemplates.Count > 0)
-            {
-                spaPackagedata.FormTemplates.AddUniqueRange(tempSpaPackagedata.FormTemplates);
-                foreach (var identity in tempSpaPackagedata.FormTemplates)
-                {
-                    packageItemAssociation.AssociatedItems.Add(new AssociatedItem
-                    {
-                        Id = identity.Id, Name = identity.Name, ItemType = (int) SpaPackageItemType.FormTemplate
                     });
                 }
             }

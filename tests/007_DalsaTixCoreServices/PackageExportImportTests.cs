@@ -134,6 +134,19 @@ namespace Tests.CoreServices
             Assert.Equal(culture.Name, after);
         }
 
+        /// <summary>A form template listed for a package is its item's one associated item.</summary>
+        [Fact]
+        public void AFormTemplateListedForAPackageIsItsItemsOneAssociatedItem()
+        {
+            const string Template = "5E4F3A2B1C0D49E8D7F6A5B4C3D2E104";
+            Repositories.Register<IFormRepository>().On("GetFormTemplate", a => new DalsaTix.Core.Model.Forms.FormTemplate { Identity = new DalsaTix.Core.Model.Forms.FormTemplateIdentity { Id = Template, Name = "Letter" }, FormData = new DalsaTix.Core.Model.Forms.Form() });
+            var items = new SpaPackageItemCollection { new SpaPackageItem { ItemType = SpaPackageItemType.FormTemplate, ItemIds = new DalsaTix.Core.Model.StringCollection { Template } } };
+            SpaPackageData data = null;
+            this.Run(() => data = new PackageService().GetPackageDataForAssociations(Session, items, new ItemAssociationsOptions()));
+
+            Assert.Equal(new[] { "Letter" }, data.PackageItemAssociations.Single().AssociatedItems.Select(i => i.Name));
+        }
+
         /// <summary>
         /// A package of "Parent", whose sub-job node names "Flow", exported through the designer's server service with and
         /// without "Flow" (listed first), imports each map once.
