@@ -141,10 +141,10 @@ namespace DalsaTix.Core.Services
             }
             catch (Exception ex)
             {
-                // On failure a SaveBusinessRule audit entry is written before the fault is thrown.
+                // On failure a BusinessRuleSaveFail audit entry is written before the fault is thrown.
                 // The identity passed is the input identity, since the reassignment from the save
                 // result never happened.
-                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleSave, businessRuleIdentity, resourceIdentity);
+                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleSaveFail, businessRuleIdentity, resourceIdentity);
                 // Unlike the other methods, the error is converted to a fault here and is not
                 // passed through LogAndThrowError.
                 throw ExceptionHandler.ProcessExceptionAsFault(ex, true);

@@ -154,7 +154,7 @@ namespace DalsaTix.Core.Services
             }
             catch (Exception exception)
             {
-                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleSave, businessRuleIdentity, resourceIdentity);
+                AuditExecutor.AddBusinessRuleAuditLog(AuditEntryType.BusinessRuleSaveFail, businessRuleIdentity, resourceIdentity);
                 throw ExceptionHandler.ProcessExceptionAsFault(exception, true);
             }
 

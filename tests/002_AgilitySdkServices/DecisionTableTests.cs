@@ -26,7 +26,7 @@ namespace Tests.AgilitySdkServices
         private const string Administrator = "7DF43CCDF24611D2804B00104B71BD10";
         private const string Category = "201F370CA5164F76ADDD8EEEFF666AF7";
 
-        private readonly AccessCheckTests users = new AccessCheckTests("BUSINESS_RULE", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "DOTNET_ACTIVITY_DETAIL", "XML_EXPRESSION", "EMBEDDED_PROCESS");
+        private readonly AccessCheckTests users = new AccessCheckTests("BUSINESS_RULE", "BP_NODE", "ACTIVITY", "ACTIVITY_INFO", "DESTINATION", "DECISION", "CATEGORY", "VARIABLE", "ACTIVITY_VARIABLE", "DOTNET_ACTIVITY_DETAIL", "XML_EXPRESSION", "EMBEDDED_PROCESS", "AUDIT_LOG");
 
         public DecisionTableTests() => ServerSettingsCache.GetItem<ServerSettings>().ServerEntity = new ServerSettingsServerEntity();
 
@@ -79,6 +79,33 @@ namespace Tests.AgilitySdkServices
             }
 
             Assert.Equal(new[] { "DISCOUNT=10", "DISCOUNT=7", "DISCOUNT=0" }, evaluated);
+        }
+
+        /// <summary>
+        /// A first-found decision table whose first row gives a text output is refused on its save, and the audit log says that
+        /// the rule could not be saved.
+        /// </summary>
+        [Fact]
+        public void ADecisionTableRefusedOnItsSaveIsAuditedAsNotSaved()
+        {
+            var sdk = new Agility.Sdk.Services.BusinessRuleService();
+            var identity = new Sdk.BusinessRuleIdentity { Id = Guid.NewGuid().ToString("N").ToUpperInvariant(), Name = "Discounts", Version = 1 };
+            Sdk.DecisionTable table = Table(identity);
+            table.DecisionTableConditions[0].ConditionOutputs[0].Type = (short)SimpleVariableType.VariableTypeString;
+
+            ServerSettings settings = ServerSettingsCache.GetItem<ServerSettings>();
+            bool auditLog = settings.AuditLog;
+            settings.AuditLog = true;
+            try
+            {
+                this.Run(session => Assert.ThrowsAny<Exception>(() => sdk.SaveDecisionTableRule(session, identity, table, new Agility.Sdk.Model.Processes.SaveProcessOptions())));
+            }
+            finally
+            {
+                settings.AuditLog = auditLog;
+            }
+
+            Assert.Equal(new[] { "Business rule Discounts version 1 could not be saved." }, this.users.store["AUDIT_LOG"].Select(r => r["AUDIT_ENTRY_DESCRIPTION"] as string).Where(d => d != null && d.StartsWith("Business rule")));
         }
 
         /// <summary>
