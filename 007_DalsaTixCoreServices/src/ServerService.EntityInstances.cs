@@ -566,7 +566,7 @@ namespace DalsaTix.Core.Services
                 new ServerWriter().DeleteEntityInstance(entityInstanceIdentity);
 
                 //Update the audit log
-                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.ModifyInstance, DataFormat.Json);
+                ProcessEntityEvent(sessionId, entityInstance, AuditLogChangeType.DeleteInstance, DataFormat.Json);
             }
             catch (Exception ex)
             {

@@ -1,11 +1,14 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using Agility.Sdk.Model.Entities;
 using Agility.Sdk.Model.Processes;
 using DalsaTix.Common.Caching;
+using Galtarix.TA.Logging;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Entities;
 using DalsaTix.Core.Model.Enumerations;
@@ -133,6 +136,41 @@ namespace Tests.CoreServices
                 var unknown = new SPPEntityDefinitionIdentity { ID = "5B1C2D3E4F5061728394A5B6C7D8E9FF", Name = "Nobody" };
                 Assert.ThrowsAny<FaultException>(() => new ServerService().ExportEntities(Ann, new SPPEntityDefinitionIdentityCollection { unknown }, null, null));
             });
+        }
+
+        /// <summary>
+        /// An instance of a definition with an event process is deleted: the event process is started, and the log names the
+        /// change a deletion.
+        /// </summary>
+        [Fact]
+        public void TheEventProcessOfADeletedInstanceIsLoggedAsStartedForADeletion()
+        {
+            var definition = new SPPEntityDefinitionIdentity { ID = "5B1C2D3E4F5061728394A5B6C7D8E901", Name = "Customer" };
+            Repositories.Register<IServerRepository>()
+                .On("GetEntityInstance", a => new SPPEntityInstance { EntityDefinitionIdentity = definition })
+                .On("GetEntityDefinition", a => new SPPEntityDefinition { EventProcess = new DalsaTix.Core.Model.Processes.ProcessIdentity { Id = "6C2D3E4F5061728394A5B6C7D8E9F012", Name = "Customer events" } });
+            TraceSource source = TraceLogSources.GetSource("BPM");
+            SourceLevels level = source.Switch.Level;
+            var writer = new StringWriter();
+            var listener = new TextWriterTraceListener(writer);
+            source.Switch.Level = SourceLevels.Information;
+            source.Listeners.Add(listener);
+            try
+            {
+                using (new CoreServiceListener().Host<IJobService>("JobService"))
+                {
+                    new ServerService().DeleteEntityInstance(Ann, new SPPEntityInstanceIdentity { Id = "7D3E4F5061728394A5B6C7D8E9F01223" });
+                }
+
+                listener.Flush();
+            }
+            finally
+            {
+                source.Listeners.Remove(listener);
+                source.Switch.Level = level;
+            }
+
+            Assert.Contains("Entity DeleteInstance: starting event process 6C2D3E4F5061728394A5B6C7D8E9F012", writer.ToString());
         }
 
         /// <summary>Runs <paramref name="job"/> with the SDK client on 002 and 007 over the listeners, as Ann with her ACL rows.</summary>
