@@ -61,6 +61,25 @@ namespace Tests.RepositorySqlCommon
         }
 
         [Fact]
+        public void AProceduresOutputOnlyParameterComesBack()
+        {
+            using (var connection = new OdbcConnection(ConnectionString))
+            {
+                connection.Open();
+                new OdbcCommand("CREATE OR REPLACE FUNCTION das_count(minimum integer, OUT total integer) AS 'SELECT count(*)::integer FROM das_orders WHERE id >= minimum' LANGUAGE sql", connection).ExecuteNonQuery();
+            }
+
+            string parameters = "<procedure>"
+                + "<procedureparameter><name>minimum</name><type>" + (int)DASDataType.integer + "</type><direction>" + (int)DASParamDirection.Input + "</direction><value>2</value><size>4</size></procedureparameter>"
+                + "<procedureparameter><name>total</name><type>" + (int)DASDataType.integer + "</type><direction>" + (int)DASParamDirection.Output + "</direction><value /><size>4</size></procedureparameter>"
+                + "</procedure>";
+            var outputs = new DASParamValueCollection();
+            new DasCommonRepository().ExecuteSPForResults(ConnectionString, parameters, "das_count", ref outputs);
+
+            Assert.Equal("2", Assert.Single(outputs.Cast<DASParamValue>()).Value);
+        }
+
+        [Fact]
         public void ColumnsOfATableAreDescribed()
         {
             var fields = new DasCommonRepository().RetrieveFieldInfo(ConnectionString, "das_orders", DASObjectType.Table).Cast<DASField>().ToList();
