@@ -582,7 +582,7 @@ namespace DalsaTix.Repository.SqlCommon
 						resourceIdentity.Id = databaseReader.IsDBNull(1) ? string.Empty : BinaryConverter.ConvertByteToString((byte[])databaseReader.GetColumnValue(1));
 						gitSettings.TokenSettings.AccessToken = CryptoHelper.Decrypt(Convert.ToString(databaseReader.GetColumnValue(0), CultureInfo.InvariantCulture).Trim(), resourceIdentity.Id, GlobalSettings.SecurityKey);
 						gitSettings.ResourceName = Convert.ToString(databaseReader.GetColumnValue(2), CultureInfo.InvariantCulture).Trim();
-						gitSettings.TokenSettings.RefreshToken = Convert.ToString(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture).Trim();
+						gitSettings.TokenSettings.AccessTokenExpiryDate = Convert.ToDateTime(databaseReader.GetColumnValue(3), CultureInfo.InvariantCulture);
 						gitSettings.UserSettings.GitWorkingFolder = Convert.ToString(databaseReader.GetColumnValue(4), CultureInfo.InvariantCulture).Trim();
 						gitSettings.EmailAddress = Convert.ToString(databaseReader.GetColumnValue(5), CultureInfo.InvariantCulture).Trim();
 					}

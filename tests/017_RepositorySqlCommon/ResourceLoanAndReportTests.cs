@@ -119,6 +119,21 @@ namespace Tests.RepositorySqlCommon
         }
 
         [Fact]
+        public void GitSettingsTakeTheAccessTokenExpiryDateAsSuch()
+        {
+            var gitSettings = new GITSettings();
+            DateTime expiry = DateTime.Today.AddDays(1);
+            var row = RecordingDatabase.Row(string.Empty, BinaryConverter.ConvertStringToByte(Ann), "Ann", expiry, "work", "ann@example.invalid");
+            using (new RecordingDatabase { Rows = c => row })
+            {
+                new ResourceCommonRepository().GetGitSettings(gitSettings);
+            }
+
+            Assert.Equal(expiry, gitSettings.TokenSettings.AccessTokenExpiryDate);
+            Assert.Null(gitSettings.TokenSettings.RefreshToken);
+        }
+
+        [Fact]
         public void APublishedReportCarriesItsModificationTime()
         {
             DateTime modified = new DateTime(2031, 3, 3, 9, 15, 0);
