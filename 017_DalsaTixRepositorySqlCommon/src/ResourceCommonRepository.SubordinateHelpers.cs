@@ -272,6 +272,10 @@ namespace DalsaTix.Repository.SqlCommon
                         subordinate.Server.Id = ((byte[])reader.GetColumnValue(2)).ConvertByteToString();
                         subordinate.Server.Name = Convert.ToString(reader.GetColumnValue(3), CultureInfo.InvariantCulture).Trim();
                         subordinate.ManagerialLevel = Convert.ToInt16(reader.GetColumnValue(4), CultureInfo.InvariantCulture);
+                        if (returnEmailID == true)
+                        {
+                            subordinate.EmailAddress = Convert.ToString(reader.GetColumnValue(5), CultureInfo.InvariantCulture).Trim();
+                        }
                         subordinates.Add(subordinate);
                     }
                 }
