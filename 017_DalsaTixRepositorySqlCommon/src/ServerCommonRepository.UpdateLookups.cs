@@ -579,9 +579,13 @@ namespace DalsaTix.Repository.SqlCommon
                 {
                     databaseAccessor.AddInParameter(databaseCommand, "@RuleData", DbType.String, SerializeBusinessRule(businessRule.ReleaseRuleData));
                 }
-                if (businessRule.WIPRuleData != null)
+                else if (businessRule.WIPRuleData != null)
                 {
                     databaseAccessor.AddInParameter(databaseCommand, "@RuleData", DbType.String, SerializeBusinessRule(businessRule.WIPRuleData));
+                }
+                else
+                {
+                    databaseAccessor.AddInParameter(databaseCommand, "@RuleData", DbType.String, DBNull.Value);
                 }
                 
                 databaseAccessor.AddInParameter(databaseCommand, "@CategoryId", DbType.Binary, BinaryConverter.ConvertStringToByte(businessRule.CategoryIdentity.Id));

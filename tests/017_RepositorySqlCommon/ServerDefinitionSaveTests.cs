@@ -1,8 +1,11 @@
 using System.Data;
+using System.Data.Common;
 using System.Linq;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.BusinessEvents;
+using DalsaTix.Core.Model.BusinessRules;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Repository.SqlCommon;
 using Tests.Common;
@@ -47,6 +50,25 @@ namespace Tests.RepositorySqlCommon
                 new ServerCommonRepository().UpdateServerVariable(variable, true, true);
 
                 Assert.Equal(Field, database.Parameter("UPDATE VARIABLE", "@Var_value"));
+            }
+        }
+
+        [Fact]
+        public void ABusinessRuleIsUpdatedWithOneRuleDataWhetherItHasBothDataOrNone()
+        {
+            var rule = new BusinessRule { LastModifiedUser = Resource };
+            rule.Identity.Id = Alert;
+            rule.Identity.Name = "Discount";
+            rule.CategoryIdentity.Id = Field;
+            using (var database = new RecordingDatabase())
+            {
+                new ServerCommonRepository().UpdateBusinessRule(rule, new ResourceIdentity { Id = Resource }, true);
+                rule.ReleaseRuleData = null;
+                rule.WIPRuleData = null;
+                new ServerCommonRepository().UpdateBusinessRule(rule, new ResourceIdentity { Id = Resource }, true);
+
+                Assert.Equal(2, database.Commands.Count);
+                Assert.All(database.Commands, c => Assert.Single(c.Parameters.Cast<DbParameter>(), p => p.ParameterName == "@RuleData"));
             }
         }
 
