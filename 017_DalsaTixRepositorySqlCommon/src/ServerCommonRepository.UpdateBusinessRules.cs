@@ -325,7 +325,7 @@ namespace DalsaTix.Repository.SqlCommon
                 }
                 else
                 {
-                    targetDefinition.CategoryIdentity.Id = "201F370CA5164F76ADDD8EEEFF666AF7";
+                    targetDefinition.CategoryIdentity = new DalsaTix.Core.Model.Categories.CategoryIdentity { Id = "201F370CA5164F76ADDD8EEEFF666AF7" };
                     categoryId = "201F370CA5164F76ADDD8EEEFF666AF7";
                 }
 

@@ -73,6 +73,20 @@ namespace Tests.RepositorySqlCommon
         }
 
         [Fact]
+        public void ATargetDefinitionWithoutACategoryIsSavedUnderTheDefaultCategory()
+        {
+            var target = new TargetDefinition { CategoryIdentity = null, EventId = Field };
+            target.Identity.Id = Alert;
+            target.Identity.Name = "Orders";
+            using (var database = new RecordingDatabase())
+            {
+                new ServerCommonRepository().ModifyTargetDefinition(Resource, target, false);
+
+                Assert.Equal(BinaryConverter.ConvertStringToByte("201F370CA5164F76ADDD8EEEFF666AF7"), database.Parameter("UPDATE TARGET_DEFINITION", "@CategoryId"));
+            }
+        }
+
+        [Fact]
         public void TheSharePointSiteOfAJobIsLookedUpByItsProcess()
         {
             byte[] process = BinaryConverter.ConvertStringToByte(Field);
