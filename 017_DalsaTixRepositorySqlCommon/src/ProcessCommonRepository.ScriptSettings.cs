@@ -186,6 +186,14 @@ namespace DalsaTix.Repository.SqlCommon
                                 }
 
                                 break;
+                            case NodeType.SeparationClassificationCaptureActivity:
+                                SeparationClassificationCaptureActivitySettings separationSettings = (SeparationClassificationCaptureActivitySettings)XmlConverter.ConvertFromXml(Convert.ToString(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture), typeof(SeparationClassificationCaptureActivitySettings));
+                                if (!string.IsNullOrEmpty(separationSettings.ClassificationGroupVarId))
+                                {
+                                    varIdList.AddUniqueString(separationSettings.ClassificationGroupVarId);
+                                }
+
+                                break;
                             case NodeType.Composite:
                                 CompositeCaptureActivitySettings compositeCapture = (CompositeCaptureActivitySettings)XmlConverter.ConvertFromXml(Convert.ToString(dataReader.GetColumnValue(1), CultureInfo.InvariantCulture), typeof(CompositeCaptureActivitySettings));
                                 if (compositeCapture != null && compositeCapture.Actions != null)

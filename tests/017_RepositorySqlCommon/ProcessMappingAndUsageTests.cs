@@ -1,9 +1,16 @@
 using System;
 using System.Data;
+using DalsaTix.Common.Caching;
 using DalsaTix.Common.Utilities;
+using DalsaTix.Common.Xml;
+using DalsaTix.Core.Model;
+using DalsaTix.Core.Model.Activities.CaptureActivities;
+using DalsaTix.Core.Model.Categories;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Exception;
+using DalsaTix.Core.Model.Groupings;
 using DalsaTix.Core.Model.Processes;
+using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Variables;
 using DalsaTix.Repository.SqlCommon;
 using Tests.Common;
@@ -86,6 +93,29 @@ namespace Tests.RepositorySqlCommon
             VariableAssociation newJob = Assert.Single(nodes);
             Assert.Equal(Usage.NewJob_ProcessName, newJob.Usage);
             Assert.Equal(4, newJob.NodeIdentity.Id);
+        }
+
+        [Fact]
+        public void TheClassificationGroupVariableOfASeparationAndClassificationStepIsAServerVariableOfTheMap()
+        {
+            ServerSettingsCache.UpdateItem(new ServerSettings { ServerId = ServerMap });
+            string settings = XmlConverter.ConvertToXml(new SeparationClassificationCaptureActivitySettings { ClassificationGroupVarId = "DOC_GROUP" });
+            var variables = new VariableCollection();
+            try
+            {
+                using (new RecordingDatabase { Rows = c => c.CommandText.Contains("SELECT DESIGN_TIME_TYPE, SETTINGS_XML FROM ACTIVITY") ? RecordingDatabase.Row((short)NodeType.SeparationClassificationCaptureActivity, settings)
+                    : c.CommandText.Contains("VARIABLE.VAR_ID=@VarId") ? RecordingDatabase.Row("DOC_GROUP", "Document group", (short)VariableType.String, false, BinaryConverter.ConvertStringToByte(ProcessMap), DBNull.Value, "Invoices", false)
+                    : new DataTable() })
+                {
+                    new ProcessCommonRepository().GetServerVariablesAssociatedWithMap(new ProcessIdentity { Id = Process, Version = 1 }, false, new StringCollection(), new CategoryCollection(), new StringCollection(), new GroupingCollection(), new StringCollection(), variables, new StringCollection(), new XmlExpressionVariableCollection());
+                }
+            }
+            finally
+            {
+                ServerSettingsCache.RemoveItem();
+            }
+
+            Assert.Equal("DOC_GROUP", Assert.Single(variables).Identity.Id);
         }
 
         private static VariableAssociationCollection UsagesOf(string variable, Func<System.Data.Common.DbCommand, DataTable> rows)
