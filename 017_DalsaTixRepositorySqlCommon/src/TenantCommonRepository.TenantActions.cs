@@ -45,7 +45,7 @@ namespace DalsaTix.Repository.SqlCommon
                 ArgumentValidator.ValidateForNotNull("WorkerTaskTypes", nonSystemTasksFilter.WorkerTaskTypes);
                 // The OUTPUT clause returns every row this UPDATE changes as a result set, so the
                 // caller gets the updated tasks without a second query.
-                string commandString = @"UPDATE WORKER_TASK SET STATUS = @status, RETRY_COUNT = 0 
+                string commandString = @"UPDATE WORKER_TASK SET STATUS = @ActiveStatus, RETRY_COUNT = 0 
                                OUTPUT INSERTED.ID, INSERTED.TASK_TYPE, INSERTED.DATA_XML, 
                                INSERTED.CREATED_DATE_TIME, INSERTED.DUE_DATE_TIME, INSERTED.SYSTEM_LEVEL,
                                INSERTED.TENANT_CODE, INSERTED.INTERVAL_PERIOD_IN_SECS, INSERTED.ENVIRONMENT_NAME,
@@ -70,7 +70,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         firstLoop = false;
                     }
-                    sb.Append(taskType.TaskType);
+                    sb.Append((short)taskType.TaskType);
                 }
 
                 // The list is placed into the command text as literal values, because a single
@@ -83,8 +83,10 @@ namespace DalsaTix.Repository.SqlCommon
                 DatabaseCommand command = databaseAccessor.GetSqlStringCommand(commandString);
                 databaseAccessor.AddInParameter(command, "@TenantCode", DbType.String, ApplicationSettings.TenantCode);
 
+                databaseAccessor.AddInParameter(command, "@ActiveStatus", DbType.Int16,
+                                                (short) WorkerTaskStatus.Active);
                 databaseAccessor.AddInParameter(command, "@Status", DbType.Int16,
-                                                (short) WorkerTaskStatus.Suspended);
+                                                (short) WorkerTaskStatus.Failed);
                 // A DataSet is used rather than a reader because the OUTPUT rows are handed on to
                 // the history step below.
                 DataSet dataSet = databaseAccessor.ExecuteDataSet(command);

@@ -1,9 +1,12 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Repository.SqlCommon;
 using Tests.Common;
@@ -53,6 +56,24 @@ namespace Tests.RepositorySqlCommon
             using (new RecordingDatabase { Rows = c => RecordingDatabase.Row((short)WorkerTaskType.CreateExceptionsSystemTask, 40000) })
             {
                 Assert.Equal(40000, new TenantCommonRepository().GetFailedNonSystemTasks().Single().Count);
+            }
+        }
+
+        [Fact]
+        public void ActivatingTheFailedTasksOfATypeSetsThemActive()
+        {
+            var filter = new NonSystemTasksFilter();
+            filter.WorkerTaskTypes.Add(new CoreWorkerTaskType { TaskType = WorkerTaskType.CreateExceptionsSystemTask });
+            using (var database = new RecordingDatabase())
+            {
+                new TenantCommonRepository().ActivateFailedNonSystemWorkerTask(filter);
+                DbCommand update = database.Commands.Single();
+
+                // SQL Server matches parameter names without regard to case.
+                Func<string, short> valueOf = pattern => Convert.ToInt16(update.Parameters.Cast<DbParameter>().Single(p => string.Equals(p.ParameterName, Regex.Match(update.CommandText, pattern).Groups[1].Value, StringComparison.OrdinalIgnoreCase)).Value);
+                Assert.Equal((short)WorkerTaskStatus.Active, valueOf(@"SET STATUS = (@\w+)"));
+                Assert.Equal((short)WorkerTaskStatus.Failed, valueOf(@"WHERE .*STATUS = (@\w+)"));
+                Assert.Equal(((short)WorkerTaskType.CreateExceptionsSystemTask).ToString(), Regex.Match(update.CommandText, @"TASK_TYPE IN \((\w+)\)").Groups[1].Value);
             }
         }
     }
