@@ -341,7 +341,7 @@ namespace DalsaTix.Repository.SqlCommon
                     {
                         if (Convert.ToInt32(dataReader.GetColumnValue(0), CultureInfo.InvariantCulture) > 0)
                         {
-                            return false;
+                            return true;
                         }
                     }
                 }
@@ -351,7 +351,7 @@ namespace DalsaTix.Repository.SqlCommon
                 throw ExceptionHandler.CreateSystemException(ErrorCode.SqlError, ex);
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>

@@ -48,6 +48,15 @@ namespace Tests.RepositorySqlCommon
         }
 
         [Fact]
+        public void AVariableOfTheLatestVersionOfAProcessExistsInThatProcess()
+        {
+            using (new RecordingDatabase { Rows = c => c.CommandText.Contains("SELECT COUNT (*) FROM VARIABLE") ? RecordingDatabase.Row(1) : new DataTable() })
+            {
+                Assert.True(new VariableCommonRepository().DoesVariableExistsInProcess("22222222222222222222222222222222", new VariableIdentity { Id = "TOTAL" }));
+            }
+        }
+
+        [Fact]
         public void EachWorkQueueRowOfAJobKeepsOnlyItsOwnFields()
         {
             var rows = new DataTable();
