@@ -277,14 +277,14 @@ namespace DalsaTix.Repository.SqlCommon
         {
             // The rule must exist, or a user exception is thrown before anything is changed. Every
             // EvaluateRule or EvaluateRule2 activity whose inline Int32 parameter equals ruleId
-            // then gets ruleData in its place, typed as System.String. Finally ruleData is stored
-            // as the rule's UNIQUE_ID.
+            // then gets ruleData, a new unique id, in its place, typed as System.String. Finally
+            // ruleData is stored as the rule's UNIQUE_ID.
             ArgumentValidator.ValidateNumberForNegative("ruleId", ruleId);
 
             try
             {
                 string selectCommand;
-                string ruleData = string.Empty;
+                string ruleData = BinaryConverter.GenerateGuid();
                 string processId = string.Empty;
                 DatabaseAccessor databaseAccessor = new DatabaseAccessor(this.MainDBConnectionString, DatabaseType.SqlServer);
 

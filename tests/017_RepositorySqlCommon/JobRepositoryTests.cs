@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Repository.SqlCommon;
@@ -53,6 +54,21 @@ namespace Tests.RepositorySqlCommon
                 Assert.Equal(BinaryConverter.ConvertStringToByte(Job), database.Parameter("LIVE_ACTIVITY_RESOURCE", "@JobId"));
                 Assert.Equal((short)3, database.Parameter("LIVE_ACTIVITY_RESOURCE", "@NodeId"));
                 Assert.Equal((short)1, database.Parameter("LIVE_ACTIVITY_RESOURCE", "@EPC"));
+            }
+        }
+
+        [Fact]
+        public void AnUpgradedRuleAndTheActivitiesThatEvaluateItGetTheSameNewUniqueId()
+        {
+            const string Xml = "<parameters><param direction=\"in\" source=\"inline\" field=\"\" datatype=\"System.Int32\" value=\"7\" /></parameters>";
+            var activity = RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(Process), 1.0, (short)3, Xml);
+            using (var database = new RecordingDatabase { Rows = c => c.CommandText.Contains("FROM BUSINESS_RULE") ? RecordingDatabase.Row(7) : c.CommandText.Contains("FROM DOTNET_ACTIVITY_DETAIL") ? activity : new DataTable() })
+            {
+                new JobCommonRepository().UpgradeRule(7);
+
+                string uniqueId = (string)database.Parameter("UPDATE BUSINESS_RULE", "@UniqueId");
+                Assert.NotEqual(string.Empty, uniqueId);
+                Assert.Contains("datatype=\"System.String\" value=\"" + uniqueId + "\"", (string)database.Parameter("UPDATE DOTNET_ACTIVITY_DETAIL", "@ParamsMappingXml"));
             }
         }
     }
