@@ -222,9 +222,9 @@ namespace DalsaTix.Repository.SqlCommon
 
 			try
 			{
-				// Unlike the core and trans server profiles, export profiles always go to the main
-				// database. GetExportServiceProfile reads from the same place.
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
+				// Like the core and trans server profiles, export profiles go to the tenant database
+				// on multitenant deployments. GetExportServiceProfile reads from the same place.
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 				
 				string sql = @" INSERT INTO SERVICE_PROFILE 
                                                 (ID, NAME, SERVICE_TYPE, SETTINGS_XML, LAST_MODIFIED_BY, LAST_MODIFIED_DATE) 					
@@ -759,7 +759,7 @@ namespace DalsaTix.Repository.SqlCommon
 			{
 				profile.Identity.Id = identity.Id;
 
-				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(MainDBConnectionString, DatabaseType.SqlServer);
+				DatabaseAccessor _databaseAccessor = new DatabaseAccessor(ApplicationSettings.IsMultitenantDeployment == true ? TenantDBConnectionString : MainDBConnectionString, DatabaseType.SqlServer);
 				DatabaseCommand _databaseCommand;
 				
 				GenerateGetProfileSql(identity, profile.Identity.Id, out sql, _databaseAccessor, out _databaseCommand);

@@ -1,14 +1,23 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using DalsaTix.Common.Caching;
+using DalsaTix.Common.Configuration;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Management;
+using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Tenants;
 using DalsaTix.Repository.SqlCommon;
+using HarmonyLib;
+using Microsoft.Practices.EnterpriseLibrary.Data;
 using Tests.Common;
 using Xunit;
 
@@ -22,6 +31,11 @@ namespace Tests.RepositorySqlCommon
     {
         private const string TenantId = "0123456789ABCDEF0123456789ABCDEF";
         private const string OtherId = "FEDCBA9876543210FEDCBA9876543210";
+
+        private static bool patched;
+
+        /// <summary>The connection strings of the databases the commands ran on, while a test keeps them.</summary>
+        private static List<string> databases;
 
         [Fact]
         public void ATenantWithoutAStorageAccountLoads()
@@ -76,5 +90,48 @@ namespace Tests.RepositorySqlCommon
                 Assert.Equal(((short)WorkerTaskType.CreateExceptionsSystemTask).ToString(), Regex.Match(update.CommandText, @"TASK_TYPE IN \((\w+)\)").Groups[1].Value);
             }
         }
+
+        [Fact]
+        public void AnExportProfileAddedOnAMultitenantDeploymentIsStoredWhereTheProfilesAreListed()
+        {
+            const string Tenants = "Data Source=db1;Initial Catalog=Tenants";
+            var settings = (ConcurrentDictionary<string, string>)typeof(ApplicationSettings).GetField("settingValues", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            if (!patched)
+            {
+                var harmony = new Harmony("Tests.TenantStorageAndFailedTaskTests");
+                foreach (var name in new[] { "ExecuteReader", "ExecuteNonQuery" })
+                {
+                    harmony.Patch(typeof(Database).GetMethod(name, new[] { typeof(DbCommand) }), postfix: new HarmonyMethod(typeof(TenantStorageAndFailedTaskTests).GetMethod(nameof(Ran), BindingFlags.NonPublic | BindingFlags.Static)));
+                }
+
+                patched = true;
+            }
+
+            databases = new List<string>();
+            settings["IsMultitenantDeployment"] = "true";
+            var tenants = new InMemoryCache("TenantsCacheManager");
+            tenants.AddItem(ApplicationSettings.TenantCode, new TenantGlobalSettings { Tenant = new Tenant { MainConnectionStrings = new DeploymentConnectionStrings { ["-"] = "Data Source=db1;Initial Catalog=T1" } } });
+            typeof(TenantsCache).GetField("cache", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tenants);
+            try
+            {
+                var repository = new ManagementCommonRepository { TenantDBConnectionString = Tenants };
+                using (new RecordingDatabase())
+                {
+                    repository.AddExportServiceProfile(new ExportServiceProfile { Identity = new ServiceProfileIdentity { Id = TenantId, Name = "Export" } }, new ResourceIdentity { Id = OtherId });
+                    repository.GetServiceProfiles(new ServiceProfileFilter { ServiceType = ServiceType.ExportService });
+                }
+
+                Assert.Equal(2, databases.Count);
+                Assert.All(databases, database => Assert.StartsWith(Tenants, database));
+            }
+            finally
+            {
+                typeof(TenantsCache).GetField("cache", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                settings.TryRemove("IsMultitenantDeployment", out _);
+                databases = null;
+            }
+        }
+
+        private static void Ran(Database __instance) => databases?.Add(__instance.ConnectionString);
     }
 }
