@@ -477,7 +477,7 @@ namespace DalsaTix.Repository.SqlCommon
                             VariableAssociation variableAssociation = this.InitializeVariableAssociation( processIdentity, activityType, nodeName );
                             variableAssociation.Identity.Name = string.Empty;
                             variableAssociation.Identity.Id = Convert.ToString( dbReader.GetColumnValue( 2 ), CultureInfo.InvariantCulture );
-                            variableAssociation.Usage = Usage.EmailContents;
+                            variableAssociation.Usage = Usage.EmailUrl;
                             variableAssociationCollection.Add( variableAssociation );
                             }
                         }

@@ -118,6 +118,15 @@ namespace Tests.RepositorySqlCommon
             Assert.Equal("DOC_GROUP", Assert.Single(variables).Identity.Id);
         }
 
+        [Fact]
+        public void ANodesEmailUrlVariableIsReportedAsItsEmailUrl()
+        {
+            using (new RecordingDatabase { Rows = c => RecordingDatabase.Row(string.Empty, string.Empty, "URLVAR", "Notify", (short)ActivityType.TransactionalActivity) })
+            {
+                Assert.Equal(Usage.EmailUrl, Assert.Single(new NodeCommonRepository().GetEmailNotificationForNodes(new ProcessIdentity { Id = Process, Version = 1 })).Usage);
+            }
+        }
+
         private static VariableAssociationCollection UsagesOf(string variable, Func<System.Data.Common.DbCommand, DataTable> rows)
         {
             var nodes = new VariableAssociationCollection();
