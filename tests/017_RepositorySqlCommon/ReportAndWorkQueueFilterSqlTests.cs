@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using DalsaTix.Common.Caching;
 using DalsaTix.Core.Model.Activities;
 using DalsaTix.Core.Model.Enumerations;
+using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Resources;
 using DalsaTix.Core.Model.Server;
@@ -17,8 +18,8 @@ namespace Tests.RepositorySqlCommon
     /// <summary>
     /// The SQL that 017 writes from the filters a user gives: an entity report's display, saved and
     /// runtime filter fields (ReportCommonRepository.GenerateTextReportSQLScript, which 025's
-    /// ReportReader and 007's ReportService ask), a job list's due date, a list of completed work
-    /// and a search for tagged items.
+    /// ReportReader and 007's ReportService ask), a job list's due date, a list of completed work,
+    /// a work list of one's own groups and a search for tagged items.
     /// </summary>
     public class ReportAndWorkQueueFilterSqlTests
     {
@@ -94,6 +95,28 @@ namespace Tests.RepositorySqlCommon
             {
                 Assert.Empty(new ActivityCommonRepository().GetActivities(new ResourceIdentity { Id = Definition }, filter).JobActivitySummaryCollection);
                 Assert.Contains(database.Commands, c => c.CommandText.Contains("FROM JOB_HISTORY"));
+            }
+        }
+
+        [Fact]
+        public void AnOwnGroupsWorkListOfAUserInAGroupAndEveryoneAsksForTheUserAndTheGroup()
+        {
+            const string Group = "FFEEDDCCBBAA99887766554433221100";
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            Repositories.Register<IResourceRepository>()
+                .On("GetResourceSummary", a => new ResourceSummary { Identity = new ResourceIdentity { Id = Definition, ResourceType = ResourceType.Person } })
+                .On("GetRuntimeAssociatedGroups", a => new ResourceSummaryCollection
+                {
+                    new ResourceSummary { Identity = new ResourceIdentity { Id = Group } },
+                    new ResourceSummary { Identity = new ResourceIdentity { Id = "7DF43CCDF24611D2804B00104B71BD15" } },
+                });
+            var filter = new JobActivityFilter { StatusFilter = ActivityStatusFilters.Pending, AssignedResourceFilter = DynamicResourceFilterType.OwnGroups, UseResourceId = true, ResourceId = new ResourceIdentity { Id = Definition }, MaxActivitiesCount = 10 };
+            using (var database = new RecordingDatabase())
+            {
+                new ActivityCommonRepository().GetActivities(new ResourceIdentity { Id = Definition }, filter);
+                var command = database.Commands.Single();
+                Assert.Contains("LIVE_ACTIVITY_RESOURCE.RESOURCE_ID IN (@DBParam0@, @DBParam1@) ", command.CommandText);
+                Assert.Equal(new[] { Definition, Group }, new[] { "@DBParam0@", "@DBParam1@" }.Select(p => BitConverter.ToString((byte[])command.Parameters[p].Value).Replace("-", string.Empty)));
             }
         }
 

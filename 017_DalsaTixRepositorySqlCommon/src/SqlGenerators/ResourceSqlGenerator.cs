@@ -213,6 +213,10 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 						// Not adding Everyone group in Allresources resourceList
 						if (resource.Identity.Id != "7DF43CCDF24611D2804B00104B71BD15")
 						{
+							if (sbResources.Length > 0)
+							{
+								sbResources.Append(",");
+							}
 							sbResources.Append(mainDatabaseAccessor.FormatGuid(resource.Identity.Id));
 						}
 					}
@@ -220,7 +224,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 					{
 						sbResources.Append(mainDatabaseAccessor.FormatGuid(resource.Identity.Id));
 					}
-					if (i < resourceSummaryCollection.Count - 1)
+					if (!useResourceOwnGroups && i < resourceSummaryCollection.Count - 1)
 					{
 						sbResources.Append(",");
 					}
