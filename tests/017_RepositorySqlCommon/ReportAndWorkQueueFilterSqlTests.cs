@@ -121,6 +121,22 @@ namespace Tests.RepositorySqlCommon
         }
 
         [Fact]
+        public void CompletedWorkWithAScoreFilterAsksTheArchiveForTheScoreOfItsFinishedJobs()
+        {
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            var score = new ScoreFilter();
+            score.Filter.Add(new ScoreFilterInfo { Operator = OperatorType.GreaterThan, Value = 5 });
+            var filter = new JobActivityFilter { CompletedWork = true, UseScoreFilter = true, ScoreFilter = score, MaxActivitiesCount = 10 };
+            using (var database = new RecordingDatabase())
+            {
+                new ActivityCommonRepository().GetActivities(new ResourceIdentity { Id = Definition }, filter);
+                string archived = database.Commands.Single(c => c.CommandText.Contains("FROM FINISHED_JOB")).CommandText;
+                Assert.Contains("FINISHED_JOB.SCORE  > 5", archived);
+                Assert.DoesNotContain(" JOB.SCORE", archived);
+            }
+        }
+
+        [Fact]
         public void ASearchForItemsWithNoTagsRunsNoQueryAndFindsNothing()
         {
             using (var database = new RecordingDatabase())

@@ -182,7 +182,7 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 
             if (activityFilter != null && activityFilter.UseScoreFilter)
             {
-                sqlForResourceFilter.Append(this.scoreFilterSqlGenerator.GenerateWhereClauseForScoreFilter(activityFilter.UseScoreFilter, activityFilter.ScoreFilter, useLiveDB: true, ref isPreviousFilterPresent));
+                sqlForResourceFilter.Append(this.scoreFilterSqlGenerator.GenerateWhereClauseForScoreFilter(activityFilter.UseScoreFilter, activityFilter.ScoreFilter, useLiveDB: false, ref isPreviousFilterPresent));
             }
 
             // If the resource part wrote WHERE but no condition, the first four characters, "
