@@ -19,7 +19,8 @@ namespace Tests.RepositorySqlCommon
     /// The SQL that 017 writes from the filters a user gives: an entity report's display, saved and
     /// runtime filter fields (ReportCommonRepository.GenerateTextReportSQLScript, which 025's
     /// ReportReader and 007's ReportService ask), a job list's due date, a list of completed work,
-    /// a work list of one's own groups and a search for tagged items.
+    /// a work list of one's own groups, a summary of the work of given jobs and a search for
+    /// tagged items.
     /// </summary>
     public class ReportAndWorkQueueFilterSqlTests
     {
@@ -133,6 +134,24 @@ namespace Tests.RepositorySqlCommon
                 string archived = database.Commands.Single(c => c.CommandText.Contains("FROM FINISHED_JOB")).CommandText;
                 Assert.Contains("FINISHED_JOB.SCORE  > 5", archived);
                 Assert.DoesNotContain(" JOB.SCORE", archived);
+            }
+        }
+
+        [Fact]
+        public void ASummaryOfTheWorkOfTwoJobsListsBothJobs()
+        {
+            ServerSettingsCache.UpdateItem(new ServerSettings());
+            foreach (bool completed in new[] { false, true })
+            {
+                var filter = new JobActivitySummaryFilter { StatusFilter = ActivityStatusFilters.Pending, CompletedWork = completed, GroupByStandardField = (short)ActivityStandardField.Priority };
+                filter.JobIdsFilter.Add(new JobIdentity { Id = Definition });
+                filter.JobIdsFilter.Add(new JobIdentity { Id = "FFEEDDCCBBAA99887766554433221100" });
+                using (var database = new RecordingDatabase())
+                {
+                    new ActivityCommonRepository().GetActivitiesSummary(new ResourceIdentity { Id = Definition }, filter);
+                    Assert.NotEmpty(database.Commands);
+                    Assert.All(database.Commands, c => Assert.Contains("JOB_ID IN ( @ActivitiesSummaryFilter0,@ActivitiesSummaryFilter1) ", c.CommandText));
+                }
             }
         }
 

@@ -373,8 +373,6 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 					parameter.ParameterValue = jobId.Id;
 					parameters.Add( parameter );
 
-					guidString.Append( parameter.ParameterName );
-
 					if( !didAddFirst )
 					{
 						guidString.Append( "," );
@@ -383,6 +381,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 					{
 						didAddFirst = false;
 					}
+
+					guidString.Append( parameter.ParameterName );
 
 					counter++;
 				}
@@ -440,8 +440,6 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 					parameter.ParameterValue = jobId.Id;
 					parameters.Add( parameter );
 
-					guidString.Append( parameter.ParameterName );
-
 					if( !didAddFirst )
 					{
 						guidString.Append( "," );
@@ -450,6 +448,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 					{
 						didAddFirst = false;
 					}
+
+					guidString.Append( parameter.ParameterName );
 
 					counter++;
 				}
@@ -495,8 +495,6 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 					parameter.ParameterValue = jobId.Id;
 					parameters.Add( parameter );
 
-					guidString.Append( parameter.ParameterName );
-
 					if( !didAddFirst )
 					{
 						guidString.Append( "," );
@@ -505,6 +503,8 @@ namespace DalsaTix.Repository.SqlCommon.SqlGenerators
 					{
 						didAddFirst = false;
 					}
+
+					guidString.Append( parameter.ParameterName );
 
 					counter++;
 				}
