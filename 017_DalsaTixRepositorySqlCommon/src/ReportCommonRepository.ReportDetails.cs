@@ -263,8 +263,8 @@ namespace DalsaTix.Repository.SqlCommon
                            break;
 
                         case (int)DalsaTix.Common.Constants.PISQLDataType.sBoolean:
-                           displayField.DataType = (int)SQLDataType.SqlDateTime;
-                           displayField.ControlTypeToDisplay = (int)InputWidgetType.Calendar;
+                           displayField.DataType = (int)SQLDataType.SqlBoolean;
+                           displayField.ControlTypeToDisplay = (int)InputWidgetType.TextBox;
                            break;
                         case (int)DalsaTix.Common.Constants.PISQLDataType.sShort:
                            displayField.DataType = (int)SQLDataType.SqlDecimal;

@@ -12,7 +12,8 @@ namespace DalsaTix.Repository.SqlCommon
         SqlDecimal,
         SqlFloat,
         SqlDouble,
-        SqlDateTime
+        SqlDateTime,
+        SqlBoolean
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using DalsaTix.Common.Caching;
+using DalsaTix.Common.Constants;
 using DalsaTix.Common.ErrorHandling;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Core.Model;
@@ -16,7 +17,8 @@ using Xunit;
 namespace Tests.RepositorySqlCommon
 {
     /// <summary>
-    /// What 017 reads of resources, their loans and productivity, and of a published report, as the rows answer.
+    /// What 017 reads of resources, their loans and productivity, of a published report and of a work queue definition's
+    /// metadata fields, as the rows answer.
     /// </summary>
     public class ResourceLoanAndReportTests
     {
@@ -145,6 +147,22 @@ namespace Tests.RepositorySqlCommon
             }
 
             Assert.Equal(modified, report.DateTimeModified);
+        }
+
+        /// <summary>A yes/no metadata field of a work queue definition is not offered as a date with a calendar.</summary>
+        [Fact]
+        public void ABooleanMetadataFieldIsNotOfferedAsADate()
+        {
+            var rows = RecordingDatabase.Row(BinaryConverter.ConvertStringToByte(Team), (short)1, "RECEIVED", "Received", (int)PISQLDataType.sDateTime);
+            rows.Rows.Add(BinaryConverter.ConvertStringToByte(Team), (short)2, "APPROVED", "Approved", (int)PISQLDataType.sBoolean);
+            DisplayFieldCollection fields;
+            using (new RecordingDatabase { Rows = c => rows })
+            {
+                fields = new ReportCommonRepository().GetAvailableMetadataFields(Team);
+            }
+
+            Assert.NotEqual(fields.Single(f => f.Name == "RECEIVED").DataType, fields.Single(f => f.Name == "APPROVED").DataType);
+            Assert.Equal((int)ReportControlType.Textbox, fields.Single(f => f.Name == "APPROVED").ControlTypeToDisplay);
         }
 
         private static ResourceProductivityInfo Productivity(int minutes) => new ResourceProductivityInfo
