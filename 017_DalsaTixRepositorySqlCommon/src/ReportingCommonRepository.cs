@@ -187,11 +187,12 @@ namespace DalsaTix.Repository.SqlCommon
 
                 dbAccessor.AddOutParameter(dbCmd, "@result", DbType.Int32, 0);
 
-                // The reader is opened and disposed before the output parameter is read, because
+                // The reader is opened and closed before the output parameter is read, because
                 // output values are only filled in once the results have been consumed or the
                 // reader is closed.
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCmd))
                 {
+                    dbReader.Close();
                     // A DBNull output becomes an empty string through ToString, and
                     // Convert.ToInt32 then throws FormatException, which the catch does not wrap.
                     processingIssue = Convert.ToInt32(dbAccessor.GetOutputParameterValue(dbCmd, "@result").ToString(), 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using DalsaTix.Common.Caching;
@@ -17,8 +18,8 @@ using Xunit;
 namespace Tests.RepositorySqlCommon
 {
     /// <summary>
-    /// What 017 reads of resources, their loans and productivity, of a published report and of a work queue definition's
-    /// metadata fields, as the rows answer.
+    /// What 017 reads of resources, their loans and productivity, of a published report, of a work queue definition's
+    /// metadata fields and of the reporting databases' checks, as the rows and output parameters answer.
     /// </summary>
     public class ResourceLoanAndReportTests
     {
@@ -163,6 +164,16 @@ namespace Tests.RepositorySqlCommon
 
             Assert.NotEqual(fields.Single(f => f.Name == "RECEIVED").DataType, fields.Single(f => f.Name == "APPROVED").DataType);
             Assert.Equal((int)ReportControlType.Textbox, fields.Single(f => f.Name == "APPROVED").ControlTypeToDisplay);
+        }
+
+        /// <summary>The ETL's procedure answers 1 in @result: there is a processing issue.</summary>
+        [Fact]
+        public void AnEtlProcessingIssueIsReportedAsItsProcedureAnswers()
+        {
+            using (new RecordingDatabase { Outputs = c => new Dictionary<string, object> { { "@result", 1 } } })
+            {
+                Assert.Equal(1, new ReportingCommonRepository().IsETLProcessingIssue());
+            }
         }
 
         private static ResourceProductivityInfo Productivity(int minutes) => new ResourceProductivityInfo

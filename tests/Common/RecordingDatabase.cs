@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using HarmonyLib;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
@@ -13,12 +14,14 @@ namespace Tests.Common
     /// While one is open, the commands that the repositories (017, 054) hand to the database layer
     /// are recorded instead of sent to SQL Server: a query answers with the rows given for it (by
     /// default none), a write with the rows changed given for it (by default one), a scalar with the value given for it
-    /// (by default null).
+    /// (by default null). As on SQL Server, the output parameters of a query get the values given for them
+    /// only once its reader is closed.
     /// </summary>
     public sealed class RecordingDatabase : IDisposable
     {
         private static RecordingDatabase current;
         private static bool patched;
+        private static readonly ConditionalWeakTable<DataTableReader, Action> onClose = new ConditionalWeakTable<DataTableReader, Action>();
 
         public RecordingDatabase()
         {
@@ -29,6 +32,8 @@ namespace Tests.Common
                 {
                     harmony.Patch(typeof(Database).GetMethod(name, new[] { typeof(DbCommand) }), new HarmonyMethod(typeof(RecordingDatabase).GetMethod(name + "Prefix")));
                 }
+
+                harmony.Patch(typeof(DataTableReader).GetMethod("Close"), postfix: new HarmonyMethod(typeof(RecordingDatabase).GetMethod("ReaderClosePostfix")));
 
                 // 044's blob storage in the documents database speaks to SQL Server through SqlClient itself.
                 harmony.Patch(typeof(SqlConnection).GetMethod("Open", Type.EmptyTypes), new HarmonyMethod(typeof(RecordingDatabase).GetMethod("OpenPrefix")));
@@ -52,6 +57,9 @@ namespace Tests.Common
 
         /// <summary>The value a scalar query returns (by default null).</summary>
         public Func<DbCommand, object> Scalar { get; set; } = command => null;
+
+        /// <summary>The values of a query's output parameters by name, set when its reader is closed (by default none).</summary>
+        public Func<DbCommand, IDictionary<string, object>> Outputs { get; set; } = command => new Dictionary<string, object>();
 
         /// <summary>The value of a parameter of the last command whose text holds the given text.</summary>
         public object Parameter(string sqlPart, string name) => Commands.Last(c => c.CommandText.Contains(sqlPart)).Parameters[name].Value;
@@ -79,8 +87,30 @@ namespace Tests.Common
             }
 
             current.Commands.Add(command);
-            __result = current.Rows(command).CreateDataReader();
+            IDictionary<string, object> outputs = current.Outputs(command);
+            DataTableReader reader = current.Rows(command).CreateDataReader();
+            onClose.Add(reader, () =>
+            {
+                foreach (DbParameter parameter in command.Parameters)
+                {
+                    if (parameter.Direction != ParameterDirection.Input && outputs.ContainsKey(parameter.ParameterName))
+                    {
+                        parameter.Value = outputs[parameter.ParameterName];
+                    }
+                }
+            });
+            __result = reader;
             return false;
+        }
+
+        /// <summary>A closed (or disposed) reader fills the output parameters of its query, once.</summary>
+        public static void ReaderClosePostfix(DataTableReader __instance)
+        {
+            if (onClose.TryGetValue(__instance, out Action fill))
+            {
+                onClose.Remove(__instance);
+                fill();
+            }
         }
 
         public static bool ExecuteNonQueryPrefix(DbCommand command, ref int __result)
