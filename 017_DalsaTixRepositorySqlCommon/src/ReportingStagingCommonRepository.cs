@@ -76,10 +76,11 @@ namespace DalsaTix.Repository.SqlCommon
 
                 dbAccessor.AddOutParameter(dbCmd, "@key_count", DbType.Int32, 0);
 
-                // The output parameter is read only after the reader has been disposed, so that
+                // The output parameter is read only after the reader has been closed, so that
                 // its value has been filled in.
                 using (DatabaseReader dbReader = dbAccessor.ExecuteReader(dbCmd))
                 {
+                    dbReader.Close();
                     keyCount = Convert.ToInt32(dbAccessor.GetOutputParameterValue(dbCmd, "@key_count").ToString(),
                         CultureInfo.InvariantCulture);
                 }

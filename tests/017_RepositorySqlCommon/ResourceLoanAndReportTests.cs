@@ -176,6 +176,16 @@ namespace Tests.RepositorySqlCommon
             }
         }
 
+        /// <summary>The staging database's procedure counts 3 old uncompleted messages in @key_count.</summary>
+        [Fact]
+        public void ImminentDataLossIsReportedAsItsProcedureCounts()
+        {
+            using (new RecordingDatabase { Outputs = c => new Dictionary<string, object> { { "@key_count", 3 } } })
+            {
+                Assert.Equal(3, new ReportingStagingCommonRepository().IsDataLossImminent());
+            }
+        }
+
         private static ResourceProductivityInfo Productivity(int minutes) => new ResourceProductivityInfo
         {
             Resource = new ResourceIdentity { Id = Ann, Name = "Ann" },
