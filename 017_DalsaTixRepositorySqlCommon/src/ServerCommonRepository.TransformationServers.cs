@@ -308,6 +308,8 @@ namespace DalsaTix.Repository.SqlCommon
                 databaseAccessor.AddOutParameter(databaseCommand, "@OutUniqueID", DbType.Int32, 2147483647);
                 using (DatabaseReader reader = databaseAccessor.ExecuteReader(databaseCommand))
                 {
+                    // Output values are filled in only once the reader is closed.
+                    reader.Close();
                     object parameterValue = databaseAccessor.GetOutputParameterValue(databaseCommand, "@OutUniqueID");
 
                     if (parameterValue != null && !String.IsNullOrEmpty(parameterValue.ToString()))

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
@@ -15,7 +16,8 @@ namespace Tests.RepositorySqlCommon
 {
     /// <summary>
     /// What 017's server repository stores of alert definitions and server variables,
-    /// and what it looks up for a job's SharePoint site, as the rows answer.
+    /// what it looks up for a job's SharePoint site, and the next export document id it takes, as the rows and
+    /// output parameters answer.
     /// </summary>
     public class ServerDefinitionSaveTests
     {
@@ -95,6 +97,16 @@ namespace Tests.RepositorySqlCommon
                 new ServerCommonRepository().GetSharePointEntity(Alert);
 
                 Assert.Equal(process, database.Parameter("FROM DOTNET_ACTIVITY_DETAIL", "@PROCESSID"));
+            }
+        }
+
+        /// <summary>The export document counter stood at 41: that is the id taken, not the 1 kept for a missing counter.</summary>
+        [Fact]
+        public void TheNextExportDocumentIdIsTheCounterRead()
+        {
+            using (new RecordingDatabase { Outputs = c => new Dictionary<string, object> { { "@OutUniqueID", 41 } } })
+            {
+                Assert.Equal(41, new ServerCommonRepository().UpdateCurrentExportDocumentId());
             }
         }
     }
