@@ -1720,7 +1720,7 @@ namespace DalsaTix.Core.Activities
             }
 
             // Check if user is denied for an activity
-            if (!throwError)
+            if (!throwError && validResource)
             {
                 ActivityReader activityReader = new ActivityReader();
                 validResource = !activityReader.IsExcludedFromActivity(GlobalSettings.FormatGuid(resourceIdentity.Id),
