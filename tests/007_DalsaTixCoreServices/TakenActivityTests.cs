@@ -359,6 +359,18 @@ namespace Tests.CoreServices
             Assert.Equal($"{(short)LiveActivityStatus.Active} {Ann}", this.State(review.JobId));
         }
 
+        /// <summary>A job whose embedded process Sub also holds a live "Review" (node 5), read first: by its name and the process Flow, Ann takes Flow's "Review" (node 2) through 007.</summary>
+        [Fact]
+        public void TakingByAnActivityNameAndProcessTakesThatProcesssActivity()
+        {
+            var review = this.Job("B7000000000000000000000000000007", LiveActivityStatus.Pending, null);
+            this.users.store["LIVE_ACTIVITY"].Insert(0, new Dictionary<string, object>(this.users.store["LIVE_ACTIVITY"][0], StringComparer.OrdinalIgnoreCase) { ["EMBEDDED_PROCESS_COUNT"] = (short)1, ["NODE_ID"] = (short)5, ["PROCESS_ID"] = BinaryConverter.ConvertStringToByte("E1B2C3D4E5F60718293A4B5C6D7E8F90"), ["PROCESS_NAME"] = "Sub" });
+            JobActivity taken = null;
+            this.Run((ann, bob) => taken = new ActivityService().TakeActivityUsingActivityNameAndProcess(ann, new JobActivityIdentity { JobId = review.JobId, NodeName = "Review", ProcessId = Flow }));
+
+            Assert.Equal("2 0", taken.NodeId + " " + taken.EmbeddedProcessCount);
+        }
+
         /// <summary>Bob, whose resource and working group have no work allocation rule, takes the ordinary manual activity pending in his queue through the SDK's (002) TakeNextActivity2.</summary>
         [Fact]
         public void AUserWithNoWorkAllocationRuleTakesThePendingActivityThroughTheSdk()

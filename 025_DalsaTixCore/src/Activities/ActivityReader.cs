@@ -381,12 +381,11 @@ namespace DalsaTix.Core.Activities
         /// <returns>JobActivity</returns>
         public JobActivityIdentity GetInfoForLiveActivityUsingNodeNameAndProcess(JobActivityIdentity jobActivity)
         {
-            // This calls the same repository method as GetInfoForLiveActivityUsingNodeName, so
-            // both methods fill the identity in the same way.
+            // Like GetInfoForLiveActivityUsingNodeName, but the lookup also filters on the process.
             using (TransactionScope scope = TransactionFactory.CreateTransaction(TransactionScopeOption.Suppress))
             {
                 // The repository fills jobActivity in place, and that same instance is returned.
-                RepositoryFactory.CreateActivityRepository().GetInfoForLiveActivityUsingNodeName(jobActivity);
+                RepositoryFactory.CreateActivityRepository().GetInfoForLiveActivityUsingNodeNameAndProcess(jobActivity);
 
                 scope.Complete();
             }
