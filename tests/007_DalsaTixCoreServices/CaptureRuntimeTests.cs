@@ -707,6 +707,23 @@ namespace Tests.CoreServices
             Assert.All(new[] { "expired", "unknown" }, t => Assert.ThrowsAny<Exception>(() => reader.ValidateClientAccessToken(t, null)));
         }
 
+        /// <summary>The image ids of a document's two pages read among their properties through 007: the page with no image has none, the other has its own.</summary>
+        [Fact]
+        public void APageWithNoImageIsReadAmongThePagePropertiesWithNoImageId()
+        {
+            IRootFolder root = documents.CreateRootFolder();
+            IDocument document = root.CreateDocument();
+            string[] pages = { document.AddPage().Id, document.AddPage(documents.BinaryStorage.Store(TestRepository.Image(), "image/png")).Id };
+            root.Commit();
+            Allow(AclType.GetFilesForExport);
+            var request = new PagePropertiesIdentityCollection();
+            request.AddRange(pages.Select(p => new PagePropertiesIdentity { Id = p, SystemProperties = new FieldSystemPropertyIdentityCollection { new FieldSystemPropertyIdentity { Id = DalsaTix.Core.Model.Constants.CaptureConfigurationConstants.PageImageId } } }));
+
+            PagePropertiesCollection read = new CaptureDocumentService().GetPagePropertyValues(session, document.Id, request);
+
+            Assert.Equal(new[] { true, false }, read.Select(p => p.PropertyCollection.Single().Value == null));
+        }
+
         /// <summary>
         /// The SDK's capture document service, its core channel answered at the listener by 007's service; the administrator's
         /// ACL entries for what its operations ask.

@@ -265,11 +265,10 @@ namespace DalsaTix.Core.Capture
                                 // Values of this one field id are encrypted with the session id
                                 // before they leave the server, so a client can only use them
                                 // within the same session. Every other field value is passed
-                                // through unchanged.
-                                if (pp.FieldIdentity.FieldId == "D576DDE6FE3649CEB32DFD28845487C3")
+                                // through unchanged, as is a null value of this field.
+                                if (pp.FieldIdentity.FieldId == "D576DDE6FE3649CEB32DFD28845487C3" && pp.Value != null)
                                 {
-                                    // Encrypt is given the string form of the value. A null value
-                                    // throws here rather than being skipped.
+                                    // Encrypt is given the string form of the value.
                                     pp.Value = SymmetricEncryptionHelper.Encrypt(pp.Value.ToString(), sessionId);
                                 }
 
