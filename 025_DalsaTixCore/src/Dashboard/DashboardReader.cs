@@ -1336,8 +1336,8 @@ namespace DalsaTix.Core.Dashboard
                             summaryFilter.UseResourceId = true;
                             break;
                         case ActivityFilterData.JobSla:
-                            summaryFilter.ActivitySlaStatus = DashboardUtility.GetSla(filter.Value);
-                            summaryFilter.UseActivitySlaStatus = true;
+                            summaryFilter.JobSlaStatus = DashboardUtility.GetSla(filter.Value);
+                            summaryFilter.UseJobSlaStatus = true;
                             break;
                         case ActivityFilterData.Grouping:
                             summaryFilter.Grouping = DashboardUtility.GetGrouping(filter.Value);
@@ -1365,8 +1365,8 @@ namespace DalsaTix.Core.Dashboard
                             summaryFilter.UseEndDueDate = true;
                             break;
                         case ActivityFilterData.ActivitySla:
-                            summaryFilter.JobSlaStatus = DashboardUtility.GetSla(filter.Value);
-                            summaryFilter.UseJobSlaStatus = true;
+                            summaryFilter.ActivitySlaStatus = DashboardUtility.GetSla(filter.Value);
+                            summaryFilter.UseActivitySlaStatus = true;
                             break;
                         case ActivityFilterData.NodeName:
                             summaryFilter.NodeName = (string)filter.Value;
