@@ -1,9 +1,12 @@
 using System;
 using System.Data;
+using System.Reflection;
 using DalsaTix.Common.Utilities;
 using DalsaTix.Common.Xml;
 using DalsaTix.Core.Capture;
 using DalsaTix.Core.CaptureSolutions;
+using DalsaTix.Core.Model.Capture;
+using DalsaTix.Core.Model.Capture.Validation;
 using DalsaTix.Core.Model.CaptureSolutions;
 using DalsaTix.Core.Model.Forms.Events;
 using DalsaTix.Core.Model.OAuthServer;
@@ -17,7 +20,7 @@ namespace Tests.Core
     /// <summary>
     /// A capture solution with an e-mail import channel linked to a sign-in (OAuth) server, read through 025's
     /// CaptureSolutionReader on 017's repository over the recording database while the sign-in service cannot be reached;
-    /// and fuzzy search words cleaned of the removed characters a fuzzy database names.
+    /// the validators a published document group keeps; and fuzzy search words cleaned of the removed characters a fuzzy database names.
     /// </summary>
     [Collection("Repositories")]
     public sealed class CaptureSolutionAndFuzzySearchMendTests : IDisposable
@@ -50,6 +53,26 @@ namespace Tests.Core
                 Assert.False(read.EmailImportSettings.IsOAuthServerConnected);
                 Assert.Equal(SignIn, read.EmailImportSettings.OAuthServerIdentity?.Id);
             }
+        }
+
+        [Fact]
+        public void PublishingASolutionKeepsTheValidatorsOfADocumentTypeTheSolutionDoesNotHave()
+        {
+            var validator = new StandardValidator();
+            var field = new CaptureField { Name = "Total", Validators = new ValidatorIdentityCollection { validator.Identity } };
+            var fieldGroup = new FieldGroup();
+            fieldGroup.Fields.Add(field);
+            var docType = new DalsaTix.Core.Model.Capture.DocumentType();
+            docType.FieldGroups.Add(fieldGroup);
+            docType.FieldValidators.Add(validator);
+            var group = new DocumentGroup();
+            group.DocumentTypes.Add(docType);
+
+            typeof(CaptureSolutionWriter).GetMethod("UpdateFieldFormattersAndValidators", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new CaptureSolutionWriter(), new object[] { new CaptureSolution { Id = Solution }, group });
+
+            Assert.Same(validator, Assert.Single(docType.FieldValidators));
+            Assert.Same(validator.Identity, Assert.Single(field.Validators));
         }
 
         [Fact]

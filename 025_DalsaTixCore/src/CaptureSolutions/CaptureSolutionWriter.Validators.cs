@@ -42,10 +42,6 @@ namespace DalsaTix.Core.CaptureSolutions
             foreach (var docType in documentGroup.DocumentTypes)
             {
                 var fieldValidators = docType.FieldValidators;
-                // The group-level validator list is emptied for every document type, including
-                // ones not present in the solution, so only validators created in this pass
-                // remain.
-                fieldValidators.Clear();
 
                 // Document types are matched to the solution by identity id, fields by name; only
                 // the first field group of each type is updated and types with no field groups are
@@ -53,6 +49,9 @@ namespace DalsaTix.Core.CaptureSolutions
                 var solutionDocType = captureSolution.DocumentTypes.FirstOrDefault(dt => dt.Id == docType.Identity.Id);
                 if (solutionDocType != null && docType.FieldGroups.Count > 0)
                 {
+                    // The validator list of an updated document type is emptied, so only
+                    // validators created in this pass remain.
+                    fieldValidators.Clear();
                     var fields = docType.FieldGroups[0].Fields;
                     var solutionFields = solutionDocType.Fields;
 
