@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using DalsaTix.Common.Caching;
+using DalsaTix.Core.CaseProcesses;
 using DalsaTix.Core.JobMilestone;
 using DalsaTix.Core.JsonExpression;
 using DalsaTix.Core.Model.CustomException;
@@ -10,8 +11,10 @@ using DalsaTix.Core.Model.Enumerations;
 using DalsaTix.Core.Model.Interfaces.Repository;
 using DalsaTix.Core.Model.Jobs;
 using DalsaTix.Core.Model.Milestones;
+using DalsaTix.Core.Model.Processes;
 using DalsaTix.Core.Model.Server;
 using DalsaTix.Core.Model.Targets;
+using DalsaTix.Core.Model.Users;
 using DalsaTix.Core.Model.Variables;
 using Tests.Common;
 using Xunit;
@@ -19,7 +22,7 @@ using JobMilestone = DalsaTix.Core.Model.Jobs.JobMilestone;
 
 namespace Tests.Core
 {
-    /// <summary>Job milestone escalations and target dates, and JSON expressions on a comma-decimal server.</summary>
+    /// <summary>Job milestone escalations and target dates, the process milestones a session reads, and JSON expressions on a comma-decimal server.</summary>
     [Collection("Repositories")]
     public class JobMilestoneAndJsonExpressionMendTests
     {
@@ -90,6 +93,27 @@ namespace Tests.Core
             Assert.Equal(Start.AddHours(3), job.JobMilestones.FindMilestone("Review").TargetFinishTime);
             Assert.Equal(Start.AddHours(4), job.JobMilestones.FindMilestone("Approval").TargetFinishTime);
             Assert.Equal(Start.AddHours(5), job.JobMilestones.FindMilestone("Payment").TargetFinishTime);
+        }
+
+        [Fact]
+        public void AnIntegrationSessionReadsTheProcessMilestonesUnlocalized()
+        {
+            var review = new MilestoneSummary();
+            review.Identity.Name = "Review";
+            Repositories.Register<ICaseRepository>().On("GetMilestones", args => new MilestoneSummaryCollection { review });
+            Repositories.Register<IServerRepository>().On("GetLocalisedStrings", args => new LocalisedStringCollection { new LocalisedString { Id = "Milestone_Review", Value = "Revue" } });
+            ServerSettingsCache.UpdateItem(new ServerSettings { ServerEntity = new ServerSettingsServerEntity { EnableMultilingualProcesses = true } });
+            MilestoneSummaryCollection milestones;
+            try
+            {
+                milestones = new CaseReader().GetMilestones(new ProcessIdentity { Id = "0123456789ABCDEF0123456789ABCDEF", Version = 1 }, new SessionData { LogOnProtocol = LogOnProtocol.IntegrationProcessEngine });
+            }
+            finally
+            {
+                ServerSettingsCache.UpdateItem(new ServerSettings());
+            }
+
+            Assert.Equal("Review", Assert.Single(milestones).Identity.Name);
         }
 
         [Fact]

@@ -331,14 +331,8 @@ namespace DalsaTix.Core.CaseProcesses
                 milestone = RepositoryFactory.CreateCaseRepository().GetMilestones(processIdentity);
                 scope.Complete();
             }
-            // Localization here is gated on the session rules, but the next block localizes any
-            // non-null result again regardless of session.
+            // A null sessionData returns milestones unlocalized.
             if (milestone != null && sessionData != null && sessionData.LogOnProtocol != LogOnProtocol.WindowsTaskForMulti && sessionData.LogOnProtocol != LogOnProtocol.IntegrationProcessEngine)
-            {
-                LocalizationHelper.LocalizeMilestoneSummaryCollection(milestone, processIdentity);
-            }
-
-            if (milestone != null)
             {
                 LocalizationHelper.LocalizeMilestoneSummaryCollection(milestone, processIdentity);
             }
