@@ -51,7 +51,7 @@ namespace DalsaTix.Repository.SqlCommon
                                INSERTED.TENANT_CODE, INSERTED.INTERVAL_PERIOD_IN_SECS, INSERTED.ENVIRONMENT_NAME,
                                INSERTED.OP_START_TIME_HOURS, INSERTED.OP_START_TIME_MINS, INSERTED.OP_END_TIME_HOURS, INSERTED.OP_END_TIME_MINS,
                                INSERTED.TAKEN_TIMEOUT_PERIOD_IN_SECS, INSERTED.TAKEN_DATE_TIME, INSERTED.STATUS
-                               WHERE TASK_TYPE IN ({0}) AND STATUS = @Status";
+                               WHERE TASK_TYPE IN ({0}) AND STATUS = @Status AND TENANT_CODE = @TenantCode";
 
                 // This builds a comma-separated list of the numeric task type values for the IN
                 // clause. For example, types 3, 7 and 12 give "3,7,12".

@@ -88,6 +88,7 @@ namespace Tests.RepositorySqlCommon
                 Assert.Equal((short)WorkerTaskStatus.Active, valueOf(@"SET STATUS = (@\w+)"));
                 Assert.Equal((short)WorkerTaskStatus.Failed, valueOf(@"WHERE .*STATUS = (@\w+)"));
                 Assert.Equal(((short)WorkerTaskType.CreateExceptionsSystemTask).ToString(), Regex.Match(update.CommandText, @"TASK_TYPE IN \((\w+)\)").Groups[1].Value);
+                Assert.Contains("TENANT_CODE = @TenantCode", update.CommandText);
             }
         }
 
