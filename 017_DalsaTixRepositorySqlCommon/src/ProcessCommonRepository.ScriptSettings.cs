@@ -141,7 +141,7 @@ namespace DalsaTix.Repository.SqlCommon
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "required")]
         private void GetServerVariablesFromActivityLevelClassificationGroup(DalsaTix.Core.Model.Processes.ProcessIdentity processIdentity, DalsaTix.Core.Model.StringCollection varIdList)
         {
-            short[] validNodeType = new short[] { (short)NodeType.Scan, (short)NodeType.DocumentReview, (short)NodeType.NormalData, (short)NodeType.Research, (short)NodeType.Composite };
+            short[] validNodeType = new short[] { (short)NodeType.Scan, (short)NodeType.DocumentReview, (short)NodeType.NormalData, (short)NodeType.SeparationClassificationCaptureActivity, (short)NodeType.Composite };
             try
             {
                 DatabaseAccessor accessor = new DatabaseAccessor(base.MainDBConnectionString, DatabaseType.ServerDatabase);

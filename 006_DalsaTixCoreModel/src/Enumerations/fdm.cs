@@ -1187,7 +1187,7 @@ namespace DalsaTix.Core.Model.Enumerations
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         Process = 237,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
-        Research = SeparationClassificationCaptureActivity,
+        Research = 238,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
         ReviewActivity = 239,
         [global::System.Runtime.Serialization.EnumMemberAttribute()]
